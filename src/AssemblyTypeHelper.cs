@@ -1,0 +1,1557 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Collections.Generic;
+using System.Text;
+
+/// <summary>
+/// Provides assembly information for the project conversion.
+/// </summary>
+internal static class AssemblyTypeHelper
+{
+    #region Fields
+
+    /// <summary>
+    /// Maps an assembly name to the loaded assembly. Keys are either a full display name (FullName
+    /// or the name asked for in a resolve event) or whatever string was passed to LoadAssembly, so
+    /// one assembly can appear under several keys.
+    /// </summary>
+    private static Dictionary<string, Assembly> _loadedAssemblies = new Dictionary<string, Assembly>();
+    
+    internal static _g107 ReferencedAssemblyTypes = new _g107();
+    internal static _g111 CoreAssemblyTypes = new _g111();
+
+    /// <summary>
+    /// The handler is hooked up before the loaded assemblies are recorded, so any resolve event
+    /// raised while this class initializes is already handled.
+    /// </summary>
+    static AssemblyTypeHelper()
+    {
+        // Handle assemblies that the default resolution process can't find.
+        AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(OnAssemblyResolve);
+
+        // Record all the assemblies currently loaded in this app domain.
+        foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            _loadedAssemblies.Add(a.FullName, a);
+    }
+
+    #endregion
+
+    #region Methods
+
+    internal static void ResetReferencedAssemblyTypes()
+    {
+        ReferencedAssemblyTypes = new _g107();
+    }
+
+    #region Events
+
+    // When an assembly can't be resolved by the default assembly resolution process, this custom process is used.
+    private static Assembly OnAssemblyResolve(object sender, ResolveEventArgs e)
+    {
+        string assemblyName;
+        int index;
+
+        // A name that resolved once is answered from the dictionary, so later resolve events for
+        // it never reach the disk.
+        if (_loadedAssemblies.ContainsKey(e.Name))
+            return _loadedAssemblies[e.Name];
+
+        // The custom assembly resolution will first try the recorded path of the assembly.
+
+        if (e.Name != _lastLoadFromPath && Copyright_LorriVik_g1330._g1337.Count > 0)
+        {
+            index = e.Name.IndexOf(',');
+
+            if (index > -1)
+                assemblyName = e.Name.Substring(0, index).TrimEnd();
+            else
+                assemblyName = e.Name;
+
+            if (Copyright_LorriVik_g1330._g1337.TryGetValue(assemblyName, out string assemblyPath) && File.Exists(assemblyPath))
+            {
+                // _lastLoadFromPath is set before LoadFrom. If LoadFrom raises AssemblyResolve
+                // again for the same name, the check above skips this branch, so the handler does
+                // not recurse forever.
+                _lastLoadFromPath = assemblyPath;
+
+                // Nest this try-finally inside so that the _lastLoadFromPath setting is reset (if an exception occurs in the LoadFrom).
+                try
+                {
+                    Assembly a = Assembly.LoadFrom(assemblyPath);
+
+                    if (a != null)
+                    {
+                        // The entry is keyed by the requested name, not by a.FullName, so the next
+                        // request with the same string hits the dictionary even when the file has
+                        // a different version.
+                        if (!_loadedAssemblies.ContainsKey(e.Name))
+                            _loadedAssemblies.Add(e.Name, a);
+
+                        return a;
+                    }
+                }
+                finally { _lastLoadFromPath = ""; }
+            }
+        }
+
+        // Then try loading the assembly with the version recorded for it.
+
+        if (e.Name != _lastLoadName && Copyright_LorriVik_g1330._g1336.Count > 0 && IsFullyQualifiedAssemblyName(e.Name))
+        {
+            index = e.Name.IndexOf(',');
+
+            if (index > -1)
+            {
+                assemblyName = e.Name.Substring(0, index).TrimEnd();
+
+                if (Copyright_LorriVik_g1330._g1336.ContainsKey(assemblyName))
+                {
+                    // Finds where "Version=" starts inside the requested name. The text from there
+                    // up to the next comma is replaced by the recorded version.
+                    int versionStart = _g1401._g1408(e.Name, "Version=");
+
+                    if (versionStart > -1)
+                    {
+                        // The version is replaced only when a comma follows it. A name that ends
+                        // with the Version part is left alone.
+                        int versionEnd = e.Name.IndexOf(',', versionStart);
+
+                        if (versionEnd > -1)
+                        {
+                            string version = Copyright_LorriVik_g1330._g1336[assemblyName];
+                            string assemblyFullName = e.Name.Substring(0, versionStart) + "Version=" + version + e.Name.Substring(versionEnd);
+
+                            // This works like _lastLoadFromPath. A nested resolve for the
+                            // rewritten name does not enter this branch again while Load runs.
+                            _lastLoadName = assemblyFullName;
+
+                            // Nest this try-finally inside so that the _lastLoadName setting is reset (if an exception occurs in the Load).
+                            try
+                            {
+                                Assembly a = Assembly.Load(assemblyFullName);
+
+                                if (a != null)
+                                {
+                                    if (!_loadedAssemblies.ContainsKey(e.Name))
+                                        _loadedAssemblies.Add(e.Name, a);
+
+                                    return a;
+                                }
+                            }
+                            finally { _lastLoadName = ""; }
+                        }
+                    }
+                }
+            }
+        }
+
+        // Returning null lets the runtime report its usual load failure.
+        return null;
+    }
+
+    #endregion
+
+    internal static string LastAssemblyResolutionFolder
+    {
+        get { return DorbevoSettings.GetUserValue(LastAssemblyFolderKey, ""); }
+        set { DorbevoSettings.SetUserValue(LastAssemblyFolderKey, value); }
+    }
+    private const string LastAssemblyFolderKey = "Last Assembly Resolution Folder";
+    private static string _lastLoadFromPath = "";
+
+    private static string _lastLoadName = "";
+    private static string[] _gacFolders = new string[] { "GAC_MSIL", "GAC_64", "GAC_32" };
+    private static readonly HashSet<string> _objectMemberNames = new HashSet<string> { "GetType", "GetHashCode", "ToString", "ReferenceEquals", "Equals", "MemberwiseClone" };
+    private static Dictionary<Type, _g1797> _typeNameCache = new Dictionary<Type, _g1797>();
+
+    /// <summary>
+    /// Records always-used collection types from the .NET Framework.
+    /// </summary>
+    private static readonly HashSet<string> _frameworkCollectionTypes = new HashSet<string> { "System.Xml.XmlAttributeCollection", "System.Xml.XmlNodeList", "System.Security.Cryptography.Xml.ReferenceList", "System.Security.Cryptography.Xml.EncryptionPropertyCollection" };
+
+    /// <summary>
+    /// Determines whether or not the project is using the .NET Framework assumed environment.
+    /// </summary>
+    internal static bool UsesAssumedFrameworkEnvironment(string projectText)
+    {
+        // The assumed environment is used when the project text isn't a VisualStudioProject file.
+        if (Copyright_LorriVik_g1410._g1452(projectText, @"<VisualStudioProject", 0, true, false, false) == -1)
+            return true;
+
+        return false;
+    }
+
+    /// <summary>
+    /// Matches names that start with one of the listed prefixes, plus any name that contains
+    /// "CSharp" anywhere. These assemblies are never loaded by LoadFromGac or LoadAssembly.
+    /// </summary>
+    internal static bool IsExcludedAssembly(string assemblyName)
+    {
+        return _g1401.Copyright_LorriVik_g1405(assemblyName, "Microsoft.VisualStudio") ||
+            _g1401.Copyright_LorriVik_g1405(assemblyName, "vshost") ||
+            _g1401.Copyright_LorriVik_g1405(assemblyName, "Microsoft.Build") ||
+            _g1401.Copyright_LorriVik_g1405(assemblyName, App.ProductName) ||
+            assemblyName.Contains("CSharp");
+    }
+
+    internal static Assembly GetLoadedAssembly(string assemblyName)
+    {
+        if (_loadedAssemblies.ContainsKey(assemblyName))
+            return _loadedAssemblies[assemblyName];
+
+        return null;
+    }
+
+    /// <summary>
+    /// Searches GAC_MSIL first and then the GAC folder that matches the bitness under gacRoot. The
+    /// folder layout is &lt;root&gt;\&lt;GAC folder&gt;\&lt;name&gt;\&lt;version
+    /// folder&gt;\&lt;name&gt;.dll.
+    /// </summary>
+    internal static Assembly LoadFromGac(string assemblyName, string gacRoot, string version, bool is32Bit)
+    {
+        if (assemblyName.Length == 0)
+            return null;
+
+        if (IsExcludedAssembly(assemblyName))
+            return null;
+
+        // An assembly that is already loaded under this simple name, with or without trailing ",
+        // Version=..." text, is returned without touching the disk.
+        foreach (string loadedName in _loadedAssemblies.Keys)
+        {
+            if (loadedName == assemblyName || _g1401.Copyright_LorriVik_g1405(loadedName, assemblyName + ","))
+                return _loadedAssemblies[loadedName];
+        }
+
+        Assembly assembly = null;
+
+        try
+        {
+            for (int i = 0; i < _gacFolders.Length; i++)
+            {
+                if (is32Bit && _gacFolders[i] == "GAC_64")
+                    continue;
+
+                if (!is32Bit && _gacFolders[i] == "GAC_32")
+                    continue;
+
+                string assemblyFolder = gacRoot + "\\" + _gacFolders[i] + "\\" + assemblyName;
+
+                if (!Directory.Exists(assemblyFolder))
+                    continue;
+
+                string[] versionFolders = Directory.GetDirectories(assemblyFolder);
+
+                if (versionFolders == null || versionFolders.Length < 1)
+                    continue;
+
+                string versionFolder = "";
+
+                // A version is picked only when there are several version folders. With one
+                // folder, or an empty version, the first folder is used whatever the version is.
+                if (versionFolders.Length > 1 && version.Length > 0)
+                {
+                    foreach (string candidate in versionFolders)
+                    {
+                        if (assemblyName == "Microsoft.VisualBasic.Compatibility")
+                        {
+                            if (version == "4.0.0.0" && candidate.Contains("10.0.0.0"))
+                            {
+                                versionFolder = candidate;
+                                break;
+                            }
+                        }
+                        else if (candidate.Contains(version))
+                        {
+                            versionFolder = candidate;
+                            break;
+                        }
+                    }
+                }
+
+                // If no folder matched the version, the first folder returned is used.
+                // Directory.GetDirectories does not guarantee any order.
+                if (versionFolder.Length == 0)
+                    versionFolder = versionFolders[0];
+
+                string assemblyPath = versionFolder + "\\" + assemblyName + ".dll";
+
+                if (File.Exists(assemblyPath))
+                {
+                    assembly = Assembly.LoadFrom(assemblyPath);
+                    // The first GAC folder that holds the dll wins.
+                    break;
+                }
+            }
+        }
+        catch (Exception) { }
+
+        // Cached under FullName, so later lookups by the full display name find it.
+        if (assembly != null && !_loadedAssemblies.ContainsKey(assembly.FullName))
+            _loadedAssemblies.Add(assembly.FullName, assembly);
+
+        return assembly;
+    }
+
+    internal static Assembly LoadAssembly(string assemblyName)
+    {
+        if (assemblyName.Length == 0)
+            return null;
+
+        if (IsExcludedAssembly(assemblyName))
+            return null;
+
+        if (_loadedAssemblies.ContainsKey(assemblyName))
+            return _loadedAssemblies[assemblyName];
+
+        Assembly assembly = null;
+
+        try
+        {
+            // A fully qualified name is tried with an exact Load first. If that fails, it falls
+            // back to a partial-name load, which may return a different version.
+            if (IsFullyQualifiedAssemblyName(assemblyName))
+            {
+                try
+                {
+                    assembly = Assembly.Load(assemblyName);
+                }
+                catch { }
+
+                if (assembly == null)
+                {
+                    string simpleName = GetSimpleAssemblyName(assemblyName);
+
+                    assembly = Assembly.LoadWithPartialName(simpleName);
+                }
+            }
+            else if (assemblyName.Contains("\\") || assemblyName.Contains("/"))
+            {
+                if (File.Exists(assemblyName))
+                    assembly = Assembly.LoadFrom(assemblyName);
+            }
+            else
+                assembly = Assembly.LoadWithPartialName(assemblyName);
+        }
+        catch (Exception ex)
+        {
+            if (!BypassAssemblyResolutionDialogs)
+                AppUI.DisplayToMessageBoxOrConsole("Assembly loading failed for " + assemblyName + " with exception: " + ex.Message);
+        }
+
+        // Cached under the string that was asked for, which may be a path or a partial name rather
+        // than FullName.
+        if (assembly != null && !_loadedAssemblies.ContainsKey(assemblyName))
+            _loadedAssemblies.Add(assemblyName, assembly);
+
+        return assembly;
+    }
+
+    internal static bool LoadReferencedAssembly(string assemblyPath, bool option)
+    {
+        if (ReferencedAssemblyTypes._g108(assemblyPath, option))
+            return true;
+
+        return false;
+    }
+
+    /// <summary>
+    /// fileExists is always assigned. A file that exists but fails to load is added to unresolved
+    /// by assembly name. A missing file is not added here.
+    /// </summary>
+    internal static void LoadReferencedAssemblyFile(string assemblyPath, string assemblyName, List<_g1327> unresolved, out bool fileExists, bool option)
+    {
+        if (File.Exists(assemblyPath))
+        {
+            fileExists = true;
+
+            if (!ReferencedAssemblyTypes._g108(assemblyPath, option))
+            {
+                _g1327 failure = new _g1327();
+                failure._g1328 = assemblyName;
+                unresolved.Add(failure);
+            }
+        }
+        else
+            fileExists = false;
+    }
+
+    /// <summary>
+    /// This is a substring test only. A name that contains the three words anywhere, such as a
+    /// path, counts as fully qualified.
+    /// </summary>
+    internal static bool IsFullyQualifiedAssemblyName(string assemblyName)
+    {
+        return assemblyName.Contains("Version") && assemblyName.Contains("Culture") && assemblyName.Contains("PublicKeyToken");
+    }
+
+    internal static string GetSimpleAssemblyName(string assemblyName)
+    {
+        int index = assemblyName.IndexOf(',');
+
+        if (index > -1)
+            return assemblyName.Substring(0, index).TrimEnd();
+
+        return assemblyName;
+    }
+
+    /// <summary>
+    /// Drops the generic arity suffix and turns nested-type '+' into '.'. Example:
+    /// "System.Collections.Generic.List`1[System.Int32]" gives "System.Collections.Generic.List".
+    /// It returns "" for null, and also when a '+' or '.' follows the backtick, i.e. a generic
+    /// outer type with a nested type after it.
+    /// </summary>
+    internal static string StripGenericArity(string typeName)
+    {
+        try
+        {
+            if (typeName == null)
+                return "";
+
+            int tickIndex = typeName.IndexOf('`');
+
+            if (tickIndex > -1)
+            {
+                int bracketIndex = typeName.IndexOf('[', tickIndex);
+
+                if (bracketIndex > -1)
+                {
+                    string arity = typeName.Substring(tickIndex + 1, bracketIndex - tickIndex - 1);
+
+                    if (arity.IndexOf('+') > -1 || arity.IndexOf('.') > -1)
+                        return "";
+                }
+                else if (typeName.Substring(tickIndex).IndexOf('+') > -1 || typeName.Substring(tickIndex).IndexOf('.') > -1)
+                    return "";
+
+                return typeName.Substring(0, tickIndex).TrimEnd().Replace('+', '.');
+            }
+
+            return typeName.Replace('+', '.');
+        } catch (Exception ex) { throw ex; }
+    }
+
+    /// <summary>
+    /// Turns a reflection generic name into a display name and a "&lt;...&gt;" argument list.
+    /// Example: "System.Collections.Generic.Dictionary`2[[System.String, mscorlib,
+    /// ...],[System.Int32, mscorlib, ...]]" gives "System.Collections.Generic.Dictionary`2" and
+    /// "&lt;System.String, System.Int32&gt;". Outer generic pieces of a nested name get their
+    /// arguments inline, and only the last piece's arguments go to resultGenericParams.
+    /// </summary>
+    private static void ParseGenericTypeName(string typeName, out string resultName, out string resultGenericParams, out int resultGenericCount)
+    {
+        resultName = "";
+        resultGenericParams = "";
+        resultGenericCount = 0;
+
+        try
+        {
+            int startSquareBracket = typeName.IndexOf('[');
+
+            if (startSquareBracket > -1 && typeName.IndexOf('`') > -1)
+            {
+                int endSquareBracket = _g122._g127(typeName, startSquareBracket, _g121.Square);
+
+                // An unbalanced bracket leaves all outputs empty.
+                if (endSquareBracket == -1)
+                    return;
+
+                string genericArgumentsSection = typeName.Substring(startSquareBracket, 1 + endSquareBracket - startSquareBracket);
+                string generalTypeName = typeName.Substring(0, startSquareBracket).TrimEnd();
+                string genericArguments = _g122._g123(genericArgumentsSection, 0, genericArgumentsSection.Length - 1).Trim();
+
+                // The argument list is split on top-level commas only, so each entry is one
+                // argument even when it has commas inside brackets.
+                var types = Copyright_LorriVik_g1410._g1448(genericArguments, ',');
+
+                var typePieces = Copyright_LorriVik_g1410._g1448(generalTypeName, '+');
+
+                // Counts arguments used across all '+' pieces. Reflection lists the arguments of
+                // the outer and nested types together in one flat list.
+                var overallName = 0;
+
+                string displayName = "";
+                string genericParamData = "";
+
+                for (int i = 0; i < typePieces.Length; i++)
+                {
+                    string typePiece = typePieces[i].Trim();
+
+                    if (displayName.Length > 0)
+                        displayName += ".";
+
+                    int idx = typePiece.IndexOf('`');
+
+                    if (idx > -1)
+                    {
+                        // The arity is the text after the backtick, e.g. "2" in "Dictionary`2".
+                        // Any non-numeric text there makes Convert.ToInt32 throw.
+                        var numberOfGenerics = Convert.ToInt32(typePiece.Substring(idx + 1));
+
+                        var actualGenericParamData = "<";
+
+                        for (int n = 1; n <= numberOfGenerics; n++)
+                        {
+                            overallName++;
+
+                            if (n > 1)
+                                actualGenericParamData += ", ";
+
+                            var argType = types[overallName - 1].Trim();
+
+                            if (_g1401._g1403(argType, '['))
+                            {
+                                // An assembly qualified argument such as
+                                // "[System.String, mscorlib, Version=..., Culture=neutral, PublicKeyToken=b77a5c561934e089]"
+                                // is reduced to its type name, e.g. "System.String".
+
+                                // Strip off the square brackets.
+                                argType = argType.Substring(1, argType.Length - 2);
+
+                                int index = argType.IndexOf(',');
+                                // The cut happens only at a comma that comes before any nested
+                                // '['. This keeps a generic argument's own bracket list intact.
+                                int index2 = argType.IndexOf('[');
+
+                                if (index > -1 && (index2 == -1 || index < index2))
+                                    argType = argType.Substring(0, index).TrimEnd();
+                            }
+
+                            // Recursing handles arguments that are generic themselves, e.g.
+                            // List<List<int>>.
+                            ParseGenericTypeName(argType, out string displayName2, out string genericParamData2, out int tmpInt);
+
+                            actualGenericParamData += displayName2 + genericParamData2;
+                        }
+
+                        actualGenericParamData += ">";
+
+                        // The display name keeps only the part before the backtick for this piece.
+                        // Only the last piece's arity and arguments are reported back.
+                        displayName += typePiece.Substring(0, idx).TrimEnd();
+
+                        if (i == typePieces.Length - 1)
+                        {
+                            genericParamData = actualGenericParamData;
+                            resultGenericCount = numberOfGenerics;
+                        }
+                        else
+                            displayName += actualGenericParamData;
+                    }
+                    else
+                        displayName += typePiece;
+                }
+
+                // If the pieces did not use exactly as many arguments as were listed, the parse is
+                // treated as failed and the outputs stay empty.
+                if (overallName != types.Length)
+                    return;
+
+                resultName = displayName;
+                resultGenericParams = genericParamData;
+            }
+            else // May be non-generic.
+                resultName = typeName.Replace('+', '.');
+        } catch (Exception ex) { throw ex; }
+    }
+
+    /// <summary>
+    /// For classes, true when the direct base is MulticastDelegate or when the given name is
+    /// "Delegate". Non-class types are never delegates here.
+    /// </summary>
+    internal static bool IsDelegateType(Type type, string typeName)
+    {
+        if (type.IsClass)
+        {
+            GetBaseTypeNames(type, out string baseName, out string baseFullName);
+
+            // An anonymous method can be either a Delegate or MulticastDelegate.
+
+            return baseName == "MulticastDelegate" || typeName == "Delegate";
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Handles interfaces named with a leading underscore. Example: "Ns._Foo" gives strippedName
+    /// "Foo" and strippedQualifiedName "Ns.Foo". If qualifiedName has no '.', the qualified result
+    /// is "".
+    /// </summary>
+    internal static bool IsUnderscorePrefixedInterface(Type type, string typeName, string qualifiedName, out string strippedName, out string strippedQualifiedName)
+    {
+        if (type.IsInterface && _g1401._g1403(typeName, '_'))
+        {
+            strippedName = typeName.Substring(1);
+
+            int periodIndex = qualifiedName.LastIndexOf('.');
+
+            if (periodIndex > -1)
+                strippedQualifiedName = qualifiedName.Substring(0, periodIndex) + "." + strippedName;
+            else
+                strippedQualifiedName = "";
+
+            return true;
+        }
+
+        strippedName = "";
+        strippedQualifiedName = "";
+        return false;
+    }
+
+    /// <summary>
+    /// Determines the type name (in both display and qualified forms) of a .NET Type.
+    /// </summary>
+    internal static void GetTypeNames(Type type, out string displayName, out string genericParameters, out string arraySuffix)
+    {
+        // Results are cached per Type for the life of the process. Every path below adds to the
+        // cache exactly once, so the same type is never added twice.
+        if (_typeNameCache.TryGetValue(type, out _g1797 typeInfo))
+        {
+            displayName = typeInfo._g424;
+            genericParameters = typeInfo.Copyright_LorriVik_g425;
+            arraySuffix = typeInfo._g1798;
+            return;
+        }
+
+        genericParameters = "";
+        arraySuffix = "";
+
+        string qualifiedName;
+
+        if (type.IsGenericType)
+        {
+            int tmpInt;
+
+            if (type.FullName != null)
+                ParseGenericTypeName(type.FullName, out qualifiedName, out genericParameters, out tmpInt);
+            else
+                ParseGenericTypeName(type.ToString(), out qualifiedName, out genericParameters, out tmpInt);
+
+            // The '&' that marks by-ref types is trimmed from the display name.
+            displayName = StripGenericArity(qualifiedName).TrimEnd('&');
+
+            _typeNameCache.Add(type, new _g1797(displayName, genericParameters, arraySuffix));
+        }
+        else
+        {
+            // ToString and not FullName is used because FullName can be null, e.g. for generic
+            // parameters.
+            qualifiedName = type.ToString().Replace('+', '.');
+
+            qualifiedName = qualifiedName.TrimEnd('&');
+
+            // Only names ending in ']' can carry array ranks or generic argument brackets.
+            if (qualifiedName[qualifiedName.Length - 1] == ']')
+            {
+                // This could be a generic type if the 'end square bracket' corresponds to an 'open square bracket' 
+                // somewhere in the middle of the entire type. The type would have to go all the way to the end ending with ']'.
+                // So multiple bracket pairs would look this: "Dictionary[Char, Int32[]][]".
+                // This could also be a multidimensional array of type (non-generic): "String[,][]".
+
+                int index = _g122._g129(qualifiedName, qualifiedName.Length - 1, _g121.Square);
+
+                if (index > -1)
+                {
+                    bool isGeneric = true;
+                    int idx = index;
+
+                    // Walks forward over chained bracket groups. When a group is not followed by
+                    // another '[', the name is treated as non-generic.
+                    while (_g966._g969(qualifiedName[idx + 1]))
+                    {
+                        int bracketIndex = _g122._g127(qualifiedName, idx, _g121.Square);
+
+                        if (bracketIndex > -1)
+                        {
+                            if (bracketIndex + 1 < qualifiedName.Length && Copyright_LorriVik_g1410._g1466(qualifiedName, bracketIndex + 1) == '[')
+                                idx = qualifiedName.IndexOf('[', bracketIndex + 1);
+                            else
+                            {
+                                isGeneric = false;
+                                break;
+                            }
+                        }
+                    }
+
+                    if (isGeneric)
+                    {
+                        int generalTypeEndIndex = idx;
+
+                        // Example: for "Dictionary`2[...][]" the "[]" after the generic part
+                        // becomes arraySuffix.
+                        arraySuffix = qualifiedName.Substring(generalTypeEndIndex);
+
+                        string generalTypeName = qualifiedName.Substring(0, generalTypeEndIndex).TrimEnd();
+
+                        ParseGenericTypeName(generalTypeName, out string qualifiedName2, out string genericParameters2, out int tmpInt);
+
+                        displayName = StripGenericArity(qualifiedName2);
+
+                        genericParameters = genericParameters2;
+                    }
+                    else
+                    {
+                        ParseGenericTypeName(qualifiedName, out string qualifiedName2, out string genericParameters2, out int tmpInt);
+
+                        displayName = StripGenericArity(qualifiedName2);
+
+                        genericParameters = genericParameters2;
+                    }
+                }
+                else
+                    displayName = qualifiedName;
+            }
+            else
+                displayName = qualifiedName;
+
+            _typeNameCache.Add(type, new _g1797(displayName, genericParameters, arraySuffix));
+        }
+    }
+
+    /// <summary>
+    /// Determines whether the name starts with a character beyond 'z'.
+    /// </summary>
+    internal static bool HasSpecialFirstChar(string name)
+    {
+        // 122 is 'z'. Names starting with '{', '|', '}', '~' or any non-ASCII character count as
+        // special.
+        if (name.Length > 0 && Convert.ToInt32(name[0]) > 122)
+            return true;
+
+        return false;
+    }
+
+    /// <summary>
+    /// Removes the "partial " modifier from the code.
+    /// </summary>
+    internal static void RemovePartialModifier(ref string code, string context)
+    {
+        Copyright_LorriVik_g1410._g1444(ref code, "partial ", "", false, false, App._g36 != Copyright_LorriVik_g0.VBCode);
+    }
+    #region WriteTypeFiles
+
+    internal static void WriteTypeFiles(Dictionary<string, _g677> types, List<string> writtenPaths)
+    {
+        foreach (string typeName in types.Keys)
+        {
+            // The namespace count is captured before the stack is emptied by Pop below. It is
+            // needed later to close the same number of namespaces.
+            int numberOfNamespaces = types[typeName]._g686.Count;
+
+            StringBuilder stringBuilder = new StringBuilder();
+
+            foreach (string usingDirective in types[typeName]._g681)
+                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + usingDirective);
+
+            int i = 0;
+
+            // Popping empties the namespace stack of this type, so calling this again on the same
+            // dictionary writes no namespaces.
+            while (types[typeName]._g686.Count > 0)
+            {
+                string namespaceName = types[typeName]._g686.Pop();
+
+                i++;
+
+                string spaceIndent;
+
+                // The outermost namespace has no indent. Each nested namespace is indented one
+                // more level.
+                if (i == 1)
+                    spaceIndent = "";
+                else
+                    spaceIndent = Copyright_LorriVik_g1410._g1477(i - 1);
+
+                if (App._g36 == Copyright_LorriVik_g0.VBCode)
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + Copyright_LorriVik_g1410._g1429(_g2083._g2124) + " " + namespaceName);
+                else
+                {
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + _g2083._g2124 + " " + namespaceName);
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + "{");
+                }
+            }
+
+            if (types[typeName]._g682.Count > 0)
+            {
+                foreach (string outerType in types[typeName]._g682)
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + outerType);
+            }
+
+            stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + types[typeName]._g678);
+            stringBuilder.Append(types[typeName]._g679);
+
+            // The body of the type is indented to match its declaration line.
+            string typeIndent = Copyright_LorriVik_g1410._g1417(types[typeName]._g678);
+
+            if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
+            {
+                if (types[typeName]._g684.Count > 0)
+                {
+                    stringBuilder.Append(": ");
+
+                    for (i = 0; i < types[typeName]._g684.Count; i++)
+                    {
+                        if (i > 0)
+                            stringBuilder.Append(", ");
+
+                        stringBuilder.Append(types[typeName]._g684[i]);
+                    }
+                }
+
+                stringBuilder.Append(types[typeName].Copyright_LorriVik_g680);
+                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + "{");
+            }
+            else if (App._g36 == Copyright_LorriVik_g0.VBCode)
+            {
+                if (types[typeName]._g683.Length > 0)
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + _g1808._g1837 + "Inherits " + types[typeName]._g683);
+
+                if (types[typeName]._g684.Count > 0)
+                {
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + _g1808._g1837 + "Implements ");
+
+                    for (i = 0; i < types[typeName]._g684.Count; i++)
+                    {
+                        if (i > 0)
+                            stringBuilder.Append(", ");
+
+                        stringBuilder.Append(types[typeName]._g684[i]);
+                    }
+                }
+            }
+
+            foreach (string member in types[typeName].Copyright_LorriVik_g685)
+                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + member);
+
+            if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
+                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + "}");
+            else if (App._g36 == Copyright_LorriVik_g0.VBCode)
+            {
+                string type;
+
+                switch (types[typeName]._g687)
+                {
+                    case _g1538.ClassType:
+                        type = "Class";
+                        break;
+
+                    case _g1538.StructType:
+                        type = "Structure";
+                        break;
+
+                    default:
+                        type = "Interface";
+                        break;
+                }
+
+                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + "End " + type);
+            }
+
+            // Namespaces are closed in reverse nesting order. The innermost, closed first, gets
+            // the deepest indent, and the last one closed gets none.
+            for (int t = 1; t <= numberOfNamespaces; t++)
+            {
+                string spaceIndent;
+
+                if (t == numberOfNamespaces)
+                    spaceIndent = "";
+                else
+                    spaceIndent = Copyright_LorriVik_g1410._g1477(numberOfNamespaces - t);
+
+                if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + "}");
+                else if (App._g36 == Copyright_LorriVik_g0.VBCode)
+                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + "End Namespace");
+            }
+
+            string extension;
+
+            if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.JavaCode)
+                extension = "java";
+            else if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+                extension = "h";
+            else
+                extension = "";
+
+            string newPath = types[typeName]._g688 + Path.DirectorySeparatorChar + typeName + "." + extension;
+
+            int tmpInt = 1;
+
+            // Duplicate file names get " - 2", " - 3" and so on. Example: "Foo.java", then "Foo -
+            // 2.java".
+            while (writtenPaths.Contains(newPath))
+            {
+                tmpInt++;
+
+                newPath = types[typeName]._g688 + Path.DirectorySeparatorChar + typeName + " - " + tmpInt.ToString() + "." + extension;
+            }
+
+            writtenPaths.Add(newPath);
+
+            _g806._g809(newPath, stringBuilder.ToString(), types[typeName]._g689);
+        }
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Renders a parameter's default value as source text for the target language. Any exception
+    /// gives the same fallback text as a null default.
+    /// </summary>
+    internal static string GetDefaultValueText(ParameterInfo parameter)
+    {
+        try
+        {
+            if (parameter.DefaultValue == null)
+                return _g2083.Copyright_LorriVik_g2160;
+
+            string typeName;
+
+            if (parameter.ParameterType.IsGenericType)
+                typeName = StripGenericArity(parameter.ParameterType.ToString().Replace('+', '.')).TrimEnd('&');
+            else
+                typeName = parameter.ParameterType.ToString().Replace('+', '.').TrimEnd('&');
+
+            // All strings need to have double quotes added.
+            if (typeName == "System.String" || typeName == "System.Char")
+                return "\"" + parameter.DefaultValue.ToString() + "\"";
+
+            // This is the placeholder value used for optional COM parameters.
+            if (parameter.DefaultValue.ToString() == "System.Reflection.Missing")
+            {
+                if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+                    return "System::Reflection::Missing.Value";
+                else if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CSharpCode)
+                    return "System.Reflection.Missing.Value";
+                else
+                    return _g2083.Copyright_LorriVik_g2160;
+            }
+
+            // All enum names need to be prefixed with their type.
+            // And true and false are written in lower case.
+
+            if (App.Copyright_LorriVik_g35 != Copyright_LorriVik_g0.JavaCode && typeName == "System.DateTime")
+            {
+                if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+                    return "System::DateTime::Parse(\"" + parameter.DefaultValue.ToString() + "\")";
+                else if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CSharpCode)
+                    return "System.DateTime.Parse(\"" + parameter.DefaultValue.ToString() + "\")";
+                else
+                    return "\"" + parameter.DefaultValue.ToString() + "\"";
+            }
+            else
+            {
+                string rtnStr = parameter.DefaultValue.ToString();
+
+                // Boolean.ToString gives "True" and "False", while the targets use lower case.
+                if (rtnStr == "True")
+                    rtnStr = "true";
+                else if (rtnStr == "False")
+                    rtnStr = "false";
+                else if (parameter.ParameterType.BaseType != null && parameter.ParameterType.BaseType.FullName == "System.Enum")
+                {
+                    if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+                        rtnStr = parameter.ParameterType.FullName.Replace('+', '.') + "::" + rtnStr;
+                    else
+                        rtnStr = parameter.ParameterType.FullName.Replace('+', '.') + "." + rtnStr;
+                }
+
+                return rtnStr;
+            }
+        } catch { return _g2083.Copyright_LorriVik_g2160; }
+
+    }
+
+    /// <summary>
+    /// Determines whether or not to bypass the assembly resolution problem messages.
+    /// </summary>
+    internal static bool BypassAssemblyResolutionDialogs
+    {
+        // The option is stored as the text "true" or "false". A missing option reads as false.
+        get { return Convert.ToBoolean(DorbevoSettings.GetOptionValue(BypassResolutionDialogsKey, "false")); }
+        set { DorbevoSettings.SetOptionValue(BypassResolutionDialogsKey, value.ToString().ToLower()); }
+    }
+    private const string BypassResolutionDialogsKey = "Bypass assembly resolution dialogs";
+
+    /// <summary>
+    /// Outputs a message to the console for each unresolved assembly.
+    /// </summary>
+    internal static void WriteUnresolvedAssemblies(List<_g1327> unresolved)
+    {
+        if (AppUI._g1738)
+        {
+            try
+            {
+                foreach (var item in unresolved)
+                {
+                    if (item._g1328.Length > 0)
+                        Console.WriteLine("The " + item._g1328 + " assembly could not be resolved.");
+                    else if (item._g1329.Length > 0)
+                        Console.WriteLine("The " + item._g1329 + " project assembly could not be resolved.");
+                }
+            }
+            catch { Console.WriteLine("Error displaying assembly resolution failure messages to console."); }
+        }
+    }
+
+    internal static HashSet<string> ObjectMemberNames { get { return _objectMemberNames; } }
+
+    internal static bool IsDictionaryTypeName(string typeName)
+    {
+        switch (typeName)
+        {
+            case "Dictionary":
+            case "System.Collections.Generic.Dictionary":
+            case "IDictionary":
+            case "System.Collections.Generic.IDictionary":
+            case "SortedDictionary":
+            case "System.Collections.Generic.SortedDictionary":
+                return true;
+
+            default:
+                return false;
+        }
+    }
+
+    /// <summary>
+    /// Returns the getter (or, for a write-only property, the setter) of a property, or null if that accessor is private or internal.
+    /// </summary>
+    internal static MethodInfo GetAccessorMethod(PropertyInfo property)
+    {
+        if (property.CanRead)
+        {
+            MethodInfo getter = property.GetGetMethod(true);
+
+            if (getter == null || IsNonPublicMethod(getter))
+                return null;
+
+            return getter;
+        }
+        else if (property.CanWrite)
+        {
+            MethodInfo setter = property.GetSetMethod(true);
+
+            if (setter == null || IsNonPublicMethod(setter))
+                return null;
+
+            return setter;
+        }
+
+        return null;
+    }
+
+    internal static BindingFlags AllMembersFlags
+    {
+        get { return BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy; }
+    }
+    internal static BindingFlags InstanceMembersFlags
+    {
+        get { return BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy; }
+    }
+    internal static BindingFlags AccessFlags
+    {
+        get { return BindingFlags.Public | BindingFlags.NonPublic; }
+    }
+
+    /// <summary>
+    /// Only checking if the nested type is private or internal/Friend.
+    /// </summary>
+    internal static bool IsNestedNonPublic(Type type)
+    {
+        return type.IsNestedPrivate || type.IsNestedAssembly;
+    }
+
+    /// <summary>
+    /// Only checking if the method is private or internal/Friend.
+    /// </summary>
+    internal static bool IsNonPublicMethod(MethodInfo method)
+    {
+        return method.IsPrivate || method.IsAssembly;
+    }
+
+    /// <summary>
+    /// Only checking if the field is private or internal/Friend.
+    /// </summary>
+    internal static bool IsNonPublicField(FieldInfo field)
+    {
+        return field.IsPrivate || field.IsAssembly;
+    }
+
+    internal static void ParseFirstInitializerType(string code, int startIndex, out string typeName, out string qualifiedTypeName, out string typeArguments)
+    {
+        typeName = "";
+        qualifiedTypeName = "";
+        typeArguments = "";
+
+        string commaSeparatedStrings = _g122._g123(code, startIndex, _g121.Curly).Trim();
+
+        if (commaSeparatedStrings.Length > 0)
+        {
+            string[] pieces = Copyright_LorriVik_g1410._g1448(commaSeparatedStrings, ',');
+
+            _g1683._g103(pieces[0].Trim(), true, out typeName, out qualifiedTypeName, out typeArguments, false);
+        }
+    }
+
+    internal static void GetTypeNameForms(Type type, out string name, out string fullName)
+    {
+        if (type.IsGenericType)
+            name = StripGenericArity(type.Name);
+        else
+            name = type.Name;
+
+        if (type.FullName == null)
+            fullName = name;
+        else if (type.IsGenericType)
+            fullName = StripGenericArity(type.FullName.Replace('+', '.'));
+        else
+            fullName = type.FullName.Replace('+', '.');
+    }
+
+    internal static void GetBaseTypeNames(Type type, out string baseName, out string baseFullName)
+    {
+        if (type.BaseType != null)
+            GetTypeNameForms(type.BaseType, out baseName, out baseFullName);
+        else
+        {
+            baseName = "";
+            baseFullName = "";
+        }
+    }
+
+    internal static bool IsFrameworkCollectionType(string typeName)
+    {
+        return _frameworkCollectionTypes.Contains(typeName);
+    }
+
+    internal static bool IsWinFormsBaseType(string baseTypeName)
+    {
+        return baseTypeName == "System.Windows.Forms.Form" ||
+            baseTypeName == "System.Windows.Forms.Control";
+    }
+
+    internal static bool ImplementsGenericEnumerable(Type type)
+    {
+        foreach (Type iface in type.GetInterfaces())
+        {
+            if (iface.IsGenericType && iface.Name == "IEnumerable`1")
+                return true;
+        }
+
+        return false;
+    }
+
+    internal static bool ImplementsGenericCollection(Type type)
+    {
+        foreach (Type iface in type.GetInterfaces())
+        {
+            if (iface.IsGenericType && iface.Name == "ICollection`1")
+                return true;
+        }
+
+        return false;
+    }
+
+    internal static bool ImplementsCollection(Type type)
+    {
+        foreach (Type iface in type.GetInterfaces())
+        {
+            if (iface.FullName != null && iface.FullName == "System.Collections.ICollection")
+                return true;
+        }
+
+        return false;
+    }
+
+    internal static bool IsKnownType(string typeName)
+    {
+        typeName = typeName.Replace("::", ".");
+
+        if (Copyright_LorriVik_g530._g67(typeName))
+            return true;
+
+        if (CoreAssemblyTypes._g67(typeName))
+            return true;
+
+        if (ReferencedAssemblyTypes._g67(typeName))
+            return true;
+
+        return false;
+    }
+
+    internal static void RegisterMemberVariables(string memberKey, string argumentList)
+    {
+        List<_g668> member = _g1944.Copyright_LorriVik_g55(memberKey);
+
+        if (member != null)
+        {
+            foreach (_g668 info in member)
+            {
+                string varName = info._g674;
+
+                // A non-negative index means the variable name is taken from that position of the
+                // call's argument list, when the list is long enough.
+                if (info.Copyright_LorriVik_g675 > -1 && argumentList.Length > 0)
+                {
+                    List<string> pieces = _g918._g938(argumentList);
+
+                    if (pieces.Count > info.Copyright_LorriVik_g675)
+                        varName = pieces[info.Copyright_LorriVik_g675];
+                }
+
+                _g757._g758(info.Copyright_LorriVik_g670, info._g671, info._g669, varName, info._g672);
+            }
+        }
+    }
+
+    /// <summary>
+    /// For an out parameter, isOut is true and isByRef is false, even though its type is by-ref. A
+    /// ref parameter gives isByRef true.
+    /// </summary>
+    internal static void GetParameterDirection(ParameterInfo parameter, out bool isByRef, out bool isOut)
+    {
+        // Out parameters always have isByRef set.
+
+        if (parameter.IsOut && !parameter.IsIn)
+        {
+            isOut = true;
+            isByRef = false;
+        }
+        else
+        {
+            isOut = false;
+            isByRef = parameter.ParameterType.IsByRef;
+        }
+    }
+
+    internal static void InsertExtraArguments(ref string code, string context, bool option, Dictionary<string, List<_g2248>> membersByName)
+    {
+        if (membersByName.Count == 0)
+            return;
+
+        // When the code has no double quotes, the search for '.' can skip checking string and char
+        // literals.
+        bool dontCheckStringOrCharLiterals = code.IndexOf('"') == -1;
+        int start = -1;
+
+        while ((start = Copyright_LorriVik_g1410._g1452(code, '.', start + 1, dontCheckStringOrCharLiterals)) > -1)
+        {
+            // A trailing '.' has nothing after it, so the scan stops.
+            if (start == code.Length - 1)
+                return;
+
+            int idx = start + 1;
+            string qualifiedMemberName = _g966._g974(code.Substring(idx));
+
+            if (qualifiedMemberName.Length == 0)
+                continue;
+
+            if (membersByName.TryGetValue(qualifiedMemberName, out List<_g2248> memInfos))
+            {
+                bool done = false;
+
+                foreach (var member in memInfos)
+                {
+                    done = false;
+
+                    int pIdx = idx - 1;
+
+                    // Only the first matching overload among the candidates is rewritten at this
+                    // position.
+                    while ((pIdx = _g1014._g1017(code, member._g669, _g1796.Global, pIdx, false, member._g2217, member._g1487, member.Copyright_LorriVik_g2225, member._g1009, out string paramsList, out string valuesList, context, out int insStart, out int endIdx, member._g1493, option, _g1013.UserCode)) > -1)
+                    {
+                        done = true;
+
+                        int parenIdx = code.IndexOf('(', pIdx);
+
+                        if (parenIdx > -1)
+                        {
+                            string argsStr = _g122._g123(code, parenIdx, _g121.Round).Trim();
+
+                            if (argsStr.Length > 0)
+                            {
+                                // The extra arguments go first. A comma is added only when the
+                                // call already had arguments.
+                                code = code.Insert(parenIdx + 1, paramsList + ", ");
+                            }
+                            else
+                            {
+                                code = code.Insert(parenIdx + 1, paramsList);
+                            }
+
+                            Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, insStart, paramsList.Length, member._g2249);
+                        }
+
+                        break;
+                    }
+
+                    if (done)
+                        break;
+                }
+            }
+
+            // Skips past the member name so that dots inside the name are not matched again.
+            start += qualifiedMemberName.Length - 1;
+        }
+    }
+
+    internal static void ConvertMarshalSizeOf(ref string code)
+    {
+        if (Copyright_LorriVik_g370._g378)
+            return;
+
+        // Without both a '.' and a '(' there can be no Marshal.SizeOf call.
+        if (code.IndexOf('.') == -1 || code.IndexOf('(') == -1)
+            return;
+
+        // A short "Marshal.SizeOf" is first expanded to the full name, so the single search below
+        // finds both forms.
+        if (_g1683._g1736("Marshal", "System.Runtime.InteropServices.Marshal"))
+            Copyright_LorriVik_g1410._g1444(ref code, "Marshal.SizeOf", "System.Runtime.InteropServices.Marshal.SizeOf", true, false, true);
+
+        int start = -1;
+
+        while ((start = Copyright_LorriVik_g1410._g1453(code, "System.Runtime.InteropServices.Marshal.SizeOf(", start + 1, false, true, false)) > -1)
+        {
+            int idx = code.IndexOf('(', start);
+            int end = _g122._g127(code, idx, _g121.Round);
+
+            if (end > -1)
+            {
+                string typeOrVarStr = _g122._g123(code, idx, end).Trim();
+
+                _g1679 type = _g1679.None;
+
+                _g1679 tmpType = _g1683._g1723(typeOrVarStr);
+
+                // The argument is first treated as a type name. If that fails, it is treated as a
+                // variable, and the variable's declared type is looked up.
+                if (tmpType != _g1679.None)
+                    type = tmpType;
+                else
+                {
+                    string varType = _g1683._g1557(typeOrVarStr, true);
+
+                    if (varType.Length > 0)
+                    {
+                        _g1679 tmpType2 = _g1683._g1723(varType);
+
+                        if (tmpType2 != _g1679.None)
+                            type = tmpType2;
+                    }
+                }
+
+                // Only unmanaged types can be used with sizeof (see
+                // https://msdn.microsoft.com/en-us/library/eahchzkf.aspx); decimal is left as a Marshal.SizeOf call.
+
+                if (type != _g1679.None && _g1683._g1714(type) && type != _g1679.Decimal || type == _g1679.Char)
+                    Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, start, 1 + end - start, "sizeof(" + typeOrVarStr + ")");
+            }
+        }
+    }
+
+    internal static void ConvertNameOf(ref string code)
+    {
+        if (code.IndexOf('(') == -1)
+            return;
+
+        int start = -1;
+
+        while ((start = Copyright_LorriVik_g1410._g1453(code, "nameof(", start + 1, false, true, false)) > -1)
+        {
+            int idx = code.IndexOf('(', start);
+            int end = _g122._g127(code, idx, _g121.Round);
+
+            if (end > -1)
+            {
+                string objExpression = _g122._g123(code, idx, end).Trim();
+
+                // Only single-argument nameof calls are rewritten, and only when nameof is not
+                // itself a declared name.
+                if (objExpression.Length > 0 && Copyright_LorriVik_g1410._g1448(objExpression, ',').Length == 1 && !_g2267._g1562("nameof"))
+                {
+                    string propertyOrVar = _g1613.Copyright_LorriVik_g1635(objExpression);
+
+                    // The call becomes a string literal, e.g. nameof(obj.Name) becomes "Name".
+                    if (propertyOrVar.Length > 0)
+                        Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, start, 1 + end - start, "\"" + propertyOrVar + "\"");
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Example: $"a {x} b {y:N2}" becomes string.Format("a {0} b {1:N2}", x, y). Escaped "{{" is
+    /// skipped.
+    /// </summary>
+    internal static void ConvertInterpolatedStrings(ref string code) // String.Format(
+    {
+        // Replace each braced expression of an interpolated string with its placeholder index, append the
+        // expressions after the closing double quote, and wrap the string in a String.Format call.
+
+        int start = -1;
+
+        while ((start = Copyright_LorriVik_g1410._g1452(code, "$\"", start + 1, false, true, false)) > -1)
+        {
+            int idx = start + 1;
+            int quoteEnd = Copyright_LorriVik_g1410._g1463(code, idx);
+
+            // An unterminated string stops all further conversion in this code.
+            if (quoteEnd == -1)
+                return;
+
+            int icIdx = -1;
+
+            List<string> usedExprs = new List<string>();
+
+            int bracketIdx = start;
+
+            // The brace search is not limited to quoteEnd, so a '{' later in the code after this
+            // string is also rewritten.
+            while ((bracketIdx = code.IndexOf('{', bracketIdx + 1)) > -1)
+            {
+                if (code[bracketIdx + 1] == '{')
+                {
+                    bracketIdx++;
+                    continue;
+                }
+
+                int endIdx = code.IndexOf('}', bracketIdx + 1);
+
+                if (endIdx == -1)
+                    return;
+
+                icIdx++;
+
+                string expressionStr = _g122._g123(code, bracketIdx, endIdx).Trim();
+
+                var pieces = Copyright_LorriVik_g1410._g1448(expressionStr, ',');
+
+                string exprInQuotes;
+                string varExpr;
+
+                if (pieces.Length == 1)
+                {
+                    var pieces2 = Copyright_LorriVik_g1410._g1448(expressionStr, ':');
+
+                    if (pieces2.Length == 1)
+                    {
+                        exprInQuotes = expressionStr;
+                        varExpr = icIdx.ToString();
+                    }
+                    else
+                    {
+                        exprInQuotes = pieces2[0].Trim();
+                        // A format or alignment suffix is kept after the index, e.g. "y:N2" gives
+                        // "1:N2".
+                        varExpr = icIdx.ToString() + expressionStr.Substring(exprInQuotes.Length).TrimStart();
+                    }
+                }
+                else
+                {
+                    exprInQuotes = pieces[0].Trim();
+
+                    varExpr = icIdx.ToString() + expressionStr.Substring(exprInQuotes.Length).TrimStart();
+                }
+
+                Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, bracketIdx + 1, endIdx - bracketIdx - 1, varExpr);
+
+                // The closing brace is found again because replacing the expression moved it.
+                endIdx = code.IndexOf('}', bracketIdx + 1);
+
+                bracketIdx = endIdx;
+
+                usedExprs.Add(exprInQuotes);
+            }
+
+            string commaList = "";
+
+            foreach (string item in usedExprs)
+                commaList += ", " + item;
+
+            // The closing quote is found again because the replacements changed the string's
+            // length.
+            quoteEnd = Copyright_LorriVik_g1410._g1463(code, idx);
+
+            // The expressions and the closing paren are appended after the quote before the prefix
+            // is inserted, so idx stays valid for the insert.
+            code = code.Insert(quoteEnd + 1, commaList + ")");
+
+            if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
+                code = code.Insert(idx, "string.Format(");
+            else
+                code = code.Insert(idx, "String.Format(");
+
+            // Removes the '$'. start still points to it because everything inserted so far lies
+            // after it.
+            code = code.Remove(start, 1);
+        }
+    }
+
+    internal static bool IsWpfProject
+    {
+        get
+        {
+            // When markup was scanned, the WPF flag comes from that scan and not from the project
+            // setting.
+            if (_g1256.Copyright_LorriVik_g1265)
+                return MarkupUsesWpf;
+
+            return Copyright_LorriVik_g1330._g1331;
+        }
+    }
+    internal static bool IsWpfBaseType(string baseTypeName)
+    {
+        return baseTypeName.Length > 0 &&
+            (baseTypeName == "Window" ||
+            baseTypeName == "System.Windows.Window" ||
+            baseTypeName == "Control" ||
+            baseTypeName == "System.Windows.Controls.Control" ||
+            baseTypeName == "ContentControl" ||
+            baseTypeName == "System.Windows.Controls.ContentControl");
+    }
+
+    internal static bool MarkupUsesWpf;
+
+    internal static void DetectWpfMarkup(string markup)
+    {
+        bool importsSystem = markup.Contains("System.");
+
+        MarkupUsesWpf = ReferencesWpf(markup, importsSystem);
+    }
+
+    /// <summary>
+    /// Determine whether the markup uses WinForms or WPF.
+    /// <br />
+    /// WPF: System.Windows
+    /// <br />
+    /// WinForms: System.Windows.Forms
+    /// </summary>
+    internal static bool ReferencesWpf(string markup, bool importsSystem)
+    {
+        if (importsSystem)
+        {
+            int start = -1;
+
+            // Any "System.Windows" that is not the start of "System.Windows.Forms" marks the
+            // markup as WPF.
+            while ((start = Copyright_LorriVik_g1410._g1453(markup, "System.Windows", start + 1, false, true, false)) > -1)
+            {
+                if (!_g1401.Copyright_LorriVik_g1405(markup.Substring(start), "System.Windows.Forms"))
+                    return true;
+            }
+        }
+
+        return false;
+    }
+
+    internal static readonly HashSet<string> SpecialMethodNames = new HashSet<string> { "Clone", "GetObject", "MemberwiseClone" };
+
+    internal const string ExtractionStatusText = "Extracting .NET Framework Type Information...";
+    internal const string ExtractionWaitText = "Please wait for the extraction of .NET Framework type information";
+
+    #endregion
+}

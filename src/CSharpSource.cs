@@ -1,0 +1,583 @@
+using System;
+using System.Collections.Generic;
+
+static class CSharpSource
+{
+	public static _g1 TargetCodeType
+	{
+		get
+		{
+			return _g1.CPlusCode;
+		}
+	}
+
+	public static _g1 SourceCodeType
+	{
+		get
+		{
+			return _g1.CSharpCode;
+		}
+	}
+
+	public static IsLanguageKeywordFunction IsKeywordFunction
+	{
+		get
+		{
+			return new IsLanguageKeywordFunction(_g969._g981);
+		}
+	}
+
+	public const string CommentPrefix = "//";
+	public const string LineCommentPrefix = "//";
+	public const string TrailingCommentPrefix = "//";
+
+	public static string DefaultCommentPrefix = "//";
+
+	public static string TargetLanguageName
+	{
+		get
+		{
+			return "C++";
+		}
+	}
+
+	public static string SourceFileExtension
+	{
+		get
+		{
+			return ".cs";
+		}
+	}
+
+	public static string ProjectFileExtension
+	{
+		get
+		{
+			return ".csproj";
+		}
+	}
+
+	public static string HeaderFileExtension
+	{
+		get
+		{
+			return ".h";
+		}
+	}
+
+	public static string SourceLanguageName
+	{
+		get
+		{
+			return "C#";
+		}
+	}
+
+	public static bool IsCaseSensitive
+	{
+		get
+		{
+			return true;
+		}
+	}
+
+	public static bool UseTargetOption
+	{
+		get
+		{
+			return _g20._g35;
+		}
+	}
+
+	public static void ParseHeader(ref string line, out string header, out string firstItem, out string firstText, out string secondText, out string thirdText, out string body, out bool firstFlag, out string fourthText, out string fifthText, out bool secondFlag)
+	{
+		var start = _g1397._g1448(line, _g2121._g2146 + _g2121._g2136, 0, false, true);
+		var arrow = _g1397._g1451(line, _g2121._g2155, start, false, true);
+
+		var open = _g1382._g1392(line, '(');
+		var afterOpen = open + 1;
+		// The header is the text between the first opening parenthesis and the arrow; the body
+		// runs from two characters past the arrow up to the matching closing parenthesis.
+		header = line.Substring(afterOpen, arrow - afterOpen).Trim();
+
+		List<string> items;
+		bool unusedFlag;
+		string unusedText;
+		List<string> unusedItems;
+		bool unusedSecondFlag;
+
+		if (_g1926._g1935(header, false, out unusedText, out firstText, out secondText, out thirdText, out items, out unusedFlag, out unusedItems, out firstFlag, out fourthText, out fifthText, out unusedSecondFlag, out secondFlag))
+		{
+			// When the header parses, firstItem takes the first item of the parsed list; otherwise
+			// it is empty.
+			firstItem = items[0];
+		}
+		else
+		{
+			firstItem = "";
+		}
+
+		var close = _g1397._g1457(line, open, _g1381.Round);
+		body = line.Substring(arrow + 2, close - (arrow + 2)).Trim();
+	}
+
+	public static bool IsValueType(string typeName)
+	{
+		// "::" is turned into "." so C++-style qualified names match the dotted names the lookups
+		// use.
+		typeName = typeName.Replace("::", ".");
+		return _g423._g77(typeName) || _g129._g131._g77(typeName) || _g129._g130._g77(typeName);
+	}
+
+	public static bool IsFrameworkType(string typeName)
+	{
+		if (_g344._g352(typeName))
+		{
+			return true;
+		}
+
+		if (_g307._g317 && _g1176._g1188(typeName))
+		{
+			return true;
+		}
+
+		typeName = typeName.Replace("::", ".");
+
+		if (_g1726._g1755(typeName))
+		{
+			return true;
+		}
+
+		if (_g1726._g1744(typeName))
+		{
+			return true;
+		}
+
+		// Label, qualified or not, is never treated as a framework type, whichever lookups would
+		// have matched it.
+		if (_g1382._g1386(typeName, "Forms.Label") || typeName == "Label")
+		{
+			return false;
+		}
+
+		if (_g129._g130._g77(typeName) || _g129._g130._g80(typeName))
+		{
+			return true;
+		}
+
+		if (_g129._g131._g77(typeName) || _g129._g131._g80(typeName))
+		{
+			return true;
+		}
+
+		if (_g423._g77(typeName) || _g423._g80(typeName))
+		{
+			return true;
+		}
+
+		return false;
+	}
+
+	/// <summary>
+	/// Framework types are excluded first, so a name is a known class only when it is not a
+	/// framework type and one of the three class lookups holds it.
+	/// </summary>
+	public static bool IsKnownClass(string typeName)
+	{
+		if (IsFrameworkType(typeName))
+		{
+			return false;
+		}
+
+		_g1664._g1692(ref typeName);
+		string shortName = _g1664._g1690(typeName);
+
+		if (_g841._g66(typeName, shortName))
+		{
+			return true;
+		}
+		if (_g129._g131._g66(typeName, shortName))
+		{
+			return true;
+		}
+		if (_g129._g130._g66(typeName, shortName))
+		{
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Lookups are tried in a fixed order and the first non-null member list wins; null means no
+	/// lookup knows the type.
+	/// </summary>
+	public static List<_g759> GetClassMembers(string typeName)
+	{
+		string shortName = _g1664._g1690(typeName);
+
+		List<_g759> members = _g841._g67(typeName, shortName);
+
+		if (members != null)
+		{ return members; }
+
+		members = _g129._g131._g67(typeName, shortName);
+
+		if (members != null)
+		{ return members; }
+
+		members = _g129._g130._g67(typeName, shortName);
+
+		if (members != null)
+		{ return members; }
+
+		return null;
+	}
+
+	public static bool IsGenericType(string typeName, int typeArgumentCount)
+	{
+		if (_g423._g429(typeName, typeArgumentCount))
+		{
+			return true;
+		}
+		else if (_g129._g130._g83(typeName))
+		{
+			return true;
+		}
+		else if (_g129._g131._g83(typeName))
+		{
+			return true;
+		}
+		return false;
+	}
+
+	public static bool IsGenericType(string typeName, int typeArgumentCount, out string fullName)
+	{
+		fullName = "";
+		if (_g423._g429(typeName, typeArgumentCount, out fullName))
+		{
+			return true;
+		}
+		else if (_g129._g130._g83(typeName, out fullName))
+		{
+			return true;
+		}
+		else if (_g129._g131._g83(typeName, out fullName))
+		{
+			return true;
+		}
+		return false;
+	}
+
+	public static bool IsInterface(string typeName)
+	{
+		if (_g2318._g88(typeName))
+		{
+			return true;
+		}
+
+		if (_g129._g130._g88(typeName))
+		{
+			return true;
+		}
+
+		if (_g129._g131._g88(typeName))
+		{
+			return true;
+		}
+
+		var shortName = _g1664._g1690(typeName.TrimEnd('`'));
+
+		// Naming-convention fallback: a short name like "IList" counts as an interface (I, then an
+		// upper-case letter, then a lower-case one), while "IO" or "IDE" do not.
+		if (shortName.Length > 2 && _g1382._g1383(shortName, 'I') && Char.IsUpper(shortName[1]) && !Char.IsUpper(shortName[2]))
+		{
+			return true;
+		}
+
+		return false;
+	}
+
+	public static string GetFrameworkTypeName(string typeName)
+	{
+		string mappedName = _g1006._g1011(typeName);
+
+		// A non-empty mapped name takes priority over both the C++ lookup and the switch.
+		if (mappedName.Length > 0)
+		{
+			return mappedName;
+		}
+
+		string result = "";
+		if (_g307._g317)
+		{
+			string cppName = _g847._g850(typeName);
+			if (cppName.Length > 0)
+			{
+				result = cppName;
+			}
+		}
+		else
+		{
+			// Keyword and framework spellings map to the same framework name; for example "uint"
+			// and "UInt32" both give "UInt32". Other names fall through with an empty result.
+			switch (typeName)
+			{
+			case "byte":
+			case "Byte":
+				result = "Byte";
+				break;
+			case "char":
+			case "Char":
+				result = "Char";
+				break;
+			case "decimal":
+			case "Decimal":
+				result = "Decimal";
+				break;
+			case "long":
+			case "Int64":
+				result = "Int64";
+				break;
+			case "object":
+			case "Object":
+				result = "Object";
+				break;
+			case "sbyte":
+			case "SByte":
+				result = "SByte";
+				break;
+			case "string":
+			case "String":
+				result = "String";
+				break;
+			case "uint":
+			case "UInt32":
+				result = "UInt32";
+				break;
+			case "ulong":
+			case "UInt64":
+				result = "UInt64";
+				break;
+			case "ushort":
+			case "UInt16":
+				result = "UInt16";
+				break;
+			}
+		}
+		if (result.Length == 0)
+		{
+			if (_g2318._g1607(typeName))
+			{
+				bool found;
+				var moduleName = _g178._g175(typeName, true, out found);
+				if (found && moduleName.Length > 0)
+				{
+					// A name found in a module is qualified with "::", for example module "M" and
+					// type "T" give "M::T".
+					result = moduleName + "::" + typeName;
+				}
+				else
+				{
+					result = typeName;
+				}
+			}
+			else
+			{
+				result = typeName;
+			}
+		}
+		return result;
+	}
+
+	public static string ConvertTypeArguments(string typeArguments)
+	{
+		// Text not starting with '<' is returned unchanged; otherwise each comma-separated
+		// argument is converted and rejoined with ", ".
+		if (!_g1382._g1383(typeArguments, '<'))
+		{
+			return typeArguments;
+		}
+		var arguments = _g1397._g1446(_g1397._g1488(typeArguments, 0, _g1381.Angle).Trim(), ',');
+		string converted = "";
+
+		for (int i = 0; i < arguments.Length; i++)
+		{
+			if (i > 0)
+			{
+				converted += ", ";
+			}
+			converted += _g178._g229(arguments[i]);
+		}
+
+		return '<' + converted + '>';
+	}
+
+	public static bool IsSpecialType(string typeName, out bool isQualified)
+	{
+		bool knownQualified;
+		Boolean isKnown = _g2318._g99(typeName, out knownQualified);
+
+		bool frameworkQualified, isFrameworkType;
+		if (isKnown)
+		{
+			isFrameworkType = false;
+			frameworkQualified = false;
+		}
+
+		else
+		{
+			isFrameworkType = _g129._g130._g99(typeName, out frameworkQualified) || _g129._g131._g99(typeName, out frameworkQualified);
+		}
+
+		// True when either lookup reports the name as qualified; the framework result is checked
+		// only when the first lookup did not know the type.
+		isQualified = frameworkQualified ? true : knownQualified;
+
+		if (isFrameworkType)
+		{
+			return true;
+		}
+
+		return isKnown;
+	}
+
+	public static bool IsStaticClass(string typeName)
+	{
+		return _g129._g131._g126(typeName) || _g129._g130._g126(typeName);
+	}
+
+	public static bool IsStructure(string typeName)
+	{
+		return _g129._g131._g97(typeName) || _g129._g130._g97(typeName);
+	}
+
+	public static bool IsDelegate(string typeName)
+	{
+		return _g129._g131._g98(typeName) || _g129._g130._g98(typeName);
+	}
+
+	public static bool IsAbstractClass(string typeName)
+	{
+		return _g129._g131._g95(typeName) || _g129._g130._g95(typeName);
+	}
+
+	public static bool IsSealedClass(string typeName)
+	{
+		return _g129._g131._g96(typeName) || _g129._g130._g96(typeName);
+	}
+
+	public static void ParseVariable(string line, out string name, out int namePosition, out bool hasType, out string typeName, out string remainder)
+	{
+		remainder = "";
+		name = _g367._g384(line);
+		int equalsPosition = _g1397._g1448(line, '=', 0);
+		// With an initializer, the name is searched backwards from the '='; without one, from the
+		// end of the line.
+		if (equalsPosition > -1)
+		{
+			namePosition = _g1397._g1447(line, name, equalsPosition, false, true);
+		}
+		else
+		{
+			namePosition = _g1397._g1447(line, name, line.Length - 1, false, true);
+		}
+
+		hasType = _g1397._g1427(line, namePosition);
+		if (hasType)
+		{
+			// The type is taken from the text up to the end of the name, and the name position
+			// then moves back to where the type starts.
+			typeName = _g1397._g1486(line.Substring(0, namePosition + name.Length));
+			namePosition = _g1397._g1447(line, typeName, namePosition + name.Length - 1, false, true);
+		}
+		else
+		{
+			typeName = "";
+		}
+
+		var spacePosition = _g1397._g1447(line, " ", namePosition, false, true);
+
+		if (spacePosition > -1)
+		{
+			remainder = _g1664._g1710(line, spacePosition, false);
+		}
+	}
+
+	public static string GetDefaultValue(string typeName, string typeArguments)
+	{
+		if (_g1726._g1740(typeName))
+		{
+			return "0";
+		}
+		// In this mode only a few primitive types get their own default; every other type gets
+		// either the configured default text or "0".
+		if (_g307._g317)
+		{
+			switch (typeName)
+			{
+			case "std::wstring":
+				return "\"\"";
+			case "bool":
+				return "false";
+			case "wchar_t":
+				return "'\\0'";
+			case "double":
+			case "float":
+				return "0";
+			}
+			if (_g256._g271)
+			{
+				return _g2121._g2164;
+			}
+			return "0";
+		}
+		switch (typeName)
+		{
+		case "String":
+		case "System.String":
+			return "nullptr";
+		case "bool":
+		case "System.Boolean":
+			return "false";
+		case "double":
+		case "System.Double":
+			return "0";
+		case "Object":
+		case "System.Object":
+			return "nullptr";
+		case "Decimal":
+		case "System.Decimal":
+			return "0";
+		case "float":
+		case "System.Single":
+			return "0";
+		case "Char":
+		case "System.Char":
+			return "'\\0'";
+		case "DateTime":
+		case "System.DateTime":
+			return "DateTime::MinValue";
+		case "IntPtr":
+		case "System.IntPtr":
+		case "UIntPtr":
+		case "System.UIntPtr":
+			// Pointer-sized types default to a new instance, with "." turned into "::", for
+			// example "System.IntPtr" becomes "new System::IntPtr()".
+			return "new " + typeName.Replace(".", "::") + "()";
+		default:
+			// Nullable is excluded, so it falls through to the value-type check and the nullptr
+			// default instead of being constructed.
+			if (_g791._g80(typeName) && typeName != "Nullable")
+			{
+				return "new " + typeName.Replace(".", "::") + typeArguments.Replace(".", "::") + "()";
+			}
+			break;
+		}
+		if (IsValueType(typeName))
+		{
+			return "0";
+		}
+
+		return "nullptr";
+	}
+}

@@ -1,0 +1,11 @@
+namespace CSharpToVBConverter.Entity.Enums
+{
+    /// <summary>
+    /// Which code the display shows.
+    /// </summary>
+    internal enum CodeDisplayMode
+    {
+        OriginalCode, // Original code.
+        ConvertedCode // Converted code.
+    }
+}

@@ -1,0 +1,1179 @@
+using System;
+using System.Collections.Generic;
+
+internal static class CodeDetails
+{
+    internal static Dictionary<string, int> ConversionCounters = new Dictionary<string, int>();
+
+    private static Dictionary<string, List<string>> typesByScope = new Dictionary<string, List<string>>();
+
+    private static HashSet<string> enumNames = new HashSet<string>(); // Holds fully qualified names
+
+    private static Dictionary<string, _g1679> enumTypes = new Dictionary<string, _g1679>();
+
+    private static Dictionary<string, List<string>> nestedEnumNames = new Dictionary<string, List<string>>();
+
+    private static Dictionary<string, Dictionary<string, _g1679>> nestedEnumTypes = new Dictionary<string, Dictionary<string, _g1679>>();
+
+    private static HashSet<string> flagsEnumNames = new HashSet<string>();
+
+    private static Dictionary<string, List<_g2261>> delegatesByQualifier = new Dictionary<string, List<_g2261>>();
+
+    private static Dictionary<string, List<_g2261>> delegatesByScope = new Dictionary<string, List<_g2261>>();
+
+    private static Dictionary<string, List<string>> shortHandPropertiesByScope = new Dictionary<string, List<string>>();
+
+    private static Dictionary<string, List<string>> usedAliasesByFile = new Dictionary<string, List<string>>();
+
+    internal static HashSet<string> EnumNames
+    {
+        get
+        {
+            return enumNames;
+        }
+    }
+
+    internal static Dictionary<string, List<string>> NestedEnumNames
+    {
+        get
+        {
+            return nestedEnumNames;
+        }
+    }
+
+    /// <summary>
+    /// Resets every table so a new conversion does not see types from the previous one.
+    /// </summary>
+    internal static void Clear()
+    {
+        ConversionCounters.Clear();
+        typesByScope.Clear();
+        enumNames.Clear();
+        nestedEnumNames.Clear();
+        nestedEnumTypes.Clear();
+        flagsEnumNames.Clear();
+        enumTypes.Clear();
+
+        delegatesByQualifier.Clear();
+        delegatesByScope.Clear();
+
+        shortHandPropertiesByScope.Clear();
+        usedAliasesByFile.Clear();
+    }
+
+    private static void AddScopedType(string name)
+    {
+        var scope = _g1256._g1306;
+        if (!typesByScope.ContainsKey(scope))
+        {
+            typesByScope.Add(scope, new List<string>());
+        }
+        typesByScope[scope].Add(name);
+    }
+
+    internal static bool TryGetScopedTypes(string name, out List<string> types)
+    {
+        types = _g1683._g1734<List<string>>(name, typesByScope);
+
+        return types != null;
+    }
+
+    /// <summary>
+    /// Delegates declared in the current scope are searched before those grouped by the name's
+    /// qualifier.
+    /// </summary>
+    private static _g2261 FindDelegate(string name, int index)
+    {
+        var qualifier = _g1613.Copyright_LorriVik_g1635(name);
+
+        if (delegatesByScope.Count > 0)
+        {
+            var scope = _g1256._g1306;
+            if (delegatesByScope.ContainsKey(scope))
+            {
+                var found = _g1683._g1734<_g2261>(name, index, delegatesByScope[scope]);
+               
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+        }
+
+
+        if (delegatesByQualifier.ContainsKey(qualifier))
+        {
+            var found = _g1683._g1734<_g2261>(name, index, delegatesByQualifier[qualifier]);
+            
+            if (found != null)
+            {
+                return found;
+            }
+        }
+
+        return null;
+    }
+
+    internal static bool IsDelegate(string name, int index)
+    {
+        string delegateValue;
+        return IsDelegate(name, index, out delegateValue);
+    }
+
+    internal static bool IsDelegate(string name, int index, out string delegateValue)
+    {
+        var found = FindDelegate(name, index);
+        if (found != null)
+        {
+            delegateValue = found.Copyright_LorriVik_g1495;
+            return true;
+        }
+
+        delegateValue = "";
+        return false;
+    }
+
+    internal static _g2261 GetDelegate(string name, int index)
+    {
+        return FindDelegate(name, index);
+    }
+
+    internal static string GetDelegateText(string name, int index)
+    {
+        var found = FindDelegate(name, index);
+        if (found != null)
+        {
+            return found._g2263;
+        }
+
+        return "";
+    }
+
+    /// <summary>
+    /// Adds an enum under its fully qualified name, "Outer.Color" in scope "Outer"; a name already
+    /// present keeps its first underlying type and flags state.
+    /// </summary>
+    private static void AddEnum(string name, _g1679 type, bool isFlags)
+    {
+        var scope = _g1256._g1306;
+        String FullyQualifiedName;
+        if (scope.Length > 0)
+            FullyQualifiedName = scope + "." + name;
+        else
+            FullyQualifiedName = name;
+
+        if (!enumNames.Contains(FullyQualifiedName))
+        {
+            enumNames.Add(FullyQualifiedName);
+
+            if (!enumTypes.ContainsKey(FullyQualifiedName))
+            {
+                enumTypes.Add(FullyQualifiedName, type);
+            }
+
+            if (isFlags)
+            {
+                flagsEnumNames.Add(FullyQualifiedName);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Nested enums are keyed by the current scope; unlike AddEnum, a repeated name is appended to
+    /// the name list again while the type map keeps the first entry.
+    /// </summary>
+    private static void AddNestedEnum(string name, _g1679 type, bool isFlags)
+    {
+        var scope = _g1256._g1306;
+        if (!nestedEnumNames.ContainsKey(scope))
+        {
+            nestedEnumNames.Add(scope, new List<string>());
+        }
+        nestedEnumNames[scope].Add(name);
+
+        if (!nestedEnumTypes.ContainsKey(scope))
+        {
+            nestedEnumTypes.Add(scope, new Dictionary<string, _g1679>());
+        }
+        if (!nestedEnumTypes[scope].ContainsKey(name))
+        {
+            nestedEnumTypes[scope].Add(name, type);
+        }
+    }
+
+    /// <summary>
+    /// Enums nested in the current scope take precedence over those found by fully qualified
+    /// lookup.
+    /// </summary>
+    internal static _g1679 GetEnumUnderlyingType(string name)
+    {
+        if (nestedEnumTypes.Count > 0)
+        {
+            var scope = _g1256._g1306;
+            if (nestedEnumTypes.ContainsKey(scope))
+            {
+                foreach (KeyValuePair<string, _g1679> kvp in nestedEnumTypes[scope])
+                {
+                    if (kvp.Key == name)
+                    {
+                        return kvp.Value;
+                    }
+                }
+            }
+        }
+
+        return _g1683._g1734<_g1679>(name, enumTypes);
+    }
+
+    internal static bool IsStruct(string name)
+    {
+        if (!_g966.Copyright_LorriVik_g970(name))
+        {
+            return false;
+        }
+
+        Copyright_LorriVik_g2255 typeInfo;
+        return _g1539._g1551(name, out typeInfo) && typeInfo._g2258 == _g1538.StructType;
+    }
+
+    internal static bool IsEnum(string name)
+    {
+        if (!_g966.Copyright_LorriVik_g970(name))
+        {
+            return false;
+        }
+
+        Copyright_LorriVik_g2255 typeInfo;
+        return _g1539._g1551(name, out typeInfo) && typeInfo._g2258 == _g1538.EnumType;
+    }
+
+    /// <summary>
+    /// An exact name match is tried first; otherwise each flags enum name is compared with the
+    /// helper's looser match.
+    /// </summary>
+    internal static bool IsFlagsEnum(string name)
+    {
+        if (!_g966.Copyright_LorriVik_g970(name))
+        {
+            return false;
+        }
+
+        if (flagsEnumNames.Contains(name))
+            return true;
+
+        foreach (string flagsEnumName in flagsEnumNames)
+        {
+            if (_g1683._g1736(name, flagsEnumName))
+                return true;
+        }
+
+        return false;
+    }
+
+    internal static bool ContainsAnyIdentifier(string line, List<_g2216> identifiers)
+    {
+        for (var index = 0; index < identifiers.Count; index++)
+        {
+            if (Copyright_LorriVik_g1410._g1453(line, identifiers[index]._g669, 0, false, true, false) > -1) { return true; }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Adds each identifier found in the line once; identifiers already in the result list are not
+    /// added again.
+    /// </summary>
+    internal static void AddContainedIdentifiers(string line, List<_g2216> identifiers, List<_g2216> found)
+    {
+        for (var index = 0; index < identifiers.Count; index++)
+        {
+            if (Copyright_LorriVik_g1410._g1453(line, identifiers[index]._g669, 0, false, true, false) > -1 && !found.Contains(identifiers[index]) ) { found.Add(identifiers[index]); }
+        }
+    }
+
+    internal static void AcquireCodeDetailsPass(List<string> lines, _g1359 pass, bool insideMethod, string fileName, string sourcePath)
+    {
+        var startTicks = Environment.TickCount;
+        _g1256._g1271();
+        _g1256._g1269 = true;
+        var typeStack = new Stack<TypeBraceInfo>();
+        var inMethod = insideMethod;
+        // When the lines come from inside a method body, the method brace depth starts at one so
+        // the method's own closing brace brings it to zero and ends method mode.
+        var Curly = inMethod ? 1 : 0;
+        var imports = new Dictionary<string, string>();
+        var aliases = new Dictionary<string, string>();
+
+        var inEnum = false;
+        var enumName = "";
+        var namespaceStack = new Stack<NamespaceBraceInfo>();
+
+        var inInterface = false;
+        var interfaceCurly = 0;
+        var interfaceName = "";
+        var fullyQualifiedInterfaceName = "";
+        var interfaceLines = new List<string>();
+
+        _g1079._g1086 = true;
+        _g613.Copyright_LorriVik_g415();
+
+        var directives = new Copyright_LorriVik_g1315();
+        try
+        {
+            for (var index = 0; index < lines.Count; index++)
+            {
+                // The pass stops early when the application reports cancellation; the finally
+                // block still resets the shared flags and logs the timing.
+                if (!AppUI._g1738 && App._g18) { return; }
+
+                var Line = lines[index];
+                var self = Line.TrimEnd('\r');
+                // Each line is processed in its own try block with an empty catch, so a line that
+                // fails to parse is skipped and the pass continues with the next one.
+                try
+                {
+                    if (self == "ignore") { continue; }
+
+                    _g659._g666(self, "AcquireCodeDetailsPass(" + pass.ToString() + ")", fileName, false);
+                    if (self.Trim().Length == 0 || _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g1944._g1947)) { continue; }
+                    _g141.Copyright_LorriVik_g45();
+
+                    string lineComment;
+                    _g1613._g1638(ref self, out lineComment);
+                    _g1079._g1099 = self;
+
+                    var clean = self.Trim();
+                    // Lines made only of closing parentheses and semicolons, such as ");" left
+                    // over from a multi-line call, carry nothing to record.
+                    if (clean.Trim(')', ';').Length == 0) { continue; }
+
+                    var isEnumFlags = false;
+                    // The Flags check must run before the attribute is stripped from the line,
+                    // because the enum header on the following text no longer shows it; the result
+                    // is only consumed by the EnumHeader case.
+                    if (_g1401._g1403(clean, '['))
+                    {
+                        isEnumFlags = Copyright_LorriVik_g1410._g1453(clean, "Flags", 0, false, true, false) > -1 ||
+                                      Copyright_LorriVik_g1410._g1453(clean, "FlagsAttribute", 0, false, true, false) > -1;
+                        _g564.Copyright_LorriVik_g570(ref self);
+                        clean = self.Trim();
+
+                        // A line that held nothing but an attribute is finished once the attribute
+                        // is removed.
+                        if (clean.Length == 0) { continue; }
+                    }
+                    else if (_g1401._g1403(clean, '#'))
+                    {
+                        directives.Copyright_LorriVik_g1325(self);
+                        continue;
+                    }
+
+                    if (clean == "{")
+                    {
+                        // An opening brace on its own line is counted by every active tracker at
+                        // once (type, method, interface, namespace), because each closing brace is
+                        // later decremented against all of them.
+                        if (typeStack.Count > 0) { typeStack.Peek().OpenBraces++; }
+                        if (inMethod) { Curly++; }
+                        if (inInterface) { interfaceCurly++; }
+                        if (namespaceStack.Count > 0) { namespaceStack.Peek().OpenBraces++; }
+                        continue;
+                    }
+                    else if (_g564._g573(clean))
+                    {
+                        // Any closing brace ends enum mode, since enum members never contain
+                        // nested braces.
+                        if (inEnum) { inEnum = false; enumName = ""; }
+
+                        if (typeStack.Count > 0)
+                        {
+                            // A type's brace counter is decremented before the method and
+                            // interface counters, so a closing brace that ends a class also pops
+                            // its scope; every open counter is decremented for the same brace,
+                            // mirroring the opening branch.
+                            if (--typeStack.Peek().OpenBraces == 0)
+                            {
+                                typeStack.Pop();
+                                _g1256.Copyright_LorriVik_g1295();
+                            }
+                        }
+
+                        if (inMethod)
+                        {
+                            if (--Curly == 0)
+                            { inMethod = false; }
+                        }
+
+                        if (inInterface)
+                        {
+                            if (--interfaceCurly == 0)
+                            {
+                                inInterface = false;
+
+                                interfaceName = "";
+                                _g1256.Copyright_LorriVik_g1295();
+                                fullyQualifiedInterfaceName = "";
+                                interfaceLines.Clear();
+                            }
+                        }
+
+                        // Namespace braces are only unwound while the scope reports an open
+                        // namespace, so a stray closing brace outside any namespace does not touch
+                        // the empty namespace stack.
+                        if (_g1256._g1296 > 0)
+                        {
+                            if (--namespaceStack.Peek().OpenBraces == 0)
+                            {
+                                _g1256._g1298();
+                                namespaceStack.Pop();
+                            }
+                        }
+
+                        continue;
+                    }
+
+                    _g1539._g1544(ref self, imports);
+                    _g1539._g1544(ref self, aliases);
+
+                    _g1113._g1117(ref self, lines, index, ref lineComment);
+
+                    // Inside an enum body, member lines are recorded only on the Members pass and
+                    // every enum line is then skipped, so enum members are never classified as
+                    // fields or methods.
+                    if (inEnum)
+                    {
+                        if (pass == _g1359.Members && enumName.Length > 0 && self.Trim().Length > 0 && self.Trim() != "{")
+                        {
+                            bool insideString;
+                            _g1113._g1118(ref self, out insideString);
+
+                            // Trailing commas and spaces are trimmed first so a member list such
+                            // as "A = 1, B," splits into "A = 1" and "B" without an empty last
+                            // entry.
+                            foreach (var member in Copyright_LorriVik_g1410._g1448(self.TrimEnd(',', ' '), ','))
+                            {
+                                var enumMember = member.Trim();
+                                if (_g1401._g1403(enumMember, '['))
+                                {
+                                    string attribute;
+                                    _g1901._g1902(ref enumMember, out attribute);
+                                }
+
+                                string qualifiedEnumName;
+                                if (_g1256._g1306.Length > 0)
+                                {
+                                    qualifiedEnumName = _g1256._g1306 + "." + enumName;
+                                }
+                                else
+                                {
+                                    qualifiedEnumName = enumName;
+                                }
+
+                                // Only the name before '=' is registered; for "Red = 2" the member
+                                // recorded is "Red".
+                                var equalsIndex = enumMember.IndexOf('=');
+                                var memberName = equalsIndex > -1 ? enumMember.Substring(0, equalsIndex).Trim() : enumMember;
+                                _g2267._g2269(memberName, qualifiedEnumName);
+                            }
+                        }
+                        continue;
+                    }
+
+                    var isMethodHeader = false;
+                    var isEventDeclaration = false;
+                    // Inside an interface every line is either an event or treated as a method
+                    // header; on the variables pass they are registered against the interface and
+                    // the rest of the loop is skipped.
+                    if (inInterface)
+                    {
+                        if (_g471.Copyright_LorriVik_g480(self))
+                        {
+                            isEventDeclaration = true;
+                            if (pass == _g1359.Any_Variables_and_Package_variables)
+                            {
+                                _g2267._g2279(self, fullyQualifiedInterfaceName, interfaceLines.Count);
+                                continue;
+                            }
+                        }
+                        else
+                        {
+                            isMethodHeader = true;
+                            if (pass == _g1359.Any_Variables_and_Package_variables)
+                            {
+                                if (!_g471._g484(self) && !_g471._g483(self))
+                                {
+                                    _g1256._g1274(self);
+                                    _g2267._g2278(ref self, fullyQualifiedInterfaceName, interfaceLines);
+                                    _g1256.Copyright_LorriVik_g1275();
+                                }
+                                continue;
+                            }
+                        }
+
+                        if (pass == _g1359.Members)
+                        {
+                            RecordUsedAliases(self, aliases, fileName);
+                        }
+                    }
+
+                    var isExpressionBodied = false;
+                    var isMultiLineStatement = false;
+                    Copyright_LorriVik_g470 kind;
+                    // Lines inside a method body are never classified as declarations, so local
+                    // variables are not recorded as members.
+                    if (inMethod)
+                    {
+                        kind = Copyright_LorriVik_g470.Other;
+                    }
+                    else if (isMethodHeader)
+                    {
+                        kind = Copyright_LorriVik_g470.MethodHeader;
+                    }
+                    else if (isEventDeclaration)
+                    {
+                        kind = Copyright_LorriVik_g470.EventDeclaration;
+                    }
+                    else
+                    {
+                        isMultiLineStatement = _g564._g572(self, lines, index);
+
+                        isExpressionBodied = isMultiLineStatement && _g1401._g1406(self, "=>");
+
+                        // An expression-bodied member spanning several lines is treated as
+                        // entering a body so its continuation lines are skipped as method content;
+                        // depth restarts at zero for the braces that follow.
+                        if (isExpressionBodied)
+                        {
+                            kind = _g471.Copyright_LorriVik_g480(self) ? Copyright_LorriVik_g470.EventDeclaration : Copyright_LorriVik_g470.FieldDeclaration;
+                            inMethod = true;
+                            Curly = 0;
+                        }
+                        else
+                        {
+                            kind = _g471._g474(self, isMultiLineStatement, _g1256._g1299());
+
+                            if (kind == Copyright_LorriVik_g470.ShortHandProperty && Copyright_LorriVik_g370._g377)
+                            {
+                                // When a short-hand property has neither a private setter nor a
+                                // private getter it is rewritten in place, which may change the
+                                // kind handled by the switch below.
+                                if (_g314.Copyright_LorriVik_g325 && _g1401._g1408(self, "private set") == -1  &&
+                                    _g1401._g1408(self, "private get") == -1)
+                                {
+                                    _g463._g464(ref self, ref kind, null);
+                                }
+                                else if (pass == _g1359.Members)
+                                {
+                                    // Properties are recorded per scope only when a scope exists;
+                                    // at file level nothing is stored.
+                                    if (_g1256._g1306.Length > 0)
+                                    {
+                                        if (!shortHandPropertiesByScope.ContainsKey(_g1256._g1306)) { shortHandPropertiesByScope.Add(_g1256._g1306, new List<string>()); }
+                                        shortHandPropertiesByScope[_g1256._g1306].Add(_g1944._g1948(self));
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    switch (kind)
+                    {
+                        case Copyright_LorriVik_g470.ShortHandProperty:
+                            if (pass == _g1359.Members)
+                            {
+                                _g2267._g2276(self, lines, index);
+                            }
+                            break;
+                        case Copyright_LorriVik_g470.DelegateDeclaration:
+                            var delegateName = _g471._g499(self);
+                            if (delegateName.Length > 0 && pass == _g1359.Any_Variables_and_Package_variables)
+                            {
+                                if (_g1256.Copyright_LorriVik_g1265) { _g1808._g1823(delegateName); }
+
+                                _g1256._g1274(self);
+                                _g2267._g2277(self, delegateName, typeStack, fileName, sourcePath, delegatesByScope, delegatesByQualifier);
+                                _g1256.Copyright_LorriVik_g1275();
+                            }
+                            break;
+                        case Copyright_LorriVik_g470.AbstractMethodHeader:
+                        case Copyright_LorriVik_g470.MethodHeader:
+                            // Headers for which these checks hold are normalised but never enter
+                            // method mode and record nothing.
+                            if (_g471._g483(self) || _g471._g484(self))
+                            {
+                                if (kind == Copyright_LorriVik_g470.MethodHeader)
+                                {
+                                    if (isMultiLineStatement)
+                                    {
+                                        _g564._g568(ref self, lines, index);
+                                    }
+                                    else
+                                    {
+                                        self = _g1613._g1629(self);
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                _g1256._g1274(self);
+
+                                // Interface method headers have no body, so method mode is not
+                                // entered for them.
+                                if (kind == Copyright_LorriVik_g470.MethodHeader && !inInterface)
+                                {
+                                    inMethod = true;
+                                    Curly = 0;
+                                }
+
+                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                {
+                                    var returnDataTypeExpression = _g471._g512(self);
+
+                                    if (!_g471._g492(self) && _g471._g487(self))
+                                    {
+                                        var closingBracket = self.LastIndexOf(']');
+                                        if (closingBracket > -1)
+                                        {
+                                            var openingBracket = _g122._g128(self, closingBracket, _g121.Square);
+                                            if (openingBracket > -1)
+                                            {
+                                                int attribute_start_index, attribute_end_index;
+                                                _g471._g506(self, true, out attribute_start_index, out attribute_end_index);
+                                                string attributeString = _g471._g509(self);
+                                                _g757._g758(attribute_start_index, attribute_end_index, returnDataTypeExpression, attributeString, false);
+                                            }
+                                        }
+                                    }
+
+                                    var isStatic = Copyright_LorriVik_g1410._g1453(self, _g2083._g2144, 0, false, true, false) > -1;
+                                    if (isStatic)
+                                    {
+                                        // A static method whose return expression equals the
+                                        // current type name is treated as a static constructor and
+                                        // is skipped.
+                                        var isConstructor = returnDataTypeExpression == _g1256._g1299();
+                                        if (!isConstructor)
+                                        {
+                                            if (Copyright_LorriVik_g370._g377 && _g471._g489(self))
+                                            {
+                                                var currentType = _g1539._g1547;
+                                                if (currentType != null)
+                                                {
+                                                    var parameterEnd = _g471._g504(self);
+                                                    if (parameterEnd > -1)
+                                                    {
+                                                        var keywordIndex = Copyright_LorriVik_g1410._g1453(self, _g2083._g2129, 0, false, true, false);
+                                                        if (keywordIndex > -1)
+                                                        {
+                                                            // The extended type is the text between the keyword
+                                                            // and the end of the parameter, e.g. for "(this Foo
+                                                            // x)" style headers the substring after the keyword
+                                                            // up to the recorded end index.
+                                                            var typeStart = keywordIndex + _g2083._g2129.Length;
+                                                            var extendedType = self.Substring(typeStart, parameterEnd - typeStart).Trim();
+                                                            if (!_g966.Copyright_LorriVik_g970(extendedType))
+                                                            {
+                                                                if (currentType.Copyright_LorriVik_g2185 == null)
+                                                                    currentType.Copyright_LorriVik_g2185 = new List<string>();
+                                                                currentType.Copyright_LorriVik_g2185.Add(extendedType);
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+
+                                            var startsWithModifier = _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g2083._g2134);
+
+                                            var attributeString2 = _g471._g509(self);
+                                            int attribute_start_index2, attribute_end_index2;
+                                            _g471._g506(self, false, out attribute_start_index2, out attribute_end_index2);
+                                            _g1379._g1382(returnDataTypeExpression, _g1256._g1306, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, _g1401._g1404(attributeString2, ']'));
+                                        }
+                                    }
+                                }
+                                else if (pass == _g1359.Members)
+                                {
+                                    RecordUsedAliases(self, aliases, fileName);
+                                    _g2267.Copyright_LorriVik_g2275(self, inInterface, interfaceName, lines, index, kind);
+                                }
+
+                                _g1256.Copyright_LorriVik_g1275();
+                            }
+                            break;
+                        case Copyright_LorriVik_g470.ClassHeader:
+                            var className = _g471.Copyright_LorriVik_g495(self);
+                            List<string> classGenericParameters; Dictionary<string, List<string>> classGenericConstraints;
+                            _g918._g946(self, out classGenericParameters, out classGenericConstraints);
+                            if (className.Length > 0 && pass == _g1359.Any_Variables_and_Package_variables)
+                            {
+                                _g221._g257(_g1256._g1304, _g1256.Copyright_LorriVik_g1300, className, fileName, sourcePath, false, classGenericParameters);
+                                RecordUsedAliases(self, aliases, fileName);
+                            }
+
+                            // Only types declared inside an enclosing scope are added to the
+                            // scoped list.
+                            if (pass == _g1359.Any_Variables_and_Package_variables && _g1256.Copyright_LorriVik_g1300.Length > 0)
+                            {
+                                AddScopedType(className);
+                            }
+
+                            // The type brace tracker is pushed even when no name was found, so the
+                            // matching closing brace still pops it and restores the scope.
+                            typeStack.Push(new TypeBraceInfo());
+                            _g1256._g1289(className, classGenericParameters, classGenericConstraints);
+
+                            string LHS, RHS;
+                            List<_g1799> baseTypes;
+                            List<string> typeArguments, interfaceNames;
+                            _g471._g516(self, _g1538.ClassType, out LHS, out baseTypes, out RHS, out typeArguments, out interfaceNames);
+                            if (className.Length > 0)
+                            {
+                                if (interfaceNames != null)
+                                {
+                                    var temp = new List<string>();
+                                    foreach (var iface in interfaceNames)
+                                    {
+                                        temp.Add(iface);
+                                    }
+                                    _g1256._g1292(temp);
+                                }
+
+                                if (LHS.Length > 0)
+                                {
+                                    int generic_index = _g918._g928(RHS);
+
+                                    _g1256._g1291(LHS, generic_index);
+                                    var baseQualifier = _g1613.Copyright_LorriVik_g1635(LHS);
+                                    // Each pass handles the base type differently; failures while
+                                    // resolving base members are swallowed so one unresolved base
+                                    // does not stop the pass.
+                                    if (pass == _g1359.UserBaseClassMembers)
+                                    {
+                                        try
+                                        {
+                                            _g2267._g1607(LHS, baseQualifier, RHS);
+                                        }
+                                        catch
+                                        { 
+                                        }
+                                    }
+                                    else if (pass == _g1359.Any_Variables_and_Package_variables)
+                                    {
+                                        try
+                                        {
+                                            _g1256._g1267 = typeArguments;
+                                            Copyright_LorriVik_g695._g697._g102(LHS, baseQualifier, className, generic_index);
+                                            Copyright_LorriVik_g695._g696._g102(LHS, baseQualifier, className, generic_index);
+                                        }
+                                        catch
+                                        { 
+                                        }
+                                    }
+                                    else if (pass == _g1359.BaseClasses && LHS.Length > 0)
+                                    {
+                                        var baseClassInfo = _g1539._g1547;
+                                        if (baseClassInfo != null && baseClassInfo._g2258 == _g1538.ClassType)
+                                        {
+                                            Copyright_LorriVik_g695._g741(LHS, RHS);
+                                            _g1379.Copyright_LorriVik_g1380(_g1256._g1306, LHS);
+                                        }
+                                    }
+                                }
+
+                                var scope = _g1256._g1306;
+                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                {
+                                    if (_g1256.Copyright_LorriVik_g1265) 
+                                    { 
+                                        _g1808._g1823(className);
+                                    }
+                                    var classStartsWithModifier = _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g2083._g2134);
+                                    _g1379._g1381(scope, classStartsWithModifier);
+                                    var classInfo = _g1539._g1547;
+                                    // Type info is created only if none exists for the current
+                                    // scope, so repeated passes do not replace it.
+                                    if (classInfo == null)
+                                    {
+                                        classInfo = new Copyright_LorriVik_g2255(className, scope, _g1538.ClassType, _g918._g939(self));
+                                        _g1539._g1158(className, classInfo);
+                                    }
+
+                                    _g613.Copyright_LorriVik_g620(_g1256._g1304, className, "");
+                                }
+                                else if (pass == _g1359.BaseClasses)
+                                {
+                                    var derivedClassInfo = _g1539._g1547;
+                                    if (derivedClassInfo != null)
+                                    {
+                                        derivedClassInfo._g2257 = baseTypes;
+
+                                        if (LHS.Length > 0)
+                                        {
+                                            string RHSFullyQualified;
+                                            // The base name is qualified with the number of
+                                            // generic arguments, zero when the base is not
+                                            // generic.
+                                            if (typeArguments != null)
+                                            {
+                                                RHSFullyQualified = _g1683._g1733(LHS, typeArguments.Count);
+                                            }
+                                            else
+                                            {
+                                                RHSFullyQualified = _g1683._g1733(LHS, 0);
+                                            }
+                                            derivedClassInfo._g2256 = new _g1799(_g1613.Copyright_LorriVik_g1635(LHS), LHS, RHSFullyQualified, RHS);
+                                            if (_g1256.Copyright_LorriVik_g1265) 
+                                            { 
+                                                _g1808._g1823(LHS);
+                                                if (baseTypes != null)
+                                                    foreach (var baseType in baseTypes)
+                                                    {
+                                                        _g1808._g1823(baseType.Copyright_LorriVik_g1800);
+                                                    }
+                                            }
+                                        }
+                                    }
+                                }
+                                else if (pass == _g1359.Members)
+                                {
+                                    var isStaticClass = Copyright_LorriVik_g1410._g1453(self, _g2083._g2144, 0, false, true, false) > -1;
+                                    // Static classes get no "this" or "base" entries because they
+                                    // have no instance.
+                                    if (!isStaticClass)
+                                    {
+                                        _g2267._g2268("this", true, true, className, className, false, 0, false, false, false, "", "", false, false, false, false, false, false, className);
+                                        if (LHS.Length > 0)
+                                        {
+                                            var baseTypeName = _g1944._g1953(LHS);
+                                            _g2267._g2268("base", true, true, className, baseTypeName, false, 0, false, false, false, "", "", false, false, false, false, false, false, LHS);
+                                        }
+                                    }
+                                }
+                            }
+                            break;
+
+                        case Copyright_LorriVik_g470.StructureHeader:
+                            var structName = _g471._g496(self);
+                            if (structName.Length > 0)
+                            {
+                                List<string> structGenericParameters; Dictionary<string, List<string>> structGenericConstraints;
+                                _g918._g946(self, out structGenericParameters, out structGenericConstraints);
+                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                {
+                                    if (_g1256.Copyright_LorriVik_g1265) 
+                                    { 
+                                        _g1808._g1823(structName);
+                                    }
+                                    _g221._g257(_g1256._g1304, _g1256.Copyright_LorriVik_g1300, structName, fileName, sourcePath, false, structGenericParameters);
+                                    RecordUsedAliases(self, aliases, fileName);
+                                    var structScope = _g1256._g1306;
+                                    var qualifiedStructName = (structScope.Length > 0 ? structScope + "." : "") + structName;
+                                    var structInfo = _g1539.Copyright_LorriVik_g1550(qualifiedStructName);
+                                    if (structInfo == null)
+                                    {
+                                        structInfo = new Copyright_LorriVik_g2255(structName, qualifiedStructName, _g1538.StructType, _g918._g939(self));
+                                        _g1539._g1158(structName, structInfo);
+                                    }
+
+                                    var structStartsWithModifier = _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g2083._g2134);
+                                    _g1379._g1381(qualifiedStructName, structStartsWithModifier);
+
+                                    _g613.Copyright_LorriVik_g620(_g1256._g1304, structName, "");
+                                    if (_g1256.Copyright_LorriVik_g1300.Length > 0) { AddScopedType(structName); }
+                                }
+                                // Unlike classes, a struct with no parsed name pushes no brace
+                                // tracker.
+                                typeStack.Push(new TypeBraceInfo());
+                                _g1256._g1289(structName, structGenericParameters, structGenericConstraints);
+                                if (pass == _g1359.Members)
+                                {
+                                    _g2267._g2268("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
+                                }
+                            }
+
+                            break;
+                        case Copyright_LorriVik_g470.InterfaceHeader:
+                            inInterface = true;
+
+                            bool interfaceFlag;
+                            interfaceName = _g471._g497(self, out interfaceFlag, interfaceLines);
+                            if (interfaceName.Length > 0)
+                            {
+                                var interfaceScope = _g1256._g1306;
+                                fullyQualifiedInterfaceName = (interfaceScope.Length > 0 ? interfaceScope + "." : "") + interfaceName;
+
+                                List<string> interfaceGenericParameters; Dictionary<string, List<string>> interfaceGenericConstraints;
+                                _g918._g946(self, out interfaceGenericParameters, out interfaceGenericConstraints);
+                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                {
+                                    if (_g1256.Copyright_LorriVik_g1265) 
+                                    { 
+                                        _g1808._g1823(interfaceName);
+                                    }
+                                    _g2267.Copyright_LorriVik_g2280(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, interfaceGenericParameters);
+                                    RecordUsedAliases(self, aliases, fileName);
+                                    if (_g1256.Copyright_LorriVik_g1300.Length > 0) { AddScopedType(interfaceName); }
+                                }
+                                _g1256._g1289(interfaceName, interfaceGenericParameters, interfaceGenericConstraints);
+
+                                if (pass == _g1359.UserBaseClassMembers || pass == _g1359.Any_Variables_and_Package_variables || pass == _g1359.BaseClasses)
+                                {
+                                    string interfaceBaseName, interfaceBaseExpression;
+                                    List<_g1799> interfaceBaseTypes;
+                                    List<string> interfaceTypeArguments, interfaceInterfaces;
+                                    _g471._g516(self, _g1538.InterfaceType, out interfaceBaseName, out interfaceBaseTypes, out interfaceBaseExpression, out interfaceTypeArguments, out interfaceInterfaces);
+                                    if (interfaceBaseTypes != null)
+                                    {
+                                        foreach (var baseInterface in interfaceBaseTypes)
+                                        {
+                                            if (pass == _g1359.UserBaseClassMembers)
+                                            {
+                                                try
+                                                {
+                                                    _g2267._g1608(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, baseInterface._g1803);
+                                                }
+                                                catch
+                                                {
+                                                }
+                                            }
+                                            else if (pass == _g1359.Any_Variables_and_Package_variables)
+                                            {
+                                                try
+                                                {
+                                                    Copyright_LorriVik_g695._g696._g102(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, interfaceName, baseInterface._g1496);
+                                                }
+                                                catch
+                                                { 
+                                                }
+                                            }
+                                            else if (pass == _g1359.BaseClasses)
+                                            {
+                                                var baseInterfaceCopy = new _g1799(baseInterface.Copyright_LorriVik_g1800, baseInterface._g1801, baseInterface._g1802, baseInterface._g1803);
+                                                var interfaceInfo = _g1539._g1547;
+                                                if (interfaceInfo != null)
+                                                {
+                                                    interfaceInfo._g2257.Add(baseInterfaceCopy);
+                                                }
+                                                if (_g1256.Copyright_LorriVik_g1265) 
+                                                { 
+                                                    _g1808._g1823(baseInterface.Copyright_LorriVik_g1800);
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            break;
+                        case Copyright_LorriVik_g470.EnumHeader:
+                            inEnum = true;
+                            enumName = _g471._g498(self);
+                            if (enumName.Length > 0 && pass == _g1359.Any_Variables_and_Package_variables)
+                            {
+                                if (_g1256.Copyright_LorriVik_g1265) { _g1808._g1823(enumName); }
+                                var colonIndex = self.IndexOf(':');
+                                _g1679 enumType;
+                                // Without an explicit base after ':' the enum's underlying type
+                                // defaults to int, matching C#.
+                                if (colonIndex > -1)
+                                {
+                                    enumType = _g1683._g1723(self.Substring(colonIndex + 1).Trim());
+                                }
+                                else
+                                {
+                                    enumType = _g1679.Int;
+                                }
+
+                                // Enums with the listed modifier, or declared inside a type
+                                // without the second condition, are stored per scope as nested;
+                                // others are stored by fully qualified name.
+                                if (_g471.Copyright_LorriVik_g490(self) == _g2083._g2134
+                                    || (typeStack.Count > 0 && !_g471._g491(self)))
+                                {
+                                    AddNestedEnum(enumName, enumType, isEnumFlags);
+                                }
+                                else
+                                {
+                                    AddEnum(enumName, enumType, isEnumFlags);
+                                }
+
+                                var enumScope = _g1256._g1306;
+                                string qualified_Type;
+                                if (enumScope.Length > 0)
+                                {
+                                    qualified_Type = enumScope + "." + enumName;
+                                }
+                                else
+                                {
+                                    qualified_Type = enumName;
+                                }
+                                var enumInfo = new Copyright_LorriVik_g2255(enumName, qualified_Type, _g1538.EnumType, null);
+                                _g1539._g1158(enumName, enumInfo);
+
+                                if (_g1256.Copyright_LorriVik_g1300.Length > 0) { AddScopedType(enumName); }
+
+                                _g613.Copyright_LorriVik_g620(_g1256._g1304, enumName, "");
+                                _g221._g257(_g1256._g1304, _g1256.Copyright_LorriVik_g1300, enumName, fileName, sourcePath, true, null);
+                            }
+                            break;
+                        case Copyright_LorriVik_g470.EventDeclaration:
+                        case Copyright_LorriVik_g470.ExplicitEventHeader:
+                            // An explicit event with accessors has a body, so method mode is
+                            // entered to skip its accessor lines.
+                            if (kind == Copyright_LorriVik_g470.ExplicitEventHeader)
+                            {
+                                inMethod = true;
+                                Curly = 0;
+                            }
+                            if (pass == _g1359.Members)
+                            {
+                                string eventName, eventType;
+                                _g471._g527(self, out eventName, out eventType);
+                                if (eventName.Length > 0)
+                                {
+                                    var eventModifier = _g471.Copyright_LorriVik_g490(self);
+                                    _g2267._g2271(eventName, _g1256._g1306, Copyright_LorriVik_g1410._g1453(self, _g2083._g2144, 0, false, true, false) > -1, eventType, eventModifier == _g2083._g2134 || eventModifier.Length == 0, eventModifier == _g2083._g2136);
+                                }
+                            }
+
+                            break;
+                        case Copyright_LorriVik_g470.FieldDeclaration:
+                            if (pass == _g1359.Members)
+                            {
+                                RecordUsedAliases(self, aliases, fileName);
+                                string fieldInfo;
+                                _g1901._g1903(ref self, _g1256._g1299(), true, false, directives, lines, index, out fieldInfo);
+                            }
+                            break;
+                        case Copyright_LorriVik_g470.UsingStatement:
+                            bool usingFlag1, usingFlag2;
+                            string usingText1, usingText2;
+                            _g1901.Copyright_LorriVik_g1905(ref self, imports, aliases, out usingFlag1, out usingText1, out usingFlag2, out usingText2);
+                            break;
+                        case Copyright_LorriVik_g470.NamespaceStatement:
+                            var namespaceName = _g471._g511(self);
+                            _g1256._g1297(namespaceName);
+                            namespaceStack.Push(new NamespaceBraceInfo());
+                            break;
+                        case Copyright_LorriVik_g470.Other:
+                            if (pass == _g1359.Members && Copyright_LorriVik_g370._g377 && Copyright_LorriVik_g1410._g1422(self.TrimStart(), _g2083._g2123, false, true))
+                            {
+                                var openParen = self.IndexOf('(');
+                                var closeParen = _g122._g127(self, openParen, _g121.Round);
+                                if (closeParen > -1)
+                                {
+                                    var RHS3 = _g122._g123(self, openParen, closeParen).Trim();
+                                    // The argument is recorded after stripping a leading prefix
+                                    // that matches the keyword, the current type name or the
+                                    // current scope, in that order of preference; only the first
+                                    // match is removed.
+                                    if (RHS3 != _g2083._g2147)
+                                    {
+                                        if (_g1401.Copyright_LorriVik_g1405(RHS3, _g2083._g2147 + "."))
+                                        {
+                                            RHS3 = RHS3.Substring((_g2083._g2147 + ".").Length);
+                                        }
+                                        else if (_g1401.Copyright_LorriVik_g1405(RHS3, _g1256._g1299() + "."))
+                                        {
+                                            RHS3 = RHS3.Substring((_g1256._g1299() + ".").Length);
+                                        }
+                                        else if (_g1401.Copyright_LorriVik_g1405(RHS3, _g1256._g1306 + "."))
+                                        {
+                                            RHS3 = RHS3.Substring((_g1256._g1306 + ".").Length);
+                                        }
+                                        _g2267._g2296(RHS3);
+                                    }
+                                }
+                            }
+                            break;
+                    }
+                }
+                catch
+                {
+                }
+            }
+        }
+        finally
+        {
+            // Always reset the shared flags and log elapsed time, even when the loop returns early
+            // or throws.
+            _g1079._g1086 = false;
+            _g1256._g1269 = false;
+
+            // Snippets with no file name are logged under "snippet".
+            _g659.Copyright_LorriVik_g665(fileName.Length > 0 ? fileName : "snippet", (Environment.TickCount - startTicks), "ACD");
+        }
+    }
+
+    /// <summary>
+    /// Returns null, not an empty list, when the current scope has no recorded short-hand
+    /// properties.
+    /// </summary>
+    internal static List<string> ShortHandProperties
+    {
+        get
+        {
+            if (shortHandPropertiesByScope.ContainsKey(_g1256._g1306))
+            {
+                return shortHandPropertiesByScope[_g1256._g1306];
+            }
+
+            return null;
+        }
+    }
+
+    internal static void RemoveShortHandProperties()
+    {
+        if (shortHandPropertiesByScope.ContainsKey(_g1256._g1306))
+        {
+            shortHandPropertiesByScope.Remove(_g1256._g1306);
+        }
+    }
+
+    /// <summary>
+    /// Each time an alias value appears in the line it is appended for the file, so the list may
+    /// contain duplicates; IsAliasUsed only tests membership.
+    /// </summary>
+    private static void RecordUsedAliases(string line, Dictionary<string, string> aliases, string fileName)
+    {
+        foreach (string key in aliases.Keys)
+        {
+            if (Copyright_LorriVik_g1410._g1453(line, aliases[key], 0, false, true, false) > -1)
+            {
+                if (!usedAliasesByFile.ContainsKey(fileName))
+                {
+                    usedAliasesByFile.Add(fileName, new List<string>());
+                }
+                usedAliasesByFile[fileName].Add(aliases[key]);
+            }
+        }
+    }
+
+    internal static bool IsAliasUsed(string alias, string fileName)
+    {
+        return usedAliasesByFile.ContainsKey(fileName) && usedAliasesByFile[fileName].Contains(alias);
+    }
+
+    internal static List<string> GetExtendedTypes(string name)
+    {
+        var typeInfo = _g1539.Copyright_LorriVik_g1550(name);
+        if (typeInfo != null)
+        {
+            return typeInfo.Copyright_LorriVik_g2185;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Reference type so the instance on top of the stack can be incremented in place through Peek.
+    /// </summary>
+    internal class TypeBraceInfo
+    {
+        internal int OpenBraces;
+    }
+
+    internal class NamespaceBraceInfo
+    {
+        internal int OpenBraces;
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// A container name and full name with an optional list of type parameters.
+/// </summary>
+internal class ElvaLin_g2255 : _g1794
+{
+    internal String _g1989;
+    internal String ElvaLin_g1495;
+    internal List<_g1799> _g2257 = new List<_g1799>();
+    internal _g1799 _g2256;
+    internal _g1538 _g2258;
+    internal List<String> _g2259;
+    internal bool ElvaLin_g2260;
+    internal int _g1496;
+    internal List<String> ElvaLin_g2185;
+
+    internal ElvaLin_g2255(String container, String fullName, _g1538 node, List<String> typeParameters)
+    {
+        _g1989 = container;
+        ElvaLin_g1495 = fullName;
+        _g2258 = node;
+        _g2259 = typeParameters;
+        // A null list and an empty list are treated the same, both giving a type parameter count
+        // of 0.
+        ElvaLin_g2260 = _g2259 != null && _g2259.Count > 0;
+        if (ElvaLin_g2260)
+        {
+            _g1496 = _g2259.Count;
+        }
+        else
+        {
+            _g1496 = 0;
+        }
+    }
+
+    int _g1794.TypeParams
+    {
+        get
+        {
+            return _g1496;
+        }
+    }
+
+    String _g1794.FullyQualifiedName
+    {
+        get
+        {
+            return ElvaLin_g1495;
+        }
+    }
+}

@@ -1,0 +1,470 @@
+using cs2cpp;
+using Language;
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace Language
+{
+    /// <summary>
+    /// Per-file include state: header and source includes and forward declarations are cleared by
+    /// ClearFileIncludes, while referenced types are kept per file name until ClearReferencedTypes
+    /// runs.
+    /// </summary>
+    static class IncludeFileManager
+    {
+        private static List<string> header_include_list = new List<string>(), source_include_list = new List<string>(), forward_declaration_list = new List<string>();
+        private static Dictionary<string, Dictionary<string, string>> referenced_types_by_file = new Dictionary<string, Dictionary<string, string>>();
+
+        private static Dictionary<string, string> included_types = new Dictionary<string, string>();
+        #region Internal Methods
+        internal static void ClearFileIncludes()
+        {
+            header_include_list.Clear();
+            source_include_list.Clear();
+            forward_declaration_list.Clear();
+            included_types.Clear();
+        }
+
+        internal static void ClearReferencedTypes()
+        {
+            referenced_types_by_file.Clear();
+        }
+
+        /// <summary>
+        /// Records a type referenced by the current file unless it is excluded or already included;
+        /// later output turns each into an #include or a forward declaration.
+        /// </summary>
+        internal static void AddReferencedType(string type_name)
+        {
+            if (_g256._g285)
+            {
+                if (_g1993._g2010(type_name))
+                    return;
+                if (_g2318._g455(type_name))
+                    return;
+                string name_to_look_for = _g1664._g1690(type_name);
+                if (name_to_look_for.Length > 0)
+                {
+                    if (!included_types.ContainsKey(name_to_look_for))
+                    {
+                        // Duplicates are skipped because Dictionary.Add throws on an existing key.
+                        if (!referenced_types_by_file.ContainsKey(_g178._g193)
+                            || !referenced_types_by_file[_g178._g193].ContainsKey(name_to_look_for))
+                        {
+                            if (!_g969._g981(name_to_look_for)
+                                && _g1726._g1757(type_name).Length == 0
+                                && type_name != "var"
+                                && !_g129._g131._g126(type_name.Replace("::", ".")))
+                            {
+                                if (!referenced_types_by_file.ContainsKey(_g178._g193))
+                                    referenced_types_by_file.Add(_g178._g193, new Dictionary<string, string>());
+                                referenced_types_by_file[_g178._g193].Add(name_to_look_for, null);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// An included type is taken out of the current file's referenced set, so it is not also
+        /// emitted as a referenced include or declaration.
+        /// </summary>
+        internal static void AddIncludedType(string type_name)
+        {
+            if (_g256._g285)
+            {
+                if (_g2318._g455(type_name))
+                    return;
+                // Names with these prefixes never become includes.
+                if (_g1382._g1385(type_name, "DorbevoTemp") || _g1382._g1385(type_name, "unknown::") || _g1382._g1385(type_name, "std::"))
+                    return;
+                string name_to_look_for = _g1664._g1690(type_name);
+                if (name_to_look_for.Length > 0)
+                {
+                    if (referenced_types_by_file.ContainsKey(_g178._g193)
+                        && referenced_types_by_file[_g178._g193].ContainsKey(name_to_look_for))
+                        referenced_types_by_file[_g178._g193].Remove(name_to_look_for);
+                    if (!included_types.ContainsKey(name_to_look_for)
+                        && !_g969._g981(name_to_look_for)
+                        && _g1726._g1757(type_name).Length == 0
+                        && !_g129._g131._g126(type_name.Replace("::", ".")))
+                        included_types.Add(name_to_look_for, null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// For each known type that is not excluded and occurs in the code, this decides whether it
+        /// needs an include and whether it is used only through a pointer or handle.
+        /// </summary>
+        internal static void CollectIncludes(string code, string header_file_name, bool separate_header, bool include_in_source, bool no_includes, List<string> excluded_types)
+        {
+            bool write_include_in_cs_file;
+            int i1, iFound, wb_first_char;
+	        bool bUse;
+	        string sFoundInstanceQualifier;
+	        bool bHasChar;
+
+	        foreach (_g168 type in _g178._g183)
+	        {
+                if (!excluded_types.Contains(type._g174))
+                {
+                    // With no_includes, write_include stays false but forward declarations can
+                    // still be collected in AddInclude.
+                    if (no_includes)
+                        write_include_in_cs_file = false;
+                    else
+                        if (type._g171.Length == 0 || header_include_list.Contains(type._g172 + type._g171) || type._g171 == header_file_name)
+                            write_include_in_cs_file = false;
+                        else
+                            write_include_in_cs_file = true;
+		
+                    i1 = _g1397._g1448(code, type._g170, 0, false, true);
+                    if (i1 > -1)
+                    {
+                        bool foundType = _g1397._g1427(code, i1, out iFound);
+                        if (foundType)
+                            sFoundInstanceQualifier = _g1397._g1486(code.Substring(0, iFound));
+                        else
+                            sFoundInstanceQualifier = "";
+                        bool writeInstance = false;
+                        // A type with no qualifier is skipped when the lookup succeeds and written
+                        // otherwise.
+                        if (type._g175.Length == 0)
+                        {
+                            if (foundType)
+                                continue;
+                            else
+                                writeInstance = true;
+                        }
+                        else if (foundType && sFoundInstanceQualifier == type._g175)
+                            writeInstance = true;
+                        else if (_g1341._g1345(sFoundInstanceQualifier, type._g175))
+                            writeInstance = true;
+
+                        if (writeInstance)
+                        {
+                            // The bounds check keeps the character read after the name inside the
+                            // code.
+                            if (i1 + type._g170.Length < code.Length && !type._g176)
+                            {
+                                wb_first_char = _g1397._g1477(code, i1 + type._g170.Length);
+                                // A '*' or '^' after the name means pointer or handle use, so a
+                                // forward declaration can replace a header include.
+                                if (wb_first_char == '*' || wb_first_char == '^')
+                                    bUse = true;
+                                else
+                                    bUse = _g1397._g1471(code, i1, _g1381.Angle);
+                                bHasChar = bUse;
+                            }
+                            else
+                                bHasChar = false;
+                            AddInclude(separate_header, include_in_source, type, code, bHasChar,
+                                write_include_in_cs_file);
+                        }
+		            }
+                }
+	        }
+        }
+
+        /// <summary>
+        /// With separate headers and forward declarations enabled, a type used by pointer is
+        /// included in the source and forward-declared in the header; any other use needs a header
+        /// include.
+        /// </summary>
+        private static void AddInclude(bool separate_header, bool include_in_source, _g168 type,
+            string code, bool used_by_pointer, bool write_include)
+        {
+            if (separate_header)
+            {
+                if (_g256._g284)
+                {
+                    if (include_in_source)
+                    {
+                        if (write_include)
+                            AddSourceInclude(type);
+                    }
+                    else
+                    {
+                        string forward_declaration = "";
+                        if (!type._g176)
+                        {
+                            if (type._g173.Length == 0)
+                                forward_declaration = "class " + type._g170 + ";";
+                            else
+                            {
+                                // We need a forward declare with namespace designations pushed out.
+                                forward_declaration = "";
+                                // When this flag is set the namespaces are not written out around
+                                // the class declaration.
+                                if (_g256._g292)
+                                    forward_declaration = "class " + type._g170 + ";" + _g1397._g1402;
+                                else
+                                {
+                                    // Each namespace part opens a nested block indented by its
+                                    // depth, and the blocks close in reverse order; for "A.B" the
+                                    // class sits at depth 2 inside two blocks.
+                                    string[] namespace_names = type._g173.Split('.');
+                                    for (int i2 = 0; i2 < namespace_names.Length; i2++)
+                                    {
+                                        string tab;
+                                        if (i2 != 0)
+                                            tab = _g1397._g1491(i2, _g1800._g1822);
+                                        else
+                                            tab = "";
+                                        forward_declaration += tab + "namespace " + namespace_names[i2].Trim() + _g1397._g1402;
+                                        forward_declaration += tab + "{" + _g1397._g1402;
+                                    }
+                                    forward_declaration += _g1397._g1491(namespace_names.Length, _g1800._g1822) + "class " + type._g170 + ";" + _g1397._g1402;
+                                    for (int i3 = namespace_names.Length - 1; i3 >= 0; i3--)
+                                    {
+                                        string tab;
+                                        if (i3 != 0)
+                                            tab = _g1397._g1491(i3, _g1800._g1822);
+                                        else
+                                            tab = "";
+                                        forward_declaration += tab + "}" + _g1397._g1402;
+                                    }
+                                }
+                            }
+                        }
+
+                        if (used_by_pointer && !type._g176)
+                        {
+                            if (write_include)
+                                AddSourceInclude(type);
+                            if (forward_declaration.Length > 0
+                                && !forward_declaration_list.Contains(forward_declaration))
+                                forward_declaration_list.Add(forward_declaration);
+                        }
+                        else
+                        {
+                            if (write_include)
+                                AddHeaderInclude(type, forward_declaration);
+                        }
+                    }
+                }
+                else
+                {
+                    if (write_include)
+                    {
+                        if (include_in_source)
+                            AddSourceInclude(type);
+                        else
+                            AddHeaderInclude(type, "");
+                    }
+                }
+            }
+            else
+            {
+                if (write_include)
+                {
+                    if (include_in_source)
+                        AddSourceInclude(type);
+                    else
+                        AddHeaderInclude(type, "");
+                }
+            }
+        }
+
+        private static void AddSourceInclude(_g168 type)
+        {
+            string include = type._g172 + type._g171;
+            if (!source_include_list.Contains(include))
+                source_include_list.Add(include);
+        }
+
+        /// <summary>
+        /// A header include replaces the same source include and its forward declaration, so the
+        /// type is never both included and declared.
+        /// </summary>
+        private static void AddHeaderInclude(_g168 type, string forward_declaration)
+        {
+            string include = type._g172 + type._g171;
+            if (source_include_list.Contains(include))
+                source_include_list.Remove(include);
+            if (!type._g176 && forward_declaration.Length > 0 && forward_declaration_list.Contains(forward_declaration))
+                forward_declaration_list.Remove(forward_declaration);
+            if (!header_include_list.Contains(include))
+                header_include_list.Add(include);
+        }
+
+        internal static string GetHeaderIncludes(bool no_includes, string include_root, bool uses_string, bool uses_map, bool uses_unordered_map, bool uses_vector, bool uses_list, bool uses_queue, bool uses_stack, bool uses_set, bool uses_algorithm, bool uses_iostream, bool uses_iomanip, bool uses_cmath, bool uses_math_defines, bool uses_float_h, bool uses_cctype, bool uses_stdexcept, bool uses_boost_foreach, bool uses_tchar, bool uses_string_converter, bool uses_vector_helper, bool separate_header)
+        {
+            string result = "";
+
+            // Must come before any include so that <cmath> defines the math constants.
+            if (uses_math_defines)
+                result += "#define _USE_MATH_DEFINES" + _g1397._g1402;
+
+            // Include special include file or files.
+            if (header_include_list.Count > 0)
+            {
+                string listed_path;
+                foreach (string include in header_include_list)
+                {
+                    listed_path = GetIncludePath(include, include_root);
+                    result += "#include \"" + listed_path + "\"" + _g1397._g1402;
+                }
+            }
+            if (_g256._g285)
+            {
+                foreach (string include in included_types.Keys)
+                    result += "#include \"" + include + ".h\"" + _g1397._g1402;
+                // Referenced types go into the header only when forward declarations are off or
+                // there is no separate header; otherwise ForwardDeclarations declares them.
+                if (!_g256._g284 || !separate_header)
+                    // In the .h file, declare any referenced types that was
+                    // not defined in the .h file that may have been referenced in the .cs
+                    // class derivations.
+                    if (referenced_types_by_file.ContainsKey(_g178._g193))
+                        foreach (string include in referenced_types_by_file[_g178._g193].Keys)
+                            result += "#include \"" + include + ".h\"" + _g1397._g1402;
+	        }
+
+            if (ConversionController.IsNative)
+            {
+                if (uses_string && !_g256._g267)
+                {
+                    result += "#include <string>" + _g1397._g1402;
+                }
+
+                if (uses_map)
+                    result += "#include <map>" + _g1397._g1402;
+
+                if (uses_unordered_map)
+                    result += "#include <unordered_map>" + _g1397._g1402;
+
+                if (uses_vector)
+                    result += "#include <vector>" + _g1397._g1402;
+
+                if (uses_list)
+                    result += "#include <list>" + _g1397._g1402;
+
+                if (uses_queue)
+                    result += "#include <queue>" + _g1397._g1402;
+
+                if (uses_stack)
+                    result += "#include <stack>" + _g1397._g1402;
+
+                if (uses_set)
+                    result += "#include <set>" + _g1397._g1402;
+
+                if (uses_algorithm)
+                    result += "#include <algorithm>" + _g1397._g1402;
+
+                if (uses_iostream)
+                    result += "#include <iostream>" + _g1397._g1402;
+
+                if (uses_iomanip)
+                    result += "#include <iomanip>" + _g1397._g1402;
+
+                if (uses_cmath)
+                    result += "#include <cmath>" + _g1397._g1402;
+
+                if (uses_float_h)
+                    result += "#include <float.h>" + _g1397._g1402;
+
+                if (uses_cctype)
+                    result += "#include <cctype>" + _g1397._g1402;
+
+                if (uses_stdexcept)
+                    result += "#include <stdexcept>" + _g1397._g1402;
+
+                if (uses_boost_foreach)
+                    result += "#include <boost/foreach.hpp>" + _g1397._g1402;
+
+                if (uses_tchar)
+                    result += "#include <tchar.h>" + _g1397._g1402;
+
+                // Boost smart pointers take precedence over <memory> when both flags are set.
+                if (_g256._g301)
+                {
+                    result += "#include <boost/shared_ptr.hpp>" + _g1397._g1402;
+                    result += "#include <boost/make_shared.hpp>" + _g1397._g1402;
+                }
+                else if (_g256._g302)
+                    result += "#include <memory>" + _g1397._g1402;
+
+                if (uses_string_converter)
+                    result += "#include \"" + CPlusTargetHelperClasses.StringConverterHelperClassFileName + "\"" + _g1397._g1402;
+
+                if (uses_vector_helper)
+                    result += "#include \"" + CPlusTargetHelperClasses.VectorHelperClassFileName + "\"" + _g1397._g1402;
+            }
+            if (result.Length > 0)
+                result += _g1397._g1402;
+
+            return result;
+        }
+
+        /// <summary>
+        /// With a root, a path under it is made relative by stripping the root; any other path gets
+        /// one "../" for each '/' counted in the root.
+        /// </summary>
+        private static string GetIncludePath(string include, string include_root)
+        {
+            if (include_root.Length > 0)
+            {
+                if (_g1397._g1412(include, include_root, false, false))
+                    return include.Substring(include_root.Length);
+                else
+                    return _g1397._g1491(_g1397._g1474(include_root, '/', false), "../") + include;
+            }
+            else
+                return include;
+        }
+
+        internal static string GetSourceIncludes(string header_file_name, bool no_includes, string include_root)
+        {
+            string result = "";
+            // stdafx.h has to be the first include in the source file.
+            if (_g256._g286 && !no_includes)
+                result += "#include \"stdafx.h\"" + _g1397._g1402;
+            if (header_file_name.Length > 0)
+                result += "#include \"" + header_file_name + "\"" + _g1397._g1402;
+	        // Include special include file or files.
+            if (source_include_list.Count > 0)
+            {
+                string listed_path;
+                foreach (string include in source_include_list)
+                {
+                    listed_path = GetIncludePath(include, include_root);
+                    result += "#include \"" + listed_path + "\"" + _g1397._g1402;
+                }
+            }
+            if (_g256._g285)
+                if (referenced_types_by_file.ContainsKey(_g178._g193))
+                    foreach (string include in referenced_types_by_file[_g178._g193].Keys)
+                        result += "#include \"" + include + ".h\"" + _g1397._g1402;
+            if (result.Length > 0)
+                result += _g1397._g1402;
+            return result;
+        }
+
+        internal static string ForwardDeclarations
+        {
+            get
+            {
+                // Returns nothing unless forward declarations are enabled, matching the choice
+                // made in AddInclude.
+                if (!_g256._g284)
+                    return "";
+                string result = "";
+                if (forward_declaration_list.Count > 0)
+                    foreach (string forward_declaration_line in forward_declaration_list)
+                        result += forward_declaration_line + _g1397._g1402;
+                if (_g256._g285)
+                    if (referenced_types_by_file.ContainsKey(_g178._g193))
+                        foreach (string include in referenced_types_by_file[_g178._g193].Keys)
+                            result += "class " + include + ";" + _g1397._g1402;
+                if (result.Length > 0)
+                    result += _g1397._g1402;
+                return result;
+            }
+        }
+        #endregion
+    }
+}

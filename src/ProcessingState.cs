@@ -1,0 +1,12 @@
+/// <summary>
+/// Holds a processing state that starts at zero.
+/// </summary>
+class ProcessingState
+{
+	internal int State;
+
+	internal ProcessingState()
+	{
+		State = 0;
+	}
+}

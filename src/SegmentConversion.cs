@@ -1,0 +1,48 @@
+internal static class SegmentConversion
+{
+	/// <summary>
+	/// Converts the two segments found in text and writes back each one the converter changes.
+	/// Returns false when no segments are found or neither changes.
+	/// </summary>
+	internal static bool ConvertSegments(_g2208 converter, ref string text)
+	{
+		int alignmentStart;
+		string startRow;
+		int indentLength;
+		string @switch;
+		if (_g1613._g1617(text, out alignmentStart, out startRow, out indentLength, out @switch))
+		{
+			bool alignStartChanged = false;
+			int oldLength;
+			if (!_g1613._g1636(@switch))
+			{
+				// The length is taken before conversion, since the ref call may resize the segment
+				// and the splice must replace exactly the original span.
+				oldLength = @switch.Length;
+				if (converter._g2214(ref @switch, false))
+				{
+					alignStartChanged = true;
+					ElvaLin_g1410.ElvaLin_g1440(ref text, indentLength, oldLength, @switch);
+				}
+			}
+
+			bool alignEndChanged = false;
+			if (!_g1613._g1636(startRow))
+			{
+				int oldEndLength = startRow.Length;
+				if (converter._g2214(ref startRow, false))
+				{
+					alignEndChanged = true;
+					ElvaLin_g1410.ElvaLin_g1440(ref text, alignmentStart, oldEndLength, startRow);
+				}
+			}
+
+			// Either change alone is enough to report true.
+			if (alignEndChanged || alignStartChanged)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+}

@@ -1,0 +1,876 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+internal static class StatementConversion
+{
+    /// <summary>
+    /// Splits "a = b = c;" when the middle target is a property or indexer. "a = b;" is inserted as
+    /// a new line after insertIndex, and the current line becomes "b = c;". Returns true only when
+    /// that split happened.
+    /// </summary>
+    internal static bool SplitChainedPropertyAssignment(ref string line, List<string> lines, int lineIndex, ref int insertIndex, bool skip)
+    {
+        if (!skip && line.Contains("=") && !ControlStatements.IsFollowedByBlock(line, lines, lineIndex))
+        {
+            int lastEquals = CodeText.LastIndexOfCode(line, '=', line.Length - 1);
+            if (lastEquals > -1 && !CodeText.IsWithinBrackets(line, lastEquals, BracketType.Curly))
+            {
+                // Skips comparison operators (==, !=, <=, >=), so only plain assignment signs are
+                // treated as splitting points.
+                char beforeLast = line[lastEquals - 1];
+                if (beforeLast != '=' && beforeLast != '!' && beforeLast != '<' && beforeLast != '>')
+                {
+                    int firstEquals = CodeText.LastIndexOfCode(line, '=', lastEquals - 1);
+                    if (firstEquals > -1 && !CodeText.IsWithinBrackets(line, firstEquals, BracketType.Curly))
+                    {
+                        char beforeFirst = line[firstEquals - 1];
+                        if (beforeFirst != '=' && beforeFirst != '!' && beforeFirst != '<' && beforeFirst != '>')
+                        {
+                            string middle = LineParsing.WordBefore(line, lastEquals, false).Trim();
+                            if (middle.Length > 0)
+                            {
+                                bool isProperty;
+                                if (TextSearch.EndsWithChar(middle, ']'))
+                                {
+                                    string target;
+                                    int openBracket = CodeText.MatchOpeningBracket(middle, middle.Length - 1, BracketType.Square);
+                                    if (openBracket > -1)
+                                    {
+                                        target = middle.Substring(0, openBracket).TrimEnd();
+                                    }
+                                    else
+                                    {
+                                        target = middle;
+                                    }
+                                    isProperty = CodeModel.IsProperty(target) || CodeModel.IsIndexer(target);
+                                }
+                                else
+                                {
+                                    bool found;
+                                    isProperty = ConversionOptions.TryIsProperty(middle, out found) && found;
+                                }
+                                if (isProperty)
+                                {
+                                    insertIndex = insertIndex + 1;
+                                    // The inserted line ends up as "a = b;", with the middle
+                                    // target as its value, because it is everything left of the
+                                    // last '='.
+                                    lines.Insert(insertIndex, CodeText.InsertedLineMarker + line.Substring(0, lastEquals).Trim() + ";");
+                                    line = CodeText.LeadingWhitespace(line) + line.Substring(firstEquals + 1).TrimStart();
+                                    return true;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Where "new[] { ... }" has no element type, the type is taken from the first element. For
+    /// generic calls such as "M&lt;T&gt;(new[]{...})" it comes from T, and it falls back to Object.
+    /// The VB option instead drops "new[]" entirely.
+    /// </summary>
+    internal static void AddImplicitArrayType(ref string line)
+    {
+        CodeText.ReplaceWord(ref line, Keywords.ArrayNew + " [", Keywords.ArrayNew + "[", true, false, true);
+        int newPos = -1;
+        while ((newPos = CodeText.IndexOfWord(line, Keywords.ArrayNew + "[", newPos + 1, false, true)) > -1)
+        {
+            int closeBracket = CodeText.FindClosingBracket(line, newPos + Keywords.New.Length, BracketType.Square);
+            if (closeBracket != -1 && CodeText.NextNonWhitespaceChar(line, closeBracket + 1) == '{')
+            {
+                if (ConversionOptions.Language == CodeLanguage.VBCode && ConversionOptions.OmitArrayTypes)
+                {
+                    line = line.Remove(newPos, 1 + closeBracket - newPos);
+                    CodeText.NormalizeSpacing(ref line);
+                }
+                else
+                {
+                    int openBrace = CodeText.IndexOfCode(line, '{', closeBracket);
+                    int innermostBrace = openBrace;
+                    // Steps over nested opening braces so that a jagged initializer such as "{ { 1
+                    // } }" takes its type from the innermost first element.
+                    for (int pos = openBrace + 1; pos < line.Length; pos++)
+                    {
+                        if (!char.IsWhiteSpace(line[pos]))
+                        {
+                            if (line[pos] != '{')
+                            {
+                                break;
+                            }
+                            innermostBrace = pos;
+                        }
+                    }
+                    string elements = CodeText.TextBetween(line, innermostBrace, BracketType.Curly).Trim();
+                    if (elements.Length > 0)
+                    {
+                        string[] items = CodeText.SplitCode(elements, ',');
+                        string firstItem = items[0].Trim();
+                        string typeName, genericPart, arrayPart;
+                        TypeParsing.ParseType(firstItem, out typeName, out genericPart, out arrayPart);
+                        if (typeName.Length == 0)
+                        {
+                            if (TextSearch.EndsWithText(line.Substring(0, newPos).Replace(" ", ""), ">("))
+                            {
+                                int closeAngle = TextSearch.LastIndexOfChar(line, '>', newPos);
+                                int openAngle = CodeText.FindOpeningBracket(line, closeAngle, BracketType.Angle);
+                                if (openAngle > -1)
+                                {
+                                    string methodName = CodeText.LastIdentifier(line.Substring(0, openAngle));
+                                    if (TypeParsing.IsGenericTypeName(methodName))
+                                    {
+                                        typeName = CodeText.TextBetween(line, openAngle, closeAngle).Trim();
+                                    }
+                                }
+                            }
+                            if (typeName.Length == 0)
+                            {
+                                typeName = "Object";
+                            }
+                        }
+                        line = line.Insert(newPos + Keywords.New.Length, " " + typeName + genericPart + arrayPart);
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Merges a property laid out over several lines as "{", "get;", "set;" and "}" into one line.
+    /// The consumed lines are replaced with "ignore". Lines holding a parenthesis are not merged,
+    /// because they are methods or attributes with arguments.
+    /// </summary>
+    internal static void JoinAutoProperty(ref string line, List<string> lines, int lineIndex)
+    {
+        if (lineIndex + 3 < lines.Count && line.Trim().Length > 1 && CodeText.IndexOfCode(line, '{', 0) == -1 && CodeText.IndexOfCode(line, ';', 0) == -1)
+        {
+            if (TextSearch.StartsWithChar(line.Trim(), '['))
+            {
+                int openBracket = TextSearch.IndexOfChar(line, '[');
+                int closeBracket = CodeText.MatchClosingBracket(line, openBracket, BracketType.Square);
+                if (TextSearch.IndexOfChar(line, '(', closeBracket) > -1)
+                {
+                    return;
+                }
+            }
+            else if (TextSearch.IndexOfChar(line, '(') > -1)
+            {
+                return;
+            }
+
+            int next = LineParsing.NextCodeLine(lines, lineIndex + 1);
+            if (next == -1)
+            {
+                return;
+            }
+            string nextLine = lines[next].Trim();
+            string comment;
+            LineParsing.SplitComment(ref nextLine, out comment);
+            if (nextLine == "{" && next + 1 < lines.Count)
+            {
+                string joined = line + " {";
+                next = LineParsing.NextCodeLine(lines, next + 1);
+                if (next == -1)
+                {
+                    return;
+                }
+                nextLine = lines[next].Trim();
+                LineParsing.SplitComment(ref nextLine, out comment);
+                CodeText.ReplaceCode(ref nextLine, Keywords.Get + " ;", Keywords.Get + ";", false, false, true);
+                bool hasGet = CodeText.ContainsCode(nextLine, Keywords.Get + ";", false, true);
+                bool hasSet;
+                if (hasGet)
+                {
+                    hasSet = false;
+                }
+                else
+                {
+                    CodeText.ReplaceCode(ref nextLine, Keywords.Set + " ;", Keywords.Set + ";", false, false, true);
+                    hasSet = CodeText.ContainsCode(nextLine, Keywords.Set + ";", false, true);
+                }
+                if ((hasGet || hasSet) && next + 1 < lines.Count)
+                {
+                    joined += nextLine;
+                    next = LineParsing.NextCodeLine(lines, next + 1);
+                    if (next == -1)
+                    {
+                        return;
+                    }
+                    nextLine = lines[next].Trim();
+                    LineParsing.SplitComment(ref nextLine, out comment);
+                    if (hasGet)
+                    {
+                        CodeText.ReplaceCode(ref nextLine, Keywords.Set + " ;", Keywords.Set + ";", false, false, true);
+                        hasSet = CodeText.ContainsCode(nextLine, Keywords.Set + ";", false, true);
+                    }
+                    else if (hasSet)
+                    {
+                        CodeText.ReplaceCode(ref nextLine, Keywords.Get + " ;", Keywords.Get + ";", false, false, true);
+                        hasGet = CodeText.ContainsCode(nextLine, Keywords.Get + ";", false, true);
+                    }
+                    if (hasGet && hasSet)
+                    {
+                        joined += nextLine;
+                        next = LineParsing.NextCodeLine(lines, next + 1);
+                        if (next == -1)
+                        {
+                            return;
+                        }
+                        nextLine = lines[next].Trim();
+                        LineParsing.SplitComment(ref nextLine, out comment);
+                    }
+                    if (nextLine == "}")
+                    {
+                        line = joined + "}";
+                        if (comment.Length > 0)
+                        {
+                            line = line + " //" + comment;
+                        }
+                        // The merged lines are overwritten rather than removed, so the line
+                        // indexes the caller holds stay valid.
+                        for (int ignoreIndex = lineIndex + 1; ignoreIndex <= next; ignoreIndex++)
+                        {
+                            lines[ignoreIndex] = "ignore";
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Strips the checked( and unchecked( wrappers but keeps the inner expression. The closing
+    /// paren is removed first, because it lies after the start position and removing the start
+    /// first would shift its index.
+    /// </summary>
+    internal static void RemoveCheckedKeywords(ref string line, out bool foundUnchecked)
+    {
+        foundUnchecked = false;
+        if (CodeText.IndexOfWord(line, "checked(", 0, false, true) > -1)
+        {
+            Messages.Add(ConversionMessage.NoEquivalentToChecked);
+            int checkedPos = -1;
+            while ((checkedPos = CodeText.IndexOfWord(line, "checked(", checkedPos + 1, false, true)) > -1)
+            {
+                int openParen = TextSearch.IndexOfChar(line, '(', checkedPos);
+                int closeParen = CodeText.FindClosingBracket(line, openParen, BracketType.Round);
+                if (closeParen > -1)
+                {
+                    line = line.Remove(closeParen, 1);
+                    line = line.Remove(checkedPos, "checked(".Length);
+                }
+            }
+        }
+        if (CodeText.IndexOfWord(line, "unchecked(", 0, false, true) > -1)
+        {
+            Messages.Add(ConversionMessage.NoEquivalentToUnchecked);
+            foundUnchecked = true;
+            int uncheckedPos = -1;
+            while ((uncheckedPos = CodeText.IndexOfWord(line, "unchecked(", uncheckedPos + 1, false, true)) > -1)
+            {
+                int openParen = TextSearch.IndexOfChar(line, '(', uncheckedPos);
+                int closeParen = CodeText.FindClosingBracket(line, openParen, BracketType.Round);
+                if (closeParen > -1)
+                {
+                    line = line.Remove(closeParen, 1);
+                    line = line.Remove(uncheckedPos, "unchecked(".Length);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Moves each block-bodied delegate into a private method named AnonymousMethodN. N is counted
+    /// per class, and "implicit class" is used when no class name is given. The delegate text is
+    /// replaced by that method name. A delegate whose body references a local variable is left
+    /// inline, unless locals are being passed as parameters for VB.
+    /// </summary>
+    internal static bool ConvertAnonymousMethods(ref string line, List<string> lines, int lineIndex, List<List<string>> extractedMethods, bool isStatic, string className)
+    {
+        bool converted = false;
+        int delegatePos = -1;
+        while (delegatePos < line.Length + 1 && (delegatePos = CodeText.IndexOfWord(line, Keywords.Delegate, delegatePos + 1, false, true)) > -1)
+        {
+            int openBraceLine;
+            if (!ControlStatements.IsFollowedByBlock(line, lines, lineIndex, out openBraceLine))
+            {
+                continue;
+            }
+            int closeBraceLine = ControlStatements.FindClosingBraceLine(lines, openBraceLine);
+            if (closeBraceLine <= -1)
+            {
+                continue;
+            }
+            if (CodeText.NextNonWhitespaceChar(line, delegatePos + Keywords.Delegate.Length) != '(')
+            {
+                if (ConversionOptions.InferDelegateParameters)
+                {
+                    // A parameterless delegate gets either "()" or the standard event-handler
+                    // signature, depending on the option.
+                    line = line.Insert(delegatePos + Keywords.Delegate.Length, "()");
+                }
+                else
+                {
+                    line = line.Insert(delegatePos + Keywords.Delegate.Length, "(Object sender, System.EventArgs e)");
+                }
+            }
+            int openParen = CodeText.IndexOfCode(line, '(', delegatePos);
+            int closeParen = CodeText.FindClosingBracket(line, openParen, BracketType.Round);
+            if (closeParen <= -1)
+            {
+                continue;
+            }
+
+            string parameters = CodeText.TextBetween(line, openParen, closeParen).Trim();
+            bool passLocals = ConversionOptions.Language == CodeLanguage.VBCode && ConversionOptions.InferDelegateParameters;
+            if (parameters.Length > 0)
+            {
+                string typedParameters = "";
+                bool hasUntyped = false;
+                string[] parts = CodeText.SplitCode(parameters, ',');
+                for (int partIndex = 0; partIndex < parts.Length; partIndex++)
+                {
+                    if (partIndex > 0)
+                    {
+                        typedParameters += ", ";
+                    }
+                    if (parts[partIndex].Trim().Contains(" "))
+                    {
+                        typedParameters += parts[partIndex].Trim();
+                    }
+                    else
+                    {
+                        hasUntyped = true;
+                        // Parameters given only by name are typed as object so that the extracted
+                        // method signature compiles.
+                        typedParameters = typedParameters + "object " + parts[partIndex].Trim();
+                    }
+                }
+                if (hasUntyped)
+                {
+                    parameters = typedParameters;
+                }
+            }
+
+            string returnType = "";
+            if (!CodeText.IsWithinBrackets(line, delegatePos, BracketType.Round))
+            {
+                string target = CodeText.AssignmentTarget(line);
+                if (target.Length > 0)
+                {
+                    int targetPos = TextSearch.IndexOfText(line, target);
+                    int afterTarget = targetPos + target.Length;
+                    string genericArguments = "";
+                    if (CodeText.NextNonWhitespaceChar(line, afterTarget) == '<')
+                    {
+                        int openAngle = TextSearch.IndexOfChar(line, '<', afterTarget);
+                        int closeAngle = CodeText.FindGenericClose(line, openAngle);
+                        if (closeAngle > -1)
+                        {
+                            genericArguments = line.Substring(openAngle, 1 + closeAngle - openAngle);
+                        }
+                    }
+                    returnType = TypeRegistry.GetDelegateReturnType(target, LineParsing.GetGenericArguments(genericArguments));
+                }
+                string typeName, typeArguments, arraySuffix;
+                if (returnType.Length == 0 && CodeModel.TryGetVariableType(target, out typeName, out typeArguments, out arraySuffix))
+                {
+                    if (typeName.Length > 0 && ConversionOptions.IsDelegateType(typeName, LineParsing.GetGenericArguments(typeArguments)) || TextSearch.EndsWithText(typeName, "EventHandler"))
+                    {
+                        returnType = typeName;
+                    }
+                }
+            }
+
+            bool returnTypeGuessed = false;
+            bool hasNoReturn = false;
+            int returnLine;
+            if (returnType.Length == 0)
+            {
+                // With no known delegate type, a return with a value inside the body leads to an
+                // object return type and a message that the type was guessed.
+                if (ControlStatements.FindInBlock(lines, Keywords.Return, openBraceLine, false, true, out returnLine, "", false) && lines[returnLine].Trim() != Keywords.Return)
+                {
+                    returnType = Keywords.ObjectType;
+                    returnTypeGuessed = true;
+                }
+                else
+                {
+                    hasNoReturn = true;
+                }
+            }
+            if (returnType.Length == 0)
+            {
+                if (hasNoReturn && ConversionOptions.Language == CodeLanguage.VBCode && ConversionOptions.InferDelegateParameters)
+                {
+                    returnType = "Object";
+                }
+                else
+                {
+                    returnType = Keywords.Void;
+                }
+            }
+
+            bool usesLocals = false;
+            List<string> body = new List<string>();
+            List<LocalVariable> locals = new List<LocalVariable>();
+            for (int bodyIndex = openBraceLine + 1; bodyIndex < closeBraceLine; bodyIndex++)
+            {
+                string bodyLine = lines[bodyIndex].TrimEnd();
+                if (bodyLine.TrimStart().Length != 0 && !TextSearch.StartsWithText(bodyLine.TrimStart(), "//"))
+                {
+                    if (passLocals)
+                    {
+                        CodeModel.CollectLocalVariables(bodyLine, locals);
+                    }
+                    else if (CodeModel.ReferencesLocalVariable(bodyLine))
+                    {
+                        usesLocals = true;
+                        break;
+                    }
+                    CodeText.ReplaceStart(ref bodyLine, CodeText.LeadingWhitespace(line), "");
+                    body.Add(bodyLine);
+                }
+            }
+
+            if (!usesLocals)
+            {
+                converted = true;
+                string signature = "(" + parameters;
+                if (passLocals)
+                {
+                    foreach (LocalVariable local in locals)
+                    {
+                        if (signature != "(")
+                        {
+                            signature += ", ";
+                        }
+                        signature = signature + local.Type.Prefix + local.Type.Name + local.Type.ArraySuffix.Replace("(", "[").Replace(")", "]") + " " + local.Name;
+                    }
+                }
+                signature += ")";
+
+                List<string> method = new List<string>();
+                method.Add("");
+                if (returnTypeGuessed)
+                {
+                    Messages.AddTo(method, ConversionMessage.ReturnTypeOfAnonymousMethodNotDetermined);
+                }
+                string classKey;
+                if (className.Length == 0)
+                {
+                    classKey = "implicit class";
+                }
+                else
+                {
+                    classKey = className;
+                }
+                Dictionary<string, int> counts = TypeRegistry.AnonymousMethodCounts;
+                if (!counts.ContainsKey(classKey))
+                {
+                    counts.Add(classKey, 0);
+                }
+                counts[classKey] = counts[classKey] + 1;
+                string methodName = "AnonymousMethod" + counts[classKey];
+                method.Add("private " + (isStatic ? Keywords.Static + " " : "") + returnType + " " + methodName + signature);
+                method.Add("{");
+                if (body.Count > 0)
+                {
+                    method.AddRange(body);
+                }
+                method.Add("}");
+                extractedMethods.Add(method);
+                CodeText.ReplaceRange(ref line, delegatePos, 1 + closeParen - delegatePos, methodName);
+                for (int ignoreIndex = openBraceLine; ignoreIndex <= closeBraceLine; ignoreIndex++)
+                {
+                    lines[ignoreIndex] = "ignore";
+                }
+            }
+
+            // A ',' or ')' that continues the call on the line after the block is pulled back onto
+            // this line.
+            if (closeBraceLine + 1 < lines.Count)
+            {
+                string following = lines[closeBraceLine + 1].Trim();
+                if (TextSearch.StartsWithChar(following, ',') || TextSearch.StartsWithChar(following, ')'))
+                {
+                    line = line.TrimEnd() + following;
+                    lines[closeBraceLine + 1] = "ignore";
+                }
+            }
+
+            if (!usesLocals)
+            {
+                bool endsWithDelegate = false;
+                if (TextSearch.EndsWithText(line, Keywords.Delegate))
+                {
+                    endsWithDelegate = true;
+                }
+                else if (TextSearch.EndsWithChar(line, ')'))
+                {
+                    int lastOpenParen = CodeText.FindOpeningBracket(line, line.Length - 1, BracketType.Round);
+                    if (lastOpenParen > -1 && TextSearch.EndsWithText(line.Substring(0, lastOpenParen).TrimEnd(), Keywords.Delegate))
+                    {
+                        endsWithDelegate = true;
+                    }
+                }
+                if (!endsWithDelegate && !TextSearch.EndsWithChar(line, ';'))
+                {
+                    line = line.TrimEnd() + ";";
+                }
+            }
+        }
+        return converted;
+    }
+
+    /// <summary>
+    /// Qualifies DialogResult values in Form-derived classes, but only when no type named
+    /// DialogResult is known, so that user types are not rewritten.
+    /// </summary>
+    internal static void QualifyDialogResult(ref string line, string baseType)
+    {
+        if (baseType == "Form" || TextSearch.EndsWithText(baseType, ".Form"))
+        {
+            if (line.Contains("DialogResult") && !TypeRegistry.ContainsType("DialogResult") && !ProjectTypes.Current.ContainsType("DialogResult"))
+            {
+                string qualifier;
+                if (ConversionOptions.Language == CodeLanguage.CPlusCode)
+                {
+                    qualifier = "System::Windows::Forms::DialogResult::";
+                }
+                else
+                {
+                    qualifier = "System.Windows.Forms.DialogResult.";
+                }
+                string[] values = { "Abort", "Cancel", "Ignore", "No", "None", "OK", "Retry", "Yes" };
+                foreach (string value in values)
+                {
+                    CodeText.ReplaceWord(ref line, "DialogResult." + value, qualifier + value, true, false, true);
+                }
+            }
+        }
+    }
+
+    internal static bool IsAttributeTarget(string text)
+    {
+        text = text.TrimStart('[');
+        return CodeText.StartsWithWord(text, "property:", true, true) || CodeText.StartsWithWord(text, "method:", true, true) || CodeText.StartsWithWord(text, "type:", true, true) || CodeText.StartsWithWord(text, "field:", true, true) || CodeText.StartsWithWord(text, "event:", true, true);
+    }
+
+    /// <summary>
+    /// Tracks parse state across conditional blocks. Every #if pushes one entry, either a copy of
+    /// the state or null when the block is not included, and #endif pops it. #else and #elif
+    /// restore the state saved at the #if, so each branch starts from the same state.
+    /// </summary>
+    internal static void TrackPreprocessorState(string line, List<string> lines, int lineIndex, Stack<ParseState> savedStates, ref ParseState state)
+    {
+        bool isVB = ConversionOptions.Language == CodeLanguage.VBCode;
+        if (TextSearch.StartsWithText(line, "#if") || isVB && TextSearch.StartsWithText(line, "#If"))
+        {
+            if (LineParsing.IsBlockIncluded(lines, lineIndex + 1))
+            {
+                savedStates.Push(state.Copy);
+                return;
+            }
+            savedStates.Push(null);
+            return;
+        }
+        if (TextSearch.StartsWithText(line, "#else") || TextSearch.StartsWithText(line, "#elif") || isVB && TextSearch.StartsWithText(line, "#Else"))
+        {
+            if (savedStates.Count > 0 && savedStates.Peek() != null)
+            {
+                state = savedStates.Peek().Copy;
+            }
+        }
+        else if (TextSearch.StartsWithText(line, "#endif") || isVB && TextSearch.StartsWithText(line, "#End If"))
+        {
+            if (savedStates.Count > 0)
+            {
+                savedStates.Pop();
+            }
+        }
+    }
+
+    /// <summary>
+    /// async is removed only when it is a modifier before the parameter list. An "async (" lambda,
+    /// or an async that appears after the first '(', is left unchanged.
+    /// </summary>
+    internal static void RemoveAsync(ref string line)
+    {
+        int asyncPos = CodeText.IndexOfWord(line, "async ", 0, false, true);
+        if (asyncPos > -1)
+        {
+            int openParen = TextSearch.IndexOfChar(line, '(');
+            if (openParen > -1)
+            {
+                if (asyncPos > openParen)
+                {
+                    return;
+                }
+                if (CodeText.NextNonWhitespaceChar(line, asyncPos + "async".Length) == '(')
+                {
+                    return;
+                }
+            }
+            line = line.Remove(asyncPos, "async ".Length);
+            Messages.Add(ConversionMessage.NoEquivalentToAsync);
+        }
+    }
+
+    /// <summary>
+    /// Rewrites ++/-- applied to a property. A whole statement such as "X++;" becomes "X = X + 1;".
+    /// Inside a larger expression the operator is removed and a setter call is emitted with the
+    /// getter result plus or minus 1. propertyPos and qualifiedPos are kept pointing at the
+    /// property in the rewritten line so the caller can go on scanning.
+    /// </summary>
+    internal static void ConvertPropertyIncrement(ref string line, string propertyName, ref int propertyPos, ref int qualifiedPos, string qualifier, List<string> lines, ref int insertIndex, StringBuilder pendingLines, bool inControlStatement)
+    {
+        string prefix;
+        if (qualifier.Length > 0)
+        {
+            prefix = qualifier + ".";
+        }
+        else
+        {
+            prefix = "";
+        }
+        string indent = CodeText.LeadingWhitespace(line);
+
+        if (line.Trim().Replace(" ", "") == prefix + propertyName + "++;" || line.Trim().Replace(" ", "") == "++" + prefix + propertyName + ";")
+        {
+            bool isPrefixForm = TextSearch.StartsWithText(line.TrimStart(), "++");
+            line = indent + prefix + propertyName + " = " + prefix + propertyName + " + 1;";
+            if (isPrefixForm)
+            {
+                if (prefix.Length > 0)
+                {
+                    qualifiedPos = CodeText.IndexOfWord(line, prefix, 0, false, true);
+                    propertyPos = TextSearch.IndexOfText(line, propertyName, qualifiedPos + prefix.Length);
+                    return;
+                }
+                qualifiedPos = CodeText.IndexOfWord(line, propertyName, 0, false, true);
+                propertyPos = qualifiedPos;
+            }
+            return;
+        }
+
+        if (line.Trim().Replace(" ", "") == prefix + propertyName + "--;" || line.Trim().Replace(" ", "") == "--" + prefix + propertyName + ";")
+        {
+            bool isPrefixForm = TextSearch.StartsWithText(line.TrimStart(), "--");
+            line = indent + prefix + propertyName + " = " + prefix + propertyName + " - 1;";
+            if (isPrefixForm)
+            {
+                if (prefix.Length > 0)
+                {
+                    qualifiedPos = CodeText.IndexOfWord(line, prefix, 0, false, true);
+                    propertyPos = TextSearch.IndexOfText(line, propertyName, qualifiedPos + prefix.Length);
+                    return;
+                }
+                qualifiedPos = CodeText.IndexOfWord(line, propertyName, 0, false, true);
+                propertyPos = qualifiedPos;
+            }
+            return;
+        }
+
+        bool postIncrement = false;
+        bool preIncrement = false;
+        bool postDecrement = false;
+        bool preDecrement = false;
+        bool isIncrement = false;
+        int operatorPos = -1;
+        if (TextSearch.StartsWithText(line.Substring(propertyPos + propertyName.Length), "++"))
+        {
+            operatorPos = propertyPos + propertyName.Length;
+            postIncrement = true;
+            isIncrement = true;
+        }
+        else if (TextSearch.StartsWithText(line.Substring(propertyPos + propertyName.Length), "--"))
+        {
+            operatorPos = propertyPos + propertyName.Length;
+            postDecrement = true;
+        }
+        else if (TextSearch.EndsWithText(line.Substring(0, qualifiedPos), "++"))
+        {
+            operatorPos = qualifiedPos - "++".Length;
+            preIncrement = true;
+            isIncrement = true;
+        }
+        else if (TextSearch.EndsWithText(line.Substring(0, qualifiedPos), "--"))
+        {
+            operatorPos = qualifiedPos - "--".Length;
+            preDecrement = true;
+        }
+
+        if (!(postIncrement || postDecrement || preIncrement || preDecrement))
+        {
+            return;
+        }
+
+        // More than one ++/-- on the same property in one line cannot be ordered into separate
+        // setter calls, so the line is left unchanged and a message is logged.
+        if (CodeText.CountOccurrences(line, prefix + propertyName + "++", false) + CodeText.CountOccurrences(line, "++" + prefix + propertyName, false) + CodeText.CountOccurrences(line, prefix + propertyName + "--", false) + CodeText.CountOccurrences(line, "--" + prefix + propertyName, false) > 1)
+        {
+            Messages.Add(ConversionMessage.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties);
+            return;
+        }
+
+        bool isIf = ControlStatements.IsIfStatement(line);
+        bool isElseIf = !isIf && ControlStatements.IsElseIfStatement(line);
+        bool isWhile = !isIf && !isElseIf && ControlStatements.IsWhileStatement(line);
+        // Only if, else if and while conditions have a place to put the setter call. In other
+        // control statements the operator is left in place and a message is logged.
+        if (inControlStatement && !isIf && !isElseIf && !isWhile)
+        {
+            Messages.Add(ConversionMessage.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
+            return;
+        }
+
+        // Both operators are two characters long. For the prefix forms the operator sits before
+        // the property, so both positions move back by 2.
+        line = line.Remove(operatorPos, 2);
+        if (preIncrement || preDecrement)
+        {
+            propertyPos = propertyPos - 2;
+            qualifiedPos = qualifiedPos - 2;
+        }
+
+        // The getter is read again after the operator is removed. With prefix "a." and property
+        // "P" this gives "a." + SetterPrefix + "P(a." + GetterPrefix + "P() + 1);".
+        string setterCall = CodeText.InsertedLineMarker + prefix + PropertyConversion.SetterPrefix + propertyName + "(" + prefix + PropertyConversion.GetterPrefix + propertyName + "() " + (isIncrement ? "+" : "-") + " 1);";
+
+        if (isElseIf)
+        {
+            ControlStatements.InsertBeforeIfElseSequence(pendingLines, lines, insertIndex, CodeText.InsertedLineMarker, new LastLineOfIfElseSequenceDelegate(ControlStatements.LastLineOfIfElseSequence));
+        }
+
+        bool needsBraces = false;
+        int loopEnd = -1;
+        if (isWhile)
+        {
+            loopEnd = ControlStatements.FindLoopEnd(lines, insertIndex, out needsBraces);
+        }
+
+        // Postfix means the condition must see the old value. The condition is therefore saved in
+        // a temporary bool before the setter runs, and the statement then tests the temporary.
+        if (postIncrement || postDecrement)
+        {
+            if (isIf || isElseIf || isWhile)
+            {
+                int openParen = TextSearch.IndexOfChar(line, '(');
+                string condition = CodeText.TextBetween(line, openParen, BracketType.Round).Trim();
+                int conditionPos = TextSearch.IndexOfText(line, condition, openParen);
+                string tempName = Formatting.TempVariableName;
+                string tempAssignment = tempName + " = " + condition + ";";
+                if (isWhile)
+                {
+                    // For while, the temporary and setter are emitted before the loop and must run
+                    // again at the end of every pass. The loop end gets braces when the body had
+                    // none, so that all the lines stay inside the loop.
+                    line = indent + "bool " + tempAssignment + CodeText.LineBreak + setterCall + CodeText.LineBreak + indent + Keywords.While + " (" + tempName + ")";
+                    if (loopEnd > -1)
+                    {
+                        if (needsBraces)
+                        {
+                            // Each insert shifts later lines down by one. The offsets +2, +3 and
+                            // +4 account for the brace inserted at loopEnd and the original line
+                            // it pushed down.
+                            lines.Insert(loopEnd, CodeText.InsertedLineMarker + "{");
+                            lines.Insert(loopEnd + 2, CodeText.InsertedLineMarker + Formatting.Tab + tempAssignment);
+                            lines.Insert(loopEnd + 3, Formatting.Tab + setterCall);
+                            lines.Insert(loopEnd + 4, CodeText.InsertedLineMarker + "}");
+                        }
+                        else
+                        {
+                            lines.Insert(loopEnd, CodeText.InsertedLineMarker + Formatting.Tab + tempAssignment);
+                            lines.Insert(loopEnd + 1, Formatting.Tab + setterCall);
+                        }
+                    }
+                }
+                else
+                {
+                    string extraIndent = isElseIf ? Formatting.Tab : "";
+                    line = indent + extraIndent + "bool " + tempAssignment + CodeText.LineBreak + extraIndent + setterCall + CodeText.LineBreak + indent + extraIndent + Keywords.If + " (" + tempName + ")";
+                }
+                int newConditionPos = TextSearch.IndexOfText(line, condition);
+                // The condition text moved when the prefix lines were added, so both positions are
+                // shifted by the same distance to stay on the property.
+                if (newConditionPos != conditionPos)
+                {
+                    propertyPos = propertyPos + (newConditionPos - conditionPos);
+                    qualifiedPos = qualifiedPos + (newConditionPos - conditionPos);
+                    return;
+                }
+            }
+            else
+            {
+                bool inserted = false;
+                // If the line already holds several statements joined by line breaks and the last
+                // is a control statement, the setter goes just before that statement. Otherwise it
+                // is added as a new line after the current one.
+                int breakPos = TextSearch.LastIndexOfText(line, CodeText.LineBreak);
+                if (breakPos > -1)
+                {
+                    string lastStatement = line.Substring(breakPos + CodeText.LineBreak.Length).TrimStart();
+                    if (ControlStatements.IsIfStatement(lastStatement) || ControlStatements.IsElseIfStatement(lastStatement) || ControlStatements.IsWhileStatement(lastStatement))
+                    {
+                        if (!TextSearch.EndsWithChar(setterCall, ';'))
+                        {
+                            setterCall += ";";
+                        }
+                        line = line.Insert(breakPos, CodeText.LineBreak + setterCall);
+                        inserted = true;
+                    }
+                }
+                if (!inserted)
+                {
+                    insertIndex = insertIndex + 1;
+                    lines.Insert(insertIndex, setterCall);
+                    return;
+                }
+            }
+        }
+        else
+        {
+            // Prefix forms apply the setter before the condition is evaluated. The call is queued
+            // in pendingLines so it is emitted ahead of the statement.
+            pendingLines.Append(CodeText.LineBreak + (isElseIf ? Formatting.Tab : "") + setterCall);
+            if (isWhile)
+            {
+                if (loopEnd > -1)
+                {
+                    if (needsBraces)
+                    {
+                        // Both inserts use loopEnd + 1, so the setter ends up above the closing
+                        // brace. The opening brace is inserted last so that the earlier offsets
+                        // stay correct.
+                        lines.Insert(loopEnd + 1, CodeText.InsertedLineMarker + "}");
+                        lines.Insert(loopEnd + 1, Formatting.Tab + setterCall);
+                        lines.Insert(loopEnd, CodeText.InsertedLineMarker + "{");
+                        return;
+                    }
+                    lines.Insert(loopEnd, Formatting.Tab + setterCall);
+                    return;
+                }
+            }
+            else if (isElseIf)
+            {
+                int parenBefore = TextSearch.IndexOfChar(line, '(');
+                // An else if cannot have a statement placed before its condition. It is turned
+                // into an if nested one tab deeper, and the positions are shifted by the distance
+                // the '(' moved.
+                CodeText.ReplaceWord(ref line, Keywords.ElseIf, Keywords.If, false, false, true);
+                line = indent + Formatting.Tab + line.TrimStart();
+                int parenAfter = TextSearch.IndexOfChar(line, '(');
+                if (parenAfter != parenBefore)
+                {
+                    propertyPos = propertyPos + (parenAfter - parenBefore);
+                    qualifiedPos = qualifiedPos + (parenAfter - parenBefore);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+internal static class TypeReplacementsHelper {
+ internal static void FillClassList(ListView classList)
+ {
+  // Lists the default classes; the second column is the detail looked up for each name.
+  List<string> classNames = _g1058._g1063;
+  ListViewItem item;
+  foreach (string className in classNames)
+  {
+   item = new ListViewItem();
+   item.Text = className;
+   item.SubItems.Add(_g1023.Copyright_LorriVik_g1025(className));
+   classList.Items.Add(item);
+  }
+ }
+ internal static void AddClass(Form owner, ListView classList, Dictionary<string, List<_g1039>> replacements, Dictionary<string, string> classDetails)
+ {
+  bool accepted;
+  string className;
+  string detail;
+  new _g909(owner, _g1058._g1063, out accepted, "", "", out className, out detail);
+  if (accepted)
+  {
+   // A repeated name replaces its stored detail, but a second list row is still added.
+   if (classDetails.ContainsKey(className))
+    classDetails.Remove(className);
+   classDetails.Add(className, detail);
+   ListViewItem item = new ListViewItem();
+   item.Text = className;
+   item.SubItems.Add(detail);
+   classList.Items.Add(item);
+   // Existing replacements for a re-added class are kept.
+   if (!replacements.ContainsKey(className))
+    replacements.Add(className, new List<_g1039>());
+  }
+ }
+ internal static bool DeleteClass(Form owner, ListView classList, Dictionary<string, List<_g1039>> replacements, Dictionary<string, string> classDetails)
+ {
+  if (classList.SelectedItems.Count > 0)
+  {
+   string className = classList.SelectedItems[0].Text;
+   if (replacements.ContainsKey(className))
+   {
+    List<_g1039> classReplacements = replacements[className];
+    // Asks for confirmation only when the class still has replacements; declining leaves
+    // everything unchanged.
+    if (classReplacements.Count > 0 && !AppUI.Copyright_LorriVik_g1740(owner, "There are replacements specified for this class - are you sure you want to delete it?", true))
+     return false;
+    replacements.Remove(className);
+   }
+   if (classDetails.ContainsKey(className))
+    classDetails.Remove(className);
+   classList.Items.Remove(classList.SelectedItems[0]);
+   return true;
+  }
+  return false;
+ }
+ internal static bool EditClass(Form owner, ListView classList, Dictionary<string, List<_g1039>> replacements, Dictionary<string, string> classDetails)
+ {
+  if (classList.SelectedItems.Count > 0)
+  {
+   string oldClassName = classList.SelectedItems[0].Text;
+   string oldDetail;
+   if (classDetails.ContainsKey(oldClassName))
+    oldDetail = classDetails[oldClassName];
+   else
+    oldDetail = "";
+   bool accepted;
+   string newClassName;
+   string newDetail;
+   new _g909(owner, _g1058._g1063, out accepted, oldClassName, oldDetail, out newClassName, out newDetail);
+   if (accepted)
+   {
+    if (classDetails.ContainsKey(oldClassName))
+     classDetails.Remove(oldClassName);
+    // Any entry already under the new name is overwritten by the edited detail.
+    if (classDetails.ContainsKey(newClassName))
+     classDetails.Remove(newClassName);
+    classDetails.Add(newClassName, newDetail);
+    classList.Items.Remove(classList.SelectedItems[0]);
+    ListViewItem item = new ListViewItem();
+    item.Text = newClassName;
+    item.SubItems.Add(newDetail);
+    classList.Items.Add(item);
+    // Returns true only for a rename; an edit keeping the same name updates the row yet returns
+    // false.
+    if (oldClassName != newClassName)
+    {
+     // If the new name already has replacements, they win and the old name's list stays behind.
+     if (!replacements.ContainsKey(newClassName))
+     {
+      if (replacements.ContainsKey(oldClassName))
+      {
+       List<_g1039> classReplacements = replacements[oldClassName];
+       replacements.Add(newClassName, classReplacements);
+       replacements.Remove(oldClassName);
+      }
+      else
+       replacements.Add(newClassName, new List<_g1039>());
+     }
+     return true;
+    }
+   }
+  }
+  return false;
+ }
+ internal static void AddReplacement(Form owner, ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ {
+  if (classList.SelectedItems.Count > 0)
+  {
+   string className = classList.SelectedItems[0].Text;
+   Copyright_LorriVik_g845 dialog = new Copyright_LorriVik_g845(true);
+   _g1039 replacement = dialog._g846(owner, replacements, className);
+   if (replacement != null)
+   {
+    // Assumes the class has a replacements entry, as AddClass and EditClass always create one.
+    replacements[className].Add(replacement);
+    AddReplacementItem(replacement, replacementList);
+   }
+  }
+ }
+ internal static bool DeleteReplacement(ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ {
+  if (classList.SelectedItems.Count > 0)
+  {
+   string className = classList.SelectedItems[0].Text;
+   if (replacements.ContainsKey(className) && replacementList.SelectedItems.Count > 0)
+   {
+    // Each row's Tag holds its replacement object, so removal is by reference.
+    _g1039 replacement = (_g1039)replacementList.SelectedItems[0].Tag;
+    if (replacement != null)
+    {
+     replacements[className].Remove(replacement);
+     return true;
+    }
+   }
+  }
+  return false;
+ }
+ internal static void ShowReplacements(ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ {
+  if (classList.SelectedItems.Count > 0)
+  {
+   string className = classList.SelectedItems[0].Text;
+   if (replacements.ContainsKey(className))
+   {
+    foreach (_g1039 replacement in replacements[className])
+     AddReplacementItem(replacement, replacementList);
+   }
+  }
+ }
+ private static void AddReplacementItem(_g1039 replacement, ListView replacementList)
+ {
+  ListViewItem item = new ListViewItem();
+  item.Text = replacement.Copyright_LorriVik_g1040;
+  string kind;
+  // The first flag splits instance members from the rest; among those, the constructor flag is
+  // checked before the method flag.
+  if (replacement._g1041)
+  {
+   if (replacement._g1042)
+    kind = "Instance Method";
+   else
+    kind = "Instance Field";
+  }
+  else if (replacement._g1043)
+   kind = "Constructor";
+  else if (replacement._g1042)
+   kind = "Static Method";
+  else
+   kind = "Static Field";
+  item.SubItems.Add(kind);
+  item.SubItems.Add(replacement._g1044.ToString());
+  item.Tag = replacement;
+  replacementList.Items.Add(item);
+ }
+ internal static bool EditReplacement(Form owner, ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ {
+  if (classList.SelectedItems.Count > 0)
+  {
+   string className = classList.SelectedItems[0].Text;
+   // Requires a selected replacement row; none selected throws.
+   _g1039 replacement = (_g1039)replacementList.SelectedItems[0].Tag;
+   int index = replacements[className].IndexOf(replacement);
+
+   Copyright_LorriVik_g845 dialog = new Copyright_LorriVik_g845(false);
+   if (dialog._g847(owner, ref replacement, replacements, className))
+   {
+    // The edited object goes back at its old index, so list order is preserved.
+    replacements[className].RemoveAt(index);
+    if (index == replacements[className].Count)
+     replacements[className].Add(replacement);
+    else
+     replacements[className].Insert(index, replacement);
+    classList.SelectedItems[0].Tag = replacement;
+    return true;
+   }
+  }
+  return false;
+ }
+}

@@ -1,0 +1,658 @@
+using System.Collections.Generic;
+
+internal static class _g1259
+{
+    private class TypeScope
+    {
+        internal string Name;
+
+        internal List<string> TypeParameters;
+
+        internal string Note = "";
+
+        internal List<string> Arguments;
+
+        internal Dictionary<string, List<string>> Constraints;
+
+        internal List<string> BaseTypes;
+
+        internal TypeScope(string name, List<string> typeParameters)
+        {
+            Name = name;
+            TypeParameters = typeParameters;
+        }
+    }
+
+    private static bool _flagA;
+
+    private static bool _flagB;
+
+    /// <summary>
+    /// Innermost type scope is on top; the bottom entry is the outermost type.
+    /// </summary>
+    private static Stack<TypeScope> _typeScopes = new Stack<TypeScope>();
+
+    private static Stack<string> _namespaces = new Stack<string>();
+
+    private static string _qualifiedTypeName = "";
+
+    private static string _qualifiedParentTypeName = "";
+
+    private static string _namespaceName = "";
+
+    private static string _typeName = "";
+
+    private static string _parentTypeName = "";
+
+    private static List<string> _parentTypeParameters = new List<string>();
+
+    internal static bool _g1267
+    {
+        get
+        {
+            return _flagB;
+        }
+        set
+        {
+            _flagB = value;
+        }
+    }
+
+    internal static string _g1268
+    {
+        get
+        {
+            if (_typeScopes != null && _typeScopes.Count > 0)
+            {
+                return _typeScopes.Peek().Note;
+            }
+            return "";
+        }
+        set
+        {
+            if (_typeScopes != null && _typeScopes.Count > 0)
+            {
+                _typeScopes.Peek().Note = value;
+            }
+        }
+    }
+
+    internal static List<string> _g1269
+    {
+        set
+        {
+            if (_typeScopes != null && _typeScopes.Count > 0)
+            {
+                _typeScopes.Peek().Arguments = value;
+            }
+        }
+    }
+
+    /// <summary>
+    /// An index past the end, or no arguments set, gives an empty string.
+    /// </summary>
+    internal static string _g1270(int index)
+    {
+        if (_typeScopes != null && _typeScopes.Count > 0)
+        {
+            List<string> arguments = _typeScopes.Peek().Arguments;
+            if (arguments != null && arguments.Count > index)
+            {
+                return arguments[index];
+            }
+        }
+        return "";
+    }
+
+    internal static bool _g1271
+    {
+        get
+        {
+            return _flagA;
+        }
+        set
+        {
+            _flagA = value;
+        }
+    }
+
+    /// <summary>
+    /// Resets all scope state; call before reading a new source.
+    /// </summary>
+    internal static void _g1272()
+    {
+        _typeName = "";
+        _parentTypeName = "";
+        _parentTypeParameters.Clear();
+        _namespaceName = "";
+        _qualifiedTypeName = "";
+        _qualifiedParentTypeName = "";
+        _namespaces.Clear();
+        _typeScopes.Clear();
+    }
+
+    internal static bool _g1273(string name)
+    {
+        if (_typeScopes != null && _typeScopes.Count > 0 && _typeScopes.Peek().TypeParameters != null && _typeScopes.Peek().TypeParameters.Contains(name))
+        {
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Gives the position among the current type's own parameters, or -1 when absent or no scope is
+    /// open.
+    /// </summary>
+    internal static int _g1274(string name)
+    {
+        if (_typeScopes != null && _typeScopes.Count > 0 && _typeScopes.Peek().TypeParameters != null)
+        {
+            List<string> typeParameters = _typeScopes.Peek().TypeParameters;
+            for (int i = 0; i < typeParameters.Count; i++)
+            {
+                if (name == typeParameters[i])
+                {
+                    return i;
+                }
+            }
+        }
+        return -1;
+    }
+
+    internal static bool _g1275
+    {
+        get
+        {
+            return _typeScopes != null && _typeScopes.Count > 0 && _typeScopes.Peek().TypeParameters != null && _typeScopes.Peek().TypeParameters.Count > 0;
+        }
+
+    }
+
+    internal static List<string> _g1276
+    {
+        get
+        {
+            if (_typeScopes != null && _typeScopes.Count > 0 && _typeScopes.Peek().TypeParameters != null)
+            {
+                return _typeScopes.Peek().TypeParameters;
+            }
+            return new List<string>();
+        }
+    }
+
+    internal static string _g1277
+    {
+        get
+        {
+            string result = "";
+            List<string> typeParameters = _g1276;
+            if (typeParameters.Count > 0)
+            {
+                foreach (string typeParameter in typeParameters)
+                {
+                    if (result.Length > 0)
+                    {
+                        result += ", ";
+                    }
+                    result += typeParameter;
+                }
+            }
+            if (result.Length > 0)
+            {
+                return "<" + result + ">";
+            }
+            return "";
+        }
+    }
+
+    internal static string _g1278
+    {
+        get
+        {
+            string result = "";
+            if (_parentTypeParameters.Count > 0)
+            {
+                foreach (string typeParameter in _parentTypeParameters)
+                {
+                    if (result.Length > 0)
+                    {
+                        result += ", ";
+                    }
+                    result += typeParameter;
+                }
+            }
+            if (result.Length > 0)
+            {
+                return "<" + result + ">";
+            }
+            return "";
+        }
+    }
+
+    /// <summary>
+    /// Same list as the angle-bracket form but written as "(Of T, U)".
+    /// </summary>
+    internal static string _g1279
+    {
+        get
+        {
+            string result = "";
+            if (_parentTypeParameters.Count > 0)
+            {
+                foreach (string typeParameter in _parentTypeParameters)
+                {
+                    if (result.Length > 0)
+                    {
+                        result += ", ";
+                    }
+                    result += typeParameter;
+                }
+            }
+            if (result.Length > 0)
+            {
+                return "(Of " + result + ")";
+            }
+            return "";
+        }
+    }
+
+    internal static int _g1280
+    {
+        get
+        {
+            return _typeScopes.Count;
+        }
+    }
+
+    internal static void _g1281(string name, List<string> typeParameters, Dictionary<string, List<string>> constraints)
+    {
+        // Pushing the same name twice in a row is ignored, so re-entering the current type does
+        // not add a second scope.
+        if (_typeScopes.Count > 0 && _typeScopes.Peek().Name == name)
+        {
+            return;
+        }
+        TypeScope scopeTuple = new TypeScope(name, typeParameters);
+        _typeScopes.Push(scopeTuple);
+        // Constraints are set after the push and the names rebuilt after that, so the new scope is
+        // visible as the current type.
+        _typeScopes.Peek().Constraints = constraints;
+        UpdateTypeNames();
+        UpdateQualifiedNames();
+
+    }
+
+    /// <summary>
+    /// The type name's generic part, in either &lt;...&gt; or (Of ...) form, is cut off before its
+    /// bases are looked up.
+    /// </summary>
+    internal static void _g1283(string typeName, List<string> baseTypes)
+    {
+        if (_typeScopes.Count > 0)
+        {
+            if (typeName.Length > 0)
+            {
+                if (_g1382._g1384(typeName, '>'))
+                {
+                    int index = _g1382._g1392(typeName, '<');
+                    typeName = typeName.Substring(0, index).TrimEnd();
+                }
+                else if (_g1382._g1384(typeName, ')'))
+                {
+                    int index = _g1382._g1392(typeName, '(');
+                    typeName = typeName.Substring(0, index).TrimEnd();
+                }
+                _typeScopes.Peek().BaseTypes = _g423._g461(typeName);
+            }
+
+            // Bases that resolve are stored by qualified name and extended through the resolved
+            // type; others are kept as written.
+            if (baseTypes != null && baseTypes.Count > 0)
+            {
+                if (_typeScopes.Peek().BaseTypes == null)
+                {
+                    _typeScopes.Peek().BaseTypes = new List<string>();
+                }
+
+                string baseName = "";
+                foreach (string baseType in baseTypes)
+                {
+                    baseName = baseType;
+                    if (_g1382._g1384(baseName, '>'))
+                    {
+                        int index = _g1382._g1392(baseName, '<');
+                        baseName = baseName.Substring(0, index).TrimEnd();
+                    }
+                    else if (_g1382._g1384(baseName, ')'))
+                    {
+                        int index = _g1382._g1392(baseName, '(');
+                        baseName = baseName.Substring(0, index).TrimEnd();
+                    }
+
+                    string qualifiedName;
+
+                    // Resolution is relative to the qualified parent type name.
+                    _g2294 typeInfo = _g2318._g453(baseName, out qualifiedName, _g175, _g536._g553);
+                    if (typeInfo != null)
+                    {
+                        _typeScopes.Peek().BaseTypes.Add(qualifiedName);
+                        _g1573._g1660(typeInfo._g2297, _typeScopes.Peek().BaseTypes);
+                    }
+                    else
+                    {
+                        _typeScopes.Peek().BaseTypes.Add(baseName);
+                    }
+                }
+            }
+        }
+    }
+
+    internal static List<string> _g1285
+    {
+        get
+        {
+            if (_typeScopes.Count > 0)
+            {
+                List<string> result = new List<string>();
+                // ToArray goes innermost first, so inner base types come before outer ones.
+                TypeScope[] scopes = _typeScopes.ToArray();
+                foreach (TypeScope scope in scopes)
+                {
+                    if (scope.BaseTypes != null)
+                    {
+                        result.AddRange(scope.BaseTypes);
+                    }
+                }
+                return result;
+            }
+            // Null, not an empty list, means no type scope is open.
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// True when the parameter already has this constraint, either equal or matched by the helper
+    /// check on the existing one.
+    /// </summary>
+    internal static bool _g1286(string typeParameter, string constraint)
+    {
+        if (_typeScopes.Count > 0 && _typeScopes.Peek().Constraints != null && _typeScopes.Peek().Constraints.ContainsKey(typeParameter))
+        {
+            foreach (string existing in _typeScopes.Peek().Constraints[typeParameter])
+            {
+                if (existing == constraint)
+                {
+                    return true;
+                }
+                if (_g1341._g1345(existing, constraint))
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Names are rebuilt even when nothing was popped, so they always match the stack.
+    /// </summary>
+    internal static void _g1287()
+    {
+        if (_typeScopes.Count > 0)
+        {
+            _typeScopes.Pop();
+        }
+        UpdateTypeNames();
+        UpdateQualifiedNames();
+    }
+
+    internal static int _g1288
+    {
+        get
+        {
+            return _namespaces.Count;
+        }
+    }
+
+    internal static void _g1289(string namespaceName)
+    {
+        if (_namespaces.Count > 0)
+        {
+            string current = _namespaces.Peek();
+            // Repeating the current namespace is a no-op, keeping the stack free of adjacent
+            // duplicates.
+            if (current == namespaceName)
+            {
+                return;
+            }
+            // In this mode a new namespace replaces the whole stack instead of nesting, so only
+            // one namespace is held.
+            if (_g1993._g1999 == _g1.JavaCode)
+            {
+                _namespaces.Clear();
+                _namespaces.Push(namespaceName);
+            }
+            else
+            {
+                _namespaces.Push(namespaceName);
+            }
+        }
+        else
+        {
+            _namespaces.Push(namespaceName);
+        }
+        UpdateNamespaceName();
+        UpdateQualifiedNames();
+    }
+
+    internal static string _g1290()
+    {
+        if (_namespaces.Count > 0)
+        {
+            string popped = _namespaces.Pop();
+            UpdateNamespaceName();
+            UpdateQualifiedNames();
+            return popped;
+        }
+        return "";
+    }
+
+    internal static string _g1291()
+    {
+        if (_typeScopes == null || _typeScopes.Count == 0)
+        {
+            return "";
+        }
+        TypeScope scope = _typeScopes.Peek();
+        return scope.Name;
+    }
+
+    internal static string _g1292
+    {
+        get
+        {
+            return _typeName;
+        }
+
+    }
+
+    internal static string _g1293
+    {
+        get
+        {
+            return _parentTypeName;
+        }
+
+    }
+
+    /// <summary>
+    /// Rebuilds the dotted type name and parent name from the stack, e.g. scopes Outer, Inner give
+    /// "Outer.Inner" and parent "Outer".
+    /// </summary>
+    private static void UpdateTypeNames()
+    {
+        _typeName = "";
+        _parentTypeName = "";
+        _parentTypeParameters.Clear();
+        if (_typeScopes != null && _typeScopes.Count > 0)
+        {
+            // CopyTo writes the top of the stack first, so index 0 is the innermost scope and the
+            // loop runs from outermost to innermost.
+            TypeScope[] scopes = new TypeScope[_typeScopes.Count];
+            _typeScopes.CopyTo(scopes, 0);
+            for (int i = scopes.Length - 1; i > -1; i--)
+            {
+                // A scope with an empty name adds no segment and no extra dot to the dotted type
+                // name.
+                if (scopes[i].Name.Length > 0)
+                {
+                    if (_typeName.Length == 0)
+                    {
+                        _typeName = scopes[i].Name;
+                    }
+                    else
+                    {
+                        _typeName = _typeName + "." + scopes[i].Name;
+                    }
+                }
+                // At index 1 the name built so far ends at the scope just outside the innermost,
+                // so it becomes the parent; with one scope the parent stays empty.
+                if (i == 1)
+                {
+                    _parentTypeName = _typeName;
+                    if (scopes[i].TypeParameters != null)
+                    {
+                        foreach (string typeParameter in scopes[i].TypeParameters)
+                        {
+                            _parentTypeParameters.Add(typeParameter);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    internal static string _g1294()
+    {
+        if (_namespaces.Count > 0)
+        {
+            return _namespaces.Peek();
+        }
+        return "";
+    }
+
+    internal static string _g1295
+    {
+        get
+        {
+            if (_namespaces.Count > 0)
+            {
+                // ToArray lists the top first, so the last element is the first namespace pushed.
+                return _namespaces.ToArray()[_namespaces.Count - 1];
+            }
+            return "";
+        }
+
+    }
+
+    internal static string _g1296
+    {
+        get
+        {
+            return _namespaceName;
+        }
+    }
+
+    private static void UpdateNamespaceName()
+    {
+        if (_namespaces == null || _namespaces.Count == 0)
+        {
+            _namespaceName = "";
+            return;
+        }
+        _namespaceName = _g1341._g1342(_namespaces);
+    }
+
+    /// <summary>
+    /// Yields the parent type name and each shorter dotted prefix, qualified by the namespace, e.g.
+    /// parent "A.B" in "N" yields "N.A.B" then "N.A".
+    /// </summary>
+    internal static IEnumerable<string> _g1297()
+    {
+        if (_g1293.Length > 0)
+        {
+            string parentName = _g1293;
+            if (_g1296.Length > 0)
+            {
+                yield return _g1296 + "." + parentName;
+            }
+            else
+            {
+                yield return parentName;
+            }
+            int length = parentName.Length;
+            while (true)
+            {
+                int dot;
+                // Each pass searches for a dot before the previous cut, so prefixes get shorter
+                // until no dot is left.
+                length = (dot = _g1382._g1395(parentName, '.', length - 1));
+                if (dot <= -1)
+                {
+                    break;
+                }
+                if (_g1296.Length > 0)
+                {
+                    yield return _g1296 + "." + parentName.Substring(0, length);
+                }
+                else
+                {
+                    yield return parentName.Substring(0, length);
+                }
+            }
+        }
+    }
+
+    internal static string _g1298
+    {
+        get
+        {
+            return _qualifiedTypeName;
+        }
+    }
+
+    internal static string _g175
+    {
+        get
+        {
+            return _qualifiedParentTypeName;
+        }
+    }
+
+    /// <summary>
+    /// Must run after UpdateTypeNames and UpdateNamespaceName, since it reads the names they store.
+    /// </summary>
+    private static void UpdateQualifiedNames()
+    {
+        string namespaceName = _g1296;
+        string typeName = _g1292;
+        if (typeName.Length > 0)
+        {
+            // Namespace "A.B" with type "C.D" gives "A.B.C.D"; with no type the qualified name is
+            // just the namespace.
+            _qualifiedTypeName = (namespaceName.Length > 0 ? namespaceName + "." : "") + typeName;
+        }
+        else
+        {
+            _qualifiedTypeName = namespaceName;
+        }
+        string parentName = _g1293;
+        if (parentName.Length > 0)
+        {
+            _qualifiedParentTypeName = (namespaceName.Length > 0 ? namespaceName + "." : "") + parentName;
+            return;
+        }
+        _qualifiedParentTypeName = namespaceName;
+    }
+}

@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+
+internal static class _g1300
+{
+    internal static void _g1309()
+    {
+        _blocks.Clear();
+    }
+
+    internal static string _g1310
+    {
+        get
+        {
+            if (_blocks.Count == 0)
+            {
+                return "";
+            }
+            return _blocks.Peek().Current;
+        }
+
+    }
+
+    internal static void _g1311(string line)
+    {
+        if (_g1382._g1385(line.TrimStart(),"#if "))
+        {
+            string condition = line.TrimStart().Substring("#if ".Length).Trim();
+            string parentCondition;
+            // The new block's condition joins every enclosing active condition with " && ".
+            if (_blocks.Count == 0)
+            {
+                parentCondition = "";
+            }
+            else
+            {
+                parentCondition = _blocks.Peek().CurrentCondition;
+            }
+            _blocks.Push(new ConditionalBlock(condition, parentCondition));
+            return;
+        }
+        if (_g1382._g1385(line.TrimStart(),"#elif "))
+        {
+            string condition = line.TrimStart().Substring("#elif ".Length).Trim();
+            // An #elif or #else with no open #if throws from Peek, since only #endif checks the
+            // count.
+            _blocks.Peek().AddElif(condition);
+            return;
+        }
+        if (line.Trim() == "#else")
+        {
+            _blocks.Peek().SetElse();
+            return;
+        }
+        // An unmatched #endif is ignored.
+        if (line.Trim() == "#endif" && _blocks.Count > 0)
+        {
+            _blocks.Pop();
+            return;
+        }
+    }
+
+    private class ConditionalBlock
+    {
+        internal string Condition;
+
+        internal List<string> ElifConditions = new List<string>();
+
+        internal string ParentCondition;
+
+        internal string CurrentCondition;
+
+        internal ConditionalBlock(string condition, string parentCondition)
+        {
+            Condition = condition;
+            ParentCondition = parentCondition;
+            if (ParentCondition.Length == 0)
+            {
+                CurrentCondition = Condition;
+            }
+            else
+            {
+                CurrentCondition = ParentCondition + " && " + Condition;
+            }
+        }
+
+        internal string Current
+        {
+            get
+            {
+                return CurrentCondition;
+            }
+        }
+
+        internal void AddElif(string condition)
+        {
+            if (ParentCondition.Length == 0)
+            {
+                if (_g1382._g1392(condition, ' ') > -1)
+                {
+                    // Conditions holding a space are parenthesised so "&&" binds only to them,
+                    // e.g. "A" then #elif "B || C" gives "! A && (B || C)".
+                    CurrentCondition = NegatedConditions + " && (" + condition + ")";
+                }
+                else
+                {
+                    CurrentCondition = NegatedConditions + " && " + condition;
+                }
+            }
+            else if (_g1382._g1392(condition, ' ') > -1)
+            {
+                CurrentCondition = ParentCondition + " && " + NegatedConditions + " && (" + condition + ")";
+            }
+            else
+            {
+                CurrentCondition = ParentCondition + " && " + NegatedConditions + " && " + condition;
+            }
+            ElifConditions.Add(condition);
+        }
+
+        internal void SetElse()
+        {
+            if (ParentCondition.Length == 0)
+            {
+                // #else is active only when the #if and every #elif so far were false.
+                CurrentCondition = NegatedConditions;
+            }
+            else
+            {
+                CurrentCondition = ParentCondition + " && " + NegatedConditions;
+            }
+        }
+
+        /// <summary>
+        /// Negation of the #if and all earlier #elif conditions, joined by " &amp;&amp; ".
+        /// </summary>
+        private string NegatedConditions
+        {
+            get
+            {
+                string result;
+                if (_g1382._g1392(Condition, ' ') > -1)
+                {
+                    result = "! (" + Condition + ")";
+                }
+                else
+                {
+                    result = "! " + Condition;
+                }
+                foreach (string elif in ElifConditions)
+                {
+                    if (_g1382._g1392(elif, ' ') > -1)
+                    {
+                        result = result + " && ! (" + elif + ")";
+                    }
+                    else
+                    {
+                        result = result + " && ! " + elif;
+                    }
+                }
+                return result;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Innermost open #if block is on top.
+    /// </summary>
+    private static Stack<ConditionalBlock> _blocks = new Stack<ConditionalBlock>();
+}

@@ -1,0 +1,575 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+// Registry of known types, indexers and member conversion entries.
+internal class TypeRegistry
+{
+    public TypeRegistry()
+    {
+    }
+
+    /// <summary>
+    /// Entries are grouped by _g760; several entries may share it and are later tried in the order
+    /// added.
+    /// </summary>
+    internal void AddEntry(_g1868 entry)
+    {
+        if (!entriesByName.ContainsKey(entry._g760))
+            entriesByName.Add(entry._g760, new List<_g1868>());
+        entriesByName[entry._g760].Add(entry);
+    }
+
+    internal void AddTypeEntry(string namespaceName, _g1868 entry)
+    {
+        AddToNamespace(typeEntries, namespaceName, entry);
+    }
+
+    internal void AddSecondaryTypeEntry(string namespaceName, _g1868 entry, bool skip)
+    {
+        if (!skip)
+            AddToNamespace(secondaryTypeEntries, namespaceName, entry);
+    }
+
+    internal void AddTertiaryTypeEntry(string namespaceName, _g1868 entry, bool skip)
+    {
+        if (!skip)
+            AddToNamespace(tertiaryTypeEntries, namespaceName, entry);
+    }
+
+    /// <summary>
+    /// The first entry for a given _g760 in a namespace wins; later ones are silently dropped.
+    /// </summary>
+    private static void AddToNamespace(Dictionary<string, Dictionary<string, _g1868>> entries, string namespaceName, _g1868 entry)
+    {
+        if (!entries.ContainsKey(namespaceName))
+            entries.Add(namespaceName, new Dictionary<string, _g1868>());
+        if (!entries[namespaceName].ContainsKey(entry._g760))
+            entries[namespaceName].Add(entry._g760, entry);
+    }
+
+    /// <summary>
+    /// An entry matched only as an alternate does not count as a property entry; entryFlag is set
+    /// only on a direct match.
+    /// </summary>
+    internal bool IsPropertyEntry(string expression, string qualifier, ref string qualifierType, string memberName, out bool entryFlag)
+    {
+        entryFlag = false;
+        bool isAlternate;
+        _g1868 entry = FindEntry(expression, _g1776.Properties, qualifier, ref qualifierType, memberName, false, out isAlternate);
+        if (isAlternate)
+            return false;
+        if (entry != null)
+        {
+            entryFlag = entry._g1875;
+            return true;
+        }
+        return false;
+    }
+
+    internal bool HasSecondaryTypeEntry(string entryName, string namespaceName)
+    {
+        return secondaryTypeEntries.ContainsKey(namespaceName) && secondaryTypeEntries[namespaceName].ContainsKey(entryName);
+    }
+
+    internal void AddType(string typeName, string namespaceName, bool secondary)
+    {
+        if (secondary)
+            secondaryTypesByNamespace.GetOrAdd(new _g1866(), namespaceName, typeName);
+        else
+            typesByNamespace.GetOrAdd(new _g1866(), namespaceName, typeName);
+    }
+
+    internal _g1866 GetTypeInfo(string typeName, bool secondary)
+    {
+        if (secondary)
+            return secondaryTypesByNamespace.GetByValue(typeName);
+        return typesByNamespace.GetByValue(typeName);
+    }
+
+    /// <summary>
+    /// An exact key match is tried before the looser _g1345 comparison; returns an empty string
+    /// when nothing matches.
+    /// </summary>
+    internal string FindTypeName(string typeName, string namespaceName, bool secondary)
+    {
+        Dictionary<string, _g1866> types;
+        if (secondary)
+            types = secondaryTypesByNamespace.GetValues(namespaceName);
+        else
+            types = typesByNamespace.GetValues(namespaceName);
+
+        if (types != null)
+        {
+            if (types.ContainsKey(typeName))
+                return typeName;
+            foreach (string name in types.Keys)
+            {
+                if (_g1341._g1345(typeName, name))
+                    return name;
+            }
+        }
+        return "";
+    }
+
+    internal bool ContainsNamespace(string namespaceName)
+    {
+        return typesByNamespace.ContainsKey(namespaceName) || secondaryTypesByNamespace.ContainsKey(namespaceName);
+    }
+
+    internal bool ContainsType(string typeName, string namespaceName)
+    {
+        string matchedName;
+        return ContainsType(typeName, namespaceName, out matchedName);
+    }
+
+    /// <summary>
+    /// The secondary namespace table is consulted only when the primary one has no entry for the
+    /// namespace at all, not when it merely lacks the type.
+    /// </summary>
+    internal bool ContainsType(string typeName, string namespaceName, out string matchedName)
+    {
+        matchedName = "";
+        Dictionary<string, _g1866> types = typesByNamespace.GetValues(namespaceName);
+        if (types == null)
+            types = secondaryTypesByNamespace.GetValues(namespaceName);
+
+        if (types != null)
+        {
+            if (types.ContainsKey(typeName))
+            {
+                matchedName = typeName;
+                return true;
+            }
+            foreach (string name in types.Keys)
+            {
+                if (_g1341._g1345(typeName, name))
+                {
+                    matchedName = name;
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    internal void AddIndexers(Type type, string namespaceName, string typeName, bool includeAll)
+    {
+        string adjustedNamespace;
+        string adjustedTypeName;
+        // The adjusted names from _g810 are used only when includeAll is set.
+        if (includeAll && _g791._g810(type, namespaceName, typeName, out adjustedNamespace, out adjustedTypeName))
+        {
+            namespaceName = adjustedNamespace;
+            typeName = adjustedTypeName;
+        }
+
+        AddIndexersOfType(type, namespaceName, typeName, includeAll);
+        // Interfaces do not inherit members through reflection, so indexers of base interfaces are
+        // gathered explicitly and filed under the same type name.
+        if (type.IsInterface)
+        {
+            foreach (Type baseInterface in type.GetInterfaces())
+                AddIndexersOfType(baseInterface, namespaceName, typeName, includeAll);
+        }
+    }
+
+    private void AddIndexersOfType(Type type, string namespaceName, string typeName, bool includeAll)
+    {
+        // A type with no default members has no indexer, so its properties are not scanned.
+        MemberInfo[] defaultMembers = type.GetDefaultMembers();
+        if (defaultMembers == null || defaultMembers.Length == 0)
+            return;
+
+        foreach (PropertyInfo property in type.GetProperties(_g791._g823))
+        {
+            MethodInfo accessor = _g791._g821(property);
+            if (accessor == null)
+                continue;
+
+            ParameterInfo[] indexParameters = property.GetIndexParameters();
+            if (indexParameters == null || indexParameters.Length == 0)
+                continue;
+
+            string baseName;
+            string genericPart;
+            string arrayPart;
+            _g791._g811(property.PropertyType, out baseName, out genericPart, out arrayPart);
+
+            string propertyTypeName;
+            // For Visual Basic, "List<int>[]" style text becomes "List(Of int)()".
+            if (_g1993._g1999 == CodeLanguage.VisualBasic)
+                propertyTypeName = baseName + genericPart.Replace("<", "(Of ").Replace('>', ')') + arrayPart.Replace('[', '(').Replace(']', ')');
+            else
+                propertyTypeName = baseName + genericPart + arrayPart;
+
+            // Only the last index parameter can carry ParamArray, so only that one is checked.
+            bool hasParamArray = Attribute.IsDefined(indexParameters[indexParameters.Length - 1], typeof(ParamArrayAttribute));
+
+            if (!indexersByType.ContainsKey(typeName))
+            {
+                indexersByType.Add(typeName, new List<_g759>());
+                if (!indexedTypesByNamespace.ContainsKey(namespaceName))
+                    indexedTypesByNamespace.Add(namespaceName, new List<string>());
+                indexedTypesByNamespace[namespaceName].Add(typeName);
+            }
+
+            // -1 marks a property type that is not a generic parameter.
+            int genericPosition = property.PropertyType.IsGenericParameter ? property.PropertyType.GenericParameterPosition : -1;
+            indexersByType[typeName].Add(new _g759(property.Name, indexParameters.Length, indexParameters.Length, propertyTypeName, genericPosition, hasParamArray));
+
+            // Without includeAll, scanning stops once as many indexers are stored as the type has
+            // default members; the count covers indexers already stored under this type name.
+            if (indexersByType[typeName].Count == defaultMembers.Length && !includeAll)
+                break;
+        }
+    }
+
+    internal bool HasIndexer(string typeName, string namespaceName)
+    {
+        return GetIndexers(typeName, namespaceName) != null;
+    }
+
+    /// <summary>
+    /// The namespace must be known for indexers; the exact type name is then looked up across all
+    /// namespaces before the looser match within this namespace.
+    /// </summary>
+    internal List<_g759> GetIndexers(string typeName, string namespaceName)
+    {
+        if (indexedTypesByNamespace.ContainsKey(namespaceName))
+        {
+            if (indexersByType.ContainsKey(typeName))
+                return indexersByType[typeName];
+            foreach (string name in indexedTypesByNamespace[namespaceName])
+            {
+                if (_g1341._g1345(typeName, name))
+                    return indexersByType[name];
+            }
+        }
+        return null;
+    }
+
+    internal List<_g759> GetIndexers(string typeName)
+    {
+        if (indexersByType.ContainsKey(typeName))
+            return indexersByType[typeName];
+        return null;
+    }
+
+    /// <summary>
+    /// Assumes the list for a known type is not empty.
+    /// </summary>
+    internal string GetFirstIndexerText(string typeName)
+    {
+        if (indexersByType.ContainsKey(typeName))
+            return indexersByType[typeName][0]._g765;
+        return "";
+    }
+
+    internal Dictionary<string, List<_g759>> Indexers
+    {
+        get
+        {
+            return indexersByType;
+        }
+    }
+
+    internal void AddTypeName(string typeName, string namespaceName)
+    {
+        typeNames.Add(namespaceName, typeName);
+    }
+
+    internal bool HasTypeNames(string namespaceName)
+    {
+        return typeNames.ContainsKey(namespaceName);
+    }
+
+    internal bool ContainsTypeName(string typeName, string namespaceName)
+    {
+        return ContainsName(typeNames, typeName, namespaceName);
+    }
+
+    internal bool IsTypeName(string typeName)
+    {
+        return typeNames.ContainsValue(typeName);
+    }
+
+    internal void AddOtherTypeName(string typeName, string namespaceName)
+    {
+        otherTypeNames.Add(namespaceName, typeName);
+    }
+
+    internal bool HasOtherTypeNames(string namespaceName)
+    {
+        return otherTypeNames.ContainsKey(namespaceName);
+    }
+
+    internal bool ContainsOtherTypeName(string typeName, string namespaceName)
+    {
+        return ContainsName(otherTypeNames, typeName, namespaceName);
+    }
+
+    internal bool IsOtherTypeName(string typeName)
+    {
+        return otherTypeNames.ContainsValue(typeName);
+    }
+
+    /// <summary>
+    /// ContainsValue checks the value across every namespace, so an exact name from another
+    /// namespace also returns true once this namespace is present.
+    /// </summary>
+    private static bool ContainsName(MultiDictionary names, string typeName, string namespaceName)
+    {
+        if (names.ContainsKey(namespaceName))
+        {
+            if (names.ContainsValue(typeName))
+                return true;
+            foreach (string name in names.GetValues(namespaceName).Keys)
+            {
+                if (_g1341._g1345(typeName, name))
+                    return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Tiers run tertiary, secondary, then primary, and the first type name matched fixes the name
+    /// later tiers must equal exactly.
+    /// </summary>
+    internal bool ApplyToEntries(string typeName, string namespaceName, string text, bool option)
+    {
+        string matchedTypeName = "";
+        ApplyToMatchingEntries(tertiaryTypeEntries, typeName, namespaceName, ref matchedTypeName, entry => _g2318._g2371(entry, text, option));
+        ApplyToMatchingEntries(secondaryTypeEntries, typeName, namespaceName, ref matchedTypeName, entry => _g2318._g2372(entry, text, option));
+        ApplyToMatchingEntries(typeEntries, typeName, namespaceName, ref matchedTypeName, entry => _g2318._g2373(entry, text, option));
+        return matchedTypeName.Length > 0;
+    }
+
+    private static void ApplyToMatchingEntries(Dictionary<string, Dictionary<string, _g1868>> entries, string typeName, string namespaceName, ref string matchedTypeName, Action<_g1868> apply)
+    {
+        if (!entries.ContainsKey(namespaceName))
+            return;
+
+        foreach (_g1868 entry in entries[namespaceName].Values)
+        {
+            // Entries whose type text does not contain typeName are skipped before the stricter
+            // comparison.
+            if (_g1382._g1387(entry._g1873, typeName) <= -1)
+                continue;
+
+            bool matches;
+            if (matchedTypeName.Length > 0)
+                matches = entry._g1873 == matchedTypeName;
+            else if (_g1341._g1345(typeName, entry._g1873))
+            {
+                matches = true;
+                matchedTypeName = entry._g1873;
+            }
+            else
+                matches = false;
+
+            if (matches)
+                apply(entry);
+        }
+    }
+
+    /// <summary>
+    /// Alternate matches take the alternate left part when one exists; otherwise the entry's own
+    /// replacement text is returned.
+    /// </summary>
+    internal string GetReplacement(string expression, string qualifier, ref string qualifierType, string memberName, bool preferAlternate)
+    {
+        if (expression.Length == 0)
+            return "";
+
+        bool isAlternate;
+        _g1868 entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
+        if (entry != null)
+        {
+            string leftPart;
+            string middlePart;
+            string rightPart;
+            if (preferAlternate || isAlternate)
+            {
+                if (TryGetAlternateParts(entry, out leftPart, out middlePart, out rightPart))
+                    return leftPart;
+            }
+            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && _g1664._g1681(qualifier, entry._g766, out leftPart, out middlePart, out rightPart))
+            {
+                return leftPart;
+            }
+            return entry._g1878;
+        }
+        return "";
+    }
+
+    internal bool TryGetReplacement(string expression, string qualifier, ref string qualifierType, string memberName, out string leftPart, out string middlePart, out string rightPart, bool preferAlternate)
+    {
+        leftPart = "";
+        middlePart = "";
+        rightPart = "";
+        if (expression.Length == 0)
+            return false;
+
+        bool isAlternate;
+        _g1868 entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
+        if (entry != null)
+        {
+            string left;
+            string middle;
+            string right;
+            if (preferAlternate || isAlternate)
+            {
+                if (TryGetAlternateParts(entry, out left, out middle, out right))
+                {
+                    leftPart = left;
+                    middlePart = middle;
+                    rightPart = right;
+                    return true;
+                }
+            }
+            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && _g1664._g1681(qualifier, entry._g766, out left, out middle, out right))
+            {
+                leftPart = left;
+                middlePart = middle;
+                rightPart = right;
+                return true;
+            }
+            leftPart = entry._g1878;
+            middlePart = entry._g1879;
+            rightPart = entry._g1880;
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Candidates come from the exact member name, or from the name with the _g1203 prefix removed;
+    /// the first candidate whose qualifier or qualifier type matches wins.
+    /// </summary>
+    private _g1868 FindEntry(string expression, _g1776 kind, string qualifier, ref string qualifierType, string memberName, bool preferAlternate, out bool isAlternate)
+    {
+        isAlternate = false;
+        if (entriesByName == null || entriesByName.Count == 0)
+            return null;
+        if (expression.Length == 0)
+            return null;
+
+        List<_g1868> candidates;
+        if (entriesByName.ContainsKey(memberName))
+            candidates = entriesByName[memberName];
+        else
+        {
+            string prefix = _g1176._g1203;
+            int prefixLength = prefix.Length;
+            if (memberName.Length > prefixLength && _g1382._g1385(memberName, prefix) && entriesByName.ContainsKey(memberName.Substring(prefixLength)))
+                candidates = entriesByName[memberName.Substring(prefixLength)];
+            else
+                return null;
+        }
+
+        for (int i = 0; i < candidates.Count; i++)
+        {
+            _g1868 candidate = candidates[i];
+            if (kind != _g1776.None && kind != candidate._g1869)
+                continue;
+
+            bool alternate;
+            if (!_g1000._g1005(expression, candidate._g1869, memberName, candidate._g1876, candidate._g1876, true, out alternate))
+                continue;
+            // An alternate match is usable only if the entry allows it or has alternate text.
+            if (alternate && !candidate._g1881 && candidate._g1882.Length == 0)
+                continue;
+
+            if (candidate._g1872)
+            {
+                if (_g1341._g1345(qualifier, candidate._g1873))
+                {
+                    isAlternate = alternate;
+                    return candidate;
+                }
+            }
+            else
+            {
+                // qualifierType is resolved once and handed back through the ref, so later calls
+                // with the same value skip the lookup.
+                if (qualifierType == null)
+                    qualifierType = _g1726._g123(qualifier, true);
+                if (qualifierType.Length > 0 && _g1341._g1345(qualifierType, candidate._g1873))
+                {
+                    isAlternate = alternate;
+                    return candidate;
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// A non-empty suffix takes precedence over the template, which takes precedence over the
+    /// alternate text.
+    /// </summary>
+    private bool TryGetAlternateParts(_g1868 entry, out string leftPart, out string middlePart, out string rightPart)
+    {
+        leftPart = "";
+        middlePart = "";
+        rightPart = "";
+        string replacement = entry._g1878;
+        string suffix = entry._g1880;
+        string template = entry._g1879;
+
+        if (suffix.Length > 0)
+        {
+            leftPart = replacement;
+            return true;
+        }
+
+        if (template.Length > 0)
+        {
+            string pattern = _g1664._g1669(template);
+            if (pattern.Length > 0)
+            {
+                _g1664._g1672(pattern, out leftPart, out middlePart, out rightPart);
+                return true;
+            }
+        }
+        else if (entry._g1882.Length > 0)
+        {
+            leftPart = entry._g1882;
+            return true;
+        }
+        return false;
+    }
+
+    private MultiDictionary<_g1866> typesByNamespace = new MultiDictionary<_g1866>();
+    private MultiDictionary<_g1866> secondaryTypesByNamespace = new MultiDictionary<_g1866>();
+    private MultiDictionary typeNames = new MultiDictionary();
+    private MultiDictionary otherTypeNames = new MultiDictionary();
+    private Dictionary<string, List<_g759>> indexersByType = new Dictionary<string, List<_g759>>();
+    private Dictionary<string, List<string>> indexedTypesByNamespace = new Dictionary<string, List<string>>();
+    private Dictionary<string, List<_g1868>> entriesByName = new Dictionary<string, List<_g1868>>();
+    private Dictionary<string, Dictionary<string, _g1868>> typeEntries = new Dictionary<string, Dictionary<string, _g1868>>();
+    private Dictionary<string, Dictionary<string, _g1868>> secondaryTypeEntries = new Dictionary<string, Dictionary<string, _g1868>>();
+    private Dictionary<string, Dictionary<string, _g1868>> tertiaryTypeEntries = new Dictionary<string, Dictionary<string, _g1868>>();
+}
+
+internal class SourceElement
+{
+    internal _g2294 Kind;
+    internal string Name;
+    internal string FullName;
+    internal string NamespaceName;
+    internal string Text;
+    internal List<List<string>> Lines;
+
+    internal SourceElement(_g2294 kind, string name, string fullName, string namespaceName, string text, List<List<string>> lines)
+    {
+        Kind = kind;
+        Name = name;
+        FullName = fullName;
+        NamespaceName = namespaceName;
+        Text = text;
+        Lines = lines;
+    }
+}

@@ -1,0 +1,770 @@
+using System;
+using System.Collections.Generic;
+
+internal static class _g1926
+{
+    internal static void _g192()
+    {
+        _g2318._g427();
+        _g423._g427();
+        _g841._g427();
+        _g536._g427();
+        _g1860._g192();
+        _g178._g192();
+        _g326._g328();
+        _g949._g959();
+    }
+
+    internal static void _g1928()
+    {
+        _g536._g327();
+        _g326._g327();
+        _g949._g960();
+    }
+
+    internal static void _g56()
+    {
+        _g129._g131._g56();
+        _g129._g130._g56();
+        _g1573._g56();
+        _g129._g133();
+        _g1573._g1583();
+    }
+
+    internal static void _g1930()
+    {
+        _g2318._g2324();
+        _g1800._g1834();
+        _g129._g133();
+        _g1573._g1583();
+    }
+
+    /// <summary>
+    /// Rewrites equality and inequality operators as '.Equals()' calls to allow a straightforward translation to C++.
+    /// </summary>
+    internal static void _g1931(ref string codeString, string codeStringWithoutAllRemovables, ref int pos, ref int endPos)
+    {
+        // Quick exit when neither operator occurs, so neither pass below does any work. The "=="
+        // pass runs before the "!=" pass, and each pass sees the text the previous one produced.
+        if (_g1382._g1387(codeString, "==") == -1 && _g1382._g1387(codeString, "!=") == -1)
+            return;
+
+        ReplaceEqualityOperator(ref codeString, codeStringWithoutAllRemovables, "==", "Equals", ref pos, ref endPos);
+        ReplaceEqualityOperator(ref codeString, codeStringWithoutAllRemovables, "!=", "Equals", ref pos, ref endPos);
+    }
+
+    private static void ReplaceEqualityOperator(ref string codeString, string instance, string equalityOperator, string method, ref int pos, ref int endPos)
+    {
+        // For "==" and "!=" this is always 2. Together with the spaces that are forced on both
+        // sides, the operator occupies the 4 characters that are later replaced at OperatorPos - 1
+        // and Equalses - 1.
+        int Length = equalityOperator.Length;
+        // The original text and positions are saved so that the finally block can undo every space
+        // inserted before an early return.
+        string oldCodeString = codeString;
+        bool replacementsDone = false;
+        int oldPos = pos, oldEndPos = endPos;
+        try
+        {
+#region Deal with a non-equality operator before the equality operator - i.e. beginning of expression.
+            // Handles the case where the operator follows the current range, as in "<instance> ==
+            // x", where the text after endPos begins with the operator.
+            if (endPos < codeString.Length && _g1382._g1385(codeString.Substring(endPos).TrimStart(), equalityOperator))
+            {
+                int OperatorPos = _g1382._g1387(codeString, equalityOperator, endPos);
+                // Spaces are forced on both sides, so the operator and its padding always span
+                // exactly 4 characters.
+                if (codeString[OperatorPos - 1] != ' ')
+                {
+                    codeString = codeString.Insert(OperatorPos, " ");
+                    OperatorPos++;
+                }
+
+                // The bound check keeps the indexer inside the string when the operator sits at
+                // the very end of the text.
+                if (OperatorPos < codeString.Length - Length && codeString[OperatorPos + Length] != ' ')
+                    codeString = codeString.Insert(OperatorPos + Length, " ");
+
+                string expressionBeforeEqualityOp = _g1664._g1711(codeString, OperatorPos + Length - 1).Trim();
+                // Expressions that either of these checks accepts are left as they are. Returning
+                // before replacementsDone is set lets the finally block remove the spaces inserted
+                // above.
+                if (_g1213._g1216(expressionBeforeEqualityOp) || _g1397._g1419(expressionBeforeEqualityOp))
+                    return;
+
+                replacementsDone = true;
+
+                int InstancePos = _g1382._g1387(codeString, expressionBeforeEqualityOp, OperatorPos);
+                // The closing parenthesis goes after the right-hand operand first. The operator
+                // replacement on the next line lies before it, so its position is not shifted by
+                // this edit.
+                _g1397._g1437(ref codeString, InstancePos, expressionBeforeEqualityOp.Length, expressionBeforeEqualityOp + ")");
+                // The 4 characters " == " are replaced by ".Equals(". For example, "a == b"
+                // becomes "a.Equals(b)".
+                _g1397._g1437(ref codeString, OperatorPos - 1, 4, "." + method + "(");
+
+                // This is to accommodate for the '!= null' to '.get() > 0' translation done before this method is called.
+                if (equalityOperator == "!=")
+                {
+                    // "!=" is also rewritten as Equals, so the whole expression is negated by
+                    // prefixing "! " to the instance. pos and endPos then move by the 2 inserted
+                    // characters.
+                    string instanceString = "! " + instance;
+                    int instanceStringLength = "! ".Length;
+                    _g1397._g1437(ref codeString, pos, instance.Length, instanceString);
+                    OperatorPos += instanceStringLength;
+                    pos += instanceStringLength;
+                    endPos += instanceStringLength;
+                }
+            }
+#endregion
+#region Deal with an equality sign before another operator
+            // Handles the case where the operator precedes the current range, that is, the text
+            // before pos ends with the operator, as in "x == <instance>".
+            if (_g1382._g1386(codeString.Substring(0, pos).TrimEnd(), equalityOperator))
+            {
+                // Happens, for example, for "ListID == -1 && (SelectedID == " + item.ID + " || (d1.ParentID != -1 && _DropDowns[item.Index] == d1.ParentID))".
+                int Equalses = _g1382._g1390(codeString, equalityOperator, pos);
+
+                // Skip when the expression continues with a member access or an indexer.
+                if (endPos < codeString.Length)
+                {
+                    // When the instance continues with a member access or an indexer, the operand
+                    // is not complete at endPos, so no rewrite is made.
+                    char nextChar = _g1397._g1477(codeString, endPos);
+                    if (nextChar == '.' || nextChar == '[')
+                        return;
+                }
+
+                // A space inserted before the operator shifts everything after it, which includes
+                // pos and endPos.
+                if (Equalses > 0 && codeString[Equalses - 1] != ' ')
+                {
+                    codeString = codeString.Insert(Equalses, " ");
+                    Equalses++;
+                    pos++;
+                    endPos++;
+                }
+                // The operand on the left of the operator is taken from the character just before
+                // the padding space.
+                string expressionBeforeEqualityOp = _g1664._g1710(codeString, Equalses - 1, false).Trim();
+
+                // Global.Int32.TryParse(p2, out n) == true)
+                if (_g1213._g1216(expressionBeforeEqualityOp))
+                    return;
+
+                // Here the operator is assumed to have a character after it. This holds because
+                // the instance follows it.
+                if (codeString[Equalses + Length] != ' ')
+                {
+                    codeString = codeString.Insert(Equalses + Length, " ");
+                    endPos++;
+                    pos++;
+                }
+
+                replacementsDone = true;
+
+                int InstanceInParenthesesPos = _g1382._g1387(codeString, instance, Equalses);
+                // Appending ")" after the instance makes the text one character longer, which is
+                // why pos and endPos are each increased by one.
+                _g1397._g1437(ref codeString, InstanceInParenthesesPos, instance.Length, instance + ")");
+                pos++;
+                endPos++;
+
+                _g1397._g1437(ref codeString, Equalses - 1, 4, "." + method + "(");
+
+                // The 4 characters " == " become "." + method + "(", which is method.Length + 2
+                // characters. The net growth is therefore method.Length - 2, for example 6 - 2 = 4
+                // with "Equals".
+                int ReplacementDiff = method.Length - 2;
+                pos += ReplacementDiff;
+                endPos += ReplacementDiff;
+
+                // This is to accommodate for the '!= null' to '.get() > 0' translation done before this method is called.
+                if (equalityOperator == "!=")
+                {
+                    // The left operand is searched for again from the operator position, because
+                    // the earlier edits have moved the text.
+                    int expressionBeforeEqualityOpPos = _g1397._g1447(codeString, expressionBeforeEqualityOp, Equalses, false, true);
+                    _g1397._g1437(ref codeString, expressionBeforeEqualityOpPos, expressionBeforeEqualityOp.Length, "! " + expressionBeforeEqualityOp);
+                    ReplacementDiff = "! ".Length;
+                    pos += ReplacementDiff;
+                    endPos += ReplacementDiff;
+                }
+            }
+#endregion
+        }
+        finally
+        {
+            // When no rewrite is completed, every inserted space and every position change is
+            // undone, so callers see the unchanged input.
+            if (!replacementsDone)
+            {
+                codeString = oldCodeString;
+                pos = oldPos;
+                endPos = oldEndPos;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Registers the variables declared in the first clause of a 'for' header, such as "int i = 0,
+    /// j = 1", so that later lines of the loop can resolve their types.
+    /// </summary>
+    internal static void _g1932(string codeString, int blockNestLevel)
+    {
+        int startOfForParentheses = _g1397._g1448(codeString, '(', 0);
+        if (startOfForParentheses == -1)
+            return;
+        // Only the text inside the round parentheses is used, so the leading keyword and any body
+        // after the closing parenthesis play no part.
+        string codeString2 = _g1397._g1488(codeString, startOfForParentheses, _g1381.Round);
+        string[] forParts = _g1397._g1446(codeString2, ';');
+        // A header that does not split into exactly three parts on ';' is not an ordinary 'for'
+        // header, and nothing is registered.
+        if (forParts.Length != 3)
+            return;
+        string forVariableParts = forParts[0].Trim();
+        // An empty initializer clause, as in "for (; ; )", declares nothing.
+        if (forVariableParts.Length == 0)
+            return;
+        foreach (string s1 in _g1397._g1446(forVariableParts, ','))
+        {
+            string SS, II;
+            _g468._g503(s1, out SS, out II); // E.g. int i = 0
+            // Only clauses with a type part are registered. A clause that merely assigns an
+            // existing variable, or whose name the check in this condition rejects, is skipped.
+            if (II.Length > 0 && !_g2318._g1601(SS))
+            {
+                string typeName, typeParameters, arrayPart;
+                _g1664._g1672(II, out typeName, out typeParameters, out arrayPart);
+                // The variable is registered one nesting level deeper than the 'for' line, because
+                // its scope is the loop body rather than the enclosing block.
+                _g2242 DecVarC = _g2318._g2322(SS, false, false, "", _g1993._g2016(typeName), false, 
+                    blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
+                if (DecVarC != null && DecVarC._g2251)
+                    _g178._g244(SS, false, DecVarC._g2252);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Returns true if the input string is "checked" or "unchecked".
+    /// </summary>
+    private static bool IsCheckedOrUnchecked(string kword)
+    {
+        switch (kword)
+        {
+            case "checked":
+            case "unchecked":
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Returns a string with generic parameters translated to C++.
+    /// The generic parameter names are added to @GenericParameterNames.
+    /// </summary>
+    internal static string _g1933(string chunk, List<string> GenericParameterNames)
+    {
+        // The chunk is expected to begin with '<'. The parameter list is taken from index 1 up to
+        // the matching '>', and without a match the chunk is returned unchanged.
+        int GenericsEnd = _g1397._g1503(chunk, 0);
+        if (GenericsEnd == -1)
+            return chunk;
+        string NewGenerics = "";
+        string OldGenerics = chunk.Substring(1, GenericsEnd - 1);
+        string[] ParameterParts = _g1397._g1446(OldGenerics, ',');
+        for (int i = 0; i < ParameterParts.Length; i++)
+        {
+            ParameterParts[i] = ParameterParts[i].Trim();
+            // Variance markers are reported and then stripped, so "out T" becomes "T" both in the
+            // output and in the collected names.
+            if (_g1382._g1385(ParameterParts[i], "out ") || _g1382._g1385(ParameterParts[i], "in "))
+            {
+                // C++/CLI doesn't support covariance/contravariance yet.
+                _g1075._g1093(_g1074.GenericCovarianceContravariance);
+                int foundSpace = _g1382._g1392(ParameterParts[i], ' ');
+                ParameterParts[i] = ParameterParts[i].Substring(foundSpace + 1);
+            }
+            if (i > 0)
+                NewGenerics += ", ";
+            // Each parameter gets the keyword prefix. For example, "<out T, U>" becomes the
+            // prefix, then '<', then the keyword with T, then ", " and the keyword with U, then
+            // '>'.
+            NewGenerics += _g2121._g2189 + " " + ParameterParts[i].Trim();
+            GenericParameterNames.Add(ParameterParts[i].Trim());
+        }
+        return _g2121._g2149 + "<" + NewGenerics + ">";
+    }
+
+    /// <summary>
+    /// Returns a string with generic parameters translated to C++. No names are grabbed.
+    /// </summary>
+    internal static string _g1934(string chunk)
+    {
+        int GenericsEnd = _g1397._g1503(chunk, 0);
+        if (GenericsEnd == -1)
+            return chunk;
+        string WhereConstraints;
+        // Text after the closing '>' is treated as the constraint clause. Its two keyword forms
+        // are rewritten as "ref class" and "value class"; a chunk that ends at '>' has no
+        // constraints.
+        if (chunk.Length > GenericsEnd + 1)
+        {
+            WhereConstraints = chunk.Substring(GenericsEnd + 1);
+            _g1397._g1438(ref WhereConstraints, _g2121._g2130, "ref class", false, false, true);
+            _g1397._g1438(ref WhereConstraints, _g2121._g2182, "value class", false, false, true);
+        }
+        else
+        {
+            WhereConstraints = "";
+        }
+        string NewGenerics = "";
+        string OldGenerics = chunk.Substring(1, GenericsEnd - 1);
+        string[] ParameterParts = _g1397._g1446(OldGenerics, ',');
+        for (int i = 0; i < ParameterParts.Length; i++)
+        {
+            ParameterParts[i] = ParameterParts[i].Trim();
+            if (_g1382._g1385(ParameterParts[i], "out ") || _g1382._g1385(ParameterParts[i], "in "))
+            {
+                // C++/CLI doesn't support covariance/contravariance yet.
+                _g1075._g1093(_g1074.GenericCovarianceContravariance);
+                int foundSpace = _g1382._g1392(ParameterParts[i], ' ');
+                ParameterParts[i] = ParameterParts[i].Substring(foundSpace + 1);
+            }
+            if (i > 0)
+                NewGenerics += ", ";
+            NewGenerics += _g2121._g2189 + " " + ParameterParts[i].Trim();
+        }
+        return _g2121._g2149 + "<" + NewGenerics + ">" + WhereConstraints;
+    }
+
+    /// <summary>
+    /// Examines the beginning of the input line to determine the type and name of a class level variable.
+    /// Fills output variables with the information.
+    /// Example: "int i = 0" will fill "type" with "int", "name" with "i" and "initializer" with "0".
+    /// It will also return true.
+    /// </summary>
+    internal static bool _g1935(string strLine, bool disregardExplicitAccessModifier, out string accessString, out string variableType, out string originalVariableType,
+        out string arraySpecifier, out List<string> variableNames, out bool hasInitializers, out List<string> initializers,
+        out bool isGenericType, out string variableTypeParameters, out string originalVariableTypeParameters, out bool hasKeywordModifier, out bool impliedTyping)
+    {
+        // All outputs are assigned before any parsing step, so the values are defined on every
+        // early 'return false'.
+        accessString = "";
+        originalVariableType = "";
+        variableType = "";
+        arraySpecifier = "";
+        variableNames = new List<string>();
+        initializers = new List<string>();
+        hasInitializers = false;
+        variableTypeParameters = "";
+        originalVariableTypeParameters = "";
+        isGenericType = false;
+        hasKeywordModifier = false;
+        impliedTyping = false;
+        strLine = strLine.Trim();
+        // In this mode the keyword named by the first constant is replaced by the one named by the
+        // second, so the loop below only needs to recognise the second.
+        if (disregardExplicitAccessModifier)
+            _g1397._g1440(ref strLine, _g2121._g2131, _g2121._g2159, false, false, true);
+        if (disregardExplicitAccessModifier)
+        {
+#region NO ACCESS SPECIFIER PARSING
+
+            int spaceInDeclaration = -1;
+            // Leading modifiers are consumed one word at a time until the first word that is not a
+            // modifier, which is then taken as the type.
+            while ((spaceInDeclaration = _g1397._g1448(strLine, ' ', 0)) > -1)
+            {
+                string ss = strLine.Substring(0, spaceInDeclaration);
+                if (ss == _g2121._g2159)
+                {
+                    hasKeywordModifier = true;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (ss == _g2121._g2174)
+                {
+                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2174;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (ss == _g2121._g2171)
+                {
+                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2171;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (ss == _g2121._g2157)
+                {
+                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2157;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (ss == _g2121._g2173)
+                {
+                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2173;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (ss == _g2121._g2181)
+                {
+                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2181;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (ss == _g2121._g2154)
+                {
+                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2154;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (ss == "volatile")
+                {
+                    accessString += (accessString.Length == 0 ? "" : " ") + "volatile";
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (IsCheckedOrUnchecked(ss))
+                {
+                    _g1075._g1093(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
+                    _g1075._g1107();
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else
+                {
+                    break;
+                }
+            }
+#endregion
+        }
+        else
+        {
+#region ACCESS SPECIFIER PARSING
+
+            int spaceInDeclaration = -1;
+            while ((spaceInDeclaration = _g1397._g1448(strLine, ' ', 0)) > -1)
+            {
+                string ss = strLine.Substring(0, spaceInDeclaration);
+                if (ss == _g2121._g2131)
+                {
+                    hasKeywordModifier = true;
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else if (IsCheckedOrUnchecked(ss))
+                {
+                    _g1075._g1093(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
+                    _g1075._g1107();
+                    strLine = strLine.Substring(ss.Length + 1);
+                }
+                else
+                {
+                    break;
+                }
+            }
+#endregion
+        }
+#region Type
+        variableType = _g1397._g1483(strLine);
+        if (variableType.Length == 0)
+            return false;
+
+        // The rest of the line after the type name holds any type arguments, array rank, variable
+        // names and initializers.
+        string remainingDeclarationCode = strLine.Substring(variableType.Length);
+
+        if (_g1382._g1383(remainingDeclarationCode.TrimStart(), '<'))
+        {
+            int GenericPartPos = _g1397._g1448(remainingDeclarationCode, '<', 0);
+            if (GenericPartPos > -1)
+            {
+                int EndOfGenericPart = _g1397._g1503(remainingDeclarationCode, GenericPartPos);
+                int LengthOfGenericPart = 1 + EndOfGenericPart - GenericPartPos;
+                variableTypeParameters = remainingDeclarationCode.Substring(GenericPartPos, LengthOfGenericPart);
+                originalVariableTypeParameters = _g1993._g2017(variableTypeParameters);
+                isGenericType = true;
+                // A nested type after the type arguments, for example
+                // "Sorter<Object^>.ObjectNormalDelegate^", is kept as part of the type parameters
+                // and removed from the remaining code.
+                if (remainingDeclarationCode.Length > EndOfGenericPart + 1 && remainingDeclarationCode[EndOfGenericPart + 1] == '.')
+                {
+                    // E.g. for "Sorter<Object^>.ObjectNormalDelegate^".
+                    string Str2 = _g1397._g1483(remainingDeclarationCode.Substring(EndOfGenericPart + 2));
+                    originalVariableTypeParameters += "." + Str2;
+                    variableTypeParameters += "." + Str2;
+                    remainingDeclarationCode = remainingDeclarationCode.Remove(EndOfGenericPart + 1, Str2.Length + 1);
+                }
+                // The type arguments are removed so that the next token is a variable name or an
+                // array specifier.
+                remainingDeclarationCode = remainingDeclarationCode.Remove(GenericPartPos, LengthOfGenericPart);
+            }
+            else
+            {
+                originalVariableTypeParameters = "";
+            }
+        }
+        if (_g1382._g1383(remainingDeclarationCode.TrimStart(), '['))
+        {
+            int foundStart = _g1382._g1392(remainingDeclarationCode, '[');
+            int foundEnd = _g1397._g1493(remainingDeclarationCode, foundStart, _g1381.Square);
+            if (foundEnd > -1)
+            {
+                arraySpecifier = remainingDeclarationCode.Substring(foundStart, 1 + foundEnd - foundStart);
+                remainingDeclarationCode = remainingDeclarationCode.Substring(foundEnd + 1);
+            }
+        }
+        else
+        {
+            // A type word that is not followed by a space is not a declaration, so the method
+            // returns false.
+            if (!_g1382._g1383(remainingDeclarationCode, ' '))
+                return false; // Something like an English sentence.
+        }
+        if (!disregardExplicitAccessModifier && variableType == "var")
+        {
+            impliedTyping = true;
+            originalVariableType = "var";
+        }
+        else
+        {
+            originalVariableType = _g1993._g2016(variableType);
+        }
+        if (_g307._g317 && _g1382._g1386(originalVariableTypeParameters, ">.Enumerator"))
+            originalVariableTypeParameters = originalVariableTypeParameters.Replace(">.Enumerator", ">::const_iterator");
+#endregion
+#region Variables
+        string[] variableDeclarations;
+        // An implicitly typed declaration is kept whole and not split on commas, so an initializer
+        // that contains commas remains one declaration.
+        if (!disregardExplicitAccessModifier && impliedTyping != false)
+            variableDeclarations = new string[] { remainingDeclarationCode };
+        else
+            variableDeclarations = _g1397._g1446(remainingDeclarationCode, ',');
+        for (int i = 0; i < variableDeclarations.Length; i++)
+        {
+            string variableDeclarationString = variableDeclarations[i].Trim();
+            string variableName = _g1397._g1482(variableDeclarationString);
+            if (variableName.Length == 0)
+                return false;
+            variableNames.Add(variableName);
+            // The initializer keeps its leading '=' and whitespace. For example, "i = 0" gives the
+            // initializer " = 0".
+            string initializerString = variableDeclarationString.Trim().Substring(variableName.Length);
+            if (_g1382._g1383(initializerString.TrimStart(), '='))
+            {
+                initializers.Add(initializerString);
+                hasInitializers = true;
+                // For 'var', the real type is inferred from the initializer expression. When no
+                // type can be inferred, the ImplicitTyping issue is reported and "var" is kept.
+                if (impliedTyping && !disregardExplicitAccessModifier && !_g256._g269)
+                {
+                    // E.g. for "Object d = new T.Dropper()", we want to grab "T.Dropper()" and translate it to the correct type.
+                    int equalsPos = _g1382._g1392(initializerString, '=');
+                    string initializerExpression = initializerString.Substring(equalsPos + 1).Trim().TrimEnd(new char[] { ';' });
+                    string tempType, tempTypeParameters, tempArraySize;
+                    _g791._g829(initializerExpression, out tempType, out tempTypeParameters, out tempArraySize);
+                    if (tempType.Length == 0)
+                    {
+                        _g1075._g1093(_g1074.ImplicitTyping);
+                    }
+                    else
+                    {
+                        originalVariableType = tempType;
+                        originalVariableTypeParameters = tempTypeParameters;
+                        arraySpecifier = tempArraySize;
+                    }
+                }
+            }
+            else
+            {
+                initializers.Add("");
+            }
+        }
+#endregion
+        return true;
+    }
+
+    internal static void _g1936(Stack<_g2045> blocks, List<string> declarationLines, int declarationLineIndex, bool recurse, Queue<_g2039> blockEnds, out bool isClassOrStruct,
+        out bool isStruct, out bool isMethodOrProperty, out bool isEnum, out bool isInterface, out bool isNamespace, out bool isExplicitEvent, ref bool enumIsDone, ref bool interfaceIsDone, ref bool propertyIsDone,
+        out bool hasAccessSpecifier)
+    {
+        isClassOrStruct = false;
+        isStruct = false;
+        isMethodOrProperty = false;
+        isEnum = false;
+        isInterface = false;
+        isNamespace = false;
+        isExplicitEvent = false;
+        hasAccessSpecifier = false;
+        // First makes sure that the innermost block is always closed. Enclosing blocks are closed
+        // only while they wait for a single statement.
+        bool First = true; // recurse should only used for the first level.
+        blockEnds.Clear();
+
+        while (true)
+        {
+            if (blocks.Count == 0)
+                return;
+
+            else if (First || blocks.Peek()._g2047 == _g467.WaitingForStatement && blocks.Peek()._g2046 != _g2026.DoWhileBlock)
+            {
+                _g2039 DeleteBlockEvent = new _g2039();
+                blockEnds.Enqueue(DeleteBlockEvent);
+                _g2045 Block = blocks.Pop();
+                bool blockKeepsLineBreaksAtEnd, needsToBeRecursed;
+                AddDeletionEvent(Block, declarationLines, declarationLineIndex, First && recurse, 
+                    out blockKeepsLineBreaksAtEnd, out needsToBeRecursed,
+                    out isClassOrStruct, out isStruct, out isMethodOrProperty,
+                    out isEnum, out isInterface, out isNamespace, out isExplicitEvent,
+                    ref enumIsDone, ref interfaceIsDone, ref propertyIsDone, out hasAccessSpecifier);
+                DeleteBlockEvent._g2041 = blockKeepsLineBreaksAtEnd;
+                DeleteBlockEvent._g2040 = Block._g2049;
+                DeleteBlockEvent._g2042 = Block._g2042;
+                DeleteBlockEvent._g2043 = Block._g2043;
+                // The loop stops as soon as a closed block reports that its parent must stay open.
+                if (!needsToBeRecursed)
+                    return;
+                First = false;
+            }
+            else
+            {
+                return;
+            }
+        }
+    }
+
+    private static void AddDeletionEvent(_g2045 currentBlock, List<string> declarationLines, int declarationLineIndex, bool recurse,
+        out bool blockKeepsLineBreaksAtEnd,
+        out bool needsToBeRecursed,
+        out bool isClassOrStruct,
+        out bool isStruct,
+        out bool isMethodOrProperty,
+        out bool isEnum,
+        out bool isInterface,
+        out bool isNamespace,
+        out bool isExplicitEvent,
+        ref bool enumIsDone,
+        ref bool interfaceIsDone,
+        ref bool propertyIsDone,
+        out bool hasAccessSpecifier)
+    {
+        isClassOrStruct = false;
+        isStruct = false;
+        isMethodOrProperty = false;
+        isEnum = false;
+        isInterface = false;
+        isNamespace = false;
+        isExplicitEvent = false;
+        hasAccessSpecifier = false;
+        blockKeepsLineBreaksAtEnd = true;
+        needsToBeRecursed = true;
+        // In the first-level recursion, blocks that are not waiting for a closing brace are left
+        // with the default flags, and the loop continues to close them.
+        if (recurse && currentBlock._g2047 != _g467.WaitingForClosingBrace)
+            return;
+
+        int PosOfKeyword;
+        switch (currentBlock._g2046)
+        {
+            case _g2026.IfBlock: // For exceptions only.
+            case _g2026.ElseIfBlock:
+                // When the next code line starts with the keyword named here, the enclosing block
+                // continues, so unwinding stops. The try and catch cases below do the same with
+                // their keywords.
+                PosOfKeyword = _g1664._g1701(declarationLines, declarationLineIndex + 1, false);
+                if (PosOfKeyword > -1 && _g1397._g1412(declarationLines[PosOfKeyword].Trim(), _g2121._g2137, false, true))
+                    needsToBeRecursed = false;
+                break;
+            case _g2026.TryBlock: // For exceptions only.
+            case _g2026.CatchBlock:
+                PosOfKeyword = _g1664._g1701(declarationLines, declarationLineIndex + 1, false);
+                if (PosOfKeyword > -1)
+                {
+                    if (_g1397._g1412(declarationLines[PosOfKeyword].Trim(), _g2121._g2129, false, true)
+                        || _g1397._g1412(declarationLines[PosOfKeyword].Trim(), _g2121._g2144, false, true))
+                        needsToBeRecursed = false;
+                }
+                break;
+            case _g2026.CheckedBlock:
+                _g1075._g1093(_g1074.EndOfCheckedBlock);
+                // Blocks that have no C++ equivalent are reported, and they do not keep the line
+                // breaks at their end.
+                blockKeepsLineBreaksAtEnd = false;
+                return;
+            case _g2026.UncheckedBlock:
+                _g1075._g1093(_g1074.EndOfUnCheckedBlock);
+                blockKeepsLineBreaksAtEnd = false;
+                return;
+            case _g2026.UnsafeBlock:
+                _g1075._g1093(_g1074.EndOfUnsafeBlock);
+                blockKeepsLineBreaksAtEnd = false;
+                return;
+            case _g2026.FixedBlock:
+                _g1075._g1093(_g1074.EndOfFixedBlock);
+                blockKeepsLineBreaksAtEnd = false;
+                return;
+            case _g2026.MethodBlock:
+            case _g2026.OperatorBlock:
+                isMethodOrProperty = true;
+                break;
+            case _g2026.ExplicitEventBlock:
+                isMethodOrProperty = true;
+                isExplicitEvent = true;
+                break;
+            case _g2026.PropertyBlock:
+                isMethodOrProperty = true;
+                propertyIsDone = false;
+                break;
+            case _g2026.EnumBlock:
+                enumIsDone = false;
+                isEnum = true;
+                break;
+            case _g2026.InterfaceBlock:
+                interfaceIsDone = false;
+                isInterface = true;
+                break;
+            case _g2026.ClassBlock:
+                isClassOrStruct = true;
+                break;
+            case _g2026.StructBlock:
+                isStruct = true;
+                break;
+            case _g2026.NamespaceBlock:
+                isNamespace = true;
+                break;
+            case _g2026.UnknownBlock:
+                break;
+        }
+        switch (currentBlock._g2046)
+        {
+            case _g2026.MethodBlock:
+            case _g2026.OperatorBlock:
+            case _g2026.EventAddHandlerBlock:
+            case _g2026.EventRemoveHandlerBlock:
+            case _g2026.GetBlock:
+            case _g2026.SetBlock:
+                hasAccessSpecifier = true;
+                break;
+            case _g2026.PropertyBlock: // Handled above.
+                break;
+            case _g2026.ExplicitEventBlock: // Handled above.
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Converts a C# attribute to a C++ attribute.
+    /// </summary>
+    internal static void _g1937(ref string attribute, out string originalAttribute)
+    {
+        _g468._g476(ref attribute, out originalAttribute);
+        // Ordinary replacements.
+        _g1938._g1956(ref originalAttribute);
+        _g1938._g1957(ref originalAttribute);
+        _g1938._g1958(ref originalAttribute, false);
+        _g1938._g1966(ref originalAttribute);
+
+        // Every '.' becomes "::", and the loop then puts back the '.' after each digit, so a
+        // numeric literal such as "1.5" stays "1.5" and not "1::5".
+        _g1397._g1438(ref originalAttribute, ".", "::", true, false, true);
+        for (int i = 0; i < 10; i++)
+            _g1397._g1438(ref originalAttribute, i + "::", i + ".", true, true, true);
+
+        originalAttribute = "[" + originalAttribute + "]";
+    }
+}

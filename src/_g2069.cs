@@ -1,0 +1,3493 @@
+using System;
+
+using System.Collections.Generic;
+
+using C_Sharp_to_C__Converter;
+
+using System.Windows.Forms;
+
+using System.Text;
+
+static class _g2069
+{
+    private static _g2057 currentClass;
+    /// <summary>
+    /// Holds the generic parameter names of the method being converted. ResetMethodState clears it
+    /// when a method closes, and a top-level pass clears it on entry. default(T) rewriting looks
+    /// names up here.
+    /// </summary>
+    private static System.Collections.Generic.List<string> genericTypeParameters = new List<string>();
+
+    internal static bool _g2070(string name)
+    {
+        // The null check guards the lookup. The list starts non-null and is only ever cleared,
+        // never replaced.
+        return genericTypeParameters != null && genericTypeParameters.Contains(name);
+    }
+
+    /// <summary>
+    /// Runs the main pass as a sub-pass with a root scope, starting inside a body, without file
+    /// splitting. The source-file text it produces is thrown away.
+    /// </summary>
+    internal static string _g2071(string source)
+    {
+        string sourceText;
+        return _g2072(source, true, true, true, false, out sourceText, "", "");
+    }
+
+    /// <summary>
+    /// The main pass: it reads every line, tracks open blocks on a stack and builds the header text
+    /// in mainOutput. When splitting, method bodies go to sourceOutput and are returned through
+    /// sourceText. A sub-pass (isSubPass) skips all global resets, progress output and include
+    /// generation, so it can run on a fragment in the middle of a larger conversion.
+    /// </summary>
+    internal static string _g2072(string source, bool addRootScope, bool isSubPass, bool startInBody, bool splitFiles, out string sourceText, string fileName, string headerName)
+    {
+        if (!isSubPass && _g754._g755)
+        {
+            _g754._g756(fileName, "MainPass");
+        }
+        // Starts equal to splitFiles but can be switched off and back on per type. Inside a type
+        // with template parameters, bodies must stay in the header.
+        bool separateSource = splitFiles;
+        int splitCounter = 0;
+        Dictionary<string, string> splitIndents = new Dictionary<string, string>();
+        Dictionary<string, string[]> splitParts = new Dictionary<string, string[]>();
+        Dictionary<string, string> namespaceAliases = new Dictionary<string, string>();
+        Dictionary<string, string> typeAliases = new Dictionary<string, string>();
+        bool needsInclude1 = false;
+        bool needsInclude2 = false;
+        bool needsInclude3 = false;
+        bool needsInclude4 = false;
+        bool needsInclude5 = false;
+        bool needsInclude6 = false;
+        bool needsInclude7 = false;
+        bool needsInclude8 = false;
+        bool needsInclude9 = false;
+        bool needsInclude10 = false;
+        bool needsInclude11 = false;
+        bool needsInclude12 = false;
+        bool needsInclude13 = false;
+        bool needsInclude14 = false;
+        bool needsInclude15 = false;
+        bool usesStdException = false;
+        bool usesBoostForeach = false;
+        bool needsInclude16 = false;
+        string line = "";
+        // Starts at -1 because the loop increments before reading. The first line read is index 0.
+        int lineIndex = -1;
+        StringBuilder mainOutput = new StringBuilder();
+        StringBuilder sourceOutput = new StringBuilder();
+        // state._g2079 is the builder that receives output right now. Every append below goes
+        // through it, so pointing it at sourceOutput moves method bodies into the source text.
+        _g2076 state = new _g2076();
+        Stack<_g2076> stateStack = new Stack<_g2076>();
+        state._g2079 = mainOutput;
+        string savedScopeText = "";
+        string currentAccess = "";
+        string trailingComment = "";
+        bool hasAttribute = false;
+        string attributeText = "";
+        bool isExtension = false;
+        bool dropInitializer = false;
+        bool returnToMain = false;
+        bool isMethodHeader = false;
+        string methodIndent = "";
+        List<string> declaredTypes = new List<string>();
+        bool isDeclaration = false;
+        bool reopenBrace = false;
+        List<List<string>> deferredLines = new List<List<string>>();
+        string templatePrefix = "";
+        List<string> lines = new List<string>();
+        // This list is edited while it is walked. Lines are inserted after the current index, and
+        // consumed lines are overwritten with the "ignore" marker.
+        lines.AddRange(_g1397._g1409(source));
+        string initializerList = "";
+        state._g2081 = startInBody;
+        // Only a top-level pass resets the static class, scope and block tracking. A sub-pass
+        // inherits whatever scope the outer pass has set up.
+        if (!isSubPass)
+        {
+            currentClass = null;
+            genericTypeParameters.Clear();
+            _g1259._g1272();
+            _g1300._g1309();
+            _g1926._g1928();
+            _g1926._g56();
+            _g1926._g1930();
+            // The root scope is an unnamed class entry. Code outside any type then still has a
+            // class on the stack, which is why several checks below treat "stack count is 1 with a
+            // root scope" as top level.
+            if (addRootScope)
+            {
+                currentClass = new _g2057("", "", false, false, new List<string>(), false, "");
+                state._g2077.Push(currentClass);
+                _g1259._g1281("", null, null);
+            }
+        }
+
+        // Large inputs keep the UI responsive. The message pump runs every 100 lines once a main
+        // pass has more than 1000 lines, so 2500 lines yield 24 times.
+        bool yieldPeriodically = !isSubPass && lines.Count > 1000;
+        int lastYieldIndex = 0;
+        bool removedIndent = false;
+        bool unexpectedIndent = false;
+        // lines.Count is read on every iteration because lines inserted during the pass must also
+        // be processed.
+        while (lineIndex < lines.Count - 1)
+        {
+            if (yieldPeriodically && lineIndex == lastYieldIndex + 100)
+            {
+                lastYieldIndex = lineIndex;
+                Application.DoEvents();
+            }
+            if (!isSubPass)
+            {
+                _g1075._g1086();
+            }
+            returnToMain = false;
+            isMethodHeader = false;
+            initializerList = "";
+            isDeclaration = false;
+            try
+            {
+                lineIndex += 1;
+                // Lines generated from this one go just after it, in order. Helpers advance
+                // insertIndex so the next insert follows the previous one.
+                int insertIndex = lineIndex;
+                // "ignore" is the in-place marker for lines already consumed, such as merged case
+                // labels and removed braces. A source line whose whole text is exactly "ignore" is
+                // skipped too.
+                if (lines[lineIndex] == "ignore")
+                {
+                    // This continue, like every continue inside the try, skips the separate-source
+                    // handling after the try block as well.
+                    continue;
+                }
+                line = lines[lineIndex].TrimEnd('\r');
+                if (_g754._g755)
+                {
+                    _g754._g757(line);
+                }
+
+                if (!isSubPass)
+                {
+                    _g1397._g1408 = _g1397._g1407(line);
+                }
+                if (line.Length > 0)
+                {
+                    // Each extra level of a dotted namespace opened as nested namespaces adds one
+                    // indent, so the body lines stay aligned with the braces written for them.
+                    if (state._g2107 > 0)
+                    {
+                        line = _g1397._g1497(state._g2107) + line;
+                    }
+
+                    // In split mode a body line headed for the source text is re-indented by
+                    // method depth and namespace depth before it is converted.
+                    if (separateSource && state._g2079 == sourceOutput)
+                    {
+                        _g178._g236(ref line, methodIndent, _g1259._g1288, state._g2107);
+                    }
+
+                }
+                // When the option behind _g256._g292 is set, one indent unit is taken off each
+                // line inside a namespace. Preprocessor lines are left alone because they carry no
+                // indent.
+                if (_g256._g292 && !unexpectedIndent && !isSubPass && _g1259._g1288 > 0 && line.Trim().Length > 0 && !_g1382._g1383(line.Trim(), '#'))
+                {
+                    if (_g1382._g1385(line, _g1800._g1822))
+                    {
+                        line = line.Substring(_g1800._g1822.Length);
+                        removedIndent = true;
+                    }
+                    else if (!removedIndent && line.Length > line.TrimStart().Length)
+                    {
+                        unexpectedIndent = true;
+                    }
+
+                }
+                bool closeBlocks = false;
+                hasAttribute = false;
+                attributeText = "";
+                isExtension = false;
+                trailingComment = "";
+                bool isGetter = false;
+                bool isSetter = false;
+                templatePrefix = "";
+                dropInitializer = false;
+                _g366 lineKind = _g366.Other;
+                // Whole-line comments skip every rewrite and go straight to output.
+                if (!_g1382._g1385(line.Trim(), "//"))
+                {
+                    if (_g1382._g1383(line.Trim(), '#'))
+                    {
+                        _g1300._g1311(line);
+                        // A single-statement body whose close was put off because it sat inside an
+                        // #if/#else/#elif region (see the check further down) is closed now, after
+                        // the directive line has been handled.
+                        if (state._g2080)
+                        {
+                            closeBlocks = true;
+                            state._g2080 = false;
+                        }
+
+                        _g1123._g1131(line.TrimStart(), lines, lineIndex, stateStack, ref state);
+                        if (closeBlocks && state._g2078.Count > 0)
+                        {
+                            Queue<_g2039> closedBlocks = new Queue<_g2039>();
+                            // Blocks are popped from the block stack and queued in closing order.
+                            // Each closed block writes its own closing text, then a '}' only if a
+                            // brace was written when it opened.
+                            _g1926._g1936(state._g2078, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                            while (closedBlocks.Count > 0)
+                            {
+                                _g2039 closedBlock = closedBlocks.Dequeue();
+                                closedBlock._g2044(state._g2079);
+                                if (closedBlock._g2043)
+                                {
+                                    state._g2079.Append(_g1397._g1402 + closedBlock._g2042 + "}");
+                                }
+
+                            }
+
+                            closeBlocks = false;
+                        }
+
+                    }
+                    else if (line.Trim().Length != 0)
+                    {
+                        // A fixed statement has no counterpart here. The line becomes a comment,
+                        // but a block is still pushed so its body and braces stay balanced.
+                        if (_g1382._g1385(line.Trim().Replace(" ", ""), _g2121._g2145 + "("))
+                        {
+                            state._g2081 = true;
+                            state._g2078.Push(new _g2045(_g2026.FixedBlock, _g1397._g1407(line)));
+                            line = _g1664._g1683(line);
+                            _g1075._g1093(_g1074.NoFixedBlockEquivalent);
+                        }
+                        else if (_g1382._g1385(line.TrimStart(), "extern alias"))
+                        {
+                            _g1075._g1093(_g1074.NoExternAlias);
+                        }
+                        else
+                        {
+                            // The trailing comment is cut off first so the rewrites below never
+                            // see comment text. It is appended again after the converted line.
+                            _g1664._g1695(ref line, out trailingComment);
+                            _g1006._g1015(ref line);
+                            // Alias substitution runs before any classification so aliased names
+                            // are seen in their full form.
+                            _g1573._g1584(ref line, typeAliases);
+                            _g1573._g1584(ref line, namespaceAliases);
+                            _g1123._g1126(ref line, lines, lineIndex);
+                            bool isLambdaField = false;
+                            // Lambda-valued field detection only applies outside a body. Inside a
+                            // method, "=>" is an ordinary lambda.
+                            if (!state._g2109 && !state._g2081)
+                            {
+                                if (_g1382._g1386(line, "=>"))
+                                {
+                                    isLambdaField = _g468._g479(line, lines, lineIndex);
+                                }
+                                else if (line.Contains("=> {") || line.Contains("=>{"))
+                                {
+                                    isLambdaField = true;
+                                }
+
+                            }
+
+                            bool handledByCli = false;
+                            if ((_g307._g317 || _g307._g318) && _g256._g268)
+                            {
+                                if (!_g1938._g1970(ref line, lines, lineIndex) && !_g178._g255(ref line))
+                                {
+                                    _g178._g254(ref line, lines, ref insertIndex, ref splitCounter, splitParts, splitIndents);
+                                }
+
+                            }
+                            else if (_g307._g319)
+                            {
+                                _g360._g364(ref line);
+                                _g1938._g1971(ref line, lines, ref insertIndex);
+                                if (_g1123._g1128(ref line, lines, lineIndex, deferredLines, state._g2083, state._g2113))
+                                {
+                                    handledByCli = true;
+                                }
+
+                            }
+
+                            // A field initialised with a multi-line lambda is tracked as its own
+                            // block until its closing brace, so its body is not mistaken for
+                            // class-level declarations.
+                            if (isLambdaField && !handledByCli)
+                            {
+                                state._g2109 = true;
+                                state._g2078.Push(new _g2045(_g2026.FieldLambdaBlock, _g467.HeaderState, _g1397._g1407(line)));
+                            }
+
+                            // Runs only at class level, outside method bodies.
+                            if (!state._g2081)
+                            {
+                                _g468._g518(ref line, out bool _);
+                            }
+
+                            // A leading '[' starts an attribute, except "[&]", which is a C++
+                            // lambda capture already produced by an earlier rewrite.
+                            if (_g1382._g1383(line.TrimStart(), '[') && !_g1382._g1385(line.TrimStart(), "[&]"))
+                            {
+                                _g1075._g1106 = line;
+                                _g1926._g1937(ref line, out attributeText);
+                                // The attribute filled the whole line. It is either emitted alone
+                                // or dropped here, and the line ends without the usual declaration
+                                // handling.
+                                if (line.Trim().Length == 0)
+                                {
+                                    // Assembly-level attributes cannot be kept for native output.
+                                    // Other targets keep them as a statement ending in ';'.
+                                    if (_g1397._g1412(attributeText.Trim().Replace(" ", ""), "[assembly:", false, false))
+                                    {
+                                        if (_g307._g317)
+                                        {
+                                            _g1075._g1093(_g1074.AttributeForNativeOutput);
+                                        }
+                                        else
+                                        {
+                                            line = attributeText + ";";
+                                        }
+
+                                    }
+                                    else
+                                    {
+                                        int nextIndex = _g1664._g1699(lines, lineIndex + 1);
+                                        // An attribute followed directly by a preprocessor
+                                        // directive (other than #region) cannot be joined to the
+                                        // declaration after the directive, so it is written on its
+                                        // own line.
+                                        if (nextIndex > -1 && _g1397._g1412(lines[nextIndex].Trim(), "#", true, true) && !_g1397._g1412(lines[nextIndex].Trim(), "#region", false, true))
+                                        {
+                                            if (_g307._g317)
+                                            {
+                                                _g1075._g1093(_g1074.AttributeForNativeOutput);
+                                            }
+                                            else
+                                            {
+                                                line = attributeText;
+                                            }
+
+                                        }
+
+                                    }
+
+                                    attributeText = "";
+                                    goto finishLine;
+                                }
+                                // The attribute is held and written next to the converted
+                                // declaration in the finishLine section, in the form _g178._g202
+                                // chooses.
+                                hasAttribute = true;
+                                string compactAttribute = attributeText.Replace(" ", "");
+                                if (_g1123._g1130(compactAttribute))
+                                {
+                                    // Keeps only what follows the first ':', so a target-qualified
+                                    // attribute such as "[return: Foo]" becomes "[Foo]".
+                                    attributeText = "[" + attributeText.Substring(_g1382._g1387(attributeText, ":") + 1).Trim();
+                                }
+
+                            }
+                            else if (!isSubPass)
+                            {
+                                _g1075._g1106 = line;
+                            }
+
+                            // Braces, else/try/catch/finally, accessors and similar block keywords
+                            // are handled here. When skipLine comes back true, the helper has
+                            // already written everything for this line.
+                            ProcessBlockLine(ref line, state, out bool isBlockLine, out bool skipLine, isSubPass, ref state._g2079, mainOutput, sourceOutput, lines, lineIndex, ref insertIndex, deferredLines, ref trailingComment, ref closeBlocks, ref separateSource, splitFiles, ref isGetter, ref isSetter, ref isMethodHeader, ref methodIndent, ref returnToMain, ref currentAccess, ref savedScopeText);
+                            if (skipLine)
+                            {
+                                continue;
+                            }
+
+                            if (!isBlockLine)
+                            {
+                                // Inside an enum, members go through a separate writer, which may
+                                // take over the line completely.
+                                if (state._g2087)
+                                {
+                                    _g1938._g1969(line, state._g2088, state._g2089, ref trailingComment, ref hasAttribute, ref attributeText, state._g2079, out bool enumHandled);
+                                    if (enumHandled)
+                                    {
+                                        continue;
+                                    }
+
+                                }
+                                else if (state._g2090)
+                                {
+                                    line = line.TrimEnd();
+                                    if (_g367._g376(line))
+                                    {
+                                        if (_g307._g317)
+                                        {
+                                            _g1075._g1093(_g1074.NoEvents);
+                                            line = _g1664._g1683(line);
+                                            goto finishLine;
+                                        }
+
+                                        _g1938._g1950(ref line, state._g2118, true, "", false);
+                                    }
+                                    else
+                                    {
+                                        _g1938._g1952(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                        string memberName = _g367._g409(line, _g1664._g1715);
+                                        // A member named like a reserved word is renamed, except
+                                        // for the indexer name "this".
+                                        if (_g969._g981(memberName) && memberName != "this")
+                                        {
+                                            _g1397._g1440(ref line, memberName, _g150._g157(memberName), false, false, true);
+                                        }
+
+                                        if (_g307._g317)
+                                        {
+                                            string[] memberParts = { _g1397._g1407(line), _g2121._g2174, " ", _g2121._g2193, " ", line.TrimStart().TrimEnd(';') };
+                                            line = string.Concat(memberParts);
+                                            if (memberKind != _g2026.PropertyBlock)
+                                            {
+                                                line += " = 0;";
+                                            }
+
+                                        }
+
+                                    }
+
+                                    if (!isSubPass)
+                                    {
+                                        _g326._g331(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
+                                    }
+
+                                    goto finishLine;
+                                }
+
+                                // Brace-less control bodies: the first statement under a block
+                                // with no brace yet gets a '{'. _g2043 records this so closing
+                                // writes the matching '}'.
+                                if (state._g2078.Count > 0 && !isSubPass)
+                                {
+                                    _g2045 topBlock = state._g2078.Peek();
+                                    if (topBlock._g2047 == _g467.Nothing && topBlock._g2046 != _g2026.FieldLambdaBlock)
+                                    {
+                                        topBlock._g2047 = _g467.WaitingForStatement;
+                                        state._g2079.Append(_g1397._g1402 + topBlock._g2042 + "{");
+                                        topBlock._g2043 = true;
+                                    }
+
+                                    // A statement ending in ';' finishes a one-statement body,
+                                    // except for a do block, which stays open until its while
+                                    // line.
+                                    if (topBlock._g2047 == _g467.WaitingForStatement && _g1382._g1384(line.TrimEnd(), ';') && topBlock._g2046 != _g2026.DoWhileBlock)
+                                    {
+                                        closeBlocks = true;
+                                        // The bounds checks keep the look-ahead and look-behind
+                                        // inside the list. When this statement is the sole line of
+                                        // an #if/#else/#elif branch, closing is put off until
+                                        // after the next directive so the braces do not cross the
+                                        // conditional.
+                                        if (lineIndex + 1 < lines.Count && lineIndex - 2 >= 0 && _g1382._g1383(lines[lineIndex + 1].Trim(), '#') && _g1397._g1412(lines[lineIndex - 1].Trim(), _g2121._g2137, true, false))
+                                        {
+                                            if (_g1382._g1385(lines[lineIndex - 2].Trim(), "#if") || _g1382._g1385(lines[lineIndex - 2].Trim(), "#else") || _g1382._g1385(lines[lineIndex - 2].Trim(), "#elif"))
+                                            {
+                                                state._g2080 = true;
+                                                closeBlocks = false;
+                                            }
+
+                                        }
+
+                                    }
+
+                                }
+
+                                line = line.TrimEnd();
+                                // Inside a body, and on blank lines, no declaration classification
+                                // is tried, because everything there is a statement.
+                                if (state._g2081 || line.Trim().Length == 0)
+                                {
+                                    lineKind = _g366.Other;
+                                }
+                                else
+                                {
+                                    bool hasBody = _g468._g479(line, lines, lineIndex);
+                                    // While a field lambda is open, its lines are declarations or
+                                    // event declarations, and they switch the state to body mode.
+                                    if (state._g2109)
+                                    {
+                                        if (_g367._g376(line))
+                                        {
+                                            lineKind = _g366.EventDeclaration;
+                                        }
+                                        else
+                                        {
+                                            lineKind = _g366.FileLevelDeclaration;
+                                        }
+
+                                        state._g2081 = true;
+                                    }
+                                    else
+                                    {
+                                        lineKind = _g367._g370(line, hasBody, state._g2113);
+                                    }
+
+                                    switch (lineKind)
+                                    {
+                                        case _g366.PartialMethodDefinition:
+                                            _g1075._g1093(_g1074.PartialMethods);
+                                            break;
+                                        case _g366.AbstractMethodHeader:
+                                            _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, state._g2113, true, false, false, state._g2117, state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                            break;
+                                        case _g366.ShortHandProperty:
+                                            // For native output the property is rewritten as
+                                            // several inserted lines. The original is dropped and
+                                            // those lines are converted later in the loop.
+                                            ProcessAutoProperty(ref line, state, state._g2079, lines, lineIndex, ref insertIndex, ref templatePrefix, ref dropInitializer, out bool propertyExpanded);
+                                            if (propertyExpanded)
+                                            {
+                                                continue;
+                                            }
+
+                                            break;
+                                        case _g366.APIDeclaration:
+                                            // The static check passes through whether the imported
+                                            // function was declared static. The two replacements
+                                            // that follow merge either order of the static and
+                                            // extern keywords into one keyword.
+                                            _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, (_g1397._g1451(line, _g2121._g2181, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
+                                            _g1397._g1440(ref line, _g2121._g2181 + " " + _g2121._g2142, _g2121._g2181, false, false, true);
+                                            _g1397._g1440(ref line, _g2121._g2142 + " " + _g2121._g2181, _g2121._g2181, false, false, true);
+                                            line += ";";
+                                            if (_g307._g317)
+                                            {
+                                                // Native DLL imports become __declspec(dllimport)
+                                                // declarations, with a note written first and the
+                                                // attribute kept as a comment.
+                                                line = _g1397._g1407(line) + "__declspec(dllimport) " + line.TrimStart();
+                                                _g1075._g1097(state._g2079, _g1074.DllImportConversion);
+                                                state._g2079.Append(_g1397._g1402 + _g1664._g1683(attributeText.TrimStart()));
+                                                hasAttribute = false;
+                                                attributeText = "";
+                                            }
+
+                                            break;
+                                        case _g366.DelegateDeclaration:
+                                            string delegateName = _g367._g391(line);
+                                            // Types declared in this file are recorded with their
+                                            // enclosing scope, for example "Outer.Handler", for
+                                            // the declaration summary passed to _g326._g331.
+                                            declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + delegateName);
+                                            _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, true, out dropInitializer, out state._g2094, (_g1397._g1451(line, _g2121._g2181, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
+                                            line += ";";
+                                            if (_g307._g317)
+                                            {
+                                                // For native output a delegate becomes a function
+                                                // pointer typedef: the name is wrapped as "(*Name)"
+                                                // before the first '(' of the parameter list.
+                                                int parenPosition = _g1382._g1392(line, '(');
+                                                if (parenPosition > -1)
+                                                {
+                                                    int namePosition = _g1382._g1390(line, delegateName, parenPosition);
+                                                    _g1397._g1437(ref line, namePosition, delegateName.Length, "(*" + delegateName + ")");
+                                                }
+
+                                                _g1397._g1440(ref line, _g2121._g2134, "typedef", false, false, true);
+                                            }
+
+                                            break;
+                                        case _g366.MethodHeader:
+                                            ProcessMethodHeader(ref line, state, lines, lineIndex, state._g2079, out templatePrefix, out isExtension, out dropInitializer, separateSource, ref isMethodHeader, ref methodIndent, ref initializerList);
+                                            break;
+                                        case _g366.ClassHeader:
+                                            _g1926._g56();
+                                            _g367._g417(line, out List<string> classGenericNames, out Dictionary<string, List<string>> classConstraints);
+                                            currentAccess = "";
+                                            string className = _g367._g385(line);
+                                            List<string> classGenericParameters = new List<string>();
+                                            _g178._g203(className);
+                                            // The flag passed tells whether the type sits at top
+                                            // level: no open class, or only the root scope entry.
+                                            _g1938._g1945(ref line, className, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string classBaseName, out bool classFlagA, out bool classFlagB, out string classTemplateParameters, classGenericParameters, out string classBaseList);
+                                            string classTemplateLine = "";
+                                            if (classTemplateParameters.Length > 0)
+                                            {
+                                                classTemplateLine = _g1926._g1934(classTemplateParameters);
+                                                state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + classTemplateLine);
+                                                // Types with template parameters keep their member
+                                                // definitions in the header, so splitting is
+                                                // switched off until this type closes.
+                                                if (_g256._g298)
+                                                {
+                                                    separateSource = false;
+                                                }
+
+                                            }
+                                            else if (_g256._g298)
+                                            {
+                                                separateSource = splitFiles;
+                                            }
+
+                                            state._g2078.Push(new _g2045(_g2026.ClassBlock, _g1397._g1407(line)));
+                                            currentClass = new _g2057(className, classBaseName, classFlagA, classFlagB, classGenericParameters, false, classTemplateLine);
+                                            state._g2077.Push(currentClass);
+                                            _g1259._g1281(className, classGenericNames, classConstraints);
+                                            _g1259._g1268 = classBaseName;
+                                            _g1259._g1283(classBaseName, classGenericParameters);
+                                            declaredTypes.Add(_g1259._g1298);
+                                            if (classBaseList.Length > 0)
+                                            {
+                                                classBaseList = _g1938._g1948(classBaseList);
+                                                line = line + " : " + classBaseList;
+                                            }
+                                            else if (_g307._g317 && _g256._g302)
+                                            {
+                                                if (_g256._g301)
+                                                {
+                                                    line = line + " : boost::enable_shared_from_this<" + className + ">";
+                                                }
+                                                else
+                                                {
+                                                    line = line + " : std::enable_shared_from_this<" + className + ">";
+                                                }
+
+                                            }
+
+                                            if (classBaseName.Length > 0)
+                                            {
+                                                _g1006._g1016(classBaseName, currentClass._g2066);
+                                            }
+
+                                            if (classGenericParameters != null)
+                                            {
+                                                _g1006._g1018(classGenericParameters, currentClass._g2066);
+                                            }
+
+                                            break;
+                                        case _g366.StructureHeader:
+                                            _g1926._g56();
+                                            _g367._g417(line, out List<string> structGenericNames, out Dictionary<string, List<string>> structConstraints);
+                                            currentAccess = "";
+                                            string structName = _g367._g386(line);
+                                            List<string> structGenericParameters = new List<string>();
+                                            _g178._g203(structName);
+                                            _g1938._g1946(ref line, structName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string structTemplateParameters, structGenericParameters, out string structBaseList);
+                                            string structTemplateLine = "";
+                                            if (structTemplateParameters.Length > 0)
+                                            {
+                                                structTemplateLine = _g1926._g1934(structTemplateParameters);
+                                                state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + structTemplateLine);
+                                                if (_g256._g298)
+                                                {
+                                                    separateSource = false;
+                                                }
+
+                                            }
+                                            else if (_g256._g298)
+                                            {
+                                                separateSource = splitFiles;
+                                            }
+
+                                            state._g2078.Push(new _g2045(_g2026.StructBlock, _g1397._g1407(line)));
+                                            currentClass = new _g2057(structName, "", false, false, structGenericParameters, true, structTemplateLine);
+                                            state._g2077.Push(currentClass);
+                                            _g1259._g1281(structName, structGenericNames, structConstraints);
+                                            declaredTypes.Add(_g1259._g1298);
+                                            if (structBaseList.Length > 0)
+                                            {
+                                                structBaseList = _g1938._g1948(structBaseList);
+                                                line = line + " : " + structBaseList;
+                                            }
+
+                                            break;
+                                        case _g366.InterfaceHeader:
+                                            if (_g307._g317)
+                                            {
+                                                currentAccess = "";
+                                            }
+
+                                            // Every line until the interface closes takes the
+                                            // interface member path above.
+                                            state._g2090 = true;
+                                            string interfaceName = _g367._g387(line);
+                                            _g178._g203(interfaceName);
+                                            _g1938._g1947(ref line, interfaceName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
+                                            if (interfaceTemplateParameters.Length > 0)
+                                            {
+                                                string interfaceTemplateLine = _g1926._g1934(interfaceTemplateParameters);
+                                                state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + interfaceTemplateLine);
+                                            }
+
+                                            state._g2078.Push(new _g2045(_g2026.InterfaceBlock, _g1397._g1407(line)));
+                                            declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + interfaceName);
+                                            if (interfaceBaseList.Length > 0)
+                                            {
+                                                interfaceBaseList = _g1938._g1948(interfaceBaseList);
+                                                line = line + " : " + interfaceBaseList;
+                                            }
+
+                                            break;
+                                        case _g366.EnumHeader:
+                                            state._g2087 = true;
+                                            string enumName = _g367._g390(line);
+                                            state._g2088 = enumName;
+                                            state._g2089.Clear();
+                                            _g178._g203(state._g2088);
+                                            _g1938._g1949(ref line, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1);
+                                            state._g2078.Push(new _g2045(_g2026.EnumBlock, _g1397._g1407(line)));
+                                            declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + enumName);
+                                            break;
+                                        case _g366.EventDeclaration:
+                                            if (_g307._g317)
+                                            {
+                                                _g1075._g1093(_g1074.NoEvents);
+                                                line = _g1664._g1683(line);
+                                                goto finishLine;
+                                            }
+
+                                            _g1938._g1950(ref line, state._g2118, false, state._g2113, false);
+                                            _g367._g405(line);
+                                            break;
+                                        case _g366.ExplicitEventHeader:
+                                            if (_g307._g317)
+                                            {
+                                                _g1075._g1093(_g1074.NoEvents);
+                                                _g468._g474(ref line, lines, lineIndex);
+                                                goto finishLine;
+                                            }
+
+                                            // These counters reset for each explicit event, as
+                                            // they do for each method, because they number
+                                            // generated names inside one body.
+                                            state._g2104 = 0;
+                                            state._g2105 = 0;
+                                            _g1938._g1950(ref line, state._g2118, false, state._g2113, true, out state._g2101, out state._g2096, out state._g2098, out state._g2097, out state._g2099, out state._g2100, out state._g2102, out state._g2103);
+                                            state._g2081 = true;
+                                            state._g2095 = true;
+                                            state._g2078.Push(new _g2045(_g2026.ExplicitEventBlock, _g1397._g1407(line)));
+                                            break;
+                                        case _g366.FileLevelDeclaration:
+                                            // A stray ';' at class level produces no output.
+                                            if (line.Trim() == ";")
+                                            {
+                                                continue;
+                                            }
+
+                                            isDeclaration = true;
+                                            // A fixed-size buffer declaration ending in "]" only
+                                            // loses the fixed keyword and skips the other
+                                            // declaration rewrites.
+                                            if (_g1397._g1451(line, _g2121._g2145, 0, false, true) > -1)
+                                            {
+                                                if (_g1382._g1384(line.TrimEnd(';', ' '), ']'))
+                                                {
+                                                    _g1397._g1440(ref line, _g2121._g2145 + " ", "", false, false, true);
+                                                    goto finishLine;
+                                                }
+
+                                            }
+
+                                            _g1123._g1127(ref line, out bool _);
+                                            _g1938._g1939(ref line, state._g2113, false, separateSource, state._g2109, out string sourceDefinition);
+                                            // In split mode a static field definition also goes to
+                                            // the source text, set apart by a blank line when the
+                                            // text so far does not end with ';'.
+                                            if (separateSource && sourceDefinition.Length > 0)
+                                            {
+                                                if (!_g1382._g1384(sourceOutput.ToString(), ';'))
+                                                {
+                                                    sourceOutput.Append(_g1397._g1402);
+                                                }
+
+                                                _g178._g250(sourceOutput);
+                                                sourceOutput.Append(_g1397._g1402 + sourceDefinition);
+                                                _g178._g251(sourceOutput);
+                                            }
+
+                                            break;
+                                        case _g366.UsingStatement:
+                                            _g1938._g1941(ref line, typeAliases, namespaceAliases, out string aliasName, out bool isAlias);
+                                            if (_g256._g292)
+                                            {
+                                                // When namespaces are flattened, using-namespace and
+                                                // namespace lines are dropped, and so is an alias
+                                                // that maps onto its own name.
+                                                if (_g1382._g1385(line.TrimStart(), "using namespace "))
+                                                {
+                                                    continue;
+                                                }
+
+                                                if (_g1382._g1385(line.TrimStart(), "namespace "))
+                                                {
+                                                    continue;
+                                                }
+
+                                                if (isAlias && aliasName.Length > 0)
+                                                {
+                                                    string aliasTarget = namespaceAliases[aliasName];
+                                                    string aliasReplacement = _g1664._g1690(aliasTarget);
+                                                    if (aliasName == aliasReplacement)
+                                                    {
+                                                        continue;
+                                                    }
+
+                                                    _g1397._g1440(ref line, aliasTarget.Replace(".", "::"), aliasReplacement, false, false, true);
+                                                }
+
+                                            }
+
+                                            // Using lines also go to the source text when
+                                            // splitting, so both outputs see the same names.
+                                            // Commented-out usings stay only in the header.
+                                            if (!separateSource || _g1382._g1385(line.TrimStart(), "//"))
+                                            {
+                                                goto finishLine;
+                                            }
+
+                                            _g178._g250(sourceOutput);
+                                            sourceOutput.Append(_g1397._g1402 + line);
+                                            _g178._g251(sourceOutput);
+                                            goto finishLine;
+                                        case _g366.NamespaceStatement:
+                                            // Takes the name after the "namespace" keyword.
+                                            // "namespace A.B" gives "A.B".
+                                            state._g2106 = line.Trim().Substring("namespace".Length).Trim();
+                                            _g1259._g1289(state._g2106);
+                                            state._g2078.Push(new _g2045(_g2026.NamespaceBlock, _g1397._g1407(line)));
+                                            if (_g256._g292)
+                                            {
+                                                continue;
+                                            }
+
+                                            // A dotted namespace opens one nested namespace per
+                                            // part. "A.B.C" writes three openings, each indented
+                                            // one more level, and adds 2 to the extra depth. The
+                                            // original '{' is marked ignore because the braces
+                                            // have already been written.
+                                            if (_g1382._g1387(state._g2106, ".") > -1)
+                                            {
+                                                string[] namespaceParts = state._g2106.Split('.');
+                                                state._g2107 += namespaceParts.Length - 1;
+                                                for (int partIndex = 0; partIndex < namespaceParts.Length; partIndex++)
+                                                {
+                                                    string partIndent = "";
+                                                    if (partIndex > 0)
+                                                    {
+                                                        partIndent = _g1397._g1497(partIndex);
+                                                    }
+
+                                                    string[] namespaceLineParts = { partIndent, _g1397._g1407(line), "namespace ", namespaceParts[partIndex].Trim(), _g1397._g1402, partIndent, _g1397._g1407(line), "{" };
+                                                    string namespaceLine = string.Concat(namespaceLineParts);
+                                                    state._g2079.Append(_g1397._g1402 + namespaceLine);
+                                                    if (separateSource)
+                                                    {
+                                                        sourceOutput.Append(_g1397._g1402 + namespaceLine);
+                                                    }
+
+                                                }
+
+                                                if (_g468._g485(lines, "{", lineIndex, true, false, out int bracePosition, "", false))
+                                                {
+                                                    lines[bracePosition] = "ignore";
+                                                }
+
+                                                state._g2078.Peek()._g2047 = _g467.WaitingForClosingBrace;
+                                                continue;
+                                            }
+
+                                            if (!separateSource)
+                                            {
+                                                goto finishLine;
+                                            }
+
+                                            string namespaceSeparator;
+                                            // An outermost namespace in the source text is set
+                                            // apart by a blank line. Nested ones get a single line
+                                            // break.
+                                            if (_g1259._g1288 > 1)
+                                            {
+                                                namespaceSeparator = _g1397._g1402;
+                                            }
+                                            else
+                                            {
+                                                namespaceSeparator = _g1397._g1402 + _g1397._g1402;
+                                            }
+
+                                            string[] sourceNamespaceParts = { namespaceSeparator, line, _g1397._g1402, _g1397._g1407(line), "{" };
+                                            sourceOutput.Append(string.Concat(sourceNamespaceParts));
+                                            goto finishLine;
+                                    }
+
+                                }
+
+                                if (lineKind == _g366.Other)
+                                {
+                                    if (!_g307._g319)
+                                    {
+                                        _g2318._g839(ref line, _g1259._g1291(), isDeclaration);
+                                    }
+
+                                    _g1123._g1127(ref line, out bool _);
+                                    // In a body, a line that looks like a local declaration takes
+                                    // the declaration path, and the block depth is passed for
+                                    // naming.
+                                    if (state._g2081 && _g1664._g1714(line))
+                                    {
+                                        isDeclaration = true;
+                                        _g1938._g1940(ref line, state._g2113, state._g2078.Count, lines, lineIndex);
+                                    }
+                                    else if (_g468._g512(line))
+                                    {
+                                        state._g2081 = true;
+                                        state._g2078.Push(new _g2045(_g2026.IfBlock, _g1397._g1407(line)));
+                                    }
+                                    else if (_g468._g513(line))
+                                    {
+                                        state._g2081 = true;
+                                        state._g2078.Push(new _g2045(_g2026.ElseIfBlock, _g1397._g1407(line)));
+                                    }
+                                    else if (_g468._g516(line))
+                                    {
+                                        state._g2081 = true;
+                                        _g1926._g1932(line, state._g2078.Count);
+                                        _g2045 forBlock = new _g2045(_g2026.ForBlock, _g1397._g1407(line));
+                                        state._g2078.Push(forBlock);
+                                    }
+                                    else if (_g1382._g1385(line.Trim(), _g2121._g2146 + _g2121._g2136 + " (") || _g1382._g1385(line.Trim(), _g2121._g2146 + _g2121._g2136 + "("))
+                                    {
+                                        state._g2081 = true;
+                                        _g1938._g1954(ref line, state._g2078.Count, lines, ref insertIndex, out string foreachLine);
+                                        if (_g307._g317 && foreachLine.Length > 0)
+                                        {
+                                            line = foreachLine;
+                                        }
+
+                                        _g2045 foreachBlock = new _g2045(_g2026.ForEachBlock, _g1397._g1407(line));
+                                        state._g2078.Push(foreachBlock);
+                                    }
+                                    else if (_g468._g514(line))
+                                    {
+                                        state._g2081 = true;
+                                        // A while ending in ';' is the tail of a do block. It
+                                        // closes the implicit brace in front of it ("} while ...")
+                                        // and then the do block.
+                                        if (_g1382._g1384(line, ';'))
+                                        {
+                                            if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.DoWhileBlock)
+                                            {
+                                                if (state._g2078.Peek()._g2043)
+                                                {
+                                                    line = _g1397._g1407(line) + "} " + line.TrimStart();
+                                                    state._g2078.Peek()._g2043 = false;
+                                                }
+
+                                                closeBlocks = true;
+                                            }
+
+                                        }
+                                        else
+                                        {
+                                            _g2045 whileBlock = new _g2045(_g2026.WhileBlock, _g1397._g1407(line));
+                                            if (_g307._g317)
+                                            {
+                                                // For native output the while block carries extra
+                                                // closing text, which is written when the block
+                                                // closes.
+                                                _g1176._g1205(line, ref whileBlock._g2049);
+                                            }
+
+                                            state._g2078.Push(whileBlock);
+                                        }
+
+                                    }
+                                    else if (_g468._g515(line))
+                                    {
+                                        // The line after a do-while closes it the same way.
+                                        state._g2081 = true;
+                                        if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.DoWhileBlock)
+                                        {
+                                            closeBlocks = true;
+                                        }
+
+                                    }
+                                    else if (_g1397._g1412(line.Trim(), _g2121._g2129, false, true))
+                                    {
+                                        _g1938._g1960(ref line, ref state._g2104, state._g2078.Count);
+                                        state._g2078.Push(new _g2045(_g2026.CatchBlock, _g1397._g1407(line)));
+                                    }
+                                    else if (_g1397._g1412(line.Trim(), _g2121._g2128, false, true))
+                                    {
+                                        // Inside a switch on strings, each case becomes an
+                                        // if/else-if branch. The first branch uses the first
+                                        // keyword, and later branches close the previous branch's
+                                        // brace first.
+                                        state._g2081 = true;
+                                        if (state._g2078.Peek()._g2050)
+                                        {
+                                            _g1075._g1107();
+                                            _g2045 caseSwitch = state._g2078.Peek();
+                                            string caseKeyword;
+                                            if (caseSwitch._g2052)
+                                            {
+                                                caseKeyword = _g2121._g2152;
+                                                caseSwitch._g2052 = false;
+                                            }
+                                            else
+                                            {
+                                                state._g2079.Append(_g1397._g1402 + caseSwitch._g2042 + "}");
+                                                caseKeyword = _g2121._g2138;
+                                            }
+
+                                            int caseLabelPosition = _g1382._g1387(line, _g2121._g2128);
+                                            string caseValue = line.Substring(caseLabelPosition + _g2121._g2128.Length).Trim().TrimEnd(':', ' ');
+                                            // Consecutive case labels merge into one condition.
+                                            // "case \"a\": case \"b\":" becomes (x == "a" || x ==
+                                            // "b"), and the merged labels are marked ignore.
+                                            line = caseSwitch._g2042 + caseKeyword + " (" + caseSwitch._g2051 + " == " + caseValue;
+                                            int nextCaseIndex = lineIndex;
+                                            bool moreCases;
+                                            do
+                                            {
+                                                nextCaseIndex = _g1664._g1701(lines, nextCaseIndex + 1, true);
+                                                if (nextCaseIndex > -1)
+                                                {
+                                                    if (_g1397._g1412(lines[nextCaseIndex].Trim(), _g2121._g2128, false, true))
+                                                    {
+                                                        int nextLabelPosition = _g1382._g1387(lines[nextCaseIndex], _g2121._g2128);
+                                                        string nextCaseValue = lines[nextCaseIndex].Substring(nextLabelPosition + _g2121._g2128.Length).Trim();
+                                                        _g1664._g1695(ref nextCaseValue, out string _);
+                                                        nextCaseValue = nextCaseValue.TrimEnd(':', ' ');
+                                                        line += " || " + caseSwitch._g2051 + " == " + nextCaseValue;
+                                                        lines[nextCaseIndex] = "ignore";
+                                                        moreCases = true;
+                                                    }
+                                                    else
+                                                    {
+                                                        moreCases = false;
+                                                    }
+
+                                                }
+                                                else
+                                                {
+                                                    moreCases = false;
+                                                }
+
+                                            }
+                                            while (moreCases);
+                                            line += ")";
+                                            reopenBrace = true;
+                                            // If the case body is wrapped in its own braces, they
+                                            // are removed because the branch already supplies a
+                                            // pair.
+                                            int caseBraceIndex = _g1664._g1701(lines, lineIndex + 1, true);
+                                            if (caseBraceIndex > -1 && lines[caseBraceIndex].Trim() == "{")
+                                            {
+                                                int caseClosingIndex = _g468._g482(lines, caseBraceIndex);
+                                                if (caseClosingIndex > -1)
+                                                {
+                                                    lines[caseBraceIndex] = "ignore";
+                                                    lines[caseClosingIndex] = "ignore";
+                                                }
+
+                                            }
+
+                                        }
+
+                                    }
+                                    else
+                                    {
+                                        if (_g1397._g1412(line.Trim(), _g2121._g2183, false, true))
+                                        {
+                                            state._g2081 = true;
+                                            _g2045 switchBlock = new _g2045(_g2026.SwitchBlock, _g1397._g1407(line));
+                                            state._g2078.Push(switchBlock);
+                                            int switchParen = _g1382._g1392(line, '(');
+                                            string switchExpression = _g1397._g1488(line, switchParen, _g1381.Round);
+                                            bool isStringSwitch = _g1726._g1735(switchExpression);
+                                            // A switch turns into an if chain when its expression
+                                            // is a string or one of the next two lines is a case
+                                            // with a string literal. The switch line itself
+                                            // becomes a comment, and its opening brace is
+                                            // consumed.
+                                            if (isStringSwitch || _g1664._g1686(lines, _g2121._g2128 + " \"", lineIndex + 1, 2, false, true, out int _))
+                                            {
+                                                switchBlock._g2050 = true;
+                                                switchBlock._g2051 = switchExpression;
+                                                switchBlock._g2052 = true;
+                                                _g1075._g1093(_g1074.SwitchOnString);
+                                                line = _g1664._g1683(_g1075._g1106);
+                                                if (_g468._g485(lines, "{", lineIndex + 1, true, false, out int switchBraceIndex, "", false))
+                                                {
+                                                    lines[switchBraceIndex] = "ignore";
+                                                    switchBlock._g2047 = _g467.WaitingForClosingBrace;
+                                                }
+
+                                            }
+
+                                            // Runs for every switch, whether or not it is
+                                            // converted.
+                                            _g360._g363(lines, lineIndex, ref state._g2105);
+                                            if (switchBlock._g2050)
+                                            {
+                                                goto finishLine;
+                                            }
+
+                                        }
+                                        else if (line.Trim().Replace(" ", "") == _g2121._g2133 + ":")
+                                        {
+                                            state._g2081 = true;
+                                            // "default:" in a converted switch is an else branch.
+                                            // If it is the first label there is no earlier branch
+                                            // to close, so only a brace is written.
+                                            if (state._g2078.Peek()._g2050)
+                                            {
+                                                _g2045 defaultSwitch = state._g2078.Peek();
+                                                if (defaultSwitch._g2052)
+                                                {
+                                                    line = defaultSwitch._g2042 + "{";
+                                                    goto finishLine;
+                                                }
+
+                                                state._g2079.Append(_g1397._g1402 + defaultSwitch._g2042 + "}");
+                                                line = defaultSwitch._g2042 + _g2121._g2137;
+                                                reopenBrace = true;
+                                            }
+
+                                        }
+                                        else if (_g1397._g1412(line.Trim(), _g2121._g2160, false, true))
+                                        {
+                                            state._g2081 = true;
+                                            _g2045 lockBlock = new _g2045(_g2026.LockBlock, _g1397._g1407(line));
+                                            // For this output kind a lock becomes start and end
+                                            // code around the body. The end code is stored on the
+                                            // block and written when the block closes.
+                                            if (_g307._g319)
+                                            {
+                                                bool lockHasBody = _g468._g479(line, lines, lineIndex);
+                                                string lockStart;
+                                                string lockEnd;
+                                                _g1938._g1943(line, lockHasBody, out lockStart, out lockEnd);
+                                                lockBlock._g2049 = lockEnd;
+                                                state._g2078.Push(lockBlock);
+                                                _g1075._g1087(state._g2079);
+                                                if (lockStart.Length > 0)
+                                                {
+                                                    state._g2079.Append(lockStart);
+                                                }
+
+                                                continue;
+                                            }
+
+                                            state._g2078.Push(lockBlock);
+                                            _g1075._g1093(_g1074.NoMultithreading);
+                                        }
+                                        else if (_g1397._g1412(line.Trim(), _g2121._g2191, false, true))
+                                        {
+                                            state._g2081 = true;
+                                            bool usingHasBody = _g468._g479(line, lines, lineIndex);
+                                            // A using on a null resource has no effect. The line
+                                            // and its body braces are dropped, but the body
+                                            // statements are kept.
+                                            if (line.Trim().Replace(" ", "") == "using(nullptr)")
+                                            {
+                                                if (usingHasBody)
+                                                {
+                                                    int usingBraceIndex = _g1664._g1701(lines, lineIndex + 1, true);
+                                                    int usingClosingIndex = _g468._g482(lines, usingBraceIndex);
+                                                    if (usingClosingIndex > -1)
+                                                    {
+                                                        lines[usingBraceIndex] = "ignore";
+                                                        lines[usingClosingIndex] = "ignore";
+                                                    }
+
+                                                }
+
+                                                continue;
+                                            }
+
+                                            string usingStart;
+                                            string usingEnd;
+                                            // The using becomes start code here and end code when
+                                            // the block closes, as the lock does.
+                                            _g1938._g1942(line, usingHasBody, out usingStart, out usingEnd);
+                                            _g2045 usingBlock = new _g2045(_g2026.UsingBlock, _g1397._g1407(line));
+                                            usingBlock._g2049 = usingEnd;
+                                            state._g2078.Push(usingBlock);
+                                            _g1075._g1087(state._g2079);
+                                            if (usingStart.Length > 0)
+                                            {
+                                                state._g2079.Append(usingStart);
+                                            }
+
+                                            continue;
+                                        }
+
+                                    }
+
+                                    if (state._g2077.Count > 0)
+                                    {
+                                        string classQualifier = state._g2077.Peek()._g2059;
+                                        if (classQualifier.Length > 0)
+                                        {
+                                            // Inside a named class, member names on this line are
+                                            // qualified with the class qualifier.
+                                            _g789._g790(ref line, classQualifier);
+                                        }
+
+                                    }
+
+                                    if (_g307._g317)
+                                    {
+                                        _g847._g873(ref line, ref needsInclude10, ref needsInclude11, isDeclaration, state._g2079);
+                                        _g847._g871(ref line, ref needsInclude12, ref needsInclude13);
+                                        _g847._g870(ref line, ref needsInclude14);
+                                        _g847._g872(ref line);
+                                        _g847._g851(ref line, ref needsInclude15);
+                                        if (state._g2093 && state._g2094.Length > 0)
+                                        {
+                                            _g1397._g1440(ref line, state._g2094, _g2121._g2184, true, false, true);
+                                        }
+
+                                        // A string-typed return or assignment of the null keyword
+                                        // becomes an empty string literal for native output.
+                                        if (state._g2084 && line.Trim() == _g2121._g2178 + " " + _g2121._g2164 + ";")
+                                        {
+                                            line = _g1397._g1407(line) + _g2121._g2178 + " \"\";";
+                                        }
+
+                                    }
+
+                                    if (state._g2116)
+                                    {
+                                        _g178._g223(ref line);
+                                    }
+
+                                    _g178._g233(ref line);
+                                    if (_g178._g234(ref line))
+                                    {
+                                        goto finishLine;
+                                    }
+
+                                    // The first '=' splits the line. When the left side passes
+                                    // both checks, the assignment becomes compound: "E = h" turns
+                                    // into "E += h".
+                                    int equalsIndex = _g1382._g1392(line, '=');
+                                    if (equalsIndex > -1)
+                                    {
+                                        string assignTarget = line.Substring(0, equalsIndex).Trim();
+                                        if (_g1664._g1694(assignTarget) && _g2318._g2342(assignTarget))
+                                        {
+                                            line = line.Insert(equalsIndex, "+");
+                                        }
+
+                                    }
+
+                                    // Rewrites the argument list of the matched call form. A lone
+                                    // argument becomes a pointer to a scope-qualified member
+                                    // ("&Scope::M"). It is prefixed with this when static
+                                    // (state._g2083) is false. With two arguments, the second
+                                    // becomes "&…".
+                                    if (_g367._g396(line, state._g2085) || _g367._g398(line))
+                                    {
+                                        int closeParen = _g1382._g1390(line, ")");
+                                        if (closeParen > -1)
+                                        {
+                                            int openParen = _g1397._g1458(line, closeParen, _g1381.Round);
+                                            if (openParen > -1)
+                                            {
+                                                // If the first parenthesised group starts with the
+                                                // keyword matched here, the real argument list is
+                                                // the next parenthesised group.
+                                                if (_g1382._g1385(line.Substring(openParen + 1).TrimStart(), _g2121._g2162 + " "))
+                                                {
+                                                    openParen = _g1382._g1392(line, '(', openParen + 1);
+                                                    closeParen = _g1397._g1457(line, openParen, _g1381.Round);
+                                                }
+
+                                                string arguments = _g1397._g1488(line, openParen, _g1381.Round).Trim();
+                                                if (arguments.Length > 0)
+                                                {
+                                                    string[] argumentParts = _g1397._g1446(arguments, ',');
+                                                    string newArguments = "";
+                                                    if (argumentParts.Length == 1)
+                                                    {
+                                                        string scopeName = state._g2113;
+                                                        if (scopeName.Length > 0)
+                                                        {
+                                                            if (_g1382._g1385(argumentParts[0].Trim(), _g2121._g2184 + "."))
+                                                            {
+                                                                _g1397._g1438(ref argumentParts[0], _g2121._g2184 + ".", scopeName + "::", false, false, true);
+                                                            }
+                                                            else if (_g1382._g1387(argumentParts[0], ".") == -1)
+                                                            {
+                                                                argumentParts[0] = scopeName + "::" + argumentParts[0].Trim();
+                                                            }
+
+                                                        }
+
+                                                        if (state._g2083)
+                                                        {
+                                                            newArguments = "&" + argumentParts[0].Trim();
+                                                        }
+                                                        else
+                                                        {
+                                                            newArguments = _g2121._g2184 + ", &" + argumentParts[0].Trim();
+                                                        }
+
+                                                        _g1397._g1437(ref line, openParen + 1, arguments.Length, newArguments);
+                                                    }
+                                                    else if (argumentParts.Length == 2)
+                                                    {
+                                                        string targetScopeName = state._g2113;
+                                                        if (targetScopeName.Length > 0)
+                                                        {
+                                                            if (_g1382._g1385(argumentParts[1].Trim(), _g2121._g2184 + "."))
+                                                            {
+                                                                _g1397._g1438(ref argumentParts[1], _g2121._g2184 + ".", targetScopeName + "::", false, false, true);
+                                                            }
+                                                            else if (_g1382._g1387(argumentParts[1], ".") == -1)
+                                                            {
+                                                                argumentParts[1] = targetScopeName + "::" + argumentParts[1].Trim();
+                                                            }
+
+                                                        }
+
+                                                        newArguments = argumentParts[0].Trim() + ", &" + argumentParts[1].Trim();
+                                                        _g1397._g1437(ref line, openParen + 1, arguments.Length, newArguments);
+                                                    }
+
+                                                }
+
+                                            }
+
+                                        }
+
+                                    }
+
+                                    _g367._g405(line);
+                                    _g1123._g1129(ref line, state._g2117);
+                                    _g1800._g1842(ref line);
+                                }
+
+                                _g178._g242(ref line);
+                                if (!isSubPass)
+                                {
+                                    _g326._g331(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
+                                }
+
+                                if (lineKind == _g366.Other)
+                                {
+                                    _g129._g130._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
+                                    _g129._g131._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
+                                    _g2318._g2327(ref line, lineKind, lines, lineIndex, state._g2113);
+                                    // A converter can consume the line by returning "ignore". If
+                                    // it was the condition of a just-opened if, that block is
+                                    // popped too, so its body is not closed twice.
+                                    if (line == "ignore")
+                                    {
+                                        if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.IfBlock)
+                                        {
+                                            state._g2078.Pop();
+                                        }
+
+                                        continue;
+                                    }
+
+                                    // Rewrites each default(T) to T() when T is a known type or a
+                                    // generic parameter of the current method. The search goes on
+                                    // after the match, so several occurrences on one line are all
+                                    // handled.
+                                    int defaultIndex = -1;
+                                    while ((defaultIndex = _g1397._g1451(line, "default(", defaultIndex + 1, false, true)) > -1)
+                                    {
+                                        int defaultOpen = _g1382._g1392(line, '(', defaultIndex);
+                                        int defaultClose = _g1397._g1457(line, defaultOpen, _g1381.Round);
+                                        if (defaultClose > -1)
+                                        {
+                                            string defaultType = _g1397._g1488(line, defaultOpen, _g1381.Round).Trim();
+                                            if (defaultType.Length > 0)
+                                            {
+                                                bool replaced = false;
+                                                foreach (string knownType in _g1259._g1276)
+                                                {
+                                                    if (defaultType == knownType)
+                                                    {
+                                                        _g1397._g1437(ref line, defaultIndex, 1 + defaultClose - defaultIndex, defaultType + "()");
+                                                        replaced = true;
+                                                        break;
+                                                    }
+
+                                                }
+
+                                                if (!replaced)
+                                                {
+                                                    foreach (string genericParameter in genericTypeParameters)
+                                                    {
+                                                        if (defaultType == genericParameter)
+                                                        {
+                                                            _g1397._g1437(ref line, defaultIndex, 1 + defaultClose - defaultIndex, defaultType + "()");
+                                                            break;
+                                                        }
+
+                                                    }
+
+                                                }
+
+                                            }
+
+                                        }
+
+                                    }
+
+                                }
+
+                                if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                {
+                                    _g360._g361(ref line, lineKind);
+                                    _g1938._g1944(ref line);
+                                    _g1938._g1956(ref line);
+                                    _g1938._g1957(ref line);
+                                    if (_g1397._g1451(line, "stackalloc", 0, false, true) > -1)
+                                    {
+                                        _g1075._g1093(_g1074.StackAllocKeyword);
+                                    }
+
+                                    _g1938._g1965(ref line);
+                                    _g165._g166(ref line);
+                                    _g1040._g1053(ref line);
+                                    // Each of these rewrites may take over the line and empty it,
+                                    // for example after inserting replacement lines. An empty
+                                    // result ends processing for this line.
+                                    _g2318._g2355(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    if (line.Length == 0)
+                                    {
+                                        continue;
+                                    }
+
+                                    _g2318._g2357(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    if (line.Length == 0)
+                                    {
+                                        continue;
+                                    }
+
+                                    _g2318._g2356(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    if (line.Length == 0)
+                                    {
+                                        continue;
+                                    }
+
+                                    _g2318._g2359(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    if (line.Length == 0)
+                                    {
+                                        continue;
+                                    }
+
+                                }
+
+                                switch (lineKind)
+                                {
+                                    case _g366.Other:
+                                    case _g366.FileLevelDeclaration:
+                                    case _g366.MethodHeader:
+                                        // This rewrite also sees the untouched line saved in
+                                        // _g1075._g1106 and can consume the line.
+                                        _g2318._g2358(ref line, _g1075._g1106, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                        if (line.Length == 0)
+                                        {
+                                            continue;
+                                        }
+
+                                        break;
+                                }
+
+                                if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                {
+                                    if (_g307._g317)
+                                    {
+                                        _g791._g840(ref line);
+                                        _g2318._g1206(ref line);
+                                        _g1123._g1124(ref line, lines, lineIndex, ref insertIndex, isDeclaration);
+                                    }
+
+                                    string currentClassQualifier;
+                                    if (currentClass != null)
+                                    {
+                                        currentClassQualifier = currentClass._g2059;
+                                    }
+                                    else
+                                    {
+                                        currentClassQualifier = "";
+                                    }
+
+                                    _g2318._g2350(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2352(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2351(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2353(ref line, currentClassQualifier, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g360._g365(ref line, state._g2079, _g1993._g2010, lines, lineIndex);
+                                    _g1938._g1973(ref line);
+                                    _g1123._g1125(ref line);
+                                    if (_g256._g258 && _g307._g317 && !_g256._g294)
+                                    {
+                                        _g129._g130._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
+                                        _g129._g131._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
+                                    }
+
+                                }
+
+                                _g1938._g1968(line);
+                                _g178._g225(ref line, _g847._g868);
+                                _g178._g226(ref line);
+                                if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                {
+                                    _g1938._g1966(ref line);
+                                    _g1938._g1958(ref line, state._g2085);
+                                }
+
+                                if (_g307._g317)
+                                {
+                                    // The include flags only ever go from false to true. They
+                                    // gather over the whole file and pick the includes written at
+                                    // the end.
+                                    _g1176._g1189(line, ref needsInclude1, ref needsInclude2, ref needsInclude3, ref needsInclude4, ref needsInclude5, ref needsInclude6, ref needsInclude7, ref needsInclude8, ref needsInclude16);
+                                }
+
+                                _g178._g204(ref line, state._g2117);
+                                if (_g307._g317)
+                                {
+                                    _g847._g861(ref line, state._g2117);
+                                }
+
+                                // Namespace aliases are expanded here for every output. Type
+                                // aliases are expanded only when namespaces are not flattened.
+                                _g1573._g1585(ref line, namespaceAliases);
+                                if (!_g256._g292)
+                                {
+                                    _g1573._g1585(ref line, typeAliases);
+                                }
+
+                                if (state._g2085)
+                                {
+                                    _g178._g241(ref line);
+                                }
+
+                                if (_g307._g317)
+                                {
+                                    if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                    {
+                                        _g1176._g1193(ref line, state._g2086);
+                                        _g847._g874(ref line);
+                                        _g847._g875(ref line);
+                                        _g847._g876(ref line);
+                                        _g1176._g1212(ref line);
+                                    }
+
+                                    if (_g1382._g1387(line, "std::exception") > -1)
+                                    {
+                                        usesStdException = true;
+                                    }
+
+                                    if (_g1382._g1387(line, "BOOST_FOREACH") > -1)
+                                    {
+                                        usesBoostForeach = true;
+                                    }
+
+                                    if (_g847._g854(line))
+                                    {
+                                        needsInclude9 = true;
+                                    }
+
+                                }
+
+                                _g178._g249(ref line);
+                            }
+
+                        }
+
+                    }
+
+                }
+
+            // Every path that finishes a line joins here, including early gotos that skipped the
+            // rewrites above.
+            finishLine:
+                if (line.Trim().Length > 1 && !_g1382._g1385(line.Trim(), "//"))
+                {
+                    bool isTypeHeader = lineKind == _g366.ClassHeader || lineKind == _g366.StructureHeader;
+                    _g178._g235(ref line, addRootScope, _g367._g371(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && _g307._g317, state._g2077.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
+                }
+
+                if (isExtension && _g307._g319)
+                {
+                    state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + "[System::Runtime::CompilerServices::Extension]");
+                }
+
+                if (!isSubPass)
+                {
+                    _g1075._g1087(state._g2079);
+                }
+
+                // A held attribute is written next to the declaration now that the declaration has
+                // its final text.
+                if (hasAttribute)
+                {
+                    _g178._g202(state._g2079, line, attributeText, _g879._g881);
+                }
+
+                // A marker key found in the line is replaced by the stored parts, one per line
+                // with the stored indent. Parts other than the first and last get one more indent
+                // unit, and the text after the marker goes on its own line at the end.
+                if (splitParts.Count > 0)
+                {
+                    foreach (string splitKey in splitParts.Keys)
+                    {
+                        int keyIndex = _g1382._g1387(line, splitKey);
+                        if (keyIndex > -1)
+                        {
+                            string remainder = line.Substring(keyIndex + splitKey.Length);
+                            line = line.Substring(0, keyIndex).TrimEnd();
+                            for (int partNumber = 0; partNumber < splitParts[splitKey].Length; partNumber++)
+                            {
+                                if (splitParts[splitKey][partNumber].Trim().Length > 0)
+                                {
+                                    line = line + _g1397._g1402 + splitIndents[splitKey];
+                                    if (partNumber > 0 && partNumber < splitParts[splitKey].Length - 1)
+                                    {
+                                        line += _g1800._g1822;
+                                    }
+
+                                }
+
+                                line += splitParts[splitKey][partNumber];
+                            }
+
+                            line = line + _g1397._g1402 + splitIndents[splitKey] + remainder;
+                        }
+
+                    }
+
+                }
+
+                // The first line of a builder gets no leading line break, so the output never
+                // starts with an empty line.
+                if (state._g2079.Length == 0)
+                {
+                    state._g2079.Append(line);
+                }
+                else
+                {
+                    state._g2079.Append(_g1397._g1402 + line);
+                }
+
+                // In split mode a method header in the header text becomes a prototype. The header
+                // line gets ';', and the full definition goes to the source text after the try
+                // block.
+                if (separateSource)
+                {
+                    if (isMethodHeader && !isSubPass)
+                    {
+                        state._g2079.Append(";");
+                    }
+
+                }
+
+                if (trailingComment.Length > 0)
+                {
+                    state._g2079.Append(" //" + trailingComment);
+                    trailingComment = "";
+                }
+
+                // Reopens a brace for the block now on top, after an else-if or else that closed
+                // the previous branch.
+                if (reopenBrace)
+                {
+                    if (state._g2078.Count > 0)
+                    {
+                        state._g2079.Append(_g1397._g1402 + state._g2078.Peek()._g2042 + "{");
+                    }
+
+                    reopenBrace = false;
+                }
+
+                if (closeBlocks && state._g2078.Count > 0)
+                {
+                    Queue<_g2039> pendingClosures = new Queue<_g2039>();
+                    _g1926._g1936(state._g2078, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    while (pendingClosures.Count > 0)
+                    {
+                        _g2039 pendingClosure = pendingClosures.Dequeue();
+                        pendingClosure._g2044(state._g2079);
+                        if (pendingClosure._g2043)
+                        {
+                            state._g2079.Append(_g1397._g1402 + pendingClosure._g2042 + "}");
+                        }
+
+                    }
+
+                    // After a class or struct closes, scope tracking resets and splitting comes
+                    // back on, since its template parameters no longer apply.
+                    if (closedClass || closedStruct)
+                    {
+                        _g1926._g56();
+                        if (_g256._g298)
+                        {
+                            separateSource = splitFiles;
+                        }
+
+                    }
+                    else if (closedEnum)
+                    {
+                        state._g2088 = "";
+                        state._g2089.Clear();
+                    }
+
+                }
+
+                // Lines deferred by a helper go in only when nothing but ignored lines follow, so
+                // they end up after the last real line of the input.
+                if (!isSubPass && deferredLines.Count > 0)
+                {
+                    bool onlyIgnoredLeft;
+                    if (lineIndex == lines.Count - 1)
+                    {
+                        onlyIgnoredLeft = true;
+                    }
+                    else
+                    {
+                        onlyIgnoredLeft = true;
+                        for (int laterIndex = lineIndex + 1; laterIndex < lines.Count; laterIndex++)
+                        {
+                            if (lines[laterIndex] != "ignore")
+                            {
+                                onlyIgnoredLeft = false;
+                                break;
+                            }
+
+                        }
+
+                    }
+
+                    if (onlyIgnoredLeft)
+                    {
+                        InsertDeferredLines(line, deferredLines, lines, ref insertIndex);
+                        state._g2081 = false;
+                    }
+
+                }
+
+            }
+            catch (Exception error)
+            {
+                _g1075._g1120(state._g2079, isSubPass, error);
+            }
+
+            // Runs after the line is written, outside the try. A continue inside the try skips it.
+            if (separateSource && !isSubPass)
+            {
+                if (isMethodHeader)
+                {
+                    // Writes the source-file definition header for the method just seen and
+                    // switches output to the source text for its body.
+                    WriteMethodDefinitionHeader(ref line, state, ref state._g2079, sourceOutput, initializerList, dropInitializer, templatePrefix, ref savedScopeText);
+                }
+                else if (returnToMain)
+                {
+                    state._g2079 = mainOutput;
+                    _g178._g253(ref savedScopeText, mainOutput);
+                }
+
+            }
+
+        }
+
+        if (_g754._g755)
+        {
+            _g754._g758();
+        }
+
+        if (!isSubPass)
+        {
+            // Clears the static class entry so the next run does not inherit it.
+            currentClass = null;
+        }
+
+        string includeText = "";
+        string sourcePreamble = "";
+        string extraHeaderText = "";
+        if (!isSubPass)
+        {
+            // Includes are chosen from the flags gathered during the pass. A sub-pass returns its
+            // text without them.
+            includeText = _g326._g332(addRootScope, headerName, needsInclude1, needsInclude2, needsInclude3, needsInclude4, needsInclude5, needsInclude6, needsInclude7, needsInclude8, needsInclude9, needsInclude10, needsInclude11, needsInclude12, needsInclude13, needsInclude14, needsInclude15, usesStdException, usesBoostForeach, needsInclude16, _g949._g958(_g948.StringConverterHelper), _g949._g958(_g948.VectorHelper), separateSource);
+            if (separateSource)
+            {
+                sourcePreamble = _g326._g334(fileName, addRootScope, headerName);
+                extraHeaderText = _g326._g336;
+            }
+
+        }
+
+        if (sourcePreamble.Length > 0)
+        {
+            // Leading line breaks are cut so the preamble is followed directly by code.
+            sourceText = sourcePreamble + sourceOutput.ToString().TrimStart('\r', '\n');
+        }
+        else
+        {
+            sourceText = sourceOutput.ToString();
+        }
+
+        if (includeText.Length > 0 || extraHeaderText.Length > 0)
+        {
+            return includeText + extraHeaderText + mainOutput.ToString().TrimStart('\r', '\n');
+        }
+
+        return mainOutput.ToString();
+    }
+
+    /// <summary>
+    /// The final clean-up pass runs over text the main pass produced. It fixes literals, operators
+    /// and target-specific forms. needsHelperCode reports whether a complete, non-native file needs
+    /// the helper code added.
+    /// </summary>
+    internal static string _g2073(string source, bool isCompleteFile, bool isSourceFile, out bool needsHelperCode, string fileName)
+    {
+        needsHelperCode = false;
+        if (_g754._g755)
+        {
+            _g754._g756(fileName, "FinalPass");
+        }
+
+        StringBuilder result = new StringBuilder();
+        string trailingComment = "";
+        string trailingText = "";
+        bool continuesLine = false;
+        List<string> lines = new List<string>();
+        lines.AddRange(_g1397._g1409(source));
+        if (_g307._g317)
+        {
+            _g847._g862();
+        }
+
+        string line = "";
+        int lineIndex = -1;
+        while (lineIndex < lines.Count - 1)
+        {
+            lineIndex += 1;
+            int insertIndex = lineIndex;
+            if (!(lines[lineIndex] == "ignore"))
+            {
+                line = lines[lineIndex].TrimEnd('\r');
+                if (_g754._g755)
+                {
+                    _g754._g757(line);
+                }
+
+                _g1075._g1086();
+                bool appendWithoutBreak = false;
+                try
+                {
+                    bool skipConversion = false;
+                    if (line.Trim().Length != 0)
+                    {
+                        // The main pass writes this placeholder where a closing brace must come
+                        // back. It is turned into a real '}' before any other handling.
+                        if (line.TrimStart() == "//temp_closing_brace")
+                        {
+                            line = _g1397._g1407(line) + "}";
+                        }
+
+                        if (line.Trim().Length > 1)
+                        {
+                            // The line before set continuesLine, so this line is joined to it
+                            // without a line break.
+                            if (continuesLine)
+                            {
+                                appendWithoutBreak = true;
+                                continuesLine = false;
+                            }
+
+                            _g468._g526(ref line, out trailingText, out skipConversion, out continuesLine);
+                            if (!skipConversion && _g1382._g1385(line.TrimStart(), "//") && _g468._g517(lines, line, lineIndex))
+                            {
+                                continue;
+                            }
+
+                        }
+
+                        if (!skipConversion)
+                        {
+                            if (line.Trim().Length > 1 && !_g1382._g1385(line.Trim(), "//") && !_g1382._g1383(line.Trim(), '#'))
+                            {
+                                _g1075._g1106 = line;
+                                _g1664._g1695(ref line, out trailingComment);
+                                // When the look-ahead check on the next line passes, the next line
+                                // is taken and written first, then marked ignore.
+                                if (_g1397._g1412(line.Trim(), _g2121._g2149, false, true) && lineIndex + 1 < lines.Count && _g178._g222(lines[lineIndex + 1]))
+                                {
+                                    string nextLine = lines[lineIndex + 1].TrimEnd('\r');
+                                    nextLine = _g1397._g1498(nextLine);
+                                    result.Append(_g1397._g1402 + nextLine);
+                                    lines[lineIndex + 1] = "ignore";
+                                }
+
+                                _g178._g214(ref line);
+                                // Numeric literal suffixes: decimal (M) and double (D) are
+                                // dropped, L becomes LL, and UL or LU become ULL. 10L becomes
+                                // 10LL.
+                                _g1213._g1233(ref line, "M", "");
+                                _g1213._g1233(ref line, "D", "");
+                                _g1213._g1233(ref line, "L", "LL");
+                                _g1213._g1233(ref line, "UL", "ULL");
+                                _g1213._g1233(ref line, "LU", "ULL");
+                                if (!_g367._g372(line))
+                                {
+                                    _g1397._g1438(ref line, _g2121._g2176 + " ", "", true, false, true);
+                                    _g1397._g1438(ref line, _g2121._g2167 + " ", "", true, false, true);
+                                }
+
+                                _g969._g988(ref line);
+                                if (_g1382._g1385(line.Trim(), "yield "))
+                                {
+                                    _g1075._g1093(_g1074.YieldKeyword);
+                                }
+
+                                if (_g307._g317)
+                                {
+                                    _g847._g878(ref line);
+                                    _g1176._g878(ref line);
+                                    _g1176._g1199(ref line);
+                                    _g1176._g1200(ref line);
+                                    _g1176._g1202(ref line);
+                                    _g847._g865(ref line, lines, lineIndex);
+                                    _g847._g864(ref line, lines, lineIndex);
+                                    // One of the rewrites above can consume the line by setting it
+                                    // to "ignore".
+                                    if (line == "ignore")
+                                    {
+                                        continue;
+                                    }
+
+                                    _g1176._g1192(ref line);
+                                    _g1176._g1191(ref line);
+                                    _g1176._g1197(ref line);
+                                    bool hasBlockIndent = _g367._g394(lines, lineIndex, out string blockIndent);
+                                    // The rewrite may need a closing brace after this line. It
+                                    // goes in as a new line at the indent found for the enclosing
+                                    // block.
+                                    _g847._g863(ref line, result, hasBlockIndent, blockIndent, out bool insertClosingBrace);
+                                    if (insertClosingBrace)
+                                    {
+                                        insertIndex += 1;
+                                        lines.Insert(insertIndex, blockIndent + "}");
+                                    }
+
+                                }
+                                else
+                                {
+                                    // For other targets the two keyword forms are swapped, and a
+                                    // trailing keyword at the end of the line (with or without
+                                    // ';') is put back to the target's form.
+                                    _g1397._g1440(ref line, _g2121._g2162, _g2121._g2148, true, false, true);
+                                    _g1397._g1440(ref line, _g2121._g2148 + " " + _g2121._g2179, _g2121._g2162 + " " + _g2121._g2179, true, false, true);
+                                    if (_g1382._g1386(line, _g2121._g2148))
+                                    {
+                                        line = line.Substring(0, _g1382._g1390(line, _g2121._g2148)) + _g2121._g2162;
+                                    }
+                                    else if (_g1382._g1386(line, _g2121._g2148 + ";"))
+                                    {
+                                        line = line.Substring(0, _g1382._g1390(line, _g2121._g2148)) + _g2121._g2162 + ";";
+                                    }
+
+                                }
+
+                                // Earlier rewrites can double these operators or split them from
+                                // '='. "a ^ = b" becomes "a ^= b" and "^^" becomes "^".
+                                _g1397._g1438(ref line, "^^", "^", true, false, true);
+                                _g1397._g1438(ref line, "^ =", "^=", true, false, true);
+                                _g1397._g1438(ref line, "%%", "%", true, false, true);
+                                _g1397._g1438(ref line, "% =", "%=", true, false, true);
+                                // Checked once per file. Once set, the flag is not tested again.
+                                if (isCompleteFile && !needsHelperCode && !_g307._g317 && _g178._g239(line))
+                                {
+                                    needsHelperCode = true;
+                                }
+
+                                _g1040._g1045(ref line);
+                                _g1664._g1684(ref line, lines, ref insertIndex);
+                                if (_g307._g318)
+                                {
+                                    ConvertToWinRtTypes(ref line);
+                                }
+
+                                _g1075._g1087(result);
+                            }
+
+                            _g559._g566(ref line, lines, lineIndex, false);
+                            _g468._g529(ref line);
+                            line = _g1397._g1498(line);
+                            _g559._g575(ref line);
+                        }
+
+                    }
+
+                    if (!_g559._g563)
+                    {
+                        _g1664._g1689(line, lines, lineIndex);
+                    }
+
+                    _g1370._g1375(ref line, ref trailingComment);
+                    if (_g307._g317 && _g256._g257 && _g847._g877(line))
+                    {
+                        continue;
+                    }
+
+                    if (_g256._g277)
+                    {
+                        _g353._g358(ref line);
+                    }
+
+                    // This step can skip the line and can move lineIndex, which is passed by ref.
+                    _g559._g567(ref line, lines, ref lineIndex, out bool skipLine);
+                    if (skipLine)
+                    {
+                        continue;
+                    }
+
+                    if (result.Length == 0 || appendWithoutBreak)
+                    {
+                        result.Append(line);
+                    }
+                    else
+                    {
+                        result.Append(_g1397._g1402 + line);
+                    }
+
+                    if (trailingComment.Length > 0)
+                    {
+                        result.Append(" //" + trailingComment);
+                        trailingComment = "";
+                    }
+                    else if (trailingText.Length > 0)
+                    {
+                        result.Append(" " + trailingText);
+                        trailingText = "";
+                    }
+
+                }
+                catch
+                {
+                    _g1075._g1121(result);
+                }
+
+            }
+
+        }
+
+        if (_g754._g755)
+        {
+            _g754._g758();
+        }
+
+        // Partial fragments always end with a line break so they can be joined to other text.
+        if (!isCompleteFile && !_g1382._g1386(result.ToString(), _g1397._g1402))
+        {
+            result.Append(_g1397._g1402);
+        }
+
+        return result.ToString();
+    }
+
+    /// <summary>
+    /// Maps .NET names to Windows Runtime names. Qualified names come before their short forms, so
+    /// a fully qualified name is rewritten as a whole rather than leaving its namespace in front of
+    /// a replaced short name. Keep new pairs in that order.
+    /// </summary>
+    private static void ConvertToWinRtTypes(ref string line)
+    {
+        // Only exact using lines for these namespaces are remapped. Others pass through unchanged.
+        if (_g1382._g1385(line.TrimStart(), "using namespace "))
+        {
+            if (line.TrimStart() == "using namespace System;" || line.TrimStart() == "using namespace System::Runtime::InteropServices::WindowsRuntime;")
+            {
+                line = _g1397._g1407(line) + "using namespace Windows::Foundation;";
+            }
+            else if (line.TrimStart() == "using namespace System::Collections::Generic;")
+            {
+                line = _g1397._g1407(line) + "using namespace Windows::Foundation::Collections;";
+            }
+            else if (line.TrimStart() == "using namespace System::Collections::Specialized;" || line.TrimStart() == "using namespace System::Collections;")
+            {
+                line = _g1397._g1407(line) + "using namespace Windows::UI::Xaml::Interop;";
+            }
+            else if (line.TrimStart() == "using namespace System::ComponentModel;")
+            {
+                line = _g1397._g1407(line) + "using namespace Windows::UI::Xaml::Data;";
+            }
+
+        }
+
+        // Object creation gets the Windows Runtime "ref new" form.
+        _g1397._g1440(ref line, _g2121._g2148, "ref new", true, false, true);
+        _g1397._g1440(ref line, "System::TimeSpan", "Windows::Foundation::TimeSpan", true, false, true);
+        _g1397._g1440(ref line, "System::EventHandler", "Windows::Foundation::EventHandler", true, false, true);
+        _g1397._g1440(ref line, "System::Uri", "Windows::Foundation::Uri", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Specialized::INotifyCollectionChanged", "Windows::UI::Xaml::Interop::INotifyCollectionChanged", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Specialized::NotifyCollectionChangedEventHandler", "Windows::UI::Xaml::Interop::NotifyCollectionChangedEventHandler", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Specialized::NotifyCollectionChangedEventArgs", "Windows::UI::Xaml::Interop::NotifyCollectionChangedEventArgs", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Specialized::NotifyCollectionChangedAction", "Windows::UI::Xaml::Interop::NotifyCollectionChangedAction", true, false, true);
+        _g1397._g1440(ref line, "System::ComponentModel::INotifyPropertyChanged", "Windows::UI::Xaml::Data::INotifyPropertyChanged", true, false, true);
+        _g1397._g1440(ref line, "System::ComponentModel::PropertyChangedEventHandler", "Windows::UI::Xaml::Data::PropertyChangedEventHandler", true, false, true);
+        _g1397._g1440(ref line, "System::ComponentModel::PropertyChangedEventArgs", "Windows::UI::Xaml::Data::PropertyChangedEventArgs", true, false, true);
+        _g1397._g1440(ref line, "System::Runtime::InteropServices::WindowsRuntime::EventRegistrationToken", "Windows::Foundation::EventRegistrationToken", true, false, true);
+        _g1397._g1440(ref line, "System::AttributeUsageAttribute", "Windows::Foundation::Metadata::AttributeUsageAttribute", true, false, true);
+        _g1397._g1440(ref line, "AttributeUsageAttribute", "Windows::Foundation::Metadata::AttributeUsageAttribute", true, false, true);
+        _g1397._g1440(ref line, "System::AttributeTargets", "Windows::Foundation::Metadata::AttributeTargets", true, false, true);
+        _g1397._g1440(ref line, "AttributeTargets", "Windows::Foundation::Metadata::AttributeTargets", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Generic::IList<", "Windows::Foundation::Collections::IVector<", true, false, true);
+        _g1397._g1440(ref line, "IList<", "IVector<", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::IList", "Windows::UI::Xaml::Interop::IBindableVector", true, false, true);
+        _g1397._g1440(ref line, "IList", "IBindableVector", true, false, true);
+        _g1397._g1440(ref line, "System::Type", "Windows::UI::Xaml::Interop::TypeName", true, false, true);
+        _g1397._g1440(ref line, "Type", "Windows::UI::Xaml::Interop::TypeName", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Generic::IEnumerable<", "Windows::Foundation::Collections::IIterable<", true, false, true);
+        _g1397._g1440(ref line, "IEnumerable<", "IIterable<", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::IEnumerable", "Windows::UI::Xaml::Interop::IBindableIterable", true, false, true);
+        _g1397._g1440(ref line, "IEnumerable", "IBindableIterable", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Generic::IDictionary<", "Windows::Foundation::Collections::IMap<", true, false, true);
+        _g1397._g1440(ref line, "IDictionary<", "IMap<", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Generic::IReadOnlyList<", "Windows::Foundation::Collections::IVectorView<", true, false, true);
+        _g1397._g1440(ref line, "IReadOnlyList<", "IVectorView<", true, false, true);
+        _g1397._g1440(ref line, "System::Collections::Generic::KeyValuePair<", "Windows::Foundation::Collections::IKeyValuePair<", true, false, true);
+        _g1397._g1440(ref line, "KeyValuePair<", "IKeyValuePair<", true, false, true);
+        _g1397._g1440(ref line, "System::IDisposable", "Windows::Foundation::IClosable", true, false, true);
+        _g1397._g1440(ref line, "IDisposable", "IClosable", true, false, true);
+        _g1397._g1440(ref line, "System::Exception", "Windows::Foundation::HResult", true, false, true);
+        _g1397._g1440(ref line, "Exception", "HResult", true, false, true);
+        _g1397._g1440(ref line, "System::DateTimeOffset", "Windows::Foundation::DateTime", true, false, true);
+        _g1397._g1440(ref line, "DateTimeOffset", "DateTime", true, false, true);
+        _g1397._g1440(ref line, "System::Object", "Platform::Object", true, false, true);
+        _g1397._g1440(ref line, "Object", "Platform::Object", true, false, true);
+        _g1397._g1440(ref line, "System::String", "Platform::String", true, false, true);
+        _g1397._g1440(ref line, "String", "Platform::String", true, false, true);
+        _g1397._g1440(ref line, "array<", "Platform::Array<", true, false, true);
+        _g1397._g1440(ref line, "System::Nullable<", "Platform::IBox<", true, false, true);
+        _g1397._g1440(ref line, "Nullable<", "Platform::IBox<", true, false, true);
+        _g1397._g1440(ref line, "System::Guid", "Platform::Guid", true, false, true);
+        _g1397._g1440(ref line, "Guid", "Platform::Guid", true, false, true);
+        _g1397._g1440(ref line, "System::IntPtr", "Platform::IntPtr", true, false, true);
+        _g1397._g1440(ref line, "IntPtr", "Platform::IntPtr", true, false, true);
+        _g1397._g1440(ref line, "System::UIntPtr", "Platform::UIntPtr", true, false, true);
+        _g1397._g1440(ref line, "UIntPtr", "Platform::UIntPtr", true, false, true);
+        _g1397._g1440(ref line, "Boolean", "bool", true, false, true);
+        _g1397._g1440(ref line, "System::Boolean", "bool", true, false, true);
+        _g1397._g1440(ref line, "int", "int32", true, false, true);
+        _g1397._g1440(ref line, "Int32", "int32", true, false, true);
+        _g1397._g1440(ref line, "System::Int32", "int32", true, false, true);
+        _g1397._g1440(ref line, "Char", "char16", true, false, true);
+        _g1397._g1440(ref line, "System::Char", "char16", true, false, true);
+        _g1397._g1440(ref line, "Byte", "uint8", true, false, true);
+        _g1397._g1440(ref line, "System::Byte", "uint8", true, false, true);
+        _g1397._g1440(ref line, "SByte", "int8", true, false, true);
+        _g1397._g1440(ref line, "System::SByte", "int8", true, false, true);
+        _g1397._g1440(ref line, "float", "float32", true, false, true);
+        _g1397._g1440(ref line, "Single", "float32", true, false, true);
+        _g1397._g1440(ref line, "System::Single", "float32", true, false, true);
+        _g1397._g1440(ref line, "double", "float64", true, false, true);
+        _g1397._g1440(ref line, "Double", "float64", true, false, true);
+        _g1397._g1440(ref line, "System::Double", "float64", true, false, true);
+        _g1397._g1440(ref line, "short", "int16", true, false, true);
+        _g1397._g1440(ref line, "Int16", "int16", true, false, true);
+        _g1397._g1440(ref line, "System::Int16", "int16", true, false, true);
+        _g1397._g1440(ref line, "Int64", "int64", true, false, true);
+        _g1397._g1440(ref line, "System::Int64", "int64", true, false, true);
+        _g1397._g1440(ref line, "UInt16", "uint16", true, false, true);
+        _g1397._g1440(ref line, "System::UInt16", "uint16", true, false, true);
+        _g1397._g1440(ref line, "UInt32", "uint32", true, false, true);
+        _g1397._g1440(ref line, "System::UInt32", "uint32", true, false, true);
+        _g1397._g1440(ref line, "UInt64", "uint64", true, false, true);
+        _g1397._g1440(ref line, "System::UInt64", "uint64", true, false, true);
+    }
+
+    /// <summary>
+    /// Converts the whole source without splitting and returns only the header text.
+    /// </summary>
+    internal static string _g2074(string source)
+    {
+        string code, sourceText;
+        _g2075(source, false, "", "", false, out code, out sourceText);
+        return code;
+    }
+
+    /// <summary>
+    /// Full pipeline: preprocess, four collection scans over the prepared text, main pass, final
+    /// pass, and helper code when needed. When nothing remains after preprocessing, both outputs
+    /// are empty strings. unusedFlag is not read.
+    /// </summary>
+    internal static void _g2075(string source, bool unusedFlag, string fileName, string headerName, bool splitFiles, out string code, out string sourceText)
+    {
+        _g129._g131._g54(true, source, false);
+        // The comment marker is set before and after preprocessing, because preprocessing may
+        // change it.
+        _g1993._g1997 = "//";
+        int preprocessResult;
+        string prepared = _g353._g355(source, out preprocessResult, true, false, false, fileName);
+        _g1993._g1997 = "//";
+        if (prepared.Length > 0)
+        {
+            // The outcome of this check both sets the main pass's startInBody argument and decides
+            // whether helper code may be added.
+            bool hasDefines = _g367._g369(prepared, "#define");
+            // Each scan gets a fresh copy of the prepared lines, so changes one scan makes to its
+            // list cannot affect the next. The scan order (types/indexers, base classes, members,
+            // user base class members) is kept on purpose.
+            List<string> preparedLines = new List<string>();
+            preparedLines.AddRange(_g1397._g1409(prepared));
+            _g423._g448(preparedLines, _g1786.TypesIndexersAndAssemblyBaseClassMembers, hasDefines, fileName, headerName);
+            preparedLines = new List<string>();
+            preparedLines.AddRange(_g1397._g1409(prepared));
+            _g423._g448(preparedLines, _g1786.BaseClasses, hasDefines, fileName, headerName);
+            preparedLines = new List<string>();
+            preparedLines.AddRange(_g1397._g1409(prepared));
+            _g423._g448(preparedLines, _g1786.Members, hasDefines, fileName, headerName);
+            preparedLines = new List<string>();
+            preparedLines.AddRange(_g1397._g1409(prepared));
+            _g423._g448(preparedLines, _g1786.UserBaseClassMembers, hasDefines, fileName, headerName);
+            prepared = _g2072(prepared, true, false, hasDefines, splitFiles, out sourceText, fileName, headerName);
+            bool needsHelperCode;
+            string finalCode = _g2073(prepared, true, false, out needsHelperCode, fileName);
+            code = finalCode.TrimStart(new char[] { '\n', '\r' }).TrimEnd();
+            _g949._g961(ref code);
+            if (!hasDefines)
+            {
+                if (needsHelperCode)
+                {
+                    _g178._g240(ref code);
+                }
+
+            }
+
+            if (splitFiles)
+            {
+                // The source text goes through the final pass on its own, with its own helper-code
+                // check.
+                string finalSource = _g2073(sourceText, true, true, out needsHelperCode, fileName);
+                sourceText = finalSource.TrimStart(new char[] { '\n', '\r' }).TrimEnd();
+                if (sourceText.Length > 0 && !hasDefines)
+                {
+                    if (needsHelperCode)
+                    {
+                        _g178._g240(ref sourceText);
+                    }
+
+                }
+
+            }
+
+        }
+        else
+        {
+            code = "";
+            sourceText = "";
+        }
+
+    }
+
+    /// <summary>
+    /// Clears all per-method state when a method body closes, then inserts any deferred lines after
+    /// the closing brace.
+    /// </summary>
+    private static void ResetMethodState(_g2076 state, string line, List<List<string>> deferredLines, List<string> lines, ref int insertIndex)
+    {
+        state._g2081 = false;
+        state._g2082 = "";
+        state._g2083 = false;
+        state._g2084 = false;
+        state._g2091 = false;
+        state._g2092 = false;
+        state._g2108._g2037 = false;
+        state._g2093 = false;
+        state._g2094 = "";
+        state._g2085 = false;
+        state._g2086 = false;
+        _g1926._g1930();
+        genericTypeParameters.Clear();
+        InsertDeferredLines(line, deferredLines, lines, ref insertIndex);
+    }
+
+    /// <summary>
+    /// Inserts all deferred lines after insertIndex at the indent of the given line, group by group
+    /// in order, then empties the list so they are inserted only once.
+    /// </summary>
+    private static void InsertDeferredLines(string line, List<List<string>> deferredLines, List<string> lines, ref int insertIndex)
+    {
+        if (deferredLines.Count > 0)
+        {
+            string indent = _g1397._g1407(line);
+            foreach (List<string> group in deferredLines)
+            {
+                foreach (string deferredLine in group)
+                {
+                    insertIndex = insertIndex + 1;
+                    lines.Insert(insertIndex, indent + deferredLine);
+                }
+
+            }
+
+            deferredLines.Clear();
+        }
+
+    }
+
+    /// <summary>
+    /// Handles a method, constructor, operator or property header. It pushes the matching block,
+    /// builds the constructor initializer list, and marks the line as a method header when it is
+    /// not a property.
+    /// </summary>
+    private static void ProcessMethodHeader(ref string line, _g2076 state, List<string> lines, int lineIndex, StringBuilder output, out string templatePrefix, out bool isExtension, out bool dropInitializer, bool separateSource, ref bool isMethodHeader, ref string methodIndent, ref string initializerList)
+    {
+        state._g2081 = true;
+        // Static is recorded for the body. It changes how member pointers and this are generated
+        // later.
+        state._g2083 = _g1397._g1451(line, _g2121._g2181, 0, false, true) > -1;
+        if (_g1397._g1451(line, _g2121._g2170, 0, false, true) > -1)
+        {
+            _g1075._g1093(_g1074.PartialMethods);
+        }
+
+        state._g2104 = 0;
+        state._g2105 = 0;
+        // The destructor and finalizer bodies are written once per class, before the first member
+        // header. Both call the dispose method with true or false.
+        if (!state._g2119)
+        {
+            state._g2120();
+            if (_g178._g199 && _g1259._g1291().Length > 0)
+            {
+                string indent = _g1397._g1407(line);
+                if (!_g178._g198)
+                {
+                    string[] destructorParts = { _g1397._g1402, indent, _g2121._g2174, ":", _g1397._g1402, indent, "~", _g1259._g1291(), "()", _g1397._g1402, indent, "{", _g1397._g1402, indent, _g1800._g1822, _g2121._g2184, "->", _g178._g232, "(true);", _g1397._g1402, indent, "}", _g1397._g1402 };
+                    output.Append(string.Concat(destructorParts));
+                }
+
+                if (!_g178._g200)
+                {
+                    // Managed output writes a "!Class()" finalizer. Other targets write a Finalize
+                    // method with a note.
+                    if (_g307._g319)
+                    {
+                        string[] finalizerParts = { _g1397._g1402, indent, _g2121._g2171, " ", _g2121._g2173, ":", _g1397._g1402, indent, "!", _g1259._g1291(), "()", _g1397._g1402, indent, "{", _g1397._g1402, indent, _g1800._g1822, _g2121._g2184, "->", _g178._g232, "(false);", _g1397._g1402, indent, "}", _g1397._g1402 };
+                        output.Append(string.Concat(finalizerParts));
+                    }
+                    else
+                    {
+                        _g1075._g1097(output, _g1074.Finalizer);
+                        string[] finalizeParts = { _g1397._g1402, indent, _g2121._g2171, ":", _g1397._g1402, indent, _g2121._g2194, " Finalize()", _g1397._g1402, indent, "{", _g1397._g1402, indent, _g1800._g1822, _g2121._g2184, "->", _g178._g232, "(false);", _g1397._g1402, indent, "}", _g1397._g1402 };
+                        output.Append(string.Concat(finalizeParts));
+                    }
+
+                }
+
+            }
+
+        }
+
+        // A constructor that chains to this(...) does not also get field initializers when the
+        // _g256._g276 option is on, because the chained constructor already sets them.
+        bool callsThisConstructor = _g1397._g1451(line, _g2121._g2184 + "(", 0, false, true) > -1 || _g1397._g1451(line, _g2121._g2184 + " (", 0, false, true) > -1;
+        _g1938._g1952(ref line, lines, lineIndex, out _g2026 blockKind, state._g2113, false, false, false, state._g2117, output, out state._g2108, true, genericTypeParameters, state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, state._g2083, state._g2115, out state._g2084, out bool hasConstructorChain, out string baseInitializer);
+        if (baseInitializer.Length > 0)
+        {
+            initializerList = " : " + baseInitializer;
+        }
+
+        string memberInitializer = "";
+        state._g2082 = _g367._g409(line, _g1664._g1715);
+        // A method whose name equals the class name is a constructor.
+        state._g2086 = state._g2082 == state._g2113;
+        if (state._g2086)
+        {
+            if (!state._g2083)
+            {
+                // A constructor with no chain gets a generated call inserted as the first body
+                // line. If the body is empty, that line is indented one unit past the closing
+                // brace.
+                if (!hasConstructorChain && _g178._g206)
+                {
+                    int openBraceIndex = _g1664._g1699(lines, lineIndex + 1);
+                    if (lines[openBraceIndex].Trim() == "{")
+                    {
+                        int firstBodyIndex = _g1664._g1699(lines, openBraceIndex + 1);
+                        string bodyIndent;
+                        if (lines[firstBodyIndex].Trim() == "}")
+                        {
+                            bodyIndent = _g1397._g1407(lines[firstBodyIndex]) + _g1800._g1822;
+                        }
+                        else
+                        {
+                            bodyIndent = _g1397._g1407(lines[firstBodyIndex]);
+                        }
+
+                        lines.Insert(firstBodyIndex, bodyIndent + _g1800._g1810 + "();");
+                    }
+
+                }
+
+                if (_g178._g207)
+                {
+                    memberInitializer = _g178._g208;
+                }
+
+            }
+
+            if (currentClass != null && !state._g2083 && _g307._g317)
+            {
+                int closingIndex = _g468._g482(lines, lineIndex);
+                if (closingIndex > -1)
+                {
+                    // For native output, field initializers are collected from the constructor
+                    // body and added to the initializer list, joined by ", " after " : ".
+                    _g178._g227(ref line, lines, lineIndex + 1, closingIndex, out string fieldInitializers);
+                    if (fieldInitializers.Length > 0 && (!callsThisConstructor || !_g256._g276))
+                    {
+                        if (initializerList.Length > 0)
+                        {
+                            initializerList = initializerList + ", " + fieldInitializers;
+                        }
+                        else
+                        {
+                            initializerList = " : " + fieldInitializers;
+                        }
+
+                    }
+
+                }
+
+            }
+
+        }
+        else if (state._g2082 == "InitializeComponent")
+        {
+            state._g2085 = true;
+        }
+
+        if (blockKind == _g2026.OperatorBlock)
+        {
+            state._g2093 = true;
+            if (_g307._g317)
+            {
+                // Native operators lose the static keyword.
+                _g1397._g1440(ref line, _g2121._g2181 + " ", "", false, false, true);
+            }
+
+        }
+
+        if (blockKind != _g2026.PropertyBlock)
+        {
+            isMethodHeader = true;
+            methodIndent = _g1397._g1407(line);
+        }
+
+        if (blockKind == _g2026.PropertyBlock)
+        {
+            state._g2091 = true;
+        }
+
+        if (memberInitializer.Length > 0)
+        {
+            if (!callsThisConstructor || !_g256._g276)
+            {
+                if (initializerList.Length > 0)
+                {
+                    initializerList = initializerList + ", " + memberInitializer;
+                }
+                else
+                {
+                    initializerList = " : " + memberInitializer;
+                }
+
+            }
+
+        }
+
+        // When splitting, the initializer list goes on the source definition only. Otherwise it
+        // goes straight onto the header line.
+        if (initializerList.Length > 0 && !separateSource)
+        {
+            line = line + initializerList;
+        }
+
+        state._g2078.Push(new _g2045(blockKind, _g1397._g1407(line)));
+        // For non-constructors the member name is found in the untouched line. Its start position
+        // is passed on together with the current class, so currentClass must be set here.
+        if (!state._g2086)
+        {
+            _g367._g402(_g1075._g1106, _g367._g378(_g1075._g1106), out int nameStart, out int nameEnd);
+            _g1006._g1019(ref line, ref state._g2082, nameStart, currentClass._g2066);
+        }
+
+    }
+
+    /// <summary>
+    /// Handles an auto-property. For native output it becomes a private field named "private" +
+    /// Name plus explicit get and set bodies, inserted as new lines, and the original line is
+    /// dropped (expanded = true). Other targets keep a property declaration ending in ';'. The line
+    /// must contain '{'.
+    /// </summary>
+    private static void ProcessAutoProperty(ref string line, _g2076 state, StringBuilder output, List<string> lines, int lineIndex, ref int insertIndex, ref string templatePrefix, ref bool dropInitializer, out bool expanded)
+    {
+        expanded = false;
+        if (_g307._g317)
+        {
+            int braceIndex = _g1382._g1387(line, "{");
+            string accessors = line.Substring(braceIndex);
+            string declaration = line.Substring(0, braceIndex).TrimEnd();
+            bool hasGet = accessors.Contains("get;");
+            bool hasSet = accessors.Contains("set;");
+            string propertyName = _g1397._g1486(declaration);
+            string fieldName = "private" + propertyName;
+            string propertyType = _g367._g406(declaration);
+            bool isStatic = _g1397._g1451(line, _g2121._g2181, 0, false, true) > -1;
+            string indent = _g1397._g1407(line);
+            insertIndex = insertIndex + 1;
+            // For example, "public static int Count { get; set; }" inserts "private static int
+            // privateCount;", then the declaration, then get { return privateCount; } and set {
+            // privateCount = value; }.
+            string[] fieldParts = { indent, "private ", isStatic ? _g2121._g2181 + " " : "", propertyType, " ", fieldName, ";" };
+            lines.Insert(insertIndex, string.Concat(fieldParts));
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, declaration);
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + "{");
+            if (hasGet)
+            {
+                insertIndex = insertIndex + 1;
+                lines.Insert(insertIndex, indent + _g1800._g1822 + "get");
+                insertIndex = insertIndex + 1;
+                lines.Insert(insertIndex, indent + _g1800._g1822 + "{");
+                insertIndex = insertIndex + 1;
+                string[] getterParts = { indent, _g1800._g1822, _g1800._g1822, "return ", fieldName, ";" };
+                lines.Insert(insertIndex, string.Concat(getterParts));
+                insertIndex = insertIndex + 1;
+                lines.Insert(insertIndex, indent + _g1800._g1822 + "}");
+            }
+
+            if (hasSet)
+            {
+                insertIndex = insertIndex + 1;
+                lines.Insert(insertIndex, indent + _g1800._g1822 + "set");
+                insertIndex = insertIndex + 1;
+                lines.Insert(insertIndex, indent + _g1800._g1822 + "{");
+                insertIndex = insertIndex + 1;
+                string[] setterParts = { indent, _g1800._g1822, _g1800._g1822, fieldName, " = value;" };
+                lines.Insert(insertIndex, string.Concat(setterParts));
+                insertIndex = insertIndex + 1;
+                lines.Insert(insertIndex, indent + _g1800._g1822 + "}");
+            }
+
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + "}");
+            expanded = true;
+            return;
+        }
+
+        _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, true, false, state._g2117, output, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out bool _, false, out dropInitializer, out state._g2094, _g1397._g1451(line, _g2121._g2181, 0, false, true) > -1, state._g2115, out bool _, out bool _, out string _);
+        int openBrace = _g1382._g1387(line, "{");
+        line = line.Substring(0, openBrace).TrimEnd() + ";";
+
+    }
+
+    /// <summary>
+    /// Builds the "A&lt;T&gt;::B::" qualifier for an out-of-class definition from the class stack.
+    /// Unnamed entries (the root scope) are skipped. With no named class, the default scope name
+    /// from _g178._g247 is used.
+    /// </summary>
+    private static string GetClassQualifier(_g2076 state)
+    {
+        string qualifier = "";
+        if (state._g2077 != null && state._g2077.Count > 0)
+        {
+            _g2057[] classes = new _g2057[state._g2077.Count];
+            // CopyTo puts the top of the stack first, so walking backwards goes from the outermost
+            // class inward.
+            state._g2077.CopyTo(classes, 0);
+            for (int index = classes.Length - 1; index > -1; index--)
+            {
+                if (classes[index]._g2058.Length > 0)
+                {
+                    qualifier += classes[index]._g2058;
+                    if (classes[index]._g2065.Length > 0)
+                    {
+                        int openAngle = _g1382._g1387(classes[index]._g2065, "<");
+                        if (openAngle > -1)
+                        {
+                            int closeAngle = _g1397._g1503(classes[index]._g2065, openAngle);
+                            if (closeAngle > -1)
+                            {
+                                // Only the argument part of the template line is kept, and the
+                                // keyword in front of each parameter is removed. "<typename T>"
+                                // becomes "<T>".
+                                string templateArguments = classes[index]._g2065.Substring(openAngle, 1 + closeAngle - openAngle);
+                                _g1397._g1440(ref templateArguments, _g2121._g2189 + " ", "", true, false, true);
+                                qualifier += templateArguments;
+                            }
+
+                        }
+
+                    }
+
+                    qualifier += "::";
+                }
+
+            }
+
+        }
+
+        if (qualifier.Length == 0)
+        {
+            return _g178._g247 + "::";
+        }
+
+        return qualifier;
+    }
+
+    /// <summary>
+    /// Writes the source-file definition header for the method just seen. It switches output to
+    /// sourceOutput, which stays in use until the body closes.
+    /// </summary>
+    private static void WriteMethodDefinitionHeader(ref string line, _g2076 state, ref StringBuilder output, StringBuilder sourceOutput, string initializerList, bool dropInitializer, string templatePrefix, ref string savedScopeText)
+    {
+        output = sourceOutput;
+        line = line.TrimStart();
+        bool isStatic = _g1382._g1385(line.TrimStart(), "static ");
+        _g178._g201(ref line);
+        string qualifier = GetClassQualifier(state);
+        // Destructors ("~") and finalizers ("!") are prefixed as a whole.
+        if (_g1382._g1383(line, '!') || _g1382._g1383(line, '~'))
+        {
+            line = qualifier + line;
+        }
+        else if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.OperatorBlock)
+        {
+            _g1397._g1440(ref line, _g2121._g2166, qualifier + _g2121._g2166, false, false, true);
+        }
+        else
+        {
+            bool isConstructor = _g1382._g1385(line.TrimStart(), _g1259._g1291() + "(");
+            if (isConstructor)
+            {
+                // A static constructor keeps static here except in native output.
+                if (isStatic && !_g307._g317)
+                {
+                    line = "static " + line;
+                }
+
+            }
+            else
+            {
+                _g178._g216(ref line);
+            }
+
+            // Property accessors are qualified by the property name, or by the default name when
+            // the property has index parameters. Explicit event accessors are qualified by the
+            // event name.
+            if (state._g2091)
+            {
+                if (state._g2108._g2036.Length > 0)
+                {
+                    qualifier = qualifier + _g2121._g2133 + "::";
+                }
+                else
+                {
+                    qualifier = qualifier + state._g2108._g760 + "::";
+                }
+
+            }
+            else if (state._g2095)
+            {
+                qualifier = qualifier + state._g2101 + "::";
+            }
+
+            int parenIndex = _g1382._g1392(line, '(');
+            if (parenIndex > -1)
+            {
+                string methodName = _g1397._g1486(line.Substring(0, parenIndex));
+                // Only the first "name(" is qualified. "Foo(" becomes "Outer::Inner::Foo(".
+                _g1397._g1440(ref line, methodName + "(", qualifier + methodName + "(", false, false, true);
+                if (initializerList.Length > 0)
+                {
+                    _g178._g226(ref initializerList);
+                    line = line + initializerList;
+                }
+
+                // Default arguments and pure/override initialisers belong only on the declaration,
+                // so everything from the '=' on is cut.
+                if (dropInitializer || state._g2108._g2031.Length > 0 || state._g2102.Length > 0)
+                {
+                    int equalsIndex = _g1382._g1390(line, "=");
+                    if (equalsIndex > -1)
+                    {
+                        line = line.Substring(0, equalsIndex).TrimEnd();
+                    }
+
+                }
+
+            }
+
+        }
+
+        // Scope text, class template line and method template prefix go in that order before the
+        // definition.
+        sourceOutput.Append(_g1397._g1402);
+        _g178._g252(ref savedScopeText, sourceOutput);
+        if (currentClass != null && currentClass._g2065.Length > 0)
+        {
+            sourceOutput.Append(_g1397._g1402 + currentClass._g2065);
+        }
+
+        if (templatePrefix.Length > 0)
+        {
+            sourceOutput.Append(_g1397._g1402 + templatePrefix);
+        }
+
+        _g1075._g1087(sourceOutput);
+        if (_g1259._g1288 > 0)
+        {
+            sourceOutput.Append(_g1397._g1402 + GetNamespaceIndent(state) + line);
+        }
+        else
+        {
+            sourceOutput.Append(_g1397._g1402 + line);
+        }
+
+    }
+
+    /// <summary>
+    /// Indent for text written outside the current namespace depth. It is empty when namespaces are
+    /// flattened.
+    /// </summary>
+    private static string GetNamespaceIndent(_g2076 state)
+    {
+        if (_g256._g292)
+        {
+            return "";
+        }
+
+        return _g1397._g1497(_g1259._g1288 + state._g2107);
+    }
+
+    /// <summary>
+    /// Classifies structural lines: braces, else/try/catch/finally, accessors,
+    /// do/checked/unchecked/unsafe and event add/remove. It opens or closes blocks on the stack.
+    /// isBlockLine false means the line is an ordinary statement.
+    /// </summary>
+    private static void ProcessBlockLine(ref string line, _g2076 state, out bool isBlockLine, out bool skipLine, bool isSubPass, ref StringBuilder output, StringBuilder mainOutput, StringBuilder sourceOutput, List<string> lines, int lineIndex, ref int insertIndex, List<List<string>> deferredLines, ref string trailingComment, ref bool closeBlocks, ref bool separateSource, bool splitFiles, ref bool isGetter, ref bool isSetter, ref bool isMethodHeader, ref string methodIndent, ref bool returnToMain, ref string currentAccess, ref string savedScopeText)
+    {
+        skipLine = false;
+        bool endsStatement;
+        bool isAddAccessor = false;
+        bool isRemoveAccessor = false;
+        bool isTry = false;
+        bool isCatchAll = false;
+        bool isFinally = false;
+        bool isElse = false;
+        bool isDo = false;
+        bool isChecked = false;
+        bool isUnchecked = false;
+        bool isUnsafe = false;
+        bool isOpenBrace = false;
+        bool isCloseBrace = false;
+        bool isBreak = false;
+        string enumLine;
+        // Inside an enum only bare braces are structural. A trailing ';' after the brace is
+        // ignored.
+        if (state._g2087)
+        {
+            enumLine = line.TrimEnd(';', ' ').Trim();
+            endsStatement = false;
+            if (enumLine == "{")
+            {
+                isOpenBrace = true;
+                isBlockLine = true;
+            }
+            else if (enumLine == "}")
+            {
+                isCloseBrace = true;
+                isBlockLine = true;
+            }
+            else
+            {
+                isBlockLine = false;
+            }
+
+        }
+        else
+        {
+            _g1938._g1961(line, out isBlockLine, out endsStatement, ref isTry, ref isCatchAll, ref isFinally, ref isGetter, ref isSetter, ref isElse, ref isDo, ref isChecked, ref isUnchecked, ref isUnsafe, ref isOpenBrace, ref isCloseBrace, ref isBreak, ref isAddAccessor, ref isRemoveAccessor);
+        }
+
+        if (isBlockLine)
+        {
+            line = line.TrimEnd();
+            if (isGetter || isSetter)
+            {
+                _g1938._g1962(ref line, false, false, false);
+            }
+
+            if (isGetter || isSetter || isAddAccessor || isRemoveAccessor)
+            {
+                isMethodHeader = true;
+                methodIndent = _g1397._g1407(line);
+            }
+
+            if (isOpenBrace)
+            {
+                _g2045 topBlock;
+                if (state._g2078.Count > 0)
+                {
+                    topBlock = state._g2078.Peek();
+                }
+                else
+                {
+                    topBlock = new _g2045(_g2026.UnknownBlock, "");
+                }
+
+                // The opening brace of a flattened namespace is dropped.
+                if (_g256._g292 && state._g2078.Count > 0 && topBlock._g2046 == _g2026.NamespaceBlock)
+                {
+                    topBlock._g2047 = _g467.WaitingForClosingBrace;
+                    skipLine = true;
+                    return;
+                }
+
+                if (state._g2078.Count > 0)
+                {
+                    // Blocks whose header became a comment or start code also drop their own
+                    // opening brace, so only the body remains.
+                    if (topBlock._g2046 == _g2026.UnsafeBlock || topBlock._g2046 == _g2026.FixedBlock || topBlock._g2046 == _g2026.CheckedBlock || topBlock._g2046 == _g2026.UncheckedBlock)
+                    {
+                        topBlock._g2047 = _g467.WaitingForClosingBrace;
+                        skipLine = true;
+                        return;
+                    }
+
+                }
+
+                if (state._g2078.Count > 0)
+                {
+                    // A lock keeps its brace only for native output.
+                    if (topBlock._g2046 == _g2026.UsingBlock || topBlock._g2046 == _g2026.LockBlock && !_g307._g317)
+                    {
+                        topBlock._g2047 = _g467.WaitingForClosingBrace;
+                        skipLine = true;
+                        return;
+                    }
+
+                }
+
+                // A brace with no block waiting for one opens an anonymous scope block.
+                if (state._g2078.Count == 0 || topBlock._g2047 != _g467.Nothing)
+                {
+                    state._g2078.Push(new _g2045(_g2026.UnknownBlock, _g467.WaitingForClosingBrace, _g1397._g1407(line)));
+                    return;
+                }
+
+                if (topBlock._g2047 == _g467.Nothing)
+                {
+                    topBlock._g2047 = _g467.WaitingForClosingBrace;
+                    // The opening brace of a class or struct triggers the member pre-scan from
+                    // this line.
+                    if (topBlock._g2046 == _g2026.ClassBlock || topBlock._g2046 == _g2026.StructBlock)
+                    {
+                        _g178._g243(lines, lineIndex);
+                        return;
+                    }
+
+                }
+
+            }
+            else if (isCloseBrace)
+            {
+                if (state._g2078.Count > 0)
+                {
+                    if (lineIndex + 1 < lines.Count)
+                    {
+                        // A closing brace followed by a line that starts with '(' or ')' is joined
+                        // to it, as for a lambda passed as an argument, so the call stays on one
+                        // line.
+                        if (_g1382._g1383(lines[lineIndex + 1].TrimStart(), ')') || _g1382._g1383(lines[lineIndex + 1].TrimStart(), '('))
+                        {
+                            line = line + lines[lineIndex + 1].TrimStart();
+                            lines[lineIndex + 1] = "ignore";
+                        }
+
+                    }
+
+                    // The field-lambda mode ends only when the outermost lambda block closes, that
+                    // is, when just one such block is left on the stack.
+                    if (state._g2109 && state._g2078.Peek()._g2046 == _g2026.FieldLambdaBlock)
+                    {
+                        int lambdaBlockCount = 0;
+                        foreach (_g2045 block in state._g2078)
+                        {
+                            if (block._g2046 == _g2026.FieldLambdaBlock)
+                            {
+                                lambdaBlockCount = lambdaBlockCount + 1;
+                            }
+
+                        }
+
+                        if (lambdaBlockCount == 1)
+                        {
+                            state._g2109 = false;
+                            state._g2081 = false;
+                        }
+
+                    }
+
+                    // A do block's '}' is left open here. The following while line closes it.
+                    if (state._g2078.Peek()._g2046 == _g2026.DoWhileBlock)
+                    {
+                        return;
+                    }
+
+                    Queue<_g2039> closedBlocks = new Queue<_g2039>();
+                    _g1926._g1936(state._g2078, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    if (methodClosed)
+                    {
+                        ResetMethodState(state, line, deferredLines, lines, ref insertIndex);
+                        if (clearMethodScope)
+                        {
+                            state._g2112();
+                        }
+
+                    }
+                    else if (classClosed || structClosed || enumClosed || interfaceClosed)
+                    {
+                        // C++ type definitions need ';' after the closing brace.
+                        line = line + ";";
+                        if (enumClosed)
+                        {
+                            state._g2088 = "";
+                            state._g2089.Clear();
+                        }
+
+                    }
+
+                    if (classClosed)
+                    {
+                        if (!_g178._g209)
+                        {
+                            // Pending class text is written once the class closes, with the
+                            // qualifier only when splitting.
+                            _g178._g210(line, mainOutput, sourceOutput, separateSource, separateSource ? GetClassQualifier(state) : "", GetNamespaceIndent(state));
+                        }
+
+                        if (_g307._g317 && _g256._g302 && currentClass != null && currentClass._g2059.Length > 0)
+                        {
+                            string classQualifier = currentClass._g2059;
+                            _g178._g249(ref classQualifier);
+                            _g1176._g1194(_g1397._g1407(line), output, currentClass._g2058, classQualifier);
+                        }
+
+                        // A default constructor is generated once if a required call or
+                        // initializer was never placed by an explicit constructor. _g2318._g2379
+                        // prevents a second one.
+                        if (currentClass != null && !_g2318._g2379)
+                        {
+                            if (_g178._g206 || _g178._g207)
+                            {
+                                string indent = _g1397._g1407(line);
+                                output.Append(_g1397._g1402 + _g1397._g1402 + "public:");
+                                output.Append(_g1397._g1402 + indent + _g1800._g1822 + _g1259._g1291() + "()");
+                                if (_g178._g207)
+                                {
+                                    output.Append(" : " + _g178._g208);
+                                }
+
+                                output.Append(_g1397._g1402 + indent + _g1800._g1822 + "{");
+                                if (_g178._g206)
+                                {
+                                    string[] initializeCallParts = { _g1397._g1402, indent, _g1800._g1822, _g1800._g1822, _g1800._g1810, "();" };
+                                    output.Append(string.Concat(initializeCallParts));
+                                }
+
+                                output.Append(_g1397._g1402 + indent + _g1800._g1822 + "}");
+                                _g2318._g2379 = true;
+                            }
+
+                        }
+
+                    }
+
+                    if (classClosed || structClosed || interfaceClosed && _g307._g317)
+                    {
+                        currentAccess = "";
+                    }
+
+                    if (classClosed || structClosed)
+                    {
+                        _g1926._g56();
+                        // The class entry is popped and the enclosing class becomes current again.
+                        // Splitting turns back on unless that outer class has template parameters.
+                        currentClass = null;
+                        if (state._g2077.Count > 0)
+                        {
+                            state._g2077.Pop();
+                            if (state._g2077.Count > 0)
+                            {
+                                currentClass = state._g2077.Peek();
+                            }
+
+                        }
+
+                        if (_g256._g298)
+                        {
+                            if (state._g2077.Count > 0 && state._g2077.Peek()._g2065.Length > 0)
+                            {
+                                separateSource = false;
+                            }
+                            else
+                            {
+                                separateSource = splitFiles;
+                            }
+
+                        }
+
+                        _g1259._g1287();
+                    }
+                    else if (namespaceClosed && _g1259._g1288 > 0)
+                    {
+                        if (!_g256._g292)
+                        {
+                            if (state._g2107 > 0)
+                            {
+                                // A dotted namespace closes with one extra '}' per dot, from the
+                                // deepest level outward. With two dots, the braces are indented
+                                // two levels, then one, and the extra depth goes back by 2, never
+                                // below 0.
+                                int nestedCount = _g1397._g1474(_g1259._g1294(), ".", false);
+                                string nestedIndent = _g1397._g1497(nestedCount);
+                                if (_g1382._g1385(line, nestedIndent))
+                                {
+                                    line = line.Substring(nestedIndent.Length);
+                                }
+
+                                for (int level = 1; level <= nestedCount; level++)
+                                {
+                                    string closingLine = _g1397._g1497(1 + nestedCount - level) + _g1397._g1407(line) + "}";
+                                    output.Append(_g1397._g1402 + closingLine);
+                                    if (separateSource)
+                                    {
+                                        sourceOutput.Append(_g1397._g1402 + closingLine);
+                                    }
+
+                                }
+
+                                state._g2107 = state._g2107 - nestedCount;
+                                if (state._g2107 < 0)
+                                {
+                                    state._g2107 = 0;
+                                }
+
+                            }
+
+                            if (separateSource)
+                            {
+                                sourceOutput.Append(_g1397._g1402 + line);
+                            }
+
+                        }
+
+                        _g1259._g1290();
+                        if (_g1259._g1288 > 0)
+                        {
+                            state._g2106 = _g1259._g1294();
+                        }
+                        else
+                        {
+                            state._g2106 = "";
+                        }
+
+                        if (_g256._g292)
+                        {
+                            skipLine = true;
+                            return;
+                        }
+
+                    }
+
+                    if (!isSubPass)
+                    {
+                        _g1075._g1087(output);
+                    }
+
+                    bool isFirst = true;
+                    while (closedBlocks.Count > 0)
+                    {
+                        _g2039 closedBlock = closedBlocks.Dequeue();
+                        // The first closed block writes this '}' line, together with its comment,
+                        // when it owns it. Further blocks close with their own braces.
+                        closedBlock._g2044(output);
+                        if (isFirst)
+                        {
+                            isFirst = false;
+                            if (closedBlock._g2041)
+                            {
+                                output.Append(_g1397._g1402 + line);
+                            }
+
+                            if (trailingComment.Length > 0)
+                            {
+                                output.Append(" //" + trailingComment);
+                                trailingComment = "";
+                            }
+
+                        }
+                        else if (closedBlock._g2043)
+                        {
+                            output.Append(_g1397._g1402 + closedBlock._g2042 + "}");
+                        }
+
+                    }
+
+                    _g2318._g521(state._g2078.Count + 1);
+                    if (separateSource && !isSubPass)
+                    {
+                        if (returnToMain)
+                        {
+                            output = mainOutput;
+                            _g178._g253(ref savedScopeText, mainOutput);
+                            _g178._g251(sourceOutput);
+                        }
+
+                    }
+
+                    // The closing line has been written in full, so the caller skips it.
+                    skipLine = true;
+                    return;
+                }
+
+                _g2318._g521(state._g2078.Count + 1);
+                return;
+            }
+            else
+            {
+                if (state._g2078.Count > 0)
+                {
+                    _g2045 pendingBlock = state._g2078.Peek();
+                    if (pendingBlock._g2047 == _g467.Nothing)
+                    {
+                        pendingBlock._g2047 = _g467.WaitingForStatement;
+                        state._g2079.Append(_g1397._g1402 + pendingBlock._g2042 + "{");
+                        pendingBlock._g2043 = true;
+                    }
+
+                    // A statement that ends a one-statement body closes it after the line is
+                    // written.
+                    if (endsStatement && pendingBlock._g2047 == _g467.WaitingForStatement)
+                    {
+                        closeBlocks = true;
+                    }
+
+                    // break inside a converted string switch is dropped, because the branches are
+                    // if/else. The search looks for the nearest real block.
+                    if (isBreak)
+                    {
+                        _g2045 enclosingBlock = null;
+                        _g2045[] openBlocks = state._g2078.ToArray();
+                        for (int blockIndex = 0; blockIndex < openBlocks.Length; blockIndex++)
+                        {
+                            if (openBlocks[blockIndex]._g2046 != _g2026.Nothing)
+                            {
+                                enclosingBlock = openBlocks[blockIndex];
+                                break;
+                            }
+
+                        }
+
+                        if (enclosingBlock._g2050)
+                        {
+                            skipLine = true;
+                            return;
+                        }
+
+                    }
+
+                }
+
+                if (isElse)
+                {
+                    state._g2078.Push(new _g2045(_g2026.ElseBlock, _g1397._g1407(line)));
+                    return;
+                }
+                else if (isTry)
+                {
+                    state._g2081 = true;
+                    state._g2078.Push(new _g2045(_g2026.TryBlock, _g1397._g1407(line)));
+                    return;
+                }
+                else if (isCatchAll)
+                {
+                    // A bare catch becomes catch (...).
+                    line = line + "(...)";
+                    state._g2078.Push(new _g2045(_g2026.CatchBlock, _g1397._g1407(line)));
+                    return;
+                }
+                else if (isFinally)
+                {
+                    state._g2078.Push(new _g2045(_g2026.FinallyBlock, _g1397._g1407(line)));
+                    return;
+                }
+
+                if (isGetter)
+                {
+                    state._g2081 = true;
+                    state._g2092 = true;
+                    state._g2078.Push(new _g2045(_g2026.GetBlock, _g1397._g1407(line)));
+                    // A getter becomes a get method with the property type, access, virtual, and
+                    // the override or abstract keywords. The access falls back to the current
+                    // access only after an earlier accessor had an explicit one.
+                    if (state._g2108._g2029.Length > 0)
+                    {
+                        _g1664._g1672(state._g2108._g2029, out string getterType, out string getterTypeExtra, out string getterTemplateType);
+                        string getterAccess = _g178._g221(line);
+                        if (getterAccess.Length == 0)
+                        {
+                            if (state._g2108._g2037)
+                            {
+                                getterAccess = currentAccess;
+                            }
+
+                        }
+                        else
+                        {
+                            state._g2108._g2037 = true;
+                        }
+
+                        bool getterIsVirtual;
+                        if (state._g2083)
+                        {
+                            getterIsVirtual = false;
+                        }
+                        else if (_g307._g317)
+                        {
+                            // For native output, virtual is left out for static or override
+                            // properties unless option _g256._g272 is on.
+                            if (!_g256._g272 && (state._g2108._g2033 || state._g2115))
+                            {
+                                getterIsVirtual = false;
+                            }
+                            else
+                            {
+                                getterIsVirtual = state._g2108._g2035 || state._g2108._g2032;
+                            }
+
+                        }
+                        else
+                        {
+                            getterIsVirtual = state._g2108._g2033 || state._g2108._g2035 || state._g2108._g2032;
+                        }
+
+                        if (getterTemplateType.Length > 0)
+                        {
+                            string getterTypeText = _g178._g224(getterType, getterTemplateType, getterTypeExtra, state._g2108._g2030);
+                            line = _g1397._g1407(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? _g2121._g2193 + " " : "") + getterTypeText + _g178._g219("^") + _g2121._g2150 + "(" + state._g2108._g2036 + ")";
+                        }
+                        else
+                        {
+                            line = _g1397._g1407(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? _g2121._g2193 + " " : "") + state._g2108._g2029.Replace(".", "::") + _g178._g219(state._g2108._g2030) + _g2121._g2150 + "(" + state._g2108._g2036 + ")";
+                        }
+
+                        if (state._g2108._g2033)
+                        {
+                            line = line + " " + _g2121._g2179;
+                        }
+
+                        if (state._g2108._g2032)
+                        {
+                            line = line + " " + _g2121._g2168;
+                        }
+
+                        if (_g307._g319 && state._g2108._g2034)
+                        {
+                            line = line + " " + _g2121._g2162;
+                        }
+
+                        // An explicit interface implementation binds the accessor to the
+                        // interface's get method, and no body follows.
+                        if (state._g2108._g2031.Length > 0)
+                        {
+                            if (!state._g2108._g2033)
+                            {
+                                line = line + " " + _g2121._g2179;
+                            }
+
+                            line = line + " = " + state._g2108._g2031 + "::" + _g2121._g2150;
+                            return;
+                        }
+
+                    }
+
+                }
+                else if (isSetter)
+                {
+                    state._g2081 = true;
+                    state._g2092 = false;
+                    state._g2078.Push(new _g2045(_g2026.SetBlock, _g1397._g1407(line)));
+                    if (state._g2108._g2029.Length > 0)
+                    {
+                        _g1664._g1672(state._g2108._g2029, out string setterType, out string setterTypeExtra, out string setterTemplateType);
+                        string setterParameters;
+                        if (setterTemplateType.Length > 0)
+                        {
+                            string setterTypeText = _g178._g224(setterType, setterTemplateType, setterTypeExtra, state._g2108._g2030);
+                            setterParameters = (state._g2108._g2036.Length == 0 ? "" : state._g2108._g2036 + ", ") + setterTypeText + _g178._g219("^") + _g2121._g2192;
+                        }
+                        else
+                        {
+                            // std::wstring is treated apart from other std types when choosing
+                            // between const and reference passing for the setter parameter.
+                            bool isWideString = state._g2108._g2029 == "std::wstring";
+                            bool isStdType = !isWideString && _g1382._g1385(state._g2108._g2029, "std::");
+                            _g178._g245(setterType, isWideString, isStdType, false, true, out bool passAsConst, out bool passAsReference);
+                            setterParameters = (state._g2108._g2036.Length == 0 ? "" : state._g2108._g2036 + ", ") + (passAsConst ? "const " : "") + state._g2108._g2029.Replace(".", "::") + _g178._g219(passAsReference ? "%" : state._g2108._g2030) + _g2121._g2192;
+                        }
+
+                        string setterAccess = _g178._g221(line);
+                        if (setterAccess.Length == 0)
+                        {
+                            if (state._g2108._g2037)
+                            {
+                                setterAccess = currentAccess;
+                            }
+
+                        }
+                        else
+                        {
+                            state._g2108._g2037 = true;
+                        }
+
+                        bool setterIsVirtual;
+                        if (state._g2083)
+                        {
+                            setterIsVirtual = false;
+                        }
+                        else if (_g307._g317)
+                        {
+                            if (!_g256._g272 && (state._g2108._g2033 || state._g2115))
+                            {
+                                setterIsVirtual = false;
+                            }
+                            else
+                            {
+                                setterIsVirtual = state._g2108._g2035 || state._g2108._g2032;
+                            }
+
+                        }
+                        else
+                        {
+                            setterIsVirtual = state._g2108._g2033 || state._g2108._g2035 || state._g2108._g2032;
+                        }
+
+                        line = _g1397._g1407(line) + (setterAccess.Length == 0 ? "" : setterAccess + " ") + (setterIsVirtual ? _g2121._g2193 + " " : "") + _g2121._g2194 + " " + _g2121._g2180 + "(" + setterParameters + ")";
+                        if (state._g2108._g2033)
+                        {
+                            line = line + " " + _g2121._g2179;
+                        }
+
+                        if (state._g2108._g2032)
+                        {
+                            line = line + " " + _g2121._g2168;
+                        }
+
+                        if (_g307._g319 && state._g2108._g2034)
+                        {
+                            line = line + " " + _g2121._g2162;
+                        }
+
+                        if (state._g2108._g2031.Length > 0)
+                        {
+                            if (!state._g2108._g2033)
+                            {
+                                line = line + " " + _g2121._g2179;
+                            }
+
+                            line = line + " = " + state._g2108._g2031 + "::" + _g2121._g2180;
+                        }
+
+                        // The setter's value parameter is registered with its type, so later lines
+                        // in the body treat it correctly.
+                        _g2318._g2322(_g2121._g2192, false, false, currentClass._g2058, setterType, false, state._g2078.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
+                        return;
+                    }
+
+                }
+                else
+                {
+                    if (isDo)
+                    {
+                        state._g2081 = true;
+                        state._g2078.Push(new _g2045(_g2026.DoWhileBlock, _g1397._g1407(line)));
+                        return;
+                    }
+                    else if (isChecked)
+                    {
+                        state._g2081 = true;
+                        state._g2078.Push(new _g2045(_g2026.CheckedBlock, _g1397._g1407(line)));
+                        line = _g1664._g1683(line);
+                        return;
+                    }
+                    else if (isUnchecked)
+                    {
+                        state._g2081 = true;
+                        state._g2078.Push(new _g2045(_g2026.UncheckedBlock, _g1397._g1407(line)));
+                        line = _g1664._g1683(line);
+                        return;
+                    }
+                    else if (isUnsafe)
+                    {
+                        state._g2081 = true;
+                        state._g2078.Push(new _g2045(_g2026.UnsafeBlock, _g1397._g1407(line)));
+                        line = _g1664._g1683(line);
+                        return;
+                    }
+                    else if (isAddAccessor || isRemoveAccessor)
+                    {
+                        state._g2081 = true;
+                        // Event accessors become add and remove methods taking the handler. With
+                        // an explicit interface name they bind to that interface's method.
+                        if (state._g2097.Length > 0)
+                        {
+                            _g2318._g2322(_g2121._g2192, false, false, "", state._g2097, true, 0, false, false, false, state._g2099, state._g2100, false, false, false, false, false, false, state._g2098);
+                            string accessorName = "";
+                            if (isAddAccessor)
+                            {
+                                accessorName = _g2121._g2123;
+                                state._g2078.Push(new _g2045(_g2026.EventAddHandlerBlock, _g1397._g1407(line)));
+                            }
+                            else if (isRemoveAccessor)
+                            {
+                                accessorName = _g2121._g2177;
+                                state._g2078.Push(new _g2045(_g2026.EventRemoveHandlerBlock, _g1397._g1407(line)));
+                            }
+
+                            line = _g1397._g1407(line) + (state._g2103 ? _g2121._g2193 + " " : "") + _g2121._g2194 + " " + accessorName + "(" + state._g2096 + _g2121._g2192 + ")" + (state._g2102.Length > 0 ? " " + _g2121._g2179 + " = " + state._g2102 + "::" + accessorName : "");
+                        }
+
+                    }
+
+                }
+
+            }
+
+        }
+
+    }
+
+}

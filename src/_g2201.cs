@@ -1,0 +1,792 @@
+using System;
+using System.Collections.Generic;
+
+internal class _g2201
+{
+    internal string _g784 = "";
+    internal string _g2203 = "";
+    internal string _g770 = "";
+    internal string _g2205 = "";
+    internal List<_g1020> _g2066 = null;
+    internal bool _g2207 = false;
+    internal string _g1784 = "";
+    internal bool _g2209 = false;
+    internal int _g2210 = 0;
+    internal bool _g2211 = false;
+    internal bool _g2212 = false;
+    internal bool _g2213 = false;
+    internal bool _g2214 = false;
+    internal bool _g2215 = false;
+    internal bool _g2216 = false;
+    internal bool _g2217 = false;
+    internal bool _g2218 = false;
+    internal bool _g2219 = false;
+    internal bool _g2220 = false;
+    internal bool _g2221 = false;
+    internal bool _g2222 = false;
+    internal bool _g2223 = false;
+    internal bool _g2224 = false;
+    internal bool _g2225 = false;
+    internal bool _g2226 = false;
+    internal bool _g2227 = false;
+    internal _g1175 _g2228 = _g1175.OtherType;
+    internal string _g2229 = "";
+    internal int _g766 = -1;
+    internal int _g1884 = -1;
+    internal List<_g759> _g2233 = new List<_g759>();
+    internal bool _g2232 = false;
+    internal _g2201 _g2234 = null;
+    internal bool _g2235 = false;
+    internal bool _g2236 = false;
+    internal _g2201 _g2237 = null;
+    private static bool mbIsSelfReferencingKeyValueType = false;
+
+    internal _g2201() {}
+
+    /// <summary>
+    /// typeIndex and scopeIndex are -1 when unknown, and a -1 typeIndex also controls whether the
+    /// type name is passed to _g326._g329 further down.
+    /// </summary>
+    internal _g2201(string dataType, string genericArgs, string arraySuffix, bool isArrayPointer, string originalDataType, bool isEnumerator, bool isKeyCollection, bool isValueCollection, int typeIndex, int scopeIndex, bool isDotNetType)
+    {
+        bool lbIsKnownDotNetObject = false;
+        string lsType = "";
+        _g1572 leKnownDotNetObject = _g1572.None;
+        if (isDotNetType)
+        {
+            this._g784 = dataType;
+        }
+        else
+        {
+            lbIsKnownDotNetObject = _g2318._g455(dataType, out lsType, out leKnownDotNetObject);
+            if (lbIsKnownDotNetObject)
+            {
+                //Type is supported in .NET as a known object.
+                this._g784 = lsType;
+            }
+            else
+            {
+                this._g784 = dataType;
+            }
+        }
+        this._g2203 = originalDataType;
+        if (genericArgs.Length > 0)
+        {
+            // Keeps a dotted form of the generic arguments next to the form that _g1938._g1966
+            // rewrites in place.
+            this._g2205 = genericArgs.Replace("::", ".");
+
+            this._g770 = genericArgs;
+            _g1938._g1966(ref this._g770);
+        }
+        this._g2235 = isDotNetType;
+        if (_g1259._g1271)
+        {
+            this._g2066 = _g1040._g1052(this._g2203, (genericArgs.Length > 0));
+        }
+        else
+        {
+            List<string> lstIndirectContainerTypeNames = _g1006._g1010(this._g2203, this._g770);
+            if (lstIndirectContainerTypeNames.Count > 0)
+            {
+                this._g2066 = new List<_g1020>();
+
+                foreach (string lsIndirectContainerType in lstIndirectContainerTypeNames)
+                {
+                    List<_g1020> lstContainerTypeData = _g1040._g1052(lsIndirectContainerType, (genericArgs.Length > 0));
+                    this._g2066.AddRange(lstContainerTypeData);
+                }
+            }
+            else
+            {
+                this._g2066 = _g1040._g1052(this._g2203, (genericArgs.Length > 0));
+            }
+        }
+        this._g766 = typeIndex;
+        this._g1884 = scopeIndex;
+        if (arraySuffix.Length > 0)
+        {
+            // When both settings are on, an array becomes a vector: one '[' gives "<T>", and three
+            // give "<std::vector<std::vector<T>>>" with nested Lists on the original side. The
+            // suffix is cleared, so the flag set by the else branch stays false.
+            if(_g256._g291 && _g307._g317)
+            {
+                int liArrayCount = _g1397._g1474(arraySuffix, '[', false);
+                this._g2221 = true;
+                if (liArrayCount == 1)
+                {
+                    this._g770 = '<' + this._g784 + '>';
+                    this._g2205 = '<' + this._g2203 + '>';
+                }
+                else
+                {
+                    this._g770 = '<' + _g1397._g1491(liArrayCount - 1, "std::vector<") + this._g784 + _g1397._g1491(liArrayCount - 1, ">") + '>';
+                    this._g2205 = '<' + _g1397._g1491(liArrayCount - 1, "List<") + this._g2203 + _g1397._g1491(liArrayCount - 1, ">") + '>';
+                }
+                this._g784 = "std::vector";
+                // dataType and genericArgs are changed too, because the iterator checks and the
+                // switch below read those values rather than the fields.
+                dataType = "std::vector";
+                this._g2203 = "System.Collections.Generic.List";
+                arraySuffix = "";
+                genericArgs = this._g2205;
+            }
+            else
+            {
+                this._g2207 = true;
+                this._g1784 = arraySuffix;
+                this._g2210 = _g1397._g1472(arraySuffix, _g1381.Square);
+            }
+        }
+        this._g2209 = isArrayPointer;
+        bool lbIsANetDictionary = false;
+        string lsDictionaryName;
+        if (_g2235)
+        {
+            lsDictionaryName = this._g784;
+            lbIsANetDictionary = true;
+        }
+        else if (!lbIsKnownDotNetObject && _g1382._g1385(this._g784, "System."))
+        {
+            lsDictionaryName = this._g784;
+            lbIsANetDictionary = true;
+        }
+        else
+        {
+            lsDictionaryName = "";
+        }
+        if (lbIsANetDictionary)
+        {
+            this._g2213 = lsDictionaryName == "System.Nullable";
+            this._g2214 = _g129._g131._g78(lsDictionaryName);
+            // An enum type never gets the _g2212 flag set.
+            if (this._g2214)
+            {
+                this._g2212 = false;
+            }
+            else
+            {
+                this._g2212 = !_g1726._g1756(lsDictionaryName) && !_g129._g131._g81(lsDictionaryName);
+                if (_g129._g131._g83(lsDictionaryName))
+                {
+                    this._g2211 = true;
+                }
+                else
+                {
+                    List<_g759> lstDictionaryKeyValueDataTypes = _g129._g131._g68(lsDictionaryName);
+                    if (lstDictionaryKeyValueDataTypes != null && lstDictionaryKeyValueDataTypes.Count > 0)
+                    {
+                        this._g2232 = true;
+                        foreach (_g759 loKeyValueDataType in lstDictionaryKeyValueDataTypes)
+                        {
+                            this._g2233.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
+                        }
+                    }
+                }
+            }
+        }
+        else
+        {
+            if(lbIsKnownDotNetObject)
+            {
+                this._g2214 = leKnownDotNetObject == _g1572.EnumType;
+            }
+            else
+            {
+                this._g2214 = _g1993._g77(this._g2203);
+            }
+            this._g2212 = !this._g2214 && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !_g1993._g2010(this._g2203);
+            this._g2211 = !this._g2214 && _g1993._g83(this._g2203, _g1664._g1719(genericArgs));
+            this._g2213 = _g1726._g1744(this._g2203);
+            List<_g759> lstKeyValueDataTypes = _g1993._g67(this._g2203);
+            if (lstKeyValueDataTypes != null && lstKeyValueDataTypes.Count > 0)
+            {
+                this._g2232 = true;
+                foreach (_g759 loKeyValueDataType in lstKeyValueDataTypes)
+                {
+                    this._g2233.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
+                }
+            }
+        }
+        // This call is skipped for .NET names, for types with a known index and for names that
+        // _g2069._g2070 accepts.
+        if(!lbIsANetDictionary && this._g766 == -1 && !_g2069._g2070(this._g784))
+        {
+            _g326._g329(this._g784);
+        }
+
+        this._g2227 = isEnumerator;
+        if (_g307._g317)
+        {
+            // Iterator types are found by the isEnumerator argument or by an iterator or
+            // Enumerator suffix on the type or on its generic arguments.
+            this._g2226 = isEnumerator || _g1382._g1386(dataType, "::const_iterator") || _g1382._g1386(genericArgs, "::const_iterator") || _g1382._g1386(genericArgs, ".Enumerator");
+            if(this._g2226)
+            {
+                if (dataType == "std::vector")
+                {
+                    this._g2228 = _g1175.GenericList;
+                }
+                else if (isKeyCollection)
+                {
+                    this._g2228 = _g1175.DictionaryKeyCollectionType;
+                }
+                else if (isValueCollection)
+                {
+                    this._g2228 = _g1175.DictionaryValueCollectionType;
+                }
+                else if (isEnumerator && dataType == "KeyValuePair")
+                {
+                    //Dictionary enumerator.
+                    this._g2228 = _g1175.DictionaryType;
+                }
+                else if (_g1382._g1385(dataType, "std::map") || _g1382._g1385(dataType, "std::unordered_map"))
+                {
+                    this._g2228 = _g1175.DictionaryType;
+                }
+            }
+            string lsDataType;
+            if(!this._g2226)
+            {
+                // When _g423._g457 returns a name, the normalised form of that name is used in the
+                // switch; otherwise the raw dataType is used.
+                string lsNonConstPointerDataType = _g423._g457(dataType);
+                if(lsNonConstPointerDataType.Length > 0)
+                {
+                    lsDataType = _g1993._g2016(lsNonConstPointerDataType);
+                }
+                else
+                {
+                    lsDataType = dataType;
+                }
+                switch(lsDataType)
+                {
+                    // A wide string sets both the string flag and the _g2217 flag.
+                    case "std::wstring":
+                        this._g2217 = true;
+                        this._g2216 = true;
+                        break;
+                    case "std::exception":
+                        this._g2218 = true;
+                        break;
+                    case "std::map":
+                    case "std::unordered_map":
+                        this._g2219 = true;
+                        break;
+                    case "std::vector":
+                        this._g2220 = true;
+                        break;
+                    case "std::list":
+                        this._g2222 = true;
+                        break;
+                    case "std::queue":
+                        this._g2223 = true;
+                        break;
+                    case "std::stack":
+                        this._g2224 = true;
+                        break;
+                    case "std::set":
+                        this._g2225 = true;
+                        break;
+                    case "std::complex":
+                        this._g2215 = true;
+                        break;
+                }
+            }
+        }
+        else
+        {
+            // Without the C++ setting, only the string flag is set, and never for arrays.
+            this._g2216 = !this._g2207 && _g1726._g1760(originalDataType) == _g1721.String;
+        }
+        if (this._g770.Length > 0)
+        {
+            _g2240();
+
+            if (this._g2236)
+            {
+                this._g2232 = true;
+            }
+        }
+        else if (this._g2232 && !mbIsSelfReferencingKeyValueType)
+        {
+            string lsFirstKeyValueDataType, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix;
+            _g1664._g1672(this._g2233[0]._g765, out lsFirstKeyValueDataType, out lsFirstKeyValueDataTypeKeyName, out lsFirstKeyValueDataTypeKeyIteratorMethodSuffix);
+            string lsContainerName = _g1664._g1690(this._g784);
+            string lsFirstKeyValueDataTypeNormalised = _g1993._g2016(lsFirstKeyValueDataType);
+            mbIsSelfReferencingKeyValueType = lsFirstKeyValueDataTypeNormalised == lsContainerName || _g1382._g1386(lsFirstKeyValueDataTypeNormalised, '.' + lsContainerName);
+            this._g2234 = new _g2201(lsFirstKeyValueDataTypeNormalised, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix, false, lsFirstKeyValueDataType, false, false, false, -1, -1, this._g2235);
+            mbIsSelfReferencingKeyValueType = false;
+        }
+    }
+
+    /// <summary>
+    /// Clears _g2236 and returns early for iterator generic arguments or an empty container name,
+    /// so _g2237 stays null in those cases.
+    /// </summary>
+    internal void _g2240()
+    {
+        this._g2236 = _g791._g820(this._g2203);
+        if (this._g2236)
+        {
+            if (_g1382._g1386(this._g770, "::iterator") || _g1382._g1386(this._g770, "::const_iterator"))
+            {
+                this._g2236 = false;
+                return;
+            }
+            string lsContainerTypeName = _g1664._g1669(this._g2205);
+            if (lsContainerTypeName.Length == 0)
+            {
+                this._g2236 = false;
+                return;
+            }
+            string lsIndirectContainerType, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix;
+            _g1664._g1672(lsContainerTypeName, out lsIndirectContainerType, out lsIndirectContainerTypeKeyName, out lsIndirectContainerIteratorMethodSuffix);
+            string lsIndirectContainerTypeNormalised = _g1993._g2016(lsIndirectContainerType);
+            this._g2237 = new _g2201(lsIndirectContainerTypeNormalised, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix, false, lsIndirectContainerType, false, false, false, -1, -1, this._g2235);
+            // An inner vector that came from converting an array is marked as a converted array
+            // instead of a plain vector, so that it uses the array rewriter in _g2241.
+            if (_g256._g291 && _g307._g317 && this._g2237._g2220 && this._g2221 && lsIndirectContainerTypeKeyName.Length > 0)
+            {
+                this._g2237._g2220 = false;
+                this._g2237._g2221 = true;
+            }
+        }
+    }
+
+
+    /// <summary>
+    /// Rewrites one access to a variable of this type in place. startIndex and endIndex bound the
+    /// name in line, and they may be moved when text is inserted or replaced.
+    /// </summary>
+    internal void _g2241
+    (
+        ref string line,
+        string qualifier,
+        ref int startIndex,
+        ref int endIndex,
+        string contextName,
+        List<string> lines,
+        ref int lineIndex,
+        System.Text.StringBuilder output
+    )
+    {
+        string lsClassName = this._g784;
+        string lsClassName_GenericArg = this._g770;
+        string lsContainerLib_GenericParamArg = this._g1784;
+        // If _g1800._g1853 resolves the qualifier to a different class, a temporary type object is
+        // built for that class and used instead of this one.
+        bool lbConstructorBlockSelect = _g1800._g1853(true, contextName, "", this._g1884, qualifier, this._g766, ref lsClassName, ref lsClassName_GenericArg, ref lsContainerLib_GenericParamArg);
+        _g2201 io;
+        if (lbConstructorBlockSelect)
+        {
+            string lsReferenceClassQualifiedName = _g1993._g2016(lsClassName);
+            io = new _g2201(lsReferenceClassQualifiedName, lsClassName_GenericArg, lsContainerLib_GenericParamArg, false, lsClassName, false, false, false, -1, -1, false);
+        }
+        else
+        {
+            io = this;
+        }
+        bool lbIsMemberAccess = _g1664._g1665(line, startIndex, endIndex);
+        if (lbIsMemberAccess)
+        {
+            // The span is widened by one character on each side while the method runs, and the
+            // finally block narrows it again on every return path.
+            endIndex++;
+            startIndex--;
+        }
+        try
+        {
+            string objectAndClassVariableName = line.Substring(startIndex, endIndex - startIndex);
+            int liVariableAccessRVariableDefinitionArrayStart, liVariableAccessRVariableDefinitionArrayEnd, liCharsUntilArrayStart;
+            // Any array index inside the access is rewritten first by a recursive call. If that
+            // changes the text at startIndex, the span is no longer valid and the method stops.
+            if (_g468._g535(line, startIndex, endIndex, out liVariableAccessRVariableDefinitionArrayStart, out liVariableAccessRVariableDefinitionArrayEnd))
+            {
+                liCharsUntilArrayStart = liVariableAccessRVariableDefinitionArrayEnd + 1;
+                _g2241(ref line, "", ref liVariableAccessRVariableDefinitionArrayStart, ref liCharsUntilArrayStart, contextName, lines, ref lineIndex, output);
+                if (_g1382._g1387(line, objectAndClassVariableName, startIndex) != startIndex)
+                {
+                    return;
+                }
+            }
+            bool lbComplexVariableAccess = true;
+
+            // The first pass handles the variable itself. Each later pass moves into the inner
+            // container or key-value type, but only when an index in brackets follows, so
+            // "d[k][j]" goes two levels deep.
+            while (lbComplexVariableAccess || (io._g2236 || io._g2234 != null))
+            {
+                if (lbComplexVariableAccess)
+                {
+                    lbComplexVariableAccess = false;
+                }
+                else if (io._g2236)
+                {
+                    if (io._g2237 == null)
+                    {
+                        break;//while
+                    }
+                    io = io._g2237;
+                    //Container(s) of the current container.
+                    if (endIndex >= line.Length || _g1397._g1477(line, endIndex) != '[')
+                    {
+                        break;
+                    }
+                    int liNameArrayStart = _g1382._g1392(line, '[', endIndex);
+                    int liNameArrayEnd = _g1397._g1457(line, liNameArrayStart, _g1381.Square);
+                    if (liNameArrayEnd <= -1)
+                    {
+                        break;//while
+                    }
+                    objectAndClassVariableName += line.Substring(endIndex, 1 + liNameArrayEnd - endIndex);
+                    endIndex = liNameArrayEnd + 1;
+                }
+                else if (io._g2234 != null)
+                {
+                    io = io._g2234;
+                    if (endIndex >= line.Length || _g1397._g1477(line, endIndex) != '[')
+                    {
+                        break;//while
+                    }
+                    int liValueArrayStart = _g1382._g1392(line, '[', endIndex);
+                    // Empty brackets "[]" are not an index, so the loop stops there.
+                    if (_g1397._g1477(line, liValueArrayStart + 1) == ']')
+                    {
+                        break;//while
+                    }
+                    int liValueArrayEnd = _g1397._g1457(line, liValueArrayStart, _g1381.Square);
+                    if (liValueArrayEnd <= -1)
+                    {
+                        break;//while
+                    }
+                    objectAndClassVariableName += line.Substring(endIndex, 1 + liValueArrayEnd - endIndex);
+                    endIndex = liValueArrayEnd + 1;
+                }
+                if (io._g2207)
+                {
+                    if (endIndex >= line.Length)
+                    {
+                        break;
+                    }
+                    if (_g1397._g1477(line, endIndex) == '[')
+                    {
+                        //Array access or set.
+                        int liArrayAccessorStartIndex = _g1382._g1392(line, '[', endIndex);
+                        if (_g1397._g1477(line, liArrayAccessorStartIndex + 1) == ']')
+                        {
+                            break;//while
+                        }
+                        int liArrayDimensions;
+                        int liArrayAccessorEndIndex = _g1664._g1674(line, liArrayAccessorStartIndex, _g1381.Square, io._g2210, out liArrayDimensions);
+                        // The loop stops unless the number of indices matches the rank of the
+                        // array exactly.
+                        if (liArrayAccessorEndIndex <= -1 || liArrayDimensions != io._g2210)
+                        {
+                            break;//while
+                        }
+                        endIndex = liArrayAccessorEndIndex + 1;
+                        objectAndClassVariableName += line.Substring(liArrayAccessorStartIndex, 1 + liArrayAccessorEndIndex - liArrayAccessorStartIndex);
+                    }
+                    else
+                    {
+                        if (!(_g307._g317))
+                        {
+                            break;//while
+                        }
+                        if (io._g2209)
+                        {
+                            string lsObjectDeclarationAssignmentStatementCheck = line.Trim().Replace(" ", "");
+                            // Assigning nullptr to an array pointer becomes "delete[] name;",
+                            // keeping the line's leading text from _g1397._g1407.
+                            if (lsObjectDeclarationAssignmentStatementCheck == objectAndClassVariableName + "=nullptr;")
+                            {
+                                _g1075._g1093(_g1074.MemoryAllocationDelete);
+                                line = _g1397._g1407(line) + "delete[] " + objectAndClassVariableName + ";";
+                                startIndex = _g1397._g1451(line, objectAndClassVariableName, 0, false, true);
+                                endIndex = startIndex + objectAndClassVariableName.Length;
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            // ".Length" on an array is replaced with the size expression from
+                            // _g1176._g1201, and the span is found again because the text has
+                            // moved.
+                            if (endIndex < line.Length + 1 && _g1382._g1385(line.Substring(endIndex), ".Length"))
+                            {
+                                string lsComplexArraySize = _g1176._g1201(objectAndClassVariableName);
+                                _g1397._g1437(ref line, startIndex, endIndex + ".Length".Length - startIndex, lsComplexArraySize);
+                                startIndex = _g1397._g1451(line, objectAndClassVariableName, 0, false, true);
+                                endIndex = startIndex + objectAndClassVariableName.Length;
+                            }
+                        }
+                        if (endIndex >= line.Length + 1)
+                        {
+                            break;
+                        }
+                        // GetLength, GetUpperBound and GetLowerBound are only reported through
+                        // _g1075._g1093 and are not rewritten.
+                        if (_g1382._g1385(line.Substring(endIndex), ".GetLength") || _g1382._g1385(line.Substring(endIndex), ".GetUpperBound"))
+                        {
+                            _g1075._g1093(_g1074.ArrayUpperBound);
+                            break;
+                        }
+                        if (!_g1382._g1385(line.Substring(endIndex), ".GetLowerBound"))
+                        {
+                            break;
+                        }
+                        _g1075._g1093(_g1074.ArrayLowerBound);
+                        break;
+                    }
+                }
+                // A container rewrite by _g1040._g1054 finishes the whole access. A negative
+                // lineIndex skips that step.
+                if (io._g2066 != null && lineIndex > -1 && _g1040._g1054(ref line, io._g2066, objectAndClassVariableName, ref startIndex, ref endIndex, lines, ref lineIndex, output))
+                {
+                    return;
+                }
+                if (io._g2211)
+                {
+                    //Dictionary.
+                    HandleDictionaryAssignment(ref line, objectAndClassVariableName, io._g784, io._g770, startIndex, endIndex);
+                }
+
+                if (io._g2213)
+                {
+                    //Nullable types.
+                    HandleNullableType(ref line, objectAndClassVariableName, io._g770, ref startIndex, ref endIndex);
+                }
+
+                if (io._g2214)
+                {
+                    HandleEnumType(ref line, io._g784, ref startIndex, ref endIndex);
+                }
+
+                // Only one container rewriter runs, taken in this order. A vector that came from
+                // an array is caught by the _g2221 branch, which comes before the plain vector
+                // branch.
+                if (_g307._g317)
+                {
+                    if (io._g2217)
+                    {
+                        _g847._g868(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2218)
+                    {
+                        _g847._g867(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2219)
+                    {
+                        _g847._g852(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2221)
+                    {
+                        _g847._g853(ref line, objectAndClassVariableName, startIndex, endIndex);
+                    }
+                    else if (io._g2220 && !(io._g2221))
+                    {
+                        _g847._g856(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2222)
+                    {
+                        _g847._g857(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2223)
+                    {
+                        _g847._g858(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2224)
+                    {
+                        _g847._g859(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2225)
+                    {
+                        _g847._g855(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+                    else if (io._g2226)
+                    {
+                        _g847._g860(ref line, objectAndClassVariableName, io._g2228, ref io._g2229, ref startIndex, ref endIndex, io._g2227);
+                    }
+                    else if (io._g2215)
+                    {
+                        _g847._g866(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                    }
+
+                    if (io._g2212)
+                    {
+                        string lsObjectDeclarationAssignmentStatementCheck = line.Trim().Replace(" ", "");
+                        // Assigning nullptr to an object resets the smart pointer under either
+                        // smart-pointer setting. Otherwise it becomes "delete name;".
+                        if (lsObjectDeclarationAssignmentStatementCheck == objectAndClassVariableName + "=nullptr;")
+                        {
+                            if (_g256._g301 || _g256._g300)
+                            {
+                                line = _g1397._g1407(line) + objectAndClassVariableName + ".smartpointerreset();";
+                            }
+                            else
+                            {
+                                _g1075._g1093(_g1074.MemoryAllocationDelete);
+                                line = _g1397._g1407(line) + "delete " + objectAndClassVariableName + ';';
+                                startIndex = _g1397._g1451(line, objectAndClassVariableName, 0, false, true);
+                                endIndex = startIndex + objectAndClassVariableName.Length;
+                            }
+                            return;
+                        }
+                    }
+                }
+            }
+        }
+        finally
+        {
+            if (lbIsMemberAccess)
+            {
+                startIndex = startIndex + 1;
+                endIndex = endIndex - 1;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Comparisons and assignments to a literal 0 are cast to the enum, so "e == 0" becomes "e ==
+    /// (E)0". The span moves by the length of the inserted text.
+    /// </summary>
+    private static void HandleEnumType(ref string line, string enumTypeName, ref int startIndex, ref int endIndex)
+    {
+        if (endIndex < line.Length)
+        {
+            char lcCharAfterEndIndex = _g1397._g1477(line, endIndex);
+            if (lcCharAfterEndIndex == '!' || lcCharAfterEndIndex == '=')
+            {
+                bool lbIsEquals = _g1382._g1385(line.Substring(endIndex).TrimStart(), "==");
+                bool lbIsNotEquals = !(lbIsEquals) && _g1382._g1385(line.Substring(endIndex).TrimStart(), "!=");
+
+                int liExclamationIndex = _g1382._g1392(line, lcCharAfterEndIndex, endIndex);
+
+                if (lbIsEquals || lbIsNotEquals)
+                {
+                    // The 0 must come right after the operator with exactly one character between.
+                    // "x == 0" changes; "x ==0" and "x ==  0" do not.
+                    if (_g1397._g1477(line, liExclamationIndex + 2) == '0')
+                    {
+                        int liZeroIndex = _g1382._g1392(line, '0', liExclamationIndex + 2);
+                        string appendStr = '(' + enumTypeName + ')';
+                        line = line.Insert(liZeroIndex, appendStr);
+                        startIndex += appendStr.Length;
+                        endIndex += appendStr.Length;
+                    }
+                }
+                else if (lcCharAfterEndIndex == '=' && _g1397._g1477(line, liExclamationIndex + 1) == '0')
+                {
+                    int liZeroIndex = _g1382._g1392(line, '0', liExclamationIndex + 1);
+                    string appendStr = '(' + enumTypeName + ')';
+                    line = line.Insert(liZeroIndex, appendStr);
+                    startIndex = startIndex + appendStr.Length;
+                    endIndex = endIndex + appendStr.Length;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Applies the nullable rewrites in order: null assignments become an empty Nullable,
+    /// comparisons read GetValueOrDefault, and Equals(nullptr) becomes a HasValue test.
+    /// </summary>
+    private static void HandleNullableType(ref string line, string variableName, string genericArgs, ref int startIndex, ref int endIndex)
+    {
+        _g1664._g1687(ref line, variableName);
+        _g1397._g1438(ref line, "=" + _g2121._g2164, "= " + _g2121._g2164, true, false, true);
+        if (endIndex < line.Length && _g1382._g1385(line.Substring(endIndex), " = " + _g2121._g2164))
+        {
+            _g1397._g1437(ref line, endIndex, " = ".Length + _g2121._g2164.Length, " = Nullable" + genericArgs + "()");
+        }
+        _g1926._g1931(ref line, variableName, ref startIndex, ref endIndex);
+        if (endIndex < line.Length)
+        {
+            char lcCharAfterEndIndex = _g1397._g1477(line, endIndex);
+            // This reads endIndex + 1 without checking the length, so a line that ends with a
+            // single | or & after the name would throw.
+            if (lcCharAfterEndIndex == '|' && line[endIndex + 1] != '|' || lcCharAfterEndIndex == '&' && line[endIndex + 1] != '&')
+            {
+                //Bitwise operator on nullable type.
+                _g1075._g1093(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
+                return;
+            }
+            else if (lcCharAfterEndIndex == '=')
+            {
+                if (_g1382._g1385(line.Substring(endIndex).TrimStart(), "=="))
+                {
+                    line = line.Insert(endIndex, ".GetValueOrDefault()");
+                }
+            }
+            else
+            {
+                if (_g1382._g1385(line.Substring(endIndex), ".Equals(nullptr)"))
+                {
+                    if (startIndex > 0 && _g1397._g1479(line, startIndex - 1) == '!')
+                    {
+                        int liExclamationIndex = _g1382._g1390(line, "!", startIndex);
+                        // "!x.Equals(nullptr)" becomes "x.HasValue", and the '!' is removed
+                        // together with the call.
+                        _g1397._g1437(ref line, liExclamationIndex, endIndex - liExclamationIndex + ".Equals(nullptr)".Length, variableName + ".HasValue");
+                        startIndex = _g1397._g1451(line, variableName, liExclamationIndex, false, true);
+                        endIndex = startIndex + variableName.Length;
+                        return;
+                    }
+                    _g1397._g1437(ref line, startIndex, variableName.Length + ".Equals(nullptr)".Length, "! " + variableName + ".HasValue");
+                    return;
+                }
+                else if (lcCharAfterEndIndex == '!')
+                {
+                    line = line.Insert(endIndex, ".GetValueOrDefault()");
+                }
+                else if (startIndex > 0 && lcCharAfterEndIndex != '.')
+                {
+                    char lcCharBeforeIndex = _g1397._g1479(line, startIndex - 1);
+                    int liStatementStartIndex = _g1382._g1395(line, lcCharBeforeIndex, startIndex - 1);
+                    // For a name after an operator, the same bitwise-or-logical check is made on
+                    // the characters before the name.
+                    if (lcCharBeforeIndex == '|' && line[liStatementStartIndex - 1] != '|' || lcCharBeforeIndex == '&' && line[liStatementStartIndex - 1] != '&')
+                    {
+                        //Bitwise operator on nullable type.
+                        _g1075._g1093(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
+                        return;
+                    }
+                    else if (lcCharBeforeIndex == '=')
+                    {
+                        if (_g1382._g1386(line.Substring(0, startIndex).TrimEnd(), "==") || _g1382._g1386(line.Substring(0, startIndex).TrimEnd(), "!="))
+                        {
+                            line = line.Insert(endIndex, ".GetValueOrDefault()");
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Rewrites only a plain "= value" straight after the name, not "==". A semicolon is added if
+    /// the rewritten line lacks one.
+    /// </summary>
+    private static void HandleDictionaryAssignment(ref string line, string variableName, string className, string genericArgs, int startIndex, int endIndex)
+    {
+        if (line.Length > endIndex + 2 && _g1397._g1477(line, endIndex) == '=')
+        {
+            int liEqualsChar = _g1382._g1392(line, '=', endIndex);
+            if (liEqualsChar > 0 && line[liEqualsChar + 1] != '=')
+            {
+                string setVal = line.Substring(liEqualsChar + 1).TrimStart();
+                string newDictionaryStr = _g178._g238(setVal, className, genericArgs);
+                if (newDictionaryStr != setVal)
+                {
+                    line = line.Substring(0, liEqualsChar + 1) + " " + newDictionaryStr;
+                    if (!_g1382._g1384(line, ';'))
+                    {
+                        line = line + ';';
+                    }
+                }
+            }
+        }
+    }
+
+}

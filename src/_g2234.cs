@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// A named entry with a parameter list. It also keeps a set of strings and a map of keyed _g2228
+/// records, and a duplicate key keeps the first record.
+/// </summary>
+internal class _g2234 : _g1794
+{
+    internal String _g669;
+    internal String ElvaLin_g1495;
+    internal int _g1496;
+    internal List<_g2231> ElvaLin_g2235;
+
+    internal HashSet<String> _g2236 = new HashSet<String>();
+    internal Dictionary<String, _g2228> _g2237 = new Dictionary<String, _g2228>();
+
+    internal _g2234(String name, String fullName, List<_g2231> parameters, int typeParameterCount)
+    {
+        _g669 = name;
+        ElvaLin_g1495 = fullName;
+        ElvaLin_g2235 = parameters;
+        _g1496 = typeParameterCount;
+    }
+
+    internal void _g2238(String value)
+    {
+        // Duplicates are ignored, so each value is stored once.
+        if (!_g2236.Contains(value))
+        {
+            _g2236.Add(value);
+        }
+    }
+
+    internal void _g2239(String typeName, int count, List<String> arguments, String text)
+    {
+        // The key combines the name, count, arguments and text, so entries that differ only in
+        // text are stored separately.
+        String key = _g471._g523(typeName, count, arguments, text);
+        if (!_g2237.ContainsKey(key))
+        {
+            _g2237.Add(key, new _g2228(typeName, text, count));
+        }
+    }
+
+    int _g1794.TypeParams
+    {
+        get
+        {
+            return _g1496;
+        }
+    }
+
+    String _g1794.FullyQualifiedName
+    {
+        get
+        {
+            return ElvaLin_g1495;
+        }
+    }
+}

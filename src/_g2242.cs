@@ -1,0 +1,87 @@
+internal class _g2242
+{
+    private _g2242() {}
+
+    internal _g2242(string name, string ownerName, string dataType, bool isReadOnly, _g177 passingMode, int position, bool hasDefaultValue, bool isConst, bool isParamArray, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isStaticContext, bool isInstanceContext, bool isDotNetType, string originalDataType)
+    {
+        this._g760 = name;
+        this._g2058 = ownerName;
+        if (this._g2058.Length > 0)
+        {
+            // The two context values from _g1259 are stored only for parameters that have an
+            // owner; others get empty strings.
+            this._g2245 = _g1259._g1296;
+            this._g1793 = _g1259._g1298;
+        }
+        else
+        {
+            this._g2245 = "";
+            this._g1793 = "";
+        }
+        this._g1874 = _g1259._g1275;
+        this._g1872 = isConst;
+        this._g2249 = isParamArray;
+        this._g2250 = hasDefaultValue;
+        this._g2251 = isReadOnly;
+        this._g2252 = passingMode;
+        this._g2253 = position;
+        this._g2254 = isStaticContext;
+        this._g2255 = isInstanceContext;
+        this._g2258 = new _g2201(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, _g1259._g1274(dataType), -1, isDotNetType);
+        // For types with the _g2211 flag, a method record is built from what _g423._g431 returns,
+        // but only when that lookup finds something.
+        if (this._g2258._g2211)
+        {
+            _g2301 loMethodInfo = _g423._g431(dataType, _g1664._g1719(genericArgs));
+            if (loMethodInfo != null)
+            {
+                this._g2257 = new _g2271(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo._g991, false, false, false, false, false, loMethodInfo._g761, loMethodInfo._g761, loMethodInfo._g1877, isDotNetType, originalDataType, -1);
+            }
+        }
+    }
+
+    internal string _g760;
+    internal string _g2058;
+    internal string _g2245;
+    internal string _g1793;
+    internal bool _g1874;
+    internal bool _g1872 = false;
+    internal bool _g2249 = false;
+    internal bool _g2250 = false;
+    internal bool _g2251 = false;
+    internal _g177 _g2252;
+    internal int _g2253 = 0;
+    internal bool _g2254 = false;
+    internal bool _g2255 = false;
+    internal string _g2256 = "";
+    internal _g2271 _g2257 = null;
+    internal _g2201 _g2258 = null;
+
+    /// <summary>
+    /// Shallow copy: the method record and the type object are shared with the original.
+    /// </summary>
+    internal _g2242 _g1034
+    {
+        get
+        {
+            _g2242 loClone = new _g2242();
+            loClone._g760 = this._g760;
+            loClone._g2058 = this._g2058;
+            loClone._g2245 = this._g2245;
+            loClone._g1793 = this._g1793;
+            loClone._g1874 = this._g1874;
+            loClone._g1872 = this._g1872;
+            loClone._g2249 = this._g2249;
+            loClone._g2250 = this._g2250;
+            loClone._g2251 = this._g2251;
+            loClone._g2252 = this._g2252;
+            loClone._g2253 = this._g2253;
+            loClone._g2254 = this._g2254;
+            loClone._g2255 = this._g2255;
+            loClone._g2256 = this._g2256;
+            loClone._g2257 = this._g2257;
+            loClone._g2258 = this._g2258;
+            return loClone;
+        }
+    }
+}

@@ -1,0 +1,1711 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+/// <summary>
+/// A static registry of the declarations found in the translated source, used to rewrite their
+/// uses. Its state persists across calls until _g427 or _g2324 clears it.
+/// </summary>
+internal static class _g2318
+{
+    internal static bool _g1601(string name)
+    {
+        return _g1573._g1601(name, localDelegates);
+    }
+
+    internal static bool _g1620(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix, out bool isClassLevel)
+    {
+        return _g1573._g1620(text, localDelegates, classDelegates, delegateLookup, out returnType, out isByReference, out isStatic, out typeSuffix, out isClassLevel);
+    }
+
+    internal static bool _g1627(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix)
+    {
+        return _g1573._g1627(text, classMethods, methodLookup, out returnType, out isByReference, out isStatic, out typeSuffix);
+    }
+
+    internal static _g2242 _g2322(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int arity, bool isGeneric, bool isStatic, bool isPointer, string genericPart, string typeSuffix, bool isRef, bool isOut, bool isParams, bool isOptional, bool isProtected, bool keepOriginalType, string originalType)
+    {
+        // Only local declarations are checked against the local list. A local name already present
+        // is not added again and the caller receives null. Class-level names can be added more
+        // than once per class.
+        if (!(isClassLevel) && _g1601(name))
+        {
+            return null;
+        }
+
+        // An empty name yields null. Note that the local duplicate check above runs first.
+        if (name.Length == 0)
+        {
+            return null;
+        }
+
+        bool sameNameAsType = false;
+        _g177 nameConflict = _g177.NotApplicable;
+        if (_g455(name))
+        {
+            sameNameAsType = true;
+            nameConflict = _g177.SameNameAsUserType;
+        }
+
+        _g2242 declaration = new _g2242(name, className, returnType, sameNameAsType, nameConflict, arity, isGeneric, isStatic, isPointer, genericPart, typeSuffix, isRef, isOut, isParams, isOptional, isPrivate, isProtected, keepOriginalType, originalType);
+
+        if (isClassLevel)
+        {
+            string classKey = _g1259._g1298;
+            if (!(classDelegates.ContainsKey(classKey)))
+            {
+                classDelegates.Add(classKey, new System.Collections.Generic.List<_g2242>());
+            }
+
+            classDelegates[classKey].Add(declaration);
+            // Private and protected class-level declarations stay only in their class list. They
+            // never reach the lookup by name, so _g2359 cannot find them from another class.
+            if (!(isPrivate || isProtected))
+            {
+                delegateLookup._g1518(declaration, name);
+            }
+        }
+        else
+        {
+            localDelegates.Add(declaration);
+        }
+
+        // With _g307._g317 on, an enumerator-typed generic part also registers companion
+        // declarations named after this one, with the types taken from its type arguments. One
+        // argument adds name + "DorbevoEnumeratorListItem". Two arguments add name +
+        // "DorbevoEnumeratorKey" and name + "DorbevoEnumeratorValue". The companions are never
+        // ref, out, params or optional, and their results are ignored.
+        if (_g307._g317 && genericPart.Length > 0)
+        {
+            if (_g1382._g1386(genericPart, ".Enumerator"))
+            {
+                if (_g1382._g1383(genericPart, '<'))
+                {
+                    var typeArgumentsText = _g1397._g1488(genericPart, 0, _g1381.Angle).Trim();
+                    var typeArguments = _g1397._g1446(typeArgumentsText, ',');
+                    // Argument lists with any other count add no companions.
+                    if (typeArguments.Length == 1)
+                    {
+                        var itemType = typeArguments[0].Trim();
+                        string itemBaseType, itemGenericPart, itemSuffix;
+                        _g1664._g1672(itemType, out itemBaseType, out itemGenericPart, out itemSuffix);
+
+                        _g2322(name + "DorbevoEnumeratorListItem", isClassLevel, isPrivate, className, itemBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, itemGenericPart, itemSuffix, false, false, false, false, isProtected, keepOriginalType, itemBaseType);
+                    }
+                    else
+                        if (typeArguments.Length == 2)
+                    {
+                        string keyType = typeArguments[0].Trim();
+                        string keyBaseType, keyGenericPart, keySuffix;
+                        _g1664._g1672(keyType, out keyBaseType, out keyGenericPart, out keySuffix);
+                        _g2322(name + "DorbevoEnumeratorKey", isClassLevel, isPrivate, className, keyBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, keyGenericPart, keySuffix, false, false, false, false, isProtected, keepOriginalType, keyBaseType);
+                        string valueType = typeArguments[1].Trim();
+
+                        string valueBaseType, valueGenericPart, valueSuffix;
+                        _g1664._g1672(valueType, out valueBaseType, out valueGenericPart, out valueSuffix);
+
+                        _g2322(name + "DorbevoEnumeratorValue", isClassLevel, isPrivate, className, valueBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, valueGenericPart, valueSuffix, false, false, false, false, isProtected, keepOriginalType, valueBaseType);
+                    }
+                }
+            }
+        }
+
+        return declaration;
+    }
+
+    /// <summary>
+    /// Records one method, property or constructor header for the current class key. Extension
+    /// methods are handled separately (see below).
+    /// </summary>
+    private static void AddMethod(string name, bool isGenericMethod, string header, List<string> lines, int lineIndex, string namespaceName, string className, bool isStatic, bool isPrivate, bool isProtected, bool accessorsInHeader)
+    {
+        // A header that passes the ']' test records nothing at all.
+        if (_g1382._g1384(header, ']'))
+        {
+            return;
+        }
+        if (name.Length == 0)
+        {
+            return;
+        }
+        bool isConstructor = name == className;
+        bool isMethod = false;
+        bool isProperty = false;
+        bool hasGetter = false;
+        bool hasSetter = false;
+        int parameterListIndex;
+        // Constructors, and headers containing the _g2121._g2194 or _g2121._g2166 keyword, are
+        // classified as neither method nor property. Their getter and setter flags stay false.
+        if (!(isConstructor || (_g1397._g1451(header, _g2121._g2194, 0, false, true) != -1 || _g1397._g1451(header, _g2121._g2166, 0, false, true) != -1)))
+        {
+            parameterListIndex = _g367._g400(header);
+            if (parameterListIndex > -1)
+            {
+                isMethod = true;
+                isProperty = false;
+            }
+            else
+            {
+                isMethod = false;
+                isProperty = true;
+                // When the accessors are part of the header text, the block is matched backwards
+                // from the header's last character. If no opening brace matches, both flags stay
+                // false. Otherwise the following lines are scanned, starting at lineIndex.
+                if (accessorsInHeader)
+                {
+                    var blockStart = _g1397._g1458(header, header.Length - 1, _g1381.Curly);
+                    if (blockStart > -1)
+                    {
+                        var accessorBlock = header.Substring(blockStart);
+                        bool setterMissing, getterMissing;
+                        _g367._g407(accessorBlock, out setterMissing, out getterMissing);
+                        // The helper reports accessors that are missing, so presence is the
+                        // inverse.
+                        hasGetter = !(getterMissing); //get
+                        hasSetter = !(setterMissing); //set
+                    }
+                }
+                else
+                {
+                    int accessorStart;
+                    int accessorEnd;
+                    _g367._g403(lines, lineIndex, out hasGetter, out hasSetter, out accessorStart, out accessorEnd);
+                }
+            }
+        }
+        var returnTypeText = _g367._g406(header);
+
+        string returnBaseType, returnGenericPart, returnSuffix;
+        _g1664._g1672(returnTypeText, out returnBaseType, out returnGenericPart, out returnSuffix);
+        string convertedReturnType = _g1993._g2016(returnBaseType);
+
+        string typeParameters = "";
+        int returnTypeParameterIndex;
+        if (!(isProperty))
+        {
+            int openParen = _g1382._g1392(header, '(');
+            // Type parameters are only taken when '>' sits immediately before '('. For example, "T
+            // Get<T>(int i)" gives "<T>", while "T Get<T> (int i)" gives "". Properties always get
+            // -1 as their return type-parameter index.
+            if (openParen > -1 && _g1397._g1479(header, openParen - 1) == '>')
+            {
+                var closeAngle = _g1382._g1395(header, '>', openParen - 1);
+                var openAngle = _g1397._g1504(header, closeAngle);
+                if (openAngle > -1)
+                {
+                    typeParameters = header.Substring(openAngle, 1 + closeAngle - openAngle);
+                }
+            }
+            returnTypeParameterIndex = _g1800._g1855(typeParameters, convertedReturnType);
+        }
+        else
+        {
+            returnTypeParameterIndex = -1;
+        }
+
+        int parameterCount;
+        int requiredCount;
+        List<_g2261> parameters;
+        // This also runs for properties. parameters can come back null (see ParseParameters).
+        ParseParameters(header, typeParameters, false, out parameterCount, out requiredCount, out parameters);
+
+        _g2271 method = new _g2271(name, className, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, isStatic, isGenericMethod, isConstructor, parameterCount, requiredCount, parameters, false, returnBaseType, returnTypeParameterIndex);
+        // A static method whose parameter list opens with the _g2121._g2184 keyword is treated as
+        // an extension method. A second entry is built as if it were an instance member of the
+        // first parameter's type: that parameter is removed, both counts drop by one, and it is
+        // neither static nor a constructor. parameters[0] is always present here, because the
+        // header text proves the list is not empty.
+        if (isStatic && _g1397._g1451(header, "(" + _g2121._g2184 + " ", 0, false, true) > -1)
+        {
+            var remainingParameters = new List<_g2261>();
+            remainingParameters.AddRange(parameters);
+            remainingParameters.RemoveAt(0);
+            var extensionMethod = new _g2271(name, parameters[0]._g784, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
+            // The declaring class name moves to _g2280 before _g1793 is overwritten with the
+            // extended type. Swapping these two lines would lose the declaring class.
+            extensionMethod._g2280 = extensionMethod._g1793;
+            extensionMethod._g1793 = parameters[0]._g784;
+            extensionMethod._g2290._g997 = parameters[0]._g1784;
+            extensionMethod._g1874 = parameters[0]._g785.Length > 0;
+            // With the _g307._g319 setting on, the extension copy goes into the general method
+            // lookup and the method returns at once. The static method itself is then kept neither
+            // in the per-class list nor in the name lookup.
+            if (_g307._g319)
+            {
+                methodLookup._g1518(extensionMethod, name);
+                return;
+            }
+            else
+            {
+                // On this path the code goes on to the public check below. A public static
+                // extension method is therefore still found by its name in the general lookup,
+                // even though it never enters the per-class list.
+                extensionMethodLookup._g1518(extensionMethod, name);
+            }
+        }
+        else
+        {
+            var classKey = _g1259._g1298;
+            if (!(classMethods.ContainsKey(classKey)))
+            {
+                classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
+            }
+            classMethods[classKey].Add(method);
+        }
+        // Every method goes into its class list, except on the extension paths above. Only members
+        // that are neither private nor protected go into the name lookup. So lookups by name from
+        // other classes (_g2353) never see private or protected members, constructors included.
+        if (!(isPrivate || isProtected))
+        {
+            methodLookup._g1518(method, name);
+        }
+    }
+
+    /// <summary>
+    /// Splits the header's parameter list. parameters stays null, and both counts stay 0, when
+    /// there is no list or it is empty, so callers must allow for null.
+    /// </summary>
+    private static void ParseParameters(string header, string typeParameters, bool isIndexer, out int parameterCount, out int requiredCount, out List<_g2261> parameters)
+    {
+        parameterCount = 0;
+        requiredCount = 0;
+        parameters = null;
+        var parameterList = "";
+        int openIndex;
+        if (isIndexer)
+        {
+            var thisIndex = _g1382._g1387(header, "this[");
+            if (thisIndex > -1)
+            {
+                // openIndex is set to the '[' itself. For example, in "int this[int i]" "this["
+                // starts at 4, so openIndex is 8.
+                openIndex = thisIndex + "this".Length;
+                parameterList = _g1397._g1488(header, openIndex, _g1381.Square).Trim();
+            }
+            else
+            {
+                openIndex = -1;
+            }
+        }
+        else
+        {
+            openIndex = _g367._g400(header);
+            parameterList = _g1397._g1488(header, openIndex, _g1381.Round).Trim();
+        }
+        if (openIndex > -1 && parameterList.Length > 0)
+        {
+            var parameterTexts = _g1397._g1446(parameterList, ',');
+            parameterCount = parameterTexts.Length;
+            parameters = new System.Collections.Generic.List<_g2261>();
+            requiredCount = parameterCount;
+            var optionalFound = false;
+            for (var k = 0;
+            k < parameterTexts.Length;
+            k++)
+            {
+                // requiredCount is the index of the first parameter containing '='. Later
+                // parameters never move it back. For example, "(int a, int b = 1, int c = 2)"
+                // gives a count of 3 and a required count of 1.
+                if (!(optionalFound) && parameterTexts[k].Contains("="))
+                { //find start of optional parameters
+                    requiredCount = k;
+                    optionalFound = true;
+                }
+                string parameterModifier, parameterGenericPart, parameterType, parameterSuffix, parameterName;
+                bool isOptional;
+                string defaultValue;
+                bool isParamsArray;
+                _g367._g415(parameterTexts[k], out parameterModifier, out parameterGenericPart, out parameterType, out parameterSuffix, out parameterName, out isOptional, out defaultValue, out isParamsArray);
+
+                // A parameter whose type is one of the method's own type parameters keeps that
+                // index and gets typeIndex -1. Any other parameter gets a resolved type index
+                // instead.
+                var typeParameterIndex = _g1800._g1855(typeParameters, parameterType);
+                int typeIndex;
+                if (typeParameterIndex == -1)
+                {
+                    typeIndex = _g1259._g1274(parameterType);
+                }
+                else
+                {
+                    typeIndex = -1;
+                }
+                parameters.Add(new _g2261(parameterType, parameterSuffix, parameterGenericPart, typeIndex, typeParameterIndex));
+            }
+        }
+    }
+
+    internal static void _g521(int value)
+    {
+        _g468._g521(value, localDelegates);
+    }
+
+    internal static void _g2324()
+    {
+        localDelegates.Clear();
+    }
+
+    /// <summary>
+    /// Clears the whole-run registries. The local delegate list is not cleared here. _g2324 clears
+    /// it separately.
+    /// </summary>
+    internal static void _g427()
+    {
+        globalMemberReplacements.Clear();
+        classMemberReplacements.Clear();
+        interfaces.Clear();
+        delegateLookup._g1522();
+        classDelegates.Clear();
+        methodLookup._g1522();
+        classMethods.Clear();
+        extensionMethodLookup._g1522();
+        classesWithInstanceConstructor.Clear();
+    }
+
+    internal static void _g2326(string name, string className, bool isStatic, string firstReplacement, string secondReplacement, bool isPrivate, bool isProtected)
+    {
+        var classKey = _g1259._g1298;
+        _g2308 entry = new _g2308(name, className, isStatic, firstReplacement, secondReplacement, isPrivate, isProtected);
+        if (!(classMemberReplacements.ContainsKey(classKey)))
+        {
+            classMemberReplacements.Add(classKey, new System.Collections.Generic.List<_g2308>());
+        }
+        classMemberReplacements[classKey].Add(entry);
+        // Only private entries stay out of the global list. Protected ones are added to it, so a
+        // non-private entry is tried twice in its own class: once at class level and once
+        // globally.
+        if (!(isPrivate))
+        {
+            globalMemberReplacements.Add(entry); //for on the fly
+        }
+    }
+
+    internal static void _g2327(ref string code, _g366 lineKind, List<string> lines, int lineIndex, string className)
+    {
+        var classKey = _g1259._g1298;
+        if (classMemberReplacements.ContainsKey(classKey))
+        {
+            for (var k = 0;
+            k < classMemberReplacements[classKey].Count;
+            k++)
+            {
+                ReplaceMemberEntry(ref code, lineKind, classMemberReplacements[classKey][k], _g1775.ClassLevel, lines, lineIndex, className);
+            }
+        }
+        for (var k = 0;
+        k < globalMemberReplacements.Count;
+        k++)
+        {
+            ReplaceMemberEntry(ref code, lineKind, globalMemberReplacements[k], _g1775.Global, lines, lineIndex, className);
+        }
+    }
+
+    private static void ReplaceMemberEntry(ref string code, _g366 lineKind, _g2308 entry, _g1775 scope, List<string> lines, int lineIndex, string className)
+    {
+        string qualifier;
+        int end;
+        var position = -1;
+        int start;
+        // The position found is fed back, so each search resumes from the previous match. The loop
+        // ends at the first match the replacement helper accepts.
+        while ((position = _g1000._g1002(code, entry._g760, scope, position, entry._g1872, entry._g1793, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
+        {
+            if (_g1938._g1972(ref code, entry._g760, qualifier, lines, lineIndex, end, entry._g2312, entry._g2313))
+            {
+                return;
+            }
+        }
+    }
+
+    internal static bool _g88(string name)
+    {
+        if (interfaces.ContainsKey(name))
+        {
+            return true;
+        }
+        foreach (var interfaceKey in interfaces.Keys)
+        {
+            if (_g1341._g1345(name, interfaceKey))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    internal static bool _g91(string name, string memberName, string methodName, int position, List<string> lines, string className, out string interfaceName, out string signature, bool flag)
+    {
+        return _g367._g91(true, name, memberName, methodName, position, lines, className, out interfaceName, out signature, flag, GetMatchingInterfaceKeys, interfaces);
+    }
+
+    internal static bool _g92(string name, string memberName, out string interfaceName, bool flag)
+    {
+        return _g367._g92(true, name, memberName, out interfaceName, flag, GetMatchingInterfaceKeys, interfaces);
+    }
+
+    private static List<string> GetMatchingInterfaceKeys(string name)
+    {
+        var matches = new System.Collections.Generic.List<string>();
+        // An exact key short-circuits the scan and yields exactly one key. Otherwise every key
+        // that passes the _g1341._g1345 test is returned.
+        if (interfaces.ContainsKey(name))
+        {
+            matches.Add(name);
+        }
+        else
+        {
+            foreach (var interfaceKey in interfaces.Keys)
+            {
+                if (_g1341._g1345(name, interfaceKey))
+                {
+                    matches.Add(interfaceKey);
+                }
+            }
+        }
+        return matches;
+    }
+
+    internal static bool _g1650(string name)
+    {
+        return _g1573._g1650(name, classMethods, methodLookup);
+    }
+
+    internal static bool _g1651(string name)
+    {
+        return _g1573._g1651(name, classMethods, methodLookup);
+    }
+
+    internal static bool _g1652(string name)
+    {
+        return _g1573._g1652(name, classMethods, methodLookup);
+    }
+
+    internal static bool _g1607(string name)
+    {
+        return _g1573._g1607(name, classMethods);
+    }
+
+    internal static bool _g99(string text)
+    {
+        return _g1573._g99(text, classMethods, methodLookup);
+    }
+
+    internal static bool _g99(string text, out bool result)
+    {
+        return _g1573._g99(text, classMethods, methodLookup, out result);
+    }
+
+    internal static bool _g1622(string text)
+    {
+        return _g1573._g1622(text, localDelegates, classDelegates, delegateLookup);
+    }
+
+    internal static bool _g1609(string name)
+    {
+        if (_g1664._g1694(name))
+        {
+            var classKey = _g1259._g1298;
+            if (classMethods.ContainsKey(classKey))
+            {
+                var methods = classMethods[classKey];
+                for (var k = 0;
+                k < methods.Count;
+                k++)
+                {
+                    if (methods[k]._g760 == name && methods[k]._g993)
+                    {
+                        return true;
+                    }
+                }
+            }
+        }
+        return false;
+    }
+
+    internal static bool _g2339(string methodName)
+    {
+        var classKey = _g1259._g1298;
+        if (classMethods.ContainsKey(classKey))
+        {
+            var methods = classMethods[classKey];
+            for (var k = 0;
+            k < methods.Count;
+            k++)
+            {
+                if (methods[k]._g760 == methodName && !(methods[k]._g2286))
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    internal static bool _g1604(string name, out bool isStatic)
+    {
+        return _g1573._g1604(name, out isStatic, classDelegates);
+    }
+
+    internal static System.Collections.Generic.List<string> _g237
+    {
+        get
+        {
+            return _g178._g237(classDelegates);
+        }
+    }
+
+    internal static bool _g2342(string name)
+    {
+        var classKey = _g1259._g1298;
+        if (classMemberReplacements.ContainsKey(classKey))
+        {
+            var entries = classMemberReplacements[classKey];
+            for (var k = 0;
+            k < entries.Count;
+            k++)
+            {
+                if (entries[k]._g760 == name)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    internal static void _g1662(string typeName, string oldText, string newText, string scopeName)
+    {
+        _g1573._g1662(typeName, oldText, newText, scopeName, _g423._g428, classDelegates, delegateLookup, classMethods, methodLookup, classMemberReplacements, globalMemberReplacements);
+    }
+
+    internal static void _g2344(string header, bool isInterfaceMember, string interfaceName, List<string> lines, int lineIndex, _g366 lineKind)
+    {
+        bool isGenericMethod;
+        var name = _g367._g409(header, out isGenericMethod, _g1664._g1715);
+        if (name.Length > 0)
+        {
+            var isStatic = _g1397._g1451(header, _g2121._g2181, 0, false, true) > -1;
+            if (!(_g367._g380(header)))
+            {
+                if (isInterfaceMember)
+                {
+                    // Interface members are recorded under the interface name, as public, with
+                    // their accessors read from the header text.
+                    AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), interfaceName, isStatic, false, false, true);
+                }
+                else
+                {
+                    var isPrivate = _g367._g382(header);
+                    // A header containing both the _g2121._g2173 and _g2121._g2157 keywords does
+                    // not count as protected. It therefore stays public and reaches the lookup by
+                    // name.
+                    var isProtected = !(isPrivate) && _g1397._g1451(header, _g2121._g2173, 0, false, true) > -1 && _g1397._g1451(header, _g2121._g2157, 0, false, true) == -1;
+                    var className = _g1259._g1291();
+                    AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), className, isStatic, isPrivate, isProtected, lineKind == _g366.AbstractMethodHeader);
+                    // Only non-static members named after the class mark it as having an instance
+                    // constructor. _g2379 reads this mark.
+                    if (!(isStatic) && className.Length > 0 && name == className)
+                    {
+                        var classKey = _g1259._g1298;
+                        if (!(classesWithInstanceConstructor.ContainsKey(classKey)))
+                        {
+                            classesWithInstanceConstructor.Add(classKey, null); //value not needed
+                        }
+                    }
+                }
+            }
+            // This check runs even when the _g367._g380 test skipped recording. The destructor
+            // check runs first and returns.
+            if (lineKind == _g366.MethodHeader)
+            { //destructor\Dispose
+                // TrimStart with an empty character array trims whitespace.
+                if (_g1382._g1383(header.TrimStart(new char[] { }), '~') && name == _g1259._g1291())
+                {
+                    _g178._g195();
+                    return;
+                }
+                if (name == "Dispose")
+                {
+                    // Spaces are removed so "Dispose( bool disposing)" still matches. The bool
+                    // form is tested first and returns, so that overload never also counts as the
+                    // parameterless Dispose.
+                    var compactHeader = header.Replace(" ", "");
+                    if (_g1382._g1387(compactHeader, "Dispose(bool", 0) > -1 || _g1382._g1387(compactHeader, "Dispose(Boolean", 0) > -1 || _g1382._g1387(compactHeader, "Dispose(System.Boolean", 0) > -1)
+                    {
+                        _g178._g197();
+                        return;
+                    }
+                    if (_g1382._g1386(compactHeader, "Dispose()"))
+                    {
+                        _g178._g196();
+                    }
+                }
+            }
+        }
+    }
+
+    internal static void _g2345(string header, List<string> lines, int lineIndex)
+    {
+        bool isGenericMethod;
+        var name = _g367._g409(header, out isGenericMethod, _g1664._g1715);
+        if (name.Length > 0)
+        {
+            var isPrivate = _g367._g382(header);
+            var isProtected = !(isPrivate) && _g1397._g1451(header, _g2121._g2173, 0, false, true) > -1 && _g1397._g1451(header, _g2121._g2157, 0, false, true) == -1;
+            var isStatic = _g1397._g1451(header, _g2121._g2181, 0, false, true) > -1;
+            AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), _g1259._g1291(), isStatic, isPrivate, isProtected, true);
+        }
+    }
+
+    internal static void _g2346(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, _g2301>> classDelegateTypes, Dictionary<_g1777, _g2301> globalDelegateTypes)
+    {
+        var keywordIndex = _g1397._g1451(header, _g2121._g2134, 0, false, true);
+        string returnType = _g1397._g1483(header.Substring(keywordIndex + _g2121._g2134.Length));
+        int parameterCount;
+        int requiredCount;
+        var parameters = new List<_g2261>();
+        // No type-parameter text is passed here, so no delegate parameter is matched as a type
+        // parameter.
+        ParseParameters(header, "", false, out parameterCount, out requiredCount, out parameters);
+        var typeParameters = _g367._g392(header);
+        int typeParameterCount;
+        if (typeParameters.Length > 0)
+        {
+            typeParameterCount = _g1664._g1719(typeParameters);
+        }
+        else
+        {
+            typeParameterCount = 0;
+        }
+        var delegateType = new _g2301(returnType, parameterCount, requiredCount, parameters);
+        // A delegate type counts as class-level when its modifier is _g2121._g2171, or when it is
+        // inside a scope and the _g367._g393 test fails. Otherwise it is global.
+        if (_g367._g381(header) == _g2121._g2171 || (scopeStack.Count > 0 && !(_g367._g393(header))))
+        {
+            var classKey = _g1259._g1298;
+            if (!(classDelegateTypes.ContainsKey(classKey)))
+            {
+                classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<_g1777, _g2301>());
+            }
+            // The key pairs the name with the type-parameter count, so Handler and Handler<T> are
+            // kept apart. For an exact duplicate, the first declaration wins.
+            var key = new _g1777(delegateName, typeParameterCount);
+            if (!(classDelegateTypes[classKey].ContainsKey(key))) //make sure exact duplicate declarations aren't added
+            {
+                classDelegateTypes[classKey].Add(key, delegateType);
+            }
+        }
+        else
+        {
+            var classKey = _g1259._g1298;
+            _g1777 key;
+            // Global keys are prefixed with the class key when there is one. For example, the
+            // class key "Outer" and the name "Handler" give "Outer.Handler".
+            if (classKey.Length > 0)
+            {
+                key = new _g1777(classKey + "." + delegateName, typeParameterCount);
+            }
+            else
+            {
+                key = new _g1777(delegateName, typeParameterCount);
+            }
+            if (!(globalDelegateTypes.ContainsKey(key))) //make sure exact duplicate declarations aren't added
+            {
+                globalDelegateTypes.Add(key, delegateType);
+            }
+        }
+        if (!(delegateNames.ContainsKey(delegateName)))
+        {
+            delegateNames.Add(delegateName, null); //value not needed
+        }
+        _g536._g540(_g1259._g1296, delegateName);
+        _g178._g212(_g1259._g1296, _g1259._g1292, delegateName, firstDetail, secondDetail, false);
+    }
+
+    internal static void _g2347(ref string header, string interfaceKey, List<string> typeParameterNames)
+    {
+        // Members are only recorded for interfaces already registered by _g2349. Others are
+        // ignored.
+        if (interfaces.ContainsKey(interfaceKey))
+        {
+            int parameterCount;
+            string signature = "";
+            var openParen = _g1382._g1392(header, '(');
+            if (openParen > -1)
+            {
+                var parameterList = _g1397._g1488(header, openParen, _g1381.Round).Trim();
+                if (parameterList.Length > 0)
+                {
+                    var parameterTexts = _g1397._g1446(parameterList, ',');
+                    parameterCount = parameterTexts.Length;
+                    for (var k = 0;
+                    k < parameterCount;
+                    k++)
+                    {
+                        string parameterModifier, parameterGenericPart, parameterType, parameterSuffix, parameterName;
+                        bool isOptional;
+                        string defaultValue;
+                        bool isParamsArray;
+                        _g367._g415(parameterTexts[k], out parameterModifier, out parameterGenericPart, out parameterType, out parameterSuffix, out parameterName, out isOptional, out defaultValue, out isParamsArray);
+                        if (typeParameterNames != null)
+                        {
+                            // A bare type-parameter name, with no generic part or suffix, becomes
+                            // "T". Signatures then compare equal whatever the parameter was named.
+                            // The parts are joined with no separator. Each one is the mapped type,
+                            // then a backtick if the type is generic, then the suffix.
+                            if (typeParameterNames.Contains(parameterType) && parameterGenericPart.Length == 0 && parameterSuffix.Length == 0)
+                            {
+                                parameterType = "T";
+                            }
+                        }
+                        string parameterSignature = _g1726._g1759(parameterType);
+                        if (parameterGenericPart.Length > 0)
+                        {
+                            parameterSignature += "`";
+                        }
+                        parameterSignature += parameterSuffix;
+                        signature += parameterSignature;
+                    }
+                }
+                else
+                {
+                    parameterCount = 0;
+                }
+            }
+            else
+            {
+                parameterCount = 0;
+            }
+
+            string methodName = _g367._g409(header, _g1664._g1715);
+            var returnTypeText = _g367._g406(header);
+            string returnSignature;
+            // When there is no return type text, the mapped _g2121._g2194 keyword is used.
+            if (returnTypeText.Length == 0)
+            {
+                returnSignature = _g1397._g1425(_g2121._g2194);
+            }
+            else
+            {
+                string returnBaseType, returnGenericPart, returnSuffix;
+                _g1664._g1672(returnTypeText, out returnBaseType, out returnGenericPart, out returnSuffix);
+                returnSignature = _g1726._g1759(returnBaseType);
+                if (returnGenericPart.Length > 0)
+                {
+                    returnSignature += "`";
+                }
+                else
+                {
+                    // A non-generic return type becomes "T" when its mapped form is one of the
+                    // type-parameter names. Parameters test the raw type name instead.
+                    if (typeParameterNames != null && typeParameterNames.Contains(returnSignature))
+                    {
+                        returnSignature = "T";
+                    }
+                }
+                returnSignature += returnSuffix;
+            }
+            interfaces[interfaceKey]._g1992(methodName, parameterCount, signature, returnSignature);
+        }
+    }
+
+    internal static void _g2348(string header, string interfaceKey)
+    {
+        if (interfaces.ContainsKey(interfaceKey))
+        {
+            string memberName = _g367._g384(header);
+            interfaces[interfaceKey]._g1991(memberName);
+        }
+    }
+
+    internal static void _g2349(string header, string interfaceName, string qualifiedName, bool isGeneric, Stack<_g462> scopeStack, string firstDetail, string secondDetail, ref string interfaceKey, Dictionary<string, _g2294> userTypes, Dictionary<string, List<string>> typesByName)
+    {
+        if (!(_g367._g381(header) == _g2121._g2171))
+        {
+            if (scopeStack.Count <= 0 || _g367._g393(header))
+            {
+                // Generic interfaces get a trailing backtick in their key, so IFoo and IFoo<T> are
+                // stored apart. For a repeated key, the first declaration wins. interfaceKey is
+                // left unchanged when nothing is registered.
+                interfaceKey = qualifiedName + (isGeneric ? "`" : "");
+                if (!(interfaces.ContainsKey(interfaceKey)))
+                {
+                    var baseTypes = new System.Collections.Generic.List<_g1981>();
+                    var baseListIndex = _g367._g383(header);
+                    if (baseListIndex > -1)
+                    {
+                        string ownTypeArguments;
+                        if (isGeneric)
+                        {
+                            var angleIndex = _g1382._g1392(header, '<');
+                            ownTypeArguments = _g1397._g1488(header, angleIndex, _g1381.Angle).Trim();
+                        }
+                        else
+                        {
+                            ownTypeArguments = "";
+                        }
+                        var baseList = header.Substring(baseListIndex + 1).TrimStart(new char[] { });
+                        var baseTexts = _g1397._g1446(baseList, ',');
+                        for (var k = 0;
+                        k < baseTexts.Length;
+                        k++)
+                        {
+                            var baseText = baseTexts[k].Trim();
+                            var baseTypeArguments = "";
+                            var isGenericBase = false;
+                            var baseName = baseText;
+                            if (_g1382._g1384(baseText, '>'))
+                            {
+                                var openAngle = _g1397._g1458(baseText, baseText.Length - 1, _g1381.Angle);
+                                if (openAngle > -1)
+                                {
+                                    baseName = baseText.Substring(0, openAngle).TrimEnd(new char[] { });
+                                    isGenericBase = true;
+                                    var typeArguments = _g1397._g1488(baseText, openAngle, _g1381.Angle).Trim();
+                                    // A generic interface passing its own type arguments unchanged
+                                    // to a base keeps no arguments for that base. For example,
+                                    // "interface IFoo<T> : IBar<T>, IBaz<int>" gives IBar` with ""
+                                    // and IBaz` with "int". The comparison is on the trimmed text.
+                                    if (isGeneric)
+                                    {
+                                        if (typeArguments != ownTypeArguments)
+                                        {
+                                            baseTypeArguments = typeArguments;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        baseTypeArguments = typeArguments;
+                                    }
+                                }
+                            }
+                            baseTypes.Add(new _g1981(baseName + (isGenericBase ? "`" : ""), baseTypeArguments));
+                        }
+                    }
+                    var interfaceInfo = new _g1985(interfaceName, baseTypes);
+                    interfaces.Add(interfaceKey, interfaceInfo);
+                }
+            }
+        }
+        _g178._g212(_g1259._g1296, _g1259._g1292, interfaceName, firstDetail, secondDetail, false);
+        // The first type registered under a qualified name wins. typesByName gathers every
+        // qualified name that shares a short name.
+        if (!(userTypes.ContainsKey(qualifiedName)))
+        {
+            userTypes.Add(qualifiedName, new _g2294(interfaceName, _g1572.InterfaceType, _g367._g416(header)));
+            if (!(typesByName.ContainsKey(interfaceName)))
+            {
+                typesByName.Add(interfaceName, new System.Collections.Generic.List<string>());
+            }
+            typesByName[interfaceName].Add(qualifiedName);
+        }
+        _g536._g540(_g1259._g1296, interfaceName);
+    }
+
+    internal static void _g2350(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        if (classMethods.Count == 0)
+        {
+            return;
+        }
+        var classKey = _g1259._g1298;
+        List<_g2271> methods;
+        if (classMethods.ContainsKey(classKey))
+        {
+            methods = classMethods[classKey];
+        }
+        else
+        {
+            return;
+        }
+        for (var k = 0;
+        k < methods.Count;
+        k++)
+        {
+            // The cheap text search filters out members before the full call scan.
+            if (_g1397._g1448(code, methods[k]._g760, 0, false, true) != -1)
+            {
+                ReplaceMethodCalls(ref code, methods[k], methods[k]._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+            }
+        }
+    }
+
+    internal static void _g2351(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        if (classMethods.Count == 0)
+        {
+            return;
+        }
+        var classKey = _g1259._g1298;
+        // Only nested classes qualify. The last segment is dropped to reach the immediately
+        // enclosing class, so "A.B.C" gives "A.B".
+        if (classKey.Contains(".") && _g1259._g1292.Contains("."))
+        {
+            var lastDot = _g1382._g1395(classKey, '.');
+            classKey = classKey.Substring(0, lastDot);
+            List<_g2271> methods;
+            if (classMethods.ContainsKey(classKey))
+            {
+                methods = classMethods[classKey];
+            }
+            else
+            {
+                return;
+            }
+            for (var k = 0;
+            k < methods.Count;
+            k++)
+            {
+                // This pass and _g2352 split the enclosing class's members on _g1872, and both
+                // leave out _g992 members. This one uses Global scope.
+                if (methods[k]._g2254 || methods[k]._g2255)
+                {
+                    if (!(methods[k]._g1872) && !(methods[k]._g992))
+                    {
+                        if (_g1397._g1448(code, methods[k]._g760, 0, false, true) != -1)
+                        {
+                            ReplaceMethodCalls(ref code, methods[k], methods[k]._g760, _g1775.Global, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    internal static void _g2352(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        if (classMethods.Count == 0)
+        {
+            return;
+        }
+        if (_g1259._g1292.Contains("."))
+        {
+            var classKey = _g1259._g1298;
+            var lastDot = _g1382._g1395(classKey, '.');
+            var outerClassKey = classKey.Substring(0, lastDot);
+            if (classMethods.ContainsKey(outerClassKey))
+            {
+                List<_g2271> outerMethods = classMethods[outerClassKey];
+                for (var k = 0;
+                k < outerMethods.Count;
+                k++)
+                {
+                    if (outerMethods[k]._g1872 && !(outerMethods[k]._g992))
+                    {
+                        if (_g1397._g1448(code, outerMethods[k]._g760, 0, false, true) != -1)
+                        {
+                            ReplaceMethodCalls(ref code, outerMethods[k], outerMethods[k]._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    internal static void _g2353(ref string code, string baseClassName, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        // Return before scanning any text when nothing public has been recorded by name.
+        if (methodLookup._g1523 == 0) //if there are no matches no need to go through code at all
+        {
+            return;
+        }
+        _g1775 scope = _g1775.Global;
+        // The constructor-chaining form (the _g2121._g2184 keyword followed by "(") is only
+        // handled when the class name itself does not appear in the code. Candidates must be
+        // registered under the class name and have _g2058 equal to it. Since only public members
+        // reach the lookup, a chained call to a private or protected constructor is not rewritten
+        // here.
+        if (className.Length > 0 && _g1397._g1451(code, _g2121._g2184 + "(", 0, false, true) > -1 && _g1397._g1448(code, className, 0, false, true) == -1)
+        {
+            var candidates = methodLookup._g1526(className);
+            if (candidates != null)
+            {
+                foreach (_g2271 candidate in candidates)
+                {
+                    if (candidate._g2058 == className)
+                    {
+                        ReplaceMethodCalls(ref code, candidate, _g2121._g2184, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                    }
+                }
+            }
+        }
+        // This is the same rule for the base class, using the _g2121._g2126 keyword and the base
+        // class name.
+        if (baseClassName.Length > 0 && _g1397._g1451(code, _g2121._g2126 + "(", 0, false, true) > -1 && _g1397._g1448(code, baseClassName, 0, false, true) == -1)
+        {
+            var candidates = methodLookup._g1526(baseClassName);
+            if (candidates != null)
+            {
+                foreach (_g2271 candidate in candidates)
+                {
+                    if (candidate._g2058 == baseClassName)
+                    {
+                        ReplaceMethodCalls(ref code, candidate, _g2121._g2126, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                    }
+                }
+            }
+        }
+        Dictionary<string, string> seenMemberNames = null;
+        int memberAccessIndex = -1;
+        // Each distinct name after _g2121._g2162 is processed once. ReplaceMethodCalls already
+        // rewrites every occurrence, so later repeats are skipped. Only _g992 candidates whose
+        // _g1793 matches the name are used.
+        while ((memberAccessIndex = _g1397._g1451(code, _g2121._g2162, memberAccessIndex + 1, false, true)) > -1)
+        {
+            var memberStart = memberAccessIndex + _g2121._g2162.Length;
+            string memberName = _g1397._g1483(code.Substring(memberStart));
+            if (memberName.Length > 0)
+            {
+                if (seenMemberNames == null)
+                {
+                    seenMemberNames = new Dictionary<string, string>();
+                    seenMemberNames.Add(memberName, null); //value not needed
+                }
+                else
+                {
+                    if (seenMemberNames.ContainsKey(memberName))
+                    {
+                        continue;
+                    }
+                    seenMemberNames.Add(memberName, null);
+                }
+                string lookupName = _g1664._g1690(memberName);
+                List<_g2271> candidates = methodLookup._g1526(lookupName);
+                if (candidates != null)
+                {
+                    foreach (_g2271 candidate in candidates)
+                    {
+                        if (candidate._g992)
+                        {
+                            if (_g1341._g1345(memberName, candidate._g1793))
+                            {
+                                ReplaceMethodCalls(ref code, candidate, candidate._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        Dictionary<string, string> seenIdentifiers = null;
+        //static and instance for ids of form: ClassName1.ClassName2...Method
+        var dotIndex = -1;
+        // The code may be rewritten inside this loop, so dotIndex refers to the text as already
+        // changed. Each distinct identifier after a dot is looked up once. Non-_g992 candidates
+        // are rewritten with Global scope.
+        while ((dotIndex = _g1397._g1448(code, '.', dotIndex + 1)) > -1)
+        {
+            if (dotIndex == code.Length - 1)
+            { //don't read beyond end of file if it's the last char
+                return;
+            }
+            var identifierStart = dotIndex + 1;
+            string identifier = _g1397._g1482(code.Substring(identifierStart));
+            if (identifier.Length == 0)
+            {
+                continue;
+            }
+            if (seenIdentifiers == null)
+            {
+                seenIdentifiers = new Dictionary<string, string>();
+                seenIdentifiers.Add(identifier, null); //value not needed
+            }
+            else
+            {
+                if (seenIdentifiers.ContainsKey(identifier))
+                {
+                    continue;
+                }
+                seenIdentifiers.Add(identifier, null);
+            }
+            List<_g2271> candidates = methodLookup._g1526(identifier);
+            if (candidates != null)
+            {
+                foreach (_g2271 candidate in candidates)
+                {
+                    if (!(candidate._g992))
+                    {
+                        ReplaceMethodCalls(ref code, candidate, candidate._g760, scope, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                    }
+                }
+            }
+            // Jump to the identifier's last character so the next search starts just past it. For
+            // example, in "a.Foo()" the dot is at 1 and the identifier "Foo" has 3 characters, so
+            // dotIndex becomes 3 and searching resumes at 4. This step is skipped for identifiers
+            // already seen.
+            dotIndex += identifier.Length - 1;
+        }
+    }
+
+    internal static void _g839(ref string code, string className, bool isDeclaration)
+    {
+        _g791._g839(ref code, className, isDeclaration, extensionMethodLookup);
+    }
+
+    /// <summary>
+    /// Rewrites every match of callName in code for one method. The _g2291 rewrite runs first, then
+    /// constructor handling, then argument conversion for the same occurrence.
+    /// </summary>
+    private static void ReplaceMethodCalls(ref string code, _g2271 method, string callName, _g1775 scope, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        var position = -1;
+        string qualifier;
+        int start;
+        int end;
+        string callContext;
+        while ((position = _g1000._g1001(code, callName, scope, position, method._g1872, method._g1793, method._g1874, method._g2256, method._g993, out qualifier, out callContext, className, out start, out end, method._g2290, false, strictMatch, _g999.UserCode)) > -1)
+        {
+            if (method._g2291 != null)
+            {
+                var previousStart = start;
+                method._g2291._g2241(ref code, qualifier, ref start, ref end, callContext, lines, ref lineIndex, output);
+                // The rewrite may insert or remove text in front of the match. Shifting position
+                // by the same amount keeps the next search aligned. For example, if start moves
+                // from 10 to 14, position also grows by 4.
+                position += start - previousStart;
+            }
+            if (method._g993 && _g307._g317 && !(_g256._g294))
+            {
+                // Inside a constructor, an unqualified call whose name is the current method's
+                // name is left as it is. The continue also skips the argument rewriting below for
+                // that occurrence.
+                if (inConstructor && qualifier.Length == 0 && callName == currentMethodName)
+                {
+                    continue;
+                }
+                _g1123._g1133(ref code, callName, ref position, ref start, qualifier, lines, ref lineIndex, output, _g367._g395(code));
+                _g1135._g1144(ref code, callName, position, true, method._g2285, ref end);
+            }
+            if (method._g1877 != null)
+            {
+                var openParen = _g1664._g1671(code, position, callName, out callContext);
+                if (openParen == -1)
+                { //invalid call
+                    return; //no more calls possible, else infinite loop
+                }
+                var argumentList = _g1397._g1488(code, openParen, _g1381.Round).Trim();
+                if (argumentList.Length > 0)
+                {
+                    var arguments = _g1397._g1446(argumentList, ',');
+                    // Arguments are only rewritten when their count fits the method, from the
+                    // required count up to the total. For a method with 3 parameters of which 1 is
+                    // required, calls with 1 to 3 arguments qualify. Calls with any other count
+                    // are left untouched.
+                    if (arguments.Length >= method._g2288 && arguments.Length <= method._g995)
+                    {
+                        var newArguments = "";
+                        var argumentsChanged = false;
+                        for (var k = 0;
+                        k < arguments.Length;
+                        k++)
+                        {
+                            if (k > 0)
+                            {
+                                newArguments += ", ";
+                            }
+                            arguments[k] = arguments[k].Trim();
+                            var parameterType = method._g1877[k]._g784;
+                            var parameterSuffix = method._g1877[k]._g785;
+                            var parameterGenericPart = method._g1877[k]._g1784;
+
+                            _g1800._g1853(false, callContext, arguments[k], method._g1877[k]._g1884, qualifier, method._g1877[k]._g766, ref parameterType, ref parameterSuffix, ref parameterGenericPart);
+
+                            // An argument for a _g2216 parameter is never copied into the new
+                            // list. The only exception is that, with _g307._g317 on, an argument
+                            // equal to _g2121._g2164 becomes an empty string literal.
+                            if (method._g1877[k]._g2216)
+                            {
+                                if (_g307._g317 && arguments[k] == _g2121._g2164)
+                                {
+                                    newArguments += "\"\"";
+                                    argumentsChanged = true;
+                                }
+                                continue;
+                            }
+                            if (method._g1877[k]._g2211)
+                            {
+                                string replacement = _g178._g238(arguments[k], method._g1877[k]._g2263, method._g1877[k]._g785);
+                                if (replacement != arguments[k])
+                                {
+                                    argumentsChanged = true;
+                                    // Only a replacement that differs from the argument marks the
+                                    // list as changed. An unchanged argument falls through and is
+                                    // copied as it is.
+                                    newArguments += replacement; //may be empty
+                                    continue;
+                                }
+                            }
+                            newArguments += arguments[k];
+                        }
+                        // The code between the parentheses is only spliced when something differs.
+                        // The closing parenthesis is matched from openParen, so a nested call
+                        // inside the arguments does not end the range early.
+                        if (argumentsChanged)
+                        {
+                            var closeParen = _g1397._g1457(code, openParen, _g1381.Round);
+                            if (closeParen > -1)
+                            {
+                                _g1397._g1437(ref code, openParen + 1, closeParen - openParen - 1, newArguments);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    internal static void _g2355(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        if (classDelegates.Count == 0)
+        {
+            return;
+        }
+        var classKey = _g1259._g1298;
+        List<_g2242> declarations;
+        if (classDelegates.ContainsKey(classKey))
+        {
+            declarations = classDelegates[classKey];
+        }
+        else
+        {
+            return;
+        }
+        for (var k = 0;
+        k < declarations.Count;
+        k++)
+        {
+            if (_g1397._g1448(code, declarations[k]._g760, 0, false, true) != -1)
+            {
+                ReplaceDelegateCalls(ref code, declarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+            }
+        }
+    }
+
+    internal static void _g2356(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        if (classDelegates.Count == 0)
+        {
+            return;
+        }
+        var classKey = _g1259._g1298;
+        if (classKey.Contains(".") && _g1259._g1292.Contains("."))
+        {
+            var lastDot = _g1382._g1395(classKey, '.');
+            classKey = classKey.Substring(0, lastDot);
+            List<_g2242> declarations;
+            if (classDelegates.ContainsKey(classKey))
+            {
+                declarations = classDelegates[classKey];
+            }
+            else
+            {
+                return;
+            }
+            for (var k = 0;
+            k < declarations.Count;
+            k++)
+            {
+                // Same split as for methods: here the enclosing class's _g1872-clear declarations
+                // are rewritten with Global scope. _g2357 handles the rest at class level.
+                if (declarations[k]._g2254 || declarations[k]._g2255)
+                {
+                    if (!(declarations[k]._g1872))
+                    {
+                        if (_g1397._g1448(code, declarations[k]._g760, 0, false, true) != -1)
+                        {
+                            ReplaceDelegateCalls(ref code, declarations[k], _g1775.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    internal static void _g2357(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        if (_g1259._g1292.Contains("."))
+        {
+            var classKey = _g1259._g1298;
+            var lastDot = _g1382._g1395(classKey, '.');
+            var outerClassKey = classKey.Substring(0, lastDot);
+            if (classDelegates.ContainsKey(outerClassKey))
+            {
+                List<_g2242> outerDeclarations = classDelegates[outerClassKey];
+                for (var k = 0;
+                k < outerDeclarations.Count;
+                k++)
+                {
+                    if (outerDeclarations[k]._g1872)
+                    {
+                        if (_g1397._g1448(code, outerDeclarations[k]._g760, 0, false, true) != -1)
+                        {
+                            ReplaceDelegateCalls(ref code, outerDeclarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    internal static void _g2358(ref string code, string localDeclarations, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        for (var k = 0;
+        k < localDelegates.Count;
+        k++)
+        {
+            string name = localDelegates[k]._g760;
+            // A local delegate is only rewritten when its name appears both in the code and in the
+            // given local declarations text.
+            if (_g1397._g1451(code, name, 0, false, true) != -1 && _g1382._g1387(localDeclarations, name) != -1)
+            {
+                ReplaceDelegateCalls(ref code, localDelegates[k], _g1775.Local, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+            }
+        }
+    }
+
+    internal static void _g2359(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        if (delegateLookup._g1523 == 0) //if there are no matches no need to go through code at all
+        {
+            return;
+        }
+        //static and instance for ids of form: ClassName1.ClassName2...Method
+        Dictionary<string, string> seenIdentifiers = null;
+        var dotIndex = -1;
+        // This works like the identifier scan in _g2353, but every candidate from the public
+        // delegate lookup is rewritten with Global scope, without any _g992 filter.
+        while ((dotIndex = _g1397._g1448(code, '.', dotIndex + 1)) > -1)
+        {
+            if (dotIndex == code.Length - 1)
+            { //don't read beyond array end if it's the last char
+                return;
+            }
+            var identifierStart = dotIndex + 1;
+            string identifier = _g1397._g1482(code.Substring(identifierStart));
+            if (identifier.Length == 0)
+            {
+                continue;
+            }
+            if (seenIdentifiers == null)
+            {
+                seenIdentifiers = new Dictionary<string, string>();
+                seenIdentifiers.Add(identifier, null); //value not needed
+            }
+            else
+            {
+                if (seenIdentifiers.ContainsKey(identifier))
+                {
+                    continue;
+                }
+                seenIdentifiers.Add(identifier, null);
+            }
+            List<_g2242> candidates = delegateLookup._g1526(identifier);
+            if (candidates != null)
+            {
+                foreach (_g2242 declaration in candidates)
+                {
+                    ReplaceDelegateCalls(ref code, declaration, _g1775.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                }
+            }
+            dotIndex += identifier.Length - 1;
+        }
+    }
+
+    /// <summary>
+    /// Rewrites every use of one delegate declaration, then the calls made through it.
+    /// </summary>
+    private static void ReplaceDelegateCalls(ref string code, _g2242 declaration, _g1775 scope, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    {
+        var position = -1;
+        string qualifier;
+        int start;
+        int end;
+        while ((position = _g1000._g1002(code, declaration._g760, scope, position, declaration._g1872, declaration._g1793, declaration._g1874, declaration._g2256, out qualifier, className, out start, out end, false, strictMatch, _g999.UserCode)) > -1)
+        {
+            var previousStart = start;
+            declaration._g2258._g2241(ref code, qualifier, ref start, ref end, "", lines, ref lineIndex, output);
+            // Same shift as in ReplaceMethodCalls: position follows any text inserted or removed
+            // before the match, so the _g1385 test below reads from the rewritten position.
+            position += start - previousStart;
+            if (declaration._g2251)
+            {
+                // For _g2251 declarations, the name at the match is swapped for the _g150._g157
+                // form of itself. The length used is that of the name, so only the name is
+                // replaced.
+                if (_g1382._g1385(code.Substring(position), declaration._g760))
+                {
+                    _g1397._g1437(ref code, position, declaration._g760.Length, _g150._g157(declaration._g760));
+                }
+            }
+        }
+        if (declaration._g2257 != null)
+        {
+            int invokeLineIndex = -1;
+            ReplaceMethodCalls(ref code, declaration._g2257, declaration._g760 + ".Invoke", scope, className, strictMatch, currentMethodName, false, null, ref invokeLineIndex, null);
+            ReplaceMethodCalls(ref code, declaration._g2257, declaration._g760, scope, className, strictMatch, currentMethodName, false, null, ref invokeLineIndex, null);
+        }
+    }
+
+    internal static string _g2360(string text)
+    {
+        return _g1573._g1645(text, classMethods, methodLookup);
+    }
+
+    internal static string _g1633(string text)
+    {
+        return _g1573._g1633(text, classMethods, methodLookup);
+    }
+
+    internal static bool _g1638(string text, out string typeName, out string typeSuffix, out string genericPart)
+    {
+        return _g1573._g1638(text, out typeName, out typeSuffix, out genericPart, classMethods, methodLookup);
+    }
+
+    internal static bool _g1641(string text, out string typeName, out string typeSuffix, out string genericPart)
+    {
+        return _g1573._g1641(text, out typeName, out typeSuffix, out genericPart, localDelegates, classDelegates, delegateLookup);
+    }
+
+    internal static string _g1634(string text, int typeIndex)
+    {
+        return _g1573._g1634(text, localDelegates, classDelegates, delegateLookup, classMethods, methodLookup, typeIndex);
+    }
+
+    internal static string _g1636(string text, int typeIndex)
+    {
+        return _g1573._g1636(text, localDelegates, classDelegates, delegateLookup, classMethods, methodLookup, typeIndex);
+    }
+
+    internal static string _g2366(string text)
+    {
+        return _g1573._g1646(text, localDelegates, classDelegates, delegateLookup);
+    }
+
+    internal static _g2242 _g1606(string name)
+    {
+        return _g1573._g1606(name, classDelegates);
+    }
+
+    internal static bool _g1620(string text)
+    {
+        return _g1573._g1620(text, localDelegates, classDelegates, delegateLookup);
+    }
+
+    internal static bool _g439(string code)
+    {
+        return _g423._g439(code, localDelegates);
+    }
+
+    internal static void _g440(string code, List<_g2242> declarations)
+    {
+        _g423._g440(code, localDelegates, declarations);
+    }
+
+    internal static void _g2371(_g1868 member, string className, bool keepOriginalType)
+    {
+        // Both an empty return type and "System.Void" count as no return type.
+        var hasReturnType = member._g1878.Length > 0 && member._g1878 != "System.Void";
+        string baseType, genericPart, typeSuffix;
+        if (hasReturnType)
+        {
+            // A member typed by a type parameter uses its specialized type when one is known. In
+            // that case the original type is never kept. Without a specialized type, the raw name
+            // is used with no generic part or suffix.
+            if (member._g766 > -1)
+            {
+                var specializedType = _g1259._g1270(member._g766);
+                if (specializedType.Length > 0)
+                {
+                    string typeText = specializedType;
+                    _g1664._g1672(typeText, out baseType, out genericPart, out typeSuffix);
+                    keepOriginalType = false; //print the new specialized type
+                }
+                else
+                {
+                    baseType = member._g1878;
+                    genericPart = "";
+                    typeSuffix = "";
+                }
+            }
+            else
+            {
+                baseType = member._g1878;
+                genericPart = member._g1879;
+                typeSuffix = member._g1880;
+            }
+        }
+        else
+        {
+            baseType = "";
+            genericPart = "";
+            typeSuffix = "";
+        }
+
+        // The one _g1871 flag supplies both the private and the protected argument.
+        _g2271 method = new _g2271(member._g760, className, member._g1871, member._g1871, baseType, genericPart, typeSuffix, hasReturnType, false, false, member._g1872, false, false, member._g1876, member._g1876, member._g1877, keepOriginalType, baseType, -1);
+        var classKey = _g1259._g1298;
+        if (!(classMethods.ContainsKey(classKey)))
+        {
+            classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
+        }
+        classMethods[classKey].Add(method);
+        // Members with _g2255 set, or whose _g1873 passes _g791._g833, stay out of the lookup by
+        // name.
+        if (!(method._g2255 || _g791._g833(member._g1873)))
+        {
+            methodLookup._g1518(method, member._g760);
+        }
+    }
+
+    internal static void _g2372(_g1868 member, string className, bool keepOriginalType)
+    {
+        string baseType, genericPart, typeSuffix;
+        if (member._g766 > -1)
+        {
+            var specializedType = _g1259._g1270(member._g766);
+            if (specializedType.Length > 0)
+            {
+                string typeText = specializedType;
+                _g1664._g1672(typeText, out baseType, out genericPart, out typeSuffix);
+                keepOriginalType = false; //print the new specialized type
+            }
+            else
+            {
+                baseType = member._g1878;
+                genericPart = "";
+                typeSuffix = "";
+            }
+        }
+        else
+        {
+            baseType = member._g1878;
+            genericPart = member._g1879;
+            typeSuffix = member._g1880;
+        }
+
+        // Properties are recorded with no parameters: the counts are 0 and the list is null.
+        _g2271 property = new _g2271(member._g760, className, member._g1871, member._g1871, baseType, genericPart, typeSuffix, false, true, member._g1875, member._g1872, false, false, 0, 0, null, keepOriginalType, baseType, -1);
+        var classKey = _g1259._g1298;
+        if (!(classMethods.ContainsKey(classKey)))
+        {
+            classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
+        }
+        classMethods[classKey].Add(property);
+        if (!(property._g2255 || _g791._g833(member._g1873)))
+        {
+            methodLookup._g1518(property, member._g760);
+        }
+    }
+
+    internal static void _g2373(_g1868 member, string className, bool keepOriginalType)
+    {
+        string baseType, genericPart, typeSuffix;
+        if (member._g766 > -1)
+        {
+            var specializedType = _g1259._g1270(member._g766);
+            if (specializedType.Length > 0)
+            {
+                string typeText = specializedType;
+                _g1664._g1672(typeText, out baseType, out genericPart, out typeSuffix);
+                keepOriginalType = false; //print the new specialized type
+            }
+            else
+            {
+                baseType = member._g1878;
+                genericPart = "";
+                typeSuffix = "";
+            }
+        }
+        else
+        {
+            baseType = member._g1878;
+            genericPart = member._g1879;
+            typeSuffix = member._g1880;
+        }
+        string convertedType = _g1993._g2016(baseType);
+        // This is registered as a class-level delegate that is never private. _g1871 goes in as
+        // the protected flag, which keeps the entry out of the public delegate lookup.
+        _g2322(member._g760, true, false, className, convertedType, false, 0, false, member._g1872, false, genericPart, typeSuffix, false, false, false, false, member._g1871, keepOriginalType, baseType);
+    }
+
+    internal static void _g1206(ref string code)
+    {
+        string classKey = _g1259._g1298;
+        if (_g423._g426.ContainsKey(classKey))
+        {
+            // The entries for the current class are applied before the global ones.
+            _g1176._g1206(ref code, _g423._g426[classKey]);
+        }
+        _g1176._g1206(ref code, _g423._g425);
+    }
+
+    internal static bool _g454(string name, string otherName)
+    {
+        return _g423._g454(name, otherName);
+    }
+
+    internal static bool _g455(string name)
+    {
+        return _g423._g455(name);
+    }
+
+    internal static bool _g455(string name, out string qualifiedName, out _g1572 typeKind)
+    {
+        return _g423._g455(name, out qualifiedName, out typeKind);
+    }
+
+    internal static string _g457(string name)
+    {
+        return _g423._g457(name);
+    }
+
+    internal static bool _g2379
+    {
+        get
+        {
+            if (classesWithInstanceConstructor.ContainsKey(_g1259._g1298))
+            {
+                return true;
+            }
+            return false;
+        }
+        // The assigned value is ignored. Any assignment marks the current class as having an
+        // instance constructor.
+        set
+        {
+            var classKey = _g1259._g1298;
+            if (!(classesWithInstanceConstructor.ContainsKey(classKey)))
+            {
+                classesWithInstanceConstructor.Add(classKey, null);
+            }
+        }
+    }
+
+    internal static _g2294 _g453(string name, out string qualifiedName, string namespaceName, System.Collections.Generic.List<System.Collections.Generic.List<string>> usingGroups)
+    {
+        return _g423._g453(name, out qualifiedName, namespaceName, usingGroups);
+    }
+
+    /// <summary>
+    /// Local delegates for the method being processed. This list is cleared by _g2324, not by
+    /// _g427.
+    /// </summary>
+    private static System.Collections.Generic.List<_g2242> localDelegates = new System.Collections.Generic.List<_g2242>();
+    /// <summary>
+    /// Per-class lists are keyed by the current class key _g1259._g1298. Every declaration is kept
+    /// here, whatever its access.
+    /// </summary>
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2242>> classDelegates = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2242>>();
+    private static _g1521<_g2242> delegateLookup = new _g1521<_g2242>();
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>> classMethods = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>>();
+    private static _g1521<_g2271> methodLookup = new _g1521<_g2271>();
+    private static _g1521<_g2271> extensionMethodLookup = new _g1521<_g2271>();
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>> classMemberReplacements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>>();
+    private static System.Collections.Generic.List<_g2308> globalMemberReplacements = new System.Collections.Generic.List<_g2308>();
+    private static System.Collections.Generic.Dictionary<string, _g1985> interfaces = new System.Collections.Generic.Dictionary<string, _g1985>();
+    /// <summary>
+    /// Used as a set: the values are always null, only the keys matter.
+    /// </summary>
+    private static System.Collections.Generic.Dictionary<string, string> classesWithInstanceConstructor = new System.Collections.Generic.Dictionary<string, string>();
+
+}

@@ -1,0 +1,2318 @@
+using System.Collections.Generic;
+
+internal static class _g471
+{
+	#region Fields
+
+    internal const string _g472 = "AnonymousMethod";
+
+	#endregion
+
+	#region Methods
+
+    /// <summary>
+    /// Scans every line of a block and returns false as soon as one line has a construct this phase
+    /// rejects. Returns true when a line passes on its own or when all lines are checked.
+    /// </summary>
+    internal static bool _g473(string block, string directive)
+	{
+        List<string> listLines = new List<string>();
+        listLines.AddRange(ElvaLin_g1410._g1419(block));
+
+        for (int i = 0; i < listLines.Count; i++)
+        {
+            string line = listLines[i].TrimEnd('\r').Trim();
+            if (line.Length > 1)
+            {
+                if (line[0] == '#')
+                {
+                    // A preprocessor line that starts with the directive ends the scan as a
+                    // failure; any other '#' line is skipped.
+                    if (_g1401.ElvaLin_g1405(line, directive))
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+
+                // An attribute line anywhere in the block makes the whole block fail.
+                if (line[0] == '[')
+                {
+                    return false;
+                }
+
+                // Comment lines are skipped; every other line must pass the checks below.
+                if (!_g1401.ElvaLin_g1405(line, "//"))
+                {
+                    if (_g491(line))
+                    {
+                        return false;
+                    }
+
+                    // The first control statement ends the scan with success, so lines after it
+                    // are never checked.
+                    if (_g501(line))
+                    {
+                        return true;
+                    }
+
+                    string access;
+                    // Removes the access modifier from the line before it is classified.
+                    _g1613._g1638(ref line, out access);
+                    // The block lines and current index decide whether this line opens a block; an
+                    // empty class name turns off constructor matching in _g482.
+                    ElvaLin_g470 symbol = _g474(line, _g564._g572(line, listLines, i), "");
+                    if (symbol == ElvaLin_g470.FieldDeclaration)
+                    {
+                        // A field declaration that holds any of these keywords makes the block
+                        // fail.
+                        if (ElvaLin_g1410._g1453(line, _g2083._g2144, 0, false, true, false) > -1)
+                        {
+                            return false;
+                        }
+
+                        // The _g2138 keyword fails only when it does not follow _g2139 with one
+                        // space between them.
+                        if ((ElvaLin_g1410._g1453(line, _g2083._g2138, 0, false, true, false) > -1) && (ElvaLin_g1410._g1453(line, _g2083._g2139 + " " + _g2083._g2138, 0, false, true, false) == -1))
+                        {
+                            return false;
+                        }
+
+                        if (ElvaLin_g1410._g1453(line, "volatile", 0, false, true, false) > -1)
+                        {
+                            return false;
+                        }
+                    }
+                    else if (symbol == ElvaLin_g470.PreservedMultilineStringFieldInitializer)
+                    {
+                        return true;
+                    }
+                    else if (symbol != ElvaLin_g470.Other)
+                    {
+                        return false;
+                    }
+                }
+            }
+        }
+
+        // Reached when every line passed, and also for an empty block.
+        return true;
+	}
+
+    /// <summary>
+    /// Sorts one line into a symbol kind. When opensBlock is true only the header kinds are tested;
+    /// otherwise only the one-line member kinds are. The tests run in order and the first match
+    /// wins, so moving a test changes the result for lines that match more than one.
+    /// </summary>
+    internal static ElvaLin_g470 _g474(string line, bool opensBlock, string className)
+	{
+        // The line is normalised in place before any keyword search, and every later index depends
+        // on it.
+        _g918.ElvaLin_g930(ref line);
+
+        if (opensBlock)
+        {
+            //Class, Struct, Interface, Namespace
+            if (_g476(line))
+            {
+                return ElvaLin_g470.ClassHeader;
+            }
+
+            if (_g477(line))
+            {
+                return ElvaLin_g470.StructureHeader;
+            }
+            if (_g478(line))
+            {
+                return ElvaLin_g470.InterfaceHeader;
+            }
+            // Events are tested before enums and namespaces, so a line with the event keyword is
+            // an event header even when other keywords follow.
+            if ((ElvaLin_g480(line)))
+            {
+                return ElvaLin_g470.ExplicitEventHeader;
+            }
+            if (_g479(line))
+            {
+                return ElvaLin_g470.EnumHeader;
+            }
+            if (_g1401.ElvaLin_g1405(line.TrimStart(), _g2083._g2124 + " "))
+            {
+                return ElvaLin_g470.NamespaceStatement;
+            }
+            // Method headers are tested after every type keyword, because _g482 returns true for
+            // most lines that hold a space.
+            if (_g482(line, className))
+            {
+                return ElvaLin_g470.MethodHeader;
+            }
+            // look for expression-bodied property
+            if (_g1401._g1406(line, "=>"))
+            {
+                return ElvaLin_g470.FieldDeclaration;
+            }
+        }
+        else
+        {
+            // Events are tested first, so an event line with '=' or '(' never reaches the field
+            // checks below.
+            if ((ElvaLin_g480(line)))
+            {
+                return ElvaLin_g470.EventDeclaration;
+            }
+            else if (IsAbstractAccessor(line))
+            {
+                return ElvaLin_g470.AbstractMethodHeader;
+            }
+            else if (IsPartialMethodDefinition(line))
+            {
+                return ElvaLin_g470.PartialMethodDefinition;
+            }
+            else if (IsShortHandProperty(line))
+            {
+                return ElvaLin_g470.ShortHandProperty;
+            }
+            else if (IsExplicitInterfaceMember(line))
+            {
+                return ElvaLin_g470.APIDeclaration;
+            }
+            else if (_g481(line))
+            {
+                return ElvaLin_g470.DelegateDeclaration;
+            }
+            else if (_g1401.ElvaLin_g1405(line.TrimStart(), "using "))
+            {
+                return ElvaLin_g470.UsingStatement;
+            }
+            else
+            {
+                // '=' found at depth zero; when only a plain name stands before it (what _g972
+                // returns is the whole text), the line is an assignment, not a declaration.
+                int indexEquals = ElvaLin_g1410._g1452(line, '=', 0, false);
+                if (indexEquals > -1)
+                {
+                    string beforeEquals = line.Substring(0, indexEquals).Trim();
+                    if (_g966._g972(beforeEquals) == beforeEquals)
+                    {
+                        return ElvaLin_g470.Other;
+                    }
+                }
+
+                int indexLeftParen = ElvaLin_g1410._g1452(line, '(', 0, false);
+
+                // With no '(' the line is a field, a plain statement or part of a string literal
+                // that runs over several lines.
+                if (indexLeftParen < 0)
+                {
+                    // need to check for field initializer where curly is used - enum, array, structure, etc.
+
+                    if (_g1401._g1403(line.TrimStart(), '"'))
+                    {
+                        return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
+                    } //these quotes and plus signs come from within a multiline string
+                    else if (_g1401._g1403(line.TrimStart(), '+') && !_g1401.ElvaLin_g1405(line.TrimStart(), "++"))
+                    {
+                        return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
+                    }
+                    else if (_g1401._g1404(line.TrimEnd(), '"') || _g1401._g1404(line.TrimEnd(), '+'))
+                    {
+                        if (ElvaLin_g1410._g1452(line, '=', 0, false) == -1)
+                        {
+                            return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
+                        }
+                        else
+                        {
+                            return ElvaLin_g470.FieldDeclaration;
+                        }
+                    }
+                    // When what _g972 returns is the whole line without ';', the line is a bare
+                    // name, not a declaration.
+                    string type = _g966._g972(line.TrimEnd(';', ' '));
+                    if (type == line.Trim().TrimEnd(';', ' '))
+                    {
+                        return ElvaLin_g470.Other;
+                    }
+                    return ElvaLin_g470.FieldDeclaration;
+                }
+                // The '=' comes before the first '(', so the parenthesis is in the initializer and
+                // the line declares a field.
+                if ((indexEquals > -1) & (indexEquals < indexLeftParen))
+                {
+                    return ElvaLin_g470.FieldDeclaration;
+                }
+            }
+        }
+
+        return ElvaLin_g470.Other;
+	}
+
+    /// <summary>
+    /// True only for the four type header kinds; namespace and method headers count as false.
+    /// </summary>
+    internal static bool ElvaLin_g475(ElvaLin_g470 symbol)
+    {
+        switch (symbol)
+        {
+            case ElvaLin_g470.ClassHeader:
+            case ElvaLin_g470.StructureHeader:
+            case ElvaLin_g470.InterfaceHeader:
+            case ElvaLin_g470.EnumHeader:
+                return true;
+
+            default:
+                return false;
+        }
+    }
+
+    /// <summary>
+    /// Finds the class keyword as a whole word, but rejects it after ':', so a line like "where T :
+    /// class" is not a class header.
+    /// </summary>
+    internal static bool _g476(string line)
+	{
+        int indexEqualsClassKeyword = ElvaLin_g1410._g1453(line, _g2083._g2092, 0, false, true, false);
+        if (indexEqualsClassKeyword > -1)
+        {
+            if (indexEqualsClassKeyword == 0 || ElvaLin_g1410._g1468(line, indexEqualsClassKeyword - 1) != ':')
+            {
+                return true;
+            }
+        }
+        return false;
+	}
+
+    /// <summary>
+    /// Same check as for classes: "where T : struct" is not a struct header.
+    /// </summary>
+    internal static bool _g477(string line)
+	{
+        int indexEqualsStructKeyword = ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2145, 0, false, true, false);
+        if (indexEqualsStructKeyword > -1)
+        {
+            if (indexEqualsStructKeyword == 0 || ElvaLin_g1410._g1468(line, indexEqualsStructKeyword - 1) != ':')
+            {
+                return true;
+            }
+        }
+        return false;
+	}
+
+    /// <summary>
+    /// Unlike class and struct there is no ':' check, so any line with the interface keyword
+    /// matches.
+    /// </summary>
+    internal static bool _g478(string line)
+    {
+        int indexEqualsInterfaceKeyword = ElvaLin_g1410._g1453(line, _g2083._g2119, 0, false, true, false);
+        if (indexEqualsInterfaceKeyword > -1)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    internal static bool _g479(string line)
+	{
+        int indexEqualsEnumKeyword = ElvaLin_g1410._g1453(line, _g2083._g2102, 0, false, true, false);
+        if (indexEqualsEnumKeyword > -1)
+        {
+            return true;
+        }
+        return false;
+	}
+
+    /// <summary>
+    /// Any whole word match of the event keyword counts, wherever it is in the line.
+    /// </summary>
+    internal static bool ElvaLin_g480(string line)
+    {
+        int indexEqualsEventKeyword = ElvaLin_g1410._g1453(line, _g2083._g2103, 0, false, true, false);
+        if (indexEqualsEventKeyword > -1)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    internal static bool _g481(string line)
+	{
+        int indexEqualsDelegateKeyword = ElvaLin_g1410._g1453(line, _g2083._g2097, 0, false, true, false);
+        if (indexEqualsDelegateKeyword > -1)
+        {
+            return true;
+        }
+        return false;
+	}
+
+    /// <summary>
+    /// A line with the abstract keyword counts as an abstract accessor unless it also has the class
+    /// keyword outside a "where T : class" constraint.
+    /// </summary>
+    private static bool IsAbstractAccessor(string line)
+    {
+        // need to look for parameterless abstract properties and indexers - only acceptable way abstract accessors would be one line w/no blocks
+        int indexEqualsAbstractKeyword = ElvaLin_g1410._g1453(line, _g2083._g2084, 0, false, true, false);
+        if (indexEqualsAbstractKeyword > -1)
+        {
+            int indexClassKeyword = ElvaLin_g1410._g1453(line, _g2083._g2092, 0, false, true, false);
+            // When the class keyword is at index 0 the character read is at index -1; _g1468 must
+            // handle that.
+            if ((indexClassKeyword == -1) || (ElvaLin_g1410._g1468(line, indexClassKeyword - 1) == ':'))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// The single '&amp;' evaluates both sides; a partial class line is kept out by the class
+    /// keyword test.
+    /// </summary>
+    private static bool IsPartialMethodDefinition(string line)
+    {
+        // need to look for partial method definition "partial void DoSomething();"
+        if ((ElvaLin_g1410._g1453(line, _g2083._g2133, 0, false, true, false) > -1) & (ElvaLin_g1410._g1453(line, _g2083._g2092, 0, false, true, false) == -1))
+        {
+            return true;
+        }
+        return false;
+    }
+
+    private static bool IsExplicitInterfaceMember(string line)
+    {
+        int indexDot = ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2105, 0, false, true, false);
+        if (indexDot > -1)
+        {
+            int indexLeftParen = ElvaLin_g1410._g1452(line, '(', indexDot, false);
+            if (indexLeftParen > indexDot)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Tells whether a block opening line is a method header. A parenthesis with no space before it
+    /// means a constructor, destructor or plain call, so the class name decides.
+    /// </summary>
+    internal static bool _g482(string line, string className)
+	{
+        int indexLeftParen = ElvaLin_g1410._g1452(line, '(', 0, false);
+
+        if (indexLeftParen > -1)
+        {
+            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
+            // No matching ')' on the line means it is not a complete header.
+            if (indexRightParen == -1)
+            {
+                return false;
+            }
+            string beforeLeftParen = line.Substring(0, indexLeftParen).Trim();
+            // A single word before '(' such as "Foo(" or "~Foo(" can only be a constructor,
+            // destructor or call.
+            if (beforeLeftParen.IndexOf(' ') == -1)
+            {
+                // constructors and destructors
+                if (className.Length > 0)
+                {
+                    if (beforeLeftParen == className)
+                    {
+                        return true;
+                    }
+                    else if (beforeLeftParen == "~" + className || beforeLeftParen == "~ " + className)
+                    {
+                        return true;
+                    }
+                }
+                else
+                {
+                    // With no class name known, any '~' name counts as a destructor, and control
+                    // statements are rejected.
+                    if (_g1401._g1403(beforeLeftParen, '~'))
+                    {
+                        return true;
+                    }
+                    else if (_g501(line))
+                    {
+                        return false;
+                    }
+                }
+                // A single word call is still counted as a method when the class name does not
+                // match and nothing above rejected it.
+                return true;
+            }
+            else if (beforeLeftParen == _g2083._g2101)
+            {
+                return false;
+            }
+            else if (beforeLeftParen.IndexOf('=') > -1 && _g1401._g1408(beforeLeftParen, _g2083._g2129) == -1)
+            {
+                return false;
+            }
+            else
+            {
+                return true;
+            }
+        }
+        else if (line.Trim().IndexOf(' ') == -1)
+        {
+            return false;
+        }
+
+        return true;
+	}
+
+    /// <summary>
+    /// True when a closing ')' is followed later by another '(' with no _g2158 keyword between
+    /// them, as in a constructor that calls another; a ':' right after ')' gives false.
+    /// </summary>
+    internal static bool _g483(string line)
+    {
+        int indexLeftParen = line.IndexOf('(');
+        if (indexLeftParen > -1)
+        {
+            // Normal method call
+            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
+            // Needs at least one character after ')', else there is nothing to check.
+            if ((indexRightParen > -1) && (indexRightParen + 1 < line.Length))
+            {
+                if (ElvaLin_g1410._g1466(line, indexRightParen + 1) == ':')
+                {
+                    return false;
+                }
+                else
+                {
+                    int nextLeftParen = line.IndexOf('(', indexRightParen + 1);
+
+                    if (nextLeftParen > -1)
+                    {
+                        int indexWhereInbetween = ElvaLin_g1410._g1453(line, _g2083._g2158, indexRightParen + 1, false, true, false);
+                        // The '|' evaluates both sides; the keyword only blocks the match when it
+                        // comes before the next '('.
+                        if ((indexWhereInbetween == -1) | (indexWhereInbetween > nextLeftParen))
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Looks for the _g2139 keyword only before the first '(', so the same keyword inside the
+    /// parameter list does not count.
+    /// </summary>
+    internal static bool _g484(string line)
+    {
+        int indexLeftParen = line.IndexOf('(');
+        if (indexLeftParen > -1)
+        {
+            string beforeLeftParen = line.Substring(0, indexLeftParen);
+
+            if (ElvaLin_g1410._g1453(beforeLeftParen, _g2083._g2139, 0, false, true, false) > -1)
+            {
+                return true;
+            }
+        }
+        else
+        {
+            if (ElvaLin_g1410._g1453(line, _g2083._g2139, 0, false, true, false) > -1)
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Removes the _g2139 keyword (and _g2138 after it when present) from a local or return, and
+    /// records one RefReturnLocalOrMethodCall note each time.
+    /// </summary>
+    internal static void ElvaLin_g485(ref string line)
+    {
+        // The two keyword form is tested first; in the reverse order the single keyword test would
+        // match it and leave _g2138 on the line.
+        if (_g1401.ElvaLin_g1405(line.TrimStart(), _g2083._g2139 + " " + _g2083._g2138))
+        {
+            // Keeps the leading indentation and drops the keywords with their trailing space.
+            line = ElvaLin_g1410._g1417(line) + line.TrimStart().Substring((_g2083._g2139 + " " + _g2083._g2138 + " ").Length);
+            // Both spellings, with and without a space after '=', are rewritten to "= ".
+            ElvaLin_g1410._g1441(ref line, "= ref ", "= ", false, false, true);
+            ElvaLin_g1410._g1441(ref line, "=ref ", "= ", false, false, true);
+            _g1079.ElvaLin_g1095(_g1077.RefReturnLocalOrMethodCall);
+            return;
+		}
+        else if (_g1401.ElvaLin_g1405(line.TrimStart(), _g2083._g2139 + " "))
+        {
+            line = ElvaLin_g1410._g1417(line) + line.TrimStart().Substring((_g2083._g2139 + " ").Length);
+            ElvaLin_g1410._g1441(ref line, "= ref ", "= ", false, false, true);
+            ElvaLin_g1410._g1441(ref line, "=ref ", "= ", false, false, true);
+            _g1079.ElvaLin_g1095(_g1077.RefReturnLocalOrMethodCall);
+            return;
+        }
+        else
+        {
+            // The keyword right after "= " on the right side; only its first match is replaced.
+            int indexofequalsrefreturnlocal = ElvaLin_g1410._g1452(line, "= " + _g2083._g2139 + " ", 0, false, true, false);
+            if (indexofequalsrefreturnlocal > -1)
+            {
+                // remove the ref keyword from the return
+                ElvaLin_g1410.ElvaLin_g1440(ref line, indexofequalsrefreturnlocal, ("= " + _g2083._g2139 + " ").Length, "= ");
+                _g1079.ElvaLin_g1095(_g1077.RefReturnLocalOrMethodCall);
+			}
+		}
+	}
+
+    /// <summary>
+    /// A throw keyword with any text before it is a throw expression; a statement that starts with
+    /// throw is left alone.
+    /// </summary>
+    internal static void _g486(string line)
+    {
+        // Throw expression statement is not usable in C++
+        int indexThrowExpression = ElvaLin_g1410._g1453(line, _g2083._g2148, 0, false, true, false);
+        if (indexThrowExpression > -1)
+        {
+            if (line.Substring(0, indexThrowExpression).Trim().Length > 0)
+            {
+                _g1079.ElvaLin_g1095(_g1077.ThrowExpression);
+			}
+		}
+	}
+
+    /// <summary>
+    /// An indexer is found by the _g2147 keyword written directly before '['; a space between them
+    /// is not matched.
+    /// </summary>
+    internal static bool _g487(string line)
+    {
+        bool isIndexer = (ElvaLin_g1410._g1453(line, _g2083._g2147 + "[", 0, false, true, false) > -1);
+        return isIndexer;
+    }
+
+    /// <summary>
+    /// True when the line does not contain the _g2157 keyword.
+    /// </summary>
+    internal static bool _g488(string line)
+    {
+        return ElvaLin_g1410._g1453(line, _g2083._g2157, 0, false, true, false) == -1;
+    }
+
+    /// <summary>
+    /// The abstract keyword is excluded, so abstract properties are taken by IsAbstractAccessor
+    /// before this test is reached.
+    /// </summary>
+    private static bool IsShortHandProperty(string line)
+	{
+        // need to look for an auto-implemented property such as "public int Value {get; set;}"
+        if (ElvaLin_g1410._g1453(line, _g2083._g2084, 0, false, true, false) == -1 && line.IndexOf(';') > -1)
+        {
+            // Tests run on the form returned by _g1401._g1402, which the "get;}" patterns depend
+            // on.
+            string trimmed = _g1401._g1402(line);
+            if (_g1401._g1406(trimmed, _g2083._g2113 + ";}") || _g1401._g1406(trimmed, _g2083._g2143 + ";}"))
+            {
+                return true;
+            }
+            else if (_g1401._g1408(trimmed, _g2083._g2113 + ";}=") > -1 || _g1401._g1408(trimmed, _g2083._g2143 + ";}=") > -1)
+            {
+                return true;
+            }
+        }
+        return false;
+	}
+
+    internal static bool _g489(string line)
+	{
+        // look for an expression-bodied member
+        return ElvaLin_g1410._g1453(line, _g2083._g2129, 0, false, true, false) > -1;
+    }
+
+    #region SubHelpers
+
+    /// <summary>
+    /// Returns the first access modifier found. The two word forms are checked before their single
+    /// word parts except the last one: "_g2134 _g2136" is never returned, because the plain _g2134
+    /// test above always matches it first.
+    /// </summary>
+    internal static string ElvaLin_g490(string line)
+    {
+        if (ElvaLin_g1410._g1453(line, _g2083._g2137, 0, false, true, false) > -1)
+        {
+            return _g2083._g2137;
+        }
+        if (ElvaLin_g1410._g1453(line, _g2083._g2136 + " " + _g2083.ElvaLin_g2120, 0, false, true, false) > -1)
+        {
+            return _g2083._g2136 + " " + _g2083.ElvaLin_g2120;
+        }
+        if (ElvaLin_g1410._g1453(line, _g2083._g2136, 0, false, true, false) > -1)
+        {
+            return _g2083._g2136;
+        }
+        if (ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2120, 0, false, true, false) > -1)
+        {
+            return _g2083.ElvaLin_g2120;
+        }
+        if (ElvaLin_g1410._g1453(line, _g2083._g2134, 0, false, true, false) > -1)
+        {
+            return _g2083._g2134;
+        }
+        if (ElvaLin_g1410._g1453(line, _g2083._g2134 + " " + _g2083._g2136, 0, false, true, false) > -1)
+        {
+            return _g2083._g2134 + " " + _g2083._g2136;
+        }
+        return "";
+	}
+
+    /// <summary>
+    /// True when the line holds any of the four access modifier keywords; _g473 rejects such lines.
+    /// </summary>
+    internal static bool _g491(string line)
+    {
+        return ElvaLin_g1410._g1453(line, _g2083._g2137, 0, false, true, false) > -1 || ElvaLin_g1410._g1453(line, _g2083._g2136, 0, false, true, false) > -1 || ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2120, 0, false, true, false) > -1 || ElvaLin_g1410._g1453(line, _g2083._g2134, 0, false, true, false) > -1;
+    }
+
+    /// <summary>
+    /// True when there is no access modifier or the modifier is _g2134.
+    /// </summary>
+    internal static bool _g492(string line)
+    {
+        string symbol = ElvaLin_g490(line);
+        if (symbol.Length == 0)
+        {
+            return true;
+        }
+        else if (symbol == _g2083._g2134)
+        {
+            return true;
+        }
+        return false;
+
+    }
+
+    /// <summary>
+    /// Finds the first ':' that starts a base list. A colon is skipped when the name before it is
+    /// qualified or when the word before that name is _g2158, as in a constraint clause.
+    /// </summary>
+    internal static int _g493(string line)
+    {
+        int indexcolon = -1;
+        while ((indexcolon = ElvaLin_g1410._g1452(line, ':', indexcolon + 1, false)) > -1)
+        {
+            string colonPrecedingIdentifier = _g966._g972(line.Substring(0, indexcolon));
+            // The start index indexcolon - name length - 1 is negative when the name starts at 0
+            // without a separator, and Substring throws there.
+            if (colonPrecedingIdentifier.IndexOf('.') == -1 && _g966._g971(line.Substring(0, indexcolon - colonPrecedingIdentifier.Length - 1)) != _g2083._g2158)
+            {
+                break;
+            }
+		}
+        // Returns -1 when no colon fits.
+        return indexcolon;
+	}
+
+    /// <summary>
+    /// Gives the last name before the first '=', or before a trailing ';' when there is no '='; for
+    /// "int x = 5;" that is x.
+    /// </summary>
+    internal static string _g494(string line)
+    {
+        int indexEqualAssignmentOperator = ElvaLin_g1410._g1452(line, '=', 0, false);
+        if (indexEqualAssignmentOperator > -1)
+        {
+            return _g966._g971(line.Substring(0, indexEqualAssignmentOperator));
+        }
+        line = line.TrimEnd(';');
+        return _g966._g971(line);
+	}
+
+    /// <summary>
+    /// Returns the name after the class keyword plus a space; a generic suffix is left to _g974.
+    /// </summary>
+    internal static string ElvaLin_g495(string line)
+	{
+        if (ElvaLin_g1410._g1453(line, _g2083._g2092 + " ", 0, false, true, false) > -1)
+        {
+            int i = ElvaLin_g1410._g1453(line, _g2083._g2092 + " ", 0, false, true, false) + _g2083._g2092.Length + 1;
+            return _g966._g974(line.Substring(i));
+		}
+        return "";
+	}
+
+    internal static string _g496(string line)
+	{
+        if (ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2145 + " ", 0, false, true, false) > -1)
+        {
+            int i = ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2145 + " ", 0, false, true, false) + _g2083.ElvaLin_g2145.Length + 1;
+            return _g966._g974(line.Substring(i));
+		}
+        return "";
+	}
+
+    internal static string _g497(string line)
+    {
+        if (ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) > -1)
+        {
+            int i = ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) + _g2083._g2119.Length + 1;
+            return _g966._g974(line.Substring(i));
+        }
+        return "";
+    }
+
+    /// <summary>
+    /// Also reports whether '&lt;' follows the name right away, without a space.
+    /// </summary>
+    internal static string _g497(string line, out bool isGeneric)
+    {
+        if (ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) > -1)
+        {
+            int i = ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) + _g2083._g2119.Length + 1;
+            string sname = _g966._g974(line.Substring(i));
+            if (ElvaLin_g1410._g1466(line, i + sname.Length) == '<')
+            {
+                isGeneric = true;
+            }
+            else
+            {
+                isGeneric = false;
+            }
+            return sname;
+		}
+        isGeneric = false;
+        return "";
+	}
+
+    /// <summary>
+    /// Same as above, and adds each trimmed type parameter to the caller's list; the list is not
+    /// cleared first.
+    /// </summary>
+    internal static string _g497(string line, out bool isGeneric, List<string> typeParameters)
+    {
+        if (ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) > -1)
+        {
+            int i = ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) + _g2083._g2119.Length + 1;
+            string sname = _g966._g974(line.Substring(i));
+            if (ElvaLin_g1410._g1466(line, i + sname.Length) == '<')
+            {
+                isGeneric = true;
+                int leftAngleBracket = line.IndexOf('<', i + sname.Length);
+                string typeParamList = _g122._g123(line, leftAngleBracket, _g121.Angle).Trim();
+                if (typeParamList.Length > 0)
+                {
+                    // Splitting is done by _g1448, so commas inside nested angle brackets may be
+                    // kept together by it.
+                    string[] typeParams = ElvaLin_g1410._g1448(typeParamList, ',');
+                    for (int j = 0; j < typeParams.Length; j++)
+                    {
+                        typeParameters.Add(typeParams[j].Trim());
+					}
+                }
+            }
+            else
+            {
+                isGeneric = false;
+            }
+            return sname;
+		}
+        isGeneric = false;
+        return "";
+    }
+
+    /// <summary>
+    /// Gives the last name before the first top level ':', or of the whole line when there is none.
+    /// </summary>
+    internal static string _g498(string line)
+	{
+        int indexColon = ElvaLin_g1410._g1452(line, ':', 0, false);
+        if (indexColon > -1)
+        {
+            return _g966._g971(line.Substring(0, indexColon));
+        }
+        else
+        {
+            return _g966._g971(line);
+        }
+    }
+
+    /// <summary>
+    /// Gives the method name before the last parenthesised list, skipping a generic argument list
+    /// such as "Foo&lt;T&gt;(x)" to give Foo.
+    /// </summary>
+    internal static string _g499(string line)
+    {
+        int indexOfLastRightParen = line.LastIndexOf(')');
+        if (indexOfLastRightParen == -1)
+        {
+            return "";
+        }
+        int indexOfLastLeftParen = _g122._g128(line, indexOfLastRightParen, _g121.Round);
+
+        // When the character before '(' is '>', the text to scan ends at the matching '<'.
+        if (ElvaLin_g1410._g1468(line, indexOfLastLeftParen - 1) == '>')
+        {
+            int lastLeftAngleBracket = line.LastIndexOf('>', indexOfLastLeftParen - 1);
+            int firstRightAngleBracket = _g122._g128(line, lastLeftAngleBracket, _g121.Angle);
+            return _g966._g972(line.Substring(0, firstRightAngleBracket));
+        }
+        else
+        {
+            return _g966._g972(line.Substring(0, indexOfLastLeftParen));
+        }
+
+    }
+
+    /// <summary>
+    /// Returns the generic argument list before the last parameter list, '&lt;' and '&gt;'
+    /// included; "Foo&lt;T,U&gt;(x)" gives "&lt;T,U&gt;". Returns "" when there is none.
+    /// </summary>
+    internal static string ElvaLin_g500(string line)
+	{
+        //find final right paren then backtrack through to find final left paren
+        int indexOfLastRightParen = line.LastIndexOf(')');
+        if (indexOfLastRightParen == -1)
+        {
+            return "";
+        }
+        int indexOfLastLeftParen = _g122._g128(line, indexOfLastRightParen, _g121.Round);
+
+        //Template
+        if (ElvaLin_g1410._g1468(line, indexOfLastLeftParen - 1) == '>')
+        {
+            int lastLeftAngleBracket = line.LastIndexOf('>', indexOfLastLeftParen - 1);
+            int firstRightAngleBracket = _g122._g128(line, lastLeftAngleBracket, _g121.Angle);
+            string sname = line.Substring(firstRightAngleBracket, 1 + lastLeftAngleBracket - firstRightAngleBracket);
+            return sname;
+        }
+
+        return "";
+	}
+
+    /// <summary>
+    /// True when the line starts a control statement or a block accessor; these lines are not
+    /// classified as declarations.
+    /// </summary>
+    internal static bool _g501(string line)
+	{
+        // need to test if potential method call is actually a control statement
+        // example: if ( something )
+        int indexLeftParen = line.IndexOf('(');
+        if (indexLeftParen > -1)
+        {
+            string methodName = line.Substring(0, indexLeftParen).Trim();
+            // The text before '(' must be one of these words exactly, so "if(" and "if (" match
+            // but any other spacing does not.
+            switch (methodName)
+            {
+                case "if":
+                case "else if":
+                case "for":
+                case "foreach":
+                case "while":
+                case "switch":
+                case "catch":
+                case "using":
+                case "lock":
+                case "fixed":
+                    return true;
+            }
+        }
+
+        string trimmed = line.Trim();
+        if (trimmed.Length < 2)
+        {
+            return false;
+        }
+
+        // A bare get or set opens an accessor body; "get;" is an auto accessor and gives false.
+        if (ElvaLin_g1410._g1422(trimmed, _g2083._g2113, false, true))
+        {
+            return !ElvaLin_g1410._g1422(trimmed, _g2083._g2113 + ";", false, true);
+        }
+        else if (ElvaLin_g1410._g1422(trimmed, _g2083._g2143, false, true))
+        {
+            return !ElvaLin_g1410._g1422(trimmed, _g2083._g2143 + ";", false, true);
+        }
+        else if (ElvaLin_g1410._g1422(trimmed, _g2083._g2098, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2100, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2150, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083._g2091, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083._g2107, false, true) || trimmed == "checked" || trimmed == "unchecked" || trimmed == "unsafe" || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2085, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2140, false, true))
+        {
+            return true;
+        }
+
+        return false;
+	}
+
+    /// <summary>
+    /// Decides whether a "+=" line subscribes an event handler, not adding numbers. A subscription
+    /// through the _g2163 keyword is checked first, then a plain "+=".
+    /// </summary>
+    internal static bool _g502(string line, bool assumeHandler)
+	{
+        if (ElvaLin_g1410._g1452(line, "+=", 0, false, true, false) == -1)
+        {
+            return false;
+		}
+
+        // The four spellings, with or without a space and '(' after "+=", are tried in turn; the
+        // first found is used.
+        int indexPlusPure = ElvaLin_g1410._g1452(line, "+= " + _g2083._g2163, 0, false, true, false);
+        if (indexPlusPure == -1)
+        {
+            indexPlusPure = ElvaLin_g1410._g1452(line, "+=" + _g2083._g2163, 0, false, true, false);
+        }
+
+        if (indexPlusPure == -1)
+        {
+            indexPlusPure = ElvaLin_g1410._g1452(line, "+= (" + _g2083._g2163, 0, false, true, false);
+        }
+
+        if (indexPlusPure == -1)
+        {
+            indexPlusPure = ElvaLin_g1410._g1452(line, "+=(" + _g2083._g2163, 0, false, true, false);
+        }
+
+        if (indexPlusPure > -1)
+        {
+            int indexThis = ElvaLin_g1410._g1453(line, _g2083._g2163, indexPlusPure, false, true, false);
+            int indexlparen = line.IndexOf('(', indexThis);
+            if (indexlparen > -1)
+            {
+                int typeArgumentCount = 0;
+                int indexrparen = _g122._g127(line, indexlparen, _g121.Round);
+                // An unclosed call is still taken as a subscription.
+                if (indexrparen == -1)
+                {
+                    return true;
+                }
+
+                string contains = _g122._g123(line, indexlparen, indexrparen).Trim();
+                if (contains.Length > 0)
+                {
+                    string leftof = line.Substring(0, indexPlusPure).Trim();
+                    string declaredType, declaredTypeArguments, meta;
+                    // When the left side is a declared local whose type _g1944._g72 reports, it is
+                    // not an event subscription.
+                    if (_g1683._g103(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && _g1944._g72(declaredType, _g918._g928(declaredTypeArguments)))
+                    {
+                        return false;
+                    }
+
+                    // With assumeHandler set, a call with a single argument is taken as a handler.
+                    if (assumeHandler && ElvaLin_g1410._g1448(contains, ',').Length == 1)
+                    {
+                        return true;
+					}
+
+                    // Skips past the keyword to read the member name; the offset uses the length
+                    // of the _g2125 keyword, not _g2163.
+                    int offsetevent = indexThis + _g2083.ElvaLin_g2125.Length;
+                    string accessedmember = _g966.ElvaLin_g975(line.Substring(offsetevent));
+                    string localvartypeext = "";
+                    int indexofaccessedmember = _g1401._g1408(line, accessedmember, offsetevent);
+                    int indexofleftafteraccessedmember = indexofaccessedmember + accessedmember.Length;
+                    int indexoflocaltypeleft, indexoflocaltyperight;
+                    // A generic argument list right after the member name gives the type argument
+                    // count used to look the type up.
+                    if (ElvaLin_g1410._g1466(line, indexofleftafteraccessedmember) == '<')
+                    {
+                        indexoflocaltypeleft = line.IndexOf('<', indexofleftafteraccessedmember);
+                        indexoflocaltyperight = _g122._g139(line, indexoflocaltypeleft);
+                        if (indexoflocaltyperight > -1)
+                        {
+                            localvartypeext = line.Substring(indexoflocaltypeleft, 1 + indexoflocaltyperight - indexoflocaltypeleft);
+                            typeArgumentCount = _g918._g928(localvartypeext);
+                        }
+                        else
+                        {
+                            // An unclosed '<' gives false.
+                            return false;
+                        }
+                    }
+                    if (_g1944._g72(accessedmember, typeArgumentCount) || _g1401._g1406(accessedmember, "EventHandler"))
+                    {
+                        //this type of syntax should only be used with events
+                        return true;
+                    }
+                    if (_g2267._g1597(contains))
+                    {
+                        return true;
+                    }
+                    string anychancenoevent = _g966._g971(leftof);
+                    if (_g1401._g1406(contains, anychancenoevent))
+                    {
+                        return true;
+                    }
+                    // Name pattern: for "Clicked" the handler holding "Click" or "Clicke" counts
+                    // as a match.
+                    if (_g1401._g1406(anychancenoevent, "ed") && anychancenoevent.Length > 2 && (_g1401._g1406(contains, anychancenoevent.Substring(0, anychancenoevent.Length - 2)) || _g1401._g1406(contains, anychancenoevent.Substring(0, anychancenoevent.Length - 1))))
+                    {
+                        return true;
+                    }
+                }
+            }
+        }
+        else
+        {
+            indexPlusPure = ElvaLin_g1410._g1452(line, "+=", 0, false, true, false);
+            if ((indexPlusPure > -1) && ((indexPlusPure + 2) < line.Length))
+            {
+                // An '=' before "+=" means this is not a simple subscription.
+                if (line.IndexOf('=') < (indexPlusPure + 1))
+                {
+                    return false;
+                }
+                string assigned = line.Substring(indexPlusPure + 2).Trim();
+                if (assumeHandler && _g966.ElvaLin_g970(assigned))
+                {
+                    return true;
+                }
+                if (_g1401.ElvaLin_g1405(assigned, _g472))
+                {
+                    return true;
+                }
+                string localvartypeext = _g966.ElvaLin_g975(assigned);
+                if (localvartypeext.Length > 0)
+                {
+                    // a name was detected at the front.
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2267._g1597(localvartypeext) && !_g2267._g1598(localvartypeext))
+                    {
+                        return true;
+					}
+				}
+			}
+		}
+        return false;
+	}
+
+    /// <summary>
+    /// Same as _g502 for "-=", with no assumeHandler option and no name pattern check.
+    /// </summary>
+    internal static bool _g503(string line)
+    {
+        if (ElvaLin_g1410._g1452(line, "-=", 0, false, true, false) == -1)
+        {
+            return false;
+		}
+
+        int indexMinusPure = ElvaLin_g1410._g1452(line, "-= " + _g2083._g2163, 0, false, true, false);
+        if (indexMinusPure == -1)
+        {
+            indexMinusPure = ElvaLin_g1410._g1452(line, "-=" + _g2083._g2163, 0, false, true, false);
+        }
+
+        if (indexMinusPure == -1)
+        {
+            indexMinusPure = ElvaLin_g1410._g1452(line, "-= (" + _g2083._g2163, 0, false, true, false);
+        }
+
+        if (indexMinusPure == -1)
+        {
+            indexMinusPure = ElvaLin_g1410._g1452(line, "-=(" + _g2083._g2163, 0, false, true, false);
+        }
+
+        if (indexMinusPure > -1)
+        {
+            int indexThis = ElvaLin_g1410._g1453(line, _g2083._g2163, indexMinusPure, false, true, false);
+            int indexlparen = line.IndexOf('(', indexThis);
+            if (indexlparen > -1)
+            {
+                // The contents come from the open parenthesis alone, not from a closing index as
+                // in _g502.
+                string contains = _g122._g123(line, indexlparen, _g121.Round).Trim();
+                if (contains.Length > 0)
+                {
+                    string leftof = line.Substring(0, indexMinusPure).Trim();
+                    string declaredType, declaredTypeArguments, meta;
+                    if (_g1683._g103(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && _g1944._g72(declaredType, _g918._g928(declaredTypeArguments)))
+                    {
+                        return false;
+                    }
+
+                    int offsetevent = indexThis + _g2083.ElvaLin_g2125.Length;
+                    string accessedmember = _g966.ElvaLin_g975(line.Substring(offsetevent));
+                    string localvartypeext = "";
+                    int indexofaccessedmember = _g1401._g1408(line, accessedmember, offsetevent);
+                    int indexofleftafteraccessedmember = indexofaccessedmember + accessedmember.Length;
+                    if (ElvaLin_g1410._g1466(line, indexofleftafteraccessedmember) == '<')
+                    {
+                        int indexoflocaltypeleft = line.IndexOf('<', indexofleftafteraccessedmember);
+                        int indexoflocaltyperight = _g122._g139(line, indexoflocaltypeleft);
+                        if (indexoflocaltyperight > -1)
+                        {
+                            localvartypeext = line.Substring(indexoflocaltypeleft, 1 + indexoflocaltyperight - indexoflocaltypeleft);
+                        }
+                    }
+                    if (_g1944._g72(accessedmember, _g918._g928(localvartypeext)) || _g1401._g1406(accessedmember, "EventHandler"))
+                    {
+                        //this type of syntax should only be used with events
+                        return true;
+                    }
+
+                    if (_g2267._g1597(contains))
+                    {
+                        return true;
+                    }
+                    string anychancenoevent = _g966._g971(leftof);
+                    if (_g1401._g1406(contains, anychancenoevent))
+                    {
+                        return true;
+					}
+				}
+			}
+        }
+        else
+        {
+            indexMinusPure = ElvaLin_g1410._g1452(line, "-=", 0, false, true, false);
+            if ((indexMinusPure > -1) && ((indexMinusPure + 2) < line.Length))
+            {
+                if (line.IndexOf('=') < (indexMinusPure + 1))
+                {
+                    return false;
+                }
+                string assigned = line.Substring(indexMinusPure + 2).Trim();
+                if (_g1401.ElvaLin_g1405(assigned, _g472))
+                {
+                    return true;
+                }
+                string localvartypeext = _g966.ElvaLin_g975(assigned);
+                if (localvartypeext.Length > 0)
+                {
+                    // a name was detected at the front.
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2267._g1597(localvartypeext) && !_g2267._g1598(localvartypeext))
+                    {
+                        return true;
+                    }
+                }
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Gives the index of the first top level '(' that is not inside curly braces, or -1.
+    /// </summary>
+    internal static int _g504(string line)
+    {
+        if (IsShortHandProperty(line))
+        {
+            // strip the initializer of a shorthand property
+            int indexAssignment = line.IndexOf('=');
+            if (indexAssignment > -1)
+            {
+                line = line.Substring(0, indexAssignment).TrimEnd();
+            }
+        }
+        int indexleftNameParen = -1;
+        while ((indexleftNameParen = ElvaLin_g1410._g1452(line, '(', indexleftNameParen + 1, false)) > -1)
+        {
+            if (!_g122.ElvaLin_g130(line, indexleftNameParen, _g121.Curly))
+            {
+                break;
+            }
+		}
+        return indexleftNameParen;
+	}
+
+    /// <summary>
+    /// Gives the trimmed text between the first top level parentheses, or "" when one is missing.
+    /// </summary>
+    internal static string ElvaLin_g505(string line)
+    {
+        int indexleftNameParen = _g504(line);
+        if (indexleftNameParen > -1)
+        {
+            int indexrightNameParen = _g122._g127(line, indexleftNameParen, _g121.Round);
+            if (indexrightNameParen > -1)
+            {
+                return _g122._g123(line, indexleftNameParen, indexrightNameParen).Trim();
+            }
+        }
+        return "";
+	}
+
+    /// <summary>
+    /// Counts the parameters of a method, or of an indexer between "this[" and "]". A parameter
+    /// with '=' has a default value and is not required.
+    /// </summary>
+    internal static void _g506(string line, bool isIndexer, out int parameterCount, out int requiredParameterCount)
+    {
+        parameterCount = 0;
+        requiredParameterCount = 0;
+
+        string parameterList = "";
+        if (isIndexer)
+        {
+            int indexindexerkeyword = _g1401._g1408(line, "this[");
+            if (indexindexerkeyword > -1)
+            {
+                // Points at '[' just after "this"; the index is never negative here, so the inner
+                // check always passes.
+                int losquarebracket = indexindexerkeyword + "this".Length;
+                if (losquarebracket > -1)
+                {
+                    parameterList = _g122._g123(line, losquarebracket, _g121.Square).Trim();
+                }
+            }
+        }
+        else
+        {
+            int indexlparen = line.IndexOf('(');
+            if (indexlparen > -1)
+            {
+                parameterList = _g122._g123(line, indexlparen, _g121.Round).Trim();
+            }
+        }
+
+        if (parameterList.Length > 0)
+        {
+            // A lone __arglist counts as one required parameter.
+            if (parameterList == "__arglist")
+            {
+                parameterCount = 1;
+                requiredParameterCount = 1;
+                return;
+            }
+            else if (ElvaLin_g1410._g1432(parameterList, ","))
+            {
+                string[] splitlist = ElvaLin_g1410._g1448(parameterList, ',');
+                parameterCount = splitlist.Length;
+                for (int i = 0; i < splitlist.Length; i++)
+                {
+                    if (_g1401._g1403(splitlist[i].TrimStart(), '['))
+                    {
+                        // Attributes at the front of a parameter are removed first, so an '='
+                        // inside them is not read as a default.
+                        _g564.ElvaLin_g570(ref splitlist[i]);
+                    }
+
+                    if (splitlist[i].IndexOf('=') == -1)
+                    {
+                        requiredParameterCount = requiredParameterCount + 1;
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Looks for get and set accessors from the line after index on; each found index is given
+    /// through the out values.
+    /// </summary>
+    internal static void _g507(List<string> lines, int index, out bool hasGetter, out bool hasSetter, out int getterIndex, out int setterIndex)
+	{
+        if (_g564._g577(lines, _g2083._g2113, index + 1, false, false, out getterIndex, "", false))
+        {
+            hasGetter = true;
+        }
+        else
+        {
+            hasGetter = false;
+        }
+        if (_g564._g577(lines, _g2083._g2143, index + 1, false, false, out setterIndex, "", false))
+        {
+            hasSetter = true;
+        }
+        else
+        {
+            hasSetter = false;
+        }
+	}
+	#endregion
+
+    /// <summary>
+    /// Any "=&gt;" marks a lambda; the note recorded depends on _g378.
+    /// </summary>
+    internal static bool _g508(string line)
+	{
+        if (ElvaLin_g1410._g1452(line, "=>", 0, false, true, false) > -1)
+        {
+            if (ElvaLin_g370._g378)
+			{
+                _g1079.ElvaLin_g1095(_g1077.LambdaExpressionsNotConvertedIfLocalsReferenced);
+            }
+            else
+            {
+                _g1079.ElvaLin_g1095(_g1077.LambdaExpressionsCouldNotBeConverted);
+            }
+            return true;
+		}
+        return false;
+	}
+
+    /// <summary>
+    /// Gives the type of a member declaration after its modifiers, with generic and array suffixes.
+    /// Returns "" for a _g2157 line, a destructor or a method.
+    /// </summary>
+    internal static string _g509(string line)
+    {
+        if (ElvaLin_g1410._g1453(line, _g2083._g2157, 0, false, true, false) > -1)
+        {
+            return "";
+        }
+        bool repeat = true;
+        string virtIdentifier = _g2083.ElvaLin_g2125;
+        string[] Look_For = new string[] { _g2083._g2137, _g2083._g2134, _g2083.ElvaLin_g2120, _g2083._g2136, _g2083._g2144, _g2083._g2156, _g2083._g2131, _g2083._g2084, _g2083._g2142, virtIdentifier };
+        int removeAmount = ElvaLin_g1410._g1417(line).Length;
+        // Removes modifiers one after another until no keyword in Look_For is found at the current
+        // position.
+        while (repeat)
+        {
+            bool removeIt = false;
+            for (int iIndex = 0; iIndex <= Look_For.Length - 1; iIndex++)
+            {
+                if (_g1401.ElvaLin_g1405(line.Substring(removeAmount), Look_For[iIndex]))
+                {
+                    // Adds the keyword length plus one, so exactly one space must follow each
+                    // modifier.
+                    removeAmount += Look_For[iIndex].Length + 1;
+                    removeIt = true;
+                }
+            }
+            if (!removeIt)
+            {
+                repeat = false;
+            }
+        }
+        if (ElvaLin_g1410._g1466(line, removeAmount) == '~')
+        {
+            return "";
+        }
+        string name = _g966.ElvaLin_g975(line.Substring(removeAmount));
+        int offset = _g1401._g1408(line, name, removeAmount);
+        removeAmount = offset + name.Length;
+        if (ElvaLin_g1410._g1466(line, removeAmount) == '<')
+        {
+            int indexOfTypeExtLeft = line.IndexOf('<', offset);
+            int indexOfTypeExtRight = _g122._g139(line, indexOfTypeExtLeft);
+            if (indexOfTypeExtRight > -1)
+            {
+                removeAmount = indexOfTypeExtRight + 1;
+            }
+            else
+            {
+                // An unclosed '<' gives back just the name read so far.
+                return line.Substring(offset, removeAmount - offset).Trim();
+            }
+        }
+        if (App.ElvaLin_g35 == 0 && _g1401.ElvaLin_g1405(line.Substring(removeAmount).TrimStart(), "(Of "))
+        {
+            int indexOfTypeListLeft = _g1401._g1408(line, "(Of ", removeAmount);
+            int indexOfTypeListRight = _g122._g127(line, indexOfTypeListLeft, _g121.Round);
+            if (indexOfTypeListRight > -1)
+            {
+                removeAmount = indexOfTypeListRight + 1;
+            }
+            else
+            {
+                return line.Substring(offset, removeAmount - offset).Trim();
+            }
+        }
+        else if (ElvaLin_g1410._g1466(line, removeAmount) == '(')
+        {
+            return "";
+        }
+        // get whether there's an index after it
+        if (_g1401._g1403(line.Substring(removeAmount).TrimStart(), '['))
+        {
+            int indexOfArrayLeft = line.IndexOf('[', removeAmount);
+            int indexOfArrayRight = _g122._g138(line, indexOfArrayLeft, _g121.Square);
+            if (indexOfArrayRight > -1)
+            {
+                removeAmount = indexOfArrayRight + 1;
+            }
+            else
+            {
+                return line.Substring(offset, removeAmount - offset).Trim();
+            }
+        }
+        string workingType = line.Substring(offset, removeAmount - offset).Trim();
+        return workingType;
+	}
+
+    /// <summary>
+    /// Both values come from the trimmed line: no "get;" sets hasNoGetter and stops; "get;" without
+    /// "set;" sets isReadOnly.
+    /// </summary>
+    internal static void ElvaLin_g510(string line, out bool isReadOnly, out bool hasNoGetter)
+    {
+        isReadOnly = false;
+        hasNoGetter = false;
+        string trimmed = _g1401._g1402(line);
+        if (!trimmed.Contains(_g2083._g2113 + ";"))
+        {
+            hasNoGetter = true;
+            return;
+        }
+        if (!trimmed.Contains(_g2083._g2143 + ";"))
+        {
+            isReadOnly = true;
+		}
+	}
+
+    /// <summary>
+    /// Gives the namespace name by dropping the keyword length from the trimmed line; the line must
+    /// start with the keyword.
+    /// </summary>
+    internal static string _g511(string line)
+    {
+        return line.Trim().Substring(_g2083._g2124.Length).Trim();
+    }
+
+    internal static string _g512(string line)
+    {
+        bool isQualified;
+        string qualifier;
+        return _g512(line, out isQualified, out qualifier);
+    }
+
+    internal static string _g512(string line, out bool isQualified)
+    {
+        string qualifier;
+        return _g512(line, out isQualified, out qualifier);
+	}
+
+    /// <summary>
+    /// Gives the member name, and its qualifier when the name is written as Qualifier.Name. The
+    /// order of tests matters: a parameter list before any brace wins, then a closing brace, then a
+    /// shorthand property, then an indexer.
+    /// </summary>
+    internal static string _g512(string line, out bool isQualified, out string qualifier)
+    {
+        isQualified = false;
+        qualifier = "";
+        _g918.ElvaLin_g930(ref line);
+
+        int leftparenindex = line.IndexOf('(');
+        int leftbraceindex = line.IndexOf('{');
+
+        if (leftparenindex > -1 && (leftbraceindex == -1 || leftparenindex < leftbraceindex))
+        {
+            string vbname = _g966._g971(line.Substring(0, leftparenindex));
+            string typed = _g966._g972(line.Substring(0, leftparenindex));
+            isQualified = vbname != typed;
+            if (isQualified)
+            {
+                // The qualifier is the qualified text without the name and trailing dot:
+                // "IFoo.Bar" gives "IFoo".
+                qualifier = typed.Substring(0, typed.Length - vbname.Length).TrimEnd('.');
+            }
+            return vbname;
+        }
+
+        if (_g1401._g1404(line, '}'))
+        {
+            // backtrack to find the opening brace
+            int indexleftbrace = _g122._g128(line, line.Length - 1, _g121.Curly);
+
+            isQualified = false;
+
+            // check for indexer
+            if (_g1401._g1404(line.Substring(0, indexleftbrace).TrimEnd(), ']'))
+            {
+                return _g2083._g2147;
+            }
+            return _g966._g971(line.Substring(0, indexleftbrace));
+        }
+
+        if (IsShortHandProperty(line))
+        {
+            isQualified = false;
+
+            int posleftbrace = line.IndexOf('{');
+            int findendbrace = _g122._g127(line, posleftbrace, _g121.Curly);
+            if (findendbrace > -1)
+            {
+                line = line.Substring(0, posleftbrace).TrimEnd(' ');
+            }
+
+            return _g966._g971(line);
+		}
+        else if (_g1401._g1404(line, ']'))
+        {
+            int findindexthisbracket = ElvaLin_g1410._g1452(line, ".this[", 0, true, true, false);
+            isQualified = findindexthisbracket > -1;
+            if (isQualified)
+            {
+                qualifier = _g966._g972(line.Substring(0, findindexthisbracket));
+            }
+            return _g2083._g2147; //index operator
+		}
+        string vbname2 = _g966._g971(line);
+        string typed2 = _g966._g972(line);
+        isQualified = vbname2 != typed2;
+        if (isQualified)
+        {
+            qualifier = typed2.Substring(0, typed2.Length - vbname2.Length).TrimEnd('.');
+        }
+        return vbname2;
+	}
+
+    /// <summary>
+    /// Searches the stack from top down and gives the innermost loop block, or null.
+    /// </summary>
+    internal static ElvaLin_g1980 _g513(Stack<ElvaLin_g1980> blocks)
+    {
+        if ((blocks != null) && (blocks.Count > 0))
+        {
+            ElvaLin_g1980[] array = blocks.ToArray();
+            for (int i = 0; i <= array.Length - 1; i++)
+            {
+                switch (array[i]._g1978)
+                {
+                    case _g1963.DoWhileBlock:
+                    case _g1963.WhileBlock:
+                    case _g1963.ForBlock:
+                    case _g1963.ForEachBlock:
+                        return array[i];
+				}
+			}
+		}
+        return null;
+	}
+
+    /// <summary>
+    /// Same as _g513 but a switch also counts, since a break may belong to either.
+    /// </summary>
+    internal static ElvaLin_g1980 _g514(Stack<ElvaLin_g1980> blocks)
+    {
+        if ((blocks != null) && (blocks.Count > 0))
+        {
+            ElvaLin_g1980[] array = blocks.ToArray();
+            for (int i = 0; i <= array.Length - 1; i++)
+            {
+                switch (array[i]._g1978)
+                {
+                    case _g1963.SwitchBlock:
+                    case _g1963.DoWhileBlock:
+                    case _g1963.WhileBlock:
+                    case _g1963.ForBlock:
+                    case _g1963.ForEachBlock:
+                        return array[i];
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Splits a type header into name, type parameters, base list and constraints. With no base
+    /// list colon, name stays the whole line unless a '&lt;' list is found.
+    /// </summary>
+    internal static void ElvaLin_g515(string line, out string name, out string typeParameters, out string baseList, out string constraints)
+	{
+        name = line;
+        typeParameters = "";
+        baseList = "";
+        constraints = "";
+        int indexcolon = _g493(line);
+        if (indexcolon > -1)
+        {
+            int indexcolonbase = ElvaLin_g1410._g1453(line, _g2083._g2158, indexcolon, false, true, false);
+            if (indexcolonbase > -1)
+            {
+                baseList = line.Substring(indexcolon + 1, indexcolonbase - indexcolon - 1).Trim();
+                constraints = line.Substring(indexcolonbase).Trim();
+			}
+            else
+            {
+                baseList = line.Substring(indexcolon + 1).Trim();
+			}
+            // Type parameters just before the colon are taken from the matching '<' to '>'.
+            if (ElvaLin_g1410._g1468(line, indexcolon - 1) == '>')
+			{
+                int indexrightanglebracket = line.LastIndexOf('>', indexcolon);
+                int indexleftanglebracket = _g122._g128(line, indexrightanglebracket, _g121.Angle);
+                if (indexleftanglebracket > -1)
+                {
+                    typeParameters = line.Substring(indexleftanglebracket, 1 + indexrightanglebracket - indexleftanglebracket);
+                    name = line.Substring(0, indexleftanglebracket).TrimEnd();
+				}
+			}
+            else
+            {
+                name = line.Substring(0, indexcolon).TrimEnd();
+			}
+		}
+        else
+        {
+            int indexpotentialangle = line.IndexOf('<');
+            if (indexpotentialangle > -1)
+            {
+                int indexrightanglebarcket = _g122._g139(line, indexpotentialangle);
+                if (indexrightanglebarcket > -1)
+                {
+                    typeParameters = line.Substring(indexpotentialangle, 1 + indexrightanglebarcket - indexpotentialangle);
+                    // When text follows the '>', it is kept as constraints.
+                    if (indexrightanglebarcket < line.Length - 1)
+                    {
+                        name = line.Substring(0, indexpotentialangle).TrimEnd();
+                        constraints = line.Substring(indexrightanglebarcket + 1).Trim();
+					}
+                    else
+                    {
+                        name = line.Substring(0, indexpotentialangle);
+					}
+				}
+			}
+		}
+	}
+
+    /// <summary>
+    /// Reads the base list of a header. For a class the first entry is the base class unless _g76
+    /// says it is an interface; every other entry goes to the interface lists.
+    /// </summary>
+    internal static void _g516(string line, _g1538 context, out string baseClass, out List<_g1799> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
+	{
+        baseClass = "";
+        interfaces = null;
+        baseClassSuffix = "";
+        baseClassTypeArguments = null;
+        interfaceTexts = null;
+        string name, typeParameters, baseList, constraints;
+        ElvaLin_g515(line, out name, out typeParameters, out baseList, out constraints);
+        if (baseList.Length > 0)
+        {
+            interfaces = new List<_g1799>();
+            interfaceTexts = new List<string>();
+            string[] splitforindex = ElvaLin_g1410._g1448(baseList, ',');
+            bool checkedFirstBase = false;
+            foreach (string parameter in splitforindex)
+            {
+                string trimparameter = parameter.Trim();
+                // the first entry of a class base list may be the base class
+                if (context == _g1538.Class && !checkedFirstBase)
+                {
+                    checkedFirstBase = true;
+                    string aftersmallerannotations = "";
+                    string parameterstrip = trimparameter;
+                    // Trailing generic arguments are removed before the interface test and kept as
+                    // baseClassSuffix.
+                    if (_g1401._g1404(parameterstrip, '>'))
+                    {
+                        int leftanglebr = _g122._g128(parameterstrip, parameterstrip.Length - 1, _g121.Angle);
+                        if (leftanglebr > -1)
+                        {
+                            aftersmallerannotations = parameterstrip.Substring(leftanglebr);
+                            parameterstrip = parameterstrip.Substring(0, leftanglebr);
+                        }
+                    }
+
+                    if (!_g76(parameterstrip))
+                    {
+                        string validSmaller = trimparameter;
+                        baseClassSuffix = aftersmallerannotations;
+                        int indexlangle = validSmaller.IndexOf('<');
+                        if (indexlangle > -1)
+                        {
+                            baseClassTypeArguments = _g918._g939(validSmaller);
+                            baseClass = validSmaller.Substring(0, indexlangle).TrimEnd();
+						}
+                        else
+                        {
+                            baseClass = validSmaller;
+						}
+                        continue;
+					}
+				}
+                string right, left;
+                _g918._g932(trimparameter, out right, out left);
+                string varname = _g1613.ElvaLin_g1635(right);
+                string typing = _g1683._g1733(right, _g918._g928(left));
+
+                var paramval = new _g1799(varname, right, typing, left);
+                interfaces.Add(paramval);
+                interfaceTexts.Add(trimparameter);
+
+            }
+        }
+    }
+
+    /// <summary>
+    /// Splits one parameter into its parts; a default value keeps its leading '=', as in " = 5".
+    /// </summary>
+    internal static void _g517(string parameter, out string name, out string typeArguments, out string typeName, out string arraySuffix, out string modifier, out bool isVoidPointer, out string defaultValue, out bool isArgList)
+	{
+        int indexequals = parameter.IndexOf('=');
+        // An '=' inside parentheses belongs to an expression, not to a default value.
+        if (indexequals > -1 && !_g122.ElvaLin_g130(parameter, indexequals, _g121.Round))
+        {
+            // we still want the assignment - this is for default arguments
+            defaultValue = " " + parameter.Substring(indexequals).Trim();
+            parameter = parameter.Substring(0, indexequals).TrimEnd();
+		}
+        else
+        {
+            defaultValue = "";
+		}
+
+        string vbname = _g966._g972(parameter);
+
+        if (vbname == "__arglist")
+        {
+            isArgList = true;
+            name = vbname;
+            typeName = "__arglist";
+            typeArguments = "";
+            arraySuffix = "";
+            modifier = "";
+            isVoidPointer = false;
+            return;
+        }
+        else
+        {
+            isArgList = false;
+        }
+
+        string typed = parameter.Substring(0, parameter.Length - vbname.Length).Trim();
+        name = vbname;
+        bool indirection;
+        // A trailing '*' is removed here and added back to the type name at the end.
+        if (_g1401._g1404(typed, '*'))
+        {
+            typed = typed.TrimEnd('*', ' ');
+            indirection = true;
+        }
+        else
+        {
+            indirection = false;
+        }
+        int indexleftname = ElvaLin_g1410._g1452(typed, '<', 0, false);
+        if (indexleftname > -1)
+        {
+            int indexrightname = _g122._g139(typed, indexleftname);
+            typeArguments = typed.Substring(indexleftname, 1 + indexrightname - indexleftname);
+            if (indexrightname != typed.Length - 1)
+            {
+                typed = typed.Substring(0, indexleftname) + typed.Substring(indexrightname + 1);
+            }
+            else
+            {
+                typed = typed.Substring(0, indexleftname);
+            }
+        }
+        else
+        {
+            typeArguments = "";
+        }
+        // A pointer to _g2157 becomes the _g2128 type with no modifier.
+        if (indirection && typed == _g2083._g2157)
+        {
+            indirection = false;
+            typeName = ElvaLin_g1410._g1429(_g2083._g2128);
+            arraySuffix = "";
+            typed = _g2083._g2128;
+            isVoidPointer = true;
+            modifier = "";
+        }
+        else
+        {
+            string holders = _g564._g593(typed);
+            int indexofbracket = holders.IndexOf('[');
+            if (indexofbracket > -1)
+            {
+                arraySuffix = holders.Substring(indexofbracket);
+                typeName = holders.Substring(0, indexofbracket).Trim();
+            }
+            else
+            {
+                arraySuffix = "";
+                typeName = holders;
+            }
+            isVoidPointer = false;
+            modifier = typed.Substring(0, typed.Length - holders.Length).Trim();
+            // The _g2118 modifier is recorded as InParameter and then handled as _g2139.
+            if (modifier == _g2083._g2118)
+            {
+                _g1079.ElvaLin_g1095(_g1077.InParameter);
+                modifier = _g2083._g2139;
+            }
+        }
+        if (indirection)
+        {
+            typeName = typeName + "*";
+		}
+	}
+
+    /// <summary>
+    /// Builds a key for a parameter type. Generic parameters become "T" plus their index, as in T0;
+    /// other types get '`' when they have type arguments, as in "List`".
+    /// </summary>
+    internal static string _g518(string typeName, string typeArguments, string suffix, bool isGenericParameter, int typeParameterIndex, int methodTypeParameterIndex)
+	{
+        if (isGenericParameter)
+        {
+            if (typeParameterIndex > -1 && typeArguments.Length == 0)
+            {
+                return "T" + typeParameterIndex.ToString() + suffix;
+            }
+            if (methodTypeParameterIndex > -1 && typeArguments.Length > 0)
+            {
+                // The index written is typeParameterIndex, though the test uses
+                // methodTypeParameterIndex.
+                return typeName + "<T" + typeParameterIndex.ToString() + ">" + suffix;
+            }
+		}
+        string case1 = _g1683._g1722(typeName);
+        if (typeArguments.Length > 0)
+        {
+            case1 += "`";
+		}
+        case1 += suffix;
+        return case1;
+	}
+
+    /// <summary>
+    /// Finds the type with this full name and type parameter count, keyed by the simple name.
+    /// </summary>
+    internal static _g2234 _g519(string typeName, int typeParameterCount, Dictionary<string, List<_g2234>> types)
+    {
+        string typename = _g1613.ElvaLin_g1635(typeName);
+        if (types.ContainsKey(typename))
+        {
+            foreach (_g2234 target in types[typename])
+            {
+                if (target._g1496 == typeParameterCount && target.ElvaLin_g1495 == typeName)
+                {
+                    return target;
+                }
+            }
+        }
+        return null;
+	}
+
+    internal static _g2234 ElvaLin_g520(string typeName, int typeParameterCount, Dictionary<string, List<_g2234>> types)
+    {
+        string typename = _g1613.ElvaLin_g1635(typeName);
+        if (types.ContainsKey(typename))
+        {
+            return _g1683._g1734<_g2234>(typeName, typeParameterCount, types[typename]);
+        }
+        return null;
+	}
+
+    internal static bool _g521(string typeName, Dictionary<string, List<_g2234>> types)
+    {
+        string typename = _g1613.ElvaLin_g1635(typeName);
+        if (types.ContainsKey(typename))
+        {
+            foreach (_g2234 target in types[typename])
+            {
+                if (target.ElvaLin_g1495 == typeName || _g1683._g1736(typeName, target.ElvaLin_g1495))
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    internal static bool _g522(string typeName, Dictionary<string, List<_g2234>> types)
+    {
+        string typename = _g1613.ElvaLin_g1635(typeName);
+        if (types.ContainsKey(typename))
+        {
+            foreach (_g2234 target in types[typename])
+            {
+                if (target.ElvaLin_g1495 == typeName)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Builds a method key from name, count, parameter types and return type: "Add", 2, [int, int],
+    /// void gives "Add.2.int.int.void".
+    /// </summary>
+    internal static string _g523(string methodName, int parameterCount, List<string> parameterTypes, string returnType)
+    {
+        string hash = methodName + "." + parameterCount.ToString();
+        if (parameterTypes != null)
+        {
+            for (int i = 0; i < parameterTypes.Count; i++)
+            {
+                hash = hash + "." + parameterTypes[i];
+            }
+        }
+        hash = hash + "." + returnType;
+        return hash;
+	}
+
+	#region GoodAndBad
+	/// <summary>
+	/// Finds which type declares the method, searching the type first and then its base types
+	/// through _g2267 and the two _g695 sources. The resolved base type gets the caller's type
+	/// arguments put in.
+	/// </summary>
+	internal static bool _g79(bool searchProgramTypes, string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf, Dictionary<string, List<_g2234>> types)
+    {
+        _g2234 sequence = ElvaLin_g520(typeName, typeParameterCount, types);
+        if (sequence == null)
+        {
+            declaringType = "";
+            resolvedBaseType = "";
+            return false;
+        }
+        List<string> rebuilt4renamer = null;
+        if (typeArguments.Trim().Length > 0)
+        {
+            rebuilt4renamer = new List<string>();
+            string[] splitter = ElvaLin_g1410._g1448(typeArguments, ',');
+            foreach (string param in splitter)
+            {
+                string trimmedArgument = param.Trim();
+                string small, near, aft;
+                _g1613._g1623(trimmedArgument, out small, out near, out aft);
+                // Each type argument becomes the form used in keys, with '`' added when it has
+                // arguments of its own.
+                rebuilt4renamer.Add(_g1683._g1722(small) + (((near.Length > 0) ? "`" : "")));
+			}
+		}
+        string checktypename = _g523(methodName, parameterCount, parameterTypes, returnType);
+		Dictionary<string, _g2228> methods = sequence._g2237;
+		string properResidenceKey = "";
+		if (methods.ContainsKey(checktypename))
+		{
+			properResidenceKey = checktypename;
+        }
+        else if (rebuilt4renamer != null && rebuilt4renamer.Count > 0)
+        {
+            foreach (string key in methods.Keys)
+            {
+                if (methods[key].ElvaLin_g670 == parameterCount && methods[key]._g2229 == methodName)
+                {
+                    string candidate = key;
+                    for (int index = 0; index < rebuilt4renamer.Count; index++)
+                    {
+                        // Placeholder names T0, T1 and so on in a stored key are replaced by the
+                        // real arguments before the keys are compared.
+                        if (rebuilt4renamer[index] != "T")
+                        {
+                            // name mangling for generic names inside parentheses
+                            ElvaLin_g1410._g1441(ref candidate, "T" + index.ToString(), rebuilt4renamer[index], true, false, true);
+						}
+					}
+					if (checktypename == candidate)
+					{
+						properResidenceKey = key;
+						break;
+					}
+				}
+			}
+		}
+
+		if (properResidenceKey.Length > 0 && methods.ContainsKey(properResidenceKey))
+		{
+			declaringType = sequence.ElvaLin_g1495;
+			resolvedBaseType = "";
+			return true;
+		}
+
+		foreach (_g2231 value in sequence.ElvaLin_g2235)
+        {
+            // With skipSelf set, a base entry equal to the type itself is skipped, so a self
+            // reference is not searched again.
+            if (skipSelf && (typeName == value._g2232 && typeParameterCount == value._g1496))
+            {
+                continue;
+            }
+
+            string guaranteed_metatypes;
+            // The base type's generic argument list is replaced with the caller's type arguments
+            // before the recursive search.
+            if (value._g2233.Length > 0)
+            {
+                guaranteed_metatypes = value._g2233;
+				if (typeArguments.Length > 0)
+                {
+                    int indexofleftofangle = guaranteed_metatypes.IndexOf('<');
+                    if (indexofleftofangle > -1)
+                    {
+                        int indexofrightofangle = _g122._g139(guaranteed_metatypes, indexofleftofangle);
+                        if (indexofrightofangle > -1)
+                        {
+                            ElvaLin_g1410.ElvaLin_g1440(ref guaranteed_metatypes, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
+                        }
+                    }
+                    else if (_g1401._g1403(guaranteed_metatypes, 'T'))
+                    {
+                        guaranteed_metatypes = typeArguments;
+					}
+				}
+            }
+            else
+            {
+                guaranteed_metatypes = typeArguments;
+			}
+            if (searchProgramTypes && _g2267._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            {
+                resolvedBaseType = value._g2233;
+                if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
+                {
+                    int indexofleftofangle = resolvedBaseType.IndexOf('<');
+                    if (indexofleftofangle > -1)
+                    {
+                        int indexofrightofangle = _g122._g139(resolvedBaseType, indexofleftofangle);
+                        if (indexofrightofangle > -1)
+                        {
+                            ElvaLin_g1410.ElvaLin_g1440(ref resolvedBaseType, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
+                        }
+                    }
+                    else if (_g1401._g1403(resolvedBaseType, 'T'))
+                    {
+                        resolvedBaseType = typeArguments;
+					}
+				}
+                return true;
+            }
+            else if (ElvaLin_g695._g697._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true) || ElvaLin_g695._g696._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            {
+                resolvedBaseType = value._g2233;
+                if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
+                {
+                    int indexofleftofangle = resolvedBaseType.IndexOf('<');
+                    if (indexofleftofangle > -1)
+                    {
+                        int indexofrightofangle = _g122._g139(resolvedBaseType, indexofleftofangle);
+                        if (indexofrightofangle > -1)
+                        {
+                            ElvaLin_g1410.ElvaLin_g1440(ref resolvedBaseType, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
+                        }
+                    }
+                    else if (_g1401._g1403(resolvedBaseType, 'T'))
+                    {
+                        resolvedBaseType = typeArguments;
+					}
+				}
+                return true;
+            }
+        }
+        declaringType = "";
+        resolvedBaseType = "";
+        return false;
+    }
+
+
+    /// <summary>
+    /// Same search as _g79 for a member by name only, looking in the type's member set and then in
+    /// its base types.
+    /// </summary>
+    internal static bool ElvaLin_g80(bool searchProgramTypes, string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf, Dictionary<string, List<_g2234>> types)
+    {
+        _g2234 sequence = ElvaLin_g520(typeName, typeParameterCount, types);
+        if (sequence == null)
+        {
+            declaringType = "";
+            return false;
+        }
+        if (sequence._g2236.Contains(memberName))
+        {
+            declaringType = sequence.ElvaLin_g1495;
+            return true;
+        }
+        foreach (_g2231 value in sequence.ElvaLin_g2235)
+        {
+            if (skipSelf && (typeName == value._g2232 && typeParameterCount == value._g1496))
+            {
+                continue;
+            }
+            if (searchProgramTypes && _g2267.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true))
+            {
+                return true;
+            }
+            if (ElvaLin_g695._g697.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true) || ElvaLin_g695._g696.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true))
+            {
+                return true;
+            }
+        }
+        declaringType = "";
+        return false;
+    }
+    #endregion
+
+    /// <summary>
+    /// True when "await" is followed at once by a name character, or by '(' and then "new ".
+    /// </summary>
+    internal static bool _g524(string line, int indexAwait)
+    {
+        int afterAwait = indexAwait + "await".Length;
+        if (afterAwait < line.Length)
+        {
+            char next = ElvaLin_g1410._g1466(line, afterAwait);
+            if (next == '(')
+            {
+                int indexLeftParen = line.IndexOf('(', afterAwait);
+                if (indexLeftParen + 1 < line.Length && _g1401.ElvaLin_g1405(line.Substring(indexLeftParen + 1).TrimStart(), "new "))
+                {
+                    return true;
+                }
+            }
+            else if (_g966._g967(next))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Gives the trimmed text from after startIndex up to the _g2118 keyword; when that keyword is
+    /// missing, endIndex is -1 and Substring throws.
+    /// </summary>
+    internal static string ElvaLin_g525(string line, int startIndex, out int endIndex)
+    {
+        endIndex = ElvaLin_g1410._g1453(line, _g2083._g2118, startIndex, false, true, false);
+        int start = startIndex + 1;
+        return line.Substring(start, endIndex - start).Trim();
+    }
+
+    /// <summary>
+    /// Any whole word "unsafe" records the CSharpUnsafeCode note.
+    /// </summary>
+    internal static bool _g526(string line)
+    {
+        if (ElvaLin_g1410._g1453(line, "unsafe", 0, false, true, false) > -1)
+        {
+            _g1079.ElvaLin_g1095(_g1077.CSharpUnsafeCode);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// The event type is the text between the event keyword and the name; both stay "" when no name
+    /// is found.
+    /// </summary>
+    internal static void _g527(string line, out string eventName, out string eventType)
+    {
+        eventName = _g494(line);
+        eventType = "";
+        if (eventName.Length > 0)
+        {
+            int indexEventKeyword = ElvaLin_g1410._g1453(line, _g2083._g2103, 0, false, true, false);
+            if (indexEventKeyword > -1)
+            {
+                int indexName = _g1401._g1409(line, eventName);
+                int afterEventKeyword = indexEventKeyword + _g2083._g2103.Length;
+                eventType = line.Substring(afterEventKeyword, indexName - afterEventKeyword).Trim();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Tells whether a type is an interface, asking the known type sources in order and then using
+    /// the naming rule.
+    /// </summary>
+    internal static bool _g76(string typeName)
+    {
+        if (_g2267._g76(typeName))
+        {
+            return true;
+        }
+        // A type that _g1539._g1551 reports is never an interface, even when it fits the naming
+        // rule.
+        if (_g1539._g1551(typeName))
+        {
+            return false;
+        }
+        if (ElvaLin_g695._g696._g76(typeName))
+        {
+            return true;
+        }
+        if (ElvaLin_g695._g697._g76(typeName))
+        {
+            return true;
+        }
+        // naming convention for interfaces: "I" followed by an upper case letter
+        string simpleName = _g1613.ElvaLin_g1635(typeName);
+        // "IList" matches; "IO" is too short, and "IOStream" fails because its third letter is
+        // upper case.
+        if (simpleName.Length > 2 && _g1401._g1403(simpleName, 'I') && char.IsUpper(simpleName[1]) && !char.IsUpper(simpleName[2]))
+        {
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Handles a deconstruction line. "(var a, var b) = x" and "var (a, b) = x" become "auto [a, b]
+    /// = x"; other forms only record a note but still give true.
+    /// </summary>
+    internal static bool _g528(string line, out string converted)
+    {
+        converted = "";
+        if (_g1401._g1403(line.TrimStart(), '('))
+        {
+            int indexLeftParen = line.IndexOf('(');
+            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
+            // '=' must come right after ')' and must not begin "=>", which marks a lambda.
+            if (indexRightParen > -1 && indexRightParen + 1 < line.Length && ElvaLin_g1410._g1466(line, indexRightParen + 1) == '=' && !_g1401.ElvaLin_g1405(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
+            {
+                string contents = _g122._g123(line, indexLeftParen, indexRightParen).Trim();
+                if (contents.Length > 0)
+                {
+                    string[] elements = ElvaLin_g1410._g1448(contents, ',');
+                    // A space in the first element means the elements are declarations; without
+                    // one the line assigns to variables that already exist.
+                    if (elements[0].Trim().Contains(" "))
+                    {
+                        string names = "";
+                        bool allVar = true;
+                        foreach (string element in elements)
+                        {
+                            if (_g1401.ElvaLin_g1405(element.Trim(), "var "))
+                            {
+                                if (names.Length > 0)
+                                {
+                                    names += ", ";
+                                }
+                                names += _g966._g972(element.Trim());
+                            }
+                            else
+                            {
+                                allVar = false;
+                                break;
+                            }
+                        }
+                        if (allVar)
+                        {
+                            int indexEquals = line.IndexOf('=', indexRightParen + 1);
+                            string assignment = line.Substring(indexEquals);
+                            converted = ElvaLin_g1410._g1417(line) + "auto [" + names + "] " + assignment;
+                        }
+                        else
+                        {
+                            _g1079.ElvaLin_g1095(_g1077.DeconstructionDeclarations);
+                        }
+                    }
+                    else
+                    {
+                        _g1079.ElvaLin_g1095(_g1077.DeconstructionAssignments);
+                    }
+                    return true;
+                }
+            }
+        }
+        else if (_g1401.ElvaLin_g1405(line.TrimStart(), "var") && ElvaLin_g1410._g1466(line.TrimStart(), "var".Length) == '(')
+        {
+            int indexLeftParen = line.IndexOf('(');
+            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
+            if (indexRightParen > -1 && indexRightParen + 1 < line.Length && ElvaLin_g1410._g1466(line, indexRightParen + 1) == '=' && !_g1401.ElvaLin_g1405(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
+            {
+                int indexEquals = line.IndexOf('=', indexRightParen + 1);
+                string assignment = line.Substring(indexEquals);
+                converted = ElvaLin_g1410._g1417(line) + "auto [" + _g122._g123(line, indexLeftParen, indexRightParen).Trim() + "] " + assignment;
+                return true;
+            }
+        }
+        return false;
+    }
+    #endregion
+}
