@@ -22,28 +22,28 @@ internal class AddProjectToGroupForm : global::System.Windows.Forms.Form
 		InitializeComponent();
 		projectGroup = projectGroupName;
 		// Labels keep their generic designer text for languages not listed here.
-		global::_g1 sourceLanguage = global::_g1993._g1999;
+		global::CodeLanguage sourceLanguage = global::CSharpSource.SourceCodeType;
 		switch (sourceLanguage)
 		{
-		case global::_g1.VBCode:
+		case global::CodeLanguage.VBCode:
 			lblSourceProjects.Text = "&Original VB project file:";
 			break;
-		case global::_g1.CSharpCode:
+		case global::CodeLanguage.CSharpCode:
 			lblSourceProjects.Text = "&Original C# project file:";
 			break;
 		}
-		switch (global::_g1993._g1998)
+		switch (global::CSharpSource.TargetCodeType)
 		{
-		case global::_g1.VBCode:
+		case global::CodeLanguage.VBCode:
 			lblTargetProjects.Text = "&Converted VB project folder:";
 			break;
-		case global::_g1.CSharpCode:
+		case global::CodeLanguage.CSharpCode:
 			lblTargetProjects.Text = "&Converted C# project folder:";
 			break;
-		case global::_g1.CPlusCode:
+		case global::CodeLanguage.CPlusCode:
 			lblTargetProjects.Text = "&Converted C++ file folder:";
 			break;
-		case global::_g1.JavaCode:
+		case global::CodeLanguage.JavaCode:
 			lblTargetProjects.Text = "&Converted Java file folder:";
 			break;
 		}
@@ -215,15 +215,15 @@ internal class AddProjectToGroupForm : global::System.Windows.Forms.Form
 		{
 			openDialog.InitialDirectory = currentPath;
 		}
-		else if (global::_g137._g142.Length > 0 && global::System.IO.Directory.Exists(global::_g137._g142))
+		else if (global::HistoryManager.LastDorbevoProjectFolder.Length > 0 && global::System.IO.Directory.Exists(global::HistoryManager.LastDorbevoProjectFolder))
 		{
-			openDialog.InitialDirectory = global::_g137._g142;
+			openDialog.InitialDirectory = global::HistoryManager.LastDorbevoProjectFolder;
 		}
 		else
 		{
 			openDialog.InitialDirectory = "";
 		}
-		if (global::_g1993._g1999 == global::_g1.VBCode)
+		if (global::CSharpSource.SourceCodeType == global::CodeLanguage.VBCode)
 		{
 			openDialog.DefaultExt = ".vbproj";
 			// The pattern "*.vb*proj" also matches variants with extra text between "vb" and
@@ -245,7 +245,7 @@ internal class AddProjectToGroupForm : global::System.Windows.Forms.Form
 		{
 			txtSourceProjectFile.Text = openDialog.FileName;
 			// Remembered so the next browse starts in the same folder.
-			global::_g137._g142 = global::System.IO.Path.GetDirectoryName(openDialog.FileName);
+			global::HistoryManager.LastDorbevoProjectFolder = global::System.IO.Path.GetDirectoryName(openDialog.FileName);
 		}
 	}
 	private void cmdTargetDirectory_Click(object sender, global::System.EventArgs e)
@@ -256,9 +256,9 @@ internal class AddProjectToGroupForm : global::System.Windows.Forms.Form
 		{
 			selectedPath = txtTargetProjectDirectory.Text.Trim();
 		}
-		else if (global::_g137._g141.Length > 0 && global::System.IO.Directory.Exists(global::_g137._g141))
+		else if (global::HistoryManager.LastTargetFolder.Length > 0 && global::System.IO.Directory.Exists(global::HistoryManager.LastTargetFolder))
 		{
-			selectedPath = global::_g137._g141;
+			selectedPath = global::HistoryManager.LastTargetFolder;
 		}
 		global::System.Windows.Forms.FolderBrowserDialog folderDialog = new global::System.Windows.Forms.FolderBrowserDialog();
 		folderDialog.ShowNewFolderButton = true;
@@ -267,7 +267,7 @@ internal class AddProjectToGroupForm : global::System.Windows.Forms.Form
 		if (folderDialog.ShowDialog(this) == global::System.Windows.Forms.DialogResult.OK)
 		{
 			txtTargetProjectDirectory.Text = folderDialog.SelectedPath;
-			global::_g137._g141 = folderDialog.SelectedPath;
+			global::HistoryManager.LastTargetFolder = folderDialog.SelectedPath;
 		}
 	}
 	private void txtSourceProjectFile_Enter(object sender, global::System.EventArgs e)

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Notification = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using Comment = CommentDefinition;
+using Category = CommentKind;
 
 /// <summary>
 /// Registers the fixed text, category and placement flag of every message the converter can insert

@@ -4,6 +4,15 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Text;
+using Copyright_LorriVik_g0 = CodeLanguage;
+using _g121 = BracketType;
+using _g1679 = PrimitiveTypeCode;
+using _g1538 = TypeKind;
+using _g1796 = VariableScope;
+using _g668 = _g759;
+using _g2248 = _g2271;
+using _g1013 = CodeOrigin;
+using Language;
 
 /// <summary>
 /// Provides assembly information for the project conversion.
@@ -60,7 +69,7 @@ internal static class AssemblyTypeHelper
 
         // The custom assembly resolution will first try the recorded path of the assembly.
 
-        if (e.Name != _lastLoadFromPath && Copyright_LorriVik_g1330._g1337.Count > 0)
+        if (e.Name != _lastLoadFromPath && ProjectFileReferences.HintPaths.Count > 0)
         {
             index = e.Name.IndexOf(',');
 
@@ -69,7 +78,7 @@ internal static class AssemblyTypeHelper
             else
                 assemblyName = e.Name;
 
-            if (Copyright_LorriVik_g1330._g1337.TryGetValue(assemblyName, out string assemblyPath) && File.Exists(assemblyPath))
+            if (ProjectFileReferences.HintPaths.TryGetValue(assemblyName, out string assemblyPath) && File.Exists(assemblyPath))
             {
                 // _lastLoadFromPath is set before LoadFrom. If LoadFrom raises AssemblyResolve
                 // again for the same name, the check above skips this branch, so the handler does
@@ -98,7 +107,7 @@ internal static class AssemblyTypeHelper
 
         // Then try loading the assembly with the version recorded for it.
 
-        if (e.Name != _lastLoadName && Copyright_LorriVik_g1330._g1336.Count > 0 && IsFullyQualifiedAssemblyName(e.Name))
+        if (e.Name != _lastLoadName && ProjectFileReferences.BindingRedirectVersions.Count > 0 && IsFullyQualifiedAssemblyName(e.Name))
         {
             index = e.Name.IndexOf(',');
 
@@ -106,11 +115,11 @@ internal static class AssemblyTypeHelper
             {
                 assemblyName = e.Name.Substring(0, index).TrimEnd();
 
-                if (Copyright_LorriVik_g1330._g1336.ContainsKey(assemblyName))
+                if (ProjectFileReferences.BindingRedirectVersions.ContainsKey(assemblyName))
                 {
                     // Finds where "Version=" starts inside the requested name. The text from there
                     // up to the next comma is replaced by the recorded version.
-                    int versionStart = _g1401._g1408(e.Name, "Version=");
+                    int versionStart = OrdinalStringExtensions.IndexOfOrdinal(e.Name, "Version=");
 
                     if (versionStart > -1)
                     {
@@ -120,7 +129,7 @@ internal static class AssemblyTypeHelper
 
                         if (versionEnd > -1)
                         {
-                            string version = Copyright_LorriVik_g1330._g1336[assemblyName];
+                            string version = ProjectFileReferences.BindingRedirectVersions[assemblyName];
                             string assemblyFullName = e.Name.Substring(0, versionStart) + "Version=" + version + e.Name.Substring(versionEnd);
 
                             // This works like _lastLoadFromPath. A nested resolve for the
@@ -177,7 +186,7 @@ internal static class AssemblyTypeHelper
     internal static bool UsesAssumedFrameworkEnvironment(string projectText)
     {
         // The assumed environment is used when the project text isn't a VisualStudioProject file.
-        if (Copyright_LorriVik_g1410._g1452(projectText, @"<VisualStudioProject", 0, true, false, false) == -1)
+        if (StringFunctions.IndexOfOutsideLiterals(projectText, @"<VisualStudioProject", 0, true, false, false) == -1)
             return true;
 
         return false;
@@ -189,10 +198,10 @@ internal static class AssemblyTypeHelper
     /// </summary>
     internal static bool IsExcludedAssembly(string assemblyName)
     {
-        return _g1401.Copyright_LorriVik_g1405(assemblyName, "Microsoft.VisualStudio") ||
-            _g1401.Copyright_LorriVik_g1405(assemblyName, "vshost") ||
-            _g1401.Copyright_LorriVik_g1405(assemblyName, "Microsoft.Build") ||
-            _g1401.Copyright_LorriVik_g1405(assemblyName, App.ProductName) ||
+        return OrdinalStringExtensions.StartsWithOrdinal(assemblyName, "Microsoft.VisualStudio") ||
+            OrdinalStringExtensions.StartsWithOrdinal(assemblyName, "vshost") ||
+            OrdinalStringExtensions.StartsWithOrdinal(assemblyName, "Microsoft.Build") ||
+            OrdinalStringExtensions.StartsWithOrdinal(assemblyName, App.ProductName) ||
             assemblyName.Contains("CSharp");
     }
 
@@ -221,7 +230,7 @@ internal static class AssemblyTypeHelper
         // Version=..." text, is returned without touching the disk.
         foreach (string loadedName in _loadedAssemblies.Keys)
         {
-            if (loadedName == assemblyName || _g1401.Copyright_LorriVik_g1405(loadedName, assemblyName + ","))
+            if (loadedName == assemblyName || OrdinalStringExtensions.StartsWithOrdinal(loadedName, assemblyName + ","))
                 return _loadedAssemblies[loadedName];
         }
 
@@ -452,7 +461,7 @@ internal static class AssemblyTypeHelper
 
             if (startSquareBracket > -1 && typeName.IndexOf('`') > -1)
             {
-                int endSquareBracket = _g122._g127(typeName, startSquareBracket, _g121.Square);
+                int endSquareBracket = StringFunctions.FindClosingBracket(typeName, startSquareBracket, _g121.Square);
 
                 // An unbalanced bracket leaves all outputs empty.
                 if (endSquareBracket == -1)
@@ -460,13 +469,13 @@ internal static class AssemblyTypeHelper
 
                 string genericArgumentsSection = typeName.Substring(startSquareBracket, 1 + endSquareBracket - startSquareBracket);
                 string generalTypeName = typeName.Substring(0, startSquareBracket).TrimEnd();
-                string genericArguments = _g122._g123(genericArgumentsSection, 0, genericArgumentsSection.Length - 1).Trim();
+                string genericArguments = StringFunctions.GetBracketContents(genericArgumentsSection, 0, genericArgumentsSection.Length - 1).Trim();
 
                 // The argument list is split on top-level commas only, so each entry is one
                 // argument even when it has commas inside brackets.
-                var types = Copyright_LorriVik_g1410._g1448(genericArguments, ',');
+                var types = StringFunctions.SplitOutsideNesting(genericArguments, ',');
 
-                var typePieces = Copyright_LorriVik_g1410._g1448(generalTypeName, '+');
+                var typePieces = StringFunctions.SplitOutsideNesting(generalTypeName, '+');
 
                 // Counts arguments used across all '+' pieces. Reflection lists the arguments of
                 // the outer and nested types together in one flat list.
@@ -501,7 +510,7 @@ internal static class AssemblyTypeHelper
 
                             var argType = types[overallName - 1].Trim();
 
-                            if (_g1401._g1403(argType, '['))
+                            if (OrdinalStringExtensions.StartsWithChar(argType, '['))
                             {
                                 // An assembly qualified argument such as
                                 // "[System.String, mscorlib, Version=..., Culture=neutral, PublicKeyToken=b77a5c561934e089]"
@@ -582,7 +591,7 @@ internal static class AssemblyTypeHelper
     /// </summary>
     internal static bool IsUnderscorePrefixedInterface(Type type, string typeName, string qualifiedName, out string strippedName, out string strippedQualifiedName)
     {
-        if (type.IsInterface && _g1401._g1403(typeName, '_'))
+        if (type.IsInterface && OrdinalStringExtensions.StartsWithChar(typeName, '_'))
         {
             strippedName = typeName.Substring(1);
 
@@ -651,7 +660,7 @@ internal static class AssemblyTypeHelper
                 // So multiple bracket pairs would look this: "Dictionary[Char, Int32[]][]".
                 // This could also be a multidimensional array of type (non-generic): "String[,][]".
 
-                int index = _g122._g129(qualifiedName, qualifiedName.Length - 1, _g121.Square);
+                int index = StringFunctions.FindStartOfBracketChain(qualifiedName, qualifiedName.Length - 1, _g121.Square);
 
                 if (index > -1)
                 {
@@ -660,13 +669,13 @@ internal static class AssemblyTypeHelper
 
                     // Walks forward over chained bracket groups. When a group is not followed by
                     // another '[', the name is treated as non-generic.
-                    while (_g966._g969(qualifiedName[idx + 1]))
+                    while (IdentifierHelper.IsLetter(qualifiedName[idx + 1]))
                     {
-                        int bracketIndex = _g122._g127(qualifiedName, idx, _g121.Square);
+                        int bracketIndex = StringFunctions.FindClosingBracket(qualifiedName, idx, _g121.Square);
 
                         if (bracketIndex > -1)
                         {
-                            if (bracketIndex + 1 < qualifiedName.Length && Copyright_LorriVik_g1410._g1466(qualifiedName, bracketIndex + 1) == '[')
+                            if (bracketIndex + 1 < qualifiedName.Length && StringFunctions.NextNonWhitespaceChar(qualifiedName, bracketIndex + 1) == '[')
                                 idx = qualifiedName.IndexOf('[', bracketIndex + 1);
                             else
                             {
@@ -729,7 +738,7 @@ internal static class AssemblyTypeHelper
     /// </summary>
     internal static void RemovePartialModifier(ref string code, string context)
     {
-        Copyright_LorriVik_g1410._g1444(ref code, "partial ", "", false, false, App._g36 != Copyright_LorriVik_g0.VBCode);
+        StringFunctions.ReplaceUnqualified(ref code, "partial ", "", false, false, CSharpSource.SourceCodeType != Copyright_LorriVik_g0.VBCode);
     }
     #region WriteTypeFiles
 
@@ -744,7 +753,7 @@ internal static class AssemblyTypeHelper
             StringBuilder stringBuilder = new StringBuilder();
 
             foreach (string usingDirective in types[typeName]._g681)
-                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + usingDirective);
+                stringBuilder.Append(StringFunctions.NewLine + usingDirective);
 
             int i = 0;
 
@@ -763,30 +772,30 @@ internal static class AssemblyTypeHelper
                 if (i == 1)
                     spaceIndent = "";
                 else
-                    spaceIndent = Copyright_LorriVik_g1410._g1477(i - 1);
+                    spaceIndent = StringFunctions.GetIndent(i - 1);
 
-                if (App._g36 == Copyright_LorriVik_g0.VBCode)
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + Copyright_LorriVik_g1410._g1429(_g2083._g2124) + " " + namespaceName);
+                if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
+                    stringBuilder.Append(StringFunctions.NewLine + spaceIndent + StringFunctions.CapitalizeFirst(CSharpKeywords.Namespace) + " " + namespaceName);
                 else
                 {
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + _g2083._g2124 + " " + namespaceName);
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + "{");
+                    stringBuilder.Append(StringFunctions.NewLine + spaceIndent + CSharpKeywords.Namespace + " " + namespaceName);
+                    stringBuilder.Append(StringFunctions.NewLine + spaceIndent + "{");
                 }
             }
 
             if (types[typeName]._g682.Count > 0)
             {
                 foreach (string outerType in types[typeName]._g682)
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + outerType);
+                    stringBuilder.Append(StringFunctions.NewLine + outerType);
             }
 
-            stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + types[typeName]._g678);
+            stringBuilder.Append(StringFunctions.NewLine + types[typeName]._g678);
             stringBuilder.Append(types[typeName]._g679);
 
             // The body of the type is indented to match its declaration line.
-            string typeIndent = Copyright_LorriVik_g1410._g1417(types[typeName]._g678);
+            string typeIndent = StringFunctions.GetLeadingWhitespace(types[typeName]._g678);
 
-            if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
+            if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
             {
                 if (types[typeName]._g684.Count > 0)
                 {
@@ -802,16 +811,16 @@ internal static class AssemblyTypeHelper
                 }
 
                 stringBuilder.Append(types[typeName].Copyright_LorriVik_g680);
-                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + "{");
+                stringBuilder.Append(StringFunctions.NewLine + typeIndent + "{");
             }
-            else if (App._g36 == Copyright_LorriVik_g0.VBCode)
+            else if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
             {
                 if (types[typeName]._g683.Length > 0)
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + _g1808._g1837 + "Inherits " + types[typeName]._g683);
+                    stringBuilder.Append(StringFunctions.NewLine + typeIndent + CommonUtilities.Indentation + "Inherits " + types[typeName]._g683);
 
                 if (types[typeName]._g684.Count > 0)
                 {
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + _g1808._g1837 + "Implements ");
+                    stringBuilder.Append(StringFunctions.NewLine + typeIndent + CommonUtilities.Indentation + "Implements ");
 
                     for (i = 0; i < types[typeName]._g684.Count; i++)
                     {
@@ -824,11 +833,11 @@ internal static class AssemblyTypeHelper
             }
 
             foreach (string member in types[typeName].Copyright_LorriVik_g685)
-                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + member);
+                stringBuilder.Append(StringFunctions.NewLine + member);
 
-            if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
-                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + "}");
-            else if (App._g36 == Copyright_LorriVik_g0.VBCode)
+            if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
+                stringBuilder.Append(StringFunctions.NewLine + typeIndent + "}");
+            else if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
             {
                 string type;
 
@@ -847,7 +856,7 @@ internal static class AssemblyTypeHelper
                         break;
                 }
 
-                stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + typeIndent + "End " + type);
+                stringBuilder.Append(StringFunctions.NewLine + typeIndent + "End " + type);
             }
 
             // Namespaces are closed in reverse nesting order. The innermost, closed first, gets
@@ -859,19 +868,19 @@ internal static class AssemblyTypeHelper
                 if (t == numberOfNamespaces)
                     spaceIndent = "";
                 else
-                    spaceIndent = Copyright_LorriVik_g1410._g1477(numberOfNamespaces - t);
+                    spaceIndent = StringFunctions.GetIndent(numberOfNamespaces - t);
 
-                if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + "}");
-                else if (App._g36 == Copyright_LorriVik_g0.VBCode)
-                    stringBuilder.Append(Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + spaceIndent + "End Namespace");
+                if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
+                    stringBuilder.Append(StringFunctions.NewLine + spaceIndent + "}");
+                else if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
+                    stringBuilder.Append(StringFunctions.NewLine + spaceIndent + "End Namespace");
             }
 
             string extension;
 
-            if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.JavaCode)
+            if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.JavaCode)
                 extension = "java";
-            else if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+            else if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
                 extension = "h";
             else
                 extension = "";
@@ -891,7 +900,7 @@ internal static class AssemblyTypeHelper
 
             writtenPaths.Add(newPath);
 
-            _g806._g809(newPath, stringBuilder.ToString(), types[typeName]._g689);
+            FileHelper.WriteFile(newPath, stringBuilder.ToString(), types[typeName]._g689);
         }
     }
 
@@ -906,7 +915,7 @@ internal static class AssemblyTypeHelper
         try
         {
             if (parameter.DefaultValue == null)
-                return _g2083.Copyright_LorriVik_g2160;
+                return CSharpKeywords.NullLiteral;
 
             string typeName;
 
@@ -922,22 +931,22 @@ internal static class AssemblyTypeHelper
             // This is the placeholder value used for optional COM parameters.
             if (parameter.DefaultValue.ToString() == "System.Reflection.Missing")
             {
-                if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+                if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
                     return "System::Reflection::Missing.Value";
-                else if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CSharpCode)
+                else if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CSharpCode)
                     return "System.Reflection.Missing.Value";
                 else
-                    return _g2083.Copyright_LorriVik_g2160;
+                    return CSharpKeywords.NullLiteral;
             }
 
             // All enum names need to be prefixed with their type.
             // And true and false are written in lower case.
 
-            if (App.Copyright_LorriVik_g35 != Copyright_LorriVik_g0.JavaCode && typeName == "System.DateTime")
+            if (CSharpSource.TargetCodeType != Copyright_LorriVik_g0.JavaCode && typeName == "System.DateTime")
             {
-                if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+                if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
                     return "System::DateTime::Parse(\"" + parameter.DefaultValue.ToString() + "\")";
-                else if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CSharpCode)
+                else if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CSharpCode)
                     return "System.DateTime.Parse(\"" + parameter.DefaultValue.ToString() + "\")";
                 else
                     return "\"" + parameter.DefaultValue.ToString() + "\"";
@@ -953,7 +962,7 @@ internal static class AssemblyTypeHelper
                     rtnStr = "false";
                 else if (parameter.ParameterType.BaseType != null && parameter.ParameterType.BaseType.FullName == "System.Enum")
                 {
-                    if (App.Copyright_LorriVik_g35 == Copyright_LorriVik_g0.CPlusCode)
+                    if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
                         rtnStr = parameter.ParameterType.FullName.Replace('+', '.') + "::" + rtnStr;
                     else
                         rtnStr = parameter.ParameterType.FullName.Replace('+', '.') + "." + rtnStr;
@@ -961,7 +970,7 @@ internal static class AssemblyTypeHelper
 
                 return rtnStr;
             }
-        } catch { return _g2083.Copyright_LorriVik_g2160; }
+        } catch { return CSharpKeywords.NullLiteral; }
 
     }
 
@@ -981,7 +990,7 @@ internal static class AssemblyTypeHelper
     /// </summary>
     internal static void WriteUnresolvedAssemblies(List<_g1327> unresolved)
     {
-        if (AppUI._g1738)
+        if (AppUI.IsConsoleMode)
         {
             try
             {
@@ -1086,13 +1095,13 @@ internal static class AssemblyTypeHelper
         qualifiedTypeName = "";
         typeArguments = "";
 
-        string commaSeparatedStrings = _g122._g123(code, startIndex, _g121.Curly).Trim();
+        string commaSeparatedStrings = StringFunctions.GetBracketContents(code, startIndex, _g121.Curly).Trim();
 
         if (commaSeparatedStrings.Length > 0)
         {
-            string[] pieces = Copyright_LorriVik_g1410._g1448(commaSeparatedStrings, ',');
+            string[] pieces = StringFunctions.SplitOutsideNesting(commaSeparatedStrings, ',');
 
-            _g1683._g103(pieces[0].Trim(), true, out typeName, out qualifiedTypeName, out typeArguments, false);
+            SyntaxIdentification.TryGetExpressionType(pieces[0].Trim(), true, out typeName, out qualifiedTypeName, out typeArguments, false);
         }
     }
 
@@ -1170,7 +1179,7 @@ internal static class AssemblyTypeHelper
     {
         typeName = typeName.Replace("::", ".");
 
-        if (Copyright_LorriVik_g530._g67(typeName))
+        if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(typeName))
             return true;
 
         if (CoreAssemblyTypes._g67(typeName))
@@ -1184,25 +1193,25 @@ internal static class AssemblyTypeHelper
 
     internal static void RegisterMemberVariables(string memberKey, string argumentList)
     {
-        List<_g668> member = _g1944.Copyright_LorriVik_g55(memberKey);
+        List<_g668> member = CSharpSource.GetClassMembers(memberKey);
 
         if (member != null)
         {
             foreach (_g668 info in member)
             {
-                string varName = info._g674;
+                string varName = info._g765;
 
                 // A non-negative index means the variable name is taken from that position of the
                 // call's argument list, when the list is long enough.
-                if (info.Copyright_LorriVik_g675 > -1 && argumentList.Length > 0)
+                if (info._g766 > -1 && argumentList.Length > 0)
                 {
-                    List<string> pieces = _g918._g938(argumentList);
+                    List<string> pieces = GenericsHelper.GetTypeArgumentsFromAngle(argumentList);
 
-                    if (pieces.Count > info.Copyright_LorriVik_g675)
-                        varName = pieces[info.Copyright_LorriVik_g675];
+                    if (pieces.Count > info._g766)
+                        varName = pieces[info._g766];
                 }
 
-                _g757._g758(info.Copyright_LorriVik_g670, info._g671, info._g669, varName, info._g672);
+                _g757._g758(info._g761, info._g762, info._g760, varName, info._g763);
             }
         }
     }
@@ -1237,14 +1246,14 @@ internal static class AssemblyTypeHelper
         bool dontCheckStringOrCharLiterals = code.IndexOf('"') == -1;
         int start = -1;
 
-        while ((start = Copyright_LorriVik_g1410._g1452(code, '.', start + 1, dontCheckStringOrCharLiterals)) > -1)
+        while ((start = StringFunctions.IndexOfOutsideLiterals(code, '.', start + 1, dontCheckStringOrCharLiterals)) > -1)
         {
             // A trailing '.' has nothing after it, so the scan stops.
             if (start == code.Length - 1)
                 return;
 
             int idx = start + 1;
-            string qualifiedMemberName = _g966._g974(code.Substring(idx));
+            string qualifiedMemberName = IdentifierHelper.GetLeadingIdentifier(code.Substring(idx));
 
             if (qualifiedMemberName.Length == 0)
                 continue;
@@ -1261,7 +1270,7 @@ internal static class AssemblyTypeHelper
 
                     // Only the first matching overload among the candidates is rewritten at this
                     // position.
-                    while ((pIdx = _g1014._g1017(code, member._g669, _g1796.Global, pIdx, false, member._g2217, member._g1487, member.Copyright_LorriVik_g2225, member._g1009, out string paramsList, out string valuesList, context, out int insStart, out int endIdx, member._g1493, option, _g1013.UserCode)) > -1)
+                    while ((pIdx = ConvSymbols.IndexOfReference(code, member._g760, _g1796.Global, pIdx, false, member._g1793, member._g1874, member._g2256, member._g993, out string paramsList, out string valuesList, context, out int insStart, out int endIdx, member._g2290, false, option, _g1013.UserCode)) > -1)
                     {
                         done = true;
 
@@ -1269,7 +1278,7 @@ internal static class AssemblyTypeHelper
 
                         if (parenIdx > -1)
                         {
-                            string argsStr = _g122._g123(code, parenIdx, _g121.Round).Trim();
+                            string argsStr = StringFunctions.GetBracketContents(code, parenIdx, _g121.Round).Trim();
 
                             if (argsStr.Length > 0)
                             {
@@ -1282,7 +1291,7 @@ internal static class AssemblyTypeHelper
                                 code = code.Insert(parenIdx + 1, paramsList);
                             }
 
-                            Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, insStart, paramsList.Length, member._g2249);
+                            StringFunctions.ReplaceRange(ref code, insStart, paramsList.Length, member._g2280);
                         }
 
                         break;
@@ -1300,7 +1309,7 @@ internal static class AssemblyTypeHelper
 
     internal static void ConvertMarshalSizeOf(ref string code)
     {
-        if (Copyright_LorriVik_g370._g378)
+        if (ConversionController.IsCLI)
             return;
 
         // Without both a '.' and a '(' there can be no Marshal.SizeOf call.
@@ -1309,23 +1318,23 @@ internal static class AssemblyTypeHelper
 
         // A short "Marshal.SizeOf" is first expanded to the full name, so the single search below
         // finds both forms.
-        if (_g1683._g1736("Marshal", "System.Runtime.InteropServices.Marshal"))
-            Copyright_LorriVik_g1410._g1444(ref code, "Marshal.SizeOf", "System.Runtime.InteropServices.Marshal.SizeOf", true, false, true);
+        if (SyntaxIdentification.TypeNamesMatch("Marshal", "System.Runtime.InteropServices.Marshal"))
+            StringFunctions.ReplaceUnqualified(ref code, "Marshal.SizeOf", "System.Runtime.InteropServices.Marshal.SizeOf", true, false, true);
 
         int start = -1;
 
-        while ((start = Copyright_LorriVik_g1410._g1453(code, "System.Runtime.InteropServices.Marshal.SizeOf(", start + 1, false, true, false)) > -1)
+        while ((start = StringFunctions.IndexOfUnqualified(code, "System.Runtime.InteropServices.Marshal.SizeOf(", start + 1, false, true, false)) > -1)
         {
             int idx = code.IndexOf('(', start);
-            int end = _g122._g127(code, idx, _g121.Round);
+            int end = StringFunctions.FindClosingBracket(code, idx, _g121.Round);
 
             if (end > -1)
             {
-                string typeOrVarStr = _g122._g123(code, idx, end).Trim();
+                string typeOrVarStr = StringFunctions.GetBracketContents(code, idx, end).Trim();
 
                 _g1679 type = _g1679.None;
 
-                _g1679 tmpType = _g1683._g1723(typeOrVarStr);
+                _g1679 tmpType = SyntaxIdentification.GetPrimitiveTypeCode(typeOrVarStr);
 
                 // The argument is first treated as a type name. If that fails, it is treated as a
                 // variable, and the variable's declared type is looked up.
@@ -1333,11 +1342,11 @@ internal static class AssemblyTypeHelper
                     type = tmpType;
                 else
                 {
-                    string varType = _g1683._g1557(typeOrVarStr, true);
+                    string varType = SyntaxIdentification.GetExpressionType(typeOrVarStr, true);
 
                     if (varType.Length > 0)
                     {
-                        _g1679 tmpType2 = _g1683._g1723(varType);
+                        _g1679 tmpType2 = SyntaxIdentification.GetPrimitiveTypeCode(varType);
 
                         if (tmpType2 != _g1679.None)
                             type = tmpType2;
@@ -1347,8 +1356,8 @@ internal static class AssemblyTypeHelper
                 // Only unmanaged types can be used with sizeof (see
                 // https://msdn.microsoft.com/en-us/library/eahchzkf.aspx); decimal is left as a Marshal.SizeOf call.
 
-                if (type != _g1679.None && _g1683._g1714(type) && type != _g1679.Decimal || type == _g1679.Char)
-                    Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, start, 1 + end - start, "sizeof(" + typeOrVarStr + ")");
+                if (type != _g1679.None && SyntaxIdentification.IsNumericType(type) && type != _g1679.Decimal || type == _g1679.Char)
+                    StringFunctions.ReplaceRange(ref code, start, 1 + end - start, "sizeof(" + typeOrVarStr + ")");
             }
         }
     }
@@ -1360,24 +1369,24 @@ internal static class AssemblyTypeHelper
 
         int start = -1;
 
-        while ((start = Copyright_LorriVik_g1410._g1453(code, "nameof(", start + 1, false, true, false)) > -1)
+        while ((start = StringFunctions.IndexOfUnqualified(code, "nameof(", start + 1, false, true, false)) > -1)
         {
             int idx = code.IndexOf('(', start);
-            int end = _g122._g127(code, idx, _g121.Round);
+            int end = StringFunctions.FindClosingBracket(code, idx, _g121.Round);
 
             if (end > -1)
             {
-                string objExpression = _g122._g123(code, idx, end).Trim();
+                string objExpression = StringFunctions.GetBracketContents(code, idx, end).Trim();
 
                 // Only single-argument nameof calls are rewritten, and only when nameof is not
                 // itself a declared name.
-                if (objExpression.Length > 0 && Copyright_LorriVik_g1410._g1448(objExpression, ',').Length == 1 && !_g2267._g1562("nameof"))
+                if (objExpression.Length > 0 && StringFunctions.SplitOutsideNesting(objExpression, ',').Length == 1 && !_g2318._g1650("nameof"))
                 {
-                    string propertyOrVar = _g1613.Copyright_LorriVik_g1635(objExpression);
+                    string propertyOrVar = CodeLineHelper.GetUnqualifiedName(objExpression);
 
                     // The call becomes a string literal, e.g. nameof(obj.Name) becomes "Name".
                     if (propertyOrVar.Length > 0)
-                        Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, start, 1 + end - start, "\"" + propertyOrVar + "\"");
+                        StringFunctions.ReplaceRange(ref code, start, 1 + end - start, "\"" + propertyOrVar + "\"");
                 }
             }
         }
@@ -1394,10 +1403,10 @@ internal static class AssemblyTypeHelper
 
         int start = -1;
 
-        while ((start = Copyright_LorriVik_g1410._g1452(code, "$\"", start + 1, false, true, false)) > -1)
+        while ((start = StringFunctions.IndexOfOutsideLiterals(code, "$\"", start + 1, false, true, false)) > -1)
         {
             int idx = start + 1;
-            int quoteEnd = Copyright_LorriVik_g1410._g1463(code, idx);
+            int quoteEnd = StringFunctions.FindStringLiteralEnd(code, idx);
 
             // An unterminated string stops all further conversion in this code.
             if (quoteEnd == -1)
@@ -1426,16 +1435,16 @@ internal static class AssemblyTypeHelper
 
                 icIdx++;
 
-                string expressionStr = _g122._g123(code, bracketIdx, endIdx).Trim();
+                string expressionStr = StringFunctions.GetBracketContents(code, bracketIdx, endIdx).Trim();
 
-                var pieces = Copyright_LorriVik_g1410._g1448(expressionStr, ',');
+                var pieces = StringFunctions.SplitOutsideNesting(expressionStr, ',');
 
                 string exprInQuotes;
                 string varExpr;
 
                 if (pieces.Length == 1)
                 {
-                    var pieces2 = Copyright_LorriVik_g1410._g1448(expressionStr, ':');
+                    var pieces2 = StringFunctions.SplitOutsideNesting(expressionStr, ':');
 
                     if (pieces2.Length == 1)
                     {
@@ -1457,7 +1466,7 @@ internal static class AssemblyTypeHelper
                     varExpr = icIdx.ToString() + expressionStr.Substring(exprInQuotes.Length).TrimStart();
                 }
 
-                Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref code, bracketIdx + 1, endIdx - bracketIdx - 1, varExpr);
+                StringFunctions.ReplaceRange(ref code, bracketIdx + 1, endIdx - bracketIdx - 1, varExpr);
 
                 // The closing brace is found again because replacing the expression moved it.
                 endIdx = code.IndexOf('}', bracketIdx + 1);
@@ -1474,13 +1483,13 @@ internal static class AssemblyTypeHelper
 
             // The closing quote is found again because the replacements changed the string's
             // length.
-            quoteEnd = Copyright_LorriVik_g1410._g1463(code, idx);
+            quoteEnd = StringFunctions.FindStringLiteralEnd(code, idx);
 
             // The expressions and the closing paren are appended after the quote before the prefix
             // is inserted, so idx stays valid for the insert.
             code = code.Insert(quoteEnd + 1, commaList + ")");
 
-            if (App._g36 == Copyright_LorriVik_g0.CSharpCode)
+            if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
                 code = code.Insert(idx, "string.Format(");
             else
                 code = code.Insert(idx, "String.Format(");
@@ -1497,10 +1506,10 @@ internal static class AssemblyTypeHelper
         {
             // When markup was scanned, the WPF flag comes from that scan and not from the project
             // setting.
-            if (_g1256.Copyright_LorriVik_g1265)
+            if (_g1259._g1267)
                 return MarkupUsesWpf;
 
-            return Copyright_LorriVik_g1330._g1331;
+            return ProjectFileReferences.UsesWpf;
         }
     }
     internal static bool IsWpfBaseType(string baseTypeName)
@@ -1538,9 +1547,9 @@ internal static class AssemblyTypeHelper
 
             // Any "System.Windows" that is not the start of "System.Windows.Forms" marks the
             // markup as WPF.
-            while ((start = Copyright_LorriVik_g1410._g1453(markup, "System.Windows", start + 1, false, true, false)) > -1)
+            while ((start = StringFunctions.IndexOfUnqualified(markup, "System.Windows", start + 1, false, true, false)) > -1)
             {
-                if (!_g1401.Copyright_LorriVik_g1405(markup.Substring(start), "System.Windows.Forms"))
+                if (!OrdinalStringExtensions.StartsWithOrdinal(markup.Substring(start), "System.Windows.Forms"))
                     return true;
             }
         }

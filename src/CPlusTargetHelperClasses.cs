@@ -783,4 +783,22 @@ private:
 	private static string HelperTextConvertedToNarrowString(string sWideStringText) {
 		return sWideStringText.Replace("std::wstring", "std::string").Replace("std::wostringstream", "std::ostringstream").Replace("std::wistringstream", "std::istringstream").Replace("wchar_t", "char").Replace("L\"", "\"");
 	}
+	/// <summary>
+	/// File name used for the rectangular vector helper header in #include lines.
+	/// </summary>
+	internal static string VectorHelperClassFileName {
+		get {
+			return "rectangularvectors.h";
+		}
+	}
+
+	/// <summary>
+	/// Stand-in: no exception helper text ships with this converter, so the exception helper entry
+	/// is written with an empty body if it is ever marked as used.
+	/// </summary>
+	internal static string ExceptionHelperText {
+		get {
+			return "";
+		}
+	}
 }

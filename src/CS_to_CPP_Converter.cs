@@ -8,6 +8,7 @@ internal enum CodeLanguage : int
     CPlusCode = 1,
     JavaCode = 2,
     CSharpCode = 3,
+    Undefined = 4,
 }
 
 /// <summary>
@@ -79,6 +80,15 @@ internal enum HeaderParseState : int
 {
     HeaderState = 0,
     WaitingForClosingBrace = 1,
+    /// <summary>
+    /// The state of a block whose header has been read and nothing after it yet: the same value
+    /// as HeaderState (the default of a new block).
+    /// </summary>
+    Nothing = HeaderState,
+    /// <summary>
+    /// A block without a brace that waits for its single statement.
+    /// </summary>
+    WaitingForStatement = 2,
 }
 
 /// <summary>
@@ -258,6 +268,10 @@ internal enum FrameworkVersion : int
     Version3p5 = 2,
     Version4 = 3,
     None = 4,
+    /// <summary>
+    /// Any 4.x framework after 4.0 (4.5 to 4.8).
+    /// </summary>
+    Version4p5 = 5,
 }
 
 internal enum SourceGrouping : int
@@ -407,6 +421,12 @@ internal enum BlockType : int
     TryBlock = 27,
     CatchBlock = 28,
     FinallyBlock = 29,
+    UnsafeBlock = 30,
+    FieldLambdaBlock = 31,
+    /// <summary>
+    /// No real block: the same value as UnknownBlock (an anonymous brace scope).
+    /// </summary>
+    Nothing = UnknownBlock,
 }
 
 /// <summary>
@@ -473,4 +493,5 @@ internal enum HelperClass : int
     FileSystem = 4,
     ExceptionHelper = 5,
     FloatingPointToIntegerHelper = 6,
+    VectorHelper = 7,
 }

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 /// readonly) with C++ and C++/CLI words (gcnew, nullptr, initonly, literal, typeid), so a member
 /// existing here does not mean the word is valid C#.
 /// </summary>
-internal static class CSharpKeywords
+internal static partial class CSharpKeywords
 {
 	internal static readonly string Abstract = "abstract";
 	internal static readonly string Add = "add";
@@ -107,4 +107,16 @@ internal static string ThisAccess { get { return CSharpKeywords.This; } }
 /// allocation.
 /// </summary>
 internal static string NewOperator { get { return CSharpKeywords.New; } }
+/// <summary>
+/// The LINQ query keyword that begins a select clause.
+/// </summary>
+internal static readonly string Select = "select";
+/// <summary>
+/// The sizeof operator keyword.
+/// </summary>
+internal static readonly string SizeOf = "sizeof";
+/// <summary>
+/// The implicitly typed local variable keyword.
+/// </summary>
+internal static readonly string Var = "var";
 }

@@ -1,5 +1,12 @@
 using System;
 using System.Collections.Generic;
+using CS_ToCPPConverter;
+using _g1381 = BracketType;
+using _g1 = CodeLanguage;
+using Language;
+using ConvertCSharpToCPlusPlus;
+using CSharpToCPlusPlus;
+using CSToCPlusPlus;
 
 static class CSharpSource
 {
@@ -91,10 +98,10 @@ static class CSharpSource
 
 	public static void ParseHeader(ref string line, out string header, out string firstItem, out string firstText, out string secondText, out string thirdText, out string body, out bool firstFlag, out string fourthText, out string fifthText, out bool secondFlag)
 	{
-		var start = _g1397._g1448(line, _g2121._g2146 + _g2121._g2136, 0, false, true);
-		var arrow = _g1397._g1451(line, _g2121._g2155, start, false, true);
+		var start = StringFunctions.IndexOfOutsideLiterals(line, CSharpKeywords.For + CSharpKeywords.Each, 0, false, true);
+		var arrow = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.In, start, false, true);
 
-		var open = _g1382._g1392(line, '(');
+		var open = OrdinalStringExtensions.IndexOfChar(line, '(');
 		var afterOpen = open + 1;
 		// The header is the text between the first opening parenthesis and the arrow; the body
 		// runs from two characters past the arrow up to the matching closing parenthesis.
@@ -117,7 +124,7 @@ static class CSharpSource
 			firstItem = "";
 		}
 
-		var close = _g1397._g1457(line, open, _g1381.Round);
+		var close = StringFunctions.FindClosingBracket(line, open, _g1381.Round);
 		body = line.Substring(arrow + 2, close - (arrow + 2)).Trim();
 	}
 
@@ -126,36 +133,36 @@ static class CSharpSource
 		// "::" is turned into "." so C++-style qualified names match the dotted names the lookups
 		// use.
 		typeName = typeName.Replace("::", ".");
-		return _g423._g77(typeName) || _g129._g131._g77(typeName) || _g129._g130._g77(typeName);
+		return CodeDetails.IsEnum(typeName) || _g129._g131._g77(typeName) || _g129._g130._g77(typeName);
 	}
 
 	public static bool IsFrameworkType(string typeName)
 	{
-		if (_g344._g352(typeName))
+		if (TypeOverrides.IsAllocatedOnStack(typeName))
 		{
 			return true;
 		}
 
-		if (_g307._g317 && _g1176._g1188(typeName))
+		if (ConversionController.IsNative && FrameworkConversionMethods.IsConvertedToCPlusPlusType(typeName))
 		{
 			return true;
 		}
 
 		typeName = typeName.Replace("::", ".");
 
-		if (_g1726._g1755(typeName))
+		if (DataTypeExtension.IsNumericType(typeName))
 		{
 			return true;
 		}
 
-		if (_g1726._g1744(typeName))
+		if (DataTypeExtension.IsNullableNotation(typeName))
 		{
 			return true;
 		}
 
 		// Label, qualified or not, is never treated as a framework type, whichever lookups would
 		// have matched it.
-		if (_g1382._g1386(typeName, "Forms.Label") || typeName == "Label")
+		if (OrdinalStringExtensions.EndsWithOrdinal(typeName, "Forms.Label") || typeName == "Label")
 		{
 			return false;
 		}
@@ -170,7 +177,7 @@ static class CSharpSource
 			return true;
 		}
 
-		if (_g423._g77(typeName) || _g423._g80(typeName))
+		if (CodeDetails.IsEnum(typeName) || CodeDetails.IsStruct(typeName))
 		{
 			return true;
 		}
@@ -189,8 +196,8 @@ static class CSharpSource
 			return false;
 		}
 
-		_g1664._g1692(ref typeName);
-		string shortName = _g1664._g1690(typeName);
+		CodeLineHelper.RemoveGenericArguments(ref typeName);
+		string shortName = CodeLineHelper.GetUnqualifiedName(typeName);
 
 		if (_g841._g66(typeName, shortName))
 		{
@@ -213,7 +220,7 @@ static class CSharpSource
 	/// </summary>
 	public static List<_g759> GetClassMembers(string typeName)
 	{
-		string shortName = _g1664._g1690(typeName);
+		string shortName = CodeLineHelper.GetUnqualifiedName(typeName);
 
 		List<_g759> members = _g841._g67(typeName, shortName);
 
@@ -235,7 +242,7 @@ static class CSharpSource
 
 	public static bool IsGenericType(string typeName, int typeArgumentCount)
 	{
-		if (_g423._g429(typeName, typeArgumentCount))
+		if (CodeDetails.IsDelegate(typeName, typeArgumentCount))
 		{
 			return true;
 		}
@@ -253,7 +260,7 @@ static class CSharpSource
 	public static bool IsGenericType(string typeName, int typeArgumentCount, out string fullName)
 	{
 		fullName = "";
-		if (_g423._g429(typeName, typeArgumentCount, out fullName))
+		if (CodeDetails.IsDelegate(typeName, typeArgumentCount, out fullName))
 		{
 			return true;
 		}
@@ -285,11 +292,11 @@ static class CSharpSource
 			return true;
 		}
 
-		var shortName = _g1664._g1690(typeName.TrimEnd('`'));
+		var shortName = CodeLineHelper.GetUnqualifiedName(typeName.TrimEnd('`'));
 
 		// Naming-convention fallback: a short name like "IList" counts as an interface (I, then an
 		// upper-case letter, then a lower-case one), while "IO" or "IDE" do not.
-		if (shortName.Length > 2 && _g1382._g1383(shortName, 'I') && Char.IsUpper(shortName[1]) && !Char.IsUpper(shortName[2]))
+		if (shortName.Length > 2 && OrdinalStringExtensions.StartsWithChar(shortName, 'I') && Char.IsUpper(shortName[1]) && !Char.IsUpper(shortName[2]))
 		{
 			return true;
 		}
@@ -299,7 +306,7 @@ static class CSharpSource
 
 	public static string GetFrameworkTypeName(string typeName)
 	{
-		string mappedName = _g1006._g1011(typeName);
+		string mappedName = LorriVik.TypeReplacementDictionary.GetType(typeName);
 
 		// A non-empty mapped name takes priority over both the C++ lookup and the switch.
 		if (mappedName.Length > 0)
@@ -308,9 +315,9 @@ static class CSharpSource
 		}
 
 		string result = "";
-		if (_g307._g317)
+		if (ConversionController.IsNative)
 		{
-			string cppName = _g847._g850(typeName);
+			string cppName = NativeTypeConversion.GetNativeTypeName(typeName);
 			if (cppName.Length > 0)
 			{
 				result = cppName;
@@ -393,11 +400,11 @@ static class CSharpSource
 	{
 		// Text not starting with '<' is returned unchanged; otherwise each comma-separated
 		// argument is converted and rejoined with ", ".
-		if (!_g1382._g1383(typeArguments, '<'))
+		if (!OrdinalStringExtensions.StartsWithChar(typeArguments, '<'))
 		{
 			return typeArguments;
 		}
-		var arguments = _g1397._g1446(_g1397._g1488(typeArguments, 0, _g1381.Angle).Trim(), ',');
+		var arguments = StringFunctions.SplitOutsideNesting(StringFunctions.GetBracketContents(typeArguments, 0, _g1381.Angle).Trim(), ',');
 		string converted = "";
 
 		for (int i = 0; i < arguments.Length; i++)
@@ -466,52 +473,69 @@ static class CSharpSource
 		return _g129._g131._g96(typeName) || _g129._g130._g96(typeName);
 	}
 
+	/// <summary>
+	/// True for the nullable wrapper (Nullable, or its C++ form std::optional / boost::optional)
+	/// when nullable values are converted to pointers: the wrapper then holds its value behind a
+	/// pointer, so a "new" of it stays an allocation although IsFrameworkType counts it a value
+	/// type.
+	/// </summary>
+	public static bool IsValueContainer(string cppType)
+	{
+		if (!ConverterSettings.ConvertNullableToPointer)
+		{
+			return false;
+		}
+
+		cppType = cppType.Replace("::", ".");
+		return DataTypeExtension.IsNullableNotation(cppType) || cppType == "std.optional" || cppType == "boost.optional";
+	}
+
 	public static void ParseVariable(string line, out string name, out int namePosition, out bool hasType, out string typeName, out string remainder)
 	{
 		remainder = "";
-		name = _g367._g384(line);
-		int equalsPosition = _g1397._g1448(line, '=', 0);
+		name = CSharpConverter.GetDefaultPropertyNewModifierName(line);
+		int equalsPosition = StringFunctions.IndexOfOutsideLiterals(line, '=', 0);
 		// With an initializer, the name is searched backwards from the '='; without one, from the
 		// end of the line.
 		if (equalsPosition > -1)
 		{
-			namePosition = _g1397._g1447(line, name, equalsPosition, false, true);
+			namePosition = StringFunctions.LastIndexOfOutsideLiterals(line, name, equalsPosition, false, true);
 		}
 		else
 		{
-			namePosition = _g1397._g1447(line, name, line.Length - 1, false, true);
+			namePosition = StringFunctions.LastIndexOfOutsideLiterals(line, name, line.Length - 1, false, true);
 		}
 
-		hasType = _g1397._g1427(line, namePosition);
+		hasType = StringFunctions.IsPrecededByMemberOperator(line, namePosition);
 		if (hasType)
 		{
 			// The type is taken from the text up to the end of the name, and the name position
 			// then moves back to where the type starts.
-			typeName = _g1397._g1486(line.Substring(0, namePosition + name.Length));
-			namePosition = _g1397._g1447(line, typeName, namePosition + name.Length - 1, false, true);
+			typeName = StringFunctions.LastQualifiedIdentifier(line.Substring(0, namePosition + name.Length));
+			namePosition = StringFunctions.LastIndexOfOutsideLiterals(line, typeName, namePosition + name.Length - 1, false, true);
 		}
 		else
 		{
 			typeName = "";
 		}
 
-		var spacePosition = _g1397._g1447(line, " ", namePosition, false, true);
+		var spacePosition = StringFunctions.LastIndexOfOutsideLiterals(line, " ", namePosition, false, true);
 
 		if (spacePosition > -1)
 		{
-			remainder = _g1664._g1710(line, spacePosition, false);
+			remainder = CodeLineHelper.GetLeftOperand(line, spacePosition, false);
 		}
 	}
 
 	public static string GetDefaultValue(string typeName, string typeArguments)
 	{
-		if (_g1726._g1740(typeName))
+		if (DataTypeExtension.IsDLInteger(typeName))
 		{
 			return "0";
 		}
 		// In this mode only a few primitive types get their own default; every other type gets
 		// either the configured default text or "0".
-		if (_g307._g317)
+		if (ConversionController.IsNative)
 		{
 			switch (typeName)
 			{
@@ -525,9 +549,9 @@ static class CSharpSource
 			case "float":
 				return "0";
 			}
-			if (_g256._g271)
+			if (ConverterSettings.UseNullPtr)
 			{
-				return _g2121._g2164;
+				return CSharpKeywords.Nullptr;
 			}
 			return "0";
 		}
@@ -567,7 +591,7 @@ static class CSharpSource
 		default:
 			// Nullable is excluded, so it falls through to the value-type check and the nullptr
 			// default instead of being constructed.
-			if (_g791._g80(typeName) && typeName != "Nullable")
+			if (IsStructure(typeName) && typeName != "Nullable")
 			{
 				return "new " + typeName.Replace(".", "::") + typeArguments.Replace(".", "::") + "()";
 			}

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using Microsoft.Win32;
 
 using System.Windows.Forms;
+using Language;
+using BracketHelper = StringFunctions;
+using TextHelper = OrdinalStringExtensions;
 
 /// <summary>
 /// Wraps C++ cast expressions that are followed by member access in parentheses, then hands each
@@ -29,7 +32,7 @@ internal static class CastParenthesizer
 
         // Each condition is tried in order, so a later cast kind is searched only when the earlier
         // ones find nothing from the current position.
-        while ((staticCastIndex = StringHelper.IndexOfKeyword(line, "static_cast<", index + 1, false, true, false)) > -1 || (safeCastIndex = StringHelper.IndexOfKeyword(line, "safe_cast<", index + 1, false, true, false)) > -1 || (dynamicCastIndex = StringHelper.IndexOfKeyword(line, "dynamic_cast<", index + 1, false, true, false)) > -1)
+        while ((staticCastIndex = StringFunctions.IndexOfUnqualified(line, "static_cast<", index + 1, false, true, false)) > -1 || (safeCastIndex = StringFunctions.IndexOfUnqualified(line, "safe_cast<", index + 1, false, true, false)) > -1 || (dynamicCastIndex = StringFunctions.IndexOfUnqualified(line, "dynamic_cast<", index + 1, false, true, false)) > -1)
         {
             if (staticCastIndex > -1)
                 index = staticCastIndex;
@@ -42,11 +45,11 @@ internal static class CastParenthesizer
 
             // A cast that already sits after '(' is taken as wrapped and skipped, so running this
             // again does not add another pair of parentheses.
-            if (index == 0 || StringHelper.PreviousNonSpaceChar(line, index - 1) != '(')
+            if (index == 0 || StringFunctions.PreviousNonWhitespaceChar(line, index - 1) != '(')
             {
                 int angleOpenIndex = line.IndexOf('<', index), angleCloseIndex = BracketHelper.FindClosingAngle(line, angleOpenIndex);
 
-                if (angleCloseIndex > -1 && StringHelper.NextNonSpaceChar(line, angleCloseIndex + 1) == '(')
+                if (angleCloseIndex > -1 && StringFunctions.NextNonWhitespaceChar(line, angleCloseIndex + 1) == '(')
                 {
                     int parenOpenIndex = line.IndexOf('(', angleCloseIndex + 1), parenCloseIndex = BracketHelper.FindClosingBracket(line, parenOpenIndex, BracketType.Round);
 
@@ -59,7 +62,7 @@ internal static class CastParenthesizer
                             // Only casts followed by '.' or '->' are wrapped. Without the
                             // parentheses, the member access would bind to the operand inside the
                             // cast call instead of to its result.
-                            if (StringHelper.NextNonSpaceChar(line, afterCastIndex) == '.' || TextHelper.StartsWithIgnoringSpaces(line.Substring(afterCastIndex), "->"))
+                            if (StringFunctions.NextNonWhitespaceChar(line, afterCastIndex) == '.' || TextHelper.StartsWithIgnoringSpaces(line.Substring(afterCastIndex), "->"))
                             {
                                 // The ')' is inserted first, at the higher index. That leaves
                                 // index still pointing at the cast keyword when the '(' goes in.
@@ -79,7 +82,7 @@ internal static class CastParenthesizer
 
         // The second pass works only on casts that are now wrapped, whether the first pass wrapped
         // them or they came in that way.
-        while ((staticCastIndex = StringHelper.IndexOfKeyword(line, "(static_cast<", index + 1, false, true, false)) > -1 || (safeCastIndex = StringHelper.IndexOfKeyword(line, "(safe_cast<", index + 1, false, true, false)) > -1 || (dynamicCastIndex = StringHelper.IndexOfKeyword(line, "(dynamic_cast<", index + 1, false, true, false)) > -1)
+        while ((staticCastIndex = StringFunctions.IndexOfUnqualified(line, "(static_cast<", index + 1, false, true, false)) > -1 || (safeCastIndex = StringFunctions.IndexOfUnqualified(line, "(safe_cast<", index + 1, false, true, false)) > -1 || (dynamicCastIndex = StringFunctions.IndexOfUnqualified(line, "(dynamic_cast<", index + 1, false, true, false)) > -1)
         {
             if (staticCastIndex > -1)
                 index = staticCastIndex;
@@ -98,13 +101,13 @@ internal static class CastParenthesizer
                 return;
 
             int afterIndex = closeIndex + 1;
-            bool followedByDot = StringHelper.NextNonSpaceChar(line, afterIndex) == '.';
+            bool followedByDot = StringFunctions.NextNonWhitespaceChar(line, afterIndex) == '.';
 
             // '->' after a wrapped cast is turned into '.', so both forms reach the converter as
             // dot access.
             if (!followedByDot && TextHelper.StartsWithIgnoringSpaces(line.Substring(afterIndex), "->"))
             {
-                StringHelper.ReplaceAt(ref line, afterIndex, "->".Length, ".");
+                StringFunctions.ReplaceRange(ref line, afterIndex, "->".Length, ".");
                 followedByDot = true;
             }
 
@@ -121,14 +124,14 @@ internal static class CastParenthesizer
                 return;
 
             string typeName, genericArguments, typeSuffix;
-            TypeNameParser.SplitTypeName(castType, out typeName, out genericArguments, out typeSuffix);
+            CodeHelper.SplitTypeName(castType, out typeName, out genericArguments, out typeSuffix);
 
-            string simpleName = TypeMapper.GetSimpleName(typeName);
+            string simpleName = CodeLineHelper.GetUnqualifiedName(typeName);
 
-            TypeConverter converter = new TypeConverter(simpleName, genericArguments, typeSuffix, false, typeName, false, false, false, new TypeScope(), false);
+            _g2201 converter = new _g2201(simpleName, genericArguments, typeSuffix, false, typeName, false, false, false, -1, -1, false);
             int unusedIndex = -1;
 
-            converter.ConvertCast(ref line, "", ref index, ref afterIndex, "", null, -1, ref unusedIndex, null, null);
+            converter._g2241(ref line, "", ref index, ref afterIndex, "", null, ref unusedIndex, null);
         }
     }
 }
@@ -162,7 +165,7 @@ internal static class CastParenthesizer
             // "template<>" or "generic<>".
             if (typeParameters != null)
             {
-                if (ConversionOptions.TargetIsNativeCpp)
+                if (ConversionController.IsNative)
                     templatePrefix = "template<";
                 else
                     templatePrefix = "generic<";

@@ -1,5 +1,16 @@
 using System;
 using System.Collections.Generic;
+using _g1359 = LookupCategory;
+using _g121 = BracketType;
+using _g1538 = TypeKind;
+using _g1679 = PrimitiveTypeCode;
+using Copyright_LorriVik_g470 = LineType;
+using Copyright_LorriVik_g2255 = ElvaLin_g2255;
+using ConversionController = Language.ConversionController;
+using ConverterSettings = CSToCPlusPlus.ConverterSettings;
+using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
+using DeclarationConverter = CSharpToCPlusPlus.DeclarationConverter;
+using APIDeclarationType = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
 
 internal static class CodeDetails
 {
@@ -17,9 +28,14 @@ internal static class CodeDetails
 
     private static HashSet<string> flagsEnumNames = new HashSet<string>();
 
-    private static Dictionary<string, List<_g2261>> delegatesByQualifier = new Dictionary<string, List<_g2261>>();
+    private static Dictionary<DelegateTypeKey, _g2261> delegatesByQualifier = new Dictionary<DelegateTypeKey, _g2261>();
 
-    private static Dictionary<string, List<_g2261>> delegatesByScope = new Dictionary<string, List<_g2261>>();
+    private static Dictionary<string, Dictionary<DelegateTypeKey, _g2261>> delegatesByScope = new Dictionary<string, Dictionary<DelegateTypeKey, _g2261>>();
+
+    /// <summary>
+    /// The names of all delegate types declared in the source; only the keys are used.
+    /// </summary>
+    private static Dictionary<string, string> delegateNames = new Dictionary<string, string>();
 
     private static Dictionary<string, List<string>> shortHandPropertiesByScope = new Dictionary<string, List<string>>();
 
@@ -56,6 +72,7 @@ internal static class CodeDetails
 
         delegatesByQualifier.Clear();
         delegatesByScope.Clear();
+        delegateNames.Clear();
 
         shortHandPropertiesByScope.Clear();
         usedAliasesByFile.Clear();
@@ -63,7 +80,7 @@ internal static class CodeDetails
 
     private static void AddScopedType(string name)
     {
-        var scope = _g1256._g1306;
+        var scope = _g1259._g1298;
         if (!typesByScope.ContainsKey(scope))
         {
             typesByScope.Add(scope, new List<string>());
@@ -73,25 +90,23 @@ internal static class CodeDetails
 
     internal static bool TryGetScopedTypes(string name, out List<string> types)
     {
-        types = _g1683._g1734<List<string>>(name, typesByScope);
+        types = SyntaxIdentification.FindType<List<string>>(name, typesByScope);
 
         return types != null;
     }
 
     /// <summary>
-    /// Delegates declared in the current scope are searched before those grouped by the name's
-    /// qualifier.
+    /// Delegates declared in the current scope are searched before those declared outside any
+    /// class scope.
     /// </summary>
     private static _g2261 FindDelegate(string name, int index)
     {
-        var qualifier = _g1613.Copyright_LorriVik_g1635(name);
-
         if (delegatesByScope.Count > 0)
         {
-            var scope = _g1256._g1306;
+            var scope = _g1259._g1298;
             if (delegatesByScope.ContainsKey(scope))
             {
-                var found = _g1683._g1734<_g2261>(name, index, delegatesByScope[scope]);
+                var found = SyntaxIdentification.FindType<_g2261>(name, index, new List<_g2261>(delegatesByScope[scope].Values));
                
                 if (found != null)
                 {
@@ -101,9 +116,9 @@ internal static class CodeDetails
         }
 
 
-        if (delegatesByQualifier.ContainsKey(qualifier))
+        if (delegatesByQualifier.Count > 0)
         {
-            var found = _g1683._g1734<_g2261>(name, index, delegatesByQualifier[qualifier]);
+            var found = SyntaxIdentification.FindType<_g2261>(name, index, new List<_g2261>(delegatesByQualifier.Values));
             
             if (found != null)
             {
@@ -125,7 +140,7 @@ internal static class CodeDetails
         var found = FindDelegate(name, index);
         if (found != null)
         {
-            delegateValue = found.Copyright_LorriVik_g1495;
+            delegateValue = found.ElvaLin_g1495;
             return true;
         }
 
@@ -155,7 +170,7 @@ internal static class CodeDetails
     /// </summary>
     private static void AddEnum(string name, _g1679 type, bool isFlags)
     {
-        var scope = _g1256._g1306;
+        var scope = _g1259._g1298;
         String FullyQualifiedName;
         if (scope.Length > 0)
             FullyQualifiedName = scope + "." + name;
@@ -184,7 +199,7 @@ internal static class CodeDetails
     /// </summary>
     private static void AddNestedEnum(string name, _g1679 type, bool isFlags)
     {
-        var scope = _g1256._g1306;
+        var scope = _g1259._g1298;
         if (!nestedEnumNames.ContainsKey(scope))
         {
             nestedEnumNames.Add(scope, new List<string>());
@@ -209,7 +224,7 @@ internal static class CodeDetails
     {
         if (nestedEnumTypes.Count > 0)
         {
-            var scope = _g1256._g1306;
+            var scope = _g1259._g1298;
             if (nestedEnumTypes.ContainsKey(scope))
             {
                 foreach (KeyValuePair<string, _g1679> kvp in nestedEnumTypes[scope])
@@ -222,29 +237,29 @@ internal static class CodeDetails
             }
         }
 
-        return _g1683._g1734<_g1679>(name, enumTypes);
+        return SyntaxIdentification.FindType<_g1679>(name, enumTypes);
     }
 
     internal static bool IsStruct(string name)
     {
-        if (!_g966.Copyright_LorriVik_g970(name))
+        if (!IdentifierHelper.IsIdentifier(name))
         {
             return false;
         }
 
         Copyright_LorriVik_g2255 typeInfo;
-        return _g1539._g1551(name, out typeInfo) && typeInfo._g2258 == _g1538.StructType;
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo._g2258 == _g1538.StructType;
     }
 
     internal static bool IsEnum(string name)
     {
-        if (!_g966.Copyright_LorriVik_g970(name))
+        if (!IdentifierHelper.IsIdentifier(name))
         {
             return false;
         }
 
         Copyright_LorriVik_g2255 typeInfo;
-        return _g1539._g1551(name, out typeInfo) && typeInfo._g2258 == _g1538.EnumType;
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo._g2258 == _g1538.EnumType;
     }
 
     /// <summary>
@@ -253,7 +268,7 @@ internal static class CodeDetails
     /// </summary>
     internal static bool IsFlagsEnum(string name)
     {
-        if (!_g966.Copyright_LorriVik_g970(name))
+        if (!IdentifierHelper.IsIdentifier(name))
         {
             return false;
         }
@@ -263,18 +278,18 @@ internal static class CodeDetails
 
         foreach (string flagsEnumName in flagsEnumNames)
         {
-            if (_g1683._g1736(name, flagsEnumName))
+            if (SyntaxIdentification.TypeNamesMatch(name, flagsEnumName))
                 return true;
         }
 
         return false;
     }
 
-    internal static bool ContainsAnyIdentifier(string line, List<_g2216> identifiers)
+    internal static bool ContainsAnyIdentifier(string line, List<_g2242> identifiers)
     {
         for (var index = 0; index < identifiers.Count; index++)
         {
-            if (Copyright_LorriVik_g1410._g1453(line, identifiers[index]._g669, 0, false, true, false) > -1) { return true; }
+            if (StringFunctions.IndexOfUnqualified(line, identifiers[index]._g760, 0, false, true, false) > -1) { return true; }
         }
 
         return false;
@@ -284,19 +299,37 @@ internal static class CodeDetails
     /// Adds each identifier found in the line once; identifiers already in the result list are not
     /// added again.
     /// </summary>
-    internal static void AddContainedIdentifiers(string line, List<_g2216> identifiers, List<_g2216> found)
+    internal static void AddContainedIdentifiers(string line, List<_g2242> identifiers, List<_g2242> found)
     {
         for (var index = 0; index < identifiers.Count; index++)
         {
-            if (Copyright_LorriVik_g1410._g1453(line, identifiers[index]._g669, 0, false, true, false) > -1 && !found.Contains(identifiers[index]) ) { found.Add(identifiers[index]); }
+            if (StringFunctions.IndexOfUnqualified(line, identifiers[index]._g760, 0, false, true, false) > -1 && !found.Contains(identifiers[index]) ) { found.Add(identifiers[index]); }
         }
+    }
+
+    /// <summary>
+    /// A member that has the same name as a user type answers to that name, except that one named
+    /// after the class it belongs to, inside that class, is "this" when the text does not use the
+    /// class name itself.
+    /// </summary>
+    internal static string ResolveMemberName(string text, _g2242 member, string className, string unused)
+    {
+        if (member._g2251)
+        {
+            if (member._g760 == className && StringFunctions.IndexOfWord(text, className, 0, false, true) == -1 && member._g2058 == className)
+            {
+                return CSharpKeywords.This;
+            }
+            return member._g760;
+        }
+        return member._g760;
     }
 
     internal static void AcquireCodeDetailsPass(List<string> lines, _g1359 pass, bool insideMethod, string fileName, string sourcePath)
     {
         var startTicks = Environment.TickCount;
-        _g1256._g1271();
-        _g1256._g1269 = true;
+        _g1259._g1272();
+        _g1259._g1271 = true;
         var typeStack = new Stack<TypeBraceInfo>();
         var inMethod = insideMethod;
         // When the lines come from inside a method body, the method brace depth starts at one so
@@ -313,19 +346,22 @@ internal static class CodeDetails
         var interfaceCurly = 0;
         var interfaceName = "";
         var fullyQualifiedInterfaceName = "";
+        // The key under which the registry (_g2318._g2349) recorded the current interface, or ""
+        // when it recorded none.
+        var interfaceKey = "";
         var interfaceLines = new List<string>();
 
-        _g1079._g1086 = true;
+        ConverterWarningsNotes.ShowWarningNoteTodoTasks = true;
         _g613.Copyright_LorriVik_g415();
 
-        var directives = new Copyright_LorriVik_g1315();
+        _g1300._g1309();
         try
         {
             for (var index = 0; index < lines.Count; index++)
             {
                 // The pass stops early when the application reports cancellation; the finally
                 // block still resets the shared flags and logs the timing.
-                if (!AppUI._g1738 && App._g18) { return; }
+                if (!_g20._g26 && App.CancelRequested) { return; }
 
                 var Line = lines[index];
                 var self = Line.TrimEnd('\r');
@@ -336,12 +372,12 @@ internal static class CodeDetails
                     if (self == "ignore") { continue; }
 
                     _g659._g666(self, "AcquireCodeDetailsPass(" + pass.ToString() + ")", fileName, false);
-                    if (self.Trim().Length == 0 || _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g1944._g1947)) { continue; }
-                    _g141.Copyright_LorriVik_g45();
+                    if (self.Trim().Length == 0 || OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpSource.CommentPrefix)) { continue; }
+                    ConverterWarningsNotes.ResetState();
 
                     string lineComment;
-                    _g1613._g1638(ref self, out lineComment);
-                    _g1079._g1099 = self;
+                    CodeLineHelper.SplitComment(ref self, out lineComment);
+                    ConverterWarningsNotes.OriginalCodeText = self;
 
                     var clean = self.Trim();
                     // Lines made only of closing parentheses and semicolons, such as ");" left
@@ -352,20 +388,20 @@ internal static class CodeDetails
                     // The Flags check must run before the attribute is stripped from the line,
                     // because the enum header on the following text no longer shows it; the result
                     // is only consumed by the EnumHeader case.
-                    if (_g1401._g1403(clean, '['))
+                    if (OrdinalStringExtensions.StartsWithChar(clean, '['))
                     {
-                        isEnumFlags = Copyright_LorriVik_g1410._g1453(clean, "Flags", 0, false, true, false) > -1 ||
-                                      Copyright_LorriVik_g1410._g1453(clean, "FlagsAttribute", 0, false, true, false) > -1;
-                        _g564.Copyright_LorriVik_g570(ref self);
+                        isEnumFlags = StringFunctions.IndexOfUnqualified(clean, "Flags", 0, false, true, false) > -1 ||
+                                      StringFunctions.IndexOfUnqualified(clean, "FlagsAttribute", 0, false, true, false) > -1;
+                        _g468._g476(ref self);
                         clean = self.Trim();
 
                         // A line that held nothing but an attribute is finished once the attribute
                         // is removed.
                         if (clean.Length == 0) { continue; }
                     }
-                    else if (_g1401._g1403(clean, '#'))
+                    else if (OrdinalStringExtensions.StartsWithChar(clean, '#'))
                     {
-                        directives.Copyright_LorriVik_g1325(self);
+                        _g1300._g1311(self);
                         continue;
                     }
 
@@ -380,7 +416,7 @@ internal static class CodeDetails
                         if (namespaceStack.Count > 0) { namespaceStack.Peek().OpenBraces++; }
                         continue;
                     }
-                    else if (_g564._g573(clean))
+                    else if (_g468._g481(clean))
                     {
                         // Any closing brace ends enum mode, since enum members never contain
                         // nested braces.
@@ -395,7 +431,7 @@ internal static class CodeDetails
                             if (--typeStack.Peek().OpenBraces == 0)
                             {
                                 typeStack.Pop();
-                                _g1256.Copyright_LorriVik_g1295();
+                                _g1259._g1287();
                             }
                         }
 
@@ -412,8 +448,9 @@ internal static class CodeDetails
                                 inInterface = false;
 
                                 interfaceName = "";
-                                _g1256.Copyright_LorriVik_g1295();
+                                _g1259._g1287();
                                 fullyQualifiedInterfaceName = "";
+                                interfaceKey = "";
                                 interfaceLines.Clear();
                             }
                         }
@@ -421,11 +458,11 @@ internal static class CodeDetails
                         // Namespace braces are only unwound while the scope reports an open
                         // namespace, so a stray closing brace outside any namespace does not touch
                         // the empty namespace stack.
-                        if (_g1256._g1296 > 0)
+                        if (_g1259._g1288 > 0)
                         {
                             if (--namespaceStack.Peek().OpenBraces == 0)
                             {
-                                _g1256._g1298();
+                                _g1259._g1290();
                                 namespaceStack.Pop();
                             }
                         }
@@ -433,10 +470,10 @@ internal static class CodeDetails
                         continue;
                     }
 
-                    _g1539._g1544(ref self, imports);
-                    _g1539._g1544(ref self, aliases);
+                    cs2cpp_ClassesStructsInterfaces.QualifyWithNamespaceNameReplacement(ref self, imports);
+                    cs2cpp_ClassesStructsInterfaces.QualifyWithNamespaceNameReplacement(ref self, aliases);
 
-                    _g1113._g1117(ref self, lines, index, ref lineComment);
+                    StatementConversions.JoinSingleStatementBlock(ref self, lines, index, ref lineComment);
 
                     // Inside an enum body, member lines are recorded only on the Members pass and
                     // every enum line is then skipped, so enum members are never classified as
@@ -446,24 +483,24 @@ internal static class CodeDetails
                         if (pass == _g1359.Members && enumName.Length > 0 && self.Trim().Length > 0 && self.Trim() != "{")
                         {
                             bool insideString;
-                            _g1113._g1118(ref self, out insideString);
+                            StatementConversions.RemoveCheckedUnchecked(ref self, out insideString);
 
                             // Trailing commas and spaces are trimmed first so a member list such
                             // as "A = 1, B," splits into "A = 1" and "B" without an empty last
                             // entry.
-                            foreach (var member in Copyright_LorriVik_g1410._g1448(self.TrimEnd(',', ' '), ','))
+                            foreach (var member in StringFunctions.SplitOutsideNesting(self.TrimEnd(',', ' '), ','))
                             {
                                 var enumMember = member.Trim();
-                                if (_g1401._g1403(enumMember, '['))
+                                if (OrdinalStringExtensions.StartsWithChar(enumMember, '['))
                                 {
                                     string attribute;
-                                    _g1901._g1902(ref enumMember, out attribute);
+                                    _g468._g476(ref enumMember, out attribute);
                                 }
 
                                 string qualifiedEnumName;
-                                if (_g1256._g1306.Length > 0)
+                                if (_g1259._g1298.Length > 0)
                                 {
-                                    qualifiedEnumName = _g1256._g1306 + "." + enumName;
+                                    qualifiedEnumName = _g1259._g1298 + "." + enumName;
                                 }
                                 else
                                 {
@@ -474,7 +511,7 @@ internal static class CodeDetails
                                 // recorded is "Red".
                                 var equalsIndex = enumMember.IndexOf('=');
                                 var memberName = equalsIndex > -1 ? enumMember.Substring(0, equalsIndex).Trim() : enumMember;
-                                _g2267._g2269(memberName, qualifiedEnumName);
+                                _g2318.AddStaticClassReference(memberName, qualifiedEnumName);
                             }
                         }
                         continue;
@@ -487,25 +524,25 @@ internal static class CodeDetails
                     // the rest of the loop is skipped.
                     if (inInterface)
                     {
-                        if (_g471.Copyright_LorriVik_g480(self))
+                        if (_g471.ElvaLin_g480(self))
                         {
                             isEventDeclaration = true;
-                            if (pass == _g1359.Any_Variables_and_Package_variables)
+                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                _g2267._g2279(self, fullyQualifiedInterfaceName, interfaceLines.Count);
+                                _g2318._g2348(self, interfaceKey);
                                 continue;
                             }
                         }
                         else
                         {
                             isMethodHeader = true;
-                            if (pass == _g1359.Any_Variables_and_Package_variables)
+                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 if (!_g471._g484(self) && !_g471._g483(self))
                                 {
-                                    _g1256._g1274(self);
-                                    _g2267._g2278(ref self, fullyQualifiedInterfaceName, interfaceLines);
-                                    _g1256.Copyright_LorriVik_g1275();
+                                    _g1259.EnterMethod(self);
+                                    _g2318._g2347(ref self, interfaceKey, interfaceLines);
+                                    _g1259.ExitMethod();
                                 }
                                 continue;
                             }
@@ -536,41 +573,41 @@ internal static class CodeDetails
                     }
                     else
                     {
-                        isMultiLineStatement = _g564._g572(self, lines, index);
+                        isMultiLineStatement = _g468._g479(self, lines, index);
 
-                        isExpressionBodied = isMultiLineStatement && _g1401._g1406(self, "=>");
+                        isExpressionBodied = isMultiLineStatement && OrdinalStringExtensions.EndsWithOrdinal(self, "=>");
 
                         // An expression-bodied member spanning several lines is treated as
                         // entering a body so its continuation lines are skipped as method content;
                         // depth restarts at zero for the braces that follow.
                         if (isExpressionBodied)
                         {
-                            kind = _g471.Copyright_LorriVik_g480(self) ? Copyright_LorriVik_g470.EventDeclaration : Copyright_LorriVik_g470.FieldDeclaration;
+                            kind = _g471.ElvaLin_g480(self) ? Copyright_LorriVik_g470.EventDeclaration : Copyright_LorriVik_g470.FieldDeclaration;
                             inMethod = true;
                             Curly = 0;
                         }
                         else
                         {
-                            kind = _g471._g474(self, isMultiLineStatement, _g1256._g1299());
+                            kind = _g471._g474(self, isMultiLineStatement, _g1259._g1291());
 
-                            if (kind == Copyright_LorriVik_g470.ShortHandProperty && Copyright_LorriVik_g370._g377)
+                            if (kind == Copyright_LorriVik_g470.ShortHandProperty && ConversionController.IsNative)
                             {
                                 // When a short-hand property has neither a private setter nor a
                                 // private getter it is rewritten in place, which may change the
                                 // kind handled by the switch below.
-                                if (_g314.Copyright_LorriVik_g325 && _g1401._g1408(self, "private set") == -1  &&
-                                    _g1401._g1408(self, "private get") == -1)
+                                if (ConverterSettings.ConvertAutomaticPropertiesToFields && OrdinalStringExtensions.IndexOfOrdinal(self, "private set") == -1  &&
+                                    OrdinalStringExtensions.IndexOfOrdinal(self, "private get") == -1)
                                 {
-                                    _g463._g464(ref self, ref kind, null);
+                                    _g360.ConvertEmptyBodyToDeclaration(ref self, ref kind, null);
                                 }
                                 else if (pass == _g1359.Members)
                                 {
                                     // Properties are recorded per scope only when a scope exists;
                                     // at file level nothing is stored.
-                                    if (_g1256._g1306.Length > 0)
+                                    if (_g1259._g1298.Length > 0)
                                     {
-                                        if (!shortHandPropertiesByScope.ContainsKey(_g1256._g1306)) { shortHandPropertiesByScope.Add(_g1256._g1306, new List<string>()); }
-                                        shortHandPropertiesByScope[_g1256._g1306].Add(_g1944._g1948(self));
+                                        if (!shortHandPropertiesByScope.ContainsKey(_g1259._g1298)) { shortHandPropertiesByScope.Add(_g1259._g1298, new List<string>()); }
+                                        shortHandPropertiesByScope[_g1259._g1298].Add(GetShortHandPropertyName(self));
                                     }
                                 }
                             }
@@ -582,18 +619,18 @@ internal static class CodeDetails
                         case Copyright_LorriVik_g470.ShortHandProperty:
                             if (pass == _g1359.Members)
                             {
-                                _g2267._g2276(self, lines, index);
+                                _g2318._g2345(self, lines, index);
                             }
                             break;
                         case Copyright_LorriVik_g470.DelegateDeclaration:
                             var delegateName = _g471._g499(self);
-                            if (delegateName.Length > 0 && pass == _g1359.Any_Variables_and_Package_variables)
+                            if (delegateName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                if (_g1256.Copyright_LorriVik_g1265) { _g1808._g1823(delegateName); }
+                                if (_g1259._g1267) { _g1808._g1823(delegateName); }
 
-                                _g1256._g1274(self);
-                                _g2267._g2277(self, delegateName, typeStack, fileName, sourcePath, delegatesByScope, delegatesByQualifier);
-                                _g1256.Copyright_LorriVik_g1275();
+                                _g1259.EnterMethod(self);
+                                _g2318._g2346(self, delegateName, typeStack, fileName, sourcePath, delegateNames, delegatesByScope, delegatesByQualifier);
+                                _g1259.ExitMethod();
                             }
                             break;
                         case Copyright_LorriVik_g470.AbstractMethodHeader:
@@ -606,17 +643,17 @@ internal static class CodeDetails
                                 {
                                     if (isMultiLineStatement)
                                     {
-                                        _g564._g568(ref self, lines, index);
+                                        _g468._g474(ref self, lines, index);
                                     }
                                     else
                                     {
-                                        self = _g1613._g1629(self);
+                                        self = CodeLineHelper.CommentOut(self);
                                     }
                                 }
                             }
                             else
                             {
-                                _g1256._g1274(self);
+                                _g1259.EnterMethod(self);
 
                                 // Interface method headers have no body, so method mode is not
                                 // entered for them.
@@ -626,7 +663,7 @@ internal static class CodeDetails
                                     Curly = 0;
                                 }
 
-                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
                                     var returnDataTypeExpression = _g471._g512(self);
 
@@ -635,7 +672,7 @@ internal static class CodeDetails
                                         var closingBracket = self.LastIndexOf(']');
                                         if (closingBracket > -1)
                                         {
-                                            var openingBracket = _g122._g128(self, closingBracket, _g121.Square);
+                                            var openingBracket = StringFunctions.FindOpeningBracket(self, closingBracket, _g121.Square);
                                             if (openingBracket > -1)
                                             {
                                                 int attribute_start_index, attribute_end_index;
@@ -646,74 +683,74 @@ internal static class CodeDetails
                                         }
                                     }
 
-                                    var isStatic = Copyright_LorriVik_g1410._g1453(self, _g2083._g2144, 0, false, true, false) > -1;
+                                    var isStatic = StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1;
                                     if (isStatic)
                                     {
                                         // A static method whose return expression equals the
                                         // current type name is treated as a static constructor and
                                         // is skipped.
-                                        var isConstructor = returnDataTypeExpression == _g1256._g1299();
+                                        var isConstructor = returnDataTypeExpression == _g1259._g1291();
                                         if (!isConstructor)
                                         {
-                                            if (Copyright_LorriVik_g370._g377 && _g471._g489(self))
+                                            if (ConversionController.IsNative && _g471._g489(self))
                                             {
-                                                var currentType = _g1539._g1547;
+                                                var currentType = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                                 if (currentType != null)
                                                 {
                                                     var parameterEnd = _g471._g504(self);
                                                     if (parameterEnd > -1)
                                                     {
-                                                        var keywordIndex = Copyright_LorriVik_g1410._g1453(self, _g2083._g2129, 0, false, true, false);
+                                                        var keywordIndex = StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Operator, 0, false, true, false);
                                                         if (keywordIndex > -1)
                                                         {
                                                             // The extended type is the text between the keyword
                                                             // and the end of the parameter, e.g. for "(this Foo
                                                             // x)" style headers the substring after the keyword
                                                             // up to the recorded end index.
-                                                            var typeStart = keywordIndex + _g2083._g2129.Length;
+                                                            var typeStart = keywordIndex + CSharpKeywords.Operator.Length;
                                                             var extendedType = self.Substring(typeStart, parameterEnd - typeStart).Trim();
-                                                            if (!_g966.Copyright_LorriVik_g970(extendedType))
+                                                            if (!IdentifierHelper.IsIdentifier(extendedType))
                                                             {
-                                                                if (currentType.Copyright_LorriVik_g2185 == null)
-                                                                    currentType.Copyright_LorriVik_g2185 = new List<string>();
-                                                                currentType.Copyright_LorriVik_g2185.Add(extendedType);
+                                                                if (currentType.ElvaLin_g2185 == null)
+                                                                    currentType.ElvaLin_g2185 = new List<string>();
+                                                                currentType.ElvaLin_g2185.Add(extendedType);
                                                             }
                                                         }
                                                     }
                                                 }
                                             }
 
-                                            var startsWithModifier = _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g2083._g2134);
+                                            var startsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
 
                                             var attributeString2 = _g471._g509(self);
                                             int attribute_start_index2, attribute_end_index2;
                                             _g471._g506(self, false, out attribute_start_index2, out attribute_end_index2);
-                                            _g1379._g1382(returnDataTypeExpression, _g1256._g1306, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, _g1401._g1404(attributeString2, ']'));
+                                            _g1379._g1382(returnDataTypeExpression, _g1259._g1298, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
                                         }
                                     }
                                 }
                                 else if (pass == _g1359.Members)
                                 {
                                     RecordUsedAliases(self, aliases, fileName);
-                                    _g2267.Copyright_LorriVik_g2275(self, inInterface, interfaceName, lines, index, kind);
+                                    _g2318._g2344(self, inInterface, interfaceName, lines, index, (APIDeclarationType)kind);
                                 }
 
-                                _g1256.Copyright_LorriVik_g1275();
+                                _g1259.ExitMethod();
                             }
                             break;
                         case Copyright_LorriVik_g470.ClassHeader:
-                            var className = _g471.Copyright_LorriVik_g495(self);
+                            var className = _g471.ElvaLin_g495(self);
                             List<string> classGenericParameters; Dictionary<string, List<string>> classGenericConstraints;
-                            _g918._g946(self, out classGenericParameters, out classGenericConstraints);
-                            if (className.Length > 0 && pass == _g1359.Any_Variables_and_Package_variables)
+                            CSharpConverter.GetGenericParametersAndConstraints(self, out classGenericParameters, out classGenericConstraints);
+                            if (className.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                _g221._g257(_g1256._g1304, _g1256.Copyright_LorriVik_g1300, className, fileName, sourcePath, false, classGenericParameters);
+                                CS_ToCPPConverter._g178._g212(_g1259._g1296, _g1259._g1292, className, fileName, sourcePath, false);
                                 RecordUsedAliases(self, aliases, fileName);
                             }
 
                             // Only types declared inside an enclosing scope are added to the
                             // scoped list.
-                            if (pass == _g1359.Any_Variables_and_Package_variables && _g1256.Copyright_LorriVik_g1300.Length > 0)
+                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers && _g1259._g1292.Length > 0)
                             {
                                 AddScopedType(className);
                             }
@@ -721,7 +758,7 @@ internal static class CodeDetails
                             // The type brace tracker is pushed even when no name was found, so the
                             // matching closing brace still pops it and restores the scope.
                             typeStack.Push(new TypeBraceInfo());
-                            _g1256._g1289(className, classGenericParameters, classGenericConstraints);
+                            _g1259._g1281(className, classGenericParameters, classGenericConstraints);
 
                             string LHS, RHS;
                             List<_g1799> baseTypes;
@@ -736,15 +773,15 @@ internal static class CodeDetails
                                     {
                                         temp.Add(iface);
                                     }
-                                    _g1256._g1292(temp);
+                                    _g1259._g1283("", temp);
                                 }
 
                                 if (LHS.Length > 0)
                                 {
-                                    int generic_index = _g918._g928(RHS);
+                                    int generic_index = GenericsHelper.CountTypeArguments(RHS);
 
-                                    _g1256._g1291(LHS, generic_index);
-                                    var baseQualifier = _g1613.Copyright_LorriVik_g1635(LHS);
+                                    _g1259._g1283(LHS, interfaceNames);
+                                    var baseQualifier = CodeLineHelper.GetUnqualifiedName(LHS);
                                     // Each pass handles the base type differently; failures while
                                     // resolving base members are swallowed so one unresolved base
                                     // does not stop the pass.
@@ -752,19 +789,19 @@ internal static class CodeDetails
                                     {
                                         try
                                         {
-                                            _g2267._g1607(LHS, baseQualifier, RHS);
+                                            _g2318._g1662(LHS, baseQualifier, RHS);
                                         }
                                         catch
                                         { 
                                         }
                                     }
-                                    else if (pass == _g1359.Any_Variables_and_Package_variables)
+                                    else if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                     {
                                         try
                                         {
-                                            _g1256._g1267 = typeArguments;
-                                            Copyright_LorriVik_g695._g697._g102(LHS, baseQualifier, className, generic_index);
-                                            Copyright_LorriVik_g695._g696._g102(LHS, baseQualifier, className, generic_index);
+                                            _g1259._g1269 = typeArguments;
+                                            AssemblyTypeHelper.CoreAssemblyTypes._g102(LHS, baseQualifier, className, generic_index);
+                                            AssemblyTypeHelper.ReferencedAssemblyTypes._g102(LHS, baseQualifier, className, generic_index);
                                         }
                                         catch
                                         { 
@@ -772,38 +809,38 @@ internal static class CodeDetails
                                     }
                                     else if (pass == _g1359.BaseClasses && LHS.Length > 0)
                                     {
-                                        var baseClassInfo = _g1539._g1547;
+                                        var baseClassInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                         if (baseClassInfo != null && baseClassInfo._g2258 == _g1538.ClassType)
                                         {
-                                            Copyright_LorriVik_g695._g741(LHS, RHS);
-                                            _g1379.Copyright_LorriVik_g1380(_g1256._g1306, LHS);
+                                            AssemblyTypeHelper.RegisterMemberVariables(LHS, RHS);
+                                            _g1379.Copyright_LorriVik_g1380(_g1259._g1298, LHS);
                                         }
                                     }
                                 }
 
-                                var scope = _g1256._g1306;
-                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                var scope = _g1259._g1298;
+                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    if (_g1256.Copyright_LorriVik_g1265) 
+                                    if (_g1259._g1267) 
                                     { 
                                         _g1808._g1823(className);
                                     }
-                                    var classStartsWithModifier = _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g2083._g2134);
+                                    var classStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
                                     _g1379._g1381(scope, classStartsWithModifier);
-                                    var classInfo = _g1539._g1547;
+                                    var classInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                     // Type info is created only if none exists for the current
                                     // scope, so repeated passes do not replace it.
                                     if (classInfo == null)
                                     {
-                                        classInfo = new Copyright_LorriVik_g2255(className, scope, _g1538.ClassType, _g918._g939(self));
-                                        _g1539._g1158(className, classInfo);
+                                        classInfo = new Copyright_LorriVik_g2255(className, scope, _g1538.ClassType, CSharpConverter.GetGenericParameters(self));
+                                        cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(className, classInfo);
                                     }
 
-                                    _g613.Copyright_LorriVik_g620(_g1256._g1304, className, "");
+                                    _g613.Copyright_LorriVik_g620(_g1259._g1296, className, "");
                                 }
                                 else if (pass == _g1359.BaseClasses)
                                 {
-                                    var derivedClassInfo = _g1539._g1547;
+                                    var derivedClassInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                     if (derivedClassInfo != null)
                                     {
                                         derivedClassInfo._g2257 = baseTypes;
@@ -816,14 +853,14 @@ internal static class CodeDetails
                                             // generic.
                                             if (typeArguments != null)
                                             {
-                                                RHSFullyQualified = _g1683._g1733(LHS, typeArguments.Count);
+                                                RHSFullyQualified = SyntaxIdentification.GetQualifiedTypeName(LHS, typeArguments.Count);
                                             }
                                             else
                                             {
-                                                RHSFullyQualified = _g1683._g1733(LHS, 0);
+                                                RHSFullyQualified = SyntaxIdentification.GetQualifiedTypeName(LHS, 0);
                                             }
-                                            derivedClassInfo._g2256 = new _g1799(_g1613.Copyright_LorriVik_g1635(LHS), LHS, RHSFullyQualified, RHS);
-                                            if (_g1256.Copyright_LorriVik_g1265) 
+                                            derivedClassInfo._g2256 = new _g1799(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
+                                            if (_g1259._g1267) 
                                             { 
                                                 _g1808._g1823(LHS);
                                                 if (baseTypes != null)
@@ -837,16 +874,16 @@ internal static class CodeDetails
                                 }
                                 else if (pass == _g1359.Members)
                                 {
-                                    var isStaticClass = Copyright_LorriVik_g1410._g1453(self, _g2083._g2144, 0, false, true, false) > -1;
+                                    var isStaticClass = StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1;
                                     // Static classes get no "this" or "base" entries because they
                                     // have no instance.
                                     if (!isStaticClass)
                                     {
-                                        _g2267._g2268("this", true, true, className, className, false, 0, false, false, false, "", "", false, false, false, false, false, false, className);
+                                        _g2318._g2322("this", true, true, className, className, false, 0, false, false, false, "", "", false, false, false, false, false, false, className);
                                         if (LHS.Length > 0)
                                         {
-                                            var baseTypeName = _g1944._g1953(LHS);
-                                            _g2267._g2268("base", true, true, className, baseTypeName, false, 0, false, false, false, "", "", false, false, false, false, false, false, LHS);
+                                            var baseTypeName = CSharpSource.GetFrameworkTypeName(LHS);
+                                            _g2318._g2322("base", true, true, className, baseTypeName, false, 0, false, false, false, "", "", false, false, false, false, false, false, LHS);
                                         }
                                     }
                                 }
@@ -858,37 +895,37 @@ internal static class CodeDetails
                             if (structName.Length > 0)
                             {
                                 List<string> structGenericParameters; Dictionary<string, List<string>> structGenericConstraints;
-                                _g918._g946(self, out structGenericParameters, out structGenericConstraints);
-                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                CSharpConverter.GetGenericParametersAndConstraints(self, out structGenericParameters, out structGenericConstraints);
+                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    if (_g1256.Copyright_LorriVik_g1265) 
+                                    if (_g1259._g1267) 
                                     { 
                                         _g1808._g1823(structName);
                                     }
-                                    _g221._g257(_g1256._g1304, _g1256.Copyright_LorriVik_g1300, structName, fileName, sourcePath, false, structGenericParameters);
+                                    CS_ToCPPConverter._g178._g212(_g1259._g1296, _g1259._g1292, structName, fileName, sourcePath, false);
                                     RecordUsedAliases(self, aliases, fileName);
-                                    var structScope = _g1256._g1306;
+                                    var structScope = _g1259._g1298;
                                     var qualifiedStructName = (structScope.Length > 0 ? structScope + "." : "") + structName;
-                                    var structInfo = _g1539.Copyright_LorriVik_g1550(qualifiedStructName);
+                                    var structInfo = cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(qualifiedStructName);
                                     if (structInfo == null)
                                     {
-                                        structInfo = new Copyright_LorriVik_g2255(structName, qualifiedStructName, _g1538.StructType, _g918._g939(self));
-                                        _g1539._g1158(structName, structInfo);
+                                        structInfo = new Copyright_LorriVik_g2255(structName, qualifiedStructName, _g1538.StructType, CSharpConverter.GetGenericParameters(self));
+                                        cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(structName, structInfo);
                                     }
 
-                                    var structStartsWithModifier = _g1401.Copyright_LorriVik_g1405(self.TrimStart(), _g2083._g2134);
+                                    var structStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
                                     _g1379._g1381(qualifiedStructName, structStartsWithModifier);
 
-                                    _g613.Copyright_LorriVik_g620(_g1256._g1304, structName, "");
-                                    if (_g1256.Copyright_LorriVik_g1300.Length > 0) { AddScopedType(structName); }
+                                    _g613.Copyright_LorriVik_g620(_g1259._g1296, structName, "");
+                                    if (_g1259._g1292.Length > 0) { AddScopedType(structName); }
                                 }
                                 // Unlike classes, a struct with no parsed name pushes no brace
                                 // tracker.
                                 typeStack.Push(new TypeBraceInfo());
-                                _g1256._g1289(structName, structGenericParameters, structGenericConstraints);
+                                _g1259._g1281(structName, structGenericParameters, structGenericConstraints);
                                 if (pass == _g1359.Members)
                                 {
-                                    _g2267._g2268("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
+                                    _g2318._g2322("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
                                 }
                             }
 
@@ -900,24 +937,25 @@ internal static class CodeDetails
                             interfaceName = _g471._g497(self, out interfaceFlag, interfaceLines);
                             if (interfaceName.Length > 0)
                             {
-                                var interfaceScope = _g1256._g1306;
+                                var interfaceScope = _g1259._g1298;
                                 fullyQualifiedInterfaceName = (interfaceScope.Length > 0 ? interfaceScope + "." : "") + interfaceName;
 
                                 List<string> interfaceGenericParameters; Dictionary<string, List<string>> interfaceGenericConstraints;
-                                _g918._g946(self, out interfaceGenericParameters, out interfaceGenericConstraints);
-                                if (pass == _g1359.Any_Variables_and_Package_variables)
+                                CSharpConverter.GetGenericParametersAndConstraints(self, out interfaceGenericParameters, out interfaceGenericConstraints);
+                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    if (_g1256.Copyright_LorriVik_g1265) 
+                                    if (_g1259._g1267) 
                                     { 
                                         _g1808._g1823(interfaceName);
                                     }
-                                    _g2267.Copyright_LorriVik_g2280(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, interfaceGenericParameters);
+                                    interfaceKey = "";
+                                    _g2318._g2349(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, ref interfaceKey);
                                     RecordUsedAliases(self, aliases, fileName);
-                                    if (_g1256.Copyright_LorriVik_g1300.Length > 0) { AddScopedType(interfaceName); }
+                                    if (_g1259._g1292.Length > 0) { AddScopedType(interfaceName); }
                                 }
-                                _g1256._g1289(interfaceName, interfaceGenericParameters, interfaceGenericConstraints);
+                                _g1259._g1281(interfaceName, interfaceGenericParameters, interfaceGenericConstraints);
 
-                                if (pass == _g1359.UserBaseClassMembers || pass == _g1359.Any_Variables_and_Package_variables || pass == _g1359.BaseClasses)
+                                if (pass == _g1359.UserBaseClassMembers || pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers || pass == _g1359.BaseClasses)
                                 {
                                     string interfaceBaseName, interfaceBaseExpression;
                                     List<_g1799> interfaceBaseTypes;
@@ -931,17 +969,17 @@ internal static class CodeDetails
                                             {
                                                 try
                                                 {
-                                                    _g2267._g1608(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, baseInterface._g1803);
+                                                    _g2318.InheritMembersFromBaseInterface(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, baseInterface._g1803);
                                                 }
                                                 catch
                                                 {
                                                 }
                                             }
-                                            else if (pass == _g1359.Any_Variables_and_Package_variables)
+                                            else if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                             {
                                                 try
                                                 {
-                                                    Copyright_LorriVik_g695._g696._g102(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, interfaceName, baseInterface._g1496);
+                                                    AssemblyTypeHelper.ReferencedAssemblyTypes._g102(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, interfaceName, baseInterface._g1496);
                                                 }
                                                 catch
                                                 { 
@@ -950,12 +988,12 @@ internal static class CodeDetails
                                             else if (pass == _g1359.BaseClasses)
                                             {
                                                 var baseInterfaceCopy = new _g1799(baseInterface.Copyright_LorriVik_g1800, baseInterface._g1801, baseInterface._g1802, baseInterface._g1803);
-                                                var interfaceInfo = _g1539._g1547;
+                                                var interfaceInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                                 if (interfaceInfo != null)
                                                 {
                                                     interfaceInfo._g2257.Add(baseInterfaceCopy);
                                                 }
-                                                if (_g1256.Copyright_LorriVik_g1265) 
+                                                if (_g1259._g1267) 
                                                 { 
                                                     _g1808._g1823(baseInterface.Copyright_LorriVik_g1800);
                                                 }
@@ -968,16 +1006,16 @@ internal static class CodeDetails
                         case Copyright_LorriVik_g470.EnumHeader:
                             inEnum = true;
                             enumName = _g471._g498(self);
-                            if (enumName.Length > 0 && pass == _g1359.Any_Variables_and_Package_variables)
+                            if (enumName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                if (_g1256.Copyright_LorriVik_g1265) { _g1808._g1823(enumName); }
+                                if (_g1259._g1267) { _g1808._g1823(enumName); }
                                 var colonIndex = self.IndexOf(':');
                                 _g1679 enumType;
                                 // Without an explicit base after ':' the enum's underlying type
                                 // defaults to int, matching C#.
                                 if (colonIndex > -1)
                                 {
-                                    enumType = _g1683._g1723(self.Substring(colonIndex + 1).Trim());
+                                    enumType = SyntaxIdentification.GetPrimitiveTypeCode(self.Substring(colonIndex + 1).Trim());
                                 }
                                 else
                                 {
@@ -987,7 +1025,7 @@ internal static class CodeDetails
                                 // Enums with the listed modifier, or declared inside a type
                                 // without the second condition, are stored per scope as nested;
                                 // others are stored by fully qualified name.
-                                if (_g471.Copyright_LorriVik_g490(self) == _g2083._g2134
+                                if (_g471.ElvaLin_g490(self) == CSharpKeywords.Private
                                     || (typeStack.Count > 0 && !_g471._g491(self)))
                                 {
                                     AddNestedEnum(enumName, enumType, isEnumFlags);
@@ -997,7 +1035,7 @@ internal static class CodeDetails
                                     AddEnum(enumName, enumType, isEnumFlags);
                                 }
 
-                                var enumScope = _g1256._g1306;
+                                var enumScope = _g1259._g1298;
                                 string qualified_Type;
                                 if (enumScope.Length > 0)
                                 {
@@ -1008,12 +1046,12 @@ internal static class CodeDetails
                                     qualified_Type = enumName;
                                 }
                                 var enumInfo = new Copyright_LorriVik_g2255(enumName, qualified_Type, _g1538.EnumType, null);
-                                _g1539._g1158(enumName, enumInfo);
+                                cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(enumName, enumInfo);
 
-                                if (_g1256.Copyright_LorriVik_g1300.Length > 0) { AddScopedType(enumName); }
+                                if (_g1259._g1292.Length > 0) { AddScopedType(enumName); }
 
-                                _g613.Copyright_LorriVik_g620(_g1256._g1304, enumName, "");
-                                _g221._g257(_g1256._g1304, _g1256.Copyright_LorriVik_g1300, enumName, fileName, sourcePath, true, null);
+                                _g613.Copyright_LorriVik_g620(_g1259._g1296, enumName, "");
+                                CS_ToCPPConverter._g178._g212(_g1259._g1296, _g1259._g1292, enumName, fileName, sourcePath, true);
                             }
                             break;
                         case Copyright_LorriVik_g470.EventDeclaration:
@@ -1031,8 +1069,12 @@ internal static class CodeDetails
                                 _g471._g527(self, out eventName, out eventType);
                                 if (eventName.Length > 0)
                                 {
-                                    var eventModifier = _g471.Copyright_LorriVik_g490(self);
-                                    _g2267._g2271(eventName, _g1256._g1306, Copyright_LorriVik_g1410._g1453(self, _g2083._g2144, 0, false, true, false) > -1, eventType, eventModifier == _g2083._g2134 || eventModifier.Length == 0, eventModifier == _g2083._g2136);
+                                    var eventModifier = _g471.ElvaLin_g490(self);
+                                    // The registry keeps the event's delegate type and its type
+                                    // arguments apart.
+                                    string eventTypeName, eventTypeArguments;
+                                    GenericsHelper.SplitGenericType(eventType, out eventTypeName, out eventTypeArguments);
+                                    _g2318._g2326(eventName, _g1259._g1298, StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1, eventTypeName, eventTypeArguments, eventModifier == CSharpKeywords.Private || eventModifier.Length == 0, eventModifier == CSharpKeywords.Protected);
                                 }
                             }
 
@@ -1042,46 +1084,46 @@ internal static class CodeDetails
                             {
                                 RecordUsedAliases(self, aliases, fileName);
                                 string fieldInfo;
-                                _g1901._g1903(ref self, _g1256._g1299(), true, false, directives, lines, index, out fieldInfo);
+                                DeclarationConverter.ConvertFieldDeclaration(ref self, _g1259._g1291(), true, false, false, out fieldInfo);
                             }
                             break;
                         case Copyright_LorriVik_g470.UsingStatement:
                             bool usingFlag1, usingFlag2;
                             string usingText1, usingText2;
-                            _g1901.Copyright_LorriVik_g1905(ref self, imports, aliases, out usingFlag1, out usingText1, out usingFlag2, out usingText2);
+                            DeclarationConverter.ConvertUsingDirective(ref self, imports, aliases, out usingText1, out usingFlag1);
                             break;
                         case Copyright_LorriVik_g470.NamespaceStatement:
                             var namespaceName = _g471._g511(self);
-                            _g1256._g1297(namespaceName);
+                            _g1259._g1289(namespaceName);
                             namespaceStack.Push(new NamespaceBraceInfo());
                             break;
                         case Copyright_LorriVik_g470.Other:
-                            if (pass == _g1359.Members && Copyright_LorriVik_g370._g377 && Copyright_LorriVik_g1410._g1422(self.TrimStart(), _g2083._g2123, false, true))
+                            if (pass == _g1359.Members && ConversionController.IsNative && StringFunctions.StartsWithText(self.TrimStart(), CSharpKeywords.Lock, false, true))
                             {
                                 var openParen = self.IndexOf('(');
-                                var closeParen = _g122._g127(self, openParen, _g121.Round);
+                                var closeParen = StringFunctions.FindClosingBracket(self, openParen, _g121.Round);
                                 if (closeParen > -1)
                                 {
-                                    var RHS3 = _g122._g123(self, openParen, closeParen).Trim();
+                                    var RHS3 = StringFunctions.GetBracketContents(self, openParen, closeParen).Trim();
                                     // The argument is recorded after stripping a leading prefix
                                     // that matches the keyword, the current type name or the
                                     // current scope, in that order of preference; only the first
                                     // match is removed.
-                                    if (RHS3 != _g2083._g2147)
+                                    if (RHS3 != CSharpKeywords.This)
                                     {
-                                        if (_g1401.Copyright_LorriVik_g1405(RHS3, _g2083._g2147 + "."))
+                                        if (OrdinalStringExtensions.StartsWithOrdinal(RHS3, CSharpKeywords.This + "."))
                                         {
-                                            RHS3 = RHS3.Substring((_g2083._g2147 + ".").Length);
+                                            RHS3 = RHS3.Substring((CSharpKeywords.This + ".").Length);
                                         }
-                                        else if (_g1401.Copyright_LorriVik_g1405(RHS3, _g1256._g1299() + "."))
+                                        else if (OrdinalStringExtensions.StartsWithOrdinal(RHS3, _g1259._g1291() + "."))
                                         {
-                                            RHS3 = RHS3.Substring((_g1256._g1299() + ".").Length);
+                                            RHS3 = RHS3.Substring((_g1259._g1291() + ".").Length);
                                         }
-                                        else if (_g1401.Copyright_LorriVik_g1405(RHS3, _g1256._g1306 + "."))
+                                        else if (OrdinalStringExtensions.StartsWithOrdinal(RHS3, _g1259._g1298 + "."))
                                         {
-                                            RHS3 = RHS3.Substring((_g1256._g1306 + ".").Length);
+                                            RHS3 = RHS3.Substring((_g1259._g1298 + ".").Length);
                                         }
-                                        _g2267._g2296(RHS3);
+                                        _g2318.AddDeclaredName(RHS3);
                                     }
                                 }
                             }
@@ -1097,8 +1139,8 @@ internal static class CodeDetails
         {
             // Always reset the shared flags and log elapsed time, even when the loop returns early
             // or throws.
-            _g1079._g1086 = false;
-            _g1256._g1269 = false;
+            ConverterWarningsNotes.ShowWarningNoteTodoTasks = false;
+            _g1259._g1271 = false;
 
             // Snippets with no file name are logged under "snippet".
             _g659.Copyright_LorriVik_g665(fileName.Length > 0 ? fileName : "snippet", (Environment.TickCount - startTicks), "ACD");
@@ -1113,20 +1155,30 @@ internal static class CodeDetails
     {
         get
         {
-            if (shortHandPropertiesByScope.ContainsKey(_g1256._g1306))
+            if (shortHandPropertiesByScope.ContainsKey(_g1259._g1298))
             {
-                return shortHandPropertiesByScope[_g1256._g1306];
+                return shortHandPropertiesByScope[_g1259._g1298];
             }
 
             return null;
         }
     }
 
+    /// <summary>
+    /// Gives the name of a short-hand property, the identifier before its accessor block:
+    /// "public int Count { get; set; }" gives "Count".
+    /// </summary>
+    private static string GetShortHandPropertyName(string line)
+    {
+        var braceIndex = line.IndexOf('{');
+        return IdentifierHelper.GetTrailingIdentifier(braceIndex > -1 ? line.Substring(0, braceIndex) : line);
+    }
+
     internal static void RemoveShortHandProperties()
     {
-        if (shortHandPropertiesByScope.ContainsKey(_g1256._g1306))
+        if (shortHandPropertiesByScope.ContainsKey(_g1259._g1298))
         {
-            shortHandPropertiesByScope.Remove(_g1256._g1306);
+            shortHandPropertiesByScope.Remove(_g1259._g1298);
         }
     }
 
@@ -1138,7 +1190,7 @@ internal static class CodeDetails
     {
         foreach (string key in aliases.Keys)
         {
-            if (Copyright_LorriVik_g1410._g1453(line, aliases[key], 0, false, true, false) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, aliases[key], 0, false, true, false) > -1)
             {
                 if (!usedAliasesByFile.ContainsKey(fileName))
                 {
@@ -1156,10 +1208,10 @@ internal static class CodeDetails
 
     internal static List<string> GetExtendedTypes(string name)
     {
-        var typeInfo = _g1539.Copyright_LorriVik_g1550(name);
+        var typeInfo = cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(name);
         if (typeInfo != null)
         {
-            return typeInfo.Copyright_LorriVik_g2185;
+            return typeInfo.ElvaLin_g2185;
         }
         return null;
     }

@@ -1,6 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using BlockKind = ControlBlockType;
+using BlockContext = _g2076;
+using TextUtil = OrdinalStringExtensions;
+using LineUtil = StringFunctions;
+using BracketMatcher = StringFunctions;
+using IdentifierUtil = IdentifierHelper;
+using KeywordText = CSharpKeywords;
+using Options = CSToCPlusPlus.ConverterSettings;
+using NumberLiterals = Dorbevo.NumericConverter;
+using ForEachLoop = _g2242;
 
 /// <summary>
 /// Shared helpers for the C# to C++ conversion. They work on source text one line at a time, or on
@@ -89,7 +99,7 @@ internal static class CodeHelper
 			int end = start + unaryOpExp.Length;
 			// A colon can only follow if the operand ends before the end of the line.
 			if (end < line.Length)
-				if (LineUtil.NextNonSpaceChar(line, end) == ':')
+				if (LineUtil.NextNonWhitespaceChar(line, end) == ':')
 					return true;
 		}
 		return false;
@@ -115,7 +125,7 @@ internal static class CodeHelper
 				int end = start + right.Length;
 				if (end < line.Length)
 				{
-					if (LineUtil.NextNonSpaceChar(line, end) == ':')
+					if (LineUtil.NextNonWhitespaceChar(line, end) == ':')
 					{
 						// NextNonSpaceChar has confirmed that ':' follows, so IndexOf from end
 						// finds that colon and not a later one.
@@ -154,10 +164,10 @@ internal static class CodeHelper
 			if (start - 1 == 0)
 				return true;
 
-			char c = LineUtil.PreviousNonSpaceChar(line, start - 2);
+			char c = LineUtil.PreviousNonWhitespaceChar(line, start - 2);
 			// A word, ')' or '>' before the '(' means a call or generic call, and then the block
 			// is not reported as the sole argument.
-			if (!IdentifierUtil.IsWordChar(c) && c != ')' && c != '>') // Don't check for ']', that would be valid.
+			if (!IdentifierUtil.IsIdentifierChar(c) && c != ')' && c != '>') // Don't check for ']', that would be valid.
 				return true;
 		}
 		return false;
@@ -172,7 +182,7 @@ internal static class CodeHelper
 			return false;
 
 		char previous;
-		switch (previous = LineUtil.PreviousNonSpaceChar(line, start - 1))
+		switch (previous = LineUtil.PreviousNonWhitespaceChar(line, start - 1))
 		{
 		case '(':
 		case '[':
@@ -181,7 +191,7 @@ internal static class CodeHelper
 			// closer follows it, as in "f(a, {}, b)".
 			if (end < line.Length)
 			{
-				char next = LineUtil.NextNonSpaceChar(line, end);
+				char next = LineUtil.NextNonWhitespaceChar(line, end);
 				if (next == ',' || next == ')' || next == ']')
 					return true;
 			}
@@ -217,14 +227,14 @@ internal static class CodeHelper
 		// alone.
 		while ((index = LineUtil.IndexOfOutsideLiterals(line, '[', index + 1, false)) > -1)
 		{
-			int close = BracketMatcher.FindMatchingClose(line, index, BracketType.Square);
+			int close = BracketMatcher.FindClosingBracket(line, index, BracketType.Square);
 			int indexOfComma = line.IndexOf(',', index);
 			// A comma after the closing bracket belongs to another construct, so only a comma
 			// inside this pair counts.
 			if (indexOfComma > index && indexOfComma < close)
 			{
-				string toReplace = BracketMatcher.GetInnerText(line, index, close);
-				string[] split = LineUtil.SplitOutsideBrackets(toReplace, ',');
+				string toReplace = BracketMatcher.GetBracketContents(line, index, close);
+				string[] split = LineUtil.SplitOutsideNesting(toReplace, ',');
 				if (split.Length > 1)
 				{
 					string piece = "";
@@ -278,7 +288,7 @@ internal static class CodeHelper
 
 		if (position < line.Length)
 		{
-			char c = LineUtil.NextNonSpaceChar(line, position);
+			char c = LineUtil.NextNonWhitespaceChar(line, position);
 			if (c == '<')
 			{
 				int open = line.IndexOf('<', position);
@@ -291,7 +301,7 @@ internal static class CodeHelper
 					return -1;
 
 				typeArguments = line.Substring(open, 1 + close - open);
-				c = LineUtil.NextNonSpaceChar(line, close + 1);
+				c = LineUtil.NextNonWhitespaceChar(line, close + 1);
 			}
 
 			if (c == '(')
@@ -343,7 +353,7 @@ internal static class CodeHelper
 		// and not to the array part.
 		if (typeName.Length > 0 && typeName[typeName.Length - 1] == ']')
 		{
-			int indexOfTemp = BracketMatcher.FindMatchingOpenIgnoringLiterals(typeName, typeName.Length - 1, BracketType.Square);
+			int indexOfTemp = BracketMatcher.FindOpeningBracket(typeName, typeName.Length - 1, BracketType.Square);
 
 			if (indexOfTemp > -1)
 			{
@@ -364,7 +374,7 @@ internal static class CodeHelper
 		// arguments are split off.
 		if (indexOfLastRightAngle > 0 && temp[indexOfLastRightAngle - 1] != '-')
 		{
-			int indexOfLeftMatch = BracketMatcher.FindMatchingOpen(temp, indexOfLastRightAngle, BracketType.Angle);
+			int indexOfLeftMatch = BracketMatcher.FindOpeningBracket(temp, indexOfLastRightAngle, BracketType.Angle);
 			if (indexOfLeftMatch > -1)
 			{
 				typeArguments = temp.Substring(indexOfLeftMatch);
@@ -393,7 +403,7 @@ internal static class CodeHelper
 
 		if (typeName.Length > 0 && typeName[typeName.Length - 1] == ')')
 		{
-			int indexOfLeftRound = BracketMatcher.FindMatchingOpenIgnoringLiterals(typeName, typeName.Length - 1, BracketType.Round);
+			int indexOfLeftRound = BracketMatcher.FindOpeningBracket(typeName, typeName.Length - 1, BracketType.Round);
 			if (indexOfLeftRound > -1)
 			{
 				// A name that begins with '(' has nothing before the parentheses to serve as a
@@ -407,13 +417,13 @@ internal static class CodeHelper
 				baseName = typeName.Substring(0, indexOfLeftRound).TrimEnd();
 				if (TextUtil.StartsWithText(typeName.Substring(indexOfLeftRound).TrimStart(), "(Of "))
 				{
-					int indexOfRightRound = BracketMatcher.FindMatchingClose(typeName, indexOfLeftRound, BracketType.Round);
+					int indexOfRightRound = BracketMatcher.FindClosingBracket(typeName, indexOfLeftRound, BracketType.Round);
 					typeArguments = typeName.Substring(indexOfLeftRound, 1 + indexOfRightRound - indexOfLeftRound);
 					// An array suffix can follow the type argument list only when a further '('
 					// comes after it.
 					if (indexOfRightRound < typeName.Length - 1)
 					{
-						if (LineUtil.NextNonSpaceChar(typeName, indexOfRightRound + 1) == '(')
+						if (LineUtil.NextNonWhitespaceChar(typeName, indexOfRightRound + 1) == '(')
 						{
 							arraySuffix = typeName.Substring(indexOfRightRound + 1).TrimStart();
 						}
@@ -477,7 +487,7 @@ internal static class CodeHelper
 						// condition is kept.
 						if (!TextUtil.EndsWithText(before, "while"))
 						{
-							if (App.CurrentLanguage == CodeLanguage.CSharpCode)
+							if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 							{
 								switch (before)
 								{
@@ -505,7 +515,7 @@ internal static class CodeHelper
 								default:
 									// Query keywords and "in", "as" and "is" keep the space before
 									// a parenthesised operand.
-									if (TextUtil.EndsWithText(before, " in") || LineUtil.EndsWithWord(before, " as", false, true) || LineUtil.EndsWithWord(before, " is", false, true) || LineUtil.EndsWithWord(before, " where", false, true) || LineUtil.EndsWithWord(before, " select", false, true) || LineUtil.EndsWithWord(before, " group", false, true) || LineUtil.EndsWithWord(before, " by", false, true) || LineUtil.EndsWithWord(before, " on", false, true) || LineUtil.EndsWithWord(before, " equals", false, true))
+									if (TextUtil.EndsWithText(before, " in") || LineUtil.EndsWithText(before, " as", false, true) || LineUtil.EndsWithText(before, " is", false, true) || LineUtil.EndsWithText(before, " where", false, true) || LineUtil.EndsWithText(before, " select", false, true) || LineUtil.EndsWithText(before, " group", false, true) || LineUtil.EndsWithText(before, " by", false, true) || LineUtil.EndsWithText(before, " on", false, true) || LineUtil.EndsWithText(before, " equals", false, true))
 									{
 										continue;
 									}
@@ -513,7 +523,7 @@ internal static class CodeHelper
 									break;
 								}
 							}
-							else if (App.CurrentLanguage == CodeLanguage.CPlusCode)
+							else if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
 							{
 								if (before == "for each")
 									continue;
@@ -521,7 +531,7 @@ internal static class CodeHelper
 									continue;
 
 							}
-							else if (App.CurrentLanguage == CodeLanguage.JavaCode && (before == "try" || LineUtil.EndsWithWord(before, " instanceof", false, true)))
+							else if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode && (before == "try" || LineUtil.EndsWithText(before, " instanceof", false, true)))
 							{
 								continue;
 							}
@@ -563,7 +573,7 @@ internal static class CodeHelper
 	internal static string CommentOut(string line)
 	{
 		// The indent is dropped, so the marker starts the line.
-		return "//" + LineUtil.TrimIndent(line);
+		return "//" + line.TrimStart();
 	}
 
 	/// <summary>
@@ -587,7 +597,7 @@ internal static class CodeHelper
 
 			try
 			{
-				string baseIndent = LineUtil.GetIndent(line);
+				string baseIndent = LineUtil.GetLeadingWhitespace(line);
 				int braceIndex = -1;
 				int indent = 0;
 				int previousLeftBrace = -1;
@@ -595,7 +605,7 @@ internal static class CodeHelper
 				{
 					// Braces at the very start of the line and braces inside literals or comments
 					// are left in place.
-					if (line.Substring(0, braceIndex).TrimStart().Length != 0 && !LineUtil.IsInsideLiteralOrComment(line, braceIndex))
+					if (line.Substring(0, braceIndex).TrimStart().Length != 0 && !(LineUtil.IsInsideLiteral(line, braceIndex) || LineUtil.IsInsideComment(line, braceIndex)))
 					{
 						if (line[braceIndex] == '{')
 						{
@@ -603,7 +613,7 @@ internal static class CodeHelper
 							int j = braceIndex;
 							while ((j = line.IndexOfAny(new char[] {'{', '}'}, j + 1)) > -1)
 							{
-								if (!LineUtil.IsInsideLiteralOrComment(line, j))
+								if (!(LineUtil.IsInsideLiteral(line, j) || LineUtil.IsInsideComment(line, j)))
 								{
 									// Only the next brace outside literals decides whether this
 									// '{' closes at once. A pair with nothing between stays on one
@@ -613,7 +623,7 @@ internal static class CodeHelper
 								}
 							}
 
-							string indent4X = LineUtil.GetIndentString(indent);
+							string indent4X = LineUtil.GetIndent(indent);
 
 							if (foundRightBrace)
 							{
@@ -622,7 +632,7 @@ internal static class CodeHelper
 
 								if (j + 1 < line.Length)
 								{
-									if (LineUtil.NextNonSpaceChar(line, j + 1) == ',')
+									if (LineUtil.NextNonWhitespaceChar(line, j + 1) == ',')
 									{
 										int indexOfComma = line.IndexOf(',', j + 1);
 										if (indexOfComma + 1 < line.Length)
@@ -633,7 +643,7 @@ internal static class CodeHelper
 							else
 							{
 								indent++;
-								string indent4XPlus_1 = LineUtil.GetIndentString(indent);
+								string indent4XPlus_1 = LineUtil.GetIndent(indent);
 								// An inner '{' goes on its own line, one indent deeper, and the
 								// rest of the text follows on the next line.
 								line = line.Substring(0, braceIndex).TrimEnd() + LineUtil.NewLine + baseIndent + indent4X + "{" + LineUtil.NewLine + baseIndent + indent4XPlus_1 + line.Substring(braceIndex + 1).TrimStart();
@@ -647,18 +657,18 @@ internal static class CodeHelper
 						{
 							indent--;
 							string indent4X;
-							char nextChar = braceIndex + 1 < line.Length ? LineUtil.NextNonSpaceChar(line, braceIndex + 1) : '\0';
+							char nextChar = braceIndex + 1 < line.Length ? LineUtil.NextNonWhitespaceChar(line, braceIndex + 1) : '\0';
 							// A '}' followed by ';', ')' or the end of the line finishes the
 							// construct. It is placed one level out, and the scan stops.
 							if (nextChar == ';' || nextChar == ')' || nextChar == 0)
 							{
-								indent4X = LineUtil.GetIndentString(indent - 1);
+								indent4X = LineUtil.GetIndent(indent - 1);
 								line = line.Substring(0, braceIndex).TrimEnd() + LineUtil.NewLine + baseIndent + indent4X + line.Substring(braceIndex);
 								break;
 							}
 							else
 							{
-								indent4X = LineUtil.GetIndentString(indent);
+								indent4X = LineUtil.GetIndent(indent);
 
 								if (nextChar == ',')
 								{
@@ -729,15 +739,15 @@ internal static class CodeHelper
 		int indexOfFirstLeftCurly = LineUtil.IndexOfOutsideLiterals(line, '{', 0, false);
 		if (indexOfFirstLeftCurly > -1)
 		{
-			int indexOfFirstRightCurly = BracketMatcher.FindMatchingClose(line, indexOfFirstLeftCurly, BracketType.Curly);
+			int indexOfFirstRightCurly = BracketMatcher.FindClosingBracket(line, indexOfFirstLeftCurly, BracketType.Curly);
 			if (indexOfFirstRightCurly > -1)
 			{
-				string inner = BracketMatcher.GetInnerText(line, indexOfFirstLeftCurly, BracketType.Curly).Trim();
-				string[] split = LineUtil.SplitOutsideBrackets(inner, ',');
+				string inner = BracketMatcher.GetBracketContents(line, indexOfFirstLeftCurly, BracketType.Curly).Trim();
+				string[] split = LineUtil.SplitOutsideNesting(inner, ',');
 				// A single element is not worth splitting.
 				if (split.Length > 1)
 				{
-					if (TextUtil.StartsWithText(split[0].TrimStart(), KeywordText.New + " ") || TextUtil.StartsWithText(split[0].TrimStart(), KeywordText.GcNew + " "))
+					if (TextUtil.StartsWithText(split[0].TrimStart(), KeywordText.New + " ") || TextUtil.StartsWithText(split[0].TrimStart(), KeywordText.Gcnew + " "))
 					{
 						string comma = "";
 
@@ -750,7 +760,7 @@ internal static class CodeHelper
 						index++;
 						lines.Insert(index, line.Substring(0, indexOfFirstLeftCurly).TrimEnd());
 
-						string indent = LineUtil.GetIndent(line);
+						string indent = LineUtil.GetLeadingWhitespace(line);
 
 						index++;
 						lines.Insert(index, indent + "{");
@@ -760,9 +770,9 @@ internal static class CodeHelper
 							index++;
 
 							if (j < split.Length - 1)
-								lines.Insert(index, indent + OutputSettings.IndentUnit + split[j].Trim() + "," + comma);
+								lines.Insert(index, indent + CommonUtilities.Indentation + split[j].Trim() + "," + comma);
 							else
-								lines.Insert(index, indent + OutputSettings.IndentUnit + split[j].Trim() + comma);
+								lines.Insert(index, indent + CommonUtilities.Indentation + split[j].Trim() + comma);
 						}
 
 						index++;
@@ -792,7 +802,7 @@ internal static class CodeHelper
 			if (j > maxLines)
 				break;
 
-			if (temp.Length != 0 && !TextUtil.StartsWithText(temp, CommentMarkers.LineComment))
+			if (temp.Length != 0 && !TextUtil.StartsWithText(temp, CSharpSource.LineCommentPrefix))
 			{
 				// The trailing comment is removed unless only the start of the line is tested.
 				if (!startsWith)
@@ -801,7 +811,7 @@ internal static class CodeHelper
 					SplitLineComment(ref temp, out comment);
 				}
 
-				if (App.CurrentLanguage == CodeLanguage.CSharpCode || App.CurrentLanguage == CodeLanguage.CPlusCode)
+				if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode || CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
 				{
 					if (exactMatch || startsWith)
 					{
@@ -810,7 +820,7 @@ internal static class CodeHelper
 						if (TextUtil.StartsWithChar(temp, '[') && !TextUtil.StartsWithChar(text, '['))
 						{
 							int open = temp.IndexOf('[');
-							int close = BracketMatcher.FindMatchingClose(temp, open, BracketType.Square);
+							int close = BracketMatcher.FindClosingBracket(temp, open, BracketType.Square);
 							if (close > -1)
 							{
 								// A line that holds only an attribute is skipped.
@@ -835,13 +845,13 @@ internal static class CodeHelper
 				}
 				else if (startsWith)
 				{
-					if (LineUtil.StartsWithWord(temp, text, false, App.CurrentLanguage != CodeLanguage.VBCode))
+					if (LineUtil.StartsWithText(temp, text, false, CSharpSource.SourceCodeType != CodeLanguage.VBCode))
 					{
 						foundIndex = k;
 						return true;
 					}
 				}
-				else if (LineUtil.IndexOfOutsideLiterals(temp, text, 0, false, App.CurrentLanguage != CodeLanguage.VBCode, false) != -1)
+				else if (LineUtil.IndexOfOutsideLiterals(temp, text, 0, false, CSharpSource.SourceCodeType != CodeLanguage.VBCode, false) != -1)
 				{
 					foundIndex = k;
 					return true;
@@ -901,8 +911,8 @@ internal static class CodeHelper
 			return;
 
 		string trimmed = line.Trim();
-		bool doWhile = LineUtil.StartsWithWord(trimmed, "do", false, true);
-		if (doWhile || LineUtil.StartsWithWord(trimmed, "if", false, true) || LineUtil.StartsWithWord(trimmed, "else", false, true) || LineUtil.StartsWithWord(trimmed, "for", false, true) || LineUtil.StartsWithWord(trimmed, "while", false, true) || (App.SourceLanguage == CodeLanguage.CSharpCode && LineUtil.StartsWithWord(trimmed, "foreach", false, true)))
+		bool doWhile = LineUtil.StartsWithText(trimmed, "do", false, true);
+		if (doWhile || LineUtil.StartsWithText(trimmed, "if", false, true) || LineUtil.StartsWithText(trimmed, "else", false, true) || LineUtil.StartsWithText(trimmed, "for", false, true) || LineUtil.StartsWithText(trimmed, "while", false, true) || (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode && LineUtil.StartsWithText(trimmed, "foreach", false, true)))
 		{
 			int next = NextCodeLine(lines, index + 1);
 
@@ -949,11 +959,11 @@ internal static class CodeHelper
 							{
 								// For do-while, the closing line "} while (...);" keeps its text
 								// from "while" on, and only the '}' goes.
-								int indexOfSemicolon = LineUtil.IndexOfWord(lines[next], KeywordText.While, 0, false, true, false);
+								int indexOfSemicolon = LineUtil.IndexOfUnqualified(lines[next], KeywordText.While, 0, false, true, false);
 								if (indexOfSemicolon == -1)
 									return;
 
-								lines[next] = LineUtil.GetIndent(lines[next]) + lines[next].Substring(indexOfSemicolon);
+								lines[next] = LineUtil.GetLeadingWhitespace(lines[next]) + lines[next].Substring(indexOfSemicolon);
 							}
 							else
 							{
@@ -979,14 +989,14 @@ internal static class CodeHelper
 
 		if (TextUtil.EndsWithChar(expression, ')'))
 		{
-			close = BracketMatcher.FindMatchingOpen(expression, expression.Length - 1, BracketType.Round);
+			close = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Round);
 			if (close > -1)
 				expression = expression.Substring(0, close).TrimEnd();
 		}
 		else if (TextUtil.EndsWithChar(expression, '>'))
 		{
 			int temp;
-			if ((temp = BracketMatcher.FindMatchingOpen(expression, expression.Length - 1, BracketType.Angle)) > -1)
+			if ((temp = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Angle)) > -1)
 				expression = expression.Substring(0, temp).TrimEnd();
 		}
 
@@ -1028,7 +1038,7 @@ internal static class CodeHelper
 	internal static int IndexOfLineComment(string line)
 	{
 		int indexOfChar = -1;
-		while ((indexOfChar = TextUtil.IndexOfText(line, CommentMarkers.LineComment, indexOfChar + 1)) > -1)
+		while ((indexOfChar = TextUtil.IndexOfText(line, CSharpSource.LineCommentPrefix, indexOfChar + 1)) > -1)
 		{
 			if (!LineUtil.IsInsideLiteral(line, indexOfChar))
 				break;
@@ -1045,18 +1055,18 @@ internal static class CodeHelper
 	{
 		comment = "";
 
-		if (TextUtil.IndexOfText(line, CommentMarkers.LineComment) == -1)
+		if (TextUtil.IndexOfText(line, CSharpSource.LineCommentPrefix) == -1)
 			return;
 
 		// In C++ a line that is only a comment is returned whole, with no comment split off.
-		if (App.CurrentLanguage == CodeLanguage.CPlusCode && TextUtil.StartsWithText(line.TrimStart(), CommentMarkers.LineComment))
+		if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode && TextUtil.StartsWithText(line.TrimStart(), CSharpSource.LineCommentPrefix))
 			return;
 
 		int indexOfChar = IndexOfLineComment(line);
 
 		if (indexOfChar > -1)
 		{
-			comment = line.Substring(indexOfChar + CommentMarkers.LineComment.Length).TrimEnd();
+			comment = line.Substring(indexOfChar + CSharpSource.LineCommentPrefix.Length).TrimEnd();
 			line = line.Substring(0, indexOfChar).TrimEnd(' ');
 		}
 	}
@@ -1081,7 +1091,7 @@ internal static class CodeHelper
 	{
 		int openCount = 0;
 		int j = start;
-		if (App.SourceLanguage == CodeLanguage.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
 			string line;
 			while (j < lines.Count)
@@ -1152,7 +1162,7 @@ internal static class CodeHelper
 
 		int openCount = 0;
 		int j = start;
-		if (App.SourceLanguage == CodeLanguage.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
 			string line;
 			while (j < lines.Count)
@@ -1237,7 +1247,7 @@ internal static class CodeHelper
 	{
 		for (int j = start; j < lines.Count; j++)
 		{
-			if (lines[j].Trim().Length > 0 && !TextUtil.StartsWithText(lines[j].TrimStart(), CommentMarkers.LineComment) && lines[j] != "ignore")
+			if (lines[j].Trim().Length > 0 && !TextUtil.StartsWithText(lines[j].TrimStart(), CSharpSource.LineCommentPrefix) && lines[j] != "ignore")
 				return j;
 		}
 
@@ -1264,13 +1274,13 @@ internal static class CodeHelper
 		for (int j = start; j < lines.Count; j++)
 		{
 			string temp = lines[j].Trim();
-			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CommentMarkers.LineComment) && lines[j] != "ignore" && !TextUtil.StartsWithText(temp, "%>") && !TextUtil.StartsWithText(temp, "<%"))
+			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CSharpSource.LineCommentPrefix) && lines[j] != "ignore" && !TextUtil.StartsWithText(temp, "%>") && !TextUtil.StartsWithText(temp, "<%"))
 			{
 				if (temp[0] != '#')
 				{
 					return j;
 				}
-				else if (App.SourceLanguage == CodeLanguage.VBCode)
+				else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 				{
 					// On an #else or #elif, the scan jumps to its matching #endif, so the inactive
 					// branch is never returned. The outer loop's j++ then steps past the #endif.
@@ -1332,13 +1342,13 @@ internal static class CodeHelper
 		{
 			string temp = lines[j].Trim();
 
-			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CommentMarkers.LineComment) && lines[j] != "ignore")
+			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CSharpSource.LineCommentPrefix) && lines[j] != "ignore")
 			{
 				if (temp[0] != '#')
 				{
 					return j;
 				}
-				else if (App.SourceLanguage == CodeLanguage.VBCode)
+				else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 				{
 					if (TextUtil.StartsWithText(temp, "#Else") || TextUtil.StartsWithText(temp, "#else") || TextUtil.StartsWithText(temp, "#elif"))
 					{
@@ -1397,9 +1407,9 @@ internal static class CodeHelper
 		for (int j = start; j > -1; j--)
 		{
 			string temp = lines[j].Trim();
-			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CommentMarkers.LineComment) && lines[j] != "ignore")
+			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CSharpSource.LineCommentPrefix) && lines[j] != "ignore")
 			{
-				if (App.CurrentLanguage != CodeLanguage.VBCode && TextUtil.EndsWithText(temp, "*/")) // For now, we'll stop at the end of block comments.
+				if (CSharpSource.SourceCodeType != CodeLanguage.VBCode && TextUtil.EndsWithText(temp, "*/")) // For now, we'll stop at the end of block comments.
 					return -1;
 				return j;
 			}
@@ -1416,9 +1426,9 @@ internal static class CodeHelper
 		for (int j = start; j > -1; j--)
 		{
 			string temp = lines[j].Trim();
-			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CommentMarkers.LineComment) && lines[j] != "ignore")
+			if (temp.Length > 0 && !TextUtil.StartsWithText(temp, CSharpSource.LineCommentPrefix) && lines[j] != "ignore")
 			{
-				if (App.CurrentLanguage != CodeLanguage.VBCode && TextUtil.EndsWithText(temp, "*/")) // For now, we'll stop at the end of block comments.
+				if (CSharpSource.SourceCodeType != CodeLanguage.VBCode && TextUtil.EndsWithText(temp, "*/")) // For now, we'll stop at the end of block comments.
 					return -1;
 
 				if (temp[0] != '#')
@@ -1438,14 +1448,14 @@ internal static class CodeHelper
 	{
 		wrapStart = -1;
 		wrapEnd = -1;
-		int closeRound = BracketMatcher.FindMatchingClose(line, openParen, BracketType.Round);
+		int closeRound = BracketMatcher.FindClosingBracket(line, openParen, BracketType.Round);
 		// The call must be followed by something, or there is no member access to wrap.
 		if (closeRound == -1 || closeRound == line.Length - 1)
 			return false;
 
-		if (start > 0 && LineUtil.PreviousNonSpaceChar(line, start - 1) == '(')
+		if (start > 0 && LineUtil.PreviousNonWhitespaceChar(line, start - 1) == '(')
 		{
-			if (LineUtil.NextNonSpaceChar(line, closeRound + 1) == ')')
+			if (LineUtil.NextNonWhitespaceChar(line, closeRound + 1) == ')')
 			{
 				int end = line.IndexOf(')', closeRound + 1);
 				if (end < line.Length - 1 && line[end + 1] == '.')
@@ -1502,7 +1512,7 @@ internal static class CodeHelper
 			if (TextUtil.EndsWithText(TextUtil.RemoveWhitespace(line), "{}" + (end ? ";" : "")))
 			{
 				int lastOpen = line.LastIndexOf('{');
-				line = line.Substring(0, lastOpen) + LineUtil.Indent(indentSize, "{") + LineUtil.Indent(indentSize, "}") + (end ? ";" : "");
+				line = line.Substring(0, lastOpen) + LineUtil.Repeat(indentSize, "{") + LineUtil.Repeat(indentSize, "}") + (end ? ";" : "");
 			}
 		}
 	}
@@ -1617,7 +1627,7 @@ internal static class CodeHelper
 
 		// The character just before the operator must be able to end an operand. Otherwise there
 		// is none, as after another operator.
-		char c = LineUtil.PreviousNonSpaceChar(line, index - 1);
+		char c = LineUtil.PreviousNonWhitespaceChar(line, index - 1);
 
 		switch (c)
 		{
@@ -1648,7 +1658,7 @@ internal static class CodeHelper
 
 			if (c == ')')
 			{
-				i = BracketMatcher.FindMatchingOpen(line, i, BracketType.Round);
+				i = BracketMatcher.FindOpeningBracket(line, i, BracketType.Round);
 				if (i == -1)
 					break;
 
@@ -1669,7 +1679,7 @@ internal static class CodeHelper
 			}
 			else if (c == ']')
 			{
-				i = BracketMatcher.FindMatchingOpenIgnoringLiterals(line, i, BracketType.Square);
+				i = BracketMatcher.FindOpeningBracket(line, i, BracketType.Square);
 				if (i == -1)
 					break;
 
@@ -1677,7 +1687,7 @@ internal static class CodeHelper
 			}
 			else if (c == '}')
 			{
-				i = BracketMatcher.FindMatchingOpen(line, i, BracketType.Curly);
+				i = BracketMatcher.FindOpeningBracket(line, i, BracketType.Curly);
 				if (i == -1)
 					break;
 
@@ -1707,8 +1717,8 @@ internal static class CodeHelper
 				// the operand.
 				if (i - 1 > 0 && line[i - 1] == '-')
 				{
-					char temp = LineUtil.PreviousNonSpaceChar(line, i - 2);
-					if (IdentifierUtil.IsWordChar(temp))
+					char temp = LineUtil.PreviousNonWhitespaceChar(line, i - 2);
+					if (IdentifierUtil.IsIdentifierChar(temp))
 					{
 						previousChar = '-';
 						i--;
@@ -1722,7 +1732,7 @@ internal static class CodeHelper
 				else
 				{
 					int openAngle;
-					if ((openAngle = BracketMatcher.FindOpeningAngle(line, i)) > -1)
+					if ((openAngle = BracketMatcher.FindGenericOpen(line, i)) > -1)
 					{
 						i = openAngle;
 						previousChar = '<';
@@ -1741,10 +1751,10 @@ internal static class CodeHelper
 					string s = IdentifierUtil.GetTrailingIdentifier(line.Substring(0, i + 1));
 
 					if (char.IsDigit(c) && s.Length > 0 && char.IsDigit(s[0]))
-						s = NumberLiterals.GetTrailingNumber(line.Substring(0, i + 1));
+						s = LineUtil.GetTrailingNumber(line.Substring(0, i + 1));
 					else if (previousChar != '.' && previousChar != 0 && previousChar != '[' && previousChar != ':' && previousChar != '-' && !(previousChar == '<' && (s == "safe_cast" || s == "static_cast" || s == "dynamic_cast")))
 					{
-						if (Keywords.IsKeyword(s) && s != KeywordText.False && s != KeywordText.True && !Keywords.IsTypeKeyword(s))
+						if (CSharpSource.IsKeywordFunction(s) && s != KeywordText.False && s != KeywordText.True && _g969._g983(s))
 						{
 							lastIndex = i + 2;
 							break;
@@ -1774,7 +1784,7 @@ internal static class CodeHelper
 				}
 				else if (c == '"')
 				{
-					string s = LineUtil.GetStringLiteralBackward(line.Substring(0, i + 1));
+					string s = LineUtil.GetTrailingStringLiteral(line.Substring(0, i + 1));
 
 					i = i - s.Length + 1;
 
@@ -1794,7 +1804,7 @@ internal static class CodeHelper
 				}
 				else if (c == '\'')
 				{
-					int open = LineUtil.FindCharLiteralStart(line, i);
+					int open = FindCharLiteralStart(line, i);
 					if (open > -1)
 					{
 						i = open;
@@ -1830,7 +1840,7 @@ internal static class CodeHelper
 				break;
 			}
 
-			c = LineUtil.PreviousNonSpaceChar(line, i - 1);
+			c = LineUtil.PreviousNonWhitespaceChar(line, i - 1);
 
 			if (c == 0)
 			{
@@ -1871,7 +1881,7 @@ internal static class CodeHelper
 			if (line[lastIndex] == '(' && precedence == OperatorPrecedence.None)
 			{
 				string temp = line.Substring(lastIndex, index - lastIndex);
-				int indexOfMatchingRight = BracketMatcher.FindMatchingClose(temp, 0, BracketType.Round);
+				int indexOfMatchingRight = BracketMatcher.FindClosingBracket(temp, 0, BracketType.Round);
 				if (indexOfMatchingRight > -1 && indexOfMatchingRight < temp.TrimEnd().Length - 1 && temp[indexOfMatchingRight + 1] != '.' && temp[indexOfMatchingRight + 1] != '[' && temp[indexOfMatchingRight + 1] != '(' && temp[indexOfMatchingRight + 1] != ':' && temp[indexOfMatchingRight + 1] != '-')
 				{
 					string ret = temp.Substring(indexOfMatchingRight + 1);
@@ -1955,7 +1965,7 @@ internal static class CodeHelper
 			}
 		}
 
-		char c = LineUtil.NextNonSpaceChar(line, index + 1);
+		char c = LineUtil.NextNonWhitespaceChar(line, index + 1);
 
 		// The number of open '?' still waiting for ':'. It is used only at logical precedence, so
 		// a conditional expression is taken whole.
@@ -1990,7 +2000,7 @@ internal static class CodeHelper
 			i = line.IndexOf(c, i + 1);
 			if (c == '(')
 			{
-				i = BracketMatcher.FindMatchingClose(line, i, BracketType.Round);
+				i = BracketMatcher.FindClosingBracket(line, i, BracketType.Round);
 				if (i == -1)
 					break;
 
@@ -2009,7 +2019,7 @@ internal static class CodeHelper
 			}
 			else if (c == '[')
 			{
-				i = BracketMatcher.FindMatchingCloseIgnoringLiterals(line, i, BracketType.Square);
+				i = BracketMatcher.FindClosingBracket(line, i, BracketType.Square);
 				if (i == -1)
 					break;
 
@@ -2028,7 +2038,7 @@ internal static class CodeHelper
 			}
 			else if (c == '{')
 			{
-				i = BracketMatcher.FindMatchingClose(line, i, BracketType.Curly);
+				i = BracketMatcher.FindClosingBracket(line, i, BracketType.Curly);
 				if (i == -1)
 					break;
 
@@ -2084,7 +2094,7 @@ internal static class CodeHelper
 					string ident = IdentifierUtil.GetLeadingIdentifier(line.Substring(i));
 					// A keyword after a closing ')' also starts something new. null, true and
 					// false are values and are kept.
-					if (previousChar == ')' && Keywords.IsKeyword(ident) && ident != KeywordText.Null && ident != KeywordText.False && ident != KeywordText.True)
+					if (previousChar == ')' && CSharpSource.IsKeywordFunction(ident) && ident != KeywordText.Null && ident != KeywordText.False && ident != KeywordText.True)
 					{
 						lastIndex = i - 1;
 						if (line[lastIndex] == ' ')
@@ -2096,7 +2106,7 @@ internal static class CodeHelper
 
 					if (i + 1 < line.Length)
 					{
-						if (LineUtil.NextNonSpaceChar(line, i + 1) == '<')
+						if (LineUtil.NextNonWhitespaceChar(line, i + 1) == '<')
 						{
 							int open = line.IndexOf('<', i + 1);
 							int close;
@@ -2139,11 +2149,11 @@ internal static class CodeHelper
 						break;
 					}
 
-					i += NumberLiterals.GetHexLiteralLength(line.Substring(i)) - 1;
+					i += NumberLiterals.IndexOfLastDigitHexadecimalNumeralOrZeroX(line.Substring(i)) - 1;
 
 					// Inside a conditional expression, or just before its '?', no operator is
 					// skipped. The scan goes on so that the ternary parts are taken too.
-					if (i + 1 < line.Length && (ternaryCount > 0 || (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonSpaceChar(line, i + 1) == '?')))
+					if (i + 1 < line.Length && (ternaryCount > 0 || (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonWhitespaceChar(line, i + 1) == '?')))
 					{
 
 					}
@@ -2161,13 +2171,13 @@ internal static class CodeHelper
 						break;
 					}
 				}
-				else if (Char.IsDigit(c) || (previousChar == 0 && c == '-' && Char.IsDigit(LineUtil.NextNonSpaceChar(line, i + 1))))
+				else if (Char.IsDigit(c) || (previousChar == 0 && c == '-' && Char.IsDigit(LineUtil.NextNonWhitespaceChar(line, i + 1))))
 				{
-					i += NumberLiterals.GetLeadingNumber(line.Substring(i)).Length - 1;
+					i += LineUtil.GetLeadingNumber(line.Substring(i)).Length - 1;
 
 					// A '.' right after a number means member access or a fraction, so the scan
 					// goes on.
-					if (i + 1 < line.Length && (line[i + 1] == '.' || ternaryCount > 0 || (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonSpaceChar(line, i + 1) == '?')))
+					if (i + 1 < line.Length && (line[i + 1] == '.' || ternaryCount > 0 || (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonWhitespaceChar(line, i + 1) == '?')))
 					{
 
 					}
@@ -2187,7 +2197,7 @@ internal static class CodeHelper
 				}
 				else if (c == '"')
 				{
-					i += LineUtil.GetStringLiteral(line.Substring(i)).Length - 1;
+					i += LineUtil.GetFirstToken(line.Substring(i)).Length - 1;
 					bool step = false;
 
 					if (i + 1 < line.Length && i + 1 < line.Length)
@@ -2198,7 +2208,7 @@ internal static class CodeHelper
 							step = true;
 						else if (ternaryCount > 0)
 							step = true;
-						else if (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonSpaceChar(line, i + 1) == '?')
+						else if (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonWhitespaceChar(line, i + 1) == '?')
 							step = true;
 						else
 							step = SkipOperatorForward(line, precedence, false, ref i);
@@ -2224,7 +2234,7 @@ internal static class CodeHelper
 					if (close > -1)
 					{
 						i = close;
-						if (i + 1 < line.Length && (line[i + 1] == '.' || ternaryCount > 0 || (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonSpaceChar(line, i + 1) == '?')))
+						if (i + 1 < line.Length && (line[i + 1] == '.' || ternaryCount > 0 || (precedence == OperatorPrecedence.LogicalOrHigher && LineUtil.NextNonWhitespaceChar(line, i + 1) == '?')))
 						{
 						}
 						else
@@ -2290,7 +2300,7 @@ internal static class CodeHelper
 				break;
 			}
 
-			c = LineUtil.NextNonSpaceChar(line, i + 1);
+			c = LineUtil.NextNonWhitespaceChar(line, i + 1);
 
 			if (c == 0)
 			{
@@ -2415,10 +2425,10 @@ internal static class CodeHelper
 								continue;
 						}
 						// A '>' that closes a type argument list is not a comparison.
-						if (s == "+" && TextUtil.EndsWithText(backCheck, "++") || s == "-" && TextUtil.EndsWithText(backCheck, "--") || s == "<" && TextUtil.EndsWithText(backCheck, "<<") || s == ">" && (TextUtil.EndsWithText(backCheck, ">>") || BracketMatcher.FindOpeningAngle(backCheck, backCheck.Length - 1) > -1) || s == "&" && TextUtil.EndsWithText(backCheck, "&&") || s == "|" && TextUtil.EndsWithText(backCheck, "||"))
+						if (s == "+" && TextUtil.EndsWithText(backCheck, "++") || s == "-" && TextUtil.EndsWithText(backCheck, "--") || s == "<" && TextUtil.EndsWithText(backCheck, "<<") || s == ">" && (TextUtil.EndsWithText(backCheck, ">>") || BracketMatcher.FindGenericOpen(backCheck, backCheck.Length - 1) > -1) || s == "&" && TextUtil.EndsWithText(backCheck, "&&") || s == "|" && TextUtil.EndsWithText(backCheck, "||"))
 							continue;
 
-						int found = TextUtil.LastIndexOfText(line, s, index);
+						int found = TextUtil.LastIndexOfOrdinal(line, s, index);
 						// '^' after a bare identifier, or after an identifier with type arguments,
 						// is not taken as xor. It is treated as part of a type, as in a C++/CLI
 						// handle.
@@ -2430,7 +2440,7 @@ internal static class CodeHelper
 
 							if (TextUtil.EndsWithChar(left, '>'))
 							{
-								int match = BracketMatcher.FindOpeningAngle(left, left.Length - 1);
+								int match = BracketMatcher.FindGenericOpen(left, left.Length - 1);
 								if (match > -1 && match > 0)
 								{
 									string left2 = left.Substring(0, match).TrimEnd();
@@ -2482,15 +2492,15 @@ internal static class CodeHelper
 	{
 		line = line.Trim().TrimEnd(';', ' ');
 
-		if (LineUtil.StartsWithWord(line, KeywordText.Return, false, false) || LineUtil.StartsWithWord(line, KeywordText.Throw, false, false) || TextUtil.StartsWithText(line, KeywordText.Case + " ") || TextUtil.StartsWithText(line, KeywordText.Continue + " ") || App.SourceLanguage == CodeLanguage.CPlusCode && LineUtil.StartsWithWord(line.TrimStart(), "delete", false, true))
+		if (LineUtil.StartsWithText(line, KeywordText.Return, false, false) || LineUtil.StartsWithText(line, KeywordText.Throw, false, false) || TextUtil.StartsWithText(line, KeywordText.Case + " ") || TextUtil.StartsWithText(line, KeywordText.Continue + " ") || CSharpSource.SourceCodeType == CodeLanguage.CPlusCode && LineUtil.StartsWithText(line.TrimStart(), "delete", false, true))
 			return false;
 
 		// Literals are stripped, so the spaces and '=' signs checked below are not inside strings.
 		CodeCleaner.StripLiterals(ref line);
 
-		if (LineUtil.IndexOfWord(line, "transient", 0, false, true, false) == 0)
+		if (LineUtil.IndexOfUnqualified(line, "transient", 0, false, true, false) == 0)
 			line = line.Substring("transient".Length + 1);
-		if (LineUtil.IndexOfWord(line, "final", 0, false, true, false) == 0)
+		if (LineUtil.IndexOfUnqualified(line, "final", 0, false, true, false) == 0)
 			line = line.Substring("final".Length + 1);
 
 		int index = LineUtil.IndexOfOutsideLiterals(line, '=', 0, false);
@@ -2504,7 +2514,7 @@ internal static class CodeHelper
 		string arrayPostfix;
 		if (TextUtil.EndsWithChar(line, ']'))
 		{
-			arrayType = BracketMatcher.FindMatchingOpenIgnoringLiterals(line, line.Length - 1, BracketType.Square);
+			arrayType = BracketMatcher.FindOpeningBracket(line, line.Length - 1, BracketType.Square);
 			endsWithArray = true;
 			arrayPostfix = line.Substring(arrayType).Trim();
 			line = line.Substring(0, arrayType).TrimEnd();
@@ -2529,10 +2539,10 @@ internal static class CodeHelper
 			LineUtil.ReplaceOutsideLiterals(ref line, ret, ident, false, false, true);
 			indexOfEquals = LineUtil.IndexOfOutsideLiterals(line, ' ', 0, false);
 		}
-		else if (LineUtil.NextNonSpaceChar(line, ret.Length) == '[')
+		else if (LineUtil.NextNonWhitespaceChar(line, ret.Length) == '[')
 		{
 			int open = line.IndexOf('[');
-			int match = BracketMatcher.FindMatchingCloseIgnoringLiterals(line, open, BracketType.Square);
+			int match = BracketMatcher.FindClosingBracket(line, open, BracketType.Square);
 			if (match > -1)
 			{
 				ident = line.Substring(0, 1 + match);
@@ -2557,7 +2567,7 @@ internal static class CodeHelper
 		int emptyIndex = LineUtil.IndexOfOutsideLiterals(line, ' ', indexOfEquals + 1, false);
 		if (emptyIndex == -1)
 		{
-			string left0 = IdentifierUtil.GetLeadingName(line.Substring(indexOfEquals + 1));
+			string left0 = IdentifierUtil.GetLeadingIdentifier(line.Substring(indexOfEquals + 1));
 			if (line == ident + " " + left0)
 				return true;
 
@@ -2567,7 +2577,7 @@ internal static class CodeHelper
 			return false;
 		}
 
-		string left = IdentifierUtil.GetLeadingName(line.Substring(indexOfEquals + 1));
+		string left = IdentifierUtil.GetLeadingIdentifier(line.Substring(indexOfEquals + 1));
 
 		if (TextUtil.StartsWithText(line, ident + " " + left + " ="))
 			return true;
@@ -2618,10 +2628,10 @@ internal static class CodeHelper
 		if (TextUtil.StartsWithText(line, "goto ") || TextUtil.StartsWithText(line, KeywordText.Throw + " ") || TextUtil.StartsWithText(line, KeywordText.Else + " "))
 			return false;
 
-		if (LineUtil.StartsWithWord(line, KeywordText.For, false, true))
+		if (LineUtil.StartsWithText(line, KeywordText.For, false, true))
 			return false;
 
-		if (LineUtil.StartsWithWord(line, "delete", false, true))
+		if (LineUtil.StartsWithText(line, "delete", false, true))
 			return false;
 
 		CodeCleaner.StripLiterals(ref line);
@@ -2634,11 +2644,11 @@ internal static class CodeHelper
 		if (line.TrimEnd(';') == GetRightOperand(line, -1))
 			return false;
 
-		if (App.SourceLanguage != CodeLanguage.VBCode && TextUtil.StartsWithText(line.TrimStart(), KeywordText.Const + " "))
+		if (CSharpSource.SourceCodeType != CodeLanguage.VBCode && TextUtil.StartsWithText(line.TrimStart(), KeywordText.Const + " "))
 			line = line.Substring(KeywordText.Const.Length).TrimStart();
 
 		string unary;
-		if (LineUtil.StartsWithWord(line, KeywordText.Var, false, true))
+		if (LineUtil.StartsWithText(line, KeywordText.Var, false, true))
 		{
 			unary = IdentifierUtil.GetLeadingIdentifier(line.Substring(KeywordText.Var.Length));
 			if (TextUtil.StartsWithText(TextUtil.RemoveWhitespace(line), KeywordText.Var + unary + "="))
@@ -2650,30 +2660,30 @@ internal static class CodeHelper
 		if (TextUtil.StartsWithChar(line, '*') || TextUtil.StartsWithChar(line, '&'))
 			return false;
 
-		if (LineUtil.StartsWithWord(line, KeywordText.Using, false, true))
+		if (LineUtil.StartsWithText(line, KeywordText.Using, false, true))
 			return false;
 
 		LineUtil.ReplaceWord(ref line, "volatile ", "", false, false, true);
 		LineUtil.ReplaceWord(ref line, "extern ", "", false, false, true);
 		LineUtil.ReplaceWord(ref line, "constexpr ", "", false, false, true);
 
-		if (App.SourceLanguage == CodeLanguage.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 			LineUtil.ReplaceWord(ref line, KeywordText.Const + " ", "", false, false, true);
 
 		string ret = IdentifierUtil.GetLeadingIdentifier(line);
 
-		if (ret == "decltype" && LineUtil.NextNonSpaceChar(line, ret.Length) == '(')
+		if (ret == "decltype" && LineUtil.NextNonWhitespaceChar(line, ret.Length) == '(')
 			return true;
 
 		int indexOfEquals;
 		string ident;
-		if (LineUtil.NextNonSpaceChar(line, ret.Length) == '[' || TextUtil.StartsWithText(TextUtil.RemoveWhitespace(line.Substring(ret.Length)), "^[") || TextUtil.StartsWithText(TextUtil.RemoveWhitespace(line.Substring(ret.Length)), "*["))
+		if (LineUtil.NextNonWhitespaceChar(line, ret.Length) == '[' || TextUtil.StartsWithText(TextUtil.RemoveWhitespace(line.Substring(ret.Length)), "^[") || TextUtil.StartsWithText(TextUtil.RemoveWhitespace(line.Substring(ret.Length)), "*["))
 		{
 			int open = line.IndexOf('[');
-			int match = BracketMatcher.FindMatchingCloseIgnoringLiterals(line, open, BracketType.Square);
+			int match = BracketMatcher.FindClosingBracket(line, open, BracketType.Square);
 			if (match > -1)
 			{
-				char c = LineUtil.NextNonSpaceChar(line, match + 1);
+				char c = LineUtil.NextNonWhitespaceChar(line, match + 1);
 
 				if (!IdentifierUtil.IsIdentifierChar(c))
 					return false;
@@ -2721,15 +2731,15 @@ internal static class CodeHelper
 		// are checked alike.
 		left = left.TrimStart(new char[] {'*', '&', '^', '%', ' '});
 
-		string idCheck = IdentifierUtil.GetLeadingName(left);
+		string idCheck = IdentifierUtil.GetLeadingIdentifier(left);
 
 		if (idCheck.Length == 0)
 			return false;
 
-		char cha = LineUtil.NextNonSpaceChar(left, idCheck.Length);
+		char cha = LineUtil.NextNonWhitespaceChar(left, idCheck.Length);
 		// What follows the name decides. An initializer, the end of the statement, another
 		// declarator, constructor arguments or an array size each mark a declaration.
-		if (cha == '=' || (App.SourceLanguage != CodeLanguage.VBCode && cha == ';') || (App.SourceLanguage == CodeLanguage.VBCode && cha == 0) || cha == ',' || cha == '(' || cha == '[')
+		if (cha == '=' || (CSharpSource.SourceCodeType != CodeLanguage.VBCode && cha == ';') || (CSharpSource.SourceCodeType == CodeLanguage.VBCode && cha == 0) || cha == ',' || cha == '(' || cha == '[')
 			return true;
 
 		return false;
@@ -2744,21 +2754,21 @@ internal static class CodeHelper
 		hasParenthesizedType = false;
 		line = line.Trim();
 
-		if (LineUtil.StartsWithWord(line, "goto", false, true) || LineUtil.StartsWithWord(line, KeywordText.Throw, false, true) || LineUtil.StartsWithWord(line, KeywordText.Return, false, false) || LineUtil.StartsWithWord(line, "yield", false, true) || App.SourceLanguage == CodeLanguage.CPlusCode && LineUtil.StartsWithWord(line, "delete", false, true))
+		if (LineUtil.StartsWithText(line, "goto", false, true) || LineUtil.StartsWithText(line, KeywordText.Throw, false, true) || LineUtil.StartsWithText(line, KeywordText.Return, false, false) || LineUtil.StartsWithText(line, "yield", false, true) || CSharpSource.SourceCodeType == CodeLanguage.CPlusCode && LineUtil.StartsWithText(line, "delete", false, true))
 			return false;
 
 		CodeCleaner.StripLiterals(ref line);
 
-		if (LineUtil.IndexOfWord(line, KeywordText.Var, 0, false, true, false) == 0)
+		if (LineUtil.IndexOfUnqualified(line, KeywordText.Var, 0, false, true, false) == 0)
 			line = line.Substring(KeywordText.Var.Length + 1);
 
 		if (TextUtil.StartsWithChar(line, '('))
 		{
 			int open = line.IndexOf('(');
-			int match = BracketMatcher.FindMatchingClose(line, open, BracketType.Round);
+			int match = BracketMatcher.FindClosingBracket(line, open, BracketType.Round);
 			if (match > -1 && match + 1 < line.Length)
 			{
-				char c = LineUtil.NextNonSpaceChar(line, match + 1);
+				char c = LineUtil.NextNonWhitespaceChar(line, match + 1);
 
 				// "(a) = ..." is an assignment through parentheses and not a declaration.
 				if (c == '=')
@@ -2770,7 +2780,7 @@ internal static class CodeHelper
 					int index = TextUtil.IndexOfText(line, ident, match + 1);
 					int start = index + ident.Length;
 
-					if (start + 1 == line.Length || LineUtil.NextNonSpaceChar(line, start) == '=')
+					if (start + 1 == line.Length || LineUtil.NextNonWhitespaceChar(line, start) == '=')
 					{
 						hasParenthesizedType = true;
 						return true;
@@ -2783,10 +2793,10 @@ internal static class CodeHelper
 		int emptyIndex;
 		string ident2;
 		string javaArrayStuff = IdentifierUtil.GetLeadingIdentifier(line);
-		if (LineUtil.NextNonSpaceChar(line, javaArrayStuff.Length) == '[')
+		if (LineUtil.NextNonWhitespaceChar(line, javaArrayStuff.Length) == '[')
 		{
 			int open = line.IndexOf('[');
-			int match = BracketMatcher.FindMatchingCloseIgnoringLiterals(line, open, BracketType.Square);
+			int match = BracketMatcher.FindClosingBracket(line, open, BracketType.Square);
 			if (match > -1)
 			{
 				ident2 = line.Substring(0, 1 + match);
@@ -2814,7 +2824,7 @@ internal static class CodeHelper
 
 		if (nextSpace == -1)
 		{
-			string left0 = IdentifierUtil.GetLeadingName(line.Substring(emptyIndex + 1));
+			string left0 = IdentifierUtil.GetLeadingIdentifier(line.Substring(emptyIndex + 1));
 			if (line.TrimEnd(';') == ident2 + " " + left0)
 				return true;
 
@@ -2824,7 +2834,7 @@ internal static class CodeHelper
 			return false;
 		}
 
-		string left = IdentifierUtil.GetLeadingName(line.Substring(emptyIndex + 1));
+		string left = IdentifierUtil.GetLeadingIdentifier(line.Substring(emptyIndex + 1));
 
 		if (TextUtil.StartsWithText(line, ident2 + " " + left + " ="))
 			return true;
@@ -2843,17 +2853,17 @@ internal static class CodeHelper
 	{
 		if (TextUtil.EndsWithChar(expression, ')'))
 		{
-			int close = BracketMatcher.FindMatchingOpen(expression, expression.Length - 1, BracketType.Round);
+			int close = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Round);
 			if (close > -1)
 			{
-				string process = IdentifierUtil.GetTrailingName(expression.Substring(0, close).TrimEnd());
+				string process = IdentifierUtil.GetTrailingIdentifier(expression.Substring(0, close).TrimEnd());
 				if (process.Length == 0)
 					return false;
 
 				if (TextUtil.StartsWithText(process, "Set") || TextUtil.StartsWithText(process, "set"))
 					return true;
 
-				if (TextUtil.StartsWithText(process, PropertyNames.SetPrefix))
+				if (TextUtil.StartsWithText(process, FrameworkConversionMethods.SetterPrefix))
 					return true;
 
 				switch (process)
@@ -2888,7 +2898,7 @@ internal static class CodeHelper
 	{
 		// True only when the first '(' closes at the last character. "(a) + (b)" therefore is not
 		// fully parenthesised.
-		if (expression.Length > 1 && expression[0] == '(' && BracketMatcher.FindMatchingClose(expression, 0, BracketType.Round) == expression.Length - 1)
+		if (expression.Length > 1 && expression[0] == '(' && BracketMatcher.FindClosingBracket(expression, 0, BracketType.Round) == expression.Length - 1)
 			return true;
 		return false;
 	}
@@ -2905,7 +2915,7 @@ internal static class CodeHelper
 	internal static bool NeedsParentheses(string expression)
 	{
 		// Identifiers, numbers and literals never need wrapping.
-		if (IdentifierUtil.IsIdentifier(expression) || NumberLiterals.IsNumber(expression) || LineUtil.IsLiteral(expression))
+		if (IdentifierUtil.IsIdentifier(expression) || NumberLiterals.IsNumber(expression) || (LineUtil.IsStringLiteral(expression) || LineUtil.IsCharLiteral(expression)))
 			return false;
 
 		if (IsFullyParenthesized(expression.Trim()))
@@ -2915,7 +2925,7 @@ internal static class CodeHelper
 		// either.
 		if (TextUtil.EndsWithChar(expression, ')'))
 		{
-			int close = BracketMatcher.FindMatchingOpenIgnoringLiterals(expression, expression.Length - 1, BracketType.Round);
+			int close = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Round);
 			if (close > -1)
 			{
 				string newStr = expression.Substring(0, close).TrimEnd();
@@ -2926,7 +2936,7 @@ internal static class CodeHelper
 		}
 		else if (TextUtil.EndsWithChar(expression, ']'))
 		{
-			int close = BracketMatcher.FindMatchingOpenIgnoringLiterals(expression, expression.Length - 1, BracketType.Square);
+			int close = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Square);
 			if (close > -1)
 			{
 				string newStr = expression.Substring(0, close).TrimEnd();
@@ -2960,8 +2970,8 @@ internal static class CodeHelper
 
 		while ((index = LineUtil.IndexOfOutsideLiterals(line, " .", index + 1, false, true, false)) > 0)
 		{
-			char c = LineUtil.PreviousNonSpaceChar(line, index - 1);
-			if (IdentifierUtil.IsWordChar(c) || c == ')' || c == ']')
+			char c = LineUtil.PreviousNonWhitespaceChar(line, index - 1);
+			if (IdentifierUtil.IsIdentifierChar(c) || c == ')' || c == ']')
 			{
 				// Everything between the last word character and the '.' is dropped, however many
 				// spaces there are.
@@ -2974,9 +2984,9 @@ internal static class CodeHelper
 
 		while ((index2 = LineUtil.IndexOfOutsideLiterals(line, ". ", index2 + 1, false, true, false)) > 0)
 		{
-			if (index2 + 2 < line.Length && LineUtil.PreviousNonSpaceChar(line, index2 - 1) != '.')
+			if (index2 + 2 < line.Length && LineUtil.PreviousNonWhitespaceChar(line, index2 - 1) != '.')
 			{
-				char d = LineUtil.NextNonSpaceChar(line, index2 + 2);
+				char d = LineUtil.NextNonWhitespaceChar(line, index2 + 2);
 				if (IdentifierUtil.IsIdentifierChar(d))
 				{
 					int found = line.IndexOf(d, index2 + 2);
@@ -2991,9 +3001,9 @@ internal static class CodeHelper
 	{
 		if (line.Length > 0)
 		{
-			if (TextUtil.StartsWithText(line.TrimStart(), "..") || !LineUtil.ContainsOutsideLiterals(line.Trim(), ". "))
+			if (TextUtil.StartsWithText(line.TrimStart(), "..") || LineUtil.IndexOfOutsideLiterals(line.Trim(), ". ") == -1)
 			{
-				line = LineUtil.GetIndent(line) + "//" + line.TrimStart();
+				line = LineUtil.GetLeadingWhitespace(line) + "//" + line.TrimStart();
 
 				return true;
 			}
@@ -3010,7 +3020,7 @@ internal static class CodeHelper
 	internal static void AppendElseBlock(StringBuilder builder, List<string> lines, int index, string indent)
 	{
 		BlockUtil.EnsureBraces(lines, index);
-		int close = BlockUtil.FindBlockEnd(lines, index);
+		int close = _g468._g482(lines, index);
 		if (close == -1)
 			return;
 
@@ -3019,17 +3029,17 @@ internal static class CodeHelper
 
 		for (int i = index; i <= close; i++)
 		{
-			lines[i] = OutputSettings.IndentUnit + lines[i];
+			lines[i] = CommonUtilities.Indentation + lines[i];
 		}
 
-		lines.Insert(close + 1, indent + CommentMarkers.LineComment + TempClosingBrace);
+		lines.Insert(close + 1, indent + CSharpSource.LineCommentPrefix + TempClosingBrace);
 	}
 
 	/// <summary>Turns an interior else-if into an else block that holds the if.</summary>
 	private static void SplitInteriorElseIf(List<string> lines, int index, string indent)
 	{
 		BlockUtil.EnsureBraces(lines, index);
-		int close = BlockUtil.FindBlockEnd(lines, index);
+		int close = _g468._g482(lines, index);
 		if (close == -1)
 			return;
 
@@ -3044,7 +3054,7 @@ internal static class CodeHelper
 
 		for (int i = index + 1; i <= close; i++)
 		{
-			lines[i] = OutputSettings.IndentUnit + lines[i];
+			lines[i] = CommonUtilities.Indentation + lines[i];
 		}
 
 		lines.Insert(close + 1, indent + "}");
@@ -3058,17 +3068,17 @@ internal static class CodeHelper
 	{
 		string trimmed = line.TrimStart();
 
-		if (LineUtil.StartsWithWord(trimmed, KeywordText.If, false, true))
+		if (LineUtil.StartsWithText(trimmed, KeywordText.If, false, true))
 			return BlockKind.IfBlock;
 
-		if (LineUtil.StartsWithWord(trimmed, KeywordText.ElseIf, false, true))
+		if (LineUtil.StartsWithText(trimmed, KeywordText.ElseIf, false, true))
 			return BlockKind.ElseIfBlock;
 
-		if (LineUtil.StartsWithWord(trimmed, KeywordText.For, false, true))
+		if (LineUtil.StartsWithText(trimmed, KeywordText.For, false, true))
 			return BlockKind.ForBlock;
-		else if (context != null && BlockUtil.IsWhileStatement(line, context.Lines, out bool isWhile, out bool isDoWhileEnd))
+		else if (context != null && BlockUtil.IsWhileStatement(line, context._g2078, out bool isWhile, out bool isDoWhileEnd))
 			return isWhile ? BlockKind.WhileBlock : BlockKind.DoWhileBlock;
-		else if (LineUtil.StartsWithWord(trimmed, KeywordText.Switch, false, true))
+		else if (LineUtil.StartsWithText(trimmed, KeywordText.Switch, false, true))
 			return BlockKind.SwitchBlock;
 		else if (TextUtil.EndsWithChar(line, ';'))
 			return BlockKind.NoBlock;
@@ -3083,32 +3093,32 @@ internal static class CodeHelper
 	/// </summary>
 	internal static void PrepareBlockInsertion(ref string line, BlockKind kind, StringBuilder builder, string text, List<string> lines, int index, ref bool elseIfHandled, string statement = "")
 	{
-		string indent = LineUtil.GetIndent(line);
+		string indent = LineUtil.GetLeadingWhitespace(line);
 
 		if (kind == BlockKind.ElseIfBlock && lines != null)
 		{
 			AppendElseBlock(builder, lines, index, indent);
-			line = indent + OutputSettings.IndentUnit + line.TrimStart().Substring(KeywordText.Else.Length).TrimStart();
+			line = indent + CommonUtilities.Indentation + line.TrimStart().Substring(KeywordText.Else.Length).TrimStart();
 			elseIfHandled = true;
 		}
 		else if (kind == BlockKind.WhileBlock && statement.Length > 0 && lines != null)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = BlockUtil.FindWhileBodyEnd(lines, index);
+			int bodyEnd = _g468._g490(lines, index, out bool _);
 			if (bodyEnd > -1)
-				lines.Insert(bodyEnd, indent + OutputSettings.IndentUnit + statement);
+				lines.Insert(bodyEnd, indent + CommonUtilities.Indentation + statement);
 		}
 		else if (kind == BlockKind.ForBlock && statement.Length > 0 && lines != null)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = BlockUtil.FindForBodyEnd(lines, index);
+			int bodyEnd = _g468._g490(lines, index, out bool _);
 			if (bodyEnd > -1)
-				lines.Insert(bodyEnd, indent + OutputSettings.IndentUnit + statement);
+				lines.Insert(bodyEnd, indent + CommonUtilities.Indentation + statement);
 		}
 
 		// else-if and do-while output is indented one extra unit, because it ends up one level
 		// deeper.
-		builder.Append(LineUtil.NewLine + indent + (kind == BlockKind.ElseIfBlock || kind == BlockKind.DoWhileBlock ? OutputSettings.IndentUnit : "") + text);
+		builder.Append(LineUtil.NewLine + indent + (kind == BlockKind.ElseIfBlock || kind == BlockKind.DoWhileBlock ? CommonUtilities.Indentation : "") + text);
 	}
 
 	/// <summary>
@@ -3121,10 +3131,10 @@ internal static class CodeHelper
 	{
 		string trimmed = line.TrimStart();
 
-		bool isReturn = kind == BlockKind.IfBlock && LineUtil.StartsWithWord(trimmed, KeywordText.Return, false, true);
+		bool isReturn = kind == BlockKind.IfBlock && LineUtil.StartsWithText(trimmed, KeywordText.Return, false, true);
 
-		string indent = LineUtil.DefaultIndent;
-		statement = indent + (kind == BlockKind.IfBlock || kind == BlockKind.ElseIfBlock || kind == BlockKind.WhileBlock || kind == BlockKind.ForBlock ? OutputSettings.IndentUnit : "") + statement;
+		string indent = LineUtil.SavedText;
+		statement = indent + (kind == BlockKind.IfBlock || kind == BlockKind.ElseIfBlock || kind == BlockKind.WhileBlock || kind == BlockKind.ForBlock ? CommonUtilities.Indentation : "") + statement;
 		int insertAt = index + 1;
 
 		// When the next active line is '{', the statement goes inside the block and not before it.
@@ -3136,14 +3146,14 @@ internal static class CodeHelper
 
 		if (isReturn && typeName.Length > 0)
 		{
-			string letter = OutputSettings.TempVariableName;
+			string letter = CommonUtilities.NewTempVarName;
 
 			// "return expr;" becomes a declaration of the temporary from expr. A separate "return"
 			// of that temporary is inserted after the statement.
-			line = LineUtil.GetIndent(line) + typeName + " " + letter + " = " + trimmed.Substring(KeywordText.Return.Length).TrimStart();
+			line = LineUtil.GetLeadingWhitespace(line) + typeName + " " + letter + " = " + trimmed.Substring(KeywordText.Return.Length).TrimStart();
 
 			string newStr = indent + KeywordText.Return + " " + letter;
-			if (App.CurrentLanguage != CodeLanguage.VBCode)
+			if (CSharpSource.SourceCodeType != CodeLanguage.VBCode)
 				newStr += ";";
 			insertAt++;
 			lines.Insert(insertAt, newStr);
@@ -3152,27 +3162,27 @@ internal static class CodeHelper
 		else if (kind == BlockKind.WhileBlock)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = BlockUtil.FindWhileBodyEnd(lines, index);
+			int bodyEnd = _g468._g490(lines, index, out bool _);
 			if (bodyEnd > -1)
 			{
-				LineUtil.RemoveIndent(ref statement, OutputSettings.IndentUnit.Length);
+				LineUtil.RemoveLeadingSpaces(ref statement, CommonUtilities.Indentation.Length);
 				lines.Insert(bodyEnd + 1, statement);
 			}
 		}
 		else if (kind == BlockKind.ForBlock)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = BlockUtil.FindForBodyEnd(lines, index);
+			int bodyEnd = _g468._g490(lines, index, out bool _);
 			if (bodyEnd > -1)
 			{
-				LineUtil.RemoveIndent(ref statement, OutputSettings.IndentUnit.Length);
+				LineUtil.RemoveLeadingSpaces(ref statement, CommonUtilities.Indentation.Length);
 				lines.Insert(bodyEnd + 1, statement);
 			}
 		}
 		else if (kind == BlockKind.IfBlock || kind == BlockKind.ElseIfBlock)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int blockEnd = BlockUtil.FindBlockEnd(lines, index);
+			int blockEnd = _g468._g482(lines, index);
 
 			if (blockEnd > -1)
 			{
@@ -3184,9 +3194,9 @@ internal static class CodeHelper
 					string comment;
 					SplitLineComment(ref code, out comment);
 
-					if (BlockUtil.IsIfStatement(code))
+					if (_g468._g512(code))
 					{
-						int innerEnd = BlockUtil.FindBlockEnd(lines, j);
+						int innerEnd = _g468._g482(lines, j);
 						if (innerEnd <= -1)
 							break;
 						// A nested if is skipped as a whole, so only else branches of this if are
@@ -3195,9 +3205,9 @@ internal static class CodeHelper
 					}
 					else
 					{
-						if (handleElse && BlockUtil.IsElseIfStatement(code)) // Else if
+						if (handleElse && _g468._g513(code)) // Else if
 						{
-							SplitInteriorElseIf(lines, j, LineUtil.GetIndent(lines[j]));
+							SplitInteriorElseIf(lines, j, LineUtil.GetLeadingWhitespace(lines[j]));
 							// After SplitInteriorElseIf, j + 2 is the line just inside the new
 							// else's '{'.
 							lines.Insert(j + 2, statement);
@@ -3291,7 +3301,7 @@ internal static class CodeHelper
 
 		if (TextUtil.StartsWithChar(identFound, '('))
 		{
-			int i = BracketMatcher.FindMatchingClose(identFound, 0, BracketType.Round);
+			int i = BracketMatcher.FindClosingBracket(identFound, 0, BracketType.Round);
 			if (i == identFound.Length - 1)
 				return identFound;
 			// A parenthesised prefix followed by '.' is kept whole. Otherwise only the text after
@@ -3347,7 +3357,7 @@ internal static class CodeHelper
 						{
 							if (j == charIndex - 1 && !char.IsDigit(c))
 							{
-								if (NumberLiterals.HexDigits.IndexOf(c) == -1)
+								if (NumberLiterals.CurrentHexNumericValue.IndexOf(c) == -1)
 								{
 									zerosOrEmpty = false;
 									break;
@@ -3357,7 +3367,7 @@ internal static class CodeHelper
 							if (!IdentifierUtil.IsLetter(c))
 								break;
 
-							if (NumberLiterals.HexDigits.IndexOf(c) == -1)
+							if (NumberLiterals.CurrentHexNumericValue.IndexOf(c) == -1)
 							{
 								switch (c)
 								{
@@ -3430,7 +3440,7 @@ internal static class CodeHelper
 								if (!hexCharFound && (f == 'f' || f == 'F') || f == 'l' || f == 'L' || f == 'u' || f == 'U')
 									break;
 
-								if (hexCharFound && NumberLiterals.HexDigits.IndexOf(f) > -1)
+								if (hexCharFound && NumberLiterals.CurrentHexNumericValue.IndexOf(f) > -1)
 									continue;
 
 								zerosOrEmpty2 = false;
@@ -3541,7 +3551,7 @@ internal static class CodeHelper
 
 					if (TextUtil.EndsWithChar(expression, ']'))
 					{
-						int open = BracketMatcher.FindMatchingOpenIgnoringLiterals(expression, expression.Length - 1, BracketType.Square);
+						int open = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Square);
 						if (open > -1)
 						{
 							string args = expression.Substring(open);
@@ -3550,7 +3560,7 @@ internal static class CodeHelper
 					}
 					if (arrayIndices == 1)
 					{
-						if (App.SourceLanguage == CodeLanguage.VBCode)
+						if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 							SplitVbTypeName(output, out baseName, out typeArguments, out arraySuffix);
 						else
 							SplitTypeName(output, out baseName, out typeArguments, out arraySuffix);
@@ -3565,7 +3575,7 @@ internal static class CodeHelper
 
 						for (int j = 1; j <= arrayIndices; j++)
 						{
-							if (App.SourceLanguage == CodeLanguage.VBCode)
+							if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 								SplitVbTypeName(temp2, out baseName, out typeArguments, out arraySuffix);
 							else
 								SplitTypeName(temp2, out baseName, out typeArguments, out arraySuffix);
@@ -3598,13 +3608,13 @@ internal static class CodeHelper
 			string end;
 			if (expression[expression.Length - 1] == ']')
 			{
-				int open = BracketMatcher.FindMatchingOpen(expression, expression.Length - 1, BracketType.Square);
-				end = BracketMatcher.GetInnerText(expression, open, BracketType.Square).Trim();
+				int open = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Square);
+				end = BracketMatcher.GetBracketContents(expression, open, BracketType.Square).Trim();
 			}
 			else if (expression[expression.Length - 1] == ')')
 			{
-				int open = BracketMatcher.FindMatchingOpen(expression, expression.Length - 1, BracketType.Round);
-				end = BracketMatcher.GetInnerText(expression, open, BracketType.Round).Trim();
+				int open = BracketMatcher.FindOpeningBracket(expression, expression.Length - 1, BracketType.Round);
+				end = BracketMatcher.GetBracketContents(expression, open, BracketType.Round).Trim();
 			}
 			else
 				end = "";
@@ -3629,7 +3639,7 @@ internal static class CodeHelper
 				}
 				else
 				{
-					string[] arguments = LineUtil.SplitOutsideBrackets(end, ',');
+					string[] arguments = LineUtil.SplitOutsideNesting(end, ',');
 
 					if (mapping.Overloads != null)
 					{
@@ -3654,5 +3664,25 @@ internal static class CodeHelper
 		typeArguments = "";
 		arraySuffix = "";
 		return false;
+	}
+
+	/// <summary>
+	/// Returns the index of the single quote that opens the char literal whose closing quote is at
+	/// closeIndex, or -1 when no char literal ends there. For "'a'" and "'\n'" the opening quote is
+	/// found, and an escaped quote ('\'') is not taken for the opening one.
+	/// </summary>
+	private static int FindCharLiteralStart(string line, int closeIndex)
+	{
+		int searchFrom = closeIndex - 1;
+		if (searchFrom > 0 && line[searchFrom] == '\'' && line[searchFrom - 1] == '\\')
+			searchFrom -= 2;
+		if (searchFrom < 0)
+			return -1;
+
+		int open = line.LastIndexOf('\'', searchFrom);
+		if (open > -1 && LineUtil.FindCharLiteralEnd(line, open) == closeIndex)
+			return open;
+
+		return -1;
 	}
 }

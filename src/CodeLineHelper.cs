@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using _g1381 = BracketType;
+using _g1 = CodeLanguage;
 
 internal static class CodeLineHelper {
     /// <summary>
@@ -56,10 +58,10 @@ internal static class CodeLineHelper {
             // The '(' opens the line, so nothing can make it a call or a cast.
             if (start - 2 == 0) isGrouping = true;
             else {
-                char before = _g1397._g1479(line, start - 2);
+                char before = StringFunctions.PreviousNonWhitespaceChar(line, start - 2);
                 // A name, ')' or '>' before the '(' makes it a call or an invocation of a generic
                 // method, such as f(x) or f<T>(x), rather than grouping.
-                isGrouping = !_g1397._g1404(before) && before != ')' && before != '>';
+                isGrouping = !StringFunctions.IsIdentifierChar(before) && before != ')' && before != '>';
             }
             if (isGrouping) {
                 return true;
@@ -75,18 +77,18 @@ internal static class CodeLineHelper {
         if (start == 0) {
             return false;
         }
-        char before = _g1397._g1479(line, start - 1);
+        char before = StringFunctions.PreviousNonWhitespaceChar(line, start - 1);
         // When the token ends before the end of the line, it counts only if it sits between an
         // opening bracket or comma and a closing bracket or comma, as in f(a, b).
         if (end < line.Length) {
             if (before == '(' || before == '[' || before == ',') {
-                char after = _g1397._g1477(line, end);
+                char after = StringFunctions.NextNonWhitespaceChar(line, end);
                 if (after == ',' || after == ')' || after == ']') {
                     return true;
                 }
             }
         } else if (before == '=') {
-            int equalsIndex = _g1382._g1395(line, '=', start - 1);
+            int equalsIndex = OrdinalStringExtensions.LastIndexOfChar(line, '=', start - 1);
             if (equalsIndex - 1 > 0 && line[equalsIndex - 1] != '=' && line[equalsIndex - 1] != '!') {
                 return true;
             }
@@ -100,14 +102,14 @@ internal static class CodeLineHelper {
         // The search restarts one past the last '[', so for x[0, 1][2, 3] each subscript group is
         // rewritten in turn. The rewritten text holds no ',' inside the brackets, so it isn't
         // split again.
-        while ((openIndex = _g1397._g1448(line, '[', openIndex + 1)) > -1) {
-            int closeIndex = _g1397._g1457(line, openIndex, _g1381.Square);
-            int commaIndex = _g1382._g1392(line, ',', openIndex);
+        while ((openIndex = StringFunctions.IndexOfOutsideLiterals(line, '[', openIndex + 1)) > -1) {
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Square);
+            int commaIndex = OrdinalStringExtensions.IndexOfChar(line, ',', openIndex);
             // The comma has to lie inside this bracket pair; a comma after the ']' belongs to
             // something else, as in f(x[0], y).
             if (commaIndex > openIndex && commaIndex < closeIndex) {
-                string contents = _g1397._g1488(line, openIndex, closeIndex);
-                string[] subscripts = _g1397._g1446(contents, ',');
+                string contents = StringFunctions.GetBracketContents(line, openIndex, closeIndex);
+                string[] subscripts = StringFunctions.SplitOutsideNesting(contents, ',');
                 if (subscripts.Length > 1) {
                     string replacement = "";
                     // For "0, 1, 2" this builds "0][1][2"; it replaces only the text between the
@@ -116,7 +118,7 @@ internal static class CodeLineHelper {
                         if (index > 0) replacement += "][";
                         replacement += subscripts[index].Trim();
                     }
-                    _g1397._g1437(ref line, openIndex + 1, closeIndex - openIndex - 1, replacement);
+                    StringFunctions.ReplaceRange(ref line, openIndex + 1, closeIndex - openIndex - 1, replacement);
                 }
             }
         }
@@ -153,9 +155,9 @@ internal static class CodeLineHelper {
             if (typeParameters[typeParameters.Length - 1] != '>') { // A conversion operator was used, so don't extract what was in the angle brackets.
                 return "";
             }
-            string contents = _g1397._g1488(typeParameters, 0, _g1381.Angle).Trim(); // Go from <String> to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Angle).Trim(); // Go from <String> to String.
             if (contents.Length > 0) {
-                string[] parts = _g1397._g1446(contents, ',');
+                string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 // Only one or two parameters are handled; with three or more the method returns
                 // "".
                 if (parts.Length == 1) {
@@ -165,17 +167,17 @@ internal static class CodeLineHelper {
                     return parts[1].Trim().TrimEnd(new char[] { '^', ' ' });
                 }
             }
-        } else if (_g1382._g1385(typeParameters, "(Of ")) { // Remove (Of String) or (Of String, int).
+        } else if (OrdinalStringExtensions.StartsWithOrdinal(typeParameters, "(Of ")) { // Remove (Of String) or (Of String, int).
             if (typeParameters[typeParameters.Length - 1] != ')') { // A conversion operator was used, so don't extract what was in the brackets.
                 return "";
             }
-            string contents = _g1397._g1488(typeParameters, 0, _g1381.Round).Trim(); // Go from (Of String) to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Round).Trim(); // Go from (Of String) to String.
             if (contents.Length > 0) {
-                string[] parts = _g1397._g1446(contents, ',');
+                string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 if (parts.Length == 1) {
                     // With one parameter the split part still starts with "Of ", which is removed;
                     // with two parameters the second part has no "Of " to remove.
-                    if (_g1382._g1385(parts[0].TrimStart(), "Of ")) {
+                    if (OrdinalStringExtensions.StartsWithOrdinal(parts[0].TrimStart(), "Of ")) {
                         return parts[0].Trim().Substring("Of ".Length);
                     } else {
                         return parts[0].Trim();
@@ -196,21 +198,21 @@ internal static class CodeLineHelper {
             if (typeParameters[typeParameters.Length - 1] != '>') { // A conversion operator was used, so don't extract what was in the angle brackets.
                 return "";
             }
-            string contents = _g1397._g1488(typeParameters, 0, _g1381.Angle).Trim(); // Go from <String> to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Angle).Trim(); // Go from <String> to String.
             if (contents.Length > 0) {
-                string[] parts = _g1397._g1446(contents, ',');
+                string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 return parts[0].Trim();
             }
-        } else if (_g1382._g1385(typeParameters, "(Of ")) { // Remove (Of String) or (Of String, int).
+        } else if (OrdinalStringExtensions.StartsWithOrdinal(typeParameters, "(Of ")) { // Remove (Of String) or (Of String, int).
             if (typeParameters[typeParameters.Length - 1] != ')') { // A conversion operator was used, so don't extract what was in the brackets.
                 return "";
             }
-            string contents = _g1397._g1488(typeParameters, 0, _g1381.Round).Trim(); // Go from (Of String) to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Round).Trim(); // Go from (Of String) to String.
             if (contents.Length > 0) {
-                string[] parts = _g1397._g1446(contents, ',');
+                string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 // In the VB form the first part starts with "Of "; if it doesn't, the method
                 // returns "".
-                if (_g1382._g1385(parts[0].TrimStart(), "Of ")) {
+                if (OrdinalStringExtensions.StartsWithOrdinal(parts[0].TrimStart(), "Of ")) {
                     return parts[0].Trim().Substring("Of ".Length);
                 }
             }
@@ -224,12 +226,12 @@ internal static class CodeLineHelper {
         // nameIndex is where methodName starts in the line.
         int nameEnd = nameIndex + methodName.Length; // The end of the method name.
         if (nameEnd < line.Length) {
-            char next = _g1397._g1477(line, nameEnd);
+            char next = StringFunctions.NextNonWhitespaceChar(line, nameEnd);
             // For "Foo<int>(x)" the type arguments "<int>" are passed out, and the search for '('
             // goes on after the '>'.
             if (next == '<') {
-                int openIndex = _g1382._g1392(line, '<', nameEnd);
-                int closeIndex = _g1397._g1503(line, openIndex);
+                int openIndex = OrdinalStringExtensions.IndexOfChar(line, '<', nameEnd);
+                int closeIndex = StringFunctions.FindGenericClose(line, openIndex);
                 if (closeIndex == -1) {
                     return -1;
                 }
@@ -240,12 +242,12 @@ internal static class CodeLineHelper {
                 typeParameters = line.Substring(openIndex, 1 + closeIndex - openIndex);
                 // next is the first non-space character after the '>', and the '(' test below uses
                 // it.
-                next = _g1397._g1477(line, closeIndex + 1);
+                next = StringFunctions.NextNonWhitespaceChar(line, closeIndex + 1);
             }
             if (next == '(') {
                 // The search starts at nameEnd and not after the type arguments, so a '(' inside
                 // them would be found first.
-                int parenthesisIndex = _g1382._g1392(line, '(', nameEnd);
+                int parenthesisIndex = OrdinalStringExtensions.IndexOfChar(line, '(', nameEnd);
                 return parenthesisIndex;
             }
         }
@@ -257,7 +259,7 @@ internal static class CodeLineHelper {
         bool optionC, bool optionD, _g2242 label) {
         for (int index = firstLine; index <= lastLine; index++) {
             // Lines that are already whole comments are left as they are.
-            if (!_g1382._g1385(lines[index].TrimStart(), "//")) {
+            if (!OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "//")) {
                 string line = lines[index];
                 string comment;
                 SplitComment(ref line, out comment);
@@ -279,7 +281,7 @@ internal static class CodeLineHelper {
         // The array suffix is removed first, so that the '>' found next belongs to the type
         // arguments: "List<int>[]" gives suffix "[]" and then "List<int>".
         if (typeName.Length > 0 && typeName[typeName.Length - 1] == ']') {
-            int openIndex = _g1397._g1494(typeName, typeName.Length - 1, _g1381.Square);
+            int openIndex = StringFunctions.FindStartOfBracketChain(typeName, typeName.Length - 1, _g1381.Square);
             if (openIndex > -1) {
                 suffix = typeName.Substring(openIndex);
                 withoutSuffix = typeName.Substring(0, openIndex).TrimEnd();
@@ -289,10 +291,10 @@ internal static class CodeLineHelper {
         } else {
             withoutSuffix = typeName;
         }
-        int closeIndex = _g1382._g1395(withoutSuffix, '>');
+        int closeIndex = OrdinalStringExtensions.LastIndexOfChar(withoutSuffix, '>');
         // A '>' after '-' is the "->" operator and not the end of type arguments.
         if (closeIndex > 0 && withoutSuffix[closeIndex - 1] != '-') {
-            int openIndex = _g1397._g1458(withoutSuffix, closeIndex, _g1381.Angle);
+            int openIndex = StringFunctions.FindOpeningBracket(withoutSuffix, closeIndex, _g1381.Angle);
             if (openIndex > -1) {
                 typeParameters = withoutSuffix.Substring(openIndex);
                 name = withoutSuffix.Substring(0, openIndex).TrimEnd();
@@ -315,13 +317,13 @@ internal static class CodeLineHelper {
         // Only a trailing ')' can close "(Of ...)"; any other ending means there are no type
         // parameters.
         if (typeName.Length > 0 && typeName[typeName.Length - 1] == ')') {
-            int openIndex = _g1397._g1494(typeName, typeName.Length - 1, _g1381.Round);
+            int openIndex = StringFunctions.FindStartOfBracketChain(typeName, typeName.Length - 1, _g1381.Round);
             if (openIndex > -1) {
                 name = typeName.Substring(0, openIndex).TrimEnd();
                 // For "Dictionary(Of String, int)" the name is "Dictionary" and typeParameters is
                 // "(Of String, int)"; a following "()" array suffix goes into suffix.
-                if (_g1382._g1385(typeName.Substring(openIndex), "(Of ")) {
-                    int closeIndex = _g1397._g1457(typeName, openIndex, _g1381.Round);
+                if (OrdinalStringExtensions.StartsWithOrdinal(typeName.Substring(openIndex), "(Of ")) {
+                    int closeIndex = StringFunctions.FindClosingBracket(typeName, openIndex, _g1381.Round);
                     typeParameters = typeName.Substring(openIndex, 1 + closeIndex - openIndex);
                     if (closeIndex < typeName.Length - 1) {
                         suffix = typeName.Substring(closeIndex + 1).TrimStart();
@@ -356,7 +358,7 @@ internal static class CodeLineHelper {
         int groupStart = openIndex;
         for (int group = 1; group <= count; group++) {
             int closeIndex;
-            closeIndex = _g1397._g1457(text, groupStart, bracketType);
+            closeIndex = StringFunctions.FindClosingBracket(text, groupStart, bracketType);
             // If count is 1, the first closing bracket is returned at once.
             if (group == count) {
                 groupsFound = group;
@@ -365,8 +367,8 @@ internal static class CodeLineHelper {
             if (text.Length > closeIndex + 1) {
                 // The next group has to start at the next non-space character; if it doesn't, the
                 // search stops with the groups found so far.
-                if (_g1397._g1477(text, closeIndex + 1) == openBracket) {
-                    groupStart = _g1382._g1392(text, openBracket, closeIndex + 1);
+                if (StringFunctions.NextNonWhitespaceChar(text, closeIndex + 1) == openBracket) {
+                    groupStart = OrdinalStringExtensions.IndexOfChar(text, openBracket, closeIndex + 1);
                 } else {
                     groupsFound = group;
                     return closeIndex;
@@ -385,11 +387,11 @@ internal static class CodeLineHelper {
         int index = -1;
         // The loop condition > 1 makes sure index - 2 is a valid offset. The search restarts after
         // the '(' it found, so each one is looked at once.
-        while ((index = _g1397._g1448(line, '(', index + 1)) > 1) {
+        while ((index = StringFunctions.IndexOfOutsideLiterals(line, '(', index + 1)) > 1) {
             if (line[index - 1] == ' ') {
                 // Only a space after an identifier character is removed; a space after an
                 // operator, as in "x = (y)", is left.
-                if (_g1397._g1405(line[index - 2]) || Char.IsDigit(line[index - 2]) || line[index - 2] == '_') {
+                if (StringFunctions.IsLetter(line[index - 2]) || Char.IsDigit(line[index - 2]) || line[index - 2] == '_') {
                     string before = line.Substring(0, index).Trim();
                     // before is everything up to the '(' in trimmed form, so "if (x)" and "} else
                     // if (x)" match only when the keyword is the whole prefix.
@@ -400,25 +402,25 @@ internal static class CodeLineHelper {
                     }
                     // This also covers "} while (", which the exact-match switch above doesn't
                     // catch.
-                    if (!_g1382._g1386(before, "while")) {
-                        if (_g1993._g1999 == _g1.CSharpCode) {
+                    if (!OrdinalStringExtensions.EndsWithOrdinal(before, "while")) {
+                        if (CSharpSource.SourceCodeType == _g1.CSharpCode) {
                             switch (before) {
                                 case "using": case "foreach": case "lock": case "fixed": case "yield": case "yield return":
                                     continue;
                             }
                             // Query keywords and the is/as tests in C# keep their space, as in "x
                             // is (int)".
-                            if (_g1382._g1386(before, " in") || _g1397._g1414(before, " as", false, true) ||
-                                _g1397._g1414(before, " is", false, true) || _g1397._g1414(before, " where", false, true) ||
-                                _g1397._g1414(before, " select", false, true) || _g1397._g1414(before, " group", false, true) ||
-                                _g1397._g1414(before, " by", false, true)) {
+                            if (OrdinalStringExtensions.EndsWithOrdinal(before, " in") || StringFunctions.EndsWithText(before, " as", false, true) ||
+                                StringFunctions.EndsWithText(before, " is", false, true) || StringFunctions.EndsWithText(before, " where", false, true) ||
+                                StringFunctions.EndsWithText(before, " select", false, true) || StringFunctions.EndsWithText(before, " group", false, true) ||
+                                StringFunctions.EndsWithText(before, " by", false, true)) {
                                 continue;
                             }
-                        } else if (_g1993._g1999 == _g1.CPlusCode) {
-                            if (before == "for each" || _g1382._g1386(before, " in")) {
+                        } else if (CSharpSource.SourceCodeType == _g1.CPlusCode) {
+                            if (before == "for each" || OrdinalStringExtensions.EndsWithOrdinal(before, " in")) {
                                 continue;
                             }
-                        } else if (_g1993._g1999 == _g1.JavaCode && (before == "try" || _g1397._g1414(before, " instanceof", false, true))) {
+                        } else if (CSharpSource.SourceCodeType == _g1.JavaCode && (before == "try" || StringFunctions.EndsWithText(before, " instanceof", false, true))) {
                             continue;
                         }
                         // The line gets one character shorter, but index already points past the
@@ -434,7 +436,7 @@ internal static class CodeLineHelper {
     // For example, "(int)x" becomes "x".
     internal static string RemoveLeadingCast(string token) {
         if (token.Length > 0 && token[0] == '(') {
-            int closeIndex = _g1397._g1457(token, 0, _g1381.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(token, 0, _g1381.Round);
             // A '(' group that takes up the whole token, like "(x + y)", is kept; only a group
             // with text after it is removed.
             if (closeIndex > -1 && closeIndex != token.Length - 1 && closeIndex + 1 < token.Length) {
@@ -450,12 +452,12 @@ internal static class CodeLineHelper {
     // Returns true if the change was made.
     internal static bool ExpandCompoundAssignment(ref string line, string prefix, string operatorText, int startIndex) {
         // Remove the modifier and operator.
-        if (_g1382._g1385(line.Substring(startIndex).TrimStart(), operatorText + "=")) {
-            int operatorIndex = _g1382._g1387(line, operatorText, startIndex);
+        if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(startIndex).TrimStart(), operatorText + "=")) {
+            int operatorIndex = OrdinalStringExtensions.IndexOfOrdinal(line, operatorText, startIndex);
             // The operator and its '=' are replaced, so "x += 1" becomes "x = x + 1".
-            _g1397._g1437(ref line, operatorIndex, operatorText.Length + 1, "= " + prefix + " " + operatorText + " ");
+            StringFunctions.ReplaceRange(ref line, operatorIndex, operatorText.Length + 1, "= " + prefix + " " + operatorText + " ");
             // Any double space left by the replacement is reduced to one.
-            _g1397._g1438(ref line, " " + operatorText + "  ", " " + operatorText + " ", false, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, " " + operatorText + "  ", " " + operatorText + " ", false, false, true);
             return true;
         } else {
             return false;
@@ -481,7 +483,7 @@ internal static class CodeLineHelper {
         }
         try {
             // VB uses "(Of T)" and the other languages use "<T>".
-            if (_g1993._g1998 == _g1.VBCode) {
+            if (CSharpSource.TargetCodeType == _g1.VBCode) {
                 SplitOfTypeParameters(typeParameter, out name, out typeParameters, out suffix);
             } else {
                 SplitAngleTypeParameters(typeParameter, out name, out typeParameters, out suffix);
@@ -509,7 +511,7 @@ internal static class CodeLineHelper {
         } else {
             return "";
         }
-        string[] parts = _g1397._g1446(contents, ',');
+        string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
         if (index < parts.Length) {
             // Trailing '^' and '*' are removed, so "int*" yields "int".
             return parts[index].Trim().TrimEnd(new[] { '^', '*', ' ' });
@@ -519,35 +521,35 @@ internal static class CodeLineHelper {
 
     // Turns the specified line into a comment.
     internal static string CommentOut(string line) {
-        return "//" + _g1397._g1498(line);
+        return "//" + StringFunctions.ConvertIndentToTabs(line);
     }
 
     // Splits a braced list whose first item begins with certain keywords onto separate lines, one item per line.
     // lineIndex is moved to the last inserted line.
     internal static void SplitBracedList(ref string line, List<string> lines, ref int lineIndex) {
-        int openIndex = _g1397._g1448(line, '{', 0);
+        int openIndex = StringFunctions.IndexOfOutsideLiterals(line, '{', 0);
         if (openIndex > -1) {
-            int closeIndex = _g1397._g1457(line, openIndex, _g1381.Curly);
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Curly);
             if (closeIndex > -1) {
-                string contents = _g1397._g1488(line, openIndex, _g1381.Curly).Trim();
-                string[] items = _g1397._g1446(contents, ',');
+                string contents = StringFunctions.GetBracketContents(line, openIndex, _g1381.Curly).Trim();
+                string[] items = StringFunctions.SplitOutsideNesting(contents, ',');
                 if (items.Length > 1) {
                     // The list is split only when its first item begins with one of the two
                     // keywords in _g2121.
-                    if (_g1382._g1385(items[0].TrimStart(), _g2121._g2200 + " ") || _g1382._g1385(items[0].TrimStart(), _g2121._g2148 + " ")) {
+                    if (OrdinalStringExtensions.StartsWithOrdinal(items[0].TrimStart(), CSharpKeywords.NewOperator + " ") || OrdinalStringExtensions.StartsWithOrdinal(items[0].TrimStart(), CSharpKeywords.Gcnew + " ")) {
                         // rest starts at the closing brace, so it goes on its own line with the
                         // indentation of the opening line.
                         string rest = line.Substring(closeIndex).TrimStart();
                         line = line.Substring(0, openIndex + 1);
-                        string indent = _g1397._g1407(line);
+                        string indent = StringFunctions.GetLeadingWhitespace(line);
                         for (int index = 0; index < items.Length; index++) {
                             lineIndex++;
                             if (index < items.Length - 1) {
                                 // _g1800._g1822 is added in front of each item, after the
                                 // indentation of the line with the opening brace.
-                                lines.Insert(lineIndex, indent + _g1800._g1822 + items[index].Trim() + ",");
+                                lines.Insert(lineIndex, indent + CommonUtilities.Indentation + items[index].Trim() + ",");
                             } else {
-                                lines.Insert(lineIndex, indent + _g1800._g1822 + items[index].Trim());
+                                lines.Insert(lineIndex, indent + CommonUtilities.Indentation + items[index].Trim());
                             }
                         }
                         lineIndex++;
@@ -568,7 +570,7 @@ internal static class CodeLineHelper {
         for (int index = lineIndex + 1; index < lines.Count; index++) {
             string previous = combined;
             combined += lines[index];
-            int closeIndex = _g1397._g1457(combined, openIndex, bracketType);
+            int closeIndex = StringFunctions.FindClosingBracket(combined, openIndex, bracketType);
             if (closeIndex > -1) {
                 closingLine = index;
                 // Subtracting the length before this line was added turns the joined offset into
@@ -595,13 +597,13 @@ internal static class CodeLineHelper {
                 break;
             }
             // Lines that begin with the comment marker of the current language are skipped.
-            if (line.Length != 0 && !_g1382._g1385(line, _g1993._g1997)) {
-                if (_g1993._g1999 == _g1.CSharpCode || _g1993._g1999 == _g1.CPlusCode) {
+            if (line.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(line, CSharpSource.CommentPrefix)) {
+                if (CSharpSource.SourceCodeType == _g1.CSharpCode || CSharpSource.SourceCodeType == _g1.CPlusCode) {
                     if (matchWhole || matchStart) {
                         // Skip a leading attribute.
-                        if (_g1382._g1383(line, '[') && !_g1382._g1383(text, '[')) {
-                            int openIndex = _g1382._g1392(line, '[');
-                            int closeIndex = _g1397._g1457(line, openIndex, _g1381.Square);
+                        if (OrdinalStringExtensions.StartsWithChar(line, '[') && !OrdinalStringExtensions.StartsWithChar(text, '[')) {
+                            int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
+                            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Square);
                             if (closeIndex > -1) {
                                 if (closeIndex == line.Length - 1) {
                                     continue;
@@ -621,11 +623,11 @@ internal static class CodeLineHelper {
                 } else if (matchStart) {
                     // In languages other than VB the comparison is case-sensitive, since the last
                     // argument is true only there.
-                    if (_g1397._g1412(line, text, false, _g1993._g1999 != _g1.VBCode)) {
+                    if (StringFunctions.StartsWithText(line, text, false, CSharpSource.SourceCodeType != _g1.VBCode)) {
                         foundIndex = index;
                         return true;
                     }
-                } else if (_g1397._g1448(line, text, 0, false, _g1993._g1999 != _g1.VBCode) > -1) {
+                } else if (StringFunctions.IndexOfOutsideLiterals(line, text, 0, false, CSharpSource.SourceCodeType != _g1.VBCode) > -1) {
                     foundIndex = index;
                     return true;
                 }
@@ -638,26 +640,26 @@ internal static class CodeLineHelper {
     // Ensures single spaces around the '=', '==' or '=>' that follows the specified name.
     internal static void AddAssignmentSpacing(ref string line, string name) {
         // Nothing changes unless the line contains both an '=' and the name.
-        if (_g1382._g1392(line, '=') > -1 && _g1397._g1448(line, name, 0, false, true) > -1) {
+        if (OrdinalStringExtensions.IndexOfChar(line, '=') > -1 && StringFunctions.IndexOfOutsideLiterals(line, name, 0, false, true) > -1) {
             // The order of these replacements matters: the first two add a space after '=', and
             // the later ones undo the results that are wrong for "==" and "=>". "x==" ends up as
             // "x == ".
-            _g1397._g1438(ref line, name + " =", name + " = ", true, false, true);
-            _g1397._g1438(ref line, name + "=", name + " = ", true, false, true);
-            _g1397._g1438(ref line, name + " =  ", name + " = ", true, false, true);
-            _g1397._g1438(ref line, name + " = =", name + " ==", true, false, true);
-            _g1397._g1438(ref line, name + " = >", name + " =>", true, false, true);
-            _g1397._g1438(ref line, name + " ==", name + " == ", true, false, true);
-            _g1397._g1438(ref line, name + " ==  ", name + " == ", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " =", name + " = ", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + "=", name + " = ", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " =  ", name + " = ", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " = =", name + " ==", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " = >", name + " =>", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " ==", name + " == ", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " ==  ", name + " == ", true, false, true);
         }
     }
 
     // Removes the spaces around the '=' that follows the specified name.
     internal static void RemoveAssignmentSpacing(ref string line, string name) {
-        if (_g1382._g1392(line, '=') > -1 && _g1397._g1448(line, name, 0, false, true) > -1) {
-            _g1397._g1438(ref line, name + " = ", name + "=", true, false, true);
-            _g1397._g1438(ref line, name + " =", name + "=", true, false, true);
-            _g1397._g1438(ref line, name + "= ", name + "=", true, false, true);
+        if (OrdinalStringExtensions.IndexOfChar(line, '=') > -1 && StringFunctions.IndexOfOutsideLiterals(line, name, 0, false, true) > -1) {
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " = ", name + "=", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + " =", name + "=", true, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, name + "= ", name + "=", true, false, true);
         }
     }
 
@@ -669,30 +671,30 @@ internal static class CodeLineHelper {
             return;
         }
         string trimmed = line.Trim();
-        bool isDo = _g1397._g1412(trimmed, "do", false, true);
+        bool isDo = StringFunctions.StartsWithText(trimmed, "do", false, true);
         bool isControlStatement;
         if (isDo) isControlStatement = true;
-        else if (_g1397._g1412(trimmed, "if", false, true)) isControlStatement = true;
-        else if (_g1397._g1412(trimmed, "else", false, true)) isControlStatement = true;
-        else if (_g1397._g1412(trimmed, "for", false, true)) isControlStatement = true;
-        else if (_g1397._g1412(trimmed, "while", false, true)) isControlStatement = true;
-        else if (_g1993._g1998 == _g1.CSharpCode && _g1397._g1412(trimmed, "foreach", false, true)) isControlStatement = true;
+        else if (StringFunctions.StartsWithText(trimmed, "if", false, true)) isControlStatement = true;
+        else if (StringFunctions.StartsWithText(trimmed, "else", false, true)) isControlStatement = true;
+        else if (StringFunctions.StartsWithText(trimmed, "for", false, true)) isControlStatement = true;
+        else if (StringFunctions.StartsWithText(trimmed, "while", false, true)) isControlStatement = true;
+        else if (CSharpSource.TargetCodeType == _g1.CSharpCode && StringFunctions.StartsWithText(trimmed, "foreach", false, true)) isControlStatement = true;
         else isControlStatement = false;
         if (isControlStatement) {
             int index = FindNextCodeLine(lines, lineIndex + 1);
             // index + 1 < lines.Count makes sure there is a line after the opening brace.
-            if (index > -1 && index + 1 < lines.Count && _g1382._g1383(lines[index].TrimStart(), '{')) {
+            if (index > -1 && index + 1 < lines.Count && OrdinalStringExtensions.StartsWithChar(lines[index].TrimStart(), '{')) {
                 int openLine = index;
                 index = FindNextCodeLine(lines, index + 1);
                 if (index > -1 && index + 1 < lines.Count) { // Check for '}'.
-                    if (_g1382._g1383(lines[index].TrimStart(), '}')) {
+                    if (OrdinalStringExtensions.StartsWithChar(lines[index].TrimStart(), '}')) {
                         return; // This was an "empty block scope."
                     }
                     int statementLine = index;
                     index = FindNextCodeLine(lines, index + 1);
                     // The pattern has to be exactly '{', one statement and then '}', with blank,
                     // comment and "ignore" lines between them allowed.
-                    if (index > -1 && _g1382._g1383(lines[index].TrimStart(), '}')) {
+                    if (index > -1 && OrdinalStringExtensions.StartsWithChar(lines[index].TrimStart(), '}')) {
                         bool isMemberPointer;
                         // Removing the braces would change the scope of a declared variable, so a
                         // declaration keeps its block.
@@ -702,11 +704,11 @@ internal static class CodeLineHelper {
                             // For "} while (x);" the brace is removed and the condition is kept
                             // with the line's indentation. If the keyword isn't found, nothing is
                             // changed.
-                            int conditionIndex = _g1397._g1451(lines[index], _g2121._g2196, 0, false, true);
+                            int conditionIndex = StringFunctions.IndexOfUnqualified(lines[index], CSharpKeywords.While, 0, false, true);
                             if (conditionIndex == -1) {
                                 return;
                             }
-                            lines[index] = _g1397._g1407(lines[index]) + lines[index].Substring(conditionIndex);
+                            lines[index] = StringFunctions.GetLeadingWhitespace(lines[index]) + lines[index].Substring(conditionIndex);
                         } else {
                             lines[index] = "ignore";
                         }
@@ -724,18 +726,18 @@ internal static class CodeLineHelper {
         name = name.Replace("::", ".");
         // A trailing argument list or type-argument list is removed before the last '.' is looked
         // for; otherwise a '.' inside the arguments would be used.
-        if (_g1382._g1384(name, ')')) {
-            int openIndex = _g1397._g1458(name, name.Length - 1, _g1381.Round);
+        if (OrdinalStringExtensions.EndsWithChar(name, ')')) {
+            int openIndex = StringFunctions.FindOpeningBracket(name, name.Length - 1, _g1381.Round);
             if (openIndex > -1) {
                 name = name.Substring(0, openIndex).TrimEnd();
             }
-        } else if (_g1382._g1384(name, '>')) {
-            int openIndex = _g1397._g1458(name, name.Length - 1, _g1381.Angle);
+        } else if (OrdinalStringExtensions.EndsWithChar(name, '>')) {
+            int openIndex = StringFunctions.FindOpeningBracket(name, name.Length - 1, _g1381.Angle);
             if (openIndex > -1) {
                 name = name.Substring(0, openIndex).TrimEnd();
             }
         }
-        int dotIndex = _g1382._g1395(name, '.');
+        int dotIndex = OrdinalStringExtensions.LastIndexOfChar(name, '.');
         if (dotIndex > -1) {
             return name.Substring(dotIndex + 1);
         } else {
@@ -749,12 +751,12 @@ internal static class CodeLineHelper {
         if (expression.Length > 0 && expression[0] == '(') {
             expression = expression.Substring(1).TrimStart();
         }
-        string firstWord = _g1397._g1483(expression);
+        string firstWord = StringFunctions.FirstQualifiedIdentifier(expression);
         if (IsVariableName(firstWord)) {
-            int wordIndex = _g1382._g1387(expression, firstWord);
+            int wordIndex = OrdinalStringExtensions.IndexOfOrdinal(expression, firstWord);
             int wordEnd = wordIndex + firstWord.Length;
-            if (_g1382._g1383(expression.Substring(wordEnd).TrimStart(), '=')) {
-                int equalsIndex = _g1382._g1392(expression, '=', wordEnd);
+            if (OrdinalStringExtensions.StartsWithChar(expression.Substring(wordEnd).TrimStart(), '=')) {
+                int equalsIndex = OrdinalStringExtensions.IndexOfChar(expression, '=', wordEnd);
                 // This assumes that a character follows the '='; an expression that ends with "x
                 // =" would read past its end.
                 if (expression[equalsIndex + 1] != '=') { // Ignore "==".
@@ -769,7 +771,7 @@ internal static class CodeLineHelper {
     internal static void RemoveGenericArguments(ref string name) {
         // Everything from the first '<' on is removed, including any text that follows the type
         // arguments.
-        int openIndex = _g1382._g1392(name, '<');
+        int openIndex = OrdinalStringExtensions.IndexOfChar(name, '<');
         if (openIndex > -1) {
             name = name.Substring(0, openIndex).TrimEnd();
         }
@@ -782,11 +784,11 @@ internal static class CodeLineHelper {
         // For "List(Of String)" the closing ')' is replaced first, and then the opening text; this
         // order keeps closeIndex valid, because "(Of " is longer than "<". The result is
         // "List<String>".
-        while ((index = _g1397._g1448(result, "(Of ", index + 1, false, true)) > -1) {
-            int closeIndex = _g1397._g1457(result, index, _g1381.Round);
+        while ((index = StringFunctions.IndexOfOutsideLiterals(result, "(Of ", index + 1, false, true)) > -1) {
+            int closeIndex = StringFunctions.FindClosingBracket(result, index, _g1381.Round);
             if (closeIndex > -1) {
-                _g1397._g1437(ref result, closeIndex, 1, ">");
-                _g1397._g1437(ref result, index, "(Of ".Length, "<");
+                StringFunctions.ReplaceRange(ref result, closeIndex, 1, ">");
+                StringFunctions.ReplaceRange(ref result, index, "(Of ".Length, "<");
             }
         }
         return result;
@@ -800,7 +802,7 @@ internal static class CodeLineHelper {
         }
         // _g1395 seems to give the last index, so any '@' after the first character fails the
         // check.
-        if (_g1382._g1395(token, '@') > 0) { // '@' is only allowed as the first character.
+        if (OrdinalStringExtensions.LastIndexOfChar(token, '@') > 0) { // '@' is only allowed as the first character.
             return false;
         }
         if (Char.IsDigit(token[0])) {
@@ -819,32 +821,32 @@ internal static class CodeLineHelper {
     internal static void SplitComment(ref string line, out string comment) {
         comment = "";
         // In VB a comment can also start with " REM "; this is checked before the usual marker.
-        if (_g1993._g1999 == _g1.VBCode && _g1993._g1997 == "'") {
+        if (CSharpSource.SourceCodeType == _g1.VBCode && CSharpSource.CommentPrefix == "'") {
             // Find the start of the comment, but only if it's not in a string.
             int remIndex = -1;
-            while ((remIndex = _g1397._g1451(line, " REM ", remIndex + 1, false, false)) > -1) {
+            while ((remIndex = StringFunctions.IndexOfUnqualified(line, " REM ", remIndex + 1, false, false)) > -1) {
                 // A marker inside a string literal isn't a comment, so the search goes on after
                 // it.
-                if (!_g1397._g1466(line, remIndex)) {
+                if (!StringFunctions.IsInsideStringLiteral(line, remIndex)) {
                     comment = line.Substring(remIndex + " REM ".Length);
                     line = line.Substring(0, remIndex).TrimEnd(' ');
                     return;
                 }
             }
         }
-        if (_g1382._g1387(line, _g1993._g1997) == -1) { // No comments exist, so avoid doing additional processing.
+        if (OrdinalStringExtensions.IndexOfOrdinal(line, CSharpSource.CommentPrefix) == -1) { // No comments exist, so avoid doing additional processing.
             return;
         }
         // In C++ a line that is entirely a comment is left unsplit, and comment stays "".
-        if (_g1993._g1999 == _g1.CPlusCode && _g1382._g1385(line.TrimStart(), _g1993._g1997)) { // The whole line is a comment.
+        if (CSharpSource.SourceCodeType == _g1.CPlusCode && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpSource.CommentPrefix)) { // The whole line is a comment.
             return;
         }
         int commentIndex = -1;
-        while ((commentIndex = _g1382._g1387(line, _g1993._g1997, commentIndex + 1)) > -1) {
-            if (!_g1397._g1466(line, commentIndex)) {
+        while ((commentIndex = OrdinalStringExtensions.IndexOfOrdinal(line, CSharpSource.CommentPrefix, commentIndex + 1)) > -1) {
+            if (!StringFunctions.IsInsideStringLiteral(line, commentIndex)) {
                 // The comment is returned without its marker, and the code keeps its leading
                 // spaces but loses its trailing spaces.
-                comment = line.Substring(commentIndex + _g1993._g1997.Length).TrimEnd();
+                comment = line.Substring(commentIndex + CSharpSource.CommentPrefix.Length).TrimEnd();
                 line = line.Substring(0, commentIndex).TrimEnd(' ');
                 return;
             }
@@ -856,7 +858,7 @@ internal static class CodeLineHelper {
         // The loop stops at the first line that isn't a "//" comment, so only the comment lines
         // directly above are changed.
         for (int index = lineIndex - 1; index > -1; index--) {
-            if (!_g1382._g1385(lines[index].TrimStart(), "//")) {
+            if (!OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "//")) {
                 break;
             }
             lines[index] = "ignore";
@@ -869,20 +871,20 @@ internal static class CodeLineHelper {
         // depth counts nested #if blocks; only an #else or #elif at depth 0 belongs to the block
         // being checked.
         int depth = 0;
-        if (_g1993._g1998 == _g1.VBCode) {
+        if (CSharpSource.TargetCodeType == _g1.VBCode) {
             for (int index = startIndex; index <= lines.Count - 1; index++) { // Look for #else/#endif/#elif lines.
                 string trimmed = lines[index].Trim();
-                if (_g1382._g1383(trimmed, '#')) {
-                    if (_g1382._g1385(trimmed, "#If") || _g1382._g1385(trimmed, "#if")) {
+                if (OrdinalStringExtensions.StartsWithChar(trimmed, '#')) {
+                    if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#If") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#if")) {
                         depth++;
-                    } else if (_g1382._g1385(trimmed, "#End If") || _g1382._g1385(trimmed, "#endif")) {
+                    } else if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#End If") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#endif")) {
                         // An #endif at depth 0 closes the current block, so there's no #else.
                         if (depth == 0) {
                             return false; // There's no corresponding "if".
                         }
                         depth--;
                     } else if (depth == 0) {
-                        if (_g1382._g1385(trimmed, "#Else") || _g1382._g1385(trimmed, "#else") || _g1382._g1385(trimmed, "#elif")) {
+                        if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#Else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#elif")) {
                             return true;
                         }
                     }
@@ -892,16 +894,16 @@ internal static class CodeLineHelper {
             for (int index = startIndex; index <= lines.Count - 1; index++) { // Look for #else/#endif/#elif lines.
                 // All spaces are removed so that "# else" and "#else" match alike.
                 string compact = lines[index].TrimStart().Replace(" ", "");
-                if (_g1382._g1383(compact, '#')) {
-                    if (_g1382._g1385(compact, "#if")) {
+                if (OrdinalStringExtensions.StartsWithChar(compact, '#')) {
+                    if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#if")) {
                         depth++;
-                    } else if (_g1382._g1385(compact, "#endif")) {
+                    } else if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#endif")) {
                         if (depth == 0) {
                             return false; // There's no corresponding "if".
                         }
                         depth--;
                     } else if (depth == 0) {
-                        if (_g1382._g1385(compact, "#else") || _g1382._g1385(compact, "#elif")) {
+                        if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#else") || OrdinalStringExtensions.StartsWithOrdinal(compact, "#elif")) {
                             return true;
                         }
                     }
@@ -918,22 +920,22 @@ internal static class CodeLineHelper {
         elseIndex = -1;
         elifIndex = -1;
         int depth = 0;
-        if (_g1993._g1998 == _g1.VBCode) {
+        if (CSharpSource.TargetCodeType == _g1.VBCode) {
             for (int index = startIndex; index <= lines.Count - 1; index++) { // Look for #else/#endif/#elif lines.
                 string trimmed = lines[index].Trim();
-                if (_g1382._g1383(trimmed, '#')) {
-                    if (_g1382._g1385(trimmed, "#If") || _g1382._g1385(trimmed, "#if")) {
+                if (OrdinalStringExtensions.StartsWithChar(trimmed, '#')) {
+                    if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#If") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#if")) {
                         depth++;
-                    } else if (_g1382._g1385(trimmed, "#End If") || _g1382._g1385(trimmed, "#endif")) {
+                    } else if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#End If") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#endif")) {
                         if (depth == 0) {
                             return false; // There's no corresponding "if".
                         }
                         depth--;
                     } else if (depth == 0) {
-                        if (_g1382._g1385(trimmed, "#Else") || _g1382._g1385(trimmed, "#else")) {
+                        if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#Else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#else")) {
                             elseIndex = index;
                             return true;
-                        } else if (_g1382._g1385(trimmed, "#elif")) {
+                        } else if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#elif")) {
                             elifIndex = index;
                             return true;
                         }
@@ -943,19 +945,19 @@ internal static class CodeLineHelper {
         } else {
             for (int index = startIndex; index <= lines.Count - 1; index++) { // Look for #else/#endif/#elif lines.
                 string compact = lines[index].TrimStart().Replace(" ", "");
-                if (_g1382._g1383(compact, '#')) {
-                    if (_g1382._g1385(compact, "#if")) {
+                if (OrdinalStringExtensions.StartsWithChar(compact, '#')) {
+                    if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#if")) {
                         depth++;
-                    } else if (_g1382._g1385(compact, "#endif")) {
+                    } else if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#endif")) {
                         if (depth == 0) {
                             return false; // There's no corresponding "if".
                         }
                         depth--;
                     } else if (depth == 0) {
-                        if (_g1382._g1385(compact, "#else")) {
+                        if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#else")) {
                             elseIndex = index;
                             return true;
-                        } else if (_g1382._g1385(compact, "#elif")) {
+                        } else if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#elif")) {
                             elifIndex = index;
                             return true;
                         }
@@ -974,7 +976,7 @@ internal static class CodeLineHelper {
         for (; index <= lines.Count - 1; index++) {
             // A line that is exactly "ignore" counts as blank. A line that only has spaces around
             // "ignore" does not.
-            if (lines[index].Trim().Length > 0 && !_g1382._g1385(lines[index].TrimStart(), _g1993._g1997) &&
+            if (lines[index].Trim().Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), CSharpSource.CommentPrefix) &&
                     lines[index] != "ignore") {
                 found = true;
                 break;
@@ -991,24 +993,24 @@ internal static class CodeLineHelper {
         bool found = false;
         for (; index <= lines.Count - 1; index++) {
             string trimmed = lines[index].Trim();
-            if (trimmed.Length > 0 && !_g1382._g1385(trimmed, _g1993._g1997) && lines[index] != "ignore" &&
-                    !_g1382._g1385(trimmed, "%>") && !_g1382._g1385(trimmed, "<%")) {
+            if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.CommentPrefix) && lines[index] != "ignore" &&
+                    !OrdinalStringExtensions.StartsWithOrdinal(trimmed, "%>") && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, "<%")) {
                 // Directives are stepped over like blank lines unless skipElseBlocks applies.
                 if (trimmed[0] != '#') { // Found a non-comment line.
                     found = true;
                     break;
                 } else if (skipElseBlocks) {
-                    if (_g1993._g1998 == _g1.VBCode) {
-                        if (_g1382._g1385(trimmed, "#Else") || _g1382._g1385(trimmed, "#else") || _g1382._g1385(trimmed, "#elif")) {
+                    if (CSharpSource.TargetCodeType == _g1.VBCode) {
+                        if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#Else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#elif")) {
                             int depth = 0;
                             // The search goes on to the matching #endif, and the outer loop then
                             // moves past it. If there isn't one, index stops at the last line.
                             while (index + 1 <= lines.Count - 1) {
                                 index++;
-                                if (_g1382._g1385(lines[index].TrimStart(), "#If") || _g1382._g1385(lines[index].TrimStart(), "#if")) {
+                                if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#If") || OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#if")) {
                                     depth++;
                                 }
-                                if (_g1382._g1385(lines[index].TrimStart(), "#End If") || _g1382._g1385(lines[index].TrimStart(), "#endif")) {
+                                if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#End If") || OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#endif")) {
                                     if (depth == 0) {
                                         break;
                                     }
@@ -1016,13 +1018,13 @@ internal static class CodeLineHelper {
                                 }
                             }
                         }
-                    } else if (_g1382._g1385(trimmed.Replace(" ", ""), "#else") || _g1382._g1385(trimmed.Replace(" ", ""), "#elif")) {
+                    } else if (OrdinalStringExtensions.StartsWithOrdinal(trimmed.Replace(" ", ""), "#else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed.Replace(" ", ""), "#elif")) {
                         int depth = 0;
                         while (index + 1 <= lines.Count - 1) {
                             index++;
-                            if (_g1382._g1385(lines[index].TrimStart().Replace(" ", ""), "#if")) {
+                            if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart().Replace(" ", ""), "#if")) {
                                 depth++;
-                            } else if (_g1382._g1385(lines[index].TrimStart().Replace(" ", ""), "#endif")) {
+                            } else if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart().Replace(" ", ""), "#endif")) {
                                 if (depth == 0) {
                                     break;
                                 }
@@ -1044,20 +1046,20 @@ internal static class CodeLineHelper {
         bool found = false;
         for (; index <= lines.Count - 1; index++) {
             string trimmed = lines[index].Trim();
-            if (trimmed.Length > 0 && !_g1382._g1385(trimmed, _g1993._g1997) && lines[index] != "ignore") {
+            if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.CommentPrefix) && lines[index] != "ignore") {
                 if (trimmed[0] != '#') { // Found a non-comment line.
                     found = true;
                     break;
                 } else if (skipElseBlocks) {
-                    if (_g1993._g1998 == _g1.VBCode) {
-                        if (_g1382._g1385(trimmed, "#Else") || _g1382._g1385(trimmed, "#else") || _g1382._g1385(trimmed, "#elif")) {
+                    if (CSharpSource.TargetCodeType == _g1.VBCode) {
+                        if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#Else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#elif")) {
                             int depth = 0;
                             while (index + 1 <= lines.Count - 1) {
                                 index++;
-                                if (_g1382._g1385(lines[index].TrimStart(), "#If") || _g1382._g1385(lines[index].TrimStart(), "#if")) {
+                                if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#If") || OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#if")) {
                                     depth++;
                                 }
-                                if (_g1382._g1385(lines[index].TrimStart(), "#End If") || _g1382._g1385(lines[index].TrimStart(), "#endif")) {
+                                if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#End If") || OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "#endif")) {
                                     if (depth == 0) {
                                         break;
                                     }
@@ -1065,13 +1067,13 @@ internal static class CodeLineHelper {
                                 }
                             }
                         }
-                    } else if (_g1382._g1385(trimmed.Replace(" ", ""), "#else") || _g1382._g1385(trimmed.Replace(" ", ""), "#elif")) {
+                    } else if (OrdinalStringExtensions.StartsWithOrdinal(trimmed.Replace(" ", ""), "#else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed.Replace(" ", ""), "#elif")) {
                         int depth = 0;
                         while (index + 1 <= lines.Count - 1) {
                             index++;
-                            if (_g1382._g1385(lines[index].TrimStart().Replace(" ", ""), "#if")) {
+                            if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart().Replace(" ", ""), "#if")) {
                                 depth++;
-                            } else if (_g1382._g1385(lines[index].TrimStart().Replace(" ", ""), "#endif")) {
+                            } else if (OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart().Replace(" ", ""), "#endif")) {
                                 if (depth == 0) {
                                     break;
                                 }
@@ -1094,10 +1096,10 @@ internal static class CodeLineHelper {
         bool found = false;
         for (; index > -1; index--) {
             string trimmed = lines[index].Trim();
-            if (trimmed.Length > 0 && !_g1382._g1385(trimmed, _g1993._g1997) && lines[index] != "ignore") {
+            if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.CommentPrefix) && lines[index] != "ignore") {
                 // A line that ends a block comment hides where the comment began, so the search
                 // gives up.
-                if (_g1993._g1999 != _g1.VBCode && _g1382._g1386(trimmed, "*/")) { // We can't know what a prior line is.
+                if (CSharpSource.SourceCodeType != _g1.VBCode && OrdinalStringExtensions.EndsWithOrdinal(trimmed, "*/")) { // We can't know what a prior line is.
                     return -1;
                 }
                 found = true;
@@ -1116,8 +1118,8 @@ internal static class CodeLineHelper {
         bool found = false;
         for (; index > -1; index--) {
             string trimmed = lines[index].Trim();
-            if (trimmed.Length > 0 && !_g1382._g1385(trimmed, _g1993._g1997) && lines[index] != "ignore") {
-                if (_g1993._g1999 != _g1.VBCode && _g1382._g1386(trimmed, "*/")) { // We can't know what a prior line is.
+            if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.CommentPrefix) && lines[index] != "ignore") {
+                if (CSharpSource.SourceCodeType != _g1.VBCode && OrdinalStringExtensions.EndsWithOrdinal(trimmed, "*/")) { // We can't know what a prior line is.
                     return -1;
                 }
                 if (trimmed[0] != '#') { // Found a non-comment line.
@@ -1136,7 +1138,7 @@ internal static class CodeLineHelper {
         int index = startIndex;
         bool found = false;
         for (; index > -1; index--) {
-            if (lines[index].Trim().Length > 0 && !_g1382._g1385(lines[index].TrimStart(), _g1993._g1997) &&
+            if (lines[index].Trim().Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), CSharpSource.CommentPrefix) &&
                     lines[index] != "ignore") {
                 found = true;
                 break;
@@ -1152,18 +1154,18 @@ internal static class CodeLineHelper {
     internal static bool ParenthesizeBeforeMemberAccess(ref string line, ref int start, ref int openIndex, out int groupStart, out int groupEnd) {
         groupStart = -1;
         groupEnd = -1;
-        int closeIndex = _g1397._g1457(line, openIndex, _g1381.Round);
+        int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
         // A group at the end of the line can't be followed by a member access.
         if (closeIndex == -1 || closeIndex == line.Length - 1) {
             return false;
         }
         // If the expression is already in parentheses, as in "((a)(b)).c", the outer pair is used
         // and the line isn't changed.
-        if (start > 0 && _g1397._g1479(line, start - 1) == '(') {
-            if (_g1397._g1477(line, closeIndex + 1) == ')') {
-                int outerCloseIndex = _g1382._g1392(line, ')', closeIndex + 1);
+        if (start > 0 && StringFunctions.PreviousNonWhitespaceChar(line, start - 1) == '(') {
+            if (StringFunctions.NextNonWhitespaceChar(line, closeIndex + 1) == ')') {
+                int outerCloseIndex = OrdinalStringExtensions.IndexOfChar(line, ')', closeIndex + 1);
                 if (outerCloseIndex < line.Length - 1 && line[outerCloseIndex + 1] == '.') {
-                    groupStart = _g1382._g1395(line, '(', start - 1);
+                    groupStart = OrdinalStringExtensions.LastIndexOfChar(line, '(', start - 1);
                     groupEnd = outerCloseIndex;
                     return true;
                 }
@@ -1173,7 +1175,7 @@ internal static class CodeLineHelper {
                 // same place.
                 line = line.Insert(closeIndex, ")");
                 line = line.Insert(start, "(");
-                groupStart = _g1382._g1395(line, '(', start - 1);
+                groupStart = OrdinalStringExtensions.LastIndexOfChar(line, '(', start - 1);
                 // After both inserts the new ')' is at closeIndex + 1; groupEnd is one more than
                 // that. For start 0 and closeIndex 4, "(int)x.y" becomes "((int)x.y" + ... with
                 // the new '(' at 0.
@@ -1208,13 +1210,13 @@ internal static class CodeLineHelper {
             return false;
         }
         string typeArguments = "";
-        int parenthesisIndex = _g1382._g1392(expression, '(');
+        int parenthesisIndex = OrdinalStringExtensions.IndexOfChar(expression, '(');
         // The type arguments are used only when the first '(' comes right after a '>', as in
         // "Create<T>(x)".
-        if (typeArguments.Length == 0 && parenthesisIndex > 0 && _g1397._g1479(expression, parenthesisIndex - 1) == '>') {
-            int openIndex = _g1382._g1392(expression, '<');
+        if (typeArguments.Length == 0 && parenthesisIndex > 0 && StringFunctions.PreviousNonWhitespaceChar(expression, parenthesisIndex - 1) == '>') {
+            int openIndex = OrdinalStringExtensions.IndexOfChar(expression, '<');
             if (openIndex > -1) {
-                int closeIndex = _g1397._g1503(expression, openIndex);
+                int closeIndex = StringFunctions.FindGenericClose(expression, openIndex);
                 if (closeIndex > -1) {
                     typeArguments = expression.Substring(openIndex, 1 + closeIndex - openIndex);
                 }
@@ -1234,13 +1236,13 @@ internal static class CodeLineHelper {
     internal static void SpaceEmptyBraces(ref string line, int width) {
         // width is the number of characters each brace is expanded to; 1 or less means no change.
         if (width > 1) {
-            bool hasSemicolon = _g1382._g1384(line.TrimEnd(), ';');
+            bool hasSemicolon = OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), ';');
             // Spaces are removed before comparing, so "{ }" and "{}" both match; with a trailing
             // ';' only "{};" matches.
-            if (_g1382._g1386(line.Trim().Replace(" ", ""), "{}" + (hasSemicolon ? ";" : ""))) {
-                int braceIndex = _g1382._g1395(line, '{');
+            if (OrdinalStringExtensions.EndsWithOrdinal(line.Trim().Replace(" ", ""), "{}" + (hasSemicolon ? ";" : ""))) {
+                int braceIndex = OrdinalStringExtensions.LastIndexOfChar(line, '{');
                 // The text from the last '{' to the end of the line is replaced.
-                line = line.Substring(0, braceIndex) + _g1397._g1491(width, "{") + _g1397._g1491(width, "}") + (hasSemicolon ? ";" : "");
+                line = line.Substring(0, braceIndex) + StringFunctions.Repeat(width, "{") + StringFunctions.Repeat(width, "}") + (hasSemicolon ? ";" : "");
             }
         }
     }
@@ -1258,8 +1260,8 @@ internal static class CodeLineHelper {
     // This is used to help process preprocessor directives that are C/C++.
     internal static string RemoveSpaceAfterHash(string line) {
         // The loop repeats so that several spaces after '#' are all removed.
-        while (_g1382._g1385(line.TrimStart(), "# ")) {
-            _g1397._g1438(ref line, "# ", "#", false, false, true);
+        while (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "# ")) {
+            StringFunctions.ReplaceOutsideLiterals(ref line, "# ", "#", false, false, true);
         }
         return line;
     }
@@ -1302,10 +1304,10 @@ internal static class CodeLineHelper {
             if (text[operatorIndex + 1] == '>') precedence = OperatorPrecedence.BitShiftsOrHigher;
             else precedence = OperatorPrecedence.RelationalOrHigher;
         }
-        char ch = _g1397._g1479(text, operatorIndex - 1);
+        char ch = StringFunctions.PreviousNonWhitespaceChar(text, operatorIndex - 1);
         // Only a left operand that ends in a name, a literal, a closing bracket or '>' is handled;
         // otherwise "" is returned.
-        if (ch == ')' || ch == ']' || Char.IsDigit(ch) || ch == '"' || _g1397._g1405(ch) || ch == '_' || ch == '>') {
+        if (ch == ')' || ch == ']' || Char.IsDigit(ch) || ch == '"' || StringFunctions.IsLetter(ch) || ch == '_' || ch == '>') {
             // Examples:
             // If delimiter is "++", then we want the "++i" in "j = j >> 1;++i;"
             // If delimiter is "=", then we want the "int y *" in "int x = 9,y * 7;"
@@ -1316,9 +1318,9 @@ internal static class CodeLineHelper {
             while (true) {
                 // position is moved to the last occurrence of ch before the current position,
                 // which is the character being examined.
-                position = _g1382._g1395(text, ch, position - 1);
+                position = OrdinalStringExtensions.LastIndexOfChar(text, ch, position - 1);
                 if (ch == ')') {
-                    position = _g1397._g1458(text, position, _g1381.Round);
+                    position = StringFunctions.FindOpeningBracket(text, position, _g1381.Round);
                     if (position == -1) {
                         return "";
                     }
@@ -1326,7 +1328,7 @@ internal static class CodeLineHelper {
                     // test below can tell "T x" from "a.b".
                     previous = '(';
                 } else if (ch == ']') {
-                    position = _g1397._g1494(text, position, _g1381.Square);
+                    position = StringFunctions.FindStartOfBracketChain(text, position, _g1381.Square);
                     if (position == -1) {
                         return "";
                     }
@@ -1344,8 +1346,8 @@ internal static class CodeLineHelper {
                 } else if (ch == '>') {
                     // "->" is treated as a member qualifier only when a name comes before it.
                     if (position - 1 > 0 && text[position - 1] == '-') {
-                        char beforeArrow = _g1397._g1479(text, position - 2);
-                        if (_g1397._g1404(beforeArrow)) { // qualifier
+                        char beforeArrow = StringFunctions.PreviousNonWhitespaceChar(text, position - 2);
+                        if (StringFunctions.IsIdentifierChar(beforeArrow)) { // qualifier
                             previous = '-';
                             position--;
                         } else {
@@ -1354,7 +1356,7 @@ internal static class CodeLineHelper {
                         }
                     } else {
                         // A '>' that closes type arguments is skipped together with its '<'.
-                        int openIndex = _g1397._g1504(text, position);
+                        int openIndex = StringFunctions.FindGenericOpen(text, position);
                         if (openIndex > -1) {
                             position = openIndex;
                             previous = '<';
@@ -1363,12 +1365,12 @@ internal static class CodeLineHelper {
                             break;
                         }
                     }
-                } else if (_g1397._g1405(ch) || ch == '_' || Char.IsDigit(ch)) {
-                    string word = _g1397._g1486(text.Substring(0, position + 1));
+                } else if (StringFunctions.IsLetter(ch) || ch == '_' || Char.IsDigit(ch)) {
+                    string word = StringFunctions.LastQualifiedIdentifier(text.Substring(0, position + 1));
                     // Numbers are read as whole numerals, so "1.5" isn't split at the '.'.
                     if (Char.IsDigit(ch) && word.Length > 0 && Char.IsDigit(word[0])) {
-                        word = _g1397._g1416(text.Substring(0, position + 1));
-                    } else if (!ignoreTypeNames && _g1993._g2000(word) && word != _g2121._g2199 && word != _g2121._g2198 &&
+                        word = StringFunctions.GetTrailingNumber(text.Substring(0, position + 1));
+                    } else if (!ignoreTypeNames && CSharpSource.IsKeywordFunction(word) && word != CSharpKeywords.ThisAccess && word != CSharpKeywords.BaseAccess &&
                             !_g969._g983(word) && previous != '.' && previous != '\0' && previous != '[' &&
                             previous != ':' && previous != '-') { // Variable definition (e.g. byte b, Vector2<float> v).
                         // A type name before the operand ends it, so "int x = 9" yields "x ".
@@ -1393,7 +1395,7 @@ internal static class CodeLineHelper {
                         afterWord = false;
                     }
                 } else if (ch == '"') {
-                    string literal = _g1397._g1435(text.Substring(0, position + 1));
+                    string literal = StringFunctions.GetTrailingStringLiteral(text.Substring(0, position + 1));
                     position -= literal.Length - 1;
                     start = position;
                     break;
@@ -1407,17 +1409,17 @@ internal static class CodeLineHelper {
                     start = position;
                     break;
                 }
-                ch = _g1397._g1479(text, position - 1);
+                ch = StringFunctions.PreviousNonWhitespaceChar(text, position - 1);
                 if (ch == '\0') {
                     start = position;
                     break;
                 }
                 if (afterWord) {
-                    if (_g1397._g1405(ch) || ch == '_') {
+                    if (StringFunctions.IsLetter(ch) || ch == '_') {
                         // The keyword _g2200 followed by a space belongs to the operand, as in
                         // "new Foo".
-                        if (ch == 'w' && _g1382._g1386(text.Substring(0, position), _g2121._g2200 + " ")) {
-                            start = position - 1 - _g2121._g2200.Length;
+                        if (ch == 'w' && OrdinalStringExtensions.EndsWithOrdinal(text.Substring(0, position), CSharpKeywords.NewOperator + " ")) {
+                            start = position - 1 - CSharpKeywords.NewOperator.Length;
                             break;
                         } else {
                             start = position;
@@ -1477,9 +1479,9 @@ internal static class CodeLineHelper {
                 else precedence = OperatorPrecedence.RelationalOrHigher;
             }
         }
-        char ch = _g1397._g1477(text, operatorIndex + 1);
+        char ch = StringFunctions.NextNonWhitespaceChar(text, operatorIndex + 1);
         if (ch == '(' || Char.IsDigit(ch) || ch == '-' || ch == '!' || ch == '~' || ch == '"' || ch == '\'' ||
-                _g1397._g1405(ch) || ch == '@' || ch == '_') {
+                StringFunctions.IsLetter(ch) || ch == '@' || ch == '_') {
             // Examples:
             // If delimiter is "++", then we want the "i" in "j = ++i >> 1;".
             // If delimiter is "=", then we want the "y * 7" in "int x = 9,y * 7;"
@@ -1490,10 +1492,10 @@ internal static class CodeLineHelper {
             while (true) {
                 // ch is found again starting after the current position; the loop always keeps
                 // position on the last character read.
-                position = _g1382._g1392(text, ch, position + 1);
+                position = OrdinalStringExtensions.IndexOfChar(text, ch, position + 1);
                 int closeIndex;
                 if (ch == '(') {
-                    position = _g1397._g1457(text, position, _g1381.Round);
+                    position = StringFunctions.FindClosingBracket(text, position, _g1381.Round);
                     if (position == -1) {
                         return "";
                     }
@@ -1507,7 +1509,7 @@ internal static class CodeLineHelper {
                         }
                     }
                 } else if (ch == '[') {
-                    position = _g1397._g1493(text, position, _g1381.Square);
+                    position = StringFunctions.FindEndOfBracketChain(text, position, _g1381.Square);
                     if (position == -1) {
                         return "";
                     }
@@ -1520,7 +1522,7 @@ internal static class CodeLineHelper {
                             previous = text[position];
                         }
                     }
-                } else if (ch == '<' && (closeIndex = _g1397._g1503(text, position)) > -1) {
+                } else if (ch == '<' && (closeIndex = StringFunctions.FindGenericClose(text, position)) > -1) {
                     // "<...>" is skipped only when it has a matching '>'; otherwise the '<' is
                     // handled as an operator below.
                     position = closeIndex; // Skip this as it is a template (e.g. vector < int32 >).
@@ -1531,29 +1533,29 @@ internal static class CodeLineHelper {
                     previous = ch;
                 } else if (previous == '\0' && (ch == '!' || ch == '~')) {
                     previous = ch;
-                } else if (_g1397._g1405(ch) || ch == '_' || ch == '@' && previous == '\0') {
+                } else if (StringFunctions.IsLetter(ch) || ch == '_' || ch == '@' && previous == '\0') {
                     // The keyword _g2200 and its space are skipped, so "new Foo(x)" is read as one
                     // operand.
-                    if (_g1382._g1385(text.Substring(position), _g2121._g2200 + " ")) {
-                        position += 1 + _g2121._g2200.Length;
+                    if (OrdinalStringExtensions.StartsWithOrdinal(text.Substring(position), CSharpKeywords.NewOperator + " ")) {
+                        position += 1 + CSharpKeywords.NewOperator.Length;
                     } else if (previous == ']' || previous == '>') {
                         end = position - 1;
                         if (text[end] == ' ') end--;
                         break;
                     }
-                    string word = _g1397._g1483(text.Substring(position));
+                    string word = StringFunctions.FirstQualifiedIdentifier(text.Substring(position));
                     // A word that follows a ')' and is a type-like keyword begins a new
                     // declaration, so the operand ends before it.
-                    if (previous == ')' && _g1993._g2000(word) && word != _g2121._g2197 && word != _g2121._g2199 &&
-                            word != _g2121._g2198) {
+                    if (previous == ')' && CSharpSource.IsKeywordFunction(word) && word != CSharpKeywords.NullLiteral && word != CSharpKeywords.ThisAccess &&
+                            word != CSharpKeywords.BaseAccess) {
                         end = position - 1;
                         if (text[end] == ' ') end--;
                         break;
                     }
                     position += word.Length - 1;
-                    if (position + 1 < text.Length && _g1397._g1477(text, position + 1) == '<') {
-                        int openIndex = _g1382._g1392(text, '<', position + 1);
-                        int typeCloseIndex = _g1397._g1503(text, openIndex);
+                    if (position + 1 < text.Length && StringFunctions.NextNonWhitespaceChar(text, position + 1) == '<') {
+                        int openIndex = OrdinalStringExtensions.IndexOfChar(text, '<', position + 1);
+                        int typeCloseIndex = StringFunctions.FindGenericClose(text, openIndex);
                         if (typeCloseIndex > -1) {
                             position = typeCloseIndex;
                             previous = '>';
@@ -1576,7 +1578,7 @@ internal static class CodeLineHelper {
                     }
                     // _g1213._g1254 gives the length of a hexadecimal literal, so "0x1F" is read
                     // as one token.
-                    position += _g1213._g1254(text.Substring(position)) - 1;
+                    position += Dorbevo.NumericConverter.IndexOfLastDigitHexadecimalNumeralOrZeroX(text.Substring(position)) - 1;
                     if (SkipOperatorAfter(text, precedence, false, ref position)) {
                         if (position > text.Length - 1) {
                             end = text.Length - 1;
@@ -1587,8 +1589,8 @@ internal static class CodeLineHelper {
                         break;
                     }
                 } else if (Char.IsDigit(ch) || previous == '\0' && ch == '-' &&
-                        Char.IsDigit(_g1397._g1477(text, position + 1))) {
-                    position += _g1397._g1432(text.Substring(position)).Length - 1;
+                        Char.IsDigit(StringFunctions.NextNonWhitespaceChar(text, position + 1))) {
+                    position += StringFunctions.GetLeadingNumber(text.Substring(position)).Length - 1;
                     // A digit run followed by '.' is read further, so the fraction is included
                     // too.
                     if (!(position + 1 < text.Length && text[position + 1] == '.')) {
@@ -1603,7 +1605,7 @@ internal static class CodeLineHelper {
                         }
                     }
                 } else if (ch == '"') {
-                    position += _g1397._g1433(text.Substring(position)).Length - 1;
+                    position += StringFunctions.GetFirstToken(text.Substring(position)).Length - 1;
                     bool continues;
                     // After a string literal the operand continues with a member access such as
                     // "abc".Length, an index, or a binary operator.
@@ -1629,7 +1631,7 @@ internal static class CodeLineHelper {
                     }
                 } else if (ch == '\'') {
                     bool isClosed;
-                    int closingQuote = _g1397._g1469(text, position);
+                    int closingQuote = StringFunctions.FindCharLiteralEnd(text, position);
                     if (closingQuote > -1) {
                         isClosed = true;
                         position = closingQuote;
@@ -1667,7 +1669,7 @@ internal static class CodeLineHelper {
                     end = position;
                     break;
                 }
-                ch = _g1397._g1477(text, position + 1);
+                ch = StringFunctions.NextNonWhitespaceChar(text, position + 1);
                 if (ch == '\0') {
                     end = position;
                     break;
@@ -1675,7 +1677,7 @@ internal static class CodeLineHelper {
                 if (afterWord) {
                     // After a word, a space or other non-name character here ends the operand
                     // unless an operator was crossed.
-                    if (_g1397._g1406(ch)) {
+                    if (StringFunctions.IsIdentifierStartChar(ch)) {
                         end = position;
                         break;
                     } else {
@@ -1705,24 +1707,24 @@ internal static class CodeLineHelper {
                 // first; the check below stops at longer operators that start with the same
                 // character.
                 foreach (string op in operators) {
-                    if (_g1382._g1385(text.Substring(position + 1).TrimStart(), op)) {
+                    if (OrdinalStringExtensions.StartsWithOrdinal(text.Substring(position + 1).TrimStart(), op)) {
                         string rest = text.Substring(position + 1).TrimStart();
-                        if (op == "!" && _g1382._g1385(rest, "!=") || op == "*" && _g1382._g1385(rest, "*=") ||
-                                op == "/" && _g1382._g1385(rest, "/=") ||
-                                allowBackslash && op == "\\" && _g1382._g1385(rest, "\\=") ||
-                                op == "%" && _g1382._g1385(rest, "%=") ||
-                                op == "+" && (_g1382._g1385(rest, "++") || _g1382._g1385(rest, "+=")) ||
-                                op == "-" && (_g1382._g1385(rest, "--") || _g1382._g1385(rest, "-=")) ||
-                                op == "<" && (_g1382._g1385(rest, "<<") || _g1382._g1385(rest, "<=")) ||
-                                op == ">" && (_g1382._g1385(rest, ">>") || _g1382._g1385(rest, ">=")) ||
-                                op == "&" && (_g1382._g1385(rest, "&=") || _g1382._g1385(rest, "&&")) ||
-                                op == "|" && (_g1382._g1385(rest, "|=") || _g1382._g1385(rest, "||")) ||
-                                op == "^" && (_g1382._g1385(rest, "^="))) {
+                        if (op == "!" && OrdinalStringExtensions.StartsWithOrdinal(rest, "!=") || op == "*" && OrdinalStringExtensions.StartsWithOrdinal(rest, "*=") ||
+                                op == "/" && OrdinalStringExtensions.StartsWithOrdinal(rest, "/=") ||
+                                allowBackslash && op == "\\" && OrdinalStringExtensions.StartsWithOrdinal(rest, "\\=") ||
+                                op == "%" && OrdinalStringExtensions.StartsWithOrdinal(rest, "%=") ||
+                                op == "+" && (OrdinalStringExtensions.StartsWithOrdinal(rest, "++") || OrdinalStringExtensions.StartsWithOrdinal(rest, "+=")) ||
+                                op == "-" && (OrdinalStringExtensions.StartsWithOrdinal(rest, "--") || OrdinalStringExtensions.StartsWithOrdinal(rest, "-=")) ||
+                                op == "<" && (OrdinalStringExtensions.StartsWithOrdinal(rest, "<<") || OrdinalStringExtensions.StartsWithOrdinal(rest, "<=")) ||
+                                op == ">" && (OrdinalStringExtensions.StartsWithOrdinal(rest, ">>") || OrdinalStringExtensions.StartsWithOrdinal(rest, ">=")) ||
+                                op == "&" && (OrdinalStringExtensions.StartsWithOrdinal(rest, "&=") || OrdinalStringExtensions.StartsWithOrdinal(rest, "&&")) ||
+                                op == "|" && (OrdinalStringExtensions.StartsWithOrdinal(rest, "|=") || OrdinalStringExtensions.StartsWithOrdinal(rest, "||")) ||
+                                op == "^" && (OrdinalStringExtensions.StartsWithOrdinal(rest, "^="))) {
                             // A compound operator ends the scan at once without trying the later
                             // operators, so "a + b += c" doesn't cross "+=".
                             break;
                         }
-                        int operatorIndex = _g1382._g1387(text, op, position + 1);
+                        int operatorIndex = OrdinalStringExtensions.IndexOfOrdinal(text, op, position + 1);
                         // position is set to just past the operator; the caller then reads the
                         // next operand from there.
                         position = operatorIndex + op.Length;
@@ -1744,26 +1746,26 @@ internal static class CodeLineHelper {
             var operators = GetOperators(precedence);
             if (operators != null) {
                 foreach (string op in operators) {
-                    if (_g1382._g1386(text.Substring(0, position).TrimEnd(), op)) {
+                    if (OrdinalStringExtensions.EndsWithOrdinal(text.Substring(0, position).TrimEnd(), op)) {
                         string before = text.Substring(0, position).TrimEnd();
                         // '=' appears only in "==" and "!=" in these lists; "<=", ">=" and
                         // compound assignments end the search here.
                         if (op == "=") {
-                            if (_g1382._g1386(before, "!=") || _g1382._g1386(before, "+=") || _g1382._g1386(before, "-=") ||
-                                    _g1382._g1386(before, "*=") || _g1382._g1386(before, "/=") ||
-                                    allowBackslash && _g1382._g1386(before, "\\=") ||
-                                    _g1382._g1386(before, "&=") || _g1382._g1386(before, "|=") || _g1382._g1386(before, "^=") ||
-                                    _g1382._g1386(before, "<=") || _g1382._g1386(before, ">=") || _g1382._g1386(before, "%=")) {
+                            if (OrdinalStringExtensions.EndsWithOrdinal(before, "!=") || OrdinalStringExtensions.EndsWithOrdinal(before, "+=") || OrdinalStringExtensions.EndsWithOrdinal(before, "-=") ||
+                                    OrdinalStringExtensions.EndsWithOrdinal(before, "*=") || OrdinalStringExtensions.EndsWithOrdinal(before, "/=") ||
+                                    allowBackslash && OrdinalStringExtensions.EndsWithOrdinal(before, "\\=") ||
+                                    OrdinalStringExtensions.EndsWithOrdinal(before, "&=") || OrdinalStringExtensions.EndsWithOrdinal(before, "|=") || OrdinalStringExtensions.EndsWithOrdinal(before, "^=") ||
+                                    OrdinalStringExtensions.EndsWithOrdinal(before, "<=") || OrdinalStringExtensions.EndsWithOrdinal(before, ">=") || OrdinalStringExtensions.EndsWithOrdinal(before, "%=")) {
                                 break;
                             }
-                        } else if (op == "+" && _g1382._g1386(before, "++") || op == "-" && _g1382._g1386(before, "--") ||
-                                op == "<" && _g1382._g1386(before, "<<") || op == ">" && _g1382._g1386(before, ">>") ||
-                                op == "&" && _g1382._g1386(before, "&&") || op == "|" && _g1382._g1386(before, "||")) {
+                        } else if (op == "+" && OrdinalStringExtensions.EndsWithOrdinal(before, "++") || op == "-" && OrdinalStringExtensions.EndsWithOrdinal(before, "--") ||
+                                op == "<" && OrdinalStringExtensions.EndsWithOrdinal(before, "<<") || op == ">" && OrdinalStringExtensions.EndsWithOrdinal(before, ">>") ||
+                                op == "&" && OrdinalStringExtensions.EndsWithOrdinal(before, "&&") || op == "|" && OrdinalStringExtensions.EndsWithOrdinal(before, "||")) {
                             break;
                         }
                         // _g1390 finds the operator before position; position is then moved to
                         // just before it.
-                        int operatorIndex = _g1382._g1390(text, op, position);
+                        int operatorIndex = OrdinalStringExtensions.LastIndexOfOrdinal(text, op, position);
                         position = operatorIndex - 1;
                         return true;
                     }
@@ -1804,34 +1806,34 @@ internal static class CodeLineHelper {
     internal static bool IsSimpleDeclaration(string line) {
         line = line.Trim().TrimEnd(new char[] { ';', ' ' });
         // Two keyword prefixes and C++ "delete" are excluded.
-        if (_g1397._g1412(line, _g2121._g2178, false, false) || _g1397._g1412(line, _g2121._g2185, false, false) ||
-                _g1382._g1385(line, _g2121._g2127 + " ") || _g1382._g1385(line, _g2121._g2132 + " ") ||
-                _g1993._g1998 == _g1.CPlusCode && _g1397._g1412(line.Trim(), "delete ", false, true)) {
+        if (StringFunctions.StartsWithText(line, CSharpKeywords.Return, false, false) || StringFunctions.StartsWithText(line, CSharpKeywords.Throw, false, false) ||
+                OrdinalStringExtensions.StartsWithOrdinal(line, CSharpKeywords.Break + " ") || OrdinalStringExtensions.StartsWithOrdinal(line, CSharpKeywords.Continue + " ") ||
+                CSharpSource.TargetCodeType == _g1.CPlusCode && StringFunctions.StartsWithText(line.Trim(), "delete ", false, true)) {
             return false;
         }
         // Type arguments are removed first, so "List<int> x" is seen as "List x".
         RemoveTypeArguments(ref line);
-        if (_g1397._g1451(line, "volatile", 0, false, true) == 0) {
+        if (StringFunctions.IndexOfUnqualified(line, "volatile", 0, false, true) == 0) {
             line = line.Substring("volatile".Length + 1);
         }
-        if (_g1397._g1451(line, "transient", 0, false, true) == 0) {
+        if (StringFunctions.IndexOfUnqualified(line, "transient", 0, false, true) == 0) {
             line = line.Substring("transient".Length + 1);
         }
-        if (_g1397._g1451(line, "final", 0, false, true) == 0) {
+        if (StringFunctions.IndexOfUnqualified(line, "final", 0, false, true) == 0) {
             line = line.Substring("final".Length + 1);
         }
         // Remove the "= 9;" if it's there.
-        int equalsIndex = _g1397._g1448(line, '=', 0);
+        int equalsIndex = StringFunctions.IndexOfOutsideLiterals(line, '=', 0);
         // An '=' inside parentheses isn't the initializer.
-        if (equalsIndex > -1 && !_g1397._g1471(line, equalsIndex, _g1381.Round)) {
+        if (equalsIndex > -1 && !StringFunctions.IsInsideBrackets(line, equalsIndex, _g1381.Round)) {
             line = line.Substring(0, equalsIndex).TrimEnd();
         }
         // Now determine the first token in the expression.
         bool hasArraySuffix;
         string arraySuffix;
         // A trailing "[...]" is moved onto the type, so "int x[10]" is checked as "int[10] x".
-        if (_g1382._g1384(line, ']')) {
-            int suffixIndex = _g1397._g1494(line, line.Length - 1, _g1381.Square);
+        if (OrdinalStringExtensions.EndsWithChar(line, ']')) {
+            int suffixIndex = StringFunctions.FindStartOfBracketChain(line, line.Length - 1, _g1381.Square);
             hasArraySuffix = true;
             arraySuffix = line.Substring(suffixIndex).Trim();
             line = line.Substring(0, suffixIndex).TrimEnd();
@@ -1839,7 +1841,7 @@ internal static class CodeLineHelper {
             hasArraySuffix = false;
             arraySuffix = "";
         }
-        string firstWord = _g1397._g1483(line);
+        string firstWord = StringFunctions.FirstQualifiedIdentifier(line);
         if (firstWord.Length == 0) {
             return false;
         }
@@ -1847,39 +1849,39 @@ internal static class CodeLineHelper {
         int spaceIndex;
         if (hasArraySuffix) {
             typeName = firstWord + arraySuffix;
-            _g1397._g1438(ref line, firstWord, typeName, false, false, true);
-            spaceIndex = _g1397._g1448(line, ' ', 0);
-        } else if (_g1397._g1477(line, firstWord.Length) == '[') {
-            int openIndex = _g1382._g1392(line, '[');
-            int closeIndex = _g1397._g1493(line, openIndex, _g1381.Square);
+            StringFunctions.ReplaceOutsideLiterals(ref line, firstWord, typeName, false, false, true);
+            spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', 0);
+        } else if (StringFunctions.NextNonWhitespaceChar(line, firstWord.Length) == '[') {
+            int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
+            int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
             if (closeIndex > -1) {
                 typeName = line.Substring(0, 1 + closeIndex);
-                spaceIndex = _g1397._g1448(line, ' ', closeIndex);
+                spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', closeIndex);
             } else {
                 return false; // A badly formatted bracket set (likely due to "<a, b>").
             }
         } else {
             typeName = firstWord;
-            spaceIndex = _g1397._g1448(line, ' ', 0);
+            spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', 0);
         }
         // The first space must come right after the type name, so "int  x" and "a.b = c" fail.
         if (spaceIndex != typeName.Length) {
             return false;
         } else {
-            int nextSpaceIndex = _g1397._g1448(line, ' ', spaceIndex + 1);
+            int nextSpaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', spaceIndex + 1);
             if (nextSpaceIndex == -1) {
-                string name = _g1397._g1482(line.Substring(spaceIndex + 1));
+                string name = StringFunctions.FirstIdentifier(line.Substring(spaceIndex + 1));
                 // With one space left, the rest must be exactly the name or the name followed by
                 // ','.
-                if (line == typeName + " " + name || _g1382._g1385(line, typeName + " " + name + ",")) {
+                if (line == typeName + " " + name || OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + ",")) {
                     return true;
                 } else {
                     return false;
                 }
             } else {
-                string name = _g1397._g1482(line.Substring(spaceIndex + 1));
-                if (_g1382._g1385(line, typeName + " " + name + " =") || _g1382._g1385(line, typeName + " " + name + ",") ||
-                        _g1382._g1385(line, typeName + " " + name + " ,")) {
+                string name = StringFunctions.FirstIdentifier(line.Substring(spaceIndex + 1));
+                if (OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + " =") || OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + ",") ||
+                        OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + " ,")) {
                     return true;
                 } else {
                     return false;
@@ -1898,29 +1900,29 @@ internal static class CodeLineHelper {
         isMemberPointer = false;
         line = line.Trim();
         // A line without a ';' is only accepted if it's a lambda expression with a capture.
-        if (!_g1382._g1384(line, ';')) {
+        if (!OrdinalStringExtensions.EndsWithChar(line, ';')) {
             var compact = line.Replace(" ", "");
-            if (_g1397._g1448(compact, "=[", 0, false, true) > -1) { // Lambda expression with capture.
-                if (_g1382._g1384(line, ')') || _g1382._g1384(line, ']') || _g1382._g1386(compact, ")mutable")) {
+            if (StringFunctions.IndexOfOutsideLiterals(compact, "=[", 0, false, true) > -1) { // Lambda expression with capture.
+                if (OrdinalStringExtensions.EndsWithChar(line, ')') || OrdinalStringExtensions.EndsWithChar(line, ']') || OrdinalStringExtensions.EndsWithOrdinal(compact, ")mutable")) {
                     return true;
                 }
             }
             return false;
         } else {
-            if (_g1382._g1385(line, _g2121._g2178 + " ")) {
+            if (OrdinalStringExtensions.StartsWithOrdinal(line, CSharpKeywords.Return + " ")) {
                 return false;
             }
-            if (line == _g2121._g2178) {
+            if (line == CSharpKeywords.Return) {
                 return false;
             }
-            if (_g1382._g1385(line, "goto ") || _g1382._g1385(line, _g2121._g2185 + " ") ||
-                    _g1382._g1385(line, _g2121._g2137 + " ")) {
+            if (OrdinalStringExtensions.StartsWithOrdinal(line, "goto ") || OrdinalStringExtensions.StartsWithOrdinal(line, CSharpKeywords.Throw + " ") ||
+                    OrdinalStringExtensions.StartsWithOrdinal(line, CSharpKeywords.Else + " ")) {
                 return false;
             }
-            if (_g1397._g1412(line, _g2121._g2146, false, true)) {
+            if (StringFunctions.StartsWithText(line, CSharpKeywords.For, false, true)) {
                 return false;
             }
-            if (_g1397._g1412(line, "delete", false, true)) {
+            if (StringFunctions.StartsWithText(line, "delete", false, true)) {
                 return false;
             }
             RemoveTypeArguments(ref line);
@@ -1929,44 +1931,44 @@ internal static class CodeLineHelper {
             if (line.TrimEnd(';') == GetRightOperand(line, -1)) {
                 return false; // It's just a number followed by a semi-colon, like "380;".
             }
-            if (_g1993._g1998 != _g1.VBCode && _g1382._g1385(line.TrimStart(), _g2121._g2181 + " ")) {
-                line = line.Substring(_g2121._g2181.Length).TrimStart();
+            if (CSharpSource.TargetCodeType != _g1.VBCode && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Static + " ")) {
+                line = line.Substring(CSharpKeywords.Static.Length).TrimStart();
             }
-            if (_g1397._g1412(line, _g2121._g2131, false, true)) {
-                string constantName = _g1397._g1483(line.Substring(_g2121._g2131.Length));
+            if (StringFunctions.StartsWithText(line, CSharpKeywords.Const, false, true)) {
+                string constantName = StringFunctions.FirstQualifiedIdentifier(line.Substring(CSharpKeywords.Const.Length));
                 // "const NAME = ..." counts even when no type is given.
-                if (_g1382._g1385(line.Replace(" ", ""), _g2121._g2131 + constantName + "=")) {
+                if (OrdinalStringExtensions.StartsWithOrdinal(line.Replace(" ", ""), CSharpKeywords.Const + constantName + "=")) {
                     return true;
                 }
             }
             // A leading '*' or '&' is a dereference or an address, not a type.
-            if (_g1382._g1383(line, '*') || _g1382._g1383(line, '&')) {
+            if (OrdinalStringExtensions.StartsWithChar(line, '*') || OrdinalStringExtensions.StartsWithChar(line, '&')) {
                 return false;
             }
-            if (_g1397._g1412(line, _g2121._g2194, false, true)) {
+            if (StringFunctions.StartsWithText(line, CSharpKeywords.Void, false, true)) {
                 return false;
             }
-            _g1397._g1440(ref line, "volatile ", "", false, false, true);
-            _g1397._g1440(ref line, "extern ", "", false, false, true);
-            _g1397._g1440(ref line, "constexpr ", "", false, false, true);
-            if (_g1993._g1998 == _g1.VBCode) {
-                _g1397._g1440(ref line, _g2121._g2181 + " ", "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, "volatile ", "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, "extern ", "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, "constexpr ", "", false, false, true);
+            if (CSharpSource.TargetCodeType == _g1.VBCode) {
+                StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " ", "", false, false, true);
             }
-            string firstWord = _g1397._g1483(line);
-            if (firstWord == "decltype" && _g1397._g1477(line, firstWord.Length) == '(') {
+            string firstWord = StringFunctions.FirstQualifiedIdentifier(line);
+            if (firstWord == "decltype" && StringFunctions.NextNonWhitespaceChar(line, firstWord.Length) == '(') {
                 return true;
             }
             string typeName;
             int spaceIndex;
-            if (_g1397._g1477(line, firstWord.Length) == '[' || _g1382._g1385(line.Substring(firstWord.Length).Replace(" ", ""), "^[") || _g1382._g1385(line.Substring(firstWord.Length).Replace(" ", ""), "*[")) {
-                int openIndex = _g1382._g1392(line, '[');
-                int closeIndex = _g1397._g1493(line, openIndex, _g1381.Square);
+            if (StringFunctions.NextNonWhitespaceChar(line, firstWord.Length) == '[' || OrdinalStringExtensions.StartsWithOrdinal(line.Substring(firstWord.Length).Replace(" ", ""), "^[") || OrdinalStringExtensions.StartsWithOrdinal(line.Substring(firstWord.Length).Replace(" ", ""), "*[")) {
+                int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
+                int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
                 if (closeIndex > -1) {
-                    char next = _g1397._g1477(line, closeIndex + 1);
-                    if (!_g1397._g1406(next)) { // It's an array type, but not a variable.
+                    char next = StringFunctions.NextNonWhitespaceChar(line, closeIndex + 1);
+                    if (!StringFunctions.IsIdentifierStartChar(next)) { // It's an array type, but not a variable.
                         return false;
                     }
-                    spaceIndex = _g1397._g1448(line, ' ', closeIndex);
+                    spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', closeIndex);
                     typeName = firstWord;
                 } else {
                     return false;
@@ -1979,7 +1981,7 @@ internal static class CodeLineHelper {
                         line = line.Insert(firstWord.Length, " ");
                     }
                 }
-                spaceIndex = _g1397._g1448(line, ' ', 0);
+                spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', 0);
                 typeName = firstWord;
                 if (spaceIndex != typeName.Length) { // Not a type name followed by a space.
                     return false;
@@ -1988,19 +1990,19 @@ internal static class CodeLineHelper {
             string rest = line.Substring(spaceIndex + 1).Trim();
             // "Type Class::*name" declares a pointer to a member; the caller learns this through
             // isMemberPointer.
-            if (_g1382._g1387(rest, "::*") > -1) { // It's a pointer to class member.
+            if (OrdinalStringExtensions.IndexOfOrdinal(rest, "::*") > -1) { // It's a pointer to class member.
                 isMemberPointer = true;
                 return true;
             }
             // Pointer, reference and handle markers are removed before reading the name.
             string variablePart = rest.TrimStart(new[] { '*', '&', '^', '%', ' ' });
-            string name = _g1397._g1482(variablePart);
+            string name = StringFunctions.FirstIdentifier(variablePart);
             if (name.Length == 0) {
                 return false;
             }
-            char afterName = _g1397._g1477(variablePart, name.Length);
+            char afterName = StringFunctions.NextNonWhitespaceChar(variablePart, name.Length);
             // VB has no ';', so there the name may end the line.
-            if (afterName == '=' || _g1993._g1998 != _g1.VBCode && afterName == ';' || _g1993._g1998 == _g1.VBCode && afterName == '\0' || afterName == ',' ||
+            if (afterName == '=' || CSharpSource.TargetCodeType != _g1.VBCode && afterName == ';' || CSharpSource.TargetCodeType == _g1.VBCode && afterName == '\0' || afterName == ',' ||
                     afterName == '(' || afterName == '[') {
                 return true;
             } else {
@@ -2013,55 +2015,55 @@ internal static class CodeLineHelper {
     // an initializer or more variable names; goto, case, yield and similar statements return False.
     internal static bool IsDeclaration(string line) {
         line = line.Trim();
-        if (_g1397._g1412(line, "goto", false, true) || _g1397._g1412(line, _g2121._g2185, false, true) ||
-                _g1397._g1412(line, _g2121._g2178, false, false) || _g1397._g1412(line, "yield", false, true) ||
-                _g1993._g1998 == _g1.CPlusCode && _g1397._g1412(line, "delete ", false, true)) {
+        if (StringFunctions.StartsWithText(line, "goto", false, true) || StringFunctions.StartsWithText(line, CSharpKeywords.Throw, false, true) ||
+                StringFunctions.StartsWithText(line, CSharpKeywords.Return, false, false) || StringFunctions.StartsWithText(line, "yield", false, true) ||
+                CSharpSource.TargetCodeType == _g1.CPlusCode && StringFunctions.StartsWithText(line, "delete ", false, true)) {
             return false;
         }
         RemoveTypeArguments(ref line);
-        if (_g1397._g1451(line, "volatile", 0, false, true) == 0) {
+        if (StringFunctions.IndexOfUnqualified(line, "volatile", 0, false, true) == 0) {
             line = line.Substring("volatile".Length + 1);
-        } else if (_g1397._g1451(line, _g2121._g2131, 0, false, true) == 0) {
-            line = line.Substring(_g2121._g2131.Length + 1);
+        } else if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Const, 0, false, true) == 0) {
+            line = line.Substring(CSharpKeywords.Const.Length + 1);
         }
         // Now determine the first token in the expression and assume that it's a type.
         string typeName;
         int spaceIndex;
-        string firstWord = _g1397._g1483(line);
-        if (_g1397._g1477(line, firstWord.Length) == '[') {
-            int openIndex = _g1382._g1392(line, '[');
-            int closeIndex = _g1397._g1493(line, openIndex, _g1381.Square);
+        string firstWord = StringFunctions.FirstQualifiedIdentifier(line);
+        if (StringFunctions.NextNonWhitespaceChar(line, firstWord.Length) == '[') {
+            int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
+            int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
             if (closeIndex > -1) {
                 typeName = line.Substring(0, 1 + closeIndex);
-                spaceIndex = _g1397._g1448(line, ' ', closeIndex);
+                spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', closeIndex);
             } else {
                 return false;
             }
         } else {
             typeName = firstWord;
-            spaceIndex = _g1397._g1448(line, ' ', 0);
+            spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', 0);
         }
         if (spaceIndex != typeName.Length) {
             return false;
         } else {
-            int equalsIndex = _g1397._g1448(line, '=', spaceIndex);
+            int equalsIndex = StringFunctions.IndexOfOutsideLiterals(line, '=', spaceIndex);
             // This assumes equalsIndex is greater than 0, which holds because the search starts at
             // spaceIndex, and that is at least 0 once this branch is reached.
             if (equalsIndex > -1 && line[equalsIndex - 1] != ' ') {
                 line = line.Insert(equalsIndex, " ");
             }
-            int nextSpaceIndex = _g1397._g1448(line, ' ', spaceIndex + 1);
+            int nextSpaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', spaceIndex + 1);
             if (nextSpaceIndex == -1) {
-                string name = _g1397._g1482(line.Substring(spaceIndex + 1));
-                if (line.TrimEnd(';') == typeName + " " + name || _g1382._g1385(line, typeName + " " + name + ",")) {
+                string name = StringFunctions.FirstIdentifier(line.Substring(spaceIndex + 1));
+                if (line.TrimEnd(';') == typeName + " " + name || OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + ",")) {
                     return true;
                 } else {
                     return false;
                 }
             } else {
-                string name = _g1397._g1482(line.Substring(spaceIndex + 1));
-                if (_g1382._g1385(line, typeName + " " + name + " =") || _g1382._g1385(line, typeName + " " + name + ",") ||
-                        _g1382._g1385(line, typeName + " " + name + " ,")) {
+                string name = StringFunctions.FirstIdentifier(line.Substring(spaceIndex + 1));
+                if (OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + " =") || OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + ",") ||
+                        OrdinalStringExtensions.StartsWithOrdinal(line, typeName + " " + name + " ,")) {
                     return true;
                 } else {
                     return false;
@@ -2074,13 +2076,13 @@ internal static class CodeLineHelper {
     internal static void RemoveTypeArguments(ref string line) {
         int openIndex = -1;
         // openIndex < line.Length - 1 keeps the search start within the line as it shrinks.
-        while (openIndex < line.Length - 1 && (openIndex = _g1397._g1448(line, '<', openIndex + 1)) > -1) {
-            int closeIndex = _g1397._g1503(line, openIndex);
+        while (openIndex < line.Length - 1 && (openIndex = StringFunctions.IndexOfOutsideLiterals(line, '<', openIndex + 1)) > -1) {
+            int closeIndex = StringFunctions.FindGenericClose(line, openIndex);
             if (closeIndex > -1) {
                 // A space is added when the type arguments are glued to the following text, so
                 // "Vector<T>x" becomes "Vector x"; in C++ "->" and "::" stay attached.
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') { // Ensures "Vector2<float>::X" works.
-                    if (_g1993._g1999 != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
@@ -2088,7 +2090,7 @@ internal static class CodeLineHelper {
                 // were removed.
                 line = line.Remove(openIndex, 1 + closeIndex - openIndex);
                 // _g1397._g1459 is applied after every removal.
-                _g1397._g1459(ref line);
+                StringFunctions.CollapseSpaces(ref line);
             }
         }
     }
@@ -2096,19 +2098,19 @@ internal static class CodeLineHelper {
     // Removes the first type arguments in angle brackets and returns them in typeArguments.
     internal static void RemoveTypeArguments(ref string line, out string typeArguments) {
         typeArguments = "";
-        int openIndex = _g1397._g1448(line, '<', 0);
+        int openIndex = StringFunctions.IndexOfOutsideLiterals(line, '<', 0);
         if (openIndex > -1) {
-            int closeIndex = _g1397._g1503(line, openIndex);
+            int closeIndex = StringFunctions.FindGenericClose(line, openIndex);
             if (closeIndex > -1) {
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') { // Ensures "Vector2<float>::X" works.
-                    if (_g1993._g1999 != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
                 int length = 1 + closeIndex - openIndex;
                 typeArguments = line.Substring(openIndex, length);
                 line = line.Remove(openIndex, length);
-                _g1397._g1459(ref line);
+                StringFunctions.CollapseSpaces(ref line);
             }
         }
     }
@@ -2117,16 +2119,16 @@ internal static class CodeLineHelper {
     internal static void RemoveOfTypeArguments(ref string line) {
         int openIndex = -1;
         // Here "(Of ...)" is removed; the search resumes after the removed text.
-        while (openIndex < line.Length - 1 && (openIndex = _g1397._g1448(line, "(Of ", openIndex + 1, false, true)) > -1) {
-            int closeIndex = _g1397._g1457(line, openIndex, _g1381.Round);
+        while (openIndex < line.Length - 1 && (openIndex = StringFunctions.IndexOfOutsideLiterals(line, "(Of ", openIndex + 1, false, true)) > -1) {
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
             if (closeIndex > -1) {
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') {
-                    if (_g1993._g1999 != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
                 line = line.Remove(openIndex, 1 + closeIndex - openIndex);
-                _g1397._g1459(ref line);
+                StringFunctions.CollapseSpaces(ref line);
             }
         }
     }
@@ -2134,19 +2136,19 @@ internal static class CodeLineHelper {
     // Removes the first "(Of ...)" type arguments and returns them in typeArguments.
     internal static void RemoveOfTypeArguments(ref string line, out string typeArguments) {
         typeArguments = "";
-        int openIndex = _g1397._g1448(line, "(Of ", 0, false, true);
+        int openIndex = StringFunctions.IndexOfOutsideLiterals(line, "(Of ", 0, false, true);
         if (openIndex > -1) {
-            int closeIndex = _g1397._g1457(line, openIndex, _g1381.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
             if (closeIndex > -1) {
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') {
-                    if (_g1993._g1999 != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
                 int length = 1 + closeIndex - openIndex;
                 typeArguments = line.Substring(openIndex, length);
                 line = line.Remove(openIndex, length);
-                _g1397._g1459(ref line);
+                StringFunctions.CollapseSpaces(ref line);
             }
         }
     }
@@ -2155,7 +2157,7 @@ internal static class CodeLineHelper {
     // Returns 0 if there are no type parameters.
     internal static int CountTypeParameters(string typeParameters) {
         if (!(typeParameters == null || typeParameters.Length == 0)) {
-            if (_g1382._g1383(typeParameters, '<') || _g1382._g1385(typeParameters, "(Of ")) {
+            if (OrdinalStringExtensions.StartsWithChar(typeParameters, '<') || OrdinalStringExtensions.StartsWithOrdinal(typeParameters, "(Of ")) {
                 // The split uses every comma, so nested arguments are counted too: "<int, Map<K,
                 // V>>" gives 3, not 2.
                 string[] parts = typeParameters.Substring(1, typeParameters.Trim().Length - 2).Split(',');
@@ -2170,18 +2172,18 @@ internal static class CodeLineHelper {
 
     // Returns True if the expression ends with a call to a setter or to a method that modifies a collection (e.g. Add or Clear).
     internal static bool IsModifyingMethodCall(string expression) {
-        if (_g1382._g1384(expression, ')')) {
-            int openIndex = _g1397._g1458(expression, expression.Length - 1, _g1381.Round);
+        if (OrdinalStringExtensions.EndsWithChar(expression, ')')) {
+            int openIndex = StringFunctions.FindOpeningBracket(expression, expression.Length - 1, _g1381.Round);
             if (openIndex > -1) {
                 // The name just before the final argument list is the method name; any qualifier
                 // before it is dropped.
-                string methodName = _g1397._g1485(expression.Substring(0, openIndex).TrimEnd());
+                string methodName = StringFunctions.LastIdentifier(expression.Substring(0, openIndex).TrimEnd());
                 if (methodName.Length == 0) {
                     return false;
                 }
                 // Any name that starts with "Set" or "set" counts, so "settings()" matches as
                 // well.
-                if (_g1382._g1385(methodName, "Set") || _g1382._g1385(methodName, "set")) {
+                if (OrdinalStringExtensions.StartsWithOrdinal(methodName, "Set") || OrdinalStringExtensions.StartsWithOrdinal(methodName, "set")) {
                     return true;
                 }
                 switch (methodName) {

@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Forms;
+using _g1777 = CSharpToVBConverter.Entity.Enums.CodeDisplayMode;
+using _g843 = frmFind;
 
 internal static class CodeSearch {
     internal static string SearchTerm { get { return searchTerm; } set { searchTerm = value; } }
@@ -19,7 +21,7 @@ internal static class CodeSearch {
   // Whitespace-only text counts as nothing to search, and no dialog opens.
   if (textBox.Text.Trim().Length == 0)
   {
-   if (codeKind == _g1777._g1335)
+   if (codeKind == _g1777.OriginalCode)
     AppUI.DisplayMessageBox(owner, "There is no original code to search.");
    else
     AppUI.DisplayMessageBox(owner, "There is no converted code to search.");
@@ -27,7 +29,7 @@ internal static class CodeSearch {
    return;
   }
   string title;
-  if (codeKind == _g1777._g1335)
+  if (codeKind == _g1777.OriginalCode)
    title = "Find in Original Code";
   else
    title = "Find in Converted Code";
@@ -35,6 +37,7 @@ internal static class CodeSearch {
   // FindNext.
   _g843 dialog = new _g843(title, searchTerm, matchCase, wholeWord, new System.Action<string, bool, bool>(Find));
   dialog.ShowDialog(ownerForm);
+  dialog.Dispose();
  }
  internal static void FindNext()
  {
@@ -69,5 +72,9 @@ internal static class CodeSearch {
    if (position == -1)
     AppUI.DisplayMessageBox(ownerForm, "The term \"" + searchTerm + "\" was not found.");
   }
+  // Mono's Find returns the match without selecting it; selecting it here also moves the caret
+  // past it, so the next search goes on from there.
+  if (position > -1)
+   textBox.Select(position, searchTerm.Length);
  }
 }

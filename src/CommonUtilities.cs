@@ -5,6 +5,11 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
+using CS_ToCPPConverter;
+using _g1381 = BracketType;
+using _g1 = CodeLanguage;
+using _g1721 = BasicType;
+using Language;
 
 internal static class CommonUtilities
 {
@@ -34,12 +39,35 @@ internal static class CommonUtilities
 		}
 	}
 
-	private static string indentation = "".PadLeft(_g150._g153, ' ');
+	private static string indentation = "".PadLeft(OptionsManager.TabSize, ' ');
 
 	[DllImport("user32.dll", EntryPoint = "LockWindowUpdate")]
-	private static extern int LockWindowUpdate(int windowHandle);
+	private static extern int NativeLockWindowUpdate(int windowHandle);
 	[DllImport("kernel32.dll", EntryPoint = "AttachConsole")]
-	private static extern bool AttachConsole(int processId);
+	private static extern bool NativeAttachConsole(int processId);
+
+	/// <summary>
+	/// The two Windows calls exist only on Windows; elsewhere (Mono on Linux) redrawing is not
+	/// locked and there is no parent console to attach to, since output already goes to the
+	/// terminal that started the program.
+	/// </summary>
+	private static bool IsWindows
+	{
+		get
+		{
+			return Environment.OSVersion.Platform == PlatformID.Win32NT;
+		}
+	}
+
+	private static int LockWindowUpdate(int windowHandle)
+	{
+		return IsWindows ? NativeLockWindowUpdate(windowHandle) : 0;
+	}
+
+	private static bool AttachConsole(int processId)
+	{
+		return IsWindows && NativeAttachConsole(processId);
+	}
 
 	/// <summary>
 	/// Conditionally sets indices of items in listview so that
@@ -200,7 +228,7 @@ internal static class CommonUtilities
 	[DebuggerHidden]
 	internal static string DecodeKey(string text)
 	{
-		int wrapperLength = _g1075._g1119.Length;
+		int wrapperLength = ConverterWarningsNotes.EllipsisWillBeSeen.Length;
 
 		// The key must be at least twice the wrapper length; the same number of characters is cut
 		// from each end, then every other character is kept and the result reversed.
@@ -258,29 +286,29 @@ internal static class CommonUtilities
 	{
 		// The key must be exactly 15 characters; each following check reads fixed positions, so
 		// shorter or longer keys are rejected before any indexing.
-		if (key.Length == 15 && _g1213._g1215(key.Substring(0, 3)))
+		if (key.Length == 15 && Dorbevo.NumericConverter.IsNumber(key.Substring(0, 3)))
 		{
 			// The first three characters must strictly decrease in value.
-			if (_g1213._g1229(key[0].ToString()) > _g1213._g1229(key[1].ToString())
-				&& _g1213._g1229(key[1].ToString()) > _g1213._g1229(key[2].ToString()))
+			if (Dorbevo.NumericConverter.ParseInt(key[0].ToString()) > Dorbevo.NumericConverter.ParseInt(key[1].ToString())
+				&& Dorbevo.NumericConverter.ParseInt(key[1].ToString()) > Dorbevo.NumericConverter.ParseInt(key[2].ToString()))
 			{
 				string firstPair = key.Substring(3, 2);
 
-				if (_g1213._g1215(firstPair) && IsPrime(_g1213._g1229(firstPair)) && _g1397._g1405(key[5]) && _g1397._g1405(key[6]))
+				if (Dorbevo.NumericConverter.IsNumber(firstPair) && IsPrime(Dorbevo.NumericConverter.ParseInt(firstPair)) && StringFunctions.IsLetter(key[5]) && StringFunctions.IsLetter(key[6]))
 				{
 					string secondPair = key.Substring(7, 2);
 
-					if (_g1213._g1215(secondPair) && IsPrime(_g1213._g1229(secondPair)))
+					if (Dorbevo.NumericConverter.IsNumber(secondPair) && IsPrime(Dorbevo.NumericConverter.ParseInt(secondPair)))
 					{
-						if (_g1213._g1229(key[9].ToString()) % 2 == 0 && _g1397._g1405(key[10]) && _g1397._g1405(key[11]) && _g1397._g1405(key[12]))
+						if (Dorbevo.NumericConverter.ParseInt(key[9].ToString()) % 2 == 0 && StringFunctions.IsLetter(key[10]) && StringFunctions.IsLetter(key[11]) && StringFunctions.IsLetter(key[12]))
 						{
-							if (_g1213._g1229(key[13].ToString()) < _g1213._g1229(key[14].ToString()))
+							if (Dorbevo.NumericConverter.ParseInt(key[13].ToString()) < Dorbevo.NumericConverter.ParseInt(key[14].ToString()))
 							{
 								// The first and last characters are joined into a two digit number
 								// that must also be prime.
 								string outerPair = key[0].ToString() + key[14].ToString();
 
-								if (IsPrime(_g1213._g1229(outerPair)))
+								if (IsPrime(Dorbevo.NumericConverter.ParseInt(outerPair)))
 								{
 									return true;
 								}
@@ -315,16 +343,16 @@ internal static class CommonUtilities
 
 				// Each backslash-quote pair found is replaced by two placeholder characters of the
 				// same length, so later offsets still line up with the box text.
-				while ((escapedQuoteIndex = _g1382._g1387(text, "\\\"", escapedQuoteIndex + 1)) > -1)
+				while ((escapedQuoteIndex = OrdinalStringExtensions.IndexOfOrdinal(text, "\\\"", escapedQuoteIndex + 1)) > -1)
 				{
-					if (_g1397._g1434(text, escapedQuoteIndex + 1))
+					if (StringFunctions.IsEscaped(text, escapedQuoteIndex + 1))
 					{
-						_g1397._g1437(ref text, escapedQuoteIndex, 2, "**");
+						StringFunctions.ReplaceRange(ref text, escapedQuoteIndex, 2, "**");
 					}
 				}
 			}
 
-			bool isVB = _g1993._g1999 == _g1.VBCode;
+			bool isVB = CSharpSource.SourceCodeType == _g1.VBCode;
 			bool inBlockComment = false;
 			int previousLineEnd = -1;
 
@@ -332,7 +360,7 @@ internal static class CommonUtilities
 			// last newline, so each line starts one character after it.
 			do
 			{
-				int lineEnd = _g1382._g1392(text, '\n', previousLineEnd + 1);
+				int lineEnd = OrdinalStringExtensions.IndexOfChar(text, '\n', previousLineEnd + 1);
 
 				string line;
 				if (lineEnd == -1)
@@ -351,18 +379,18 @@ internal static class CommonUtilities
 
 					if (isCStyle && !inBlockComment && !isVB)
 					{
-						blockCommentStart = _g1397._g1448(line, "/*", 0, false, true);
+						blockCommentStart = StringFunctions.IndexOfOutsideLiterals(line, "/*", 0, false, true);
 						inBlockComment = blockCommentStart > -1 && (blockCommentStart - 1 <= -1 || line[blockCommentStart - 1] != '/');
 
 						if (inBlockComment)
 						{
-							lineStartsWithBlockComment = _g1382._g1385(line.TrimStart(new char[0]), "/*");
+							lineStartsWithBlockComment = OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[0]), "/*");
 						}
 					}
 
 					// A line starting with a block comment is never also treated as a line
 					// comment.
-					bool isLineComment = !lineStartsWithBlockComment && _g1382._g1385(line.TrimStart(new char[0]), lineCommentToken);
+					bool isLineComment = !lineStartsWithBlockComment && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[0]), lineCommentToken);
 
 					if (inBlockComment || isLineComment)
 					{
@@ -370,13 +398,13 @@ internal static class CommonUtilities
 
 						if (inBlockComment)
 						{
-							blockCommentEnd = _g1382._g1387(line, "*/");
+							blockCommentEnd = OrdinalStringExtensions.IndexOfOrdinal(line, "*/");
 
 							// When a comment closes and another opens right after it, the search
 							// moves on to the second closing mark.
-							if (blockCommentEnd > -1 && blockCommentEnd + 2 < line.Length && _g1382._g1385(line.Substring(blockCommentEnd + 2), "/*"))
+							if (blockCommentEnd > -1 && blockCommentEnd + 2 < line.Length && OrdinalStringExtensions.StartsWithOrdinal(line.Substring(blockCommentEnd + 2), "/*"))
 							{
-								blockCommentEnd = _g1382._g1387(line, "*/", blockCommentEnd + 2);
+								blockCommentEnd = OrdinalStringExtensions.IndexOfOrdinal(line, "*/", blockCommentEnd + 2);
 							}
 						}
 						else
@@ -425,12 +453,12 @@ internal static class CommonUtilities
 							HighlightWord(textBox, line, keyword, lineCommentToken, isCStyle, previousLineEnd);
 						}
 
-						if (!_g307._g317)
+						if (!ConversionController.IsNative)
 						{
 							HighlightWord(textBox, line, "ref class", lineCommentToken, isCStyle, previousLineEnd);
 							HighlightWord(textBox, line, "value class", lineCommentToken, isCStyle, previousLineEnd);
 
-							if (_g307._g318)
+							if (ConversionController.IsCX)
 							{
 								HighlightWord(textBox, line, "ref new", lineCommentToken, isCStyle, previousLineEnd);
 
@@ -454,13 +482,13 @@ internal static class CommonUtilities
 
 						// A quote at position 0 stops the search, because the loop only continues
 						// while the found index is above zero.
-						while (quoteStart < line.Length - 1 && (quoteStart = _g1382._g1387(line, "\"", quoteStart + 1)) > 0)
+						while (quoteStart < line.Length - 1 && (quoteStart = OrdinalStringExtensions.IndexOfOrdinal(line, "\"", quoteStart + 1)) > 0)
 						{
 							// In C style code a quote enclosed in single quotes is a character
 							// literal, not the start of a string.
 							if (!isCStyle || quoteStart + 1 >= line.Length || line[quoteStart - 1] != '\'' || line[quoteStart + 1] != '\'')
 							{
-								int quoteEnd = _g1382._g1387(line, "\"", quoteStart + 1);
+								int quoteEnd = OrdinalStringExtensions.IndexOfOrdinal(line, "\"", quoteStart + 1);
 
 								if (quoteEnd > -1)
 								{
@@ -475,7 +503,7 @@ internal static class CommonUtilities
 						}
 
 						// Trailing comment
-						int commentStart = _g1397._g1448(line, lineCommentToken, 0, true, true);
+						int commentStart = StringFunctions.IndexOfOutsideLiterals(line, lineCommentToken, 0, true, true);
 
 						if (commentStart > -1)
 						{
@@ -502,7 +530,7 @@ internal static class CommonUtilities
 	{
 		int wordIndex = -1;
 
-		while ((wordIndex = _g1397._g1451(line, word, wordIndex + 1, false, isCStyle)) > -1)
+		while ((wordIndex = StringFunctions.IndexOfUnqualified(line, word, wordIndex + 1, false, isCStyle)) > -1)
 		{
 			// Words right after "::" or "->" are member names and are left uncoloured.
 			if (wordIndex - 2 < 0 || line.Substring(wordIndex - 2, 2) != "::" && line.Substring(wordIndex - 2, 2) != "->")
@@ -551,7 +579,7 @@ internal static class CommonUtilities
 		string openingTag = "<" + tagName + ">";
 		string closingTag = "</" + tagName + ">";
 
-		string[] lines = _g1397._g1409(text);
+		string[] lines = StringFunctions.SplitLines(text);
 
 		for (int lineCount = lines.Length, lineIndex = 0; lineIndex < lineCount; lineIndex++)
 		{
@@ -565,9 +593,9 @@ internal static class CommonUtilities
 			}
 
 			// Handle tag in comment
-			if (line.Trim().Length > 0 && _g1382._g1385(line.TrimStart(new char[0]), "//"))
+			if (line.Trim().Length > 0 && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[0]), "//"))
 			{
-				int openingTagIndex = _g1397._g1448(line, openingTag, 0, false, true);
+				int openingTagIndex = StringFunctions.IndexOfOutsideLiterals(line, openingTag, 0, false, true);
 
 				if (openingTagIndex > -1)
 				{
@@ -583,10 +611,10 @@ internal static class CommonUtilities
 					{
 						// Non comment lines inside the range are not read as content, but they are
 						// still overwritten with the marker below.
-						if (innerIndex == lineIndex || (lines[innerIndex].Trim().Length > 0 && _g1382._g1385(lines[innerIndex].TrimStart(new char[0]), "//")))
+						if (innerIndex == lineIndex || (lines[innerIndex].Trim().Length > 0 && OrdinalStringExtensions.StartsWithOrdinal(lines[innerIndex].TrimStart(new char[0]), "//")))
 						{
-							int commentIndex = _g1382._g1387(lines[innerIndex], "//");
-							int closingTagIndex = _g1397._g1448(lines[innerIndex], closingTag, 0, false, true);
+							int commentIndex = OrdinalStringExtensions.IndexOfOrdinal(lines[innerIndex], "//");
+							int closingTagIndex = StringFunctions.IndexOfOutsideLiterals(lines[innerIndex], closingTag, 0, false, true);
 
 							if (closingTagIndex > -1)
 							{
@@ -654,12 +682,12 @@ internal static class CommonUtilities
 
 					if (result.Length != 0)
 					{
-						result.Append(_g1397._g1402);
+						result.Append(StringFunctions.NewLine);
 					}
 
 					result.Append("//" + openingTag);
 
-					string[] convertedLines = _g1397._g1409(converted);
+					string[] convertedLines = StringFunctions.SplitLines(converted);
 
 					for (int convertedIndex = 0; convertedIndex < convertedLines.Length; convertedIndex++)
 					{
@@ -667,7 +695,7 @@ internal static class CommonUtilities
 						// source had content there.
 						if (convertedIndex > 0 || !contentOnFirstLine)
 						{
-							result.Append(_g1397._g1402 + "//");
+							result.Append(StringFunctions.NewLine + "//");
 						}
 
 						result.Append(convertedLines[convertedIndex].TrimEnd(new char[] { '\r' }));
@@ -681,7 +709,7 @@ internal static class CommonUtilities
 					}
 					else
 					{
-						result.Append(_g1397._g1402 + "//" + closingTag);
+						result.Append(StringFunctions.NewLine + "//" + closingTag);
 					}
 
 					continue;
@@ -696,7 +724,7 @@ internal static class CommonUtilities
 			}
 			else
 			{
-				result.Append(_g1397._g1402 + line);
+				result.Append(StringFunctions.NewLine + line);
 			}
 		}
 
@@ -711,52 +739,52 @@ internal static class CommonUtilities
 	{
 		value = value.Trim();
 
-		if (_g1397._g1419(value))
+		if (StringFunctions.IsReservedLiteral(value))
 		{
 			return true;
 		}
-		else if (value == _g2121._g2197)
+		else if (value == CSharpKeywords.NullLiteral)
 		{
 			return true;
 		}
-		else if (!_g1397._g1429(value, ".0123456789 +-*/()"))
+		else if (!StringFunctions.ContainsCharNotIn(value, ".0123456789 +-*/()"))
 		{
 			return true;
 		}
-		else if (_g1397._g1420(value))
+		else if (StringFunctions.IsStringLiteral(value))
 		{
 			return true;
 		}
-		else if (_g1397._g1417(value))
+		else if (StringFunctions.IsCharLiteral(value))
 		{
 			return true;
 		}
-		else if (_g1993._g1998 == _g1.CSharpCode ||
-			_g1993._g1999 == _g1.CSharpCode)
+		else if (CSharpSource.TargetCodeType == _g1.CSharpCode ||
+			CSharpSource.SourceCodeType == _g1.CSharpCode)
 		{
-			if (_g1397._g1418(value))
+			if (StringFunctions.IsQuotedCharLiteral(value))
 			{
 				return true;
 			}
 		}
 
-		if (_g1213._g1216(value))
+		if (Dorbevo.NumericConverter.IsNumeric(value))
 		{
 			return true;
 		}
-		else if (_g1213._g1237(value))
+		else if (Dorbevo.NumericConverter.IsHexLiteral(value))
 		{
 			return true;
 		}
-		else if (_g1213._g1238(value))
+		else if (Dorbevo.NumericConverter.IsOctalLiteral(value))
 		{
 			return true;
 		}
-		else if (_g1993._g1999 != _g1.JavaCode && value.IndexOf('.') > -1)
+		else if (CSharpSource.SourceCodeType != _g1.JavaCode && value.IndexOf('.') > -1)
 		{
-			if (_g1382._g1386(value, "Missing.Value") ||
-				_g1382._g1386(value, "Type.Missing") ||
-				_g1382._g1386(value, "IntPtr.Zero"))
+			if (OrdinalStringExtensions.EndsWithOrdinal(value, "Missing.Value") ||
+				OrdinalStringExtensions.EndsWithOrdinal(value, "Type.Missing") ||
+				OrdinalStringExtensions.EndsWithOrdinal(value, "IntPtr.Zero"))
 			{
 				return true;
 			}
@@ -963,8 +991,8 @@ internal static class CommonUtilities
 	{
 		// Both curly quote characters are first replaced by a placeholder word, then all
 		// placeholders become straight double quotes in one pass.
-		_g1397._g1438(ref text, "\u201D", "WeirdChar", true, true, true);
-		_g1397._g1438(ref text, "\u201C", "WeirdChar", true, true, true);
+		StringFunctions.ReplaceOutsideLiterals(ref text, "\u201D", "WeirdChar", true, true, true);
+		StringFunctions.ReplaceOutsideLiterals(ref text, "\u201C", "WeirdChar", true, true, true);
 
 		text = text.Replace("WeirdChar", "\"");
 	}
@@ -1051,7 +1079,7 @@ internal static class CommonUtilities
 
 		// search the right bracket
 
-		int rightBracketIndex = _g1397._g1457(line, leftBracketIndex, _g1381.Round);
+		int rightBracketIndex = StringFunctions.FindClosingBracket(line, leftBracketIndex, _g1381.Round);
 
 		if (rightBracketIndex == -1)
 		{
@@ -1064,7 +1092,7 @@ internal static class CommonUtilities
 			return false;
 		}
 
-		castType = _g1397._g1488(line, leftBracketIndex, rightBracketIndex).Trim();
+		castType = StringFunctions.GetBracketContents(line, leftBracketIndex, rightBracketIndex).Trim();
 
 		if (castType.Length == 0)
 		{
@@ -1078,7 +1106,7 @@ internal static class CommonUtilities
 		// Check character before left bracket. When at zero then no further checks are necessary here
 		if (leftBracketIndex != 0)
 		{
-			previousChar = _g1397._g1479(line, leftBracketIndex - 1);
+			previousChar = StringFunctions.PreviousNonWhitespaceChar(line, leftBracketIndex - 1);
 
 			// The character before the opening bracket decides whether the brackets can be a cast
 			// rather than a call or index.
@@ -1097,9 +1125,9 @@ internal static class CommonUtilities
 					return false;
 
 				case '>':
-					int angleBracketIndex = _g1382._g1395(line, '>', leftBracketIndex - 1);
+					int angleBracketIndex = OrdinalStringExtensions.LastIndexOfChar(line, '>', leftBracketIndex - 1);
 
-					if (_g1397._g1504(line, angleBracketIndex) > -1)
+					if (StringFunctions.FindGenericOpen(line, angleBracketIndex) > -1)
 					{
 						return false;
 					}
@@ -1107,14 +1135,14 @@ internal static class CommonUtilities
 					break;
 
 				case ')':
-					if (_g1993._g1999 == _g1.CSharpCode || _g1993._g1999 == _g1.JavaCode)
+					if (CSharpSource.SourceCodeType == _g1.CSharpCode || CSharpSource.SourceCodeType == _g1.JavaCode)
 					{
-						int previousRightBracketIndex = _g1382._g1395(line, ')', leftBracketIndex);
-						int previousLeftBracketIndex = _g1397._g1458(line, previousRightBracketIndex, _g1381.Round);
+						int previousRightBracketIndex = OrdinalStringExtensions.LastIndexOfChar(line, ')', leftBracketIndex);
+						int previousLeftBracketIndex = StringFunctions.FindOpeningBracket(line, previousRightBracketIndex, _g1381.Round);
 
 						if (previousLeftBracketIndex > -1)
 						{
-							string wordBeforeBrackets = _g1397._g1486(line.Substring(0, previousLeftBracketIndex));
+							string wordBeforeBrackets = StringFunctions.LastQualifiedIdentifier(line.Substring(0, previousLeftBracketIndex));
 
 							if (!(wordBeforeBrackets == "Function" || wordBeforeBrackets == "Sub"))
 							{
@@ -1135,9 +1163,9 @@ internal static class CommonUtilities
 
 				default:
 
-					if (_g1397._g1405(previousChar))
+					if (StringFunctions.IsLetter(previousChar))
 					{
-						string previousWord = _g1397._g1486(line.Substring(0, leftBracketIndex));
+						string previousWord = StringFunctions.LastQualifiedIdentifier(line.Substring(0, leftBracketIndex));
 
 						// A word before the brackets that fails this lookup makes the brackets a
 						// call, so there is no cast.
@@ -1159,7 +1187,7 @@ internal static class CommonUtilities
 		// CHECK BRACKET DATA PART<>
 
 		// Remove trailing * and &
-		string baseType = _g1397._g1483(castType);
+		string baseType = StringFunctions.FirstQualifiedIdentifier(castType);
 
 		string compactType = castType.Replace(" ", "");
 
@@ -1174,7 +1202,7 @@ internal static class CommonUtilities
 		{
 			isCast = true;
 		}
-		else if (_g1993._g1999 != _g1.JavaCode && compactType.TrimEnd(new char[] { '*', '&', ' ' }) == baseType)
+		else if (CSharpSource.SourceCodeType != _g1.JavaCode && compactType.TrimEnd(new char[] { '*', '&', ' ' }) == baseType)
 		{
 			isCast = true;
 
@@ -1182,17 +1210,17 @@ internal static class CommonUtilities
 			// except when converting to Java.
 			castType = baseType;
 		}
-		else if (_g1382._g1385(compactType, baseType + "["))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(compactType, baseType + "["))
 		{
-			int squareLeftIndex = _g1382._g1392(castType, '[');
-			int squareRightIndex = _g1397._g1493(castType, squareLeftIndex, _g1381.Square);
+			int squareLeftIndex = OrdinalStringExtensions.IndexOfChar(castType, '[');
+			int squareRightIndex = StringFunctions.FindEndOfBracketChain(castType, squareLeftIndex, _g1381.Square);
 
 			if (squareRightIndex > -1 && squareRightIndex == castType.Length - 1)
 			{
 				isCast = true;
 			}
 		}
-		else if (_g1382._g1385(compactType, baseType + "<"))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(compactType, baseType + "<"))
 		{
 			isCast = true;
 		}
@@ -1204,14 +1232,14 @@ internal static class CommonUtilities
 
 
 		// Join a hex literal to the closing bracket
-		_g1397._g1438(ref line, ") &H", ")&H", true, true, false);
+		StringFunctions.ReplaceOutsideLiterals(ref line, ") &H", ")&H", true, true, false);
 
 
 		// Look after leading dot
 
-		if (_g1397._g1477(line, rightBracketIndex + 1) == '.')
+		if (StringFunctions.NextNonWhitespaceChar(line, rightBracketIndex + 1) == '.')
 		{
-			int dotIndex = _g1382._g1392(line, '.', rightBracketIndex);
+			int dotIndex = OrdinalStringExtensions.IndexOfChar(line, '.', rightBracketIndex);
 
 			if (char.IsDigit(line[dotIndex + 1]))
 			{
@@ -1219,10 +1247,10 @@ internal static class CommonUtilities
 			}
 		}
 
-		castedExpression = _g1664._g1711(line, rightBracketIndex);
+		castedExpression = CodeLineHelper.GetRightOperand(line, rightBracketIndex);
 
 		// An empty expression or one starting with " -" is treated as a subtraction, not a cast.
-		if (castedExpression.Length == 0 || _g1382._g1385(castedExpression, " -"))
+		if (castedExpression.Length == 0 || OrdinalStringExtensions.StartsWithOrdinal(castedExpression, " -"))
 		{
 			return false;
 		}
@@ -1232,7 +1260,7 @@ internal static class CommonUtilities
 
 		if (!followsOperator)
 		{
-			string firstWord = _g1397._g1483(castedExpression);
+			string firstWord = StringFunctions.FirstQualifiedIdentifier(castedExpression);
 
 			// Without a leading operator, a following "Where" or a keyword other than new, null,
 			// base or this means the brackets are not a cast.
@@ -1263,88 +1291,88 @@ internal static class CommonUtilities
 			case "Convert.ToInt32":
 			case "Int32.Parse":
 			case "int.Parse":
-				replaceString = _g1726._g1763(_g1721.Int);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Int);
 
 				break;
 			case "Convert.ToUInt32":
 			case "UInt32.Parse":
 			case "uint.Parse":
-				replaceString = _g1726._g1763(_g1721.UnsignedInt);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.UnsignedInt);
 
 				break;
 			case "Convert.ToInt64":
 			case "Int64.Parse":
 			case "long.Parse":
-				replaceString = _g1726._g1763(_g1721.Long);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Long);
 
 				break;
 			case "Convert.ToUInt64":
 			case "UInt64.Parse":
 			case "ulong.Parse":
-				replaceString = _g1726._g1763(_g1721.UnsignedLong);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.UnsignedLong);
 
 				break;
 			case "Convert.ToInt16":
 			case "Int16.Parse":
 			case "short.Parse":
-				replaceString = _g1726._g1763(_g1721.Short);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Short);
 
 				break;
 			case "Convert.ToUInt16":
 			case "UInt16.Parse":
 			case "ushort.Parse":
-				replaceString = _g1726._g1763(_g1721.UnsignedShort);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.UnsignedShort);
 
 				break;
 			case "Convert.ToBoolean":
 			case "Boolean.Parse":
 			case "bool.Parse":
-				replaceString = _g1726._g1763(_g1721.Boolean);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Boolean);
 
 				break;
 			case "Convert.ToString":
-				replaceString = _g1726._g1763(_g1721.String);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.String);
 
 				break;
 			case "Convert.ToDouble":
 			case "Double.Parse":
 			case "double.Parse":
-				replaceString = _g1726._g1763(_g1721.Double);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Double);
 
 				break;
 			case "Convert.ToSingle":
 			case "Single.Parse":
 			case "float.Parse":
-				replaceString = _g1726._g1763(_g1721.Float);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Float);
 
 				break;
 			case "Convert.ToChar":
 			case "Char.Parse":
 			case "char.Parse":
-				replaceString = _g1726._g1763(_g1721.Char);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Char);
 
 				break;
 			case "Convert.ToDateTime":
 			case "DateTime.Parse":
-				replaceString = _g1726._g1763(_g1721.Date);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Date);
 
 				break;
 			case "Convert.ToByte":
 			case "Byte.Parse":
 			case "byte.Parse":
-				replaceString = _g1726._g1763(_g1721.Byte);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Byte);
 
 				break;
 			case "Convert.ToSByte":
 			case "SByte.Parse":
 			case "sbyte.Parse":
-				replaceString = _g1726._g1763(_g1721.SByte);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.SByte);
 
 				break;
 			case "Convert.ToDecimal":
 			case "Decimal.Parse":
 			case "decimal.Parse":
-				replaceString = _g1726._g1763(_g1721.Decimal);
+				replaceString = DataTypeExtension.GetTypeName(_g1721.Decimal);
 
 				break;
 			// Unknown method names give an empty string, meaning no replacement.
@@ -1362,9 +1390,9 @@ internal static class CommonUtilities
 	{
 		int invokeIndex = -1;
 
-		while ((invokeIndex = _g1397._g1451(line, _g2121._g2200, invokeIndex + 1, false, true)) > -1)
+		while ((invokeIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.NewOperator, invokeIndex + 1, false, true)) > -1)
 		{
-			int afterInvokeIndex = invokeIndex + _g2121._g2200.Length;
+			int afterInvokeIndex = invokeIndex + CSharpKeywords.NewOperator.Length;
 
 			// A match at the very end of the line is skipped.
 			if (afterInvokeIndex == line.Length)
@@ -1372,7 +1400,7 @@ internal static class CommonUtilities
 				continue;
 			}
 
-			char nextChar = _g1397._g1477(line, afterInvokeIndex);
+			char nextChar = StringFunctions.NextNonWhitespaceChar(line, afterInvokeIndex);
 
 			switch (nextChar)
 			{
@@ -1381,37 +1409,37 @@ internal static class CommonUtilities
 					continue;
 			}
 
-			string typeName = _g1397._g1483(line.Substring(afterInvokeIndex + 1));
+			string typeName = StringFunctions.FirstQualifiedIdentifier(line.Substring(afterInvokeIndex + 1));
 
 			if (typeName.Length == 0)
 			{
 				continue;
 			}
 
-			int firstLeftBracketIndex = _g1382._g1392(line, '(', invokeIndex);
+			int firstLeftBracketIndex = OrdinalStringExtensions.IndexOfChar(line, '(', invokeIndex);
 
 			if (firstLeftBracketIndex == -1)
 			{
 				continue;
 			}
 
-			int typeNameIndex = _g1382._g1387(line, typeName, afterInvokeIndex + 1);
-			char afterTypeName = _g1397._g1477(line, typeNameIndex + typeName.Length);
+			int typeNameIndex = OrdinalStringExtensions.IndexOfOrdinal(line, typeName, afterInvokeIndex + 1);
+			char afterTypeName = StringFunctions.NextNonWhitespaceChar(line, typeNameIndex + typeName.Length);
 			string genericArguments;
 
 			int argumentsLeftBracketIndex;
 
 			if (afterTypeName == '<')
 			{
-				int genericStartIndex = _g1382._g1392(line, '<', typeNameIndex + typeName.Length);
-				int genericEndIndex = _g1397._g1503(line, genericStartIndex);
+				int genericStartIndex = OrdinalStringExtensions.IndexOfChar(line, '<', typeNameIndex + typeName.Length);
+				int genericEndIndex = StringFunctions.FindGenericClose(line, genericStartIndex);
 
-				if (_g1397._g1477(line, genericEndIndex + 1) != '(')
+				if (StringFunctions.NextNonWhitespaceChar(line, genericEndIndex + 1) != '(')
 				{
 					continue;
 				}
 
-				argumentsLeftBracketIndex = _g1382._g1392(line, '(', genericEndIndex + 1);
+				argumentsLeftBracketIndex = OrdinalStringExtensions.IndexOfChar(line, '(', genericEndIndex + 1);
 				genericArguments = line.Substring(genericStartIndex, 1 + genericEndIndex - genericStartIndex);
 			}
 			else
@@ -1431,9 +1459,9 @@ internal static class CommonUtilities
 
 			// When the call is found, its arguments are rewritten in place into an object creation
 			// of the converted type name.
-			if (_g1664._g1705(ref line, ref invokeIndex, ref argumentsLeftBracketIndex, out expressionStartIndex, out argumentsRightBracketIndex))
+			if (CodeLineHelper.ParenthesizeBeforeMemberAccess(ref line, ref invokeIndex, ref argumentsLeftBracketIndex, out expressionStartIndex, out argumentsRightBracketIndex))
 			{
-				string convertedTypeName = _g1993._g2016(typeName);
+				string convertedTypeName = CSharpSource.GetFrameworkTypeName(typeName);
 
 				_g2201 creation = new _g2201(convertedTypeName, genericArguments, "", false, typeName, false, false, false, -1, -1, false);
 
@@ -1464,13 +1492,13 @@ internal static class CommonUtilities
 		{
 			if (declaration.Length > 0)
 			{
-				signature = _g1664._g1682(declaration, declarationIndex);
+				signature = CodeLineHelper.GetTypeParameterAt(declaration, declarationIndex);
 			}
 			else if (methodName.Length > 0)
 			{
 				string foundName, foundParameters, foundSuffix;
 
-				if (_g1726._g124(methodName, true, out foundName, out foundParameters, out foundSuffix))
+				if (DataTypeExtension.GetNameAndArrayPart(methodName, true, out foundName, out foundParameters, out foundSuffix))
 				{
 					namePart = foundName;
 					parametersPart = foundParameters;
@@ -1507,11 +1535,11 @@ internal static class CommonUtilities
 
 			if (signature.IndexOf('(') > -1)
 			{
-				_g1664._g1673(signature, out namePart, out parametersPart, out signatureSuffix);
+				CodeLineHelper.SplitOfTypeParameters(signature, out namePart, out parametersPart, out signatureSuffix);
 			}
 			else
 			{
-				_g1664._g1672(signature, out namePart, out parametersPart, out signatureSuffix);
+				CodeLineHelper.SplitAngleTypeParameters(signature, out namePart, out parametersPart, out signatureSuffix);
 			}
 
 			if (typeIndex > -1)
@@ -1563,7 +1591,7 @@ internal static class CommonUtilities
 				return -1;
 			}
 
-			string[] parameters = _g1397._g1446(innerText, ',');
+			string[] parameters = StringFunctions.SplitOutsideNesting(innerText, ',');
 
 			for (int index = 0; index < parameters.Length; index++)
 			{
@@ -1581,10 +1609,10 @@ internal static class CommonUtilities
 	internal static int GetLatestBuildIndex(string page, string productName)
 	{
 		string versionMarker = "The current version of <b>" + productName + "</b>";
-		int versionIndex = _g1382._g1387(page, versionMarker);
+		int versionIndex = OrdinalStringExtensions.IndexOfOrdinal(page, versionMarker);
 		// The build text is looked for after the version marker; when the marker is missing the
 		// search starts from the beginning.
-		int buildIndex = _g1382._g1387(page, "The latest build is ", versionIndex);
+		int buildIndex = OrdinalStringExtensions.IndexOfOrdinal(page, "The latest build is ", versionIndex);
 
 		if (buildIndex > -1)
 		{

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using ScopeType = VariableScope;
+using ReferencesMode = _g990;
+using RuleTarget = MemberCategory;
+using ConvStrings = StringFunctions;
 
 /// <summary>
 /// Locates references to a symbol in statement text and decides which matches are real references;
@@ -24,7 +28,7 @@ internal static class ConvSymbols
         int i = pos;
         // The search starts at pos + 1, so a match at pos itself is never returned; pass -1 to
         // scan from the start of the text.
-        while ((i = ConvStrings.IndexOf(text, refstr, i + 1, false, incstrings)) > -1)
+        while ((i = StringFunctions.IndexOfOutsideLiterals(text, refstr, i + 1, false, incstrings)) > -1)
         {
             selstr = "";
             refends = -1;
@@ -39,15 +43,15 @@ internal static class ConvSymbols
                     resends = i + refstr.Length;
                 else
                 {
-                    int rb = ConvFunctions.PosLessThisLevel(text, i, refstr, out resstr);
+                    int rb = CodeLineHelper.GetArgumentListIndex(text, i, refstr, out resstr);
                     // When no bracket level can be found the whole search gives up, not just this
                     // candidate.
                     if (rb > -1)
-                        resends = 1 + ConvStrings.PosClose(text, rb, BracketType.Round);
+                        resends = 1 + StringFunctions.FindClosingBracket(text, rb, BracketType.Round);
                     else
                         return -1;
                 }
-                if (ConvStrings.CSidentStart(text, i))
+                if (StringFunctions.IsPrecededByMemberOperator(text, i))
                 {
                     // Forced-global rules skip the class-level type test, which keeps selstr empty
                     // for the refends lookup below.
@@ -55,7 +59,7 @@ internal static class ConvSymbols
                     {
                         if (sctype == ScopeType.ClassLevel || sctype == ScopeType.Global)
                         {
-                            selstr = ConvGetRef.GetFullParens(text, i);
+                            selstr = CodeHelper.GetQualifierBefore(text, i);
                             if (selstr.Length == 0)
                                 continue;
                             // With no conversion type only method-like usage is tested; with one,
@@ -71,7 +75,7 @@ internal static class ConvSymbols
                     }
                     // refends is where selstr last occurs at or before the match, so it points at
                     // the start of the full selection.
-                    refends = StringUtil.LastIndexOf(text, selstr, i);
+                    refends = OrdinalStringExtensions.LastIndexOfOrdinal(text, selstr, i);
                 }
                 else
                 {
@@ -96,20 +100,20 @@ internal static class ConvSymbols
         bool incstrings = true;
 
         int i = pos;
-        while ((i = ConvStrings.IndexOf(text, refstr, i + 1, false, incstrings)) > -1)
+        while ((i = StringFunctions.IndexOfOutsideLiterals(text, refstr, i + 1, false, incstrings)) > -1)
         {
             selstr = "";
             refends = -1;
             resends = -1;
             if (!IsDotted(text, i, refstr, true, natgen, searchdecls, paramlist, ddata, sctype, null))
             {
-                if (ConvStrings.CSidentStart(text, i))
+                if (StringFunctions.IsPrecededByMemberOperator(text, i))
                 {
                     if (sctype == ScopeType.Local)
                         continue;
                     else if (sctype == ScopeType.ClassLevel || sctype == ScopeType.Global)
                     {
-                        selstr = ConvGetRef.GetFullParens(text, i);
+                        selstr = CodeHelper.GetQualifierBefore(text, i);
                         if (selstr.Length == 0)
                             continue;
                         if (convtype.Length == 0)
@@ -123,7 +127,7 @@ internal static class ConvSymbols
                                 continue;
                         }
                     }
-                    refends = StringUtil.LastIndexOf(text, selstr, i);
+                    refends = OrdinalStringExtensions.LastIndexOfOrdinal(text, selstr, i);
                 }
                 else
                 {
@@ -156,34 +160,34 @@ internal static class ConvSymbols
         // skipped.
         if (checkClosingParen && !stopIfParam)
         {
-            eqpos = ConvStrings.IndexOf(text, '=', 0);
+            eqpos = StringFunctions.IndexOfOutsideLiterals(text, '=', 0);
             if (eqpos == -1 || pos < eqpos)
                 return true;
         }
 
         if (pos + refstr.Length < text.Length)
         {
-            after = ConvStrings.RealCharAt(text, pos + refstr.Length);
+            after = StringFunctions.NextNonWhitespaceChar(text, pos + refstr.Length);
             // Outside strict mode a generic argument list right after the symbol is cut out of a
             // local copy of text, so the character after it decides instead. For example
             // "List<int>(" makes after '('.
             if (after == '<' && refmode != null && !refmode.Evs_Strict)
             {
-                ws_pos = StringUtil.IndexOf(text, '<', pos + refstr.Length);
-                int angleclose = ConvStrings.PosClosedAngle(text, ws_pos);
+                ws_pos = OrdinalStringExtensions.IndexOfChar(text, '<', pos + refstr.Length);
+                int angleclose = StringFunctions.FindClosingAngle(text, ws_pos);
                 if (angleclose > -1)
                 {
                     text = text.Remove(ws_pos, 1 + angleclose - ws_pos);
-                    after = ConvStrings.RealCharAt(text, pos + refstr.Length);
+                    after = StringFunctions.NextNonWhitespaceChar(text, pos + refstr.Length);
                 }
             }
             // A trailing '^' handle marker is removed the same way so it does not hide the next
             // character.
             if (after == '^')
             {
-                ws_pos = StringUtil.IndexOf(text, '^', pos + refstr.Length);
+                ws_pos = OrdinalStringExtensions.IndexOfChar(text, '^', pos + refstr.Length);
                 text = text.Remove(ws_pos, 1);
-                after = ConvStrings.RealCharAt(text, pos + refstr.Length);
+                after = StringFunctions.NextNonWhitespaceChar(text, pos + refstr.Length);
             }
         }
         else
@@ -212,11 +216,11 @@ internal static class ConvSymbols
                 ns_pos = -1;
             if (ns_pos > -1)
             {
-                beginstr = ConvFunctions.PrecedingQuals(text, ns_pos, false).TrimEnd();
+                beginstr = CodeLineHelper.GetLeftOperand(text, ns_pos, false).TrimEnd();
                 if (beginstr.Length > 0)
                 {
                     dotted_ns = true;
-                    scopepos = StringUtil.LastIndexOf(text, beginstr, pos - 1);
+                    scopepos = OrdinalStringExtensions.LastIndexOfOrdinal(text, beginstr, pos - 1);
                     beg_strnodot = ConvStrings.LastWord(text.Substring(0, scopepos));
                     // For user and custom assembly code, anything qualified by System, "System."
                     // or "System::" is never treated as the symbol.
@@ -226,16 +230,16 @@ internal static class ConvSymbols
                         {
                             if (beginstr == "System")
                                 return true;
-                            else if (StringUtil.IndexOf(beginstr, '.') > -1 && StringUtil.StartsWith(beginstr, "System."))
+                            else if (OrdinalStringExtensions.IndexOfChar(beginstr, '.') > -1 && OrdinalStringExtensions.StartsWithOrdinal(beginstr, "System."))
                                 return true;
-                            else if (StringUtil.StartsWith(beginstr, "System::"))
+                            else if (OrdinalStringExtensions.StartsWithOrdinal(beginstr, "System::"))
                                 return true;
                         }
                     }
                     beginstr = ConvFunctions.SelectionEnd(beginstr);
-                    ns_beg = ConvStrings.LastIndexOf(beginstr, "::", beginstr.Length - 1, false, true);
-                    scopepos2 = ConvStrings.LastIndexOf(beginstr, "->", beginstr.Length - 1, false, true);
-                    scopepos3 = ConvStrings.LastIndexOf(beginstr, '.', beginstr.Length - 1);
+                    ns_beg = StringFunctions.LastIndexOfOutsideLiterals(beginstr, "::", beginstr.Length - 1, false, true);
+                    scopepos2 = StringFunctions.LastIndexOfOutsideLiterals(beginstr, "->", beginstr.Length - 1, false, true);
+                    scopepos3 = StringFunctions.LastIndexOfOutsideLiterals(beginstr, '.', beginstr.Length - 1);
                     // The rightmost separator of '.', "->" or "::" splits the qualifier; ns_end
                     // points at its last character so the identifier starts at ns_end + 1.
                     // Example: "a::b" gives ns_beg 1, ns_end 2, strnodot "b", ns "a.b".
@@ -261,7 +265,7 @@ internal static class ConvSymbols
                     }
                     if (ns_end > -1)
                     {
-                        strnodot = ConvStrings.LastIdent(beginstr.Substring(ns_end + 1));
+                        strnodot = StringFunctions.LastIdentifier(beginstr.Substring(ns_end + 1));
                         ns = beginstr.Substring(0, scopepos1) + "." + strnodot;
                         // Both C++ separators are normalised to dots so ns can be looked up as one
                         // dotted name.
@@ -269,7 +273,7 @@ internal static class ConvSymbols
                     }
                     else
                     {
-                        strnodot = ConvStrings.LastIdent(beginstr);
+                        strnodot = StringFunctions.LastIdentifier(beginstr);
                         ns = strnodot;
                     }
                 }
@@ -284,7 +288,7 @@ internal static class ConvSymbols
             }
             else
             {
-                beginstr = ConvFunctions.PrecedingQuals(text, pos, false).TrimEnd();
+                beginstr = CodeLineHelper.GetLeftOperand(text, pos, false).TrimEnd();
                 beginstr = ConvFunctions.SelectionEnd(beginstr);
                 dotted_ns = false;
                 ns = "";
@@ -322,16 +326,16 @@ internal static class ConvSymbols
             {
                 if (refstr == "this" || refstr == "super" || refstr == "base")
                 {
-                    if (!StringUtil.StartsWith(text.TrimStart(), refstr))
+                    if (!OrdinalStringExtensions.StartsWithOrdinal(text.TrimStart(), refstr))
                         return true;
                 }
                 else
                     return true;
             }
-            else if (beg_strnodot != ConvContext.Qualifier)
+            else if (beg_strnodot != CSharpKeywords.New)
                 return true;
         }
-        else if (beg_strnodot.Length > 0 && beg_strnodot == ConvContext.Qualifier)
+        else if (beg_strnodot.Length > 0 && beg_strnodot == CSharpKeywords.New)
             return true;
 
         // In non-strict, non-chained rules any text before the match excludes it, except a bare
@@ -343,14 +347,14 @@ internal static class ConvSymbols
             {
                 // Note the condition: the test for '(' makes every prefix without a bracket
                 // exclude the match.
-                if (StringUtil.IndexOf(prevtext, '(') == -1 || prevtext.Replace(" ", "") != "for(")
+                if (OrdinalStringExtensions.IndexOfChar(prevtext, '(') == -1 || prevtext.Replace(" ", "") != "for(")
                     return true;
             }
         }
 
         // A declaration modifier right before the name marks a declaration, not a reference; the
         // two switches cover C#/Java and C++/CLI modifier words.
-        if (beg_strnodot.Length > 0 && ConvSettings.IsModifier(beg_strnodot))
+        if (beg_strnodot.Length > 0 && _g969._g981(beg_strnodot))
         {
             switch (beg_strnodot)
             {
@@ -380,17 +384,17 @@ internal static class ConvSymbols
         {
             // Strict checking: a preceding symbol rejected by PrecSymbolCheck, or a position
             // inside an open angle bracket after '<' or ',', marks a generic type argument.
-            if (pos > 1 && ConvChecks.PrecSymbolCheck(text, refstr, pos) == true)
+            if (pos > 1 && _g468._g511(text, refstr, pos) == true)
                 return true;
             if (pos + refstr.Length < text.Length)
             {
                 if (after == '>' || after == ',' || after == '<')
                 {
-                    if (StringUtil.IndexOf(text, '<') > -1)
+                    if (OrdinalStringExtensions.IndexOfChar(text, '<') > -1)
                     {
-                        if (ConvStrings.IsOpen(text, pos, BracketType.Angle))
+                        if (StringFunctions.IsInsideBrackets(text, pos, BracketType.Angle))
                         {
-                            char befchr = ConvStrings.RealCharBefore(text, pos - 1);
+                            char befchr = StringFunctions.PreviousNonWhitespaceChar(text, pos - 1);
                             if (befchr == '<' || befchr == ',')
                                 return true;
                         }
@@ -402,17 +406,17 @@ internal static class ConvSymbols
                 {
                     if (text[pos + refstr.Length] == ' ')
                     {
-                        check_prepart = ConvFunctions.CPA2Begin(text, pos + refstr.Length - 1).Trim();
-                        if (check_prepart.Length > 0 && ConvFunctions.NotSym(check_prepart) && ConvKeywords.IsKnownIdentifier(check_prepart))
+                        check_prepart = CodeLineHelper.GetRightOperand(text, pos + refstr.Length - 1).Trim();
+                        if (check_prepart.Length > 0 && !CodeLineHelper.ContainsOperator(check_prepart) && _g2318._g1620(check_prepart))
                             return true;
                     }
                     else if (text[pos + refstr.Length] == '.')
                     {
-                        check_part = ConvFunctions.CPA2Begin(text, pos - 1).Trim();
+                        check_part = CodeLineHelper.GetRightOperand(text, pos - 1).Trim();
                         if (check_part.Length > 0 && pos + check_part.Length < text.Length && text[pos + check_part.Length] == ' ')
                         {
-                            check_prepart = ConvFunctions.CPA2Begin(text, pos + check_part.Length - 1).Trim();
-                            if (check_prepart.Length > 0 && ConvFunctions.NotSym(check_prepart) && ConvKeywords.IsKnownIdentifier(check_prepart))
+                            check_prepart = CodeLineHelper.GetRightOperand(text, pos + check_part.Length - 1).Trim();
+                            if (check_prepart.Length > 0 && !CodeLineHelper.ContainsOperator(check_prepart) && _g2318._g1620(check_prepart))
                                 return true;
                         }
                     }
@@ -422,30 +426,30 @@ internal static class ConvSymbols
             // x::typeid and x.class, but not member calls like .typeof(.
             if (!dotted_ns && pos > 1)
             {
-                if (ConvSettings.InputLanguage == CodeLanguage.CSharpCode || ConvSettings.OutputLanguage == CodeLanguage.CSharpCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode || CSharpSource.TargetCodeType == CodeLanguage.CSharpCode)
                 {
-                    if (ConvStrings.RealCharBefore(text, pos - 1) == '(' && StringUtil.EndsWith(text.Substring(0, pos).TrimEnd(), "typeof(") && !StringUtil.EndsWith(text.Substring(0, pos).TrimEnd(), ".typeof("))
+                    if (StringFunctions.PreviousNonWhitespaceChar(text, pos - 1) == '(' && OrdinalStringExtensions.EndsWithOrdinal(text.Substring(0, pos).TrimEnd(), "typeof(") && !OrdinalStringExtensions.EndsWithOrdinal(text.Substring(0, pos).TrimEnd(), ".typeof("))
                         return true;
                 }
-                if (ConvSettings.InputLanguage == CodeLanguage.VBCode || ConvSettings.OutputLanguage == CodeLanguage.VBCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.VBCode || CSharpSource.TargetCodeType == CodeLanguage.VBCode)
                 {
-                    if (ConvStrings.RealCharBefore(text, pos - 1) == '(' && StringUtil.EndsWith(text.Substring(0, pos).TrimEnd(), "GetType(") && !StringUtil.EndsWith(text.Substring(0, pos).TrimEnd(), ".GetType("))
+                    if (StringFunctions.PreviousNonWhitespaceChar(text, pos - 1) == '(' && OrdinalStringExtensions.EndsWithOrdinal(text.Substring(0, pos).TrimEnd(), "GetType(") && !OrdinalStringExtensions.EndsWithOrdinal(text.Substring(0, pos).TrimEnd(), ".GetType("))
                         return true;
                 }
-                if (ConvSettings.InputLanguage == CodeLanguage.CPlusCode || ConvSettings.OutputLanguage == CodeLanguage.CPlusCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode || CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                 {
-                    if (pos + refstr.Length < text.Length && text[pos + refstr.Length] == ':' && StringUtil.StartsWith(text.Substring(pos + refstr.Length), "::typeid"))
+                    if (pos + refstr.Length < text.Length && text[pos + refstr.Length] == ':' && OrdinalStringExtensions.StartsWithOrdinal(text.Substring(pos + refstr.Length), "::typeid"))
                         return true;
                 }
-                if (ConvSettings.InputLanguage == CodeLanguage.JavaCode || ConvSettings.OutputLanguage == CodeLanguage.JavaCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode || CSharpSource.TargetCodeType == CodeLanguage.JavaCode)
                 {
-                    if (pos + refstr.Length < text.Length && text[pos + refstr.Length] == '.' && StringUtil.StartsWith(text.Substring(pos + refstr.Length), ".class"))
+                    if (pos + refstr.Length < text.Length && text[pos + refstr.Length] == '.' && OrdinalStringExtensions.StartsWithOrdinal(text.Substring(pos + refstr.Length), ".class"))
                         return true;
                 }
                 // An unqualified symbol followed by a single sign character is excluded unless the
                 // next word is an operator keyword of the output language, such as is/as/in in C#
                 // or AndAlso/Then in VB. An empty next word always excludes it.
-                if (beg_strnodot.Length == 0 && ConvStrings.CSsignSingChar(after))
+                if (beg_strnodot.Length == 0 && StringFunctions.IsIdentifierChar(after))
                 {
                     chkText = ConvStrings.FirstWord(text.Substring(pos + refstr.Length));
                     if (chkText.Length == 0)
@@ -454,7 +458,7 @@ internal static class ConvSymbols
                     {
                         bool allowedtokenset;
                         allowedtokenset = false;
-                        if (ConvSettings.OutputLanguage == CodeLanguage.CSharpCode)
+                        if (CSharpSource.TargetCodeType == CodeLanguage.CSharpCode)
                         {
                             switch (chkText)
                             {
@@ -471,7 +475,7 @@ internal static class ConvSymbols
                                     break;
                             }
                         }
-                        else if (ConvSettings.OutputLanguage == CodeLanguage.VBCode)
+                        else if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
                         {
                             switch (chkText)
                             {
@@ -506,12 +510,12 @@ internal static class ConvSymbols
                                     break;
                             }
                         }
-                        else if (ConvSettings.OutputLanguage == CodeLanguage.JavaCode)
+                        else if (CSharpSource.TargetCodeType == CodeLanguage.JavaCode)
                         {
                             if (chkText == "instanceof" || chkText == "is")
                                 allowedtokenset = true;
                         }
-                        else if (ConvSettings.OutputLanguage == CodeLanguage.CPlusCode)
+                        else if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                         {
                             if (chkText == "in")
                                 allowedtokenset = true;
@@ -519,7 +523,7 @@ internal static class ConvSymbols
                         if (!allowedtokenset)
                         {
                             // VB input also permits Is and IsNot whatever the output language is.
-                            if (ConvSettings.InputLanguage == CodeLanguage.VBCode)
+                            if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
                             {
                                 if (chkText == "Is" || chkText == "IsNot")
                                     allowedtokenset = true;
@@ -543,13 +547,13 @@ internal static class ConvSymbols
             {
                 if (checkClosingParen)
                 {
-                    eqpos = ConvStrings.IndexOf(text, '=', 0);
+                    eqpos = StringFunctions.IndexOfOutsideLiterals(text, '=', 0);
                     if (eqpos == -1 || pos < eqpos)
                         return true;
                 }
             }
             // An unqualified operator keyword at class level is excluded while stopIfParam is on.
-            if (!dotted_ns && sctype == ScopeType.ClassLevel && ConvKeywords.IsOpKeyword(refstr))
+            if (!dotted_ns && sctype == ScopeType.ClassLevel && (_g129._g130._g66(refstr, "") || _g129._g131._g66(refstr, "")))
                 return true;
         }
 
@@ -564,8 +568,8 @@ internal static class ConvSymbols
                 {
                     if (refmode.Evs_Strict)
                         return true;
-                    cpa2_pos = StringUtil.IndexOf(text, '(', pos);
-                    if (ConvStrings.BlockContent(text, cpa2_pos, BracketType.Round).Trim().Length > 0)
+                    cpa2_pos = OrdinalStringExtensions.IndexOfChar(text, '(', pos);
+                    if (StringFunctions.GetBracketContents(text, cpa2_pos, BracketType.Round).Trim().Length > 0)
                         return true;
                 }
                 else
@@ -574,14 +578,14 @@ internal static class ConvSymbols
                         return true;
                     if (dotted_ns)
                     {
-                        if (ConvKeywords.IsKnownIdentifier(ns + "." + refstr) == true)
+                        if (_g2318._g1620(ns + "." + refstr) == true)
                             return true;
                     }
                     else
                     {
-                        if (ConvKeywords.IsOpKeyword(refstr))
+                        if ((_g129._g130._g66(refstr, "") || _g129._g131._g66(refstr, "")))
                             return true;
-                        if (ConvKeywords.IsAmbiguous(refstr, out pre))
+                        if (_g129._g131._g83(refstr))
                             return true;
                     }
                 }
@@ -592,27 +596,27 @@ internal static class ConvSymbols
             {
                 if (text.Length > pos + refstr.Length)
                 {
-                    parenpos = ConvFunctions.PosLessThisLevel(text, pos, refstr, out levelstr);
+                    parenpos = CodeLineHelper.GetArgumentListIndex(text, pos, refstr, out levelstr);
                     if (parenpos > -1)
                     {
                         // The argument count is checked only when a maximum is set. Example: "f(a,
                         // b)" counts 2, so it fails a 0..1 rule; "f()" counts 0.
                         if (refmode.Evs_MaxParams > 0)
                         {
-                            parenclose = ConvStrings.PosClose(text, parenpos, BracketType.Round);
-                            arglist = ConvStrings.BlockContent(text, parenpos, parenclose).Trim();
+                            parenclose = StringFunctions.FindClosingBracket(text, parenpos, BracketType.Round);
+                            arglist = StringFunctions.GetBracketContents(text, parenpos, parenclose).Trim();
                             if (arglist.Length == 0)
                                 argcount = 0;
                             else
-                                argcount = ConvStrings.Split(arglist, ',').Length;
+                                argcount = StringFunctions.SplitOutsideNesting(arglist, ',').Length;
                             if (argcount > refmode.Evs_MaxParams || argcount < refmode.Evs_MinParams)
                                 return true;
                         }
                         // Without chaining, a call followed by '.', "->" or "::" is excluded.
                         if (!refmode.Evs_AllowChained)
                         {
-                            parenclose = ConvStrings.PosClose(text, parenpos, BracketType.Round);
-                            if (parenclose > -1 && parenclose + 1 < text.Length && (text[parenclose + 1] == '.' || StringUtil.StartsWith(text.Substring(parenclose + 1), "->") || StringUtil.StartsWith(text.Substring(parenclose + 1), "::")))
+                            parenclose = StringFunctions.FindClosingBracket(text, parenpos, BracketType.Round);
+                            if (parenclose > -1 && parenclose + 1 < text.Length && (text[parenclose + 1] == '.' || OrdinalStringExtensions.StartsWithOrdinal(text.Substring(parenclose + 1), "->") || OrdinalStringExtensions.StartsWithOrdinal(text.Substring(parenclose + 1), "::")))
                                 return true;
                         }
                     }
@@ -644,7 +648,7 @@ internal static class ConvSymbols
 
         isMethod = false;
         char next = origExpr[0];
-        if (!ConvStrings.ValidIdentifierChar(next) && next != '(')
+        if (!StringFunctions.IsIdentifierStartChar(next) && next != '(')
             return;
         int openparen;
         char after;
@@ -652,11 +656,11 @@ internal static class ConvSymbols
         // unsplit.
         if (next == '(')
         {
-            openparen = ConvStrings.PosClose(origExpr, 0, BracketType.Round);
+            openparen = StringFunctions.FindClosingBracket(origExpr, 0, BracketType.Round);
             if (openparen > -1 && openparen < origExpr.Length - 1)
             {
-                after = ConvStrings.RealCharAt(origExpr, openparen + 1);
-                if (ConvStrings.ValidIdentifierChar(after))
+                after = StringFunctions.NextNonWhitespaceChar(origExpr, openparen + 1);
+                if (StringFunctions.IsIdentifierStartChar(after))
                     return;
             }
         }
@@ -669,7 +673,7 @@ internal static class ConvSymbols
         // ends the string; an opening bracket at index 0 or not found leaves both outputs empty.
         if (expr[expr.Length - 1] == ']')
         {
-            arrayBr = ConvStrings.OpenChar(expr, expr.Length - 1, BracketType.Square);
+            arrayBr = StringFunctions.FindStartOfBracketChain(expr, expr.Length - 1, BracketType.Square);
             if (arrayBr > 0)
                 expr = expr.Substring(0, arrayBr).TrimEnd();
             else
@@ -679,7 +683,7 @@ internal static class ConvSymbols
         int roundBr;
         if (expr[expr.Length - 1] == ')')
         {
-            roundBr = ConvStrings.PosOpen(expr, expr.Length - 1, BracketType.Round);
+            roundBr = StringFunctions.FindOpeningBracket(expr, expr.Length - 1, BracketType.Round);
             if (roundBr > 0)
                 expr = expr.Substring(0, roundBr).TrimEnd();
             else
@@ -691,18 +695,18 @@ internal static class ConvSymbols
         // kept.
         if (expr.Length > 0 && expr[expr.Length - 1] == '>')
         {
-            angleBr = ConvStrings.PosOpenedAngle(expr, expr.Length - 1);
+            angleBr = StringFunctions.FindOpeningBracket(expr, expr.Length - 1, BracketType.Angle);
             if (angleBr > -1)
                 expr = expr.Substring(0, angleBr).TrimEnd();
         }
-        int dotPos = ConvStrings.LastIndexOf(expr, '.', expr.Length - 1);
+        int dotPos = StringFunctions.LastIndexOfOutsideLiterals(expr, '.', expr.Length - 1);
         if (dotPos > -1)
         {
             // The split happens only when the part after the last dot is a single plain member.
-            if (ConvFunctions.CPA2Begin(expr, dotPos) == expr.Substring(dotPos + 1))
+            if (CodeLineHelper.GetRightOperand(expr, dotPos) == expr.Substring(dotPos + 1))
             {
-                member = ConvStrings.LastIdent(expr.Substring(dotPos + 1));
-                prefix = ConvFunctions.PrecedingQuals(expr, dotPos, false);
+                member = StringFunctions.LastIdentifier(expr.Substring(dotPos + 1));
+                prefix = CodeLineHelper.GetLeftOperand(expr, dotPos, false);
                 if (prefix.Length > 0)
                 {
                     // A prefix shorter than the text before the dot means the qualifier was not
@@ -715,17 +719,17 @@ internal static class ConvSymbols
                     noVarSuffix = true;
                     // A leading bracket that RealCharAt skips is removed with its contents, so
                     // only the text after it is kept as the prefix.
-                    if (prefix[0] == '(' && ConvStrings.RealCharAt(prefix, 0) != '(')
+                    if (prefix[0] == '(' && StringFunctions.NextNonWhitespaceChar(prefix, 0) != '(')
                     {
-                        int cp = ConvStrings.PosClose(prefix, 0, BracketType.Round);
+                        int cp = StringFunctions.FindClosingBracket(prefix, 0, BracketType.Round);
                         if (cp > -1 && cp != prefix.Length - 1 && cp + 1 < prefix.Length)
                             prefix = prefix.Substring(cp + 1).Trim();
                     }
                 }
             }
         }
-        else if (ConvFunctions.CPA2Begin(expr, -1) == expr)
-            member = ConvStrings.LastIdent(expr);
+        else if (CodeLineHelper.GetRightOperand(expr, -1) == expr)
+            member = StringFunctions.LastIdentifier(expr);
     }
 
     /// <summary>
@@ -740,7 +744,7 @@ internal static class ConvSymbols
         int arrayBr;
         if (member[member.Length - 1] == ']')
         {
-            arrayBr = ConvStrings.OpenChar(member, member.Length - 1, BracketType.Square);
+            arrayBr = StringFunctions.FindStartOfBracketChain(member, member.Length - 1, BracketType.Square);
             if (arrayBr > 0)
                 member = member.Substring(0, arrayBr).TrimEnd();
             arrayInstruction = true;
@@ -758,7 +762,7 @@ internal static class ConvSymbols
             if (rule_type == RuleTarget.Fields)
                 return false;
             if (rule_type == RuleTarget.Properties)
-                if (!isprop && !StringUtil.StartsWith(memberopt, "get"))
+                if (!isprop && !OrdinalStringExtensions.StartsWithOrdinal(memberopt, "get"))
                     return false;
         }
         else if (rule_type == RuleTarget.Methods)
@@ -767,10 +771,10 @@ internal static class ConvSymbols
         {
             if (methodbr)
             {
-                roundBr = ConvStrings.PosOpen(member, member.Length - 1, BracketType.Round);
+                roundBr = StringFunctions.FindOpeningBracket(member, member.Length - 1, BracketType.Round);
                 if (roundBr == -1)
                     return false;
-                pli = ConvStrings.BlockContent(member, roundBr, BracketType.Round).Trim();
+                pli = StringFunctions.GetBracketContents(member, roundBr, BracketType.Round).Trim();
                 if (pli.Length == 0)
                 {
                     if (min_expr_params > 0)
@@ -787,7 +791,7 @@ internal static class ConvSymbols
                     }
                     else
                     {
-                        parlist = ConvStrings.Split(pli, ',');
+                        parlist = StringFunctions.SplitOutsideNesting(pli, ',');
                         memberparams = parlist.Length;
                         if (memberparams < min_expr_params || memberparams > max_expr_params)
                             return false;
@@ -809,7 +813,7 @@ internal static class ConvSymbols
     {
         char nextChar;
         if (i + refstr.Length < text.Length)
-            nextChar = ConvStrings.RealCharAt(text, i + refstr.Length);
+            nextChar = StringFunctions.NextNonWhitespaceChar(text, i + refstr.Length);
         else
             nextChar = '\0';
         switch (nextChar)
@@ -819,10 +823,145 @@ internal static class ConvSymbols
             case '=':
                 break;
             default:
-                if (i > 1 && text[i - 2] != ')' && refstr != "ToString" && refstr != "GetEnumerator" && ConvSettings.IsKnownType(selstr))
+                if (i > 1 && text[i - 2] != ')' && refstr != "ToString" && refstr != "GetEnumerator" && DataTypeExtension.IsKnownType(selstr))
                     return true;
                 break;
         }
         return false;
+    }
+
+    /// <summary>
+    /// The qualifier test of a class-level or global reference.
+    /// </summary>
+    private static class ConvGetRef
+    {
+        /// <summary>
+        /// True when the qualifier (selstr) cannot stand for the declaring type (convtype) or an
+        /// instance of it, so the match is not a reference. A static member (stopIfParam) must be
+        /// qualified by its type, an instance member by this/base or a variable of a related type.
+        /// isMethod tells that the declaring type is generic, inclass holds ';'-separated other
+        /// names of the type, paramlist is the class being converted, and extendedType is the type
+        /// an extension method extends (it then stands for the declaring type of instance uses).
+        /// </summary>
+        internal static bool TypesMatched(ScopeType sctype, string convtype, bool isMethod, string inclass, bool stopIfParam, string selstr, string paramlist, CodeOrigin ddata, string extendedType)
+        {
+            if (selstr.Length == 0)
+                return true;
+            // A static member cannot be reached through a call result such as "Make().X".
+            if (stopIfParam && OrdinalStringExtensions.EndsWithChar(selstr, ')'))
+                return true;
+            string vartype, typeargs, varsuffix;
+            if (sctype == ScopeType.ClassLevel)
+            {
+                if (stopIfParam)
+                {
+                    if (NameMatching.CompareNames(selstr, convtype))
+                        return false;
+                    if (inclass.Length > 0)
+                    {
+                        foreach (string othername in StringFunctions.SplitOutsideNesting(inclass.Trim(';'), ';'))
+                        {
+                            if (NameMatching.CompareNames(selstr, othername))
+                                return false;
+                        }
+                    }
+                    return true;
+                }
+                if (selstr == CSharpKeywords.This || selstr == CSharpKeywords.Base)
+                    return false;
+                if (_g2318._g1641(selstr, out vartype, out typeargs, out varsuffix))
+                {
+                    // A variable typed as object may hold any class.
+                    if (NameMatching.CompareNames(vartype, CSharpKeywords.Object) || NameMatching.CompareNames(vartype, "System.Object"))
+                        return false;
+                    return !IsRelatedType(vartype, paramlist);
+                }
+                return true;
+            }
+            if (stopIfParam)
+            {
+                if (NameMatching.CompareNames(selstr, convtype))
+                    return false;
+                return !IsRelatedType(selstr, convtype);
+            }
+            // An extension method is used on an instance of the type it extends.
+            string decltype = convtype;
+            string declsuffix = "";
+            if (extendedType.Length > 0)
+            {
+                decltype = extendedType;
+                if (OrdinalStringExtensions.EndsWithChar(decltype, ']'))
+                {
+                    int arraystart = StringFunctions.FindStartOfBracketChain(decltype, decltype.Length - 1, BracketType.Square);
+                    if (arraystart > 0)
+                    {
+                        declsuffix = decltype.Substring(arraystart);
+                        decltype = decltype.Substring(0, arraystart).TrimEnd();
+                    }
+                }
+            }
+            _g2318._g1641(selstr, out vartype, out typeargs, out varsuffix);
+            if (vartype.Length > 0)
+            {
+                // An array qualifier matches only members of System.Array, unless the member is
+                // declared for an array type.
+                if (varsuffix.Length > 0 && declsuffix.Length == 0)
+                    return decltype != "System.Array";
+                if (varsuffix.Length == 0 && declsuffix.Length > 0)
+                    return true;
+                if (extendedType.Length == 0 && isMethod != typeargs.Length > 0)
+                    return true;
+                if (NameMatching.CompareNames(vartype, decltype))
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// True when typeName is relatedName or one of the base types recorded for typeName.
+        /// </summary>
+        private static bool IsRelatedType(string typeName, string relatedName)
+        {
+            if (typeName.Length == 0 || relatedName.Length == 0)
+                return false;
+            if (NameMatching.CompareNames(typeName, relatedName))
+                return true;
+            List<string> basetypes = CodeDetails.GetExtendedTypes(typeName);
+            if (basetypes != null)
+            {
+                foreach (string basetype in basetypes)
+                {
+                    if (NameMatching.CompareNames(basetype, relatedName))
+                        return true;
+                }
+            }
+            return false;
+        }
+    }
+
+    private static class ConvFunctions
+    {
+        /// <summary>
+        /// The last part of an expression that is separated by whitespace outside brackets and
+        /// literals, e.g. "a.b" from "return a.b"; the whole text when there is none.
+        /// </summary>
+        internal static string SelectionEnd(string expr)
+        {
+            expr = expr.TrimEnd();
+            int depth = 0;
+            for (int index = expr.Length - 1; index > -1; index--)
+            {
+                char c = expr[index];
+                if (c == '>' && index > 0 && expr[index - 1] == '-')
+                    index--;
+                else if (c == ')' || c == ']' || c == '>')
+                    depth++;
+                else if ((c == '(' || c == '[' || c == '<') && depth > 0)
+                    depth--;
+                else if (depth == 0 && char.IsWhiteSpace(c) && !StringFunctions.IsInsideLiteral(expr, index))
+                    return expr.Substring(index + 1);
+            }
+            return expr;
+        }
     }
 }

@@ -4,6 +4,11 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
+using CSToCPlusPlus;
+using LanguageSettings = CSharpSource;
+using CodeType = CodeLanguage;
+using StringHelper = StringFunctions;
+using FoldersWithExcludedProjects = _g20._g41;
 
 internal static class Conversions
 {
@@ -21,15 +26,15 @@ internal static class Conversions
 
 				if (LanguageSettings.SourceCodeType == CodeType.CPlusCode)
 				{
-					FileHelper.AddFiles(path, "*.h", fileUrls);
-					FileHelper.AddFiles(path, "*.cpp", fileUrls);
+					FileHelper.FindFiles(path, "*.h", fileUrls);
+					FileHelper.FindFiles(path, "*.cpp", fileUrls);
 				}
 				else
 				{
-					FileHelper.AddFiles(path, "*" + LanguageSettings.FileExtension, fileUrls);
+					FileHelper.FindFiles(path, "*" + LanguageSettings.HeaderFileExtension, fileUrls);
 				}
 
-				new FolderConversion(AppUI.MainForm, fileUrls);
+				new frmNonSyncCompare(AppUI.MainForm, new List<string>(), fileUrls, false, false);
 			}
 			finally
 			{
@@ -44,7 +49,7 @@ internal static class Conversions
 
 	internal static void ConvertSnippet(bool updateOutputContents)
 	{
-		if (App.ConversionsDisabled)
+		if (ConvertHandler.CheckIfConversionInProgress)
 			return;
 
 		if (AppUI.MainForm.InputCode.Trim().Length == 0)
@@ -62,16 +67,16 @@ internal static class Conversions
 
 		try
 		{
-			ConversionState.Reset();
+			_g1926._g192();
 
 			string outputCode, outputCodeCpp;
 			// The fifth argument asks for a separate .cpp output unless single-file output is
 			// selected.
-			Converter.Convert(AppUI.MainForm.InputCode, false, "", "", !AppUI.MainForm.SingleFileOutput, out outputCode, out outputCodeCpp);
+			_g2069._g2075(AppUI.MainForm.InputCode, false, "", "", !AppUI.MainForm.SingleFileOutput, out outputCode, out outputCodeCpp);
 
 			if (outputCode.Length > 0)
 			{
-				if (Options.CommentedCodeTag.Length > 0)
+				if (OptionsManager.CommentTag.Length > 0)
 					outputCode = ConvertCommentedCode(outputCode);
 
 				// A blank .cpp result falls back to header-only output, even when split output was
@@ -87,7 +92,7 @@ internal static class Conversions
 			}
 			else
 			{
-				AppUI.MainForm.OutputCode = "";
+				AppUI.MainForm.SetOutputCode("");
 			}
 		}
 		finally
@@ -99,7 +104,7 @@ internal static class Conversions
 
 	internal static void ConvertProject(string sourceFolder, string destinationFolder, bool convertSilently, List<string> allCsFileUrls, List<string> finalConvertedFileUrls, ref string lastConvertedDestinationFolder)
 	{
-		if (App.ConversionsDisabled)
+		if (ConvertHandler.CheckIfConversionInProgress)
 			return;
 
 		if (sourceFolder.Length == 0)
@@ -128,7 +133,7 @@ internal static class Conversions
 
 		string defaultCsSourceFolder = Path.GetDirectoryName(sourceFolder);
 
-		if (!FileHelper.ValidateDestinationFolder(destinationFolder, defaultCsSourceFolder))
+		if (!FileHelper.ValidateTargetFolder(destinationFolder, defaultCsSourceFolder))
 		{
 			AppUI.MainForm.FocusDestinationFolder();
 			return;
@@ -147,12 +152,18 @@ internal static class Conversions
 
 			int startTime = System.Environment.TickCount;
 
-			ConversionLog.Reset();
+			ConverterWarningsNotes.ResetCounts();
 			allCsFileUrls.Clear();
 			finalConvertedFileUrls.Clear();
 			// Console mode forces silent handling inside the folder conversion, since no dialogs
 			// can be shown there.
-			FolderHandling.ConvertProject(defaultCsSourceFolder, sourceFolder, destinationFolder, out sourceFileConversionsWithCompleteFailure, convertSilently || AppUI.IsConsoleMode, allCsFileUrls, finalConvertedFileUrls, !ProjectOptions.SingleFileOutput);
+			int linesConverted;
+			AppUI.MainForm.StartProgress(0);
+			ConvertHandler.Convert(defaultCsSourceFolder, sourceFolder, destinationFolder, AppUI.MainForm.Progress, AppUI.MainForm.StatusLabel, out linesConverted, convertSilently || AppUI.IsConsoleMode, allCsFileUrls, finalConvertedFileUrls, !AppUI.MainForm.SingleFileOutput);
+			AppUI.MainForm.EndProgress();
+			// The passes count the lines they convert, not failed files: a run that converted no
+			// line (refused by the Free Edition limit, or cancelled) has failed for all its files.
+			sourceFileConversionsWithCompleteFailure = linesConverted > 0 ? 0 : allCsFileUrls.Count;
 
 			if (App.CancelRequested)
 			{
@@ -177,7 +188,7 @@ internal static class Conversions
 
 			if (AppUI.IsConsoleMode && !convertSilently)
 			{
-				Console.WriteLine(ConversionLog.FailureMessage);
+				Console.WriteLine(ConverterWarningsNotes.Done);
 				AppUI.SetErrorExitCode();
 			}
 			else if (!convertSilently)
@@ -198,7 +209,7 @@ internal static class Conversions
 
 	internal static void ConvertSourceFolder(string sourceFolder, string destinationFolder, List<string> allCsFileUrls, List<string> finalConvertedFileUrls, ref string lastConvertedDestinationFolder)
 	{
-		if (App.ConversionsDisabled)
+		if (ConvertHandler.CheckIfConversionInProgress)
 			return;
 
 		if (sourceFolder.Length == 0)
@@ -225,7 +236,7 @@ internal static class Conversions
 			return;
 		}
 
-		if (!FileHelper.ValidateDestinationFolder(destinationFolder, sourceFolder))
+		if (!FileHelper.ValidateTargetFolder(destinationFolder, sourceFolder))
 		{
 			AppUI.MainForm.FocusDestinationFolder();
 			return;
@@ -251,14 +262,14 @@ internal static class Conversions
 
 			int startTime = System.Environment.TickCount;
 
-			ConversionLog.Reset();
-			ConversionState.Reset();
+			ConverterWarningsNotes.ResetCounts();
+			_g1926._g192();
 
-			ConversionPaths.DestinationFolder = destinationFolder;
-			ConversionPaths.SourceFolder = sourceFolder;
+			HistoryManager.LastTargetFolder = destinationFolder;
+			HistoryManager.LastSourceFolder = sourceFolder;
 
 			List<string> sourceCodeFileUrls = new List<string>();
-			FileHelper.AddFiles(sourceFolder, "*" + LanguageSettings.SourceFileExtension, sourceCodeFileUrls);
+			FileHelper.FindFiles(sourceFolder, "*" + LanguageSettings.SourceFileExtension, sourceCodeFileUrls);
 			if (sourceCodeFileUrls.Count == 0)
 			{
 				if (AppUI.IsConsoleMode)
@@ -281,17 +292,22 @@ internal static class Conversions
 			for (n = 0; n < sourceCodeFileUrls.Count; n++)
 				allCsFileUrls.Add(sourceCodeFileUrls[n]);
 
-			FileHelper.CreateFolderStructure(sourceFolder, destinationFolder, sourceFolder, destinationFolder);
+			FileHelper.CreateDirectoryTree(sourceFolder, destinationFolder, sourceFolder, destinationFolder);
 
 			List<string> convertedAlternateFileUrls = new List<string>();
 			// Pre-sized with one null slot per source file so the conversion can fill entries by
 			// index.
 			convertedAlternateFileUrls.AddRange(new string[sourceCodeFileUrls.Count]);
 
-			ReferencedProjects.Load(sourceFolder);
+			ProjectFileReferences.ReadBindingRedirects(sourceFolder);
 
 			int sourceFileConversionsWithCompleteFailure;
-			FolderHandling.ConvertFiles(sourceCodeFileUrls, sourceFolder, destinationFolder, out sourceFileConversionsWithCompleteFailure, convertedAlternateFileUrls, !AppUI.MainForm.SingleFileOutput, finalConvertedFileUrls, true);
+			int linesConverted;
+			AppUI.MainForm.StartProgress(sourceCodeFileUrls.Count);
+			ConvertHandler.TranslationInitializationHelper(sourceCodeFileUrls, sourceFolder, destinationFolder, out linesConverted, convertedAlternateFileUrls, AppUI.MainForm.Progress, AppUI.MainForm.StatusLabel, !AppUI.MainForm.SingleFileOutput, finalConvertedFileUrls, true);
+			AppUI.MainForm.EndProgress();
+			// As for a project: a run that converted no line has failed for all its files.
+			sourceFileConversionsWithCompleteFailure = linesConverted > 0 ? 0 : sourceCodeFileUrls.Count;
 
 			if (App.CancelRequested)
 			{
@@ -301,7 +317,7 @@ internal static class Conversions
 
 			// History is saved before the interrupted-statement check, so interrupted runs are
 			// still recorded.
-			DorbevoSettings.SaveHistoryItem(sourceFolder, destinationFolder, ConversionLog.FilesConverted, ConversionLog.LinesConverted, ConversionLog.FailedFiles);
+			DorbevoSettings.SaveHistoryItem(sourceFolder, destinationFolder, ConverterWarningsNotes.NotesCount, ConverterWarningsNotes.WarningsCount, ConverterWarningsNotes.ToDoTasksCount);
 
 			if (HasInterruptedStatement)
 			{
@@ -311,12 +327,12 @@ internal static class Conversions
 
 			// Copy non-source files.
 
-			if (Options.CopyNonSourceFiles)
+			if (ConverterSettings.CopyNonCodeFilesInFolderConversion)
 			{
 				try
 				{
 					List<string> allFileUrls = new List<string>();
-					FileHelper.AddFiles(sourceFolder, "*.*", allFileUrls);
+					FileHelper.FindFiles(sourceFolder, "*.*", allFileUrls);
 
 					// Remove all *.cs files that have already been handled.
 					foreach (string filename in sourceCodeFileUrls)
@@ -343,12 +359,12 @@ internal static class Conversions
 							if (fileInfo.Extension == LanguageSettings.ProjectFileExtension || fileInfo.Extension == ".sln" || fileInfo.Extension == ".user")
 								continue;
 
-							string csFilename = StringHelper.MapToDestinationPath(filename, sourceFolder, destinationFolder, false, true, true);
+							string csFilename = StringFunctions.GetReplaced(filename, sourceFolder, destinationFolder, false, true, true);
 
 							// Resource file names may need adjusting to match the destination
 							// naming; the comparison ignores case.
 							if (string.Equals(fileInfo.Extension, ".resx", System.StringComparison.OrdinalIgnoreCase))
-								ProjectOptions.AdjustResourceFileName(fileInfo.DirectoryName, filename, ref csFilename);
+								ProjectFileReferences.FindResourceFile(fileInfo.DirectoryName, filename, ref csFilename);
 
 							FileHelper.CopyFile(filename, csFilename);
 						}
@@ -367,7 +383,7 @@ internal static class Conversions
 
 			if (AppUI.IsConsoleMode)
 			{
-				Console.WriteLine(ConversionLog.FailureMessage);
+				Console.WriteLine(ConverterWarningsNotes.Done);
 				AppUI.SetErrorExitCode();
 			}
 			else
@@ -407,8 +423,8 @@ internal static class Conversions
 			string projectFile = projectItem.Key;
 			string destinationFolder = projectItem.Value;
 
-			AppUI.MainForm.filename = projectFile;
-			AppUI.MainForm.destinationFolder = destinationFolder;
+			AppUI.MainForm.ProjectPath = projectFile;
+			AppUI.MainForm.TargetPath = destinationFolder;
 
 			// Each project is converted silently, so per-project dialogs do not interrupt the
 			// group; only cancellation or an interrupted statement stops the loop.
@@ -431,7 +447,7 @@ internal static class Conversions
 		// exit code, with no check of whether any file actually failed.
 		if (AppUI.IsConsoleMode)
 		{
-			Console.WriteLine(ConversionLog.FailureMessage);
+			Console.WriteLine(ConverterWarningsNotes.Done);
 			AppUI.SetErrorExitCode();
 		}
 		else
@@ -462,7 +478,7 @@ internal static class Conversions
 		message = message + " See the statement starting with \"" + interruptedStatement.Substring(0, shownLength) + "\"";
 
 		// A file name is meaningful only for file-based conversions; a snippet has none.
-		if (!ProjectState.IsSnippetConversion)
+		if (ConvertHandler.ConversionInProgress)
 			message = message + " in the file " + interruptedStatementFile;
 
 		message += ".";
@@ -482,7 +498,7 @@ internal static class Conversions
 	/// </summary>
 	internal static string ConvertCommentedCode(string code)
 	{
-		string tag = Options.CommentedCodeTag;
+		string tag = OptionsManager.CommentTag;
 		if (tag.Length == 0)
 			return code;
 
@@ -504,7 +520,7 @@ internal static class Conversions
 
 			// A start tag counts only on a line that begins with "//" after leading whitespace; a
 			// tag inside trailing comments of code lines is copied through unchanged.
-			int startTagIndex = IsCommentLine(line) ? StringHelper.FindToken(line, startTag, 0, false, true) : -1;
+			int startTagIndex = IsCommentLine(line) ? StringFunctions.IndexOfOutsideLiterals(line, startTag, 0, false, true) : -1;
 			if (startTagIndex > -1)
 			{
 				bool codeOnStartLine = false;
@@ -519,8 +535,8 @@ internal static class Conversions
 				{
 					if (current == lineIndex || IsCommentLine(lines[current]))
 					{
-						int commentIndex = TextSearch.IndexOf(lines[current], "//");
-						int endTagIndex = StringHelper.FindToken(lines[current], endTag, 0, false, true);
+						int commentIndex = OrdinalStringExtensions.IndexOfOrdinal(lines[current], "//");
+						int endTagIndex = StringFunctions.IndexOfOutsideLiterals(lines[current], endTag, 0, false, true);
 
 						if (endTagIndex > -1)
 						{
@@ -570,10 +586,10 @@ internal static class Conversions
 
 				// Conversion state is reset for each tagged block so that nothing carries over
 				// from the surrounding output or from earlier blocks.
-				ConversionState.Reset();
+				_g1926._g192();
 
 				string convertedCode, convertedCodeCpp;
-				Converter.Convert(commentedCode, false, "", "", false, out convertedCode, out convertedCodeCpp);
+				_g2069._g2075(commentedCode, false, "", "", false, out convertedCode, out convertedCodeCpp);
 
 				// A block whose conversion yields nothing is removed entirely: its lines are
 				// already consumed and no tags are written back.
@@ -620,7 +636,7 @@ internal static class Conversions
 	{
 		// Blank or whitespace-only lines are not comment lines, so they do not extend a tagged
 		// block past the start line.
-		return text.Trim().Length > 0 && TextSearch.StartsWith(text.TrimStart(), "//");
+		return text.Trim().Length > 0 && OrdinalStringExtensions.StartsWithOrdinal(text.TrimStart(), "//");
 	}
 
 	private static bool interruptedStatementFound = false;
@@ -692,7 +708,7 @@ internal static class ReferencedProjectsMarker
 			{
 				foreach (string referencedKey in markersByName.Keys)
 				{
-					if (NameMatching.Matches(referencedFile, referencedKey))
+					if (NameMatching.CompareNames(referencedFile, referencedKey))
 					{
 						referencedFileMarkers = markersByName[referencedKey];
 						break;
@@ -721,7 +737,7 @@ internal static class ReferencedProjectsMarker
 	{
 		if (isStaticClass)
 		{
-			string currentProjectName = ProjectState.CurrentProjectName;
+			string currentProjectName = HistoryManager.LastDorbevoProjectFolder;
 			if (!staticMarkersByProject.ContainsKey(currentProjectName))
 				staticMarkersByProject.Add(currentProjectName, new Dictionary<string, List<PieceMarkerInfo>>());
 			if (!staticMarkersByProject[currentProjectName].ContainsKey(name))
@@ -735,7 +751,7 @@ internal static class ReferencedProjectsMarker
 	{
 		// Once the current project has any static type registered, markers for non-static names in
 		// that project are no longer recorded.
-		string currentProjectName = ProjectState.CurrentProjectName;
+		string currentProjectName = HistoryManager.LastDorbevoProjectFolder;
 
 		if (staticMarkersByProject.ContainsKey(currentProjectName))
 		{
@@ -762,10 +778,10 @@ internal static class ReferencedProjectsMarker
 			if (TryGetMarkers(name, out markers))
 				return markers;
 
-			if (KnownTypes.Standard.TryGetMarkers(name, genericParameterCount, out markers))
+			if (LibraryTypeMarkers.Standard.TryGetMarkers(name, genericParameterCount, out markers))
 				return markers;
 
-			if (KnownTypes.Extended.TryGetMarkers(name, genericParameterCount, out markers))
+			if (LibraryTypeMarkers.Extended.TryGetMarkers(name, genericParameterCount, out markers))
 				return markers;
 		}
 		catch { }
@@ -779,7 +795,7 @@ internal static class ReferencedProjectsMarker
 		// collide.
 		if (staticMarkersByProject.Count > 0)
 		{
-			string currentProjectName = ProjectState.CurrentProjectName;
+			string currentProjectName = HistoryManager.LastDorbevoProjectFolder;
 			if (staticMarkersByProject.ContainsKey(currentProjectName))
 			{
 				if (staticMarkersByProject[currentProjectName].ContainsKey(referencedFile))
@@ -789,7 +805,7 @@ internal static class ReferencedProjectsMarker
 				}
 				foreach (string referencedKey in staticMarkersByProject[currentProjectName].Keys)
 				{
-					if (NameMatching.Matches(referencedFile, referencedKey))
+					if (NameMatching.CompareNames(referencedFile, referencedKey))
 					{
 						markers = staticMarkersByProject[currentProjectName][referencedKey];
 						return true;
@@ -805,7 +821,7 @@ internal static class ReferencedProjectsMarker
 		}
 		foreach (string referencedKey in markersByName.Keys)
 		{
-			if (NameMatching.Matches(referencedFile, referencedKey))
+			if (NameMatching.CompareNames(referencedFile, referencedKey))
 			{
 				markers = markersByName[referencedKey];
 				return true;

@@ -5,6 +5,12 @@ using System.Text;
 
 using System.Windows.Forms;
 using System.IO;
+using CS_ToCPPConverter;
+using CSToCPlusPlus;
+using DorbevoFileIO = FileHelper;
+using ConversionSession = WaitCursor;
+using HeaderFilePreCompiledInfo = _g1327;
+using TypeSearchPass = LookupCategory;
 
 /// <summary>
 /// Drives a whole conversion, either from a project file or from a folder of .cs files, through the
@@ -25,7 +31,7 @@ static class ConvertHandler
     internal static void ClearConversionInProgress()
     {
         ConversionInProgress = false;
-        WarningsForm.ResetWarningsList();
+        ConverterWarningsNotes.ResetState();
     }
 
     /// <summary>
@@ -46,9 +52,9 @@ static class ConvertHandler
 
         // This decides which project layout the precompiled-header search and the file-list
         // extraction below assume.
-        bool usesNativeCodeProcessor = CsprojFileWorker.UsesNativeCodeProcessor(fileContents);
+        bool usesNativeCodeProcessor = AssemblyTypeHelper.UsesAssumedFrameworkEnvironment(fileContents);
 
-        PreprocessorParser.ReinitializeFile();
+        _g1926._g192();
         ConversionInProgress = true;
         string userFilePath = csprojFilePath + ".user";
         bool userFileExists = File.Exists(userFilePath);
@@ -60,13 +66,13 @@ static class ConvertHandler
             // first, so the search below can take them into account.
             if (userFileExists)
             {
-                PreCompiledHeaderWorker.GetPreCompiledHeaderFilePathsFromConvertedCsprojFile(userFilePath, preCompiledHeaderFilePathsList);
+                ProjectFileReferences.ReadReferencePaths(userFilePath, preCompiledHeaderFilePathsList);
             }
-            PreCompiledHeaderWorker.FindPreCompiledHeadersForCsprojFile(solutionDirectory, fileContents, preCompiledHeaderList, preCompiledHeaderFilePathsList);
+            ProjectFileReferences.ResolveReferences(solutionDirectory, fileContents, preCompiledHeaderList, preCompiledHeaderFilePathsList);
         }
         else
         {
-            PreCompiledHeaderWorker.FindHeaderFilesInCppFormat(solutionDirectory, fileContents, preCompiledHeaderList);
+            ProjectFileReferences.ResolveOldProjectReferences(solutionDirectory, fileContents, preCompiledHeaderList);
         }
 
         if (preCompiledHeaderList.Count > 0)
@@ -75,12 +81,12 @@ static class ConvertHandler
             // user has chosen to ignore precompiled headers, no check or prompt happens at all.
             if (skipPreCompiledHeaderPrompt)
             {
-                CsprojFileWorker.CheckForPreCompiledHeadersInCsprojFileCode(preCompiledHeaderList);
+                AssemblyTypeHelper.WriteUnresolvedAssemblies(preCompiledHeaderList);
             }
-            else if (!CsprojFileWorker.ignorePrecompiledHeaders)
+            else if (!AssemblyTypeHelper.BypassAssemblyResolutionDialogs)
             {
                 bool continueWithConversion = true;
-                new PreCompiledHeadersForm(NativeTranslatorForm.nativeTranslatorForm, solutionDirectory, "", preCompiledHeaderList, ref continueWithConversion, "html\\hs100.htm");
+                new frmAssemblyResolution(_g20._g36, solutionDirectory, "", ToUnresolvedAssemblies(preCompiledHeaderList), ref continueWithConversion);
                 // The user cancelled in the dialog. The flag has to be cleared by hand here
                 // because this return comes before the try/finally below.
                 if (!continueWithConversion)
@@ -96,8 +102,8 @@ static class ConvertHandler
         // here is deliberately ignored.
         try
         {
-            WarningsForm.warningsForm.HideWarnings();
-            WarningsForm.warningsForm.ClearWarnings();
+            AppUI.MainForm.ViewLogEnabled = false;
+            ConverterWarningsNotes.ResetCounts();
         }
         catch
         {
@@ -105,17 +111,17 @@ static class ConvertHandler
 
         try
         {
-            CreateConversionCsFileInVCProject.solutionDirectory = solutionDirectory;
-            CreateConversionCsFileInVCProject.projectName = outputDirectory;
+            HistoryManager.LastDorbevoProjectFolder = solutionDirectory;
+            HistoryManager.LastTargetFolder = outputDirectory;
 
             // Skipped during a recursive call, so the VC conversion files are added and shown only
             // once.
-            if (!ConversionOptions.recursiveCallForEvents)
+            if (!recursiveCallForEvents)
             {
-                PreCompiledHeaderWorker.AddVCConversionCsFilesAndShowThemInSolutionExplorer(solutionDirectory, outputDirectory);
+                ProjectFileReferences.CopyBinFolder(solutionDirectory, outputDirectory);
             }
 
-            PreCompiledHeaderWorker.RegisterProjectName(fileContents, usesNativeCodeProcessor);
+            ProjectFileReferences.DetectTargetFramework(fileContents, usesNativeCodeProcessor);
 
             List<string> sourceFilePathWithNamePortionList = new List<string>();
             List<string> subDirectoryList = new List<string>();
@@ -123,8 +129,11 @@ static class ConvertHandler
             List<string> precompiledHeadersCpp2 = new List<string>();
             if (usesNativeCodeProcessor)
             {
-                PreCompiledHeaderWorker.FindFilePathsListFromProjFile(ref fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList, precompiledHeadersCpp2, precompiledHeadersInf2);
-                if (!PreCompiledHeaderWorker.CheckForCsFileToConvert(outputDirectory, sourceFilePathWithNamePortionList, subDirectoryList))
+                ProjectFileReferences.CollectIncludedFiles(ref fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList, precompiledHeadersCpp2, precompiledHeadersInf2);
+                // An SDK-style project lists no source files: it compiles the .cs files below its folder.
+                if (sourceFilePathWithNamePortionList.Count == 0)
+                    ProjectFileReferences.CollectSdkProjectFiles(fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList);
+                if (!ProjectFileReferences.ValidateTargetPathDepth(outputDirectory, sourceFilePathWithNamePortionList, subDirectoryList))
                 {
                     // Leaving here still runs the finally block, so the session count and the
                     // in-progress flag stay balanced.
@@ -133,7 +142,7 @@ static class ConvertHandler
             }
             else
             {
-                PreCompiledHeaderWorker.FindCsFilesListInCsprojFormat(ref fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList, precompiledHeadersCpp2, precompiledHeadersInf2);
+                ProjectFileReferences.CollectRelPathFiles(ref fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList, precompiledHeadersCpp2, precompiledHeadersInf2);
             }
 
             for (int index = 0; index < sourceFilePathWithNamePortionList.Count; index++)
@@ -144,9 +153,9 @@ static class ConvertHandler
             // The statistics are cumulative across conversions. These snapshots let the history
             // item record only this run's difference, for example 1200 before and 1450 after gives
             // 250.
-            int originalNumLinesConverted = TranslationStatistics.numLinesConverted;
-            int originalNumTabLinesConverted = TranslationStatistics.numTabLinesConverted;
-            int originalNumTabsRemoved = TranslationStatistics.numTabsRemoved;
+            int originalNumLinesConverted = ConverterWarningsNotes.NotesCount;
+            int originalNumTabLinesConverted = ConverterWarningsNotes.WarningsCount;
+            int originalNumTabsRemoved = ConverterWarningsNotes.ToDoTasksCount;
 
             if (sourceFilePathWithNamePortionList.Count > 0)
             {
@@ -154,7 +163,7 @@ static class ConvertHandler
             }
             else
             {
-                NativeTranslatorForm.CaptureTools("The .cs code files could not be parsed from the project file (" + Path.GetFileName(csprojFilePath) + "). Contact Northwind Tools (support@northwind.example)");
+                _g20._g28("The .cs code files could not be parsed from the project file (" + Path.GetFileName(csprojFilePath) + "). Contact Northwind Tools (support@northwind.example)");
             }
 
             // History and precompiled-header output are produced only when at least one source
@@ -163,12 +172,12 @@ static class ConvertHandler
             {
                 if (precompiledHeadersCpp2.Count > 0)
                 {
-                    PreCompiledHeaderWorker.CreateConvertedPrecompiledHeaderForExistingV2Converter(precompiledHeadersCpp2, outputDirectory, precompiledHeadersInf2, progressBar, labelToUpdateText, null);
+                    ProjectFileReferences.CopyFiles(precompiledHeadersCpp2, outputDirectory, precompiledHeadersInf2, null);
                 }
 
-                DorbevoSettings.SaveHistoryItem(csprojFilePath, outputDirectory, TranslationStatistics.numLinesConverted - originalNumLinesConverted,
-                                TranslationStatistics.numTabLinesConverted - originalNumTabLinesConverted,
-                                TranslationStatistics.numTabsRemoved - originalNumTabsRemoved);
+                DorbevoSettings.SaveHistoryItem(csprojFilePath, outputDirectory, ConverterWarningsNotes.NotesCount - originalNumLinesConverted,
+                                ConverterWarningsNotes.WarningsCount - originalNumTabLinesConverted,
+                                ConverterWarningsNotes.ToDoTasksCount - originalNumTabsRemoved);
             }
         }
         finally
@@ -185,16 +194,16 @@ static class ConvertHandler
     {
         numDotNetLinesConverted = 0;
 
-        PreprocessorParser.ReinitializeFile();
+        _g1926._g192();
 
         ConversionSession.Add();
-        CreateConversionCsFileInVCProject.projectName = outputDirectory;
-        CreateConversionCsFileInVCProject.sourceDirectory = sourceDir;
+        HistoryManager.LastTargetFolder = outputDirectory;
+        HistoryManager.LastSourceFolder = sourceDir;
 
-        DorbevoFileIO.RegisterProjectName(sourceDir, outputDirectory, sourceDir, outputDirectory);
+        FileHelper.CreateDirectoryTree(sourceDir, outputDirectory, sourceDir, outputDirectory);
         List<string> sourceFilePathWithNamePortionList = new List<string>();
         List<string> codeFileDirectoriesForSourceFiles = new List<string>();
-        DorbevoFileIO.AddToFileInfoListIfCsFile(sourceDir, "*.cs", sourceFilePathWithNamePortionList);
+        FileHelper.FindFiles(sourceDir, "*.cs", sourceFilePathWithNamePortionList);
         // Adds one null directory per file so the list lines up by index with the sources. A null
         // entry makes the helper mirror each file's path under outputDirectory.
         codeFileDirectoriesForSourceFiles.AddRange(new string[sourceFilePathWithNamePortionList.Count]);
@@ -209,15 +218,15 @@ static class ConvertHandler
         }
         else
         {
-            NativeTranslatorForm.CaptureTools("No .cs code files could not be found in the directory specified.");
+            _g20._g28("No .cs code files could not be found in the directory specified.");
         }
 
         // Unlike the project overload, this saves the full cumulative totals rather than this
         // run's difference, and it saves them even when no files were found. It has no
         // try/finally, so an exception skips ConversionSession.Remove.
-        DorbevoSettings.SaveHistoryItem(sourceDir, outputDirectory, TranslationStatistics.numLinesConverted,
-                        TranslationStatistics.numTabLinesConverted,
-                        TranslationStatistics.numTabsRemoved);
+        DorbevoSettings.SaveHistoryItem(sourceDir, outputDirectory, ConverterWarningsNotes.NotesCount,
+                        ConverterWarningsNotes.WarningsCount,
+                        ConverterWarningsNotes.ToDoTasksCount);
 
         ConversionSession.Remove();
     }
@@ -234,7 +243,7 @@ static class ConvertHandler
     {
       if (translationInProgress)
       {
-        MessageBox.Show(NativeTranslatorForm.nativeTranslatorForm, "Files are being converted - please wait", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        MessageBox.Show(_g20._g36, "Files are being converted - please wait", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
         return true;
       }
       return false;
@@ -244,14 +253,14 @@ static class ConvertHandler
     /// <summary>
     /// outputs numDotNetLinesConverted
     /// </summary>
-    private static void TranslationInitializationHelper(List<string> sourceFilePathsList, string sourceDirectory, string outputDirectory, out int numDotNetLinesConverted, List<string> codeFileDirectories, ProgressBar progressBar, Label labelToUpdateText, bool createCppFiles, List<string> codeFilePathsList, bool keepDirectoryStructure)
+    internal static void TranslationInitializationHelper(List<string> sourceFilePathsList, string sourceDirectory, string outputDirectory, out int numDotNetLinesConverted, List<string> codeFileDirectories, ProgressBar progressBar, Label labelToUpdateText, bool createCppFiles, List<string> codeFilePathsList, bool keepDirectoryStructure)
     {
       translationInProgress = true;
       try
       {
         numDotNetLinesConverted = 0;
 
-        if (!NativeTranslatorForm.CheckDotNetFilesExist(sourceFilePathsList, NativeTranslatorForm.SourceFileOptions.ProjectsOrFolders)) { return; }
+        if (!_g20._g42(sourceFilePathsList, _g20._g41.ProjectsOrFolders)) { return; }
 
         progressBar.Maximum = sourceFilePathsList.Count;
         progressBar.Minimum = 0;
@@ -266,7 +275,7 @@ static class ConvertHandler
         {
             string fileName = Path.GetFileName(sourceFilePathsList[index]);
             string codeFileDirectory = codeFileDirectories[index];
-            string codeFileNameExtension = CurrentConversionSettings.TypeToDeclareExtension;
+            string codeFileNameExtension = ConverterSettings.FileSuffix;
             string codeFilePath;
             // Chooses where each header goes. With no subdirectory, it mirrors the source tree or
             // goes flat into outputDirectory. Otherwise it goes into outputDirectory\subdirectory,
@@ -276,7 +285,7 @@ static class ConvertHandler
             {
                 if (keepDirectoryStructure)
                 {
-                    codeFilePath = GeneralUtility.ReplaceParentDirectory(sourceFilePathsList[index], sourceDirectory, outputDirectory, false, true, true);
+                    codeFilePath = StringFunctions.GetReplaced(sourceFilePathsList[index], sourceDirectory, outputDirectory, false, true, true);
                     codeFilePath = codeFilePath.Substring(0, codeFilePath.Length - ".cs".Length) + codeFileNameExtension + ".h";
                 }
                 else
@@ -301,9 +310,9 @@ static class ConvertHandler
             codeFilePathsList2.Add(codeFilePath);
         }
 
-        Converter.darkenUntranslatedType = "//";
+        CSharpSource.DefaultCommentPrefix = "//";
 
-        if (NativeTranslatorForm.ShowConsoleOutput)
+        if (_g20._g26)
         {
             Console.WriteLine("First pass...");
         }
@@ -317,6 +326,8 @@ static class ConvertHandler
             labelToUpdateText.Text = "First pass: " + sourceFilePathsList[index];
             labelToUpdateText.Refresh();
             Application.DoEvents();
+            // The Cancel button (App.CancelRequested) stops the run between files.
+            if (App.CancelRequested) { return; }
 
             string fileContents;
             Encoding encoding;
@@ -325,19 +336,19 @@ static class ConvertHandler
             string fileName = Path.GetFileName(sourceFilePathsList[index]);
 
             int numLinesInFile;
-            string preparedFileContents = TranslationWorker.PrepareSourceFile(fileContents, out numLinesInFile, false, false, false, fileName);
+            string preparedFileContents = _g353._g355(fileContents, out numLinesInFile, false, false, false, fileName);
             numDotNetLinesConverted = numDotNetLinesConverted + numLinesInFile;
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], preparedFileContents, encoding);
         }
 
-        Converter.darkenUntranslatedType = "//";
+        CSharpSource.DefaultCommentPrefix = "//";
 
         // Files for which ConvertTypesAndIndexers sets fileReadyForConversion are removed from the
         // list, and the index is stepped back so the next file is not skipped. Removed files get
         // none of the later passes and never reach codeFilePathsList.
-        if (!ConversionOptions.MultiFileAnalysis)
+        if (!MultiFileAnalysis)
      {
-      Dictionary<string, Program.TypeNameParameter> typeNameParameters = new Dictionary<string, Program.TypeNameParameter>();
+      Dictionary<string, _g768> typeNameParameters = new Dictionary<string, _g768>();
       bool conversionOccurred = false;
       for (int index = 0; index < codeFilePathsList2.Count; index++)
       {
@@ -347,7 +358,7 @@ static class ConvertHandler
 
         bool conversionOccurredForCurrentFile;
         bool fileReadyForConversion;
-        TranslationWorker.ConvertTypesAndIndexers(currentCodeFileContents, codeFilePathsList2[index], typeNameParameters, currentEncoding, out conversionOccurredForCurrentFile, out fileReadyForConversion);
+        _g353._g359(currentCodeFileContents, codeFilePathsList2[index], typeNameParameters, currentEncoding, out conversionOccurredForCurrentFile, out fileReadyForConversion);
 
         if (conversionOccurredForCurrentFile)
         {
@@ -363,14 +374,14 @@ static class ConvertHandler
 
       if (conversionOccurred)
       {
-        CsprojFileWorker.ClearTypesAndCallUsingTypeConverter(typeNameParameters, codeFilePathsList2);
+        WriteMergedTypeFiles(typeNameParameters, codeFilePathsList2);
       }
       }
 
         // Sets the progress maximum again because the list may have shrunk above.
         progressBar.Maximum = codeFilePathsList2.Count;
 
-        if (NativeTranslatorForm.ShowConsoleOutput)
+        if (_g20._g26)
         {
       Console.WriteLine("Second pass...");
         }
@@ -385,20 +396,21 @@ static class ConvertHandler
             labelToUpdateText.Text = "Second pass: " + codeFilePathsList2[index];
             labelToUpdateText.Refresh();
             Application.DoEvents();
+            if (App.CancelRequested) { return; }
 
             string currentCodeFileContents;
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents);
 
             List<string> typeValueList = new List<string>();
-            typeValueList.AddRange(GeneralUtility.GetAllTypeValues(currentCodeFileContents));
+            typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = DorbevoFileIO.GetSolutionDirectory(codeFilePathsList2[index]);
-            PreprocessorInFile.PreProcessorSymbols = solutionParentDirectory;
-            string relativePath = PreprocessorInFile.GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            TypeMemberFinder.FindTypesAndMembers(typeValueList, TypeSearchPass.TypesIndexersAndAssemblyBaseClassMembers, false, solutionParentDirectory, relativePath);
+            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
+            _g178._g193 = solutionParentDirectory;
+            string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.TypesIndexersAndAssemblyBaseClassMembers, false, solutionParentDirectory, relativePath);
         }
 
-        if (NativeTranslatorForm.ShowConsoleOutput)
+        if (_g20._g26)
         {
       Console.WriteLine("Third pass...");
         }
@@ -410,20 +422,21 @@ static class ConvertHandler
             labelToUpdateText.Text = "Third pass: " + codeFilePathsList2[index];
             labelToUpdateText.Refresh();
             Application.DoEvents();
+            if (App.CancelRequested) { return; }
 
             string currentCodeFileContents;
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents);
 
             List<string> typeValueList = new List<string>();
-            typeValueList.AddRange(GeneralUtility.GetAllTypeValues(currentCodeFileContents));
+            typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = DorbevoFileIO.GetSolutionDirectory(codeFilePathsList2[index]);
-            PreprocessorInFile.PreProcessorSymbols = solutionParentDirectory;
-            string relativePath = PreprocessorInFile.GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            TypeMemberFinder.FindTypesAndMembers(typeValueList, TypeSearchPass.BaseClasses, false, solutionParentDirectory, relativePath);
+            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
+            _g178._g193 = solutionParentDirectory;
+            string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.BaseClasses, false, solutionParentDirectory, relativePath);
         }
 
-        if (NativeTranslatorForm.ShowConsoleOutput)
+        if (_g20._g26)
         {
       Console.WriteLine("Fourth pass...");
         }
@@ -435,20 +448,21 @@ static class ConvertHandler
             labelToUpdateText.Text = "Fourth pass: " + codeFilePathsList2[index];
             labelToUpdateText.Refresh();
             Application.DoEvents();
+            if (App.CancelRequested) { return; }
 
             string currentCodeFileContents;
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents);
 
             List<string> typeValueList = new List<string>();
-            typeValueList.AddRange(GeneralUtility.GetAllTypeValues(currentCodeFileContents));
+            typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = DorbevoFileIO.GetSolutionDirectory(codeFilePathsList2[index]);
-            PreprocessorInFile.PreProcessorSymbols = solutionParentDirectory;
-            string relativePath = PreprocessorInFile.GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            TypeMemberFinder.FindTypesAndMembers(typeValueList, TypeSearchPass.Members, false, solutionParentDirectory, relativePath);
+            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
+            _g178._g193 = solutionParentDirectory;
+            string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.Members, false, solutionParentDirectory, relativePath);
         }
 
-        if (NativeTranslatorForm.ShowConsoleOutput)
+        if (_g20._g26)
         {
       Console.WriteLine("Fifth pass...");
         }
@@ -460,24 +474,25 @@ static class ConvertHandler
             labelToUpdateText.Text = "Fifth pass: " + codeFilePathsList2[index];
             labelToUpdateText.Refresh();
             Application.DoEvents();
+            if (App.CancelRequested) { return; }
 
             string currentCodeFileContents;
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents);
 
             List<string> typeValueList = new List<string>();
-            typeValueList.AddRange(GeneralUtility.GetAllTypeValues(currentCodeFileContents));
+            typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = DorbevoFileIO.GetSolutionDirectory(codeFilePathsList2[index]);
-            PreprocessorInFile.PreProcessorSymbols = solutionParentDirectory;
-            string relativePath = PreprocessorInFile.GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            TypeMemberFinder.FindTypesAndMembers(typeValueList, TypeSearchPass.UserBaseClassMembers, false, solutionParentDirectory, relativePath);
+            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
+            _g178._g193 = solutionParentDirectory;
+            string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.UserBaseClassMembers, false, solutionParentDirectory, relativePath);
         }
 
         // The type cache is cleared once all lookups are finished, before the conversion pass that
         // rewrites the files.
-        TypeInfoCache.Clear();
+        HelperClassRegistry.ResetAll();
 
-        if (NativeTranslatorForm.ShowConsoleOutput)
+        if (_g20._g26)
         {
       Console.WriteLine("Sixth pass...");
         }
@@ -489,15 +504,16 @@ static class ConvertHandler
             labelToUpdateText.Text = "Sixth pass " + codeFilePathsList2[index];
             labelToUpdateText.Refresh();
             Application.DoEvents();
+            if (App.CancelRequested) { return; }
 
             string currentCodeFileContents;
             Encoding encoding;
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
-            string solutionParentDirectory = DorbevoFileIO.GetSolutionDirectory(codeFilePathsList2[index]);
-            PreprocessorInFile.PreProcessorSymbols = solutionParentDirectory;
-            string relativePath = PreprocessorInFile.GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            string fileContents = FileLevelConverter.ConvertValuesInCodeFileContents(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
+            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
+            _g178._g193 = solutionParentDirectory;
+            string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
+            string fileContents = _g2069._g2072(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], fileContents, encoding);
 
             if (createCppFiles)
@@ -509,9 +525,9 @@ static class ConvertHandler
             }
         }
 
-        TypeInfoCache.AddHelperClassFiles(outputDirectory);
+        HelperClassRegistry.WriteHelperClassFiles(outputDirectory);
 
-        if (NativeTranslatorForm.ShowConsoleOutput)
+        if (_g20._g26)
         {
       Console.WriteLine("Seventh pass...");
         }
@@ -523,23 +539,24 @@ static class ConvertHandler
             labelToUpdateText.Text = "Seventh pass: " + codeFilePathsList2[index];
             labelToUpdateText.Refresh();
             Application.DoEvents();
+            if (App.CancelRequested) { return; }
 
             string currentCodeFileContents;
             Encoding encoding;
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
             string fileName = Path.GetFileName(codeFilePathsList2[index]);
-      currentCodeFileContents = FileLevelConverter.ConvertToCppInFileContents(currentCodeFileContents, false, false, out bool isInterface, fileName);
+      currentCodeFileContents = _g2069._g2073(currentCodeFileContents, false, false, out bool isInterface, fileName);
 
-            PreprocessorInFile.AddIncludeHeaderForNET_WIN32(ref currentCodeFileContents);
-            if (CurrentConversionSettings.GeneratedFilesUseNonCLISyntax)
+            _g178._g240(ref currentCodeFileContents);
+            if (ConverterSettings.IncludeGuardUsePragmaOnce)
             {
-                currentCodeFileContents = "#pragma once" + GeneralUtility.NEW_LINE + GeneralUtility.NEW_LINE + currentCodeFileContents;
+                currentCodeFileContents = "#pragma once" + StringFunctions.NewLine + StringFunctions.NewLine + currentCodeFileContents;
             }
             else
             {
                 string convertedFileName = Path.GetFileName(codeFilePathsList2[index]);
-                currentCodeFileContents = PreprocessorInFile.AddHeaderDefinesToCodeFileContents(currentCodeFileContents, convertedFileName);
+                currentCodeFileContents = _g178._g213(currentCodeFileContents, convertedFileName);
             }
 
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], currentCodeFileContents.TrimStart('\n', '\r'), encoding);
@@ -552,19 +569,19 @@ static class ConvertHandler
                 // An empty .cpp file is written back unchanged.
                 if (currentCppFileContents.Length > 0)
                 {
-                    currentCppFileContents = FileLevelConverter.ConvertToCppInFileContents(currentCppFileContents, false, true, out bool isInterface2, fileName);
-                    PreprocessorInFile.AddIncludeHeaderForNET_WIN32(ref currentCppFileContents);
+                    currentCppFileContents = _g2069._g2073(currentCppFileContents, false, true, out bool isInterface2, fileName);
+                    _g178._g240(ref currentCppFileContents);
                 }
                 DorbevoFileIO.WriteFile(filePath, currentCppFileContents, cppEncoding);
                 codeFilePathsList.Add(filePath);
             }
         }
 
-        // The eighth pass runs only when a generic function name was recorded during the earlier
-        // passes.
-        if (GenericFunctionInfo.GenericFunctionName.Length > 0)
+        // The eighth pass runs only when a comment tag is set: code in comment blocks marked with the
+        // tag is converted too.
+        if (OptionsManager.CommentTag.Length > 0)
         {
-      if (NativeTranslatorForm.ShowConsoleOutput)
+      if (_g20._g26)
       {
           Console.WriteLine("Eighth pass...");
       }
@@ -576,12 +593,13 @@ static class ConvertHandler
                 labelToUpdateText.Text = "Eighth pass: " + codeFilePathsList2[index];
                 labelToUpdateText.Refresh();
                 Application.DoEvents();
+                if (App.CancelRequested) { return; }
 
                 string currentCodeFileContents;
                 Encoding encoding;
                 DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
-                currentCodeFileContents = GenericFunction.FindMatchingGenericFunctionsInCodeFileContentsAndRegisterTheGenericsInFormInList(currentCodeFileContents, GenericFunctionInfo.GenericFunctionName, new GenericFunction.NewStatementCreator(FileLevelConverter.CreateNewStatement));
+                currentCodeFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCodeFileContents, OptionsManager.CommentTag, new _g2075(_g2069._g2074));
 
                 DorbevoFileIO.WriteFile(codeFilePathsList2[index], currentCodeFileContents.TrimStart('\n', '\r'), encoding);
 
@@ -592,7 +610,7 @@ static class ConvertHandler
 
                     if (currentCppFileContents.Length > 0)
                     {
-                        currentCppFileContents = GenericFunction.FindMatchingGenericFunctionsInCodeFileContentsAndRegisterTheGenericsInFormInList(currentCppFileContents, GenericFunctionInfo.GenericFunctionName, new GenericFunction.NewStatementCreator(FileLevelConverter.CreateNewStatement));
+                        currentCppFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCppFileContents, OptionsManager.CommentTag, new _g2075(_g2069._g2074));
                     }
 
                     DorbevoFileIO.WriteFile(filePath, currentCppFileContents, cppEncoding);
@@ -613,4 +631,97 @@ static class ConvertHandler
   #endregion Converting Files
 
     internal static bool ConversionInProgress = false;
+
+    /// <summary>
+    /// When set, the parts of a partial type in several files are not gathered into one file
+    /// before the type passes, and each file is converted as it is. No run sets it today.
+    /// </summary>
+    internal static bool MultiFileAnalysis = false;
+
+    /// <summary>
+    /// When set, a project conversion does not replace the output's bin folder with a copy of the
+    /// project's. No run sets it today.
+    /// </summary>
+    internal static bool recursiveCallForEvents = false;
+
+    /// <summary>
+    /// The path of a file below folder, with '/' separators, as the include paths of the converted
+    /// files take it: "C:\Out\Sub\Foo.h" below "C:\Out" gives "Sub/Foo.h". A file outside folder
+    /// gives its file name.
+    /// </summary>
+    private static string GetRelativePath(string filePath, string folder)
+    {
+        string root = folder.TrimEnd('\\', '/');
+        if (root.Length > 0 && filePath.Length > root.Length && filePath.StartsWith(root, StringComparison.OrdinalIgnoreCase) && (filePath[root.Length] == '\\' || filePath[root.Length] == '/'))
+            return filePath.Substring(root.Length + 1).Replace('\\', '/');
+        return Path.GetFileName(filePath);
+    }
+
+    /// <summary>
+    /// The unresolved references as the assembly resolution dialog lists them.
+    /// </summary>
+    private static List<clsUnresolvedAssembly> ToUnresolvedAssemblies(List<HeaderFilePreCompiledInfo> references)
+    {
+        List<clsUnresolvedAssembly> unresolved = new List<clsUnresolvedAssembly>();
+        foreach (HeaderFilePreCompiledInfo reference in references)
+        {
+            clsUnresolvedAssembly assembly = new clsUnresolvedAssembly();
+            assembly.strAssemblyName = reference._g1328;
+            assembly.strPackageName = reference._g1329;
+            assembly.blnReference = reference.IsInterop;
+            unresolved.Add(assembly);
+        }
+        return unresolved;
+    }
+
+    /// <summary>
+    /// Writes each partial type that _g353._g359 gathered from the files (all its parts in one
+    /// declaration) to a file of its own beside the file its first part came from, and adds the
+    /// new files to codeFilePaths so the later passes convert them. The file is named after the
+    /// type, e.g. "Ns.Form1" gives "Form1.h" (with the file suffix setting); a name already taken
+    /// gets " - 2", " - 3" and so on.
+    /// </summary>
+    private static void WriteMergedTypeFiles(Dictionary<string, _g768> types, List<string> codeFilePaths)
+    {
+        foreach (KeyValuePair<string, _g768> pair in types)
+        {
+            _g768 type = pair.Value;
+            string typeName = pair.Key;
+            int genericIndex = typeName.IndexOf(" - generic", StringComparison.Ordinal);
+            if (genericIndex > -1)
+                typeName = typeName.Substring(0, genericIndex);
+            typeName = typeName.Substring(typeName.LastIndexOf('.') + 1);
+
+            StringBuilder text = new StringBuilder();
+            foreach (string headerLine in type.HeaderLines)
+                text.Append(headerLine + StringFunctions.NewLine);
+            if (type.Namespace.Length > 0)
+                text.Append(CSharpKeywords.Namespace + " " + type.Namespace + StringFunctions.NewLine + "{" + StringFunctions.NewLine);
+            if (type.LeadingComments.Length > 0)
+                text.Append(type.LeadingComments + StringFunctions.NewLine);
+
+            // The declaration is written without 'partial', now that it holds every part.
+            string header = type.Header;
+            AssemblyTypeHelper.RemovePartialModifier(ref header, "");
+            string declaration = header + type.GenericParameters;
+            if (type.BaseTypes.Count > 0)
+                declaration += " : " + string.Join(", ", type.BaseTypes.ToArray());
+            if (type.Constraints.Length > 0)
+                declaration += " " + type.Constraints;
+            string indent = StringFunctions.GetLeadingWhitespace(header);
+            text.Append(declaration + StringFunctions.NewLine + indent + "{" + StringFunctions.NewLine);
+            foreach (string bodyLine in type.BodyLines)
+                text.Append(bodyLine + StringFunctions.NewLine);
+            text.Append(indent + "}" + StringFunctions.NewLine);
+            if (type.Namespace.Length > 0)
+                text.Append("}" + StringFunctions.NewLine);
+
+            string filePath = Path.Combine(type.Directory, typeName + ConverterSettings.FileSuffix + ".h");
+            for (int number = 2; codeFilePaths.Contains(filePath) || File.Exists(filePath); number++)
+                filePath = Path.Combine(type.Directory, typeName + " - " + number.ToString() + ConverterSettings.FileSuffix + ".h");
+
+            DorbevoFileIO.WriteFile(filePath, text.ToString(), type.FileEncoding);
+            codeFilePaths.Add(filePath);
+        }
+    }
 }

@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
+using ConverterWarningsNotesEnum = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using ConverterWarningsNotesEnum_Jul10 = CommentKind;
+using InformationRuleFoundCount = CommentDefinition;
+using ConverterWarningsNotes_Jul10 = CppConversionComments;
+using StringHelper = StringFunctions;
 
 internal static class ConverterWarningsNotes
 {
@@ -319,7 +324,7 @@ internal static class ConverterWarningsNotes
 			// HandleSettings rewrites mOriginalCodeText in place. Unlike AddOriginalLine, this
 			// path has no null check or once-only guard.
 			HandleSettings();
-			if (ConversionSettings.InputLanguage == Language.VBCode)
+			if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 			{
 				lines.Add("//" + OriginalLinePrefix + mOriginalCodeText.Trim().TrimEnd(';'));
 			}
@@ -447,7 +452,7 @@ internal static class ConverterWarningsNotes
 		{
 			OriginalLineSpecified = true;
 			HandleSettings();
-			if (ConversionSettings.InputLanguage == Language.VBCode)
+			if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 			{
 				CurrentLines.Add(OriginalLinePrefix + mOriginalCodeText.Trim().TrimEnd(';'));
 			}
@@ -473,7 +478,7 @@ internal static class ConverterWarningsNotes
 			stb.Append(StringHelper.NewLine);
 		}
 		HandleSettings();
-		if (ConversionSettings.InputLanguage == Language.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
 			stb.Append("//" + OriginalLinePrefix + mOriginalCodeText.Trim().TrimEnd(';'));
 		}
@@ -491,12 +496,12 @@ internal static class ConverterWarningsNotes
 	{
 		// "@" marks an escaped keyword used as an identifier. The prefix is stripped so the
 		// original line shows the bare word.
-		if (CharacterFunctions.IndexOf(mOriginalCodeText, '@') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(mOriginalCodeText, '@') > -1)
 		{
 			//handle keywords that have an '@'
-			if (ConversionSettings.InputLanguage != Language.CSharpCode)
+			if (CSharpSource.SourceCodeType != CodeLanguage.CSharpCode)
 			{
-				if (ConversionSettings.InputLanguage == Language.VBCode)
+				if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 				{
 					foreach (string key in CSharpToCFinal.KeywordsVsSymbols.Keys)
 					{
@@ -504,10 +509,10 @@ internal static class ConverterWarningsNotes
 						// The search restarts one past the last hit. Since each replacement
 						// removes one character, text after the hit moves left and is still
 						// scanned.
-						while ((startIndex = StringHelper.IndexOf(mOriginalCodeText, "@" + key, startIndex + 1, true, false)) > -1)
+						while ((startIndex = StringHelper.IndexOfOutsideLiterals(mOriginalCodeText, "@" + key, startIndex + 1, true, false)) > -1)
 						{
 							string stripOffAt = mOriginalCodeText.Substring(startIndex + 1, key.Length);
-							StringHelper.ReplaceTextAtIndex(ref mOriginalCodeText, startIndex, 1 + key.Length, stripOffAt);
+							StringHelper.ReplaceRange(ref mOriginalCodeText, startIndex, 1 + key.Length, stripOffAt);
 						}
 					}
 				}
@@ -515,24 +520,24 @@ internal static class ConverterWarningsNotes
 				{
 					foreach (string key in CSharpToCFinal.KeywordsVsSymbols.Keys)
 					{
-						StringHelper.ReplaceAll(ref mOriginalCodeText, "@" + key, key, true, true, true);
+						StringHelper.ReplaceOutsideLiterals(ref mOriginalCodeText, "@" + key, key, true, true, true);
 					}
 				}
 			}
 
 			// Non-symbol keywords are handled only if an "@" remains after the symbol keywords are
 			// stripped.
-			if (CharacterFunctions.IndexOf(mOriginalCodeText, '@') > -1)
+			if (OrdinalStringExtensions.IndexOfChar(mOriginalCodeText, '@') > -1)
 			{
-				if (ConversionSettings.InputLanguage == Language.VBCode)
+				if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 				{
 					foreach (string val in CSharpToCFinal.KeywordsNonSymbols.Keys)
 					{
 						int startIndex = -1;
-						while ((startIndex = StringHelper.IndexOf(mOriginalCodeText, "@" + val, startIndex + 1, true, false)) > -1)
+						while ((startIndex = StringHelper.IndexOfOutsideLiterals(mOriginalCodeText, "@" + val, startIndex + 1, true, false)) > -1)
 						{
 							string stripOffAt = mOriginalCodeText.Substring(startIndex + 1, val.Length);
-							StringHelper.ReplaceTextAtIndex(ref mOriginalCodeText, startIndex, 1 + val.Length, stripOffAt);
+							StringHelper.ReplaceRange(ref mOriginalCodeText, startIndex, 1 + val.Length, stripOffAt);
 						}
 					}
 				}
@@ -540,52 +545,60 @@ internal static class ConverterWarningsNotes
 				{
 					foreach (string val in CSharpToCFinal.KeywordsNonSymbols.Keys)
 					{
-						StringHelper.ReplaceAll(ref mOriginalCodeText, "@" + val, val, true, true, true);
+						StringHelper.ReplaceOutsideLiterals(ref mOriginalCodeText, "@" + val, val, true, true, true);
 					}
 				}
-				if (ConversionSettings.InputLanguage == Language.JavaCode)
+				if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 				{
 					// For Java input, a doubled "@@" left after stripping is collapsed to a single
 					// "@".
-					StringHelper.ReplaceAll(ref mOriginalCodeText, "@@", "@", true, true, true);
+					StringHelper.ReplaceOutsideLiterals(ref mOriginalCodeText, "@@", "@", true, true, true);
 				}
 			}
 		}
 
 		// For VB input, C-style keywords are mapped back to VB spellings. "null" is replaced
 		// before "nullptr", and "base" or "super" is chosen by output language.
-		if (ConversionSettings.InputLanguage == Language.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			StringHelper.ReplaceKeyword(ref mOriginalCodeText, "new", "New", true, false, true);
-			StringHelper.ReplaceKeyword(ref mOriginalCodeText, "this", "Me", true, false, true);
-			StringHelper.ReplaceKeyword(ref mOriginalCodeText, "null", "Nothing", true, false, true);
-			if (ConversionSettings.OutputLanguage == Language.CPlusCode)
+			StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "new", "New", true, false, true);
+			StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "this", "Me", true, false, true);
+			StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "null", "Nothing", true, false, true);
+			if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
 			{
-				StringHelper.ReplaceKeyword(ref mOriginalCodeText, "nullptr", "Nothing", true, false, true);
+				StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "nullptr", "Nothing", true, false, true);
 			}
-			if (ConversionSettings.OutputLanguage == Language.JavaCode)
+			if (CSharpSource.TargetCodeType == CodeLanguage.JavaCode)
 			{
-				StringHelper.ReplaceKeyword(ref mOriginalCodeText, "super", "MyBase", true, false, true);
+				StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "super", "MyBase", true, false, true);
 			}
 			else
 			{
-				StringHelper.ReplaceKeyword(ref mOriginalCodeText, "base", "MyBase", true, false, true);
+				StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "base", "MyBase", true, false, true);
 			}
 		}
-		else if (ConversionSettings.OutputLanguage == Language.VBCode)
+		else if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
 		{
-			StringHelper.ReplaceKeyword(ref mOriginalCodeText, "New", "new", true, false, true);
-			StringHelper.ReplaceKeyword(ref mOriginalCodeText, "Me", "this", true, false, true);
-			StringHelper.ReplaceKeyword(ref mOriginalCodeText, "Nothing", "null", true, false, true);
-			if (ConversionSettings.InputLanguage == Language.JavaCode)
+			StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "New", "new", true, false, true);
+			StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "Me", "this", true, false, true);
+			StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "Nothing", "null", true, false, true);
+			if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 			{
-				StringHelper.ReplaceKeyword(ref mOriginalCodeText, "MyBase", "super", true, false, true);
+				StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "MyBase", "super", true, false, true);
 			}
 			else
 			{
-				StringHelper.ReplaceKeyword(ref mOriginalCodeText, "MyBase", "base", true, false, true);
+				StringHelper.ReplaceUnqualified(ref mOriginalCodeText, "MyBase", "base", true, false, true);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Adds a free-text note, such as a renamed parameter, to the current lines.
+	/// </summary>
+	internal static void AddMessage(string message)
+	{
+		AddComment(ConverterWarningsNotesEnum_Jul10.Note, message);
 	}
 
 	internal static void RemoveCurrentLineContaining(string substringtolookfor)
@@ -669,7 +682,7 @@ internal static class ConverterWarningsNotes
 	[DebuggerHidden]
 	internal static void ShowErrorMessage(string message)
 	{
-		MessageBox.Show(Form1.Instance, message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+		MessageBox.Show(_g20._g36, message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 	}
 	[DebuggerHidden]
 	internal static string EllipsisWillBeSeen

@@ -1,28 +1,30 @@
-internal static class CppConversionComments
+using CSharpToVBConverter.Entity.Enums;
+
+internal static partial class CppConversionComments
 {
 	/// <summary>
 	/// Registers the explanatory comments that C++ output can carry, keyed by _g1074. Only the
 	/// attribute entry passes true for the fourth constructor argument; every other entry passes
 	/// false.
 	/// </summary>
-	internal static void AddComments(global::System.Collections.Generic.Dictionary<global::_g1074, global::_g1067> comments)
+	internal static void AddMoreComments(global::System.Collections.Generic.Dictionary<CodeCommentWarning, CommentDefinition> comments)
 	{
 		// Each entry's key must be new to the dictionary, since Add throws on a duplicate key.
 		// Calling this twice on the same dictionary therefore fails on the first entry.
-		comments.Add(global::_g1074.AttributeForNativeOutput, new global::_g1067(global::CppConversionComments.AttributeWithoutEquivalentComment, global::_g1066.Note, true, true));
-		comments.Add(global::_g1074.StringCompareNotConverted, new global::_g1067("The following .NET 'String.Compare' reference is not converted:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.CannotSpecifySeparateIndexerSetLogic, new global::_g1067("You cannot specify separate 'set' logic for indexers in native C++:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.NoEquivalentToConvertClassMethod, new global::_g1067("There is no native C++ equivalent to this .NET Convert class method:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.NoEquivalentToToString, new global::_g1067("There is no native C++ equivalent to 'ToString':", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.NoEquivalentToDotNetStringMethod, new global::_g1067("There is no direct native C++ equivalent to this .NET String method:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.NoGarbageCollector, new global::_g1067("There is no garbage collector in native C++:", global::_g1066.Warning, true, false));
-		comments.Add(global::_g1074.NoEvents, new global::_g1067("There is no direct equivalent to .NET events in native C++:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.DllImportConversion, new global::_g1067("The following .NET DllImport attribute was converted using the Microsoft-specific __declspec(dllimport):", global::_g1066.Note, true, false));
-		comments.Add(global::_g1074.ArrayUpperBound, new global::_g1067("Native C++ has no direct way to determine the length or upper bound of a specific dimension of an array:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.ArrayLowerBound, new global::_g1067("Native C++ arrays always have a lower bound of zero:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.CPlusCastOperatorsMustConvertFromEnclosingTypeToAnotherType, new global::_g1067("C++ cast operators must convert from the enclosing type to another type:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.NoNativeEquivalentForStringInsertUnlessAssigningToString, new global::_g1067("There is no native C++ equivalent to the .NET String 'Insert' method unless assigning to the string instance:", global::_g1066.ToDo, true, false));
-		comments.Add(global::_g1074.NoNativeEquivalentForStringRemoveUnlessAssigningToString, new global::_g1067("There is no native C++ equivalent to the .NET String 'Remove' method unless assigning to the string instance:", global::_g1066.ToDo, true, false));
+		comments.Add(CodeCommentWarning.AttributeForNativeOutput, new CommentDefinition(global::CppConversionComments.AttributeWithoutEquivalentComment, CommentKind.Note, true, true));
+		comments.Add(CodeCommentWarning.StringCompareNotConverted, new CommentDefinition("The following .NET 'String.Compare' reference is not converted:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.CannotSpecifySeparateIndexerSetLogic, new CommentDefinition("You cannot specify separate 'set' logic for indexers in native C++:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.NoEquivalentToConvertClassMethod, new CommentDefinition("There is no native C++ equivalent to this .NET Convert class method:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.NoEquivalentToToString, new CommentDefinition("There is no native C++ equivalent to 'ToString':", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.NoEquivalentToDotNetStringMethod, new CommentDefinition("There is no direct native C++ equivalent to this .NET String method:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.NoGarbageCollector, new CommentDefinition("There is no garbage collector in native C++:", CommentKind.Warning, true, false));
+		comments.Add(CodeCommentWarning.NoEvents, new CommentDefinition("There is no direct equivalent to .NET events in native C++:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.DllImportConversion, new CommentDefinition("The following .NET DllImport attribute was converted using the Microsoft-specific __declspec(dllimport):", CommentKind.Note, true, false));
+		comments.Add(CodeCommentWarning.ArrayUpperBound, new CommentDefinition("Native C++ has no direct way to determine the length or upper bound of a specific dimension of an array:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.ArrayLowerBound, new CommentDefinition("Native C++ arrays always have a lower bound of zero:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.CPlusCastOperatorsMustConvertFromEnclosingTypeToAnotherType, new CommentDefinition("C++ cast operators must convert from the enclosing type to another type:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.NoNativeEquivalentForStringInsertUnlessAssigningToString, new CommentDefinition("There is no native C++ equivalent to the .NET String 'Insert' method unless assigning to the string instance:", CommentKind.ToDo, true, false));
+		comments.Add(CodeCommentWarning.NoNativeEquivalentForStringRemoveUnlessAssigningToString, new CommentDefinition("There is no native C++ equivalent to the .NET String 'Remove' method unless assigning to the string instance:", CommentKind.ToDo, true, false));
 	}
 	/// <summary>
 	/// Exposed on its own so callers can match or reuse the exact text that is stored under

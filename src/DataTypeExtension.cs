@@ -1,5 +1,14 @@
 using System;
 using System.Collections.Generic;
+using VarType = BasicType;
+using ParenType = BracketType;
+using StringExtension = OrdinalStringExtensions;
+using NumberTools = Dorbevo.NumericConverter;
+using ParseTools = StringFunctions;
+using TypeInfo = ExpressionTypeParts;
+using LanguageSettings = ConversionLanguages;
+using Keywords = CSharpKeywords;
+using TypeMapEntry = System.String;
 
 internal static class DataTypeExtension
 {
@@ -98,14 +107,14 @@ internal static class DataTypeExtension
     /// </summary>
     private static bool IsCharValue(string expr)
     {
-        if (ParseTools.IsHexString(expr) == true)
+        if (ParseTools.IsCharLiteral(expr) == true)
         {
             return true;
         }
 
         if (StringExtension.IndexOfChar(expr, '.') > -1 && expr[expr.Length - 1] == ')')
         {
-            int parStart = ParseTools.IndexOfParStart(expr, expr.Length - 1, ParenType.Round);
+            int parStart = ParseTools.FindOpeningBracket(expr, expr.Length - 1, ParenType.Round);
 
             if (parStart > -1)
             {
@@ -123,7 +132,7 @@ internal static class DataTypeExtension
 
             // "System." is removed only when the expression starts with 'S', so the Char checks
             // below also match "System.Char.ToUpper(c)".
-            if (expr[0] == 'S') { ParseTools.ReplaceText(ref expr, "System.", "", true, true, true); }
+            if (expr[0] == 'S') { ParseTools.ReplaceOutsideLiterals(ref expr, "System.", "", true, true, true); }
 
             if (expr[0] == 'C' || expr[0] == 'c')
             {
@@ -131,7 +140,7 @@ internal static class DataTypeExtension
                 {
                     int pos; int parEnd;
                     pos = StringExtension.IndexOfChar(expr, '(');
-                    parEnd = ParseTools.IndexOfParEnd(expr, pos, ParenType.Round);
+                    parEnd = ParseTools.FindClosingBracket(expr, pos, ParenType.Round);
                     if (parEnd > -1 && parEnd == expr.Length - 1)
                     {
                         return true;
@@ -149,7 +158,7 @@ internal static class DataTypeExtension
     {
         if (expr[0] == '(' && expr[expr.Length - 1] == ')')
         {
-            int parEnd = ParseTools.IndexOfParEnd(expr, 0, ParenType.Round);
+            int parEnd = ParseTools.FindClosingBracket(expr, 0, ParenType.Round);
 
             if (parEnd == expr.Length - 1)
             {
@@ -170,7 +179,7 @@ internal static class DataTypeExtension
             return true;
         }
 
-        if (ParseTools.IsBoolLiteral(expr) == true)
+        if (ParseTools.IsReservedLiteral(expr) == true)
         {
             return true;
         }
@@ -206,11 +215,11 @@ internal static class DataTypeExtension
         string arguments; string methodPart;
         if (expr[expr.Length - 1] == ')')
         {
-            parStart = ParseTools.IndexOfParStart(expr, expr.Length - 1, ParenType.Round);
+            parStart = ParseTools.FindOpeningBracket(expr, expr.Length - 1, ParenType.Round);
 
             if (parStart > -1)
             {
-                arguments = ParseTools.GetInnerText(expr, parStart, ParenType.Round).Trim();
+                arguments = ParseTools.GetBracketContents(expr, parStart, ParenType.Round).Trim();
 
                 if (arguments.Length > 0)
                 {
@@ -314,11 +323,11 @@ internal static class DataTypeExtension
                 }
             }
 
-            parStart = ParseTools.IndexOfParStart(expr, expr.Length - 1, ParenType.Round);
+            parStart = ParseTools.FindOpeningBracket(expr, expr.Length - 1, ParenType.Round);
 
             if (parStart > -1)
             {
-                arguments = ParseTools.GetInnerText(expr, parStart, ParenType.Round).Trim();
+                arguments = ParseTools.GetBracketContents(expr, parStart, ParenType.Round).Trim();
 
                 if (arguments.Length > 0)
                 {
@@ -387,11 +396,11 @@ internal static class DataTypeExtension
 
         if (StringExtension.IndexOfChar(expr, '>') > -1)
         {
-            operPos = ParseTools.InStrAny(expr, ">>", 0, false, true);
+            operPos = ParseTools.IndexOfOutsideLiterals(expr, ">>", 0, false, true);
 
             // A ">>" counts as a shift only outside round and square brackets and when it does not
             // close a generic argument list, so "List<List<int>>" is not read as a shift.
-            if (operPos > -1 && ParseTools.IsInsidePars(expr, operPos, ParenType.Round) == false && ParseTools.IsInsidePars(expr, operPos, ParenType.Square) == false && ParseTools.IndexOfAngleStart(expr, operPos) == -1)
+            if (operPos > -1 && ParseTools.IsInsideBrackets(expr, operPos, ParenType.Round) == false && ParseTools.IsInsideBrackets(expr, operPos, ParenType.Square) == false && ParseTools.FindGenericOpen(expr, operPos) == -1)
             {
                 intType = VarType.Int;
                 if (combinedType == VarType.None)
@@ -404,9 +413,9 @@ internal static class DataTypeExtension
 
         if (StringExtension.IndexOfChar(expr, '<') > -1)
         {
-            operPos = ParseTools.InStrAny(expr, "<<", 0, false, true);
+            operPos = ParseTools.IndexOfOutsideLiterals(expr, "<<", 0, false, true);
 
-            if (operPos > -1 && ParseTools.IsInsidePars(expr, operPos, ParenType.Round) == false && ParseTools.IsInsidePars(expr, operPos, ParenType.Square) == false && ParseTools.IndexOfAngleEnd(expr, operPos) == -1)
+            if (operPos > -1 && ParseTools.IsInsideBrackets(expr, operPos, ParenType.Round) == false && ParseTools.IsInsideBrackets(expr, operPos, ParenType.Square) == false && ParseTools.FindGenericClose(expr, operPos) == -1)
             {
                 intType = VarType.Int;
                 if (combinedType == VarType.None)
@@ -575,7 +584,7 @@ internal static class DataTypeExtension
         string methodPart;
         if (expr[expr.Length - 1] == ')')
         {
-            parStart = ParseTools.IndexOfParStart(expr, expr.Length - 1, ParenType.Round);
+            parStart = ParseTools.FindOpeningBracket(expr, expr.Length - 1, ParenType.Round);
 
             if (parStart == -1)
             {
@@ -757,7 +766,7 @@ internal static class DataTypeExtension
         {
             if (IsNullableNotation(typeName))
             {
-                type = TypeNameTools.GetNullableArgument(templatePart);
+                type = CodeLineHelper.GetFirstTypeParameter(templatePart);
             }
             else
             {
@@ -779,7 +788,7 @@ internal static class DataTypeExtension
         {
             if (IsNullableNotation(typeName))
             {
-                type = TypeNameTools.GetNullableArgument(templatePart);
+                type = CodeLineHelper.GetFirstTypeParameter(templatePart);
             }
             else
             {
@@ -800,7 +809,7 @@ internal static class DataTypeExtension
         {
             if (IsNullableNotation(typeName))
             {
-                type = TypeNameTools.GetNullableArgument(templatePart);
+                type = CodeLineHelper.GetFirstTypeParameter(templatePart);
             }
             else
             {
@@ -822,7 +831,7 @@ internal static class DataTypeExtension
         {
             if (IsNullableNotation(typeName))
             {
-                type = TypeNameTools.GetNullableArgument(templatePart);
+                type = CodeLineHelper.GetFirstTypeParameter(templatePart);
             }
             else
             {
@@ -856,7 +865,7 @@ internal static class DataTypeExtension
         {
             if (IsNullableNotation(typeName))
             {
-                type = TypeNameTools.GetNullableArgument(templatePart);
+                type = CodeLineHelper.GetFirstTypeParameter(templatePart);
             }
             else
             {
@@ -877,7 +886,7 @@ internal static class DataTypeExtension
         {
             if (IsNullableNotation(typeName))
             {
-                type = TypeNameTools.GetNullableArgument(templatePart);
+                type = CodeLineHelper.GetFirstTypeParameter(templatePart);
             }
             else
             {
@@ -1094,7 +1103,7 @@ internal static class DataTypeExtension
             case "ulong":
                 return "UInt64";
             default:
-                return TypeNameTools.ConvertTypeNameOrEmpty(typeName);
+                return typeName;
         }
 
     }
@@ -1117,7 +1126,7 @@ internal static class DataTypeExtension
         // The names starting with "DorbevoTemp" are C++ multi-word types written as one token;
         // they are recognised only when C++ options are on and the source is C++. A plain "char"
         // there maps to SByte and "unsigned char" to Byte.
-        if (CppOptions.Enabled && SourceOptions.IsCppSource)
+        if (LanguageSettings.DestLang == CodeLanguage.CPlusCode && LanguageSettings.SrcLang == CodeLanguage.CPlusCode)
         {
             if (typeName == "std.wstring" || typeName == "std.string" || typeName == "CString")
             {
@@ -1574,7 +1583,7 @@ internal static class DataTypeExtension
     /// </summary>
     internal static string GetLiteralTypeName(string literal)
     {
-        if (NumberTools.IsFloatLiteral(literal))
+        if (NumberTools.IsFloatNumber(literal))
         {
             return GetTypeName(VarType.Double);
         }
@@ -1585,17 +1594,17 @@ internal static class DataTypeExtension
         }
 
         // A value larger than any ulong, or one that parses only as a double, is typed double.
-        if (NumberTools.ParseDoubleValue(literal) > NumberTools.ParseULongValue(literal))
+        if (NumberTools.GetDoubleFromNumber(literal) > NumberTools.ParseULong(literal))
         {
             return GetTypeName(VarType.Double);
         }
 
-        if (NumberTools.ParseULongValue(literal) > 0UL && NumberTools.ParseLongValue(literal) == 0L)
+        if (NumberTools.ParseULong(literal) > 0UL && NumberTools.ParseLong(literal) == 0L)
         {
             return GetTypeName(VarType.UnsignedLong);
         }
 
-        if (NumberTools.ParseLongValue(literal) > NumberTools.ParseIntValue(literal))
+        if (NumberTools.ParseLong(literal) > NumberTools.ParseInt(literal))
         {
             return GetTypeName(VarType.Long);
         }
@@ -1676,7 +1685,7 @@ internal static class DataTypeExtension
         }
 
         VarType literalType;
-        if (NumberTools.IsNumericLiteral(expr, out literalType))
+        if (NumberTools.IsNumeric(expr, out literalType))
         {
             // A literal with an explicit suffix type uses that type; otherwise GetLiteralTypeName
             // infers one from the value.
@@ -1701,7 +1710,7 @@ internal static class DataTypeExtension
 
         if (StringExtension.IndexOfChar(expr, '(') > -1 && StringExtension.EndsWithText(expr, "()"))
         {
-            foreach (string methodName in CppOptions.ObjectMethodNames)
+            foreach (string methodName in AssemblyTypeHelper.ObjectMemberNames)
             {
                 if (StringExtension.EndsWithText(expr, methodName + "()"))
                 {
@@ -1839,7 +1848,7 @@ internal static class DataTypeExtension
 
         // Any '=' (assignment or comparison) stops the final int fallback, since the result need
         // not be numeric.
-        if (ParseTools.InStrAny(expr, '=', 0) > -1)
+        if (ParseTools.IndexOfOutsideLiterals(expr, '=', 0) > -1)
         {
             isNumeric = false;
         }
@@ -1858,7 +1867,7 @@ internal static class DataTypeExtension
                 int signPos = -1;
                 while ((signPos = StringExtension.IndexOfChar(expr, sign, signPos + 1)) > 0)
                 {
-                    char previousChar = ParseTools.CharAtOrDefault(expr, signPos - 1);
+                    char previousChar = ParseTools.CharAt(expr, signPos - 1);
                     if (previousChar == '*' || previousChar == '+' || previousChar == '-' || previousChar == '/')
                     {
                         expr = expr.Remove(signPos, 1);
@@ -1867,7 +1876,7 @@ internal static class DataTypeExtension
             }
 
             // Any "&&" or "||" makes the whole expression boolean, whatever its operands are.
-            if (ParseTools.InStrAny(expr, "&&", 0, false, true) > -1 || ParseTools.InStrAny(expr, "||", 0, false, true) > -1)
+            if (ParseTools.IndexOfOutsideLiterals(expr, "&&", 0, false, true) > -1 || ParseTools.IndexOfOutsideLiterals(expr, "||", 0, false, true) > -1)
             {
                 typeName = GetTypeName(VarType.Boolean);
                 return true;
@@ -1879,7 +1888,7 @@ internal static class DataTypeExtension
             {
                 if (StringExtension.IndexOfChar(expr, oper) > 0)
                 {
-                    var parts = ParseTools.SplitOutsidePars(expr, oper);
+                    var parts = ParseTools.SplitOutsideNesting(expr, oper);
                     if (parts.Length > 1)
                     {
                         isNumeric = false;
@@ -2059,7 +2068,7 @@ internal static class DataTypeExtension
             }
 
             string type;
-            type = ParseTools.GetLeadingTypeName(expr);
+            type = ParseTools.FirstQualifiedIdentifier(expr);
 
             if (type.Length > 0)
             {
@@ -2070,7 +2079,7 @@ internal static class DataTypeExtension
                     int parStart;
                     parStart = StringExtension.IndexOfChar(expr, '(', type.Length);
 
-                    if (ParseTools.IndexOfParEnd(expr, parStart, ParenType.Round) == expr.Length - 1 && IsNumericType(type))
+                    if (ParseTools.FindClosingBracket(expr, parStart, ParenType.Round) == expr.Length - 1 && IsNumericType(type))
                     {
                         typeName = type;
                         // templatePart and arrayPart are still empty here, because IsCastType
@@ -2086,12 +2095,12 @@ internal static class DataTypeExtension
 
         // Known framework members and then the converter's variables are tried last; these results
         // are not cached here.
-        if (KnownTypes.GetNameAndArrayPart(expr, out typeName, out templatePart, out arrayPart) == true)
+        if (_g2318._g1638(expr, out typeName, out templatePart, out arrayPart) == true)
         {
             return true;
         }
 
-        if (checkVariables && ConverterClass.GetNameAndArrayPart(expr, out typeName, out templatePart, out arrayPart) == true)
+        if (checkVariables && _g2318._g1641(expr, out typeName, out templatePart, out arrayPart) == true)
         {
             return true;
         }
@@ -2124,7 +2133,7 @@ internal static class DataTypeExtension
 
         int spacePos = StringExtension.IndexOfChar(expr, ' ');
         string afterNew = expr.Substring(spacePos + 1);
-        typeName = ParseTools.GetLeadingTypeName(afterNew);
+        typeName = ParseTools.FirstQualifiedIdentifier(afterNew);
 
         // The search starts at the first space, so the type name is located after "new" and not
         // inside it.
@@ -2137,7 +2146,7 @@ internal static class DataTypeExtension
             if (nextChar == '<')
             {
                 int angleStart = StringExtension.IndexOfChar(expr, '<', afterNamePos);
-                int angleEnd = ParseTools.IndexOfAngleEnd(expr, angleStart);
+                int angleEnd = ParseTools.FindClosingAngle(expr, angleStart);
                 if (angleEnd > -1)
                 {
                     templatePart = expr.Substring(angleStart, 1 + angleEnd - angleStart);
@@ -2146,12 +2155,12 @@ internal static class DataTypeExtension
             else if (nextChar == '[')
             {
                 int bracketStart = StringExtension.IndexOfChar(expr, '[', afterNamePos);
-                int bracketEnd = ParseTools.IndexOfBracketEnd(expr, bracketStart, ParenType.Square);
+                int bracketEnd = ParseTools.FindEndOfBracketChain(expr, bracketStart, ParenType.Square);
 
                 if (bracketEnd > -1)
                 {
                     string brackets = expr.Substring(bracketStart, 1 + bracketEnd - bracketStart);
-                    arrayPart = ParseTools.RemoveChars(brackets, "[],");
+                    arrayPart = ParseTools.KeepOnlyChars(brackets, "[],");
                 }
             }
         }
@@ -2189,7 +2198,7 @@ internal static class DataTypeExtension
         if (StringExtension.IndexOfChar(expr, '.') > -1 && StringExtension.StartsWithText(expr, "Convert.To"))
         {
             dotPos = StringExtension.IndexOfChar(expr, '.');
-            castName = ParseTools.GetMemberName(expr.Substring(dotPos + 1));
+            castName = ParseTools.FirstIdentifier(expr.Substring(dotPos + 1));
 
             switch (castName)
             {
@@ -2247,7 +2256,7 @@ internal static class DataTypeExtension
                     return false;
                 }
 
-                parEnd = ParseTools.IndexOfParEnd(expr, parStart, ParenType.Round);
+                parEnd = ParseTools.FindClosingBracket(expr, parStart, ParenType.Round);
                 // Rejects "Convert.ToInt32(a) + b": the call must close at the last character to
                 // count as the type of the whole expression.
                 if (parEnd != expr.Length - 1)
@@ -2327,7 +2336,7 @@ internal static class DataTypeExtension
                     return false;
                 }
 
-                parEnd = ParseTools.IndexOfParEnd(expr, parStart, ParenType.Round);
+                parEnd = ParseTools.FindClosingBracket(expr, parStart, ParenType.Round);
                 if (parEnd != expr.Length - 1)
                 {
                     return false;
@@ -2341,7 +2350,7 @@ internal static class DataTypeExtension
 
         if (expr[0] == '(')
         {
-            int castEnd = ParseTools.IndexOfParEnd(expr, 0, ParenType.Round);
+            int castEnd = ParseTools.FindClosingBracket(expr, 0, ParenType.Round);
 
             if (castEnd == -1)
             {
@@ -2355,7 +2364,7 @@ internal static class DataTypeExtension
                 return false;
             }
 
-            string castType = ParseTools.GetInnerText(expr, 0, castEnd).Trim();
+            string castType = ParseTools.GetBracketContents(expr, 0, castEnd).Trim();
             // Trailing pointer and handle marks ('*', '^', '&', '%') are removed before the name
             // is checked, so "(Foo^)x" is tested as Foo.
             castType = castType.TrimEnd(new char[] { '*', '^', '&', '%' });
@@ -2365,7 +2374,7 @@ internal static class DataTypeExtension
                 string withoutArray;
                 if (castType[castType.Length - 1] == ']')
                 {
-                    bracketStart = ParseTools.IndexOfParStart(castType, castType.Length - 1, ParenType.Square);
+                    bracketStart = ParseTools.FindOpeningBracket(castType, castType.Length - 1, ParenType.Square);
                     withoutArray = castType.Substring(0, bracketStart).TrimEnd();
                 }
                 else
@@ -2379,7 +2388,7 @@ internal static class DataTypeExtension
                     string baseTypeName;
                     if (withoutArray[withoutArray.Length - 1] == '>')
                     {
-                        angleStart = ParseTools.IndexOfParStart(withoutArray, withoutArray.Length - 1, ParenType.Angle);
+                        angleStart = ParseTools.FindOpeningBracket(withoutArray, withoutArray.Length - 1, ParenType.Angle);
                         baseTypeName = withoutArray.Substring(0, angleStart).TrimEnd();
                     }
                     else
@@ -2387,17 +2396,17 @@ internal static class DataTypeExtension
                         baseTypeName = withoutArray;
                     }
 
-                    if (TypeNameTools.CanBeValidTypeName(baseTypeName))
+                    if (IdentifierHelper.IsIdentifier(baseTypeName))
                     {
                         string castOperand = expr.Substring(castEnd + 1).Trim();
                         // The operand must be one single expression. Otherwise "(T)a + b" would be
                         // typed as T, although the cast binds only to a.
-                        if (castOperand != TypeNameTools.GetFirstExpression(castOperand, -1).Trim())
+                        if (castOperand != CodeLineHelper.GetRightOperand(castOperand, -1).Trim())
                         {
                             return false;
                         }
 
-                        TypeNameTools.SplitTypeName(castType, out typeName, out templatePart, out arrayPart);
+                        CodeLineHelper.SplitAngleTypeParameters(castType, out typeName, out templatePart, out arrayPart);
                         return true;
                     }
                 }
@@ -2409,7 +2418,7 @@ internal static class DataTypeExtension
             if (StringExtension.StartsWithText(expr, "safe_cast<") || StringExtension.StartsWithText(expr, "static_cast<") || StringExtension.StartsWithText(expr, "dynamic_cast<"))
             {
                 int angleStart = StringExtension.IndexOfChar(expr, '<');
-                int angleEnd = ParseTools.IndexOfAngleEnd(expr, angleStart);
+                int angleEnd = ParseTools.FindClosingAngle(expr, angleStart);
                 // Requires "<...>(" directly after the template argument; "static_cast<int> (x)"
                 // with a space is not matched.
                 if (angleEnd == expr.Length || ParseTools.CharAt(expr, angleEnd + 1) != '(')
@@ -2423,18 +2432,18 @@ internal static class DataTypeExtension
                     return false;
                 }
 
-                parEnd = ParseTools.IndexOfParEnd(expr, parStart, ParenType.Round);
+                parEnd = ParseTools.FindClosingBracket(expr, parStart, ParenType.Round);
                 if (parEnd != expr.Length - 1)
                 {
                     return false;
                 }
 
 
-                string castType = ParseTools.GetInnerText(expr, angleStart, angleEnd).Trim();
+                string castType = ParseTools.GetBracketContents(expr, angleStart, angleEnd).Trim();
                 // A trailing handle '^' is dropped, so "safe_cast<Foo^>(x)" gives Foo.
                 castName = castType.TrimEnd(new char[] { '^', ' ' });
 
-                TypeNameTools.SplitTypeName(castName, out typeName, out templatePart, out arrayPart);
+                CodeLineHelper.SplitAngleTypeParameters(castName, out typeName, out templatePart, out arrayPart);
                 return true;
             }
         }
@@ -2457,19 +2466,19 @@ internal static class DataTypeExtension
 
         string mappedName;
         TypeMapEntry mapEntry;
-        bool isMapped = TypeMap.TryGetMapping(typeName, out mappedName, out mapEntry);
+        bool isMapped = (mappedName = LorriVik.TypeReplacementDictionary.GetType(typeName)).Length > 0;
         if (isMapped)
         {
             return mappedName;
         }
 
-        mappedName = ConverterClass.FrameworkTypes.GetTypeName(typeName, includeSystemTypes);
+        _g129._g131._g99(typeName, out mappedName);
         if (mappedName.Length > 0)
         {
             return mappedName;
         }
 
-        mappedName = ConverterClass.SystemTypes.GetTypeName(typeName, includeSystemTypes);
+        _g129._g130._g99(typeName, out mappedName);
         if (mappedName.Length > 0)
         {
             return mappedName;

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using _g1679 = PrimitiveTypeCode;
+using _g912 = GenericConstraintsVerifier;
 
 /// <summary>
-/// One base type reference. The resolved _g2208 is cached and rebuilt by _m1 whenever the name,
-/// arguments or base type change.
+/// One parameter of a method or delegate. The resolved _g2208 is cached and rebuilt by _m1 whenever
+/// the name, arguments or base type change.
 /// </summary>
 internal class ElvaLin_g2240
 {
@@ -20,7 +22,7 @@ internal class ElvaLin_g2240
     {
         get
         {
-            return _g1944._g1953(_g2166);
+            return CSharpSource.GetFrameworkTypeName(_g2166);
         }
     }
 
@@ -43,10 +45,21 @@ internal class ElvaLin_g2240
         _m1();
     }
 
+    /// <summary>
+    /// A parameter read from a method or delegate header by the declarations registry (_g2318):
+    /// its type, array suffix and type arguments, and where the type is a type parameter, its
+    /// position among the class's type parameters (typeIndex) and among the method's
+    /// (typeParameterIndex), -1 for neither. The parameter name is not kept.
+    /// </summary>
+    internal ElvaLin_g2240(String typeName, String arraySuffix, String typeArguments, int typeIndex, int typeParameterIndex)
+        : this("", typeName, arraySuffix, typeArguments, new _g912(typeIndex, -1, typeParameterIndex, -1), "", false)
+    {
+    }
+
     private void _m1()
     {
         // When either _g912 flag is set, nothing is resolved and _g2244 returns null.
-        if (_g1893._g916 || _g1893._g917)
+        if (_g1893.UsesTypeGenerics || _g1893.UsesMethodGenerics)
         {
             ElvaLin_m0 = null;
         }
@@ -70,7 +83,7 @@ internal class ElvaLin_g2240
         String name = _g2166;
         String arguments = ElvaLin_g1500;
         String baseName = _g1798;
-        if (_g918._g922(false, scope, _g1893, context, ref name, ref arguments, ref baseName))
+        if (GenericsHelper.ApplyGenericArguments(false, scope, _g1893, context, ref name, ref arguments, ref baseName))
         {
             return new _g2208(name, arguments, baseName);
         }
@@ -83,7 +96,7 @@ internal class ElvaLin_g2240
     internal void _g2246(String name, String typeArguments, String baseTypeName)
     {
         // Sets ElvaLin_g675 to -1 before the new names are stored and resolution runs again.
-        _g1893.ElvaLin_g675 = -1;
+        _g1893.TypeParameterIndex = -1;
 
         _g2166 = name;
         ElvaLin_g1500 = typeArguments;
@@ -99,7 +112,7 @@ internal class ElvaLin_g2240
     {
         get
         {
-            if (_g1893._g917 || _g1893._g916)
+            if (_g1893.UsesMethodGenerics || _g1893.UsesTypeGenerics)
             {
                 return true;
             }
@@ -130,9 +143,45 @@ internal class ElvaLin_g2240
             ElvaLin_g2240 copy = (ElvaLin_g2240)MemberwiseClone();
             if (_g1893 != null)
             {
-                copy._g1893 = _g1893._g149;
+                copy._g1893 = new _g912(_g1893.TypeParameterIndex, _g1893.TypeArgumentIndex, _g1893.MethodTypeParameterIndex, _g1893.MethodTypeArgumentIndex);
             }
             return copy;
+        }
+    }
+
+    /// <summary>
+    /// True when the parameter's type is a string (a plain string, no array suffix or type
+    /// arguments).
+    /// </summary>
+    internal bool IsStringType
+    {
+        get
+        {
+            return ElvaLin_m0 != null && ElvaLin_m0._g384;
+        }
+    }
+
+    /// <summary>
+    /// True when the parameter's type is a delegate declared in the source or found in a
+    /// referenced assembly; DelegateTypeName is then its full name.
+    /// </summary>
+    internal bool IsDelegateType
+    {
+        get
+        {
+            return ElvaLin_m0 != null && ElvaLin_m0._g2173;
+        }
+    }
+
+    internal String DelegateTypeName
+    {
+        get
+        {
+            if (ElvaLin_m0 != null)
+            {
+                return ElvaLin_m0.ElvaLin_g2210;
+            }
+            return _g2166;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using _g1538 = TypeKind;
 
 /// <summary>
 /// A container name and full name with an optional list of type parameters.
@@ -48,6 +49,75 @@ internal class ElvaLin_g2255 : _g1794
         get
         {
             return ElvaLin_g1495;
+        }
+    }
+
+    /// <summary>
+    /// The entry as the type cache (cs2cpp_ClassesStructsInterfaces) reads it: the simple and the
+    /// fully qualified name, the kind, the number and names of its type parameters, its base class
+    /// (_g2256) and its interfaces (_g2257).
+    /// </summary>
+    internal String SimpleClassName
+    {
+        get
+        {
+            return _g1989;
+        }
+    }
+
+    internal String ClassNameFullyQualified
+    {
+        get
+        {
+            return ElvaLin_g1495;
+        }
+    }
+
+    internal _g1538 ClassType
+    {
+        get
+        {
+            return _g2258;
+        }
+    }
+
+    internal bool IsStruct
+    {
+        get
+        {
+            return _g2258 == _g1538.StructType;
+        }
+    }
+
+    internal int TypeParameterCount
+    {
+        get
+        {
+            return _g1496;
+        }
+    }
+
+    internal List<String> TypeParameterNames
+    {
+        get
+        {
+            return _g2259;
+        }
+    }
+
+    internal _g1799 BaseClass
+    {
+        get
+        {
+            return _g2256;
+        }
+    }
+
+    internal List<_g1799> Interfaces
+    {
+        get
+        {
+            return _g2257;
         }
     }
 }

@@ -1,3 +1,4 @@
+using CS_ToCPPConverter;
 internal static class FileHelper
 {
 	/// <summary>
@@ -7,7 +8,7 @@ internal static class FileHelper
 	internal static string GetBaseFileName(string path)
 	{
 		string fileName;
-		int slashIndex = global::_g1382._g1390(path, "\\");
+		int slashIndex = path.LastIndexOfAny(new char[] { '\\', '/' });
 		if (slashIndex > -1)
 		{
 			fileName = path.Substring(slashIndex + 1).Trim();
@@ -16,7 +17,7 @@ internal static class FileHelper
 		{
 			fileName = path;
 		}
-		int dotIndex = global::_g1382._g1395(fileName, '.');
+		int dotIndex = global::OrdinalStringExtensions.LastIndexOfChar(fileName, '.');
 		if (dotIndex > -1)
 		{
 			return fileName.Substring(0, dotIndex);
@@ -71,7 +72,7 @@ internal static class FileHelper
 		}
 		// The encoding parameter is never used; output is always UTF-8, with the byte-order-mark
 		// choice taken from _g150._g162.
-		global::System.Text.Encoding fileEncoding = new global::System.Text.UTF8Encoding(global::_g150._g162);
+		global::System.Text.Encoding fileEncoding = new global::System.Text.UTF8Encoding(global::OptionsManager.IncludeUTF8BOM);
 		using (global::System.IO.StreamWriter writer = new global::System.IO.StreamWriter(path, false, fileEncoding))
 		{
 			writer.Write(contents);
@@ -83,7 +84,7 @@ internal static class FileHelper
 	/// </summary>
 	internal static void AppendToFile(string path, string text, global::System.Text.Encoding encoding)
 	{
-		global::System.Text.Encoding fileEncoding = new global::System.Text.UTF8Encoding(global::_g150._g162);
+		global::System.Text.Encoding fileEncoding = new global::System.Text.UTF8Encoding(global::OptionsManager.IncludeUTF8BOM);
 		using (global::System.IO.StreamWriter writer = new global::System.IO.StreamWriter(path, true, fileEncoding))
 		{
 			writer.Write(text);
@@ -289,17 +290,17 @@ internal static class FileHelper
 			}
 			else
 			{
-				saveDialog.Title = ("Save " + global::_g1993._g2001 + " Results");
-				string extension = global::_g1993._g2004;
+				saveDialog.Title = ("Save " + global::CSharpSource.TargetLanguageName + " Results");
+				string extension = global::CSharpSource.HeaderFileExtension;
 				saveDialog.DefaultExt = extension;
-				saveDialog.Filter = (global::_g1993._g2001 + " Code Files (*" + extension + ")|*." + extension + "|All Files (*.*)|*.*");
+				saveDialog.Filter = (global::CSharpSource.TargetLanguageName + " Code Files (*" + extension + ")|*." + extension + "|All Files (*.*)|*.*");
 				saveDialog.AddExtension = true;
 			}
 			saveDialog.RestoreDirectory = true;
 			saveDialog.OverwritePrompt = true;
-			if (global::_g137._g138.Length > 0 && global::System.IO.Directory.Exists(global::_g137._g138))
+			if (global::HistoryManager.LastSnippetFolder.Length > 0 && global::System.IO.Directory.Exists(global::HistoryManager.LastSnippetFolder))
 			{
-				saveDialog.InitialDirectory = global::_g137._g138;
+				saveDialog.InitialDirectory = global::HistoryManager.LastSnippetFolder;
 			}
 			if (saveDialog.ShowDialog(global::_g20._g36) == global::System.Windows.Forms.DialogResult.OK)
 			{
@@ -331,14 +332,14 @@ internal static class FileHelper
 			}
 		}
 		// Remembers the folder so the next save dialog opens there.
-		global::_g137._g138 = global::System.IO.Path.GetDirectoryName(filePath);
+		global::HistoryManager.LastSnippetFolder = global::System.IO.Path.GetDirectoryName(filePath);
 		// The results are trimmed and each '\n' is replaced with _g1397._g1402 before writing. The
 		// encoding passed in here is ignored by WriteFile, which builds its own.
-		global::FileHelper.WriteFile(filePath, (results.Trim()).Replace('\n'.ToString(), global::_g1397._g1402), new global::System.Text.UTF8Encoding(global::_g150._g162));
+		global::FileHelper.WriteFile(filePath, (results.Trim()).Replace('\n'.ToString(), global::StringFunctions.NewLine), new global::System.Text.UTF8Encoding(global::OptionsManager.IncludeUTF8BOM));
 		// When _g20._g26 is set, a save ends the application after printing _g1110 to the console.
 		if (global::_g20._g26)
 		{
-			global::System.Console.WriteLine(global::_g1075._g1110);
+			global::System.Console.WriteLine(global::ConverterWarningsNotes.Done);
 			global::System.Windows.Forms.Application.Exit();
 		}
 	}
@@ -349,7 +350,7 @@ internal static class FileHelper
 		// dropped. With basePath "C:\a\b\c" and "..\..\x", the result is "C:\a\x". Climbing stops
 		// silently at the root. With no ".." at all, the result starts with "\", because
 		// resolvedPath is still empty.
-		while (global::_g1382._g1387(relativePath, "..", 0) > -1)
+		while (global::OrdinalStringExtensions.IndexOfOrdinal(relativePath, "..", 0) > -1)
 		{
 			if (relativePath == "..")
 			{
@@ -380,11 +381,11 @@ internal static class FileHelper
 		return resolvedPath + "\\" + relativePath;
 	}
 	/// <summary>
-	/// Returns the text after the last backslash, or the whole path when there is none.
+	/// Returns the text after the last backslash (or slash), or the whole path when there is none.
 	/// </summary>
 	internal static string GetLastPathPart(string path)
 	{
-		int slashIndex = global::_g1382._g1390(path, "\\");
+		int slashIndex = path.LastIndexOfAny(new char[] { '\\', '/' });
 		if (slashIndex == -1)
 		{
 			return path;
@@ -396,7 +397,7 @@ internal static class FileHelper
 	/// </summary>
 	internal static string RemoveLastPathPart(string path)
 	{
-		int slashIndex = global::_g1382._g1390(path, "\\");
+		int slashIndex = global::OrdinalStringExtensions.LastIndexOfOrdinal(path, "\\");
 		if (slashIndex == -1)
 		{
 			return path;
@@ -485,12 +486,12 @@ internal static class FileHelper
 		}
 		if (targetFolder == sourceFolder)
 		{
-			global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "The target folder cannot be the same as the " + global::_g1993._g2005 + " folder.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
+			global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "The target folder cannot be the same as the " + global::CSharpSource.SourceLanguageName + " folder.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
 			return false;
 		}
-		if (global::_g1397._g1448(targetFolder, sourceFolder + "\\", 0, true, false) == 0)
+		if (global::StringFunctions.IndexOfOutsideLiterals(targetFolder, sourceFolder + "\\", 0, true, false) == 0)
 		{
-			global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "The target folder cannot be within the " + global::_g1993._g2005 + " folder.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
+			global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "The target folder cannot be within the " + global::CSharpSource.SourceLanguageName + " folder.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
 			return false;
 		}
 		if (!global::System.IO.Directory.Exists(targetFolder))
@@ -526,18 +527,18 @@ internal static class FileHelper
 		}
 		// When firstPath has neither separator, both remainders stay "".
 		char separator = '\0';
-		if (global::_g1382._g1387(firstPath, "\\") > -1)
+		if (global::OrdinalStringExtensions.IndexOfOrdinal(firstPath, "\\") > -1)
 		{
 			separator = '\\';
 		}
-		else if (global::_g1382._g1392(firstPath, '/') > -1)
+		else if (global::OrdinalStringExtensions.IndexOfChar(firstPath, '/') > -1)
 		{
 			separator = '/';
 		}
 		if (separator != 0)
 		{
-			string[] firstParts = global::_g1397._g1446(firstPath, separator);
-			string[] secondParts = global::_g1397._g1446(secondPath, separator);
+			string[] firstParts = global::StringFunctions.SplitOutsideNesting(firstPath, separator);
+			string[] secondParts = global::StringFunctions.SplitOutsideNesting(secondPath, separator);
 			firstRemainder = "\\";
 			secondRemainder = "\\";
 			for (int index = 0; index < firstParts.Length; index++)

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using ScopeKind = BracketType;
+using ConversionController = Language.ConversionController;
+using ConverterSettings = CSToCPlusPlus.ConverterSettings;
 
 internal static class Formatting {
 	private const string WhileOnClosingBraceLineSetting = "Place while on same line as closing brace";
@@ -81,14 +84,14 @@ internal static class Formatting {
 	internal static string GetBraceSample(bool indentBraces, bool openingBraceOnStatementLine, bool elseOnClosingBraceLine) {
 		if (indentBraces) {
 			if (openingBraceOnStatementLine) {
-				return "if (test) {" + TextUtilities.NewLine + "\t..." + TextUtilities.NewLine + "\t}" + (elseOnClosingBraceLine ? " else {" : "");
+				return "if (test) {" + StringFunctions.NewLine + "\t..." + StringFunctions.NewLine + "\t}" + (elseOnClosingBraceLine ? " else {" : "");
 			}
-			return "if (test)" + TextUtilities.NewLine + "\t{" + TextUtilities.NewLine + "\t..." + TextUtilities.NewLine + "\t}" + (elseOnClosingBraceLine ? " else" : "");
+			return "if (test)" + StringFunctions.NewLine + "\t{" + StringFunctions.NewLine + "\t..." + StringFunctions.NewLine + "\t}" + (elseOnClosingBraceLine ? " else" : "");
 		}
 		if (openingBraceOnStatementLine) {
-			return "if (test) {" + TextUtilities.NewLine + "\t..." + TextUtilities.NewLine + "}" + (elseOnClosingBraceLine ? " else {" : "");
+			return "if (test) {" + StringFunctions.NewLine + "\t..." + StringFunctions.NewLine + "}" + (elseOnClosingBraceLine ? " else {" : "");
 		}
-		return "if (test)" + TextUtilities.NewLine + "{" + TextUtilities.NewLine + "\t..." + TextUtilities.NewLine + "}" + (elseOnClosingBraceLine ? " else" : "");
+		return "if (test)" + StringFunctions.NewLine + "{" + StringFunctions.NewLine + "\t..." + StringFunctions.NewLine + "}" + (elseOnClosingBraceLine ? " else" : "");
 	}
 
 
@@ -108,14 +111,14 @@ internal static class Formatting {
 			string padText;
 			int startPos;
 			if (braceStatementLine) {
-				startPos = CodeLine.PreviousStatementIndex(lines, lineIndex - 1);
+				startPos = CodeLineHelper.FindPreviousCodeLine(lines, lineIndex - 1);
 				//no previous statement
 				if (startPos == -1) {
 					return;
 				}
 
 				// A brace that follows "=>" opens a lambda body and keeps its current indent.
-				if (TextMatch.EndsWithText(lines[startPos].TrimEnd(), "=>")) {
+				if (OrdinalStringExtensions.EndsWithOrdinal(lines[startPos].TrimEnd(), "=>")) {
 					return;
 				}
 
@@ -123,48 +126,48 @@ internal static class Formatting {
 					return;
 				}
 
-				if (LanguageInfo.IsCSharp && TextMatch.EndsWithChar(lines[startPos].TrimEnd(), ')')) {
+				if ((CSharpSource.SourceCodeType == CodeLanguage.CSharpCode) && OrdinalStringExtensions.EndsWithChar(lines[startPos].TrimEnd(), ')')) {
 					// Walks back through earlier lines until the one holding the matching '(' is
 					// found, so a brace after a condition wrapped over several lines lines up with
 					// the start of that condition.
-					while (ScopeMatcher.FindOpening(lines[startPos].TrimEnd(), (lines[startPos].TrimEnd().Length - 1), ScopeKind.Round) == -1) {
-						startPos = CodeLine.PreviousStatementIndex(lines, startPos - 1);
+					while (StringFunctions.FindOpeningBracket(lines[startPos].TrimEnd(), (lines[startPos].TrimEnd().Length - 1), ScopeKind.Round) == -1) {
+						startPos = CodeLineHelper.FindPreviousCodeLine(lines, startPos - 1);
 						if (startPos == -1) {
 							return;
 						}
 					}
 				}
 
-				padText = TextUtilities.LeadingWhitespace(lines[startPos]);
+				padText = StringFunctions.GetLeadingWhitespace(lines[startPos]);
 			}
 			else {
 				startPos = lineIndex;
-				padText = TextUtilities.LeadingWhitespace(line);
+				padText = StringFunctions.GetLeadingWhitespace(line);
 			}
-			string blockPadText = TextUtilities.LeadingWhitespace(line);
+			string blockPadText = StringFunctions.GetLeadingWhitespace(line);
 
 			// Both the opening brace line and the matching closing line are reindented together so
 			// the block keeps its shape.
-			int endOfScopePos = CodeBlock.FindEndLine(lines, startPos);
+			int endOfScopePos = _g468._g482(lines, startPos);
 			if (endOfScopePos > -1) {
-				string endOfScopePadText = TextUtilities.LeadingWhitespace(lines[endOfScopePos]);
+				string endOfScopePadText = StringFunctions.GetLeadingWhitespace(lines[endOfScopePos]);
 				if (IndentBraces) {
 					//adjust to the already determined pad
 
 					//if the existing pad is the right size, leave it (don't change more code than we have to)
 					if (blockPadText.Length == padText.Length) {
-						line = IndentOptions.Indent + line;
+						line = CommonUtilities.Indentation + line;
 					}
 					else {
-						line = padText + IndentOptions.Indent + line.TrimStart();
+						line = padText + CommonUtilities.Indentation + line.TrimStart();
 					}
 
 					//if the existing pad is the right size, leave it
 					if (endOfScopePadText.Length == padText.Length) {
-						lines[endOfScopePos] = IndentOptions.Indent + lines[endOfScopePos];
+						lines[endOfScopePos] = CommonUtilities.Indentation + lines[endOfScopePos];
 						return;
 					}
-					lines[endOfScopePos] = padText + IndentOptions.Indent + lines[endOfScopePos].TrimStart();
+					lines[endOfScopePos] = padText + CommonUtilities.Indentation + lines[endOfScopePos].TrimStart();
 				}
 				else {
 					//just adjust an existing pad
@@ -193,7 +196,7 @@ internal static class Formatting {
 		if (WhileOnClosingBraceLine) {
 			// A do-while tail of the form "while (...);" is joined only when it ends with ';', so
 			// a separate while loop that follows a block is not pulled up.
-			if (App.OutputLanguage != CodeLanguage.VBCode && lineIndex + 1 < lines.Count && line.Trim() == "}" && TextUtilities.StartsWithWord(lines[lineIndex + 1].TrimStart(), Keywords.While, false, true) && TextMatch.EndsWithChar(lines[lineIndex + 1].TrimEnd(), ';')) {
+			if (CSharpSource.TargetCodeType != CodeLanguage.VBCode && lineIndex + 1 < lines.Count && line.Trim() == "}" && StringFunctions.StartsWithText(lines[lineIndex + 1].TrimStart(), CSharpKeywords.While, false, true) && OrdinalStringExtensions.EndsWithChar(lines[lineIndex + 1].TrimEnd(), ';')) {
 				line += " " + lines[lineIndex + 1].TrimStart().TrimEnd('\r');
 				// The marker "ignore" flags a line that has been merged into another so later
 				// passes skip it.
@@ -202,7 +205,7 @@ internal static class Formatting {
 		}
 		else {
 			//there is no reason to do this unless 'while (' is on the same line as the preceding closing brace
-			TextUtilities.ReplaceText(ref line, "} " + Keywords.While, "}" + TextUtilities.NewLine + TextUtilities.LeadingWhitespace(line) + Keywords.While, false, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, "} " + CSharpKeywords.While, "}" + StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + CSharpKeywords.While, false, false, true);
 		}
 
 
@@ -216,7 +219,7 @@ internal static class Formatting {
 		//See if we have the first possible statement for the needed braces.
 
 
-		if (line.Trim().Length == 0 || line.TrimStart()[0] == '#' || TextMatch.StartsWithText(line.TrimStart(), "//") || line.TrimStart()[0] == '[') return;
+		if (line.Trim().Length == 0 || line.TrimStart()[0] == '#' || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "//") || line.TrimStart()[0] == '[') return;
 
 
 		//move opening brace next to first statement
@@ -229,11 +232,11 @@ internal static class Formatting {
 		}
 		if (ElseCatchOnClosingBraceLine && line.TrimStart() == "}" && lineIndex + 1 < lines.Count) {
 			string next = lines[lineIndex + 1].Trim();
-			if (next == "else" || TextMatch.StartsWithText(next, "else if") || next == "catch" || TextMatch.StartsWithText(next, "catch (") || TextMatch.StartsWithText(next, "catch(") || next == "finally") {
+			if (next == "else" || OrdinalStringExtensions.StartsWithOrdinal(next, "else if") || next == "catch" || OrdinalStringExtensions.StartsWithOrdinal(next, "catch (") || OrdinalStringExtensions.StartsWithOrdinal(next, "catch(") || next == "finally") {
 				string comment;
 				// A trailing comment is split off first and put back at the very end, so it cannot
 				// swallow the "else" or an appended "{".
-				CodeLine.SplitComment(ref next, out comment);
+				CodeLineHelper.SplitComment(ref next, out comment);
 
 				//move the 'else' or 'catch' to the end of the closing brace line
 				lines[lineIndex] = lines[lineIndex].TrimEnd() + " " + next;
@@ -329,11 +332,11 @@ internal static class Formatting {
 		// Builds the preview text for the options screen; for example, with binary and unary
 		// spacing both on, the assignment reads "i = ~ i + local[0];".
 		return "void SomeMethod(" + (padParentheses ? " " : "") + "int param" + (padParentheses ? " " : "") + ")"
-			+ TextUtilities.NewLine + "{"
-			+ TextUtilities.NewLine + "\tint local[" + (padBrackets ? " " : "") + "3" + (padBrackets ? " " : "") + "]" + (binarySpaces ? " " : "") + "=" + (binarySpaces ? " " : "") + "{" + (padBraces ? " " : "") + "1, 2, 3" + (padBraces ? " " : "") + "};"
-			+ TextUtilities.NewLine + "\tif" + (keywordSpaces ? " " : "") + "(" + (padParentheses ? " " : "") + "test" + (padParentheses ? " " : "") + ")"
-			+ TextUtilities.NewLine + "\t\ti" + (binarySpaces ? " " : "") + "=" + (binarySpaces ? " " : "") + (unarySpaces && !binarySpaces ? " " : "") + "~" + (unarySpaces ? " " : "") + "i" + (binarySpaces ? " " : "") + "+" + (binarySpaces ? " " : "") + "local[" + (padBrackets ? " " : "") + "0" + (padBrackets ? " " : "") + "];"
-			+ TextUtilities.NewLine + "}";
+			+ StringFunctions.NewLine + "{"
+			+ StringFunctions.NewLine + "\tint local[" + (padBrackets ? " " : "") + "3" + (padBrackets ? " " : "") + "]" + (binarySpaces ? " " : "") + "=" + (binarySpaces ? " " : "") + "{" + (padBraces ? " " : "") + "1, 2, 3" + (padBraces ? " " : "") + "};"
+			+ StringFunctions.NewLine + "\tif" + (keywordSpaces ? " " : "") + "(" + (padParentheses ? " " : "") + "test" + (padParentheses ? " " : "") + ")"
+			+ StringFunctions.NewLine + "\t\ti" + (binarySpaces ? " " : "") + "=" + (binarySpaces ? " " : "") + (unarySpaces && !binarySpaces ? " " : "") + "~" + (unarySpaces ? " " : "") + "i" + (binarySpaces ? " " : "") + "+" + (binarySpaces ? " " : "") + "local[" + (padBrackets ? " " : "") + "0" + (padBrackets ? " " : "") + "];"
+			+ StringFunctions.NewLine + "}";
 	}
 
 
@@ -342,46 +345,46 @@ internal static class Formatting {
 	internal static void ApplySpacing(ref string line) {
 		// Skips blank lines, preprocessor directives, comments and attributes, as the brace pass
 		// does.
-		if (line.Trim().Length == 0 || line.TrimStart()[0] == '#' || TextMatch.StartsWithText(line.TrimStart(), "//") || line.TrimStart()[0] == '[') return;
+		if (line.Trim().Length == 0 || line.TrimStart()[0] == '#' || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "//") || line.TrimStart()[0] == '[') return;
 
 		//opening parenthesis
 		if (line.IndexOf('(') > -1) {
 			if (ControlFlowKeywordSpaces) {
-				TextUtilities.ReplaceKeyword(ref line, "if(", "if (", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "for(", "for (", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "while(", "while (", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "catch(", "catch (", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "switch(", "switch (", true, false, true);
-				if (App.CurrentLanguage == CodeLanguage.CSharpCode) {
-					TextUtilities.ReplaceKeyword(ref line, "foreach(", "foreach (", true, false, true);
-					TextUtilities.ReplaceKeyword(ref line, "using(", "using (", true, false, true);
-					TextUtilities.ReplaceKeyword(ref line, "lock(", "lock (", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "if(", "if (", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "for(", "for (", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "while(", "while (", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "catch(", "catch (", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "switch(", "switch (", true, false, true);
+				if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode) {
+					StringFunctions.ReplaceOutsideLiterals(ref line, "foreach(", "foreach (", true, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "using(", "using (", true, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "lock(", "lock (", true, false, true);
 				}
-				else if (App.CurrentLanguage == CodeLanguage.JavaCode) {
-					TextUtilities.ReplaceKeyword(ref line, "try(", "try (", true, false, true);
-					TextUtilities.ReplaceKeyword(ref line, "synchronized(", "synchronized (", true, false, true);
+				else if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode) {
+					StringFunctions.ReplaceOutsideLiterals(ref line, "try(", "try (", true, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "synchronized(", "synchronized (", true, false, true);
 				}
-				else if (App.CurrentLanguage == CodeLanguage.CPlusCode) {
-					TextUtilities.ReplaceKeyword(ref line, "for each(", "for each (", true, false, true);
+				else if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode) {
+					StringFunctions.ReplaceOutsideLiterals(ref line, "for each(", "for each (", true, false, true);
 				}
 			}
 			else {
-				TextUtilities.ReplaceKeyword(ref line, "if (", "if(", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "for (", "for(", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "while (", "while(", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "catch (", "catch(", true, false, true);
-				TextUtilities.ReplaceKeyword(ref line, "switch (", "switch(", true, false, true);
-				if (App.CurrentLanguage == CodeLanguage.CSharpCode) {
-					TextUtilities.ReplaceKeyword(ref line, "foreach (", "foreach(", true, false, true);
-					TextUtilities.ReplaceKeyword(ref line, "using (", "using(", true, false, true);
-					TextUtilities.ReplaceKeyword(ref line, "lock (", "lock(", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "if (", "if(", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "for (", "for(", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "while (", "while(", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "catch (", "catch(", true, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "switch (", "switch(", true, false, true);
+				if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode) {
+					StringFunctions.ReplaceOutsideLiterals(ref line, "foreach (", "foreach(", true, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "using (", "using(", true, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "lock (", "lock(", true, false, true);
 				}
-				else if (App.CurrentLanguage == CodeLanguage.JavaCode) {
-					TextUtilities.ReplaceKeyword(ref line, "try (", "try(", true, false, true);
-					TextUtilities.ReplaceKeyword(ref line, "synchronized (", "synchronized(", true, false, true);
+				else if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode) {
+					StringFunctions.ReplaceOutsideLiterals(ref line, "try (", "try(", true, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "synchronized (", "synchronized(", true, false, true);
 				}
-				else if (App.CurrentLanguage == CodeLanguage.CPlusCode) {
-					TextUtilities.ReplaceKeyword(ref line, "for each (", "for each(", true, false, true);
+				else if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode) {
+					StringFunctions.ReplaceOutsideLiterals(ref line, "for each (", "for each(", true, false, true);
 				}
 			}
 		}
@@ -401,7 +404,7 @@ internal static class Formatting {
 		bool binaryPadding = BinaryOperatorSpaces;
 		// With C++/CLI, '^' and '%' are the binary operators handled here instead of '*' and '&',
 		// which act as handle and tracking-reference markers.
-		if (TargetOptions.UsesCppCli) {
+		if (ConversionController.IsCLI) {
 			PadOperator(ref line, "^", true, binaryPadding);
 			PadOperator(ref line, "%", true, binaryPadding);
 		}
@@ -439,12 +442,12 @@ internal static class Formatting {
 
 		// Puts a space into ">>" only when both '>' close nested angle brackets, giving "> >" for
 		// nested templates.
-		if ((TargetOptions.UsesCppCli && CppOptions.SeparateNestedAngleBrackets)) {
+		if ((ConversionController.IsCLI && ConverterSettings.UseSpacesInNestedGenericLists)) {
 			int pos = -1;
-			while ((pos = TextUtilities.IndexOfCode(line, ">>", pos + 1, false, true, false)) > -1) {
-				int scopeStart = ScopeMatcher.FindAngleOpening(line, pos);
+			while ((pos = StringFunctions.IndexOfOutsideLiterals(line, ">>", pos + 1, false, true, false)) > -1) {
+				int scopeStart = StringFunctions.FindGenericOpen(line, pos);
 				if (scopeStart > -1) {
-					int nested = ScopeMatcher.FindAngleOpening(line, (pos + 1));
+					int nested = StringFunctions.FindGenericOpen(line, (pos + 1));
 					if ((nested > -1) && (nested < scopeStart)) {
 						line = line.Insert((pos + 1), " ");
 					}
@@ -459,17 +462,17 @@ internal static class Formatting {
 		if (line.Trim().Length < 3) return;
 
 		int pos = -1;
-		while ((pos = TextUtilities.IndexOfCode(line, opening, pos + 1, false)) > -1) {
+		while ((pos = StringFunctions.IndexOfOutsideLiterals(line, opening, pos + 1, false)) > -1) {
 			//Only a single character, no scoping operator at end of line.
 			if (pos < line.Length - 1) {
 				//Find the location of the scope closure relative to this scope opening.
-				int closure = ScopeMatcher.FindClosing(line, pos, scopeKind);
+				int closure = StringFunctions.FindClosingBracket(line, pos, scopeKind);
 				// An unbalanced opening means the rest of the line cannot be paired reliably, so
 				// processing stops altogether.
 				if (closure == -1) return;
 
 				//closing parenthesis immediately follows opening parenthesis
-				if (TextUtilities.NextNonSpaceIndex(line, pos + 1) == closure) return;
+				if (StringFunctions.NextNonWhitespaceIndex(line, pos + 1) == closure) return;
 
 				//In the NoSpaces option, remove the whitespace, otherwise ensure there is whitespace.
 				if (pad) {
@@ -500,7 +503,7 @@ internal static class Formatting {
 		int pos = -1;
 		// The loop requires a match index above zero, so an operator at column 0 is never touched;
 		// that keeps line[pos - 1] in range for every check below.
-		while ((pos < (line.Length - 1)) && ((pos = TextUtilities.IndexOfCode(line, op, pos + 1, false, true, false)) > 0)) {
+		while ((pos < (line.Length - 1)) && ((pos = StringFunctions.IndexOfOutsideLiterals(line, op, pos + 1, false, true, false)) > 0)) {
 			int length = op.Length;
 
 			//This operator is the last non-whitespace character on the line, don't insert a space after it.
@@ -511,7 +514,7 @@ internal static class Formatting {
 
 			//The operator/expression ends with '+', '-', '&', '|', '<', '>',
 			//and the '+', '-', '&', '|', '<', '>' in the operator/expression is not a unary operator.
-			if (CodeLine.IsOperatorChar(line[pos - 1])) {
+			if (CodeHelper.IsOperatorChar(line[pos - 1])) {
 				//the equals sign is the exception here
 				if (op == "=") continue;
 
@@ -543,7 +546,7 @@ internal static class Formatting {
 			//This operator is '-' and the next character is '>' for VB anonymous and inline functions.
 			//This operator is '-' or '&' and the next character is '>' for C++ derefrence operators.
 			//a unary +/- or ~/! should have no whitespace between the operator and the number/letter
-			if (CodeLine.IsOperatorChar(line[pos + length])) {
+			if (CodeHelper.IsOperatorChar(line[pos + length])) {
 				// A following '=' means this is the head of a compound operator like "<=" or "+=",
 				// which gets padded when that longer operator is processed.
 				if (line[pos + length] == '=' || (op == "=" && line[pos + length] == '>') || (op == "-" && line[pos + length] == '>') || ((op == "&" || op == "*") && line[pos + length] == '>')) continue;
@@ -574,7 +577,7 @@ internal static class Formatting {
 			//at this point the '+' and '-' are unary operators
 			if (isBinary) {
 				//check for end of scope or end of statement
-				char nextChar = TextUtilities.NextNonSpaceChar(line, pos + length);
+				char nextChar = StringFunctions.NextNonWhitespaceChar(line, pos + length);
 				switch (nextChar) {
 					case ')':
 						continue;
@@ -587,7 +590,7 @@ internal static class Formatting {
 				}
 
 				//get the character before this operator
-				char oldChar = TextUtilities.PreviousNonSpaceChar(line, pos - 1);
+				char oldChar = StringFunctions.PreviousNonWhitespaceChar(line, pos - 1);
 
 				//check to see if it might be a negative number in some form
 				switch (oldChar) {
@@ -608,7 +611,7 @@ internal static class Formatting {
 				//whitespace will have been trimmed off the end of the previous line, resulting in no
 				//existing whitespace on the existing line. Look for statement related characters that might
 				//be previous.
-				if (oldChar == ':' || CodeLine.IsOperatorChar(oldChar) || ((op == "-" || op == "+") && ((oldChar == 'e' || oldChar == 'E') && char.IsDigit(line[pos + 1])))) {
+				if (oldChar == ':' || CodeHelper.IsOperatorChar(oldChar) || ((op == "-" || op == "+") && ((oldChar == 'e' || oldChar == 'E') && char.IsDigit(line[pos + 1])))) {
 					continue;
 				}
 
@@ -617,12 +620,12 @@ internal static class Formatting {
 				string strPrevious = line.Substring(0, pos).Trim();
 				// A minus after a numeric cast like "(int)" is read as negating the cast value, so
 				// it stays attached.
-				if ((op == "-") && oldChar == ')' && (TextMatch.EndsWithText(strPrevious, "(byte)") || TextMatch.EndsWithText(strPrevious, "(sbyte)") || TextMatch.EndsWithText(strPrevious, "(int)") || TextMatch.EndsWithText(strPrevious, "(uint)") || TextMatch.EndsWithText(strPrevious, "(short)") || TextMatch.EndsWithText(strPrevious, "(ushort)") || TextMatch.EndsWithText(strPrevious, "(long)") || TextMatch.EndsWithText(strPrevious, "(ulong)"))) {
+				if ((op == "-") && oldChar == ')' && (OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(byte)") || OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(sbyte)") || OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(int)") || OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(uint)") || OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(short)") || OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(ushort)") || OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(long)") || OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "(ulong)"))) {
 					continue;
 				}
 
 				//this is the first operator/variable on the line, we need to have a space before it
-				if (strPrevious.Length == 0 || Words.LastWord(strPrevious) == "return") {
+				if (strPrevious.Length == 0 || StringFunctions.LastWord(strPrevious) == "return") {
 					continue;
 				}
 			}
@@ -630,12 +633,12 @@ internal static class Formatting {
 			//Check to see if a less than or a bit shift left was adjacent to a scope opening.
 			if ((op == "<" || op == ("<<"))) {
 				//Bit shift left and less than operators will not exist in the location of a scope opening @'<'.
-				if (ScopeMatcher.FindAngleClosing(line, pos) > -1) continue;
+				if (StringFunctions.FindGenericClose(line, pos) > -1) continue;
 				//Known exceptions.
-				if (TextMatch.EndsWithText(line.Substring(0, pos).TrimEnd(), "std::function")) continue;
+				if (OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, pos).TrimEnd(), "std::function")) continue;
 			}
 			//Check to see if a greater than or a bit shift right was adjacent to a scope opening.
-			else if (((op == ">") || (op == (">>"))) && ScopeMatcher.FindOpening(line, pos, ScopeKind.Angle) > -1) continue;
+			else if (((op == ">") || (op == (">>"))) && StringFunctions.FindOpeningBracket(line, pos, ScopeKind.Angle) > -1) continue;
 
 			if (pad) {
 				//pad after
@@ -656,8 +659,8 @@ internal static class Formatting {
 					// With "++" or "--" followed by another operator, the space is kept so the two
 					// operators are not merged into one token.
 					if (op == "++" || op == "--") {
-						char nextChar = TextUtilities.NextNonSpaceChar(line, pos + length);
-						if (CodeLine.IsOperatorChar(nextChar)) continue;
+						char nextChar = StringFunctions.NextNonWhitespaceChar(line, pos + length);
+						if (CodeHelper.IsOperatorChar(nextChar)) continue;
 					}
 					line = line.Remove(pos + length, 1);
 				}
@@ -666,17 +669,17 @@ internal static class Formatting {
 				if (line[pos - 1] == ' ') {
 					// A space after ',', ';' or another operator is kept, because removing it
 					// would join separate tokens.
-					if ((pos - 2 <= -1) || (line[pos - 2] != ',' && line[pos - 2] != ';' && !CodeLine.IsOperatorChar(line[pos - 2]))) {
+					if ((pos - 2 <= -1) || (line[pos - 2] != ',' && line[pos - 2] != ';' && !CodeHelper.IsOperatorChar(line[pos - 2]))) {
 						string strPrevious = line.Substring(0, pos).Trim();
 						//this is the first operator/variable on the line, we need to have a space before it
 						if (strPrevious.Length > 0) {
 							// The destructor prefix stays separated from its "~".
-							if (op == "~" && strPrevious == Keywords.TildePrefix) {
+							if (op == "~" && strPrevious == CSharpKeywords.Virtual) {
 								continue;
 							}
 							// Spaces after "return" and "operator" are required keyword separators
 							// and are never removed.
-							if ((Words.LastWord(strPrevious) != "return" && !TextMatch.EndsWithText(strPrevious, "operator"))) {
+							if ((StringFunctions.LastWord(strPrevious) != "return" && !OrdinalStringExtensions.EndsWithOrdinal(strPrevious, "operator"))) {
 								//the space isn't required, remove it
 								line = line.Remove(pos - 1, 1);
 								//correct the new location of the character searched

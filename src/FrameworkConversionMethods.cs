@@ -2,6 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using CSToCPlusPlus;
+using CS_ToCPPConverter;
+using StringHelper = StringFunctions;
+using ParenthesesHelper = StringFunctions;
+using StringMethods = OrdinalStringExtensions;
+using Keywords = CSharpKeywords;
+using ParenthesesType = BracketType;
+using BuiltInType = BasicType;
+using AccessorNaming = PropertyAccessorNaming;
+using StringLiteralType = StringLiteralMacro;
+using SmartPointerLibrary = SmartPointerOption;
+using ConversionReportItemId = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 internal static class FrameworkConversionMethods
 {
@@ -36,13 +48,13 @@ internal static class FrameworkConversionMethods
 	internal static void AddStaticConstructorClass(string line, List<string> staticConstructors, int index, string projectName)
 	{
 		List<string> clonedStaticConstructors = new List<string>();
-		ListHelper.ListRemove(staticConstructors, index, clonedStaticConstructors);
+		_g468._g493(staticConstructors, index, clonedStaticConstructors);
 		List<string> newCode = new List<string>();
 
-		string indent = StringHelper.GetIndentation(line);
-		string indentPlusOneLevel = indent + Formatting.IndentUnit;
+		string indent = StringHelper.GetLeadingWhitespace(line);
+		string indentPlusOneLevel = indent + CommonUtilities.Indentation;
 
-		if (CurrentProject.SourceLanguage == CodeLanguage.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
 			newCode.Add(indent + "Private Class " + STATIC_CONSTRUCTOR_CLASS_NAME);
 			newCode.Add(indentPlusOneLevel + "Public Sub New()");
@@ -56,9 +68,9 @@ internal static class FrameworkConversionMethods
 		}
 
 		for (int i = 0; i < clonedStaticConstructors.Count; i++)
-			newCode.Add(Formatting.IndentUnit + clonedStaticConstructors[i]);
+			newCode.Add(CommonUtilities.Indentation + clonedStaticConstructors[i]);
 
-		if (CurrentProject.SourceLanguage == CodeLanguage.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
 			newCode.Add(indentPlusOneLevel + "End Sub");
 			newCode.Add(indent + "End Class");
@@ -86,15 +98,15 @@ internal static class FrameworkConversionMethods
 
 	internal static bool IsConvertedToCPlusPlusType(string type)
 	{
-		if (StringMethods.StartsWith(type, DORBEVO_TEMP))
+		if (StringMethods.StartsWithOrdinal(type, DORBEVO_TEMP))
 			return true;
-		if (StringMethods.StartsWith(type, "std::"))
+		if (StringMethods.StartsWithOrdinal(type, "std::"))
 			return true;
 		if (type == "boost::optional" || type == "boost::filesystem::path")
 			return true;
 		if (type == "wchar_t")
 			return true;
-		if (type == STATIC_CONSTRUCTOR_CLASS_NAME || StringMethods.EndsWith(type, "." + STATIC_CONSTRUCTOR_CLASS_NAME))
+		if (type == STATIC_CONSTRUCTOR_CLASS_NAME || StringMethods.EndsWithOrdinal(type, "." + STATIC_CONSTRUCTOR_CLASS_NAME))
 			return true;
 
 		return false;
@@ -102,11 +114,11 @@ internal static class FrameworkConversionMethods
 
 	internal static bool IsKeywordToConvertByCaseSense(string s)
 	{
-		if (TypeHelper.IsBuiltInTypeKeyword(s))
+		if (DataTypeExtension.IsArithmeticType(s))
 			return true;
 		if (s == "bool" || s == "wchar_t")
 			return true;
-		if (CppKeywords.IsKeyword(s))
+		if (_g969._g981(s))
 			return true;
 
 		return false;
@@ -114,12 +126,12 @@ internal static class FrameworkConversionMethods
 
 	internal static void ReplaceTypesContainingAndBeginningWithUnderscore(ref string line)
 	{
-		StringHelper.ReplaceWholeWord(ref line, DORBEVO_TEMP_CHAR, "char", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, DORBEVO_TEMP_UNSIGNED_CHAR, "unsigned char", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, DORBEVO_TEMP_LONG_LONG, "long long", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, DORBEVO_TEMP_UNSIGNED_INT, "unsigned int", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, DORBEVO_TEMP_UNSIGNED_LONG_LONG, "unsigned long long", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, DORBEVO_TEMP_UNSIGNED_SHORT, "unsigned short", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, DORBEVO_TEMP_CHAR, "char", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, DORBEVO_TEMP_UNSIGNED_CHAR, "unsigned char", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, DORBEVO_TEMP_LONG_LONG, "long long", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, DORBEVO_TEMP_UNSIGNED_INT, "unsigned int", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, DORBEVO_TEMP_UNSIGNED_LONG_LONG, "unsigned long long", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, DORBEVO_TEMP_UNSIGNED_SHORT, "unsigned short", true, false, true);
 	}
 
 	internal static void ReplacePointerOperatorsAndStaticCasts(ref string line)
@@ -127,36 +139,36 @@ internal static class FrameworkConversionMethods
 		// The doubled operators are parked under placeholder words first, so the single '^' and
 		// '%' rewrites below leave them alone. They are restored once the pointer rewrites are
 		// done.
-		StringHelper.ReplaceCode(ref line, "^^", "dorbevotempxor", true, true, true);
-		StringHelper.ReplaceCode(ref line, "%%", "dorbevotempmod", true, true, true);
+		StringHelper.ReplaceOutsideLiterals(ref line, "^^", "dorbevotempxor", true, true, true);
+		StringHelper.ReplaceOutsideLiterals(ref line, "%%", "dorbevotempmod", true, true, true);
 		// This must run before the single '^' rewrite. Otherwise a tracking-reference-to-handle
 		// '^%' would be split into two separate symbols instead of becoming '*&'.
-		StringHelper.ReplaceCode(ref line, "^%", "*&", true, true, true);
-		StringHelper.ReplaceCode(ref line, "^", "*", true, false, true);
-		StringHelper.ReplaceCode(ref line, "%", "&", true, false, true);
+		StringHelper.ReplaceOutsideLiterals(ref line, "^%", "*&", true, true, true);
+		StringHelper.ReplaceOutsideLiterals(ref line, "^", "*", true, false, true);
+		StringHelper.ReplaceOutsideLiterals(ref line, "%", "&", true, false, true);
 
 		// With smart pointers, a '*' inside a template argument list means the pointee is already
 		// a shared pointer, so the '*' is dropped. The cast keyword before that argument list is
 		// then switched to its pointer-cast form.
-		if (ConverterOptions.UseSmartPointers)
+		if (ConverterSettings.UseNativeSmartPtr)
 		{
 			int index = -1;
 			// The loop stops when '*' is the last character, because there is nothing after it to
 			// inspect.
-			while ((index = StringHelper.IndexOfCode(line, '*', index + 1)) > -1 && index != line.Length - 1)
+			while ((index = StringHelper.IndexOfOutsideLiterals(line, '*', index + 1)) > -1 && index != line.Length - 1)
 			{
-				char c = StringHelper.NextNonWhiteSpaceChar(line, index + 1);
+				char c = StringHelper.NextNonWhitespaceChar(line, index + 1);
 				int openAngleBracketIndex;
 				// A '*' directly before '>' closes a template argument list, as in
 				// static_cast<Foo*>(x).
 				if (c == '>') // found either a static cast or dynamic cast
 				{
 					int closeAngleBracketIndex = StringMethods.IndexOfChar(line, '>', index + 1);
-					openAngleBracketIndex = ParenthesesHelper.MatchingOpenAngleBracketIndex(line, closeAngleBracketIndex);
+					openAngleBracketIndex = ParenthesesHelper.FindGenericOpen(line, closeAngleBracketIndex);
 				}
 				else if (c == ',' && StringMethods.IndexOfChar(line, '>', index + 1) > index)
 				{
-					openAngleBracketIndex = ParenthesesHelper.EnclosingOpenIndex(line, index, ParenthesesType.Angle);
+					openAngleBracketIndex = ParenthesesHelper.FindOpeningBracketSimple(line, index, ParenthesesType.Angle);
 				}
 				else
 					openAngleBracketIndex = -1;
@@ -167,15 +179,15 @@ internal static class FrameworkConversionMethods
 					// before it, so it stays valid for the prefix checks below.
 					line = line.Remove(index, 1);
 					// Example: "static_cast<Foo*>(p)" becomes "std::static_pointer_cast<Foo>(p)".
-					if (StringMethods.EndsWith(line.Substring(0, openAngleBracketIndex).TrimEnd(), "static_cast"))
+					if (StringMethods.EndsWithOrdinal(line.Substring(0, openAngleBracketIndex).TrimEnd(), "static_cast"))
 					{
-						int pos = StringMethods.LastIndexOf(line, "static_cast", openAngleBracketIndex);
-						StringHelper.ReplaceAtIndex(ref line, pos, "static_cast".Length, "std::static_pointer_cast");
+						int pos = StringMethods.LastIndexOfOrdinal(line, "static_cast", openAngleBracketIndex);
+						StringHelper.ReplaceRange(ref line, pos, "static_cast".Length, "std::static_pointer_cast");
 					}
-					else if (StringMethods.EndsWith(line.Substring(0, openAngleBracketIndex).TrimEnd(), "dynamic_cast"))
+					else if (StringMethods.EndsWithOrdinal(line.Substring(0, openAngleBracketIndex).TrimEnd(), "dynamic_cast"))
 					{
-						int pos = StringMethods.LastIndexOf(line, "dynamic_cast", openAngleBracketIndex);
-						StringHelper.ReplaceAtIndex(ref line, pos, "dynamic_cast".Length, "std::dynamic_pointer_cast");
+						int pos = StringMethods.LastIndexOfOrdinal(line, "dynamic_cast", openAngleBracketIndex);
+						StringHelper.ReplaceRange(ref line, pos, "dynamic_cast".Length, "std::dynamic_pointer_cast");
 					}
 				}
 			}
@@ -183,43 +195,43 @@ internal static class FrameworkConversionMethods
 
 		// These restore the placeholders from the top of the method, after every single-symbol
 		// rewrite has run.
-		StringHelper.ReplaceCode(ref line, "dorbevotempxor", "^^", true, true, true);
-		StringHelper.ReplaceCode(ref line, "dorbevotempmod", "%%", true, true, true);
+		StringHelper.ReplaceOutsideLiterals(ref line, "dorbevotempxor", "^^", true, true, true);
+		StringHelper.ReplaceOutsideLiterals(ref line, "dorbevotempmod", "%%", true, true, true);
 		// Untyped object handles map to void pointers, in both the spaced and unspaced spellings.
-		StringHelper.ReplaceWholeWord(ref line, "Object *", "void *", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "Object*", "void*", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "std::shared_ptr<Object>", "std::shared_ptr<void>", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "Object *", "void *", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "Object*", "void*", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "std::shared_ptr<Object>", "std::shared_ptr<void>", true, false, true);
 	}
 
 	internal static void ReplaceThisWithSharedThisPointer(ref string line, bool isConstructor)
 	{
-		if (!ConversionTarget.IsCPlusPlus)
+		if (!Language.ConversionController.IsNative)
 			return;
 
-		if (ConverterOptions.UseSmartPointers)
+		if (ConverterSettings.UseNativeSmartPtr)
 		{
 			int pos = -1;
 			// Every whole-word 'this' not followed by member access is replaced. 'this.' and
 			// 'this->' (next char '-') are kept, so only bare uses of the pointer become
 			// shared_from_this().
-			while ((pos = StringHelper.IndexOfCodeWord(line, Keywords.This, pos + 1, false, true)) > -1)
+			while ((pos = StringHelper.IndexOfUnqualified(line, Keywords.This, pos + 1, false, true)) > -1)
 			{
 				// 'this' at the very end of the line has no following character to test, so it is
 				// always replaced.
 				if (pos + Keywords.This.Length == line.Length)
-					StringHelper.ReplaceAtIndex(ref line, pos, Keywords.This.Length, "shared_from_this()");
+					StringHelper.ReplaceRange(ref line, pos, Keywords.This.Length, "shared_from_this()");
 				else
 				{
-					char nextChar = StringHelper.NextNonWhiteSpaceChar(line, pos + Keywords.This.Length);
+					char nextChar = StringHelper.NextNonWhitespaceChar(line, pos + Keywords.This.Length);
 					if (nextChar != '.' && nextChar != '-')
-						StringHelper.ReplaceAtIndex(ref line, pos, Keywords.This.Length, "shared_from_this()");
+						StringHelper.ReplaceRange(ref line, pos, Keywords.This.Length, "shared_from_this()");
 				}
 			}
 
 			// shared_from_this() cannot be used while the object is still being constructed, so a
 			// constructor containing it is reported rather than changed.
-			if (isConstructor && StringMethods.IndexOf(line, "shared_from_this()") > -1)
-				ConversionReport.AddConversionReportItem(ConversionReportItemId.CantUseSharedThisPointerInConstructor);
+			if (isConstructor && StringMethods.IndexOfOrdinal(line, "shared_from_this()") > -1)
+				ConverterWarningsNotes.AddComment(ConversionReportItemId.CantUseSharedThisPointerInConstructor);
 		}
 	}
 
@@ -230,33 +242,33 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	internal static void AddProtectedSharedFromThisMethod(string indent, StringBuilder source, string cppClassName, string cppBaseClassName)
 	{
-		if (ConverterOptions.UseSmartPointers)
+		if (ConverterSettings.UseNativeSmartPtr)
 		{
 			if (cppBaseClassName.Length == 0)
 				return;
 
 			string libraryPrefix;
-			if (ConverterOptions.SmartPointerNamespace == SmartPointerLibrary.Std)
+			if (ConverterSettings.NativeSmartPointerFlavor == SmartPointerLibrary.StdSmartPtr)
 				libraryPrefix = "std";
 			else
 				libraryPrefix = "boost";
 
 			source.Append(StringHelper.NewLine + StringHelper.NewLine + "protected:");
-			source.Append(StringHelper.NewLine + indent + Formatting.IndentUnit + libraryPrefix + "::shared_ptr<" + cppClassName + "> shared_from_this()");
-			source.Append(StringHelper.NewLine + indent + Formatting.IndentUnit + "{");
+			source.Append(StringHelper.NewLine + indent + CommonUtilities.Indentation + libraryPrefix + "::shared_ptr<" + cppClassName + "> shared_from_this()");
+			source.Append(StringHelper.NewLine + indent + CommonUtilities.Indentation + "{");
 			// Example with class B and base A: "return
 			// std::static_pointer_cast<B>(A::shared_from_this());".
-			source.Append(StringHelper.NewLine + indent + Formatting.IndentUnit + Formatting.IndentUnit + "return " + libraryPrefix + "::static_pointer_cast<" + cppClassName + ">(" + cppBaseClassName + "::shared_from_this());");
-			source.Append(StringHelper.NewLine + indent + Formatting.IndentUnit + "}");
+			source.Append(StringHelper.NewLine + indent + CommonUtilities.Indentation + CommonUtilities.Indentation + "return " + libraryPrefix + "::static_pointer_cast<" + cppClassName + ">(" + cppBaseClassName + "::shared_from_this());");
+			source.Append(StringHelper.NewLine + indent + CommonUtilities.Indentation + "}");
 		}
 	}
 
 	internal static bool IsBeginEndAlgorithm(string s)
 	{
-		if (StringMethods.IndexOf(s, "std::") > -1)
+		if (StringMethods.IndexOfOrdinal(s, "std::") > -1)
 		{
-			if (StringMethods.IndexOf(s, "std::reverse(") > -1 || StringMethods.IndexOf(s, "std::sort(") > -1 || StringMethods.IndexOf(s, "std::find(") > -1
-				|| StringMethods.IndexOf(s, "std::for_each(") > -1 || StringMethods.IndexOf(s, "std::find_if(") > -1 || StringMethods.IndexOf(s, "std::count_if(") > -1)
+			if (StringMethods.IndexOfOrdinal(s, "std::reverse(") > -1 || StringMethods.IndexOfOrdinal(s, "std::sort(") > -1 || StringMethods.IndexOfOrdinal(s, "std::find(") > -1
+				|| StringMethods.IndexOfOrdinal(s, "std::for_each(") > -1 || StringMethods.IndexOfOrdinal(s, "std::find_if(") > -1 || StringMethods.IndexOfOrdinal(s, "std::count_if(") > -1)
 				return true;
 		}
 
@@ -265,10 +277,10 @@ internal static class FrameworkConversionMethods
 
 	internal static bool ContainsStdException(string s)
 	{
-		if (StringMethods.IndexOf(s, "std::") > -1)
+		if (StringMethods.IndexOfOrdinal(s, "std::") > -1)
 		{
-			if (StringMethods.IndexOf(s, "std::exception") > -1 || StringMethods.IndexOf(s, "std::invalid_argument") > -1 || StringMethods.IndexOf(s, "std::overflow_error") > -1
-				|| StringMethods.IndexOf(s, "std::out_of_range") > -1)
+			if (StringMethods.IndexOfOrdinal(s, "std::exception") > -1 || StringMethods.IndexOfOrdinal(s, "std::invalid_argument") > -1 || StringMethods.IndexOfOrdinal(s, "std::overflow_error") > -1
+				|| StringMethods.IndexOfOrdinal(s, "std::out_of_range") > -1)
 				return true;
 		}
 
@@ -296,14 +308,14 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	private static void PrependCharLiteralPrefix(ref string line)
 	{
-		if (!ConverterOptions.UseNarrowStrings)
+		if (!ConverterSettings.UseStdStringForNative)
 		{
 			int charLiteralPos = -1;
 			// The loop guard stops at the last character, so the next search never starts past the
 			// end of the line.
-			while (charLiteralPos < line.Length - 1 && (charLiteralPos = StringHelper.IndexOfCode(line, "'", charLiteralPos + 1, false, true)) > -1)
+			while (charLiteralPos < line.Length - 1 && (charLiteralPos = StringHelper.IndexOfOutsideLiterals(line, "'", charLiteralPos + 1, false, true)) > -1)
 			{
-				int charLiteralEndPos = StringHelper.MatchingCharLiteralEndIndex(line, charLiteralPos);
+				int charLiteralEndPos = StringHelper.FindCharLiteralEnd(line, charLiteralPos);
 				// An unterminated literal stops the whole pass instead of prefixing a broken one.
 				if (charLiteralEndPos == -1)
 					return;
@@ -327,7 +339,7 @@ internal static class FrameworkConversionMethods
 		char nextChar;
 		if (literalEndIndex < line.Length)
 		{
-			nextChar = StringHelper.NextNonWhiteSpaceChar(line, literalEndIndex);
+			nextChar = StringHelper.NextNonWhitespaceChar(line, literalEndIndex);
 			// A member call on the literal, such as "x".Length, is left to other code.
 			if (nextChar == '.')
 				return;
@@ -337,38 +349,38 @@ internal static class FrameworkConversionMethods
 
 		// The left operand is handled first. Text inserted there moves the literal, which is why
 		// both literal indexes are advanced in that branch.
-		if (literalStartIndex > 0 && StringHelper.PreviousNonWhiteSpaceChar(line, literalStartIndex - 1) == '+')
+		if (literalStartIndex > 0 && StringHelper.PreviousNonWhitespaceChar(line, literalStartIndex - 1) == '+')
 		{
 			int plusIndex = StringMethods.LastIndexOfChar(line, '+', literalStartIndex - 1);
 			if (plusIndex > 0)
 			{
-				string operand = ExpressionHelper.GetLeftOperand(line, plusIndex, OperandOptions.None).Trim();
+				string operand = CodeLineHelper.GetLeftOperand(line, plusIndex, false).Trim();
 				if (operand.Length > 0)
 				{
-					int operandIndex = StringMethods.LastIndexOf(line, operand, plusIndex);
-					BuiltInType operandType = TypeHelper.GetExpressionType(operand);
-					if (ConverterOptions.UseToStringFunctions && ConverterOptions.UseWideStrings && TypeHelper.IsNumeric(operandType))
+					int operandIndex = StringMethods.LastIndexOfOrdinal(line, operand, plusIndex);
+					BuiltInType operandType = DataTypeExtension.GetExprVarType(operand);
+					if (ConverterSettings.UseNativeStringConversionProcs && ConverterSettings.UseWStringForNative && DataTypeExtension.IsArithmeticType(operandType))
 					{
 						int operandLength = operand.Length;
 						// The outer parentheses are dropped because the call supplies its own. The
 						// original length is kept so the whole parenthesised operand is replaced.
 						// Example: "(a+b)" becomes "std::to_wstring(a+b)".
-						if (ExpressionHelper.IsEnclosedInParentheses(operand))
+						if (StringFunctions.IsFullyParenthesized(operand))
 							operand = operand.Substring(1, operand.Length - 2);
-						StringHelper.ReplaceAtIndex(ref line, operandIndex, operandLength, "std::to_wstring(" + operand + ")");
+						StringHelper.ReplaceRange(ref line, operandIndex, operandLength, "std::to_wstring(" + operand + ")");
 					}
-					else if (ConverterOptions.UseToStringFunctions && ConverterOptions.UseNarrowStrings && TypeHelper.IsNumeric(operandType))
+					else if (ConverterSettings.UseNativeStringConversionProcs && ConverterSettings.UseStdStringForNative && DataTypeExtension.IsArithmeticType(operandType))
 					{
 						int operandLength = operand.Length;
-						if (ExpressionHelper.IsEnclosedInParentheses(operand))
+						if (StringFunctions.IsFullyParenthesized(operand))
 							operand = operand.Substring(1, operand.Length - 2);
-						StringHelper.ReplaceAtIndex(ref line, operandIndex, operandLength, "std::to_string(" + operand + ")");
+						StringHelper.ReplaceRange(ref line, operandIndex, operandLength, "std::to_string(" + operand + ")");
 					}
 					else if (NeedsToStringCall(operandType))
 					{
-						if (ExpressionHelper.NeedsParentheses(operand))
+						if (CodeLineHelper.ContainsOperator(operand))
 						{
-							StringHelper.ReplaceAtIndex(ref line, operandIndex, operand.Length, "(" + operand + ")" + toStringCall);
+							StringHelper.ReplaceRange(ref line, operandIndex, operand.Length, "(" + operand + ")" + toStringCall);
 							// Two extra characters account for the added '(' and ')' around the
 							// operand.
 							literalStartIndex += toStringCall.Length + 2;
@@ -387,39 +399,39 @@ internal static class FrameworkConversionMethods
 
 		// The right operand is converted only for a plain '+'. A compound '+=' after the literal
 		// is a different statement shape.
-		if (literalEndIndex < line.Length && nextChar == '+' && !StringMethods.StartsWith(line.Substring(literalEndIndex).TrimStart(), "+="))
+		if (literalEndIndex < line.Length && nextChar == '+' && !StringMethods.StartsWithOrdinal(line.Substring(literalEndIndex).TrimStart(), "+="))
 		{
 			int plusIndex = StringMethods.IndexOfChar(line, '+', literalEndIndex);
 			if (plusIndex < line.Length - 1)
 			{
-				string operand = ExpressionHelper.GetRightOperand(line, plusIndex, OperandOptions.None).Trim();
+				string operand = CodeLineHelper.GetRightOperand(line, plusIndex).Trim();
 				if (operand.Length > 0)
 				{
-					int operandIndex = StringMethods.IndexOf(line, operand, literalEndIndex);
-					BuiltInType operandType = TypeHelper.GetExpressionType(operand);
-					if (ConverterOptions.UseToStringFunctions && ConverterOptions.UseWideStrings && TypeHelper.IsNumeric(operandType))
+					int operandIndex = StringMethods.IndexOfOrdinal(line, operand, literalEndIndex);
+					BuiltInType operandType = DataTypeExtension.GetExprVarType(operand);
+					if (ConverterSettings.UseNativeStringConversionProcs && ConverterSettings.UseWStringForNative && DataTypeExtension.IsArithmeticType(operandType))
 					{
 						int operandLength = operand.Length;
-						if (ExpressionHelper.IsEnclosedInParentheses(operand))
+						if (StringFunctions.IsFullyParenthesized(operand))
 							operand = operand.Substring(1, operand.Length - 2);
-						StringHelper.ReplaceAtIndex(ref line, operandIndex, operandLength, "std::to_wstring(" + operand + ")");
+						StringHelper.ReplaceRange(ref line, operandIndex, operandLength, "std::to_wstring(" + operand + ")");
 						// Each right-operand branch returns because nothing after the operand is
 						// tracked, so the literal indexes need no update.
 						return;
 					}
-					if (ConverterOptions.UseToStringFunctions && ConverterOptions.UseNarrowStrings && TypeHelper.IsNumeric(operandType))
+					if (ConverterSettings.UseNativeStringConversionProcs && ConverterSettings.UseStdStringForNative && DataTypeExtension.IsArithmeticType(operandType))
 					{
 						int operandLength = operand.Length;
-						if (ExpressionHelper.IsEnclosedInParentheses(operand))
+						if (StringFunctions.IsFullyParenthesized(operand))
 							operand = operand.Substring(1, operand.Length - 2);
-						StringHelper.ReplaceAtIndex(ref line, operandIndex, operandLength, "std::to_string(" + operand + ")");
+						StringHelper.ReplaceRange(ref line, operandIndex, operandLength, "std::to_string(" + operand + ")");
 						return;
 					}
 					if (NeedsToStringCall(operandType))
 					{
-						if (ExpressionHelper.NeedsParentheses(operand))
+						if (CodeLineHelper.ContainsOperator(operand))
 						{
-							StringHelper.ReplaceAtIndex(ref line, operandIndex, operand.Length, "(" + operand + ")" + toStringCall);
+							StringHelper.ReplaceRange(ref line, operandIndex, operand.Length, "(" + operand + ")" + toStringCall);
 							return;
 						}
 						line = line.Insert(operandIndex + operand.Length, toStringCall);
@@ -435,38 +447,38 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	internal static bool ModifyStandardExceptionConstruction(ref string line, string constructor, int searchStartIndex, int methodArrowIndex)
 	{
-		if (!ConversionTarget.IsCPlusPlus)
+		if (!Language.ConversionController.IsNative)
 			return false;
 
 		if (constructor == "std::exception" || constructor == "std::invalid_argument" || constructor == "std::overflow_error" || constructor == "std::out_of_range")
 		{
-			int exceptionTypePos = StringMethods.IndexOf(line, constructor, searchStartIndex);
+			int exceptionTypePos = StringMethods.IndexOfOrdinal(line, constructor, searchStartIndex);
 			// This points just past the type name. The '(' check confirms a call follows; the
 			// argument text itself is taken from methodArrowIndex.
 			int constructorArgumentsStartingParenthesesIndex = exceptionTypePos + constructor.Length;
-			if (StringHelper.NextNonWhiteSpaceChar(line, constructorArgumentsStartingParenthesesIndex) == '(')
+			if (StringHelper.NextNonWhitespaceChar(line, constructorArgumentsStartingParenthesesIndex) == '(')
 			{
-				int constructorClosingParenthesisIndex = ParenthesesHelper.MatchingCloseIndex(line, methodArrowIndex, ParenthesesType.Round);
-				string constructorArguments = ParenthesesHelper.GetTextBetween(line, methodArrowIndex, constructorClosingParenthesisIndex).Trim();
+				int constructorClosingParenthesisIndex = ParenthesesHelper.FindClosingBracket(line, methodArrowIndex, ParenthesesType.Round);
+				string constructorArguments = ParenthesesHelper.GetBracketContents(line, methodArrowIndex, constructorClosingParenthesisIndex).Trim();
 				if (constructorArguments.Length > 0)
 				{
-					string[] arguments = StringHelper.Split(constructorArguments, ',');
+					string[] arguments = StringHelper.SplitOutsideNesting(constructorArguments, ',');
 					// std::exception takes no message, so all arguments are deleted and the
 					// parentheses left empty.
 					if (constructor == "std::exception")
 					{
-						ConversionReport.AddConversionReportItem(ConversionReportItemId.StandardExceptionConstructorHasNoParameters);
+						ConverterWarningsNotes.AddComment(ConversionReportItemId.StandardExceptionConstructorHasNoParameters);
 						line = line.Remove(methodArrowIndex + 1, constructorClosingParenthesisIndex - methodArrowIndex - 1);
 					}
 					else if ((constructor == "std::invalid_argument" || constructor == "std::overflow_error" || constructor == "std::out_of_range") && arguments.Length > 1)
 					{
-						ConversionReport.AddConversionReportItem(ConversionReportItemId.StandardExceptionConstructorRequiresOnlyOneArgument);
-						StringHelper.ReplaceAtIndex(ref line, methodArrowIndex + 1, constructorClosingParenthesisIndex - methodArrowIndex - 1, arguments[0].Trim());
+						ConverterWarningsNotes.AddComment(ConversionReportItemId.StandardExceptionConstructorRequiresOnlyOneArgument);
+						StringHelper.ReplaceRange(ref line, methodArrowIndex + 1, constructorClosingParenthesisIndex - methodArrowIndex - 1, arguments[0].Trim());
 					}
 				}
 				else if (constructor == "std::invalid_argument" || constructor == "std::overflow_error" || constructor == "std::out_of_range")
 				{
-					ConversionReport.AddConversionReportItem(ConversionReportItemId.StandardExceptionConstructorRequiresAnArgument);
+					ConverterWarningsNotes.AddComment(ConversionReportItemId.StandardExceptionConstructorRequiresAnArgument);
 				}
 			}
 			return true;
@@ -481,15 +493,15 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	private static void PrependStringPrefix(ref string line)
 	{
-		StringLiteralType staticLiteralType = ConverterOptions.StringLiteralStyle;
+		StringLiteralType staticLiteralType = ConverterSettings.StringLiteralMacro;
 
-		if (staticLiteralType == StringLiteralType.Default && ConverterOptions.UseNarrowStrings)
+		if (staticLiteralType == StringLiteralType.None && ConverterSettings.UseStdStringForNative)
 			return;
 
 		int stringTypePos = -1;
-		while (stringTypePos < line.Length - 1 && (stringTypePos = StringHelper.IndexOfCode(line, "\"", stringTypePos + 1, false, true)) > -1)
+		while (stringTypePos < line.Length - 1 && (stringTypePos = StringHelper.IndexOfOutsideLiterals(line, "\"", stringTypePos + 1, false, true)) > -1)
 		{
-			int stringTypeEndPos = StringHelper.MatchingStringLiteralEndIndex(line, stringTypePos);
+			int stringTypeEndPos = StringHelper.FindStringLiteralEnd(line, stringTypePos);
 			if (stringTypeEndPos == -1)
 				return;
 			if (staticLiteralType == StringLiteralType.UnderscoreTMacro)
@@ -514,26 +526,26 @@ internal static class FrameworkConversionMethods
 				line = line.Insert(stringTypePos, "TEXT(");
 				stringTypePos = stringTypeEndPos + "TEXT(".Length + 1;
 			}
-			else if (ConverterOptions.UseWideStrings || ConverterOptions.UseCString)
+			else if (ConverterSettings.UseWStringForNative || ConverterSettings.UseCStringForNative)
 			{
 				// A literal passed directly to a standard exception, or to a member known to take
 				// narrow strings, must stay unprefixed. Both the nearest member chain and the one
 				// before it are checked.
-				if (stringTypePos > 0 && StringHelper.PreviousNonWhiteSpaceChar(line, stringTypePos - 1) == '(')
+				if (stringTypePos > 0 && StringHelper.PreviousNonWhitespaceChar(line, stringTypePos - 1) == '(')
 				{
 					int exceptionConstructorParenthesesIndex = StringMethods.LastIndexOfChar(line, '(', stringTypePos - 1);
 					if (exceptionConstructorParenthesesIndex > 0)
 					{
-						string conditionalFaultyExceptionString = IdentifierHelper.GetPrecedingMemberChain(line.Substring(0, exceptionConstructorParenthesesIndex));
+						string conditionalFaultyExceptionString = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, exceptionConstructorParenthesesIndex));
 						if (conditionalFaultyExceptionString.Length > 0)
 						{
-							if (IsStdException(conditionalFaultyExceptionString) || CppTypeConversion.TakesNarrowString(conditionalFaultyExceptionString))
+							if (IsStdException(conditionalFaultyExceptionString))
 								continue;
-							int previousMemberAccessChainIndex = StringMethods.LastIndexOf(line, conditionalFaultyExceptionString, exceptionConstructorParenthesesIndex);
+							int previousMemberAccessChainIndex = StringMethods.LastIndexOfOrdinal(line, conditionalFaultyExceptionString, exceptionConstructorParenthesesIndex);
 							if (previousMemberAccessChainIndex > 0)
 							{
-								string previousMemberAccessChainString = IdentifierHelper.GetPrecedingMemberChain(line.Substring(0, previousMemberAccessChainIndex));
-								if (previousMemberAccessChainString.Length > 0 && (IsStdException(previousMemberAccessChainString) || CppTypeConversion.TakesNarrowString(previousMemberAccessChainString)))
+								string previousMemberAccessChainString = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, previousMemberAccessChainIndex));
+								if (previousMemberAccessChainString.Length > 0 && (IsStdException(previousMemberAccessChainString)))
 									continue;
 							}
 						}
@@ -572,19 +584,19 @@ internal static class FrameworkConversionMethods
 	{
 		PrependStringPrefix(ref line);
 		PrependCharLiteralPrefix(ref line);
-		if (ConverterOptions.UseCString)
+		if (ConverterSettings.UseCStringForNative)
 		{
 			// Only std::wstring is swapped here. wchar_t is not changed in CString mode.
-			StringHelper.ReplaceWholeWord(ref line, "std::wstring", "CString", true, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "std::wstring", "CString", true, false, true);
 			return;
 		}
-		if (ConverterOptions.UseNarrowStrings)
+		if (ConverterSettings.UseStdStringForNative)
 		{
-			StringHelper.ReplaceWholeWord(ref line, "std::wstring", "std::string", true, false, true);
-			StringHelper.ReplaceWholeWord(ref line, "wchar_t", "char", true, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "std::wstring", "std::string", true, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "wchar_t", "char", true, false, true);
 			// Because std::wstring was already rewritten two lines up, this line only catches text
 			// that step left alone.
-			StringHelper.ReplaceWholeWord(ref line, "std::wstring::npos", "std::string::npos", true, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "std::wstring::npos", "std::string::npos", true, false, true);
 		}
 	}
 
@@ -596,47 +608,47 @@ internal static class FrameworkConversionMethods
 		line = line.Replace(DORBEVO_ENUMERATOR_KEY, "->first");
 		line = line.Replace(DORBEVO_ENUMERATOR_VALUE, "->second");
 
-		StringHelper.ReplaceWholeWord(ref line, "throw gcnew ", "throw ", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "throw new ", "throw ", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "throw gcnew ", "throw ", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "throw new ", "throw ", true, false, true);
 		// Placeholder calls become the smart pointer's own reset through '.', since reset belongs
 		// to the pointer and not the pointee.
-		if (ConverterOptions.UseSmartPointers)
+		if (ConverterSettings.UseNativeSmartPtr)
 			line = line.Replace("->" + SMART_POINTER_RESET, ".reset");
 
-		if (StringMethods.StartsWith(line.TrimStart(), "generic<"))
+		if (StringMethods.StartsWithOrdinal(line.TrimStart(), "generic<"))
 		{
-			StringHelper.ReplaceWholeWord(ref line, "generic<", "template<", true, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "generic<", "template<", true, false, true);
 			GenericConstraints.ConvertConstraints(ref line, originalsC, indexC);
 		}
 
 		// C++ has no finally clause, so it is reported and the keyword is left in place.
 		if (line.Trim() == Keywords.Finally)
-			ConversionReport.AddConversionReportItem(ConversionReportItemId.NoEquivalentToFinallyClause);
+			ConverterWarningsNotes.AddComment(ConversionReportItemId.NoEquivalentToFinallyClause);
 
-		StringHelper.ReplaceWholeWord(ref line, Keywords.GcNew, Keywords.New, true, false, true);
-		if (!ConverterOptions.UseNullptr)
-			StringHelper.ReplaceWholeWord(ref line, Keywords.Nullptr, "0", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, Keywords.Gcnew, Keywords.New, true, false, true);
+		if (!ConverterSettings.UseNullPtr)
+			StringHelper.ReplaceUnqualified(ref line, Keywords.Nullptr, "0", true, false, true);
 
 		// For an initonly handle, const goes after the '^' so the handle itself is constant.
 		// Without a suitable '^' the keyword simply becomes a leading const.
-		if (StringHelper.IndexOfCodeWord(line, Keywords.InitOnly, 0, false, true) > -1)
+		if (StringHelper.IndexOfUnqualified(line, Keywords.Initonly, 0, false, true) > -1)
 		{
-			int handleSymbolIndex = StringHelper.IndexOfCode(line, '^', 0);
+			int handleSymbolIndex = StringHelper.IndexOfOutsideLiterals(line, '^', 0);
 			// A '^' inside template arguments belongs to the type argument, so the first '^' after
 			// the closing '>' is used instead.
-			if (ParenthesesHelper.IsWithin(line, handleSymbolIndex, ParenthesesType.Angle))
+			if (ParenthesesHelper.IsInsideBrackets(line, handleSymbolIndex, ParenthesesType.Angle))
 			{
 				int openAngleBracketPos = StringMethods.IndexOfChar(line, '<');
 
 				if (openAngleBracketPos > -1 && openAngleBracketPos < handleSymbolIndex)
 				{
-					int closeAngleBracketPos = ParenthesesHelper.MatchingAngleBracketIndex(line, openAngleBracketPos);
+					int closeAngleBracketPos = ParenthesesHelper.FindGenericClose(line, openAngleBracketPos);
 
 					if (closeAngleBracketPos > -1 && closeAngleBracketPos + 1 < line.Length)
 					{
-						handleSymbolIndex = StringHelper.IndexOfCode(line, '^', closeAngleBracketPos + 1);
+						handleSymbolIndex = StringHelper.IndexOfOutsideLiterals(line, '^', closeAngleBracketPos + 1);
 
-						if (ParenthesesHelper.IsWithin(line, handleSymbolIndex, ParenthesesType.Angle))
+						if (ParenthesesHelper.IsInsideBrackets(line, handleSymbolIndex, ParenthesesType.Angle))
 							handleSymbolIndex = -1;
 					}
 					else
@@ -648,22 +660,22 @@ internal static class FrameworkConversionMethods
 
 			if (handleSymbolIndex > -1)
 			{
-				if (ConverterOptions.SpaceBeforeConstPointer)
+				if (ConverterSettings.PointerCharAfterType)
 					line = line.Insert(handleSymbolIndex + 1, " " + Keywords.Const + " ");
 				else
 					line = line.Insert(handleSymbolIndex + 1, Keywords.Const + " ");
-				StringHelper.ReplaceWholeWord(ref line, Keywords.InitOnly + " ", "", true, false, true);
+				StringHelper.ReplaceUnqualified(ref line, Keywords.Initonly + " ", "", true, false, true);
 			}
 			else
-				StringHelper.ReplaceWholeWord(ref line, Keywords.InitOnly, Keywords.Const, true, false, true);
+				StringHelper.ReplaceUnqualified(ref line, Keywords.Initonly, Keywords.Const, true, false, true);
 		}
 
-		StringHelper.ReplaceWholeWord(ref line, "safe_cast<", "static_cast<", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "System::Diagnostics::Debug::Assert(", "assert(", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "Debug::Assert(", "assert(", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "safe_cast<", "static_cast<", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "System::Diagnostics::Debug::Assert(", "assert(", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "Debug::Assert(", "assert(", true, false, true);
 
-		MethodCallConversion.ReplaceMethodCall(ref line, "System::Environment::Exit", "exit", 1);
-		MethodCallConversion.ReplaceMethodCall(ref line, "Environment::Exit", "exit", 1);
+		Functions.ReplaceFunctionName(ref line, "System::Environment::Exit", "exit", 1);
+		Functions.ReplaceFunctionName(ref line, "Environment::Exit", "exit", 1);
 	}
 
 	/// <summary>
@@ -672,9 +684,9 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	internal static void ModifyInterfaceKeyword(ref string line)
 	{
-		if (StringHelper.IndexOfCodeWord(line, Keywords.Class, 0, false, true) > -1)
+		if (StringHelper.IndexOfUnqualified(line, Keywords.Class, 0, false, true) > -1)
 		{
-			if (!StringMethods.StartsWith(line.TrimStart(), "template<") && StringMethods.IndexOf(line, "enum class") == -1)
+			if (!StringMethods.StartsWithOrdinal(line.TrimStart(), "template<") && StringMethods.IndexOfOrdinal(line, "enum class") == -1)
 			{
 				// The first single ':' starts the base list. A leading '::' is skipped over to
 				// find the next ':'.
@@ -686,7 +698,7 @@ internal static class FrameworkConversionMethods
 					if (lastCharIndex > -1)
 					{
 						string interfaceNames = line.Substring(lastCharIndex + 1).Trim();
-						string[] individualInterfaceNames = StringHelper.Split(interfaceNames, ',');
+						string[] individualInterfaceNames = StringHelper.SplitOutsideNesting(interfaceNames, ',');
 						string classInheritList = "";
 						for (int i = 0; i < individualInterfaceNames.Length; i++)
 						{
@@ -701,55 +713,55 @@ internal static class FrameworkConversionMethods
 				}
 			}
 
-			StringHelper.ReplaceWholeWord(ref line, Keywords.Ref + " " + Keywords.Class, Keywords.Class, false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, Keywords.Ref + " " + Keywords.Class, Keywords.Class, false, false, true);
 
-			if (CurrentProject.SourceLanguage != CodeLanguage.JavaCode)
-				StringHelper.ReplaceWholeWord(ref line, "value " + Keywords.Class, Keywords.Class, false, false, true);
+			if (CSharpSource.SourceCodeType != CodeLanguage.JavaCode)
+				StringHelper.ReplaceUnqualified(ref line, "value " + Keywords.Class, Keywords.Class, false, false, true);
 
-			bool includesInterface = StringHelper.IndexOfCodeWord(line, Keywords.Interface + " " + Keywords.Class, 0, false, true) > -1;
+			bool includesInterface = StringHelper.IndexOfUnqualified(line, Keywords.Interface + " " + Keywords.Class, 0, false, true) > -1;
 
 			if (includesInterface)
-				StringHelper.ReplaceWholeWord(ref line, Keywords.Interface + " " + Keywords.Class, Keywords.Class, false, false, true);
+				StringHelper.ReplaceUnqualified(ref line, Keywords.Interface + " " + Keywords.Class, Keywords.Class, false, false, true);
 
 			// Without scoped enums, 'enum class' is reduced to a plain enum.
-			if (!ConverterOptions.UseScopedEnums)
-				StringHelper.ReplaceWholeWord(ref line, Keywords.Enum + " " + Keywords.Class, Keywords.Enum, false, false, true);
+			if (!ConverterSettings.UseStrongEnums)
+				StringHelper.ReplaceUnqualified(ref line, Keywords.Enum + " " + Keywords.Class, Keywords.Enum, false, false, true);
 
-			StringHelper.ReplaceWholeWord(ref line, "public protected class ", "class ", false, false, true);
-			StringHelper.ReplaceWholeWord(ref line, "protected class ", "class ", false, false, true);
-			StringHelper.ReplaceWholeWord(ref line, "public class ", "class ", false, false, true);
-			StringHelper.ReplaceWholeWord(ref line, "private class ", "class ", false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "public protected class ", "class ", false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "protected class ", "class ", false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "public class ", "class ", false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, "private class ", "class ", false, false, true);
 		}
 
-		StringHelper.ReplaceWholeWord(ref line, "public protected enum ", "enum ", false, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "protected enum ", "enum ", false, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "public enum ", "enum ", false, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "private enum ", "enum ", false, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "public protected enum ", "enum ", false, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "protected enum ", "enum ", false, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "public enum ", "enum ", false, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "private enum ", "enum ", false, false, true);
 	}
 
 	internal static void ModifyModifiers(ref string line)
 	{
-		if (!ConverterOptions.KeepOverrideKeyword)
-			StringHelper.ReplaceWholeWord(ref line, " " + Keywords.Override, "", false, false, true);
+		if (!ConverterSettings.UseOverrideAndFinal)
+			StringHelper.ReplaceUnqualified(ref line, " " + Keywords.Override, "", false, false, true);
 
-		if (StringHelper.IndexOfCodeWord(line, Keywords.Abstract, 0, false, true) > -1)
+		if (StringHelper.IndexOfUnqualified(line, Keywords.Abstract, 0, false, true) > -1)
 		{
 			// An abstract class just loses the word. An abstract member declaration (not ending in
 			// '}') becomes pure virtual with " = 0".
-			if (StringHelper.IndexOfCodeWord(line, Keywords.Class, 0, false, true) > -1)
-				StringHelper.ReplaceWholeWord(ref line, " " + Keywords.Abstract, "", false, false, true);
+			if (StringHelper.IndexOfUnqualified(line, Keywords.Class, 0, false, true) > -1)
+				StringHelper.ReplaceUnqualified(ref line, " " + Keywords.Abstract, "", false, false, true);
 			else if (!StringMethods.EndsWithChar(line, '}'))
-				StringHelper.ReplaceWholeWord(ref line, " " + Keywords.Abstract, " = 0", false, false, true);
+				StringHelper.ReplaceUnqualified(ref line, " " + Keywords.Abstract, " = 0", false, false, true);
 		}
 
 		// Hiding 'new' has no C++ form. Both it and 'virtual' are removed.
-		if (!ConverterOptions.KeepOverrideKeyword && StringHelper.IndexOfCodeWord(line, Keywords.NewModifier, 0, false, true) > -1)
+		if (!ConverterSettings.UseOverrideAndFinal && StringHelper.IndexOfUnqualified(line, Keywords.Sealed, 0, false, true) > -1)
 		{
-			StringHelper.ReplaceWholeWord(ref line, " " + Keywords.NewModifier, "", false, false, true);
-			StringHelper.ReplaceWholeWord(ref line, Keywords.Virtual + " ", "", false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, " " + Keywords.Sealed, "", false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, Keywords.Virtual + " ", "", false, false, true);
 		}
 
-		StringHelper.ReplaceWholeWord(ref line, "sealed", "final", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "sealed", "final", true, false, true);
 	}
 
 	/// <summary>
@@ -766,24 +778,24 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	internal static void ModifyEqualsNullKeywords(ref string line)
 	{
-		bool isVariableDeclaration = StringMethods.EndsWith(line, ");");
+		bool isVariableDeclaration = StringMethods.EndsWithOrdinal(line, ");");
 		// '&&' binds tighter than '||', so a line ending in '>' counts here even when it also ends
 		// in ");".
-		bool isAssignmentToNew = !isVariableDeclaration && StringMethods.EndsWith(line, "};") || StringMethods.EndsWithChar(line.TrimEnd(), '>');
+		bool isAssignmentToNew = !isVariableDeclaration && StringMethods.EndsWithOrdinal(line, "};") || StringMethods.EndsWithChar(line.TrimEnd(), '>');
 
 		if (isVariableDeclaration || isAssignmentToNew)
 		{
 			foreach (string s in ContainerTypes)
 			{
-				int equalsSignPos = StringHelper.IndexOfCodeWord(line, "= " + s + "<", 0, false, true);
+				int equalsSignPos = StringHelper.IndexOfUnqualified(line, "= " + s + "<", 0, false, true);
 				if (equalsSignPos > -1)
 				{
 					string typeWithoutInitialization = line.Substring(0, equalsSignPos).Trim();
 
-					if (StringMethods.StartsWith(typeWithoutInitialization, s + "<") || StringMethods.StartsWith(typeWithoutInitialization, Keywords.Static + " " + s + "<"))
+					if (StringMethods.StartsWithOrdinal(typeWithoutInitialization, s + "<") || StringMethods.StartsWithOrdinal(typeWithoutInitialization, Keywords.Static + " " + s + "<"))
 					{
 						int openAngleBracketPos = StringMethods.IndexOfChar(typeWithoutInitialization, '<', 0);
-						int closeAngleBracketPos = ParenthesesHelper.MatchingAngleBracketIndex(typeWithoutInitialization, openAngleBracketPos);
+						int closeAngleBracketPos = ParenthesesHelper.FindGenericClose(typeWithoutInitialization, openAngleBracketPos);
 
 						if (closeAngleBracketPos > -1)
 						{
@@ -791,17 +803,17 @@ internal static class FrameworkConversionMethods
 							if (IdentifierHelper.IsIdentifier(variableName))
 							{
 								int initializerOpenPos = StringMethods.IndexOfChar(line, '<', equalsSignPos);
-								int initializerClosePos = ParenthesesHelper.MatchingAngleBracketIndex(line, initializerOpenPos);
+								int initializerClosePos = ParenthesesHelper.FindGenericClose(line, initializerOpenPos);
 
 								// The type arguments on both sides must match exactly after
 								// trimming. Otherwise the initialiser converts a type and is kept.
-								if (initializerClosePos > -1 && ParenthesesHelper.GetTextBetween(typeWithoutInitialization, openAngleBracketPos, closeAngleBracketPos).Trim() == ParenthesesHelper.GetTextBetween(line, initializerOpenPos, initializerClosePos).Trim())
+								if (initializerClosePos > -1 && ParenthesesHelper.GetBracketContents(typeWithoutInitialization, openAngleBracketPos, closeAngleBracketPos).Trim() == ParenthesesHelper.GetBracketContents(line, initializerOpenPos, initializerClosePos).Trim())
 								{
 									if (isVariableDeclaration)
 									{
 										// For "();" the removal runs to the last ')', which takes
 										// in the empty argument list as well.
-										if (StringMethods.EndsWith(StringMethods.TrimEndOfCode(line), "();"))
+										if (StringMethods.EndsWithOrdinal(StringMethods.RemoveWhitespace(line), "();"))
 										{
 											int closeParenthesisIndex = StringMethods.LastIndexOfChar(line, ')');
 											line = line.Remove(equalsSignPos, 1 + closeParenthesisIndex - equalsSignPos);
@@ -816,7 +828,7 @@ internal static class FrameworkConversionMethods
 									}
 									else if (isAssignmentToNew)
 									{
-										int containerTypePos = StringMethods.IndexOf(line, s, equalsSignPos);
+										int containerTypePos = StringMethods.IndexOfOrdinal(line, s, equalsSignPos);
 										// Only the repeated type from its name to its '>' is
 										// removed. The remaining text is kept and the spaces are
 										// collapsed.
@@ -850,49 +862,49 @@ internal static class FrameworkConversionMethods
 	internal static void ConvertArrayTypes(ref string line)
 	{
 		int index = -1;
-		while ((index = StringHelper.IndexOfCodeWord(line, "array<", index + 1, false, true)) > -1)
+		while ((index = StringHelper.IndexOfUnqualified(line, "array<", index + 1, false, true)) > -1)
 		{
 			int openAngleBracketIndex = index + "array".Length;
-			string elementTypeAndDimensions = ParenthesesHelper.GetTextBetween(line, openAngleBracketIndex, ParenthesesType.Angle).Trim();
+			string elementTypeAndDimensions = ParenthesesHelper.GetBracketContents(line, openAngleBracketIndex, ParenthesesType.Angle).Trim();
 			// The first entry is the element type. An optional second entry is the rank, e.g.
 			// "int, 2".
-			string[] individualSizesAndElementType = StringHelper.Split(elementTypeAndDimensions, ',');
+			string[] individualSizesAndElementType = StringHelper.SplitOutsideNesting(elementTypeAndDimensions, ',');
 
 			// Vector conversion is used only when the text splits into at most element type and
 			// rank.
-			if (ConverterOptions.ConvertArraysToVectors && individualSizesAndElementType.Length <= 2)
+			if (ConverterSettings.ConvertArraysToVectors && individualSizesAndElementType.Length <= 2)
 			{
-				int closeAngleBracketIndex = ParenthesesHelper.MatchingAngleBracketIndex(line, openAngleBracketIndex);
+				int closeAngleBracketIndex = ParenthesesHelper.FindGenericClose(line, openAngleBracketIndex);
 				if (closeAngleBracketIndex == -1)
 					return; //something is wrong - probably a syntax error
 
 				if (closeAngleBracketIndex + 1 < line.Length)
 				{
-					char pointerChar = StringHelper.NextNonWhiteSpaceChar(line, closeAngleBracketIndex + 1);
+					char pointerChar = StringHelper.NextNonWhitespaceChar(line, closeAngleBracketIndex + 1);
 					if (pointerChar == '*' || pointerChar == '^')
 					{
 						int pointerIndex = StringMethods.IndexOfChar(line, pointerChar, closeAngleBracketIndex + 1);
 						// Inside round brackets but not template arguments, the array is a
 						// parameter, so the handle becomes a reference.
-						if (ParenthesesHelper.IsWithin(line, index, ParenthesesType.Round) && !ParenthesesHelper.IsWithin(line, index, ParenthesesType.Angle))
+						if (ParenthesesHelper.IsInsideBrackets(line, index, ParenthesesType.Round) && !ParenthesesHelper.IsInsideBrackets(line, index, ParenthesesType.Angle))
 						{
 							// parameters: pass the vector by reference
-							StringHelper.ReplaceAtIndex(ref line, pointerIndex, 1, "&");
+							StringHelper.ReplaceRange(ref line, pointerIndex, 1, "&");
 							// A const right after the reference symbol is dropped, since the
 							// reference itself cannot be const.
-							if (StringHelper.StartsWithCode(line.Substring(pointerIndex + 1).TrimStart(), Keywords.Const + " ", false, true))
+							if (StringHelper.StartsWithText(line.Substring(pointerIndex + 1).TrimStart(), Keywords.Const + " ", false, true))
 							{
-								int constIndex = StringMethods.IndexOf(line, Keywords.Const, pointerIndex + 1);
+								int constIndex = StringMethods.IndexOfOrdinal(line, Keywords.Const, pointerIndex + 1);
 								line = line.Remove(constIndex, Keywords.Const.Length + 1);
 							}
 						}
-						else if (CurrentProject.SourceLanguage == CodeLanguage.VBCode)
+						else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 						{
 							line = line.Remove(pointerIndex, 1);
 						}
 						else
 						{
-							char charAfterPointer = StringHelper.NextNonWhiteSpaceChar(line, pointerIndex + 1);
+							char charAfterPointer = StringHelper.NextNonWhitespaceChar(line, pointerIndex + 1);
 							// With no declarator name after the handle, the handle symbol alone is
 							// removed.
 							if (!IdentifierHelper.IsIdentifierChar(charAfterPointer))
@@ -900,7 +912,7 @@ internal static class FrameworkConversionMethods
 							else
 							{
 								string declarators = line.Substring(closeAngleBracketIndex + 1).Trim();
-								string[] declaratorList = StringHelper.Split(declarators, ',');
+								string[] declaratorList = StringHelper.SplitOutsideNesting(declarators, ',');
 								string newDeclarators = "";
 								for (int i = 0; i < declaratorList.Length; i++)
 								{
@@ -920,7 +932,7 @@ internal static class FrameworkConversionMethods
 
 				if (individualSizesAndElementType.Length == 1)
 				{
-					StringHelper.ReplaceAtIndex(ref line, index, "array".Length, "std::vector");
+					StringHelper.ReplaceRange(ref line, index, "array".Length, "std::vector");
 				}
 				else
 				{
@@ -929,11 +941,11 @@ internal static class FrameworkConversionMethods
 					{
 						// Example: array<int, 2> becomes std::vector<std::vector<int>>.
 						string declaration = StringHelper.Repeat(col, "std::vector<") + individualSizesAndElementType[0].Trim() + StringHelper.Repeat(col, ">");
-						StringHelper.ReplaceAtIndex(ref line, index, 1 + closeAngleBracketIndex - index, declaration);
+						StringHelper.ReplaceRange(ref line, index, 1 + closeAngleBracketIndex - index, declaration);
 					}
 					else //rank is undefined or variable
 					{
-						StringHelper.ReplaceAtIndex(ref line, index, "array".Length, "std::vector");
+						StringHelper.ReplaceRange(ref line, index, "array".Length, "std::vector");
 					}
 				}
 			}
@@ -945,21 +957,21 @@ internal static class FrameworkConversionMethods
 				// type, treated as a handle.
 				while ((innerOpenAngleBracketPos = StringMethods.IndexOfChar(individualSizesAndElementType[0], '<', innerOpenAngleBracketPos + 1)) > -1)
 				{
-					if (!StringMethods.EndsWith(individualSizesAndElementType[0].Substring(0, innerOpenAngleBracketPos).TrimEnd(), Keywords.Array))
+					if (!StringMethods.EndsWithOrdinal(individualSizesAndElementType[0].Substring(0, innerOpenAngleBracketPos).TrimEnd(), Keywords.Array))
 					{
 						isHandle = true;
 						break;
 					}
 				}
 
-				if (!isHandle && StringMethods.StartsWith(individualSizesAndElementType[0], Keywords.Array))
+				if (!isHandle && StringMethods.StartsWithOrdinal(individualSizesAndElementType[0], Keywords.Array))
 				{
 					int handleSymbolPos = -1;
 					while ((handleSymbolPos = StringMethods.IndexOfChar(individualSizesAndElementType[0], '^', handleSymbolPos + 1)) > -1)
 					{
 						// A '^' not directly after '>' marks a handle element inside a nested
 						// array type.
-						if (StringHelper.PreviousNonWhiteSpaceChar(individualSizesAndElementType[0], handleSymbolPos - 1) != '>')
+						if (StringHelper.PreviousNonWhitespaceChar(individualSizesAndElementType[0], handleSymbolPos - 1) != '>')
 						{
 							isHandle = true;
 							break;
@@ -979,7 +991,7 @@ internal static class FrameworkConversionMethods
 					ConvertArrayTypes(ref elementType);
 					if (StringMethods.EndsWithChar(elementType, ']'))
 					{
-						int openSquareBracketIndex = ParenthesesHelper.MatchingOpenIndex(elementType, elementType.Length - 1, ParenthesesType.Square);
+						int openSquareBracketIndex = ParenthesesHelper.FindStartOfBracketChain(elementType, elementType.Length - 1, ParenthesesType.Square);
 						if (openSquareBracketIndex > -1)
 						{
 							nestedArrayRank = 1;
@@ -990,18 +1002,18 @@ internal static class FrameworkConversionMethods
 
 				int totalArrayRank = nestedArrayRank;
 				if (individualSizesAndElementType.Length == 2)
-					totalArrayRank += Declarations.GetUnsignedValue(individualSizesAndElementType[1].Trim());
+					totalArrayRank += Dorbevo.NumericConverter.ParseInt(individualSizesAndElementType[1].Trim());
 				else
 					totalArrayRank++;
 
 				bool isTrackingReference = false;
-				int closeAngleBracketIndex = ParenthesesHelper.MatchingAngleBracketIndex(line, openAngleBracketIndex);
+				int closeAngleBracketIndex = ParenthesesHelper.FindGenericClose(line, openAngleBracketIndex);
 				string textAfterType = line.Substring(closeAngleBracketIndex + 1).TrimStart('^', ' ');
 				if (textAfterType.Trim().Length > 0)
 				{
 					// A following '::' or '>' continues an expression or template, so the text is
 					// reattached without a space.
-					if (StringMethods.StartsWith(textAfterType.TrimStart(), "::") || StringMethods.StartsWithChar(textAfterType.TrimStart(), '>'))
+					if (StringMethods.StartsWithOrdinal(textAfterType.TrimStart(), "::") || StringMethods.StartsWithChar(textAfterType.TrimStart(), '>'))
 						line = line.Substring(0, closeAngleBracketIndex + 1) + textAfterType;
 					else
 					{
@@ -1028,32 +1040,32 @@ internal static class FrameworkConversionMethods
 
 				string pointers = StringHelper.Repeat(pointerCount, "*");
 				string variableName = IdentifierHelper.GetLeadingIdentifier(line.Substring(closeAngleBracketIndex + 1).TrimStart('^', ' '));
-				if (variableName.Length == 0 && StringMethods.StartsWith(line.Substring(closeAngleBracketIndex + 1).TrimStart(), CppTypeConversion.CliNamespace + "::"))
+				if (variableName.Length == 0 && StringMethods.StartsWithOrdinal(line.Substring(closeAngleBracketIndex + 1).TrimStart(), _g178._g247 + "::"))
 				{
-					int qualifiedNameIndex = StringMethods.IndexOf(line, CppTypeConversion.CliNamespace) + CppTypeConversion.CliNamespace.Length + "::".Length;
+					int qualifiedNameIndex = StringMethods.IndexOfOrdinal(line, _g178._g247) + _g178._g247.Length + "::".Length;
 					string unqualifiedName = IdentifierHelper.GetLeadingIdentifier(line.Substring(qualifiedNameIndex).TrimStart('^', ' '));
-					variableName = CppTypeConversion.CliNamespace + "::" + unqualifiedName;
+					variableName = _g178._g247 + "::" + unqualifiedName;
 				}
 
 				if (variableName.Length == 0)
 				{
-					StringHelper.ReplaceAtIndex(ref line, index, 1 + closeAngleBracketIndex - index, elementType + pointers + arrayBrackets);
+					StringHelper.ReplaceRange(ref line, index, 1 + closeAngleBracketIndex - index, elementType + pointers + arrayBrackets);
 				}
 				else
 				{
-					int variableNameIndex = StringMethods.IndexOf(line, variableName, closeAngleBracketIndex + 1);
+					int variableNameIndex = StringMethods.IndexOfOrdinal(line, variableName, closeAngleBracketIndex + 1);
 					int afterVariableNameIndex = variableNameIndex + variableName.Length;
-					char charAfterVariableName = StringHelper.NextNonWhiteSpaceChar(line, afterVariableNameIndex);
+					char charAfterVariableName = StringHelper.NextNonWhitespaceChar(line, afterVariableNameIndex);
 					// A following '(', '[' or '{', or a property with nothing after the name,
 					// means a member that returns the array. It gets one more pointer in place of
 					// brackets.
 					if (charAfterVariableName == '(' || charAfterVariableName == '[' || charAfterVariableName == '{'
-						|| (charAfterVariableName == '\0' && StringHelper.IndexOfCodeWord(line, Keywords.Property, 0, false, true) > -1))
+						|| (charAfterVariableName == '\0' && StringHelper.IndexOfUnqualified(line, Keywords.Property, 0, false, true) > -1))
 					{
 						// methods and properties return the array as a pointer
-						string pointerType = CppTypeConversion.ConvertPointerSuffix(StringHelper.Repeat(pointerCount + 1, "*"));
-						StringHelper.ReplaceAtIndex(ref line, index, 1 + closeAngleBracketIndex - index, elementType + pointerType);
-						StringHelper.ReplaceCode(ref line, elementType + pointerType + " ", elementType + pointerType, true, false, true);
+						string pointerType = _g178._g219(StringHelper.Repeat(pointerCount + 1, "*"));
+						StringHelper.ReplaceRange(ref line, index, 1 + closeAngleBracketIndex - index, elementType + pointerType);
+						StringHelper.ReplaceOutsideLiterals(ref line, elementType + pointerType + " ", elementType + pointerType, true, false, true);
 					}
 					else
 					{
@@ -1063,7 +1075,7 @@ internal static class FrameworkConversionMethods
 						line = line.Insert(variableNameIndex, pointers);
 						if (isTrackingReference)
 							line = line.Insert(variableNameIndex, "%");
-						StringHelper.ReplaceAtIndex(ref line, index, 1 + closeAngleBracketIndex - index, elementType);
+						StringHelper.ReplaceRange(ref line, index, 1 + closeAngleBracketIndex - index, elementType);
 					}
 				}
 			}
@@ -1075,20 +1087,20 @@ internal static class FrameworkConversionMethods
 		int index = -1;
 		// A comma inside square brackets is a multidimensional index. Example: a[i, j] becomes
 		// a[i][j].
-		while ((index = StringHelper.IndexOfCode(line, "[", index + 1, false, true)) > -1)
+		while ((index = StringHelper.IndexOfOutsideLiterals(line, "[", index + 1, false, true)) > -1)
 		{
-			string index1 = ParenthesesHelper.GetTextBetween(line, index, ParenthesesType.Square);
+			string index1 = ParenthesesHelper.GetBracketContents(line, index, ParenthesesType.Square);
 
 			if (index1.Contains(","))
 			{
 				string newIndexString = "";
-				string[] indexes = StringHelper.Split(index1, ',');
+				string[] indexes = StringHelper.SplitOutsideNesting(index1, ',');
 
 				for (int j = 0; j < indexes.Length; j++)
 					newIndexString += "[" + indexes[j].Trim() + "]";
 
-				int closeIndex = ParenthesesHelper.MatchingCloseIndex(line, index, ParenthesesType.Square);
-				StringHelper.ReplaceAtIndex(ref line, index, 1 + closeIndex - index, newIndexString);
+				int closeIndex = ParenthesesHelper.FindClosingBracket(line, index, ParenthesesType.Square);
+				StringHelper.ReplaceRange(ref line, index, 1 + closeIndex - index, newIndexString);
 				// The search resumes after the rewritten brackets.
 				index += newIndexString.Length - 1;
 			}
@@ -1101,51 +1113,51 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	private static void ConvertNewArrays(ref string line, List<string> originalsC, int indexC)
 	{
-		StringHelper.ReplaceWholeWord(ref line, "std::string^", "std::string", true, false, true);
-		StringHelper.ReplaceWholeWord(ref line, "std::wstring^", "std::wstring", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "std::string^", "std::string", true, false, true);
+		StringHelper.ReplaceUnqualified(ref line, "std::wstring^", "std::wstring", true, false, true);
 
 		int index = -1;
 		// Each pass searches from the start of the line again, and relies on the match being
 		// rewritten or removed during that pass.
-		while ((index = StringHelper.IndexOfCodeWord(line, Keywords.New + " array", 0, false, true)) > -1)
+		while ((index = StringHelper.IndexOfUnqualified(line, Keywords.New + " array", 0, false, true)) > -1)
 		{
 			int newArrayLength = Keywords.New.Length + " array".Length;
 			int forwardIndex = index + newArrayLength;
-			if (forwardIndex != line.Length && StringHelper.NextNonWhiteSpaceChar(line, forwardIndex) == '<')
+			if (forwardIndex != line.Length && StringHelper.NextNonWhitespaceChar(line, forwardIndex) == '<')
 			{
 				int openAngleBracketIndex = StringMethods.IndexOfChar(line, '<', index);
-				int closeAngleBracketIndex = ParenthesesHelper.MatchingAngleBracketIndex(line, openAngleBracketIndex);
+				int closeAngleBracketIndex = ParenthesesHelper.FindGenericClose(line, openAngleBracketIndex);
 				if (closeAngleBracketIndex == -1)
 					return;
-				string elementTypeAndDimensions = ParenthesesHelper.GetTextBetween(line, openAngleBracketIndex, ParenthesesType.Angle).Trim();
+				string elementTypeAndDimensions = ParenthesesHelper.GetBracketContents(line, openAngleBracketIndex, ParenthesesType.Angle).Trim();
 				if (elementTypeAndDimensions.Length == 0)
 					return;
-				string[] individualSizesAndElementType = StringHelper.Split(elementTypeAndDimensions, ',');
+				string[] individualSizesAndElementType = StringHelper.SplitOutsideNesting(elementTypeAndDimensions, ',');
 
-				if (ConverterOptions.ConvertArraysToVectors && individualSizesAndElementType.Length <= 2)
+				if (ConverterSettings.ConvertArraysToVectors && individualSizesAndElementType.Length <= 2)
 				{
 					if (closeAngleBracketIndex + 1 < line.Length)
 					{
-						char charDirectlyAfterTypeParams = StringHelper.NextNonWhiteSpaceChar(line, closeAngleBracketIndex + 1);
+						char charDirectlyAfterTypeParams = StringHelper.NextNonWhitespaceChar(line, closeAngleBracketIndex + 1);
 						if (charDirectlyAfterTypeParams == '{')
 						{
 							int redundantDataOpenIndex = StringMethods.IndexOfChar(line, '{', closeAngleBracketIndex + 1);
-							int redundantDataCloseIndex = ParenthesesHelper.MatchingCloseIndex(line, redundantDataOpenIndex, ParenthesesType.Curly);
+							int redundantDataCloseIndex = ParenthesesHelper.FindClosingBracket(line, redundantDataOpenIndex, ParenthesesType.Curly);
 							if (redundantDataCloseIndex > -1)
 							{
-								string redundantDataText = ParenthesesHelper.GetTextBetween(line, redundantDataOpenIndex, redundantDataCloseIndex).Trim();
+								string redundantDataText = ParenthesesHelper.GetBracketContents(line, redundantDataOpenIndex, redundantDataCloseIndex).Trim();
 								// A single brace value with no nested braces or commas is replaced
 								// by "()".
-								if (!StringHelper.ContainsAnyOf(redundantDataText, "{},"))
+								if (!StringHelper.ContainsCharNotIn(redundantDataText, "{},"))
 								{
-									StringHelper.ReplaceAtIndex(ref line, redundantDataOpenIndex, 1 + redundantDataCloseIndex - redundantDataOpenIndex, "()");
+									StringHelper.ReplaceRange(ref line, redundantDataOpenIndex, 1 + redundantDataCloseIndex - redundantDataOpenIndex, "()");
 								}
 							}
 						}
 						else if (charDirectlyAfterTypeParams == '(')
 						{
 							int redundantDataOpenIndex = StringMethods.IndexOfChar(line, '(', closeAngleBracketIndex + 1);
-							int redundantDataCloseIndex = ParenthesesHelper.MatchingCloseIndex(line, redundantDataOpenIndex, ParenthesesType.Round);
+							int redundantDataCloseIndex = ParenthesesHelper.FindClosingBracket(line, redundantDataOpenIndex, ParenthesesType.Round);
 							if (redundantDataCloseIndex + 1 == line.Length)
 							{
 								// The element list is on the next source line. For auto or return
@@ -1153,7 +1165,7 @@ internal static class FrameworkConversionMethods
 								// "new" on is cut so the braces below become the initialiser.
 								if (indexC + 1 < originalsC.Count && StringMethods.StartsWithChar(originalsC[indexC + 1].TrimStart(), '{'))
 								{
-									if (StringMethods.StartsWith(line.TrimStart(), "auto ") || line.Substring(0, index).Trim() == Keywords.Return)
+									if (StringMethods.StartsWithOrdinal(line.TrimStart(), "auto ") || line.Substring(0, index).Trim() == Keywords.Return)
 										line = line.Remove(redundantDataOpenIndex, 1 + redundantDataCloseIndex - redundantDataOpenIndex);
 									else
 										line = line.Remove(index);
@@ -1161,14 +1173,14 @@ internal static class FrameworkConversionMethods
 									continue;
 								}
 							}
-							else if (redundantDataCloseIndex > -1 && StringHelper.NextNonWhiteSpaceChar(line, redundantDataCloseIndex + 1) == '{')
+							else if (redundantDataCloseIndex > -1 && StringHelper.NextNonWhitespaceChar(line, redundantDataCloseIndex + 1) == '{')
 							{
 								int redundantDataOpenIndex2 = StringMethods.IndexOfChar(line, '{', redundantDataCloseIndex + 1);
-								int redundantDataCloseIndex2 = ParenthesesHelper.MatchingCloseIndex(line, redundantDataOpenIndex2, ParenthesesType.Curly);
+								int redundantDataCloseIndex2 = ParenthesesHelper.FindClosingBracket(line, redundantDataOpenIndex2, ParenthesesType.Curly);
 
 								if (redundantDataCloseIndex2 > -1)
 								{
-									if (ParenthesesHelper.GetTextBetween(line, redundantDataOpenIndex2, redundantDataCloseIndex2).Trim().Length == 0)
+									if (ParenthesesHelper.GetBracketContents(line, redundantDataOpenIndex2, redundantDataCloseIndex2).Trim().Length == 0)
 									{
 										// An empty brace list after the size arguments adds
 										// nothing, so it is removed together with the space before
@@ -1191,7 +1203,7 @@ internal static class FrameworkConversionMethods
 
 					if (individualSizesAndElementType.Length == 1)
 					{
-						StringHelper.ReplaceAtIndex(ref line, index, newArrayLength, "std::vector");
+						StringHelper.ReplaceRange(ref line, index, newArrayLength, "std::vector");
 					}
 					else
 					{
@@ -1199,11 +1211,11 @@ internal static class FrameworkConversionMethods
 						if (int.TryParse(individualSizesAndElementType[1].Trim(), out col))
 						{
 							string declaration = StringHelper.Repeat(col, "std::vector<") + individualSizesAndElementType[0].Trim() + StringHelper.Repeat(col, ">");
-							StringHelper.ReplaceAtIndex(ref line, index, 1 + closeAngleBracketIndex - index, declaration);
+							StringHelper.ReplaceRange(ref line, index, 1 + closeAngleBracketIndex - index, declaration);
 						}
 						else //rank is undefined or variable
 						{
-							StringHelper.ReplaceAtIndex(ref line, index, newArrayLength, "std::vector");
+							StringHelper.ReplaceRange(ref line, index, newArrayLength, "std::vector");
 						}
 					}
 				}
@@ -1221,11 +1233,11 @@ internal static class FrameworkConversionMethods
 					string arraySizeString;
 
 					int arrayDeclarationOffset;
-					if (closeAngleBracketIndex + 1 < line.Length && StringHelper.NextNonWhiteSpaceChar(line, closeAngleBracketIndex + 1) == '(')
+					if (closeAngleBracketIndex + 1 < line.Length && StringHelper.NextNonWhitespaceChar(line, closeAngleBracketIndex + 1) == '(')
 					{
-						int arraySizeParenthesesIndex = StringHelper.IndexOfCode(line, '(', closeAngleBracketIndex);
-						string arraySizeString2 = ParenthesesHelper.GetTextBetween(line, arraySizeParenthesesIndex, ParenthesesType.Round);
-						string[] countArray = StringHelper.Split(arraySizeString2, ',');
+						int arraySizeParenthesesIndex = StringHelper.IndexOfOutsideLiterals(line, '(', closeAngleBracketIndex);
+						string arraySizeString2 = ParenthesesHelper.GetBracketContents(line, arraySizeParenthesesIndex, ParenthesesType.Round);
+						string[] countArray = StringHelper.SplitOutsideNesting(arraySizeString2, ',');
 						// Example: new array<int, 2>(3, 4) becomes new int[3][4].
 						arraySizeString = "[";
 						for (int i = 0; i < countArray.Length; i++)
@@ -1235,12 +1247,12 @@ internal static class FrameworkConversionMethods
 							arraySizeString += countArray[i].Trim();
 						}
 						arraySizeString += "]";
-						arrayDeclarationOffset = ParenthesesHelper.MatchingCloseIndex(line, arraySizeParenthesesIndex, ParenthesesType.Round);
+						arrayDeclarationOffset = ParenthesesHelper.FindClosingBracket(line, arraySizeParenthesesIndex, ParenthesesType.Round);
 					}
 					else
 					{
 						// there are no size initializers
-						string[] countArray = StringHelper.Split(elementTypeAndDimensions, ',');
+						string[] countArray = StringHelper.SplitOutsideNesting(elementTypeAndDimensions, ',');
 						if (countArray.Length == 1)
 						{
 							arraySizeString = "[]";
@@ -1248,7 +1260,7 @@ internal static class FrameworkConversionMethods
 						else
 						{
 							string rankText = countArray[1].Trim();
-							int arrayRank = Declarations.GetUnsignedValue(rankText);
+							int arrayRank = Dorbevo.NumericConverter.ParseInt(rankText);
 							if (arrayRank > 0)
 							{
 								// With no sizes given, the rank only controls how many empty
@@ -1265,16 +1277,16 @@ internal static class FrameworkConversionMethods
 
 					// Square brackets already after the expression are kept, and the new bracket
 					// text goes after the last of them.
-					if (StringHelper.NextNonWhiteSpaceChar(line, arrayDeclarationOffset + 1) == '[')
+					if (StringHelper.NextNonWhitespaceChar(line, arrayDeclarationOffset + 1) == '[')
 					{
 						int openSquareBracketIndex = StringMethods.IndexOfChar(line, '[', arrayDeclarationOffset + 1);
-						int lastIndex = ParenthesesHelper.LastMatchingCloseIndex(line, openSquareBracketIndex, ParenthesesType.Square);
+						int lastIndex = ParenthesesHelper.FindEndOfBracketChain(line, openSquareBracketIndex, ParenthesesType.Square);
 						line = line.Insert(lastIndex + 1, arraySizeString);
-						StringHelper.ReplaceAtIndex(ref line, index, 1 + arrayDeclarationOffset - index, Keywords.New + " " + elementType);
+						StringHelper.ReplaceRange(ref line, index, 1 + arrayDeclarationOffset - index, Keywords.New + " " + elementType);
 					}
 					else
 					{
-						StringHelper.ReplaceAtIndex(ref line, index, 1 + arrayDeclarationOffset - index, Keywords.New + " " + elementType + rank + arraySizeString);
+						StringHelper.ReplaceRange(ref line, index, 1 + arrayDeclarationOffset - index, Keywords.New + " " + elementType + rank + arraySizeString);
 					}
 				}
 			}
@@ -1285,7 +1297,7 @@ internal static class FrameworkConversionMethods
 	{
 		get
 		{
-			switch (ConverterOptions.AccessorStyle)
+			switch (ConverterSettings.LowerCaseGetSet)
 			{
 				case AccessorNaming.LowerCaseGetSet:
 					return "get";
@@ -1305,7 +1317,7 @@ internal static class FrameworkConversionMethods
 	{
 		get
 		{
-			switch (ConverterOptions.AccessorStyle)
+			switch (ConverterSettings.LowerCaseGetSet)
 			{
 				case AccessorNaming.LowerCaseGetSet:
 					return "set";
@@ -1329,26 +1341,26 @@ internal static class FrameworkConversionMethods
 	internal static void ConvertIndexOfComparison(ref string line, ref int insertionCodeIndex, ref int searchIndex)
 	{
 		int openParenthesisIndex = StringMethods.IndexOfChar(line, '(', searchIndex);
-		int closeParenthesisIndex = ParenthesesHelper.MatchingCloseIndex(line, openParenthesisIndex, ParenthesesType.Round);
+		int closeParenthesisIndex = ParenthesesHelper.FindClosingBracket(line, openParenthesisIndex, ParenthesesType.Round);
 		if (closeParenthesisIndex > -1 && closeParenthesisIndex < line.Length - 1)
 		{
 			string textAfterCall = line.Substring(closeParenthesisIndex + 1).TrimStart();
 			foreach (string comparison in FoundComparisons)
 			{
-				if (StringMethods.StartsWith(textAfterCall, comparison))
+				if (StringMethods.StartsWithOrdinal(textAfterCall, comparison))
 				{
-					int comparisonIndex = StringMethods.IndexOf(line, comparison, searchIndex);
+					int comparisonIndex = StringMethods.IndexOfOrdinal(line, comparison, searchIndex);
 					// Example: "s.find(x) > -1" becomes "s.find(x) != std::wstring::npos".
-					StringHelper.ReplaceAtIndex(ref line, comparisonIndex, comparison.Length, "!= std::wstring::npos");
+					StringHelper.ReplaceRange(ref line, comparisonIndex, comparison.Length, "!= std::wstring::npos");
 					return;
 				}
 			}
 			foreach (string comparison in NotFoundComparisons)
 			{
-				if (StringMethods.StartsWith(textAfterCall, comparison))
+				if (StringMethods.StartsWithOrdinal(textAfterCall, comparison))
 				{
-					int comparisonIndex = StringMethods.IndexOf(line, comparison, searchIndex);
-					StringHelper.ReplaceAtIndex(ref line, comparisonIndex, comparison.Length, "== std::wstring::npos");
+					int comparisonIndex = StringMethods.IndexOfOrdinal(line, comparison, searchIndex);
+					StringHelper.ReplaceRange(ref line, comparisonIndex, comparison.Length, "== std::wstring::npos");
 					return;
 				}
 			}
@@ -1362,7 +1374,7 @@ internal static class FrameworkConversionMethods
 	internal static void AddIteratorIncrement(string line, ref string appendBeforeLine)
 	{
 		string hasNextMethod;
-		if (CurrentProject.SourceLanguage == CodeLanguage.JavaCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 		{
 			hasNextMethod = "hasNext";
 		}
@@ -1372,40 +1384,40 @@ internal static class FrameworkConversionMethods
 		}
 		// Only a condition ending in ".MoveNext())" (or ".hasNext())" for Java) is matched. The
 		// iterator name is the text between the first '(' and that call.
-		if (StringMethods.EndsWith(line, "." + hasNextMethod + "())"))
+		if (StringMethods.EndsWithOrdinal(line, "." + hasNextMethod + "())"))
 		{
-			int lastPeriodPos = StringMethods.LastIndexOf(line, "." + hasNextMethod);
+			int lastPeriodPos = StringMethods.LastIndexOfOrdinal(line, "." + hasNextMethod);
 			int openParenthesisIndex = StringMethods.IndexOfChar(line, '(');
 			string iteratorName = line.Substring(openParenthesisIndex + 1, lastPeriodPos - openParenthesisIndex - 1).Trim();
 			if (IdentifierHelper.IsIdentifier(iteratorName))
 			{
-				if (CurrentProject.SourceLanguage == CodeLanguage.VBCode)
+				if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 				{
 					appendBeforeLine = iteratorName + "++;";
 					return;
 				}
 				// The increment is placed on a new line, one level deeper than the condition line.
-				appendBeforeLine = StringHelper.NewLine + StringHelper.GetIndentation(line) + Formatting.IndentUnit + iteratorName + "++;";
+				appendBeforeLine = StringHelper.NewLine + StringHelper.GetLeadingWhitespace(line) + CommonUtilities.Indentation + iteratorName + "++;";
 			}
 		}
 	}
 
 	internal static void ConvertEnumMemberReferences(ref string line, List<string> enumTypeNames)
 	{
-		if (ConverterOptions.UseScopedEnums)
+		if (ConverterSettings.UseStrongEnums)
 			return;
 
 		for (int i = 0; i < enumTypeNames.Count; i++)
-			ConvertEnumMemberReferencesOfType(ref line, ExpressionHelper.GetUnqualifiedName(enumTypeNames[i]));
+			ConvertEnumMemberReferencesOfType(ref line, CodeLineHelper.GetUnqualifiedName(enumTypeNames[i]));
 	}
 
 	internal static void ConvertEnumMemberReferences(ref string line, HashSet<string> enumTypeNames)
 	{
-		if (ConverterOptions.UseScopedEnums)
+		if (ConverterSettings.UseStrongEnums)
 			return;
 
 		foreach (string enumTypeName in enumTypeNames)
-			ConvertEnumMemberReferencesOfType(ref line, ExpressionHelper.GetUnqualifiedName(enumTypeName));
+			ConvertEnumMemberReferencesOfType(ref line, CodeLineHelper.GetUnqualifiedName(enumTypeName));
 	}
 
 	/// <summary>
@@ -1414,19 +1426,19 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	private static void ConvertEnumMemberReferencesOfType(ref string line, string enumTypeName)
 	{
-		if (ConverterOptions.UseScopedEnums)
+		if (ConverterSettings.UseStrongEnums)
 			return;
 
 		int pos = -1;
-		while ((pos = StringHelper.IndexOfCode(line, enumTypeName + ".", pos + 1, false, true)) > -1)
+		while ((pos = StringHelper.IndexOfOutsideLiterals(line, enumTypeName + ".", pos + 1, false, true)) > -1)
 		{
 			int memberNamePos = pos + enumTypeName.Length + 1;
-			string memberName = IdentifierHelper.GetLeadingMemberChain(line.Substring(memberNamePos));
+			string memberName = IdentifierHelper.GetLeadingIdentifier(line.Substring(memberNamePos));
 			if (StringMethods.IndexOfChar(memberName, '.') <= -1)
 			{
 				string convertedMemberName = GetConvertedEnumMemberName(memberName, enumTypeName);
 				if (convertedMemberName != memberName)
-					StringHelper.ReplaceAtIndex(ref line, pos, enumTypeName.Length + 1 + memberName.Length, convertedMemberName);
+					StringHelper.ReplaceRange(ref line, pos, enumTypeName.Length + 1 + memberName.Length, convertedMemberName);
 				else
 					line = line.Remove(pos, enumTypeName.Length + 1);
 			}
@@ -1439,7 +1451,7 @@ internal static class FrameworkConversionMethods
 	private static string GetConvertedEnumMemberName(string memberName, string enumTypeName)
 	{
 		string convertedName = memberName;
-		if (ConverterOptions.SeparateEnumMemberWords)
+		if (ConverterSettings.NativeEnumValueUnderscroresKey)
 		{
 			string separatedName = "";
 			for (int i = 0; i < convertedName.Length; i++)
@@ -1452,9 +1464,9 @@ internal static class FrameworkConversionMethods
 			}
 			convertedName = separatedName;
 		}
-		if (ConverterOptions.UpperCaseEnumMembers)
+		if (ConverterSettings.NativeEnumValuesAllCapitals)
 			convertedName = convertedName.ToUpper();
-		if (ConverterOptions.PrefixEnumMembersWithTypeName)
+		if (ConverterSettings.NativeEnumValuesPrefixWithTypeName)
 			convertedName = enumTypeName + "_" + convertedName;
 		return convertedName;
 	}
@@ -1463,24 +1475,24 @@ internal static class FrameworkConversionMethods
 	{
 		if (enumTypeName.Length == 0)
 			return;
-		if (ConverterOptions.UseScopedEnums)
+		if (ConverterSettings.UseStrongEnums)
 			return;
 
 		// Members are qualified first so the shared reference pass below renames them the same way
 		// as elsewhere.
 		foreach (string name in memberNames)
-			StringHelper.ReplaceWholeWord(ref line, name, enumTypeName + "." + name, true, false, true);
+			StringHelper.ReplaceUnqualified(ref line, name, enumTypeName + "." + name, true, false, true);
 
 		ConvertEnumMemberReferencesOfType(ref line, enumTypeName);
 
 		string convertedMemberName = GetConvertedEnumMemberName(memberName, enumTypeName);
 		if (convertedMemberName != memberName)
-			StringHelper.ReplaceWholeWord(ref line, memberName, convertedMemberName, false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, memberName, convertedMemberName, false, false, true);
 	}
 
 	internal static bool NeedsToStringCall(string expression)
 	{
-		BuiltInType type = TypeHelper.GetExpressionType(expression);
+		BuiltInType type = DataTypeExtension.GetExprVarType(expression);
 		return NeedsToStringCall(type);
 	}
 
@@ -1493,7 +1505,7 @@ internal static class FrameworkConversionMethods
 				return true;
 		}
 		// Char, bool and numeric types need ToString, except Decimal.
-		return TypeHelper.IsNumeric(type) && type != BuiltInType.Decimal;
+		return DataTypeExtension.IsArithmeticType(type) && type != BuiltInType.Decimal;
 	}
 
 	/// <summary>
@@ -1504,37 +1516,37 @@ internal static class FrameworkConversionMethods
 	{
 		if (index < line.Length)
 		{
-			char nextChar = StringHelper.NextNonWhiteSpaceChar(line, index);
+			char nextChar = StringHelper.NextNonWhitespaceChar(line, index);
 			if (nextChar == '=')
 			{
-				if (StringMethods.StartsWith(line.Substring(index).TrimStart(), "== nullptr"))
+				if (StringMethods.StartsWithOrdinal(line.Substring(index).TrimStart(), "== nullptr"))
 				{
-					int endIndex = StringMethods.IndexOf(line, "nullptr", index) + Keywords.Nullptr.Length;
+					int endIndex = StringMethods.IndexOfOrdinal(line, "nullptr", index) + Keywords.Nullptr.Length;
 					// Example: "v == nullptr" becomes "v.empty()".
-					StringHelper.ReplaceAtIndex(ref line, index, endIndex - index, ".empty()");
+					StringHelper.ReplaceRange(ref line, index, endIndex - index, ".empty()");
 					return true;
 				}
-				if (StringMethods.StartsWith(line.Substring(index).TrimStart(), "= nullptr"))
+				if (StringMethods.StartsWithOrdinal(line.Substring(index).TrimStart(), "= nullptr"))
 				{
 					int equalsIndex = StringMethods.IndexOfChar(line, '=', index);
-					int endIndex = StringMethods.IndexOf(line, "nullptr", index) + "nullptr".Length;
+					int endIndex = StringMethods.IndexOfOrdinal(line, "nullptr", index) + "nullptr".Length;
 					// On a declaration of an array or std type, "= nullptr" is just removed. Any
 					// other assignment of null becomes clear().
-					if (isArray && StringMethods.LastIndexOf(line, "array<", equalsIndex) > -1)
+					if (isArray && StringMethods.LastIndexOfOrdinal(line, "array<", equalsIndex) > -1)
 						line = line.Remove(index, endIndex - index);
-					else if (StringMethods.LastIndexOf(line, "std::", equalsIndex) > -1)
+					else if (StringMethods.LastIndexOfOrdinal(line, "std::", equalsIndex) > -1)
 						line = line.Remove(index, endIndex - index);
 					else
-						StringHelper.ReplaceAtIndex(ref line, index, endIndex - index, ".clear()");
+						StringHelper.ReplaceRange(ref line, index, endIndex - index, ".clear()");
 					return true;
 				}
 			}
 			else if (nextChar == '!')
 			{
-				if (StringMethods.StartsWith(line.Substring(index).TrimStart(), "!= " + Keywords.Nullptr) || StringMethods.StartsWith(line.Substring(index).TrimStart(), "!=" + Keywords.Nullptr))
+				if (StringMethods.StartsWithOrdinal(line.Substring(index).TrimStart(), "!= " + Keywords.Nullptr) || StringMethods.StartsWithOrdinal(line.Substring(index).TrimStart(), "!=" + Keywords.Nullptr))
 				{
-					int endIndex = StringMethods.IndexOf(line, Keywords.Nullptr, index) + Keywords.Nullptr.Length;
-					StringHelper.ReplaceAtIndex(ref line, index, endIndex - index, ".size() > 0");
+					int endIndex = StringMethods.IndexOfOrdinal(line, Keywords.Nullptr, index) + Keywords.Nullptr.Length;
+					StringHelper.ReplaceRange(ref line, index, endIndex - index, ".size() > 0");
 					return true;
 				}
 			}
@@ -1552,8 +1564,8 @@ internal static class FrameworkConversionMethods
 		type = type.TrimEnd('^', ' ');
 		bool isConst, isReference;
 		bool isWideString = type == "std::wstring";
-		bool isStdType = !isWideString && StringMethods.StartsWith(type, "std::");
-		CppTypeConversion.GetParameterPassingStyle(type, isWideString, isStdType, false, false, true, false, out isConst, out isReference);
+		bool isStdType = !isWideString && StringMethods.StartsWithOrdinal(type, "std::");
+		_g178._g245(type, isWideString, isStdType, false, true, out isConst, out isReference);
 		// Example: a non-reference "Foo^" gives "Foo*".
 		return (isConst ? "const " : "") + type + (isReference ? "&" : isHandle ? "*" : "");
 	}
@@ -1563,20 +1575,20 @@ internal static class FrameworkConversionMethods
 		int openParenthesisIndex = StringMethods.IndexOfChar(line, '(');
 		if (openParenthesisIndex > -1)
 		{
-			int delegateNameIndex = StringMethods.LastIndexOf(line, delegateName, openParenthesisIndex);
+			int delegateNameIndex = StringMethods.LastIndexOfOrdinal(line, delegateName, openParenthesisIndex);
 			// The name is cut from in front of '(' so that only the signature remains inside
 			// std::function.
 			line = line.Remove(delegateNameIndex, delegateName.Length);
 		}
-		if (ConverterOptions.UseTypeAliases)
+		if (ConverterSettings.ConvertToTypeAliases)
 		{
-			StringHelper.ReplaceWholeWord(ref line, Keywords.Delegate + " ", "using " + delegateName + " = std::function<", false, false, true);
+			StringHelper.ReplaceUnqualified(ref line, Keywords.Delegate + " ", "using " + delegateName + " = std::function<", false, false, true);
 			// Example: "delegate void Foo(int x);" becomes "using Foo = std::function<void (int
 			// x)>;".
 			line = line.TrimEnd().TrimEnd(';') + ">;";
 			return;
 		}
-		StringHelper.ReplaceWholeWord(ref line, Keywords.Delegate + " ", "typedef std::function<", false, false, true);
+		StringHelper.ReplaceUnqualified(ref line, Keywords.Delegate + " ", "typedef std::function<", false, false, true);
 		// Example: "delegate void Foo(int x);" becomes "typedef std::function<void (int x)> Foo;".
 		line = line.TrimEnd().TrimEnd(';') + "> " + delegateName + ";";
 	}
@@ -1588,4 +1600,39 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	private static readonly List<string> FoundComparisons = new List<string>() { "> -1", ">-1", ">= 0", ">=0", "!= -1", "!=-1" };
 	private static readonly List<string> NotFoundComparisons = new List<string>() { "== -1", "==-1", "< 0", "<0" };
+
+	/// <summary>
+	/// Array size taken from a brace initializer: for "{1, 2, 3}" starting at openIndex it gives
+	/// "[3]". An empty or unclosed initializer gives "[]".
+	/// </summary>
+	internal static string GetInitializerArraySize(string line, int openIndex)
+	{
+		int closeIndex = ParenthesesHelper.FindClosingBracket(line, openIndex, ParenthesesType.Curly);
+		if (closeIndex > -1)
+		{
+			string contents = ParenthesesHelper.GetBracketContents(line, openIndex, closeIndex).Trim();
+			if (contents.Length > 0)
+			{
+				string[] items = StringHelper.SplitOutsideNesting(contents, ',');
+				return "[" + items.Length + "]";
+			}
+		}
+		return "[]";
+	}
+
+	/// <summary>
+	/// True for std template types with arguments, except std::shared_ptr when smart pointers are
+	/// in use.
+	/// </summary>
+	internal static bool IsStdTemplateType(string typeName, string typeArguments)
+	{
+		if (typeArguments.Length > 0 && StringMethods.StartsWithOrdinal(typeName, "std::"))
+		{
+			if (!ConverterSettings.UseNativeSmartPtr || !StringMethods.StartsWithOrdinal(typeName, "std::shared_ptr"))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
 }

@@ -1,4 +1,6 @@
 using System;
+using language_t = CodeLanguage;
+using paragraph_t = BracketType;
 
 internal static class Functions
 {
@@ -13,18 +15,18 @@ internal static class Functions
 		if (pos > 0)
 		{
 			string prev = expression.Substring(0, pos);
-			if (StringFunctions.EndsWith(prev, " As ", false, false) || StringFunctions.EndsWith(prev, " New ", false, false) || StringFunctions.EndsWith(prev, "(Of ", false, false) || StringFunctions.EndsWith(prev, " Is ", false, false) || StringFunctions.EndsWith(prev, "GetType(", false, false))
+			if (StringFunctions.EndsWithText(prev, " As ", false, false) || StringFunctions.EndsWithText(prev, " New ", false, false) || StringFunctions.EndsWithText(prev, "(Of ", false, false) || StringFunctions.EndsWithText(prev, " Is ", false, false) || StringFunctions.EndsWithText(prev, "GetType(", false, false))
 			{
 				return true;
 			}
 		}
-		if (pos > 0 && StringFunctions.GetPreviousNonSpaceChar(expression, pos - 1) == ',' && StringFunctions.IsInsideParentheses(expression, pos, paragraph_t.Round))
+		if (pos > 0 && StringFunctions.PreviousNonWhitespaceChar(expression, pos - 1) == ',' && StringFunctions.IsInsideBrackets(expression, pos, paragraph_t.Round))
 		{
-			int parenLeft = StringFunctions.GetEnclosingOpeningParenthesesPosition(expression, pos, paragraph_t.Round);
+			int parenLeft = StringFunctions.FindOpeningBracketSimple(expression, pos, paragraph_t.Round);
 			if (parenLeft > -1)
 			{
 				string prefix = expression.Substring(0, parenLeft);
-				if (StringFunctions.EndsWith(prefix, "CType", false, false) || StringFunctions.EndsWith(prefix, "CTypeDynamic", false, false) || StringFunctions.EndsWith(prefix, "TryCast", false, false) || StringFunctions.EndsWith(prefix, "DirectCast", false, false))
+				if (StringFunctions.EndsWithText(prefix, "CType", false, false) || StringFunctions.EndsWithText(prefix, "CTypeDynamic", false, false) || StringFunctions.EndsWithText(prefix, "TryCast", false, false) || StringFunctions.EndsWithText(prefix, "DirectCast", false, false))
 				{
 					return true;
 				}
@@ -40,11 +42,11 @@ internal static class Functions
 	/// </summary>
 	internal static void ReplaceTypeName(ref string Method, int Position, string FromName, string ToName)
 	{
-		if (ConvertFromTo.FromLanguage == language_t.VBCode || ConvertFromTo.ToLanguage == language_t.VBCode)
+		if (CSharpSource.SourceCodeType == language_t.VBCode || CSharpSource.TargetCodeType == language_t.VBCode)
 		{
 			if (IsProbablyNewExpression(Method, Position))
 			{
-				StringFunctions.ReplaceTextRegion(ref Method, Position, FromName.Length, ToName);
+				StringFunctions.ReplaceRange(ref Method, Position, FromName.Length, ToName);
 				return;
 			}
 		}
@@ -52,27 +54,27 @@ internal static class Functions
 		int after = Position + FromName.Length;
 		if (after < Method.Length)
 		{
-			char nextChar = StringFunctions.GetNextNonSpaceChar(Method, after);
+			char nextChar = StringFunctions.NextNonWhitespaceChar(Method, after);
 			if (nextChar == '(')
 			{
-				if (ConvertFromTo.ToLanguage == language_t.VBCode)
+				if (CSharpSource.TargetCodeType == language_t.VBCode)
 				{
-					if (StringFunctions.EndsWith(before, "Function ", false, true) || StringFunctions.EndsWith(before, "Sub ", false, true) || StringFunctions.EndsWith(before, "Property ", false, true))
+					if (StringFunctions.EndsWithText(before, "Function ", false, true) || StringFunctions.EndsWithText(before, "Sub ", false, true) || StringFunctions.EndsWithText(before, "Property ", false, true))
 					{
 						return;
 					}
 				}
-				else if (ConvertFromTo.FromLanguage == language_t.CPlusCode || ConvertFromTo.ToLanguage == language_t.CPlusCode)
+				else if (CSharpSource.SourceCodeType == language_t.CPlusCode || CSharpSource.TargetCodeType == language_t.CPlusCode)
 				{
 					// In C++ conversions, a name followed by "(" is replaced only where it is
 					// constructed or used as a value: after new, return, throw or "=". Anything
 					// else is taken to be a function call.
-					if (!StringHelper.EndsWith(before, "new ") && !StringHelper.EndsWith(before, "return ") && !StringHelper.EndsWith(before, "return (") && !StringHelper.EndsWith(before, "return(") && !StringHelper.EndsWith(before, "throw ") && !StringHelper.EndsWith(before, "throw (") && !StringHelper.EndsWith(before, "throw(") && (Position <= 0 || StringFunctions.GetPreviousNonSpaceChar(Method, Position - 1) != '='))
+					if (!OrdinalStringExtensions.EndsWithOrdinal(before, "new ") && !OrdinalStringExtensions.EndsWithOrdinal(before, "return ") && !OrdinalStringExtensions.EndsWithOrdinal(before, "return (") && !OrdinalStringExtensions.EndsWithOrdinal(before, "return(") && !OrdinalStringExtensions.EndsWithOrdinal(before, "throw ") && !OrdinalStringExtensions.EndsWithOrdinal(before, "throw (") && !OrdinalStringExtensions.EndsWithOrdinal(before, "throw(") && (Position <= 0 || StringFunctions.PreviousNonWhitespaceChar(Method, Position - 1) != '='))
 					{
 						return;
 					}
 				}
-				else if (!StringFunctions.EndsWith(before, "new ", false, true))
+				else if (!StringFunctions.EndsWithText(before, "new ", false, true))
 				{
 					return;
 				}
@@ -81,20 +83,20 @@ internal static class Functions
 			{
 				if (nextChar == '.')
 				{
-					if (ConvertFromTo.ToLanguage == language_t.VBCode || ConvertFromTo.ToLanguage == language_t.CSharpCode)
+					if (CSharpSource.TargetCodeType == language_t.VBCode || CSharpSource.TargetCodeType == language_t.CSharpCode)
 					{
-						if (StringHelper.EndsWith(ToName, '?'))
+						if (OrdinalStringExtensions.EndsWithChar(ToName, '?'))
 						{
 							// A nullable type name followed by "." loses its trailing "?", so a
 							// static access like "int?.Parse" does not come out.
-							StringFunctions.ReplaceTextRegion(ref Method, Position, FromName.Length, ToName.TrimEnd('?'));
+							StringFunctions.ReplaceRange(ref Method, Position, FromName.Length, ToName.TrimEnd('?'));
 							return;
 						}
 					}
 				}
 				if (nextChar == '-')
 				{
-					if ((ConvertFromTo.ToLanguage == language_t.CPlusCode || ConvertFromTo.FromLanguage == language_t.CPlusCode) && StringHelper.StartsWith(Method.Substring(after), "->"))
+					if ((CSharpSource.TargetCodeType == language_t.CPlusCode || CSharpSource.SourceCodeType == language_t.CPlusCode) && OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(after), "->"))
 					{
 						return;
 					}
@@ -103,7 +105,7 @@ internal static class Functions
 				{
 					// A name followed by "=" is kept, except for VB output where it comes after "
 					// As " or at the start of the text.
-					if (ConvertFromTo.ToLanguage != language_t.VBCode || (Position > 0 && !StringHelper.EndsWith(before, " As ")))
+					if (CSharpSource.TargetCodeType != language_t.VBCode || (Position > 0 && !OrdinalStringExtensions.EndsWithOrdinal(before, " As ")))
 					{
 						return;
 					}
@@ -117,41 +119,41 @@ internal static class Functions
 					// A name followed by "[" is left alone when the previous non-space character
 					// cannot come before an array type. Names after new, identifiers, "<", "(" and
 					// "." still go on to be replaced.
-					if (nextChar == '[' && Position > 0 && !StringHelper.EndsWith(Method.Substring(0, Position).TrimEnd(), ConvHelper.NewKeyword))
+					if (nextChar == '[' && Position > 0 && !OrdinalStringExtensions.EndsWithOrdinal(Method.Substring(0, Position).TrimEnd(), CSharpKeywords.New))
 					{
-						char prevChar = StringFunctions.GetPreviousNonSpaceChar(Method, Position - 1);
-						if (prevChar != '\0' && prevChar != '<' && prevChar != '(' && prevChar != '.' && !StringFunctions.IsLetterChar(prevChar) && !char.IsDigit(prevChar) && prevChar != '_')
+						char prevChar = StringFunctions.PreviousNonWhitespaceChar(Method, Position - 1);
+						if (prevChar != '\0' && prevChar != '<' && prevChar != '(' && prevChar != '.' && !StringFunctions.IsLetter(prevChar) && !char.IsDigit(prevChar) && prevChar != '_')
 						{
 							return;
 						}
 					}
 				}
 			}
-			if (ConvertFromTo.ToLanguage == language_t.VBCode && StringHelper.StartsWith(Method.Substring(after), " As "))
+			if (CSharpSource.TargetCodeType == language_t.VBCode && OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(after), " As "))
 			{
 				return;
 			}
 		}
 		if (Position > 0)
 		{
-			char prevChar = StringFunctions.GetPreviousNonSpaceChar(Method, Position - 1);
+			char prevChar = StringFunctions.PreviousNonWhitespaceChar(Method, Position - 1);
 			if (prevChar == '^' || prevChar == '%' || prevChar == '*' || prevChar == '&')
 			{
-				if (ConvertFromTo.ToLanguage == language_t.CPlusCode || ConvertFromTo.FromLanguage == language_t.CPlusCode)
+				if (CSharpSource.TargetCodeType == language_t.CPlusCode || CSharpSource.SourceCodeType == language_t.CPlusCode)
 				{
 					return;
 				}
 			}
 			else if (prevChar == '>')
 			{
-				int angleRight = StringHelper.LastIndexOf(Method, '>', Position - 1);
-				int angleLeft = StringFunctions.GetOpeningParenthesesPosition(Method, angleRight, paragraph_t.Angle);
+				int angleRight = OrdinalStringExtensions.LastIndexOfChar(Method, '>', Position - 1);
+				int angleLeft = StringFunctions.FindOpeningBracket(Method, angleRight, paragraph_t.Angle);
 				if (angleLeft > -1)
 				{
 					string prefix = Method.Substring(0, angleLeft).TrimEnd();
 					// Inside a generic argument list of a type with the same old or new name, the
 					// name is the type's own parameter, so it is kept.
-					if (StringHelper.EndsWith(prefix, FromName) || StringHelper.EndsWith(prefix, ToName))
+					if (OrdinalStringExtensions.EndsWithOrdinal(prefix, FromName) || OrdinalStringExtensions.EndsWithOrdinal(prefix, ToName))
 					{
 						return;
 					}
@@ -162,31 +164,31 @@ internal static class Functions
 				// A name directly followed by the same name, as in a constructor declaration, and
 				// names right after class, struct, interface or enum keywords are declarations and
 				// are not renamed.
-				if (StringHelper.EndsWith(before, FromName + " ") || StringHelper.EndsWith(before, ToName + " "))
+				if (OrdinalStringExtensions.EndsWithOrdinal(before, FromName + " ") || OrdinalStringExtensions.EndsWithOrdinal(before, ToName + " "))
 				{
 					return;
 				}
-				if (ConvertFromTo.FromLanguage == language_t.VBCode)
+				if (CSharpSource.SourceCodeType == language_t.VBCode)
 				{
-					if (StringFunctions.EndsWith(before.TrimEnd(), "Class", false, false) || StringFunctions.EndsWith(before.TrimEnd(), "Structure", false, false) || StringFunctions.EndsWith(before.TrimEnd(), "Interface", false, false) || StringFunctions.EndsWith(before.TrimEnd(), "Enum", false, false))
+					if (StringFunctions.EndsWithText(before.TrimEnd(), "Class", false, false) || StringFunctions.EndsWithText(before.TrimEnd(), "Structure", false, false) || StringFunctions.EndsWithText(before.TrimEnd(), "Interface", false, false) || StringFunctions.EndsWithText(before.TrimEnd(), "Enum", false, false))
 					{
 						return;
 					}
 				}
-				else if (StringFunctions.EndsWith(before.TrimEnd(), "class", false, true) || StringFunctions.EndsWith(before.TrimEnd(), "struct", false, true) || StringFunctions.EndsWith(before.TrimEnd(), "interface", false, true) || StringFunctions.EndsWith(before.TrimEnd(), "enum", false, true))
+				else if (StringFunctions.EndsWithText(before.TrimEnd(), "class", false, true) || StringFunctions.EndsWithText(before.TrimEnd(), "struct", false, true) || StringFunctions.EndsWithText(before.TrimEnd(), "interface", false, true) || StringFunctions.EndsWithText(before.TrimEnd(), "enum", false, true))
 				{
 					return;
 				}
 			}
 		}
-		StringFunctions.ReplaceTextRegion(ref Method, Position, FromName.Length, ToName);
+		StringFunctions.ReplaceRange(ref Method, Position, FromName.Length, ToName);
 	}
 
 	internal static bool ReplaceMemberName(ref string Method, int Position, string FromName, string ToName)
 	{
-		if (Position < Method.Length && StringFunctions.StartsWith(Method.Substring(Position), "." + FromName, false, true))
+		if (Position < Method.Length && StringFunctions.StartsWithText(Method.Substring(Position), "." + FromName, false, true))
 		{
-			StringFunctions.ReplaceTextRegion(ref Method, Position + 1, FromName.Length, ToName);
+			StringFunctions.ReplaceRange(ref Method, Position + 1, FromName.Length, ToName);
 			return true;
 		}
 		return false;
@@ -194,10 +196,10 @@ internal static class Functions
 
 	internal static bool ReplaceMethodName(ref string Method, int Position, string FromName, string ToName, int ParameterCount)
 	{
-		if (StringHelper.IndexOf(Method, '(') > -1 && Position < Method.Length && StringFunctions.StartsWith(Method.Substring(Position), "." + FromName + "(", false, true))
+		if (OrdinalStringExtensions.IndexOfChar(Method, '(') > -1 && Position < Method.Length && StringFunctions.StartsWithText(Method.Substring(Position), "." + FromName + "(", false, true))
 		{
-			int parenLeft = StringHelper.IndexOf(Method, '(', Position);
-			string content = StringFunctions.GetParenthesesContent(Method, parenLeft, paragraph_t.Round).Trim();
+			int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', Position);
+			string content = StringFunctions.GetBracketContents(Method, parenLeft, paragraph_t.Round).Trim();
 			if (content.Length == 0 && ParameterCount > 0)
 			{
 				return false;
@@ -207,9 +209,9 @@ internal static class Functions
 				return false;
 			}
 			// The argument count must match exactly. An empty list matches only ParameterCount 0.
-			if ((content.Length == 0 && ParameterCount == 0) || StringFunctions.SplitArguments(content, ',').Length == ParameterCount)
+			if ((content.Length == 0 && ParameterCount == 0) || StringFunctions.SplitOutsideNesting(content, ',').Length == ParameterCount)
 			{
-				StringFunctions.ReplaceTextRegion(ref Method, Position + 1, FromName.Length, ToName);
+				StringFunctions.ReplaceRange(ref Method, Position + 1, FromName.Length, ToName);
 				return true;
 			}
 		}
@@ -219,9 +221,9 @@ internal static class Functions
 	internal static void ReplaceIndexer(ref string Method, int Position, int ArgumentCount, string GetterName, string SetterName)
 	{
 		int bracketLeft;
-		if (Position < Method.Length && StringHelper.StartsWith(Method.Substring(Position).TrimStart(), '['))
+		if (Position < Method.Length && OrdinalStringExtensions.StartsWithChar(Method.Substring(Position).TrimStart(), '['))
 		{
-			bracketLeft = StringHelper.IndexOf(Method, '[', Position);
+			bracketLeft = OrdinalStringExtensions.IndexOfChar(Method, '[', Position);
 			// One space between the object and "[" is removed, and bracketLeft is moved back with
 			// it so later positions still line up.
 			if (bracketLeft != Position && Method[bracketLeft - 1] == ' ')
@@ -234,12 +236,12 @@ internal static class Functions
 		{
 			return;
 		}
-		string content = StringFunctions.GetParenthesesContent(Method, bracketLeft, paragraph_t.Square);
+		string content = StringFunctions.GetBracketContents(Method, bracketLeft, paragraph_t.Square);
 		// Only indexers whose argument count equals ArgumentCount are rewritten. Empty brackets
 		// "[]" never are.
-		if (content.Trim().Length > 0 && ArgumentCount == StringFunctions.SplitArguments(content, ',').Length)
+		if (content.Trim().Length > 0 && ArgumentCount == StringFunctions.SplitOutsideNesting(content, ',').Length)
 		{
-			int bracketRight = StringFunctions.GetClosingParenthesesPosition(Method, bracketLeft, paragraph_t.Square);
+			int bracketRight = StringFunctions.FindClosingBracket(Method, bracketLeft, paragraph_t.Square);
 			if (bracketRight > -1)
 			{
 				string value, assignOperator;
@@ -248,8 +250,8 @@ internal static class Functions
 				bool isAssignment = GetIndexerAssignment(Method, bracketLeft, out value, out assignOperator);
 				// Both bracket replacements are single characters, so bracketRight is still valid
 				// after the first one.
-				StringFunctions.ReplaceTextRegion(ref Method, bracketLeft, 1, "(");
-				StringFunctions.ReplaceTextRegion(ref Method, bracketRight, 1, ")");
+				StringFunctions.ReplaceRange(ref Method, bracketLeft, 1, "(");
+				StringFunctions.ReplaceRange(ref Method, bracketRight, 1, ")");
 				if (isAssignment)
 				{
 					// "a[i] = v" becomes "a.Set(i) = v" here, and ReplaceAssignmentWithSetter then
@@ -270,19 +272,19 @@ internal static class Functions
 		{
 			return;
 		}
-		if (StringHelper.StartsWith(Method.Substring(Position).TrimStart(), "." + PropertyName))
+		if (OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(Position).TrimStart(), "." + PropertyName))
 		{
 			// end is just past ".Name" counted from Position. If Position points at whitespace
 			// before the dot, TrimStart lets the test pass, but end does not take the whitespace
 			// into account.
 			int end = Position + 1 + PropertyName.Length;
-			if (end < Method.Length && StringFunctions.GetNextNonSpaceChar(Method, end) == '(')
+			if (end < Method.Length && StringFunctions.NextNonWhitespaceChar(Method, end) == '(')
 			{
 				return;
 			}
 			// The span from Start to end is replaced by "Func(obj)", and Start moves past "Func("
 			// so the caller can go on scanning inside the new call.
-			StringFunctions.ReplaceTextRegion(ref Method, Start, end - Start, FunctionName + "(" + ObjectName + ")");
+			StringFunctions.ReplaceRange(ref Method, Start, end - Start, FunctionName + "(" + ObjectName + ")");
 			Start = Start + (FunctionName.Length + 1);
 		}
 	}
@@ -305,7 +307,7 @@ internal static class Functions
 			search = ClassName + "." + PropertyName;
 		}
 		int pos = -1;
-		while ((pos = StringFunctions.IndexOf(Method, search, pos + 1, false, IsCaseSensitive)) > -1)
+		while ((pos = StringFunctions.IndexOfOutsideLiterals(Method, search, pos + 1, false, IsCaseSensitive)) > -1)
 		{
 			int namePos;
 			if (ClassName == ConvAny)
@@ -326,7 +328,7 @@ internal static class Functions
 			{
 				// A bare name that is qualified by something else belongs to another object and is
 				// left alone.
-				if (StringFunctions.IsQualified(Method, pos))
+				if (StringFunctions.IsPrecededByMemberOperator(Method, pos))
 				{
 					continue;
 				}
@@ -340,7 +342,7 @@ internal static class Functions
 					bool hadSemicolon;
 					// The statement's trailing semicolon is taken off before the rewrite and put
 					// back afterwards, so it does not end up inside the setter's argument list.
-					if (StringHelper.EndsWith(Method, ';'))
+					if (OrdinalStringExtensions.EndsWithChar(Method, ';'))
 					{
 						Method = Method.TrimEnd(';');
 						value = value.TrimEnd(';');
@@ -361,9 +363,9 @@ internal static class Functions
 			{
 				int end = namePos + PropertyName.Length;
 				// A name already followed by "(" is a call, not a property read.
-				if (end == Method.Length || StringFunctions.GetNextNonSpaceChar(Method, end) != '(')
+				if (end == Method.Length || StringFunctions.NextNonWhitespaceChar(Method, end) != '(')
 				{
-					StringFunctions.ReplaceTextRegion(ref Method, namePos, PropertyName.Length, GetterName + "()");
+					StringFunctions.ReplaceRange(ref Method, namePos, PropertyName.Length, GetterName + "()");
 				}
 			}
 		}
@@ -378,15 +380,15 @@ internal static class Functions
 	internal static void ReplacePropertyAtPosition(ref string Method, string PropertyName, int Position, bool ReplaceGet, bool ReplaceSet, ref int End)
 	{
 		string getterName, setterName;
-		if (ConversionOptions.UseCustomAccessorPrefixes)
+		if (CSToCPlusPlus.ConverterSettings.LowerCaseGetSet != PropertyAccessorNaming.Unchanged)
 		{
-			getterName = AccessorPrefixes.GetPrefix + PropertyName;
-			setterName = AccessorPrefixes.SetPrefix + PropertyName;
+			getterName = FrameworkConversionMethods.GetterPrefix + PropertyName;
+			setterName = FrameworkConversionMethods.SetterPrefix + PropertyName;
 		}
 		else
 		{
-			getterName = ConvHelper.GetPrefix + PropertyName;
-			setterName = ConvHelper.SetPrefix + PropertyName;
+			getterName = FrameworkConversionMethods.GetterPrefix + PropertyName;
+			setterName = FrameworkConversionMethods.SetterPrefix + PropertyName;
 		}
 		ReplacePropertyAtPosition(ref Method, PropertyName, Position, ReplaceGet, ReplaceSet, getterName, setterName, false, ref End);
 	}
@@ -398,17 +400,17 @@ internal static class Functions
 		{
 			if (ReplaceSet)
 			{
-				if (ConvertFromTo.FromLanguage == language_t.CSharpCode || ConvertFromTo.FromLanguage == language_t.VBCode)
+				if (CSharpSource.SourceCodeType == language_t.CSharpCode || CSharpSource.SourceCodeType == language_t.VBCode)
 				{
 					// From C# or VB, an assignment inside braces is an initializer entry and is
 					// never turned into a setter call.
-					if (StringFunctions.IsInsideParentheses(Method, Position, paragraph_t.Curly))
+					if (StringFunctions.IsInsideBrackets(Method, Position, paragraph_t.Curly))
 					{
 						return;
 					}
 				}
 				bool hadSemicolon;
-				if (StringHelper.EndsWith(Method, ';'))
+				if (OrdinalStringExtensions.EndsWithChar(Method, ';'))
 				{
 					Method = Method.TrimEnd(';');
 					value = value.TrimEnd(';');
@@ -429,9 +431,9 @@ internal static class Functions
 		}
 		else if (ReplaceGet)
 		{
-			if (End == Method.Length || StringFunctions.GetNextNonSpaceChar(Method, End) != '(')
+			if (End == Method.Length || StringFunctions.NextNonWhitespaceChar(Method, End) != '(')
 			{
-				StringFunctions.ReplaceTextRegion(ref Method, Position, PropertyName.Length, GetterName + "()");
+				StringFunctions.ReplaceRange(ref Method, Position, PropertyName.Length, GetterName + "()");
 				// End moves by the growth of the text. For example, with "P" replaced by "getP()",
 				// End moves by 4 - 1 + 2 = 5.
 				End = End + (GetterName.Length - PropertyName.Length + "()".Length);
@@ -442,7 +444,7 @@ internal static class Functions
 	internal static void ReplaceAssignmentWithSetter(ref string Method, string PropertyName, int Position, string AssignOperator, string Value, string SetterName)
 	{
 		bool hadSemicolon = false;
-		if (StringHelper.EndsWith(Method, ';'))
+		if (OrdinalStringExtensions.EndsWithChar(Method, ';'))
 		{
 			Method = Method.TrimEnd(';');
 			Value = Value.TrimEnd(';');
@@ -450,22 +452,22 @@ internal static class Functions
 		}
 		int afterName = Position + PropertyName.Length;
 		int operatorPos;
-		if (StringFunctions.GetNextNonSpaceChar(Method, afterName) == '(')
+		if (StringFunctions.NextNonWhitespaceChar(Method, afterName) == '(')
 		{
-			int parenLeft = StringHelper.IndexOf(Method, '(', afterName);
-			int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+			int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', afterName);
+			int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 			if (parenRight > -1)
 			{
-				operatorPos = StringFunctions.IndexOf(Method, AssignOperator, parenRight, false, true);
+				operatorPos = StringFunctions.IndexOfOutsideLiterals(Method, AssignOperator, parenRight, false, true);
 			}
 			else
 			{
-				operatorPos = StringFunctions.IndexOf(Method, AssignOperator, afterName, false, true);
+				operatorPos = StringFunctions.IndexOfOutsideLiterals(Method, AssignOperator, afterName, false, true);
 			}
 		}
 		else
 		{
-			operatorPos = StringFunctions.IndexOf(Method, AssignOperator, afterName, false, true);
+			operatorPos = StringFunctions.IndexOfOutsideLiterals(Method, AssignOperator, afterName, false, true);
 		}
 		// Everything from the assignment operator on is cut away. What remains is the target
 		// expression, which is kept in currentValue as the read side of a compound assignment.
@@ -474,9 +476,9 @@ internal static class Functions
 		// If the target was already rewritten to a setter name, its leading "s" is turned into
 		// "g". The read side of "x.setA += 1" then becomes "x.getA", while the write side keeps
 		// the setter.
-		if (StringHelper.StartsWith(currentValue.Substring(Position), "set"))
+		if (OrdinalStringExtensions.StartsWithOrdinal(currentValue.Substring(Position), "set"))
 		{
-			StringFunctions.ReplaceTextRegion(ref currentValue, Position, 1, "g");
+			StringFunctions.ReplaceRange(ref currentValue, Position, 1, "g");
 		}
 		currentValue = currentValue.TrimStart();
 		string arguments;
@@ -485,8 +487,8 @@ internal static class Functions
 		if (Method[Method.Length - 1] == ')')
 		{
 			int parenRight = Method.Length - 1;
-			int parenLeft = StringFunctions.GetOpeningParenthesesPosition(Method, parenRight, paragraph_t.Round);
-			string content = StringFunctions.GetParenthesesContent(Method, parenLeft, parenRight).Trim();
+			int parenLeft = StringFunctions.FindOpeningBracket(Method, parenRight, paragraph_t.Round);
+			string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
 			if (content.Length > 0)
 			{
 				arguments = content + ", ";
@@ -523,7 +525,7 @@ internal static class Functions
 				// pass only operators returned by GetPropertyAssignment.
 				return;
 		}
-		StringFunctions.ReplaceTextRegion(ref Method, Position, PropertyName.Length, replacement);
+		StringFunctions.ReplaceRange(ref Method, Position, PropertyName.Length, replacement);
 		if (hadSemicolon)
 		{
 			Method = Method + ";";
@@ -534,54 +536,54 @@ internal static class Functions
 	{
 		Value = "";
 		AssignOperator = "";
-		string expression = ExpressionFunctions.GetExpressionBefore(Method, Position + PropertyName.Length, false);
+		string expression = CodeLineHelper.GetLeftOperand(Method, Position + PropertyName.Length, false);
 		// For VB a setter is assumed only when the full expression ending at the property opens
 		// the statement. Any text before it means the "=" is a comparison and not an assignment.
-		if (ConvertFromTo.FromLanguage == language_t.VBCode && Method.Substring(0, Position - (expression.Length - PropertyName.Length)).Trim().Length != 0)
+		if (CSharpSource.SourceCodeType == language_t.VBCode && Method.Substring(0, Position - (expression.Length - PropertyName.Length)).Trim().Length != 0)
 		{
 			return false;
 		}
 		string rest = Method.Substring(Position + PropertyName.Length).TrimStart();
-		if (StringHelper.StartsWith(rest, '=') && !StringHelper.StartsWith(rest, "=="))
+		if (OrdinalStringExtensions.StartsWithChar(rest, '=') && !OrdinalStringExtensions.StartsWithOrdinal(rest, "=="))
 		{
 			AssignOperator = "=";
 		}
-		else if (StringHelper.StartsWith(rest, "+="))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "+="))
 		{
 			AssignOperator = "+=";
 		}
-		else if (StringHelper.StartsWith(rest, "-="))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "-="))
 		{
 			AssignOperator = "-=";
 		}
-		else if (StringHelper.StartsWith(rest, "*="))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "*="))
 		{
 			AssignOperator = "*=";
 		}
-		else if (StringHelper.StartsWith(rest, "/="))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "/="))
 		{
 			AssignOperator = "/=";
 		}
-		else if (StringHelper.StartsWith(rest, "&="))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "&="))
 		{
 			AssignOperator = "&=";
 		}
-		else if (StringHelper.StartsWith(rest, "|="))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "|="))
 		{
 			AssignOperator = "|=";
 		}
-		else if (StringHelper.StartsWith(rest, "^="))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "^="))
 		{
 			AssignOperator = "^=";
 		}
 		if (AssignOperator.Length > 0)
 		{
-			int operatorPos = StringHelper.IndexOf(Method, AssignOperator, Position + PropertyName.Length);
-			if (ConvertFromTo.FromLanguage == language_t.CSharpCode)
+			int operatorPos = OrdinalStringExtensions.IndexOfOrdinal(Method, AssignOperator, Position + PropertyName.Length);
+			if (CSharpSource.SourceCodeType == language_t.CSharpCode)
 			{
 				// In C# an "=" inside braces belongs to an object initializer such as "new T { P =
 				// 1 }". The value is left empty there, but the method still reports an assignment.
-				if (AssignOperator == "=" && StringFunctions.IsInsideParentheses(Method, operatorPos, paragraph_t.Curly))
+				if (AssignOperator == "=" && StringFunctions.IsInsideBrackets(Method, operatorPos, paragraph_t.Curly))
 				{
 					Value = "";
 				}
@@ -603,52 +605,52 @@ internal static class Functions
 	{
 		Value = "";
 		AssignOperator = "";
-		string expression = ExpressionFunctions.GetExpressionBefore(Method, BracketLeft, false);
+		string expression = CodeLineHelper.GetLeftOperand(Method, BracketLeft, false);
 		// In VB a bracketed expression that forms the whole statement up to the bracket is treated
 		// as a read, not an indexed assignment.
-		if (ConvertFromTo.FromLanguage == language_t.VBCode && Method.Substring(0, BracketLeft).Trim() == expression)
+		if (CSharpSource.SourceCodeType == language_t.VBCode && Method.Substring(0, BracketLeft).Trim() == expression)
 		{
 			return false;
 		}
-		int bracketRight = StringFunctions.GetClosingParenthesesPosition(Method, BracketLeft, paragraph_t.Square);
+		int bracketRight = StringFunctions.FindClosingBracket(Method, BracketLeft, paragraph_t.Square);
 		if (bracketRight > -1)
 		{
 			string rest = Method.Substring(bracketRight + 1).TrimStart();
-			if (StringHelper.StartsWith(rest, '=') && !StringHelper.StartsWith(rest, "=="))
+			if (OrdinalStringExtensions.StartsWithChar(rest, '=') && !OrdinalStringExtensions.StartsWithOrdinal(rest, "=="))
 			{
 				AssignOperator = "=";
 			}
-			else if (StringHelper.StartsWith(rest, "+="))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "+="))
 			{
 				AssignOperator = "+=";
 			}
-			else if (StringHelper.StartsWith(rest, "-="))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "-="))
 			{
 				AssignOperator = "-=";
 			}
-			else if (StringHelper.StartsWith(rest, "*="))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "*="))
 			{
 				AssignOperator = "*=";
 			}
-			else if (StringHelper.StartsWith(rest, "/="))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "/="))
 			{
 				AssignOperator = "/=";
 			}
-			else if (StringHelper.StartsWith(rest, "&="))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "&="))
 			{
 				AssignOperator = "&=";
 			}
-			else if (StringHelper.StartsWith(rest, "|="))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "|="))
 			{
 				AssignOperator = "|=";
 			}
-			else if (StringHelper.StartsWith(rest, "^="))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(rest, "^="))
 			{
 				AssignOperator = "^=";
 			}
 			if (AssignOperator.Length > 0)
 			{
-				int operatorPos = StringHelper.IndexOf(Method, AssignOperator, bracketRight + 1);
+				int operatorPos = OrdinalStringExtensions.IndexOfOrdinal(Method, AssignOperator, bracketRight + 1);
 				Value = Method.Substring(operatorPos + AssignOperator.Length).Trim();
 				return true;
 			}
@@ -662,25 +664,25 @@ internal static class Functions
 		while ((pos = StringFunctions.IndexOfWord(Method, FunctionName, pos + 1, true, true)) > -1)
 		{
 			string afterToken;
-			int parenLeft = ExpressionFunctions.GetOpeningParenthesesPositionAfterToken(Method, pos, FunctionName, out afterToken);
+			int parenLeft = CodeLineHelper.GetArgumentListIndex(Method, pos, FunctionName, out afterToken);
 			if (parenLeft > -1)
 			{
-				string content = StringFunctions.GetParenthesesContent(Method, parenLeft, paragraph_t.Round).Trim();
+				string content = StringFunctions.GetBracketContents(Method, parenLeft, paragraph_t.Round).Trim();
 				if (content.Length > 0)
 				{
-					string[] args = StringFunctions.SplitArguments(content, ',');
+					string[] args = StringFunctions.SplitOutsideNesting(content, ',');
 					if (args.Length == 1)
 					{
-						int right = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
-						if (ExpressionFunctions.IsSimpleExpression(content))
+						int right = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
+						if (CodeLineHelper.IsVariableName(content))
 						{
 							// "F(x)" becomes "x.M"; a compound argument is wrapped, so "F(a+b)"
 							// becomes "(a+b).M". Only one-argument calls are rewritten.
-							StringFunctions.ReplaceTextRegion(ref Method, pos, 1 + right - pos, content + "." + MemberName + (AddParentheses ? "()" : ""));
+							StringFunctions.ReplaceRange(ref Method, pos, 1 + right - pos, content + "." + MemberName + (AddParentheses ? "()" : ""));
 						}
 						else
 						{
-							StringFunctions.ReplaceTextRegion(ref Method, pos, 1 + right - pos, "(" + content + ")." + MemberName + (AddParentheses ? "()" : ""));
+							StringFunctions.ReplaceRange(ref Method, pos, 1 + right - pos, "(" + content + ")." + MemberName + (AddParentheses ? "()" : ""));
 						}
 					}
 				}
@@ -695,19 +697,19 @@ internal static class Functions
 		while ((pos = StringFunctions.IndexOfWord(Method, from, pos + 1, false, true)) > -1)
 		{
 			string NameValue;
-			int paren = ExpressionFunctions.GetOpeningParenthesesPositionAfterToken(Method, pos, from, out NameValue);
+			int paren = CodeLineHelper.GetArgumentListIndex(Method, pos, from, out NameValue);
 			if (paren > -1)
 			{
-				string content = StringFunctions.GetParenthesesContent(Method, paren, paragraph_t.Round).Trim();
+				string content = StringFunctions.GetBracketContents(Method, paren, paragraph_t.Round).Trim();
 				// Calls whose argument count does not match are skipped but still scanned past.
 				// ret reports whether any name was replaced.
 				if (((content.Length == 0) && (ParameterCount > 0)) || ((content.Length > 0) && (ParameterCount == 0)))
 				{
 					continue;
 				}
-				if (((content.Length == 0) && (ParameterCount == 0)) || (StringFunctions.SplitArguments(content, ',').Length == ParameterCount))
+				if (((content.Length == 0) && (ParameterCount == 0)) || (StringFunctions.SplitOutsideNesting(content, ',').Length == ParameterCount))
 				{
-					StringFunctions.ReplaceTextRegion(ref Method, pos, from.Length, to);
+					StringFunctions.ReplaceRange(ref Method, pos, from.Length, to);
 					ret = true;
 				}
 			}
@@ -732,14 +734,14 @@ internal static class Functions
 			FunctionFQ = ClassName + "." + PropertyName;
 		}
 		int pos = -1;
-		while ((pos = StringFunctions.IndexOf(Method, FunctionFQ, pos + 1, false, true)) > -1)
+		while ((pos = StringFunctions.IndexOfOutsideLiterals(Method, FunctionFQ, pos + 1, false, true)) > -1)
 		{
-			int dot = StringHelper.IndexOf(Method, '.', pos);
+			int dot = OrdinalStringExtensions.IndexOfChar(Method, '.', pos);
 			// VB does not tell properties and calls apart by parentheses, so VB input is always
 			// rewritten. Other languages skip ".P(" calls.
-			if (ConvertFromTo.FromLanguage == language_t.VBCode || StringFunctions.GetNextNonSpaceChar(Method, dot + 1 + PropertyName.Length) != '(')
+			if (CSharpSource.SourceCodeType == language_t.VBCode || StringFunctions.NextNonWhitespaceChar(Method, dot + 1 + PropertyName.Length) != '(')
 			{
-				string SelectExpr = ExpressionFunctions.GetExpressionBefore(Method, dot, false).Trim();
+				string SelectExpr = CodeLineHelper.GetLeftOperand(Method, dot, false).Trim();
 				if (SelectExpr.Length > 0)
 				{
 					// For VBFunction replacement, a specific class matches only when the
@@ -748,9 +750,9 @@ internal static class Functions
 					{
 						// The start is the last place SelectExpr occurs before the dot, and
 						// "obj.P" becomes "Func(obj)".
-						int pbracket = StringHelper.LastIndexOf(Method, SelectExpr, dot);
+						int pbracket = OrdinalStringExtensions.LastIndexOfOrdinal(Method, SelectExpr, dot);
 						int right = dot + PropertyName.Length;
-						StringFunctions.ReplaceTextRegion(ref Method, pbracket, 1 + right - pbracket, ToFunctionName + "(" + SelectExpr.Trim() + ")");
+						StringFunctions.ReplaceRange(ref Method, pbracket, 1 + right - pbracket, ToFunctionName + "(" + SelectExpr.Trim() + ")");
 					}
 				}
 			}
@@ -760,15 +762,15 @@ internal static class Functions
 	internal static void ReplaceStaticPropertyWithGetter(ref string Method, string ClassName, string PropertyName, string GetterName, ReplaceType_t ReplaceType)
 	{
 		int pos = -1;
-		while ((pos = StringFunctions.IndexOf(Method, ClassName + "." + PropertyName, pos + 1, false, true)) > -1)
+		while ((pos = StringFunctions.IndexOfOutsideLiterals(Method, ClassName + "." + PropertyName, pos + 1, false, true)) > -1)
 		{
-			int dot = StringHelper.IndexOf(Method, '.', pos);
-			string SelectExpr = ExpressionFunctions.GetExpressionBefore(Method, dot, false).Trim();
+			int dot = OrdinalStringExtensions.IndexOfChar(Method, '.', pos);
+			string SelectExpr = CodeLineHelper.GetLeftOperand(Method, dot, false).Trim();
 			if ((ReplaceType != ReplaceType_t.VBFunction) || (SelectExpr == ClassName))
 			{
-				if (ConvertFromTo.FromLanguage == language_t.VBCode || StringFunctions.GetNextNonSpaceChar(Method, dot + 1 + PropertyName.Length) != '(')
+				if (CSharpSource.SourceCodeType == language_t.VBCode || StringFunctions.NextNonWhitespaceChar(Method, dot + 1 + PropertyName.Length) != '(')
 				{
-					StringFunctions.ReplaceTextRegion(ref Method, dot + 1, PropertyName.Length, GetterName + "()");
+					StringFunctions.ReplaceRange(ref Method, dot + 1, PropertyName.Length, GetterName + "()");
 				}
 			}
 		}
@@ -778,29 +780,29 @@ internal static class Functions
 	{
 		bool ret = false;
 		int index = -1;
-		while ((index = StringFunctions.IndexOf(Method, "." + MethodName + "()", index + 1, false, true)) > -1)
+		while ((index = StringFunctions.IndexOfOutsideLiterals(Method, "." + MethodName + "()", index + 1, false, true)) > -1)
 		{
-			string SelectExpr = ExpressionFunctions.GetExpressionBefore(Method, index, false).Trim();
+			string SelectExpr = CodeLineHelper.GetLeftOperand(Method, index, false).Trim();
 			if (SelectExpr.Length > 0)
 			{
-				int pbracket = StringHelper.LastIndexOf(Method, SelectExpr, index);
-				int right = StringHelper.IndexOf(Method, "()", index) + 1;
-				StringFunctions.ReplaceTextRegion(ref Method, pbracket, 1 + right - pbracket, FunctionName + "(" + SelectExpr.Trim() + ")");
+				int pbracket = OrdinalStringExtensions.LastIndexOfOrdinal(Method, SelectExpr, index);
+				int right = OrdinalStringExtensions.IndexOfOrdinal(Method, "()", index) + 1;
+				StringFunctions.ReplaceRange(ref Method, pbracket, 1 + right - pbracket, FunctionName + "(" + SelectExpr.Trim() + ")");
 				ret = true;
 			}
 		}
-		if (ConvertFromTo.ToLanguage == language_t.CPlusCode)
+		if (CSharpSource.TargetCodeType == language_t.CPlusCode)
 		{
 			index = -1;
 			// C++ output also rewrites pointer access, so "p->M()" becomes "Func(p)".
-			while ((index = StringFunctions.IndexOf(Method, "->" + MethodName + "()", index + 1, false, true)) > -1)
+			while ((index = StringFunctions.IndexOfOutsideLiterals(Method, "->" + MethodName + "()", index + 1, false, true)) > -1)
 			{
-				string SelectExpr = ExpressionFunctions.GetExpressionBefore(Method, index, false).Trim();
+				string SelectExpr = CodeLineHelper.GetLeftOperand(Method, index, false).Trim();
 				if (SelectExpr.Length > 0)
 				{
-					int pbracket = StringHelper.LastIndexOf(Method, SelectExpr, index);
-					int right = StringHelper.IndexOf(Method, "()", index) + 1;
-					StringFunctions.ReplaceTextRegion(ref Method, pbracket, 1 + right - pbracket, FunctionName + "(" + SelectExpr.Trim() + ")");
+					int pbracket = OrdinalStringExtensions.LastIndexOfOrdinal(Method, SelectExpr, index);
+					int right = OrdinalStringExtensions.IndexOfOrdinal(Method, "()", index) + 1;
+					StringFunctions.ReplaceRange(ref Method, pbracket, 1 + right - pbracket, FunctionName + "(" + SelectExpr.Trim() + ")");
 					ret = true;
 				}
 			}
@@ -815,13 +817,13 @@ internal static class Functions
 		while ((pos = StringFunctions.IndexOfWord(Method, FunctionName, pos + 1, false, true)) > -1)
 		{
 			string NameValue;
-			int paren = ExpressionFunctions.GetOpeningParenthesesPositionAfterToken(Method, pos, FunctionName, out NameValue);
+			int paren = CodeLineHelper.GetArgumentListIndex(Method, pos, FunctionName, out NameValue);
 			if (paren > -1)
 			{
-				string content = StringFunctions.GetParenthesesContent(Method, paren, paragraph_t.Round).Trim();
+				string content = StringFunctions.GetBracketContents(Method, paren, paragraph_t.Round).Trim();
 				if (content.Length == 0)
 				{
-					int p2 = StringFunctions.GetClosingParenthesesPosition(Method, paren, paragraph_t.Round);
+					int p2 = StringFunctions.FindClosingBracket(Method, paren, paragraph_t.Round);
 					if (p2 > -1)
 					{
 						// The closing parenthesis is removed first so the opening position stays
@@ -829,7 +831,7 @@ internal static class Functions
 						Method = Method.Remove(p2, 1);
 						Method = Method.Remove(paren, 1);
 					}
-					StringFunctions.ReplaceTextRegion(ref Method, pos, FunctionName.Length, ReplaceValue);
+					StringFunctions.ReplaceRange(ref Method, pos, FunctionName.Length, ReplaceValue);
 					ret = true;
 				}
 			}
@@ -839,25 +841,25 @@ internal static class Functions
 
 	internal static bool ReplaceGetItemWithIndexer(ref string Method, string ObjectName, int from, string FunctionName)
 	{
-		if (StringHelper.StartsWith(Method.Substring(from), ObjectName + "." + FunctionName + "("))
+		if (OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(from), ObjectName + "." + FunctionName + "("))
 		{
-			int parenLeft = StringHelper.IndexOf(Method, '(', from + ObjectName.Length + 1 + FunctionName.Length);
-			int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+			int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', from + ObjectName.Length + 1 + FunctionName.Length);
+			int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 			if (parenRight > -1)
 			{
-				string content = StringFunctions.GetParenthesesContent(Method, parenLeft, parenRight).Trim();
+				string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
 				if (content.Length > 0)
 				{
-					string[] args = StringFunctions.SplitArguments(content, ',');
+					string[] args = StringFunctions.SplitOutsideNesting(content, ',');
 					if (args.Length == 1)
 					{
-						if (ConvertFromTo.ToLanguage == language_t.VBCode)
+						if (CSharpSource.TargetCodeType == language_t.VBCode)
 						{
-							StringFunctions.ReplaceTextRegion(ref Method, from, 1 + parenRight - from, ObjectName + "(" + args[0].Trim() + ")");
+							StringFunctions.ReplaceRange(ref Method, from, 1 + parenRight - from, ObjectName + "(" + args[0].Trim() + ")");
 						}
 						else
 						{
-							StringFunctions.ReplaceTextRegion(ref Method, from, 1 + parenRight - from, ObjectName + "[" + args[0].Trim() + "]");
+							StringFunctions.ReplaceRange(ref Method, from, 1 + parenRight - from, ObjectName + "[" + args[0].Trim() + "]");
 						}
 					}
 				}
@@ -871,34 +873,34 @@ internal static class Functions
 
 	internal static bool ReplaceSetterCallWithAssignment(ref string Method, string NameSpace, string FunctionName, string ToFunctionText)
 	{
-		int found = StringFunctions.IndexOf(Method, NameSpace + "." + FunctionName + "(", 0, false, true);
+		int found = StringFunctions.IndexOfOutsideLiterals(Method, NameSpace + "." + FunctionName + "(", 0, false, true);
 		bool hasObject;
 		// With no namespace and no match found, the call must open the statement. Otherwise the
 		// text before the call must be the object the statement starts with.
 		if ((found == -1) && (NameSpace.Length == 0))
 		{
-			if (!StringHelper.StartsWith(Method.TrimStart(), FunctionName + "("))
+			if (!OrdinalStringExtensions.StartsWithOrdinal(Method.TrimStart(), FunctionName + "("))
 			{
 				return false;
 			}
-			found = StringFunctions.IndexOf(Method, FunctionName + "(", 0, false, true);
+			found = StringFunctions.IndexOfOutsideLiterals(Method, FunctionName + "(", 0, false, true);
 			hasObject = false;
 		}
 		else
 		{
 			if (NameSpace.Length > 0)
 			{
-				if (!StringHelper.StartsWith(Method.TrimStart(), NameSpace + "." + FunctionName + "("))
+				if (!OrdinalStringExtensions.StartsWithOrdinal(Method.TrimStart(), NameSpace + "." + FunctionName + "("))
 				{
 					return false;
 				}
 			}
 			else
 			{
-				string NameValue = ExpressionFunctions.GetExpressionBefore(Method, found, false);
+				string NameValue = CodeLineHelper.GetLeftOperand(Method, found, false);
 				if (NameValue.Length > 0)
 				{
-					if (!StringHelper.StartsWith(Method.TrimStart(), NameValue + "." + FunctionName + "("))
+					if (!OrdinalStringExtensions.StartsWithOrdinal(Method.TrimStart(), NameValue + "." + FunctionName + "("))
 					{
 						return false;
 					}
@@ -911,26 +913,26 @@ internal static class Functions
 			int paren1;
 			if (hasObject)
 			{
-				paren1 = StringHelper.IndexOf(Method, '(', found + NameSpace.Length + 1 + FunctionName.Length);
+				paren1 = OrdinalStringExtensions.IndexOfChar(Method, '(', found + NameSpace.Length + 1 + FunctionName.Length);
 			}
 			else
 			{
-				paren1 = StringHelper.IndexOf(Method, '(', found + FunctionName.Length);
+				paren1 = OrdinalStringExtensions.IndexOfChar(Method, '(', found + FunctionName.Length);
 			}
-			int paren2 = StringFunctions.GetClosingParenthesesPosition(Method, paren1, paragraph_t.Round);
+			int paren2 = StringFunctions.FindClosingBracket(Method, paren1, paragraph_t.Round);
 			if (paren2 > -1)
 			{
-				string content = StringFunctions.GetParenthesesContent(Method, paren1, paren2).Trim();
+				string content = StringFunctions.GetBracketContents(Method, paren1, paren2).Trim();
 				if (content.Length > 0)
 				{
-					string[] args = StringFunctions.SplitArguments(content, ',');
+					string[] args = StringFunctions.SplitOutsideNesting(content, ',');
 					if (args.Length == 1)
 					{
 						bool isClosed;
 						// A call counts as the whole statement when it ends the text. For VB the
 						// ")" is last, while elsewhere one trailing character is allowed, normally
 						// ";", since only one is checked.
-						if ((ConvertFromTo.ToLanguage == language_t.VBCode) && (paren2 == (Method.Length - 1)))
+						if ((CSharpSource.TargetCodeType == language_t.VBCode) && (paren2 == (Method.Length - 1)))
 						{
 							isClosed = true;
 						}
@@ -945,9 +947,9 @@ internal static class Functions
 						if (isClosed)
 						{
 							if (hasObject)
-								StringFunctions.ReplaceTextRegion(ref Method, found, 1 + paren2 - found, NameSpace + "." + ToFunctionText + " = " + content);
+								StringFunctions.ReplaceRange(ref Method, found, 1 + paren2 - found, NameSpace + "." + ToFunctionText + " = " + content);
 							else
-								StringFunctions.ReplaceTextRegion(ref Method, found, 1 + paren2 - found, ToFunctionText + " = " + content);
+								StringFunctions.ReplaceRange(ref Method, found, 1 + paren2 - found, ToFunctionText + " = " + content);
 						}
 					}
 				}
@@ -960,21 +962,21 @@ internal static class Functions
 
 	internal static bool ReplaceSetItemWithIndexer(ref string Method, string ObjectName, string FunctionName)
 	{
-		int found = StringFunctions.IndexOf(Method, ObjectName + "." + FunctionName + "(", 0, false, true);
+		int found = StringFunctions.IndexOfOutsideLiterals(Method, ObjectName + "." + FunctionName + "(", 0, false, true);
 		if (found > -1)
 		{
-			int parenLeft = StringHelper.IndexOf(Method, '(', found + ObjectName.Length + 1 + FunctionName.Length);
-			int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+			int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', found + ObjectName.Length + 1 + FunctionName.Length);
+			int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 			if (parenRight > -1)
 			{
-				string content = StringFunctions.GetParenthesesContent(Method, parenLeft, parenRight).Trim();
+				string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
 				if (content.Length > 0)
 				{
-					string[] args = StringFunctions.SplitArguments(content, ',');
+					string[] args = StringFunctions.SplitOutsideNesting(content, ',');
 					if (args.Length == 2)
 					{
 						bool isClosed;
-						if ((ConvertFromTo.ToLanguage == language_t.VBCode) && (parenRight == (Method.Length - 1)))
+						if ((CSharpSource.TargetCodeType == language_t.VBCode) && (parenRight == (Method.Length - 1)))
 						{
 							isClosed = true;
 						}
@@ -988,13 +990,13 @@ internal static class Functions
 						}
 						if (isClosed)
 						{
-							if (ConvertFromTo.ToLanguage == language_t.VBCode)
+							if (CSharpSource.TargetCodeType == language_t.VBCode)
 							{
-								StringFunctions.ReplaceTextRegion(ref Method, found, 1 + parenRight - found, ObjectName + "(" + args[0].Trim() + ") = " + args[1].Trim());
+								StringFunctions.ReplaceRange(ref Method, found, 1 + parenRight - found, ObjectName + "(" + args[0].Trim() + ") = " + args[1].Trim());
 							}
 							else
 							{
-								StringFunctions.ReplaceTextRegion(ref Method, found, 1 + parenRight - found, ObjectName + "[" + args[0].Trim() + "] = " + args[1].Trim());
+								StringFunctions.ReplaceRange(ref Method, found, 1 + parenRight - found, ObjectName + "[" + args[0].Trim() + "] = " + args[1].Trim());
 							}
 						}
 					}
@@ -1009,21 +1011,21 @@ internal static class Functions
 
 	internal static void RemoveFunctionCall(ref string Method, string FunctionName, int ParameterCount, bool IsCaseSensitive)
 	{
-		if (StringHelper.IndexOf(Method, '(') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(Method, '(') > -1)
 		{
 			int found = -1;
 			while ((found = StringFunctions.IndexOfWord(Method, FunctionName + "(", found + 1, false, IsCaseSensitive)) > -1)
 			{
-				int parenLeft = StringHelper.IndexOf(Method, '(', found);
-				int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+				int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', found);
+				int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 				if (parenRight > -1)
 				{
-					string content = StringFunctions.GetParenthesesContent(Method, parenLeft, parenRight).Trim();
-					if (((content.Length == 0) && (ParameterCount == 0)) || (StringFunctions.SplitArguments(content, ',').Length == ParameterCount))
+					string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
+					if (((content.Length == 0) && (ParameterCount == 0)) || (StringFunctions.SplitOutsideNesting(content, ',').Length == ParameterCount))
 					{
 						// The call is replaced by its bare arguments. With ParameterCount 0, "F()"
 						// leaves nothing behind.
-						StringFunctions.ReplaceTextRegion(ref Method, found, 1 + parenRight - found, content);
+						StringFunctions.ReplaceRange(ref Method, found, 1 + parenRight - found, content);
 					}
 				}
 			}
@@ -1032,16 +1034,16 @@ internal static class Functions
 
 	internal static void ReplaceCastFunction(ref string Method, string FunctionName, string TypeName)
 	{
-		if (StringHelper.IndexOf(Method, '(') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(Method, '(') > -1)
 		{
 			int found = Method.Length;
 			// Scans right to left so that rewriting a later call never shifts the positions of
 			// earlier matches still to be found; matching is case-insensitive only when the source
 			// is VB.
-			while (found > 0 && (found = StringFunctions.LastIndexOf(Method, FunctionName + "(", found - 1, false, !(ConvertFromTo.FromLanguage == language_t.VBCode))) > -1)
+			while (found > 0 && (found = StringFunctions.LastIndexOfOutsideLiterals(Method, FunctionName + "(", found - 1, false, !(CSharpSource.SourceCodeType == language_t.VBCode))) > -1)
 			{
-				int parenLeft = StringHelper.IndexOf(Method, '(', found);
-				int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+				int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', found);
+				int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 				if (parenRight > -1 && Method.Length > parenRight + 1 && Method[parenRight + 1] == '.')
 				{
 					// A cast followed by a member access such as ".x" is wrapped as a whole,
@@ -1054,27 +1056,27 @@ internal static class Functions
 					// moved with it before the name is replaced below.
 					found++;
 				}
-				else if (ConvertFromTo.ToLanguage != language_t.CPlusCode)
+				else if (CSharpSource.TargetCodeType != language_t.CPlusCode)
 				{
-					string content = StringFunctions.GetParenthesesContent(Method, parenLeft, parenRight).Trim();
+					string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
 					// The argument's own parentheses are dropped only when the content can stand
 					// alone after a cast, for example "CInt(x)" becomes "(int)x". The right one is
 					// removed first so parenLeft stays valid.
-					if (!StringFunctions.RequiresParentheses(content))
+					if (!CodeLineHelper.ContainsOperator(content))
 					{
 						Method = Method.Remove(parenRight, 1);
 						Method = Method.Remove(parenLeft, 1);
 					}
 				}
-				if (ConvertFromTo.ToLanguage == language_t.CPlusCode)
+				if (CSharpSource.TargetCodeType == language_t.CPlusCode)
 				{
 					// C++ output keeps the call parentheses and uses the template form, so
 					// "CInt(x)" becomes "safe_cast<int>(x)".
-					StringFunctions.ReplaceTextRegion(ref Method, found, FunctionName.Length, "safe_cast<" + TypeName + ">");
+					StringFunctions.ReplaceRange(ref Method, found, FunctionName.Length, "safe_cast<" + TypeName + ">");
 				}
 				else
 				{
-					StringFunctions.ReplaceTextRegion(ref Method, found, FunctionName.Length, "(" + TypeName + ")");
+					StringFunctions.ReplaceRange(ref Method, found, FunctionName.Length, "(" + TypeName + ")");
 				}
 			}
 		}
@@ -1082,16 +1084,16 @@ internal static class Functions
 
 	internal static void ReplaceFunctionWithNewInstanceMember(ref string Method, string FunctionName, string MemberName, string ClassName, int ParameterCount)
 	{
-		if (StringHelper.IndexOf(Method, '(') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(Method, '(') > -1)
 		{
 			int found = -1;
 			while ((found = StringFunctions.IndexOfWord(Method, FunctionName + "(", found + 1, false, true)) > -1)
 			{
-				int parenLeft = StringHelper.IndexOf(Method, '(', found);
-				int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+				int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', found);
+				int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 				if (parenRight != -1)
 				{
-					string content = StringFunctions.GetParenthesesContent(Method, parenLeft, parenRight).Trim();
+					string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
 					if (content.Length == 0)
 					{
 						if (ParameterCount > 0)
@@ -1099,13 +1101,13 @@ internal static class Functions
 							continue;
 						}
 					}
-					else if (StringFunctions.SplitArguments(content, ',').Length != ParameterCount)
+					else if (StringFunctions.SplitOutsideNesting(content, ',').Length != ParameterCount)
 					{
 						continue;
 					}
 					// "F(a)" becomes "(new C(a)).M", which keeps the member access bound to the
 					// new instance.
-					StringFunctions.ReplaceTextRegion(ref Method, found, 1 + parenRight - found, "(" + ConvHelper.NewKeyword + " " + ClassName + "(" + content + "))." + MemberName);
+					StringFunctions.ReplaceRange(ref Method, found, 1 + parenRight - found, "(" + CSharpKeywords.New + " " + ClassName + "(" + content + "))." + MemberName);
 				}
 			}
 		}
@@ -1113,17 +1115,17 @@ internal static class Functions
 
 	internal static void ReplaceNewInstanceMemberWithFunction(ref string Method, string MemberName, string FunctionName, string ClassName, int ParameterCount)
 	{
-		if (StringHelper.IndexOf(Method, '(') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(Method, '(') > -1)
 		{
 			int found = -1;
-			while ((found = StringFunctions.IndexOfWord(Method, ConvHelper.NewKeyword + " " + ClassName + "(", found + 1, false, false)) > -1)
+			while ((found = StringFunctions.IndexOfWord(Method, CSharpKeywords.New + " " + ClassName + "(", found + 1, false, false)) > -1)
 			{
-				int parenLeft = StringHelper.IndexOf(Method, '(', found);
-				int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+				int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', found);
+				int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 				if (parenRight != -1 && parenRight + 1 < Method.Length)
 				{
 					int start;
-					if (StringHelper.StartsWith(Method.Substring(parenRight + 1), "." + MemberName))
+					if (OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(parenRight + 1), "." + MemberName))
 					{
 						start = found;
 					}
@@ -1131,14 +1133,14 @@ internal static class Functions
 					{
 						// Also accepts the form wrapped in parentheses, "(new C(a)).M", and
 						// replaces from that outer "(" on.
-						if (!StringHelper.StartsWith(Method.Substring(parenRight + 1), ")." + MemberName) || StringFunctions.GetPreviousNonSpaceChar(Method, found - 1) != '(')
+						if (!OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(parenRight + 1), ")." + MemberName) || StringFunctions.PreviousNonWhitespaceChar(Method, found - 1) != '(')
 						{
 							continue;
 						}
-						start = StringHelper.LastIndexOf(Method, '(', found);
+						start = OrdinalStringExtensions.LastIndexOfChar(Method, '(', found);
 					}
-					int end = StringHelper.IndexOf(Method, MemberName, parenRight) + MemberName.Length;
-					string content = StringFunctions.GetParenthesesContent(Method, parenLeft, paragraph_t.Round).Trim();
+					int end = OrdinalStringExtensions.IndexOfOrdinal(Method, MemberName, parenRight) + MemberName.Length;
+					string content = StringFunctions.GetBracketContents(Method, parenLeft, paragraph_t.Round).Trim();
 					if (content.Length == 0)
 					{
 						if (ParameterCount > 0)
@@ -1146,11 +1148,11 @@ internal static class Functions
 							continue;
 						}
 					}
-					else if (StringFunctions.SplitArguments(content, ',').Length != ParameterCount)
+					else if (StringFunctions.SplitOutsideNesting(content, ',').Length != ParameterCount)
 					{
 						continue;
 					}
-					StringFunctions.ReplaceTextRegion(ref Method, start, end - start, FunctionName + "(" + content + ")");
+					StringFunctions.ReplaceRange(ref Method, start, end - start, FunctionName + "(" + content + ")");
 				}
 			}
 		}
@@ -1158,16 +1160,16 @@ internal static class Functions
 
 	internal static void ReplaceNewInstanceMember(ref string Method, string ClassName, string MemberName, string ToClassName, string ToMemberName, int ParameterCount)
 	{
-		if (StringHelper.IndexOf(Method, '(') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(Method, '(') > -1)
 		{
 			int found = -1;
-			while ((found = StringFunctions.IndexOfWord(Method, ConvHelper.NewKeyword + " " + ClassName + "(", found + 1, false, false)) > -1)
+			while ((found = StringFunctions.IndexOfWord(Method, CSharpKeywords.New + " " + ClassName + "(", found + 1, false, false)) > -1)
 			{
-				int parenLeft = StringHelper.IndexOf(Method, '(', found);
-				int parenRight = StringFunctions.GetClosingParenthesesPosition(Method, parenLeft, paragraph_t.Round);
+				int parenLeft = OrdinalStringExtensions.IndexOfChar(Method, '(', found);
+				int parenRight = StringFunctions.FindClosingBracket(Method, parenLeft, paragraph_t.Round);
 				if (parenRight != -1 && parenRight + 1 < Method.Length)
 				{
-					string content = StringFunctions.GetParenthesesContent(Method, parenLeft, parenRight).Trim();
+					string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
 					if (content.Length == 0)
 					{
 						if (ParameterCount > 0)
@@ -1175,12 +1177,12 @@ internal static class Functions
 							continue;
 						}
 					}
-					else if (StringFunctions.SplitArguments(content, ',').Length != ParameterCount)
+					else if (StringFunctions.SplitOutsideNesting(content, ',').Length != ParameterCount)
 					{
 						continue;
 					}
 					int memberPos;
-					if (StringHelper.StartsWith(Method.Substring(parenRight + 1), "." + MemberName))
+					if (OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(parenRight + 1), "." + MemberName))
 					{
 						// memberPos skips "." or ")." after the constructor call. The member is
 						// replaced first because it lies after the class name, so its position is
@@ -1189,14 +1191,14 @@ internal static class Functions
 					}
 					else
 					{
-						if (!StringHelper.StartsWith(Method.Substring(parenRight + 1), ")." + MemberName))
+						if (!OrdinalStringExtensions.StartsWithOrdinal(Method.Substring(parenRight + 1), ")." + MemberName))
 						{
 							continue;
 						}
 						memberPos = parenRight + 3;
 					}
-					StringFunctions.ReplaceTextRegion(ref Method, memberPos, MemberName.Length, ToMemberName);
-					StringFunctions.ReplaceTextRegion(ref Method, found, parenLeft - found, ConvHelper.NewKeyword + " " + ToClassName);
+					StringFunctions.ReplaceRange(ref Method, memberPos, MemberName.Length, ToMemberName);
+					StringFunctions.ReplaceRange(ref Method, found, parenLeft - found, CSharpKeywords.New + " " + ToClassName);
 				}
 			}
 		}

@@ -1,6 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using StringHelper = StringFunctions;
+using BracketHelper = StringFunctions;
+using TextHelper = OrdinalStringExtensions;
+using BracketKind = BracketType;
+using Keywords = CSharpKeywords;
+using ProjectType = CodeLanguage;
+using ParameterSignature = ElvaLin_g2240;
 
 internal static class GenericsHelper
 {
@@ -92,7 +99,7 @@ internal static class GenericsHelper
 			int openIndex = text.IndexOf('(', startIndex);
 			if (openIndex > -1)
 			{
-				String argumentList = BracketHelper.GetContents(text, openIndex, endIndex - 1).Trim();
+				String argumentList = BracketHelper.GetBracketContents(text, openIndex, endIndex - 1).Trim();
 				if (argumentList.Length > 0)
 				{
 					return BuildTypeArguments(argumentList, parameters);
@@ -108,7 +115,7 @@ internal static class GenericsHelper
 		bool usesTypeGenerics = false;
 		foreach (ParameterSignature parameter in parameters)
 		{
-			if (parameter.GenericsVerifier.UsesTypeGenerics)
+			if (parameter._g1893.UsesTypeGenerics)
 			{
 				usesTypeGenerics = true;
 				break;
@@ -122,13 +129,13 @@ internal static class GenericsHelper
 		// Keys are type-parameter positions, not argument positions, so two parameters bound to
 		// the same type parameter contribute only the first argument found.
 		Dictionary<int, String> typeArguments = new Dictionary<int, String>();
-		String[] arguments = StringHelper.SplitTopLevel(argumentList, ',');
+		String[] arguments = StringHelper.SplitOutsideNesting(argumentList, ',');
 
 		int highestIndex = -1;
 
 		for (int i = 0; i < parameters.Count; i++)
 		{
-			if (parameters[i].GenericsVerifier.TypeParameterIndex > -1 || parameters[i].GenericsVerifier.TypeArgumentIndex > -1)
+			if (parameters[i]._g1893.TypeParameterIndex > -1 || parameters[i]._g1893.TypeArgumentIndex > -1)
 			{
 				// Missing trailing arguments (optional or params) are skipped rather than treated
 				// as errors; any gap they leave makes the result incomplete below.
@@ -136,11 +143,11 @@ internal static class GenericsHelper
 				{
 					String argument = arguments[i].Trim();
 
-					if (TypeParser.TryParse(argument, true, out String name, out String genericPart, out String suffix, false))
+					if (SyntaxIdentification.TryGetExpressionType(argument, true, out String name, out String genericPart, out String suffix, false))
 					{
 						if (suffix.Length > 0)
 						{
-							suffix = TypeNameHelper.ConvertSuffix(suffix);
+							suffix = ConvertSuffix(suffix);
 						}
 						String innerArgument;
 						if (genericPart.Length > 0)
@@ -153,14 +160,14 @@ internal static class GenericsHelper
 							innerArgument = "";
 						}
 
-						if (parameters[i].GenericsVerifier.TypeParameterIndex > -1)
+						if (parameters[i]._g1893.TypeParameterIndex > -1)
 						{
-							if (parameters[i].GenericsVerifier.TypeParameterIndex > highestIndex)
+							if (parameters[i]._g1893.TypeParameterIndex > highestIndex)
 							{
-								highestIndex = parameters[i].GenericsVerifier.TypeParameterIndex;
+								highestIndex = parameters[i]._g1893.TypeParameterIndex;
 							}
 
-							if (!typeArguments.ContainsKey(parameters[i].GenericsVerifier.TypeParameterIndex))
+							if (!typeArguments.ContainsKey(parameters[i]._g1893.TypeParameterIndex))
 							{
 								String typeArgument;
 								if (innerArgument.Length > 0)
@@ -168,7 +175,7 @@ internal static class GenericsHelper
 									// With both settings on and a declared suffix on the
 									// parameter, the bare inner argument is used instead of
 									// wrapping it in the argument's own generic name.
-									if (ConversionSettings.UseDirectArguments && TemplateSettings.AllowBareArguments && parameters[i].Suffix.Length > 0)
+									if (CSToCPlusPlus.ConverterSettings.ConvertArraysToVectors && Language.ConversionController.IsNative && parameters[i]._g669.Length > 0)
 									{
 										typeArgument = innerArgument;
 									}
@@ -184,23 +191,23 @@ internal static class GenericsHelper
 								// A suffix from the argument is appended only when the parameter
 								// declares none, so a T* parameter given Foo* does not yield
 								// Foo**.
-								if (parameters[i].Suffix.Length == 0)
+								if (parameters[i]._g669.Length == 0)
 								{
 									typeArgument += suffix;
 								}
-								typeArguments.Add(parameters[i].GenericsVerifier.TypeParameterIndex, typeArgument);
+								typeArguments.Add(parameters[i]._g1893.TypeParameterIndex, typeArgument);
 							}
 						}
-						else if (parameters[i].GenericsVerifier.TypeArgumentIndex > -1)
+						else if (parameters[i]._g1893.TypeArgumentIndex > -1)
 						{
-							if (parameters[i].GenericsVerifier.TypeArgumentIndex > highestIndex)
+							if (parameters[i]._g1893.TypeArgumentIndex > highestIndex)
 							{
-								highestIndex = parameters[i].GenericsVerifier.TypeArgumentIndex;
+								highestIndex = parameters[i]._g1893.TypeArgumentIndex;
 							}
 
-							if (!typeArguments.ContainsKey(parameters[i].GenericsVerifier.TypeArgumentIndex))
+							if (!typeArguments.ContainsKey(parameters[i]._g1893.TypeArgumentIndex))
 							{
-								typeArguments.Add(parameters[i].GenericsVerifier.TypeArgumentIndex, innerArgument);
+								typeArguments.Add(parameters[i]._g1893.TypeArgumentIndex, innerArgument);
 							}
 						}
 					}
@@ -385,11 +392,11 @@ internal static class GenericsHelper
 		{
 			if (result.IndexOf('(') > -1)
 			{
-				TypeNameHelper.SplitFunctionType(result, out typeName, out genericPart, out suffix);
+				CodeLineHelper.SplitOfTypeParameters(result, out typeName, out genericPart, out suffix);
 			}
 			else
 			{
-				TypeNameHelper.SplitType(result, out typeName, out genericPart, out suffix);
+				CodeLineHelper.SplitAngleTypeParameters(result, out typeName, out genericPart, out suffix);
 			}
 
 			return true;
@@ -475,7 +482,7 @@ internal static class GenericsHelper
 							// A by-ref or out parameter reports ContainsGenericParameters even
 							// with no suffix in its text, so a plain name match is accepted only
 							// in that case.
-							ParameterHelper.GetDirection(parameter, out bool isByRef, out bool isOut);
+							AssemblyTypeHelper.GetParameterDirection(parameter, out bool isByRef, out bool isOut);
 
 							if (isByRef || isOut)
 							{
@@ -506,7 +513,7 @@ internal static class GenericsHelper
 		int parenthesisIndex = text.IndexOf('(');
 		// Type arguments count only when '>' directly precedes the first '(' (ignoring spaces), as
 		// in Foo<int>(x); the span taken begins at the first '<' in the text.
-		if (parenthesisIndex > 0 && StringHelper.PreviousNonSpaceChar(text, parenthesisIndex - 1) == '>')
+		if (parenthesisIndex > 0 && StringHelper.PreviousNonWhitespaceChar(text, parenthesisIndex - 1) == '>')
 		{
 			int openIndex = text.IndexOf('<');
 			if (openIndex > -1)
@@ -538,7 +545,7 @@ internal static class GenericsHelper
 
 		if (argumentsText.Length > 0)
 		{
-			String[] arguments = StringHelper.SplitTopLevel(argumentsText, ',');
+			String[] arguments = StringHelper.SplitOutsideNesting(argumentsText, ',');
 
 			if (index < arguments.Length)
 			{
@@ -590,7 +597,7 @@ internal static class GenericsHelper
 		List<String> result = new List<String>();
 
 		String argumentsText = GetTypeArgumentsText(genericPart);
-		String[] arguments = StringHelper.SplitTopLevel(argumentsText, ',');
+		String[] arguments = StringHelper.SplitOutsideNesting(argumentsText, ',');
 		foreach (String argument in arguments)
 		{
 			String trimmed = argument.Trim();
@@ -610,7 +617,7 @@ internal static class GenericsHelper
 				// remaining "Of " prefix stays on the first argument, which does not change the
 				// count.
 				String inner = genericPart.Substring(1, genericPart.Trim().Length - 2).Trim();
-				String[] arguments = StringHelper.SplitTopLevel(inner, ',');
+				String[] arguments = StringHelper.SplitOutsideNesting(inner, ',');
 				return arguments.Length;
 			}
 		}
@@ -632,7 +639,7 @@ internal static class GenericsHelper
 		int openIndex = -1;
 		// The search restarts one past the previous position because the text shrinks after each
 		// removal.
-		while (openIndex < text.Length - 1 && (openIndex = StringHelper.IndexOfUnquoted(text, '<', openIndex + 1, false)) > -1)
+		while (openIndex < text.Length - 1 && (openIndex = StringHelper.IndexOfOutsideLiterals(text, '<', openIndex + 1, false)) > -1)
 		{
 			int closeIndex = BracketHelper.FindClosingAngle(text, openIndex);
 			if (closeIndex > -1)
@@ -642,14 +649,14 @@ internal static class GenericsHelper
 				// attached.
 				if (closeIndex + 1 < text.Length && text[closeIndex + 1] != ' ' && text[closeIndex + 1] != '.')
 				{
-					if (App.Project != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
+					if (CSharpSource.TargetCodeType != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
 					{
 						text = text.Insert(closeIndex + 1, " ");
 					}
 				}
 
 				text = text.Remove(openIndex, 1 + closeIndex - openIndex);
-				StringHelper.NormalizeSpaces(ref text);
+				StringHelper.CollapseSpaces(ref text);
 			}
 		}
 	}
@@ -658,7 +665,7 @@ internal static class GenericsHelper
 	{
 		removedGenerics = "";
 
-		int openIndex = StringHelper.IndexOfUnquoted(text, '<', 0, false);
+		int openIndex = StringHelper.IndexOfOutsideLiterals(text, '<', 0, false);
 		if (openIndex > -1)
 		{
 			int closeIndex = BracketHelper.FindClosingAngle(text, openIndex);
@@ -666,7 +673,7 @@ internal static class GenericsHelper
 			{
 				if (closeIndex + 1 < text.Length && text[closeIndex + 1] != ' ' && text[closeIndex + 1] != '.')
 				{
-					if (App.Project != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
+					if (CSharpSource.TargetCodeType != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
 					{
 						text = text.Insert(closeIndex + 1, " ");
 					}
@@ -675,7 +682,7 @@ internal static class GenericsHelper
 				int length = 1 + closeIndex - openIndex;
 				removedGenerics = text.Substring(openIndex, length);
 				text = text.Remove(openIndex, length);
-				StringHelper.NormalizeSpaces(ref text);
+				StringHelper.CollapseSpaces(ref text);
 			}
 		}
 	}
@@ -685,21 +692,21 @@ internal static class GenericsHelper
 		if (text.IndexOf('(') > -1)
 		{
 			int openIndex = -1;
-			while (openIndex < text.Length - 1 && (openIndex = StringHelper.IndexOfUnquoted(text, "(Of ", openIndex + 1, false, true, false)) > -1)
+			while (openIndex < text.Length - 1 && (openIndex = StringHelper.IndexOfOutsideLiterals(text, "(Of ", openIndex + 1, false, true, false)) > -1)
 			{
 				int closeIndex = BracketHelper.FindClosingBracket(text, openIndex, BracketKind.Round);
 				if (closeIndex > -1)
 				{
 					if (closeIndex + 1 < text.Length && text[closeIndex + 1] != ' ' && text[closeIndex + 1] != '.')
 					{
-						if (App.Project != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
+						if (CSharpSource.TargetCodeType != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
 						{
 							text = text.Insert(closeIndex + 1, " ");
 						}
 					}
 
 					text = text.Remove(openIndex, 1 + closeIndex - openIndex);
-					StringHelper.NormalizeSpaces(ref text);
+					StringHelper.CollapseSpaces(ref text);
 				}
 			}
 		}
@@ -711,7 +718,7 @@ internal static class GenericsHelper
 
 		if (text.IndexOf('(') > -1)
 		{
-			int openIndex = StringHelper.IndexOfUnquoted(text, "(Of ", 0, false, true, false);
+			int openIndex = StringHelper.IndexOfOutsideLiterals(text, "(Of ", 0, false, true, false);
 			if (openIndex > -1)
 			{
 				int closeIndex = BracketHelper.FindClosingBracket(text, openIndex, BracketKind.Round);
@@ -719,7 +726,7 @@ internal static class GenericsHelper
 				{
 					if (closeIndex + 1 < text.Length && text[closeIndex + 1] != ' ' && text[closeIndex + 1] != '.')
 					{
-						if (App.Project != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
+						if (CSharpSource.TargetCodeType != ProjectType.CPlusCode || text[closeIndex + 1] != '-' && text[closeIndex + 1] != ':')
 						{
 							text = text.Insert(closeIndex + 1, " ");
 						}
@@ -728,7 +735,7 @@ internal static class GenericsHelper
 					int length = 1 + closeIndex - openIndex;
 					removedGenerics = text.Substring(openIndex, length);
 					text = text.Remove(openIndex, length);
-					StringHelper.NormalizeSpaces(ref text);
+					StringHelper.CollapseSpaces(ref text);
 				}
 			}
 		}
@@ -777,13 +784,13 @@ internal static class GenericsHelper
 			// Closing ')' is replaced before the opening "(Of " so closeIndex is still valid;
 			// replacing the opener first would shift it. If any group is unbalanced, the original
 			// text is returned unchanged.
-			while ((openIndex = StringHelper.IndexOfUnquoted(result, "(Of ", openIndex + 1, false, !(App.Project == ProjectType.VBCode), false)) > -1)
+			while ((openIndex = StringHelper.IndexOfOutsideLiterals(result, "(Of ", openIndex + 1, false, !(CSharpSource.TargetCodeType == ProjectType.VBCode), false)) > -1)
 			{
 				int closeIndex = BracketHelper.FindClosingBracket(result, openIndex, BracketKind.Round);
 				if (closeIndex > -1)
 				{
-					StringHelper.ReplaceAt(ref result, closeIndex, 1, ">");
-					StringHelper.ReplaceAt(ref result, openIndex, "(Of ".Length, "<");
+					StringHelper.ReplaceRange(ref result, closeIndex, 1, ">");
+					StringHelper.ReplaceRange(ref result, openIndex, "(Of ".Length, "<");
 				}
 				else
 				{
@@ -810,10 +817,10 @@ internal static class GenericsHelper
 				return "";
 			}
 
-			String contents = BracketHelper.GetContents(genericPart, 0, BracketKind.Angle).Trim();
+			String contents = BracketHelper.GetBracketContents(genericPart, 0, BracketKind.Angle).Trim();
 			if (contents.Length > 0)
 			{
-				String[] arguments = StringHelper.SplitTopLevel(contents, ',');
+				String[] arguments = StringHelper.SplitOutsideNesting(contents, ',');
 				if (arguments.Length == 1)
 				{
 					return arguments[0].Trim().TrimEnd(new char[]{'^', ' '});
@@ -824,22 +831,22 @@ internal static class GenericsHelper
 				}
 			}
 		}
-		else if (StringHelper.ContainsUnquoted(genericPart, "(Of ", false, false))
+		else if (StringHelper.IndexOfOutsideLiterals(genericPart, "(Of ", 0, false, false) > -1)
 		{
 			if (genericPart[genericPart.Length - 1] != ')')
 			{
 				return "";
 			}
 
-			String contents = BracketHelper.GetContents(genericPart, 0, BracketKind.Round).Trim();
+			String contents = BracketHelper.GetBracketContents(genericPart, 0, BracketKind.Round).Trim();
 			if (contents.Length > 0)
 			{
-				String[] arguments = StringHelper.SplitTopLevel(contents, ',');
+				String[] arguments = StringHelper.SplitOutsideNesting(contents, ',');
 				if (arguments.Length == 1)
 				{
 					// With one argument the round contents still begin with "Of ", which is
 					// stripped here; with two, the second has no prefix.
-					if (StringHelper.ContainsUnquoted(arguments[0].TrimStart(new char[0]), "Of ", false, false))
+					if (StringHelper.IndexOfOutsideLiterals(arguments[0].TrimStart(new char[0]), "Of ", 0, false, false) > -1)
 					{
 						return arguments[0].Trim().Substring("Of ".Length);
 					}
@@ -867,16 +874,16 @@ internal static class GenericsHelper
 				return "";
 			}
 
-			return BracketHelper.GetContents(genericPart, 0, BracketKind.Angle).Trim();
+			return BracketHelper.GetBracketContents(genericPart, 0, BracketKind.Angle).Trim();
 		}
-		else if (StringHelper.ContainsUnquoted(genericPart, "(Of ", false, false))
+		else if (StringHelper.IndexOfOutsideLiterals(genericPart, "(Of ", 0, false, false) > -1)
 		{
 			if (genericPart[genericPart.Length - 1] != ')')
 			{
 				return "";
 			}
 
-			return BracketHelper.GetContents(genericPart, 0, BracketKind.Round).Trim().Substring("Of ".Length).Trim();
+			return BracketHelper.GetBracketContents(genericPart, 0, BracketKind.Round).Trim().Substring("Of ".Length).Trim();
 		}
 
 		return "";
@@ -891,8 +898,8 @@ internal static class GenericsHelper
 
 		List<String> result = new List<String>();
 
-		String contents = BracketHelper.GetContents(genericPart, 0, BracketKind.Angle).Trim();
-		String[] arguments = StringHelper.SplitTopLevel(contents, ',');
+		String contents = BracketHelper.GetBracketContents(genericPart, 0, BracketKind.Angle).Trim();
+		String[] arguments = StringHelper.SplitOutsideNesting(contents, ',');
 		for (int i = 0; i < arguments.Length; i++)
 		{
 			result.Add(arguments[i].Trim());
@@ -902,7 +909,7 @@ internal static class GenericsHelper
 
 	internal static List<String> GetTypeParameters(String declaration)
 	{
-		int openIndex = StringHelper.IndexOfUnquoted(declaration, '<', 0, false);
+		int openIndex = StringHelper.IndexOfOutsideLiterals(declaration, '<', 0, false);
 		if (openIndex == -1)
 		{
 			return null;
@@ -924,8 +931,8 @@ internal static class GenericsHelper
 
 		List<String> result = new List<String>();
 
-		String contents = BracketHelper.GetContents(declaration, openIndex, closeIndex);
-		foreach (String item in StringHelper.SplitTopLevel(contents, ','))
+		String contents = BracketHelper.GetBracketContents(declaration, openIndex, closeIndex);
+		foreach (String item in StringHelper.SplitOutsideNesting(contents, ','))
 		{
 			String typeParameter = item.Trim();
 			// Variance modifiers are removed so only the parameter name remains.
@@ -946,7 +953,7 @@ internal static class GenericsHelper
 	internal static List<String> GetMethodTypeParameters(String declaration)
 	{
 		int openIndex = -1;
-		while ((openIndex = StringHelper.IndexOfUnquoted(declaration, '<', openIndex + 1, false)) > -1)
+		while ((openIndex = StringHelper.IndexOfOutsideLiterals(declaration, '<', openIndex + 1, false)) > -1)
 		{
 			int closeIndex = BracketHelper.FindClosingAngle(declaration, openIndex);
 			if (closeIndex == -1)
@@ -956,12 +963,12 @@ internal static class GenericsHelper
 
 			// The method's list is the angle group followed by '(' or ending the text; earlier
 			// groups, such as those in a return type, are skipped.
-			if (closeIndex + 1 >= declaration.Length || StringHelper.NextNonSpaceChar(declaration, closeIndex + 1) == '(')
+			if (closeIndex + 1 >= declaration.Length || StringHelper.NextNonWhitespaceChar(declaration, closeIndex + 1) == '(')
 			{
 				List<String> result = new List<String>();
 
-				String contents = BracketHelper.GetContents(declaration, openIndex, closeIndex);
-				foreach (String item in StringHelper.SplitTopLevel(contents, ','))
+				String contents = BracketHelper.GetBracketContents(declaration, openIndex, closeIndex);
+				foreach (String item in StringHelper.SplitOutsideNesting(contents, ','))
 				{
 					String typeParameter = item.Trim();
 					if (TextHelper.StartsWithText(typeParameter, "out "))
@@ -990,13 +997,13 @@ internal static class GenericsHelper
 		{
 			// Constraints are found by searching for "where T"; text from the colon up to the next
 			// where clause, or to the end, is split at top-level commas.
-			int whereIndex = StringHelper.IndexOfWord(declaration, Keywords.Where + " " + typeParameter, 0, false, true, false);
+			int whereIndex = StringHelper.IndexOfUnqualified(declaration, Keywords.Where + " " + typeParameter, 0, false, true, false);
 			if (whereIndex > -1)
 			{
 				int colonIndex = declaration.IndexOf(':', whereIndex);
 				if (colonIndex > -1)
 				{
-					int nextWhereIndex = StringHelper.IndexOfWord(declaration, Keywords.Where, colonIndex, false, true, false);
+					int nextWhereIndex = StringHelper.IndexOfUnqualified(declaration, Keywords.Where, colonIndex, false, true, false);
 					String constraintText;
 					if (nextWhereIndex > -1)
 					{
@@ -1009,7 +1016,7 @@ internal static class GenericsHelper
 
 					if (constraintText.Length > 0)
 					{
-						foreach (String item in StringHelper.SplitTopLevel(constraintText, ','))
+						foreach (String item in StringHelper.SplitOutsideNesting(constraintText, ','))
 						{
 							String constraint = item.Trim();
 							// class, struct and new() are dropped; only type constraints are
@@ -1060,5 +1067,24 @@ internal static class GenericsHelper
 		constraints = new Dictionary<String, List<String>>();
 
 		AddConstraints(declaration, typeParameters, constraints);
+	}
+
+	/// <summary>
+	/// Writes an array suffix taken from an argument in the target's notation: VB writes "()"
+	/// where C-like languages write "[]". Between two C-like languages it stays as it is.
+	/// </summary>
+	private static String ConvertSuffix(String suffix)
+	{
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && CSharpSource.TargetCodeType != CodeLanguage.VBCode)
+		{
+			return suffix.Replace('(', '[').Replace(')', ']');
+		}
+
+		if (CSharpSource.TargetCodeType == CodeLanguage.VBCode && CSharpSource.SourceCodeType != CodeLanguage.VBCode)
+		{
+			return suffix.Replace('[', '(').Replace(']', ')');
+		}
+
+		return suffix;
 	}
 }

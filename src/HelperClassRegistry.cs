@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using CSToCPlusPlus;
+using CS_ToCPPConverter;
+using HelperClassType = HelperClass;
+using TextUtilities = StringFunctions;
+using StringExtensions = OrdinalStringExtensions;
 
 /// <summary>
 /// Registry of the C++ support classes the converted output may need, with two usage flags each:
@@ -101,27 +106,27 @@ internal static class HelperClassRegistry
 			if (helperClasses[key].IsUsed)
 			{
 				if (key == HelperClassType.StringHelper)
-					output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.StringHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringHelperClassText(CSharpToCPlusConverter.HelperTextOption);
+					output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.StringHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringHelperClassText(ConverterSettings.UseWStringForNative);
 				else if (key == HelperClassType.StringBuilderHelper)
-					output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.StringBuilderHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringBuilderHelperClassText(CSharpToCPlusConverter.HelperTextOption);
+					output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.StringBuilderHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringBuilderHelperClassText(ConverterSettings.UseWStringForNative);
 				else if (key == HelperClassType.ExceptionHelper)
-					output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.ExceptionHelperFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + StringComments.ExceptionHelperText;
+					output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.ExceptionHelperFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.ExceptionHelperText;
 				else if (key == HelperClassType.FileSystem)
 				{
 					// If FileSystemOption is neither the Boost nor the std library, nothing is
 					// appended for this helper, though its flag is still cleared below.
-					if (CSharpToCPlusConverter.FileSystemOption == FileSystemLibrary.BoostFileSystem)
-						output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.FileSystemHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(CSharpToCPlusConverter.HelperTextOption);
-					else if (CSharpToCPlusConverter.FileSystemOption == FileSystemLibrary.StdFileSystem)
-						output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.FileSystemHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(CSharpToCPlusConverter.HelperTextOption);
+					if (ConverterSettings.FileSystemLibrary == FileSystemOption.BoostFileSystem)
+						output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.FileSystemHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(ConverterSettings.UseWStringForNative);
+					else if (ConverterSettings.FileSystemLibrary == FileSystemOption.StdFileSystem)
+						output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + CPlusTargetHelperClasses.FileSystemHelperClassFileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(ConverterSettings.UseWStringForNative);
 				}
 				else
 					output += TextUtilities.NewLine + TextUtilities.NewLine + "//" + helperClasses[key].FileName + ":" + TextUtilities.NewLine + TextUtilities.NewLine + helperClasses[key].Text;
 
 				// Runs after each appended helper, so earlier text is converted again. Repeating
 				// the replacement does no harm because "\n" alone holds no "\r\n".
-				if (ConversionOptions.UseUnixLineEndings)
-					TextUtilities.ReplaceAll(ref output, "\r\n", "\n", true, false, true);
+				if (ConverterSettings.UseUnixLineEndings)
+					TextUtilities.ReplaceWord(ref output, "\r\n", "\n", true, false, true);
 
 				// Clearing the flag here makes AnyUsed false once every helper has been appended,
 				// and a later WriteHelperClassFiles call then writes nothing.
@@ -150,28 +155,28 @@ internal static class HelperClassRegistry
 				string filename = folder + global::System.IO.Path.DirectorySeparatorChar + helperClasses[key].FileName;
 
 				string content;
-				if (CSharpToCPlusConverter.UsePragmaOnce)
+				if (ConverterSettings.IncludeGuardUsePragmaOnce)
 				{
 					if (key == HelperClassType.StringHelper)
 					{
-						content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine;
+						content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine;
 					}
 					else if (key == HelperClassType.StringBuilderHelper)
 					{
-						content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringBuilderHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine;
+						content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.StringBuilderHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine;
 					}
 					else if (key == HelperClassType.ExceptionHelper)
 					{
-						content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + StringComments.ExceptionHelperText + TextUtilities.NewLine;
+						content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.ExceptionHelperText + TextUtilities.NewLine;
 					}
 					else if (key == HelperClassType.FileSystem)
 					{
 						// Unlike the appended output, any library other than Boost falls back to
 						// the std variant here.
-						if (CSharpToCPlusConverter.FileSystemOption == FileSystemLibrary.BoostFileSystem)
-							content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine;
+						if (ConverterSettings.FileSystemLibrary == FileSystemOption.BoostFileSystem)
+							content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine;
 						else
-							content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine;
+							content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine;
 					}
 					else
 						content = "#pragma once" + TextUtilities.NewLine + TextUtilities.NewLine + helperClasses[key].Text + TextUtilities.NewLine;
@@ -179,28 +184,28 @@ internal static class HelperClassRegistry
 				else
 				{
 					if (key == HelperClassType.StringHelper)
-						content = StringComments.AddIncludeGuard(CPlusTargetHelperClasses.StringHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringHelperClassFileName);
+						content = _g178._g213(CPlusTargetHelperClasses.StringHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringHelperClassFileName);
 					else if (key == HelperClassType.StringBuilderHelper)
-						content = StringComments.AddIncludeGuard(CPlusTargetHelperClasses.StringBuilderHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringBuilderHelperClassFileName);
+						content = _g178._g213(CPlusTargetHelperClasses.StringBuilderHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringBuilderHelperClassFileName);
 					else if (key == HelperClassType.ExceptionHelper)
-						content = StringComments.AddIncludeGuard(StringComments.ExceptionHelperText + TextUtilities.NewLine, CPlusTargetHelperClasses.ExceptionHelperFileName);
+						content = _g178._g213(CPlusTargetHelperClasses.ExceptionHelperText + TextUtilities.NewLine, CPlusTargetHelperClasses.ExceptionHelperFileName);
 					else if (key == HelperClassType.FileSystem)
 					{
-						if (CSharpToCPlusConverter.FileSystemOption == FileSystemLibrary.BoostFileSystem)
-							content = StringComments.AddIncludeGuard(CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
+						if (ConverterSettings.FileSystemLibrary == FileSystemOption.BoostFileSystem)
+							content = _g178._g213(CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
 						else
-							content = StringComments.AddIncludeGuard(CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(CSharpToCPlusConverter.HelperTextOption) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
+							content = _g178._g213(CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
 					}
 					else
-						content = StringComments.AddIncludeGuard(helperClasses[key].Text + TextUtilities.NewLine, helperClasses[key].FileName);
+						content = _g178._g213(helperClasses[key].Text + TextUtilities.NewLine, helperClasses[key].FileName);
 				}
 
-				if (ConversionOptions.UseUnixLineEndings)
-					TextUtilities.ReplaceAll(ref content, "\r\n", "\n", true, false, true);
+				if (ConverterSettings.UseUnixLineEndings)
+					TextUtilities.ReplaceWord(ref content, "\r\n", "\n", true, false, true);
 
-				// The byte order mark is written only when ConversionOptions.EmitByteOrderMark is
+				// The byte order mark is written only when OptionsManager.IncludeUTF8BOM is
 				// set.
-				FileHelper.WriteAllText(filename, content, new System.Text.UTF8Encoding(ConversionOptions.EmitByteOrderMark));
+				FileHelper.WriteFile(filename, content, new System.Text.UTF8Encoding(OptionsManager.IncludeUTF8BOM));
 			}
 		}
 	}

@@ -14,6 +14,7 @@ static class HistoryManager {
     private const string LastDorbevoProjectKey = "Last source project folder";
     private const string LastHistorySortKey = "Preferred history sort column";
     private const string LastHistorySortDescendingKey = "Prefer history sort descending";
+    private const string LastAssemblyFolderKey = "Last assembly folder";
 
     internal static string LastSnippetFolder
     {
@@ -72,6 +73,21 @@ static class HistoryManager {
         set
         {
             DorbevoSettings.SetUserValue(LastDorbevoProjectKey, value);
+        }
+    }
+
+    /// <summary>
+    /// The folder of the assembly last picked in frmAssemblyResolution.
+    /// </summary>
+    internal static string LastAssemblyFolder
+    {
+        get
+        {
+            return DorbevoSettings.GetUserValue(LastAssemblyFolderKey, "");
+        }
+        set
+        {
+            DorbevoSettings.SetUserValue(LastAssemblyFolderKey, value);
         }
     }
 
@@ -138,7 +154,7 @@ static class HistoryManager {
                     // Values are split on '@'. With three parts the fourth column is empty; with
                     // fewer than three all four columns are empty. For example, "a@b@c@d" gives
                     // mscorlib a, system b, systemCore c, systemData d.
-                    string[] assemblyAndVersions = TextHelper.Split(dlls, '@');
+                    string[] assemblyAndVersions = dlls.Split('@');
                     string mscorlib, system, systemCore;
                     string systemData;
                     if (assemblyAndVersions.Length >= 3)
@@ -180,8 +196,8 @@ static class HistoryManager {
         // column and direction.
         if (lv.Items.Count > 1)
         {
-            cs.SortByColumn(LastHistorySort, LastHistorySortDescending, false);
-            Cleaner.SortListView(lv);
+            cs.SortList(LastHistorySort, LastHistorySortDescending, false);
+            lv.Sort();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
+using StringExtensions = OrdinalStringExtensions;
 
-internal static class IdentifierHelper
+internal static partial class IdentifierHelper
 {
 	[System.Diagnostics.DebuggerStepThrough()]
 	internal static bool IsIdentifierStartChar(char character)

@@ -20,7 +20,7 @@ internal static class ListRemover
 		GlobalNames = new Identifiers();
 		// Java and C++ sources keep no namespace names between runs, so the whole map is emptied
 		// rather than pruned.
-		if (Program.SourcePlatform == Program.Platform.JavaCode || Program.SourcePlatform == Program.Platform.CPlusCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode || CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
 		{
 			NamespaceQualifiedNames.Clear();
 			return;
@@ -32,7 +32,7 @@ internal static class ListRemover
 		// enumerating its keys throws.
 		foreach (string key in NamespaceQualifiedNames.Keys)
 		{
-			if (!TextHelper.LineStartsWith(key, "System") && !TextHelper.LineStartsWith(key, "Microsoft.Win32") && !TextHelper.LineStartsWith(key, "Microsoft.VisualBasic") && !TextHelper.LineStartsWith(key, "Microsoft.SqlServer"))
+			if (!OrdinalStringExtensions.StartsWithOrdinal(key, "System") && !OrdinalStringExtensions.StartsWithOrdinal(key, "Microsoft.Win32") && !OrdinalStringExtensions.StartsWithOrdinal(key, "Microsoft.VisualBasic") && !OrdinalStringExtensions.StartsWithOrdinal(key, "Microsoft.SqlServer"))
 			{
 				removeKeys.Add(key);
 			}
@@ -45,18 +45,18 @@ internal static class ListRemover
 
 	internal static bool NamespaceMapHasName(string qualifiedName)
 	{
-		if (Program.SourcePlatform == Program.Platform.CPlusCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
 		{
 			// C++ source names are stored with "." in place of "::", so lookups must convert the
 			// same way; "std::vector" is looked up as "std.vector".
 			return NamespaceQualifiedNames.ContainsKey(qualifiedName.Replace("::", "."));
 		}
 
-		if (Program.CurrentPlatform == Program.Platform.CPlusCode)
+		if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
 		{
 			// When the output is C++, a name also matches under an implied "System." prefix,
 			// except for Java sources.
-			return NamespaceQualifiedNames.ContainsKey(qualifiedName.Replace("::", ".")) || (Program.SourcePlatform != Program.Platform.JavaCode && NamespaceQualifiedNames.ContainsKey("System." + qualifiedName.Replace("::", ".")));
+			return NamespaceQualifiedNames.ContainsKey(qualifiedName.Replace("::", ".")) || (CSharpSource.SourceCodeType != CodeLanguage.JavaCode && NamespaceQualifiedNames.ContainsKey("System." + qualifiedName.Replace("::", ".")));
 		}
 
 		return NamespaceQualifiedNames.ContainsKey(qualifiedName);
@@ -71,7 +71,7 @@ internal static class ListRemover
 			GlobalNames.Add(nameToRemove);
 			return;
 		}
-		if (Program.SourcePlatform == Program.Platform.CPlusCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
 		{
 			containingNamespaceQualifiedName = containingNamespaceQualifiedName.Replace("::", ".");
 			nameToRemove = nameToRemove.Replace("::", ".");
@@ -131,7 +131,7 @@ internal static class ListRemover
 	{
 		if (!NamespaceQualifiedNames.ContainsKey(type))
 		{
-			int index = TextHelper.IndexOf(type, '.');
+			int index = OrdinalStringExtensions.IndexOfChar(type, '.');
 			if (index > -1)
 			{
 				string nameQualifier = type.Substring(0, index);
@@ -158,7 +158,7 @@ internal static class ListRemover
 
 	internal static void AddLocalName(string localName)
 	{
-		if (Program.SourcePlatform == Program.Platform.CPlusCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
 		{
 			LocalNames.Add(localName.Replace("::", "."));
 		}
@@ -248,5 +248,45 @@ internal static class ListRemover
 			listsOfList.Add(globalIdentifiers);
 			return listsOfList;
 		}
+	}
+
+	/// <summary>
+	/// The names filed under one namespace, or under none. Add records a name with no description,
+	/// so GetDescription gives "" for every name added that way.
+	/// </summary>
+	private class Identifiers
+	{
+		private Dictionary<string, string> descriptions = new Dictionary<string, string>();
+
+		internal void Add(string name)
+		{
+			if (!descriptions.ContainsKey(name))
+			{
+				descriptions.Add(name, "");
+			}
+		}
+
+		internal bool HasName(string name)
+		{
+			return descriptions.ContainsKey(name);
+		}
+
+		internal string GetDescription(string name)
+		{
+			string description;
+			if (descriptions.TryGetValue(name, out description))
+			{
+				return description;
+			}
+			return "";
+		}
+	}
+
+	/// <summary>
+	/// Names visible in every scope. Nothing in this program adds to the list, so it stays empty.
+	/// </summary>
+	private static class GlobalHashIdentifiers
+	{
+		internal static List<string> GlobalIdentifiers = new List<string>();
 	}
 }

@@ -1,3 +1,7 @@
+using _g121 = BracketType;
+using _g1796 = VariableScope;
+using _g1006 = _g990;
+using _g1013 = CodeOrigin;
 /// <summary>
 /// One user-defined rule that rewrites a source member (property, method or constructor) into a
 /// target call; the flags pick among static, instance, getter/setter and constructor output forms.
@@ -43,7 +47,7 @@ internal class MemberReplacement
         {
             // The parameter count is passed as both bounds, so a rule matches calls with exactly
             // that many arguments and no other count.
-            SignatureOptions = new _g1006(true, IsConstructor, false, ParameterCount > 0, ParameterCount, ParameterCount, false);
+            SignatureOptions = new _g1006(true, IsConstructor, false, ParameterCount > 0, ParameterCount, ParameterCount);
         }
         else
         {
@@ -70,28 +74,28 @@ internal class MemberReplacement
         int position = -1;
         // The search restarts one past the last match, so text spliced in at that position is
         // never scanned again by this loop.
-        while ((position = ElvaLin_g1410._g1453(code, _g2083._g2163 + " " + typeName + "(", position + 1, false, true, false)) > -1)
+        while ((position = StringFunctions.IndexOfUnqualified(code, CSharpKeywords.NewOperator + " " + typeName + "(", position + 1, false, true, false)) > -1)
         {
             int openIndex = code.IndexOf('(', position);
-            int closeIndex = _g122._g127(code, openIndex, _g121.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(code, openIndex, _g121.Round);
             // With no matching close paren the call is left as is, and the loop moves on to the
             // next match.
             if (closeIndex > -1)
             {
-                string arguments = _g122._g123(code, openIndex, closeIndex).Trim();
+                string arguments = StringFunctions.GetBracketContents(code, openIndex, closeIndex).Trim();
                 // An empty argument string still splits into some count, so whether a
                 // zero-parameter rule matches "()" depends on what _g1448 returns for an empty
                 // string.
-                if (ElvaLin_g1410._g1448(arguments, ',').Length == ParameterCount)
+                if (StringFunctions.SplitOutsideNesting(arguments, ',').Length == ParameterCount)
                 {
                     // An empty instance expression is passed because a constructor call has no
                     // receiver; an "instance" pattern item therefore adds nothing.
                     string argumentList = BuildArgumentList(code, openIndex, "");
                     string replacement = TargetTypeName + "." + TargetMemberName + argumentList;
-                    ElvaLin_g1410.ElvaLin_g1440(ref code, position, 1 + closeIndex - position, replacement);
+                    StringFunctions.ReplaceRange(ref code, position, 1 + closeIndex - position, replacement);
                     if (FlagsUsage)
                     {
-                        _g1079.ElvaLin_g1100();
+                        ConverterWarningsNotes.AddOriginalLine();
                     }
                 }
             }
@@ -108,7 +112,7 @@ internal class MemberReplacement
         string matchedType, matchedQualifier;
         if (IsMethod)
         {
-            while ((position = _g1014._g1017(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", false, out matchedType, out matchedQualifier, _g1256.ElvaLin_g1300, out start, out end, SignatureOptions, false, scope)) > -1)
+            while ((position = ConvSymbols.IndexOfReference(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", false, out matchedType, out matchedQualifier, _g1259._g1292, out start, out end, SignatureOptions, false, false, scope)) > -1)
             {
                 string matchedText = code.Substring(start, end - start);
                 int originalStart = start;
@@ -119,7 +123,7 @@ internal class MemberReplacement
             }
             return;
         }
-        while ((position = _g1014._g1018(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", out matchedType, _g1256.ElvaLin_g1300, out start, out end, false, scope)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", out matchedType, _g1259._g1292, out start, out end, false, false, scope)) > -1)
         {
             string matchedText = code.Substring(start, end - start);
             int originalStart = start;
@@ -140,7 +144,7 @@ internal class MemberReplacement
             return;
         }
         // A method match must end in ')'; a bare method name with no call is left alone.
-        if (IsMethod && !_g1401._g1404(matchedText, ')'))
+        if (IsMethod && !OrdinalStringExtensions.EndsWithChar(matchedText, ')'))
         {
             return;
         }
@@ -148,12 +152,12 @@ internal class MemberReplacement
         // rewrite is skipped.
         if (FlagsUsage)
         {
-            _g1079.ElvaLin_g1100();
+            ConverterWarningsNotes.AddOriginalLine();
         }
         string memberAccess = "->";
         string scopeOperator = "::";
-        string getterPrefix = _g1164._g1199;
-        string setterPrefix = _g1164.ElvaLin_g1200;
+        string getterPrefix = FrameworkConversionMethods.GetterPrefix;
+        string setterPrefix = FrameworkConversionMethods.SetterPrefix;
         // Static source, instance target: one of the call arguments becomes the receiver.
         // InstanceArgumentIndex is 1-based, so 0 or less means no receiver and nothing is
         // rewritten.
@@ -165,16 +169,16 @@ internal class MemberReplacement
                 {
                     return;
                 }
-                int argumentsStart = _g122._g128(code, end - 1, _g121.Round);
+                int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, _g121.Round);
                 if (argumentsStart == -1)
                 {
                     return;
                 }
-                string arguments = _g122._g123(code, argumentsStart, _g121.Round).Trim();
+                string arguments = StringFunctions.GetBracketContents(code, argumentsStart, _g121.Round).Trim();
                 // With no arguments there is no receiver to pick, so the call is left unchanged.
                 if (arguments.Length > 0)
                 {
-                    string[] argumentItems = ElvaLin_g1410._g1448(arguments, ',');
+                    string[] argumentItems = StringFunctions.SplitOutsideNesting(arguments, ',');
                     if (argumentItems.Length < InstanceArgumentIndex)
                     {
                         return;
@@ -192,7 +196,7 @@ internal class MemberReplacement
                     {
                         replacement = instance + memberAccess + TargetMemberName + "DorbevoNameManglePostfix";
                     }
-                    ElvaLin_g1410.ElvaLin_g1440(ref code, start, end - start, replacement);
+                    StringFunctions.ReplaceRange(ref code, start, end - start, replacement);
                     // end is set from the old match length rather than the replacement, so it may
                     // not mark the end of the new text.
                     end = start + matchedText.Length;
@@ -207,7 +211,7 @@ internal class MemberReplacement
             {
                 if (HasArgumentPattern)
                 {
-                    int argumentsStart = _g122._g128(code, end - 1, _g121.Round);
+                    int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, _g121.Round);
                     if (argumentsStart == -1)
                     {
                         return;
@@ -219,13 +223,13 @@ internal class MemberReplacement
                 {
                     if (TargetIsConstructor)
                     {
-                        int argumentsStart = _g122._g128(code, end - 1, _g121.Round);
+                        int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, _g121.Round);
                         if (argumentsStart == -1)
                         {
                             return;
                         }
                         string argumentList = BuildArgumentList(code, argumentsStart, "");
-                        replacement = _g2083._g2163 + " " + TargetTypeName + argumentList;
+                        replacement = CSharpKeywords.NewOperator + " " + TargetTypeName + argumentList;
                     }
                     else
                     {
@@ -243,10 +247,10 @@ internal class MemberReplacement
                     string assignmentOperator, assignedValue;
                     // Property assignments become setter calls; the pattern arguments are then put
                     // before the assigned value.
-                    bool isAssignment = _g1126._g1137(code, matchedText, start, out assignmentOperator, out assignedValue);
+                    bool isAssignment = Functions.GetPropertyAssignment(code, matchedText, start, out assignmentOperator, out assignedValue);
                     if (isAssignment)
                     {
-                        _g1126._g1136(ref code, matchedText, start, assignedValue, assignmentOperator, TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
+                        Functions.ReplaceAssignmentWithSetter(ref code, matchedText, start, assignedValue, assignmentOperator, TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
                         if (ArgumentPattern.Length > 0)
                         {
                             // The last ')' in the whole string is taken to be the setter call just
@@ -254,7 +258,7 @@ internal class MemberReplacement
                             int closeIndex = code.LastIndexOf(')');
                             if (closeIndex > -1)
                             {
-                                int openIndex = _g122._g128(code, closeIndex, _g121.Round);
+                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, _g121.Round);
                                 if (openIndex > -1)
                                 {
                                     code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
@@ -275,7 +279,7 @@ internal class MemberReplacement
             }
             // Non-assignment results replace the matched span, and end moves to the end of the new
             // text.
-            ElvaLin_g1410.ElvaLin_g1440(ref code, start, end - start, replacement);
+            StringFunctions.ReplaceRange(ref code, start, end - start, replacement);
             end = start + replacement.Length;
         }
     }
@@ -295,30 +299,30 @@ internal class MemberReplacement
         }
         string memberAccess = "->";
         string scopeOperator = "::";
-        string getterPrefix = _g1164._g1199;
-        string setterPrefix = _g1164.ElvaLin_g1200;
+        string getterPrefix = FrameworkConversionMethods.GetterPrefix;
+        string setterPrefix = FrameworkConversionMethods.SetterPrefix;
         int argumentsStart = -1;
         if (IsMethod)
         {
             int typeArgumentsStart, typeArgumentsEnd;
             // A generic call such as ".Name<T>(" counts only when a '(' comes right after the
             // closing '>'.
-            if (_g1401.ElvaLin_g1405(code.Substring(position), "." + SourceMemberName + "<"))
+            if (OrdinalStringExtensions.StartsWithOrdinal(code.Substring(position), "." + SourceMemberName + "<"))
             {
                 typeArgumentsStart = code.IndexOf('<', position);
-                typeArgumentsEnd = _g122._g139(code, typeArgumentsStart);
+                typeArgumentsEnd = StringFunctions.FindGenericClose(code, typeArgumentsStart);
                 if (typeArgumentsEnd == -1)
                 {
                     return false;
                 }
-                if (typeArgumentsEnd + 1 >= code.Length || ElvaLin_g1410._g1466(code, typeArgumentsEnd + 1) != '(')
+                if (typeArgumentsEnd + 1 >= code.Length || StringFunctions.NextNonWhitespaceChar(code, typeArgumentsEnd + 1) != '(')
                 {
                     return false;
                 }
             }
             else
             {
-                if (!_g1401.ElvaLin_g1405(code.Substring(position), "." + SourceMemberName + "("))
+                if (!OrdinalStringExtensions.StartsWithOrdinal(code.Substring(position), "." + SourceMemberName + "("))
                 {
                     return false;
                 }
@@ -326,7 +330,7 @@ internal class MemberReplacement
             // position marks the '.', so the argument list begins after the dot and the name. The
             // type-argument span is not added, so for a generic call this index points at '<'.
             argumentsStart = position + 1 + SourceMemberName.Length;
-            string arguments = _g122._g123(code, argumentsStart, _g121.Round).Trim();
+            string arguments = StringFunctions.GetBracketContents(code, argumentsStart, _g121.Round).Trim();
             // An empty list matches only rules with ParameterCount 0; otherwise the split count
             // must equal ParameterCount exactly.
             if (arguments.Length == 0)
@@ -338,7 +342,7 @@ internal class MemberReplacement
             }
             else
             {
-                string[] argumentItems = ElvaLin_g1410._g1448(arguments, ',');
+                string[] argumentItems = StringFunctions.SplitOutsideNesting(arguments, ',');
                 if (argumentItems.Length != ParameterCount)
                 {
                     return false;
@@ -349,14 +353,14 @@ internal class MemberReplacement
         {
             // Property rules must match a whole member name and must not be followed by '(' or
             // '<', so a method of the same name is not taken as the property.
-            if (!ElvaLin_g1410._g1422(code.Substring(position), "." + SourceMemberName, false, true) || _g1401.ElvaLin_g1405(code.Substring(position), "." + SourceMemberName + "(") || _g1401.ElvaLin_g1405(code.Substring(position), "." + SourceMemberName + "<"))
+            if (!StringFunctions.StartsWithText(code.Substring(position), "." + SourceMemberName, false, true) || OrdinalStringExtensions.StartsWithOrdinal(code.Substring(position), "." + SourceMemberName + "(") || OrdinalStringExtensions.StartsWithOrdinal(code.Substring(position), "." + SourceMemberName + "<"))
             {
                 return false;
             }
         }
         if (FlagsUsage)
         {
-            _g1079.ElvaLin_g1100();
+            ConverterWarningsNotes.AddOriginalLine();
         }
         if (TargetIsInstanceMember)
         {
@@ -387,20 +391,20 @@ internal class MemberReplacement
                     // is skipped.
                     if (lines != null && output != null)
                     {
-                        memberStart = _g1401._g1408(code, SourceMemberName, position);
-                        _g1113._g1121(ref code, null, SourceMemberName, ref start, ref memberStart, ref position, instanceExpression, lines, ref lineIndex, output, false, "");
+                        memberStart = OrdinalStringExtensions.IndexOfOrdinal(code, SourceMemberName, position);
+                        StatementConversions.ConvertPropertyIncrement(ref code, null, SourceMemberName, ref start, ref memberStart, ref position, instanceExpression, lines, ref lineIndex, output, false, "");
                     }
                     memberText = instanceExpression + "." + SourceMemberName;
-                    isAssignment = _g1126._g1137(code, memberText, start, out assignmentOperator, out assignedValue);
+                    isAssignment = Functions.GetPropertyAssignment(code, memberText, start, out assignmentOperator, out assignedValue);
                     if (isAssignment)
                     {
-                        _g1126._g1136(ref code, memberText, start, assignedValue, assignmentOperator, instanceExpression + memberAccess + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
+                        Functions.ReplaceAssignmentWithSetter(ref code, memberText, start, assignedValue, assignmentOperator, instanceExpression + memberAccess + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
                         if (ArgumentPattern.Length > 0)
                         {
                             closeIndex = code.LastIndexOf(')');
                             if (closeIndex > -1)
                             {
-                                openIndex = _g122._g128(code, closeIndex, _g121.Round);
+                                openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, _g121.Round);
                                 if (openIndex > -1)
                                 {
                                     code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
@@ -432,7 +436,7 @@ internal class MemberReplacement
                 targetName = TargetMemberName + "DorbevoNameManglePostfix";
             }
             // Only the name after the dot is swapped; the receiver and the "." stay in the text.
-            ElvaLin_g1410.ElvaLin_g1440(ref code, position + 1, SourceMemberName.Length, targetName);
+            StringFunctions.ReplaceRange(ref code, position + 1, SourceMemberName.Length, targetName);
         }
         else
         {
@@ -450,7 +454,7 @@ internal class MemberReplacement
                 // Static target: everything from start (the receiver) up to the argument list is
                 // replaced by Type::Member. The receiver stays only if the pattern puts it back
                 // with "instance".
-                ElvaLin_g1410.ElvaLin_g1440(ref code, start, argumentsStart - start, replacement);
+                StringFunctions.ReplaceRange(ref code, start, argumentsStart - start, replacement);
             }
             else
             {
@@ -468,16 +472,16 @@ internal class MemberReplacement
                 {
                     string assignmentOperator, assignedValue;
                     string memberText = instanceExpression + "." + SourceMemberName;
-                    bool isAssignment = _g1126._g1137(code, memberText, start, out assignmentOperator, out assignedValue);
+                    bool isAssignment = Functions.GetPropertyAssignment(code, memberText, start, out assignmentOperator, out assignedValue);
                     if (isAssignment)
                     {
-                        _g1126._g1136(ref code, memberText, start, assignedValue, assignmentOperator, TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
+                        Functions.ReplaceAssignmentWithSetter(ref code, memberText, start, assignedValue, assignmentOperator, TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
                         if (ArgumentPattern.Length > 0)
                         {
                             int closeIndex = code.LastIndexOf(')');
                             if (closeIndex > -1)
                             {
-                                int openIndex = _g122._g128(code, closeIndex, _g121.Round);
+                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, _g121.Round);
                                 if (openIndex > -1)
                                 {
                                     code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
@@ -498,7 +502,7 @@ internal class MemberReplacement
                         }
                     }
                 }
-                ElvaLin_g1410.ElvaLin_g1440(ref code, start, memberEnd - start, replacement);
+                StringFunctions.ReplaceRange(ref code, start, memberEnd - start, replacement);
             }
             // position is moved past the new type name so scanning goes on after the rewritten
             // text.
@@ -508,7 +512,7 @@ internal class MemberReplacement
     }
     private void RemoveArgumentList(ref string code, int argumentsStart)
     {
-        int closeIndex = _g122._g127(code, argumentsStart, _g121.Round);
+        int closeIndex = StringFunctions.FindClosingBracket(code, argumentsStart, _g121.Round);
         if (closeIndex > -1)
         {
             // Removes the whole "( ... )" span including both parens; if no close paren is found,
@@ -518,11 +522,11 @@ internal class MemberReplacement
     }
     private void ReplaceArgumentList(ref string code, int argumentsStart, string instanceExpression)
     {
-        int closeIndex = _g122._g127(code, argumentsStart, _g121.Round);
+        int closeIndex = StringFunctions.FindClosingBracket(code, argumentsStart, _g121.Round);
         if (closeIndex > -1)
         {
             string argumentList = BuildArgumentList(code, argumentsStart, instanceExpression);
-            ElvaLin_g1410.ElvaLin_g1440(ref code, argumentsStart, 1 + closeIndex - argumentsStart, argumentList);
+            StringFunctions.ReplaceRange(ref code, argumentsStart, 1 + closeIndex - argumentsStart, argumentList);
         }
     }
     /// <summary>
@@ -540,17 +544,17 @@ internal class MemberReplacement
         string argumentList = "(";
         if (ArgumentPattern.Length > 0)
         {
-            string arguments = _g122._g123(code, argumentsStart, _g121.Round).Trim();
+            string arguments = StringFunctions.GetBracketContents(code, argumentsStart, _g121.Round).Trim();
             string[] originalArguments;
             if (arguments.Length > 0)
             {
-                originalArguments = ElvaLin_g1410._g1448(arguments, ',');
+                originalArguments = StringFunctions.SplitOutsideNesting(arguments, ',');
             }
             else
             {
                 originalArguments = null;
             }
-            string[] patternItems = ElvaLin_g1410._g1448(ArgumentPattern, ',');
+            string[] patternItems = StringFunctions.SplitOutsideNesting(ArgumentPattern, ',');
             for (int index = 0; index < patternItems.Length; index++)
             {
                 if (index > 0)
@@ -558,9 +562,9 @@ internal class MemberReplacement
                     argumentList += ", ";
                 }
                 patternItems[index] = patternItems[index].Trim();
-                if (_g1401._g1403(patternItems[index].ToUpper(), 'A') && ElvaLin_g1210._g1212(patternItems[index].Substring(1)))
+                if (OrdinalStringExtensions.StartsWithChar(patternItems[index].ToUpper(), 'A') && Dorbevo.NumericConverter.IsNumeric(patternItems[index].Substring(1)))
                 {
-                    int argumentIndex = ElvaLin_g1210._g1219(patternItems[index].Substring(1)) - 1;
+                    int argumentIndex = Dorbevo.NumericConverter.ParseInt(patternItems[index].Substring(1)) - 1;
                     // An out-of-range "A<n>" adds nothing, which can leave an empty slot between
                     // commas.
                     if (originalArguments != null && argumentIndex >= 0 && argumentIndex < originalArguments.Length)

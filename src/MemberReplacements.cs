@@ -1,3 +1,6 @@
+using LorriVik;
+using _g1679 = PrimitiveTypeCode;
+using _g1013 = CodeOrigin;
 /// <summary>
 /// Holds all rules keyed by source type name and handles saving them to and loading them from
 /// settings.
@@ -163,11 +166,11 @@ internal static class MemberReplacements
     /// </summary>
     internal static System.Collections.Generic.List<MemberReplacement> Find(string typeName, string typeArguments, _g1799 baseType)
     {
-        string[] typeArgumentItems = _g1023._g1033(typeArguments);
+        string[] typeArgumentItems = TypeReplacementDictionary.SplitAndClean(typeArguments);
         string[] baseTypeArgumentItems;
         if (baseType != null)
         {
-            baseTypeArgumentItems = _g1023._g1033(baseType._g1803);
+            baseTypeArgumentItems = TypeReplacementDictionary.SplitAndClean(baseType._g1803);
         }
         else
         {
@@ -178,8 +181,8 @@ internal static class MemberReplacements
             string keyTypeName;
             string keySuffix = "";
             string[] keyTypeArguments = null;
-            _g1023._g1034(key, out keyTypeName, out keySuffix, out keyTypeArguments);
-            if (_g1683._g1736(typeName, keyTypeName))
+            TypeReplacementDictionary.SplitNameAndGenerics(key, out keyTypeName, out keySuffix, out keyTypeArguments);
+            if (SyntaxIdentification.TypeNamesMatch(typeName, keyTypeName))
             {
                 bool mismatch = false;
                 if (keyTypeArguments == null && typeArgumentItems != null)
@@ -204,8 +207,8 @@ internal static class MemberReplacements
                                     string argument = typeArgumentItems[index].Trim();
                                     if (!(keyArgument == "?") && !(argument == keyArgument))
                                     {
-                                        _g1679 argumentKind = _g1683._g1723(argument);
-                                        _g1679 keyArgumentKind = _g1683._g1723(keyArgument);
+                                        _g1679 argumentKind = SyntaxIdentification.GetPrimitiveTypeCode(argument);
+                                        _g1679 keyArgumentKind = SyntaxIdentification.GetPrimitiveTypeCode(keyArgument);
                                         if (argumentKind == default(_g1679) || argumentKind != keyArgumentKind)
                                         {
                                             mismatch = true;
@@ -252,8 +255,8 @@ internal static class MemberReplacements
                                     string argument = baseTypeArgumentItems[index].Trim();
                                     if (!(keyArgument == "?") && !(argument == keyArgument))
                                     {
-                                        _g1679 argumentKind = _g1683._g1723(argument);
-                                        _g1679 keyArgumentKind = _g1683._g1723(keyArgument);
+                                        _g1679 argumentKind = SyntaxIdentification.GetPrimitiveTypeCode(argument);
+                                        _g1679 keyArgumentKind = SyntaxIdentification.GetPrimitiveTypeCode(keyArgument);
                                         if (argumentKind == default(_g1679) || argumentKind != keyArgumentKind)
                                         {
                                             baseMismatch = true;
@@ -292,7 +295,7 @@ internal static class MemberReplacements
                     if (lastDot > -1)
                     {
                         string shortName = typeName.Substring(lastDot + 1);
-                        if (_g1683._g1736(shortName, typeName))
+                        if (SyntaxIdentification.TypeNamesMatch(shortName, typeName))
                         {
                             replacement.ReplaceConstructorCalls(ref code, shortName);
                         }
@@ -312,13 +315,13 @@ internal static class MemberReplacements
         {
             // The search scope depends on the source language and on whether the key is under
             // "System.".
-            if (App._g36 == ElvaLin_g0.JavaCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
             {
                 scope = _g1013.UserCode;
             }
             else
             {
-                scope = _g1401.ElvaLin_g1405(typeName, "System.") ? _g1013.SystemCode : default(_g1013);
+                scope = OrdinalStringExtensions.StartsWithOrdinal(typeName, "System.") ? _g1013.SystemAssemblyCode : default(_g1013);
             }
             foreach (MemberReplacement replacement in replacementsByType[typeName])
             {

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using _g1 = CodeLanguage;
+using _g623 = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer;
 
 internal class MenuAndToolbarControl : UserControl
 {
@@ -71,6 +73,7 @@ internal class MenuAndToolbarControl : UserControl
 	private ToolStripMenuItem mnuConvertASPSnippet;
 	private ToolStripSeparator toolStripSeparator1;
 	private ToolStripMenuItem mnuOrderStandardEdition;
+	private ToolStripMenuItem mnuEnterRegistrationCode;
 	private ToolStripSeparator toolStripSeparator2;
 	private ToolStripMenuItem mnuVisitUsOnFacebook;
 	private ToolStripMenuItem mnuWebSite;
@@ -93,18 +96,19 @@ internal class MenuAndToolbarControl : UserControl
 		if (!DesignMode && _g20._g22 != 0)
 		{
 			mnuOrderStandardEdition.Visible = false;
+			mnuEnterRegistrationCode.Visible = false;
 			mnuSeparatorAfterOrderItem.Visible = false;
 			tbPurchaseStandard.Visible = false;
 		}
 
-		mnuSave.Text = "&Save " + _g1993._g2001 + " Snippet...";
-		tbSave.ToolTipText = "Save " + _g1993._g2001 + " Snippet";
+		mnuSave.Text = "&Save " + CSharpSource.TargetLanguageName + " Snippet...";
+		tbSave.ToolTipText = "Save " + CSharpSource.TargetLanguageName + " Snippet";
 
-		tbConvert.ToolTipText = "Convert " + _g1993._g2005 + " Code";
+		tbConvert.ToolTipText = "Convert " + CSharpSource.SourceLanguageName + " Code";
 
 		tbConvertSeparator.Visible = false;
 
-		if (_g1993._g1999 != _g1.CSharpCode && _g1993._g1999 != _g1.Undefined)
+		if (CSharpSource.SourceCodeType != _g1.CSharpCode && CSharpSource.SourceCodeType != _g1.Undefined)
 		{
 			mnuConvertProject.Visible = false;
 			mnuTests.Visible = false;
@@ -117,7 +121,7 @@ internal class MenuAndToolbarControl : UserControl
 
 		mnuAbout.Text = "&About " + Application.ProductName.Replace("&", "&&") + "...";
 
-		if(_g1993._g1999 != _g1.CSharpCode && _g1993._g1999 != _g1.Undefined || _g1993._g1998 == _g1.JavaCode)
+		if(CSharpSource.SourceCodeType != _g1.CSharpCode && CSharpSource.SourceCodeType != _g1.Undefined || CSharpSource.TargetCodeType == _g1.JavaCode)
 		{
 			mnuConversionGroups.Visible = false;
 			mnuConvertGroup.Visible = false;
@@ -200,6 +204,7 @@ internal class MenuAndToolbarControl : UserControl
 		this.mnuHelpContents = new ToolStripMenuItem();
 		this.toolStripSeparator1 = new ToolStripSeparator();
 		this.mnuOrderStandardEdition = new ToolStripMenuItem();
+		this.mnuEnterRegistrationCode = new ToolStripMenuItem();
 		this.mnuSeparatorAfterOrderItem = new ToolStripSeparator();
 		this.mnuUpdates = new ToolStripMenuItem();
 		this.toolStripSeparator2 = new ToolStripSeparator();
@@ -500,6 +505,7 @@ internal class MenuAndToolbarControl : UserControl
 			this.mnuHelpContents,
 			this.toolStripSeparator1,
 			this.mnuOrderStandardEdition,
+			this.mnuEnterRegistrationCode,
 			this.mnuSeparatorAfterOrderItem,
 			this.mnuUpdates,
 			this.toolStripSeparator2,
@@ -533,6 +539,13 @@ internal class MenuAndToolbarControl : UserControl
 		this.mnuOrderStandardEdition.Size = new Size(223, 22);
 		this.mnuOrderStandardEdition.Text = "&Order the Standard Edition...";
 		this.mnuOrderStandardEdition.Click += new EventHandler(mnuOrderStandardEdition_Click);
+		//
+		// mnuEnterRegistrationCode
+		//
+		this.mnuEnterRegistrationCode.Name = "mnuEnterRegistrationCode";
+		this.mnuEnterRegistrationCode.Size = new Size(223, 22);
+		this.mnuEnterRegistrationCode.Text = "&Enter Registration Code...";
+		this.mnuEnterRegistrationCode.Click += new EventHandler(mnuEnterRegistrationCode_Click);
 		//
 		// mnuSeparatorAfterOrderItem
 		//
@@ -1212,6 +1225,11 @@ internal class MenuAndToolbarControl : UserControl
 
 	public event MenuAndToolbarEvent ImportSettingsClicked;
 
+	/// <summary>
+	/// Help > Enter Registration Code...: the host shows the order or registration-code dialog.
+	/// </summary>
+	public event MenuAndToolbarEvent RegisterClicked;
+
 	private void toolStrip1_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
 	{
 		if (DesignMode)
@@ -1595,6 +1613,19 @@ internal class MenuAndToolbarControl : UserControl
 		OpenOrderPage();
 	}
 
+	private void mnuEnterRegistrationCode_Click(object sender, EventArgs e)
+	{
+		if (DesignMode)
+		{
+			 return;
+		}
+
+		if (RegisterClicked != null)
+		{
+			RegisterClicked();
+		}
+	}
+
 	private void mnuVisitUsOnFacebook_Click(object sender, EventArgs e)
 	{
 		if (DesignMode)
@@ -1602,7 +1633,7 @@ internal class MenuAndToolbarControl : UserControl
 			 return;
 		}
 
-		Process.Start("https://www.facebook.com/ExampleVendorPage");
+		Process.Start(_g20.VendorSite);
 	}
 
 	private void mnuWebSite_Click(object sender, EventArgs e)
@@ -1612,12 +1643,12 @@ internal class MenuAndToolbarControl : UserControl
 			 return;
 		}
 
-		Process.Start("www.vendor.example");
+		Process.Start(_g20.VendorSite);
 	}
 
 	private void mnuContactSupport_Click(object sender, EventArgs e)
 	{
-		Process.Start("mailto:support@vendor.example");
+		Process.Start(_g20.VendorSite + "/Support.html");
 	}
 
 	private void tbPurchaseStandard_Click(object sender, EventArgs e)
@@ -1630,9 +1661,32 @@ internal class MenuAndToolbarControl : UserControl
 		OpenOrderPage();
 	}
 
+	private ToolStripMenuItem mnuSamples;
+
+	/// <summary>
+	/// Adds a sample to the Samples submenu of the Convert menu, which is made on the first call
+	/// (the free edition lists its samples there).
+	/// </summary>
+	internal void AddSampleMenuItem(string text, EventHandler click)
+	{
+		if (mnuSamples == null)
+		{
+			mnuSamples = new ToolStripMenuItem("Sa&mples");
+			mnuSamples.Name = "mnuSamples";
+			toolStripMenuItem4.DropDownItems.Add(mnuSamples);
+		}
+		mnuSamples.DropDownItems.Add(text, null, click);
+	}
+
 	private void OpenOrderPage()
 	{
-		Process.Start("www.vendor.example/Order/Order.htm");
+		Process.Start(_g20.VendorSite + "/Order/Order.htm");
 	}
 
 }
+
+/// <summary>
+/// The handler of every menu and toolbar event of MenuAndToolbarControl; the host form subscribes
+/// to the events it handles.
+/// </summary>
+internal delegate void MenuAndToolbarEvent();

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using _g1381 = BracketType;
+using _g1721 = BasicType;
+using _g1775 = VariableScope;
+using _g999 = CodeOrigin;
 
 internal static class NameMatching
 {
@@ -40,7 +44,7 @@ internal static class NameMatching
 
 	internal static bool CompareNamesExtended(string name, string comparedName)
 	{
-		return CompareNames(name, comparedName, _g1259._g175, _g536._g554);
+		return CompareNames(name, comparedName, _g1259._g175, ListRemover.AllReadOnlyNames);
 	}
 
 	// Check to see if the compared name matches the name within any of the additional namespaces.
@@ -64,7 +68,7 @@ internal static class NameMatching
 
 	internal static bool CompareNames(string name, string comparedName)
 	{
-		return CompareNames(name, comparedName, _g1259._g175, _g536._g553);
+		return CompareNames(name, comparedName, _g1259._g175, ListRemover.RemovableNames);
 	}
 
 	// The main CompareNames method that takes into account multiple settings.
@@ -90,9 +94,9 @@ internal static class NameMatching
 
 		// Check to see if both have the same macro name.
 
-		_g1721 macro = _g1726._g1760(name);
+		_g1721 macro = DataTypeExtension.GetVarType(name);
 
-		if (macro != _g1721.NA && _g1726._g1760(comparedName) == macro) {
+		if (macro != _g1721.None && DataTypeExtension.GetVarType(comparedName) == macro) {
 			return true;
 		}
 
@@ -262,7 +266,7 @@ internal static class NameMatching
 				}
 
 				if (usingNamespaces.Length > 0) {
-					string[] namespaces = _g1397._g1446(usingNamespaces.Trim(';'), ';');
+					string[] namespaces = StringFunctions.SplitOutsideNesting(usingNamespaces.Trim(';'), ';');
 
 					for (int index = 0;index < namespaces.Length;index++) {
 						if (CompareNames(name, namespaces[index])) {
@@ -274,11 +278,11 @@ internal static class NameMatching
 				return true;
 			}
 
-			if (name == _g2121._g2199 || name == _g2121._g2198) {
+			if (name == CSharpKeywords.ThisAccess || name == CSharpKeywords.BaseAccess) {
 				return false;
 			}
 
-			string leadingName = _g1726._g123(name, false);
+			string leadingName = DataTypeExtension.GetExprTypeName(name, false);
 
 			if (leadingName.Length > 0) {
 				string currentName = _g1259._g1298;
@@ -318,12 +322,12 @@ internal static class NameMatching
 		// Unqualified names are split into base, arguments and trailer. Any difference in trailer
 		// or arguments against the call site counts as distinct before the base names are
 		// compared.
-		if (!isQualified || _g1993._g1999 == 0) {
+		if (!isQualified || CSharpSource.SourceCodeType == 0) {
 			string baseName;
 			string arguments;
 			string trailer;
 
-			_g1726._g124(name, codeSource == _g999.SystemAssemblyCode || codeSource == _g999.CustomAssemblyCode, out baseName, out arguments, out trailer);
+			DataTypeExtension.GetNameAndArrayPart(name, codeSource == _g999.SystemAssemblyCode || codeSource == _g999.CustomAssemblyCode, out baseName, out arguments, out trailer);
 
 			if (baseName.Length > 0) {
 				if (trailer.Length > 0 && suffix.Length == 0) {
@@ -356,7 +360,7 @@ internal static class NameMatching
 				return "";
 			}
 
-		} while (_g1397._g1471(qualifiedName, position, _g1381.Round) || _g1397._g1471(qualifiedName, position, _g1381.Square));
+		} while (StringFunctions.IsInsideBrackets(qualifiedName, position, _g1381.Round) || StringFunctions.IsInsideBrackets(qualifiedName, position, _g1381.Square));
 
 		// A dot at position 0 leaves nothing before it, so the result is empty.
 		if (position > 0) {
@@ -375,17 +379,17 @@ internal static class NameMatching
 		// The character before position must exist, and position - 2 must be a valid index. A "::"
 		// or "->" separator is stepped over, so the name ends before the whole qualifier.
 		if (text[position - 1] == ':' && text[position - 2] == ':') {
-			qualifiedName = _g1664._g1710(text, position - 2, false).Trim();
+			qualifiedName = CodeLineHelper.GetLeftOperand(text, position - 2, false).Trim();
 		} else if (text[position - 1] == '>' && text[position - 2] == '-') {
-			qualifiedName = _g1664._g1710(text, position - 2, false).Trim();
+			qualifiedName = CodeLineHelper.GetLeftOperand(text, position - 2, false).Trim();
 		} else {
-			qualifiedName = _g1664._g1710(text, position - 1, false).Trim();
+			qualifiedName = CodeLineHelper.GetLeftOperand(text, position - 1, false).Trim();
 		}
 
 		// For a parenthesised prefix, the result is whatever follows the closing bracket, unless
 		// that is nothing or a member access.
 		if (qualifiedName.StartsWithChar('(')) {
-			int closingPosition = _g1397._g1457(qualifiedName, 0, _g1381.Round);
+			int closingPosition = StringFunctions.FindClosingBracket(qualifiedName, 0, _g1381.Round);
 
 			if (closingPosition == qualifiedName.Length - 1) {
 				// Return the whole name if nothing follows the parentheses.

@@ -92,7 +92,7 @@ static class OptionsManager {
             
             // The tab string is rebuilt here, so it follows a new value only when it is set
             // through this property.
-            Cleaner.umTabString = "".PadLeft(value, ' ');
+            CommonUtilities.Indentation = "".PadLeft(value, ' ');
         }
     }
 

@@ -3,8 +3,16 @@ using System;
 /// <summary>
 /// Extensions on strings to perform case sensitive prefix, suffix and index matching.
 /// </summary>
-internal static class OrdinalStringExtensions
+internal static partial class OrdinalStringExtensions
 {
+	/// <summary>
+	/// Removes every space, so "get; }" becomes "get;}". Tabs and line breaks are kept.
+	/// </summary>
+	internal static string RemoveWhitespace(this string text)
+	{
+		return text.Replace(" ", "");
+	}
+
 	internal static bool StartsWithChar(this string text, char value)
 	{
 		return text.Length > 0 && text[0] == value;
@@ -124,5 +132,42 @@ internal static class OrdinalStringExtensions
 		}
 
 		return text.LastIndexOf(value, startIndex);
+	}
+
+	// Two-argument forms under the names the type and generics helpers use: a plain ordinal
+	// prefix, suffix or index test, with no word-boundary check (see StringFunctions.StartsWithText
+	// for the four-argument, whole-word form).
+
+	internal static bool StartsWithText(this string text, string value)
+	{
+		return StartsWithOrdinal(text, value);
+	}
+
+	internal static bool EndsWithText(this string text, string value)
+	{
+		return EndsWithOrdinal(text, value);
+	}
+
+	internal static int IndexOfText(this string text, string value)
+	{
+		return IndexOfOrdinal(text, value);
+	}
+
+	internal static int IndexOfText(this string text, string value, int startIndex)
+	{
+		return IndexOfOrdinal(text, value, startIndex);
+	}
+
+	internal static bool ContainsChar(this string text, char value)
+	{
+		return text.IndexOf(value) > -1;
+	}
+
+	/// <summary>
+	/// An ordinal prefix test after leading whitespace is skipped, so "  -&gt;x" starts with "-&gt;".
+	/// </summary>
+	internal static bool StartsWithIgnoringSpaces(this string text, string value)
+	{
+		return StartsWithOrdinal(text.TrimStart(), value);
 	}
 }

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using StringUtility = OrdinalStringExtensions;
+using FileUtility = FileHelper;
+using TorbeLio = DorbevoSettings;
+using AssemblyReference = _g1327;
 
 internal static class ProjectFileReferences
 {
@@ -50,32 +54,32 @@ internal static class ProjectFileReferences
             {
                 // Read the file as one string.
                 string text;
-                FileUtility.ReadAllText(configFiles[fileIndex], out text);
+                FileHelper.ReadFile(configFiles[fileIndex], out text);
 
                 int position = -1;
                 int nameStart; string assemblyName; int elementEnd;
                 // Each pass starts at the end of the previous dependentAssembly element, so one
                 // element yields at most one redirect. A file with no closing "/dependentAssembly"
                 // stops the scan for that file.
-                for (; (position = StringSearch.IndexOfXmlText(text, "assemblyIdentity name=\"", position + 1, false, false)) > -1; position = elementEnd)
+                for (; (position = StringFunctions.IndexOfWord(text, "assemblyIdentity name=\"", position + 1, false, false)) > -1; position = elementEnd)
                 {
                     nameStart = position + "assemblyIdentity name=".Length;
-                    assemblyName = StringSearch.GetQuotedString(text.Substring(nameStart));
+                    assemblyName = GetQuotedString(text.Substring(nameStart));
                     // Drops the first and last characters of the quoted value, so
                     // "\"Newtonsoft.Json\"" becomes Newtonsoft.Json.
                     assemblyName = assemblyName.Substring(1, assemblyName.Length - 2);
-                    elementEnd = StringUtility.IndexOf(text, "/dependentAssembly", position);
+                    elementEnd = OrdinalStringExtensions.IndexOfOrdinal(text, "/dependentAssembly", position);
                     if (elementEnd <= -1)
                     {
                         break;
                     }
-                    int versionPosition = StringUtility.IndexOf(text, "newVersion=\"", position);
+                    int versionPosition = OrdinalStringExtensions.IndexOfOrdinal(text, "newVersion=\"", position);
                     // A newVersion found after elementEnd belongs to a later dependentAssembly
                     // element, so it is ignored here.
                     if (versionPosition > -1 && versionPosition < elementEnd) // end of the dependentAssembly element
                     {
                         int versionStart = versionPosition + "newVersion=".Length;
-                        string version = StringSearch.GetQuotedString(text.Substring(versionStart));
+                        string version = GetQuotedString(text.Substring(versionStart));
                         version = version.Substring(1, version.Length - 2);
                         // The first redirect seen for an assembly wins, across every config file
                         // in the folder. Later duplicates are skipped and do not overwrite it.
@@ -249,7 +253,7 @@ internal static class ProjectFileReferences
                 // Returns true only when AddAssemblyIfExists reports the file as added. A newest
                 // path that it rejects falls back to the caller's other lookups.
                 bool found = false;
-                AssemblyLocator.AddAssemblyIfExists(newestPath, assemblyName, references, out found, false);
+                AssemblyTypeHelper.LoadReferencedAssemblyFile(newestPath, assemblyName, references, out found, false);
                 if (found)
                 {
                     return true;
@@ -287,25 +291,25 @@ internal static class ProjectFileReferences
         try
         {
             int position = -1; // init each time
-            while ((position = StringUtility.IndexOf(projectText, "<Reference Include", position + 1)) > -1)
+            while ((position = OrdinalStringExtensions.IndexOfOrdinal(projectText, "<Reference Include", position + 1)) > -1)
             {
                 // This is used to tell a self-closing <Reference ... /> (no HintPath possible)
                 // from one with a body. A "/>" that appears before "</Reference>" means this
                 // element is self-closing.
-                int selfClosingEnd = StringUtility.IndexOf(projectText, "/>", position); // self closed tag?
+                int selfClosingEnd = OrdinalStringExtensions.IndexOfOrdinal(projectText, "/>", position); // self closed tag?
                 // </Reference>
-                int referenceEnd = StringUtility.IndexOf(projectText, "</Reference>", position);
+                int referenceEnd = OrdinalStringExtensions.IndexOfOrdinal(projectText, "</Reference>", position);
                 if (referenceEnd > -1)
                 {
                     if (selfClosingEnd == -1 || referenceEnd < selfClosingEnd) // if the <Reference is not in a self closed element
                     {
-                        int hintStart = StringUtility.IndexOf(projectText, "<HintPath>", position);
+                        int hintStart = OrdinalStringExtensions.IndexOfOrdinal(projectText, "<HintPath>", position);
                         // A HintPath past referenceEnd belongs to a later Reference element and is
                         // ignored.
                         if (hintStart > -1 && hintStart < referenceEnd)
                         {
                             int pathStart = hintStart + "<HintPath>".Length;
-                            int pathEnd = StringUtility.IndexOf(projectText, "</HintPath>", hintStart);
+                            int pathEnd = OrdinalStringExtensions.IndexOfOrdinal(projectText, "</HintPath>", hintStart);
                             if (pathEnd > pathStart)
                             {
                                 string hintPath = projectText.Substring(pathStart, pathEnd - pathStart).Trim();
@@ -316,7 +320,7 @@ internal static class ProjectFileReferences
                                     // exactly as written.
                                     if (StringUtility.StartsWithText(hintPath, ".."))
                                     {
-                                        hintPath = FileUtility.GetAbsolutePath(projectFolder, hintPath);
+                                        hintPath = FileHelper.ResolveRelativePath(projectFolder, hintPath);
                                     }
                                     // Hint paths that point to missing files are not recorded.
                                     if (System.IO.File.Exists(hintPath))
@@ -363,18 +367,18 @@ internal static class ProjectFileReferences
         {
             // Read the file as one string.
             string text;
-            FileUtility.ReadAllText(userFilePath, out text);
-            int start = StringUtility.IndexOf(text, "<ReferencePath>");
+            FileHelper.ReadFile(userFilePath, out text);
+            int start = OrdinalStringExtensions.IndexOfOrdinal(text, "<ReferencePath>");
             if (start > -1)
             {
                 int pathStart = start + "<ReferencePath>".Length;
-                int end = StringUtility.IndexOf(text, "</ReferencePath>", start);
+                int end = OrdinalStringExtensions.IndexOfOrdinal(text, "</ReferencePath>", start);
                 if (end > pathStart)
                 {
                     string paths = text.Substring(pathStart, end - pathStart).Trim();
                     if (paths.Length > 0)
                     {
-                        var subPaths = StringSearch.SplitToList(paths, ';');
+                        var subPaths = StringFunctions.SplitOutsideNesting(paths, ';');
                         string subPath;
                         string folder;
                         foreach (string item in subPaths)
@@ -418,7 +422,7 @@ internal static class ProjectFileReferences
         }
         for (int index = 0; index < sourceFiles.Count; index++)
         {
-            int parentCount = StringSearch.CountOccurrences(subFolders[index], "..", false);
+            int parentCount = StringFunctions.CountOccurrences(subFolders[index], "..", false);
             // Each ".." in a subfolder climbs one level above the target. With depth 2, a
             // subfolder of "..\..\shared" (2 occurrences) is rejected, because it would reach the
             // drive root or beyond.
@@ -447,20 +451,20 @@ internal static class ProjectFileReferences
         // below finds it regardless of spacing.
         ProjectTextNormalizer.NormalizeAttributeAssignment(ref projectText, "Include");
         int position = -1;
-        while ((position = StringSearch.IndexOfText(projectText, "Include=", position + 1, false, false)) > -1)
+        while ((position = StringFunctions.IndexOfWord(projectText, "Include=", position + 1, false, false)) > -1)
         {
             // The word just before "Include=" is the element name, such as Compile, Content or
             // Reference.
-            string elementName = CodeText.GetLastWord(projectText.Substring(0, position));
+            string elementName = StringFunctions.LastIdentifier(projectText.Substring(0, position));
             // exclude Reference elements, etc.
             if (!(elementName == "Reference" || elementName == "WebReferenceUrl" || elementName == "Import" || elementName == "AppDesigner" || elementName == "BinFile" || elementName == "ProjectReference" || elementName == "BootstrapperPackage")) // ProjectReference can exist inside item groups for project to project references.
             {
                 int valueStart = position + "Include=".Length + 1;
                 // Only values quoted immediately after the "=" are read. The check compares the
                 // first quote found from that index with the index itself.
-                if (valueStart - 1 == StringUtility.IndexOf(projectText, "\"", valueStart - 1))
+                if (valueStart - 1 == OrdinalStringExtensions.IndexOfOrdinal(projectText, "\"", valueStart - 1))
                 {
-                    int valueEnd = StringUtility.IndexOf(projectText, "\"", valueStart);
+                    int valueEnd = OrdinalStringExtensions.IndexOfOrdinal(projectText, "\"", valueStart);
                     int valueLength = valueEnd - valueStart;
                     string value = projectText.Substring(valueStart, valueLength);
                     // Undoes the XML escape so that file names containing "&" match on disk.
@@ -540,7 +544,7 @@ internal static class ProjectFileReferences
                                 if (separatorPosition > -1)
                                 {
                                     // Get rid of the end slash
-                                    relativeFolder = FileUtility.GetRelativePath(projectFolder, directory).TrimEnd(System.IO.Path.DirectorySeparatorChar);
+                                    relativeFolder = GetRelativeFolder(projectFolder, directory).TrimEnd(System.IO.Path.DirectorySeparatorChar);
                                 }
                                 else
                                 {
@@ -556,7 +560,7 @@ internal static class ProjectFileReferences
                                 // Project property folders are renamed for the target language.
                                 // "My Project" becomes "Properties" for VB to C#, and the reverse
                                 // for C# to VB, including their subfolders.
-                                if (ConversionSettings.SourceLanguage == CodeLanguage.VBCode && ConversionSettings.TargetLanguage == CodeLanguage.CSharpCode)
+                                if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && CSharpSource.TargetCodeType == CodeLanguage.CSharpCode)
                                 {
                                     if (outputSubFolder == "My Project")
                                     {
@@ -567,7 +571,7 @@ internal static class ProjectFileReferences
                                         outputSubFolder = outputSubFolder.Replace("My Project" + System.IO.Path.DirectorySeparatorChar, "Properties" + System.IO.Path.DirectorySeparatorChar);
                                     }
                                 }
-                                else if (ConversionSettings.SourceLanguage == CodeLanguage.CSharpCode && ConversionSettings.TargetLanguage == CodeLanguage.VBCode)
+                                else if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode && CSharpSource.TargetCodeType == CodeLanguage.VBCode)
                                 {
                                     if (outputSubFolder == "Properties")
                                     {
@@ -583,7 +587,7 @@ internal static class ProjectFileReferences
                                     // Files with a source extension go to sourceFiles, and their
                                     // subFolders entry uses the renamed folder. These lists are
                                     // not deduplicated.
-                                    if (StringSearch.HasExtension(name, ConversionSettings.SourceExtensions, true, false) == true)
+                                    if (StringFunctions.EndsWithText(name, CSharpSource.SourceFileExtension, true, false) == true)
                                     {
                                         sourceFiles.Add(fullPath);
                                         subFolders.Add(outputSubFolder); // sub folders in output folder
@@ -620,10 +624,10 @@ internal static class ProjectFileReferences
             }
             // WPF use is detected from any mention of these assembly names anywhere in the project
             // text, not only in Reference elements.
-            UsesWpf = StringUtility.IndexOf(projectText, "WindowsBase") > -1 || StringUtility.IndexOf(projectText, "PresentationCore") > -1 || StringUtility.IndexOf(projectText, "PresentationFramework") > -1;
+            UsesWpf = OrdinalStringExtensions.IndexOfOrdinal(projectText, "WindowsBase") > -1 || OrdinalStringExtensions.IndexOfOrdinal(projectText, "PresentationCore") > -1 || OrdinalStringExtensions.IndexOfOrdinal(projectText, "PresentationFramework") > -1;
             // locate all dependency assemblies by Reference Include elements
             int position = -1;
-            while ((position = StringSearch.IndexOfText(projectText, "<Reference Include", position + 1, false, false)) > -1)
+            while ((position = StringFunctions.IndexOfWord(projectText, "<Reference Include", position + 1, false, false)) > -1)
             {
                 ResolveReference(projectText, position, false, projectFolder, referencePaths, references);
             }
@@ -631,24 +635,24 @@ internal static class ProjectFileReferences
             int comPosition = -1;
             // COM references run through the same resolver with isInterop set, so "Interop." is
             // prefixed to the file name.
-            while ((comPosition = StringSearch.IndexOfText(projectText, "<COMReference Include", comPosition + 1, false, false)) > -1)
+            while ((comPosition = StringFunctions.IndexOfWord(projectText, "<COMReference Include", comPosition + 1, false, false)) > -1)
             {
                 ResolveReference(projectText, comPosition, true, projectFolder, referencePaths, references);
             }
             // locate ProjectReference elements
             position = -1;
-            while ((position = StringSearch.IndexOfText(projectText, "<ProjectReference Include", position + 1, false, false)) > -1)
+            while ((position = StringFunctions.IndexOfWord(projectText, "<ProjectReference Include", position + 1, false, false)) > -1)
             {
-                int elementEnd = StringSearch.IndexOfText(projectText, "</ProjectReference>", position, false, false);
+                int elementEnd = StringFunctions.IndexOfWord(projectText, "</ProjectReference>", position, false, false);
                 if (elementEnd != -1)
                 {
                     // The slice stops before "</ProjectReference>". A ProjectReference without a
                     // closing tag is skipped.
                     string element = projectText.Substring(position, elementEnd - position); // string of current ProjectReference element
-                    int nameStart = StringSearch.IndexOfText(element, "<Name>", 0, false, false);
+                    int nameStart = StringFunctions.IndexOfWord(element, "<Name>", 0, false, false);
                     if (nameStart != -1)
                     {
-                        int nameEnd = StringSearch.IndexOfText(element, "</Name>", nameStart, false, false);
+                        int nameEnd = StringFunctions.IndexOfWord(element, "</Name>", nameStart, false, false);
                         if (nameEnd != -1)
                         {
                             // name of referenced project and output dll for ProjectReference Include
@@ -660,10 +664,10 @@ internal static class ProjectFileReferences
                                 string assemblyFile = projectName + ".dll";
                                 // The first quoted text in the element is taken as the Include
                                 // path of the referenced project.
-                                int quoteStart = StringUtility.IndexOf(element, "\"");
+                                int quoteStart = OrdinalStringExtensions.IndexOfOrdinal(element, "\"");
                                 if (quoteStart > -1)
                                 {
-                                    int quoteEnd = StringUtility.IndexOf(element, "\"", quoteStart + 1);
+                                    int quoteEnd = OrdinalStringExtensions.IndexOfOrdinal(element, "\"", quoteStart + 1);
                                     if (quoteEnd > -1)
                                     {
                                         int pathLength = quoteEnd - quoteStart - 1;
@@ -682,20 +686,20 @@ internal static class ProjectFileReferences
                                             {
                                                 string relativeFolder = projectPath.Substring(0, slashPosition);
                                                 string projectFile = projectPath.Substring(slashPosition + 1);
-                                                string absoluteFolder = FileUtility.GetAbsolutePath(projectFolder, relativeFolder);
+                                                string absoluteFolder = FileHelper.ResolveRelativePath(projectFolder, relativeFolder);
                                                 projectPath = absoluteFolder + System.IO.Path.DirectorySeparatorChar + projectFile;
                                             }
                                         }
                                         if (System.IO.File.Exists(projectPath))
                                         {
                                             string referencedProjectText;
-                                            FileUtility.ReadAllText(projectPath, out referencedProjectText);
-                                            int assemblyNameStart = StringUtility.IndexOf(referencedProjectText, "<AssemblyName>");
+                                            FileHelper.ReadFile(projectPath, out referencedProjectText);
+                                            int assemblyNameStart = OrdinalStringExtensions.IndexOfOrdinal(referencedProjectText, "<AssemblyName>");
                                             if (assemblyNameStart > -1)
                                             {
                                                 // The end tag is searched without ">", so
                                                 // "</AssemblyName" is enough to bound the value.
-                                                int assemblyNameEnd = StringUtility.IndexOf(referencedProjectText, "</AssemblyName", assemblyNameStart);
+                                                int assemblyNameEnd = OrdinalStringExtensions.IndexOfOrdinal(referencedProjectText, "</AssemblyName", assemblyNameStart);
                                                 if (assemblyNameEnd > -1)
                                                 {
                                                     int assemblyValueStart = assemblyNameStart + "<AssemblyName>".Length;
@@ -710,11 +714,11 @@ internal static class ProjectFileReferences
                                 // first hit ends the search for this reference.
                                 if (!FindInProjectOutput(projectFolder, projectName, assemblyFile, references))
                                 {
-                                    if (AssemblyLocator.AssemblyFolder.Length > 0 && System.IO.Directory.Exists(AssemblyLocator.AssemblyFolder))
+                                    if (AssemblyTypeHelper.LastAssemblyResolutionFolder.Length > 0 && System.IO.Directory.Exists(AssemblyTypeHelper.LastAssemblyResolutionFolder))
                                     {
-                                        string defaultPath = AssemblyLocator.AssemblyFolder + System.IO.Path.DirectorySeparatorChar + assemblyFile;
+                                        string defaultPath = AssemblyTypeHelper.LastAssemblyResolutionFolder + System.IO.Path.DirectorySeparatorChar + assemblyFile;
                                         bool found = false;
-                                        AssemblyLocator.AddAssemblyIfExists(defaultPath, projectName, references, out found, false);
+                                        AssemblyTypeHelper.LoadReferencedAssemblyFile(defaultPath, projectName, references, out found, false);
                                         if (found)
                                         {
                                             // This continue moves to the next ProjectReference
@@ -727,7 +731,7 @@ internal static class ProjectFileReferences
                                     if (lastPath.Length > 0)
                                     {
                                         bool lastFound = false;
-                                        AssemblyLocator.AddAssemblyIfExists(lastPath, projectName, references, out lastFound, false);
+                                        AssemblyTypeHelper.LoadReferencedAssemblyFile(lastPath, projectName, references, out lastFound, false);
                                         if (lastFound)
                                         {
                                             continue;
@@ -736,7 +740,7 @@ internal static class ProjectFileReferences
                                     // If nothing is found, a placeholder that carries only
                                     // ProjectName is added, so the reference is still listed.
                                     AssemblyReference reference = new AssemblyReference();
-                                    reference.ProjectName = projectName;
+                                    reference._g1329 = projectName;
                                     references.Add(reference);
                                 }
                             }
@@ -749,7 +753,7 @@ internal static class ProjectFileReferences
         {
             // The locator cache is reset even if resolution throws, so later runs start without
             // stale entries.
-            AssemblyLocator.Cache.Reset(false, "", false);
+            _g129._g131._g54(false, "", false);
         }
     }
 
@@ -792,7 +796,7 @@ internal static class ProjectFileReferences
         else
         {
             // Excluded assemblies are dropped entirely and appear in neither list.
-            if (AssemblyLocator.IsExcludedAssembly(include))
+            if (AssemblyTypeHelper.IsExcludedAssembly(include))
             {
                 return;
             }
@@ -821,7 +825,7 @@ internal static class ProjectFileReferences
             foreach (string folder in referencePaths)
             {
                 candidate = folder + System.IO.Path.DirectorySeparatorChar + fileName;
-                AssemblyLocator.AddAssemblyIfExists(candidate, assemblyName, references, out candidateFound, isInterop);
+                AssemblyTypeHelper.LoadReferencedAssemblyFile(candidate, assemblyName, references, out candidateFound, isInterop);
                 if (candidateFound)
                 {
                     found = true;
@@ -838,11 +842,11 @@ internal static class ProjectFileReferences
                 return;
             }
             // Look in the default assembly folder.
-            if (AssemblyLocator.AssemblyFolder.Length > 0 && System.IO.Directory.Exists(AssemblyLocator.AssemblyFolder))
+            if (AssemblyTypeHelper.LastAssemblyResolutionFolder.Length > 0 && System.IO.Directory.Exists(AssemblyTypeHelper.LastAssemblyResolutionFolder))
             {
-                string defaultPath = AssemblyLocator.AssemblyFolder + System.IO.Path.DirectorySeparatorChar + fileName;
+                string defaultPath = AssemblyTypeHelper.LastAssemblyResolutionFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                 bool defaultFound = false;
-                AssemblyLocator.AddAssemblyIfExists(defaultPath, assemblyName, references, out defaultFound, isInterop);
+                AssemblyTypeHelper.LoadReferencedAssemblyFile(defaultPath, assemblyName, references, out defaultFound, isInterop);
                 if (defaultFound)
                 {
                     return;
@@ -853,7 +857,7 @@ internal static class ProjectFileReferences
             if (lastPath.Length > 0)
             {
                 bool lastFound = false;
-                AssemblyLocator.AddAssemblyIfExists(lastPath, assemblyName, references, out lastFound, isInterop);
+                AssemblyTypeHelper.LoadReferencedAssemblyFile(lastPath, assemblyName, references, out lastFound, isInterop);
                 if (lastFound)
                 {
                     return;
@@ -868,7 +872,7 @@ internal static class ProjectFileReferences
             // An unresolved reference keeps its bare name and interop flag, so it can still be
             // reported or resolved later.
             AssemblyReference reference = new AssemblyReference();
-            reference.AssemblyName = assemblyName;
+            reference._g1328 = assemblyName;
             reference.IsInterop = isInterop;
             references.Add(reference);
         }
@@ -891,11 +895,11 @@ internal static class ProjectFileReferences
         ProjectTextNormalizer.NormalizeAttribute(ref projectText, "RelPath");
         ProjectTextNormalizer.NormalizeAttribute(ref projectText, "Link"); // Shared Project dependency
         int position = -1;
-        while ((position = StringSearch.IndexOfText(projectText, "RELPATH = ", position + 1, false, false)) > -1)
+        while ((position = StringFunctions.IndexOfWord(projectText, "RELPATH = ", position + 1, false, false)) > -1)
         {
             // The +1 skips the opening quote, so the value runs to the next quote.
             int valueStart = position + "RELPATH = ".Length + 1;
-            int valueEnd = StringUtility.IndexOf(projectText, "\"", valueStart);
+            int valueEnd = OrdinalStringExtensions.IndexOfOrdinal(projectText, "\"", valueStart);
             int valueLength = valueEnd - valueStart;
             string fileName = projectText.Substring(valueStart, valueLength);
             string folder = "";
@@ -915,10 +919,10 @@ internal static class ProjectFileReferences
             else // RelPath includes the file name only
             {
                 // check for a shared project link
-                int nextRelPath = StringSearch.IndexOfText(projectText, "RELPATH = ", position + 1, false, false);
+                int nextRelPath = StringFunctions.IndexOfWord(projectText, "RELPATH = ", position + 1, false, false);
                 // A LINK counts for this item only if it appears before the next RELPATH.
                 // Otherwise it belongs to a later item.
-                int linkPosition = StringSearch.IndexOfText(projectText, "LINK = ", position, false, false);
+                int linkPosition = StringFunctions.IndexOfWord(projectText, "LINK = ", position, false, false);
                 bool isLink = false;
                 if (linkPosition > -1)
                 {
@@ -933,7 +937,7 @@ internal static class ProjectFileReferences
                     if (isLink)
                     {
                         int linkStart = linkPosition + "LINK = ".Length + 1;
-                        int linkEnd = StringUtility.IndexOf(projectText, "\"", linkStart);
+                        int linkEnd = OrdinalStringExtensions.IndexOfOrdinal(projectText, "\"", linkStart);
                         int linkLength = linkEnd - linkStart;
                         string link = projectText.Substring(linkStart, linkLength);
                         int linkSlash = StringUtility.LastIndexOfChar(link, '\\');
@@ -944,15 +948,15 @@ internal static class ProjectFileReferences
                         // The link's folder replaces the project folder, because a linked file
                         // lives outside this project's tree.
                         string linkFolder = link.Substring(0, linkSlash);
-                        folder = FileUtility.GetAbsolutePath(projectFolder, linkFolder);
-                        if (ConversionSettings.SourceLanguage == CodeLanguage.VBCode)
+                        folder = FileHelper.ResolveRelativePath(projectFolder, linkFolder);
+                        if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
                         {
                             // The marker is inserted right after "LINK", so the same LINK is not
                             // matched as "LINK = " again. Because the insertion lies after
                             // position, the RELPATH scan continues correctly.
                             projectText = projectText.Insert(linkPosition + "LINK".Length, " FROM OLD VB PROJECT");
                         }
-                        else if (ConversionSettings.SourceLanguage == CodeLanguage.CSharpCode)
+                        else if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
                         {
                             projectText = projectText.Insert(linkPosition + "LINK".Length, " FROM OLD C# PROJECT");
                         }
@@ -976,7 +980,7 @@ internal static class ProjectFileReferences
             // are not deduplicated.
             if (System.IO.File.Exists(filePath))
             {
-                if (StringSearch.HasExtension(fileName, ConversionSettings.SourceExtensions, true, false) == true)
+                if (StringFunctions.EndsWithText(fileName, CSharpSource.SourceFileExtension, true, false) == true)
                 {
                     sourceFiles.Add(filePath);
                     // The subfolder is recorded as written in RelPath, with no "My Project" or
@@ -1002,12 +1006,12 @@ internal static class ProjectFileReferences
         try
         {
             // find the References element, look only in it for all given AssemblyName references
-            int start = StringSearch.IndexOfText(projectText, "<References>", 0, false, false);
+            int start = StringFunctions.IndexOfWord(projectText, "<References>", 0, false, false);
             if (start == -1)
             {
                 return;
             }
-            int end = StringSearch.IndexOfText(projectText, "</References>", start, false, false);
+            int end = StringFunctions.IndexOfWord(projectText, "</References>", start, false, false);
             if (end == -1)
             {
                 return;
@@ -1026,24 +1030,24 @@ internal static class ProjectFileReferences
             ProjectTextNormalizer.NormalizeAttribute(ref referencesText, "AssemblyName");
             ProjectTextNormalizer.NormalizeAttribute(ref referencesText, "Name");
             int position = -1;
-            while ((position = StringSearch.IndexOfText(referencesText, "<Reference", position + 1, false, false)) > -1)
+            while ((position = StringFunctions.IndexOfWord(referencesText, "<Reference", position + 1, false, false)) > -1)
             {
                 // Each element is taken as ending at the next "/>", so this format assumes
                 // Reference elements are self-closing.
-                int elementEnd = StringSearch.IndexOfText(referencesText, "/>", position, false, false);
+                int elementEnd = StringFunctions.IndexOfWord(referencesText, "/>", position, false, false);
                 if (elementEnd != -1)
                 {
                     string element = referencesText.Substring(position, elementEnd - position); // string of Reference element
-                    if (StringSearch.IndexOfText(element, "AssemblyName", 0, false, false) > -1)
+                    if (StringFunctions.IndexOfWord(element, "AssemblyName", 0, false, false) > -1)
                     {
                         string attribute = "AssemblyName = \"";
-                        int attributePosition = StringSearch.IndexOfText(element, attribute, 0, false, false);
+                        int attributePosition = StringFunctions.IndexOfWord(element, attribute, 0, false, false);
                         if (attributePosition > -1)
                         {
                             // valueStart points at the opening quote, so the value begins one
                             // character later.
                             int valueStart = attributePosition + attribute.Length - 1;
-                            int valueEnd = StringUtility.IndexOf(element, "\"", valueStart + 1);
+                            int valueEnd = OrdinalStringExtensions.IndexOfOrdinal(element, "\"", valueStart + 1);
                             string assemblyName = element.Substring(valueStart + 1, valueEnd - valueStart - 1);
                             if (AssemblyLocator.IsFrameworkAssembly(assemblyName))
                             {
@@ -1068,7 +1072,7 @@ internal static class ProjectFileReferences
                                 {
                                     string objPath = objFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                     bool objFound = false;
-                                    AssemblyLocator.AddAssemblyIfExists(objPath, assemblyName, references, out objFound, false);
+                                    AssemblyTypeHelper.LoadReferencedAssemblyFile(objPath, assemblyName, references, out objFound, false);
                                     if (objFound)
                                     {
                                         continue;
@@ -1078,7 +1082,7 @@ internal static class ProjectFileReferences
                                 {
                                     string binPath = binFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                     bool binFound = false;
-                                    AssemblyLocator.AddAssemblyIfExists(binPath, assemblyName, references, out binFound, false);
+                                    AssemblyTypeHelper.LoadReferencedAssemblyFile(binPath, assemblyName, references, out binFound, false);
                                     if (binFound)
                                     {
                                         continue;
@@ -1086,18 +1090,18 @@ internal static class ProjectFileReferences
                                     if (binDebugExists)
                                     {
                                         binPath = binDebug + System.IO.Path.DirectorySeparatorChar + fileName;
-                                        AssemblyLocator.AddAssemblyIfExists(binPath, assemblyName, references, out binFound, false);
+                                        AssemblyTypeHelper.LoadReferencedAssemblyFile(binPath, assemblyName, references, out binFound, false);
                                         if (binFound)
                                         {
                                             continue;
                                         }
                                     }
                                 }
-                                if (AssemblyLocator.AssemblyFolder.Length > 0 && System.IO.Directory.Exists(AssemblyLocator.AssemblyFolder))
+                                if (AssemblyTypeHelper.LastAssemblyResolutionFolder.Length > 0 && System.IO.Directory.Exists(AssemblyTypeHelper.LastAssemblyResolutionFolder))
                                 {
-                                    string defaultPath = AssemblyLocator.AssemblyFolder + System.IO.Path.DirectorySeparatorChar + fileName;
+                                    string defaultPath = AssemblyTypeHelper.LastAssemblyResolutionFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                     bool defaultFound = false;
-                                    AssemblyLocator.AddAssemblyIfExists(defaultPath, assemblyName, references, out defaultFound, false);
+                                    AssemblyTypeHelper.LoadReferencedAssemblyFile(defaultPath, assemblyName, references, out defaultFound, false);
                                     if (defaultFound)
                                     {
                                         continue;
@@ -1108,7 +1112,7 @@ internal static class ProjectFileReferences
                                 if (lastPath.Length > 0)
                                 {
                                     bool lastFound = false;
-                                    AssemblyLocator.AddAssemblyIfExists(lastPath, assemblyName, references, out lastFound, false);
+                                    AssemblyTypeHelper.LoadReferencedAssemblyFile(lastPath, assemblyName, references, out lastFound, false);
                                     if (lastFound)
                                     {
                                         continue;
@@ -1119,29 +1123,29 @@ internal static class ProjectFileReferences
                                 if (!AssemblyLocator.AddConvertedLibrary(assemblyName, false))
                                 {
                                     AssemblyReference reference = new AssemblyReference();
-                                    reference.AssemblyName = assemblyName;
+                                    reference._g1328 = assemblyName;
                                     reference.IsInterop = false;
                                     references.Add(reference);
                                 }
                             }
                         }
                     }
-                    else if (StringSearch.IndexOfText(element, "Project", 0, false, false) > -1 && StringSearch.IndexOfText(element, "Guid", 0, false, false) == -1)
+                    else if (StringFunctions.IndexOfWord(element, "Project", 0, false, false) > -1 && StringFunctions.IndexOfWord(element, "Guid", 0, false, false) == -1)
                     {
                         // Locate the name:
                         string attribute = "Name = \"";
-                        int attributePosition = StringSearch.IndexOfText(element, attribute, 0, false, false);
+                        int attributePosition = StringFunctions.IndexOfWord(element, attribute, 0, false, false);
                         if (attributePosition > -1)
                         {
                             int valueStart = attributePosition + attribute.Length - 1;
-                            int valueEnd = StringUtility.IndexOf(element, "\"", valueStart + 1);
+                            int valueEnd = OrdinalStringExtensions.IndexOfOrdinal(element, "\"", valueStart + 1);
                             string projectName = element.Substring(valueStart + 1, valueEnd - valueStart - 1);
                             string fileName = projectName + ".dll";
                             if (objExists)
                             {
                                 string objPath = objFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                 bool objFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(objPath, projectName, references, out objFound, false);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(objPath, projectName, references, out objFound, false);
                                 if (objFound)
                                 {
                                     continue;
@@ -1151,7 +1155,7 @@ internal static class ProjectFileReferences
                             {
                                 string binPath = binFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                 bool binFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(binPath, projectName, references, out binFound, false);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(binPath, projectName, references, out binFound, false);
                                 if (binFound)
                                 {
                                     continue;
@@ -1159,18 +1163,18 @@ internal static class ProjectFileReferences
                                 if (binDebugExists)
                                 {
                                     binPath = binDebug + System.IO.Path.DirectorySeparatorChar + fileName;
-                                    AssemblyLocator.AddAssemblyIfExists(binPath, projectName, references, out binFound, false);
+                                    AssemblyTypeHelper.LoadReferencedAssemblyFile(binPath, projectName, references, out binFound, false);
                                     if (binFound)
                                     {
                                         continue;
                                     }
                                 }
                             }
-                            if (AssemblyLocator.AssemblyFolder.Length > 0 && System.IO.Directory.Exists(AssemblyLocator.AssemblyFolder))
+                            if (AssemblyTypeHelper.LastAssemblyResolutionFolder.Length > 0 && System.IO.Directory.Exists(AssemblyTypeHelper.LastAssemblyResolutionFolder))
                             {
-                                string defaultPath = AssemblyLocator.AssemblyFolder + System.IO.Path.DirectorySeparatorChar + fileName;
+                                string defaultPath = AssemblyTypeHelper.LastAssemblyResolutionFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                 bool defaultFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(defaultPath, projectName, references, out defaultFound, false);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(defaultPath, projectName, references, out defaultFound, false);
                                 if (defaultFound)
                                 {
                                     continue;
@@ -1181,7 +1185,7 @@ internal static class ProjectFileReferences
                             if (lastPath.Length > 0)
                             {
                                 bool lastFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(lastPath, projectName, references, out lastFound, false);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(lastPath, projectName, references, out lastFound, false);
                                 if (lastFound)
                                 {
                                     continue;
@@ -1190,27 +1194,27 @@ internal static class ProjectFileReferences
                             // An unresolved project reference carries only ProjectName, like the
                             // placeholders in ResolveReferences.
                             AssemblyReference reference = new AssemblyReference();
-                            reference.ProjectName = projectName;
+                            reference._g1329 = projectName;
                             reference.IsInterop = false;
                             references.Add(reference);
                         }
                     }
-                    else if (StringSearch.IndexOfText(element, "Project", 0, false, false) == -1 && StringSearch.IndexOfText(element, "Guid", 0, false, false) > -1)
+                    else if (StringFunctions.IndexOfWord(element, "Project", 0, false, false) == -1 && StringFunctions.IndexOfWord(element, "Guid", 0, false, false) > -1)
                     {
                         // Locate the name:
                         string attribute = "Name = \"";
-                        int attributePosition = StringSearch.IndexOfText(element, attribute, 0, false, false);
+                        int attributePosition = StringFunctions.IndexOfWord(element, attribute, 0, false, false);
                         if (attributePosition > -1)
                         {
                             int valueStart = attributePosition + attribute.Length - 1;
-                            int valueEnd = StringUtility.IndexOf(element, "\"", valueStart + 1);
+                            int valueEnd = OrdinalStringExtensions.IndexOfOrdinal(element, "\"", valueStart + 1);
                             string interopName = "Interop." + element.Substring(valueStart + 1, valueEnd - valueStart - 1);
                             string fileName = interopName + ".dll";
                             if (objExists)
                             {
                                 string objPath = objFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                 bool objFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(objPath, interopName, references, out objFound, true);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(objPath, interopName, references, out objFound, true);
                                 if (objFound)
                                 {
                                     continue;
@@ -1220,7 +1224,7 @@ internal static class ProjectFileReferences
                             {
                                 string binPath = binFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                 bool binFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(binPath, interopName, references, out binFound, true);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(binPath, interopName, references, out binFound, true);
                                 if (binFound)
                                 {
                                     continue;
@@ -1228,18 +1232,18 @@ internal static class ProjectFileReferences
                                 if (binDebugExists)
                                 {
                                     binPath = binDebug + System.IO.Path.DirectorySeparatorChar + fileName;
-                                    AssemblyLocator.AddAssemblyIfExists(binPath, interopName, references, out binFound, true);
+                                    AssemblyTypeHelper.LoadReferencedAssemblyFile(binPath, interopName, references, out binFound, true);
                                     if (binFound)
                                     {
                                         continue;
                                     }
                                 }
                             }
-                            if (AssemblyLocator.AssemblyFolder.Length > 0 && System.IO.Directory.Exists(AssemblyLocator.AssemblyFolder))
+                            if (AssemblyTypeHelper.LastAssemblyResolutionFolder.Length > 0 && System.IO.Directory.Exists(AssemblyTypeHelper.LastAssemblyResolutionFolder))
                             {
-                                string defaultPath = AssemblyLocator.AssemblyFolder + System.IO.Path.DirectorySeparatorChar + fileName;
+                                string defaultPath = AssemblyTypeHelper.LastAssemblyResolutionFolder + System.IO.Path.DirectorySeparatorChar + fileName;
                                 bool defaultFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(defaultPath, interopName, references, out defaultFound, true);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(defaultPath, interopName, references, out defaultFound, true);
                                 if (defaultFound)
                                 {
                                     continue;
@@ -1250,14 +1254,14 @@ internal static class ProjectFileReferences
                             if (lastPath.Length > 0)
                             {
                                 bool lastFound = false;
-                                AssemblyLocator.AddAssemblyIfExists(lastPath, interopName, references, out lastFound, true);
+                                AssemblyTypeHelper.LoadReferencedAssemblyFile(lastPath, interopName, references, out lastFound, true);
                                 if (lastFound)
                                 {
                                     continue;
                                 }
                             }
                             AssemblyReference reference = new AssemblyReference();
-                            reference.AssemblyName = interopName;
+                            reference._g1328 = interopName;
                             reference.IsInterop = true;
                             references.Add(reference);
                         }
@@ -1268,7 +1272,7 @@ internal static class ProjectFileReferences
         finally
         {
             // The locator cache is reset even when resolution throws or returns early.
-            AssemblyLocator.Cache.Reset(false, "", false);
+            _g129._g131._g54(false, "", false);
         }
     }
 
@@ -1276,7 +1280,7 @@ internal static class ProjectFileReferences
     {
         // The source extension is swapped for the target one, so the path names the converted file
         // rather than the original.
-        string outputName = StringSearch.ChangeExtension(fileName, ConversionSettings.SourceExtensions, ConversionSettings.TargetExtension, true, false, false);
+        string outputName = StringFunctions.GetReplaced(fileName, CSharpSource.SourceFileExtension, CSharpSource.HeaderFileExtension, true, false, false);
         // A null or empty subfolder puts the file directly in outputFolder, and no folder is
         // created.
         if (subFolder == null || subFolder.Length == 0)
@@ -1299,10 +1303,10 @@ internal static class ProjectFileReferences
         int equalsPosition = StringUtility.IndexOfChar(text, '=', position + elementStart.Length, 2);
         if (equalsPosition > -1)
         {
-            int quoteStart = StringUtility.IndexOf(text, "\"", equalsPosition + 1, 2);
+            int quoteStart = OrdinalStringExtensions.IndexOfOrdinal(text, "\"", equalsPosition + 1, 2);
             if (quoteStart > -1)
             {
-                int quoteEnd = StringUtility.IndexOf(text, "\"", quoteStart + 1);
+                int quoteEnd = OrdinalStringExtensions.IndexOfOrdinal(text, "\"", quoteStart + 1);
                 if (quoteEnd > -1)
                 {
                     // Trimming drops spaces and line breaks inside the quotes. An element without
@@ -1320,7 +1324,7 @@ internal static class ProjectFileReferences
         {
             try
             {
-                AppUI.MainForm.BeginProgress(files.Count);
+                AppUI.MainForm.StartProgress(files.Count);
                 AppUI.MainForm.SetProgressCaption("Copying:");
                 for (int index = 0; index < files.Count; index++)
                 {
@@ -1354,7 +1358,7 @@ internal static class ProjectFileReferences
                     {
                         // Resource files are converted before the copy, and the conversion can
                         // change target. The copy uses the target it returns.
-                        ResourceFileConverter.ConvertResourceFile(targetFolder, file, ref target);
+                        FindResourceFile(targetFolder, file, ref target);
                     }
                     FileUtility.CopyFile(file, target);
                 }
@@ -1385,6 +1389,118 @@ internal static class ProjectFileReferences
         }
         catch (System.Exception)
         {
+        }
+    }
+
+    /// <summary>
+    /// The source files of an SDK-style project (&lt;Project Sdk="..."&gt;), which compiles every
+    /// source file below its folder except those under its bin and obj folders, unless
+    /// EnableDefaultCompileItems is false. Each file's folder relative to the project goes to
+    /// subFolders, "" for the project folder itself. Other project files add nothing.
+    /// </summary>
+    internal static void CollectSdkProjectFiles(string projectText, string projectFolder, List<string> sourceFiles, List<string> subFolders)
+    {
+        if (!System.Text.RegularExpressions.Regex.IsMatch(projectText, @"<Project\s+Sdk\s*=", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+        {
+            return;
+        }
+        if (System.Text.RegularExpressions.Regex.IsMatch(projectText, @"<EnableDefaultCompileItems>\s*false\s*</EnableDefaultCompileItems>", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+        {
+            return;
+        }
+        List<string> files = new List<string>();
+        FileHelper.FindFiles(projectFolder, "*" + CSharpSource.SourceFileExtension, files);
+        files.Sort(StringComparer.OrdinalIgnoreCase);
+        foreach (string file in files)
+        {
+            string relativeFolder = GetRelativeFolder(projectFolder, System.IO.Path.GetDirectoryName(file)).TrimEnd(System.IO.Path.DirectorySeparatorChar);
+            string firstFolder = relativeFolder.Split(System.IO.Path.DirectorySeparatorChar)[0];
+            if (string.Equals(firstFolder, "bin", StringComparison.OrdinalIgnoreCase) || string.Equals(firstFolder, "obj", StringComparison.OrdinalIgnoreCase))
+            {
+                continue;
+            }
+            sourceFiles.Add(System.IO.Path.GetFullPath(file));
+            subFolders.Add(relativeFolder);
+        }
+    }
+
+    /// <summary>
+    /// The quoted text at the start of text, quotes included: "\"Foo\" x=1" gives "\"Foo\"". Text that
+    /// does not start with a quote, or whose quote is not closed, gives "\"\"".
+    /// </summary>
+    private static string GetQuotedString(string text)
+    {
+        if (text.Length > 0 && text[0] == '"')
+        {
+            int end = text.IndexOf('"', 1);
+            if (end > 0)
+            {
+                return text.Substring(0, end + 1);
+            }
+        }
+        return "\"\"";
+    }
+
+    /// <summary>
+    /// The path of folder relative to baseFolder, with ".." for each level above it, ending with a
+    /// separator: "C:\P\Sub" from "C:\P" gives "Sub\", "C:\Shared" gives "..\Shared\", the
+    /// folder itself gives "". Folders on different roots give folder itself.
+    /// </summary>
+    private static string GetRelativeFolder(string baseFolder, string folder)
+    {
+        char separator = System.IO.Path.DirectorySeparatorChar;
+        string[] baseParts = System.IO.Path.GetFullPath(baseFolder).TrimEnd('\\', '/').Split('\\', '/');
+        string[] parts = System.IO.Path.GetFullPath(folder).TrimEnd('\\', '/').Split('\\', '/');
+        int common = 0;
+        while (common < baseParts.Length && common < parts.Length && string.Equals(baseParts[common], parts[common], StringComparison.OrdinalIgnoreCase))
+        {
+            common++;
+        }
+        if (common == 0)
+        {
+            return folder;
+        }
+        System.Text.StringBuilder relative = new System.Text.StringBuilder();
+        for (int index = common; index < baseParts.Length; index++)
+        {
+            relative.Append(".." + separator);
+        }
+        for (int index = common; index < parts.Length; index++)
+        {
+            relative.Append(parts[index] + separator);
+        }
+        return relative.ToString();
+    }
+
+    /// <summary>
+    /// A .resx file goes beside the one header converted from its form: when folderPath holds
+    /// exactly one "*.&lt;name&gt;.h" for the resource "&lt;name&gt;.resx", resXFilePath becomes that
+    /// header's path with ".resx"; with none or several, resXFilePath is left as it is.
+    /// </summary>
+    internal static void FindResourceFile(string folderPath, string resourceFile, ref string resXFilePath)
+    {
+        if (!System.IO.Directory.Exists(folderPath))
+        {
+            return;
+        }
+        string[] files = System.IO.Directory.GetFiles(folderPath, "*.h");
+        string candidate = "";
+        string name = System.IO.Path.GetFileNameWithoutExtension(resourceFile);
+        for (int index = 0; index < files.Length; index++)
+        {
+            if (StringFunctions.EndsWithText(files[index], "." + name + ".h", true, false))
+            {
+                if (candidate.Length > 0)
+                {
+                    candidate = "";
+                    break;
+                }
+                candidate = files[index].Substring(0, files[index].Length - ".h".Length) + ".resx";
+            }
+        }
+        if (candidate.Length > 0)
+        {
+            resXFilePath = candidate;
         }
     }
 }

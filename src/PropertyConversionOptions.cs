@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using CSToCPlusPlus;
+using PropertyNamingMethod = PropertyAccessorNaming;
 
 internal class PropertyConversionOptions : System.Windows.Forms.Form
 	{
@@ -39,7 +41,7 @@ internal class PropertyConversionOptions : System.Windows.Forms.Form
 
 		// There is no default branch. A stored value outside these four leaves every naming option
 		// unchecked. OK then matches no branch and keeps that stored value.
-		switch (PropertyConversionSettings.CPlusPropConversionNamingMethod)
+		switch (ConverterSettings.LowerCaseGetSet)
 		{
 			case PropertyNamingMethod.LowerCaseGetSet:
 				optGetSetLowerCase.Checked = true;
@@ -54,20 +56,20 @@ internal class PropertyConversionOptions : System.Windows.Forms.Form
 				optUnchangedPropertyName.Checked = true;
 				break;
 		}
-		chkDeclspecProperties.Checked = PropertyConversionSettings.CPlusPropDeclSpecProperties;
-		chkUseConstReferenceForValueTypeSetterParams.Checked = PropertyConversionSettings.CPlusPropUseConstRefForValTypeSetterParams;
-		chkConstGetters.Checked = PropertyConversionSettings.CPlusPropMarkConstGetters;
-		chkAdjustSyntaxOfAssemblyPropertyReferences.Checked = PropertyConversionSettings.CPlusPropAdjustAssemblyPropRefs;
-		chkAutomaticPropertiesToFields.Checked = PropertyConversionSettings.CPlusPropConvertAutomaticPropertiesToFields;
+		chkDeclspecProperties.Checked = ConverterSettings.ConvertDeclspecProperties;
+		chkUseConstReferenceForValueTypeSetterParams.Checked = ConverterSettings.ConvertProperyToConstAndReference;
+		chkConstGetters.Checked = ConverterSettings.MakeGetterMethodsConst;
+		chkAdjustSyntaxOfAssemblyPropertyReferences.Checked = ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences;
+		chkAutomaticPropertiesToFields.Checked = ConverterSettings.ConvertAutomaticPropertiesToFields;
 		// The handler is attached only after Checked is set, so loading the saved value does not
 		// fire it. The enablement call below does that work once.
 		chkAutomaticPropertiesToFields.CheckedChanged += new System.EventHandler(this.chkAutomaticPropertiesToFields_CheckedChanged);
 		// The field-naming controls matter only when automatic properties are not turned into
 		// fields, so their enabled state is the inverse of the checkbox.
-		AutomaticPropertyControlEnablement(! PropertyConversionSettings.CPlusPropConvertAutomaticPropertiesToFields);
-		txtPrivateFieldToken.Text = PropertyConversionSettings.CPlusAutoPropertyFieldToken;
+		AutomaticPropertyControlEnablement(! ConverterSettings.ConvertAutomaticPropertiesToFields);
+		txtPrivateFieldToken.Text = ConverterSettings.CustomPrivateFieldPrefix;
 		// This overrides the designer default, which checks Suffix.
-		if (PropertyConversionSettings.CPlusAutoPropertyFieldTokenIsSuffix)
+		if (ConverterSettings.CustomPrivateFieldSuffix)
 		{
 			optPrivateFieldSuffix.Checked = true;
 		}
@@ -326,7 +328,7 @@ internal class PropertyConversionOptions : System.Windows.Forms.Form
     }
 	private void linkHelp_Click (object sender, System.EventArgs e)
 	{
-		AppUI.OpenHelpTopic(@"html\hs45.htm");
+		AppUI.ShowHelp(@"html\hs45.htm");
 	}
 	/// <summary>
 	/// The token is checked even while its controls are disabled, so OK stays blocked until the
@@ -336,7 +338,7 @@ internal class PropertyConversionOptions : System.Windows.Forms.Form
 	private bool ValidateUserInput ()
 	{
 		// Empty or whitespace-only text is rejected before the identifier check runs.
-		if (txtPrivateFieldToken.Text.Trim().Length == 0 || !CommonUtility.IsValidIdentifier(txtPrivateFieldToken.Text.Trim()))
+		if (txtPrivateFieldToken.Text.Trim().Length == 0 || !IdentifierHelper.IsIdentifier(txtPrivateFieldToken.Text.Trim()))
 		{
 			AppUI.DisplayMessageBox(this, "Enter a private field token identifier");
 			// Focus goes to the bad field, and returning false leaves every setting unchanged.
@@ -356,30 +358,30 @@ internal class PropertyConversionOptions : System.Windows.Forms.Form
 		
 		if (optGetSetLowerCase.Checked)
 		{
-			PropertyConversionSettings.CPlusPropConversionNamingMethod = PropertyNamingMethod.LowerCaseGetSet;
+			ConverterSettings.LowerCaseGetSet = PropertyNamingMethod.LowerCaseGetSet;
 		}
 		else if (optGetSetLowerCaseUnderscore.Checked)
 		{
-			PropertyConversionSettings.CPlusPropConversionNamingMethod = PropertyNamingMethod.UnderscoreLowerCaseGetSet;
+			ConverterSettings.LowerCaseGetSet = PropertyNamingMethod.UnderscoreLowerCaseGetSet;
 		}
 		else if (optGetSetUpperCase.Checked)
 		{
-			PropertyConversionSettings.CPlusPropConversionNamingMethod = PropertyNamingMethod.UpperCaseGetSet;
+			ConverterSettings.LowerCaseGetSet = PropertyNamingMethod.UpperCaseGetSet;
 		}
 		else if (optUnchangedPropertyName.Checked)
 		{
-			PropertyConversionSettings.CPlusPropConversionNamingMethod = PropertyNamingMethod.Unchanged;
+			ConverterSettings.LowerCaseGetSet = PropertyNamingMethod.Unchanged;
 		}
 
-		PropertyConversionSettings.CPlusPropDeclSpecProperties = chkDeclspecProperties.Checked;
-		PropertyConversionSettings.CPlusPropUseConstRefForValTypeSetterParams = chkUseConstReferenceForValueTypeSetterParams.Checked;
-		PropertyConversionSettings.CPlusPropMarkConstGetters = chkConstGetters.Checked;
-		PropertyConversionSettings.CPlusPropAdjustAssemblyPropRefs = chkAdjustSyntaxOfAssemblyPropertyReferences.Checked;
-		PropertyConversionSettings.CPlusPropConvertAutomaticPropertiesToFields = chkAutomaticPropertiesToFields.Checked;
+		ConverterSettings.ConvertDeclspecProperties = chkDeclspecProperties.Checked;
+		ConverterSettings.ConvertProperyToConstAndReference = chkUseConstReferenceForValueTypeSetterParams.Checked;
+		ConverterSettings.MakeGetterMethodsConst = chkConstGetters.Checked;
+		ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences = chkAdjustSyntaxOfAssemblyPropertyReferences.Checked;
+		ConverterSettings.ConvertAutomaticPropertiesToFields = chkAutomaticPropertiesToFields.Checked;
 		// The trimmed text is stored, matching what was validated.
-		PropertyConversionSettings.CPlusAutoPropertyFieldToken = txtPrivateFieldToken.Text.Trim();
+		ConverterSettings.CustomPrivateFieldPrefix = txtPrivateFieldToken.Text.Trim();
 		// Prefix is stored as false, because the two options are exclusive within the panel.
-		PropertyConversionSettings.CPlusAutoPropertyFieldTokenIsSuffix = optPrivateFieldSuffix.Checked;
+		ConverterSettings.CustomPrivateFieldSuffix = optPrivateFieldSuffix.Checked;
 
 		// DialogResult is set explicitly because cmdOK has none. Cancel relies on its button's
 		// DialogResult, so closing by Cancel writes nothing.

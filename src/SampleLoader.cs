@@ -13,27 +13,27 @@ static class SampleLoader
 		string csharp;
 		// The sample source is fetched under the same single-file setting that the conversion
 		// below uses.
-		Samples.GetSource(sample, out csharp, ConversionOptions.SingleFileOutput);
+		Samples.GetSource(sample, out csharp, AppUI.MainForm.SingleFileOutput);
 		// Messages are cleared first, so only this conversion's messages remain afterwards.
-		ConversionMessages.Reset();
+		_g1926._g192();
 		string cp, cpp;
 
 		// The fifth argument asks for separate header and implementation output only when
 		// single-file output is off.
-		PiConverter.Convert(csharp, true, "", "", !ConversionOptions.SingleFileOutput, out cp, out cpp);
+		_g2069._g2075(csharp, true, "", "", !AppUI.MainForm.SingleFileOutput, out cp, out cpp);
 		string code;
 		// With single-file output, or when the implementation part is blank, only the header text
 		// is shown, with no section labels.
-		if (ConversionOptions.SingleFileOutput || cpp.Trim().Length == 0)
+		if (AppUI.MainForm.SingleFileOutput || cpp.Trim().Length == 0)
 			code = cp;
 		else
-			code = "//.h file code:" + StringUtility.NewLine + StringUtility.NewLine + cp + StringUtility.NewLine + StringUtility.NewLine + "//.cpp file code:" + StringUtility.NewLine + StringUtility.NewLine + cpp;
+			code = "//.h file code:" + StringFunctions.NewLine + StringFunctions.NewLine + cp + StringFunctions.NewLine + StringFunctions.NewLine + "//.cpp file code:" + StringFunctions.NewLine + StringFunctions.NewLine + cpp;
 
 		// With showInEditor false, the sample is still converted but neither editor pane changes.
 		if (showInEditor)
 		{
-			AppUI.MainForm.SourceText = csharp;
-			AppUI.MainForm.SetConvertedText(code);
+			AppUI.MainForm.InputCode = csharp;
+			AppUI.MainForm.SetOutputCode(code);
 		}
 	}
 	public static void AddSampleMenuItems()

@@ -10,11 +10,11 @@ internal static class SegmentConversion
 		string startRow;
 		int indentLength;
 		string @switch;
-		if (_g1613._g1617(text, out alignmentStart, out startRow, out indentLength, out @switch))
+		if (CodeHelper.GetTernaryParts(text, out alignmentStart, out startRow, out indentLength, out @switch))
 		{
 			bool alignStartChanged = false;
 			int oldLength;
-			if (!_g1613._g1636(@switch))
+			if (!CodeHelper.IsAssignment(@switch))
 			{
 				// The length is taken before conversion, since the ref call may resize the segment
 				// and the splice must replace exactly the original span.
@@ -22,18 +22,18 @@ internal static class SegmentConversion
 				if (converter._g2214(ref @switch, false))
 				{
 					alignStartChanged = true;
-					ElvaLin_g1410.ElvaLin_g1440(ref text, indentLength, oldLength, @switch);
+					StringFunctions.ReplaceRange(ref text, indentLength, oldLength, @switch);
 				}
 			}
 
 			bool alignEndChanged = false;
-			if (!_g1613._g1636(startRow))
+			if (!CodeHelper.IsAssignment(startRow))
 			{
 				int oldEndLength = startRow.Length;
 				if (converter._g2214(ref startRow, false))
 				{
 					alignEndChanged = true;
-					ElvaLin_g1410.ElvaLin_g1440(ref text, alignmentStart, oldEndLength, startRow);
+					StringFunctions.ReplaceRange(ref text, alignmentStart, oldEndLength, startRow);
 				}
 			}
 

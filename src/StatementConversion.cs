@@ -1,6 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using ConvertCSharpToCPlusPlus;
+using CodeText = StringFunctions;
+using TextSearch = OrdinalStringExtensions;
+using Keywords = CSharpKeywords;
+using LineParsing = CodeLineHelper;
+using ControlStatements = _g468;
+using ConversionMessage = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using ParseState = _g2076;
+using LocalVariable = _g2242;
 
 internal static class StatementConversion
 {
@@ -11,30 +20,30 @@ internal static class StatementConversion
     /// </summary>
     internal static bool SplitChainedPropertyAssignment(ref string line, List<string> lines, int lineIndex, ref int insertIndex, bool skip)
     {
-        if (!skip && line.Contains("=") && !ControlStatements.IsFollowedByBlock(line, lines, lineIndex))
+        if (!skip && line.Contains("=") && !ControlStatements._g479(line, lines, lineIndex))
         {
-            int lastEquals = CodeText.LastIndexOfCode(line, '=', line.Length - 1);
-            if (lastEquals > -1 && !CodeText.IsWithinBrackets(line, lastEquals, BracketType.Curly))
+            int lastEquals = CodeText.LastIndexOfOutsideLiterals(line, '=', line.Length - 1);
+            if (lastEquals > -1 && !CodeText.IsInsideBrackets(line, lastEquals, BracketType.Curly))
             {
                 // Skips comparison operators (==, !=, <=, >=), so only plain assignment signs are
                 // treated as splitting points.
                 char beforeLast = line[lastEquals - 1];
                 if (beforeLast != '=' && beforeLast != '!' && beforeLast != '<' && beforeLast != '>')
                 {
-                    int firstEquals = CodeText.LastIndexOfCode(line, '=', lastEquals - 1);
-                    if (firstEquals > -1 && !CodeText.IsWithinBrackets(line, firstEquals, BracketType.Curly))
+                    int firstEquals = CodeText.LastIndexOfOutsideLiterals(line, '=', lastEquals - 1);
+                    if (firstEquals > -1 && !CodeText.IsInsideBrackets(line, firstEquals, BracketType.Curly))
                     {
                         char beforeFirst = line[firstEquals - 1];
                         if (beforeFirst != '=' && beforeFirst != '!' && beforeFirst != '<' && beforeFirst != '>')
                         {
-                            string middle = LineParsing.WordBefore(line, lastEquals, false).Trim();
+                            string middle = LineParsing.GetLeftOperand(line, lastEquals, false).Trim();
                             if (middle.Length > 0)
                             {
                                 bool isProperty;
                                 if (TextSearch.EndsWithChar(middle, ']'))
                                 {
                                     string target;
-                                    int openBracket = CodeText.MatchOpeningBracket(middle, middle.Length - 1, BracketType.Square);
+                                    int openBracket = CodeText.FindOpeningBracketSimple(middle, middle.Length - 1, BracketType.Square);
                                     if (openBracket > -1)
                                     {
                                         target = middle.Substring(0, openBracket).TrimEnd();
@@ -43,12 +52,12 @@ internal static class StatementConversion
                                     {
                                         target = middle;
                                     }
-                                    isProperty = CodeModel.IsProperty(target) || CodeModel.IsIndexer(target);
+                                    isProperty = _g2318._g1651(target) || _g2318._g99(target);
                                 }
                                 else
                                 {
                                     bool found;
-                                    isProperty = ConversionOptions.TryIsProperty(middle, out found) && found;
+                                    isProperty = _g2318._g99(middle, out found) && found;
                                 }
                                 if (isProperty)
                                 {
@@ -56,8 +65,8 @@ internal static class StatementConversion
                                     // The inserted line ends up as "a = b;", with the middle
                                     // target as its value, because it is everything left of the
                                     // last '='.
-                                    lines.Insert(insertIndex, CodeText.InsertedLineMarker + line.Substring(0, lastEquals).Trim() + ";");
-                                    line = CodeText.LeadingWhitespace(line) + line.Substring(firstEquals + 1).TrimStart();
+                                    lines.Insert(insertIndex, CodeText.SavedText + line.Substring(0, lastEquals).Trim() + ";");
+                                    line = CodeText.GetLeadingWhitespace(line) + line.Substring(firstEquals + 1).TrimStart();
                                     return true;
                                 }
                             }
@@ -76,21 +85,21 @@ internal static class StatementConversion
     /// </summary>
     internal static void AddImplicitArrayType(ref string line)
     {
-        CodeText.ReplaceWord(ref line, Keywords.ArrayNew + " [", Keywords.ArrayNew + "[", true, false, true);
+        CodeText.ReplaceUnqualified(ref line, Keywords.New + " [", Keywords.New + "[", true, false, true);
         int newPos = -1;
-        while ((newPos = CodeText.IndexOfWord(line, Keywords.ArrayNew + "[", newPos + 1, false, true)) > -1)
+        while ((newPos = CodeText.IndexOfOutsideLiterals(line, Keywords.New + "[", newPos + 1, false, true)) > -1)
         {
             int closeBracket = CodeText.FindClosingBracket(line, newPos + Keywords.New.Length, BracketType.Square);
             if (closeBracket != -1 && CodeText.NextNonWhitespaceChar(line, closeBracket + 1) == '{')
             {
-                if (ConversionOptions.Language == CodeLanguage.VBCode && ConversionOptions.OmitArrayTypes)
+                if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && CSharpSource.UseTargetOption)
                 {
                     line = line.Remove(newPos, 1 + closeBracket - newPos);
-                    CodeText.NormalizeSpacing(ref line);
+                    CodeText.CollapseSpaces(ref line);
                 }
                 else
                 {
-                    int openBrace = CodeText.IndexOfCode(line, '{', closeBracket);
+                    int openBrace = CodeText.IndexOfOutsideLiterals(line, '{', closeBracket);
                     int innermostBrace = openBrace;
                     // Steps over nested opening braces so that a jagged initializer such as "{ { 1
                     // } }" takes its type from the innermost first element.
@@ -105,25 +114,25 @@ internal static class StatementConversion
                             innermostBrace = pos;
                         }
                     }
-                    string elements = CodeText.TextBetween(line, innermostBrace, BracketType.Curly).Trim();
+                    string elements = CodeText.GetBracketContents(line, innermostBrace, BracketType.Curly).Trim();
                     if (elements.Length > 0)
                     {
-                        string[] items = CodeText.SplitCode(elements, ',');
+                        string[] items = CodeText.SplitOutsideNesting(elements, ',');
                         string firstItem = items[0].Trim();
                         string typeName, genericPart, arrayPart;
-                        TypeParsing.ParseType(firstItem, out typeName, out genericPart, out arrayPart);
+                        DataTypeExtension.GetNameAndArrayPart(firstItem, true, out typeName, out genericPart, out arrayPart);
                         if (typeName.Length == 0)
                         {
-                            if (TextSearch.EndsWithText(line.Substring(0, newPos).Replace(" ", ""), ">("))
+                            if (TextSearch.EndsWithOrdinal(line.Substring(0, newPos).Replace(" ", ""), ">("))
                             {
                                 int closeAngle = TextSearch.LastIndexOfChar(line, '>', newPos);
                                 int openAngle = CodeText.FindOpeningBracket(line, closeAngle, BracketType.Angle);
                                 if (openAngle > -1)
                                 {
                                     string methodName = CodeText.LastIdentifier(line.Substring(0, openAngle));
-                                    if (TypeParsing.IsGenericTypeName(methodName))
+                                    if (DataTypeExtension.IsKnownType(methodName))
                                     {
-                                        typeName = CodeText.TextBetween(line, openAngle, closeAngle).Trim();
+                                        typeName = CodeText.GetBracketContents(line, openAngle, closeAngle).Trim();
                                     }
                                 }
                             }
@@ -146,12 +155,12 @@ internal static class StatementConversion
     /// </summary>
     internal static void JoinAutoProperty(ref string line, List<string> lines, int lineIndex)
     {
-        if (lineIndex + 3 < lines.Count && line.Trim().Length > 1 && CodeText.IndexOfCode(line, '{', 0) == -1 && CodeText.IndexOfCode(line, ';', 0) == -1)
+        if (lineIndex + 3 < lines.Count && line.Trim().Length > 1 && CodeText.IndexOfOutsideLiterals(line, '{', 0) == -1 && CodeText.IndexOfOutsideLiterals(line, ';', 0) == -1)
         {
             if (TextSearch.StartsWithChar(line.Trim(), '['))
             {
                 int openBracket = TextSearch.IndexOfChar(line, '[');
-                int closeBracket = CodeText.MatchClosingBracket(line, openBracket, BracketType.Square);
+                int closeBracket = CodeText.FindClosingBracket(line, openBracket, BracketType.Square);
                 if (TextSearch.IndexOfChar(line, '(', closeBracket) > -1)
                 {
                     return;
@@ -162,7 +171,7 @@ internal static class StatementConversion
                 return;
             }
 
-            int next = LineParsing.NextCodeLine(lines, lineIndex + 1);
+            int next = LineParsing.FindNextCodeLine(lines, lineIndex + 1);
             if (next == -1)
             {
                 return;
@@ -173,15 +182,15 @@ internal static class StatementConversion
             if (nextLine == "{" && next + 1 < lines.Count)
             {
                 string joined = line + " {";
-                next = LineParsing.NextCodeLine(lines, next + 1);
+                next = LineParsing.FindNextCodeLine(lines, next + 1);
                 if (next == -1)
                 {
                     return;
                 }
                 nextLine = lines[next].Trim();
                 LineParsing.SplitComment(ref nextLine, out comment);
-                CodeText.ReplaceCode(ref nextLine, Keywords.Get + " ;", Keywords.Get + ";", false, false, true);
-                bool hasGet = CodeText.ContainsCode(nextLine, Keywords.Get + ";", false, true);
+                CodeText.ReplaceOutsideLiterals(ref nextLine, Keywords.Get + " ;", Keywords.Get + ";", false, false, true);
+                bool hasGet = CodeText.EndsWithText(nextLine, Keywords.Get + ";", false, true);
                 bool hasSet;
                 if (hasGet)
                 {
@@ -189,13 +198,13 @@ internal static class StatementConversion
                 }
                 else
                 {
-                    CodeText.ReplaceCode(ref nextLine, Keywords.Set + " ;", Keywords.Set + ";", false, false, true);
-                    hasSet = CodeText.ContainsCode(nextLine, Keywords.Set + ";", false, true);
+                    CodeText.ReplaceOutsideLiterals(ref nextLine, Keywords.Set + " ;", Keywords.Set + ";", false, false, true);
+                    hasSet = CodeText.EndsWithText(nextLine, Keywords.Set + ";", false, true);
                 }
                 if ((hasGet || hasSet) && next + 1 < lines.Count)
                 {
                     joined += nextLine;
-                    next = LineParsing.NextCodeLine(lines, next + 1);
+                    next = LineParsing.FindNextCodeLine(lines, next + 1);
                     if (next == -1)
                     {
                         return;
@@ -204,18 +213,18 @@ internal static class StatementConversion
                     LineParsing.SplitComment(ref nextLine, out comment);
                     if (hasGet)
                     {
-                        CodeText.ReplaceCode(ref nextLine, Keywords.Set + " ;", Keywords.Set + ";", false, false, true);
-                        hasSet = CodeText.ContainsCode(nextLine, Keywords.Set + ";", false, true);
+                        CodeText.ReplaceOutsideLiterals(ref nextLine, Keywords.Set + " ;", Keywords.Set + ";", false, false, true);
+                        hasSet = CodeText.EndsWithText(nextLine, Keywords.Set + ";", false, true);
                     }
                     else if (hasSet)
                     {
-                        CodeText.ReplaceCode(ref nextLine, Keywords.Get + " ;", Keywords.Get + ";", false, false, true);
-                        hasGet = CodeText.ContainsCode(nextLine, Keywords.Get + ";", false, true);
+                        CodeText.ReplaceOutsideLiterals(ref nextLine, Keywords.Get + " ;", Keywords.Get + ";", false, false, true);
+                        hasGet = CodeText.EndsWithText(nextLine, Keywords.Get + ";", false, true);
                     }
                     if (hasGet && hasSet)
                     {
                         joined += nextLine;
-                        next = LineParsing.NextCodeLine(lines, next + 1);
+                        next = LineParsing.FindNextCodeLine(lines, next + 1);
                         if (next == -1)
                         {
                             return;
@@ -250,11 +259,11 @@ internal static class StatementConversion
     internal static void RemoveCheckedKeywords(ref string line, out bool foundUnchecked)
     {
         foundUnchecked = false;
-        if (CodeText.IndexOfWord(line, "checked(", 0, false, true) > -1)
+        if (CodeText.IndexOfOutsideLiterals(line, "checked(", 0, false, true) > -1)
         {
-            Messages.Add(ConversionMessage.NoEquivalentToChecked);
+            ConverterWarningsNotes.AddComment(ConversionMessage.NoEquivalentToChecked);
             int checkedPos = -1;
-            while ((checkedPos = CodeText.IndexOfWord(line, "checked(", checkedPos + 1, false, true)) > -1)
+            while ((checkedPos = CodeText.IndexOfOutsideLiterals(line, "checked(", checkedPos + 1, false, true)) > -1)
             {
                 int openParen = TextSearch.IndexOfChar(line, '(', checkedPos);
                 int closeParen = CodeText.FindClosingBracket(line, openParen, BracketType.Round);
@@ -265,12 +274,12 @@ internal static class StatementConversion
                 }
             }
         }
-        if (CodeText.IndexOfWord(line, "unchecked(", 0, false, true) > -1)
+        if (CodeText.IndexOfOutsideLiterals(line, "unchecked(", 0, false, true) > -1)
         {
-            Messages.Add(ConversionMessage.NoEquivalentToUnchecked);
+            ConverterWarningsNotes.AddComment(ConversionMessage.NoEquivalentToUnchecked);
             foundUnchecked = true;
             int uncheckedPos = -1;
-            while ((uncheckedPos = CodeText.IndexOfWord(line, "unchecked(", uncheckedPos + 1, false, true)) > -1)
+            while ((uncheckedPos = CodeText.IndexOfOutsideLiterals(line, "unchecked(", uncheckedPos + 1, false, true)) > -1)
             {
                 int openParen = TextSearch.IndexOfChar(line, '(', uncheckedPos);
                 int closeParen = CodeText.FindClosingBracket(line, openParen, BracketType.Round);
@@ -293,21 +302,21 @@ internal static class StatementConversion
     {
         bool converted = false;
         int delegatePos = -1;
-        while (delegatePos < line.Length + 1 && (delegatePos = CodeText.IndexOfWord(line, Keywords.Delegate, delegatePos + 1, false, true)) > -1)
+        while (delegatePos < line.Length + 1 && (delegatePos = CodeText.IndexOfOutsideLiterals(line, Keywords.Delegate, delegatePos + 1, false, true)) > -1)
         {
             int openBraceLine;
-            if (!ControlStatements.IsFollowedByBlock(line, lines, lineIndex, out openBraceLine))
+            if (!ControlStatements._g479(line, lines, lineIndex, out openBraceLine))
             {
                 continue;
             }
-            int closeBraceLine = ControlStatements.FindClosingBraceLine(lines, openBraceLine);
+            int closeBraceLine = ControlStatements._g482(lines, openBraceLine);
             if (closeBraceLine <= -1)
             {
                 continue;
             }
             if (CodeText.NextNonWhitespaceChar(line, delegatePos + Keywords.Delegate.Length) != '(')
             {
-                if (ConversionOptions.InferDelegateParameters)
+                if (CSharpSource.UseTargetOption)
                 {
                     // A parameterless delegate gets either "()" or the standard event-handler
                     // signature, depending on the option.
@@ -318,20 +327,20 @@ internal static class StatementConversion
                     line = line.Insert(delegatePos + Keywords.Delegate.Length, "(Object sender, System.EventArgs e)");
                 }
             }
-            int openParen = CodeText.IndexOfCode(line, '(', delegatePos);
+            int openParen = CodeText.IndexOfOutsideLiterals(line, '(', delegatePos);
             int closeParen = CodeText.FindClosingBracket(line, openParen, BracketType.Round);
             if (closeParen <= -1)
             {
                 continue;
             }
 
-            string parameters = CodeText.TextBetween(line, openParen, closeParen).Trim();
-            bool passLocals = ConversionOptions.Language == CodeLanguage.VBCode && ConversionOptions.InferDelegateParameters;
+            string parameters = CodeText.GetBracketContents(line, openParen, closeParen).Trim();
+            bool passLocals = CSharpSource.SourceCodeType == CodeLanguage.VBCode && CSharpSource.UseTargetOption;
             if (parameters.Length > 0)
             {
                 string typedParameters = "";
                 bool hasUntyped = false;
-                string[] parts = CodeText.SplitCode(parameters, ',');
+                string[] parts = CodeText.SplitOutsideNesting(parameters, ',');
                 for (int partIndex = 0; partIndex < parts.Length; partIndex++)
                 {
                     if (partIndex > 0)
@@ -357,12 +366,12 @@ internal static class StatementConversion
             }
 
             string returnType = "";
-            if (!CodeText.IsWithinBrackets(line, delegatePos, BracketType.Round))
+            if (!CodeText.IsInsideBrackets(line, delegatePos, BracketType.Round))
             {
-                string target = CodeText.AssignmentTarget(line);
+                string target = CSharpConverter.GetDefaultPropertyNewModifierName(line);
                 if (target.Length > 0)
                 {
-                    int targetPos = TextSearch.IndexOfText(line, target);
+                    int targetPos = TextSearch.IndexOfOrdinal(line, target);
                     int afterTarget = targetPos + target.Length;
                     string genericArguments = "";
                     if (CodeText.NextNonWhitespaceChar(line, afterTarget) == '<')
@@ -374,12 +383,12 @@ internal static class StatementConversion
                             genericArguments = line.Substring(openAngle, 1 + closeAngle - openAngle);
                         }
                     }
-                    returnType = TypeRegistry.GetDelegateReturnType(target, LineParsing.GetGenericArguments(genericArguments));
+                    returnType = CodeDetails.GetDelegateText(target, LineParsing.CountTypeParameters(genericArguments));
                 }
                 string typeName, typeArguments, arraySuffix;
-                if (returnType.Length == 0 && CodeModel.TryGetVariableType(target, out typeName, out typeArguments, out arraySuffix))
+                if (returnType.Length == 0 && _g2318._g1641(target, out typeName, out typeArguments, out arraySuffix))
                 {
-                    if (typeName.Length > 0 && ConversionOptions.IsDelegateType(typeName, LineParsing.GetGenericArguments(typeArguments)) || TextSearch.EndsWithText(typeName, "EventHandler"))
+                    if (typeName.Length > 0 && CodeDetails.IsDelegate(typeName, LineParsing.CountTypeParameters(typeArguments)) || TextSearch.EndsWithOrdinal(typeName, "EventHandler"))
                     {
                         returnType = typeName;
                     }
@@ -393,9 +402,9 @@ internal static class StatementConversion
             {
                 // With no known delegate type, a return with a value inside the body leads to an
                 // object return type and a message that the type was guessed.
-                if (ControlStatements.FindInBlock(lines, Keywords.Return, openBraceLine, false, true, out returnLine, "", false) && lines[returnLine].Trim() != Keywords.Return)
+                if (ControlStatements._g485(lines, Keywords.Return, openBraceLine, false, true, out returnLine, "", false) && lines[returnLine].Trim() != Keywords.Return)
                 {
-                    returnType = Keywords.ObjectType;
+                    returnType = Keywords.Object;
                     returnTypeGuessed = true;
                 }
                 else
@@ -405,7 +414,7 @@ internal static class StatementConversion
             }
             if (returnType.Length == 0)
             {
-                if (hasNoReturn && ConversionOptions.Language == CodeLanguage.VBCode && ConversionOptions.InferDelegateParameters)
+                if (hasNoReturn && CSharpSource.SourceCodeType == CodeLanguage.VBCode && CSharpSource.UseTargetOption)
                 {
                     returnType = "Object";
                 }
@@ -421,18 +430,18 @@ internal static class StatementConversion
             for (int bodyIndex = openBraceLine + 1; bodyIndex < closeBraceLine; bodyIndex++)
             {
                 string bodyLine = lines[bodyIndex].TrimEnd();
-                if (bodyLine.TrimStart().Length != 0 && !TextSearch.StartsWithText(bodyLine.TrimStart(), "//"))
+                if (bodyLine.TrimStart().Length != 0 && !TextSearch.StartsWithOrdinal(bodyLine.TrimStart(), "//"))
                 {
                     if (passLocals)
                     {
-                        CodeModel.CollectLocalVariables(bodyLine, locals);
+                        _g2318._g440(bodyLine, locals);
                     }
-                    else if (CodeModel.ReferencesLocalVariable(bodyLine))
+                    else if (_g2318._g439(bodyLine))
                     {
                         usesLocals = true;
                         break;
                     }
-                    CodeText.ReplaceStart(ref bodyLine, CodeText.LeadingWhitespace(line), "");
+                    CodeText.AdjustIndentation(ref bodyLine, CodeText.GetLeadingWhitespace(line), "");
                     body.Add(bodyLine);
                 }
             }
@@ -449,7 +458,7 @@ internal static class StatementConversion
                         {
                             signature += ", ";
                         }
-                        signature = signature + local.Type.Prefix + local.Type.Name + local.Type.ArraySuffix.Replace("(", "[").Replace(")", "]") + " " + local.Name;
+                        signature = signature + local._g2256 + local._g2258._g2203 + local._g2258._g1784.Replace("(", "[").Replace(")", "]") + " " + local._g760;
                     }
                 }
                 signature += ")";
@@ -458,7 +467,7 @@ internal static class StatementConversion
                 method.Add("");
                 if (returnTypeGuessed)
                 {
-                    Messages.AddTo(method, ConversionMessage.ReturnTypeOfAnonymousMethodNotDetermined);
+                    ConverterWarningsNotes.AddCommentToList(method, ConversionMessage.ReturnTypeOfAnonymousMethodNotDetermined);
                 }
                 string classKey;
                 if (className.Length == 0)
@@ -469,7 +478,7 @@ internal static class StatementConversion
                 {
                     classKey = className;
                 }
-                Dictionary<string, int> counts = TypeRegistry.AnonymousMethodCounts;
+                Dictionary<string, int> counts = CodeDetails.ConversionCounters;
                 if (!counts.ContainsKey(classKey))
                 {
                     counts.Add(classKey, 0);
@@ -506,14 +515,14 @@ internal static class StatementConversion
             if (!usesLocals)
             {
                 bool endsWithDelegate = false;
-                if (TextSearch.EndsWithText(line, Keywords.Delegate))
+                if (TextSearch.EndsWithOrdinal(line, Keywords.Delegate))
                 {
                     endsWithDelegate = true;
                 }
                 else if (TextSearch.EndsWithChar(line, ')'))
                 {
                     int lastOpenParen = CodeText.FindOpeningBracket(line, line.Length - 1, BracketType.Round);
-                    if (lastOpenParen > -1 && TextSearch.EndsWithText(line.Substring(0, lastOpenParen).TrimEnd(), Keywords.Delegate))
+                    if (lastOpenParen > -1 && TextSearch.EndsWithOrdinal(line.Substring(0, lastOpenParen).TrimEnd(), Keywords.Delegate))
                     {
                         endsWithDelegate = true;
                     }
@@ -533,12 +542,12 @@ internal static class StatementConversion
     /// </summary>
     internal static void QualifyDialogResult(ref string line, string baseType)
     {
-        if (baseType == "Form" || TextSearch.EndsWithText(baseType, ".Form"))
+        if (baseType == "Form" || TextSearch.EndsWithOrdinal(baseType, ".Form"))
         {
-            if (line.Contains("DialogResult") && !TypeRegistry.ContainsType("DialogResult") && !ProjectTypes.Current.ContainsType("DialogResult"))
+            if (line.Contains("DialogResult") && !cs2cpp_ClassesStructsInterfaces.ClassEntryExists("DialogResult") && !_g2318._g455("DialogResult"))
             {
                 string qualifier;
-                if (ConversionOptions.Language == CodeLanguage.CPlusCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
                 {
                     qualifier = "System::Windows::Forms::DialogResult::";
                 }
@@ -549,7 +558,7 @@ internal static class StatementConversion
                 string[] values = { "Abort", "Cancel", "Ignore", "No", "None", "OK", "Retry", "Yes" };
                 foreach (string value in values)
                 {
-                    CodeText.ReplaceWord(ref line, "DialogResult." + value, qualifier + value, true, false, true);
+                    CodeText.ReplaceUnqualified(ref line, "DialogResult." + value, qualifier + value, true, false, true);
                 }
             }
         }
@@ -558,7 +567,7 @@ internal static class StatementConversion
     internal static bool IsAttributeTarget(string text)
     {
         text = text.TrimStart('[');
-        return CodeText.StartsWithWord(text, "property:", true, true) || CodeText.StartsWithWord(text, "method:", true, true) || CodeText.StartsWithWord(text, "type:", true, true) || CodeText.StartsWithWord(text, "field:", true, true) || CodeText.StartsWithWord(text, "event:", true, true);
+        return CodeText.StartsWithText(text, "property:", true, true) || CodeText.StartsWithText(text, "method:", true, true) || CodeText.StartsWithText(text, "type:", true, true) || CodeText.StartsWithText(text, "field:", true, true) || CodeText.StartsWithText(text, "event:", true, true);
     }
 
     /// <summary>
@@ -568,25 +577,25 @@ internal static class StatementConversion
     /// </summary>
     internal static void TrackPreprocessorState(string line, List<string> lines, int lineIndex, Stack<ParseState> savedStates, ref ParseState state)
     {
-        bool isVB = ConversionOptions.Language == CodeLanguage.VBCode;
-        if (TextSearch.StartsWithText(line, "#if") || isVB && TextSearch.StartsWithText(line, "#If"))
+        bool isVB = CSharpSource.SourceCodeType == CodeLanguage.VBCode;
+        if (TextSearch.StartsWithOrdinal(line, "#if") || isVB && TextSearch.StartsWithOrdinal(line, "#If"))
         {
-            if (LineParsing.IsBlockIncluded(lines, lineIndex + 1))
+            if (LineParsing.HasElseDirective(lines, lineIndex + 1))
             {
-                savedStates.Push(state.Copy);
+                savedStates.Push(state._g1034);
                 return;
             }
             savedStates.Push(null);
             return;
         }
-        if (TextSearch.StartsWithText(line, "#else") || TextSearch.StartsWithText(line, "#elif") || isVB && TextSearch.StartsWithText(line, "#Else"))
+        if (TextSearch.StartsWithOrdinal(line, "#else") || TextSearch.StartsWithOrdinal(line, "#elif") || isVB && TextSearch.StartsWithOrdinal(line, "#Else"))
         {
             if (savedStates.Count > 0 && savedStates.Peek() != null)
             {
-                state = savedStates.Peek().Copy;
+                state = savedStates.Peek()._g1034;
             }
         }
-        else if (TextSearch.StartsWithText(line, "#endif") || isVB && TextSearch.StartsWithText(line, "#End If"))
+        else if (TextSearch.StartsWithOrdinal(line, "#endif") || isVB && TextSearch.StartsWithOrdinal(line, "#End If"))
         {
             if (savedStates.Count > 0)
             {
@@ -601,7 +610,7 @@ internal static class StatementConversion
     /// </summary>
     internal static void RemoveAsync(ref string line)
     {
-        int asyncPos = CodeText.IndexOfWord(line, "async ", 0, false, true);
+        int asyncPos = CodeText.IndexOfOutsideLiterals(line, "async ", 0, false, true);
         if (asyncPos > -1)
         {
             int openParen = TextSearch.IndexOfChar(line, '(');
@@ -617,7 +626,7 @@ internal static class StatementConversion
                 }
             }
             line = line.Remove(asyncPos, "async ".Length);
-            Messages.Add(ConversionMessage.NoEquivalentToAsync);
+            ConverterWarningsNotes.AddComment(ConversionMessage.NoEquivalentToAsync);
         }
     }
 
@@ -638,21 +647,21 @@ internal static class StatementConversion
         {
             prefix = "";
         }
-        string indent = CodeText.LeadingWhitespace(line);
+        string indent = CodeText.GetLeadingWhitespace(line);
 
         if (line.Trim().Replace(" ", "") == prefix + propertyName + "++;" || line.Trim().Replace(" ", "") == "++" + prefix + propertyName + ";")
         {
-            bool isPrefixForm = TextSearch.StartsWithText(line.TrimStart(), "++");
+            bool isPrefixForm = TextSearch.StartsWithOrdinal(line.TrimStart(), "++");
             line = indent + prefix + propertyName + " = " + prefix + propertyName + " + 1;";
             if (isPrefixForm)
             {
                 if (prefix.Length > 0)
                 {
-                    qualifiedPos = CodeText.IndexOfWord(line, prefix, 0, false, true);
-                    propertyPos = TextSearch.IndexOfText(line, propertyName, qualifiedPos + prefix.Length);
+                    qualifiedPos = CodeText.IndexOfOutsideLiterals(line, prefix, 0, false, true);
+                    propertyPos = TextSearch.IndexOfOrdinal(line, propertyName, qualifiedPos + prefix.Length);
                     return;
                 }
-                qualifiedPos = CodeText.IndexOfWord(line, propertyName, 0, false, true);
+                qualifiedPos = CodeText.IndexOfOutsideLiterals(line, propertyName, 0, false, true);
                 propertyPos = qualifiedPos;
             }
             return;
@@ -660,17 +669,17 @@ internal static class StatementConversion
 
         if (line.Trim().Replace(" ", "") == prefix + propertyName + "--;" || line.Trim().Replace(" ", "") == "--" + prefix + propertyName + ";")
         {
-            bool isPrefixForm = TextSearch.StartsWithText(line.TrimStart(), "--");
+            bool isPrefixForm = TextSearch.StartsWithOrdinal(line.TrimStart(), "--");
             line = indent + prefix + propertyName + " = " + prefix + propertyName + " - 1;";
             if (isPrefixForm)
             {
                 if (prefix.Length > 0)
                 {
-                    qualifiedPos = CodeText.IndexOfWord(line, prefix, 0, false, true);
-                    propertyPos = TextSearch.IndexOfText(line, propertyName, qualifiedPos + prefix.Length);
+                    qualifiedPos = CodeText.IndexOfOutsideLiterals(line, prefix, 0, false, true);
+                    propertyPos = TextSearch.IndexOfOrdinal(line, propertyName, qualifiedPos + prefix.Length);
                     return;
                 }
-                qualifiedPos = CodeText.IndexOfWord(line, propertyName, 0, false, true);
+                qualifiedPos = CodeText.IndexOfOutsideLiterals(line, propertyName, 0, false, true);
                 propertyPos = qualifiedPos;
             }
             return;
@@ -682,24 +691,24 @@ internal static class StatementConversion
         bool preDecrement = false;
         bool isIncrement = false;
         int operatorPos = -1;
-        if (TextSearch.StartsWithText(line.Substring(propertyPos + propertyName.Length), "++"))
+        if (TextSearch.StartsWithOrdinal(line.Substring(propertyPos + propertyName.Length), "++"))
         {
             operatorPos = propertyPos + propertyName.Length;
             postIncrement = true;
             isIncrement = true;
         }
-        else if (TextSearch.StartsWithText(line.Substring(propertyPos + propertyName.Length), "--"))
+        else if (TextSearch.StartsWithOrdinal(line.Substring(propertyPos + propertyName.Length), "--"))
         {
             operatorPos = propertyPos + propertyName.Length;
             postDecrement = true;
         }
-        else if (TextSearch.EndsWithText(line.Substring(0, qualifiedPos), "++"))
+        else if (TextSearch.EndsWithOrdinal(line.Substring(0, qualifiedPos), "++"))
         {
             operatorPos = qualifiedPos - "++".Length;
             preIncrement = true;
             isIncrement = true;
         }
-        else if (TextSearch.EndsWithText(line.Substring(0, qualifiedPos), "--"))
+        else if (TextSearch.EndsWithOrdinal(line.Substring(0, qualifiedPos), "--"))
         {
             operatorPos = qualifiedPos - "--".Length;
             preDecrement = true;
@@ -714,18 +723,18 @@ internal static class StatementConversion
         // setter calls, so the line is left unchanged and a message is logged.
         if (CodeText.CountOccurrences(line, prefix + propertyName + "++", false) + CodeText.CountOccurrences(line, "++" + prefix + propertyName, false) + CodeText.CountOccurrences(line, prefix + propertyName + "--", false) + CodeText.CountOccurrences(line, "--" + prefix + propertyName, false) > 1)
         {
-            Messages.Add(ConversionMessage.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties);
+            ConverterWarningsNotes.AddComment(ConversionMessage.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties);
             return;
         }
 
-        bool isIf = ControlStatements.IsIfStatement(line);
-        bool isElseIf = !isIf && ControlStatements.IsElseIfStatement(line);
-        bool isWhile = !isIf && !isElseIf && ControlStatements.IsWhileStatement(line);
+        bool isIf = ControlStatements._g512(line);
+        bool isElseIf = !isIf && ControlStatements._g513(line);
+        bool isWhile = !isIf && !isElseIf && ControlStatements._g514(line);
         // Only if, else if and while conditions have a place to put the setter call. In other
         // control statements the operator is left in place and a message is logged.
         if (inControlStatement && !isIf && !isElseIf && !isWhile)
         {
-            Messages.Add(ConversionMessage.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
+            ConverterWarningsNotes.AddComment(ConversionMessage.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
             return;
         }
 
@@ -740,18 +749,18 @@ internal static class StatementConversion
 
         // The getter is read again after the operator is removed. With prefix "a." and property
         // "P" this gives "a." + SetterPrefix + "P(a." + GetterPrefix + "P() + 1);".
-        string setterCall = CodeText.InsertedLineMarker + prefix + PropertyConversion.SetterPrefix + propertyName + "(" + prefix + PropertyConversion.GetterPrefix + propertyName + "() " + (isIncrement ? "+" : "-") + " 1);";
+        string setterCall = CodeText.SavedText + prefix + FrameworkConversionMethods.SetterPrefix + propertyName + "(" + prefix + FrameworkConversionMethods.GetterPrefix + propertyName + "() " + (isIncrement ? "+" : "-") + " 1);";
 
         if (isElseIf)
         {
-            ControlStatements.InsertBeforeIfElseSequence(pendingLines, lines, insertIndex, CodeText.InsertedLineMarker, new LastLineOfIfElseSequenceDelegate(ControlStatements.LastLineOfIfElseSequence));
+            ControlStatements._g519(pendingLines, lines, insertIndex, CodeText.SavedText, new LastLineOfIfElseSequenceDelegate(ControlStatements._g489));
         }
 
         bool needsBraces = false;
         int loopEnd = -1;
         if (isWhile)
         {
-            loopEnd = ControlStatements.FindLoopEnd(lines, insertIndex, out needsBraces);
+            loopEnd = ControlStatements._g490(lines, insertIndex, out needsBraces);
         }
 
         // Postfix means the condition must see the old value. The condition is therefore saved in
@@ -761,16 +770,16 @@ internal static class StatementConversion
             if (isIf || isElseIf || isWhile)
             {
                 int openParen = TextSearch.IndexOfChar(line, '(');
-                string condition = CodeText.TextBetween(line, openParen, BracketType.Round).Trim();
-                int conditionPos = TextSearch.IndexOfText(line, condition, openParen);
-                string tempName = Formatting.TempVariableName;
+                string condition = CodeText.GetBracketContents(line, openParen, BracketType.Round).Trim();
+                int conditionPos = TextSearch.IndexOfOrdinal(line, condition, openParen);
+                string tempName = CommonUtilities.NewTempVarName;
                 string tempAssignment = tempName + " = " + condition + ";";
                 if (isWhile)
                 {
                     // For while, the temporary and setter are emitted before the loop and must run
                     // again at the end of every pass. The loop end gets braces when the body had
                     // none, so that all the lines stay inside the loop.
-                    line = indent + "bool " + tempAssignment + CodeText.LineBreak + setterCall + CodeText.LineBreak + indent + Keywords.While + " (" + tempName + ")";
+                    line = indent + "bool " + tempAssignment + CodeText.NewLine + setterCall + CodeText.NewLine + indent + Keywords.While + " (" + tempName + ")";
                     if (loopEnd > -1)
                     {
                         if (needsBraces)
@@ -778,24 +787,24 @@ internal static class StatementConversion
                             // Each insert shifts later lines down by one. The offsets +2, +3 and
                             // +4 account for the brace inserted at loopEnd and the original line
                             // it pushed down.
-                            lines.Insert(loopEnd, CodeText.InsertedLineMarker + "{");
-                            lines.Insert(loopEnd + 2, CodeText.InsertedLineMarker + Formatting.Tab + tempAssignment);
-                            lines.Insert(loopEnd + 3, Formatting.Tab + setterCall);
-                            lines.Insert(loopEnd + 4, CodeText.InsertedLineMarker + "}");
+                            lines.Insert(loopEnd, CodeText.SavedText + "{");
+                            lines.Insert(loopEnd + 2, CodeText.SavedText + CommonUtilities.Indentation + tempAssignment);
+                            lines.Insert(loopEnd + 3, CommonUtilities.Indentation + setterCall);
+                            lines.Insert(loopEnd + 4, CodeText.SavedText + "}");
                         }
                         else
                         {
-                            lines.Insert(loopEnd, CodeText.InsertedLineMarker + Formatting.Tab + tempAssignment);
-                            lines.Insert(loopEnd + 1, Formatting.Tab + setterCall);
+                            lines.Insert(loopEnd, CodeText.SavedText + CommonUtilities.Indentation + tempAssignment);
+                            lines.Insert(loopEnd + 1, CommonUtilities.Indentation + setterCall);
                         }
                     }
                 }
                 else
                 {
-                    string extraIndent = isElseIf ? Formatting.Tab : "";
-                    line = indent + extraIndent + "bool " + tempAssignment + CodeText.LineBreak + extraIndent + setterCall + CodeText.LineBreak + indent + extraIndent + Keywords.If + " (" + tempName + ")";
+                    string extraIndent = isElseIf ? CommonUtilities.Indentation : "";
+                    line = indent + extraIndent + "bool " + tempAssignment + CodeText.NewLine + extraIndent + setterCall + CodeText.NewLine + indent + extraIndent + Keywords.If + " (" + tempName + ")";
                 }
-                int newConditionPos = TextSearch.IndexOfText(line, condition);
+                int newConditionPos = TextSearch.IndexOfOrdinal(line, condition);
                 // The condition text moved when the prefix lines were added, so both positions are
                 // shifted by the same distance to stay on the property.
                 if (newConditionPos != conditionPos)
@@ -811,17 +820,17 @@ internal static class StatementConversion
                 // If the line already holds several statements joined by line breaks and the last
                 // is a control statement, the setter goes just before that statement. Otherwise it
                 // is added as a new line after the current one.
-                int breakPos = TextSearch.LastIndexOfText(line, CodeText.LineBreak);
+                int breakPos = TextSearch.LastIndexOfOrdinal(line, CodeText.NewLine);
                 if (breakPos > -1)
                 {
-                    string lastStatement = line.Substring(breakPos + CodeText.LineBreak.Length).TrimStart();
-                    if (ControlStatements.IsIfStatement(lastStatement) || ControlStatements.IsElseIfStatement(lastStatement) || ControlStatements.IsWhileStatement(lastStatement))
+                    string lastStatement = line.Substring(breakPos + CodeText.NewLine.Length).TrimStart();
+                    if (ControlStatements._g512(lastStatement) || ControlStatements._g513(lastStatement) || ControlStatements._g514(lastStatement))
                     {
                         if (!TextSearch.EndsWithChar(setterCall, ';'))
                         {
                             setterCall += ";";
                         }
-                        line = line.Insert(breakPos, CodeText.LineBreak + setterCall);
+                        line = line.Insert(breakPos, CodeText.NewLine + setterCall);
                         inserted = true;
                     }
                 }
@@ -837,7 +846,7 @@ internal static class StatementConversion
         {
             // Prefix forms apply the setter before the condition is evaluated. The call is queued
             // in pendingLines so it is emitted ahead of the statement.
-            pendingLines.Append(CodeText.LineBreak + (isElseIf ? Formatting.Tab : "") + setterCall);
+            pendingLines.Append(CodeText.NewLine + (isElseIf ? CommonUtilities.Indentation : "") + setterCall);
             if (isWhile)
             {
                 if (loopEnd > -1)
@@ -847,12 +856,12 @@ internal static class StatementConversion
                         // Both inserts use loopEnd + 1, so the setter ends up above the closing
                         // brace. The opening brace is inserted last so that the earlier offsets
                         // stay correct.
-                        lines.Insert(loopEnd + 1, CodeText.InsertedLineMarker + "}");
-                        lines.Insert(loopEnd + 1, Formatting.Tab + setterCall);
-                        lines.Insert(loopEnd, CodeText.InsertedLineMarker + "{");
+                        lines.Insert(loopEnd + 1, CodeText.SavedText + "}");
+                        lines.Insert(loopEnd + 1, CommonUtilities.Indentation + setterCall);
+                        lines.Insert(loopEnd, CodeText.SavedText + "{");
                         return;
                     }
-                    lines.Insert(loopEnd, Formatting.Tab + setterCall);
+                    lines.Insert(loopEnd, CommonUtilities.Indentation + setterCall);
                     return;
                 }
             }
@@ -862,8 +871,8 @@ internal static class StatementConversion
                 // An else if cannot have a statement placed before its condition. It is turned
                 // into an if nested one tab deeper, and the positions are shifted by the distance
                 // the '(' moved.
-                CodeText.ReplaceWord(ref line, Keywords.ElseIf, Keywords.If, false, false, true);
-                line = indent + Formatting.Tab + line.TrimStart();
+                CodeText.ReplaceUnqualified(ref line, Keywords.ElseIf, Keywords.If, false, false, true);
+                line = indent + CommonUtilities.Indentation + line.TrimStart();
                 int parenAfter = TextSearch.IndexOfChar(line, '(');
                 if (parenAfter != parenBefore)
                 {

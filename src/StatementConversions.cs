@@ -6,6 +6,15 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Reflection;
+using CodeText = StringFunctions;
+using StringExtras = OrdinalStringExtensions;
+using Brackets = StringFunctions;
+using Keywords = CSharpKeywords;
+using WarningKind = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using ExpressionOptions = OperatorPrecedence;
+using CodeTarget = CodeLanguage;
+using BlockKind = ControlBlockType;
+using CodeBlockStack = _g2076;
 
 internal static class StatementConversions
 {
@@ -15,17 +24,17 @@ internal static class StatementConversions
 
 		string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + typeName;
 
-		if (UserTypes.TryGetMembers(fullName, out members))
+		if (LoadedTypeMembers.TryGetMembers(fullName, out members))
 		{
 			return members;
 		}
 
-		if (AssemblyTypes.ReferencedTypes.TryGetMembers(fullName, genericParameterCount, out members))
+		if (LoadedTypeMembers.TryGetMembers(fullName, genericParameterCount, out members))
 		{
 			return members;
 		}
 
-		if (AssemblyTypes.FrameworkTypes.TryGetMembers(fullName, genericParameterCount, out members))
+		if (LoadedTypeMembers.TryGetMembers(fullName, genericParameterCount, out members))
 		{
 			return members;
 		}
@@ -34,30 +43,30 @@ internal static class StatementConversions
 	}
 	internal static bool MoveAssignmentOutOfCondition(ref string line, List<string> lines, int lineIndex, ref int insertIndex, bool skip)
 	{
-		if (!skip && line.Contains("=") && !ConditionChecks.IsExcludedCondition(line, lines, lineIndex))
+		if (!skip && line.Contains("=") && !_g468._g479(line, lines, lineIndex))
 		{
 			// there may be an assignment within an if statement.
-			int lastEquals = CodeText.LastIndexOfOutsideStrings(line, '=', line.Length - 1);
+			int lastEquals = CodeText.LastIndexOfOutsideLiterals(line, '=', line.Length - 1);
 
 			// An '=' inside braces belongs to an initializer or lambda body rather than to an
 			// assignment in the condition.
-			if (lastEquals > -1 && !Brackets.IsWithinBrackets(line, lastEquals, BracketType.Curly))
+			if (lastEquals > -1 && !Brackets.IsInsideBrackets(line, lastEquals, BracketType.Curly))
 			{
 				char beforeLast = line[lastEquals - 1];
 				// Excludes "==", "!=", "<=" and ">=", so only a plain assignment '=' is taken as
 				// the last equals sign.
 				if (beforeLast != '=' && beforeLast != '!' && beforeLast != '<' && beforeLast != '>')
 				{
-					int previousEquals = CodeText.LastIndexOfOutsideStrings(line, '=', lastEquals - 1);
+					int previousEquals = CodeText.LastIndexOfOutsideLiterals(line, '=', lastEquals - 1);
 
 					// A second plain '=' to the left is needed: for "if ((a = b) == c)" style text
 					// the pair brackets the assignment target.
-					if (previousEquals > -1 && !Brackets.IsWithinBrackets(line, previousEquals, BracketType.Curly))
+					if (previousEquals > -1 && !Brackets.IsInsideBrackets(line, previousEquals, BracketType.Curly))
 					{
 						char beforePrevious = line[previousEquals - 1];
 						if (beforePrevious != '=' && beforePrevious != '!' && beforePrevious != '<' && beforePrevious != '>')
 						{
-							string target = CodeAnalysis.GetExpressionBefore(line, lastEquals, ExpressionOptions.None).Trim();
+							string target = CodeHelper.GetLeftOperand(line, lastEquals, ExpressionOptions.None).Trim();
 
 							// there can't be an assignment within an if statement if the
 							// left side expression contains a function call, method call, or array call.
@@ -68,7 +77,7 @@ internal static class StatementConversions
 								if (StringExtras.EndsWithChar(target, ']'))
 								{
 									string arrayName;
-									int openBracket = Brackets.FindOpeningBracketBackward(target, target.Length - 1, BracketType.Square);
+									int openBracket = Brackets.FindOpeningBracketSimple(target, target.Length - 1, BracketType.Square);
 									if (openBracket > -1)
 									{
 										arrayName = target.Substring(0, openBracket).TrimEnd();
@@ -78,14 +87,14 @@ internal static class StatementConversions
 										arrayName = target;
 									}
 
-									isMember = SymbolTable.IsField(arrayName) || SymbolTable.IsProperty(arrayName);
+									isMember = _g2318._g1620(arrayName) || _g2318._g1651(arrayName);
 								}
 								else
 								{
-									Identifiers.GetLastIdentifier(target);
+									StringFunctions.LastIdentifier(target);
 									bool found;
 
-									if (MemberLookup.TryIsMember(target, out found))
+									if (_g2318._g99(target, out found))
 									{
 										isMember = found;
 									}
@@ -104,11 +113,11 @@ internal static class StatementConversions
 									// The inserted line holds everything before the last '=' and
 									// is placed after any line already inserted, because
 									// insertIndex is advanced first.
-									lines.Insert(insertIndex, CodeText.Indent + line.Substring(0, lastEquals).Trim() + ";");
+									lines.Insert(insertIndex, CodeText.SavedText + line.Substring(0, lastEquals).Trim() + ";");
 									// The condition keeps the text after the previous '=', so the
 									// assigned value is evaluated once on the new line and the
 									// condition reads the remainder.
-									line = CodeText.GetIndentation(line) + line.Substring(previousEquals + 1).TrimStart();
+									line = CodeText.GetLeadingWhitespace(line) + line.Substring(previousEquals + 1).TrimStart();
 
 									return true;
 								}
@@ -123,7 +132,7 @@ internal static class StatementConversions
 	}
 	internal static void CheckCaseLabel(ref string line)
 	{
-		int whenIndex = CodeText.IndexOfWord(line, "when", 0, false, true, false);
+		int whenIndex = CodeText.IndexOfOutsideLiterals(line, "when", 0, false, true, false);
 		string condition;
 
 		if (whenIndex > -1)
@@ -135,11 +144,11 @@ internal static class StatementConversions
 			if (condition.Length > 0)
 			{
 				line = line.Substring(0, whenIndex).TrimEnd();
-				Warnings.Add(WarningKind.CaseWhenClause);
+				ConverterWarningsNotes.AddComment(WarningKind.CaseWhenClause);
 			}
 		}
 
-		int caseIndex = StringExtras.IndexOfWholeWord(line, Keywords.Case, 0);
+		int caseIndex = StringExtras.IndexOfOrdinal(line, Keywords.Case, 0);
 		// With no "case" keyword, IndexOfWholeWord returning -1 would make this substring start in
 		// the middle of the line.
 		string pattern = line.Substring(caseIndex + Keywords.Case.Length).TrimStart().TrimEnd(':', ' ');
@@ -147,16 +156,16 @@ internal static class StatementConversions
 		bool isDeclaration;
 		// A pattern containing a space that parses as a declaration, such as "Shape s", introduces
 		// a pattern variable, which only raises a warning.
-		if (pattern.IndexOf(' ') > -1 && CodeAnalysis.IsDeclaration(pattern + ";", out isDeclaration))
+		if (pattern.IndexOf(' ') > -1 && CodeLineHelper.IsDeclarationStatement(pattern + ";", out isDeclaration))
 		{
-			string typeName = CodeAnalysis.GetTypeName(pattern, -1, ExpressionOptions.None);
+			string typeName = CodeHelper.GetRightOperand(pattern, -1, ExpressionOptions.None);
 			if (typeName.Length > 0)
 			{
 				string variableName = pattern.Substring(typeName.Length).TrimStart();
 
 				if (variableName.Length > 0)
 				{
-					Warnings.Add(WarningKind.CasePatternVariable);
+					ConverterWarningsNotes.AddComment(WarningKind.CasePatternVariable);
 				}
 			}
 		}
@@ -169,12 +178,12 @@ internal static class StatementConversions
 		{
 			// A line already holding '{' or ';' is a complete statement or opens its own block, so
 			// there is nothing to join.
-			if (CodeText.IndexOfOutsideStrings(line, '{', 0, false) == -1 && CodeText.IndexOfOutsideStrings(line, ';', 0, false) == -1)
+			if (CodeText.IndexOfOutsideLiterals(line, '{', 0, false) == -1 && CodeText.IndexOfOutsideLiterals(line, ';', 0, false) == -1)
 			{
 				if (StringExtras.StartsWithChar(line.TrimStart(), '['))
 				{
 					int openBracket = line.IndexOf('[');
-					int closeBracket = Brackets.FindClosingBracketFrom(line, openBracket, BracketType.Square);
+					int closeBracket = Brackets.FindClosingBracket(line, openBracket, BracketType.Square);
 					// An attribute-like line is skipped only when a parenthesis follows its
 					// closing ']'.
 					if (line.IndexOf('(', closeBracket) > -1)
@@ -187,29 +196,29 @@ internal static class StatementConversions
 					return;
 				}
 
-				int nextIndex = CodeAnalysis.NextCodeLineIndex(lines, lineIndex + 1);
+				int nextIndex = CodeLineHelper.FindNextCodeLine(lines, lineIndex + 1);
 				if (nextIndex == -1)
 				{
 					return;
 				}
 				string text = lines[nextIndex].Trim();
 				string comment;
-				CodeAnalysis.SplitComment(ref text, out comment);
+				CodeLineHelper.SplitComment(ref text, out comment);
 
 				if (text == "{" && nextIndex + 1 < lines.Count)
 				{
 					string joined = line + " {";
 
-					nextIndex = CodeAnalysis.NextCodeLineIndex(lines, nextIndex + 1);
+					nextIndex = CodeLineHelper.FindNextCodeLine(lines, nextIndex + 1);
 					if (nextIndex == -1)
 					{
 						return;
 					}
 
 					text = lines[nextIndex].Trim();
-					CodeAnalysis.SplitComment(ref text, out comment);
+					CodeLineHelper.SplitComment(ref text, out comment);
 
-					CodeText.ReplaceText(ref text, Keywords.Break + " ;", Keywords.Break + ";", false, false, true);
+					CodeText.ReplaceOutsideLiterals(ref text, Keywords.Break + " ;", Keywords.Break + ";", false, false, true);
 					bool isBreak = CodeText.EndsWithText(text, Keywords.Break + ";", false, true);
 
 					bool isContinue;
@@ -219,7 +228,7 @@ internal static class StatementConversions
 					}
 					else
 					{
-						CodeText.ReplaceText(ref text, Keywords.Continue + " ;", Keywords.Continue + ";", false, false, true);
+						CodeText.ReplaceOutsideLiterals(ref text, Keywords.Continue + " ;", Keywords.Continue + ";", false, false, true);
 						isContinue = CodeText.EndsWithText(text, Keywords.Continue + ";", false, true);
 					}
 
@@ -235,18 +244,18 @@ internal static class StatementConversions
 							}
 							joined += text;
 
-							nextIndex = CodeAnalysis.NextCodeLineIndex(lines, nextIndex + 1);
+							nextIndex = CodeLineHelper.FindNextCodeLine(lines, nextIndex + 1);
 							if (nextIndex == -1)
 							{
 								return;
 							}
 							text = lines[nextIndex].Trim();
-							CodeAnalysis.SplitComment(ref text, out comment);
+							CodeLineHelper.SplitComment(ref text, out comment);
 
 							int secondStatementIndex = -1;
 							if (isBreak)
 							{
-								CodeText.ReplaceText(ref text, Keywords.Continue + " ;", Keywords.Continue + ";", false, false, true);
+								CodeText.ReplaceOutsideLiterals(ref text, Keywords.Continue + " ;", Keywords.Continue + ";", false, false, true);
 								isContinue = CodeText.EndsWithText(text, Keywords.Continue + ";", false, true);
 
 								if (isContinue)
@@ -260,7 +269,7 @@ internal static class StatementConversions
 							}
 							else if (isContinue)
 							{
-								CodeText.ReplaceText(ref text, Keywords.Break + " ;", Keywords.Break + ";", false, false, true);
+								CodeText.ReplaceOutsideLiterals(ref text, Keywords.Break + " ;", Keywords.Break + ";", false, false, true);
 								isBreak = CodeText.EndsWithText(text, Keywords.Break + ";", false, true);
 								if (isBreak)
 								{
@@ -276,7 +285,7 @@ internal static class StatementConversions
 							// one instead gets its own empty "{ }" block after its ';' is removed.
 							if (startsWithBracket)
 							{
-								string indentation = CodeText.GetIndentation(lines[firstStatementIndex]);
+								string indentation = CodeText.GetLeadingWhitespace(lines[firstStatementIndex]);
 								if (secondStatementIndex > -1)
 								{
 									lines[secondStatementIndex] = lines[secondStatementIndex].TrimEnd(';');
@@ -291,7 +300,7 @@ internal static class StatementConversions
 								lines.Insert(firstStatementIndex + 2, indentation + "}");
 
 								// In this path "else " is removed from the header line.
-								CodeText.ReplaceWord(ref line, Keywords.Else + " ", "", false, false, true);
+								CodeText.ReplaceUnqualified(ref line, Keywords.Else + " ", "", false, false, true);
 								return;
 							}
 							else if (isBreak)
@@ -300,20 +309,20 @@ internal static class StatementConversions
 								{
 									joined += text;
 
-									nextIndex = CodeAnalysis.NextCodeLineIndex(lines, nextIndex + 1);
+									nextIndex = CodeLineHelper.FindNextCodeLine(lines, nextIndex + 1);
 									if (nextIndex == -1)
 									{
 										return;
 									}
 									text = lines[nextIndex].Trim();
-									CodeAnalysis.SplitComment(ref text, out comment);
+									CodeLineHelper.SplitComment(ref text, out comment);
 								}
 							}
 
 							// A closing "}=" is kept whole so an assignment that follows the brace
 							// survives the join.
 							bool isClosingBrace = text == "}" || text == "};";
-							bool isClosingAssignment = !isClosingBrace && StringExtras.StartsWithText(StringExtras.RemoveSpaces(text), "}=");
+							bool isClosingAssignment = !isClosingBrace && StringExtras.StartsWithOrdinal(StringExtras.RemoveWhitespace(text), "}=");
 							if (isClosingBrace || isClosingAssignment)
 							{
 								if (isClosingBrace)
@@ -356,12 +365,12 @@ internal static class StatementConversions
 		hasUnchecked = false;
 
 		// The warning is added once per line, and then every checked( on the line is unwrapped.
-		if (CodeText.IndexOfWord(line, "checked(", 0, false, true, false) > -1)
+		if (CodeText.IndexOfOutsideLiterals(line, "checked(", 0, false, true, false) > -1)
 		{
-			Warnings.Add(WarningKind.NoEquivalentToChecked);
+			ConverterWarningsNotes.AddComment(WarningKind.NoEquivalentToChecked);
 
 			int checkedIndex = -1;
-			while ((checkedIndex = CodeText.IndexOfWord(line, "checked(", checkedIndex + 1, false, true, false)) > -1)
+			while ((checkedIndex = CodeText.IndexOfOutsideLiterals(line, "checked(", checkedIndex + 1, false, true, false)) > -1)
 			{
 				int openParenthesis = line.IndexOf('(', checkedIndex);
 				int closeParenthesis = Brackets.FindClosingBracket(line, openParenthesis, BracketType.Round);
@@ -378,13 +387,13 @@ internal static class StatementConversions
 
 		// "checked(" is matched as a whole word, so "unchecked(" is not caught by the first loop
 		// and needs its own pass.
-		if (CodeText.IndexOfWord(line, "unchecked(", 0, false, true, false) > -1)
+		if (CodeText.IndexOfOutsideLiterals(line, "unchecked(", 0, false, true, false) > -1)
 		{
-			Warnings.Add(WarningKind.NoEquivalentToUnchecked);
+			ConverterWarningsNotes.AddComment(WarningKind.NoEquivalentToUnchecked);
 			hasUnchecked = true;
 
 			int uncheckedIndex = -1;
-			while ((uncheckedIndex = CodeText.IndexOfWord(line, "unchecked(", uncheckedIndex + 1, false, true, false)) > -1)
+			while ((uncheckedIndex = CodeText.IndexOfOutsideLiterals(line, "unchecked(", uncheckedIndex + 1, false, true, false)) > -1)
 			{
 				int openParenthesis = line.IndexOf('(', uncheckedIndex);
 				int closeParenthesis = Brackets.FindClosingBracket(line, openParenthesis, BracketType.Round);
@@ -401,41 +410,41 @@ internal static class StatementConversions
 	{
 		// The qualification only applies inside a class derived from Form, and only when no user
 		// or referenced type named DialogResult hides the framework enum.
-		if (baseTypeName == "Form" || StringExtras.EndsWithText(baseTypeName, ".Form"))
+		if (baseTypeName == "Form" || StringExtras.EndsWithOrdinal(baseTypeName, ".Form"))
 		{
 			// Ex. this.DialogResult = DialogResult.OK;
 			// Ex. DialogResult result = MessageBox.Show("test", "", MessageBoxButtons.OKCancel);
 			// add System.Windows.Forms.DialogResult:: before any Enum value.
 			if (line.Contains("DialogResult"))
 			{
-				if (!UserTypes.Contains("DialogResult"))
+				if (!cs2cpp_ClassesStructsInterfaces.ClassEntryExists("DialogResult"))
 				{
-					if (!AssemblyTypes.ReferencedTypes.Contains("DialogResult"))
+					if (!_g2318._g455("DialogResult"))
 					{
 						// DialogResult is a NET class:
-						if (App.Target == CodeTarget.CPlusCode)
+						if (CSharpSource.SourceCodeType == CodeTarget.CPlusCode)
 						{
-							CodeText.ReplaceWord(ref line, "DialogResult.Abort", "System::Windows::Forms::DialogResult::Abort", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Cancel", "System::Windows::Forms::DialogResult::Cancel", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Ignore", "System::Windows::Forms::DialogResult::Ignore", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Abort", "System::Windows::Forms::DialogResult::Abort", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Cancel", "System::Windows::Forms::DialogResult::Cancel", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Ignore", "System::Windows::Forms::DialogResult::Ignore", true, false, true);
 							// Whole-word matching keeps "DialogResult.No" from also rewriting
 							// "DialogResult.None".
-							CodeText.ReplaceWord(ref line, "DialogResult.No", "System::Windows::Forms::DialogResult::No", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.None", "System::Windows::Forms::DialogResult::None", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.OK", "System::Windows::Forms::DialogResult::OK", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Retry", "System::Windows::Forms::DialogResult::Retry", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Yes", "System::Windows::Forms::DialogResult::Yes", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.No", "System::Windows::Forms::DialogResult::No", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.None", "System::Windows::Forms::DialogResult::None", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.OK", "System::Windows::Forms::DialogResult::OK", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Retry", "System::Windows::Forms::DialogResult::Retry", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Yes", "System::Windows::Forms::DialogResult::Yes", true, false, true);
 						}
 						else
 						{
-							CodeText.ReplaceWord(ref line, "DialogResult.Abort", "System.Windows.Forms.DialogResult.Abort", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Cancel", "System.Windows.Forms.DialogResult.Cancel", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Ignore", "System.Windows.Forms.DialogResult.Ignore", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.No", "System.Windows.Forms.DialogResult.No", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.None", "System.Windows.Forms.DialogResult.None", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.OK", "System.Windows.Forms.DialogResult.OK", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Retry", "System.Windows.Forms.DialogResult.Retry", true, false, true);
-							CodeText.ReplaceWord(ref line, "DialogResult.Yes", "System.Windows.Forms.DialogResult.Yes", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Abort", "System.Windows.Forms.DialogResult.Abort", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Cancel", "System.Windows.Forms.DialogResult.Cancel", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Ignore", "System.Windows.Forms.DialogResult.Ignore", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.No", "System.Windows.Forms.DialogResult.No", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.None", "System.Windows.Forms.DialogResult.None", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.OK", "System.Windows.Forms.DialogResult.OK", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Retry", "System.Windows.Forms.DialogResult.Retry", true, false, true);
+							CodeText.ReplaceUnqualified(ref line, "DialogResult.Yes", "System.Windows.Forms.DialogResult.Yes", true, false, true);
 						}
 					}
 				}
@@ -444,7 +453,7 @@ internal static class StatementConversions
 	}
 	internal static void RemoveAsync(ref string line)
 	{
-		int asyncIndex = CodeText.IndexOfWord(line, "async ", 0, false, true, false);
+		int asyncIndex = CodeText.IndexOfOutsideLiterals(line, "async ", 0, false, true, false);
 
 		if (asyncIndex > -1)
 		{
@@ -459,14 +468,14 @@ internal static class StatementConversions
 					return;
 				}
 				// "async (" begins an async lambda rather than a modifier, so it is kept.
-				if (CodeText.NextNonSpaceChar(line, asyncIndex + "async".Length) == '(')
+				if (CodeText.NextNonWhitespaceChar(line, asyncIndex + "async".Length) == '(')
 				{
 					return;
 				}
 			}
 
 			line = line.Remove(asyncIndex, "async ".Length);
-			Warnings.Add(WarningKind.NoEquivalentToAsync);
+			ConverterWarningsNotes.AddComment(WarningKind.NoEquivalentToAsync);
 		}
 	}
 	internal static void ConvertPropertyIncrement(ref string line, CodeBlockStack blocks, string propertyName, ref int qualifierStart, ref int nameStart, ref int nameEnd, string qualifier, List<string> lines, ref int lineIndex, StringBuilder output, bool isStaticAccess, string nextLine)
@@ -486,16 +495,16 @@ internal static class StatementConversions
 				qualifierPrefix = "";
 			}
 
-			string indentation = CodeText.GetIndentation(line);
+			string indentation = CodeText.GetLeadingWhitespace(line);
 
 			bool isPrefixIncrement;
 			if (handleIncrement)
 			{
 				// A standalone "x++;" or "++x;" becomes a plain assignment; the later property
 				// conversion turns that into setter and getter calls.
-				if (StringExtras.RemoveSpaces(line) == qualifierPrefix + propertyName + "++;" || StringExtras.RemoveSpaces(line) == "++" + qualifierPrefix + propertyName + ";")
+				if (StringExtras.RemoveWhitespace(line) == qualifierPrefix + propertyName + "++;" || StringExtras.RemoveWhitespace(line) == "++" + qualifierPrefix + propertyName + ";")
 				{
-					isPrefixIncrement = StringExtras.StartsWithText(line.TrimStart(), "++");
+					isPrefixIncrement = StringExtras.StartsWithOrdinal(line.TrimStart(), "++");
 
 					line = indentation + qualifierPrefix + propertyName + " = " + qualifierPrefix + propertyName + " + 1;";
 
@@ -505,12 +514,12 @@ internal static class StatementConversions
 					{
 						if (qualifierPrefix.Length > 0)
 						{
-							qualifierStart = CodeText.IndexOfWord(line, qualifierPrefix, 0, false, true, false);
-							nameStart = StringExtras.IndexOfWholeWord(line, propertyName, qualifierStart + qualifierPrefix.Length);
+							qualifierStart = CodeText.IndexOfOutsideLiterals(line, qualifierPrefix, 0, false, true, false);
+							nameStart = StringExtras.IndexOfOrdinal(line, propertyName, qualifierStart + qualifierPrefix.Length);
 						}
 						else
 						{
-							qualifierStart = CodeText.IndexOfWord(line, propertyName, 0, false, true, false);
+							qualifierStart = CodeText.IndexOfOutsideLiterals(line, propertyName, 0, false, true, false);
 							nameStart = qualifierStart;
 						}
 
@@ -523,9 +532,9 @@ internal static class StatementConversions
 			bool isPrefixDecrement;
 			if (handleDecrement)
 			{
-				if (StringExtras.RemoveSpaces(line) == qualifierPrefix + propertyName + "--;" || StringExtras.RemoveSpaces(line) == "--" + qualifierPrefix + propertyName + ";")
+				if (StringExtras.RemoveWhitespace(line) == qualifierPrefix + propertyName + "--;" || StringExtras.RemoveWhitespace(line) == "--" + qualifierPrefix + propertyName + ";")
 				{
-					isPrefixDecrement = StringExtras.StartsWithText(line.TrimStart(), "--");
+					isPrefixDecrement = StringExtras.StartsWithOrdinal(line.TrimStart(), "--");
 
 					line = indentation + qualifierPrefix + propertyName + " = " + qualifierPrefix + propertyName + " - 1;";
 
@@ -533,12 +542,12 @@ internal static class StatementConversions
 					{
 						if (qualifierPrefix.Length > 0)
 						{
-							qualifierStart = CodeText.IndexOfWord(line, qualifierPrefix, 0, false, true, false);
-							nameStart = StringExtras.IndexOfWholeWord(line, propertyName, qualifierStart + qualifierPrefix.Length);
+							qualifierStart = CodeText.IndexOfOutsideLiterals(line, qualifierPrefix, 0, false, true, false);
+							nameStart = StringExtras.IndexOfOrdinal(line, propertyName, qualifierStart + qualifierPrefix.Length);
 						}
 						else
 						{
-							qualifierStart = CodeText.IndexOfWord(line, propertyName, 0, false, true, false);
+							qualifierStart = CodeText.IndexOfOutsideLiterals(line, propertyName, 0, false, true, false);
 							nameStart = qualifierStart;
 						}
 
@@ -558,24 +567,24 @@ internal static class StatementConversions
 
 			// The operator is looked for right after the name (postfix) or right before the
 			// qualifier (prefix), using the positions the caller supplied.
-			if (handleIncrement && StringExtras.StartsWithText(line.Substring(nameStart + propertyName.Length), "++"))
+			if (handleIncrement && StringExtras.StartsWithOrdinal(line.Substring(nameStart + propertyName.Length), "++"))
 			{
 				operatorIndex = nameStart + propertyName.Length;
 				postIncrement = true;
 				isIncrement = true;
 			}
-			else if (handleDecrement && StringExtras.StartsWithText(line.Substring(nameStart + propertyName.Length), "--"))
+			else if (handleDecrement && StringExtras.StartsWithOrdinal(line.Substring(nameStart + propertyName.Length), "--"))
 			{
 				operatorIndex = nameStart + propertyName.Length;
 				postDecrement = true;
 			}
-			else if (handleIncrement && StringExtras.EndsWithText(line.Substring(0, qualifierStart), "++"))
+			else if (handleIncrement && StringExtras.EndsWithOrdinal(line.Substring(0, qualifierStart), "++"))
 			{
 				operatorIndex = qualifierStart - "++".Length;
 				preIncrement = true;
 				isIncrement = true;
 			}
-			else if (handleDecrement && StringExtras.EndsWithText(line.Substring(0, qualifierStart), "--"))
+			else if (handleDecrement && StringExtras.EndsWithOrdinal(line.Substring(0, qualifierStart), "--"))
 			{
 				operatorIndex = qualifierStart - "--".Length;
 				preDecrement = true;
@@ -587,16 +596,16 @@ internal static class StatementConversions
 				// cannot be ordered as separate statements, so the line is left unchanged.
 				if (CodeText.CountOccurrences(line, qualifierPrefix + propertyName + "++", false) + CodeText.CountOccurrences(line, "++" + qualifierPrefix + propertyName, false) + CodeText.CountOccurrences(line, qualifierPrefix + propertyName + "--", false) + CodeText.CountOccurrences(line, "--" + qualifierPrefix + propertyName, false) > 1)
 				{
-					Warnings.Add(WarningKind.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties);
+					ConverterWarningsNotes.AddComment(WarningKind.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties);
 					return;
 				}
 
-				BlockKind blockKind = CodeAnalysis.GetBlockKind(line, blocks);
+				BlockKind blockKind = CodeHelper.GetBlockKind(line, blocks);
 				// A postfix operator in a do-while or switch header, or any use in another control
 				// block, has no place to receive the extra statement.
 				if (blockKind == BlockKind.DoWhileBlock && (postIncrement || postDecrement) || (blockKind == BlockKind.SwitchBlock && (postIncrement || postDecrement)) || blockKind == BlockKind.OtherBlock)
 				{
-					Warnings.Add(WarningKind.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
+					ConverterWarningsNotes.AddComment(WarningKind.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
 					return;
 				}
 
@@ -611,7 +620,7 @@ internal static class StatementConversions
 					nameEnd = nameStart + propertyName.Length;
 				}
 
-				string getPrefix = PropertyAccessors.GetPrefix, setPrefix = PropertyAccessors.SetPrefix, memberAccess;
+				string getPrefix = FrameworkConversionMethods.GetterPrefix, setPrefix = FrameworkConversionMethods.SetterPrefix, memberAccess;
 				if (qualifier.Length > 0)
 				{
 					if (isStaticAccess)
@@ -640,7 +649,7 @@ internal static class StatementConversions
 					int oldParenthesis = line.IndexOf('(');
 					bool moved = false;
 
-					CodeAnalysis.InsertStatementBefore(ref line, blockKind, output, accessorCall, lines, lineIndex, ref moved, accessorCall);
+					CodeHelper.PrepareBlockInsertion(ref line, blockKind, output, accessorCall, lines, lineIndex, ref moved, accessorCall);
 					if (moved)
 					{
 						// the line has changed, so adjust the positions.
@@ -660,12 +669,12 @@ internal static class StatementConversions
 				{
 					bool movedAfter = false;
 
-					CodeAnalysis.InsertStatementAfter(ref line, blockKind, lines, lineIndex, accessorCall, nextLine, ref movedAfter, true);
+					CodeHelper.InsertIntoBlock(ref line, blockKind, lines, lineIndex, accessorCall, nextLine, ref movedAfter, true);
 
 					if (movedAfter)
 					{
 						int oldNameStart = nameStart;
-						nameStart = CodeText.IndexOfOutsideStrings(line, propertyName, 0, false, true, false);
+						nameStart = CodeText.IndexOfOutsideLiterals(line, propertyName, 0, false, true, false);
 						if (nameStart == -1)
 						{
 							// shouldn't happen
@@ -681,7 +690,7 @@ internal static class StatementConversions
 	internal static void ConvertObjectInitializer(ref string line, List<string> lines, ref int lineIndex)
 	{
 		int newIndex = -1;
-		while ((newIndex = CodeText.IndexOfWord(line, Keywords.New, newIndex + 1, false, true, false)) > -1)
+		while ((newIndex = CodeText.IndexOfOutsideLiterals(line, Keywords.New, newIndex + 1, false, true, false)) > -1)
 		{
 			string typeName = "";
 			string typeArguments = "";
@@ -696,7 +705,7 @@ internal static class StatementConversions
 			// Ex: Form f = new Form(){Text = "Test"};
 			if (StringExtras.EndsWithChar(beforeNew, '=') && beforeNew.IndexOf('(') == -1)
 			{
-				variableName = Identifiers.GetVariableName(beforeNew.TrimEnd('=', ' '));
+				variableName = StringFunctions.LastIdentifier(beforeNew.TrimEnd('=', ' '));
 				hasAssignment = variableName.Length > 0;
 			}
 			else
@@ -705,7 +714,7 @@ internal static class StatementConversions
 				hasAssignment = false;
 			}
 
-			int openBrace = CodeText.IndexOfOutsideStrings(line, '{', newIndex, false);
+			int openBrace = CodeText.IndexOfOutsideLiterals(line, '{', newIndex, false);
 			int typeStart;
 			string creation;
 			if (openBrace > -1)
@@ -746,14 +755,14 @@ internal static class StatementConversions
 
 				if (typeName.Length == 0)
 				{
-					Warnings.Add(WarningKind.ObjectInitializerHasNoEquivalent);
+					ConverterWarningsNotes.AddComment(WarningKind.ObjectInitializerHasNoEquivalent);
 					continue;
 				}
 
 				closeBrace = Brackets.FindClosingBracket(line, openBrace, BracketType.Curly);
 				if (closeBrace > -1)
 				{
-					initializer = Brackets.GetContents(line, openBrace, closeBrace).Trim();
+					initializer = Brackets.GetBracketContents(line, openBrace, closeBrace).Trim();
 					if (initializer.Length == 0)
 					{
 						// An empty "{ }" needs no assignments; the loop moves on to the next
@@ -770,7 +779,7 @@ internal static class StatementConversions
 			bool allAssignments = true;
 			List<string> assignments = new List<string>();
 
-			foreach (string part in CodeText.Split(initializer, ','))
+			foreach (string part in CodeText.SplitOutsideNesting(initializer, ','))
 			{
 				string assignment = part.Trim();
 				// allowed: Text = "test" or Items[0].Value = "test", etc.
@@ -778,7 +787,7 @@ internal static class StatementConversions
 				int equalsIndex = assignment.IndexOf('=');
 				// Every part must be a "member = value" assignment; a collection item or lambda
 				// makes the whole initializer unconvertible, and it is left as is.
-				if (equalsIndex > -1 && !Brackets.IsWithinBrackets(assignment, equalsIndex, BracketType.Curly) && !assignment.Contains("=>"))
+				if (equalsIndex > -1 && !Brackets.IsInsideBrackets(assignment, equalsIndex, BracketType.Curly) && !assignment.Contains("=>"))
 				{
 					assignments.Add(assignment);
 				}
@@ -798,17 +807,17 @@ internal static class StatementConversions
 				if (hasAssignment)
 				{
 					// if there was an assignment variable declared before 'new', it is replaced now.
-					line = CodeText.GetIndentation(line) + beforeNew + " new " + typeName + typeArguments + constructorArguments + ";";
+					line = CodeText.GetLeadingWhitespace(line) + beforeNew + " new " + typeName + typeArguments + constructorArguments + ";";
 				}
 				else
 				{
-					tempName = TempNames.NextVariableName;
+					tempName = CommonUtilities.NewTempVarName;
 					// a temporary variable holds the new object.
-					line = CodeText.GetIndentation(line) + typeName + typeArguments + " " + tempName + " = new " + typeName + typeArguments + constructorArguments + ";";
+					line = CodeText.GetLeadingWhitespace(line) + typeName + typeArguments + " " + tempName + " = new " + typeName + typeArguments + constructorArguments + ";";
 				}
 
 				// find 'new' in the rewritten line.
-				newIndex = CodeText.IndexOfWord(line, Keywords.New, 0, false, true, false);
+				newIndex = CodeText.IndexOfOutsideLiterals(line, Keywords.New, 0, false, true, false);
 
 				foreach (string assignment in assignments)
 				{
@@ -817,11 +826,11 @@ internal static class StatementConversions
 					lineIndex = lineIndex + 1;
 					if (hasAssignment)
 					{
-						lines.Insert(lineIndex, CodeText.Indent + variableName + "." + assignment + ";");
+						lines.Insert(lineIndex, CodeText.SavedText + variableName + "." + assignment + ";");
 					}
 					else
 					{
-						lines.Insert(lineIndex, CodeText.Indent + tempName + "." + assignment + ";");
+						lines.Insert(lineIndex, CodeText.SavedText + tempName + "." + assignment + ";");
 					}
 				}
 
@@ -843,7 +852,7 @@ internal static class StatementConversions
 					else
 					{
 						lineIndex = lineIndex + 1;
-						lines.Insert(lineIndex, CodeText.Indent + originalLine.TrimStart());
+						lines.Insert(lineIndex, CodeText.SavedText + originalLine.TrimStart());
 					}
 				}
 			}
@@ -855,7 +864,7 @@ internal static class StatementConversions
 		if (arguments.IndexOf(':') >= 0)
 		{
 			arguments = arguments.Replace(" :", ":");
-			string[] argumentList = CodeText.Split(arguments, ',');
+			string[] argumentList = CodeText.SplitOutsideNesting(arguments, ',');
 			string result = "";
 			int namedCount = 0;
 			int argumentIndex;
@@ -924,7 +933,7 @@ internal static class StatementConversions
 					// dropped here because it was already placed by name.
 					if (argumentList.Length > parameterIndex)
 					{
-						if (CodeText.IndexOfOutsideStrings(argumentList[parameterIndex], ":", 0, false, true, false) == -1)
+						if (CodeText.IndexOfOutsideLiterals(argumentList[parameterIndex], ":", 0, false, true, false) == -1)
 						{
 							result += argumentList[parameterIndex];
 						}
@@ -964,14 +973,14 @@ internal static class StatementConversions
 			return;
 		}
 
-		if (Options.ConvertQueries && TargetSettings.IsNative && StringExtras.StartsWithText(line.TrimStart(), Keywords.Select))
+		if (CSToCPlusPlus.ConverterSettings.ConvertQueries && Language.ConversionController.IsNative && StringExtras.StartsWithOrdinal(line.TrimStart(), Keywords.Select))
 		{
 			return;
 		}
 
 		bool failed = false;
 		int colonIndex = -1;
-		while ((colonIndex = CodeText.IndexOfOutsideStrings(line, ':', colonIndex + 1, false)) > -1)
+		while ((colonIndex = CodeText.IndexOfOutsideLiterals(line, ':', colonIndex + 1, false)) > -1)
 		{
 			if (colonIndex == line.Length - 1)
 			{
@@ -986,7 +995,7 @@ internal static class StatementConversions
 				continue;
 			}
 
-			int openParenthesis = Brackets.FindEnclosingOpenBracket(line, colonIndex, BracketType.Round);
+			int openParenthesis = Brackets.FindOpeningBracket(line, colonIndex, BracketType.Round);
 			if (openParenthesis == -1)
 			{
 				return;
@@ -997,11 +1006,11 @@ internal static class StatementConversions
 			}
 
 			// a colon partnered with a '?' belongs to a conditional operator.
-			int questionIndex = CodeText.IndexOfOutsideStrings(line, '?', openParenthesis, false);
+			int questionIndex = CodeText.IndexOfOutsideLiterals(line, '?', openParenthesis, false);
 
 			if (questionIndex <= -1 || questionIndex >= colonIndex)
 			{
-				string methodName = Identifiers.GetLastIdentifier(line.Substring(0, openParenthesis));
+				string methodName = StringFunctions.LastIdentifier(line.Substring(0, openParenthesis));
 
 				if (methodName.Length == 0)
 				{
@@ -1021,7 +1030,7 @@ internal static class StatementConversions
 					break;
 				}
 
-				string instance = CodeAnalysis.GetExpressionBefore(line, dotIndex, ExpressionOptions.None);
+				string instance = CodeHelper.GetLeftOperand(line, dotIndex, ExpressionOptions.None);
 				if (instance.Length == 0)
 				{
 					// can't convert
@@ -1029,7 +1038,7 @@ internal static class StatementConversions
 					break;
 				}
 
-				string typeName = SymbolTable.GetExpressionType(instance);
+				string typeName = _g2318._g2366(instance);
 
 				if (typeName.Length == 0)
 				{
@@ -1038,7 +1047,7 @@ internal static class StatementConversions
 					break;
 				}
 
-				string simpleTypeName = CodeAnalysis.GetSimpleTypeName(typeName);
+				string simpleTypeName = CodeLineHelper.GetUnqualifiedName(typeName);
 				List<string> namespaces = NamespaceIndex.GetNamespaces(simpleTypeName);
 				bool converted = false;
 
@@ -1057,7 +1066,7 @@ internal static class StatementConversions
 								continue;
 							}
 
-							Assembly assembly = AssemblyTypes.LoadAssembly(assemblyName);
+							Assembly assembly = AssemblyTypeHelper.LoadAssembly(assemblyName);
 							if (assembly == null)
 							{
 								continue;
@@ -1069,7 +1078,7 @@ internal static class StatementConversions
 								continue;
 							}
 
-							MethodInfo method = type.GetMethod(methodName, AssemblyTypes.MemberBindingFlags);
+							MethodInfo method = type.GetMethod(methodName, AssemblyTypeHelper.AllMembersFlags);
 
 							if (method == null || method.IsPrivate || method.IsAssembly || method.IsSpecialName)
 							{
@@ -1079,8 +1088,8 @@ internal static class StatementConversions
 							ParameterInfo[] methodParameters = method.GetParameters();
 							if (methodParameters.Length > 0)
 							{
-								string arguments = Brackets.GetContents(line, openParenthesis, BracketType.Round);
-								string[] argumentList = CodeText.Split(arguments, ',');
+								string arguments = Brackets.GetBracketContents(line, openParenthesis, BracketType.Round);
+								string[] argumentList = CodeText.SplitOutsideNesting(arguments, ',');
 
 								// Only calls that pass exactly as many arguments as the method
 								// declares are reordered; calls that leave out optional parameters
@@ -1096,7 +1105,7 @@ internal static class StatementConversions
 										string defaultValue;
 										if (methodParameters[parameterIndex].IsOptional)
 										{
-											defaultValue = AssemblyTypes.GetDefaultValue(methodParameters[parameterIndex]);
+											defaultValue = AssemblyTypeHelper.GetDefaultValueText(methodParameters[parameterIndex]);
 										}
 										else
 										{
@@ -1146,7 +1155,7 @@ internal static class StatementConversions
 	{
 		// this method moves the declarations of 'out' arguments to a separate statement.
 		int openParenthesis = -1;
-		while ((openParenthesis = CodeText.IndexOfOutsideStrings(line, '(', openParenthesis + 1, false)) > -1)
+		while ((openParenthesis = CodeText.IndexOfOutsideLiterals(line, '(', openParenthesis + 1, false)) > -1)
 		{
 			int closeParenthesis = Brackets.FindClosingBracket(line, openParenthesis, BracketType.Round);
 			if (closeParenthesis == -1)
@@ -1155,17 +1164,17 @@ internal static class StatementConversions
 			}
 
 			// stop at a lambda expression
-			if (closeParenthesis + 1 < line.Length && StringExtras.StartsWithText(line.Substring(closeParenthesis + 1).TrimStart(), "=>"))
+			if (closeParenthesis + 1 < line.Length && StringExtras.StartsWithOrdinal(line.Substring(closeParenthesis + 1).TrimStart(), "=>"))
 			{
 				break;
 			}
 
-			string arguments = Brackets.GetContents(line, openParenthesis, closeParenthesis).Trim();
+			string arguments = Brackets.GetBracketContents(line, openParenthesis, closeParenthesis).Trim();
 			if (arguments.Length > 0)
 			{
 				bool hasDeclaration = false;
 				string newArguments = "";
-				string[] argumentList = CodeText.Split(arguments, ',');
+				string[] argumentList = CodeText.SplitOutsideNesting(arguments, ',');
 				for (int argumentIndex = 0; argumentIndex < argumentList.Length; argumentIndex++)
 				{
 					if (argumentIndex > 0)
@@ -1174,9 +1183,9 @@ internal static class StatementConversions
 					}
 					string argument = argumentList[argumentIndex].Trim();
 
-					if (StringExtras.StartsWithText(argument, Keywords.Out + " "))
+					if (StringExtras.StartsWithOrdinal(argument, Keywords.Out + " "))
 					{
-						string[] words = CodeText.Split(argument, ' ');
+						string[] words = CodeText.SplitOutsideNesting(argument, ' ');
 						// Only "out Type name" with exactly three words is a declaration; "out
 						// name" or a more complex type is passed through as it is.
 						if (words.Length == 3)
@@ -1192,9 +1201,9 @@ internal static class StatementConversions
 							// for native output, and Object^ otherwise.
 							if (declaredType == "var")
 							{
-								if (TargetSettings.IsNative)
+								if (Language.ConversionController.IsNative)
 								{
-									if (Options.UseStdAny)
+									if (CSToCPlusPlus.ConverterSettings.ConvertObjectToStdAny)
 									{
 										declaration = "std::any " + variableName + ";";
 									}
@@ -1213,9 +1222,9 @@ internal static class StatementConversions
 								declaration = declaredType + " " + variableName + ";";
 							}
 
-							BlockKind blockKind = CodeAnalysis.GetBlockKind(line, blocks);
+							BlockKind blockKind = CodeHelper.GetBlockKind(line, blocks);
 							bool moved = false;
-							CodeAnalysis.InsertStatementBefore(ref line, blockKind, output, declaration, lines, lineIndex, ref moved, "");
+							CodeHelper.PrepareBlockInsertion(ref line, blockKind, output, declaration, lines, lineIndex, ref moved, "");
 
 							// The declaration was inserted before the line, which may change it,
 							// so the parentheses are found again before the argument range is

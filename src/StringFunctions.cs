@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using _g1381 = BracketType;
 
-internal static class StringFunctions
+internal static partial class StringFunctions
 {
     internal const char LineFeed = '\n';
     internal const char CarriageReturn = '\r';
@@ -112,7 +113,7 @@ internal static class StringFunctions
     /// match "interval".
     /// </summary>
     [DebuggerStepThrough]
-    internal static bool StartsWithText(string text, string prefix, bool allowPartial, bool caseSensitive)
+    internal static bool StartsWithText(string text, string prefix, bool allowPartial, bool caseSensitive = true)
     {
         if (text.Length >= prefix.Length)
         {
@@ -126,7 +127,7 @@ internal static class StringFunctions
     }
 
     [DebuggerStepThrough]
-    internal static bool EndsWithText(string text, string suffix, bool allowPartial, bool caseSensitive)
+    internal static bool EndsWithText(string text, string suffix, bool allowPartial, bool caseSensitive = true)
     {
         int position = text.Length - suffix.Length;
 
@@ -183,12 +184,12 @@ internal static class StringFunctions
                                 return expression.Substring(i - 1);
                             }
                         }
-                        else if (!_g1213._g1257(expression[i]))
+                        else if (!Dorbevo.NumericConverter.IsHexDigit(expression[i]))
                         {
                             return expression.Substring(suffixIndex + 1);
                         }
                     }
-                    else if (_g1213._g1258(expression[i]))
+                    else if (Dorbevo.NumericConverter.IsHexLetter(expression[i]))
                     {
                         hasSuffix = true;
                         suffixIndex = i;
@@ -237,7 +238,7 @@ internal static class StringFunctions
             }
             else if (expression.Length > 4)
             {
-                if (expression[2] == 'u' || (_g1993._g1999 != _g1.CSharpCode && expression[3] == '0') || (_g1993._g1999 != _g1.JavaCode && expression[3] == 'x') || expression[3] == 'U')
+                if (expression[2] == 'u' || (CSharpSource.SourceCodeType != CodeLanguage.CSharpCode && expression[3] == '0') || (CSharpSource.SourceCodeType != CodeLanguage.JavaCode && expression[3] == 'x') || expression[3] == 'U')
                 {
                     return true;
                 }
@@ -277,11 +278,11 @@ internal static class StringFunctions
     [DebuggerStepThrough]
     internal static bool IsReservedLiteral(string expression)
     {
-        if (expression == _g2121._g2186)
+        if (expression == CSharpKeywords.True)
         {
             return true;
         }
-        else if (expression == _g2121._g2143)
+        else if (expression == CSharpKeywords.False)
         {
             return true;
         }
@@ -339,7 +340,7 @@ internal static class StringFunctions
     [DebuggerStepThrough]
     internal static bool IsNonLiteral(string expression)
     {
-        if (_g1664._g1694(expression) || _g1213._g1216(expression))
+        if (CodeLineHelper.IsVariableName(expression) || Dorbevo.NumericConverter.IsFloatNumber(expression))
         {
             return false;
         }
@@ -354,7 +355,7 @@ internal static class StringFunctions
             return false;
         }
 
-        if (_g1382._g1384(expression, ')'))
+        if (OrdinalStringExtensions.EndsWithChar(expression, ')'))
         {
             int openIndex = FindOpeningBracket(expression, expression.Length - 1, _g1381.Round);
 
@@ -362,13 +363,13 @@ internal static class StringFunctions
             {
                 string prefix = expression.Substring(0, openIndex).TrimEnd();
 
-                if (_g1664._g1694(prefix))
+                if (CodeLineHelper.IsVariableName(prefix))
                 {
                     return false;
                 }
             }
         }
-        else if (_g1382._g1384(expression, ']'))
+        else if (OrdinalStringExtensions.EndsWithChar(expression, ']'))
         {
             int openIndex = FindOpeningBracket(expression, expression.Length - 1, _g1381.Square);
 
@@ -376,7 +377,7 @@ internal static class StringFunctions
             {
                 string prefix = expression.Substring(0, openIndex).TrimEnd();
 
-                if (_g1664._g1694(prefix))
+                if (CodeLineHelper.IsVariableName(prefix))
                 {
                     return false;
                 }
@@ -561,6 +562,16 @@ internal static class StringFunctions
         }
 
         return false;
+    }
+
+    /// <summary>
+    /// The reverse of ContainsCharNotIn: true when every character of text is one of
+    /// allowedChars, so an empty text gives true.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static bool ContainsOnly(string text, string allowedChars)
+    {
+        return !ContainsCharNotIn(text, allowedChars);
     }
 
     [DebuggerStepThrough]
@@ -1052,7 +1063,7 @@ internal static class StringFunctions
     }
 
     [DebuggerStepThrough]
-    internal static int IndexOfOutsideLiterals(string text, char value, int startIndex)
+    internal static int IndexOfOutsideLiterals(string text, char value, int startIndex = 0)
     {
         if (startIndex < 0 || value == '\0')
         {
@@ -1090,6 +1101,41 @@ internal static class StringFunctions
         while (i != -1);
 
         return -1;
+    }
+
+    /// <summary>
+    /// With dontCheckLiterals set, a match inside a string or char literal counts too, so this is
+    /// a plain search from startIndex.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static int IndexOfOutsideLiterals(string text, char value, int startIndex, bool dontCheckLiterals)
+    {
+        if (!dontCheckLiterals)
+        {
+            return IndexOfOutsideLiterals(text, value, startIndex);
+        }
+
+        if (startIndex < 0 || text.Length < startIndex + 1)
+        {
+            return -1;
+        }
+
+        return text.IndexOf(value, startIndex);
+    }
+
+    /// <summary>
+    /// With dontCheckLiterals set, matches inside literals count too: the search is then
+    /// IndexOfWord.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static int IndexOfOutsideLiterals(string text, string value, int startIndex, bool allowPartial, bool caseSensitive, bool dontCheckLiterals)
+    {
+        if (dontCheckLiterals)
+        {
+            return IndexOfWord(text, value, startIndex, allowPartial, caseSensitive);
+        }
+
+        return IndexOfOutsideLiterals(text, value, startIndex, allowPartial, caseSensitive);
     }
 
     /// <summary>
@@ -1174,7 +1220,7 @@ internal static class StringFunctions
     /// An empty value or a negative start gives -1.
     /// </summary>
     [DebuggerStepThrough]
-    internal static int IndexOfOutsideLiterals(string text, string value, int startIndex, bool allowPartial, bool caseSensitive)
+    internal static int IndexOfOutsideLiterals(string text, string value, int startIndex = 0, bool allowPartial = false, bool caseSensitive = true)
     {
         if (startIndex < 0 || value.Length == 0)
         {
@@ -1226,7 +1272,7 @@ internal static class StringFunctions
     /// bare name matches.
     /// </summary>
     [DebuggerStepThrough]
-    internal static int IndexOfUnqualified(string text, string value, int startIndex, bool allowPartial, bool caseSensitive)
+    internal static int IndexOfUnqualified(string text, string value, int startIndex = 0, bool allowPartial = false, bool caseSensitive = true)
     {
         if (startIndex < 0 || value.Length == 0)
         {
@@ -1275,6 +1321,33 @@ internal static class StringFunctions
             }
         }
         while (i != -1);
+
+        return -1;
+    }
+
+    /// <summary>
+    /// With dontCheckLiterals set, matches inside literals count too; a match right after '.',
+    /// '::' or '-&gt;' is still skipped.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static int IndexOfUnqualified(string text, string value, int startIndex, bool allowPartial, bool caseSensitive, bool dontCheckLiterals)
+    {
+        if (!dontCheckLiterals)
+        {
+            return IndexOfUnqualified(text, value, startIndex, allowPartial, caseSensitive);
+        }
+
+        int i = startIndex;
+
+        while ((i = IndexOfWord(text, value, i, allowPartial, caseSensitive)) > -1)
+        {
+            if (!IsPrecededByMemberOperator(text, i))
+            {
+                return i;
+            }
+
+            i++;
+        }
 
         return -1;
     }
@@ -1771,7 +1844,7 @@ internal static class StringFunctions
     [DebuggerStepThrough]
     internal static bool IsInsideComment(string text, int position)
     {
-        if (LastIndexOfOutsideLiterals(text, _g1993._g1997, position, false, true) > text.LastIndexOf(NewLine, position, StringComparison.Ordinal))
+        if (LastIndexOfOutsideLiterals(text, CSharpSource.CommentPrefix, position, false, true) > text.LastIndexOf(NewLine, position, StringComparison.Ordinal))
         {
             return true;
         }
@@ -2517,7 +2590,7 @@ internal static class StringFunctions
 
         // A trailing "::" or "->" that is part of a member access, with no space before it, is
         // trimmed so that the identifier before it is returned.
-        if (_g1382._g1384(text, '-') || _g1382._g1384(text, ':'))
+        if (OrdinalStringExtensions.EndsWithChar(text, '-') || OrdinalStringExtensions.EndsWithChar(text, ':'))
         {
             if (text.Length - 2 > 0 && text[text.Length - 2] != ' ')
             {
@@ -2557,7 +2630,7 @@ internal static class StringFunctions
             return "";
         }
 
-        if (_g1382._g1384(text, '-') || _g1382._g1384(text, ':'))
+        if (OrdinalStringExtensions.EndsWithChar(text, '-') || OrdinalStringExtensions.EndsWithChar(text, ':'))
         {
             if (text.Length - 2 > 0 && text[text.Length - 2] != ' ')
             {
@@ -2870,7 +2943,7 @@ internal static class StringFunctions
     {
         for (int i = startLine; i >= 0; i--)
         {
-            if (lines[i].Trim().Length > 0 && lines[i] != "ignore" && !lines[i].TrimStart().StartsWith(_g1993._g1997, StringComparison.Ordinal) && !_g1382._g1383(lines[i].TrimStart(), '#'))
+            if (lines[i].Trim().Length > 0 && lines[i] != "ignore" && !lines[i].TrimStart().StartsWith(CSharpSource.CommentPrefix, StringComparison.Ordinal) && !OrdinalStringExtensions.StartsWithChar(lines[i].TrimStart(), '#'))
             {
                 return GetLeadingWhitespace(lines[i]);
             }
@@ -2900,7 +2973,7 @@ internal static class StringFunctions
 
         for (int i = 1; i <= levels; i++)
         {
-            result += _g1800._g1822;
+            result += CommonUtilities.Indentation;
         }
 
         return result;
@@ -2913,9 +2986,9 @@ internal static class StringFunctions
     [DebuggerStepThrough]
     internal static string ConvertIndentToTabs(string line)
     {
-        if (_g150._g154)
+        if (OptionsManager.LeadingWhiteSpace)
         {
-            int indentUnitIndex = line.IndexOf(_g1800._g1822, StringComparison.Ordinal);
+            int indentUnitIndex = line.IndexOf(CommonUtilities.Indentation, StringComparison.Ordinal);
 
             if (indentUnitIndex > -1)
             {
@@ -2923,7 +2996,7 @@ internal static class StringFunctions
 
                 if (indentLength > 0)
                 {
-                    return line.Substring(0, indentLength).Replace(_g1800._g1822, Tab) + line.Substring(indentLength);
+                    return line.Substring(0, indentLength).Replace(CommonUtilities.Indentation, Tab) + line.Substring(indentLength);
                 }
             }
         }
@@ -2944,7 +3017,7 @@ internal static class StringFunctions
             return;
         }
 
-        if (_g1382._g1383(line, '#'))
+        if (OrdinalStringExtensions.StartsWithChar(line, '#'))
         {
             return;
         }
@@ -3124,5 +3197,86 @@ internal static class StringFunctions
         }
 
         return true;
+    }
+
+    /// <summary>
+    /// Replaces the first whole-word, case-sensitive, unqualified match.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static void ReplaceUnqualified(ref string text, string oldValue, string newValue)
+    {
+        ReplaceUnqualified(ref text, oldValue, newValue, false, false, true);
+    }
+
+    /// <summary>
+    /// Replaces whole-word, case-sensitive, unqualified matches: all of them or only the first.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static void ReplaceUnqualified(ref string text, string oldValue, string newValue, bool replaceAll)
+    {
+        ReplaceUnqualified(ref text, oldValue, newValue, replaceAll, false, true);
+    }
+
+    /// <summary>
+    /// Case-sensitive form of ReplaceOutsideLiterals.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static void ReplaceOutsideLiterals(ref string text, string oldValue, string newValue, bool replaceAll, bool allowPartial)
+    {
+        ReplaceOutsideLiterals(ref text, oldValue, newValue, replaceAll, allowPartial, true);
+    }
+
+    /// <summary>
+    /// Replaces every whole-word, case-sensitive match outside string and char literals.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static void ReplaceOutsideLiterals(ref string text, string oldValue, string newValue)
+    {
+        ReplaceOutsideLiterals(ref text, oldValue, newValue, true, false, true);
+    }
+
+    /// <summary>
+    /// True when the expression holds a '+' or '-' after its first character, outside brackets and
+    /// outside string and char literals: "a - b" gives true, "-5" and "f(a - b)" give false.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static bool IsSignedExpression(string expression)
+    {
+        expression = expression.Trim();
+        int depth = 0;
+
+        for (int i = 1; i < expression.Length; i++)
+        {
+            char c = expression[i];
+
+            if (c == '(' || c == '[' || c == '{')
+            {
+                depth++;
+            }
+            else if (c == ')' || c == ']' || c == '}')
+            {
+                depth--;
+            }
+            else if ((c == '+' || c == '-') && depth == 0 && !IsInsideStringLiteral(expression, i) && !IsInsideCharLiteral(expression, i))
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// The character at index, or '\0' when index lies outside the text.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal static char CharAt(string text, int index)
+    {
+        if (index < 0 || index >= text.Length)
+        {
+            return '\0';
+        }
+
+        return text[index];
     }
 }

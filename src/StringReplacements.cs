@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using _g0 = CSharpToVBConverter.Entity.Enums.DpiSetting;
+using _g1359 = SingleStringReplacement;
 
 internal static class StringReplacements
 {
@@ -67,32 +69,32 @@ internal static class StringReplacements
 		bool replaced = false;
 
 		for (int index = 0;index < Replacements.Count;index++) {
-			if (!Replacements[index]._g1363) {
+			if (!Replacements[index].AfterConversion) {
 				// Only pre-conversion replacements are run here.
 
 				_g1359 replacement = Replacements[index];
 
-				if (replacement._g1360.Length > 0 && replacement._g1362) {
+				if (replacement.FindThis.Length > 0 && replacement.ActiveItem) {
 					// Code that starts with the marker is left alone unless the rule has the
 					// comments flag set.
-					if (!code.TrimStart().StartsWithOrdinal(_g1993._g1997) || replacement._g1366) {
-						if (replacement._g1368) {
+					if (!code.TrimStart().StartsWithOrdinal(CSharpSource.CommentPrefix) || replacement.MatchWithinComments) {
+						if (replacement.IsRegex) {
 							// "Regex" only.
 
 							try {
 								// A regex that fails only shows an alert. The remaining rules
 								// still run, and replaced is not set.
-								code = Regex.Replace(code, replacement._g1360, replacement._g1361, replacement._g1364 ? RegexOptions.None : RegexOptions.IgnoreCase);
+								code = Regex.Replace(code, replacement.FindThis, replacement.ReplaceWith, replacement.MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase);
 
 								replaced = true;
 							} catch {
-								MessageBox.Show(_g20._g36, "The regex expression " + replacement._g1360 + " caused an exception.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+								MessageBox.Show(_g20._g36, "The regex expression " + replacement.FindThis + " caused an exception.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 							}
 						} else {
-							if (replacement._g1367) {
-								_g1397._g1443(ref code, replacement._g1360, replacement._g1361, true, !replacement._g1365, replacement._g1364);
+							if (replacement.MatchWithinStringLiterals) {
+								StringFunctions.ReplaceWord(ref code, replacement.FindThis, replacement.ReplaceWith, true, !replacement.MatchWholeWord, replacement.MatchCase);
 							} else {
-								_g1397._g1438(ref code, replacement._g1360, replacement._g1361, true, !replacement._g1365, replacement._g1364);
+								StringFunctions.ReplaceOutsideLiterals(ref code, replacement.FindThis, replacement.ReplaceWith, true, !replacement.MatchWholeWord, replacement.MatchCase);
 							}
 
 							replaced = true;
@@ -110,41 +112,41 @@ internal static class StringReplacements
 	internal static void ApplyPostConversion(ref string code, ref string trailingComment)
 	{
 		for (int index = 0;index < Replacements.Count;index++) {
-			if (Replacements[index]._g1363) {
+			if (Replacements[index].AfterConversion) {
 				// Post-conversion only
 
 				_g1359 replacement = Replacements[index];
 
-				if (replacement._g1360.Length > 0 && replacement._g1362) {
-					if (!code.TrimStart().StartsWithOrdinal(_g1993._g1997) || replacement._g1366) {
-						if (replacement._g1368) {
+				if (replacement.FindThis.Length > 0 && replacement.ActiveItem) {
+					if (!code.TrimStart().StartsWithOrdinal(CSharpSource.CommentPrefix) || replacement.MatchWithinComments) {
+						if (replacement.IsRegex) {
 							// "Regex" only.
 
 							try {
-								code = Regex.Replace(code, replacement._g1360, replacement._g1361, replacement._g1364 ? RegexOptions.None : RegexOptions.IgnoreCase);
+								code = Regex.Replace(code, replacement.FindThis, replacement.ReplaceWith, replacement.MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase);
 							} catch {
-								MessageBox.Show(_g20._g36, "The regex expression " + replacement._g1360 + " caused an exception.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+								MessageBox.Show(_g20._g36, "The regex expression " + replacement.FindThis + " caused an exception.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 							}
-						} else if (replacement._g1367) {
-							_g1397._g1443(ref code, replacement._g1360, replacement._g1361, true, !replacement._g1365, replacement._g1364);
+						} else if (replacement.MatchWithinStringLiterals) {
+							StringFunctions.ReplaceWord(ref code, replacement.FindThis, replacement.ReplaceWith, true, !replacement.MatchWholeWord, replacement.MatchCase);
 						} else {
-							_g1397._g1438(ref code, replacement._g1360, replacement._g1361, true, !replacement._g1365, replacement._g1364);
+							StringFunctions.ReplaceOutsideLiterals(ref code, replacement.FindThis, replacement.ReplaceWith, true, !replacement.MatchWholeWord, replacement.MatchCase);
 						}
 
 						// The trailing comment gets the same rule only when comments are included,
 						// and only as a plain replacement. The whole-word variant is not applied
 						// to it.
-						if (replacement._g1366 && trailingComment.Length > 0) {
-							if (replacement._g1368) {
+						if (replacement.MatchWithinComments && trailingComment.Length > 0) {
+							if (replacement.IsRegex) {
 								// "Regex" only.
 
 								try {
-									trailingComment = Regex.Replace(trailingComment, replacement._g1360, replacement._g1361, replacement._g1364 ? RegexOptions.None : RegexOptions.IgnoreCase);
+									trailingComment = Regex.Replace(trailingComment, replacement.FindThis, replacement.ReplaceWith, replacement.MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase);
 								} catch {
-									MessageBox.Show(_g20._g36, "The regex expression " + replacement._g1360 + " caused an exception.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+									MessageBox.Show(_g20._g36, "The regex expression " + replacement.FindThis + " caused an exception.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 								}
 							} else {
-								_g1397._g1438(ref trailingComment, replacement._g1360, replacement._g1361, true, !replacement._g1365, replacement._g1364);
+								StringFunctions.ReplaceOutsideLiterals(ref trailingComment, replacement.FindThis, replacement.ReplaceWith, true, !replacement.MatchWholeWord, replacement.MatchCase);
 							}
 						}
 					}
@@ -170,28 +172,28 @@ internal static class StringReplacements
 
 		_g0 scale = _g20._g24;
 
-		if (scale == _g0._g1) {
-			_g1800._g1829(grid, "Active", 40);
-			_g1800._g1829(grid, "Regex", 40);
+		if (scale == _g0.DPIRegular) {
+			CommonUtilities.AddCheckBoxColumn(grid, "Active", 40);
+			CommonUtilities.AddCheckBoxColumn(grid, "Regex", 40);
 		} else {
-			_g1800._g1829(grid, "Active", 60);
-			_g1800._g1829(grid, "Regex", 60);
+			CommonUtilities.AddCheckBoxColumn(grid, "Active", 60);
+			CommonUtilities.AddCheckBoxColumn(grid, "Regex", 60);
 		}
 
-		_g1800._g1826(grid, "Find Term", 150, 200, true);
-		_g1800._g1826(grid, "Replacement Term", 150, 200, true);
-		_g1800._g1830(grid, "Timing", 110, new string[]{PostConversion, PreConversion});
+		CommonUtilities.AddTextBoxColumn(grid, "Find Term", 150, 200, true);
+		CommonUtilities.AddTextBoxColumn(grid, "Replacement Term", 150, 200, true);
+		CommonUtilities.AddComboBoxColumn(grid, "Timing", 110, new string[]{PostConversion, PreConversion});
 
-		if (scale == _g0._g1) {
-			_g1800._g1829(grid, "Match Case", 70);
-			_g1800._g1829(grid, "Match Whole Word", 106);
-			_g1800._g1829(grid, "Include Comments", 105);
-			_g1800._g1829(grid, "Include String Literals", 115);
+		if (scale == _g0.DPIRegular) {
+			CommonUtilities.AddCheckBoxColumn(grid, "Match Case", 70);
+			CommonUtilities.AddCheckBoxColumn(grid, "Match Whole Word", 106);
+			CommonUtilities.AddCheckBoxColumn(grid, "Include Comments", 105);
+			CommonUtilities.AddCheckBoxColumn(grid, "Include String Literals", 115);
 		} else {
-			_g1800._g1829(grid, "Match Case", 90);
-			_g1800._g1829(grid, "Match Whole Word", 130);
-			_g1800._g1829(grid, "Include Comments", 130);
-			_g1800._g1829(grid, "Include String Literals", 140);
+			CommonUtilities.AddCheckBoxColumn(grid, "Match Case", 90);
+			CommonUtilities.AddCheckBoxColumn(grid, "Match Whole Word", 130);
+			CommonUtilities.AddCheckBoxColumn(grid, "Include Comments", 130);
+			CommonUtilities.AddCheckBoxColumn(grid, "Include String Literals", 140);
 		}
 
 		// Restore the saved column widths.
@@ -199,7 +201,7 @@ internal static class StringReplacements
 		for (int index = 0;index < grid.Columns.Count;index++) {
 			// Saved widths are keyed by header text, so renaming a header loses its width. A value
 			// of 0 means nothing was saved.
-			int width = _g1213._g1229(DorbevoSettings.GetUserValue(SettingsPrefix + grid.Columns[index].HeaderText, "0"));
+			int width = Dorbevo.NumericConverter.ParseInt(DorbevoSettings.GetUserValue(SettingsPrefix + grid.Columns[index].HeaderText, "0"));
 
 			if (width > 0) {
 				grid.Columns[index].Width = width;
@@ -216,15 +218,15 @@ internal static class StringReplacements
 		for (int index = 0;index < replacements.Count;index++) {
 			grid.Rows.Add();
 
-			grid[2, index].Value = replacements[index]._g1360;
-			grid[3, index].Value = replacements[index]._g1361;
-			grid[4, index].Value = (replacements[index]._g1363 ? PostConversion : PreConversion);
-			grid[0, index].Value = replacements[index]._g1362;
-			grid[1, index].Value = replacements[index]._g1368;
-			grid[5, index].Value = replacements[index]._g1364;
-			grid[6, index].Value = replacements[index]._g1365;
-			grid[7, index].Value = replacements[index]._g1366;
-			grid[8, index].Value = replacements[index]._g1367;
+			grid[2, index].Value = replacements[index].FindThis;
+			grid[3, index].Value = replacements[index].ReplaceWith;
+			grid[4, index].Value = (replacements[index].AfterConversion ? PostConversion : PreConversion);
+			grid[0, index].Value = replacements[index].ActiveItem;
+			grid[1, index].Value = replacements[index].IsRegex;
+			grid[5, index].Value = replacements[index].MatchCase;
+			grid[6, index].Value = replacements[index].MatchWholeWord;
+			grid[7, index].Value = replacements[index].MatchWithinComments;
+			grid[8, index].Value = replacements[index].MatchWithinStringLiterals;
 		}
 
 		// An empty list still shows one editable row, with defaults set.
@@ -337,9 +339,9 @@ internal static class StringReplacements
 		for (index = 0;index < Replacements.Count;index++) {
 			// Booleans are written in lower case. Load reads them back with Convert.ToBoolean,
 			// which ignores case.
-			storedValue = Replacements[index]._g1361.Replace("@", AtPlaceholder) + "@" + Replacements[index]._g1362.ToString().ToLower() + "@" + Replacements[index]._g1363.ToString().ToLower() + "@" + Replacements[index]._g1364.ToString().ToLower() + "@" + Replacements[index]._g1365.ToString().ToLower() + "@" + Replacements[index]._g1366.ToString().ToLower() + "@" + Replacements[index]._g1367.ToString().ToLower() + "@" + Replacements[index]._g1368.ToString().ToLower();
+			storedValue = Replacements[index].ReplaceWith.Replace("@", AtPlaceholder) + "@" + Replacements[index].ActiveItem.ToString().ToLower() + "@" + Replacements[index].AfterConversion.ToString().ToLower() + "@" + Replacements[index].MatchCase.ToString().ToLower() + "@" + Replacements[index].MatchWholeWord.ToString().ToLower() + "@" + Replacements[index].MatchWithinComments.ToString().ToLower() + "@" + Replacements[index].MatchWithinStringLiterals.ToString().ToLower() + "@" + Replacements[index].IsRegex.ToString().ToLower();
 
-			DorbevoSettings.StringReplacementsList.Add(new KeyValuePair<string, string>(Replacements[index]._g1360, storedValue));
+			DorbevoSettings.StringReplacementsList.Add(new KeyValuePair<string, string>(Replacements[index].FindThis, storedValue));
 		}
 
 		return true;

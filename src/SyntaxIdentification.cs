@@ -2,10 +2,22 @@
 
 using System;
 using System.Collections.Generic;
+using TypeDescriptor = _g1794;
+using StringHelper = OrdinalStringExtensions;
+using CodeType = CodeLanguage;
+using ParenthesesType = BracketType;
+using NoteType = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using StringParser = StringFunctions;
+using NumericConverter = Dorbevo.NumericConverter;
+using ConversionController = Language.ConversionController;
+using ConverterSettings = CSToCPlusPlus.ConverterSettings;
+using TypeEntry = ElvaLin_g2255;
+using ParameterDescriptor = ElvaLin_g2240;
+using PrimitiveTypeInfo = _g2208;
 
 #endregion
 
-internal static class SyntaxIdentification
+internal static partial class SyntaxIdentification
 {
 	internal static readonly List<string> PropertiesReturningPrimitiveTypes = new List<string> {"Capacity", "Count", "Length", "Index", "Width", "Height"};
 	internal static readonly List<PropertyData> MethodCallsReturningPrimitiveTypes = new List<PropertyData> {new PropertyData("Count", PrimitiveTypeCode.Int, true), new PropertyData("ToInt16", PrimitiveTypeCode.Short, true), new PropertyData("ToInt32", PrimitiveTypeCode.Int, true), new PropertyData("ToInt64", PrimitiveTypeCode.Long, true), new PropertyData("ToUInt16", PrimitiveTypeCode.UnsignedShort, true), new PropertyData("ToUInt32", PrimitiveTypeCode.UnsignedInt, true), new PropertyData("ToUInt64", PrimitiveTypeCode.UnsignedLong, true), new PropertyData("IndexOf", PrimitiveTypeCode.Int, true), new PropertyData("IndexOfAny", PrimitiveTypeCode.Int, true), new PropertyData("LastIndexOf", PrimitiveTypeCode.Int, true), new PropertyData("LastIndexOfAny", PrimitiveTypeCode.Int, true)};
@@ -44,20 +56,20 @@ internal static class SyntaxIdentification
 
 	private static bool IsCharacterExpression(string expressionString)
 	{
-		if (StringParser.IsCharacterLiteral(expressionString))
+		if (StringFunctions.IsCharLiteral(expressionString))
 		{
 			return true;
 		}
-		if (StringHelper.EndsWithChar(expressionString, ']') || (StringHelper.EndsWithChar(expressionString, ')') && App.SourceCode == CodeType.VBCode))
+		if (StringHelper.EndsWithChar(expressionString, ']') || (StringHelper.EndsWithChar(expressionString, ')') && CSharpSource.SourceCodeType == CodeType.VBCode))
 		{
 			int index;
 			if (StringHelper.EndsWithChar(expressionString, ']'))
 			{
-				index = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Square);
+				index = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Square);
 			}
 			else
 			{
-				index = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Round);
+				index = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Round);
 			}
 			if (index > 0)
 			{
@@ -70,17 +82,17 @@ internal static class SyntaxIdentification
 		}
 		if (expressionString.IndexOf('.') > -1 && expressionString[expressionString.Length - 1] == ')')
 		{
-			int index = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Round);
+			int index = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Round);
 			if (index > -1)
 			{
-				if (App.SourceCode == CodeType.JavaCode || App.TargetCode == CodeType.JavaCode)
+				if (CSharpSource.SourceCodeType == CodeType.JavaCode || CSharpSource.TargetCodeType == CodeType.JavaCode)
 				{
 					if (StringHelper.EndsWithOrdinal(expressionString.Substring(0, index).TrimEnd(), ".charAt"))
 					{
 						return true;
 					}
 				}
-				if (App.SourceCode == CodeType.VBCode || App.TargetCode == CodeType.VBCode)
+				if (CSharpSource.SourceCodeType == CodeType.VBCode || CSharpSource.TargetCodeType == CodeType.VBCode)
 				{
 					if (StringHelper.EndsWithOrdinal(expressionString.Substring(0, index).TrimEnd(), ".Chars"))
 					{
@@ -91,14 +103,14 @@ internal static class SyntaxIdentification
 
 			if (expressionString[0] == 'S')
 			{
-				StringParser.ReplaceOutsideStrings(ref expressionString, "System.", "", true, true, true);
+				StringFunctions.ReplaceOutsideLiterals(ref expressionString, "System.", "", true, true, true);
 			}
 			if (expressionString[0] == 'C' || expressionString[0] == 'c')
 			{
 				if (StringHelper.StartsWithOrdinal(expressionString, "Char.ToUpper(") || StringHelper.StartsWithOrdinal(expressionString, "Char.ToLower(") || StringHelper.StartsWithOrdinal(expressionString, "char.ToUpper(") || StringHelper.StartsWithOrdinal(expressionString, "char.ToLower(") || StringHelper.StartsWithOrdinal(expressionString, "Character.ToUpper(") || StringHelper.StartsWithOrdinal(expressionString, "Character.ToLower("))
 				{
 					int openParensIndex = expressionString.IndexOf('(');
-					int closeParensIndex = BracketParser.GetClosingIndex(expressionString, openParensIndex, ParenthesesType.Round);
+					int closeParensIndex = StringFunctions.FindClosingBracket(expressionString, openParensIndex, ParenthesesType.Round);
 					if (closeParensIndex > -1 && closeParensIndex == expressionString.Length - 1)
 					{
 						return true;
@@ -111,7 +123,7 @@ internal static class SyntaxIdentification
 
 	private static void RemoveOuterParentheses(ref string expressionString)
 	{
-		if (ExpressionParser.IsFullyEnclosedWithParentheses(expressionString))
+		if (StringFunctions.IsFullyParenthesized(expressionString))
 		{
 			expressionString = expressionString.Substring(1, expressionString.Length - 2).Trim();
 			if (StringHelper.StartsWithChar(expressionString, '*'))
@@ -130,23 +142,23 @@ internal static class SyntaxIdentification
 		if (!skipOperatorChecks)
 		{
 			int equalityIndex = -1;
-			while ((equalityIndex = StringParser.IndexOfOutsideStrings(expressionString, "==", equalityIndex + 1, false, true, false)) > 0)
+			while ((equalityIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, "==", equalityIndex + 1, false, true, false)) > 0)
 			{
-				if (equalityIndex < expressionString.Length - 1 && !BracketParser.IsEnclosed(expressionString, equalityIndex, ParenthesesType.Round))
+				if (equalityIndex < expressionString.Length - 1 && !StringFunctions.IsInsideBrackets(expressionString, equalityIndex, ParenthesesType.Round))
 				{
 					return true;
 				}
 			}
 			int inequalityIndex = -1;
-			while ((inequalityIndex = StringParser.IndexOfOutsideStrings(expressionString, "!=", inequalityIndex + 1, false, true, false)) > 0)
+			while ((inequalityIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, "!=", inequalityIndex + 1, false, true, false)) > 0)
 			{
-				if (inequalityIndex < expressionString.Length - 1 && !BracketParser.IsEnclosed(expressionString, inequalityIndex, ParenthesesType.Round))
+				if (inequalityIndex < expressionString.Length - 1 && !StringFunctions.IsInsideBrackets(expressionString, inequalityIndex, ParenthesesType.Round))
 				{
 					return true;
 				}
 			}
 			int lessThanIndex = -1;
-			while ((lessThanIndex = StringParser.IndexOfOutsideStrings(expressionString, '<', lessThanIndex + 1, false)) > 0)
+			while ((lessThanIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, '<', lessThanIndex + 1, false)) > 0)
 			{
 				if (lessThanIndex < expressionString.Length - 1)
 				{
@@ -154,14 +166,14 @@ internal static class SyntaxIdentification
 					{
 						lessThanIndex++;
 					}
-					else if (!BracketParser.IsEnclosed(expressionString, lessThanIndex, ParenthesesType.Round) && BracketParser.GetClosingAngleIndex(expressionString, lessThanIndex) == -1)
+					else if (!StringFunctions.IsInsideBrackets(expressionString, lessThanIndex, ParenthesesType.Round) && StringFunctions.FindGenericClose(expressionString, lessThanIndex) == -1)
 					{
 						return true;
 					}
 				}
 			}
 			int greaterThanIndex = -1;
-			while ((greaterThanIndex = StringParser.IndexOfOutsideStrings(expressionString, '>', greaterThanIndex + 1, false)) > 0)
+			while ((greaterThanIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, '>', greaterThanIndex + 1, false)) > 0)
 			{
 				if (greaterThanIndex < expressionString.Length - 1)
 				{
@@ -169,14 +181,14 @@ internal static class SyntaxIdentification
 					{
 						greaterThanIndex++;
 					}
-					else if (expressionString[greaterThanIndex - 1] != '=' && expressionString[greaterThanIndex - 1] != '-' && !BracketParser.IsEnclosed(expressionString, greaterThanIndex, ParenthesesType.Round) && BracketParser.GetOpeningAngleIndex(expressionString, greaterThanIndex) == -1)
+					else if (expressionString[greaterThanIndex - 1] != '=' && expressionString[greaterThanIndex - 1] != '-' && !StringFunctions.IsInsideBrackets(expressionString, greaterThanIndex, ParenthesesType.Round) && StringFunctions.FindGenericOpen(expressionString, greaterThanIndex) == -1)
 					{
 						return true;
 					}
 				}
 			}
 		}
-		if (StringParser.IsBooleanLiteral(expressionString))
+		if (StringFunctions.IsReservedLiteral(expressionString))
 		{
 			return true;
 		}
@@ -201,10 +213,10 @@ internal static class SyntaxIdentification
 
 		if (expressionString[expressionString.Length - 1] == ')')
 		{
-			int index = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Round);
+			int index = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Round);
 			if (index > -1)
 			{
-				string argumentsString = BracketParser.GetContents(expressionString, index, ParenthesesType.Round).Trim();
+				string argumentsString = StringFunctions.GetBracketContents(expressionString, index, ParenthesesType.Round).Trim();
 				if (argumentsString.Length > 0)
 				{
 					string callerString = expressionString.Substring(0, index).TrimEnd();
@@ -226,7 +238,7 @@ internal static class SyntaxIdentification
 				{
 					int index = expressionString.LastIndexOf('.');
 					string callerString = expressionString.Substring(0, index);
-					if (!UserTypes.IsUserDefined(callerString))
+					if (!cs2cpp_ClassesStructsInterfaces.ClassEntryExists(callerString))
 					{
 						return true;
 					}
@@ -298,10 +310,10 @@ internal static class SyntaxIdentification
 					}
 				}
 			}
-			int index = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Round);
+			int index = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Round);
 			if (index > -1)
 			{
-				string argumentsString = BracketParser.GetContents(expressionString, index, ParenthesesType.Round).Trim();
+				string argumentsString = StringFunctions.GetBracketContents(expressionString, index, ParenthesesType.Round).Trim();
 				if (argumentsString.Length > 0)
 				{
 					string callerString = expressionString.Substring(0, index).TrimEnd();
@@ -323,7 +335,7 @@ internal static class SyntaxIdentification
 				{
 					int index = expressionString.LastIndexOf('.');
 					string callerString = expressionString.Substring(0, index);
-					if (!UserTypes.IsUserDefined(callerString))
+					if (!cs2cpp_ClassesStructsInterfaces.ClassEntryExists(callerString))
 					{
 						return true;
 					}
@@ -359,9 +371,9 @@ internal static class SyntaxIdentification
 			if (expressionString.IndexOf('>') > -1)
 			{
 				int shiftIndex = -1;
-				while ((shiftIndex = StringParser.IndexOfOutsideStrings(expressionString, ">>", shiftIndex + 1, false, true, false)) > -1)
+				while ((shiftIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, ">>", shiftIndex + 1, false, true, false)) > -1)
 				{
-					if (!BracketParser.IsEnclosed(expressionString, shiftIndex, ParenthesesType.Round) && !BracketParser.IsEnclosed(expressionString, shiftIndex, ParenthesesType.Square) && BracketParser.GetOpeningAngleIndex(expressionString, shiftIndex) == -1)
+					if (!StringFunctions.IsInsideBrackets(expressionString, shiftIndex, ParenthesesType.Round) && !StringFunctions.IsInsideBrackets(expressionString, shiftIndex, ParenthesesType.Square) && StringFunctions.FindGenericOpen(expressionString, shiftIndex) == -1)
 					{
 						typeCode = PrimitiveTypeCode.Int;
 						if (resultTypeCode == PrimitiveTypeCode.None)
@@ -375,9 +387,9 @@ internal static class SyntaxIdentification
 			if (expressionString.IndexOf('<') > -1)
 			{
 				int shiftIndex = -1;
-				while ((shiftIndex = StringParser.IndexOfOutsideStrings(expressionString, "<<", shiftIndex + 1, false, true, false)) > -1)
+				while ((shiftIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, "<<", shiftIndex + 1, false, true, false)) > -1)
 				{
-					if (!BracketParser.IsEnclosed(expressionString, shiftIndex, ParenthesesType.Round) && !BracketParser.IsEnclosed(expressionString, shiftIndex, ParenthesesType.Square) && BracketParser.GetClosingAngleIndex(expressionString, shiftIndex) == -1)
+					if (!StringFunctions.IsInsideBrackets(expressionString, shiftIndex, ParenthesesType.Round) && !StringFunctions.IsInsideBrackets(expressionString, shiftIndex, ParenthesesType.Square) && StringFunctions.FindGenericClose(expressionString, shiftIndex) == -1)
 					{
 						typeCode = PrimitiveTypeCode.Int;
 						if (resultTypeCode == PrimitiveTypeCode.None)
@@ -490,13 +502,13 @@ internal static class SyntaxIdentification
 
 		if (expressionString[expressionString.Length - 1] == ')')
 		{
-			int index = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Round);
+			int index = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Round);
 			if (index == -1)
 			{
 				return false;
 			}
 			string callerString = expressionString.Substring(0, index);
-			if (callerString.IndexOf('<') == -1 && callerString.IndexOf('>') == -1 && callerString.IndexOf('=') == -1 && StringParser.IndexOfOutsideStrings(callerString, "&&", 0, false, true, false) == -1 && StringParser.IndexOfOutsideStrings(callerString, "||", 0, false, true, false) == -1)
+			if (callerString.IndexOf('<') == -1 && callerString.IndexOf('>') == -1 && callerString.IndexOf('=') == -1 && StringFunctions.IndexOfOutsideLiterals(callerString, "&&", 0, false, true, false) == -1 && StringFunctions.IndexOfOutsideLiterals(callerString, "||", 0, false, true, false) == -1)
 			{
 				foreach (PropertyData methodCallData in MethodCallsReturningPrimitiveTypes)
 				{
@@ -513,14 +525,14 @@ internal static class SyntaxIdentification
 				}
 			}
 		}
-		else if (expressionString.IndexOf('<') == -1 && expressionString.IndexOf('>') == -1 && expressionString.IndexOf('=') == -1 && StringParser.IndexOfOutsideStrings(expressionString, "&&", 0, false, true, false) == -1 && StringParser.IndexOfOutsideStrings(expressionString, "||", 0, false, true, false) == -1)
+		else if (expressionString.IndexOf('<') == -1 && expressionString.IndexOf('>') == -1 && expressionString.IndexOf('=') == -1 && StringFunctions.IndexOfOutsideLiterals(expressionString, "&&", 0, false, true, false) == -1 && StringFunctions.IndexOfOutsideLiterals(expressionString, "||", 0, false, true, false) == -1)
 		{
 			foreach (string propertyReturningInteger in PropertiesReturningPrimitiveTypes)
 			{
 				if (StringHelper.EndsWithOrdinal(expressionString, "." + propertyReturningInteger))
 				{
 					string callerString = expressionString.Substring(0, expressionString.Length - ("." + propertyReturningInteger).Length);
-					if (!UserTypes.IsUserDefined(callerString))
+					if (!cs2cpp_ClassesStructsInterfaces.ClassEntryExists(callerString))
 					{
 						typeCode = PrimitiveTypeCode.Int;
 						return true;
@@ -613,7 +625,7 @@ internal static class SyntaxIdentification
 			{
 				return true;
 			}
-			if (ConversionOptions.NativeCPlusPlus)
+			if (ConversionController.IsNative)
 			{
 				if (typeName == "boost.optional" || typeName == "std.optional")
 				{
@@ -645,7 +657,7 @@ internal static class SyntaxIdentification
 		string typeName, typeArguments, arraySuffix;
 		if (TryGetExpressionType(expressionString, true, out typeName, out typeArguments, out arraySuffix, false) && IsNullableTypeName(typeName))
 		{
-			string underlyingTypeName = GenericTypes.GetFirstTypeArgument(typeArguments);
+			string underlyingTypeName = CodeLineHelper.GetFirstTypeParameter(typeArguments);
 			return IsNumericType(underlyingTypeName);
 		}
 		return false;
@@ -670,7 +682,7 @@ internal static class SyntaxIdentification
 		{
 			if (IsNullableTypeName(typeName))
 			{
-				underlyingTypeName = GenericTypes.GetFirstTypeArgument(typeArguments);
+				underlyingTypeName = CodeLineHelper.GetFirstTypeParameter(typeArguments);
 			}
 			else
 			{
@@ -692,7 +704,7 @@ internal static class SyntaxIdentification
 		{
 			if (IsNullableTypeName(typeName))
 			{
-				underlyingTypeName = GenericTypes.GetFirstTypeArgument(typeArguments);
+				underlyingTypeName = CodeLineHelper.GetFirstTypeParameter(typeArguments);
 			}
 			else
 			{
@@ -713,7 +725,7 @@ internal static class SyntaxIdentification
 		{
 			if (IsNullableTypeName(typeName))
 			{
-				underlyingTypeName = GenericTypes.GetFirstTypeArgument(typeArguments);
+				underlyingTypeName = CodeLineHelper.GetFirstTypeParameter(typeArguments);
 			}
 			else
 			{
@@ -754,7 +766,7 @@ internal static class SyntaxIdentification
 		{
 			if (IsNullableTypeName(typeName))
 			{
-				underlyingTypeName = GenericTypes.GetFirstTypeArgument(typeArguments);
+				underlyingTypeName = CodeLineHelper.GetFirstTypeParameter(typeArguments);
 			}
 			else
 			{
@@ -775,7 +787,7 @@ internal static class SyntaxIdentification
 		{
 			if (IsNullableTypeName(typeName))
 			{
-				underlyingTypeName = GenericTypes.GetFirstTypeArgument(typeArguments);
+				underlyingTypeName = CodeLineHelper.GetFirstTypeParameter(typeArguments);
 			}
 			else
 			{
@@ -987,7 +999,7 @@ internal static class SyntaxIdentification
 			case "ulong":
 				return "UInt64";
 			default:
-				return ExpressionParser.GetUnqualifiedName(typeName);
+				return CodeLineHelper.GetUnqualifiedName(typeName);
 		}
 	}
 
@@ -998,7 +1010,7 @@ internal static class SyntaxIdentification
 			return PrimitiveTypeCode.None;
 		}
 		typeName = typeName.Replace("::", ".");
-		if (ConversionState.IsPostProcessing && ConversionOptions.NativeCPlusPlus)
+		if (CSharpSource.SourceCodeType == CodeType.CPlusCode && ConversionController.IsNative)
 		{
 			if (typeName == "std.wstring" || typeName == "std.string" || typeName == "CString")
 			{
@@ -1231,12 +1243,12 @@ internal static class SyntaxIdentification
 
 	internal static string GetSourceTypeName(PrimitiveTypeCode typeCode)
 	{
-		return GetTypeName(typeCode, App.SourceCode);
+		return GetTypeName(typeCode, CSharpSource.SourceCodeType);
 	}
 
 	internal static string GetTargetTypeName(PrimitiveTypeCode typeCode)
 	{
-		return GetTypeName(typeCode, App.TargetCode);
+		return GetTypeName(typeCode, CSharpSource.TargetCodeType);
 	}
 
 	private static string GetTypeName(PrimitiveTypeCode typeCode, CodeType codeType)
@@ -1256,7 +1268,7 @@ internal static class SyntaxIdentification
 				}
 				if (codeType == CodeType.CPlusCode)
 				{
-					if (ConversionOptions.NativeCPlusPlus)
+					if (ConversionController.IsNative)
 					{
 						return "DorbevoTemplonglong";
 					}
@@ -1280,7 +1292,7 @@ internal static class SyntaxIdentification
 				}
 				if (codeType == CodeType.CPlusCode)
 				{
-					if (ConversionOptions.NativeCPlusPlus)
+					if (ConversionController.IsNative)
 					{
 						return "DorbevoTempunsignedchar";
 					}
@@ -1298,7 +1310,7 @@ internal static class SyntaxIdentification
 				}
 				if (codeType == CodeType.CPlusCode)
 				{
-					if (ConversionOptions.NativeCPlusPlus)
+					if (ConversionController.IsNative)
 					{
 						return "DorbevoTempchar";
 					}
@@ -1334,7 +1346,7 @@ internal static class SyntaxIdentification
 				}
 				if (codeType == CodeType.CPlusCode)
 				{
-					if (ConversionOptions.NativeCPlusPlus)
+					if (ConversionController.IsNative)
 					{
 						return "wchar_t";
 					}
@@ -1388,7 +1400,7 @@ internal static class SyntaxIdentification
 				}
 				if (codeType == CodeType.CPlusCode)
 				{
-					if (ConversionOptions.NativeCPlusPlus)
+					if (ConversionController.IsNative)
 					{
 						return "DorbevoTempunsignedint";
 					}
@@ -1406,7 +1418,7 @@ internal static class SyntaxIdentification
 				}
 				if (codeType == CodeType.CPlusCode)
 				{
-					if (ConversionOptions.NativeCPlusPlus)
+					if (ConversionController.IsNative)
 					{
 						return "DorbevoTempunsignedlonglong";
 					}
@@ -1424,7 +1436,7 @@ internal static class SyntaxIdentification
 				}
 				if (codeType == CodeType.CPlusCode)
 				{
-					if (ConversionOptions.NativeCPlusPlus)
+					if (ConversionController.IsNative)
 					{
 						return "DorbevoTempunsignedshort";
 					}
@@ -1442,7 +1454,7 @@ internal static class SyntaxIdentification
 
 	private static PrimitiveTypeCode GetNumericLiteralType(string literalString)
 	{
-		if (NumericLiterals.IsExponentLiteral(literalString))
+		if (NumericConverter.IsFloatNumberWithExponent(literalString))
 		{
 			return PrimitiveTypeCode.Double;
 		}
@@ -1450,15 +1462,15 @@ internal static class SyntaxIdentification
 		{
 			return PrimitiveTypeCode.Double;
 		}
-		if (NumericLiterals.ParseDouble(literalString) > NumericLiterals.ParseUInt64(literalString))
+		if (NumericConverter.GetDoubleFromNumber(literalString) > NumericConverter.ParseULong(literalString))
 		{
 			return PrimitiveTypeCode.Double;
 		}
-		if (NumericLiterals.ParseUInt64(literalString) > 0ul && NumericLiterals.ParseInt64(literalString) == 0L)
+		if (NumericConverter.ParseULong(literalString) > 0ul && NumericConverter.ParseLong(literalString) == 0L)
 		{
 			return PrimitiveTypeCode.UnsignedLong;
 		}
-		if (NumericLiterals.ParseInt64(literalString) > NumericLiterals.ParseInt32(literalString))
+		if (NumericConverter.ParseLong(literalString) > NumericConverter.ParseInt(literalString))
 		{
 			return PrimitiveTypeCode.Long;
 		}
@@ -1536,7 +1548,7 @@ internal static class SyntaxIdentification
 		}
 		if (expressionString.IndexOf('(') > -1 && StringHelper.EndsWithOrdinal(expressionString, "()"))
 		{
-			foreach (string methodReturningObject in LibraryMembers.ObjectReturningMethods)
+			foreach (string methodReturningObject in AssemblyTypeHelper.SpecialMethodNames)
 			{
 				if (StringHelper.EndsWithOrdinal(expressionString, methodReturningObject + "()"))
 				{
@@ -1553,13 +1565,13 @@ internal static class SyntaxIdentification
 					if (StringHelper.StartsWithOrdinal(expressionString, "Math." + mathMethod + "(") || StringHelper.StartsWithOrdinal(expressionString, "System.Math." + mathMethod + "("))
 					{
 						int openParensIndex = expressionString.IndexOf('(');
-						int closeParensIndex = BracketParser.GetClosingIndex(expressionString, openParensIndex, ParenthesesType.Round);
+						int closeParensIndex = StringFunctions.FindClosingBracket(expressionString, openParensIndex, ParenthesesType.Round);
 						if (closeParensIndex > -1 && closeParensIndex == expressionString.Length - 1)
 						{
-							string argumentsString = BracketParser.GetContents(expressionString, openParensIndex, closeParensIndex).Trim();
+							string argumentsString = StringFunctions.GetBracketContents(expressionString, openParensIndex, closeParensIndex).Trim();
 							if (argumentsString.Length > 0)
 							{
-								string firstArgument = StringParser.SplitOutsideBrackets(argumentsString, ',')[0];
+								string firstArgument = StringFunctions.SplitOutsideNesting(argumentsString, ',')[0];
 								return GetExpressionPrimitiveTypeCode(firstArgument);
 							}
 						}
@@ -1606,11 +1618,11 @@ internal static class SyntaxIdentification
 		CodeType codeType;
 		if (useSourceLanguage)
 		{
-			codeType = App.SourceCode;
+			codeType = CSharpSource.SourceCodeType;
 		}
 		else
 		{
-			codeType = App.TargetCode;
+			codeType = CSharpSource.TargetCodeType;
 		}
 
 		Dictionary<string, ExpressionTypeInfo> expressionCache, castCache, creationCache;
@@ -1682,7 +1694,7 @@ internal static class SyntaxIdentification
 			return false;
 		}
 		// The null keyword has no type of its own, so the failure is cached and false is returned.
-		if (expressionString == Keywords.NullKeyword)
+		if (expressionString == CSharpKeywords.Null)
 		{
 			expressionCache.Add(cacheKey, null);
 			return false;
@@ -1720,8 +1732,8 @@ internal static class SyntaxIdentification
 
 		// Set only while no '=' occurs outside strings; the int fallback for unary and increment
 		// forms at the end applies only to such expressions.
-		bool isSimpleExpression = StringParser.IndexOfOutsideStrings(expressionString, '=', 0, false) == -1;
-		bool isQueryExpression = StringHelper.StartsWithOrdinal(expressionString, Keywords.FromKeyword + " ");
+		bool isSimpleExpression = StringFunctions.IndexOfOutsideLiterals(expressionString, '=', 0, false) == -1;
+		bool isQueryExpression = StringHelper.StartsWithOrdinal(expressionString, CSharpKeywords.From + " ");
 		if (!isQueryExpression)
 		{
 			// A sign right after another operator is unary, as in "a * -b". Removing it keeps the
@@ -1733,7 +1745,7 @@ internal static class SyntaxIdentification
 				// unary operator.
 				while ((signIndex = expressionString.IndexOf(signCharacter, signIndex + 1)) > 0)
 				{
-					switch (StringParser.LastNonWhitespaceCharAt(expressionString, signIndex - 1))
+					switch (StringFunctions.PreviousNonWhitespaceChar(expressionString, signIndex - 1))
 					{
 						case '*':
 						case '+':
@@ -1747,15 +1759,15 @@ internal static class SyntaxIdentification
 
 			// A top-level && or || makes the whole expression boolean whatever its operands are,
 			// so this check must come before the arithmetic split.
-			int andIndex = StringParser.IndexOfOutsideStrings(expressionString, "&&", 0, false, true, false);
-			if (andIndex > -1 && !BracketParser.IsEnclosed(expressionString, andIndex, ParenthesesType.Round))
+			int andIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, "&&", 0, false, true, false);
+			if (andIndex > -1 && !StringFunctions.IsInsideBrackets(expressionString, andIndex, ParenthesesType.Round))
 			{
 				typeName = GetTypeName(PrimitiveTypeCode.Boolean, codeType);
 				expressionCache.Add(cacheKey, new ExpressionTypeInfo(typeName, "", ""));
 				return true;
 			}
-			int orIndex = StringParser.IndexOfOutsideStrings(expressionString, "||", 0, false, true, false);
-			if (orIndex > -1 && !BracketParser.IsEnclosed(expressionString, orIndex, ParenthesesType.Round))
+			int orIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, "||", 0, false, true, false);
+			if (orIndex > -1 && !StringFunctions.IsInsideBrackets(expressionString, orIndex, ParenthesesType.Round))
 			{
 				typeName = GetTypeName(PrimitiveTypeCode.Boolean, codeType);
 				expressionCache.Add(cacheKey, new ExpressionTypeInfo(typeName, "", ""));
@@ -1768,7 +1780,7 @@ internal static class SyntaxIdentification
 			{
 				if (expressionString.IndexOf(operatorCharacter) > 0)
 				{
-					string[] operands = StringParser.SplitOutsideBrackets(expressionString, operatorCharacter);
+					string[] operands = StringFunctions.SplitOutsideNesting(expressionString, operatorCharacter);
 					if (operands.Length > 1)
 					{
 						if (operatorCharacter == '-')
@@ -1955,7 +1967,7 @@ internal static class SyntaxIdentification
 
 		// Only the right side of ?? is typed. The text after the first top-level ?? is used, so
 		// chained coalesces take the type of the remaining expression.
-		int coalesceIndex = StringParser.IndexOfOutsideStrings(expressionString, "??", 0, false, true, false);
+		int coalesceIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, "??", 0, false, true, false);
 		if (coalesceIndex > -1)
 		{
 			if (coalesceIndex + "??".Length < expressionString.Length)
@@ -1970,12 +1982,12 @@ internal static class SyntaxIdentification
 		}
 		else
 		{
-			int questionMarkIndex = StringParser.IndexOfOutsideStrings(expressionString, '?', 0, false);
+			int questionMarkIndex = StringFunctions.IndexOfOutsideLiterals(expressionString, '?', 0, false);
 			if (questionMarkIndex > -1)
 			{
 				// The last colon is taken as the branch separator, so the false branch decides the
 				// type of a conditional expression.
-				int colonIndex = StringParser.LastIndexOfOutsideStrings(expressionString, ':', expressionString.Length - 1);
+				int colonIndex = StringFunctions.LastIndexOfOutsideLiterals(expressionString, ':', expressionString.Length - 1);
 				if (colonIndex > -1 && colonIndex > questionMarkIndex && colonIndex + 1 < expressionString.Length)
 				{
 					string falseOperand = expressionString.Substring(colonIndex + 1).Trim();
@@ -2034,13 +2046,13 @@ internal static class SyntaxIdentification
 				creationCache.Add(cacheKey, new ExpressionTypeInfo(typeName, typeArguments, arraySuffix));
 				return true;
 			}
-			string leadingName = Identifiers.GetLeadingQualifiedName(expressionString);
+			string leadingName = IdentifierHelper.GetLeadingQualifiedIdentifier(expressionString);
 			// A call shaped like "int(x)" whose name is a primitive value type is typed as that
 			// type.
-			if (leadingName.Length > 0 && expressionString.Length > leadingName.Length && StringParser.FirstNonWhitespaceCharFrom(expressionString, leadingName.Length) == '(')
+			if (leadingName.Length > 0 && expressionString.Length > leadingName.Length && StringFunctions.NextNonWhitespaceChar(expressionString, leadingName.Length) == '(')
 			{
 				int openParensIndex = expressionString.IndexOf('(', leadingName.Length);
-				if (BracketParser.GetClosingIndex(expressionString, openParensIndex, ParenthesesType.Round) == expressionString.Length - 1 && IsPrimitiveValueType(leadingName))
+				if (StringFunctions.FindClosingBracket(expressionString, openParensIndex, ParenthesesType.Round) == expressionString.Length - 1 && IsPrimitiveValueType(leadingName))
 				{
 					typeName = leadingName;
 					creationCache.Add(cacheKey, new ExpressionTypeInfo(typeName, typeArguments, arraySuffix));
@@ -2052,14 +2064,14 @@ internal static class SyntaxIdentification
 
 		// Array initializers: a bare "{...}", or in C# source "new[] {...}". The element type
 		// comes from the first element only.
-		if (expressionString[0] == '{' || (App.SourceCode == CodeType.CSharpCode && expressionString.IndexOf('[') > -1 && StringHelper.StartsWithOrdinal(StringHelper.RemoveWhitespace(expressionString), Keywords.NewKeyword + "[")))
+		if (expressionString[0] == '{' || (CSharpSource.SourceCodeType == CodeType.CSharpCode && expressionString.IndexOf('[') > -1 && StringHelper.StartsWithOrdinal(StringHelper.RemoveWhitespace(expressionString), CSharpKeywords.New + "[")))
 		{
 			bool isElementAccess = false;
 			string initializerString;
-			if (App.SourceCode == CodeType.CSharpCode)
+			if (CSharpSource.SourceCodeType == CodeType.CSharpCode)
 			{
 				int openBracketIndex = expressionString.IndexOf('[');
-				int closeBracketIndex = BracketParser.GetClosingIndex(expressionString, openBracketIndex, ParenthesesType.Square);
+				int closeBracketIndex = StringFunctions.FindClosingBracket(expressionString, openBracketIndex, ParenthesesType.Square);
 				if (closeBracketIndex == -1)
 				{
 					expressionCache.Add(cacheKey, null);
@@ -2097,13 +2109,13 @@ internal static class SyntaxIdentification
 				}
 			}
 
-			string firstElementsString = BracketParser.GetContents(initializerString, firstElementStartIndex, ParenthesesType.Curly).Trim();
+			string firstElementsString = StringFunctions.GetBracketContents(initializerString, firstElementStartIndex, ParenthesesType.Curly).Trim();
 			if (firstElementsString.Length > 0)
 			{
-				string[] elementExpressions = StringParser.SplitOutsideBrackets(firstElementsString, ',');
+				string[] elementExpressions = StringFunctions.SplitOutsideNesting(firstElementsString, ',');
 				string firstElement = elementExpressions[0].Trim();
 				// A VB anonymous object cannot be typed, so the step is skipped.
-				if (App.SourceCode != CodeType.VBCode || !StringHelper.StartsWithOrdinal(firstElement, "new With"))
+				if (CSharpSource.SourceCodeType != CodeType.VBCode || !StringHelper.StartsWithOrdinal(firstElement, "new With"))
 				{
 					string elementTypeName, elementTypeArguments, elementArraySuffix;
 					if (TryGetExpressionType(firstElement, true, out elementTypeName, out elementTypeArguments, out elementArraySuffix, false))
@@ -2122,7 +2134,7 @@ internal static class SyntaxIdentification
 					}
 					if (!isElementAccess)
 					{
-						if (App.SourceCode == CodeType.VBCode)
+						if (CSharpSource.SourceCodeType == CodeType.VBCode)
 						{
 							arraySuffix = arraySuffix + "(" + StringParser.Repeat(rank - 1, ",") + ")";
 						}
@@ -2147,20 +2159,20 @@ internal static class SyntaxIdentification
 		// in their place.
 		if (expressionString.IndexOf('.') > -1 && expressionString[expressionString.Length - 1] == ')')
 		{
-			int openParensIndex = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Round);
+			int openParensIndex = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Round);
 			if (openParensIndex > -1)
 			{
 				string callerString = expressionString.Substring(0, openParensIndex).Trim();
-				if (Identifiers.IsQualifiedIdentifier(callerString) || ExpressionParser.GetExpressionBefore(expressionString, openParensIndex, VariableNodeOptions.None).Trim() == callerString)
+				if (IdentifierHelper.IsIdentifier(callerString) || CodeLineHelper.GetLeftOperand(expressionString, openParensIndex, false).Trim() == callerString)
 				{
 					if (StringHelper.EndsWithOrdinal(callerString, ".ToDictionary"))
 					{
 						typeName = "Dictionary";
-						if (App.TargetCode == CodeType.CSharpCode)
+						if (CSharpSource.TargetCodeType == CodeType.CSharpCode)
 						{
 							typeArguments = "<object, object>";
 						}
-						else if (App.TargetCode == CodeType.VBCode)
+						else if (CSharpSource.TargetCodeType == CodeType.VBCode)
 						{
 							typeArguments = "(Of Object, Object)";
 						}
@@ -2175,11 +2187,11 @@ internal static class SyntaxIdentification
 					if (StringHelper.EndsWithOrdinal(callerString, ".ToList"))
 					{
 						typeName = "List";
-						if (App.TargetCode == CodeType.CSharpCode)
+						if (CSharpSource.TargetCodeType == CodeType.CSharpCode)
 						{
 							typeArguments = "<object>";
 						}
-						else if (App.TargetCode == CodeType.VBCode)
+						else if (CSharpSource.TargetCodeType == CodeType.VBCode)
 						{
 							typeArguments = "(Of Object)";
 						}
@@ -2194,7 +2206,7 @@ internal static class SyntaxIdentification
 					if (StringHelper.EndsWithOrdinal(callerString, ".ToArray"))
 					{
 						typeName = GetTypeName(PrimitiveTypeCode.Object, codeType);
-						if (App.TargetCode == CodeType.VBCode)
+						if (CSharpSource.TargetCodeType == CodeType.VBCode)
 						{
 							arraySuffix = "()";
 						}
@@ -2211,7 +2223,7 @@ internal static class SyntaxIdentification
 
 		// Type lookup runs before library member lookup, so a known program member wins over a
 		// library member of the same name.
-		if ((useSourceLanguage && TypeResolver.TryGetSourceExpressionType(expressionString, out typeName, out typeArguments, out arraySuffix)) || (!useSourceLanguage && TypeResolver.TryGetExpressionType(expressionString, out typeName, out typeArguments, out arraySuffix)))
+		if (_g2318._g1638(expressionString, out typeName, out typeArguments, out arraySuffix))
 		{
 			if (typeArguments.Length == 0 && arraySuffix.Length == 0)
 			{
@@ -2228,7 +2240,7 @@ internal static class SyntaxIdentification
 		// wrong for names that shadow library members.
 		if (allowMemberLookup && expressionString.IndexOf('.') > -1)
 		{
-			if (LibraryMembers.StaticMembers.TryGetExpressionType(expressionString, out typeName, out typeArguments, out arraySuffix) || LibraryMembers.InstanceMembers.TryGetExpressionType(expressionString, out typeName, out typeArguments, out arraySuffix))
+			if (_g2318._g1641(expressionString, out typeName, out typeArguments, out arraySuffix))
 			{
 				if (typeArguments.Length == 0 && arraySuffix.Length == 0)
 				{
@@ -2264,15 +2276,15 @@ internal static class SyntaxIdentification
 		typeName = "";
 		typeArguments = "";
 		arraySuffix = "";
-		bool isCaseSensitive = App.SourceCode == CodeType.CSharpCode;
+		bool isCaseSensitive = CSharpSource.SourceCodeType == CodeType.CSharpCode;
 		// A query ending in '}' (an anonymous projection) or containing "group" cannot be typed
 		// precisely; C# and VB targets get IEnumerable of unknown, other targets get nothing.
-		if (StringHelper.EndsWithChar(expressionString, '}') || StringParser.IndexOfWord(expressionString, "group", 0, false, isCaseSensitive, false) > -1)
+		if (StringHelper.EndsWithChar(expressionString, '}') || StringFunctions.IndexOfUnqualified(expressionString, "group", 0, false, isCaseSensitive, false) > -1)
 		{
-			if (App.TargetCode == CodeType.CSharpCode || App.TargetCode == CodeType.VBCode)
+			if (CSharpSource.TargetCodeType == CodeType.CSharpCode || CSharpSource.TargetCodeType == CodeType.VBCode)
 			{
 				typeName = "System.Collections.Generic.IEnumerable";
-				if (App.TargetCode == CodeType.VBCode)
+				if (CSharpSource.TargetCodeType == CodeType.VBCode)
 				{
 					typeArguments = "(Of unknown)";
 				}
@@ -2285,8 +2297,8 @@ internal static class SyntaxIdentification
 			return false;
 		}
 
-		bool fromClauseFound = StringParser.StartsWithWord(expressionString, "from", false, isCaseSensitive);
-		bool parenthesizedFromClauseFound = !fromClauseFound && StringParser.StartsWithWord(expressionString, "(from", false, isCaseSensitive) && StringHelper.EndsWithChar(expressionString, ')');
+		bool fromClauseFound = StringFunctions.StartsWithText(expressionString, "from", false, isCaseSensitive);
+		bool parenthesizedFromClauseFound = !fromClauseFound && StringFunctions.StartsWithText(expressionString, "(from", false, isCaseSensitive) && StringHelper.EndsWithChar(expressionString, ')');
 
 		bool isParallelLinqQuery = false;
 		bool isQueryableLinqQuery = false;
@@ -2297,10 +2309,10 @@ internal static class SyntaxIdentification
 		if (parenthesizedFromClauseFound)
 		{
 			bool linqMethodFound = false;
-			int openParensIndex = BracketParser.GetOpeningIndex(expressionString, expressionString.Length - 1, ParenthesesType.Round);
+			int openParensIndex = StringFunctions.FindOpeningBracket(expressionString, expressionString.Length - 1, ParenthesesType.Round);
 			if (openParensIndex > -1)
 			{
-				string methodCallName = Identifiers.GetTrailingIdentifier(expressionString.Substring(0, openParensIndex));
+				string methodCallName = IdentifierHelper.GetTrailingIdentifier(expressionString.Substring(0, openParensIndex));
 				if (methodCallName.Length > 0)
 				{
 					// Terminal operators give a fixed scalar result; shape-preserving operators
@@ -2364,10 +2376,10 @@ internal static class SyntaxIdentification
 
 					// The contents of the first parenthesis group become the bare query, which
 					// then goes through the from-clause parsing below.
-					int closeParensIndex = BracketParser.GetClosingIndex(expressionString, 0, ParenthesesType.Round);
+					int closeParensIndex = StringFunctions.FindClosingBracket(expressionString, 0, ParenthesesType.Round);
 					if (closeParensIndex > -1)
 					{
-						expressionString = BracketParser.GetContents(expressionString, 0, closeParensIndex).Trim();
+						expressionString = StringFunctions.GetBracketContents(expressionString, 0, closeParensIndex).Trim();
 						linqMethodFound = true;
 					}
 				}
@@ -2381,17 +2393,17 @@ internal static class SyntaxIdentification
 
 		if (fromClauseFound || parenthesizedFromClauseFound)
 		{
-			int beginIndex = Keywords.FromKeyword.Length;
-			string rangeVariableString = Identifiers.GetLeadingQualifiedName(expressionString.Substring(beginIndex));
+			int beginIndex = CSharpKeywords.From.Length;
+			string rangeVariableString = IdentifierHelper.GetLeadingQualifiedIdentifier(expressionString.Substring(beginIndex));
 			if (rangeVariableString.Length > 0)
 			{
 				int rangeVariableStartIndex = StringHelper.IndexOfOrdinal(expressionString, rangeVariableString, beginIndex);
 				int rangeVariableEndIndex = rangeVariableStartIndex + rangeVariableString.Length;
-				int inKeywordStartIndex = StringParser.IndexOfWord(expressionString, Keywords.InKeyword, rangeVariableEndIndex, false, isCaseSensitive, false);
+				int inKeywordStartIndex = StringFunctions.IndexOfUnqualified(expressionString, CSharpKeywords.In, rangeVariableEndIndex, false, isCaseSensitive, false);
 				if (inKeywordStartIndex > -1)
 				{
-					int inKeywordEndIndex = inKeywordStartIndex + Keywords.InKeyword.Length;
-					string sourceString = Identifiers.GetLeadingQualifiedName(expressionString.Substring(inKeywordEndIndex));
+					int inKeywordEndIndex = inKeywordStartIndex + CSharpKeywords.In.Length;
+					string sourceString = IdentifierHelper.GetLeadingQualifiedIdentifier(expressionString.Substring(inKeywordEndIndex));
 					string sourceTypeName, sourceTypeArguments, sourceArraySuffix;
 					if (TryGetExpressionType(sourceString, true, out sourceTypeName, out sourceTypeArguments, out sourceArraySuffix, false))
 					{
@@ -2399,7 +2411,7 @@ internal static class SyntaxIdentification
 						if (sourceArraySuffix.Length > 0)
 						{
 							typeName = "System.Collections.Generic.IEnumerable";
-							if (App.TargetCode == CodeType.VBCode)
+							if (CSharpSource.TargetCodeType == CodeType.VBCode)
 							{
 								typeArguments = "(Of " + sourceTypeName + ")";
 							}
@@ -2415,12 +2427,12 @@ internal static class SyntaxIdentification
 							// argument of the source.
 							if (isAggregate)
 							{
-								typeName = GenericTypes.GetFirstTypeArgument(sourceTypeArguments);
+								typeName = CodeLineHelper.GetFirstTypeParameter(sourceTypeArguments);
 							}
 							else if (isToArray)
 							{
-								typeName = GenericTypes.GetFirstTypeArgument(sourceTypeArguments);
-								if (App.TargetCode == CodeType.VBCode)
+								typeName = CodeLineHelper.GetFirstTypeParameter(sourceTypeArguments);
+								if (CSharpSource.TargetCodeType == CodeType.VBCode)
 								{
 									arraySuffix = "()";
 								}
@@ -2452,10 +2464,10 @@ internal static class SyntaxIdentification
 							return true;
 						}
 					}
-					else if (App.TargetCode == CodeType.CSharpCode || App.TargetCode == CodeType.VBCode)
+					else if (CSharpSource.TargetCodeType == CodeType.CSharpCode || CSharpSource.TargetCodeType == CodeType.VBCode)
 					{
 						typeName = "System.Collections.Generic.IEnumerable";
-						if (App.TargetCode == CodeType.VBCode)
+						if (CSharpSource.TargetCodeType == CodeType.VBCode)
 						{
 							typeArguments = "(Of unknown)";
 						}
@@ -2561,12 +2573,12 @@ internal static class SyntaxIdentification
 	/// </summary>
 	internal static bool ArgumentMatchesParameter(string argumentString, ParameterDescriptor parameter)
 	{
-		string parameterTypeName = parameter.TypeName;
+		string parameterTypeName = parameter._g2166;
 		if (argumentString.Length == 0 || parameterTypeName.Length == 0)
 		{
 			return false;
 		}
-		if (argumentString == Keywords.NullKeyword)
+		if (argumentString == CSharpKeywords.Null)
 		{
 			return true;
 		}
@@ -2577,26 +2589,26 @@ internal static class SyntaxIdentification
 		{
 			return false;
 		}
-		if (arraySuffix.Length == 0 && parameter.IsArray && !parameter.IsParamArray)
+		if (arraySuffix.Length == 0 && parameter.ElvaLin_g2170 && !parameter._g2243)
 		{
 			return false;
 		}
-		if (arraySuffix.Length > 0 && !parameter.IsArray)
+		if (arraySuffix.Length > 0 && !parameter.ElvaLin_g2170)
 		{
 			return false;
 		}
-		if (typeArguments.Length == 0 && parameter.IsGeneric)
+		if (typeArguments.Length == 0 && parameter._g1817)
 		{
 			return false;
 		}
-		if (typeArguments.Length > 0 && !parameter.IsGeneric)
+		if (typeArguments.Length > 0 && !parameter._g1817)
 		{
 			return false;
 		}
 		PrimitiveTypeCode argumentTypeCode = GetPrimitiveTypeCode(typeName);
 		PrimitiveTypeCode parameterTypeCode;
 		bool allowsWidening;
-		PrimitiveTypeInfo primitiveTypeInfo = parameter.GetPrimitiveTypeInfo();
+		PrimitiveTypeInfo primitiveTypeInfo = parameter._g2244();
 		if (primitiveTypeInfo == null)
 		{
 			parameterTypeCode = PrimitiveTypeCode.None;
@@ -2604,8 +2616,8 @@ internal static class SyntaxIdentification
 		}
 		else
 		{
-			parameterTypeCode = primitiveTypeInfo.TypeCode;
-			allowsWidening = primitiveTypeInfo.AllowsWidening;
+			parameterTypeCode = primitiveTypeInfo._g2209;
+			allowsWidening = primitiveTypeInfo._g2212;
 		}
 		if (argumentTypeCode != PrimitiveTypeCode.None && parameterTypeCode != PrimitiveTypeCode.None)
 		{
@@ -2617,10 +2629,10 @@ internal static class SyntaxIdentification
 			// type.
 			if (allowsWidening && IsIntegralType(argumentTypeCode))
 			{
-				return IsBestIntegralMatch(argumentTypeCode, parameterTypeCode, parameter.OverloadTypeCodes);
+				return IsBestIntegralMatch(argumentTypeCode, parameterTypeCode, parameter._g2242);
 			}
 		}
-		else if (argumentTypeCode == PrimitiveTypeCode.None && parameterTypeCode == PrimitiveTypeCode.None && ExpressionParser.GetUnqualifiedName(typeName) == ExpressionParser.GetUnqualifiedName(parameterTypeName))
+		else if (argumentTypeCode == PrimitiveTypeCode.None && parameterTypeCode == PrimitiveTypeCode.None && CodeLineHelper.GetUnqualifiedName(typeName) == CodeLineHelper.GetUnqualifiedName(parameterTypeName))
 		{
 			return true;
 		}
@@ -2660,17 +2672,17 @@ internal static class SyntaxIdentification
 		typeArguments = "";
 		arraySuffix = "";
 		int spaceIndex = expressionString.IndexOf(' ');
-		typeName = Identifiers.GetLeadingQualifiedName(expressionString.Substring(spaceIndex + 1));
+		typeName = IdentifierHelper.GetLeadingQualifiedIdentifier(expressionString.Substring(spaceIndex + 1));
 		int typeStartIndex = StringHelper.IndexOfOrdinal(expressionString, typeName, spaceIndex);
 		int typeEndIndex = typeStartIndex + typeName.Length;
 		int nextIndex = typeEndIndex;
 		if (typeEndIndex < expressionString.Length)
 		{
-			char nextCharacter = StringParser.FirstNonWhitespaceCharFrom(expressionString, typeEndIndex);
+			char nextCharacter = StringFunctions.NextNonWhitespaceChar(expressionString, typeEndIndex);
 			if (nextCharacter == '<')
 			{
 				int openAngleBracketIndex = expressionString.IndexOf('<', typeEndIndex);
-				int closeAngleBracketIndex = BracketParser.GetClosingAngleIndex(expressionString, openAngleBracketIndex);
+				int closeAngleBracketIndex = StringFunctions.FindGenericClose(expressionString, openAngleBracketIndex);
 				if (closeAngleBracketIndex == -1)
 				{
 					return;
@@ -2682,31 +2694,31 @@ internal static class SyntaxIdentification
 					return;
 				}
 				nextIndex = closeAngleBracketIndex + 1;
-				nextCharacter = StringParser.FirstNonWhitespaceCharFrom(expressionString, nextIndex);
+				nextCharacter = StringFunctions.NextNonWhitespaceChar(expressionString, nextIndex);
 			}
 			if (nextCharacter == '[')
 			{
 				int openBracketIndex = expressionString.IndexOf('[', nextIndex);
 				// Adjacent groups are read together so jagged arrays give the full suffix.
 				// KeepOnly removes the sizes: "[3][4]" gives "[][]".
-				int closeBracketIndex = BracketParser.GetClosingIndexOfAdjacentGroups(expressionString, openBracketIndex, ParenthesesType.Square);
+				int closeBracketIndex = StringFunctions.FindEndOfBracketChain(expressionString, openBracketIndex, ParenthesesType.Square);
 				if (closeBracketIndex > -1)
 				{
-					if (closeBracketIndex + 1 < expressionString.Length && StringParser.FirstNonWhitespaceCharFrom(expressionString, closeBracketIndex + 1) == '{')
+					if (closeBracketIndex + 1 < expressionString.Length && StringFunctions.NextNonWhitespaceChar(expressionString, closeBracketIndex + 1) == '{')
 					{
 						int openCurlyIndex = expressionString.IndexOf('{', closeBracketIndex + 1);
-						int closeCurlyIndex = BracketParser.GetClosingIndex(expressionString, openCurlyIndex, ParenthesesType.Curly);
+						int closeCurlyIndex = StringFunctions.FindClosingBracket(expressionString, openCurlyIndex, ParenthesesType.Curly);
 						if (closeCurlyIndex == -1)
 						{
 							return;
 						}
-						if (StringParser.FirstNonWhitespaceCharFrom(expressionString, closeCurlyIndex + 1) == '[')
+						if (StringFunctions.NextNonWhitespaceChar(expressionString, closeCurlyIndex + 1) == '[')
 						{
 							return;
 						}
 					}
 					string rankString = expressionString.Substring(openBracketIndex, 1 + closeBracketIndex - openBracketIndex);
-					arraySuffix = StringParser.KeepOnly(rankString, "[],");
+					arraySuffix = StringFunctions.KeepOnlyChars(rankString, "[],");
 				}
 			}
 		}
@@ -2722,11 +2734,11 @@ internal static class SyntaxIdentification
 		typeArguments = "";
 		arraySuffix = "";
 		// A top-level "as" is taken as a cast whatever comes before it.
-		int asIndex = StringParser.IndexOfWord(expressionString, " as ", 0, false, true, false);
-		if (asIndex > -1 && !BracketParser.IsEnclosed(expressionString, asIndex, ParenthesesType.Round))
+		int asIndex = StringFunctions.IndexOfUnqualified(expressionString, " as ", 0, false, true, false);
+		if (asIndex > -1 && !StringFunctions.IsInsideBrackets(expressionString, asIndex, ParenthesesType.Round))
 		{
 			string asTypeString = expressionString.Substring(asIndex + " as ".Length).Trim();
-			ExpressionParser.ParseTypeName(asTypeString, out typeName, out typeArguments, out arraySuffix);
+			CodeLineHelper.SplitAngleTypeParameters(asTypeString, out typeName, out typeArguments, out arraySuffix);
 			return true;
 		}
 		if (expressionString.IndexOf('(') == -1)
@@ -2741,7 +2753,7 @@ internal static class SyntaxIdentification
 		if (expressionString.IndexOf('.') > -1 && StringHelper.StartsWithOrdinal(expressionString, "Convert.To"))
 		{
 			int index = expressionString.IndexOf('.');
-			string convertMethodName = Identifiers.GetLeadingIdentifier(expressionString.Substring(index + 1));
+			string convertMethodName = IdentifierHelper.GetLeadingIdentifier(expressionString.Substring(index + 1));
 			switch (convertMethodName)
 			{
 				case "ToString":
@@ -2797,7 +2809,7 @@ internal static class SyntaxIdentification
 				{
 					return false;
 				}
-				int closeParensIndex = BracketParser.GetClosingIndex(expressionString, openParensIndex, ParenthesesType.Round);
+				int closeParensIndex = StringFunctions.FindClosingBracket(expressionString, openParensIndex, ParenthesesType.Round);
 				// A conversion call must make up the whole expression; "Convert.ToInt32(a) + 1" is
 				// typed elsewhere.
 				if (closeParensIndex != expressionString.Length - 1)
@@ -2873,7 +2885,7 @@ internal static class SyntaxIdentification
 				{
 					return false;
 				}
-				int closeParensIndex = BracketParser.GetClosingIndex(expressionString, openParensIndex, ParenthesesType.Round);
+				int closeParensIndex = StringFunctions.FindClosingBracket(expressionString, openParensIndex, ParenthesesType.Round);
 				if (closeParensIndex != expressionString.Length - 1)
 				{
 					return false;
@@ -2884,7 +2896,7 @@ internal static class SyntaxIdentification
 
 		if (expressionString[0] == '(')
 		{
-			int castCloseIndex = BracketParser.GetClosingIndex(expressionString, 0, ParenthesesType.Round);
+			int castCloseIndex = StringFunctions.FindClosingBracket(expressionString, 0, ParenthesesType.Round);
 			if (castCloseIndex == -1)
 			{
 				return false;
@@ -2895,7 +2907,7 @@ internal static class SyntaxIdentification
 				return false;
 			}
 
-			string castString = BracketParser.GetContents(expressionString, 0, castCloseIndex).Trim();
+			string castString = StringFunctions.GetBracketContents(expressionString, 0, castCloseIndex).Trim();
 			// Pointer, handle, reference and tracking markers are removed so that "(Foo^)x" is
 			// read as a cast to Foo.
 			castString = castString.TrimEnd('*', '^', '&', '%');
@@ -2904,7 +2916,7 @@ internal static class SyntaxIdentification
 				string castTypeString;
 				if (castString[castString.Length - 1] == ']')
 				{
-					int index = BracketParser.GetOpeningIndex(castString, castString.Length - 1, ParenthesesType.Square);
+					int index = StringFunctions.FindOpeningBracket(castString, castString.Length - 1, ParenthesesType.Square);
 					castTypeString = castString.Substring(0, index).TrimEnd();
 				}
 				else
@@ -2916,7 +2928,7 @@ internal static class SyntaxIdentification
 					string typeNameString;
 					if (castTypeString[castTypeString.Length - 1] == '>')
 					{
-						int openAngleBracketIndex = BracketParser.GetOpeningIndex(castTypeString, castTypeString.Length - 1, ParenthesesType.Angle);
+						int openAngleBracketIndex = StringFunctions.FindOpeningBracket(castTypeString, castTypeString.Length - 1, ParenthesesType.Angle);
 						typeNameString = castTypeString.Substring(0, openAngleBracketIndex).TrimEnd();
 					}
 					else
@@ -2924,17 +2936,17 @@ internal static class SyntaxIdentification
 						typeNameString = castTypeString;
 					}
 
-					if (Identifiers.IsQualifiedIdentifier(typeNameString))
+					if (IdentifierHelper.IsIdentifier(typeNameString))
 					{
 						string castOperandString = expressionString.Substring(castCloseIndex + 1).Trim();
 						// The operand after the cast must be a single expression; otherwise the
 						// cast binds only to its first part, as in "(int)a + b", and the whole is
 						// typed by another step.
-						if (castOperandString != ExpressionParser.GetExpressionAfter(castOperandString, -1, VariableNodeOptions.None).Trim())
+						if (castOperandString != CodeLineHelper.GetRightOperand(castOperandString, -1).Trim())
 						{
 							return false;
 						}
-						ExpressionParser.ParseTypeName(castString, out typeName, out typeArguments, out arraySuffix);
+						CodeLineHelper.SplitAngleTypeParameters(castString, out typeName, out typeArguments, out arraySuffix);
 						return true;
 					}
 				}
@@ -2945,9 +2957,9 @@ internal static class SyntaxIdentification
 			if (StringHelper.StartsWithOrdinal(expressionString, "safe_cast<") || StringHelper.StartsWithOrdinal(expressionString, "static_cast<") || StringHelper.StartsWithOrdinal(expressionString, "dynamic_cast<"))
 			{
 				int openAngleBracketIndex = expressionString.IndexOf('<');
-				int closeAngleBracketIndex = BracketParser.GetClosingAngleIndex(expressionString, openAngleBracketIndex);
+				int closeAngleBracketIndex = StringFunctions.FindGenericClose(expressionString, openAngleBracketIndex);
 				// The cast type must be followed directly by the call parentheses.
-				if (closeAngleBracketIndex == expressionString.Length || StringParser.FirstNonWhitespaceCharFrom(expressionString, closeAngleBracketIndex + 1) != '(')
+				if (closeAngleBracketIndex == expressionString.Length || StringFunctions.NextNonWhitespaceChar(expressionString, closeAngleBracketIndex + 1) != '(')
 				{
 					return false;
 				}
@@ -2956,13 +2968,13 @@ internal static class SyntaxIdentification
 				{
 					return false;
 				}
-				int closeParensIndex = BracketParser.GetClosingIndex(expressionString, openParensIndex, ParenthesesType.Round);
+				int closeParensIndex = StringFunctions.FindClosingBracket(expressionString, openParensIndex, ParenthesesType.Round);
 				if (closeParensIndex != expressionString.Length - 1)
 				{
 					return false;
 				}
-				string castTypeString = BracketParser.GetContents(expressionString, openAngleBracketIndex, closeAngleBracketIndex).Trim().TrimEnd('^', ' ');
-				ExpressionParser.ParseTypeName(castTypeString, out typeName, out typeArguments, out arraySuffix);
+				string castTypeString = StringFunctions.GetBracketContents(expressionString, openAngleBracketIndex, closeAngleBracketIndex).Trim().TrimEnd('^', ' ');
+				CodeLineHelper.SplitAngleTypeParameters(castTypeString, out typeName, out typeArguments, out arraySuffix);
 				return true;
 			}
 		}
@@ -2981,17 +2993,17 @@ internal static class SyntaxIdentification
 			return typeName;
 		}
 		TypeEntry typeEntry = null;
-		bool found = TypeResolver.TryFindType(typeName, typeParameterCount, out typeEntry);
+		bool found = cs2cpp_ClassesStructsInterfaces.ClassEntryExists(typeName, typeParameterCount, out typeEntry);
 		if (found)
 		{
-			return typeEntry.QualifiedName;
+			return typeEntry.ElvaLin_g1495;
 		}
-		string qualifiedName = LibraryMembers.StaticMembers.GetQualifiedTypeName(typeName, typeParameterCount);
+		string qualifiedName = GetLibraryTypeName(_g129._g130, typeName);
 		if (qualifiedName.Length > 0)
 		{
 			return qualifiedName;
 		}
-		qualifiedName = LibraryMembers.InstanceMembers.GetQualifiedTypeName(typeName, typeParameterCount);
+		qualifiedName = GetLibraryTypeName(_g129._g131, typeName);
 		if (qualifiedName.Length > 0)
 		{
 			return qualifiedName;
@@ -3155,7 +3167,7 @@ internal static class SyntaxIdentification
 	{
 		NormalizeQualifiedName(ref typeName);
 		NormalizeSeparators(ref candidateName);
-		if (ConversionOptions.NativeCPlusPlus && StringHelper.StartsWithOrdinal(typeName, "std.") && !StringHelper.StartsWithOrdinal(candidateName, "std."))
+		if (ConversionController.IsNative && StringHelper.StartsWithOrdinal(typeName, "std.") && !StringHelper.StartsWithOrdinal(candidateName, "std."))
 		{
 			candidateName = UserTypes.ToStdTypeName(candidateName);
 			NormalizeSeparators(ref candidateName);
@@ -3210,7 +3222,7 @@ internal static class SyntaxIdentification
 			else if (currentNamespace.IndexOf('.') > -1)
 			{
 				string namespacePrefix = "";
-				string[] namespaceParts = StringParser.SplitOutsideBrackets(currentNamespace, '.');
+				string[] namespaceParts = StringFunctions.SplitOutsideNesting(currentNamespace, '.');
 				// Each enclosing namespace prefix is tried from the outside in. For example, "B.T"
 				// inside "A.B" tries "A.B.T".
 				for (int index = 0; index < namespaceParts.Length; index++)
@@ -3281,7 +3293,7 @@ internal static class SyntaxIdentification
 			string additionalNamespaces = ProjectSettings.AdditionalNamespaces;
 			if (additionalNamespaces.Length > 0)
 			{
-				string[] namespaceEntries = StringParser.SplitList(additionalNamespaces);
+				string[] namespaceEntries = StringFunctions.SplitOutsideNesting(additionalNamespaces, ',');
 				foreach (string namespaceEntry in namespaceEntries)
 				{
 					string namespaceName = namespaceEntry.Trim();
@@ -3313,7 +3325,7 @@ internal static class SyntaxIdentification
 			}
 			if (typeName.Length == 0)
 			{
-				string candidateQualifier = ExpressionParser.GetQualifier(candidateName);
+				string candidateQualifier = CodeHelper.GetQualifier(candidateName);
 				if (candidateQualifier.Length == 0 && (importedNamespace == candidateName || StringHelper.StartsWithOrdinal(importedNamespace, candidateName + ".")))
 				{
 					return true;
@@ -3322,7 +3334,7 @@ internal static class SyntaxIdentification
 			}
 			if (StringHelper.EndsWithOrdinal(candidateName, "." + typeName))
 			{
-				string candidateQualifier = ExpressionParser.GetQualifier(candidateName);
+				string candidateQualifier = CodeHelper.GetQualifier(candidateName);
 				if (candidateQualifier.Length == 0)
 				{
 					if (importedNamespace == candidateName || StringHelper.StartsWithOrdinal(importedNamespace, candidateName + "."))
@@ -3391,7 +3403,7 @@ internal static class SyntaxIdentification
 		}
 		else
 		{
-			nextCharacter = StringParser.FirstNonWhitespaceCharFrom(expressionString, endIndex);
+			nextCharacter = StringFunctions.NextNonWhitespaceChar(expressionString, endIndex);
 		}
 		if (nextCharacter == '.' || nextCharacter == '[' || nextCharacter == '(')
 		{
@@ -3427,7 +3439,7 @@ internal static class SyntaxIdentification
 			// A '>' just before the value may close "Nullable<...>" or "optional<...>" in a
 			// declaration, which is not a comparison.
 			int greaterThanIndex = StringHelper.LastIndexOfOrdinal(expressionString, ">", startIndex);
-			int lessThanIndex = BracketParser.GetOpeningIndex(expressionString, greaterThanIndex, ParenthesesType.Angle);
+			int lessThanIndex = StringFunctions.FindOpeningBracket(expressionString, greaterThanIndex, ParenthesesType.Angle);
 			bool closesNullableType = false;
 			if (lessThanIndex > -1)
 			{
@@ -3454,7 +3466,7 @@ internal static class SyntaxIdentification
 			}
 			else
 			{
-				previousCharacter = StringParser.LastNonWhitespaceCharAt(expressionString, startIndex - 1);
+				previousCharacter = StringFunctions.PreviousNonWhitespaceChar(expressionString, startIndex - 1);
 			}
 			if (previousCharacter != '.' && previousCharacter != ']' && previousCharacter != ')')
 			{
@@ -3501,9 +3513,9 @@ internal static class SyntaxIdentification
 					if (comparisonOperator.Length > 0)
 					{
 						int operatorIndex = StringHelper.IndexOfOrdinal(expressionString, comparisonOperator, endIndex);
-						string otherOperand = ExpressionParser.GetExpressionAfter(expressionString, operatorIndex + comparisonOperator.Length - 1, VariableNodeOptions.None).Trim();
+						string otherOperand = CodeLineHelper.GetRightOperand(expressionString, operatorIndex + comparisonOperator.Length - 1).Trim();
 						// A comparison against null is a presence test and gets no note.
-						if (otherOperand.Length > 0 && otherOperand != Keywords.NullKeyword)
+						if (otherOperand.Length > 0 && otherOperand != CSharpKeywords.Null)
 						{
 							isComparison = true;
 						}
@@ -3514,26 +3526,26 @@ internal static class SyntaxIdentification
 
 		// Comparison notes are always added, with one note for native targets and another
 		// otherwise; arithmetic and bitwise notes depend on an option.
-		if (ConversionOptions.NativeCPlusPlus)
+		if (ConversionController.IsNative)
 		{
 			if (isComparison)
 			{
-				ConversionNotes.Add(NoteType.ComparisonInvolvingNullableTypeInstancesNativeTarget);
+				ConverterWarningsNotes.AddComment(NoteType.ComparisonInvolvingNullableTypeInstancesNativeTarget);
 			}
 		}
 		else if (isComparison)
 		{
-			ConversionNotes.Add(NoteType.ComparisonInvolvingNullableTypeInstancesCLITarget);
+			ConverterWarningsNotes.AddComment(NoteType.ComparisonInvolvingNullableTypeInstancesCLITarget);
 		}
-		if (ConversionOptions.NoteNullableOperations)
+		if (ConverterSettings.NoteNullableOperations)
 		{
 			if (isArithmeticOperation)
 			{
-				ConversionNotes.Add(NoteType.ArithmeticOperationInvolvingNullableTypeInstances);
+				ConverterWarningsNotes.AddComment(NoteType.ArithmeticOperationInvolvingNullableTypeInstances);
 			}
 			else if (isBitwiseOperation)
 			{
-				ConversionNotes.Add(NoteType.BitwiseOperationInvolvingNullableTypeInstances);
+				ConverterWarningsNotes.AddComment(NoteType.UsageOfBitwiseOperatorsOnNullableTypes);
 			}
 		}
 	}

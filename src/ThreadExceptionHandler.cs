@@ -8,11 +8,11 @@ internal class ThreadExceptionHandler {
  {
   // The wait cursor is reset unless that flag is set, so a failure mid-operation does not leave
   // the busy cursor showing.
-  if (!AppUI._g1738)
+  if (!_g20._g26)
    WaitCursor.Reset();
   Exception exception = args.Exception;
   // Only the exception message is passed on, with no type or stack trace.
   string message = "Exception:" + '\n' + "\t" + exception.Message;
-  AppUI._g1742(message);
+  _g20._g28(message);
  }
 }

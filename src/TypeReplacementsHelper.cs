@@ -2,18 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using LorriVik;
+using _g909 = frmTypeReplacement;
+using _g1039 = MemberReplacement;
+using Copyright_LorriVik_g845 = frmMemberReplacement;
 
 internal static class TypeReplacementsHelper {
  internal static void FillClassList(ListView classList)
  {
   // Lists the default classes; the second column is the detail looked up for each name.
-  List<string> classNames = _g1058._g1063;
+  List<string> classNames = MemberReplacements.TypeNames;
   ListViewItem item;
   foreach (string className in classNames)
   {
    item = new ListViewItem();
    item.Text = className;
-   item.SubItems.Add(_g1023.Copyright_LorriVik_g1025(className));
+   item.SubItems.Add(TypeReplacementDictionary.GetType(className));
    classList.Items.Add(item);
   }
  }
@@ -22,7 +26,7 @@ internal static class TypeReplacementsHelper {
   bool accepted;
   string className;
   string detail;
-  new _g909(owner, _g1058._g1063, out accepted, "", "", out className, out detail);
+  new _g909(owner, MemberReplacements.TypeNames, out accepted, "", "", out className, out detail);
   if (accepted)
   {
    // A repeated name replaces its stored detail, but a second list row is still added.
@@ -48,7 +52,7 @@ internal static class TypeReplacementsHelper {
     List<_g1039> classReplacements = replacements[className];
     // Asks for confirmation only when the class still has replacements; declining leaves
     // everything unchanged.
-    if (classReplacements.Count > 0 && !AppUI.Copyright_LorriVik_g1740(owner, "There are replacements specified for this class - are you sure you want to delete it?", true))
+    if (classReplacements.Count > 0 && !AppUI.DisplayContinueOrCancel(owner, "There are replacements specified for this class - are you sure you want to delete it?", true))
      return false;
     replacements.Remove(className);
    }
@@ -72,7 +76,7 @@ internal static class TypeReplacementsHelper {
    bool accepted;
    string newClassName;
    string newDetail;
-   new _g909(owner, _g1058._g1063, out accepted, oldClassName, oldDetail, out newClassName, out newDetail);
+   new _g909(owner, MemberReplacements.TypeNames, out accepted, oldClassName, oldDetail, out newClassName, out newDetail);
    if (accepted)
    {
     if (classDetails.ContainsKey(oldClassName))
@@ -114,7 +118,7 @@ internal static class TypeReplacementsHelper {
   {
    string className = classList.SelectedItems[0].Text;
    Copyright_LorriVik_g845 dialog = new Copyright_LorriVik_g845(true);
-   _g1039 replacement = dialog._g846(owner, replacements, className);
+   _g1039 replacement = dialog.DisplayForm(owner, replacements, className);
    if (replacement != null)
    {
     // Assumes the class has a replacements entry, as AddClass and EditClass always create one.
@@ -156,25 +160,25 @@ internal static class TypeReplacementsHelper {
  private static void AddReplacementItem(_g1039 replacement, ListView replacementList)
  {
   ListViewItem item = new ListViewItem();
-  item.Text = replacement.Copyright_LorriVik_g1040;
+  item.Text = replacement.SourceMemberName;
   string kind;
   // The first flag splits instance members from the rest; among those, the constructor flag is
   // checked before the method flag.
-  if (replacement._g1041)
+  if (replacement.IsInstanceMember)
   {
-   if (replacement._g1042)
+   if (replacement.IsMethod)
     kind = "Instance Method";
    else
     kind = "Instance Field";
   }
-  else if (replacement._g1043)
+  else if (replacement.IsConstructor)
    kind = "Constructor";
-  else if (replacement._g1042)
+  else if (replacement.IsMethod)
    kind = "Static Method";
   else
    kind = "Static Field";
   item.SubItems.Add(kind);
-  item.SubItems.Add(replacement._g1044.ToString());
+  item.SubItems.Add(replacement.ParameterCount.ToString());
   item.Tag = replacement;
   replacementList.Items.Add(item);
  }
@@ -188,7 +192,7 @@ internal static class TypeReplacementsHelper {
    int index = replacements[className].IndexOf(replacement);
 
    Copyright_LorriVik_g845 dialog = new Copyright_LorriVik_g845(false);
-   if (dialog._g847(owner, ref replacement, replacements, className))
+   if (dialog.OpenForEdit(owner, ref replacement, replacements, className))
    {
     // The edited object goes back at its old index, so list order is preserved.
     replacements[className].RemoveAt(index);

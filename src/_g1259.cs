@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using _g1 = CodeLanguage;
+using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
+using _g2294 = ElvaLin_g2255;
 
 internal static class _g1259
 {
@@ -45,6 +48,8 @@ internal static class _g1259
     private static string _parentTypeName = "";
 
     private static List<string> _parentTypeParameters = new List<string>();
+
+    private static List<string> _methodTypeParameters = new List<string>();
 
     internal static bool _g1267
     {
@@ -293,17 +298,17 @@ internal static class _g1259
         {
             if (typeName.Length > 0)
             {
-                if (_g1382._g1384(typeName, '>'))
+                if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
                 {
-                    int index = _g1382._g1392(typeName, '<');
+                    int index = OrdinalStringExtensions.IndexOfChar(typeName, '<');
                     typeName = typeName.Substring(0, index).TrimEnd();
                 }
-                else if (_g1382._g1384(typeName, ')'))
+                else if (OrdinalStringExtensions.EndsWithChar(typeName, ')'))
                 {
-                    int index = _g1382._g1392(typeName, '(');
+                    int index = OrdinalStringExtensions.IndexOfChar(typeName, '(');
                     typeName = typeName.Substring(0, index).TrimEnd();
                 }
-                _typeScopes.Peek().BaseTypes = _g423._g461(typeName);
+                _typeScopes.Peek().BaseTypes = cs2cpp_ClassesStructsInterfaces.GetBaseTypeNames(typeName, -1);
             }
 
             // Bases that resolve are stored by qualified name and extended through the resolved
@@ -319,25 +324,25 @@ internal static class _g1259
                 foreach (string baseType in baseTypes)
                 {
                     baseName = baseType;
-                    if (_g1382._g1384(baseName, '>'))
+                    if (OrdinalStringExtensions.EndsWithChar(baseName, '>'))
                     {
-                        int index = _g1382._g1392(baseName, '<');
+                        int index = OrdinalStringExtensions.IndexOfChar(baseName, '<');
                         baseName = baseName.Substring(0, index).TrimEnd();
                     }
-                    else if (_g1382._g1384(baseName, ')'))
+                    else if (OrdinalStringExtensions.EndsWithChar(baseName, ')'))
                     {
-                        int index = _g1382._g1392(baseName, '(');
+                        int index = OrdinalStringExtensions.IndexOfChar(baseName, '(');
                         baseName = baseName.Substring(0, index).TrimEnd();
                     }
 
                     string qualifiedName;
 
                     // Resolution is relative to the qualified parent type name.
-                    _g2294 typeInfo = _g2318._g453(baseName, out qualifiedName, _g175, _g536._g553);
+                    _g2294 typeInfo = _g2318._g453(baseName, out qualifiedName, _g175, ListRemover.RemovableNames);
                     if (typeInfo != null)
                     {
                         _typeScopes.Peek().BaseTypes.Add(qualifiedName);
-                        _g1573._g1660(typeInfo._g2297, _typeScopes.Peek().BaseTypes);
+                        cs2cpp_ClassesStructsInterfaces.AddInterfaceNames(typeInfo._g2257, _typeScopes.Peek().BaseTypes);
                     }
                     else
                     {
@@ -428,7 +433,7 @@ internal static class _g1259
             }
             // In this mode a new namespace replaces the whole stack instead of nesting, so only
             // one namespace is held.
-            if (_g1993._g1999 == _g1.JavaCode)
+            if (CSharpSource.SourceCodeType == _g1.JavaCode)
             {
                 _namespaces.Clear();
                 _namespaces.Push(namespaceName);
@@ -597,7 +602,7 @@ internal static class _g1259
                 int dot;
                 // Each pass searches for a dot before the previous cut, so prefixes get shorter
                 // until no dot is left.
-                length = (dot = _g1382._g1395(parentName, '.', length - 1));
+                length = (dot = OrdinalStringExtensions.LastIndexOfChar(parentName, '.', length - 1));
                 if (dot <= -1)
                 {
                     break;
@@ -612,6 +617,30 @@ internal static class _g1259
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Keeps the type parameters of the method whose header is being recorded, as "T" and "U" for
+    /// "void Foo&lt;T, U&gt;(T a)", until ExitMethod; a method without type parameters keeps an
+    /// empty list.
+    /// </summary>
+    internal static void EnterMethod(string header)
+    {
+        _methodTypeParameters.Clear();
+        string typeParameters = CSharpConverter.GetMethodTypeParameters(header);
+        if (typeParameters.Length > 0)
+        {
+            List<string> names = CSharpConverter.GetGenericParameters(typeParameters);
+            if (names != null)
+            {
+                _methodTypeParameters.AddRange(names);
+            }
+        }
+    }
+
+    internal static void ExitMethod()
+    {
+        _methodTypeParameters.Clear();
     }
 
     internal static string _g1298

@@ -22,7 +22,7 @@ internal static class _g1300
 
     internal static void _g1311(string line)
     {
-        if (_g1382._g1385(line.TrimStart(),"#if "))
+        if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(),"#if "))
         {
             string condition = line.TrimStart().Substring("#if ".Length).Trim();
             string parentCondition;
@@ -38,7 +38,7 @@ internal static class _g1300
             _blocks.Push(new ConditionalBlock(condition, parentCondition));
             return;
         }
-        if (_g1382._g1385(line.TrimStart(),"#elif "))
+        if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(),"#elif "))
         {
             string condition = line.TrimStart().Substring("#elif ".Length).Trim();
             // An #elif or #else with no open #if throws from Peek, since only #endif checks the
@@ -95,7 +95,7 @@ internal static class _g1300
         {
             if (ParentCondition.Length == 0)
             {
-                if (_g1382._g1392(condition, ' ') > -1)
+                if (OrdinalStringExtensions.IndexOfChar(condition, ' ') > -1)
                 {
                     // Conditions holding a space are parenthesised so "&&" binds only to them,
                     // e.g. "A" then #elif "B || C" gives "! A && (B || C)".
@@ -106,7 +106,7 @@ internal static class _g1300
                     CurrentCondition = NegatedConditions + " && " + condition;
                 }
             }
-            else if (_g1382._g1392(condition, ' ') > -1)
+            else if (OrdinalStringExtensions.IndexOfChar(condition, ' ') > -1)
             {
                 CurrentCondition = ParentCondition + " && " + NegatedConditions + " && (" + condition + ")";
             }
@@ -138,7 +138,7 @@ internal static class _g1300
             get
             {
                 string result;
-                if (_g1382._g1392(Condition, ' ') > -1)
+                if (OrdinalStringExtensions.IndexOfChar(Condition, ' ') > -1)
                 {
                     result = "! (" + Condition + ")";
                 }
@@ -148,7 +148,7 @@ internal static class _g1300
                 }
                 foreach (string elif in ElifConditions)
                 {
-                    if (_g1382._g1392(elif, ' ') > -1)
+                    if (OrdinalStringExtensions.IndexOfChar(elif, ' ') > -1)
                     {
                         result = result + " && ! (" + elif + ")";
                     }

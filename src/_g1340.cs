@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using _g2294 = ElvaLin_g2255;
 
 // Registry of known types, indexers and member conversion entries.
 internal class TypeRegistry

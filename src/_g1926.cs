@@ -1,42 +1,54 @@
 using System;
 using System.Collections.Generic;
+using CSToCPlusPlus;
+using CS_ToCPPConverter;
+using CSharpToCPlusPlus;
+using Language;
+using Dorbevo;
+using _g1381 = BracketType;
+using _g2026 = BlockType;
+using _g467 = HeaderParseState;
+using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using _g1066 = CommentKind;
+using _g2039 = OutputLine;
+using _g2045 = ConversionContext;
 
 internal static class _g1926
 {
     internal static void _g192()
     {
         _g2318._g427();
-        _g423._g427();
+        CodeDetails.Clear();
         _g841._g427();
-        _g536._g427();
-        _g1860._g192();
+        ListRemover.SetupNamespaceNames();
+        ConvertHandler.ClearConversionInProgress();
         _g178._g192();
-        _g326._g328();
-        _g949._g959();
+        IncludeFileManager.ClearReferencedTypes();
+        HelperClassRegistry.ResetAll();
     }
 
     internal static void _g1928()
     {
-        _g536._g327();
-        _g326._g327();
-        _g949._g960();
+        ListRemover.ClearLocalNames();
+        IncludeFileManager.ClearFileIncludes();
+        HelperClassRegistry.ResetCurrentFile();
     }
 
     internal static void _g56()
     {
         _g129._g131._g56();
         _g129._g130._g56();
-        _g1573._g56();
+        cs2cpp_ClassesStructsInterfaces.ClearClassEntryCache();
         _g129._g133();
-        _g1573._g1583();
+        cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
     }
 
     internal static void _g1930()
     {
         _g2318._g2324();
-        _g1800._g1834();
+        CommonUtilities.ResetTempVarCounter();
         _g129._g133();
-        _g1573._g1583();
+        cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
     }
 
     /// <summary>
@@ -46,7 +58,7 @@ internal static class _g1926
     {
         // Quick exit when neither operator occurs, so neither pass below does any work. The "=="
         // pass runs before the "!=" pass, and each pass sees the text the previous one produced.
-        if (_g1382._g1387(codeString, "==") == -1 && _g1382._g1387(codeString, "!=") == -1)
+        if (OrdinalStringExtensions.IndexOfOrdinal(codeString, "==") == -1 && OrdinalStringExtensions.IndexOfOrdinal(codeString, "!=") == -1)
             return;
 
         ReplaceEqualityOperator(ref codeString, codeStringWithoutAllRemovables, "==", "Equals", ref pos, ref endPos);
@@ -69,9 +81,9 @@ internal static class _g1926
 #region Deal with a non-equality operator before the equality operator - i.e. beginning of expression.
             // Handles the case where the operator follows the current range, as in "<instance> ==
             // x", where the text after endPos begins with the operator.
-            if (endPos < codeString.Length && _g1382._g1385(codeString.Substring(endPos).TrimStart(), equalityOperator))
+            if (endPos < codeString.Length && OrdinalStringExtensions.StartsWithOrdinal(codeString.Substring(endPos).TrimStart(), equalityOperator))
             {
-                int OperatorPos = _g1382._g1387(codeString, equalityOperator, endPos);
+                int OperatorPos = OrdinalStringExtensions.IndexOfOrdinal(codeString, equalityOperator, endPos);
                 // Spaces are forced on both sides, so the operator and its padding always span
                 // exactly 4 characters.
                 if (codeString[OperatorPos - 1] != ' ')
@@ -85,23 +97,23 @@ internal static class _g1926
                 if (OperatorPos < codeString.Length - Length && codeString[OperatorPos + Length] != ' ')
                     codeString = codeString.Insert(OperatorPos + Length, " ");
 
-                string expressionBeforeEqualityOp = _g1664._g1711(codeString, OperatorPos + Length - 1).Trim();
+                string expressionBeforeEqualityOp = CodeLineHelper.GetRightOperand(codeString, OperatorPos + Length - 1).Trim();
                 // Expressions that either of these checks accepts are left as they are. Returning
                 // before replacementsDone is set lets the finally block remove the spaces inserted
                 // above.
-                if (_g1213._g1216(expressionBeforeEqualityOp) || _g1397._g1419(expressionBeforeEqualityOp))
+                if (NumericConverter.IsFloatNumber(expressionBeforeEqualityOp) || StringFunctions.IsReservedLiteral(expressionBeforeEqualityOp))
                     return;
 
                 replacementsDone = true;
 
-                int InstancePos = _g1382._g1387(codeString, expressionBeforeEqualityOp, OperatorPos);
+                int InstancePos = OrdinalStringExtensions.IndexOfOrdinal(codeString, expressionBeforeEqualityOp, OperatorPos);
                 // The closing parenthesis goes after the right-hand operand first. The operator
                 // replacement on the next line lies before it, so its position is not shifted by
                 // this edit.
-                _g1397._g1437(ref codeString, InstancePos, expressionBeforeEqualityOp.Length, expressionBeforeEqualityOp + ")");
+                StringFunctions.ReplaceRange(ref codeString, InstancePos, expressionBeforeEqualityOp.Length, expressionBeforeEqualityOp + ")");
                 // The 4 characters " == " are replaced by ".Equals(". For example, "a == b"
                 // becomes "a.Equals(b)".
-                _g1397._g1437(ref codeString, OperatorPos - 1, 4, "." + method + "(");
+                StringFunctions.ReplaceRange(ref codeString, OperatorPos - 1, 4, "." + method + "(");
 
                 // This is to accommodate for the '!= null' to '.get() > 0' translation done before this method is called.
                 if (equalityOperator == "!=")
@@ -111,7 +123,7 @@ internal static class _g1926
                     // characters.
                     string instanceString = "! " + instance;
                     int instanceStringLength = "! ".Length;
-                    _g1397._g1437(ref codeString, pos, instance.Length, instanceString);
+                    StringFunctions.ReplaceRange(ref codeString, pos, instance.Length, instanceString);
                     OperatorPos += instanceStringLength;
                     pos += instanceStringLength;
                     endPos += instanceStringLength;
@@ -121,17 +133,17 @@ internal static class _g1926
 #region Deal with an equality sign before another operator
             // Handles the case where the operator precedes the current range, that is, the text
             // before pos ends with the operator, as in "x == <instance>".
-            if (_g1382._g1386(codeString.Substring(0, pos).TrimEnd(), equalityOperator))
+            if (OrdinalStringExtensions.EndsWithOrdinal(codeString.Substring(0, pos).TrimEnd(), equalityOperator))
             {
                 // Happens, for example, for "ListID == -1 && (SelectedID == " + item.ID + " || (d1.ParentID != -1 && _DropDowns[item.Index] == d1.ParentID))".
-                int Equalses = _g1382._g1390(codeString, equalityOperator, pos);
+                int Equalses = OrdinalStringExtensions.LastIndexOfOrdinal(codeString, equalityOperator, pos);
 
                 // Skip when the expression continues with a member access or an indexer.
                 if (endPos < codeString.Length)
                 {
                     // When the instance continues with a member access or an indexer, the operand
                     // is not complete at endPos, so no rewrite is made.
-                    char nextChar = _g1397._g1477(codeString, endPos);
+                    char nextChar = StringFunctions.NextNonWhitespaceChar(codeString, endPos);
                     if (nextChar == '.' || nextChar == '[')
                         return;
                 }
@@ -147,10 +159,10 @@ internal static class _g1926
                 }
                 // The operand on the left of the operator is taken from the character just before
                 // the padding space.
-                string expressionBeforeEqualityOp = _g1664._g1710(codeString, Equalses - 1, false).Trim();
+                string expressionBeforeEqualityOp = CodeLineHelper.GetLeftOperand(codeString, Equalses - 1, false).Trim();
 
                 // Global.Int32.TryParse(p2, out n) == true)
-                if (_g1213._g1216(expressionBeforeEqualityOp))
+                if (NumericConverter.IsFloatNumber(expressionBeforeEqualityOp))
                     return;
 
                 // Here the operator is assumed to have a character after it. This holds because
@@ -164,14 +176,14 @@ internal static class _g1926
 
                 replacementsDone = true;
 
-                int InstanceInParenthesesPos = _g1382._g1387(codeString, instance, Equalses);
+                int InstanceInParenthesesPos = OrdinalStringExtensions.IndexOfOrdinal(codeString, instance, Equalses);
                 // Appending ")" after the instance makes the text one character longer, which is
                 // why pos and endPos are each increased by one.
-                _g1397._g1437(ref codeString, InstanceInParenthesesPos, instance.Length, instance + ")");
+                StringFunctions.ReplaceRange(ref codeString, InstanceInParenthesesPos, instance.Length, instance + ")");
                 pos++;
                 endPos++;
 
-                _g1397._g1437(ref codeString, Equalses - 1, 4, "." + method + "(");
+                StringFunctions.ReplaceRange(ref codeString, Equalses - 1, 4, "." + method + "(");
 
                 // The 4 characters " == " become "." + method + "(", which is method.Length + 2
                 // characters. The net growth is therefore method.Length - 2, for example 6 - 2 = 4
@@ -185,8 +197,8 @@ internal static class _g1926
                 {
                     // The left operand is searched for again from the operator position, because
                     // the earlier edits have moved the text.
-                    int expressionBeforeEqualityOpPos = _g1397._g1447(codeString, expressionBeforeEqualityOp, Equalses, false, true);
-                    _g1397._g1437(ref codeString, expressionBeforeEqualityOpPos, expressionBeforeEqualityOp.Length, "! " + expressionBeforeEqualityOp);
+                    int expressionBeforeEqualityOpPos = StringFunctions.LastIndexOfOutsideLiterals(codeString, expressionBeforeEqualityOp, Equalses, false, true);
+                    StringFunctions.ReplaceRange(ref codeString, expressionBeforeEqualityOpPos, expressionBeforeEqualityOp.Length, "! " + expressionBeforeEqualityOp);
                     ReplacementDiff = "! ".Length;
                     pos += ReplacementDiff;
                     endPos += ReplacementDiff;
@@ -213,13 +225,13 @@ internal static class _g1926
     /// </summary>
     internal static void _g1932(string codeString, int blockNestLevel)
     {
-        int startOfForParentheses = _g1397._g1448(codeString, '(', 0);
+        int startOfForParentheses = StringFunctions.IndexOfOutsideLiterals(codeString, '(', 0);
         if (startOfForParentheses == -1)
             return;
         // Only the text inside the round parentheses is used, so the leading keyword and any body
         // after the closing parenthesis play no part.
-        string codeString2 = _g1397._g1488(codeString, startOfForParentheses, _g1381.Round);
-        string[] forParts = _g1397._g1446(codeString2, ';');
+        string codeString2 = StringFunctions.GetBracketContents(codeString, startOfForParentheses, _g1381.Round);
+        string[] forParts = StringFunctions.SplitOutsideNesting(codeString2, ';');
         // A header that does not split into exactly three parts on ';' is not an ordinary 'for'
         // header, and nothing is registered.
         if (forParts.Length != 3)
@@ -228,7 +240,7 @@ internal static class _g1926
         // An empty initializer clause, as in "for (; ; )", declares nothing.
         if (forVariableParts.Length == 0)
             return;
-        foreach (string s1 in _g1397._g1446(forVariableParts, ','))
+        foreach (string s1 in StringFunctions.SplitOutsideNesting(forVariableParts, ','))
         {
             string SS, II;
             _g468._g503(s1, out SS, out II); // E.g. int i = 0
@@ -237,10 +249,10 @@ internal static class _g1926
             if (II.Length > 0 && !_g2318._g1601(SS))
             {
                 string typeName, typeParameters, arrayPart;
-                _g1664._g1672(II, out typeName, out typeParameters, out arrayPart);
+                CodeLineHelper.SplitAngleTypeParameters(II, out typeName, out typeParameters, out arrayPart);
                 // The variable is registered one nesting level deeper than the 'for' line, because
                 // its scope is the loop body rather than the enclosing block.
-                _g2242 DecVarC = _g2318._g2322(SS, false, false, "", _g1993._g2016(typeName), false, 
+                _g2242 DecVarC = _g2318._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
                     blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
                 if (DecVarC != null && DecVarC._g2251)
                     _g178._g244(SS, false, DecVarC._g2252);
@@ -270,22 +282,22 @@ internal static class _g1926
     {
         // The chunk is expected to begin with '<'. The parameter list is taken from index 1 up to
         // the matching '>', and without a match the chunk is returned unchanged.
-        int GenericsEnd = _g1397._g1503(chunk, 0);
+        int GenericsEnd = StringFunctions.FindGenericClose(chunk, 0);
         if (GenericsEnd == -1)
             return chunk;
         string NewGenerics = "";
         string OldGenerics = chunk.Substring(1, GenericsEnd - 1);
-        string[] ParameterParts = _g1397._g1446(OldGenerics, ',');
+        string[] ParameterParts = StringFunctions.SplitOutsideNesting(OldGenerics, ',');
         for (int i = 0; i < ParameterParts.Length; i++)
         {
             ParameterParts[i] = ParameterParts[i].Trim();
             // Variance markers are reported and then stripped, so "out T" becomes "T" both in the
             // output and in the collected names.
-            if (_g1382._g1385(ParameterParts[i], "out ") || _g1382._g1385(ParameterParts[i], "in "))
+            if (OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "out ") || OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "in "))
             {
                 // C++/CLI doesn't support covariance/contravariance yet.
-                _g1075._g1093(_g1074.GenericCovarianceContravariance);
-                int foundSpace = _g1382._g1392(ParameterParts[i], ' ');
+                ConverterWarningsNotes.AddComment(_g1074.GenericCovarianceContravariance);
+                int foundSpace = OrdinalStringExtensions.IndexOfChar(ParameterParts[i], ' ');
                 ParameterParts[i] = ParameterParts[i].Substring(foundSpace + 1);
             }
             if (i > 0)
@@ -293,10 +305,10 @@ internal static class _g1926
             // Each parameter gets the keyword prefix. For example, "<out T, U>" becomes the
             // prefix, then '<', then the keyword with T, then ", " and the keyword with U, then
             // '>'.
-            NewGenerics += _g2121._g2189 + " " + ParameterParts[i].Trim();
+            NewGenerics += CSharpKeywords.Typename + " " + ParameterParts[i].Trim();
             GenericParameterNames.Add(ParameterParts[i].Trim());
         }
-        return _g2121._g2149 + "<" + NewGenerics + ">";
+        return CSharpKeywords.Generic + "<" + NewGenerics + ">";
     }
 
     /// <summary>
@@ -304,7 +316,7 @@ internal static class _g1926
     /// </summary>
     internal static string _g1934(string chunk)
     {
-        int GenericsEnd = _g1397._g1503(chunk, 0);
+        int GenericsEnd = StringFunctions.FindGenericClose(chunk, 0);
         if (GenericsEnd == -1)
             return chunk;
         string WhereConstraints;
@@ -314,8 +326,8 @@ internal static class _g1926
         if (chunk.Length > GenericsEnd + 1)
         {
             WhereConstraints = chunk.Substring(GenericsEnd + 1);
-            _g1397._g1438(ref WhereConstraints, _g2121._g2130, "ref class", false, false, true);
-            _g1397._g1438(ref WhereConstraints, _g2121._g2182, "value class", false, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref WhereConstraints, CSharpKeywords.Class, "ref class", false, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref WhereConstraints, CSharpKeywords.Struct, "value class", false, false, true);
         }
         else
         {
@@ -323,22 +335,22 @@ internal static class _g1926
         }
         string NewGenerics = "";
         string OldGenerics = chunk.Substring(1, GenericsEnd - 1);
-        string[] ParameterParts = _g1397._g1446(OldGenerics, ',');
+        string[] ParameterParts = StringFunctions.SplitOutsideNesting(OldGenerics, ',');
         for (int i = 0; i < ParameterParts.Length; i++)
         {
             ParameterParts[i] = ParameterParts[i].Trim();
-            if (_g1382._g1385(ParameterParts[i], "out ") || _g1382._g1385(ParameterParts[i], "in "))
+            if (OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "out ") || OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "in "))
             {
                 // C++/CLI doesn't support covariance/contravariance yet.
-                _g1075._g1093(_g1074.GenericCovarianceContravariance);
-                int foundSpace = _g1382._g1392(ParameterParts[i], ' ');
+                ConverterWarningsNotes.AddComment(_g1074.GenericCovarianceContravariance);
+                int foundSpace = OrdinalStringExtensions.IndexOfChar(ParameterParts[i], ' ');
                 ParameterParts[i] = ParameterParts[i].Substring(foundSpace + 1);
             }
             if (i > 0)
                 NewGenerics += ", ";
-            NewGenerics += _g2121._g2189 + " " + ParameterParts[i].Trim();
+            NewGenerics += CSharpKeywords.Typename + " " + ParameterParts[i].Trim();
         }
-        return _g2121._g2149 + "<" + NewGenerics + ">" + WhereConstraints;
+        return CSharpKeywords.Generic + "<" + NewGenerics + ">" + WhereConstraints;
     }
 
     /// <summary>
@@ -369,7 +381,7 @@ internal static class _g1926
         // In this mode the keyword named by the first constant is replaced by the one named by the
         // second, so the loop below only needs to recognise the second.
         if (disregardExplicitAccessModifier)
-            _g1397._g1440(ref strLine, _g2121._g2131, _g2121._g2159, false, false, true);
+            StringFunctions.ReplaceUnqualified(ref strLine, CSharpKeywords.Const, CSharpKeywords.Literal, false, false, true);
         if (disregardExplicitAccessModifier)
         {
 #region NO ACCESS SPECIFIER PARSING
@@ -377,42 +389,42 @@ internal static class _g1926
             int spaceInDeclaration = -1;
             // Leading modifiers are consumed one word at a time until the first word that is not a
             // modifier, which is then taken as the type.
-            while ((spaceInDeclaration = _g1397._g1448(strLine, ' ', 0)) > -1)
+            while ((spaceInDeclaration = StringFunctions.IndexOfOutsideLiterals(strLine, ' ', 0)) > -1)
             {
                 string ss = strLine.Substring(0, spaceInDeclaration);
-                if (ss == _g2121._g2159)
+                if (ss == CSharpKeywords.Literal)
                 {
                     hasKeywordModifier = true;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
-                else if (ss == _g2121._g2174)
+                else if (ss == CSharpKeywords.Public)
                 {
-                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2174;
+                    accessString += (accessString.Length == 0 ? "" : " ") + CSharpKeywords.Public;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
-                else if (ss == _g2121._g2171)
+                else if (ss == CSharpKeywords.Private)
                 {
-                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2171;
+                    accessString += (accessString.Length == 0 ? "" : " ") + CSharpKeywords.Private;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
-                else if (ss == _g2121._g2157)
+                else if (ss == CSharpKeywords.Internal)
                 {
-                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2157;
+                    accessString += (accessString.Length == 0 ? "" : " ") + CSharpKeywords.Internal;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
-                else if (ss == _g2121._g2173)
+                else if (ss == CSharpKeywords.Protected)
                 {
-                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2173;
+                    accessString += (accessString.Length == 0 ? "" : " ") + CSharpKeywords.Protected;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
-                else if (ss == _g2121._g2181)
+                else if (ss == CSharpKeywords.Static)
                 {
-                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2181;
+                    accessString += (accessString.Length == 0 ? "" : " ") + CSharpKeywords.Static;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
-                else if (ss == _g2121._g2154)
+                else if (ss == CSharpKeywords.Initonly)
                 {
-                    accessString += (accessString.Length == 0 ? "" : " ") + _g2121._g2154;
+                    accessString += (accessString.Length == 0 ? "" : " ") + CSharpKeywords.Initonly;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
                 else if (ss == "volatile")
@@ -422,8 +434,8 @@ internal static class _g1926
                 }
                 else if (IsCheckedOrUnchecked(ss))
                 {
-                    _g1075._g1093(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
-                    _g1075._g1107();
+                    ConverterWarningsNotes.AddComment(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
+                    ConverterWarningsNotes.AddOriginalLine();
                     strLine = strLine.Substring(ss.Length + 1);
                 }
                 else
@@ -438,18 +450,18 @@ internal static class _g1926
 #region ACCESS SPECIFIER PARSING
 
             int spaceInDeclaration = -1;
-            while ((spaceInDeclaration = _g1397._g1448(strLine, ' ', 0)) > -1)
+            while ((spaceInDeclaration = StringFunctions.IndexOfOutsideLiterals(strLine, ' ', 0)) > -1)
             {
                 string ss = strLine.Substring(0, spaceInDeclaration);
-                if (ss == _g2121._g2131)
+                if (ss == CSharpKeywords.Const)
                 {
                     hasKeywordModifier = true;
                     strLine = strLine.Substring(ss.Length + 1);
                 }
                 else if (IsCheckedOrUnchecked(ss))
                 {
-                    _g1075._g1093(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
-                    _g1075._g1107();
+                    ConverterWarningsNotes.AddComment(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
+                    ConverterWarningsNotes.AddOriginalLine();
                     strLine = strLine.Substring(ss.Length + 1);
                 }
                 else
@@ -460,7 +472,7 @@ internal static class _g1926
 #endregion
         }
 #region Type
-        variableType = _g1397._g1483(strLine);
+        variableType = StringFunctions.FirstQualifiedIdentifier(strLine);
         if (variableType.Length == 0)
             return false;
 
@@ -468,15 +480,15 @@ internal static class _g1926
         // names and initializers.
         string remainingDeclarationCode = strLine.Substring(variableType.Length);
 
-        if (_g1382._g1383(remainingDeclarationCode.TrimStart(), '<'))
+        if (OrdinalStringExtensions.StartsWithChar(remainingDeclarationCode.TrimStart(), '<'))
         {
-            int GenericPartPos = _g1397._g1448(remainingDeclarationCode, '<', 0);
+            int GenericPartPos = StringFunctions.IndexOfOutsideLiterals(remainingDeclarationCode, '<', 0);
             if (GenericPartPos > -1)
             {
-                int EndOfGenericPart = _g1397._g1503(remainingDeclarationCode, GenericPartPos);
+                int EndOfGenericPart = StringFunctions.FindGenericClose(remainingDeclarationCode, GenericPartPos);
                 int LengthOfGenericPart = 1 + EndOfGenericPart - GenericPartPos;
                 variableTypeParameters = remainingDeclarationCode.Substring(GenericPartPos, LengthOfGenericPart);
-                originalVariableTypeParameters = _g1993._g2017(variableTypeParameters);
+                originalVariableTypeParameters = CSharpSource.ConvertTypeArguments(variableTypeParameters);
                 isGenericType = true;
                 // A nested type after the type arguments, for example
                 // "Sorter<Object^>.ObjectNormalDelegate^", is kept as part of the type parameters
@@ -484,7 +496,7 @@ internal static class _g1926
                 if (remainingDeclarationCode.Length > EndOfGenericPart + 1 && remainingDeclarationCode[EndOfGenericPart + 1] == '.')
                 {
                     // E.g. for "Sorter<Object^>.ObjectNormalDelegate^".
-                    string Str2 = _g1397._g1483(remainingDeclarationCode.Substring(EndOfGenericPart + 2));
+                    string Str2 = StringFunctions.FirstQualifiedIdentifier(remainingDeclarationCode.Substring(EndOfGenericPart + 2));
                     originalVariableTypeParameters += "." + Str2;
                     variableTypeParameters += "." + Str2;
                     remainingDeclarationCode = remainingDeclarationCode.Remove(EndOfGenericPart + 1, Str2.Length + 1);
@@ -498,10 +510,10 @@ internal static class _g1926
                 originalVariableTypeParameters = "";
             }
         }
-        if (_g1382._g1383(remainingDeclarationCode.TrimStart(), '['))
+        if (OrdinalStringExtensions.StartsWithChar(remainingDeclarationCode.TrimStart(), '['))
         {
-            int foundStart = _g1382._g1392(remainingDeclarationCode, '[');
-            int foundEnd = _g1397._g1493(remainingDeclarationCode, foundStart, _g1381.Square);
+            int foundStart = OrdinalStringExtensions.IndexOfChar(remainingDeclarationCode, '[');
+            int foundEnd = StringFunctions.FindEndOfBracketChain(remainingDeclarationCode, foundStart, _g1381.Square);
             if (foundEnd > -1)
             {
                 arraySpecifier = remainingDeclarationCode.Substring(foundStart, 1 + foundEnd - foundStart);
@@ -512,7 +524,7 @@ internal static class _g1926
         {
             // A type word that is not followed by a space is not a declaration, so the method
             // returns false.
-            if (!_g1382._g1383(remainingDeclarationCode, ' '))
+            if (!OrdinalStringExtensions.StartsWithChar(remainingDeclarationCode, ' '))
                 return false; // Something like an English sentence.
         }
         if (!disregardExplicitAccessModifier && variableType == "var")
@@ -522,9 +534,9 @@ internal static class _g1926
         }
         else
         {
-            originalVariableType = _g1993._g2016(variableType);
+            originalVariableType = CSharpSource.GetFrameworkTypeName(variableType);
         }
-        if (_g307._g317 && _g1382._g1386(originalVariableTypeParameters, ">.Enumerator"))
+        if (ConversionController.IsNative && OrdinalStringExtensions.EndsWithOrdinal(originalVariableTypeParameters, ">.Enumerator"))
             originalVariableTypeParameters = originalVariableTypeParameters.Replace(">.Enumerator", ">::const_iterator");
 #endregion
 #region Variables
@@ -534,33 +546,33 @@ internal static class _g1926
         if (!disregardExplicitAccessModifier && impliedTyping != false)
             variableDeclarations = new string[] { remainingDeclarationCode };
         else
-            variableDeclarations = _g1397._g1446(remainingDeclarationCode, ',');
+            variableDeclarations = StringFunctions.SplitOutsideNesting(remainingDeclarationCode, ',');
         for (int i = 0; i < variableDeclarations.Length; i++)
         {
             string variableDeclarationString = variableDeclarations[i].Trim();
-            string variableName = _g1397._g1482(variableDeclarationString);
+            string variableName = StringFunctions.FirstIdentifier(variableDeclarationString);
             if (variableName.Length == 0)
                 return false;
             variableNames.Add(variableName);
             // The initializer keeps its leading '=' and whitespace. For example, "i = 0" gives the
             // initializer " = 0".
             string initializerString = variableDeclarationString.Trim().Substring(variableName.Length);
-            if (_g1382._g1383(initializerString.TrimStart(), '='))
+            if (OrdinalStringExtensions.StartsWithChar(initializerString.TrimStart(), '='))
             {
                 initializers.Add(initializerString);
                 hasInitializers = true;
                 // For 'var', the real type is inferred from the initializer expression. When no
                 // type can be inferred, the ImplicitTyping issue is reported and "var" is kept.
-                if (impliedTyping && !disregardExplicitAccessModifier && !_g256._g269)
+                if (impliedTyping && !disregardExplicitAccessModifier && !ConverterSettings.ConvertToCPlusInferredTyping)
                 {
                     // E.g. for "Object d = new T.Dropper()", we want to grab "T.Dropper()" and translate it to the correct type.
-                    int equalsPos = _g1382._g1392(initializerString, '=');
+                    int equalsPos = OrdinalStringExtensions.IndexOfChar(initializerString, '=');
                     string initializerExpression = initializerString.Substring(equalsPos + 1).Trim().TrimEnd(new char[] { ';' });
                     string tempType, tempTypeParameters, tempArraySize;
-                    _g791._g829(initializerExpression, out tempType, out tempTypeParameters, out tempArraySize);
+                    SyntaxIdentification.TryGetExpressionType(initializerExpression, true, out tempType, out tempTypeParameters, out tempArraySize);
                     if (tempType.Length == 0)
                     {
-                        _g1075._g1093(_g1074.ImplicitTyping);
+                        ConverterWarningsNotes.AddComment(_g1074.ImplicitTyping);
                     }
                     else
                     {
@@ -601,7 +613,7 @@ internal static class _g1926
             if (blocks.Count == 0)
                 return;
 
-            else if (First || blocks.Peek()._g2047 == _g467.WaitingForStatement && blocks.Peek()._g2046 != _g2026.DoWhileBlock)
+            else if (First || blocks.Peek().State == _g467.WaitingForStatement && blocks.Peek().Owner != _g2026.DoWhileBlock)
             {
                 _g2039 DeleteBlockEvent = new _g2039();
                 blockEnds.Enqueue(DeleteBlockEvent);
@@ -612,10 +624,10 @@ internal static class _g1926
                     out isClassOrStruct, out isStruct, out isMethodOrProperty,
                     out isEnum, out isInterface, out isNamespace, out isExplicitEvent,
                     ref enumIsDone, ref interfaceIsDone, ref propertyIsDone, out hasAccessSpecifier);
-                DeleteBlockEvent._g2041 = blockKeepsLineBreaksAtEnd;
-                DeleteBlockEvent._g2040 = Block._g2049;
-                DeleteBlockEvent._g2042 = Block._g2042;
-                DeleteBlockEvent._g2043 = Block._g2043;
+                DeleteBlockEvent.IsBlank = blockKeepsLineBreaksAtEnd;
+                DeleteBlockEvent.Text = Block.Prefix;
+                DeleteBlockEvent.Identifier = Block.Identifier;
+                DeleteBlockEvent.IsHandled = Block.IsHandled;
                 // The loop stops as soon as a closed block reports that its parent must stay open.
                 if (!needsToBeRecursed)
                     return;
@@ -655,47 +667,47 @@ internal static class _g1926
         needsToBeRecursed = true;
         // In the first-level recursion, blocks that are not waiting for a closing brace are left
         // with the default flags, and the loop continues to close them.
-        if (recurse && currentBlock._g2047 != _g467.WaitingForClosingBrace)
+        if (recurse && currentBlock.State != _g467.WaitingForClosingBrace)
             return;
 
         int PosOfKeyword;
-        switch (currentBlock._g2046)
+        switch (currentBlock.Owner)
         {
             case _g2026.IfBlock: // For exceptions only.
             case _g2026.ElseIfBlock:
                 // When the next code line starts with the keyword named here, the enclosing block
                 // continues, so unwinding stops. The try and catch cases below do the same with
                 // their keywords.
-                PosOfKeyword = _g1664._g1701(declarationLines, declarationLineIndex + 1, false);
-                if (PosOfKeyword > -1 && _g1397._g1412(declarationLines[PosOfKeyword].Trim(), _g2121._g2137, false, true))
+                PosOfKeyword = CodeLineHelper.FindNextStatementLine(declarationLines, declarationLineIndex + 1, false);
+                if (PosOfKeyword > -1 && StringFunctions.StartsWithText(declarationLines[PosOfKeyword].Trim(), CSharpKeywords.Else, false, true))
                     needsToBeRecursed = false;
                 break;
             case _g2026.TryBlock: // For exceptions only.
             case _g2026.CatchBlock:
-                PosOfKeyword = _g1664._g1701(declarationLines, declarationLineIndex + 1, false);
+                PosOfKeyword = CodeLineHelper.FindNextStatementLine(declarationLines, declarationLineIndex + 1, false);
                 if (PosOfKeyword > -1)
                 {
-                    if (_g1397._g1412(declarationLines[PosOfKeyword].Trim(), _g2121._g2129, false, true)
-                        || _g1397._g1412(declarationLines[PosOfKeyword].Trim(), _g2121._g2144, false, true))
+                    if (StringFunctions.StartsWithText(declarationLines[PosOfKeyword].Trim(), CSharpKeywords.Catch, false, true)
+                        || StringFunctions.StartsWithText(declarationLines[PosOfKeyword].Trim(), CSharpKeywords.Finally, false, true))
                         needsToBeRecursed = false;
                 }
                 break;
             case _g2026.CheckedBlock:
-                _g1075._g1093(_g1074.EndOfCheckedBlock);
+                ConverterWarningsNotes.AddComment(_g1074.EndOfCheckedBlock);
                 // Blocks that have no C++ equivalent are reported, and they do not keep the line
                 // breaks at their end.
                 blockKeepsLineBreaksAtEnd = false;
                 return;
             case _g2026.UncheckedBlock:
-                _g1075._g1093(_g1074.EndOfUnCheckedBlock);
+                ConverterWarningsNotes.AddComment(_g1074.EndOfUnCheckedBlock);
                 blockKeepsLineBreaksAtEnd = false;
                 return;
             case _g2026.UnsafeBlock:
-                _g1075._g1093(_g1074.EndOfUnsafeBlock);
+                ConverterWarningsNotes.AddComment(_g1074.EndOfUnsafeBlock);
                 blockKeepsLineBreaksAtEnd = false;
                 return;
             case _g2026.FixedBlock:
-                _g1075._g1093(_g1074.EndOfFixedBlock);
+                ConverterWarningsNotes.AddComment(_g1074.EndOfFixedBlock);
                 blockKeepsLineBreaksAtEnd = false;
                 return;
             case _g2026.MethodBlock:
@@ -730,7 +742,7 @@ internal static class _g1926
             case _g2026.UnknownBlock:
                 break;
         }
-        switch (currentBlock._g2046)
+        switch (currentBlock.Owner)
         {
             case _g2026.MethodBlock:
             case _g2026.OperatorBlock:
@@ -754,16 +766,16 @@ internal static class _g1926
     {
         _g468._g476(ref attribute, out originalAttribute);
         // Ordinary replacements.
-        _g1938._g1956(ref originalAttribute);
-        _g1938._g1957(ref originalAttribute);
-        _g1938._g1958(ref originalAttribute, false);
-        _g1938._g1966(ref originalAttribute);
+        DeclarationConverter.ConvertIsOperator(ref originalAttribute);
+        DeclarationConverter.ConvertTypeOf(ref originalAttribute);
+        DeclarationConverter.ConvertNewExpressions(ref originalAttribute, false);
+        DeclarationConverter.ConvertToCliTypeNames(ref originalAttribute);
 
         // Every '.' becomes "::", and the loop then puts back the '.' after each digit, so a
         // numeric literal such as "1.5" stays "1.5" and not "1::5".
-        _g1397._g1438(ref originalAttribute, ".", "::", true, false, true);
+        StringFunctions.ReplaceOutsideLiterals(ref originalAttribute, ".", "::", true, false, true);
         for (int i = 0; i < 10; i++)
-            _g1397._g1438(ref originalAttribute, i + "::", i + ".", true, true, true);
+            StringFunctions.ReplaceOutsideLiterals(ref originalAttribute, i + "::", i + ".", true, true, true);
 
         originalAttribute = "[" + originalAttribute + "]";
     }

@@ -5,6 +5,14 @@ using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
+using CS_ToCPPConverter;
+using _g1 = CodeLanguage;
+using _g0 = CSharpToVBConverter.Entity.Enums.DpiSetting;
+using _g967 = WaitCursor;
+using Language;
+using _g938 = frmRegCode;
+using _g944 = frmUpdateAndUpgrade;
+using frmMain = cs2cpp.frmMain;
 
 /// <summary>
 /// Holds registration state, the Free Edition line limits, screen scaling and runtime detection,
@@ -49,8 +57,8 @@ internal static class _g20
 		frameworkDirectory = "";
 		// Both limits are read from encoded text here and compared with the Expected constants
 		// before every limit check.
-		snippetLineLimit = Int32.Parse (_g1800._g1815 (_g1800._g1816 ("goezWzaotioD")));
-		folderLineLimit = Int32.Parse (_g1800._g1815 (_g1800._g1816 ("moeznztzaociop")));
+		snippetLineLimit = Int32.Parse (CommonUtilities.EncodeDigits (CommonUtilities.DecodeKey ("goezWzaotioD")));
+		folderLineLimit = Int32.Parse (CommonUtilities.EncodeDigits (CommonUtilities.DecodeKey ("moeznztzaociop")));
 		clrVersion = System.Environment.Version.ToString ();
 		// _g33 tests the runtime version text against "4"; the scan below can also set the flag
 		// when that test fails.
@@ -67,7 +75,7 @@ internal static class _g20
 			Assembly[] assemblies = domain.GetAssemblies ();
 			foreach (Assembly assembly in assemblies)
 			{
-				if (_g1382._g1386 (assembly.Location, "mscorlib.dll"))
+				if (OrdinalStringExtensions.EndsWithOrdinal (assembly.Location, "mscorlib.dll"))
 				{
 					// Stripping the file name leaves the framework directory with a trailing
 					// backslash.
@@ -87,7 +95,7 @@ internal static class _g20
 					{
 						// A sibling directory matching "v4" counts as an installed version 4
 						// framework even when the loaded runtime is older.
-						if (_g1382._g1385 (directory.Name, "v4"))
+						if (OrdinalStringExtensions.StartsWithOrdinal (directory.Name, "v4"))
 							framework4Installed = true;
 					}
 					break;
@@ -99,9 +107,9 @@ internal static class _g20
 		}
 
 		// The flag is true when C# is either the source or the target language of this conversion.
-		if (_g1993._g1999 == _g1.CSharpCode && _g1993._g1998 == _g1.TargetLanguage)
+		if (CSharpSource.SourceCodeType == _g1.CSharpCode && CSharpSource.TargetCodeType == _g1.CPlusCode)
 			convertsCSharp = true;
-		else if (_g1993._g1999 == _g1.TargetLanguage && _g1993._g1998 == _g1.CSharpCode)
+		else if (CSharpSource.SourceCodeType == _g1.CPlusCode && CSharpSource.TargetCodeType == _g1.CSharpCode)
 			convertsCSharp = true;
 		else
 			convertsCSharp = false;
@@ -164,19 +172,19 @@ internal static class _g20
 		{
 			consoleMode = value;
 			if (consoleMode)
-				_g1800._g1808 ();
+				CommonUtilities.AttachParentConsole ();
 		}
 	}
 
 	internal static void _g27 (frmMain form)
 	{
-		_g1370._g1007 ();
-		_g1006._g1007 ();
-		_g1040._g1007 ();
+		StringReplacements.Load ();
+		LorriVik.TypeReplacementDictionary.InitializeDictionary ();
+		MemberReplacements.LoadFromSettings ();
 
-		_g344._g346 ();
+		TypeOverrides.Load ();
 
-		form._g619 ();
+		form.ShowLog ();
 	}
 
 	internal static void _g28 (string message)
@@ -229,14 +237,14 @@ internal static class _g20
 					// A failed download is retried once after 2 seconds. If the retry also fails,
 					// the method returns with the text still empty, and the getter reports it as
 					// not available.
-					page = client.DownloadString ("http://www.vendor.example/Support.html");
+					page = client.DownloadString (VendorSite + "/Support.html");
 				}
 				catch
 				{
 					System.Threading.Thread.Sleep (2000);
 					try
 					{
-						page = client.DownloadString ("http://www.vendor.example/Support.html");
+						page = client.DownloadString (VendorSite + "/Support.html");
 					}
 					catch
 					{
@@ -247,10 +255,10 @@ internal static class _g20
 
 			// The release text runs from the product name up to the next '.'. If it parses as a
 			// date it is shown as a long date; otherwise the raw text is kept.
-			int start = _g1800._g1857 (page, Application.ProductName);
+			int start = CommonUtilities.GetLatestBuildIndex (page, Application.ProductName);
 			if (start > -1)
 			{
-				int end = _g1382._g1392 (page, '.', start);
+				int end = OrdinalStringExtensions.IndexOfChar (page, '.', start);
 				if (end > -1)
 				{
 					string text = page.Substring (start, end - start);
@@ -279,7 +287,7 @@ internal static class _g20
 
 	internal static string _g32 { get { return clrVersion; } }
 
-	internal static bool _g33 { get { return _g1382._g1385 (clrVersion, "4"); } }
+	internal static bool _g33 { get { return OrdinalStringExtensions.StartsWithOrdinal (clrVersion, "4"); } }
 
 	internal static bool _g34 { get { return true; } }
 
@@ -312,7 +320,7 @@ internal static class _g20
 			// shows an error message.
 			if (snippetLineLimit != ExpectedSnippetLineLimit)
 			{
-				_g1075._g1118 (_g1075._g1117);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.RegistrationNotice);
 				return false;
 			}
 			if (lines == null)
@@ -323,7 +331,7 @@ internal static class _g20
 			{
 				// Blank lines and lines starting with "//" are not counted. For example, 100 code
 				// lines plus any number of comments pass, and the 101st code line fails.
-				if (lines [i].Trim ().Length > 0 && !_g1382._g1385 (lines [i].TrimStart (), "//"))
+				if (lines [i].Trim ().Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal (lines [i].TrimStart (), "//"))
 				{
 					count++;
 					if (count > snippetLineLimit)
@@ -343,7 +351,7 @@ internal static class _g20
 		{
 			if (folderLineLimit != ExpectedFolderLineLimit)
 			{
-				_g1075._g1118 (_g1075._g1117);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.RegistrationNotice);
 				return false;
 			}
 			// Here the caller supplies the count, so the filtering of blank and comment lines
@@ -363,7 +371,7 @@ internal static class _g20
 		{
 			if (folderLineLimit != ExpectedFolderLineLimit)
 			{
-				_g1075._g1118 (_g1075._g1117);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.RegistrationNotice);
 				return false;
 			}
 
@@ -371,13 +379,13 @@ internal static class _g20
 			for (int fileIndex = 0; fileIndex < files.Count; fileIndex++)
 			{
 				string content;
-				_g882._g884 (files [fileIndex], out content);
-				string [] lines = _g1397._g1409 (content);
+				FileHelper.ReadFile (files [fileIndex], out content);
+				string [] lines = StringFunctions.SplitLines (content);
 				for (int i = 0; i < lines.Length; i++)
 				{
 					// The count spans all files, so the limit applies to the whole set rather than
 					// to each file.
-					if (lines [i].Trim ().Length > 0 && !_g1382._g1385 (lines [i].TrimStart (), "//"))
+					if (lines [i].Trim ().Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal (lines [i].TrimStart (), "//"))
 					{
 						count++;
 						if (count > folderLineLimit)
@@ -420,7 +428,7 @@ internal static class _g20
 			new _g938 (false, out entered, out enteredText);
 			if (entered)
 			{
-				_g1800._g1818 (enteredText, out regCode, out regName);
+				CommonUtilities.SplitQualifiedName (enteredText, out regCode, out regName);
 				newEntry = true;
 			}
 			else
@@ -437,11 +445,11 @@ internal static class _g20
 		if (!ValidateRegCode (newEntry, out codeExpired, out codeRejected))
 		{
 			if (codeExpired)
-				_g1075._g1118 (_g1075._g1112 + ". " + _g1075._g1116 + " for a new registration code. " + _g1075._g1114 + _g1075._g1119);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.NoConnection + ". " + ConverterWarningsNotes.X86Only + " for a new registration code. " + ConverterWarningsNotes.NoDotNetConverter + ConverterWarningsNotes.EllipsisWillBeSeen);
 			else if (codeRejected)
-				_g1075._g1118 (_g1075._g1113 + ". " + _g1075._g1116 + ". " + _g1075._g1114 + _g1075._g1119);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.UnableToVerifyNoInternet + ". " + ConverterWarningsNotes.X86Only + ". " + ConverterWarningsNotes.NoDotNetConverter + ConverterWarningsNotes.EllipsisWillBeSeen);
 			else
-				_g1075._g1118 (_g1075._g1111 + ". " + _g1075._g1116 + ". " + _g1075._g1114 + _g1075._g1119);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.UnableToVerify + ". " + ConverterWarningsNotes.X86Only + ". " + ConverterWarningsNotes.NoDotNetConverter + ConverterWarningsNotes.EllipsisWillBeSeen);
 			return false;
 		}
 		if (!newEntry)
@@ -455,11 +463,11 @@ internal static class _g20
 	{
 		codeExpired = false;
 		codeRejected = false;
-		if (_g1800._g1820 (regCode))
+		if (CommonUtilities.IsValidRegistrationKey (regCode))
 		{
 			if (newEntry)
 			{
-				_g1800._g1819 (regCode, regName, out codeExpired, out codeRejected);
+				CommonUtilities.InitializeFlags (regCode, regName, out codeExpired, out codeRejected);
 				if (codeExpired || codeRejected)
 					return false;
 				// The stored registration date is the build time, not the time of entry.
@@ -475,7 +483,7 @@ internal static class _g20
 	private static void LoadRegistrationDate ()
 	{
 		if (DorbevoSettings.SettingsFileFoundOnStartup)
-			registrationTicks = _g1213._g1230 (DorbevoSettings.GetUserValue (RegDateKey, "0"));
+			registrationTicks = Dorbevo.NumericConverter.ParseLong (DorbevoSettings.GetUserValue (RegDateKey, "0"));
 		else
 			registrationTicks = 0;
 
@@ -545,7 +553,7 @@ internal static class _g20
 				return;
 		}
 
-		new _g944 (mainForm, Application.ProductName, _g46, regCode, updateUrl, upgradeUrl, automatic);
+		new _g944 (mainForm, Application.ProductName, _g46, regCode, VendorAddress (updateUrl), VendorAddress (upgradeUrl), automatic);
 	}
 
 	internal static bool _g46
@@ -572,7 +580,7 @@ internal static class _g20
 	internal static void _g47 ()
 	{
 		// The automatic update prompt is shown only when it is due and _g150._g161 is false.
-		if (_g46 && !_g150._g161)
+		if (_g46 && !OptionsManager.BypassNotification)
 			_g45 (true);
 	}
 
@@ -594,13 +602,40 @@ internal static class _g20
 			// registration in use.
 			regCode = previousCode;
 			if (codeExpired)
-				_g1075._g1118 (_g1075._g1112 + ". " + _g1075._g1116 + " for a new registration code. " + _g1075._g1114 + _g1075._g1119);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.NoConnection + ". " + ConverterWarningsNotes.X86Only + " for a new registration code. " + ConverterWarningsNotes.NoDotNetConverter + ConverterWarningsNotes.EllipsisWillBeSeen);
 			else if (codeRejected)
-				_g1075._g1118 (_g1075._g1113 + ". " + _g1075._g1116 + ". " + _g1075._g1114 + _g1075._g1119);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.UnableToVerifyNoInternet + ". " + ConverterWarningsNotes.X86Only + ". " + ConverterWarningsNotes.NoDotNetConverter + ConverterWarningsNotes.EllipsisWillBeSeen);
 			else
-				_g1075._g1118 (_g1075._g1111 + ". " + _g1075._g1116 + ". " + _g1075._g1114 + _g1075._g1119);
+				ConverterWarningsNotes.ShowErrorMessage (ConverterWarningsNotes.UnableToVerify + ". " + ConverterWarningsNotes.X86Only + ". " + ConverterWarningsNotes.NoDotNetConverter + ConverterWarningsNotes.EllipsisWillBeSeen);
 		}
 	}
 
 	internal enum _g41 : int { Projects = 0, Folders = 1, ProjectsOrFolders = 2 }
+
+	/// <summary>
+	/// The vendor's web site, from the user settings ("Vendor site"); unless it is set there it
+	/// points at this machine. The support page and the update and order pages are read from it.
+	/// </summary>
+	internal static string VendorSite
+	{
+		get
+		{
+			return DorbevoSettings.GetUserValue (VendorSiteKey, DefaultVendorSite).Trim ().TrimEnd ('/');
+		}
+	}
+
+	private const string VendorSiteKey = "Vendor site";
+	private const string DefaultVendorSite = "http://localhost";
+
+	/// <summary>
+	/// Moves an address on the vendor's site to the same path on VendorSite; any other address is
+	/// returned as it is.
+	/// </summary>
+	internal static string VendorAddress (string address)
+	{
+		Uri uri;
+		if (Uri.TryCreate (address, UriKind.Absolute, out uri) && uri.Host == "www.vendor.example")
+			return VendorSite + uri.PathAndQuery;
+		return address;
+	}
 }

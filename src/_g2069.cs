@@ -1,8 +1,24 @@
 using System;
 
 using System.Collections.Generic;
+using CSToCPlusPlus;
 
-using C_Sharp_to_C__Converter;
+using CS_ToCPPConverter;
+using CSharpToCPlusPlus;
+using ConvertCSharpToCPlusPlus;
+using Language;
+using LorriVik;
+using Dorbevo;
+using _g1381 = BracketType;
+using _g2026 = BlockType;
+using _g467 = HeaderParseState;
+using _g366 = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
+using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using _g1786 = LookupCategory;
+using _g948 = HelperClass;
+using _g2039 = OutputLine;
+using _g2045 = ConversionContext;
+using _g2057 = ConvertedMember;
 
 using System.Windows.Forms;
 
@@ -101,7 +117,7 @@ static class _g2069
         List<string> lines = new List<string>();
         // This list is edited while it is walked. Lines are inserted after the current index, and
         // consumed lines are overwritten with the "ignore" marker.
-        lines.AddRange(_g1397._g1409(source));
+        lines.AddRange(StringFunctions.SplitLines(source));
         string initializerList = "";
         state._g2081 = startInBody;
         // Only a top-level pass resets the static class, scope and block tracking. A sub-pass
@@ -143,7 +159,7 @@ static class _g2069
             }
             if (!isSubPass)
             {
-                _g1075._g1086();
+                ConverterWarningsNotes.ResetState();
             }
             returnToMain = false;
             isMethodHeader = false;
@@ -172,7 +188,7 @@ static class _g2069
 
                 if (!isSubPass)
                 {
-                    _g1397._g1408 = _g1397._g1407(line);
+                    StringFunctions.SavedText = StringFunctions.GetLeadingWhitespace(line);
                 }
                 if (line.Length > 0)
                 {
@@ -180,7 +196,7 @@ static class _g2069
                     // indent, so the body lines stay aligned with the braces written for them.
                     if (state._g2107 > 0)
                     {
-                        line = _g1397._g1497(state._g2107) + line;
+                        line = StringFunctions.GetIndent(state._g2107) + line;
                     }
 
                     // In split mode a body line headed for the source text is re-indented by
@@ -194,11 +210,11 @@ static class _g2069
                 // When the option behind _g256._g292 is set, one indent unit is taken off each
                 // line inside a namespace. Preprocessor lines are left alone because they carry no
                 // indent.
-                if (_g256._g292 && !unexpectedIndent && !isSubPass && _g1259._g1288 > 0 && line.Trim().Length > 0 && !_g1382._g1383(line.Trim(), '#'))
+                if (ConverterSettings.OmitNamespaces && !unexpectedIndent && !isSubPass && _g1259._g1288 > 0 && line.Trim().Length > 0 && !OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
                 {
-                    if (_g1382._g1385(line, _g1800._g1822))
+                    if (OrdinalStringExtensions.StartsWithOrdinal(line, CommonUtilities.Indentation))
                     {
-                        line = line.Substring(_g1800._g1822.Length);
+                        line = line.Substring(CommonUtilities.Indentation.Length);
                         removedIndent = true;
                     }
                     else if (!removedIndent && line.Length > line.TrimStart().Length)
@@ -218,9 +234,9 @@ static class _g2069
                 dropInitializer = false;
                 _g366 lineKind = _g366.Other;
                 // Whole-line comments skip every rewrite and go straight to output.
-                if (!_g1382._g1385(line.Trim(), "//"))
+                if (!OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//"))
                 {
-                    if (_g1382._g1383(line.Trim(), '#'))
+                    if (OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
                     {
                         _g1300._g1311(line);
                         // A single-statement body whose close was put off because it sat inside an
@@ -232,7 +248,7 @@ static class _g2069
                             state._g2080 = false;
                         }
 
-                        _g1123._g1131(line.TrimStart(), lines, lineIndex, stateStack, ref state);
+                        StatementConversion.TrackPreprocessorState(line.TrimStart(), lines, lineIndex, stateStack, ref state);
                         if (closeBlocks && state._g2078.Count > 0)
                         {
                             Queue<_g2039> closedBlocks = new Queue<_g2039>();
@@ -243,10 +259,10 @@ static class _g2069
                             while (closedBlocks.Count > 0)
                             {
                                 _g2039 closedBlock = closedBlocks.Dequeue();
-                                closedBlock._g2044(state._g2079);
-                                if (closedBlock._g2043)
+                                closedBlock.AppendTo(state._g2079);
+                                if (closedBlock.IsHandled)
                                 {
-                                    state._g2079.Append(_g1397._g1402 + closedBlock._g2042 + "}");
+                                    state._g2079.Append(StringFunctions.NewLine + closedBlock.Identifier + "}");
                                 }
 
                             }
@@ -259,34 +275,34 @@ static class _g2069
                     {
                         // A fixed statement has no counterpart here. The line becomes a comment,
                         // but a block is still pushed so its body and braces stay balanced.
-                        if (_g1382._g1385(line.Trim().Replace(" ", ""), _g2121._g2145 + "("))
+                        if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim().Replace(" ", ""), CSharpKeywords.Fixed + "("))
                         {
                             state._g2081 = true;
-                            state._g2078.Push(new _g2045(_g2026.FixedBlock, _g1397._g1407(line)));
-                            line = _g1664._g1683(line);
-                            _g1075._g1093(_g1074.NoFixedBlockEquivalent);
+                            state._g2078.Push(new _g2045(_g2026.FixedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                            line = CodeLineHelper.CommentOut(line);
+                            ConverterWarningsNotes.AddComment(_g1074.NoFixedBlockEquivalent);
                         }
-                        else if (_g1382._g1385(line.TrimStart(), "extern alias"))
+                        else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "extern alias"))
                         {
-                            _g1075._g1093(_g1074.NoExternAlias);
+                            ConverterWarningsNotes.AddComment(_g1074.NoExternAlias);
                         }
                         else
                         {
                             // The trailing comment is cut off first so the rewrites below never
                             // see comment text. It is appended again after the converted line.
-                            _g1664._g1695(ref line, out trailingComment);
-                            _g1006._g1015(ref line);
+                            CodeLineHelper.SplitComment(ref line, out trailingComment);
+                            TypeReplacementDictionary.OverwriteMatchingKeysWithHatBeingUsedInTheKey(ref line);
                             // Alias substitution runs before any classification so aliased names
                             // are seen in their full form.
-                            _g1573._g1584(ref line, typeAliases);
-                            _g1573._g1584(ref line, namespaceAliases);
-                            _g1123._g1126(ref line, lines, lineIndex);
+                            cs2cpp_ClassesStructsInterfaces.QualifyWithQualfierOfNamespaceWherePartialClassIsDefined(ref line, typeAliases);
+                            cs2cpp_ClassesStructsInterfaces.QualifyWithQualfierOfNamespaceWherePartialClassIsDefined(ref line, namespaceAliases);
+                            StatementConversion.JoinAutoProperty(ref line, lines, lineIndex);
                             bool isLambdaField = false;
                             // Lambda-valued field detection only applies outside a body. Inside a
                             // method, "=>" is an ordinary lambda.
                             if (!state._g2109 && !state._g2081)
                             {
-                                if (_g1382._g1386(line, "=>"))
+                                if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
                                 {
                                     isLambdaField = _g468._g479(line, lines, lineIndex);
                                 }
@@ -298,19 +314,19 @@ static class _g2069
                             }
 
                             bool handledByCli = false;
-                            if ((_g307._g317 || _g307._g318) && _g256._g268)
+                            if ((ConversionController.IsNative || ConversionController.IsCX) && ConverterSettings.ConvertToLambdas)
                             {
-                                if (!_g1938._g1970(ref line, lines, lineIndex) && !_g178._g255(ref line))
+                                if (!DeclarationConverter.ConvertAnonymousMethodHeader(ref line, lines, lineIndex) && !_g178._g255(ref line))
                                 {
                                     _g178._g254(ref line, lines, ref insertIndex, ref splitCounter, splitParts, splitIndents);
                                 }
 
                             }
-                            else if (_g307._g319)
+                            else if (ConversionController.IsCLI)
                             {
                                 _g360._g364(ref line);
-                                _g1938._g1971(ref line, lines, ref insertIndex);
-                                if (_g1123._g1128(ref line, lines, lineIndex, deferredLines, state._g2083, state._g2113))
+                                DeclarationConverter.ConvertLambdas(ref line, lines, ref insertIndex);
+                                if (StatementConversion.ConvertAnonymousMethods(ref line, lines, lineIndex, deferredLines, state._g2083, state._g2113))
                                 {
                                     handledByCli = true;
                                 }
@@ -323,7 +339,7 @@ static class _g2069
                             if (isLambdaField && !handledByCli)
                             {
                                 state._g2109 = true;
-                                state._g2078.Push(new _g2045(_g2026.FieldLambdaBlock, _g467.HeaderState, _g1397._g1407(line)));
+                                state._g2078.Push(new _g2045(_g2026.FieldLambdaBlock, _g467.HeaderState, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
                             // Runs only at class level, outside method bodies.
@@ -334,9 +350,9 @@ static class _g2069
 
                             // A leading '[' starts an attribute, except "[&]", which is a C++
                             // lambda capture already produced by an earlier rewrite.
-                            if (_g1382._g1383(line.TrimStart(), '[') && !_g1382._g1385(line.TrimStart(), "[&]"))
+                            if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '[') && !OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "[&]"))
                             {
-                                _g1075._g1106 = line;
+                                ConverterWarningsNotes.OriginalCodeText = line;
                                 _g1926._g1937(ref line, out attributeText);
                                 // The attribute filled the whole line. It is either emitted alone
                                 // or dropped here, and the line ends without the usual declaration
@@ -345,11 +361,11 @@ static class _g2069
                                 {
                                     // Assembly-level attributes cannot be kept for native output.
                                     // Other targets keep them as a statement ending in ';'.
-                                    if (_g1397._g1412(attributeText.Trim().Replace(" ", ""), "[assembly:", false, false))
+                                    if (StringFunctions.StartsWithText(attributeText.Trim().Replace(" ", ""), "[assembly:", false, false))
                                     {
-                                        if (_g307._g317)
+                                        if (ConversionController.IsNative)
                                         {
-                                            _g1075._g1093(_g1074.AttributeForNativeOutput);
+                                            ConverterWarningsNotes.AddComment(_g1074.AttributeForNativeOutput);
                                         }
                                         else
                                         {
@@ -359,16 +375,16 @@ static class _g2069
                                     }
                                     else
                                     {
-                                        int nextIndex = _g1664._g1699(lines, lineIndex + 1);
+                                        int nextIndex = CodeLineHelper.FindNextCodeLine(lines, lineIndex + 1);
                                         // An attribute followed directly by a preprocessor
                                         // directive (other than #region) cannot be joined to the
                                         // declaration after the directive, so it is written on its
                                         // own line.
-                                        if (nextIndex > -1 && _g1397._g1412(lines[nextIndex].Trim(), "#", true, true) && !_g1397._g1412(lines[nextIndex].Trim(), "#region", false, true))
+                                        if (nextIndex > -1 && StringFunctions.StartsWithText(lines[nextIndex].Trim(), "#", true, true) && !StringFunctions.StartsWithText(lines[nextIndex].Trim(), "#region", false, true))
                                         {
-                                            if (_g307._g317)
+                                            if (ConversionController.IsNative)
                                             {
-                                                _g1075._g1093(_g1074.AttributeForNativeOutput);
+                                                ConverterWarningsNotes.AddComment(_g1074.AttributeForNativeOutput);
                                             }
                                             else
                                             {
@@ -387,17 +403,17 @@ static class _g2069
                                 // chooses.
                                 hasAttribute = true;
                                 string compactAttribute = attributeText.Replace(" ", "");
-                                if (_g1123._g1130(compactAttribute))
+                                if (StatementConversion.IsAttributeTarget(compactAttribute))
                                 {
                                     // Keeps only what follows the first ':', so a target-qualified
                                     // attribute such as "[return: Foo]" becomes "[Foo]".
-                                    attributeText = "[" + attributeText.Substring(_g1382._g1387(attributeText, ":") + 1).Trim();
+                                    attributeText = "[" + attributeText.Substring(OrdinalStringExtensions.IndexOfOrdinal(attributeText, ":") + 1).Trim();
                                 }
 
                             }
                             else if (!isSubPass)
                             {
-                                _g1075._g1106 = line;
+                                ConverterWarningsNotes.OriginalCodeText = line;
                             }
 
                             // Braces, else/try/catch/finally, accessors and similar block keywords
@@ -415,7 +431,7 @@ static class _g2069
                                 // take over the line completely.
                                 if (state._g2087)
                                 {
-                                    _g1938._g1969(line, state._g2088, state._g2089, ref trailingComment, ref hasAttribute, ref attributeText, state._g2079, out bool enumHandled);
+                                    DeclarationConverter.ConvertEnumMembers(line, state._g2088, state._g2089, ref trailingComment, ref hasAttribute, ref attributeText, state._g2079, out bool enumHandled);
                                     if (enumHandled)
                                     {
                                         continue;
@@ -425,31 +441,31 @@ static class _g2069
                                 else if (state._g2090)
                                 {
                                     line = line.TrimEnd();
-                                    if (_g367._g376(line))
+                                    if (CSharpConverter.IsEventDeclaration(line))
                                     {
-                                        if (_g307._g317)
+                                        if (ConversionController.IsNative)
                                         {
-                                            _g1075._g1093(_g1074.NoEvents);
-                                            line = _g1664._g1683(line);
+                                            ConverterWarningsNotes.AddComment(_g1074.NoEvents);
+                                            line = CodeLineHelper.CommentOut(line);
                                             goto finishLine;
                                         }
 
-                                        _g1938._g1950(ref line, state._g2118, true, "", false);
+                                        DeclarationConverter.ConvertEventDeclaration(ref line, state._g2118, true, "", false);
                                     }
                                     else
                                     {
-                                        _g1938._g1952(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
-                                        string memberName = _g367._g409(line, _g1664._g1715);
+                                        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                        string memberName = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
                                         // A member named like a reserved word is renamed, except
                                         // for the indexer name "this".
                                         if (_g969._g981(memberName) && memberName != "this")
                                         {
-                                            _g1397._g1440(ref line, memberName, _g150._g157(memberName), false, false, true);
+                                            StringFunctions.ReplaceUnqualified(ref line, memberName, OptionsManager.RenameWithMyConvention(memberName), false, false, true);
                                         }
 
-                                        if (_g307._g317)
+                                        if (ConversionController.IsNative)
                                         {
-                                            string[] memberParts = { _g1397._g1407(line), _g2121._g2174, " ", _g2121._g2193, " ", line.TrimStart().TrimEnd(';') };
+                                            string[] memberParts = { StringFunctions.GetLeadingWhitespace(line), CSharpKeywords.Public, " ", CSharpKeywords.Virtual, " ", line.TrimStart().TrimEnd(';') };
                                             line = string.Concat(memberParts);
                                             if (memberKind != _g2026.PropertyBlock)
                                             {
@@ -462,7 +478,7 @@ static class _g2069
 
                                     if (!isSubPass)
                                     {
-                                        _g326._g331(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
+                                        IncludeFileManager.CollectIncludes(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
                                     }
 
                                     goto finishLine;
@@ -474,17 +490,17 @@ static class _g2069
                                 if (state._g2078.Count > 0 && !isSubPass)
                                 {
                                     _g2045 topBlock = state._g2078.Peek();
-                                    if (topBlock._g2047 == _g467.Nothing && topBlock._g2046 != _g2026.FieldLambdaBlock)
+                                    if (topBlock.State == _g467.Nothing && topBlock.Owner != _g2026.FieldLambdaBlock)
                                     {
-                                        topBlock._g2047 = _g467.WaitingForStatement;
-                                        state._g2079.Append(_g1397._g1402 + topBlock._g2042 + "{");
-                                        topBlock._g2043 = true;
+                                        topBlock.State = _g467.WaitingForStatement;
+                                        state._g2079.Append(StringFunctions.NewLine + topBlock.Identifier + "{");
+                                        topBlock.IsHandled = true;
                                     }
 
                                     // A statement ending in ';' finishes a one-statement body,
                                     // except for a do block, which stays open until its while
                                     // line.
-                                    if (topBlock._g2047 == _g467.WaitingForStatement && _g1382._g1384(line.TrimEnd(), ';') && topBlock._g2046 != _g2026.DoWhileBlock)
+                                    if (topBlock.State == _g467.WaitingForStatement && OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), ';') && topBlock.Owner != _g2026.DoWhileBlock)
                                     {
                                         closeBlocks = true;
                                         // The bounds checks keep the look-ahead and look-behind
@@ -492,9 +508,9 @@ static class _g2069
                                         // an #if/#else/#elif branch, closing is put off until
                                         // after the next directive so the braces do not cross the
                                         // conditional.
-                                        if (lineIndex + 1 < lines.Count && lineIndex - 2 >= 0 && _g1382._g1383(lines[lineIndex + 1].Trim(), '#') && _g1397._g1412(lines[lineIndex - 1].Trim(), _g2121._g2137, true, false))
+                                        if (lineIndex + 1 < lines.Count && lineIndex - 2 >= 0 && OrdinalStringExtensions.StartsWithChar(lines[lineIndex + 1].Trim(), '#') && StringFunctions.StartsWithText(lines[lineIndex - 1].Trim(), CSharpKeywords.Else, true, false))
                                         {
-                                            if (_g1382._g1385(lines[lineIndex - 2].Trim(), "#if") || _g1382._g1385(lines[lineIndex - 2].Trim(), "#else") || _g1382._g1385(lines[lineIndex - 2].Trim(), "#elif"))
+                                            if (OrdinalStringExtensions.StartsWithOrdinal(lines[lineIndex - 2].Trim(), "#if") || OrdinalStringExtensions.StartsWithOrdinal(lines[lineIndex - 2].Trim(), "#else") || OrdinalStringExtensions.StartsWithOrdinal(lines[lineIndex - 2].Trim(), "#elif"))
                                             {
                                                 state._g2080 = true;
                                                 closeBlocks = false;
@@ -520,7 +536,7 @@ static class _g2069
                                     // event declarations, and they switch the state to body mode.
                                     if (state._g2109)
                                     {
-                                        if (_g367._g376(line))
+                                        if (CSharpConverter.IsEventDeclaration(line))
                                         {
                                             lineKind = _g366.EventDeclaration;
                                         }
@@ -533,16 +549,16 @@ static class _g2069
                                     }
                                     else
                                     {
-                                        lineKind = _g367._g370(line, hasBody, state._g2113);
+                                        lineKind = CSharpConverter.GetDeclarationType(line, hasBody, state._g2113);
                                     }
 
                                     switch (lineKind)
                                     {
                                         case _g366.PartialMethodDefinition:
-                                            _g1075._g1093(_g1074.PartialMethods);
+                                            ConverterWarningsNotes.AddComment(_g1074.PartialMethods);
                                             break;
                                         case _g366.AbstractMethodHeader:
-                                            _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, state._g2113, true, false, false, state._g2117, state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state._g2113, true, false, false, state._g2117, state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
                                             break;
                                         case _g366.ShortHandProperty:
                                             // For native output the property is rewritten as
@@ -560,44 +576,44 @@ static class _g2069
                                             // function was declared static. The two replacements
                                             // that follow merge either order of the static and
                                             // extern keywords into one keyword.
-                                            _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, (_g1397._g1451(line, _g2121._g2181, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
-                                            _g1397._g1440(ref line, _g2121._g2181 + " " + _g2121._g2142, _g2121._g2181, false, false, true);
-                                            _g1397._g1440(ref line, _g2121._g2142 + " " + _g2121._g2181, _g2121._g2181, false, false, true);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
+                                            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " " + CSharpKeywords.Extern, CSharpKeywords.Static, false, false, true);
+                                            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Extern + " " + CSharpKeywords.Static, CSharpKeywords.Static, false, false, true);
                                             line += ";";
-                                            if (_g307._g317)
+                                            if (ConversionController.IsNative)
                                             {
                                                 // Native DLL imports become __declspec(dllimport)
                                                 // declarations, with a note written first and the
                                                 // attribute kept as a comment.
-                                                line = _g1397._g1407(line) + "__declspec(dllimport) " + line.TrimStart();
-                                                _g1075._g1097(state._g2079, _g1074.DllImportConversion);
-                                                state._g2079.Append(_g1397._g1402 + _g1664._g1683(attributeText.TrimStart()));
+                                                line = StringFunctions.GetLeadingWhitespace(line) + "__declspec(dllimport) " + line.TrimStart();
+                                                ConverterWarningsNotes.AddCommentToExisting(state._g2079, _g1074.DllImportConversion);
+                                                state._g2079.Append(StringFunctions.NewLine + CodeLineHelper.CommentOut(attributeText.TrimStart()));
                                                 hasAttribute = false;
                                                 attributeText = "";
                                             }
 
                                             break;
                                         case _g366.DelegateDeclaration:
-                                            string delegateName = _g367._g391(line);
+                                            string delegateName = CSharpConverter.GetMethodName(line);
                                             // Types declared in this file are recorded with their
                                             // enclosing scope, for example "Outer.Handler", for
                                             // the declaration summary passed to _g326._g331.
                                             declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + delegateName);
-                                            _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, true, out dropInitializer, out state._g2094, (_g1397._g1451(line, _g2121._g2181, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, true, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
                                             line += ";";
-                                            if (_g307._g317)
+                                            if (ConversionController.IsNative)
                                             {
                                                 // For native output a delegate becomes a function
                                                 // pointer typedef: the name is wrapped as "(*Name)"
                                                 // before the first '(' of the parameter list.
-                                                int parenPosition = _g1382._g1392(line, '(');
+                                                int parenPosition = OrdinalStringExtensions.IndexOfChar(line, '(');
                                                 if (parenPosition > -1)
                                                 {
-                                                    int namePosition = _g1382._g1390(line, delegateName, parenPosition);
-                                                    _g1397._g1437(ref line, namePosition, delegateName.Length, "(*" + delegateName + ")");
+                                                    int namePosition = OrdinalStringExtensions.LastIndexOfOrdinal(line, delegateName, parenPosition);
+                                                    StringFunctions.ReplaceRange(ref line, namePosition, delegateName.Length, "(*" + delegateName + ")");
                                                 }
 
-                                                _g1397._g1440(ref line, _g2121._g2134, "typedef", false, false, true);
+                                                StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Delegate, "typedef", false, false, true);
                                             }
 
                                             break;
@@ -606,34 +622,34 @@ static class _g2069
                                             break;
                                         case _g366.ClassHeader:
                                             _g1926._g56();
-                                            _g367._g417(line, out List<string> classGenericNames, out Dictionary<string, List<string>> classConstraints);
+                                            CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> classGenericNames, out Dictionary<string, List<string>> classConstraints);
                                             currentAccess = "";
-                                            string className = _g367._g385(line);
+                                            string className = CSharpConverter.GetClassSimpleClassName(line);
                                             List<string> classGenericParameters = new List<string>();
                                             _g178._g203(className);
                                             // The flag passed tells whether the type sits at top
                                             // level: no open class, or only the root scope entry.
-                                            _g1938._g1945(ref line, className, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string classBaseName, out bool classFlagA, out bool classFlagB, out string classTemplateParameters, classGenericParameters, out string classBaseList);
+                                            DeclarationConverter.ConvertClassHeader(ref line, className, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string classBaseName, out bool classFlagA, out bool classFlagB, out string classTemplateParameters, classGenericParameters, out string classBaseList);
                                             string classTemplateLine = "";
                                             if (classTemplateParameters.Length > 0)
                                             {
                                                 classTemplateLine = _g1926._g1934(classTemplateParameters);
-                                                state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + classTemplateLine);
+                                                state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + classTemplateLine);
                                                 // Types with template parameters keep their member
                                                 // definitions in the header, so splitting is
                                                 // switched off until this type closes.
-                                                if (_g256._g298)
+                                                if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                                                 {
                                                     separateSource = false;
                                                 }
 
                                             }
-                                            else if (_g256._g298)
+                                            else if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                                             {
                                                 separateSource = splitFiles;
                                             }
 
-                                            state._g2078.Push(new _g2045(_g2026.ClassBlock, _g1397._g1407(line)));
+                                            state._g2078.Push(new _g2045(_g2026.ClassBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             currentClass = new _g2057(className, classBaseName, classFlagA, classFlagB, classGenericParameters, false, classTemplateLine);
                                             state._g2077.Push(currentClass);
                                             _g1259._g1281(className, classGenericNames, classConstraints);
@@ -642,12 +658,12 @@ static class _g2069
                                             declaredTypes.Add(_g1259._g1298);
                                             if (classBaseList.Length > 0)
                                             {
-                                                classBaseList = _g1938._g1948(classBaseList);
+                                                classBaseList = DeclarationConverter.ConvertTypeList(classBaseList);
                                                 line = line + " : " + classBaseList;
                                             }
-                                            else if (_g307._g317 && _g256._g302)
+                                            else if (ConversionController.IsNative && ConverterSettings.UseNativeSmartPtr)
                                             {
-                                                if (_g256._g301)
+                                                if (ConverterSettings.UseBoostSmartPointers)
                                                 {
                                                     line = line + " : boost::enable_shared_from_this<" + className + ">";
                                                 }
@@ -660,53 +676,53 @@ static class _g2069
 
                                             if (classBaseName.Length > 0)
                                             {
-                                                _g1006._g1016(classBaseName, currentClass._g2066);
+                                                TypeReplacementDictionary.AddFunctionPtrTypeNames(new List<string> { classBaseName }, currentClass.Items);
                                             }
 
                                             if (classGenericParameters != null)
                                             {
-                                                _g1006._g1018(classGenericParameters, currentClass._g2066);
+                                                TypeReplacementDictionary.AddFunctionPtrTypeNames(classGenericParameters, currentClass.Items);
                                             }
 
                                             break;
                                         case _g366.StructureHeader:
                                             _g1926._g56();
-                                            _g367._g417(line, out List<string> structGenericNames, out Dictionary<string, List<string>> structConstraints);
+                                            CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> structGenericNames, out Dictionary<string, List<string>> structConstraints);
                                             currentAccess = "";
-                                            string structName = _g367._g386(line);
+                                            string structName = CSharpConverter.GetStructSimpleClassName(line);
                                             List<string> structGenericParameters = new List<string>();
                                             _g178._g203(structName);
-                                            _g1938._g1946(ref line, structName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string structTemplateParameters, structGenericParameters, out string structBaseList);
+                                            DeclarationConverter.ConvertStructHeader(ref line, structName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string structTemplateParameters, structGenericParameters, out string structBaseList);
                                             string structTemplateLine = "";
                                             if (structTemplateParameters.Length > 0)
                                             {
                                                 structTemplateLine = _g1926._g1934(structTemplateParameters);
-                                                state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + structTemplateLine);
-                                                if (_g256._g298)
+                                                state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + structTemplateLine);
+                                                if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                                                 {
                                                     separateSource = false;
                                                 }
 
                                             }
-                                            else if (_g256._g298)
+                                            else if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                                             {
                                                 separateSource = splitFiles;
                                             }
 
-                                            state._g2078.Push(new _g2045(_g2026.StructBlock, _g1397._g1407(line)));
+                                            state._g2078.Push(new _g2045(_g2026.StructBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             currentClass = new _g2057(structName, "", false, false, structGenericParameters, true, structTemplateLine);
                                             state._g2077.Push(currentClass);
                                             _g1259._g1281(structName, structGenericNames, structConstraints);
                                             declaredTypes.Add(_g1259._g1298);
                                             if (structBaseList.Length > 0)
                                             {
-                                                structBaseList = _g1938._g1948(structBaseList);
+                                                structBaseList = DeclarationConverter.ConvertTypeList(structBaseList);
                                                 line = line + " : " + structBaseList;
                                             }
 
                                             break;
                                         case _g366.InterfaceHeader:
-                                            if (_g307._g317)
+                                            if (ConversionController.IsNative)
                                             {
                                                 currentAccess = "";
                                             }
@@ -714,49 +730,49 @@ static class _g2069
                                             // Every line until the interface closes takes the
                                             // interface member path above.
                                             state._g2090 = true;
-                                            string interfaceName = _g367._g387(line);
+                                            string interfaceName = CSharpConverter.GetInterfaceSimpleClassName(line);
                                             _g178._g203(interfaceName);
-                                            _g1938._g1947(ref line, interfaceName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
+                                            DeclarationConverter.ConvertInterfaceHeader(ref line, interfaceName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
                                             if (interfaceTemplateParameters.Length > 0)
                                             {
                                                 string interfaceTemplateLine = _g1926._g1934(interfaceTemplateParameters);
-                                                state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + interfaceTemplateLine);
+                                                state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + interfaceTemplateLine);
                                             }
 
-                                            state._g2078.Push(new _g2045(_g2026.InterfaceBlock, _g1397._g1407(line)));
+                                            state._g2078.Push(new _g2045(_g2026.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + interfaceName);
                                             if (interfaceBaseList.Length > 0)
                                             {
-                                                interfaceBaseList = _g1938._g1948(interfaceBaseList);
+                                                interfaceBaseList = DeclarationConverter.ConvertTypeList(interfaceBaseList);
                                                 line = line + " : " + interfaceBaseList;
                                             }
 
                                             break;
                                         case _g366.EnumHeader:
                                             state._g2087 = true;
-                                            string enumName = _g367._g390(line);
+                                            string enumName = CSharpConverter.GetNameBeforeColon(line);
                                             state._g2088 = enumName;
                                             state._g2089.Clear();
                                             _g178._g203(state._g2088);
-                                            _g1938._g1949(ref line, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1);
-                                            state._g2078.Push(new _g2045(_g2026.EnumBlock, _g1397._g1407(line)));
+                                            DeclarationConverter.ConvertEnumHeader(ref line, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1);
+                                            state._g2078.Push(new _g2045(_g2026.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + enumName);
                                             break;
                                         case _g366.EventDeclaration:
-                                            if (_g307._g317)
+                                            if (ConversionController.IsNative)
                                             {
-                                                _g1075._g1093(_g1074.NoEvents);
-                                                line = _g1664._g1683(line);
+                                                ConverterWarningsNotes.AddComment(_g1074.NoEvents);
+                                                line = CodeLineHelper.CommentOut(line);
                                                 goto finishLine;
                                             }
 
-                                            _g1938._g1950(ref line, state._g2118, false, state._g2113, false);
-                                            _g367._g405(line);
+                                            DeclarationConverter.ConvertEventDeclaration(ref line, state._g2118, false, state._g2113, false);
+                                            CSharpConverter.LineIncludesLambdaExpression(line);
                                             break;
                                         case _g366.ExplicitEventHeader:
-                                            if (_g307._g317)
+                                            if (ConversionController.IsNative)
                                             {
-                                                _g1075._g1093(_g1074.NoEvents);
+                                                ConverterWarningsNotes.AddComment(_g1074.NoEvents);
                                                 _g468._g474(ref line, lines, lineIndex);
                                                 goto finishLine;
                                             }
@@ -766,10 +782,10 @@ static class _g2069
                                             // generated names inside one body.
                                             state._g2104 = 0;
                                             state._g2105 = 0;
-                                            _g1938._g1950(ref line, state._g2118, false, state._g2113, true, out state._g2101, out state._g2096, out state._g2098, out state._g2097, out state._g2099, out state._g2100, out state._g2102, out state._g2103);
+                                            DeclarationConverter.ConvertEventDeclaration(ref line, state._g2118, false, state._g2113, true, out state._g2101, out state._g2096, out state._g2098, out state._g2097, out state._g2099, out state._g2100, out state._g2102, out state._g2103);
                                             state._g2081 = true;
                                             state._g2095 = true;
-                                            state._g2078.Push(new _g2045(_g2026.ExplicitEventBlock, _g1397._g1407(line)));
+                                            state._g2078.Push(new _g2045(_g2026.ExplicitEventBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             break;
                                         case _g366.FileLevelDeclaration:
                                             // A stray ';' at class level produces no output.
@@ -782,47 +798,47 @@ static class _g2069
                                             // A fixed-size buffer declaration ending in "]" only
                                             // loses the fixed keyword and skips the other
                                             // declaration rewrites.
-                                            if (_g1397._g1451(line, _g2121._g2145, 0, false, true) > -1)
+                                            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Fixed, 0, false, true) > -1)
                                             {
-                                                if (_g1382._g1384(line.TrimEnd(';', ' '), ']'))
+                                                if (OrdinalStringExtensions.EndsWithChar(line.TrimEnd(';', ' '), ']'))
                                                 {
-                                                    _g1397._g1440(ref line, _g2121._g2145 + " ", "", false, false, true);
+                                                    StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Fixed + " ", "", false, false, true);
                                                     goto finishLine;
                                                 }
 
                                             }
 
-                                            _g1123._g1127(ref line, out bool _);
-                                            _g1938._g1939(ref line, state._g2113, false, separateSource, state._g2109, out string sourceDefinition);
+                                            StatementConversion.RemoveCheckedKeywords(ref line, out bool _);
+                                            DeclarationConverter.ConvertFieldDeclaration(ref line, state._g2113, false, separateSource, state._g2109, out string sourceDefinition);
                                             // In split mode a static field definition also goes to
                                             // the source text, set apart by a blank line when the
                                             // text so far does not end with ';'.
                                             if (separateSource && sourceDefinition.Length > 0)
                                             {
-                                                if (!_g1382._g1384(sourceOutput.ToString(), ';'))
+                                                if (!OrdinalStringExtensions.EndsWithChar(sourceOutput.ToString(), ';'))
                                                 {
-                                                    sourceOutput.Append(_g1397._g1402);
+                                                    sourceOutput.Append(StringFunctions.NewLine);
                                                 }
 
                                                 _g178._g250(sourceOutput);
-                                                sourceOutput.Append(_g1397._g1402 + sourceDefinition);
+                                                sourceOutput.Append(StringFunctions.NewLine + sourceDefinition);
                                                 _g178._g251(sourceOutput);
                                             }
 
                                             break;
                                         case _g366.UsingStatement:
-                                            _g1938._g1941(ref line, typeAliases, namespaceAliases, out string aliasName, out bool isAlias);
-                                            if (_g256._g292)
+                                            DeclarationConverter.ConvertUsingDirective(ref line, typeAliases, namespaceAliases, out string aliasName, out bool isAlias);
+                                            if (ConverterSettings.OmitNamespaces)
                                             {
                                                 // When namespaces are flattened, using-namespace and
                                                 // namespace lines are dropped, and so is an alias
                                                 // that maps onto its own name.
-                                                if (_g1382._g1385(line.TrimStart(), "using namespace "))
+                                                if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "using namespace "))
                                                 {
                                                     continue;
                                                 }
 
-                                                if (_g1382._g1385(line.TrimStart(), "namespace "))
+                                                if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "namespace "))
                                                 {
                                                     continue;
                                                 }
@@ -830,13 +846,13 @@ static class _g2069
                                                 if (isAlias && aliasName.Length > 0)
                                                 {
                                                     string aliasTarget = namespaceAliases[aliasName];
-                                                    string aliasReplacement = _g1664._g1690(aliasTarget);
+                                                    string aliasReplacement = CodeLineHelper.GetUnqualifiedName(aliasTarget);
                                                     if (aliasName == aliasReplacement)
                                                     {
                                                         continue;
                                                     }
 
-                                                    _g1397._g1440(ref line, aliasTarget.Replace(".", "::"), aliasReplacement, false, false, true);
+                                                    StringFunctions.ReplaceUnqualified(ref line, aliasTarget.Replace(".", "::"), aliasReplacement, false, false, true);
                                                 }
 
                                             }
@@ -844,13 +860,13 @@ static class _g2069
                                             // Using lines also go to the source text when
                                             // splitting, so both outputs see the same names.
                                             // Commented-out usings stay only in the header.
-                                            if (!separateSource || _g1382._g1385(line.TrimStart(), "//"))
+                                            if (!separateSource || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "//"))
                                             {
                                                 goto finishLine;
                                             }
 
                                             _g178._g250(sourceOutput);
-                                            sourceOutput.Append(_g1397._g1402 + line);
+                                            sourceOutput.Append(StringFunctions.NewLine + line);
                                             _g178._g251(sourceOutput);
                                             goto finishLine;
                                         case _g366.NamespaceStatement:
@@ -858,8 +874,8 @@ static class _g2069
                                             // "namespace A.B" gives "A.B".
                                             state._g2106 = line.Trim().Substring("namespace".Length).Trim();
                                             _g1259._g1289(state._g2106);
-                                            state._g2078.Push(new _g2045(_g2026.NamespaceBlock, _g1397._g1407(line)));
-                                            if (_g256._g292)
+                                            state._g2078.Push(new _g2045(_g2026.NamespaceBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            if (ConverterSettings.OmitNamespaces)
                                             {
                                                 continue;
                                             }
@@ -869,7 +885,7 @@ static class _g2069
                                             // one more level, and adds 2 to the extra depth. The
                                             // original '{' is marked ignore because the braces
                                             // have already been written.
-                                            if (_g1382._g1387(state._g2106, ".") > -1)
+                                            if (OrdinalStringExtensions.IndexOfOrdinal(state._g2106, ".") > -1)
                                             {
                                                 string[] namespaceParts = state._g2106.Split('.');
                                                 state._g2107 += namespaceParts.Length - 1;
@@ -878,15 +894,15 @@ static class _g2069
                                                     string partIndent = "";
                                                     if (partIndex > 0)
                                                     {
-                                                        partIndent = _g1397._g1497(partIndex);
+                                                        partIndent = StringFunctions.GetIndent(partIndex);
                                                     }
 
-                                                    string[] namespaceLineParts = { partIndent, _g1397._g1407(line), "namespace ", namespaceParts[partIndex].Trim(), _g1397._g1402, partIndent, _g1397._g1407(line), "{" };
+                                                    string[] namespaceLineParts = { partIndent, StringFunctions.GetLeadingWhitespace(line), "namespace ", namespaceParts[partIndex].Trim(), StringFunctions.NewLine, partIndent, StringFunctions.GetLeadingWhitespace(line), "{" };
                                                     string namespaceLine = string.Concat(namespaceLineParts);
-                                                    state._g2079.Append(_g1397._g1402 + namespaceLine);
+                                                    state._g2079.Append(StringFunctions.NewLine + namespaceLine);
                                                     if (separateSource)
                                                     {
-                                                        sourceOutput.Append(_g1397._g1402 + namespaceLine);
+                                                        sourceOutput.Append(StringFunctions.NewLine + namespaceLine);
                                                     }
 
                                                 }
@@ -896,7 +912,7 @@ static class _g2069
                                                     lines[bracePosition] = "ignore";
                                                 }
 
-                                                state._g2078.Peek()._g2047 = _g467.WaitingForClosingBrace;
+                                                state._g2078.Peek().State = _g467.WaitingForClosingBrace;
                                                 continue;
                                             }
 
@@ -911,14 +927,14 @@ static class _g2069
                                             // break.
                                             if (_g1259._g1288 > 1)
                                             {
-                                                namespaceSeparator = _g1397._g1402;
+                                                namespaceSeparator = StringFunctions.NewLine;
                                             }
                                             else
                                             {
-                                                namespaceSeparator = _g1397._g1402 + _g1397._g1402;
+                                                namespaceSeparator = StringFunctions.NewLine + StringFunctions.NewLine;
                                             }
 
-                                            string[] sourceNamespaceParts = { namespaceSeparator, line, _g1397._g1402, _g1397._g1407(line), "{" };
+                                            string[] sourceNamespaceParts = { namespaceSeparator, line, StringFunctions.NewLine, StringFunctions.GetLeadingWhitespace(line), "{" };
                                             sourceOutput.Append(string.Concat(sourceNamespaceParts));
                                             goto finishLine;
                                     }
@@ -927,47 +943,47 @@ static class _g2069
 
                                 if (lineKind == _g366.Other)
                                 {
-                                    if (!_g307._g319)
+                                    if (!ConversionController.IsCLI)
                                     {
                                         _g2318._g839(ref line, _g1259._g1291(), isDeclaration);
                                     }
 
-                                    _g1123._g1127(ref line, out bool _);
+                                    StatementConversion.RemoveCheckedKeywords(ref line, out bool _);
                                     // In a body, a line that looks like a local declaration takes
                                     // the declaration path, and the block depth is passed for
                                     // naming.
-                                    if (state._g2081 && _g1664._g1714(line))
+                                    if (state._g2081 && CodeLineHelper.IsSimpleDeclaration(line))
                                     {
                                         isDeclaration = true;
-                                        _g1938._g1940(ref line, state._g2113, state._g2078.Count, lines, lineIndex);
+                                        DeclarationConverter.ConvertLocalDeclaration(ref line, state._g2113, state._g2078.Count, lines, lineIndex);
                                     }
                                     else if (_g468._g512(line))
                                     {
                                         state._g2081 = true;
-                                        state._g2078.Push(new _g2045(_g2026.IfBlock, _g1397._g1407(line)));
+                                        state._g2078.Push(new _g2045(_g2026.IfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (_g468._g513(line))
                                     {
                                         state._g2081 = true;
-                                        state._g2078.Push(new _g2045(_g2026.ElseIfBlock, _g1397._g1407(line)));
+                                        state._g2078.Push(new _g2045(_g2026.ElseIfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (_g468._g516(line))
                                     {
                                         state._g2081 = true;
                                         _g1926._g1932(line, state._g2078.Count);
-                                        _g2045 forBlock = new _g2045(_g2026.ForBlock, _g1397._g1407(line));
+                                        _g2045 forBlock = new _g2045(_g2026.ForBlock, StringFunctions.GetLeadingWhitespace(line));
                                         state._g2078.Push(forBlock);
                                     }
-                                    else if (_g1382._g1385(line.Trim(), _g2121._g2146 + _g2121._g2136 + " (") || _g1382._g1385(line.Trim(), _g2121._g2146 + _g2121._g2136 + "("))
+                                    else if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + " (") || OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + "("))
                                     {
                                         state._g2081 = true;
-                                        _g1938._g1954(ref line, state._g2078.Count, lines, ref insertIndex, out string foreachLine);
-                                        if (_g307._g317 && foreachLine.Length > 0)
+                                        DeclarationConverter.ConvertForeach(ref line, state._g2078.Count, lines, ref insertIndex, out string foreachLine);
+                                        if (ConversionController.IsNative && foreachLine.Length > 0)
                                         {
                                             line = foreachLine;
                                         }
 
-                                        _g2045 foreachBlock = new _g2045(_g2026.ForEachBlock, _g1397._g1407(line));
+                                        _g2045 foreachBlock = new _g2045(_g2026.ForEachBlock, StringFunctions.GetLeadingWhitespace(line));
                                         state._g2078.Push(foreachBlock);
                                     }
                                     else if (_g468._g514(line))
@@ -976,14 +992,14 @@ static class _g2069
                                         // A while ending in ';' is the tail of a do block. It
                                         // closes the implicit brace in front of it ("} while ...")
                                         // and then the do block.
-                                        if (_g1382._g1384(line, ';'))
+                                        if (OrdinalStringExtensions.EndsWithChar(line, ';'))
                                         {
-                                            if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.DoWhileBlock)
+                                            if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.DoWhileBlock)
                                             {
-                                                if (state._g2078.Peek()._g2043)
+                                                if (state._g2078.Peek().IsHandled)
                                                 {
-                                                    line = _g1397._g1407(line) + "} " + line.TrimStart();
-                                                    state._g2078.Peek()._g2043 = false;
+                                                    line = StringFunctions.GetLeadingWhitespace(line) + "} " + line.TrimStart();
+                                                    state._g2078.Peek().IsHandled = false;
                                                 }
 
                                                 closeBlocks = true;
@@ -992,13 +1008,13 @@ static class _g2069
                                         }
                                         else
                                         {
-                                            _g2045 whileBlock = new _g2045(_g2026.WhileBlock, _g1397._g1407(line));
-                                            if (_g307._g317)
+                                            _g2045 whileBlock = new _g2045(_g2026.WhileBlock, StringFunctions.GetLeadingWhitespace(line));
+                                            if (ConversionController.IsNative)
                                             {
                                                 // For native output the while block carries extra
                                                 // closing text, which is written when the block
                                                 // closes.
-                                                _g1176._g1205(line, ref whileBlock._g2049);
+                                                FrameworkConversionMethods.AddIteratorIncrement(line, ref whileBlock.Prefix);
                                             }
 
                                             state._g2078.Push(whileBlock);
@@ -1009,60 +1025,60 @@ static class _g2069
                                     {
                                         // The line after a do-while closes it the same way.
                                         state._g2081 = true;
-                                        if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.DoWhileBlock)
+                                        if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.DoWhileBlock)
                                         {
                                             closeBlocks = true;
                                         }
 
                                     }
-                                    else if (_g1397._g1412(line.Trim(), _g2121._g2129, false, true))
+                                    else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Catch, false, true))
                                     {
-                                        _g1938._g1960(ref line, ref state._g2104, state._g2078.Count);
-                                        state._g2078.Push(new _g2045(_g2026.CatchBlock, _g1397._g1407(line)));
+                                        DeclarationConverter.ConvertCatchClause(ref line, ref state._g2104, state._g2078.Count);
+                                        state._g2078.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
-                                    else if (_g1397._g1412(line.Trim(), _g2121._g2128, false, true))
+                                    else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Case, false, true))
                                     {
                                         // Inside a switch on strings, each case becomes an
                                         // if/else-if branch. The first branch uses the first
                                         // keyword, and later branches close the previous branch's
                                         // brace first.
                                         state._g2081 = true;
-                                        if (state._g2078.Peek()._g2050)
+                                        if (state._g2078.Peek().HasHeader)
                                         {
-                                            _g1075._g1107();
+                                            ConverterWarningsNotes.AddOriginalLine();
                                             _g2045 caseSwitch = state._g2078.Peek();
                                             string caseKeyword;
-                                            if (caseSwitch._g2052)
+                                            if (caseSwitch.IsNested)
                                             {
-                                                caseKeyword = _g2121._g2152;
-                                                caseSwitch._g2052 = false;
+                                                caseKeyword = CSharpKeywords.If;
+                                                caseSwitch.IsNested = false;
                                             }
                                             else
                                             {
-                                                state._g2079.Append(_g1397._g1402 + caseSwitch._g2042 + "}");
-                                                caseKeyword = _g2121._g2138;
+                                                state._g2079.Append(StringFunctions.NewLine + caseSwitch.Identifier + "}");
+                                                caseKeyword = CSharpKeywords.ElseIf;
                                             }
 
-                                            int caseLabelPosition = _g1382._g1387(line, _g2121._g2128);
-                                            string caseValue = line.Substring(caseLabelPosition + _g2121._g2128.Length).Trim().TrimEnd(':', ' ');
+                                            int caseLabelPosition = OrdinalStringExtensions.IndexOfOrdinal(line, CSharpKeywords.Case);
+                                            string caseValue = line.Substring(caseLabelPosition + CSharpKeywords.Case.Length).Trim().TrimEnd(':', ' ');
                                             // Consecutive case labels merge into one condition.
                                             // "case \"a\": case \"b\":" becomes (x == "a" || x ==
                                             // "b"), and the merged labels are marked ignore.
-                                            line = caseSwitch._g2042 + caseKeyword + " (" + caseSwitch._g2051 + " == " + caseValue;
+                                            line = caseSwitch.Identifier + caseKeyword + " (" + caseSwitch.Suffix + " == " + caseValue;
                                             int nextCaseIndex = lineIndex;
                                             bool moreCases;
                                             do
                                             {
-                                                nextCaseIndex = _g1664._g1701(lines, nextCaseIndex + 1, true);
+                                                nextCaseIndex = CodeLineHelper.FindNextStatementLine(lines, nextCaseIndex + 1, true);
                                                 if (nextCaseIndex > -1)
                                                 {
-                                                    if (_g1397._g1412(lines[nextCaseIndex].Trim(), _g2121._g2128, false, true))
+                                                    if (StringFunctions.StartsWithText(lines[nextCaseIndex].Trim(), CSharpKeywords.Case, false, true))
                                                     {
-                                                        int nextLabelPosition = _g1382._g1387(lines[nextCaseIndex], _g2121._g2128);
-                                                        string nextCaseValue = lines[nextCaseIndex].Substring(nextLabelPosition + _g2121._g2128.Length).Trim();
-                                                        _g1664._g1695(ref nextCaseValue, out string _);
+                                                        int nextLabelPosition = OrdinalStringExtensions.IndexOfOrdinal(lines[nextCaseIndex], CSharpKeywords.Case);
+                                                        string nextCaseValue = lines[nextCaseIndex].Substring(nextLabelPosition + CSharpKeywords.Case.Length).Trim();
+                                                        CodeLineHelper.SplitComment(ref nextCaseValue, out string _);
                                                         nextCaseValue = nextCaseValue.TrimEnd(':', ' ');
-                                                        line += " || " + caseSwitch._g2051 + " == " + nextCaseValue;
+                                                        line += " || " + caseSwitch.Suffix + " == " + nextCaseValue;
                                                         lines[nextCaseIndex] = "ignore";
                                                         moreCases = true;
                                                     }
@@ -1084,7 +1100,7 @@ static class _g2069
                                             // If the case body is wrapped in its own braces, they
                                             // are removed because the branch already supplies a
                                             // pair.
-                                            int caseBraceIndex = _g1664._g1701(lines, lineIndex + 1, true);
+                                            int caseBraceIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
                                             if (caseBraceIndex > -1 && lines[caseBraceIndex].Trim() == "{")
                                             {
                                                 int caseClosingIndex = _g468._g482(lines, caseBraceIndex);
@@ -1101,30 +1117,30 @@ static class _g2069
                                     }
                                     else
                                     {
-                                        if (_g1397._g1412(line.Trim(), _g2121._g2183, false, true))
+                                        if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Switch, false, true))
                                         {
                                             state._g2081 = true;
-                                            _g2045 switchBlock = new _g2045(_g2026.SwitchBlock, _g1397._g1407(line));
+                                            _g2045 switchBlock = new _g2045(_g2026.SwitchBlock, StringFunctions.GetLeadingWhitespace(line));
                                             state._g2078.Push(switchBlock);
-                                            int switchParen = _g1382._g1392(line, '(');
-                                            string switchExpression = _g1397._g1488(line, switchParen, _g1381.Round);
-                                            bool isStringSwitch = _g1726._g1735(switchExpression);
+                                            int switchParen = OrdinalStringExtensions.IndexOfChar(line, '(');
+                                            string switchExpression = StringFunctions.GetBracketContents(line, switchParen, _g1381.Round);
+                                            bool isStringSwitch = DataTypeExtension.IsStringVar(switchExpression);
                                             // A switch turns into an if chain when its expression
                                             // is a string or one of the next two lines is a case
                                             // with a string literal. The switch line itself
                                             // becomes a comment, and its opening brace is
                                             // consumed.
-                                            if (isStringSwitch || _g1664._g1686(lines, _g2121._g2128 + " \"", lineIndex + 1, 2, false, true, out int _))
+                                            if (isStringSwitch || CodeLineHelper.FindLine(lines, CSharpKeywords.Case + " \"", lineIndex + 1, 2, false, true, out int _))
                                             {
-                                                switchBlock._g2050 = true;
-                                                switchBlock._g2051 = switchExpression;
-                                                switchBlock._g2052 = true;
-                                                _g1075._g1093(_g1074.SwitchOnString);
-                                                line = _g1664._g1683(_g1075._g1106);
+                                                switchBlock.HasHeader = true;
+                                                switchBlock.Suffix = switchExpression;
+                                                switchBlock.IsNested = true;
+                                                ConverterWarningsNotes.AddComment(_g1074.SwitchOnString);
+                                                line = CodeLineHelper.CommentOut(ConverterWarningsNotes.OriginalCodeText);
                                                 if (_g468._g485(lines, "{", lineIndex + 1, true, false, out int switchBraceIndex, "", false))
                                                 {
                                                     lines[switchBraceIndex] = "ignore";
-                                                    switchBlock._g2047 = _g467.WaitingForClosingBrace;
+                                                    switchBlock.State = _g467.WaitingForClosingBrace;
                                                 }
 
                                             }
@@ -1132,49 +1148,49 @@ static class _g2069
                                             // Runs for every switch, whether or not it is
                                             // converted.
                                             _g360._g363(lines, lineIndex, ref state._g2105);
-                                            if (switchBlock._g2050)
+                                            if (switchBlock.HasHeader)
                                             {
                                                 goto finishLine;
                                             }
 
                                         }
-                                        else if (line.Trim().Replace(" ", "") == _g2121._g2133 + ":")
+                                        else if (line.Trim().Replace(" ", "") == CSharpKeywords.Default + ":")
                                         {
                                             state._g2081 = true;
                                             // "default:" in a converted switch is an else branch.
                                             // If it is the first label there is no earlier branch
                                             // to close, so only a brace is written.
-                                            if (state._g2078.Peek()._g2050)
+                                            if (state._g2078.Peek().HasHeader)
                                             {
                                                 _g2045 defaultSwitch = state._g2078.Peek();
-                                                if (defaultSwitch._g2052)
+                                                if (defaultSwitch.IsNested)
                                                 {
-                                                    line = defaultSwitch._g2042 + "{";
+                                                    line = defaultSwitch.Identifier + "{";
                                                     goto finishLine;
                                                 }
 
-                                                state._g2079.Append(_g1397._g1402 + defaultSwitch._g2042 + "}");
-                                                line = defaultSwitch._g2042 + _g2121._g2137;
+                                                state._g2079.Append(StringFunctions.NewLine + defaultSwitch.Identifier + "}");
+                                                line = defaultSwitch.Identifier + CSharpKeywords.Else;
                                                 reopenBrace = true;
                                             }
 
                                         }
-                                        else if (_g1397._g1412(line.Trim(), _g2121._g2160, false, true))
+                                        else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Lock, false, true))
                                         {
                                             state._g2081 = true;
-                                            _g2045 lockBlock = new _g2045(_g2026.LockBlock, _g1397._g1407(line));
+                                            _g2045 lockBlock = new _g2045(_g2026.LockBlock, StringFunctions.GetLeadingWhitespace(line));
                                             // For this output kind a lock becomes start and end
                                             // code around the body. The end code is stored on the
                                             // block and written when the block closes.
-                                            if (_g307._g319)
+                                            if (ConversionController.IsCLI)
                                             {
                                                 bool lockHasBody = _g468._g479(line, lines, lineIndex);
                                                 string lockStart;
                                                 string lockEnd;
-                                                _g1938._g1943(line, lockHasBody, out lockStart, out lockEnd);
-                                                lockBlock._g2049 = lockEnd;
+                                                DeclarationConverter.ConvertLockBlock(line, lockHasBody, out lockStart, out lockEnd);
+                                                lockBlock.Prefix = lockEnd;
                                                 state._g2078.Push(lockBlock);
-                                                _g1075._g1087(state._g2079);
+                                                ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
                                                 if (lockStart.Length > 0)
                                                 {
                                                     state._g2079.Append(lockStart);
@@ -1184,9 +1200,9 @@ static class _g2069
                                             }
 
                                             state._g2078.Push(lockBlock);
-                                            _g1075._g1093(_g1074.NoMultithreading);
+                                            ConverterWarningsNotes.AddComment(_g1074.NoMultithreading);
                                         }
-                                        else if (_g1397._g1412(line.Trim(), _g2121._g2191, false, true))
+                                        else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Using, false, true))
                                         {
                                             state._g2081 = true;
                                             bool usingHasBody = _g468._g479(line, lines, lineIndex);
@@ -1197,7 +1213,7 @@ static class _g2069
                                             {
                                                 if (usingHasBody)
                                                 {
-                                                    int usingBraceIndex = _g1664._g1701(lines, lineIndex + 1, true);
+                                                    int usingBraceIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
                                                     int usingClosingIndex = _g468._g482(lines, usingBraceIndex);
                                                     if (usingClosingIndex > -1)
                                                     {
@@ -1214,11 +1230,11 @@ static class _g2069
                                             string usingEnd;
                                             // The using becomes start code here and end code when
                                             // the block closes, as the lock does.
-                                            _g1938._g1942(line, usingHasBody, out usingStart, out usingEnd);
-                                            _g2045 usingBlock = new _g2045(_g2026.UsingBlock, _g1397._g1407(line));
-                                            usingBlock._g2049 = usingEnd;
+                                            DeclarationConverter.ConvertUsingBlock(line, usingHasBody, out usingStart, out usingEnd);
+                                            _g2045 usingBlock = new _g2045(_g2026.UsingBlock, StringFunctions.GetLeadingWhitespace(line));
+                                            usingBlock.Prefix = usingEnd;
                                             state._g2078.Push(usingBlock);
-                                            _g1075._g1087(state._g2079);
+                                            ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
                                             if (usingStart.Length > 0)
                                             {
                                                 state._g2079.Append(usingStart);
@@ -1231,33 +1247,33 @@ static class _g2069
 
                                     if (state._g2077.Count > 0)
                                     {
-                                        string classQualifier = state._g2077.Peek()._g2059;
+                                        string classQualifier = state._g2077.Peek().TargetName;
                                         if (classQualifier.Length > 0)
                                         {
                                             // Inside a named class, member names on this line are
                                             // qualified with the class qualifier.
-                                            _g789._g790(ref line, classQualifier);
+                                            NativeTypeConversion.ConvertIndexerCalls(ref line, classQualifier);
                                         }
 
                                     }
 
-                                    if (_g307._g317)
+                                    if (ConversionController.IsNative)
                                     {
-                                        _g847._g873(ref line, ref needsInclude10, ref needsInclude11, isDeclaration, state._g2079);
-                                        _g847._g871(ref line, ref needsInclude12, ref needsInclude13);
-                                        _g847._g870(ref line, ref needsInclude14);
-                                        _g847._g872(ref line);
-                                        _g847._g851(ref line, ref needsInclude15);
+                                        NativeTypeConversion.ConvertConsoleMethods(ref line, ref needsInclude10, ref needsInclude11, isDeclaration, state._g2079);
+                                        NativeTypeConversion.ConvertMathMethods(ref line, ref needsInclude12, ref needsInclude13);
+                                        NativeTypeConversion.ConvertDoubleLimits(ref line, ref needsInclude14);
+                                        NativeTypeConversion.ConvertThreadSleep(ref line);
+                                        NativeTypeConversion.ConvertStringAndCharMethods(ref line, ref needsInclude15);
                                         if (state._g2093 && state._g2094.Length > 0)
                                         {
-                                            _g1397._g1440(ref line, state._g2094, _g2121._g2184, true, false, true);
+                                            StringFunctions.ReplaceUnqualified(ref line, state._g2094, CSharpKeywords.This, true, false, true);
                                         }
 
                                         // A string-typed return or assignment of the null keyword
                                         // becomes an empty string literal for native output.
-                                        if (state._g2084 && line.Trim() == _g2121._g2178 + " " + _g2121._g2164 + ";")
+                                        if (state._g2084 && line.Trim() == CSharpKeywords.Return + " " + CSharpKeywords.Nullptr + ";")
                                         {
-                                            line = _g1397._g1407(line) + _g2121._g2178 + " \"\";";
+                                            line = StringFunctions.GetLeadingWhitespace(line) + CSharpKeywords.Return + " \"\";";
                                         }
 
                                     }
@@ -1276,11 +1292,11 @@ static class _g2069
                                     // The first '=' splits the line. When the left side passes
                                     // both checks, the assignment becomes compound: "E = h" turns
                                     // into "E += h".
-                                    int equalsIndex = _g1382._g1392(line, '=');
+                                    int equalsIndex = OrdinalStringExtensions.IndexOfChar(line, '=');
                                     if (equalsIndex > -1)
                                     {
                                         string assignTarget = line.Substring(0, equalsIndex).Trim();
-                                        if (_g1664._g1694(assignTarget) && _g2318._g2342(assignTarget))
+                                        if (CodeLineHelper.IsVariableName(assignTarget) && _g2318._g2342(assignTarget))
                                         {
                                             line = line.Insert(equalsIndex, "+");
                                         }
@@ -1292,38 +1308,38 @@ static class _g2069
                                     // ("&Scope::M"). It is prefixed with this when static
                                     // (state._g2083) is false. With two arguments, the second
                                     // becomes "&…".
-                                    if (_g367._g396(line, state._g2085) || _g367._g398(line))
+                                    if (CSharpConverter.IsAddEventLine(line, state._g2085) || CSharpConverter.IsRemoveEventLine(line))
                                     {
-                                        int closeParen = _g1382._g1390(line, ")");
+                                        int closeParen = OrdinalStringExtensions.LastIndexOfOrdinal(line, ")");
                                         if (closeParen > -1)
                                         {
-                                            int openParen = _g1397._g1458(line, closeParen, _g1381.Round);
+                                            int openParen = StringFunctions.FindOpeningBracket(line, closeParen, _g1381.Round);
                                             if (openParen > -1)
                                             {
                                                 // If the first parenthesised group starts with the
                                                 // keyword matched here, the real argument list is
                                                 // the next parenthesised group.
-                                                if (_g1382._g1385(line.Substring(openParen + 1).TrimStart(), _g2121._g2162 + " "))
+                                                if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(openParen + 1).TrimStart(), CSharpKeywords.New + " "))
                                                 {
-                                                    openParen = _g1382._g1392(line, '(', openParen + 1);
-                                                    closeParen = _g1397._g1457(line, openParen, _g1381.Round);
+                                                    openParen = OrdinalStringExtensions.IndexOfChar(line, '(', openParen + 1);
+                                                    closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
                                                 }
 
-                                                string arguments = _g1397._g1488(line, openParen, _g1381.Round).Trim();
+                                                string arguments = StringFunctions.GetBracketContents(line, openParen, _g1381.Round).Trim();
                                                 if (arguments.Length > 0)
                                                 {
-                                                    string[] argumentParts = _g1397._g1446(arguments, ',');
+                                                    string[] argumentParts = StringFunctions.SplitOutsideNesting(arguments, ',');
                                                     string newArguments = "";
                                                     if (argumentParts.Length == 1)
                                                     {
                                                         string scopeName = state._g2113;
                                                         if (scopeName.Length > 0)
                                                         {
-                                                            if (_g1382._g1385(argumentParts[0].Trim(), _g2121._g2184 + "."))
+                                                            if (OrdinalStringExtensions.StartsWithOrdinal(argumentParts[0].Trim(), CSharpKeywords.This + "."))
                                                             {
-                                                                _g1397._g1438(ref argumentParts[0], _g2121._g2184 + ".", scopeName + "::", false, false, true);
+                                                                StringFunctions.ReplaceOutsideLiterals(ref argumentParts[0], CSharpKeywords.This + ".", scopeName + "::", false, false, true);
                                                             }
-                                                            else if (_g1382._g1387(argumentParts[0], ".") == -1)
+                                                            else if (OrdinalStringExtensions.IndexOfOrdinal(argumentParts[0], ".") == -1)
                                                             {
                                                                 argumentParts[0] = scopeName + "::" + argumentParts[0].Trim();
                                                             }
@@ -1336,21 +1352,21 @@ static class _g2069
                                                         }
                                                         else
                                                         {
-                                                            newArguments = _g2121._g2184 + ", &" + argumentParts[0].Trim();
+                                                            newArguments = CSharpKeywords.This + ", &" + argumentParts[0].Trim();
                                                         }
 
-                                                        _g1397._g1437(ref line, openParen + 1, arguments.Length, newArguments);
+                                                        StringFunctions.ReplaceRange(ref line, openParen + 1, arguments.Length, newArguments);
                                                     }
                                                     else if (argumentParts.Length == 2)
                                                     {
                                                         string targetScopeName = state._g2113;
                                                         if (targetScopeName.Length > 0)
                                                         {
-                                                            if (_g1382._g1385(argumentParts[1].Trim(), _g2121._g2184 + "."))
+                                                            if (OrdinalStringExtensions.StartsWithOrdinal(argumentParts[1].Trim(), CSharpKeywords.This + "."))
                                                             {
-                                                                _g1397._g1438(ref argumentParts[1], _g2121._g2184 + ".", targetScopeName + "::", false, false, true);
+                                                                StringFunctions.ReplaceOutsideLiterals(ref argumentParts[1], CSharpKeywords.This + ".", targetScopeName + "::", false, false, true);
                                                             }
-                                                            else if (_g1382._g1387(argumentParts[1], ".") == -1)
+                                                            else if (OrdinalStringExtensions.IndexOfOrdinal(argumentParts[1], ".") == -1)
                                                             {
                                                                 argumentParts[1] = targetScopeName + "::" + argumentParts[1].Trim();
                                                             }
@@ -1358,7 +1374,7 @@ static class _g2069
                                                         }
 
                                                         newArguments = argumentParts[0].Trim() + ", &" + argumentParts[1].Trim();
-                                                        _g1397._g1437(ref line, openParen + 1, arguments.Length, newArguments);
+                                                        StringFunctions.ReplaceRange(ref line, openParen + 1, arguments.Length, newArguments);
                                                     }
 
                                                 }
@@ -1369,15 +1385,15 @@ static class _g2069
 
                                     }
 
-                                    _g367._g405(line);
-                                    _g1123._g1129(ref line, state._g2117);
-                                    _g1800._g1842(ref line);
+                                    CSharpConverter.LineIncludesLambdaExpression(line);
+                                    StatementConversion.QualifyDialogResult(ref line, state._g2117);
+                                    CommonUtilities.ConvertInvokeCalls(ref line);
                                 }
 
                                 _g178._g242(ref line);
                                 if (!isSubPass)
                                 {
-                                    _g326._g331(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
+                                    IncludeFileManager.CollectIncludes(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
                                 }
 
                                 if (lineKind == _g366.Other)
@@ -1390,7 +1406,7 @@ static class _g2069
                                     // popped too, so its body is not closed twice.
                                     if (line == "ignore")
                                     {
-                                        if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.IfBlock)
+                                        if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.IfBlock)
                                         {
                                             state._g2078.Pop();
                                         }
@@ -1403,13 +1419,13 @@ static class _g2069
                                     // after the match, so several occurrences on one line are all
                                     // handled.
                                     int defaultIndex = -1;
-                                    while ((defaultIndex = _g1397._g1451(line, "default(", defaultIndex + 1, false, true)) > -1)
+                                    while ((defaultIndex = StringFunctions.IndexOfUnqualified(line, "default(", defaultIndex + 1, false, true)) > -1)
                                     {
-                                        int defaultOpen = _g1382._g1392(line, '(', defaultIndex);
-                                        int defaultClose = _g1397._g1457(line, defaultOpen, _g1381.Round);
+                                        int defaultOpen = OrdinalStringExtensions.IndexOfChar(line, '(', defaultIndex);
+                                        int defaultClose = StringFunctions.FindClosingBracket(line, defaultOpen, _g1381.Round);
                                         if (defaultClose > -1)
                                         {
-                                            string defaultType = _g1397._g1488(line, defaultOpen, _g1381.Round).Trim();
+                                            string defaultType = StringFunctions.GetBracketContents(line, defaultOpen, _g1381.Round).Trim();
                                             if (defaultType.Length > 0)
                                             {
                                                 bool replaced = false;
@@ -1417,7 +1433,7 @@ static class _g2069
                                                 {
                                                     if (defaultType == knownType)
                                                     {
-                                                        _g1397._g1437(ref line, defaultIndex, 1 + defaultClose - defaultIndex, defaultType + "()");
+                                                        StringFunctions.ReplaceRange(ref line, defaultIndex, 1 + defaultClose - defaultIndex, defaultType + "()");
                                                         replaced = true;
                                                         break;
                                                     }
@@ -1430,7 +1446,7 @@ static class _g2069
                                                     {
                                                         if (defaultType == genericParameter)
                                                         {
-                                                            _g1397._g1437(ref line, defaultIndex, 1 + defaultClose - defaultIndex, defaultType + "()");
+                                                            StringFunctions.ReplaceRange(ref line, defaultIndex, 1 + defaultClose - defaultIndex, defaultType + "()");
                                                             break;
                                                         }
 
@@ -1449,17 +1465,17 @@ static class _g2069
                                 if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                 {
                                     _g360._g361(ref line, lineKind);
-                                    _g1938._g1944(ref line);
-                                    _g1938._g1956(ref line);
-                                    _g1938._g1957(ref line);
-                                    if (_g1397._g1451(line, "stackalloc", 0, false, true) > -1)
+                                    DeclarationConverter.ConvertGenericArguments(ref line);
+                                    DeclarationConverter.ConvertIsOperator(ref line);
+                                    DeclarationConverter.ConvertTypeOf(ref line);
+                                    if (StringFunctions.IndexOfUnqualified(line, "stackalloc", 0, false, true) > -1)
                                     {
-                                        _g1075._g1093(_g1074.StackAllocKeyword);
+                                        ConverterWarningsNotes.AddComment(_g1074.StackAllocKeyword);
                                     }
 
-                                    _g1938._g1965(ref line);
-                                    _g165._g166(ref line);
-                                    _g1040._g1053(ref line);
+                                    DeclarationConverter.ConvertCasts(ref line);
+                                    CastParenthesizer.ParenthesizeCasts(ref line);
+                                    MemberReplacements.ReplaceStaticUsages(ref line, lines, lineIndex);
                                     // Each of these rewrites may take over the line and empty it,
                                     // for example after inserting replacement lines. An empty
                                     // result ends processing for this line.
@@ -1496,7 +1512,7 @@ static class _g2069
                                     case _g366.MethodHeader:
                                         // This rewrite also sees the untouched line saved in
                                         // _g1075._g1106 and can consume the line.
-                                        _g2318._g2358(ref line, _g1075._g1106, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                        _g2318._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                         if (line.Length == 0)
                                         {
                                             continue;
@@ -1507,17 +1523,17 @@ static class _g2069
 
                                 if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                 {
-                                    if (_g307._g317)
+                                    if (ConversionController.IsNative)
                                     {
-                                        _g791._g840(ref line);
+                                        AssemblyTypeHelper.ConvertMarshalSizeOf(ref line);
                                         _g2318._g1206(ref line);
-                                        _g1123._g1124(ref line, lines, lineIndex, ref insertIndex, isDeclaration);
+                                        StatementConversion.SplitChainedPropertyAssignment(ref line, lines, lineIndex, ref insertIndex, isDeclaration);
                                     }
 
                                     string currentClassQualifier;
                                     if (currentClass != null)
                                     {
-                                        currentClassQualifier = currentClass._g2059;
+                                        currentClassQualifier = currentClass.TargetName;
                                     }
                                     else
                                     {
@@ -1528,10 +1544,10 @@ static class _g2069
                                     _g2318._g2352(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
                                     _g2318._g2351(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
                                     _g2318._g2353(ref line, currentClassQualifier, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g360._g365(ref line, state._g2079, _g1993._g2010, lines, lineIndex);
-                                    _g1938._g1973(ref line);
-                                    _g1123._g1125(ref line);
-                                    if (_g256._g258 && _g307._g317 && !_g256._g294)
+                                    _g360._g365(ref line, state._g2079, CSharpSource.IsFrameworkType, lines, lineIndex);
+                                    DeclarationConverter.ConvertCollectionInitializers(ref line);
+                                    StatementConversion.AddImplicitArrayType(ref line);
+                                    if (ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences && ConversionController.IsNative && !ConverterSettings.ConvertDeclspecProperties)
                                     {
                                         _g129._g130._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
                                         _g129._g131._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
@@ -1539,35 +1555,35 @@ static class _g2069
 
                                 }
 
-                                _g1938._g1968(line);
-                                _g178._g225(ref line, _g847._g868);
+                                DeclarationConverter.CheckNamedArguments(line);
+                                _g178._g225(ref line, NativeTypeConversion.ConvertStringMember);
                                 _g178._g226(ref line);
                                 if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                 {
-                                    _g1938._g1966(ref line);
-                                    _g1938._g1958(ref line, state._g2085);
+                                    DeclarationConverter.ConvertToCliTypeNames(ref line);
+                                    DeclarationConverter.ConvertNewExpressions(ref line, state._g2085);
                                 }
 
-                                if (_g307._g317)
+                                if (ConversionController.IsNative)
                                 {
                                     // The include flags only ever go from false to true. They
                                     // gather over the whole file and pick the includes written at
                                     // the end.
-                                    _g1176._g1189(line, ref needsInclude1, ref needsInclude2, ref needsInclude3, ref needsInclude4, ref needsInclude5, ref needsInclude6, ref needsInclude7, ref needsInclude8, ref needsInclude16);
+                                    SetStandardIncludeFlags(line, ref needsInclude1, ref needsInclude2, ref needsInclude3, ref needsInclude4, ref needsInclude5, ref needsInclude6, ref needsInclude7, ref needsInclude8, ref needsInclude16);
                                 }
 
                                 _g178._g204(ref line, state._g2117);
-                                if (_g307._g317)
+                                if (ConversionController.IsNative)
                                 {
-                                    _g847._g861(ref line, state._g2117);
+                                    NativeTypeConversion.ConvertIndexerCalls(ref line, state._g2117);
                                 }
 
                                 // Namespace aliases are expanded here for every output. Type
                                 // aliases are expanded only when namespaces are not flattened.
-                                _g1573._g1585(ref line, namespaceAliases);
-                                if (!_g256._g292)
+                                cs2cpp_ClassesStructsInterfaces.QualifyWithNamespaceNameReplacement(ref line, namespaceAliases);
+                                if (!ConverterSettings.OmitNamespaces)
                                 {
-                                    _g1573._g1585(ref line, typeAliases);
+                                    cs2cpp_ClassesStructsInterfaces.QualifyWithNamespaceNameReplacement(ref line, typeAliases);
                                 }
 
                                 if (state._g2085)
@@ -1575,28 +1591,28 @@ static class _g2069
                                     _g178._g241(ref line);
                                 }
 
-                                if (_g307._g317)
+                                if (ConversionController.IsNative)
                                 {
                                     if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                     {
-                                        _g1176._g1193(ref line, state._g2086);
-                                        _g847._g874(ref line);
-                                        _g847._g875(ref line);
-                                        _g847._g876(ref line);
-                                        _g1176._g1212(ref line);
+                                        FrameworkConversionMethods.ReplaceThisWithSharedThisPointer(ref line, state._g2086);
+                                        NativeTypeConversion.ConvertParseMethods(ref line);
+                                        NativeTypeConversion.ConvertConvertClassMethods(ref line);
+                                        NativeTypeConversion.ConvertToStringCalls(ref line);
+                                        FrameworkConversionMethods.ConvertMultidimensionalArrays(ref line);
                                     }
 
-                                    if (_g1382._g1387(line, "std::exception") > -1)
+                                    if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::exception") > -1)
                                     {
                                         usesStdException = true;
                                     }
 
-                                    if (_g1382._g1387(line, "BOOST_FOREACH") > -1)
+                                    if (OrdinalStringExtensions.IndexOfOrdinal(line, "BOOST_FOREACH") > -1)
                                     {
                                         usesBoostForeach = true;
                                     }
 
-                                    if (_g847._g854(line))
+                                    if (NativeTypeConversion.UsesAlgorithmHeader(line))
                                     {
                                         needsInclude9 = true;
                                     }
@@ -1615,27 +1631,27 @@ static class _g2069
             // Every path that finishes a line joins here, including early gotos that skipped the
             // rewrites above.
             finishLine:
-                if (line.Trim().Length > 1 && !_g1382._g1385(line.Trim(), "//"))
+                if (line.Trim().Length > 1 && !OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//"))
                 {
                     bool isTypeHeader = lineKind == _g366.ClassHeader || lineKind == _g366.StructureHeader;
-                    _g178._g235(ref line, addRootScope, _g367._g371(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && _g307._g317, state._g2077.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
+                    _g178._g235(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state._g2077.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
                 }
 
-                if (isExtension && _g307._g319)
+                if (isExtension && ConversionController.IsCLI)
                 {
-                    state._g2079.Append(_g1397._g1402 + _g1397._g1407(line) + "[System::Runtime::CompilerServices::Extension]");
+                    state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + "[System::Runtime::CompilerServices::Extension]");
                 }
 
                 if (!isSubPass)
                 {
-                    _g1075._g1087(state._g2079);
+                    ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
                 }
 
                 // A held attribute is written next to the declaration now that the declaration has
                 // its final text.
                 if (hasAttribute)
                 {
-                    _g178._g202(state._g2079, line, attributeText, _g879._g881);
+                    _g178._g202(state._g2079, line, attributeText, "");
                 }
 
                 // A marker key found in the line is replaced by the stored parts, one per line
@@ -1645,7 +1661,7 @@ static class _g2069
                 {
                     foreach (string splitKey in splitParts.Keys)
                     {
-                        int keyIndex = _g1382._g1387(line, splitKey);
+                        int keyIndex = OrdinalStringExtensions.IndexOfOrdinal(line, splitKey);
                         if (keyIndex > -1)
                         {
                             string remainder = line.Substring(keyIndex + splitKey.Length);
@@ -1654,10 +1670,10 @@ static class _g2069
                             {
                                 if (splitParts[splitKey][partNumber].Trim().Length > 0)
                                 {
-                                    line = line + _g1397._g1402 + splitIndents[splitKey];
+                                    line = line + StringFunctions.NewLine + splitIndents[splitKey];
                                     if (partNumber > 0 && partNumber < splitParts[splitKey].Length - 1)
                                     {
-                                        line += _g1800._g1822;
+                                        line += CommonUtilities.Indentation;
                                     }
 
                                 }
@@ -1665,7 +1681,7 @@ static class _g2069
                                 line += splitParts[splitKey][partNumber];
                             }
 
-                            line = line + _g1397._g1402 + splitIndents[splitKey] + remainder;
+                            line = line + StringFunctions.NewLine + splitIndents[splitKey] + remainder;
                         }
 
                     }
@@ -1680,7 +1696,7 @@ static class _g2069
                 }
                 else
                 {
-                    state._g2079.Append(_g1397._g1402 + line);
+                    state._g2079.Append(StringFunctions.NewLine + line);
                 }
 
                 // In split mode a method header in the header text becomes a prototype. The header
@@ -1707,7 +1723,7 @@ static class _g2069
                 {
                     if (state._g2078.Count > 0)
                     {
-                        state._g2079.Append(_g1397._g1402 + state._g2078.Peek()._g2042 + "{");
+                        state._g2079.Append(StringFunctions.NewLine + state._g2078.Peek().Identifier + "{");
                     }
 
                     reopenBrace = false;
@@ -1720,10 +1736,10 @@ static class _g2069
                     while (pendingClosures.Count > 0)
                     {
                         _g2039 pendingClosure = pendingClosures.Dequeue();
-                        pendingClosure._g2044(state._g2079);
-                        if (pendingClosure._g2043)
+                        pendingClosure.AppendTo(state._g2079);
+                        if (pendingClosure.IsHandled)
                         {
-                            state._g2079.Append(_g1397._g1402 + pendingClosure._g2042 + "}");
+                            state._g2079.Append(StringFunctions.NewLine + pendingClosure.Identifier + "}");
                         }
 
                     }
@@ -1733,7 +1749,7 @@ static class _g2069
                     if (closedClass || closedStruct)
                     {
                         _g1926._g56();
-                        if (_g256._g298)
+                        if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                         {
                             separateSource = splitFiles;
                         }
@@ -1782,7 +1798,7 @@ static class _g2069
             }
             catch (Exception error)
             {
-                _g1075._g1120(state._g2079, isSubPass, error);
+                ConverterWarningsNotes.LogCurrentErrorAndSetTag(state._g2079, isSubPass, error);
             }
 
             // Runs after the line is written, outside the try. A continue inside the try skips it.
@@ -1822,11 +1838,11 @@ static class _g2069
         {
             // Includes are chosen from the flags gathered during the pass. A sub-pass returns its
             // text without them.
-            includeText = _g326._g332(addRootScope, headerName, needsInclude1, needsInclude2, needsInclude3, needsInclude4, needsInclude5, needsInclude6, needsInclude7, needsInclude8, needsInclude9, needsInclude10, needsInclude11, needsInclude12, needsInclude13, needsInclude14, needsInclude15, usesStdException, usesBoostForeach, needsInclude16, _g949._g958(_g948.StringConverterHelper), _g949._g958(_g948.VectorHelper), separateSource);
+            includeText = IncludeFileManager.GetHeaderIncludes(addRootScope, headerName, needsInclude1, needsInclude2, needsInclude3, needsInclude4, needsInclude5, needsInclude6, needsInclude7, needsInclude8, needsInclude9, needsInclude10, needsInclude11, needsInclude12, needsInclude13, needsInclude14, needsInclude15, usesStdException, usesBoostForeach, needsInclude16, HelperClassRegistry.IsUsed(_g948.StringHelper), HelperClassRegistry.IsUsed(_g948.VectorHelper), separateSource);
             if (separateSource)
             {
-                sourcePreamble = _g326._g334(fileName, addRootScope, headerName);
-                extraHeaderText = _g326._g336;
+                sourcePreamble = IncludeFileManager.GetSourceIncludes(fileName, addRootScope, headerName);
+                extraHeaderText = IncludeFileManager.ForwardDeclarations;
             }
 
         }
@@ -1867,10 +1883,10 @@ static class _g2069
         string trailingText = "";
         bool continuesLine = false;
         List<string> lines = new List<string>();
-        lines.AddRange(_g1397._g1409(source));
-        if (_g307._g317)
+        lines.AddRange(StringFunctions.SplitLines(source));
+        if (ConversionController.IsNative)
         {
-            _g847._g862();
+            NativeTypeConversion.ResetTempVectorCount();
         }
 
         string line = "";
@@ -1887,7 +1903,7 @@ static class _g2069
                     _g754._g757(line);
                 }
 
-                _g1075._g1086();
+                ConverterWarningsNotes.ResetState();
                 bool appendWithoutBreak = false;
                 try
                 {
@@ -1898,7 +1914,7 @@ static class _g2069
                         // back. It is turned into a real '}' before any other handling.
                         if (line.TrimStart() == "//temp_closing_brace")
                         {
-                            line = _g1397._g1407(line) + "}";
+                            line = StringFunctions.GetLeadingWhitespace(line) + "}";
                         }
 
                         if (line.Trim().Length > 1)
@@ -1912,7 +1928,7 @@ static class _g2069
                             }
 
                             _g468._g526(ref line, out trailingText, out skipConversion, out continuesLine);
-                            if (!skipConversion && _g1382._g1385(line.TrimStart(), "//") && _g468._g517(lines, line, lineIndex))
+                            if (!skipConversion && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "//") && _g468._g517(lines, line, lineIndex))
                             {
                                 continue;
                             }
@@ -1921,17 +1937,17 @@ static class _g2069
 
                         if (!skipConversion)
                         {
-                            if (line.Trim().Length > 1 && !_g1382._g1385(line.Trim(), "//") && !_g1382._g1383(line.Trim(), '#'))
+                            if (line.Trim().Length > 1 && !OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//") && !OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
                             {
-                                _g1075._g1106 = line;
-                                _g1664._g1695(ref line, out trailingComment);
+                                ConverterWarningsNotes.OriginalCodeText = line;
+                                CodeLineHelper.SplitComment(ref line, out trailingComment);
                                 // When the look-ahead check on the next line passes, the next line
                                 // is taken and written first, then marked ignore.
-                                if (_g1397._g1412(line.Trim(), _g2121._g2149, false, true) && lineIndex + 1 < lines.Count && _g178._g222(lines[lineIndex + 1]))
+                                if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Generic, false, true) && lineIndex + 1 < lines.Count && _g178._g222(lines[lineIndex + 1]))
                                 {
                                     string nextLine = lines[lineIndex + 1].TrimEnd('\r');
-                                    nextLine = _g1397._g1498(nextLine);
-                                    result.Append(_g1397._g1402 + nextLine);
+                                    nextLine = StringFunctions.ConvertIndentToTabs(nextLine);
+                                    result.Append(StringFunctions.NewLine + nextLine);
                                     lines[lineIndex + 1] = "ignore";
                                 }
 
@@ -1939,32 +1955,32 @@ static class _g2069
                                 // Numeric literal suffixes: decimal (M) and double (D) are
                                 // dropped, L becomes LL, and UL or LU become ULL. 10L becomes
                                 // 10LL.
-                                _g1213._g1233(ref line, "M", "");
-                                _g1213._g1233(ref line, "D", "");
-                                _g1213._g1233(ref line, "L", "LL");
-                                _g1213._g1233(ref line, "UL", "ULL");
-                                _g1213._g1233(ref line, "LU", "ULL");
-                                if (!_g367._g372(line))
+                                NumericConverter.ReplaceLetterFloat_D(ref line, "M", "");
+                                NumericConverter.ReplaceLetterFloat_D(ref line, "D", "");
+                                NumericConverter.ReplaceLetterFloat_D(ref line, "L", "LL");
+                                NumericConverter.ReplaceLetterFloat_D(ref line, "UL", "ULL");
+                                NumericConverter.ReplaceLetterFloat_D(ref line, "LU", "ULL");
+                                if (!CSharpConverter.IsClassDeclaration(line))
                                 {
-                                    _g1397._g1438(ref line, _g2121._g2176 + " ", "", true, false, true);
-                                    _g1397._g1438(ref line, _g2121._g2167 + " ", "", true, false, true);
+                                    StringFunctions.ReplaceOutsideLiterals(ref line, CSharpKeywords.Ref + " ", "", true, false, true);
+                                    StringFunctions.ReplaceOutsideLiterals(ref line, CSharpKeywords.Out + " ", "", true, false, true);
                                 }
 
                                 _g969._g988(ref line);
-                                if (_g1382._g1385(line.Trim(), "yield "))
+                                if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "yield "))
                                 {
-                                    _g1075._g1093(_g1074.YieldKeyword);
+                                    ConverterWarningsNotes.AddComment(_g1074.YieldKeyword);
                                 }
 
-                                if (_g307._g317)
+                                if (ConversionController.IsNative)
                                 {
-                                    _g847._g878(ref line);
-                                    _g1176._g878(ref line);
-                                    _g1176._g1199(ref line);
-                                    _g1176._g1200(ref line);
-                                    _g1176._g1202(ref line);
-                                    _g847._g865(ref line, lines, lineIndex);
-                                    _g847._g864(ref line, lines, lineIndex);
+                                    NativeTypeConversion.ConvertMiscellaneousMembers(ref line);
+                                    FrameworkConversionMethods.ConvertArrayTypes(ref line);
+                                    FrameworkConversionMethods.ModifyInterfaceKeyword(ref line);
+                                    FrameworkConversionMethods.ModifyModifiers(ref line);
+                                    FrameworkConversionMethods.ModifyEqualsNullKeywords(ref line);
+                                    NativeTypeConversion.ConvertIndexerDeclaration(ref line, lines, lineIndex);
+                                    NativeTypeConversion.ConvertPropertyDeclaration(ref line, lines, lineIndex);
                                     // One of the rewrites above can consume the line by setting it
                                     // to "ignore".
                                     if (line == "ignore")
@@ -1972,14 +1988,14 @@ static class _g2069
                                         continue;
                                     }
 
-                                    _g1176._g1192(ref line);
-                                    _g1176._g1191(ref line);
-                                    _g1176._g1197(ref line);
-                                    bool hasBlockIndent = _g367._g394(lines, lineIndex, out string blockIndent);
+                                    FrameworkConversionMethods.ReplacePointerOperatorsAndStaticCasts(ref line);
+                                    FrameworkConversionMethods.ReplaceTypesContainingAndBeginningWithUnderscore(ref line);
+                                    FrameworkConversionMethods.ModifyTypeCast(ref line);
+                                    bool hasBlockIndent = CSharpConverter.IsControlStatementBody(lines, lineIndex, out string blockIndent);
                                     // The rewrite may need a closing brace after this line. It
                                     // goes in as a new line at the indent found for the enclosing
                                     // block.
-                                    _g847._g863(ref line, result, hasBlockIndent, blockIndent, out bool insertClosingBrace);
+                                    NativeTypeConversion.ConvertArrayInitializers(ref line, result, hasBlockIndent, blockIndent, out bool insertClosingBrace);
                                     if (insertClosingBrace)
                                     {
                                         insertIndex += 1;
@@ -1992,67 +2008,67 @@ static class _g2069
                                     // For other targets the two keyword forms are swapped, and a
                                     // trailing keyword at the end of the line (with or without
                                     // ';') is put back to the target's form.
-                                    _g1397._g1440(ref line, _g2121._g2162, _g2121._g2148, true, false, true);
-                                    _g1397._g1440(ref line, _g2121._g2148 + " " + _g2121._g2179, _g2121._g2162 + " " + _g2121._g2179, true, false, true);
-                                    if (_g1382._g1386(line, _g2121._g2148))
+                                    StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.New, CSharpKeywords.Gcnew, true, false, true);
+                                    StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Gcnew + " " + CSharpKeywords.Sealed, CSharpKeywords.New + " " + CSharpKeywords.Sealed, true, false, true);
+                                    if (OrdinalStringExtensions.EndsWithOrdinal(line, CSharpKeywords.Gcnew))
                                     {
-                                        line = line.Substring(0, _g1382._g1390(line, _g2121._g2148)) + _g2121._g2162;
+                                        line = line.Substring(0, OrdinalStringExtensions.LastIndexOfOrdinal(line, CSharpKeywords.Gcnew)) + CSharpKeywords.New;
                                     }
-                                    else if (_g1382._g1386(line, _g2121._g2148 + ";"))
+                                    else if (OrdinalStringExtensions.EndsWithOrdinal(line, CSharpKeywords.Gcnew + ";"))
                                     {
-                                        line = line.Substring(0, _g1382._g1390(line, _g2121._g2148)) + _g2121._g2162 + ";";
+                                        line = line.Substring(0, OrdinalStringExtensions.LastIndexOfOrdinal(line, CSharpKeywords.Gcnew)) + CSharpKeywords.New + ";";
                                     }
 
                                 }
 
                                 // Earlier rewrites can double these operators or split them from
                                 // '='. "a ^ = b" becomes "a ^= b" and "^^" becomes "^".
-                                _g1397._g1438(ref line, "^^", "^", true, false, true);
-                                _g1397._g1438(ref line, "^ =", "^=", true, false, true);
-                                _g1397._g1438(ref line, "%%", "%", true, false, true);
-                                _g1397._g1438(ref line, "% =", "%=", true, false, true);
+                                StringFunctions.ReplaceOutsideLiterals(ref line, "^^", "^", true, false, true);
+                                StringFunctions.ReplaceOutsideLiterals(ref line, "^ =", "^=", true, false, true);
+                                StringFunctions.ReplaceOutsideLiterals(ref line, "%%", "%", true, false, true);
+                                StringFunctions.ReplaceOutsideLiterals(ref line, "% =", "%=", true, false, true);
                                 // Checked once per file. Once set, the flag is not tested again.
-                                if (isCompleteFile && !needsHelperCode && !_g307._g317 && _g178._g239(line))
+                                if (isCompleteFile && !needsHelperCode && !ConversionController.IsNative && _g178._g239(line))
                                 {
                                     needsHelperCode = true;
                                 }
 
-                                _g1040._g1045(ref line);
-                                _g1664._g1684(ref line, lines, ref insertIndex);
-                                if (_g307._g318)
+                                MemberReplacements.RemoveNameManglePostfix(ref line);
+                                CodeLineHelper.SplitBracedList(ref line, lines, ref insertIndex);
+                                if (ConversionController.IsCX)
                                 {
                                     ConvertToWinRtTypes(ref line);
                                 }
 
-                                _g1075._g1087(result);
+                                ConverterWarningsNotes.ConvertCurrentLinesToString(result);
                             }
 
-                            _g559._g566(ref line, lines, lineIndex, false);
+                            Formatting.AdjustBlockIndent(ref line, lines, lineIndex, false);
                             _g468._g529(ref line);
-                            line = _g1397._g1498(line);
-                            _g559._g575(ref line);
+                            line = StringFunctions.ConvertIndentToTabs(line);
+                            Formatting.ApplySpacing(ref line);
                         }
 
                     }
 
-                    if (!_g559._g563)
+                    if (!Formatting.IncludeBracesOnSingleStatementBlocks)
                     {
-                        _g1664._g1689(line, lines, lineIndex);
+                        CodeLineHelper.RemoveSingleStatementBraces(line, lines, lineIndex);
                     }
 
-                    _g1370._g1375(ref line, ref trailingComment);
-                    if (_g307._g317 && _g256._g257 && _g847._g877(line))
+                    StringReplacements.ApplyPostConversion(ref line, ref trailingComment);
+                    if (ConversionController.IsNative && ConverterSettings.RemoveUsingSystemStatements && NativeTypeConversion.IsSystemUsingDirective(line))
                     {
                         continue;
                     }
 
-                    if (_g256._g277)
+                    if (ConverterSettings.PreserveVerbatimStringLiterals)
                     {
                         _g353._g358(ref line);
                     }
 
                     // This step can skip the line and can move lineIndex, which is passed by ref.
-                    _g559._g567(ref line, lines, ref lineIndex, out bool skipLine);
+                    Formatting.ApplyBraceStyle(ref line, lines, ref lineIndex, out bool skipLine);
                     if (skipLine)
                     {
                         continue;
@@ -2064,7 +2080,7 @@ static class _g2069
                     }
                     else
                     {
-                        result.Append(_g1397._g1402 + line);
+                        result.Append(StringFunctions.NewLine + line);
                     }
 
                     if (trailingComment.Length > 0)
@@ -2081,7 +2097,7 @@ static class _g2069
                 }
                 catch
                 {
-                    _g1075._g1121(result);
+                    ConverterWarningsNotes.LogCurrentErrorAndAddToComment(result);
                 }
 
             }
@@ -2094,9 +2110,9 @@ static class _g2069
         }
 
         // Partial fragments always end with a line break so they can be joined to other text.
-        if (!isCompleteFile && !_g1382._g1386(result.ToString(), _g1397._g1402))
+        if (!isCompleteFile && !OrdinalStringExtensions.EndsWithOrdinal(result.ToString(), StringFunctions.NewLine))
         {
-            result.Append(_g1397._g1402);
+            result.Append(StringFunctions.NewLine);
         }
 
         return result.ToString();
@@ -2110,107 +2126,107 @@ static class _g2069
     private static void ConvertToWinRtTypes(ref string line)
     {
         // Only exact using lines for these namespaces are remapped. Others pass through unchanged.
-        if (_g1382._g1385(line.TrimStart(), "using namespace "))
+        if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "using namespace "))
         {
             if (line.TrimStart() == "using namespace System;" || line.TrimStart() == "using namespace System::Runtime::InteropServices::WindowsRuntime;")
             {
-                line = _g1397._g1407(line) + "using namespace Windows::Foundation;";
+                line = StringFunctions.GetLeadingWhitespace(line) + "using namespace Windows::Foundation;";
             }
             else if (line.TrimStart() == "using namespace System::Collections::Generic;")
             {
-                line = _g1397._g1407(line) + "using namespace Windows::Foundation::Collections;";
+                line = StringFunctions.GetLeadingWhitespace(line) + "using namespace Windows::Foundation::Collections;";
             }
             else if (line.TrimStart() == "using namespace System::Collections::Specialized;" || line.TrimStart() == "using namespace System::Collections;")
             {
-                line = _g1397._g1407(line) + "using namespace Windows::UI::Xaml::Interop;";
+                line = StringFunctions.GetLeadingWhitespace(line) + "using namespace Windows::UI::Xaml::Interop;";
             }
             else if (line.TrimStart() == "using namespace System::ComponentModel;")
             {
-                line = _g1397._g1407(line) + "using namespace Windows::UI::Xaml::Data;";
+                line = StringFunctions.GetLeadingWhitespace(line) + "using namespace Windows::UI::Xaml::Data;";
             }
 
         }
 
         // Object creation gets the Windows Runtime "ref new" form.
-        _g1397._g1440(ref line, _g2121._g2148, "ref new", true, false, true);
-        _g1397._g1440(ref line, "System::TimeSpan", "Windows::Foundation::TimeSpan", true, false, true);
-        _g1397._g1440(ref line, "System::EventHandler", "Windows::Foundation::EventHandler", true, false, true);
-        _g1397._g1440(ref line, "System::Uri", "Windows::Foundation::Uri", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Specialized::INotifyCollectionChanged", "Windows::UI::Xaml::Interop::INotifyCollectionChanged", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Specialized::NotifyCollectionChangedEventHandler", "Windows::UI::Xaml::Interop::NotifyCollectionChangedEventHandler", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Specialized::NotifyCollectionChangedEventArgs", "Windows::UI::Xaml::Interop::NotifyCollectionChangedEventArgs", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Specialized::NotifyCollectionChangedAction", "Windows::UI::Xaml::Interop::NotifyCollectionChangedAction", true, false, true);
-        _g1397._g1440(ref line, "System::ComponentModel::INotifyPropertyChanged", "Windows::UI::Xaml::Data::INotifyPropertyChanged", true, false, true);
-        _g1397._g1440(ref line, "System::ComponentModel::PropertyChangedEventHandler", "Windows::UI::Xaml::Data::PropertyChangedEventHandler", true, false, true);
-        _g1397._g1440(ref line, "System::ComponentModel::PropertyChangedEventArgs", "Windows::UI::Xaml::Data::PropertyChangedEventArgs", true, false, true);
-        _g1397._g1440(ref line, "System::Runtime::InteropServices::WindowsRuntime::EventRegistrationToken", "Windows::Foundation::EventRegistrationToken", true, false, true);
-        _g1397._g1440(ref line, "System::AttributeUsageAttribute", "Windows::Foundation::Metadata::AttributeUsageAttribute", true, false, true);
-        _g1397._g1440(ref line, "AttributeUsageAttribute", "Windows::Foundation::Metadata::AttributeUsageAttribute", true, false, true);
-        _g1397._g1440(ref line, "System::AttributeTargets", "Windows::Foundation::Metadata::AttributeTargets", true, false, true);
-        _g1397._g1440(ref line, "AttributeTargets", "Windows::Foundation::Metadata::AttributeTargets", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Generic::IList<", "Windows::Foundation::Collections::IVector<", true, false, true);
-        _g1397._g1440(ref line, "IList<", "IVector<", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::IList", "Windows::UI::Xaml::Interop::IBindableVector", true, false, true);
-        _g1397._g1440(ref line, "IList", "IBindableVector", true, false, true);
-        _g1397._g1440(ref line, "System::Type", "Windows::UI::Xaml::Interop::TypeName", true, false, true);
-        _g1397._g1440(ref line, "Type", "Windows::UI::Xaml::Interop::TypeName", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Generic::IEnumerable<", "Windows::Foundation::Collections::IIterable<", true, false, true);
-        _g1397._g1440(ref line, "IEnumerable<", "IIterable<", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::IEnumerable", "Windows::UI::Xaml::Interop::IBindableIterable", true, false, true);
-        _g1397._g1440(ref line, "IEnumerable", "IBindableIterable", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Generic::IDictionary<", "Windows::Foundation::Collections::IMap<", true, false, true);
-        _g1397._g1440(ref line, "IDictionary<", "IMap<", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Generic::IReadOnlyList<", "Windows::Foundation::Collections::IVectorView<", true, false, true);
-        _g1397._g1440(ref line, "IReadOnlyList<", "IVectorView<", true, false, true);
-        _g1397._g1440(ref line, "System::Collections::Generic::KeyValuePair<", "Windows::Foundation::Collections::IKeyValuePair<", true, false, true);
-        _g1397._g1440(ref line, "KeyValuePair<", "IKeyValuePair<", true, false, true);
-        _g1397._g1440(ref line, "System::IDisposable", "Windows::Foundation::IClosable", true, false, true);
-        _g1397._g1440(ref line, "IDisposable", "IClosable", true, false, true);
-        _g1397._g1440(ref line, "System::Exception", "Windows::Foundation::HResult", true, false, true);
-        _g1397._g1440(ref line, "Exception", "HResult", true, false, true);
-        _g1397._g1440(ref line, "System::DateTimeOffset", "Windows::Foundation::DateTime", true, false, true);
-        _g1397._g1440(ref line, "DateTimeOffset", "DateTime", true, false, true);
-        _g1397._g1440(ref line, "System::Object", "Platform::Object", true, false, true);
-        _g1397._g1440(ref line, "Object", "Platform::Object", true, false, true);
-        _g1397._g1440(ref line, "System::String", "Platform::String", true, false, true);
-        _g1397._g1440(ref line, "String", "Platform::String", true, false, true);
-        _g1397._g1440(ref line, "array<", "Platform::Array<", true, false, true);
-        _g1397._g1440(ref line, "System::Nullable<", "Platform::IBox<", true, false, true);
-        _g1397._g1440(ref line, "Nullable<", "Platform::IBox<", true, false, true);
-        _g1397._g1440(ref line, "System::Guid", "Platform::Guid", true, false, true);
-        _g1397._g1440(ref line, "Guid", "Platform::Guid", true, false, true);
-        _g1397._g1440(ref line, "System::IntPtr", "Platform::IntPtr", true, false, true);
-        _g1397._g1440(ref line, "IntPtr", "Platform::IntPtr", true, false, true);
-        _g1397._g1440(ref line, "System::UIntPtr", "Platform::UIntPtr", true, false, true);
-        _g1397._g1440(ref line, "UIntPtr", "Platform::UIntPtr", true, false, true);
-        _g1397._g1440(ref line, "Boolean", "bool", true, false, true);
-        _g1397._g1440(ref line, "System::Boolean", "bool", true, false, true);
-        _g1397._g1440(ref line, "int", "int32", true, false, true);
-        _g1397._g1440(ref line, "Int32", "int32", true, false, true);
-        _g1397._g1440(ref line, "System::Int32", "int32", true, false, true);
-        _g1397._g1440(ref line, "Char", "char16", true, false, true);
-        _g1397._g1440(ref line, "System::Char", "char16", true, false, true);
-        _g1397._g1440(ref line, "Byte", "uint8", true, false, true);
-        _g1397._g1440(ref line, "System::Byte", "uint8", true, false, true);
-        _g1397._g1440(ref line, "SByte", "int8", true, false, true);
-        _g1397._g1440(ref line, "System::SByte", "int8", true, false, true);
-        _g1397._g1440(ref line, "float", "float32", true, false, true);
-        _g1397._g1440(ref line, "Single", "float32", true, false, true);
-        _g1397._g1440(ref line, "System::Single", "float32", true, false, true);
-        _g1397._g1440(ref line, "double", "float64", true, false, true);
-        _g1397._g1440(ref line, "Double", "float64", true, false, true);
-        _g1397._g1440(ref line, "System::Double", "float64", true, false, true);
-        _g1397._g1440(ref line, "short", "int16", true, false, true);
-        _g1397._g1440(ref line, "Int16", "int16", true, false, true);
-        _g1397._g1440(ref line, "System::Int16", "int16", true, false, true);
-        _g1397._g1440(ref line, "Int64", "int64", true, false, true);
-        _g1397._g1440(ref line, "System::Int64", "int64", true, false, true);
-        _g1397._g1440(ref line, "UInt16", "uint16", true, false, true);
-        _g1397._g1440(ref line, "System::UInt16", "uint16", true, false, true);
-        _g1397._g1440(ref line, "UInt32", "uint32", true, false, true);
-        _g1397._g1440(ref line, "System::UInt32", "uint32", true, false, true);
-        _g1397._g1440(ref line, "UInt64", "uint64", true, false, true);
-        _g1397._g1440(ref line, "System::UInt64", "uint64", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Gcnew, "ref new", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::TimeSpan", "Windows::Foundation::TimeSpan", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::EventHandler", "Windows::Foundation::EventHandler", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Uri", "Windows::Foundation::Uri", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Specialized::INotifyCollectionChanged", "Windows::UI::Xaml::Interop::INotifyCollectionChanged", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Specialized::NotifyCollectionChangedEventHandler", "Windows::UI::Xaml::Interop::NotifyCollectionChangedEventHandler", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Specialized::NotifyCollectionChangedEventArgs", "Windows::UI::Xaml::Interop::NotifyCollectionChangedEventArgs", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Specialized::NotifyCollectionChangedAction", "Windows::UI::Xaml::Interop::NotifyCollectionChangedAction", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::ComponentModel::INotifyPropertyChanged", "Windows::UI::Xaml::Data::INotifyPropertyChanged", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::ComponentModel::PropertyChangedEventHandler", "Windows::UI::Xaml::Data::PropertyChangedEventHandler", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::ComponentModel::PropertyChangedEventArgs", "Windows::UI::Xaml::Data::PropertyChangedEventArgs", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Runtime::InteropServices::WindowsRuntime::EventRegistrationToken", "Windows::Foundation::EventRegistrationToken", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::AttributeUsageAttribute", "Windows::Foundation::Metadata::AttributeUsageAttribute", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "AttributeUsageAttribute", "Windows::Foundation::Metadata::AttributeUsageAttribute", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::AttributeTargets", "Windows::Foundation::Metadata::AttributeTargets", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "AttributeTargets", "Windows::Foundation::Metadata::AttributeTargets", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Generic::IList<", "Windows::Foundation::Collections::IVector<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IList<", "IVector<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::IList", "Windows::UI::Xaml::Interop::IBindableVector", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IList", "IBindableVector", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Type", "Windows::UI::Xaml::Interop::TypeName", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Type", "Windows::UI::Xaml::Interop::TypeName", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Generic::IEnumerable<", "Windows::Foundation::Collections::IIterable<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IEnumerable<", "IIterable<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::IEnumerable", "Windows::UI::Xaml::Interop::IBindableIterable", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IEnumerable", "IBindableIterable", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Generic::IDictionary<", "Windows::Foundation::Collections::IMap<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IDictionary<", "IMap<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Generic::IReadOnlyList<", "Windows::Foundation::Collections::IVectorView<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IReadOnlyList<", "IVectorView<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Collections::Generic::KeyValuePair<", "Windows::Foundation::Collections::IKeyValuePair<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "KeyValuePair<", "IKeyValuePair<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::IDisposable", "Windows::Foundation::IClosable", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IDisposable", "IClosable", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Exception", "Windows::Foundation::HResult", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Exception", "HResult", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::DateTimeOffset", "Windows::Foundation::DateTime", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "DateTimeOffset", "DateTime", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Object", "Platform::Object", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Object", "Platform::Object", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::String", "Platform::String", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "String", "Platform::String", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "array<", "Platform::Array<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Nullable<", "Platform::IBox<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Nullable<", "Platform::IBox<", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Guid", "Platform::Guid", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Guid", "Platform::Guid", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::IntPtr", "Platform::IntPtr", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "IntPtr", "Platform::IntPtr", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::UIntPtr", "Platform::UIntPtr", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "UIntPtr", "Platform::UIntPtr", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Boolean", "bool", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Boolean", "bool", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "int", "int32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Int32", "int32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Int32", "int32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Char", "char16", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Char", "char16", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Byte", "uint8", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Byte", "uint8", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "SByte", "int8", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::SByte", "int8", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "float", "float32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Single", "float32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Single", "float32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "double", "float64", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Double", "float64", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Double", "float64", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "short", "int16", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Int16", "int16", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Int16", "int16", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "Int64", "int64", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::Int64", "int64", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "UInt16", "uint16", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::UInt16", "uint16", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "UInt32", "uint32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::UInt32", "uint32", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "UInt64", "uint64", true, false, true);
+        StringFunctions.ReplaceUnqualified(ref line, "System::UInt64", "uint64", true, false, true);
     }
 
     /// <summary>
@@ -2233,35 +2249,35 @@ static class _g2069
         _g129._g131._g54(true, source, false);
         // The comment marker is set before and after preprocessing, because preprocessing may
         // change it.
-        _g1993._g1997 = "//";
+        CSharpSource.DefaultCommentPrefix = "//";
         int preprocessResult;
         string prepared = _g353._g355(source, out preprocessResult, true, false, false, fileName);
-        _g1993._g1997 = "//";
+        CSharpSource.DefaultCommentPrefix = "//";
         if (prepared.Length > 0)
         {
             // The outcome of this check both sets the main pass's startInBody argument and decides
             // whether helper code may be added.
-            bool hasDefines = _g367._g369(prepared, "#define");
+            bool hasDefines = CSharpConverter.NonGenericVariableNotOverriden(prepared, "#define");
             // Each scan gets a fresh copy of the prepared lines, so changes one scan makes to its
             // list cannot affect the next. The scan order (types/indexers, base classes, members,
             // user base class members) is kept on purpose.
             List<string> preparedLines = new List<string>();
-            preparedLines.AddRange(_g1397._g1409(prepared));
-            _g423._g448(preparedLines, _g1786.TypesIndexersAndAssemblyBaseClassMembers, hasDefines, fileName, headerName);
+            preparedLines.AddRange(StringFunctions.SplitLines(prepared));
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.TypesIndexersAndAssemblyBaseClassMembers, hasDefines, fileName, headerName);
             preparedLines = new List<string>();
-            preparedLines.AddRange(_g1397._g1409(prepared));
-            _g423._g448(preparedLines, _g1786.BaseClasses, hasDefines, fileName, headerName);
+            preparedLines.AddRange(StringFunctions.SplitLines(prepared));
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.BaseClasses, hasDefines, fileName, headerName);
             preparedLines = new List<string>();
-            preparedLines.AddRange(_g1397._g1409(prepared));
-            _g423._g448(preparedLines, _g1786.Members, hasDefines, fileName, headerName);
+            preparedLines.AddRange(StringFunctions.SplitLines(prepared));
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.Members, hasDefines, fileName, headerName);
             preparedLines = new List<string>();
-            preparedLines.AddRange(_g1397._g1409(prepared));
-            _g423._g448(preparedLines, _g1786.UserBaseClassMembers, hasDefines, fileName, headerName);
+            preparedLines.AddRange(StringFunctions.SplitLines(prepared));
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.UserBaseClassMembers, hasDefines, fileName, headerName);
             prepared = _g2072(prepared, true, false, hasDefines, splitFiles, out sourceText, fileName, headerName);
             bool needsHelperCode;
             string finalCode = _g2073(prepared, true, false, out needsHelperCode, fileName);
             code = finalCode.TrimStart(new char[] { '\n', '\r' }).TrimEnd();
-            _g949._g961(ref code);
+            HelperClassRegistry.AppendHelperClasses(ref code);
             if (!hasDefines)
             {
                 if (needsHelperCode)
@@ -2309,7 +2325,7 @@ static class _g2069
         state._g2084 = false;
         state._g2091 = false;
         state._g2092 = false;
-        state._g2108._g2037 = false;
+        state._g2108.AccessorHasAccess = false;
         state._g2093 = false;
         state._g2094 = "";
         state._g2085 = false;
@@ -2327,7 +2343,7 @@ static class _g2069
     {
         if (deferredLines.Count > 0)
         {
-            string indent = _g1397._g1407(line);
+            string indent = StringFunctions.GetLeadingWhitespace(line);
             foreach (List<string> group in deferredLines)
             {
                 foreach (string deferredLine in group)
@@ -2353,10 +2369,10 @@ static class _g2069
         state._g2081 = true;
         // Static is recorded for the body. It changes how member pointers and this are generated
         // later.
-        state._g2083 = _g1397._g1451(line, _g2121._g2181, 0, false, true) > -1;
-        if (_g1397._g1451(line, _g2121._g2170, 0, false, true) > -1)
+        state._g2083 = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1;
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Partial, 0, false, true) > -1)
         {
-            _g1075._g1093(_g1074.PartialMethods);
+            ConverterWarningsNotes.AddComment(_g1074.PartialMethods);
         }
 
         state._g2104 = 0;
@@ -2368,10 +2384,10 @@ static class _g2069
             state._g2120();
             if (_g178._g199 && _g1259._g1291().Length > 0)
             {
-                string indent = _g1397._g1407(line);
+                string indent = StringFunctions.GetLeadingWhitespace(line);
                 if (!_g178._g198)
                 {
-                    string[] destructorParts = { _g1397._g1402, indent, _g2121._g2174, ":", _g1397._g1402, indent, "~", _g1259._g1291(), "()", _g1397._g1402, indent, "{", _g1397._g1402, indent, _g1800._g1822, _g2121._g2184, "->", _g178._g232, "(true);", _g1397._g1402, indent, "}", _g1397._g1402 };
+                    string[] destructorParts = { StringFunctions.NewLine, indent, CSharpKeywords.Public, ":", StringFunctions.NewLine, indent, "~", _g1259._g1291(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(true);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                     output.Append(string.Concat(destructorParts));
                 }
 
@@ -2379,15 +2395,15 @@ static class _g2069
                 {
                     // Managed output writes a "!Class()" finalizer. Other targets write a Finalize
                     // method with a note.
-                    if (_g307._g319)
+                    if (ConversionController.IsCLI)
                     {
-                        string[] finalizerParts = { _g1397._g1402, indent, _g2121._g2171, " ", _g2121._g2173, ":", _g1397._g1402, indent, "!", _g1259._g1291(), "()", _g1397._g1402, indent, "{", _g1397._g1402, indent, _g1800._g1822, _g2121._g2184, "->", _g178._g232, "(false);", _g1397._g1402, indent, "}", _g1397._g1402 };
+                        string[] finalizerParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, " ", CSharpKeywords.Protected, ":", StringFunctions.NewLine, indent, "!", _g1259._g1291(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizerParts));
                     }
                     else
                     {
-                        _g1075._g1097(output, _g1074.Finalizer);
-                        string[] finalizeParts = { _g1397._g1402, indent, _g2121._g2171, ":", _g1397._g1402, indent, _g2121._g2194, " Finalize()", _g1397._g1402, indent, "{", _g1397._g1402, indent, _g1800._g1822, _g2121._g2184, "->", _g178._g232, "(false);", _g1397._g1402, indent, "}", _g1397._g1402 };
+                        ConverterWarningsNotes.AddCommentToExisting(output, _g1074.Finalizer);
+                        string[] finalizeParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, ":", StringFunctions.NewLine, indent, CSharpKeywords.Void, " Finalize()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizeParts));
                     }
 
@@ -2399,15 +2415,15 @@ static class _g2069
 
         // A constructor that chains to this(...) does not also get field initializers when the
         // _g256._g276 option is on, because the chained constructor already sets them.
-        bool callsThisConstructor = _g1397._g1451(line, _g2121._g2184 + "(", 0, false, true) > -1 || _g1397._g1451(line, _g2121._g2184 + " (", 0, false, true) > -1;
-        _g1938._g1952(ref line, lines, lineIndex, out _g2026 blockKind, state._g2113, false, false, false, state._g2117, output, out state._g2108, true, genericTypeParameters, state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, state._g2083, state._g2115, out state._g2084, out bool hasConstructorChain, out string baseInitializer);
+        bool callsThisConstructor = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "(", 0, false, true) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + " (", 0, false, true) > -1;
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 blockKind, state._g2113, false, false, false, state._g2117, output, out state._g2108, true, genericTypeParameters, state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, state._g2083, state._g2115, out state._g2084, out bool hasConstructorChain, out string baseInitializer);
         if (baseInitializer.Length > 0)
         {
             initializerList = " : " + baseInitializer;
         }
 
         string memberInitializer = "";
-        state._g2082 = _g367._g409(line, _g1664._g1715);
+        state._g2082 = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
         // A method whose name equals the class name is a constructor.
         state._g2086 = state._g2082 == state._g2113;
         if (state._g2086)
@@ -2419,21 +2435,21 @@ static class _g2069
                 // brace.
                 if (!hasConstructorChain && _g178._g206)
                 {
-                    int openBraceIndex = _g1664._g1699(lines, lineIndex + 1);
+                    int openBraceIndex = CodeLineHelper.FindNextCodeLine(lines, lineIndex + 1);
                     if (lines[openBraceIndex].Trim() == "{")
                     {
-                        int firstBodyIndex = _g1664._g1699(lines, openBraceIndex + 1);
+                        int firstBodyIndex = CodeLineHelper.FindNextCodeLine(lines, openBraceIndex + 1);
                         string bodyIndent;
                         if (lines[firstBodyIndex].Trim() == "}")
                         {
-                            bodyIndent = _g1397._g1407(lines[firstBodyIndex]) + _g1800._g1822;
+                            bodyIndent = StringFunctions.GetLeadingWhitespace(lines[firstBodyIndex]) + CommonUtilities.Indentation;
                         }
                         else
                         {
-                            bodyIndent = _g1397._g1407(lines[firstBodyIndex]);
+                            bodyIndent = StringFunctions.GetLeadingWhitespace(lines[firstBodyIndex]);
                         }
 
-                        lines.Insert(firstBodyIndex, bodyIndent + _g1800._g1810 + "();");
+                        lines.Insert(firstBodyIndex, bodyIndent + CommonUtilities.InitializeInstanceFieldsMethodName + "();");
                     }
 
                 }
@@ -2445,7 +2461,7 @@ static class _g2069
 
             }
 
-            if (currentClass != null && !state._g2083 && _g307._g317)
+            if (currentClass != null && !state._g2083 && ConversionController.IsNative)
             {
                 int closingIndex = _g468._g482(lines, lineIndex);
                 if (closingIndex > -1)
@@ -2453,7 +2469,7 @@ static class _g2069
                     // For native output, field initializers are collected from the constructor
                     // body and added to the initializer list, joined by ", " after " : ".
                     _g178._g227(ref line, lines, lineIndex + 1, closingIndex, out string fieldInitializers);
-                    if (fieldInitializers.Length > 0 && (!callsThisConstructor || !_g256._g276))
+                    if (fieldInitializers.Length > 0 && (!callsThisConstructor || !ConverterSettings.PreserveChainedConstructors))
                     {
                         if (initializerList.Length > 0)
                         {
@@ -2479,10 +2495,10 @@ static class _g2069
         if (blockKind == _g2026.OperatorBlock)
         {
             state._g2093 = true;
-            if (_g307._g317)
+            if (ConversionController.IsNative)
             {
                 // Native operators lose the static keyword.
-                _g1397._g1440(ref line, _g2121._g2181 + " ", "", false, false, true);
+                StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " ", "", false, false, true);
             }
 
         }
@@ -2490,7 +2506,7 @@ static class _g2069
         if (blockKind != _g2026.PropertyBlock)
         {
             isMethodHeader = true;
-            methodIndent = _g1397._g1407(line);
+            methodIndent = StringFunctions.GetLeadingWhitespace(line);
         }
 
         if (blockKind == _g2026.PropertyBlock)
@@ -2500,7 +2516,7 @@ static class _g2069
 
         if (memberInitializer.Length > 0)
         {
-            if (!callsThisConstructor || !_g256._g276)
+            if (!callsThisConstructor || !ConverterSettings.PreserveChainedConstructors)
             {
                 if (initializerList.Length > 0)
                 {
@@ -2522,13 +2538,13 @@ static class _g2069
             line = line + initializerList;
         }
 
-        state._g2078.Push(new _g2045(blockKind, _g1397._g1407(line)));
+        state._g2078.Push(new _g2045(blockKind, StringFunctions.GetLeadingWhitespace(line)));
         // For non-constructors the member name is found in the untouched line. Its start position
         // is passed on together with the current class, so currentClass must be set here.
         if (!state._g2086)
         {
-            _g367._g402(_g1075._g1106, _g367._g378(_g1075._g1106), out int nameStart, out int nameEnd);
-            _g1006._g1019(ref line, ref state._g2082, nameStart, currentClass._g2066);
+            CSharpConverter.GetMethodCallFormatInfo(ConverterWarningsNotes.OriginalCodeText, CSharpConverter.IsIndexerDeclaration(ConverterWarningsNotes.OriginalCodeText), out int nameStart, out int nameEnd);
+            TypeReplacementDictionary.ReplaceMatchingKeys(ref line, ref state._g2082, nameStart, currentClass.Items);
         }
 
     }
@@ -2542,23 +2558,23 @@ static class _g2069
     private static void ProcessAutoProperty(ref string line, _g2076 state, StringBuilder output, List<string> lines, int lineIndex, ref int insertIndex, ref string templatePrefix, ref bool dropInitializer, out bool expanded)
     {
         expanded = false;
-        if (_g307._g317)
+        if (ConversionController.IsNative)
         {
-            int braceIndex = _g1382._g1387(line, "{");
+            int braceIndex = OrdinalStringExtensions.IndexOfOrdinal(line, "{");
             string accessors = line.Substring(braceIndex);
             string declaration = line.Substring(0, braceIndex).TrimEnd();
             bool hasGet = accessors.Contains("get;");
             bool hasSet = accessors.Contains("set;");
-            string propertyName = _g1397._g1486(declaration);
+            string propertyName = StringFunctions.LastQualifiedIdentifier(declaration);
             string fieldName = "private" + propertyName;
-            string propertyType = _g367._g406(declaration);
-            bool isStatic = _g1397._g1451(line, _g2121._g2181, 0, false, true) > -1;
-            string indent = _g1397._g1407(line);
+            string propertyType = CSharpConverter.GetDeclaredTypeName(declaration);
+            bool isStatic = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1;
+            string indent = StringFunctions.GetLeadingWhitespace(line);
             insertIndex = insertIndex + 1;
             // For example, "public static int Count { get; set; }" inserts "private static int
             // privateCount;", then the declaration, then get { return privateCount; } and set {
             // privateCount = value; }.
-            string[] fieldParts = { indent, "private ", isStatic ? _g2121._g2181 + " " : "", propertyType, " ", fieldName, ";" };
+            string[] fieldParts = { indent, "private ", isStatic ? CSharpKeywords.Static + " " : "", propertyType, " ", fieldName, ";" };
             lines.Insert(insertIndex, string.Concat(fieldParts));
             insertIndex = insertIndex + 1;
             lines.Insert(insertIndex, declaration);
@@ -2567,27 +2583,27 @@ static class _g2069
             if (hasGet)
             {
                 insertIndex = insertIndex + 1;
-                lines.Insert(insertIndex, indent + _g1800._g1822 + "get");
+                lines.Insert(insertIndex, indent + CommonUtilities.Indentation + "get");
                 insertIndex = insertIndex + 1;
-                lines.Insert(insertIndex, indent + _g1800._g1822 + "{");
+                lines.Insert(insertIndex, indent + CommonUtilities.Indentation + "{");
                 insertIndex = insertIndex + 1;
-                string[] getterParts = { indent, _g1800._g1822, _g1800._g1822, "return ", fieldName, ";" };
+                string[] getterParts = { indent, CommonUtilities.Indentation, CommonUtilities.Indentation, "return ", fieldName, ";" };
                 lines.Insert(insertIndex, string.Concat(getterParts));
                 insertIndex = insertIndex + 1;
-                lines.Insert(insertIndex, indent + _g1800._g1822 + "}");
+                lines.Insert(insertIndex, indent + CommonUtilities.Indentation + "}");
             }
 
             if (hasSet)
             {
                 insertIndex = insertIndex + 1;
-                lines.Insert(insertIndex, indent + _g1800._g1822 + "set");
+                lines.Insert(insertIndex, indent + CommonUtilities.Indentation + "set");
                 insertIndex = insertIndex + 1;
-                lines.Insert(insertIndex, indent + _g1800._g1822 + "{");
+                lines.Insert(insertIndex, indent + CommonUtilities.Indentation + "{");
                 insertIndex = insertIndex + 1;
-                string[] setterParts = { indent, _g1800._g1822, _g1800._g1822, fieldName, " = value;" };
+                string[] setterParts = { indent, CommonUtilities.Indentation, CommonUtilities.Indentation, fieldName, " = value;" };
                 lines.Insert(insertIndex, string.Concat(setterParts));
                 insertIndex = insertIndex + 1;
-                lines.Insert(insertIndex, indent + _g1800._g1822 + "}");
+                lines.Insert(insertIndex, indent + CommonUtilities.Indentation + "}");
             }
 
             insertIndex = insertIndex + 1;
@@ -2596,8 +2612,8 @@ static class _g2069
             return;
         }
 
-        _g1938._g1952(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, true, false, state._g2117, output, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out bool _, false, out dropInitializer, out state._g2094, _g1397._g1451(line, _g2121._g2181, 0, false, true) > -1, state._g2115, out bool _, out bool _, out string _);
-        int openBrace = _g1382._g1387(line, "{");
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, true, false, state._g2117, output, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out bool _, false, out dropInitializer, out state._g2094, StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1, state._g2115, out bool _, out bool _, out string _);
+        int openBrace = OrdinalStringExtensions.IndexOfOrdinal(line, "{");
         line = line.Substring(0, openBrace).TrimEnd() + ";";
 
     }
@@ -2618,22 +2634,22 @@ static class _g2069
             state._g2077.CopyTo(classes, 0);
             for (int index = classes.Length - 1; index > -1; index--)
             {
-                if (classes[index]._g2058.Length > 0)
+                if (classes[index].SourceName.Length > 0)
                 {
-                    qualifier += classes[index]._g2058;
-                    if (classes[index]._g2065.Length > 0)
+                    qualifier += classes[index].SourceName;
+                    if (classes[index].ReturnType.Length > 0)
                     {
-                        int openAngle = _g1382._g1387(classes[index]._g2065, "<");
+                        int openAngle = OrdinalStringExtensions.IndexOfOrdinal(classes[index].ReturnType, "<");
                         if (openAngle > -1)
                         {
-                            int closeAngle = _g1397._g1503(classes[index]._g2065, openAngle);
+                            int closeAngle = StringFunctions.FindGenericClose(classes[index].ReturnType, openAngle);
                             if (closeAngle > -1)
                             {
                                 // Only the argument part of the template line is kept, and the
                                 // keyword in front of each parameter is removed. "<typename T>"
                                 // becomes "<T>".
-                                string templateArguments = classes[index]._g2065.Substring(openAngle, 1 + closeAngle - openAngle);
-                                _g1397._g1440(ref templateArguments, _g2121._g2189 + " ", "", true, false, true);
+                                string templateArguments = classes[index].ReturnType.Substring(openAngle, 1 + closeAngle - openAngle);
+                                StringFunctions.ReplaceUnqualified(ref templateArguments, CSharpKeywords.Typename + " ", "", true, false, true);
                                 qualifier += templateArguments;
                             }
 
@@ -2664,25 +2680,25 @@ static class _g2069
     {
         output = sourceOutput;
         line = line.TrimStart();
-        bool isStatic = _g1382._g1385(line.TrimStart(), "static ");
+        bool isStatic = OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "static ");
         _g178._g201(ref line);
         string qualifier = GetClassQualifier(state);
         // Destructors ("~") and finalizers ("!") are prefixed as a whole.
-        if (_g1382._g1383(line, '!') || _g1382._g1383(line, '~'))
+        if (OrdinalStringExtensions.StartsWithChar(line, '!') || OrdinalStringExtensions.StartsWithChar(line, '~'))
         {
             line = qualifier + line;
         }
-        else if (state._g2078.Count > 0 && state._g2078.Peek()._g2046 == _g2026.OperatorBlock)
+        else if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.OperatorBlock)
         {
-            _g1397._g1440(ref line, _g2121._g2166, qualifier + _g2121._g2166, false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Operator, qualifier + CSharpKeywords.Operator, false, false, true);
         }
         else
         {
-            bool isConstructor = _g1382._g1385(line.TrimStart(), _g1259._g1291() + "(");
+            bool isConstructor = OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), _g1259._g1291() + "(");
             if (isConstructor)
             {
                 // A static constructor keeps static here except in native output.
-                if (isStatic && !_g307._g317)
+                if (isStatic && !ConversionController.IsNative)
                 {
                     line = "static " + line;
                 }
@@ -2698,13 +2714,13 @@ static class _g2069
             // event name.
             if (state._g2091)
             {
-                if (state._g2108._g2036.Length > 0)
+                if (state._g2108.IndexerParameters.Length > 0)
                 {
-                    qualifier = qualifier + _g2121._g2133 + "::";
+                    qualifier = qualifier + CSharpKeywords.Default + "::";
                 }
                 else
                 {
-                    qualifier = qualifier + state._g2108._g760 + "::";
+                    qualifier = qualifier + state._g2108.Name + "::";
                 }
 
             }
@@ -2713,12 +2729,12 @@ static class _g2069
                 qualifier = qualifier + state._g2101 + "::";
             }
 
-            int parenIndex = _g1382._g1392(line, '(');
+            int parenIndex = OrdinalStringExtensions.IndexOfChar(line, '(');
             if (parenIndex > -1)
             {
-                string methodName = _g1397._g1486(line.Substring(0, parenIndex));
+                string methodName = StringFunctions.LastQualifiedIdentifier(line.Substring(0, parenIndex));
                 // Only the first "name(" is qualified. "Foo(" becomes "Outer::Inner::Foo(".
-                _g1397._g1440(ref line, methodName + "(", qualifier + methodName + "(", false, false, true);
+                StringFunctions.ReplaceUnqualified(ref line, methodName + "(", qualifier + methodName + "(", false, false, true);
                 if (initializerList.Length > 0)
                 {
                     _g178._g226(ref initializerList);
@@ -2727,9 +2743,9 @@ static class _g2069
 
                 // Default arguments and pure/override initialisers belong only on the declaration,
                 // so everything from the '=' on is cut.
-                if (dropInitializer || state._g2108._g2031.Length > 0 || state._g2102.Length > 0)
+                if (dropInitializer || state._g2108.ExplicitInterface.Length > 0 || state._g2102.Length > 0)
                 {
-                    int equalsIndex = _g1382._g1390(line, "=");
+                    int equalsIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, "=");
                     if (equalsIndex > -1)
                     {
                         line = line.Substring(0, equalsIndex).TrimEnd();
@@ -2743,26 +2759,26 @@ static class _g2069
 
         // Scope text, class template line and method template prefix go in that order before the
         // definition.
-        sourceOutput.Append(_g1397._g1402);
+        sourceOutput.Append(StringFunctions.NewLine);
         _g178._g252(ref savedScopeText, sourceOutput);
-        if (currentClass != null && currentClass._g2065.Length > 0)
+        if (currentClass != null && currentClass.ReturnType.Length > 0)
         {
-            sourceOutput.Append(_g1397._g1402 + currentClass._g2065);
+            sourceOutput.Append(StringFunctions.NewLine + currentClass.ReturnType);
         }
 
         if (templatePrefix.Length > 0)
         {
-            sourceOutput.Append(_g1397._g1402 + templatePrefix);
+            sourceOutput.Append(StringFunctions.NewLine + templatePrefix);
         }
 
-        _g1075._g1087(sourceOutput);
+        ConverterWarningsNotes.ConvertCurrentLinesToString(sourceOutput);
         if (_g1259._g1288 > 0)
         {
-            sourceOutput.Append(_g1397._g1402 + GetNamespaceIndent(state) + line);
+            sourceOutput.Append(StringFunctions.NewLine + GetNamespaceIndent(state) + line);
         }
         else
         {
-            sourceOutput.Append(_g1397._g1402 + line);
+            sourceOutput.Append(StringFunctions.NewLine + line);
         }
 
     }
@@ -2773,12 +2789,12 @@ static class _g2069
     /// </summary>
     private static string GetNamespaceIndent(_g2076 state)
     {
-        if (_g256._g292)
+        if (ConverterSettings.OmitNamespaces)
         {
             return "";
         }
 
-        return _g1397._g1497(_g1259._g1288 + state._g2107);
+        return StringFunctions.GetIndent(_g1259._g1288 + state._g2107);
     }
 
     /// <summary>
@@ -2828,7 +2844,7 @@ static class _g2069
         }
         else
         {
-            _g1938._g1961(line, out isBlockLine, out endsStatement, ref isTry, ref isCatchAll, ref isFinally, ref isGetter, ref isSetter, ref isElse, ref isDo, ref isChecked, ref isUnchecked, ref isUnsafe, ref isOpenBrace, ref isCloseBrace, ref isBreak, ref isAddAccessor, ref isRemoveAccessor);
+            DeclarationConverter.ClassifyKeywordLine(line, out isBlockLine, out endsStatement, ref isTry, ref isCatchAll, ref isFinally, ref isGetter, ref isSetter, ref isElse, ref isDo, ref isChecked, ref isUnchecked, ref isUnsafe, ref isOpenBrace, ref isCloseBrace, ref isBreak, ref isAddAccessor, ref isRemoveAccessor);
         }
 
         if (isBlockLine)
@@ -2836,13 +2852,13 @@ static class _g2069
             line = line.TrimEnd();
             if (isGetter || isSetter)
             {
-                _g1938._g1962(ref line, false, false, false);
+                DeclarationConverter.ConvertAccessModifiers(ref line, false, false, false);
             }
 
             if (isGetter || isSetter || isAddAccessor || isRemoveAccessor)
             {
                 isMethodHeader = true;
-                methodIndent = _g1397._g1407(line);
+                methodIndent = StringFunctions.GetLeadingWhitespace(line);
             }
 
             if (isOpenBrace)
@@ -2858,9 +2874,9 @@ static class _g2069
                 }
 
                 // The opening brace of a flattened namespace is dropped.
-                if (_g256._g292 && state._g2078.Count > 0 && topBlock._g2046 == _g2026.NamespaceBlock)
+                if (ConverterSettings.OmitNamespaces && state._g2078.Count > 0 && topBlock.Owner == _g2026.NamespaceBlock)
                 {
-                    topBlock._g2047 = _g467.WaitingForClosingBrace;
+                    topBlock.State = _g467.WaitingForClosingBrace;
                     skipLine = true;
                     return;
                 }
@@ -2869,9 +2885,9 @@ static class _g2069
                 {
                     // Blocks whose header became a comment or start code also drop their own
                     // opening brace, so only the body remains.
-                    if (topBlock._g2046 == _g2026.UnsafeBlock || topBlock._g2046 == _g2026.FixedBlock || topBlock._g2046 == _g2026.CheckedBlock || topBlock._g2046 == _g2026.UncheckedBlock)
+                    if (topBlock.Owner == _g2026.UnsafeBlock || topBlock.Owner == _g2026.FixedBlock || topBlock.Owner == _g2026.CheckedBlock || topBlock.Owner == _g2026.UncheckedBlock)
                     {
-                        topBlock._g2047 = _g467.WaitingForClosingBrace;
+                        topBlock.State = _g467.WaitingForClosingBrace;
                         skipLine = true;
                         return;
                     }
@@ -2881,9 +2897,9 @@ static class _g2069
                 if (state._g2078.Count > 0)
                 {
                     // A lock keeps its brace only for native output.
-                    if (topBlock._g2046 == _g2026.UsingBlock || topBlock._g2046 == _g2026.LockBlock && !_g307._g317)
+                    if (topBlock.Owner == _g2026.UsingBlock || topBlock.Owner == _g2026.LockBlock && !ConversionController.IsNative)
                     {
-                        topBlock._g2047 = _g467.WaitingForClosingBrace;
+                        topBlock.State = _g467.WaitingForClosingBrace;
                         skipLine = true;
                         return;
                     }
@@ -2891,18 +2907,18 @@ static class _g2069
                 }
 
                 // A brace with no block waiting for one opens an anonymous scope block.
-                if (state._g2078.Count == 0 || topBlock._g2047 != _g467.Nothing)
+                if (state._g2078.Count == 0 || topBlock.State != _g467.Nothing)
                 {
-                    state._g2078.Push(new _g2045(_g2026.UnknownBlock, _g467.WaitingForClosingBrace, _g1397._g1407(line)));
+                    state._g2078.Push(new _g2045(_g2026.UnknownBlock, _g467.WaitingForClosingBrace, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
 
-                if (topBlock._g2047 == _g467.Nothing)
+                if (topBlock.State == _g467.Nothing)
                 {
-                    topBlock._g2047 = _g467.WaitingForClosingBrace;
+                    topBlock.State = _g467.WaitingForClosingBrace;
                     // The opening brace of a class or struct triggers the member pre-scan from
                     // this line.
-                    if (topBlock._g2046 == _g2026.ClassBlock || topBlock._g2046 == _g2026.StructBlock)
+                    if (topBlock.Owner == _g2026.ClassBlock || topBlock.Owner == _g2026.StructBlock)
                     {
                         _g178._g243(lines, lineIndex);
                         return;
@@ -2920,7 +2936,7 @@ static class _g2069
                         // A closing brace followed by a line that starts with '(' or ')' is joined
                         // to it, as for a lambda passed as an argument, so the call stays on one
                         // line.
-                        if (_g1382._g1383(lines[lineIndex + 1].TrimStart(), ')') || _g1382._g1383(lines[lineIndex + 1].TrimStart(), '('))
+                        if (OrdinalStringExtensions.StartsWithChar(lines[lineIndex + 1].TrimStart(), ')') || OrdinalStringExtensions.StartsWithChar(lines[lineIndex + 1].TrimStart(), '('))
                         {
                             line = line + lines[lineIndex + 1].TrimStart();
                             lines[lineIndex + 1] = "ignore";
@@ -2930,12 +2946,12 @@ static class _g2069
 
                     // The field-lambda mode ends only when the outermost lambda block closes, that
                     // is, when just one such block is left on the stack.
-                    if (state._g2109 && state._g2078.Peek()._g2046 == _g2026.FieldLambdaBlock)
+                    if (state._g2109 && state._g2078.Peek().Owner == _g2026.FieldLambdaBlock)
                     {
                         int lambdaBlockCount = 0;
                         foreach (_g2045 block in state._g2078)
                         {
-                            if (block._g2046 == _g2026.FieldLambdaBlock)
+                            if (block.Owner == _g2026.FieldLambdaBlock)
                             {
                                 lambdaBlockCount = lambdaBlockCount + 1;
                             }
@@ -2951,7 +2967,7 @@ static class _g2069
                     }
 
                     // A do block's '}' is left open here. The following while line closes it.
-                    if (state._g2078.Peek()._g2046 == _g2026.DoWhileBlock)
+                    if (state._g2078.Peek().Owner == _g2026.DoWhileBlock)
                     {
                         return;
                     }
@@ -2988,11 +3004,11 @@ static class _g2069
                             _g178._g210(line, mainOutput, sourceOutput, separateSource, separateSource ? GetClassQualifier(state) : "", GetNamespaceIndent(state));
                         }
 
-                        if (_g307._g317 && _g256._g302 && currentClass != null && currentClass._g2059.Length > 0)
+                        if (ConversionController.IsNative && ConverterSettings.UseNativeSmartPtr && currentClass != null && currentClass.TargetName.Length > 0)
                         {
-                            string classQualifier = currentClass._g2059;
+                            string classQualifier = currentClass.TargetName;
                             _g178._g249(ref classQualifier);
-                            _g1176._g1194(_g1397._g1407(line), output, currentClass._g2058, classQualifier);
+                            FrameworkConversionMethods.AddProtectedSharedFromThisMethod(StringFunctions.GetLeadingWhitespace(line), output, currentClass.SourceName, classQualifier);
                         }
 
                         // A default constructor is generated once if a required call or
@@ -3002,22 +3018,22 @@ static class _g2069
                         {
                             if (_g178._g206 || _g178._g207)
                             {
-                                string indent = _g1397._g1407(line);
-                                output.Append(_g1397._g1402 + _g1397._g1402 + "public:");
-                                output.Append(_g1397._g1402 + indent + _g1800._g1822 + _g1259._g1291() + "()");
+                                string indent = StringFunctions.GetLeadingWhitespace(line);
+                                output.Append(StringFunctions.NewLine + StringFunctions.NewLine + "public:");
+                                output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + _g1259._g1291() + "()");
                                 if (_g178._g207)
                                 {
                                     output.Append(" : " + _g178._g208);
                                 }
 
-                                output.Append(_g1397._g1402 + indent + _g1800._g1822 + "{");
+                                output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + "{");
                                 if (_g178._g206)
                                 {
-                                    string[] initializeCallParts = { _g1397._g1402, indent, _g1800._g1822, _g1800._g1822, _g1800._g1810, "();" };
+                                    string[] initializeCallParts = { StringFunctions.NewLine, indent, CommonUtilities.Indentation, CommonUtilities.Indentation, CommonUtilities.InitializeInstanceFieldsMethodName, "();" };
                                     output.Append(string.Concat(initializeCallParts));
                                 }
 
-                                output.Append(_g1397._g1402 + indent + _g1800._g1822 + "}");
+                                output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + "}");
                                 _g2318._g2379 = true;
                             }
 
@@ -3025,7 +3041,7 @@ static class _g2069
 
                     }
 
-                    if (classClosed || structClosed || interfaceClosed && _g307._g317)
+                    if (classClosed || structClosed || interfaceClosed && ConversionController.IsNative)
                     {
                         currentAccess = "";
                     }
@@ -3046,9 +3062,9 @@ static class _g2069
 
                         }
 
-                        if (_g256._g298)
+                        if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                         {
-                            if (state._g2077.Count > 0 && state._g2077.Peek()._g2065.Length > 0)
+                            if (state._g2077.Count > 0 && state._g2077.Peek().ReturnType.Length > 0)
                             {
                                 separateSource = false;
                             }
@@ -3063,7 +3079,7 @@ static class _g2069
                     }
                     else if (namespaceClosed && _g1259._g1288 > 0)
                     {
-                        if (!_g256._g292)
+                        if (!ConverterSettings.OmitNamespaces)
                         {
                             if (state._g2107 > 0)
                             {
@@ -3071,20 +3087,20 @@ static class _g2069
                                 // deepest level outward. With two dots, the braces are indented
                                 // two levels, then one, and the extra depth goes back by 2, never
                                 // below 0.
-                                int nestedCount = _g1397._g1474(_g1259._g1294(), ".", false);
-                                string nestedIndent = _g1397._g1497(nestedCount);
-                                if (_g1382._g1385(line, nestedIndent))
+                                int nestedCount = StringFunctions.CountOccurrences(_g1259._g1294(), ".", false);
+                                string nestedIndent = StringFunctions.GetIndent(nestedCount);
+                                if (OrdinalStringExtensions.StartsWithOrdinal(line, nestedIndent))
                                 {
                                     line = line.Substring(nestedIndent.Length);
                                 }
 
                                 for (int level = 1; level <= nestedCount; level++)
                                 {
-                                    string closingLine = _g1397._g1497(1 + nestedCount - level) + _g1397._g1407(line) + "}";
-                                    output.Append(_g1397._g1402 + closingLine);
+                                    string closingLine = StringFunctions.GetIndent(1 + nestedCount - level) + StringFunctions.GetLeadingWhitespace(line) + "}";
+                                    output.Append(StringFunctions.NewLine + closingLine);
                                     if (separateSource)
                                     {
-                                        sourceOutput.Append(_g1397._g1402 + closingLine);
+                                        sourceOutput.Append(StringFunctions.NewLine + closingLine);
                                     }
 
                                 }
@@ -3099,7 +3115,7 @@ static class _g2069
 
                             if (separateSource)
                             {
-                                sourceOutput.Append(_g1397._g1402 + line);
+                                sourceOutput.Append(StringFunctions.NewLine + line);
                             }
 
                         }
@@ -3114,7 +3130,7 @@ static class _g2069
                             state._g2106 = "";
                         }
 
-                        if (_g256._g292)
+                        if (ConverterSettings.OmitNamespaces)
                         {
                             skipLine = true;
                             return;
@@ -3124,7 +3140,7 @@ static class _g2069
 
                     if (!isSubPass)
                     {
-                        _g1075._g1087(output);
+                        ConverterWarningsNotes.ConvertCurrentLinesToString(output);
                     }
 
                     bool isFirst = true;
@@ -3133,13 +3149,13 @@ static class _g2069
                         _g2039 closedBlock = closedBlocks.Dequeue();
                         // The first closed block writes this '}' line, together with its comment,
                         // when it owns it. Further blocks close with their own braces.
-                        closedBlock._g2044(output);
+                        closedBlock.AppendTo(output);
                         if (isFirst)
                         {
                             isFirst = false;
-                            if (closedBlock._g2041)
+                            if (closedBlock.IsBlank)
                             {
-                                output.Append(_g1397._g1402 + line);
+                                output.Append(StringFunctions.NewLine + line);
                             }
 
                             if (trailingComment.Length > 0)
@@ -3149,9 +3165,9 @@ static class _g2069
                             }
 
                         }
-                        else if (closedBlock._g2043)
+                        else if (closedBlock.IsHandled)
                         {
-                            output.Append(_g1397._g1402 + closedBlock._g2042 + "}");
+                            output.Append(StringFunctions.NewLine + closedBlock.Identifier + "}");
                         }
 
                     }
@@ -3181,16 +3197,16 @@ static class _g2069
                 if (state._g2078.Count > 0)
                 {
                     _g2045 pendingBlock = state._g2078.Peek();
-                    if (pendingBlock._g2047 == _g467.Nothing)
+                    if (pendingBlock.State == _g467.Nothing)
                     {
-                        pendingBlock._g2047 = _g467.WaitingForStatement;
-                        state._g2079.Append(_g1397._g1402 + pendingBlock._g2042 + "{");
-                        pendingBlock._g2043 = true;
+                        pendingBlock.State = _g467.WaitingForStatement;
+                        state._g2079.Append(StringFunctions.NewLine + pendingBlock.Identifier + "{");
+                        pendingBlock.IsHandled = true;
                     }
 
                     // A statement that ends a one-statement body closes it after the line is
                     // written.
-                    if (endsStatement && pendingBlock._g2047 == _g467.WaitingForStatement)
+                    if (endsStatement && pendingBlock.State == _g467.WaitingForStatement)
                     {
                         closeBlocks = true;
                     }
@@ -3203,7 +3219,7 @@ static class _g2069
                         _g2045[] openBlocks = state._g2078.ToArray();
                         for (int blockIndex = 0; blockIndex < openBlocks.Length; blockIndex++)
                         {
-                            if (openBlocks[blockIndex]._g2046 != _g2026.Nothing)
+                            if (openBlocks[blockIndex].Owner != _g2026.Nothing)
                             {
                                 enclosingBlock = openBlocks[blockIndex];
                                 break;
@@ -3211,7 +3227,7 @@ static class _g2069
 
                         }
 
-                        if (enclosingBlock._g2050)
+                        if (enclosingBlock.HasHeader)
                         {
                             skipLine = true;
                             return;
@@ -3223,25 +3239,25 @@ static class _g2069
 
                 if (isElse)
                 {
-                    state._g2078.Push(new _g2045(_g2026.ElseBlock, _g1397._g1407(line)));
+                    state._g2078.Push(new _g2045(_g2026.ElseBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isTry)
                 {
                     state._g2081 = true;
-                    state._g2078.Push(new _g2045(_g2026.TryBlock, _g1397._g1407(line)));
+                    state._g2078.Push(new _g2045(_g2026.TryBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isCatchAll)
                 {
                     // A bare catch becomes catch (...).
                     line = line + "(...)";
-                    state._g2078.Push(new _g2045(_g2026.CatchBlock, _g1397._g1407(line)));
+                    state._g2078.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isFinally)
                 {
-                    state._g2078.Push(new _g2045(_g2026.FinallyBlock, _g1397._g1407(line)));
+                    state._g2078.Push(new _g2045(_g2026.FinallyBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
 
@@ -3249,17 +3265,17 @@ static class _g2069
                 {
                     state._g2081 = true;
                     state._g2092 = true;
-                    state._g2078.Push(new _g2045(_g2026.GetBlock, _g1397._g1407(line)));
+                    state._g2078.Push(new _g2045(_g2026.GetBlock, StringFunctions.GetLeadingWhitespace(line)));
                     // A getter becomes a get method with the property type, access, virtual, and
                     // the override or abstract keywords. The access falls back to the current
                     // access only after an earlier accessor had an explicit one.
-                    if (state._g2108._g2029.Length > 0)
+                    if (state._g2108.TypeName.Length > 0)
                     {
-                        _g1664._g1672(state._g2108._g2029, out string getterType, out string getterTypeExtra, out string getterTemplateType);
+                        CodeLineHelper.SplitAngleTypeParameters(state._g2108.TypeName, out string getterType, out string getterTypeExtra, out string getterTemplateType);
                         string getterAccess = _g178._g221(line);
                         if (getterAccess.Length == 0)
                         {
-                            if (state._g2108._g2037)
+                            if (state._g2108.AccessorHasAccess)
                             {
                                 getterAccess = currentAccess;
                             }
@@ -3267,7 +3283,7 @@ static class _g2069
                         }
                         else
                         {
-                            state._g2108._g2037 = true;
+                            state._g2108.AccessorHasAccess = true;
                         }
 
                         bool getterIsVirtual;
@@ -3275,60 +3291,60 @@ static class _g2069
                         {
                             getterIsVirtual = false;
                         }
-                        else if (_g307._g317)
+                        else if (ConversionController.IsNative)
                         {
                             // For native output, virtual is left out for static or override
                             // properties unless option _g256._g272 is on.
-                            if (!_g256._g272 && (state._g2108._g2033 || state._g2115))
+                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state._g2115))
                             {
                                 getterIsVirtual = false;
                             }
                             else
                             {
-                                getterIsVirtual = state._g2108._g2035 || state._g2108._g2032;
+                                getterIsVirtual = state._g2108.IsVirtual || state._g2108.IsOverride;
                             }
 
                         }
                         else
                         {
-                            getterIsVirtual = state._g2108._g2033 || state._g2108._g2035 || state._g2108._g2032;
+                            getterIsVirtual = state._g2108.IsSealed || state._g2108.IsVirtual || state._g2108.IsOverride;
                         }
 
                         if (getterTemplateType.Length > 0)
                         {
-                            string getterTypeText = _g178._g224(getterType, getterTemplateType, getterTypeExtra, state._g2108._g2030);
-                            line = _g1397._g1407(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? _g2121._g2193 + " " : "") + getterTypeText + _g178._g219("^") + _g2121._g2150 + "(" + state._g2108._g2036 + ")";
+                            string getterTypeText = _g178._g224(getterType, getterTemplateType, getterTypeExtra, state._g2108.PointerSymbol);
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + getterTypeText + _g178._g219("^") + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
                         }
                         else
                         {
-                            line = _g1397._g1407(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? _g2121._g2193 + " " : "") + state._g2108._g2029.Replace(".", "::") + _g178._g219(state._g2108._g2030) + _g2121._g2150 + "(" + state._g2108._g2036 + ")";
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + state._g2108.TypeName.Replace(".", "::") + _g178._g219(state._g2108.PointerSymbol) + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
                         }
 
-                        if (state._g2108._g2033)
+                        if (state._g2108.IsSealed)
                         {
-                            line = line + " " + _g2121._g2179;
+                            line = line + " " + CSharpKeywords.Sealed;
                         }
 
-                        if (state._g2108._g2032)
+                        if (state._g2108.IsOverride)
                         {
-                            line = line + " " + _g2121._g2168;
+                            line = line + " " + CSharpKeywords.Override;
                         }
 
-                        if (_g307._g319 && state._g2108._g2034)
+                        if (ConversionController.IsCLI && state._g2108.IsNew)
                         {
-                            line = line + " " + _g2121._g2162;
+                            line = line + " " + CSharpKeywords.New;
                         }
 
                         // An explicit interface implementation binds the accessor to the
                         // interface's get method, and no body follows.
-                        if (state._g2108._g2031.Length > 0)
+                        if (state._g2108.ExplicitInterface.Length > 0)
                         {
-                            if (!state._g2108._g2033)
+                            if (!state._g2108.IsSealed)
                             {
-                                line = line + " " + _g2121._g2179;
+                                line = line + " " + CSharpKeywords.Sealed;
                             }
 
-                            line = line + " = " + state._g2108._g2031 + "::" + _g2121._g2150;
+                            line = line + " = " + state._g2108.ExplicitInterface + "::" + CSharpKeywords.Get;
                             return;
                         }
 
@@ -3339,30 +3355,30 @@ static class _g2069
                 {
                     state._g2081 = true;
                     state._g2092 = false;
-                    state._g2078.Push(new _g2045(_g2026.SetBlock, _g1397._g1407(line)));
-                    if (state._g2108._g2029.Length > 0)
+                    state._g2078.Push(new _g2045(_g2026.SetBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    if (state._g2108.TypeName.Length > 0)
                     {
-                        _g1664._g1672(state._g2108._g2029, out string setterType, out string setterTypeExtra, out string setterTemplateType);
+                        CodeLineHelper.SplitAngleTypeParameters(state._g2108.TypeName, out string setterType, out string setterTypeExtra, out string setterTemplateType);
                         string setterParameters;
                         if (setterTemplateType.Length > 0)
                         {
-                            string setterTypeText = _g178._g224(setterType, setterTemplateType, setterTypeExtra, state._g2108._g2030);
-                            setterParameters = (state._g2108._g2036.Length == 0 ? "" : state._g2108._g2036 + ", ") + setterTypeText + _g178._g219("^") + _g2121._g2192;
+                            string setterTypeText = _g178._g224(setterType, setterTemplateType, setterTypeExtra, state._g2108.PointerSymbol);
+                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + setterTypeText + _g178._g219("^") + CSharpKeywords.Value;
                         }
                         else
                         {
                             // std::wstring is treated apart from other std types when choosing
                             // between const and reference passing for the setter parameter.
-                            bool isWideString = state._g2108._g2029 == "std::wstring";
-                            bool isStdType = !isWideString && _g1382._g1385(state._g2108._g2029, "std::");
+                            bool isWideString = state._g2108.TypeName == "std::wstring";
+                            bool isStdType = !isWideString && OrdinalStringExtensions.StartsWithOrdinal(state._g2108.TypeName, "std::");
                             _g178._g245(setterType, isWideString, isStdType, false, true, out bool passAsConst, out bool passAsReference);
-                            setterParameters = (state._g2108._g2036.Length == 0 ? "" : state._g2108._g2036 + ", ") + (passAsConst ? "const " : "") + state._g2108._g2029.Replace(".", "::") + _g178._g219(passAsReference ? "%" : state._g2108._g2030) + _g2121._g2192;
+                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + (passAsConst ? "const " : "") + state._g2108.TypeName.Replace(".", "::") + _g178._g219(passAsReference ? "%" : state._g2108.PointerSymbol) + CSharpKeywords.Value;
                         }
 
                         string setterAccess = _g178._g221(line);
                         if (setterAccess.Length == 0)
                         {
-                            if (state._g2108._g2037)
+                            if (state._g2108.AccessorHasAccess)
                             {
                                 setterAccess = currentAccess;
                             }
@@ -3370,7 +3386,7 @@ static class _g2069
                         }
                         else
                         {
-                            state._g2108._g2037 = true;
+                            state._g2108.AccessorHasAccess = true;
                         }
 
                         bool setterIsVirtual;
@@ -3378,52 +3394,52 @@ static class _g2069
                         {
                             setterIsVirtual = false;
                         }
-                        else if (_g307._g317)
+                        else if (ConversionController.IsNative)
                         {
-                            if (!_g256._g272 && (state._g2108._g2033 || state._g2115))
+                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state._g2115))
                             {
                                 setterIsVirtual = false;
                             }
                             else
                             {
-                                setterIsVirtual = state._g2108._g2035 || state._g2108._g2032;
+                                setterIsVirtual = state._g2108.IsVirtual || state._g2108.IsOverride;
                             }
 
                         }
                         else
                         {
-                            setterIsVirtual = state._g2108._g2033 || state._g2108._g2035 || state._g2108._g2032;
+                            setterIsVirtual = state._g2108.IsSealed || state._g2108.IsVirtual || state._g2108.IsOverride;
                         }
 
-                        line = _g1397._g1407(line) + (setterAccess.Length == 0 ? "" : setterAccess + " ") + (setterIsVirtual ? _g2121._g2193 + " " : "") + _g2121._g2194 + " " + _g2121._g2180 + "(" + setterParameters + ")";
-                        if (state._g2108._g2033)
+                        line = StringFunctions.GetLeadingWhitespace(line) + (setterAccess.Length == 0 ? "" : setterAccess + " ") + (setterIsVirtual ? CSharpKeywords.Virtual + " " : "") + CSharpKeywords.Void + " " + CSharpKeywords.Set + "(" + setterParameters + ")";
+                        if (state._g2108.IsSealed)
                         {
-                            line = line + " " + _g2121._g2179;
+                            line = line + " " + CSharpKeywords.Sealed;
                         }
 
-                        if (state._g2108._g2032)
+                        if (state._g2108.IsOverride)
                         {
-                            line = line + " " + _g2121._g2168;
+                            line = line + " " + CSharpKeywords.Override;
                         }
 
-                        if (_g307._g319 && state._g2108._g2034)
+                        if (ConversionController.IsCLI && state._g2108.IsNew)
                         {
-                            line = line + " " + _g2121._g2162;
+                            line = line + " " + CSharpKeywords.New;
                         }
 
-                        if (state._g2108._g2031.Length > 0)
+                        if (state._g2108.ExplicitInterface.Length > 0)
                         {
-                            if (!state._g2108._g2033)
+                            if (!state._g2108.IsSealed)
                             {
-                                line = line + " " + _g2121._g2179;
+                                line = line + " " + CSharpKeywords.Sealed;
                             }
 
-                            line = line + " = " + state._g2108._g2031 + "::" + _g2121._g2180;
+                            line = line + " = " + state._g2108.ExplicitInterface + "::" + CSharpKeywords.Set;
                         }
 
                         // The setter's value parameter is registered with its type, so later lines
                         // in the body treat it correctly.
-                        _g2318._g2322(_g2121._g2192, false, false, currentClass._g2058, setterType, false, state._g2078.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
+                        _g2318._g2322(CSharpKeywords.Value, false, false, currentClass.SourceName, setterType, false, state._g2078.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
                         return;
                     }
 
@@ -3433,28 +3449,28 @@ static class _g2069
                     if (isDo)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.DoWhileBlock, _g1397._g1407(line)));
+                        state._g2078.Push(new _g2045(_g2026.DoWhileBlock, StringFunctions.GetLeadingWhitespace(line)));
                         return;
                     }
                     else if (isChecked)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.CheckedBlock, _g1397._g1407(line)));
-                        line = _g1664._g1683(line);
+                        state._g2078.Push(new _g2045(_g2026.CheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnchecked)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.UncheckedBlock, _g1397._g1407(line)));
-                        line = _g1664._g1683(line);
+                        state._g2078.Push(new _g2045(_g2026.UncheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnsafe)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.UnsafeBlock, _g1397._g1407(line)));
-                        line = _g1664._g1683(line);
+                        state._g2078.Push(new _g2045(_g2026.UnsafeBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isAddAccessor || isRemoveAccessor)
@@ -3464,20 +3480,20 @@ static class _g2069
                         // an explicit interface name they bind to that interface's method.
                         if (state._g2097.Length > 0)
                         {
-                            _g2318._g2322(_g2121._g2192, false, false, "", state._g2097, true, 0, false, false, false, state._g2099, state._g2100, false, false, false, false, false, false, state._g2098);
+                            _g2318._g2322(CSharpKeywords.Value, false, false, "", state._g2097, true, 0, false, false, false, state._g2099, state._g2100, false, false, false, false, false, false, state._g2098);
                             string accessorName = "";
                             if (isAddAccessor)
                             {
-                                accessorName = _g2121._g2123;
-                                state._g2078.Push(new _g2045(_g2026.EventAddHandlerBlock, _g1397._g1407(line)));
+                                accessorName = CSharpKeywords.Add;
+                                state._g2078.Push(new _g2045(_g2026.EventAddHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
                             }
                             else if (isRemoveAccessor)
                             {
-                                accessorName = _g2121._g2177;
-                                state._g2078.Push(new _g2045(_g2026.EventRemoveHandlerBlock, _g1397._g1407(line)));
+                                accessorName = CSharpKeywords.Remove;
+                                state._g2078.Push(new _g2045(_g2026.EventRemoveHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
-                            line = _g1397._g1407(line) + (state._g2103 ? _g2121._g2193 + " " : "") + _g2121._g2194 + " " + accessorName + "(" + state._g2096 + _g2121._g2192 + ")" + (state._g2102.Length > 0 ? " " + _g2121._g2179 + " = " + state._g2102 + "::" + accessorName : "");
+                            line = StringFunctions.GetLeadingWhitespace(line) + (state._g2103 ? CSharpKeywords.Virtual + " " : "") + CSharpKeywords.Void + " " + accessorName + "(" + state._g2096 + CSharpKeywords.Value + ")" + (state._g2102.Length > 0 ? " " + CSharpKeywords.Sealed + " = " + state._g2102 + "::" + accessorName : "");
                         }
 
                     }
@@ -3488,6 +3504,53 @@ static class _g2069
 
         }
 
+    }
+
+    /// <summary>
+    /// Sets the include flag of each standard library header that a converted native line uses.
+    /// A flag is only ever set, never cleared, so the flags gather over the whole file.
+    /// </summary>
+    private static void SetStandardIncludeFlags(string line, ref bool usesString, ref bool usesMap, ref bool usesUnorderedMap, ref bool usesVector, ref bool usesList, ref bool usesQueue, ref bool usesStack, ref bool usesSet, ref bool usesTchar)
+    {
+        if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::") > -1)
+        {
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::string") > -1 || OrdinalStringExtensions.IndexOfOrdinal(line, "std::wstring") > -1 || OrdinalStringExtensions.IndexOfOrdinal(line, "std::to_string") > -1 || OrdinalStringExtensions.IndexOfOrdinal(line, "std::to_wstring") > -1)
+            {
+                usesString = true;
+            }
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::map<") > -1 || OrdinalStringExtensions.IndexOfOrdinal(line, "std::multimap<") > -1)
+            {
+                usesMap = true;
+            }
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::unordered_map<") > -1)
+            {
+                usesUnorderedMap = true;
+            }
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::vector<") > -1)
+            {
+                usesVector = true;
+            }
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::list<") > -1)
+            {
+                usesList = true;
+            }
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::queue<") > -1 || OrdinalStringExtensions.IndexOfOrdinal(line, "std::priority_queue<") > -1)
+            {
+                usesQueue = true;
+            }
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::stack<") > -1)
+            {
+                usesStack = true;
+            }
+            if (OrdinalStringExtensions.IndexOfOrdinal(line, "std::set<") > -1 || OrdinalStringExtensions.IndexOfOrdinal(line, "std::unordered_set<") > -1)
+            {
+                usesSet = true;
+            }
+        }
+        if (OrdinalStringExtensions.IndexOfOrdinal(line, "_T(\"") > -1 || StringFunctions.IndexOfWord(line, "TCHAR", 0, false, true) > -1)
+        {
+            usesTchar = true;
+        }
     }
 
 }

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Text;
+using _g2045 = ConversionContext;
+using _g2057 = ConvertedMember;
+using _g2027 = MemberHeader;
 
 internal class _g2076
 {
@@ -51,7 +54,7 @@ internal class _g2076
                 // to the first rebuilds the same order in the clone.
                 for (int liIndex = loArray1.Length - 1;liIndex >= 0;liIndex--)
                 {
-                    loClone._g2077.Push(loArray1[liIndex]._g1034);
+                    loClone._g2077.Push(loArray1[liIndex].Copy);
                 }
             }
             if (this._g2078.Count > 0)
@@ -59,10 +62,10 @@ internal class _g2076
                 _g2045[] loArray2 = this._g2078.ToArray();
                 for (int liIndex = loArray2.Length - 1;liIndex >= 0;liIndex--)
                 {
-                    loClone._g2078.Push(loArray2[liIndex]._g1034);
+                    loClone._g2078.Push(loArray2[liIndex].Copy);
                 }
             }
-            loClone._g2108 = this._g2108._g1034;
+            loClone._g2108 = this._g2108.Copy;
             loClone._g2079 = this._g2079;
             loClone._g2080 = this._g2080;
             loClone._g2081 = this._g2081;
@@ -122,7 +125,7 @@ internal class _g2076
             // callers never need to check Count first.
             if (this._g2077.Count > 0)
             {
-                return this._g2077.Peek()._g2058;
+                return this._g2077.Peek().SourceName;
             }
             else
             {
@@ -135,7 +138,7 @@ internal class _g2076
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek()._g1872;
+            return this._g2077.Count > 0 && this._g2077.Peek().IsProperty;
         }
     }
 
@@ -143,7 +146,7 @@ internal class _g2076
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek()._g2061;
+            return this._g2077.Count > 0 && this._g2077.Peek().IsStatic;
         }
     }
 
@@ -151,7 +154,7 @@ internal class _g2076
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek()._g2062;
+            return this._g2077.Count > 0 && this._g2077.Peek().IsIndexer;
         }
     }
 
@@ -161,7 +164,7 @@ internal class _g2076
         {
             if (this._g2077.Count > 0)
             {
-                return this._g2077.Peek()._g2059;
+                return this._g2077.Peek().TargetName;
             }
             else
             {
@@ -176,7 +179,7 @@ internal class _g2076
         {
             if (this._g2077.Count > 0)
             {
-                return this._g2077.Peek()._g2064;
+                return this._g2077.Peek().Parameters;
             }
             else
             {
@@ -191,7 +194,7 @@ internal class _g2076
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek()._g2063;
+            return this._g2077.Count > 0 && this._g2077.Peek().IsProcessed;
         }
     }
 
@@ -202,7 +205,7 @@ internal class _g2076
     {
         if (this._g2077.Count > 0)
         {
-            this._g2077.Peek()._g2063 = true;
+            this._g2077.Peek().IsProcessed = true;
         }
     }
 

@@ -1,5 +1,16 @@
 using System;
 using System.Collections.Generic;
+using CSToCPlusPlus;
+using CS_ToCPPConverter;
+using CSharpToCPlusPlus;
+using Language;
+using LorriVik;
+using _g1381 = BracketType;
+using _g1175 = CollectionKind;
+using _g1572 = TypeKind;
+using _g1721 = BasicType;
+using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using _g1020 = MemberReplacement;
 
 internal class _g2201
 {
@@ -77,29 +88,30 @@ internal class _g2201
             this._g2205 = genericArgs.Replace("::", ".");
 
             this._g770 = genericArgs;
-            _g1938._g1966(ref this._g770);
+            DeclarationConverter.ConvertToCliTypeNames(ref this._g770);
         }
         this._g2235 = isDotNetType;
         if (_g1259._g1271)
         {
-            this._g2066 = _g1040._g1052(this._g2203, (genericArgs.Length > 0));
+            this._g2066 = MemberReplacements.Find(this._g2203, genericArgs);
         }
         else
         {
-            List<string> lstIndirectContainerTypeNames = _g1006._g1010(this._g2203, this._g770);
+            List<string> lstIndirectContainerTypeNames = TypeReplacementDictionary.FindCSharpKeysByValue(this._g2203, this._g770);
             if (lstIndirectContainerTypeNames.Count > 0)
             {
                 this._g2066 = new List<_g1020>();
 
                 foreach (string lsIndirectContainerType in lstIndirectContainerTypeNames)
                 {
-                    List<_g1020> lstContainerTypeData = _g1040._g1052(lsIndirectContainerType, (genericArgs.Length > 0));
+                    // Find gives null for a type without replacement rules; such a type adds none.
+                    List<_g1020> lstContainerTypeData = MemberReplacements.Find(lsIndirectContainerType, genericArgs) ?? new List<_g1020>();
                     this._g2066.AddRange(lstContainerTypeData);
                 }
             }
             else
             {
-                this._g2066 = _g1040._g1052(this._g2203, (genericArgs.Length > 0));
+                this._g2066 = MemberReplacements.Find(this._g2203, genericArgs);
             }
         }
         this._g766 = typeIndex;
@@ -109,9 +121,9 @@ internal class _g2201
             // When both settings are on, an array becomes a vector: one '[' gives "<T>", and three
             // give "<std::vector<std::vector<T>>>" with nested Lists on the original side. The
             // suffix is cleared, so the flag set by the else branch stays false.
-            if(_g256._g291 && _g307._g317)
+            if(ConverterSettings.ConvertArraysToVectors && ConversionController.IsNative)
             {
-                int liArrayCount = _g1397._g1474(arraySuffix, '[', false);
+                int liArrayCount = StringFunctions.CountOccurrences(arraySuffix, '[', false);
                 this._g2221 = true;
                 if (liArrayCount == 1)
                 {
@@ -120,8 +132,8 @@ internal class _g2201
                 }
                 else
                 {
-                    this._g770 = '<' + _g1397._g1491(liArrayCount - 1, "std::vector<") + this._g784 + _g1397._g1491(liArrayCount - 1, ">") + '>';
-                    this._g2205 = '<' + _g1397._g1491(liArrayCount - 1, "List<") + this._g2203 + _g1397._g1491(liArrayCount - 1, ">") + '>';
+                    this._g770 = '<' + StringFunctions.Repeat(liArrayCount - 1, "std::vector<") + this._g784 + StringFunctions.Repeat(liArrayCount - 1, ">") + '>';
+                    this._g2205 = '<' + StringFunctions.Repeat(liArrayCount - 1, "List<") + this._g2203 + StringFunctions.Repeat(liArrayCount - 1, ">") + '>';
                 }
                 this._g784 = "std::vector";
                 // dataType and genericArgs are changed too, because the iterator checks and the
@@ -135,7 +147,7 @@ internal class _g2201
             {
                 this._g2207 = true;
                 this._g1784 = arraySuffix;
-                this._g2210 = _g1397._g1472(arraySuffix, _g1381.Square);
+                this._g2210 = StringFunctions.CountBracketGroups(arraySuffix, _g1381.Square);
             }
         }
         this._g2209 = isArrayPointer;
@@ -146,7 +158,7 @@ internal class _g2201
             lsDictionaryName = this._g784;
             lbIsANetDictionary = true;
         }
-        else if (!lbIsKnownDotNetObject && _g1382._g1385(this._g784, "System."))
+        else if (!lbIsKnownDotNetObject && OrdinalStringExtensions.StartsWithOrdinal(this._g784, "System."))
         {
             lsDictionaryName = this._g784;
             lbIsANetDictionary = true;
@@ -166,7 +178,7 @@ internal class _g2201
             }
             else
             {
-                this._g2212 = !_g1726._g1756(lsDictionaryName) && !_g129._g131._g81(lsDictionaryName);
+                this._g2212 = !DataTypeExtension.IsNumType(lsDictionaryName) && !_g129._g131._g81(lsDictionaryName);
                 if (_g129._g131._g83(lsDictionaryName))
                 {
                     this._g2211 = true;
@@ -193,12 +205,12 @@ internal class _g2201
             }
             else
             {
-                this._g2214 = _g1993._g77(this._g2203);
+                this._g2214 = CSharpSource.IsValueType(this._g2203);
             }
-            this._g2212 = !this._g2214 && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !_g1993._g2010(this._g2203);
-            this._g2211 = !this._g2214 && _g1993._g83(this._g2203, _g1664._g1719(genericArgs));
-            this._g2213 = _g1726._g1744(this._g2203);
-            List<_g759> lstKeyValueDataTypes = _g1993._g67(this._g2203);
+            this._g2212 = !this._g2214 && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
+            this._g2211 = !this._g2214 && CSharpSource.IsGenericType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));
+            this._g2213 = DataTypeExtension.IsNullableNotation(this._g2203);
+            List<_g759> lstKeyValueDataTypes = CSharpSource.GetClassMembers(this._g2203);
             if (lstKeyValueDataTypes != null && lstKeyValueDataTypes.Count > 0)
             {
                 this._g2232 = true;
@@ -212,15 +224,15 @@ internal class _g2201
         // _g2069._g2070 accepts.
         if(!lbIsANetDictionary && this._g766 == -1 && !_g2069._g2070(this._g784))
         {
-            _g326._g329(this._g784);
+            IncludeFileManager.AddReferencedType(this._g784);
         }
 
         this._g2227 = isEnumerator;
-        if (_g307._g317)
+        if (ConversionController.IsNative)
         {
             // Iterator types are found by the isEnumerator argument or by an iterator or
             // Enumerator suffix on the type or on its generic arguments.
-            this._g2226 = isEnumerator || _g1382._g1386(dataType, "::const_iterator") || _g1382._g1386(genericArgs, "::const_iterator") || _g1382._g1386(genericArgs, ".Enumerator");
+            this._g2226 = isEnumerator || OrdinalStringExtensions.EndsWithOrdinal(dataType, "::const_iterator") || OrdinalStringExtensions.EndsWithOrdinal(genericArgs, "::const_iterator") || OrdinalStringExtensions.EndsWithOrdinal(genericArgs, ".Enumerator");
             if(this._g2226)
             {
                 if (dataType == "std::vector")
@@ -240,7 +252,7 @@ internal class _g2201
                     //Dictionary enumerator.
                     this._g2228 = _g1175.DictionaryType;
                 }
-                else if (_g1382._g1385(dataType, "std::map") || _g1382._g1385(dataType, "std::unordered_map"))
+                else if (OrdinalStringExtensions.StartsWithOrdinal(dataType, "std::map") || OrdinalStringExtensions.StartsWithOrdinal(dataType, "std::unordered_map"))
                 {
                     this._g2228 = _g1175.DictionaryType;
                 }
@@ -250,10 +262,10 @@ internal class _g2201
             {
                 // When _g423._g457 returns a name, the normalised form of that name is used in the
                 // switch; otherwise the raw dataType is used.
-                string lsNonConstPointerDataType = _g423._g457(dataType);
+                string lsNonConstPointerDataType = _g2318._g457(dataType);
                 if(lsNonConstPointerDataType.Length > 0)
                 {
-                    lsDataType = _g1993._g2016(lsNonConstPointerDataType);
+                    lsDataType = CSharpSource.GetFrameworkTypeName(lsNonConstPointerDataType);
                 }
                 else
                 {
@@ -297,7 +309,7 @@ internal class _g2201
         else
         {
             // Without the C++ setting, only the string flag is set, and never for arrays.
-            this._g2216 = !this._g2207 && _g1726._g1760(originalDataType) == _g1721.String;
+            this._g2216 = !this._g2207 && DataTypeExtension.GetVarType(originalDataType) == _g1721.String;
         }
         if (this._g770.Length > 0)
         {
@@ -311,10 +323,10 @@ internal class _g2201
         else if (this._g2232 && !mbIsSelfReferencingKeyValueType)
         {
             string lsFirstKeyValueDataType, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix;
-            _g1664._g1672(this._g2233[0]._g765, out lsFirstKeyValueDataType, out lsFirstKeyValueDataTypeKeyName, out lsFirstKeyValueDataTypeKeyIteratorMethodSuffix);
-            string lsContainerName = _g1664._g1690(this._g784);
-            string lsFirstKeyValueDataTypeNormalised = _g1993._g2016(lsFirstKeyValueDataType);
-            mbIsSelfReferencingKeyValueType = lsFirstKeyValueDataTypeNormalised == lsContainerName || _g1382._g1386(lsFirstKeyValueDataTypeNormalised, '.' + lsContainerName);
+            CodeLineHelper.SplitAngleTypeParameters(this._g2233[0]._g765, out lsFirstKeyValueDataType, out lsFirstKeyValueDataTypeKeyName, out lsFirstKeyValueDataTypeKeyIteratorMethodSuffix);
+            string lsContainerName = CodeLineHelper.GetUnqualifiedName(this._g784);
+            string lsFirstKeyValueDataTypeNormalised = CSharpSource.GetFrameworkTypeName(lsFirstKeyValueDataType);
+            mbIsSelfReferencingKeyValueType = lsFirstKeyValueDataTypeNormalised == lsContainerName || OrdinalStringExtensions.EndsWithOrdinal(lsFirstKeyValueDataTypeNormalised, '.' + lsContainerName);
             this._g2234 = new _g2201(lsFirstKeyValueDataTypeNormalised, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix, false, lsFirstKeyValueDataType, false, false, false, -1, -1, this._g2235);
             mbIsSelfReferencingKeyValueType = false;
         }
@@ -326,27 +338,27 @@ internal class _g2201
     /// </summary>
     internal void _g2240()
     {
-        this._g2236 = _g791._g820(this._g2203);
+        this._g2236 = AssemblyTypeHelper.IsDictionaryTypeName(this._g2203);
         if (this._g2236)
         {
-            if (_g1382._g1386(this._g770, "::iterator") || _g1382._g1386(this._g770, "::const_iterator"))
+            if (OrdinalStringExtensions.EndsWithOrdinal(this._g770, "::iterator") || OrdinalStringExtensions.EndsWithOrdinal(this._g770, "::const_iterator"))
             {
                 this._g2236 = false;
                 return;
             }
-            string lsContainerTypeName = _g1664._g1669(this._g2205);
+            string lsContainerTypeName = CodeLineHelper.GetLastTypeParameter(this._g2205);
             if (lsContainerTypeName.Length == 0)
             {
                 this._g2236 = false;
                 return;
             }
             string lsIndirectContainerType, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix;
-            _g1664._g1672(lsContainerTypeName, out lsIndirectContainerType, out lsIndirectContainerTypeKeyName, out lsIndirectContainerIteratorMethodSuffix);
-            string lsIndirectContainerTypeNormalised = _g1993._g2016(lsIndirectContainerType);
+            CodeLineHelper.SplitAngleTypeParameters(lsContainerTypeName, out lsIndirectContainerType, out lsIndirectContainerTypeKeyName, out lsIndirectContainerIteratorMethodSuffix);
+            string lsIndirectContainerTypeNormalised = CSharpSource.GetFrameworkTypeName(lsIndirectContainerType);
             this._g2237 = new _g2201(lsIndirectContainerTypeNormalised, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix, false, lsIndirectContainerType, false, false, false, -1, -1, this._g2235);
             // An inner vector that came from converting an array is marked as a converted array
             // instead of a plain vector, so that it uses the array rewriter in _g2241.
-            if (_g256._g291 && _g307._g317 && this._g2237._g2220 && this._g2221 && lsIndirectContainerTypeKeyName.Length > 0)
+            if (ConverterSettings.ConvertArraysToVectors && ConversionController.IsNative && this._g2237._g2220 && this._g2221 && lsIndirectContainerTypeKeyName.Length > 0)
             {
                 this._g2237._g2220 = false;
                 this._g2237._g2221 = true;
@@ -376,18 +388,18 @@ internal class _g2201
         string lsContainerLib_GenericParamArg = this._g1784;
         // If _g1800._g1853 resolves the qualifier to a different class, a temporary type object is
         // built for that class and used instead of this one.
-        bool lbConstructorBlockSelect = _g1800._g1853(true, contextName, "", this._g1884, qualifier, this._g766, ref lsClassName, ref lsClassName_GenericArg, ref lsContainerLib_GenericParamArg);
+        bool lbConstructorBlockSelect = CommonUtilities.TryGetSignatureParts(true, contextName, "", this._g1884, qualifier, this._g766, ref lsClassName, ref lsClassName_GenericArg, ref lsContainerLib_GenericParamArg);
         _g2201 io;
         if (lbConstructorBlockSelect)
         {
-            string lsReferenceClassQualifiedName = _g1993._g2016(lsClassName);
+            string lsReferenceClassQualifiedName = CSharpSource.GetFrameworkTypeName(lsClassName);
             io = new _g2201(lsReferenceClassQualifiedName, lsClassName_GenericArg, lsContainerLib_GenericParamArg, false, lsClassName, false, false, false, -1, -1, false);
         }
         else
         {
             io = this;
         }
-        bool lbIsMemberAccess = _g1664._g1665(line, startIndex, endIndex);
+        bool lbIsMemberAccess = CodeLineHelper.IsInGroupingParentheses(line, startIndex, endIndex);
         if (lbIsMemberAccess)
         {
             // The span is widened by one character on each side while the method runs, and the
@@ -405,7 +417,7 @@ internal class _g2201
             {
                 liCharsUntilArrayStart = liVariableAccessRVariableDefinitionArrayEnd + 1;
                 _g2241(ref line, "", ref liVariableAccessRVariableDefinitionArrayStart, ref liCharsUntilArrayStart, contextName, lines, ref lineIndex, output);
-                if (_g1382._g1387(line, objectAndClassVariableName, startIndex) != startIndex)
+                if (OrdinalStringExtensions.IndexOfOrdinal(line, objectAndClassVariableName, startIndex) != startIndex)
                 {
                     return;
                 }
@@ -429,12 +441,12 @@ internal class _g2201
                     }
                     io = io._g2237;
                     //Container(s) of the current container.
-                    if (endIndex >= line.Length || _g1397._g1477(line, endIndex) != '[')
+                    if (endIndex >= line.Length || StringFunctions.NextNonWhitespaceChar(line, endIndex) != '[')
                     {
                         break;
                     }
-                    int liNameArrayStart = _g1382._g1392(line, '[', endIndex);
-                    int liNameArrayEnd = _g1397._g1457(line, liNameArrayStart, _g1381.Square);
+                    int liNameArrayStart = OrdinalStringExtensions.IndexOfChar(line, '[', endIndex);
+                    int liNameArrayEnd = StringFunctions.FindClosingBracket(line, liNameArrayStart, _g1381.Square);
                     if (liNameArrayEnd <= -1)
                     {
                         break;//while
@@ -445,17 +457,17 @@ internal class _g2201
                 else if (io._g2234 != null)
                 {
                     io = io._g2234;
-                    if (endIndex >= line.Length || _g1397._g1477(line, endIndex) != '[')
+                    if (endIndex >= line.Length || StringFunctions.NextNonWhitespaceChar(line, endIndex) != '[')
                     {
                         break;//while
                     }
-                    int liValueArrayStart = _g1382._g1392(line, '[', endIndex);
+                    int liValueArrayStart = OrdinalStringExtensions.IndexOfChar(line, '[', endIndex);
                     // Empty brackets "[]" are not an index, so the loop stops there.
-                    if (_g1397._g1477(line, liValueArrayStart + 1) == ']')
+                    if (StringFunctions.NextNonWhitespaceChar(line, liValueArrayStart + 1) == ']')
                     {
                         break;//while
                     }
-                    int liValueArrayEnd = _g1397._g1457(line, liValueArrayStart, _g1381.Square);
+                    int liValueArrayEnd = StringFunctions.FindClosingBracket(line, liValueArrayStart, _g1381.Square);
                     if (liValueArrayEnd <= -1)
                     {
                         break;//while
@@ -469,16 +481,16 @@ internal class _g2201
                     {
                         break;
                     }
-                    if (_g1397._g1477(line, endIndex) == '[')
+                    if (StringFunctions.NextNonWhitespaceChar(line, endIndex) == '[')
                     {
                         //Array access or set.
-                        int liArrayAccessorStartIndex = _g1382._g1392(line, '[', endIndex);
-                        if (_g1397._g1477(line, liArrayAccessorStartIndex + 1) == ']')
+                        int liArrayAccessorStartIndex = OrdinalStringExtensions.IndexOfChar(line, '[', endIndex);
+                        if (StringFunctions.NextNonWhitespaceChar(line, liArrayAccessorStartIndex + 1) == ']')
                         {
                             break;//while
                         }
                         int liArrayDimensions;
-                        int liArrayAccessorEndIndex = _g1664._g1674(line, liArrayAccessorStartIndex, _g1381.Square, io._g2210, out liArrayDimensions);
+                        int liArrayAccessorEndIndex = CodeLineHelper.FindClosingBrackets(line, liArrayAccessorStartIndex, _g1381.Square, io._g2210, out liArrayDimensions);
                         // The loop stops unless the number of indices matches the rank of the
                         // array exactly.
                         if (liArrayAccessorEndIndex <= -1 || liArrayDimensions != io._g2210)
@@ -490,7 +502,7 @@ internal class _g2201
                     }
                     else
                     {
-                        if (!(_g307._g317))
+                        if (!(ConversionController.IsNative))
                         {
                             break;//while
                         }
@@ -501,9 +513,9 @@ internal class _g2201
                             // keeping the line's leading text from _g1397._g1407.
                             if (lsObjectDeclarationAssignmentStatementCheck == objectAndClassVariableName + "=nullptr;")
                             {
-                                _g1075._g1093(_g1074.MemoryAllocationDelete);
-                                line = _g1397._g1407(line) + "delete[] " + objectAndClassVariableName + ";";
-                                startIndex = _g1397._g1451(line, objectAndClassVariableName, 0, false, true);
+                                ConverterWarningsNotes.AddComment(_g1074.MemoryAllocationDelete);
+                                line = StringFunctions.GetLeadingWhitespace(line) + "delete[] " + objectAndClassVariableName + ";";
+                                startIndex = StringFunctions.IndexOfUnqualified(line, objectAndClassVariableName, 0, false, true);
                                 endIndex = startIndex + objectAndClassVariableName.Length;
                                 return;
                             }
@@ -513,11 +525,11 @@ internal class _g2201
                             // ".Length" on an array is replaced with the size expression from
                             // _g1176._g1201, and the span is found again because the text has
                             // moved.
-                            if (endIndex < line.Length + 1 && _g1382._g1385(line.Substring(endIndex), ".Length"))
+                            if (endIndex < line.Length + 1 && OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".Length"))
                             {
-                                string lsComplexArraySize = _g1176._g1201(objectAndClassVariableName);
-                                _g1397._g1437(ref line, startIndex, endIndex + ".Length".Length - startIndex, lsComplexArraySize);
-                                startIndex = _g1397._g1451(line, objectAndClassVariableName, 0, false, true);
+                                string lsComplexArraySize = FrameworkConversionMethods.GetExpressionEquivalentToSizeOf(objectAndClassVariableName);
+                                StringFunctions.ReplaceRange(ref line, startIndex, endIndex + ".Length".Length - startIndex, lsComplexArraySize);
+                                startIndex = StringFunctions.IndexOfUnqualified(line, objectAndClassVariableName, 0, false, true);
                                 endIndex = startIndex + objectAndClassVariableName.Length;
                             }
                         }
@@ -527,22 +539,22 @@ internal class _g2201
                         }
                         // GetLength, GetUpperBound and GetLowerBound are only reported through
                         // _g1075._g1093 and are not rewritten.
-                        if (_g1382._g1385(line.Substring(endIndex), ".GetLength") || _g1382._g1385(line.Substring(endIndex), ".GetUpperBound"))
+                        if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".GetLength") || OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".GetUpperBound"))
                         {
-                            _g1075._g1093(_g1074.ArrayUpperBound);
+                            ConverterWarningsNotes.AddComment(_g1074.ArrayUpperBound);
                             break;
                         }
-                        if (!_g1382._g1385(line.Substring(endIndex), ".GetLowerBound"))
+                        if (!OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".GetLowerBound"))
                         {
                             break;
                         }
-                        _g1075._g1093(_g1074.ArrayLowerBound);
+                        ConverterWarningsNotes.AddComment(_g1074.ArrayLowerBound);
                         break;
                     }
                 }
                 // A container rewrite by _g1040._g1054 finishes the whole access. A negative
                 // lineIndex skips that step.
-                if (io._g2066 != null && lineIndex > -1 && _g1040._g1054(ref line, io._g2066, objectAndClassVariableName, ref startIndex, ref endIndex, lines, ref lineIndex, output))
+                if (io._g2066 != null && lineIndex > -1 && MemberReplacements.ReplaceInstanceUsage(ref line, io._g2066, objectAndClassVariableName, ref startIndex, ref endIndex, lines, ref lineIndex, output))
                 {
                     return;
                 }
@@ -566,51 +578,51 @@ internal class _g2201
                 // Only one container rewriter runs, taken in this order. A vector that came from
                 // an array is caught by the _g2221 branch, which comes before the plain vector
                 // branch.
-                if (_g307._g317)
+                if (ConversionController.IsNative)
                 {
                     if (io._g2217)
                     {
-                        _g847._g868(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertStringMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2218)
                     {
-                        _g847._g867(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertExceptionMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2219)
                     {
-                        _g847._g852(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertDictionaryMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2221)
                     {
-                        _g847._g853(ref line, objectAndClassVariableName, startIndex, endIndex);
+                        NativeTypeConversion.ConvertArrayMember(ref line, objectAndClassVariableName, startIndex, endIndex);
                     }
                     else if (io._g2220 && !(io._g2221))
                     {
-                        _g847._g856(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertListMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2222)
                     {
-                        _g847._g857(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertLinkedListMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2223)
                     {
-                        _g847._g858(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertQueueMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2224)
                     {
-                        _g847._g859(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertStackMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2225)
                     {
-                        _g847._g855(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertSetMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
                     else if (io._g2226)
                     {
-                        _g847._g860(ref line, objectAndClassVariableName, io._g2228, ref io._g2229, ref startIndex, ref endIndex, io._g2227);
+                        NativeTypeConversion.ConvertEnumeratorMember(ref line, objectAndClassVariableName, io._g2228, ref io._g2229, ref startIndex, ref endIndex, io._g2227);
                     }
                     else if (io._g2215)
                     {
-                        _g847._g866(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
+                        NativeTypeConversion.ConvertComplexMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
 
                     if (io._g2212)
@@ -620,15 +632,15 @@ internal class _g2201
                         // smart-pointer setting. Otherwise it becomes "delete name;".
                         if (lsObjectDeclarationAssignmentStatementCheck == objectAndClassVariableName + "=nullptr;")
                         {
-                            if (_g256._g301 || _g256._g300)
+                            if (ConverterSettings.UseBoostSmartPointers || ConverterSettings.UseStdSmartPointers)
                             {
-                                line = _g1397._g1407(line) + objectAndClassVariableName + ".smartpointerreset();";
+                                line = StringFunctions.GetLeadingWhitespace(line) + objectAndClassVariableName + ".smartpointerreset();";
                             }
                             else
                             {
-                                _g1075._g1093(_g1074.MemoryAllocationDelete);
-                                line = _g1397._g1407(line) + "delete " + objectAndClassVariableName + ';';
-                                startIndex = _g1397._g1451(line, objectAndClassVariableName, 0, false, true);
+                                ConverterWarningsNotes.AddComment(_g1074.MemoryAllocationDelete);
+                                line = StringFunctions.GetLeadingWhitespace(line) + "delete " + objectAndClassVariableName + ';';
+                                startIndex = StringFunctions.IndexOfUnqualified(line, objectAndClassVariableName, 0, false, true);
                                 endIndex = startIndex + objectAndClassVariableName.Length;
                             }
                             return;
@@ -655,30 +667,30 @@ internal class _g2201
     {
         if (endIndex < line.Length)
         {
-            char lcCharAfterEndIndex = _g1397._g1477(line, endIndex);
+            char lcCharAfterEndIndex = StringFunctions.NextNonWhitespaceChar(line, endIndex);
             if (lcCharAfterEndIndex == '!' || lcCharAfterEndIndex == '=')
             {
-                bool lbIsEquals = _g1382._g1385(line.Substring(endIndex).TrimStart(), "==");
-                bool lbIsNotEquals = !(lbIsEquals) && _g1382._g1385(line.Substring(endIndex).TrimStart(), "!=");
+                bool lbIsEquals = OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex).TrimStart(), "==");
+                bool lbIsNotEquals = !(lbIsEquals) && OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex).TrimStart(), "!=");
 
-                int liExclamationIndex = _g1382._g1392(line, lcCharAfterEndIndex, endIndex);
+                int liExclamationIndex = OrdinalStringExtensions.IndexOfChar(line, lcCharAfterEndIndex, endIndex);
 
                 if (lbIsEquals || lbIsNotEquals)
                 {
                     // The 0 must come right after the operator with exactly one character between.
                     // "x == 0" changes; "x ==0" and "x ==  0" do not.
-                    if (_g1397._g1477(line, liExclamationIndex + 2) == '0')
+                    if (StringFunctions.NextNonWhitespaceChar(line, liExclamationIndex + 2) == '0')
                     {
-                        int liZeroIndex = _g1382._g1392(line, '0', liExclamationIndex + 2);
+                        int liZeroIndex = OrdinalStringExtensions.IndexOfChar(line, '0', liExclamationIndex + 2);
                         string appendStr = '(' + enumTypeName + ')';
                         line = line.Insert(liZeroIndex, appendStr);
                         startIndex += appendStr.Length;
                         endIndex += appendStr.Length;
                     }
                 }
-                else if (lcCharAfterEndIndex == '=' && _g1397._g1477(line, liExclamationIndex + 1) == '0')
+                else if (lcCharAfterEndIndex == '=' && StringFunctions.NextNonWhitespaceChar(line, liExclamationIndex + 1) == '0')
                 {
-                    int liZeroIndex = _g1382._g1392(line, '0', liExclamationIndex + 1);
+                    int liZeroIndex = OrdinalStringExtensions.IndexOfChar(line, '0', liExclamationIndex + 1);
                     string appendStr = '(' + enumTypeName + ')';
                     line = line.Insert(liZeroIndex, appendStr);
                     startIndex = startIndex + appendStr.Length;
@@ -694,46 +706,46 @@ internal class _g2201
     /// </summary>
     private static void HandleNullableType(ref string line, string variableName, string genericArgs, ref int startIndex, ref int endIndex)
     {
-        _g1664._g1687(ref line, variableName);
-        _g1397._g1438(ref line, "=" + _g2121._g2164, "= " + _g2121._g2164, true, false, true);
-        if (endIndex < line.Length && _g1382._g1385(line.Substring(endIndex), " = " + _g2121._g2164))
+        CodeLineHelper.AddAssignmentSpacing(ref line, variableName);
+        StringFunctions.ReplaceOutsideLiterals(ref line, "=" + CSharpKeywords.Nullptr, "= " + CSharpKeywords.Nullptr, true, false, true);
+        if (endIndex < line.Length && OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), " = " + CSharpKeywords.Nullptr))
         {
-            _g1397._g1437(ref line, endIndex, " = ".Length + _g2121._g2164.Length, " = Nullable" + genericArgs + "()");
+            StringFunctions.ReplaceRange(ref line, endIndex, " = ".Length + CSharpKeywords.Nullptr.Length, " = Nullable" + genericArgs + "()");
         }
         _g1926._g1931(ref line, variableName, ref startIndex, ref endIndex);
         if (endIndex < line.Length)
         {
-            char lcCharAfterEndIndex = _g1397._g1477(line, endIndex);
+            char lcCharAfterEndIndex = StringFunctions.NextNonWhitespaceChar(line, endIndex);
             // This reads endIndex + 1 without checking the length, so a line that ends with a
             // single | or & after the name would throw.
             if (lcCharAfterEndIndex == '|' && line[endIndex + 1] != '|' || lcCharAfterEndIndex == '&' && line[endIndex + 1] != '&')
             {
                 //Bitwise operator on nullable type.
-                _g1075._g1093(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
+                ConverterWarningsNotes.AddComment(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
                 return;
             }
             else if (lcCharAfterEndIndex == '=')
             {
-                if (_g1382._g1385(line.Substring(endIndex).TrimStart(), "=="))
+                if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex).TrimStart(), "=="))
                 {
                     line = line.Insert(endIndex, ".GetValueOrDefault()");
                 }
             }
             else
             {
-                if (_g1382._g1385(line.Substring(endIndex), ".Equals(nullptr)"))
+                if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".Equals(nullptr)"))
                 {
-                    if (startIndex > 0 && _g1397._g1479(line, startIndex - 1) == '!')
+                    if (startIndex > 0 && StringFunctions.PreviousNonWhitespaceChar(line, startIndex - 1) == '!')
                     {
-                        int liExclamationIndex = _g1382._g1390(line, "!", startIndex);
+                        int liExclamationIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, "!", startIndex);
                         // "!x.Equals(nullptr)" becomes "x.HasValue", and the '!' is removed
                         // together with the call.
-                        _g1397._g1437(ref line, liExclamationIndex, endIndex - liExclamationIndex + ".Equals(nullptr)".Length, variableName + ".HasValue");
-                        startIndex = _g1397._g1451(line, variableName, liExclamationIndex, false, true);
+                        StringFunctions.ReplaceRange(ref line, liExclamationIndex, endIndex - liExclamationIndex + ".Equals(nullptr)".Length, variableName + ".HasValue");
+                        startIndex = StringFunctions.IndexOfUnqualified(line, variableName, liExclamationIndex, false, true);
                         endIndex = startIndex + variableName.Length;
                         return;
                     }
-                    _g1397._g1437(ref line, startIndex, variableName.Length + ".Equals(nullptr)".Length, "! " + variableName + ".HasValue");
+                    StringFunctions.ReplaceRange(ref line, startIndex, variableName.Length + ".Equals(nullptr)".Length, "! " + variableName + ".HasValue");
                     return;
                 }
                 else if (lcCharAfterEndIndex == '!')
@@ -742,19 +754,19 @@ internal class _g2201
                 }
                 else if (startIndex > 0 && lcCharAfterEndIndex != '.')
                 {
-                    char lcCharBeforeIndex = _g1397._g1479(line, startIndex - 1);
-                    int liStatementStartIndex = _g1382._g1395(line, lcCharBeforeIndex, startIndex - 1);
+                    char lcCharBeforeIndex = StringFunctions.PreviousNonWhitespaceChar(line, startIndex - 1);
+                    int liStatementStartIndex = OrdinalStringExtensions.LastIndexOfChar(line, lcCharBeforeIndex, startIndex - 1);
                     // For a name after an operator, the same bitwise-or-logical check is made on
                     // the characters before the name.
                     if (lcCharBeforeIndex == '|' && line[liStatementStartIndex - 1] != '|' || lcCharBeforeIndex == '&' && line[liStatementStartIndex - 1] != '&')
                     {
                         //Bitwise operator on nullable type.
-                        _g1075._g1093(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
+                        ConverterWarningsNotes.AddComment(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
                         return;
                     }
                     else if (lcCharBeforeIndex == '=')
                     {
-                        if (_g1382._g1386(line.Substring(0, startIndex).TrimEnd(), "==") || _g1382._g1386(line.Substring(0, startIndex).TrimEnd(), "!="))
+                        if (OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, startIndex).TrimEnd(), "==") || OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, startIndex).TrimEnd(), "!="))
                         {
                             line = line.Insert(endIndex, ".GetValueOrDefault()");
                         }
@@ -770,9 +782,9 @@ internal class _g2201
     /// </summary>
     private static void HandleDictionaryAssignment(ref string line, string variableName, string className, string genericArgs, int startIndex, int endIndex)
     {
-        if (line.Length > endIndex + 2 && _g1397._g1477(line, endIndex) == '=')
+        if (line.Length > endIndex + 2 && StringFunctions.NextNonWhitespaceChar(line, endIndex) == '=')
         {
-            int liEqualsChar = _g1382._g1392(line, '=', endIndex);
+            int liEqualsChar = OrdinalStringExtensions.IndexOfChar(line, '=', endIndex);
             if (liEqualsChar > 0 && line[liEqualsChar + 1] != '=')
             {
                 string setVal = line.Substring(liEqualsChar + 1).TrimStart();
@@ -780,13 +792,79 @@ internal class _g2201
                 if (newDictionaryStr != setVal)
                 {
                     line = line.Substring(0, liEqualsChar + 1) + " " + newDictionaryStr;
-                    if (!_g1382._g1384(line, ';'))
+                    if (!OrdinalStringExtensions.EndsWithChar(line, ';'))
                     {
                         line = line + ';';
                     }
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// The type as written in the source (the original name and its type arguments) and as
+    /// converted, as the type cache (cs2cpp_ClassesStructsInterfaces) reads it.
+    /// </summary>
+    internal string TypeName
+    {
+        get { return this._g2203; }
+    }
+
+    internal string TypeArguments
+    {
+        get { return this._g2205; }
+    }
+
+    internal string ConvertedTypeName
+    {
+        get { return this._g784; }
+    }
+
+    internal string ConvertedTypeArguments
+    {
+        get { return this._g770; }
+    }
+
+    internal string ArraySuffix
+    {
+        get { return this._g1784; }
+    }
+
+    internal bool IsArray
+    {
+        get { return this._g2207; }
+    }
+
+    internal bool IsString
+    {
+        get { return this._g2216; }
+    }
+
+    internal bool IsNullable
+    {
+        get { return this._g2213; }
+    }
+
+    /// <summary>
+    /// A collection whose key and value types are known; ElementType is the first of them.
+    /// </summary>
+    internal bool IsCollection
+    {
+        get { return this._g2232; }
+    }
+
+    internal _g2201 ElementType
+    {
+        get { return this._g2234; }
+    }
+
+    /// <summary>
+    /// Where the type is a generic parameter: its position among the class's own type parameters
+    /// (_g766) and among the method's (_g1884), -1 for neither.
+    /// </summary>
+    internal GenericConstraintsVerifier GenericFlags
+    {
+        get { return new GenericConstraintsVerifier(this._g766, -1, this._g1884, -1); }
     }
 
 }

@@ -1,4 +1,8 @@
 using System;
+using CSToCPlusPlus;
+using CS_ToCPPConverter;
+using Language;
+using _g1679 = PrimitiveTypeCode;
 
 internal class _g2208
 {
@@ -11,17 +15,17 @@ internal class _g2208
     internal bool _g2212;
     internal bool _g2173;
     internal _g2261 _g2213;
-    internal _g1883 ElvaLin_g2175;
+    internal _g2261 ElvaLin_g2175;
 
     internal _g2208(String typeName, String typeArguments, String baseTypeName)
     {
-        _g2209 = _g1683._g1723(typeName);
+        _g2209 = SyntaxIdentification.GetPrimitiveTypeCode(typeName);
         ElvaLin_g1500 = typeArguments;
         _g692 = baseTypeName;
 
         // Each type name ends up in at most one of three modes: the first branch, a plain string
         // with no base type or type arguments, or an optional-like generic checked below.
-        if (_g2209 != _g1679.Other && _g1683._g1699(_g2209))
+        if (_g2209 != PrimitiveTypeCode.None && SyntaxIdentification.IsIntegralType(_g2209))
         {
             _g2212 = true;
         }
@@ -32,23 +36,23 @@ internal class _g2208
 
         // Only possible when the type has type arguments, no base type and is not the plain-string
         // case; this selects the optional rewrites in _g2214.
-        _g2211 = !_g384 && _g692.Length == 0 && ElvaLin_g1500.Length > 0 && _g1683._g1701(typeName);
+        _g2211 = !_g384 && _g692.Length == 0 && ElvaLin_g1500.Length > 0 && SyntaxIdentification.IsNullableTypeName(typeName);
         // Lookup order matters: _g2213 is tried first, then ElvaLin_g695._g696, then
         // ElvaLin_g695._g697, and the first match wins. The same order appears in _g2216 and
         // _g2264.
-        if (!_g384 && !_g2211 && _g2209 == _g1679.Other)
+        if (!_g384 && !_g2211 && _g2209 == PrimitiveTypeCode.None)
         {
-            int argumentCount = _g918._g928(ElvaLin_g1500);
-            _g2213 = ElvaLin_g530._g536(typeName, argumentCount);
+            int argumentCount = GenericsHelper.CountTypeArguments(ElvaLin_g1500);
+            _g2213 = CodeDetails.GetDelegate(typeName, argumentCount);
 
             _g2173 = _g2213 != null;
             if (!_g2173)
             {
-                ElvaLin_g2175 = ElvaLin_g695._g696._g71(typeName, argumentCount);
+                ElvaLin_g2175 = AssemblyTypeHelper.ReferencedAssemblyTypes._g71(typeName, argumentCount);
                 _g2173 = ElvaLin_g2175 != null;
                 if (!_g2173)
                 {
-                    ElvaLin_g2175 = ElvaLin_g695._g697._g71(typeName, argumentCount);
+                    ElvaLin_g2175 = AssemblyTypeHelper.CoreAssemblyTypes._g71(typeName, argumentCount);
                     _g2173 = ElvaLin_g2175 != null;
                 }
             }
@@ -66,7 +70,7 @@ internal class _g2208
         }
         else
         {
-            ElvaLin_g2210 = _g1683._g1733(typeName, _g918._g928(ElvaLin_g1500));
+            ElvaLin_g2210 = SyntaxIdentification.GetQualifiedTypeName(typeName, GenericsHelper.CountTypeArguments(ElvaLin_g1500));
         }
     }
 
@@ -78,30 +82,30 @@ internal class _g2208
     {
         // This hook runs before every other rule; when it handles the code, nothing else is
         // applied.
-        if (_g1611._g1612(this, ref code))
+        if (SegmentConversion.ConvertSegments(this, ref code))
         {
             return true;
         }
 
         if (_g2211)
         {
-            if (!skipOptional && ElvaLin_g370._g377 && (_g314._g331 || _g314._g332))
+            if (!skipOptional && ConversionController.IsNative && (ConverterSettings.UseBoostOptional || ConverterSettings.UseStdOptional))
             {
                 // A null-like literal becomes the empty optional and any other accepted expression
                 // is wrapped. Code that matches neither is left unchanged and false is returned.
-                if (code == _g2083._g2127)
+                if (code == CSharpKeywords.Nullptr)
                 {
-                    if (_g314._g331)
+                    if (ConverterSettings.UseBoostOptional)
                         code = "boost::none";
-                    else if (_g314._g332)
+                    else if (ConverterSettings.UseStdOptional)
                         code = "std::nullopt";
                     return true;
                 }
-                else if (_g1683._g1704(code))
+                else if (SyntaxIdentification.IsNonNullableExpression(code))
                 {
-                    if (_g314._g331)
+                    if (ConverterSettings.UseBoostOptional)
                         code = "boost::make_optional(" + code + ")";
-                    else if (_g314._g332)
+                    else if (ConverterSettings.UseStdOptional)
                         code = "std::make_optional(" + code + ")";
                     return true;
                 }
@@ -109,10 +113,10 @@ internal class _g2208
         }
         else if (_g384)
         {
-            if (ElvaLin_g370._g377 && code == _g2083._g2127)
+            if (ConversionController.IsNative && code == CSharpKeywords.Nullptr)
             {
                 // The null literal is replaced by the value _g221 produces for the String kind.
-                code = _g221.ElvaLin_g305(_g1679.String);
+                code = TargetDefaultValue(_g1679.String);
                 return true;
             }
         }
@@ -121,38 +125,26 @@ internal class _g2208
             String converted;
             if (_g2213 != null)
             {
-                converted = _g221.ElvaLin_g280(
+                converted = _g178._g238(
                     code,
-                    true,
                     ElvaLin_g2210,
-                    _g2213.ElvaLin_g1500,
-                    _g2213._g1007,
-                    _g2213._g1491,
                     ElvaLin_g1500
                     );
             }
             else if (ElvaLin_g2175 != null)
             {
-                converted = _g221.ElvaLin_g280(
+                converted = _g178._g238(
                     code,
-                    true,
                     ElvaLin_g2210,
-                    ElvaLin_g2175._g1884,
-                    ElvaLin_g2175._g1007,
-                    ElvaLin_g2175._g1491,
                     ElvaLin_g1500);
             }
             else
             {
-                // With no definition found, the converter gets false, an empty parameter string
-                // and no base types.
-                converted = _g221.ElvaLin_g280(
+                // With no definition found the delegate is converted the same way: the
+                // conversion (_g178._g238) needs only the delegate type and its type arguments.
+                converted = _g178._g238(
                     code,
-                    false,
                     ElvaLin_g2210,
-                    "",
-                    false,
-                    null,
                     ElvaLin_g1500);
             }
 
@@ -166,5 +158,27 @@ internal class _g2208
         }
 
         return false;
+    }
+
+    /// <summary>
+    /// The target text that stands for the empty value of a primitive kind, used where a null
+    /// literal meets a native string.
+    /// </summary>
+    private static String TargetDefaultValue(_g1679 kind)
+    {
+        switch (kind)
+        {
+            case _g1679.String:
+                return ConverterSettings.UseStdStringForNative || ConverterSettings.UseCStringForNative ? "\"\"" : "L\"\"";
+            case _g1679.Char:
+                return ConverterSettings.UseStdStringForNative ? "'\\0'" : "L'\\0'";
+            case _g1679.Boolean:
+                return "false";
+            case _g1679.Object:
+            case _g1679.None:
+                return CSharpKeywords.Nullptr;
+            default:
+                return "0";
+        }
     }
 }

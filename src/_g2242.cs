@@ -32,10 +32,10 @@ internal class _g2242
         // but only when that lookup finds something.
         if (this._g2258._g2211)
         {
-            _g2301 loMethodInfo = _g423._g431(dataType, _g1664._g1719(genericArgs));
+            _g2261 loMethodInfo = CodeDetails.GetDelegate(dataType, CodeLineHelper.CountTypeParameters(genericArgs));
             if (loMethodInfo != null)
             {
-                this._g2257 = new _g2271(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo._g991, false, false, false, false, false, loMethodInfo._g761, loMethodInfo._g761, loMethodInfo._g1877, isDotNetType, originalDataType, -1);
+                this._g2257 = new _g2271(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo._g1007, false, false, false, false, false, loMethodInfo.ElvaLin_g670, loMethodInfo.ElvaLin_g670, loMethodInfo._g1491, isDotNetType, originalDataType, -1);
             }
         }
     }
@@ -83,5 +83,96 @@ internal class _g2242
             loClone._g2258 = this._g2258;
             return loClone;
         }
+    }
+
+    /// <summary>
+    /// The declaring class as the declarations registry and the type cache
+    /// (cs2cpp_ClassesStructsInterfaces) read and rewrite it when members are inherited: the simple
+    /// class name, its namespace and the current class key at registration.
+    /// </summary>
+    internal string SimpleClassName
+    {
+        get { return this._g2058; }
+        set { this._g2058 = value; }
+    }
+
+    internal string NamespaceName
+    {
+        get { return this._g2245; }
+        set { this._g2245 = value; }
+    }
+
+    internal string ContainingTypeName
+    {
+        get { return this._g1793; }
+        set { this._g1793 = value; }
+    }
+
+    /// <summary>
+    /// The base classes this entry was copied from, each preceded by ';'; empty for a member
+    /// declared in its own class.
+    /// </summary>
+    internal string InheritedFrom
+    {
+        get { return this._g2256; }
+        set { this._g2256 = value; }
+    }
+
+    internal string Name
+    {
+        get { return this._g760; }
+    }
+
+    internal bool IsStatic
+    {
+        get { return this._g1872; }
+    }
+
+    internal bool IsConstant
+    {
+        get { return this._g2250; }
+    }
+
+    internal bool IsPrivate
+    {
+        get { return this._g2254; }
+    }
+
+    internal bool IsProtected
+    {
+        get { return this._g2255; }
+    }
+
+    /// <summary>
+    /// True for a member named like a user type; such a member is written in its converted form
+    /// (OptionsManager.RenameWithMyConvention).
+    /// </summary>
+    internal bool HasConvertedName
+    {
+        get { return this._g2251; }
+    }
+
+    internal _g177 NameConversion
+    {
+        get { return this._g2252; }
+    }
+
+    /// <summary>
+    /// The variable's type; returned by reference so an inherited copy can have a type parameter
+    /// replaced by its argument in place.
+    /// </summary>
+    internal ref _g2201 VariableType
+    {
+        get { return ref this._g2258; }
+    }
+
+    /// <summary>
+    /// Set on inherited copies: whether the class that inherits the member is a struct.
+    /// </summary>
+    internal bool InStruct = false;
+
+    internal _g2242 Copy
+    {
+        get { return this._g1034; }
     }
 }

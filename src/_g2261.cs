@@ -20,7 +20,7 @@ internal class _g2261 : _g1794
     {
         _g2262 = name;
         // Read once at construction time, so later scope changes do not rename the definition.
-        String scope = _g1256._g1306;
+        String scope = _g1259._g1298;
         if (scope.Length > 0)
         {
             ElvaLin_g1495 = scope + "." + _g2262;

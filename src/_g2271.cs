@@ -4,7 +4,7 @@ internal class _g2271
 {
     private _g2271() {}
 
-    internal _g2271(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<_g2261> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
+    internal _g2271(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<ElvaLin_g2240> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
     {
         this._g760 = name;
         this._g2058 = ownerName;
@@ -61,7 +61,7 @@ internal class _g2271
     internal bool _g2286 = false;
     internal int _g995 = 0;
     internal int _g2288 = -1;
-    internal List<_g2261> _g1877 = null;
+    internal List<ElvaLin_g2240> _g1877 = null;
     internal _g990 _g2290 = null;
     internal _g2201 _g2291 = null;
 
@@ -95,5 +95,130 @@ internal class _g2271
             loClone._g2291 = this._g2291;
             return loClone;
         }
+    }
+
+    /// <summary>
+    /// The declaring class as the declarations registry and the type cache
+    /// (cs2cpp_ClassesStructsInterfaces) read and rewrite it when members are inherited: the simple
+    /// class name, its namespace and the current class key at registration.
+    /// </summary>
+    internal string SimpleClassName
+    {
+        get { return this._g2058; }
+        set { this._g2058 = value; }
+    }
+
+    internal string NamespaceName
+    {
+        get { return this._g2245; }
+        set { this._g2245 = value; }
+    }
+
+    internal string ContainingTypeName
+    {
+        get { return this._g1793; }
+        set { this._g1793 = value; }
+    }
+
+    /// <summary>
+    /// The base classes this entry was copied from, each preceded by ';'; empty for a member
+    /// declared in its own class.
+    /// </summary>
+    internal string InheritedFrom
+    {
+        get { return this._g2256; }
+        set { this._g2256 = value; }
+    }
+
+    internal string Name
+    {
+        get { return this._g760; }
+    }
+
+    internal bool IsStatic
+    {
+        get { return this._g1872; }
+    }
+
+    internal bool IsPrivate
+    {
+        get { return this._g2254; }
+    }
+
+    internal bool IsProtected
+    {
+        get { return this._g2255; }
+    }
+
+    internal bool IsConstructor
+    {
+        get { return this._g992; }
+    }
+
+    internal bool IsProperty
+    {
+        get { return this._g993; }
+    }
+
+    /// <summary>
+    /// A property without a setter.
+    /// </summary>
+    internal bool IsReadOnly
+    {
+        get { return this._g993 && !this._g2285; }
+    }
+
+    /// <summary>
+    /// Events are kept in the registry's event table (_g2308), never among the methods.
+    /// </summary>
+    internal bool IsEvent
+    {
+        get { return false; }
+    }
+
+    internal int ParameterCount
+    {
+        get { return this._g995; }
+    }
+
+    /// <summary>
+    /// The number of parameters without a default value.
+    /// </summary>
+    internal int RequiredParameterCount
+    {
+        get { return this._g2288; }
+    }
+
+    /// <summary>
+    /// Method names are never written in a converted form; only variables named like a user type
+    /// are.
+    /// </summary>
+    internal bool HasConvertedName
+    {
+        get { return false; }
+    }
+
+    internal _g177 NameConversion
+    {
+        get { return _g177.NotApplicable; }
+    }
+
+    /// <summary>
+    /// The return type, null for a method without one; returned by reference so an inherited copy
+    /// can have a type parameter replaced by its argument in place.
+    /// </summary>
+    internal ref _g2201 ReturnType
+    {
+        get { return ref this._g2291; }
+    }
+
+    /// <summary>
+    /// Set on inherited copies: whether the class that inherits the member is a struct.
+    /// </summary>
+    internal bool InStruct = false;
+
+    internal _g2271 Copy
+    {
+        get { return this._g1034; }
     }
 }

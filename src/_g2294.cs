@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using _g1572 = TypeKind;
+using _g1790 = _g1799;
 
 internal class _g2294
 {

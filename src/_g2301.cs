@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 internal class _g2301
 {
-    internal _g2301(string returnType, int parameterCount, int minimumParameterCount, List<_g2261> parameters)
+    internal _g2301(string returnType, int parameterCount, int minimumParameterCount, List<ElvaLin_g2240> parameters)
     {
         this._g2302 = returnType;
         // Any return type other than exactly "void", including an empty string, counts as
@@ -16,7 +16,7 @@ internal class _g2301
     _g2302;
     internal bool
     _g991;
-    internal List<_g2261>
+    internal List<ElvaLin_g2240>
     _g1877 = null;
     internal int
     _g761;

@@ -2,6 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using CS_ToCPPConverter;
+using _g1381 = BracketType;
+using _g1775 = VariableScope;
+using _g1572 = TypeKind;
+using _g999 = CodeOrigin;
+using _g366 = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
+using _g462 = CodeDetails.TypeBraceInfo;
+using _g1777 = DelegateTypeKey;
+using _g1981 = InheritedInterface;
+using _g1985 = KnownInterfaceList;
+using _g2294 = ElvaLin_g2255;
 
 /// <summary>
 /// A static registry of the declarations found in the translated source, used to rewrite their
@@ -11,17 +22,17 @@ internal static class _g2318
 {
     internal static bool _g1601(string name)
     {
-        return _g1573._g1601(name, localDelegates);
+        return cs2cpp_ClassesStructsInterfaces.IsLocalVariable(name, localDelegates);
     }
 
     internal static bool _g1620(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix, out bool isClassLevel)
     {
-        return _g1573._g1620(text, localDelegates, classDelegates, delegateLookup, out returnType, out isByReference, out isStatic, out typeSuffix, out isClassLevel);
+        return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localDelegates, classDelegates, delegateLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix, out isClassLevel);
     }
 
     internal static bool _g1627(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix)
     {
-        return _g1573._g1627(text, classMethods, methodLookup, out returnType, out isByReference, out isStatic, out typeSuffix);
+        return cs2cpp_ClassesStructsInterfaces.GetMethodInfo(text, classMethods, methodLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix);
     }
 
     internal static _g2242 _g2322(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int arity, bool isGeneric, bool isStatic, bool isPointer, string genericPart, string typeSuffix, bool isRef, bool isOut, bool isParams, bool isOptional, bool isProtected, bool keepOriginalType, string originalType)
@@ -63,7 +74,7 @@ internal static class _g2318
             // never reach the lookup by name, so _g2359 cannot find them from another class.
             if (!(isPrivate || isProtected))
             {
-                delegateLookup._g1518(declaration, name);
+                delegateLookup.Add(declaration, name);
             }
         }
         else
@@ -76,20 +87,20 @@ internal static class _g2318
         // argument adds name + "DorbevoEnumeratorListItem". Two arguments add name +
         // "DorbevoEnumeratorKey" and name + "DorbevoEnumeratorValue". The companions are never
         // ref, out, params or optional, and their results are ignored.
-        if (_g307._g317 && genericPart.Length > 0)
+        if (Language.ConversionController.IsNative && genericPart.Length > 0)
         {
-            if (_g1382._g1386(genericPart, ".Enumerator"))
+            if (OrdinalStringExtensions.EndsWithOrdinal(genericPart, ".Enumerator"))
             {
-                if (_g1382._g1383(genericPart, '<'))
+                if (OrdinalStringExtensions.StartsWithChar(genericPart, '<'))
                 {
-                    var typeArgumentsText = _g1397._g1488(genericPart, 0, _g1381.Angle).Trim();
-                    var typeArguments = _g1397._g1446(typeArgumentsText, ',');
+                    var typeArgumentsText = StringFunctions.GetBracketContents(genericPart, 0, _g1381.Angle).Trim();
+                    var typeArguments = StringFunctions.SplitOutsideNesting(typeArgumentsText, ',');
                     // Argument lists with any other count add no companions.
                     if (typeArguments.Length == 1)
                     {
                         var itemType = typeArguments[0].Trim();
                         string itemBaseType, itemGenericPart, itemSuffix;
-                        _g1664._g1672(itemType, out itemBaseType, out itemGenericPart, out itemSuffix);
+                        CodeLineHelper.SplitAngleTypeParameters(itemType, out itemBaseType, out itemGenericPart, out itemSuffix);
 
                         _g2322(name + "DorbevoEnumeratorListItem", isClassLevel, isPrivate, className, itemBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, itemGenericPart, itemSuffix, false, false, false, false, isProtected, keepOriginalType, itemBaseType);
                     }
@@ -98,12 +109,12 @@ internal static class _g2318
                     {
                         string keyType = typeArguments[0].Trim();
                         string keyBaseType, keyGenericPart, keySuffix;
-                        _g1664._g1672(keyType, out keyBaseType, out keyGenericPart, out keySuffix);
+                        CodeLineHelper.SplitAngleTypeParameters(keyType, out keyBaseType, out keyGenericPart, out keySuffix);
                         _g2322(name + "DorbevoEnumeratorKey", isClassLevel, isPrivate, className, keyBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, keyGenericPart, keySuffix, false, false, false, false, isProtected, keepOriginalType, keyBaseType);
                         string valueType = typeArguments[1].Trim();
 
                         string valueBaseType, valueGenericPart, valueSuffix;
-                        _g1664._g1672(valueType, out valueBaseType, out valueGenericPart, out valueSuffix);
+                        CodeLineHelper.SplitAngleTypeParameters(valueType, out valueBaseType, out valueGenericPart, out valueSuffix);
 
                         _g2322(name + "DorbevoEnumeratorValue", isClassLevel, isPrivate, className, valueBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, valueGenericPart, valueSuffix, false, false, false, false, isProtected, keepOriginalType, valueBaseType);
                     }
@@ -121,7 +132,7 @@ internal static class _g2318
     private static void AddMethod(string name, bool isGenericMethod, string header, List<string> lines, int lineIndex, string namespaceName, string className, bool isStatic, bool isPrivate, bool isProtected, bool accessorsInHeader)
     {
         // A header that passes the ']' test records nothing at all.
-        if (_g1382._g1384(header, ']'))
+        if (OrdinalStringExtensions.EndsWithChar(header, ']'))
         {
             return;
         }
@@ -137,9 +148,9 @@ internal static class _g2318
         int parameterListIndex;
         // Constructors, and headers containing the _g2121._g2194 or _g2121._g2166 keyword, are
         // classified as neither method nor property. Their getter and setter flags stay false.
-        if (!(isConstructor || (_g1397._g1451(header, _g2121._g2194, 0, false, true) != -1 || _g1397._g1451(header, _g2121._g2166, 0, false, true) != -1)))
+        if (!(isConstructor || (StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Void, 0, false, true) != -1 || StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Operator, 0, false, true) != -1)))
         {
-            parameterListIndex = _g367._g400(header);
+            parameterListIndex = ConvertCSharpToCPlusPlus.CSharpConverter.GetBaseMethodCallNameLParen(header);
             if (parameterListIndex > -1)
             {
                 isMethod = true;
@@ -154,12 +165,12 @@ internal static class _g2318
                 // false. Otherwise the following lines are scanned, starting at lineIndex.
                 if (accessorsInHeader)
                 {
-                    var blockStart = _g1397._g1458(header, header.Length - 1, _g1381.Curly);
+                    var blockStart = StringFunctions.FindOpeningBracket(header, header.Length - 1, _g1381.Curly);
                     if (blockStart > -1)
                     {
                         var accessorBlock = header.Substring(blockStart);
                         bool setterMissing, getterMissing;
-                        _g367._g407(accessorBlock, out setterMissing, out getterMissing);
+                        ConvertCSharpToCPlusPlus.CSharpConverter.CheckAutoPropertyAccessors(accessorBlock, out setterMissing, out getterMissing);
                         // The helper reports accessors that are missing, so presence is the
                         // inverse.
                         hasGetter = !(getterMissing); //get
@@ -170,34 +181,34 @@ internal static class _g2318
                 {
                     int accessorStart;
                     int accessorEnd;
-                    _g367._g403(lines, lineIndex, out hasGetter, out hasSetter, out accessorStart, out accessorEnd);
+                    ConvertCSharpToCPlusPlus.CSharpConverter.FindPropertyAccessorLines(lines, lineIndex, out hasGetter, out hasSetter, out accessorStart, out accessorEnd);
                 }
             }
         }
-        var returnTypeText = _g367._g406(header);
+        var returnTypeText = ConvertCSharpToCPlusPlus.CSharpConverter.GetDeclaredTypeName(header);
 
         string returnBaseType, returnGenericPart, returnSuffix;
-        _g1664._g1672(returnTypeText, out returnBaseType, out returnGenericPart, out returnSuffix);
-        string convertedReturnType = _g1993._g2016(returnBaseType);
+        CodeLineHelper.SplitAngleTypeParameters(returnTypeText, out returnBaseType, out returnGenericPart, out returnSuffix);
+        string convertedReturnType = CSharpSource.GetFrameworkTypeName(returnBaseType);
 
         string typeParameters = "";
         int returnTypeParameterIndex;
         if (!(isProperty))
         {
-            int openParen = _g1382._g1392(header, '(');
+            int openParen = OrdinalStringExtensions.IndexOfChar(header, '(');
             // Type parameters are only taken when '>' sits immediately before '('. For example, "T
             // Get<T>(int i)" gives "<T>", while "T Get<T> (int i)" gives "". Properties always get
             // -1 as their return type-parameter index.
-            if (openParen > -1 && _g1397._g1479(header, openParen - 1) == '>')
+            if (openParen > -1 && StringFunctions.PreviousNonWhitespaceChar(header, openParen - 1) == '>')
             {
-                var closeAngle = _g1382._g1395(header, '>', openParen - 1);
-                var openAngle = _g1397._g1504(header, closeAngle);
+                var closeAngle = OrdinalStringExtensions.LastIndexOfChar(header, '>', openParen - 1);
+                var openAngle = StringFunctions.FindGenericOpen(header, closeAngle);
                 if (openAngle > -1)
                 {
                     typeParameters = header.Substring(openAngle, 1 + closeAngle - openAngle);
                 }
             }
-            returnTypeParameterIndex = _g1800._g1855(typeParameters, convertedReturnType);
+            returnTypeParameterIndex = CommonUtilities.IndexOfTypeParameter(typeParameters, convertedReturnType);
         }
         else
         {
@@ -206,7 +217,7 @@ internal static class _g2318
 
         int parameterCount;
         int requiredCount;
-        List<_g2261> parameters;
+        List<ElvaLin_g2240> parameters;
         // This also runs for properties. parameters can come back null (see ParseParameters).
         ParseParameters(header, typeParameters, false, out parameterCount, out requiredCount, out parameters);
 
@@ -216,24 +227,24 @@ internal static class _g2318
         // first parameter's type: that parameter is removed, both counts drop by one, and it is
         // neither static nor a constructor. parameters[0] is always present here, because the
         // header text proves the list is not empty.
-        if (isStatic && _g1397._g1451(header, "(" + _g2121._g2184 + " ", 0, false, true) > -1)
+        if (isStatic && StringFunctions.IndexOfUnqualified(header, "(" + CSharpKeywords.This + " ", 0, false, true) > -1)
         {
-            var remainingParameters = new List<_g2261>();
+            var remainingParameters = new List<ElvaLin_g2240>();
             remainingParameters.AddRange(parameters);
             remainingParameters.RemoveAt(0);
-            var extensionMethod = new _g2271(name, parameters[0]._g784, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
+            var extensionMethod = new _g2271(name, parameters[0]._g2166, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
             // The declaring class name moves to _g2280 before _g1793 is overwritten with the
             // extended type. Swapping these two lines would lose the declaring class.
             extensionMethod._g2280 = extensionMethod._g1793;
-            extensionMethod._g1793 = parameters[0]._g784;
-            extensionMethod._g2290._g997 = parameters[0]._g1784;
-            extensionMethod._g1874 = parameters[0]._g785.Length > 0;
+            extensionMethod._g1793 = parameters[0]._g2166;
+            extensionMethod._g2290._g997 = parameters[0]._g1798;
+            extensionMethod._g1874 = parameters[0].ElvaLin_g1500.Length > 0;
             // With the _g307._g319 setting on, the extension copy goes into the general method
             // lookup and the method returns at once. The static method itself is then kept neither
             // in the per-class list nor in the name lookup.
-            if (_g307._g319)
+            if (Language.ConversionController.IsCLI)
             {
-                methodLookup._g1518(extensionMethod, name);
+                methodLookup.Add(extensionMethod, name);
                 return;
             }
             else
@@ -241,7 +252,7 @@ internal static class _g2318
                 // On this path the code goes on to the public check below. A public static
                 // extension method is therefore still found by its name in the general lookup,
                 // even though it never enters the per-class list.
-                extensionMethodLookup._g1518(extensionMethod, name);
+                extensionMethodLookup.Add(extensionMethod, name);
             }
         }
         else
@@ -258,7 +269,7 @@ internal static class _g2318
         // other classes (_g2353) never see private or protected members, constructors included.
         if (!(isPrivate || isProtected))
         {
-            methodLookup._g1518(method, name);
+            methodLookup.Add(method, name);
         }
     }
 
@@ -266,7 +277,7 @@ internal static class _g2318
     /// Splits the header's parameter list. parameters stays null, and both counts stay 0, when
     /// there is no list or it is empty, so callers must allow for null.
     /// </summary>
-    private static void ParseParameters(string header, string typeParameters, bool isIndexer, out int parameterCount, out int requiredCount, out List<_g2261> parameters)
+    private static void ParseParameters(string header, string typeParameters, bool isIndexer, out int parameterCount, out int requiredCount, out List<ElvaLin_g2240> parameters)
     {
         parameterCount = 0;
         requiredCount = 0;
@@ -275,13 +286,13 @@ internal static class _g2318
         int openIndex;
         if (isIndexer)
         {
-            var thisIndex = _g1382._g1387(header, "this[");
+            var thisIndex = OrdinalStringExtensions.IndexOfOrdinal(header, "this[");
             if (thisIndex > -1)
             {
                 // openIndex is set to the '[' itself. For example, in "int this[int i]" "this["
                 // starts at 4, so openIndex is 8.
                 openIndex = thisIndex + "this".Length;
-                parameterList = _g1397._g1488(header, openIndex, _g1381.Square).Trim();
+                parameterList = StringFunctions.GetBracketContents(header, openIndex, _g1381.Square).Trim();
             }
             else
             {
@@ -290,14 +301,14 @@ internal static class _g2318
         }
         else
         {
-            openIndex = _g367._g400(header);
-            parameterList = _g1397._g1488(header, openIndex, _g1381.Round).Trim();
+            openIndex = ConvertCSharpToCPlusPlus.CSharpConverter.GetBaseMethodCallNameLParen(header);
+            parameterList = StringFunctions.GetBracketContents(header, openIndex, _g1381.Round).Trim();
         }
         if (openIndex > -1 && parameterList.Length > 0)
         {
-            var parameterTexts = _g1397._g1446(parameterList, ',');
+            var parameterTexts = StringFunctions.SplitOutsideNesting(parameterList, ',');
             parameterCount = parameterTexts.Length;
-            parameters = new System.Collections.Generic.List<_g2261>();
+            parameters = new System.Collections.Generic.List<ElvaLin_g2240>();
             requiredCount = parameterCount;
             var optionalFound = false;
             for (var k = 0;
@@ -316,12 +327,12 @@ internal static class _g2318
                 bool isOptional;
                 string defaultValue;
                 bool isParamsArray;
-                _g367._g415(parameterTexts[k], out parameterModifier, out parameterGenericPart, out parameterType, out parameterSuffix, out parameterName, out isOptional, out defaultValue, out isParamsArray);
+                ConvertCSharpToCPlusPlus.CSharpConverter.DropParameterTypesHandleParameterModifiers(parameterTexts[k], out parameterModifier, out parameterGenericPart, out parameterType, out parameterSuffix, out parameterName, out isOptional, out defaultValue, out isParamsArray);
 
                 // A parameter whose type is one of the method's own type parameters keeps that
                 // index and gets typeIndex -1. Any other parameter gets a resolved type index
                 // instead.
-                var typeParameterIndex = _g1800._g1855(typeParameters, parameterType);
+                var typeParameterIndex = CommonUtilities.IndexOfTypeParameter(typeParameters, parameterType);
                 int typeIndex;
                 if (typeParameterIndex == -1)
                 {
@@ -331,7 +342,7 @@ internal static class _g2318
                 {
                     typeIndex = -1;
                 }
-                parameters.Add(new _g2261(parameterType, parameterSuffix, parameterGenericPart, typeIndex, typeParameterIndex));
+                parameters.Add(new ElvaLin_g2240(parameterType, parameterSuffix, parameterGenericPart, typeIndex, typeParameterIndex));
             }
         }
     }
@@ -355,12 +366,13 @@ internal static class _g2318
         globalMemberReplacements.Clear();
         classMemberReplacements.Clear();
         interfaces.Clear();
-        delegateLookup._g1522();
+        delegateLookup.Clear();
         classDelegates.Clear();
-        methodLookup._g1522();
+        methodLookup.Clear();
         classMethods.Clear();
-        extensionMethodLookup._g1522();
+        extensionMethodLookup.Clear();
         classesWithInstanceConstructor.Clear();
+        declaredNames.Clear();
     }
 
     internal static void _g2326(string name, string className, bool isStatic, string firstReplacement, string secondReplacement, bool isPrivate, bool isProtected)
@@ -409,9 +421,9 @@ internal static class _g2318
         int start;
         // The position found is fed back, so each search resumes from the previous match. The loop
         // ends at the first match the replacement helper accepts.
-        while ((position = _g1000._g1002(code, entry._g760, scope, position, entry._g1872, entry._g1793, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, entry._g760, scope, position, entry._g1872, entry._g1793, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
         {
-            if (_g1938._g1972(ref code, entry._g760, qualifier, lines, lineIndex, end, entry._g2312, entry._g2313))
+            if (CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, entry._g760, qualifier, lines, lineIndex, end, entry._g2312, entry._g2313))
             {
                 return;
             }
@@ -436,12 +448,12 @@ internal static class _g2318
 
     internal static bool _g91(string name, string memberName, string methodName, int position, List<string> lines, string className, out string interfaceName, out string signature, bool flag)
     {
-        return _g367._g91(true, name, memberName, methodName, position, lines, className, out interfaceName, out signature, flag, GetMatchingInterfaceKeys, interfaces);
+        return ConvertCSharpToCPlusPlus.CSharpConverter.InterfaceOrClassVariableIsListed(true, name, memberName, methodName, position, lines, className, out interfaceName, out signature, flag, GetMatchingInterfaceKeys, interfaces);
     }
 
     internal static bool _g92(string name, string memberName, out string interfaceName, bool flag)
     {
-        return _g367._g92(true, name, memberName, out interfaceName, flag, GetMatchingInterfaceKeys, interfaces);
+        return ConvertCSharpToCPlusPlus.CSharpConverter.TypeIsListed(true, name, memberName, out interfaceName, flag, GetMatchingInterfaceKeys, interfaces);
     }
 
     private static List<string> GetMatchingInterfaceKeys(string name)
@@ -468,42 +480,42 @@ internal static class _g2318
 
     internal static bool _g1650(string name)
     {
-        return _g1573._g1650(name, classMethods, methodLookup);
+        return cs2cpp_ClassesStructsInterfaces.IsMethod(name, classMethods, methodLookup.Items);
     }
 
     internal static bool _g1651(string name)
     {
-        return _g1573._g1651(name, classMethods, methodLookup);
+        return cs2cpp_ClassesStructsInterfaces.IsPropertyByName(name, classMethods, methodLookup.Items);
     }
 
     internal static bool _g1652(string name)
     {
-        return _g1573._g1652(name, classMethods, methodLookup);
+        return cs2cpp_ClassesStructsInterfaces.IsStaticMethod(name, classMethods, methodLookup.Items);
     }
 
     internal static bool _g1607(string name)
     {
-        return _g1573._g1607(name, classMethods);
+        return cs2cpp_ClassesStructsInterfaces.IsClassMethod(name, classMethods);
     }
 
     internal static bool _g99(string text)
     {
-        return _g1573._g99(text, classMethods, methodLookup);
+        return cs2cpp_ClassesStructsInterfaces.IsPropertyWithMatchingArguments(text, classMethods, methodLookup.Items);
     }
 
     internal static bool _g99(string text, out bool result)
     {
-        return _g1573._g99(text, classMethods, methodLookup, out result);
+        return cs2cpp_ClassesStructsInterfaces.IsPropertyWithMatchingArguments(text, classMethods, methodLookup.Items, out result);
     }
 
     internal static bool _g1622(string text)
     {
-        return _g1573._g1622(text, localDelegates, classDelegates, delegateLookup);
+        return cs2cpp_ClassesStructsInterfaces.VariableTypeIsString(text, localDelegates, classDelegates, delegateLookup.Items);
     }
 
     internal static bool _g1609(string name)
     {
-        if (_g1664._g1694(name))
+        if (CodeLineHelper.IsVariableName(name))
         {
             var classKey = _g1259._g1298;
             if (classMethods.ContainsKey(classKey))
@@ -544,7 +556,7 @@ internal static class _g2318
 
     internal static bool _g1604(string name, out bool isStatic)
     {
-        return _g1573._g1604(name, out isStatic, classDelegates);
+        return cs2cpp_ClassesStructsInterfaces.IsClassVariable(name, out isStatic, classDelegates);
     }
 
     internal static System.Collections.Generic.List<string> _g237
@@ -574,19 +586,28 @@ internal static class _g2318
         return false;
     }
 
-    internal static void _g1662(string typeName, string oldText, string newText, string scopeName)
+    internal static void _g1662(string baseClassName, string excludedClassName, string baseTypeArguments)
     {
-        _g1573._g1662(typeName, oldText, newText, scopeName, _g423._g428, classDelegates, delegateLookup, classMethods, methodLookup, classMemberReplacements, globalMemberReplacements);
+        cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseClasses(baseClassName, excludedClassName, baseTypeArguments, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
+    }
+
+    /// <summary>
+    /// Copies the members of a base interface into the tables of the interface being read, as
+    /// _g1662 does for base classes.
+    /// </summary>
+    internal static void InheritMembersFromBaseInterface(string baseInterfaceName, string excludedClassName, string baseTypeArguments)
+    {
+        cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseInterface(baseInterfaceName, excludedClassName, baseTypeArguments, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
     }
 
     internal static void _g2344(string header, bool isInterfaceMember, string interfaceName, List<string> lines, int lineIndex, _g366 lineKind)
     {
         bool isGenericMethod;
-        var name = _g367._g409(header, out isGenericMethod, _g1664._g1715);
+        var name = ConvertCSharpToCPlusPlus.CSharpConverter.GetAccessedMemberName(header, out isGenericMethod, CodeLineHelper.RemoveTypeArguments);
         if (name.Length > 0)
         {
-            var isStatic = _g1397._g1451(header, _g2121._g2181, 0, false, true) > -1;
-            if (!(_g367._g380(header)))
+            var isStatic = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Static, 0, false, true) > -1;
+            if (!(ConvertCSharpToCPlusPlus.CSharpConverter.IsOperatorDeclaration(header)))
             {
                 if (isInterfaceMember)
                 {
@@ -596,11 +617,11 @@ internal static class _g2318
                 }
                 else
                 {
-                    var isPrivate = _g367._g382(header);
+                    var isPrivate = ConvertCSharpToCPlusPlus.CSharpConverter.IsDefaultPrivateVisibility(header);
                     // A header containing both the _g2121._g2173 and _g2121._g2157 keywords does
                     // not count as protected. It therefore stays public and reaches the lookup by
                     // name.
-                    var isProtected = !(isPrivate) && _g1397._g1451(header, _g2121._g2173, 0, false, true) > -1 && _g1397._g1451(header, _g2121._g2157, 0, false, true) == -1;
+                    var isProtected = !(isPrivate) && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Protected, 0, false, true) > -1 && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Internal, 0, false, true) == -1;
                     var className = _g1259._g1291();
                     AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), className, isStatic, isPrivate, isProtected, lineKind == _g366.AbstractMethodHeader);
                     // Only non-static members named after the class mark it as having an instance
@@ -620,7 +641,7 @@ internal static class _g2318
             if (lineKind == _g366.MethodHeader)
             { //destructor\Dispose
                 // TrimStart with an empty character array trims whitespace.
-                if (_g1382._g1383(header.TrimStart(new char[] { }), '~') && name == _g1259._g1291())
+                if (OrdinalStringExtensions.StartsWithChar(header.TrimStart(new char[] { }), '~') && name == _g1259._g1291())
                 {
                     _g178._g195();
                     return;
@@ -631,12 +652,12 @@ internal static class _g2318
                     // form is tested first and returns, so that overload never also counts as the
                     // parameterless Dispose.
                     var compactHeader = header.Replace(" ", "");
-                    if (_g1382._g1387(compactHeader, "Dispose(bool", 0) > -1 || _g1382._g1387(compactHeader, "Dispose(Boolean", 0) > -1 || _g1382._g1387(compactHeader, "Dispose(System.Boolean", 0) > -1)
+                    if (OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(bool", 0) > -1 || OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(Boolean", 0) > -1 || OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(System.Boolean", 0) > -1)
                     {
                         _g178._g197();
                         return;
                     }
-                    if (_g1382._g1386(compactHeader, "Dispose()"))
+                    if (OrdinalStringExtensions.EndsWithOrdinal(compactHeader, "Dispose()"))
                     {
                         _g178._g196();
                     }
@@ -648,45 +669,45 @@ internal static class _g2318
     internal static void _g2345(string header, List<string> lines, int lineIndex)
     {
         bool isGenericMethod;
-        var name = _g367._g409(header, out isGenericMethod, _g1664._g1715);
+        var name = ConvertCSharpToCPlusPlus.CSharpConverter.GetAccessedMemberName(header, out isGenericMethod, CodeLineHelper.RemoveTypeArguments);
         if (name.Length > 0)
         {
-            var isPrivate = _g367._g382(header);
-            var isProtected = !(isPrivate) && _g1397._g1451(header, _g2121._g2173, 0, false, true) > -1 && _g1397._g1451(header, _g2121._g2157, 0, false, true) == -1;
-            var isStatic = _g1397._g1451(header, _g2121._g2181, 0, false, true) > -1;
+            var isPrivate = ConvertCSharpToCPlusPlus.CSharpConverter.IsDefaultPrivateVisibility(header);
+            var isProtected = !(isPrivate) && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Protected, 0, false, true) > -1 && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Internal, 0, false, true) == -1;
+            var isStatic = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Static, 0, false, true) > -1;
             AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), _g1259._g1291(), isStatic, isPrivate, isProtected, true);
         }
     }
 
-    internal static void _g2346(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, _g2301>> classDelegateTypes, Dictionary<_g1777, _g2301> globalDelegateTypes)
+    internal static void _g2346(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, _g2261>> classDelegateTypes, Dictionary<_g1777, _g2261> globalDelegateTypes)
     {
-        var keywordIndex = _g1397._g1451(header, _g2121._g2134, 0, false, true);
-        string returnType = _g1397._g1483(header.Substring(keywordIndex + _g2121._g2134.Length));
+        var keywordIndex = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Delegate, 0, false, true);
+        string returnType = StringFunctions.FirstQualifiedIdentifier(header.Substring(keywordIndex + CSharpKeywords.Delegate.Length));
         int parameterCount;
         int requiredCount;
-        var parameters = new List<_g2261>();
+        var parameters = new List<ElvaLin_g2240>();
         // No type-parameter text is passed here, so no delegate parameter is matched as a type
         // parameter.
         ParseParameters(header, "", false, out parameterCount, out requiredCount, out parameters);
-        var typeParameters = _g367._g392(header);
+        var typeParameters = ConvertCSharpToCPlusPlus.CSharpConverter.GetMethodTypeParameters(header);
         int typeParameterCount;
         if (typeParameters.Length > 0)
         {
-            typeParameterCount = _g1664._g1719(typeParameters);
+            typeParameterCount = CodeLineHelper.CountTypeParameters(typeParameters);
         }
         else
         {
             typeParameterCount = 0;
         }
-        var delegateType = new _g2301(returnType, parameterCount, requiredCount, parameters);
+        var delegateType = new _g2261(delegateName, typeParameterCount, returnType, parameterCount, requiredCount, parameters, typeParameters);
         // A delegate type counts as class-level when its modifier is _g2121._g2171, or when it is
         // inside a scope and the _g367._g393 test fails. Otherwise it is global.
-        if (_g367._g381(header) == _g2121._g2171 || (scopeStack.Count > 0 && !(_g367._g393(header))))
+        if (ConvertCSharpToCPlusPlus.CSharpConverter.GetVisibilityIfExists(header) == CSharpKeywords.Private || (scopeStack.Count > 0 && !(ConvertCSharpToCPlusPlus.CSharpConverter.HasAccessModifier(header))))
         {
             var classKey = _g1259._g1298;
             if (!(classDelegateTypes.ContainsKey(classKey)))
             {
-                classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<_g1777, _g2301>());
+                classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<_g1777, _g2261>());
             }
             // The key pairs the name with the type-parameter count, so Handler and Handler<T> are
             // kept apart. For an exact duplicate, the first declaration wins.
@@ -719,7 +740,7 @@ internal static class _g2318
         {
             delegateNames.Add(delegateName, null); //value not needed
         }
-        _g536._g540(_g1259._g1296, delegateName);
+        ListRemover.AddToNamespaceMap(_g1259._g1296, delegateName);
         _g178._g212(_g1259._g1296, _g1259._g1292, delegateName, firstDetail, secondDetail, false);
     }
 
@@ -731,13 +752,13 @@ internal static class _g2318
         {
             int parameterCount;
             string signature = "";
-            var openParen = _g1382._g1392(header, '(');
+            var openParen = OrdinalStringExtensions.IndexOfChar(header, '(');
             if (openParen > -1)
             {
-                var parameterList = _g1397._g1488(header, openParen, _g1381.Round).Trim();
+                var parameterList = StringFunctions.GetBracketContents(header, openParen, _g1381.Round).Trim();
                 if (parameterList.Length > 0)
                 {
-                    var parameterTexts = _g1397._g1446(parameterList, ',');
+                    var parameterTexts = StringFunctions.SplitOutsideNesting(parameterList, ',');
                     parameterCount = parameterTexts.Length;
                     for (var k = 0;
                     k < parameterCount;
@@ -747,7 +768,7 @@ internal static class _g2318
                         bool isOptional;
                         string defaultValue;
                         bool isParamsArray;
-                        _g367._g415(parameterTexts[k], out parameterModifier, out parameterGenericPart, out parameterType, out parameterSuffix, out parameterName, out isOptional, out defaultValue, out isParamsArray);
+                        ConvertCSharpToCPlusPlus.CSharpConverter.DropParameterTypesHandleParameterModifiers(parameterTexts[k], out parameterModifier, out parameterGenericPart, out parameterType, out parameterSuffix, out parameterName, out isOptional, out defaultValue, out isParamsArray);
                         if (typeParameterNames != null)
                         {
                             // A bare type-parameter name, with no generic part or suffix, becomes
@@ -759,7 +780,7 @@ internal static class _g2318
                                 parameterType = "T";
                             }
                         }
-                        string parameterSignature = _g1726._g1759(parameterType);
+                        string parameterSignature = DataTypeExtension.GetDotNetTypeName(parameterType);
                         if (parameterGenericPart.Length > 0)
                         {
                             parameterSignature += "`";
@@ -778,19 +799,19 @@ internal static class _g2318
                 parameterCount = 0;
             }
 
-            string methodName = _g367._g409(header, _g1664._g1715);
-            var returnTypeText = _g367._g406(header);
+            string methodName = ConvertCSharpToCPlusPlus.CSharpConverter.GetAccessedMemberName(header, CodeLineHelper.RemoveTypeArguments);
+            var returnTypeText = ConvertCSharpToCPlusPlus.CSharpConverter.GetDeclaredTypeName(header);
             string returnSignature;
             // When there is no return type text, the mapped _g2121._g2194 keyword is used.
             if (returnTypeText.Length == 0)
             {
-                returnSignature = _g1397._g1425(_g2121._g2194);
+                returnSignature = StringFunctions.CapitalizeFirst(CSharpKeywords.Void);
             }
             else
             {
                 string returnBaseType, returnGenericPart, returnSuffix;
-                _g1664._g1672(returnTypeText, out returnBaseType, out returnGenericPart, out returnSuffix);
-                returnSignature = _g1726._g1759(returnBaseType);
+                CodeLineHelper.SplitAngleTypeParameters(returnTypeText, out returnBaseType, out returnGenericPart, out returnSuffix);
+                returnSignature = DataTypeExtension.GetDotNetTypeName(returnBaseType);
                 if (returnGenericPart.Length > 0)
                 {
                     returnSignature += "`";
@@ -806,7 +827,7 @@ internal static class _g2318
                 }
                 returnSignature += returnSuffix;
             }
-            interfaces[interfaceKey]._g1992(methodName, parameterCount, signature, returnSignature);
+            interfaces[interfaceKey].AddMethod(methodName, parameterCount, signature, returnSignature);
         }
     }
 
@@ -814,16 +835,16 @@ internal static class _g2318
     {
         if (interfaces.ContainsKey(interfaceKey))
         {
-            string memberName = _g367._g384(header);
-            interfaces[interfaceKey]._g1991(memberName);
+            string memberName = ConvertCSharpToCPlusPlus.CSharpConverter.GetDefaultPropertyNewModifierName(header);
+            interfaces[interfaceKey].AddMember(memberName);
         }
     }
 
-    internal static void _g2349(string header, string interfaceName, string qualifiedName, bool isGeneric, Stack<_g462> scopeStack, string firstDetail, string secondDetail, ref string interfaceKey, Dictionary<string, _g2294> userTypes, Dictionary<string, List<string>> typesByName)
+    internal static void _g2349(string header, string interfaceName, string qualifiedName, bool isGeneric, Stack<_g462> scopeStack, string firstDetail, string secondDetail, ref string interfaceKey)
     {
-        if (!(_g367._g381(header) == _g2121._g2171))
+        if (!(ConvertCSharpToCPlusPlus.CSharpConverter.GetVisibilityIfExists(header) == CSharpKeywords.Private))
         {
-            if (scopeStack.Count <= 0 || _g367._g393(header))
+            if (scopeStack.Count <= 0 || ConvertCSharpToCPlusPlus.CSharpConverter.HasAccessModifier(header))
             {
                 // Generic interfaces get a trailing backtick in their key, so IFoo and IFoo<T> are
                 // stored apart. For a repeated key, the first declaration wins. interfaceKey is
@@ -832,21 +853,21 @@ internal static class _g2318
                 if (!(interfaces.ContainsKey(interfaceKey)))
                 {
                     var baseTypes = new System.Collections.Generic.List<_g1981>();
-                    var baseListIndex = _g367._g383(header);
+                    var baseListIndex = ConvertCSharpToCPlusPlus.CSharpConverter.IndexOfColonForInheritanceListInClassDeclaration(header);
                     if (baseListIndex > -1)
                     {
                         string ownTypeArguments;
                         if (isGeneric)
                         {
-                            var angleIndex = _g1382._g1392(header, '<');
-                            ownTypeArguments = _g1397._g1488(header, angleIndex, _g1381.Angle).Trim();
+                            var angleIndex = OrdinalStringExtensions.IndexOfChar(header, '<');
+                            ownTypeArguments = StringFunctions.GetBracketContents(header, angleIndex, _g1381.Angle).Trim();
                         }
                         else
                         {
                             ownTypeArguments = "";
                         }
                         var baseList = header.Substring(baseListIndex + 1).TrimStart(new char[] { });
-                        var baseTexts = _g1397._g1446(baseList, ',');
+                        var baseTexts = StringFunctions.SplitOutsideNesting(baseList, ',');
                         for (var k = 0;
                         k < baseTexts.Length;
                         k++)
@@ -855,14 +876,14 @@ internal static class _g2318
                             var baseTypeArguments = "";
                             var isGenericBase = false;
                             var baseName = baseText;
-                            if (_g1382._g1384(baseText, '>'))
+                            if (OrdinalStringExtensions.EndsWithChar(baseText, '>'))
                             {
-                                var openAngle = _g1397._g1458(baseText, baseText.Length - 1, _g1381.Angle);
+                                var openAngle = StringFunctions.FindOpeningBracket(baseText, baseText.Length - 1, _g1381.Angle);
                                 if (openAngle > -1)
                                 {
                                     baseName = baseText.Substring(0, openAngle).TrimEnd(new char[] { });
                                     isGenericBase = true;
-                                    var typeArguments = _g1397._g1488(baseText, openAngle, _g1381.Angle).Trim();
+                                    var typeArguments = StringFunctions.GetBracketContents(baseText, openAngle, _g1381.Angle).Trim();
                                     // A generic interface passing its own type arguments unchanged
                                     // to a base keeps no arguments for that base. For example,
                                     // "interface IFoo<T> : IBar<T>, IBaz<int>" gives IBar` with ""
@@ -889,18 +910,13 @@ internal static class _g2318
             }
         }
         _g178._g212(_g1259._g1296, _g1259._g1292, interfaceName, firstDetail, secondDetail, false);
-        // The first type registered under a qualified name wins. typesByName gathers every
-        // qualified name that shares a short name.
-        if (!(userTypes.ContainsKey(qualifiedName)))
+        // The first type registered under a qualified name wins. The type cache keeps it under
+        // its short name.
+        if (cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(qualifiedName) == null)
         {
-            userTypes.Add(qualifiedName, new _g2294(interfaceName, _g1572.InterfaceType, _g367._g416(header)));
-            if (!(typesByName.ContainsKey(interfaceName)))
-            {
-                typesByName.Add(interfaceName, new System.Collections.Generic.List<string>());
-            }
-            typesByName[interfaceName].Add(qualifiedName);
+            cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(interfaceName, new _g2294(interfaceName, qualifiedName, _g1572.InterfaceType, ConvertCSharpToCPlusPlus.CSharpConverter.GetGenericParameters(header)));
         }
-        _g536._g540(_g1259._g1296, interfaceName);
+        ListRemover.AddToNamespaceMap(_g1259._g1296, interfaceName);
     }
 
     internal static void _g2350(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
@@ -924,7 +940,7 @@ internal static class _g2318
         k++)
         {
             // The cheap text search filters out members before the full call scan.
-            if (_g1397._g1448(code, methods[k]._g760, 0, false, true) != -1)
+            if (StringFunctions.IndexOfOutsideLiterals(code, methods[k]._g760, 0, false, true) != -1)
             {
                 ReplaceMethodCalls(ref code, methods[k], methods[k]._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
             }
@@ -942,7 +958,7 @@ internal static class _g2318
         // enclosing class, so "A.B.C" gives "A.B".
         if (classKey.Contains(".") && _g1259._g1292.Contains("."))
         {
-            var lastDot = _g1382._g1395(classKey, '.');
+            var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             classKey = classKey.Substring(0, lastDot);
             List<_g2271> methods;
             if (classMethods.ContainsKey(classKey))
@@ -963,7 +979,7 @@ internal static class _g2318
                 {
                     if (!(methods[k]._g1872) && !(methods[k]._g992))
                     {
-                        if (_g1397._g1448(code, methods[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, methods[k]._g760, 0, false, true) != -1)
                         {
                             ReplaceMethodCalls(ref code, methods[k], methods[k]._g760, _g1775.Global, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                         }
@@ -982,7 +998,7 @@ internal static class _g2318
         if (_g1259._g1292.Contains("."))
         {
             var classKey = _g1259._g1298;
-            var lastDot = _g1382._g1395(classKey, '.');
+            var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             var outerClassKey = classKey.Substring(0, lastDot);
             if (classMethods.ContainsKey(outerClassKey))
             {
@@ -993,7 +1009,7 @@ internal static class _g2318
                 {
                     if (outerMethods[k]._g1872 && !(outerMethods[k]._g992))
                     {
-                        if (_g1397._g1448(code, outerMethods[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, outerMethods[k]._g760, 0, false, true) != -1)
                         {
                             ReplaceMethodCalls(ref code, outerMethods[k], outerMethods[k]._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                         }
@@ -1006,7 +1022,7 @@ internal static class _g2318
     internal static void _g2353(ref string code, string baseClassName, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         // Return before scanning any text when nothing public has been recorded by name.
-        if (methodLookup._g1523 == 0) //if there are no matches no need to go through code at all
+        if (methodLookup.Count == 0) //if there are no matches no need to go through code at all
         {
             return;
         }
@@ -1016,32 +1032,32 @@ internal static class _g2318
         // registered under the class name and have _g2058 equal to it. Since only public members
         // reach the lookup, a chained call to a private or protected constructor is not rewritten
         // here.
-        if (className.Length > 0 && _g1397._g1451(code, _g2121._g2184 + "(", 0, false, true) > -1 && _g1397._g1448(code, className, 0, false, true) == -1)
+        if (className.Length > 0 && StringFunctions.IndexOfUnqualified(code, CSharpKeywords.This + "(", 0, false, true) > -1 && StringFunctions.IndexOfOutsideLiterals(code, className, 0, false, true) == -1)
         {
-            var candidates = methodLookup._g1526(className);
+            var candidates = methodLookup.GetList(className);
             if (candidates != null)
             {
                 foreach (_g2271 candidate in candidates)
                 {
                     if (candidate._g2058 == className)
                     {
-                        ReplaceMethodCalls(ref code, candidate, _g2121._g2184, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                        ReplaceMethodCalls(ref code, candidate, CSharpKeywords.This, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                     }
                 }
             }
         }
         // This is the same rule for the base class, using the _g2121._g2126 keyword and the base
         // class name.
-        if (baseClassName.Length > 0 && _g1397._g1451(code, _g2121._g2126 + "(", 0, false, true) > -1 && _g1397._g1448(code, baseClassName, 0, false, true) == -1)
+        if (baseClassName.Length > 0 && StringFunctions.IndexOfUnqualified(code, CSharpKeywords.Base + "(", 0, false, true) > -1 && StringFunctions.IndexOfOutsideLiterals(code, baseClassName, 0, false, true) == -1)
         {
-            var candidates = methodLookup._g1526(baseClassName);
+            var candidates = methodLookup.GetList(baseClassName);
             if (candidates != null)
             {
                 foreach (_g2271 candidate in candidates)
                 {
                     if (candidate._g2058 == baseClassName)
                     {
-                        ReplaceMethodCalls(ref code, candidate, _g2121._g2126, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                        ReplaceMethodCalls(ref code, candidate, CSharpKeywords.Base, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                     }
                 }
             }
@@ -1051,10 +1067,10 @@ internal static class _g2318
         // Each distinct name after _g2121._g2162 is processed once. ReplaceMethodCalls already
         // rewrites every occurrence, so later repeats are skipped. Only _g992 candidates whose
         // _g1793 matches the name are used.
-        while ((memberAccessIndex = _g1397._g1451(code, _g2121._g2162, memberAccessIndex + 1, false, true)) > -1)
+        while ((memberAccessIndex = StringFunctions.IndexOfUnqualified(code, CSharpKeywords.New, memberAccessIndex + 1, false, true)) > -1)
         {
-            var memberStart = memberAccessIndex + _g2121._g2162.Length;
-            string memberName = _g1397._g1483(code.Substring(memberStart));
+            var memberStart = memberAccessIndex + CSharpKeywords.New.Length;
+            string memberName = StringFunctions.FirstQualifiedIdentifier(code.Substring(memberStart));
             if (memberName.Length > 0)
             {
                 if (seenMemberNames == null)
@@ -1070,8 +1086,8 @@ internal static class _g2318
                     }
                     seenMemberNames.Add(memberName, null);
                 }
-                string lookupName = _g1664._g1690(memberName);
-                List<_g2271> candidates = methodLookup._g1526(lookupName);
+                string lookupName = CodeLineHelper.GetUnqualifiedName(memberName);
+                List<_g2271> candidates = methodLookup.GetList(lookupName);
                 if (candidates != null)
                 {
                     foreach (_g2271 candidate in candidates)
@@ -1093,14 +1109,14 @@ internal static class _g2318
         // The code may be rewritten inside this loop, so dotIndex refers to the text as already
         // changed. Each distinct identifier after a dot is looked up once. Non-_g992 candidates
         // are rewritten with Global scope.
-        while ((dotIndex = _g1397._g1448(code, '.', dotIndex + 1)) > -1)
+        while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(code, '.', dotIndex + 1)) > -1)
         {
             if (dotIndex == code.Length - 1)
             { //don't read beyond end of file if it's the last char
                 return;
             }
             var identifierStart = dotIndex + 1;
-            string identifier = _g1397._g1482(code.Substring(identifierStart));
+            string identifier = StringFunctions.FirstIdentifier(code.Substring(identifierStart));
             if (identifier.Length == 0)
             {
                 continue;
@@ -1118,7 +1134,7 @@ internal static class _g2318
                 }
                 seenIdentifiers.Add(identifier, null);
             }
-            List<_g2271> candidates = methodLookup._g1526(identifier);
+            List<_g2271> candidates = methodLookup.GetList(identifier);
             if (candidates != null)
             {
                 foreach (_g2271 candidate in candidates)
@@ -1139,7 +1155,7 @@ internal static class _g2318
 
     internal static void _g839(ref string code, string className, bool isDeclaration)
     {
-        _g791._g839(ref code, className, isDeclaration, extensionMethodLookup);
+        AssemblyTypeHelper.InsertExtraArguments(ref code, className, isDeclaration, extensionMethodLookup.Items);
     }
 
     /// <summary>
@@ -1153,7 +1169,7 @@ internal static class _g2318
         int start;
         int end;
         string callContext;
-        while ((position = _g1000._g1001(code, callName, scope, position, method._g1872, method._g1793, method._g1874, method._g2256, method._g993, out qualifier, out callContext, className, out start, out end, method._g2290, false, strictMatch, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReference(code, callName, scope, position, method._g1872, method._g1793, method._g1874, method._g2256, method._g993, out qualifier, out callContext, className, out start, out end, method._g2290, false, strictMatch, _g999.UserCode)) > -1)
         {
             if (method._g2291 != null)
             {
@@ -1164,7 +1180,7 @@ internal static class _g2318
                 // from 10 to 14, position also grows by 4.
                 position += start - previousStart;
             }
-            if (method._g993 && _g307._g317 && !(_g256._g294))
+            if (method._g993 && Language.ConversionController.IsNative && !(CSToCPlusPlus.ConverterSettings.ConvertDeclspecProperties))
             {
                 // Inside a constructor, an unqualified call whose name is the current method's
                 // name is left as it is. The continue also skips the argument rewriting below for
@@ -1173,20 +1189,20 @@ internal static class _g2318
                 {
                     continue;
                 }
-                _g1123._g1133(ref code, callName, ref position, ref start, qualifier, lines, ref lineIndex, output, _g367._g395(code));
-                _g1135._g1144(ref code, callName, position, true, method._g2285, ref end);
+                StatementConversion.ConvertPropertyIncrement(ref code, callName, ref position, ref start, qualifier, lines, ref lineIndex, output, ConvertCSharpToCPlusPlus.CSharpConverter.IsControlStatement(code));
+                Functions.ReplacePropertyAtPosition(ref code, callName, position, true, method._g2285, ref end);
             }
             if (method._g1877 != null)
             {
-                var openParen = _g1664._g1671(code, position, callName, out callContext);
+                var openParen = CodeLineHelper.GetArgumentListIndex(code, position, callName, out callContext);
                 if (openParen == -1)
                 { //invalid call
                     return; //no more calls possible, else infinite loop
                 }
-                var argumentList = _g1397._g1488(code, openParen, _g1381.Round).Trim();
+                var argumentList = StringFunctions.GetBracketContents(code, openParen, _g1381.Round).Trim();
                 if (argumentList.Length > 0)
                 {
-                    var arguments = _g1397._g1446(argumentList, ',');
+                    var arguments = StringFunctions.SplitOutsideNesting(argumentList, ',');
                     // Arguments are only rewritten when their count fits the method, from the
                     // required count up to the total. For a method with 3 parameters of which 1 is
                     // required, calls with 1 to 3 arguments qualify. Calls with any other count
@@ -1204,27 +1220,27 @@ internal static class _g2318
                                 newArguments += ", ";
                             }
                             arguments[k] = arguments[k].Trim();
-                            var parameterType = method._g1877[k]._g784;
-                            var parameterSuffix = method._g1877[k]._g785;
-                            var parameterGenericPart = method._g1877[k]._g1784;
+                            var parameterType = method._g1877[k]._g2166;
+                            var parameterSuffix = method._g1877[k].ElvaLin_g1500;
+                            var parameterGenericPart = method._g1877[k]._g1798;
 
-                            _g1800._g1853(false, callContext, arguments[k], method._g1877[k]._g1884, qualifier, method._g1877[k]._g766, ref parameterType, ref parameterSuffix, ref parameterGenericPart);
+                            CommonUtilities.TryGetSignatureParts(false, callContext, arguments[k], method._g1877[k]._g1893.MethodTypeParameterIndex, qualifier, method._g1877[k]._g1893.TypeParameterIndex, ref parameterType, ref parameterSuffix, ref parameterGenericPart);
 
-                            // An argument for a _g2216 parameter is never copied into the new
+                            // An argument for a string parameter is never copied into the new
                             // list. The only exception is that, with _g307._g317 on, an argument
                             // equal to _g2121._g2164 becomes an empty string literal.
-                            if (method._g1877[k]._g2216)
+                            if (method._g1877[k].IsStringType)
                             {
-                                if (_g307._g317 && arguments[k] == _g2121._g2164)
+                                if (Language.ConversionController.IsNative && arguments[k] == CSharpKeywords.Nullptr)
                                 {
                                     newArguments += "\"\"";
                                     argumentsChanged = true;
                                 }
                                 continue;
                             }
-                            if (method._g1877[k]._g2211)
+                            if (method._g1877[k].IsDelegateType)
                             {
-                                string replacement = _g178._g238(arguments[k], method._g1877[k]._g2263, method._g1877[k]._g785);
+                                string replacement = _g178._g238(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].ElvaLin_g1500);
                                 if (replacement != arguments[k])
                                 {
                                     argumentsChanged = true;
@@ -1242,10 +1258,10 @@ internal static class _g2318
                         // inside the arguments does not end the range early.
                         if (argumentsChanged)
                         {
-                            var closeParen = _g1397._g1457(code, openParen, _g1381.Round);
+                            var closeParen = StringFunctions.FindClosingBracket(code, openParen, _g1381.Round);
                             if (closeParen > -1)
                             {
-                                _g1397._g1437(ref code, openParen + 1, closeParen - openParen - 1, newArguments);
+                                StringFunctions.ReplaceRange(ref code, openParen + 1, closeParen - openParen - 1, newArguments);
                             }
                         }
                     }
@@ -1274,7 +1290,7 @@ internal static class _g2318
         k < declarations.Count;
         k++)
         {
-            if (_g1397._g1448(code, declarations[k]._g760, 0, false, true) != -1)
+            if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k]._g760, 0, false, true) != -1)
             {
                 ReplaceDelegateCalls(ref code, declarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
             }
@@ -1290,7 +1306,7 @@ internal static class _g2318
         var classKey = _g1259._g1298;
         if (classKey.Contains(".") && _g1259._g1292.Contains("."))
         {
-            var lastDot = _g1382._g1395(classKey, '.');
+            var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             classKey = classKey.Substring(0, lastDot);
             List<_g2242> declarations;
             if (classDelegates.ContainsKey(classKey))
@@ -1311,7 +1327,7 @@ internal static class _g2318
                 {
                     if (!(declarations[k]._g1872))
                     {
-                        if (_g1397._g1448(code, declarations[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k]._g760, 0, false, true) != -1)
                         {
                             ReplaceDelegateCalls(ref code, declarations[k], _g1775.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                         }
@@ -1326,7 +1342,7 @@ internal static class _g2318
         if (_g1259._g1292.Contains("."))
         {
             var classKey = _g1259._g1298;
-            var lastDot = _g1382._g1395(classKey, '.');
+            var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             var outerClassKey = classKey.Substring(0, lastDot);
             if (classDelegates.ContainsKey(outerClassKey))
             {
@@ -1337,7 +1353,7 @@ internal static class _g2318
                 {
                     if (outerDeclarations[k]._g1872)
                     {
-                        if (_g1397._g1448(code, outerDeclarations[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, outerDeclarations[k]._g760, 0, false, true) != -1)
                         {
                             ReplaceDelegateCalls(ref code, outerDeclarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                         }
@@ -1356,7 +1372,7 @@ internal static class _g2318
             string name = localDelegates[k]._g760;
             // A local delegate is only rewritten when its name appears both in the code and in the
             // given local declarations text.
-            if (_g1397._g1451(code, name, 0, false, true) != -1 && _g1382._g1387(localDeclarations, name) != -1)
+            if (StringFunctions.IndexOfUnqualified(code, name, 0, false, true) != -1 && OrdinalStringExtensions.IndexOfOrdinal(localDeclarations, name) != -1)
             {
                 ReplaceDelegateCalls(ref code, localDelegates[k], _g1775.Local, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
             }
@@ -1365,7 +1381,7 @@ internal static class _g2318
 
     internal static void _g2359(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
-        if (delegateLookup._g1523 == 0) //if there are no matches no need to go through code at all
+        if (delegateLookup.Count == 0) //if there are no matches no need to go through code at all
         {
             return;
         }
@@ -1374,14 +1390,14 @@ internal static class _g2318
         var dotIndex = -1;
         // This works like the identifier scan in _g2353, but every candidate from the public
         // delegate lookup is rewritten with Global scope, without any _g992 filter.
-        while ((dotIndex = _g1397._g1448(code, '.', dotIndex + 1)) > -1)
+        while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(code, '.', dotIndex + 1)) > -1)
         {
             if (dotIndex == code.Length - 1)
             { //don't read beyond array end if it's the last char
                 return;
             }
             var identifierStart = dotIndex + 1;
-            string identifier = _g1397._g1482(code.Substring(identifierStart));
+            string identifier = StringFunctions.FirstIdentifier(code.Substring(identifierStart));
             if (identifier.Length == 0)
             {
                 continue;
@@ -1399,7 +1415,7 @@ internal static class _g2318
                 }
                 seenIdentifiers.Add(identifier, null);
             }
-            List<_g2242> candidates = delegateLookup._g1526(identifier);
+            List<_g2242> candidates = delegateLookup.GetList(identifier);
             if (candidates != null)
             {
                 foreach (_g2242 declaration in candidates)
@@ -1420,7 +1436,7 @@ internal static class _g2318
         string qualifier;
         int start;
         int end;
-        while ((position = _g1000._g1002(code, declaration._g760, scope, position, declaration._g1872, declaration._g1793, declaration._g1874, declaration._g2256, out qualifier, className, out start, out end, false, strictMatch, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, declaration._g760, scope, position, declaration._g1872, declaration._g1793, declaration._g1874, declaration._g2256, out qualifier, className, out start, out end, false, strictMatch, _g999.UserCode)) > -1)
         {
             var previousStart = start;
             declaration._g2258._g2241(ref code, qualifier, ref start, ref end, "", lines, ref lineIndex, output);
@@ -1432,9 +1448,9 @@ internal static class _g2318
                 // For _g2251 declarations, the name at the match is swapped for the _g150._g157
                 // form of itself. The length used is that of the name, so only the name is
                 // replaced.
-                if (_g1382._g1385(code.Substring(position), declaration._g760))
+                if (OrdinalStringExtensions.StartsWithOrdinal(code.Substring(position), declaration._g760))
                 {
-                    _g1397._g1437(ref code, position, declaration._g760.Length, _g150._g157(declaration._g760));
+                    StringFunctions.ReplaceRange(ref code, position, declaration._g760.Length, OptionsManager.RenameWithMyConvention(declaration._g760));
                 }
             }
         }
@@ -1448,57 +1464,70 @@ internal static class _g2318
 
     internal static string _g2360(string text)
     {
-        return _g1573._g1645(text, classMethods, methodLookup);
+        return cs2cpp_ClassesStructsInterfaces.GetMethodReturnTypeName(text, classMethods, methodLookup.Items);
     }
 
     internal static string _g1633(string text)
     {
-        return _g1573._g1633(text, classMethods, methodLookup);
+        return cs2cpp_ClassesStructsInterfaces.GetFullMethodReturnType(text, classMethods, methodLookup.Items);
     }
 
     internal static bool _g1638(string text, out string typeName, out string typeSuffix, out string genericPart)
     {
-        return _g1573._g1638(text, out typeName, out typeSuffix, out genericPart, classMethods, methodLookup);
+        return cs2cpp_ClassesStructsInterfaces.GetMethodReturnType(text, out typeName, out typeSuffix, out genericPart, classMethods, methodLookup.Items);
     }
 
     internal static bool _g1641(string text, out string typeName, out string typeSuffix, out string genericPart)
     {
-        return _g1573._g1641(text, out typeName, out typeSuffix, out genericPart, localDelegates, classDelegates, delegateLookup);
+        return cs2cpp_ClassesStructsInterfaces.GetVariableType(text, out typeName, out typeSuffix, out genericPart, localDelegates, classDelegates, delegateLookup.Items);
+    }
+
+    /// <summary>
+    /// As _g1641 and _g1638, with the type in its converted (C++) form.
+    /// </summary>
+    internal static bool GetConvertedVariableType(string text, out string typeName, out string typeArguments, out string arraySuffix)
+    {
+        return cs2cpp_ClassesStructsInterfaces.GetConvertedVariableType(text, out typeName, out typeArguments, out arraySuffix, localDelegates, classDelegates, delegateLookup.Items);
+    }
+
+    internal static bool GetConvertedMethodReturnType(string text, out string typeName, out string typeArguments, out string arraySuffix)
+    {
+        return cs2cpp_ClassesStructsInterfaces.GetConvertedMethodReturnType(text, out typeName, out typeArguments, out arraySuffix, classMethods, methodLookup.Items);
     }
 
     internal static string _g1634(string text, int typeIndex)
     {
-        return _g1573._g1634(text, localDelegates, classDelegates, delegateLookup, classMethods, methodLookup, typeIndex);
+        return cs2cpp_ClassesStructsInterfaces.GetMemberTypeArgument(text, localDelegates, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, typeIndex);
     }
 
     internal static string _g1636(string text, int typeIndex)
     {
-        return _g1573._g1636(text, localDelegates, classDelegates, delegateLookup, classMethods, methodLookup, typeIndex);
+        return cs2cpp_ClassesStructsInterfaces.GetConvertedMemberTypeArgument(text, localDelegates, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, typeIndex);
     }
 
     internal static string _g2366(string text)
     {
-        return _g1573._g1646(text, localDelegates, classDelegates, delegateLookup);
+        return cs2cpp_ClassesStructsInterfaces.GetVariableTypeName(text, localDelegates, classDelegates, delegateLookup.Items);
     }
 
     internal static _g2242 _g1606(string name)
     {
-        return _g1573._g1606(name, classDelegates);
+        return cs2cpp_ClassesStructsInterfaces.FindClassVariable(name, classDelegates);
     }
 
     internal static bool _g1620(string text)
     {
-        return _g1573._g1620(text, localDelegates, classDelegates, delegateLookup);
+        return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localDelegates, classDelegates, delegateLookup.Items);
     }
 
     internal static bool _g439(string code)
     {
-        return _g423._g439(code, localDelegates);
+        return CodeDetails.ContainsAnyIdentifier(code, localDelegates);
     }
 
     internal static void _g440(string code, List<_g2242> declarations)
     {
-        _g423._g440(code, localDelegates, declarations);
+        CodeDetails.AddContainedIdentifiers(code, localDelegates, declarations);
     }
 
     internal static void _g2371(_g1868 member, string className, bool keepOriginalType)
@@ -1517,7 +1546,7 @@ internal static class _g2318
                 if (specializedType.Length > 0)
                 {
                     string typeText = specializedType;
-                    _g1664._g1672(typeText, out baseType, out genericPart, out typeSuffix);
+                    CodeLineHelper.SplitAngleTypeParameters(typeText, out baseType, out genericPart, out typeSuffix);
                     keepOriginalType = false; //print the new specialized type
                 }
                 else
@@ -1551,9 +1580,9 @@ internal static class _g2318
         classMethods[classKey].Add(method);
         // Members with _g2255 set, or whose _g1873 passes _g791._g833, stay out of the lookup by
         // name.
-        if (!(method._g2255 || _g791._g833(member._g1873)))
+        if (!(method._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
         {
-            methodLookup._g1518(method, member._g760);
+            methodLookup.Add(method, member._g760);
         }
     }
 
@@ -1566,7 +1595,7 @@ internal static class _g2318
             if (specializedType.Length > 0)
             {
                 string typeText = specializedType;
-                _g1664._g1672(typeText, out baseType, out genericPart, out typeSuffix);
+                CodeLineHelper.SplitAngleTypeParameters(typeText, out baseType, out genericPart, out typeSuffix);
                 keepOriginalType = false; //print the new specialized type
             }
             else
@@ -1591,9 +1620,9 @@ internal static class _g2318
             classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
         }
         classMethods[classKey].Add(property);
-        if (!(property._g2255 || _g791._g833(member._g1873)))
+        if (!(property._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
         {
-            methodLookup._g1518(property, member._g760);
+            methodLookup.Add(property, member._g760);
         }
     }
 
@@ -1606,7 +1635,7 @@ internal static class _g2318
             if (specializedType.Length > 0)
             {
                 string typeText = specializedType;
-                _g1664._g1672(typeText, out baseType, out genericPart, out typeSuffix);
+                CodeLineHelper.SplitAngleTypeParameters(typeText, out baseType, out genericPart, out typeSuffix);
                 keepOriginalType = false; //print the new specialized type
             }
             else
@@ -1622,7 +1651,7 @@ internal static class _g2318
             genericPart = member._g1879;
             typeSuffix = member._g1880;
         }
-        string convertedType = _g1993._g2016(baseType);
+        string convertedType = CSharpSource.GetFrameworkTypeName(baseType);
         // This is registered as a class-level delegate that is never private. _g1871 goes in as
         // the protected flag, which keeps the entry out of the public delegate lookup.
         _g2322(member._g760, true, false, className, convertedType, false, 0, false, member._g1872, false, genericPart, typeSuffix, false, false, false, false, member._g1871, keepOriginalType, baseType);
@@ -1631,32 +1660,32 @@ internal static class _g2318
     internal static void _g1206(ref string code)
     {
         string classKey = _g1259._g1298;
-        if (_g423._g426.ContainsKey(classKey))
+        if (CodeDetails.NestedEnumNames.ContainsKey(classKey))
         {
             // The entries for the current class are applied before the global ones.
-            _g1176._g1206(ref code, _g423._g426[classKey]);
+            FrameworkConversionMethods.ConvertEnumMemberReferences(ref code, CodeDetails.NestedEnumNames[classKey]);
         }
-        _g1176._g1206(ref code, _g423._g425);
+        FrameworkConversionMethods.ConvertEnumMemberReferences(ref code, CodeDetails.EnumNames);
     }
 
     internal static bool _g454(string name, string otherName)
     {
-        return _g423._g454(name, otherName);
+        return cs2cpp_ClassesStructsInterfaces.IsSameOrDerivedType(name, otherName);
     }
 
     internal static bool _g455(string name)
     {
-        return _g423._g455(name);
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name);
     }
 
     internal static bool _g455(string name, out string qualifiedName, out _g1572 typeKind)
     {
-        return _g423._g455(name, out qualifiedName, out typeKind);
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out qualifiedName, out typeKind);
     }
 
     internal static string _g457(string name)
     {
-        return _g423._g457(name);
+        return cs2cpp_ClassesStructsInterfaces.GetBaseClassName(name);
     }
 
     internal static bool _g2379
@@ -1683,7 +1712,41 @@ internal static class _g2318
 
     internal static _g2294 _g453(string name, out string qualifiedName, string namespaceName, System.Collections.Generic.List<System.Collections.Generic.List<string>> usingGroups)
     {
-        return _g423._g453(name, out qualifiedName, namespaceName, usingGroups);
+        return cs2cpp_ClassesStructsInterfaces.FindClassEntry(name, out qualifiedName, namespaceName, usingGroups);
+    }
+
+    /// <summary>
+    /// Records a name used through its class, such as an enum member, as a static class-level
+    /// variable whose type is the class. It is found by name from every class.
+    /// </summary>
+    internal static void AddStaticClassReference(string name, string className)
+    {
+        if (name.Length == 0)
+        {
+            return;
+        }
+        _g2242 declaration = new _g2242(name, className, className, false, _g177.NotApplicable, 0, false, true, false, "", "", false, false, false, false, false, false, false, className);
+        delegateLookup.Add(declaration, name);
+    }
+
+    /// <summary>
+    /// Records a name declared in the current class by a statement other than a declaration (the
+    /// object of a lock statement), for IsDeclaredName.
+    /// </summary>
+    internal static void AddDeclaredName(string name)
+    {
+        var classKey = _g1259._g1298;
+        if (!(declaredNames.ContainsKey(classKey)))
+        {
+            declaredNames.Add(classKey, new System.Collections.Generic.List<string>());
+        }
+        declaredNames[classKey].Add(name);
+    }
+
+    internal static bool IsDeclaredName(string name)
+    {
+        var classKey = _g1259._g1298;
+        return declaredNames.ContainsKey(classKey) && declaredNames[classKey].Contains(name);
     }
 
     /// <summary>
@@ -1696,10 +1759,10 @@ internal static class _g2318
     /// here, whatever its access.
     /// </summary>
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2242>> classDelegates = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2242>>();
-    private static _g1521<_g2242> delegateLookup = new _g1521<_g2242>();
+    private static MultiListDictionary<_g2242> delegateLookup = new MultiListDictionary<_g2242>();
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>> classMethods = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>>();
-    private static _g1521<_g2271> methodLookup = new _g1521<_g2271>();
-    private static _g1521<_g2271> extensionMethodLookup = new _g1521<_g2271>();
+    private static MultiListDictionary<_g2271> methodLookup = new MultiListDictionary<_g2271>();
+    private static MultiListDictionary<_g2271> extensionMethodLookup = new MultiListDictionary<_g2271>();
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>> classMemberReplacements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>>();
     private static System.Collections.Generic.List<_g2308> globalMemberReplacements = new System.Collections.Generic.List<_g2308>();
     private static System.Collections.Generic.Dictionary<string, _g1985> interfaces = new System.Collections.Generic.Dictionary<string, _g1985>();
@@ -1707,5 +1770,9 @@ internal static class _g2318
     /// Used as a set: the values are always null, only the keys matter.
     /// </summary>
     private static System.Collections.Generic.Dictionary<string, string> classesWithInstanceConstructor = new System.Collections.Generic.Dictionary<string, string>();
+    /// <summary>
+    /// Names recorded by AddDeclaredName, per class key.
+    /// </summary>
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> declaredNames = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
 
 }

@@ -3,6 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
+using CS_ToCPPConverter;
+using _g1381 = BracketType;
+using _g1 = CodeLanguage;
+using _g1066 = CommentKind;
+using _g1572 = TypeKind;
+using ConvertCSharpToCPlusPlus;
+using CSharpToCPlusPlus;
+using CSToCPlusPlus;
 
 /// <summary>
 /// Line-level cleanup pass: normalises whitespace and statement layout before conversion, and pulls
@@ -48,7 +56,7 @@ internal static class _g353
 		lineCount = 0;
 
 		List<string> lines = new List<string>();
-		lines.AddRange(_g1397._g1409(source));
+		lines.AddRange(StringFunctions.SplitLines(source));
 
 		// This early return leaves lineCount at 0.
 		if (checkLines && !forceConversion && !_g20._g38(lines))
@@ -75,7 +83,7 @@ internal static class _g353
 		// tails are inserted after index, so the bound is read again on every pass.
 		while (index < lines.Count - 1)
 		{
-			_g1075._g1086();
+			ConverterWarningsNotes.ResetState();
 
 			try
 			{
@@ -92,10 +100,10 @@ internal static class _g353
 
 				// A trailing ";;" loses one semicolon unless the last character is inside a string
 				// or comment, as judged by _g1397._g1466.
-				if (_g1382._g1386(line, ";;") && !_g1397._g1466(line, line.Length - 1))
+				if (OrdinalStringExtensions.EndsWithOrdinal(line, ";;") && !StringFunctions.IsInsideStringLiteral(line, line.Length - 1))
 					line = line.Substring(0, line.Length - 1);
 
-				int carriageReturn = _g1382._g1392(line, '\r');
+				int carriageReturn = OrdinalStringExtensions.IndexOfChar(line, '\r');
 
 				// An embedded carriage return splits the line: the tail is inserted as the next
 				// line and handled on a later pass.
@@ -109,7 +117,7 @@ internal static class _g353
 				if (_g754._g755)
 					_g754._g757(line);
 
-				_g1800._g1835(ref line);
+				CommonUtilities.ReplaceCurlyQuotes(ref line);
 
 				bool alreadySplit;
 
@@ -125,26 +133,26 @@ internal static class _g353
 
 				// For comment lines only leading tabs are expanded, so tabs inside the comment
 				// text stay as they are.
-				if (_g1382._g1385(line.Trim(), CommentMarker))
+				if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CommentMarker))
 				{
-					if (_g1382._g1387(line, "\t") > -1)
+					if (OrdinalStringExtensions.IndexOfOrdinal(line, "\t") > -1)
 					{
 						int count = line.Length - line.TrimStart(new char[] {}).Length;
-						line = line.Substring(0, count).Replace("\t", _g1800._g1822) + line.Substring(count);
+						line = line.Substring(0, count).Replace("\t", CommonUtilities.Indentation) + line.Substring(count);
 					}
 				}
 				else
 				{
-					_g1397._g1438(ref line, "\t", _g1800._g1822, true, false);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "\t", CommonUtilities.Indentation, true, false);
 				}
 
 				// Every line is handled except a "<%@WebHandler" directive line, which goes
 				// straight to output unchanged.
-				if (_g1382._g1392(line, '<') <= -1 || _g1382._g1392(line, '%') <= -1 || !_g1382._g1385(line.Replace(" ", ""), "<%@WebHandler"))
+				if (OrdinalStringExtensions.IndexOfChar(line, '<') <= -1 || OrdinalStringExtensions.IndexOfChar(line, '%') <= -1 || !OrdinalStringExtensions.StartsWithOrdinal(line.Replace(" ", ""), "<%@WebHandler"))
 				{
 					comment = "";
 
-					if (_g1382._g1385(line.Trim(), CommentMarker))
+					if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CommentMarker))
 					{
 						// While a statement is being joined with the next line, comment lines are
 						// held back and written after the joined statement.
@@ -157,11 +165,11 @@ internal static class _g353
 						AppendLine(output, line, ref comment, trailingComments);
 						continue;
 					}
-					else if (!_g1382._g1383(line.Trim(), '#'))
+					else if (!OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
 					{
-						_g1075._g1106 = line;
+						ConverterWarningsNotes.OriginalCodeText = line;
 
-						_g1664._g1695(ref line, out comment);
+						CodeLineHelper.SplitComment(ref line, out comment);
 
 						// A comment from a line that was merged into this one is carried over and
 						// attached here.
@@ -190,21 +198,21 @@ internal static class _g353
 							}
 
 							if (line.Trim() == "{;")
-								line = _g1397._g1407(line) + "{";
+								line = StringFunctions.GetLeadingWhitespace(line) + "{";
 
-							_g1397._g1438(ref line, "} ;", "};", true, true);
+							StringFunctions.ReplaceOutsideLiterals(ref line, "} ;", "};", true, true);
 
-							_g1397._g1440(ref line, _g2121._g2157 + " " + _g2121._g2173, _g2121._g2173 + " " + _g2121._g2157, false);
+							StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Internal + " " + CSharpKeywords.Protected, CSharpKeywords.Protected + " " + CSharpKeywords.Internal, false);
 
 							ReorderModifiers(ref line);
 
-							_g1397._g1459(ref line);
+							StringFunctions.CollapseSpaces(ref line);
 
-							_g1397._g1440(ref line, _g2121._g2184 + " [", _g2121._g2184 + "[", false);
+							StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.This + " [", CSharpKeywords.This + "[", false);
 
-							_g1397._g1438(ref line, " .", ".", true, false);
+							StringFunctions.ReplaceOutsideLiterals(ref line, " .", ".", true, false);
 
-							_g1075._g1106 = line;
+							ConverterWarningsNotes.OriginalCodeText = line;
 						}
 
 						if (line.Trim().Length == 0)
@@ -230,9 +238,9 @@ internal static class _g353
 
 						// "= delegate{};" initialisers are cut to a plain declaration ending in
 						// ";".
-						if (_g367._g376(line) && _g1382._g1386(line.Replace(" ", ""), "=delegate{};"))
+						if (CSharpConverter.IsEventDeclaration(line) && OrdinalStringExtensions.EndsWithOrdinal(line.Replace(" ", ""), "=delegate{};"))
 						{
-							int equalsIndex = _g1382._g1395(line, '=');
+							int equalsIndex = OrdinalStringExtensions.LastIndexOfChar(line, '=');
 							line = line.Substring(0, equalsIndex).TrimEnd(new char[] {}) + ";";
 						}
 
@@ -243,15 +251,15 @@ internal static class _g353
 						// Finds the next meaningful line used to decide where statements split.
 						// ignoreDirectives selects which look-ahead helper does the search.
 						if (ignoreDirectives)
-							nextIndex = _g1664._g1700(lines, index + 1, true);
+							nextIndex = CodeLineHelper.FindNextNonDirectiveLine(lines, index + 1, true);
 						else
-							nextIndex = _g1664._g1701(lines, index + 1, true);
+							nextIndex = CodeLineHelper.FindNextStatementLine(lines, index + 1, true);
 
 						if (nextIndex > -1)
 						{
 							nextLine = lines[nextIndex].Trim();
 							string nextComment;
-							_g1664._g1695(ref nextLine, out nextComment);
+							CodeLineHelper.SplitComment(ref nextLine, out nextComment);
 						}
 
 						bool incomplete;int splitPos;int openBracePos;
@@ -284,7 +292,7 @@ internal static class _g353
 
 									// A lone ";" left after a statement that starts with the
 									// _g2121._g2196 keyword stays on the same line.
-									if (!(remainder.TrimEnd(new char[] {}) == ";" && _g1397._g1412(line.TrimStart(new char[] {}), _g2121._g2196, false, true)))
+									if (!(remainder.TrimEnd(new char[] {}) == ";" && StringFunctions.StartsWithText(line.TrimStart(new char[] {}), CSharpKeywords.While, false, true)))
 									{
 										line = line.Substring(0, splitPos + 1).TrimEnd(new char[] {});
 
@@ -295,40 +303,40 @@ internal static class _g353
 										// The chain below picks the indentation of the split-off
 										// remainder: the saved block indentation, one level less,
 										// the same level, or one level more.
-										if (_g1382._g1383(remainder, '}'))
+										if (OrdinalStringExtensions.StartsWithChar(remainder, '}'))
 										{
 											closesBlock = true;
 											indentRemainder = false;
 										}
-										else if (_g1382._g1384(line, '{'))
+										else if (OrdinalStringExtensions.EndsWithChar(line, '{'))
 										{
 											indentRemainder = true;
 										}
-										else if (_g1382._g1383(remainder, '{'))
+										else if (OrdinalStringExtensions.StartsWithChar(remainder, '{'))
 										{
 											indentRemainder = false;
 										}
-										else if (_g1382._g1384(line, '}'))
+										else if (OrdinalStringExtensions.EndsWithChar(line, '}'))
 										{
 											indentRemainder = false;
 										}
-										else if (_g1382._g1385(remainder.TrimStart(new char[] {}), _g2121._g2128 + " ") || _g1382._g1385(remainder.TrimStart(new char[] {}), _g2121._g2133 + ":"))
+										else if (OrdinalStringExtensions.StartsWithOrdinal(remainder.TrimStart(new char[] {}), CSharpKeywords.Case + " ") || OrdinalStringExtensions.StartsWithOrdinal(remainder.TrimStart(new char[] {}), CSharpKeywords.Default + ":"))
 										{
 											outdentRemainder = true;
 											indentRemainder = false;
 										}
-										else if (_g1382._g1385(remainder.TrimStart(new char[] {}), _g2121._g2137 + " ") || remainder.Trim() == _g2121._g2137)
+										else if (OrdinalStringExtensions.StartsWithOrdinal(remainder.TrimStart(new char[] {}), CSharpKeywords.Else + " ") || remainder.Trim() == CSharpKeywords.Else)
 										{
 											outdentRemainder = true;
 											indentRemainder = false;
 										}
-										else if (_g1382._g1384(line, ';'))
+										else if (OrdinalStringExtensions.EndsWithChar(line, ';'))
 										{
 											indentRemainder = false;
 										}
-										else if (_g1382._g1384(line, ':'))
+										else if (OrdinalStringExtensions.EndsWithChar(line, ':'))
 										{
-											if (_g1382._g1385(line.TrimStart(new char[] {}), _g2121._g2128 + " ") || _g1382._g1385(line.TrimStart(new char[] {}), _g2121._g2133))
+											if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] {}), CSharpKeywords.Case + " ") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] {}), CSharpKeywords.Default))
 												indentRemainder = true;
 											else
 												indentRemainder = false;
@@ -338,7 +346,7 @@ internal static class _g353
 
 										// If the previous line matches _g367._g395, the remainder
 										// is outdented even when no branch above asked for it.
-										if (!indentRemainder && !outdentRemainder && index > 0 && _g367._g395(lines[index - 1]))
+										if (!indentRemainder && !outdentRemainder && index > 0 && CSharpConverter.IsControlStatement(lines[index - 1]))
 											outdentRemainder = true;
 
 										if (closesBlock && indentStack.Count > 0)
@@ -347,12 +355,12 @@ internal static class _g353
 										}
 										else if (outdentRemainder)
 										{
-											string indent = _g1397._g1407(line);
+											string indent = StringFunctions.GetLeadingWhitespace(line);
 
 											// Removing one indent unit can never make the
 											// indentation negative: shorter indents become empty.
-											if (indent.Length > _g1800._g1822.Length)
-												_g1397._g1501(ref indent, _g1800._g1822.Length);
+											if (indent.Length > CommonUtilities.Indentation.Length)
+												StringFunctions.RemoveLeadingSpaces(ref indent, CommonUtilities.Indentation.Length);
 											else
 												indent = "";
 
@@ -360,7 +368,7 @@ internal static class _g353
 										}
 										else
 										{
-											lines.Insert(index + 1, _g1397._g1407(line) + (indentRemainder ? _g1800._g1822 : "") + remainder);
+											lines.Insert(index + 1, StringFunctions.GetLeadingWhitespace(line) + (indentRemainder ? CommonUtilities.Indentation : "") + remainder);
 										}
 									}
 								}
@@ -374,18 +382,18 @@ internal static class _g353
 									// or #endif force the line out as it is instead of joining.
 									if (nextIndex > index + 1)
 									{
-										int directiveIndex = _g1664._g1699(lines, index + 1);
+										int directiveIndex = CodeLineHelper.FindNextCodeLine(lines, index + 1);
 
 										string directive = lines[directiveIndex].TrimStart(new char[] {}).Replace(" ", "");
 										
-										if (_g1382._g1383(directive, '#'))
+										if (OrdinalStringExtensions.StartsWithChar(directive, '#'))
 										{
-											if (_g1382._g1385(directive, "#if"))
+											if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#if"))
 											{
 												_g468._g522(lines, line, directiveIndex);
 												continue;
 											}
-											else if (_g1382._g1385(directive, "#elif") || _g1382._g1385(directive, "#else") || _g1382._g1385(directive, "#endif"))
+											else if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#elif") || OrdinalStringExtensions.StartsWithOrdinal(directive, "#else") || OrdinalStringExtensions.StartsWithOrdinal(directive, "#endif"))
 											{
 												AppendLine(output, line, ref comment, trailingComments);
 												continue;
@@ -404,7 +412,7 @@ internal static class _g353
 										comment = "";
 									}
 
-									_g1075._g1087(output);
+									ConverterWarningsNotes.ConvertCurrentLinesToString(output);
 									continue;
 								}
 								else
@@ -414,7 +422,7 @@ internal static class _g353
 								}
 							}
 
-							_g1664._g1675(ref line);
+							CodeLineHelper.RemoveSpaceBeforeParenthesis(ref line);
 
 							// insideBlock stays set until a line that is only "}" or "};". _g356
 							// uses it to avoid splitting lines inside that block.
@@ -423,18 +431,18 @@ internal static class _g353
 								if (line.Trim() == "}" || line.Trim() == "};")
 									insideBlock = false;
 							}
-							else if (_g367._g375(line) && _g468._g479(line, lines, index))
+							else if (CSharpConverter.IsEnumDeclaration(line) && _g468._g479(line, lines, index))
 								insideBlock = true;
 
-							_g1075._g1106 = line;
+							ConverterWarningsNotes.OriginalCodeText = line;
 						}
 					}
 
 					if (line.Trim() != "{" && line.Trim() != "}")
 					{
-						if (_g1382._g1383(line.Trim(), '#'))
+						if (OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
 						{
-							_g1664._g1695(ref line, out comment);
+							CodeLineHelper.SplitComment(ref line, out comment);
 
 							bool handled;
 
@@ -448,12 +456,12 @@ internal static class _g353
 							if (handled)
 								continue;
 
-							if (_g1382._g1385(line.TrimStart(new char[] { }), "#if"))
+							if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] { }), "#if"))
 							{
 								_g468._g510(lines, index, _g356);
 							}
 
-							_g1938._g1955(ref line);
+							DeclarationConverter.ConvertPreprocessorLine(ref line);
 
 							if (line.Length == 0)
 								continue;
@@ -464,25 +472,25 @@ internal static class _g353
 
 							_g468._g532(ref line, lines, ref insertIndex);
 
-							_g1938._g1959(ref line);
+							DeclarationConverter.ConvertMiscellaneous(ref line);
 							
-							_g1938._g1967(ref line);
+							DeclarationConverter.ConvertAsOperator(ref line);
 
-							if (_g1382._g1387(line, _g2121._g2166) > -1)
+							if (OrdinalStringExtensions.IndexOfOrdinal(line, CSharpKeywords.Operator) > -1)
 							{
 								foreach(string value in Operators)
-									_g1397._g1438(ref line, _g2121._g2166 + value, _g2121._g2166 + " " + value, false, false);
+									StringFunctions.ReplaceOutsideLiterals(ref line, CSharpKeywords.Operator + value, CSharpKeywords.Operator + " " + value, false, false);
 							}
 
 							ConvertNullableShorthand(ref line);
 
 							// Drops the space before a trailing ';', except on a line that is only
 							// ';'.
-							if (_g1382._g1386(line, " ;") && line.Trim() != ";")
+							if (OrdinalStringExtensions.EndsWithOrdinal(line, " ;") && line.Trim() != ";")
 								line = line.Substring(0, line.Length - 2) + ";";
 
-							if (_g1397._g1448(line, ". ", 0, false, true) > -1)
-								_g1397._g1438(ref line, ". ", ".", true, false);
+							if (StringFunctions.IndexOfOutsideLiterals(line, ". ", 0, false, true) > -1)
+								StringFunctions.ReplaceOutsideLiterals(ref line, ". ", ".", true, false);
 						}
 					}
 				}
@@ -491,9 +499,9 @@ internal static class _g353
 			}
 			catch
 			{
-				_g1075._g1084 = false;
-				_g1075._g1097(output, _g1066.ToDo, "The following line could not be converted:");
-				output.Append(_g1397._g1402 + _g1075._g1106);
+				ConverterWarningsNotes.ShowWarningNoteTodoTasks = false;
+				ConverterWarningsNotes.AddCommentToExisting(output, _g1066.ToDo, "The following line could not be converted:");
+				output.Append(StringFunctions.NewLine + ConverterWarningsNotes.OriginalCodeText);
 			}
 		}
 
@@ -510,12 +518,12 @@ internal static class _g353
 	/// </summary>
 	private static void AppendLine(StringBuilder output, string line, ref string comment, List<string> trailingComments)
 	{
-		_g1075._g1087(output);
+		ConverterWarningsNotes.ConvertCurrentLinesToString(output);
 
 		if (output.Length == 0)
 			output.Append(line);
 		else
-			output.Append(_g1397._g1402 + line);
+			output.Append(StringFunctions.NewLine + line);
 
 		if (comment.Length > 0)
 		{
@@ -526,7 +534,7 @@ internal static class _g353
 		if (trailingComments.Count > 0)
 		{
 			for (int i = 0; i < trailingComments.Count; i++)
-				output.Append(_g1397._g1402 + trailingComments[i]);
+				output.Append(StringFunctions.NewLine + trailingComments[i]);
 
 			trailingComments.Clear();
 		}
@@ -537,7 +545,7 @@ internal static class _g353
 		// "partial" is never escaped with '@'.
 		foreach (string keyword in EscapableKeywords.Keys)
 			if (keyword != "partial")
-				_g1397._g1438(ref line, keyword, "@" + keyword, true, false);
+				StringFunctions.ReplaceOutsideLiterals(ref line, keyword, "@" + keyword, true, false);
 	}
 
 	private static void ConvertNullableShorthand(ref string line)
@@ -545,7 +553,7 @@ internal static class _g353
 		int question = -1;
 
 		// A "??" pair is skipped as one token and is not read as a nullable mark.
-		while ((question = _g1397._g1448(line, "?", question + 1, true, true)) > -1)
+		while ((question = StringFunctions.IndexOfOutsideLiterals(line, "?", question + 1, true, true)) > -1)
 		{
 			if (question + 1 < line.Length && line[question + 1] == '?')
 			{
@@ -553,16 +561,16 @@ internal static class _g353
 				continue;
 			}
 
-			int colon = _g1397._g1448(line, ":", question, true, true);
+			int colon = StringFunctions.IndexOfOutsideLiterals(line, ":", question, true, true);
 
 			if (colon > -1)
 			{
 				// The colon must sit at the same parenthesis depth as the '?', otherwise it is not
 				// the matching conditional ':'. If no colon matches, the '?' is treated as
 				// nullable.
-				while (_g1397._g1471(line, question, _g1381.Round) != _g1397._g1471(line, colon, _g1381.Round))
+				while (StringFunctions.IsInsideBrackets(line, question, _g1381.Round) != StringFunctions.IsInsideBrackets(line, colon, _g1381.Round))
 				{
-					colon = _g1397._g1448(line, ":", colon + 1, true, true);
+					colon = StringFunctions.IndexOfOutsideLiterals(line, ":", colon + 1, true, true);
 
 					if (colon == -1)
 						break;
@@ -575,23 +583,23 @@ internal static class _g353
 					if (question - 1 > -1 && char.IsWhiteSpace(line[question - 1]))
 						continue;
 
-					if (_g1397._g1412(line.TrimStart(new char[] {}), _g2121._g2178 + " ", false, !(_g1993._g1998 == _g1.VBCode)) || !_g1664._g1694(line.Substring(0, question).Trim().Replace(" ", "")))
+					if (StringFunctions.StartsWithText(line.TrimStart(new char[] {}), CSharpKeywords.Return + " ", false, !(CSharpSource.TargetCodeType == _g1.VBCode)) || !CodeLineHelper.IsVariableName(line.Substring(0, question).Trim().Replace(" ", "")))
 					{
 						int after;
 						_g468._g497(line, question, out after);
 
-						if (!_g1397._g1412(line.Substring(after).TrimStart(new char[] {}), _g2121._g2162 + " ", false, !(_g1993._g1998 == _g1.VBCode)))
+						if (!StringFunctions.StartsWithText(line.Substring(after).TrimStart(new char[] {}), CSharpKeywords.New + " ", false, !(CSharpSource.TargetCodeType == _g1.VBCode)))
 							continue;
 					}
 				}
 			}
 
-			string typeName = _g1397._g1486(line.Substring(0, question));
+			string typeName = StringFunctions.LastQualifiedIdentifier(line.Substring(0, question));
 
 			if (typeName.Length > 0)
 			{
-				_g1397._g1438(ref line, typeName + "?", "Nullable<" + typeName + ">", false, false);
-				_g1397._g1438(ref line, typeName + " ?", "Nullable<" + typeName + ">", false, false);
+				StringFunctions.ReplaceOutsideLiterals(ref line, typeName + "?", "Nullable<" + typeName + ">", false, false);
+				StringFunctions.ReplaceOutsideLiterals(ref line, typeName + " ?", "Nullable<" + typeName + ">", false, false);
 			}
 		}
 	}
@@ -602,8 +610,8 @@ internal static class _g353
 	/// </summary>
 	private static void ReorderModifiers(ref string line)
 	{
-		string[] first = new string[] {_g2121._g2171, _g2121._g2174, _g2121._g2173 + " " + _g2121._g2157, _g2121._g2173, _g2121._g2157};
-		string[] second = new string[] {_g2121._g2181, _g2121._g2179, _g2121._g2122, _g2121._g2193, _g2121._g2168, _g2121._g2162};
+		string[] first = new string[] {CSharpKeywords.Private, CSharpKeywords.Public, CSharpKeywords.Protected + " " + CSharpKeywords.Internal, CSharpKeywords.Protected, CSharpKeywords.Internal};
+		string[] second = new string[] {CSharpKeywords.Static, CSharpKeywords.Sealed, CSharpKeywords.Abstract, CSharpKeywords.Virtual, CSharpKeywords.Override, CSharpKeywords.New};
 		bool changed = true;
 		string previous = line;
 
@@ -611,7 +619,7 @@ internal static class _g353
 		{
 			for (int i = 0; i < first.Length; ++i)
 				for (int x = 0; x < second.Length; ++x)
-					_g1397._g1440(ref line, second[x] + " " + first[i], first[i] + " " + second[x], false);
+					StringFunctions.ReplaceUnqualified(ref line, second[x] + " " + first[i], first[i] + " " + second[x], false);
 
 			if (line != previous)
 			{
@@ -637,12 +645,12 @@ internal static class _g353
 		string trimmed = line.TrimStart(new char[] {});
 
 		// A line starting with a string literal is never split.
-		if (_g1382._g1383(trimmed, '"'))
+		if (OrdinalStringExtensions.StartsWithChar(trimmed, '"'))
 			return;
 
 		if (trimmed == "{")
 		{
-			indentStack.Push(_g1397._g1407(line));
+			indentStack.Push(StringFunctions.GetLeadingWhitespace(line));
 			return;
 		}
 		else if (trimmed == "}" || trimmed == "};")
@@ -652,36 +660,36 @@ internal static class _g353
 
 			return;
 		}
-		else if (_g1382._g1383(trimmed, '{'))
+		else if (OrdinalStringExtensions.StartsWithChar(trimmed, '{'))
 		{
-			indentStack.Push(_g1397._g1407(line));
+			indentStack.Push(StringFunctions.GetLeadingWhitespace(line));
 
-			splitPos = _g1382._g1392(line, '{');
+			splitPos = OrdinalStringExtensions.IndexOfChar(line, '{');
 			return;
 		}
-		else if (_g1382._g1385(trimmed, "};"))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "};"))
 		{
 			if (indentStack.Count > 0)
 				indentStack.Pop();
 
-			splitPos = _g1382._g1392(line, '}') + 1;
+			splitPos = OrdinalStringExtensions.IndexOfChar(line, '}') + 1;
 			return;
 		}
-		else if (_g1382._g1383(trimmed, '}'))
+		else if (OrdinalStringExtensions.StartsWithChar(trimmed, '}'))
 		{
 			if (indentStack.Count > 0)
 				indentStack.Pop();
 
-			if (!_g1382._g1385(line.Replace(" ", ""), "}while"))
+			if (!OrdinalStringExtensions.StartsWithOrdinal(line.Replace(" ", ""), "}while"))
 			{
-				splitPos = _g1382._g1392(line, '}');
+				splitPos = OrdinalStringExtensions.IndexOfChar(line, '}');
 				return;
 			}
 		}
 
 		if (insideBlock)
 		{
-			int closeBrace = _g1397._g1448(line, '}', 0);
+			int closeBrace = StringFunctions.IndexOfOutsideLiterals(line, '}', 0);
 
 			if (closeBrace > -1)
 			{
@@ -691,14 +699,14 @@ internal static class _g353
 				return;
 			}
 
-			if (_g1382._g1384(trimmed, ','))
+			if (OrdinalStringExtensions.EndsWithChar(trimmed, ','))
 			{
-				if (!_g1382._g1383(trimmed, '[') || !_g1397._g1471(trimmed, trimmed.Length - 1, _g1381.Square))
+				if (!OrdinalStringExtensions.StartsWithChar(trimmed, '[') || !StringFunctions.IsInsideBrackets(trimmed, trimmed.Length - 1, _g1381.Square))
 				{
 					return;
 				}
 			}
-			else if (_g1382._g1383(nextLine, '}'))
+			else if (OrdinalStringExtensions.StartsWithChar(nextLine, '}'))
 			{
 				return;
 			}
@@ -706,48 +714,48 @@ internal static class _g353
 
 		int keywordLength = 0;
 		bool hasCondition = false;
-		string firstWord = _g1397._g1483(trimmed);
+		string firstWord = StringFunctions.FirstQualifiedIdentifier(trimmed);
 
-		if (firstWord == _g2121._g2135)
-			keywordLength = _g2121._g2135.Length;
-		else if (firstWord == _g2121._g2187)
-			keywordLength = _g2121._g2187.Length;
-		else if (firstWord == _g2121._g2144)
-			keywordLength = _g2121._g2144.Length;
-		else if (firstWord == _g2121._g2137)
+		if (firstWord == CSharpKeywords.Do)
+			keywordLength = CSharpKeywords.Do.Length;
+		else if (firstWord == CSharpKeywords.Try)
+			keywordLength = CSharpKeywords.Try.Length;
+		else if (firstWord == CSharpKeywords.Finally)
+			keywordLength = CSharpKeywords.Finally.Length;
+		else if (firstWord == CSharpKeywords.Else)
 		{
-			if (_g1397._g1412(trimmed.Substring(_g2121._g2137.Length).TrimStart(new char[] {}), _g2121._g2152, false, true))
+			if (StringFunctions.StartsWithText(trimmed.Substring(CSharpKeywords.Else.Length).TrimStart(new char[] {}), CSharpKeywords.If, false, true))
 				hasCondition = true;
 			else
-				keywordLength = _g2121._g2137.Length;
+				keywordLength = CSharpKeywords.Else.Length;
 		}
-		else if (firstWord == _g2121._g2129)
+		else if (firstWord == CSharpKeywords.Catch)
 		{
-			int afterKeyword = _g1382._g1387(line, _g2121._g2129) + _g2121._g2129.Length;
+			int afterKeyword = OrdinalStringExtensions.IndexOfOrdinal(line, CSharpKeywords.Catch) + CSharpKeywords.Catch.Length;
 
-			if (_g1397._g1477(line, afterKeyword) == '(')
+			if (StringFunctions.NextNonWhitespaceChar(line, afterKeyword) == '(')
 				hasCondition = true;
-			else if (trimmed == _g2121._g2129 && _g1382._g1383(nextLine, '('))
+			else if (trimmed == CSharpKeywords.Catch && OrdinalStringExtensions.StartsWithChar(nextLine, '('))
 				hasCondition = true;
 		}
-		else if (firstWord == _g2121._g2152 || firstWord == _g2121._g2146 || firstWord == _g2121._g2146 + _g2121._g2136 || firstWord == _g2121._g2196 || firstWord == _g2121._g2183 || firstWord == _g2121._g2191 || firstWord == _g2121._g2160 || firstWord == _g2121._g2145)
+		else if (firstWord == CSharpKeywords.If || firstWord == CSharpKeywords.For || firstWord == CSharpKeywords.For + CSharpKeywords.Each || firstWord == CSharpKeywords.While || firstWord == CSharpKeywords.Switch || firstWord == CSharpKeywords.Using || firstWord == CSharpKeywords.Lock || firstWord == CSharpKeywords.Fixed)
 		{
 			hasCondition = true;
 		}
-		else if (_g1397._g1412(trimmed, _g2121._g2128, false, true))
+		else if (StringFunctions.StartsWithText(trimmed, CSharpKeywords.Case, false, true))
 		{
-			int colon = _g1397._g1448(line, ':', 0);
+			int colon = StringFunctions.IndexOfOutsideLiterals(line, ':', 0);
 
 			if (colon > -1)
 				keywordLength = line.Substring(0, colon + 1).Trim().Length;
 		}
-		else if (_g1382._g1392(line, ':') > -1)
+		else if (OrdinalStringExtensions.IndexOfChar(line, ':') > -1)
 		{
-			int colon = _g1397._g1448(trimmed, ':', 0);
+			int colon = StringFunctions.IndexOfOutsideLiterals(trimmed, ':', 0);
 
 			if (colon > -1)
 			{
-				int question = _g1382._g1392(trimmed, '?');
+				int question = OrdinalStringExtensions.IndexOfChar(trimmed, '?');
 
 				if (question == -1 || question > colon)
 				{
@@ -756,7 +764,7 @@ internal static class _g353
 					{
 						string label = trimmed.Substring(0, colon).TrimEnd(new char[]{});
 
-						if (_g1664._g1694(label))
+						if (CodeLineHelper.IsVariableName(label))
 							keywordLength = colon + 1;
 					}
 				}
@@ -765,11 +773,11 @@ internal static class _g353
 
 		if (hasCondition)
 		{
-			int openParen = _g1382._g1392(line, '(');
+			int openParen = OrdinalStringExtensions.IndexOfChar(line, '(');
 
 			if (openParen > -1)
 			{
-				int closeParen = _g1397._g1457(line, openParen, _g1381.Round);
+				int closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
 
 				if (closeParen > -1 && closeParen < line.Length)
 				{
@@ -782,7 +790,7 @@ internal static class _g353
 					return;
 				}
 			}
-			else if (!_g1382._g1384(line, ';'))
+			else if (!OrdinalStringExtensions.EndsWithChar(line, ';'))
 			{
 				incomplete = true;
 				return;
@@ -792,7 +800,7 @@ internal static class _g353
 		{
 			if (trimmed.Length > keywordLength)
 			{
-				string currIndent = _g1397._g1407(line);
+				string currIndent = StringFunctions.GetLeadingWhitespace(line);
 				
 				// splitPos is the last character of the keyword or label. For example, indent 4
 				// with the 5-character keyword "else:" gives 4 + 5 - 1 = 8.
@@ -812,7 +820,7 @@ internal static class _g353
 			{
 				if (line[index] == '"')
 				{
-					index = _g1397._g1470(line, index);
+					index = StringFunctions.FindStringLiteralEnd(line, index);
 
 					if (index == -1)
 					{
@@ -822,7 +830,7 @@ internal static class _g353
 				}
 				else if (line[index] == '\'')
 				{
-					index = _g1397._g1469(line, index);
+					index = StringFunctions.FindCharLiteralEnd(line, index);
 
 					if (index == -1)
 					{
@@ -841,7 +849,7 @@ internal static class _g353
 					{
 						// A '}' followed by more text splits before the brace, unless the text
 						// starts with the _g2121._g2196 keyword.
-						if (index < line.Length - 1 && !_g1397._g1412(line.Substring(index + 1).TrimStart(new char[] {}), _g2121._g2196, false, true))
+						if (index < line.Length - 1 && !StringFunctions.StartsWithText(line.Substring(index + 1).TrimStart(new char[] {}), CSharpKeywords.While, false, true))
 						{
 							splitPos = index - 1;
 							return;
@@ -849,14 +857,14 @@ internal static class _g353
 					}
 					else if (line[index] == '{')
 					{
-						char previous = _g1397._g1479(line, index - 1);
+						char previous = StringFunctions.PreviousNonWhitespaceChar(line, index - 1);
 
 						if (previous == ']')
 						{
-							int closeBracket = _g1382._g1395(line, ']', index);
-							int openBracket = _g1397._g1458(line, closeBracket, _g1381.Square);
+							int closeBracket = OrdinalStringExtensions.LastIndexOfChar(line, ']', index);
+							int openBracket = StringFunctions.FindOpeningBracket(line, closeBracket, _g1381.Square);
 
-							if (openBracket > -1 && _g1397._g1485(line.Substring(0, openBracket)) == _g2121._g2184)
+							if (openBracket > -1 && StringFunctions.LastIdentifier(line.Substring(0, openBracket)) == CSharpKeywords.This)
 							{
 								splitPos = index - 1;
 								return;
@@ -869,34 +877,34 @@ internal static class _g353
 							// starts a split.
 							bool isInitializer = false;
 
-							if (_g1397._g1486(line.Substring(0, index)) == _g2121._g2162)
+							if (StringFunctions.LastQualifiedIdentifier(line.Substring(0, index)) == CSharpKeywords.New)
 								isInitializer = true;
 							else
 							{
-								int newKeyword = _g1397._g1462(line, _g2121._g2162, index, false, true);
+								int newKeyword = StringFunctions.LastIndexOfUnqualified(line, CSharpKeywords.New, index, false, true);
 
 								if (newKeyword > -1 && newKeyword < index)
 								{
-									int typeStart = newKeyword + _g2121._g2162.Length;
+									int typeStart = newKeyword + CSharpKeywords.New.Length;
 									string typeName = line.Substring(typeStart, index - typeStart).Trim();
 
-									if (_g1382._g1384(typeName, ')'))
+									if (OrdinalStringExtensions.EndsWithChar(typeName, ')'))
 									{
-										int open = _g1397._g1458(typeName, typeName.Length - 1, _g1381.Round);
+										int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Round);
 
 										if (open > -1)
 											typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
 									}
 
-									if (_g1382._g1384(typeName, '>'))
+									if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
 									{
-										int open = _g1397._g1458(typeName, typeName.Length - 1, _g1381.Angle);
+										int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Angle);
 
 										if (open > -1)
 											typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
 									}
 
-									if (typeName.Length > 0 && _g1664._g1694(typeName))
+									if (typeName.Length > 0 && CodeLineHelper.IsVariableName(typeName))
 										isInitializer = true;
 								}
 							}
@@ -909,7 +917,7 @@ internal static class _g353
 						}
 
 						int openBrace = index;
-						index = _g1397._g1457(line, index, _g1381.Curly);
+						index = StringFunctions.FindClosingBracket(line, index, _g1381.Curly);
 
 						if (index == -1)
 						{
@@ -920,7 +928,7 @@ internal static class _g353
 					}
 					else if (line[index] == '[')
 					{
-						index = _g1397._g1493(line, index, _g1381.Square);
+						index = StringFunctions.FindEndOfBracketChain(line, index, _g1381.Square);
 
 						if (index == -1)
 						{
@@ -928,7 +936,7 @@ internal static class _g353
 							return;
 						}
 
-						if (index == line.Length - 1 && _g1382._g1385(trimmed.Replace(" ", ""), "[assembly"))
+						if (index == line.Length - 1 && OrdinalStringExtensions.StartsWithOrdinal(trimmed.Replace(" ", ""), "[assembly"))
 						{
 							return;
 						}
@@ -937,7 +945,7 @@ internal static class _g353
 					{
 						int openParen = index;
 
-						index = _g1397._g1457(line, index, _g1381.Round);
+						index = StringFunctions.FindClosingBracket(line, index, _g1381.Round);
 
 						if (index == -1)
 						{
@@ -945,18 +953,18 @@ internal static class _g353
 							return;
 						}
 
-						int keyword = _g1397._g1451(line, _g2121._g2134, openParen, false, true);
+						int keyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Delegate, openParen, false, true);
 
 						if (keyword > -1 && keyword < index)
 						{
-							char following = _g1397._g1477(line, keyword + _g2121._g2134.Length);
+							char following = StringFunctions.NextNonWhitespaceChar(line, keyword + CSharpKeywords.Delegate.Length);
 
 							if (following == '(')
 							{
-								int start = _g1382._g1392(line, '(', keyword);
-								int end = _g1397._g1457(line, start, _g1381.Round);
+								int start = OrdinalStringExtensions.IndexOfChar(line, '(', keyword);
+								int end = StringFunctions.FindClosingBracket(line, start, _g1381.Round);
 
-								if (end > -1 && _g1397._g1477(line, end + 1) == '{')
+								if (end > -1 && StringFunctions.NextNonWhitespaceChar(line, end + 1) == '{')
 								{
 									splitPos = end;
 									return;
@@ -964,25 +972,25 @@ internal static class _g353
 							}
 							else if (following == '{')
 							{
-								int brace = _g1382._g1392(line, '{', keyword + _g2121._g2134.Length);
+								int brace = OrdinalStringExtensions.IndexOfChar(line, '{', keyword + CSharpKeywords.Delegate.Length);
 
 								splitPos = brace - 1;
 								return;
 							}
 						}
 
-						keyword = _g1397._g1451(line, "=>", openParen, false, true);
+						keyword = StringFunctions.IndexOfUnqualified(line, "=>", openParen, false, true);
 
 						if (keyword > -1 && keyword < index)
 						{
-							char following = _g1397._g1477(line, keyword + "=>".Length);
+							char following = StringFunctions.NextNonWhitespaceChar(line, keyword + "=>".Length);
 
 							if (following == '(')
 							{
-								int start = _g1382._g1392(line, '(', keyword);
-								int end = _g1397._g1457(line, start, _g1381.Round);
+								int start = OrdinalStringExtensions.IndexOfChar(line, '(', keyword);
+								int end = StringFunctions.FindClosingBracket(line, start, _g1381.Round);
 
-								if (end > -1 && _g1397._g1477(line, end + 1) == '{')
+								if (end > -1 && StringFunctions.NextNonWhitespaceChar(line, end + 1) == '{')
 								{
 									splitPos = end;
 									return;
@@ -990,7 +998,7 @@ internal static class _g353
 							}
 							else if (following == '{')
 							{
-								int brace = _g1382._g1392(line, '{', keyword + "=>".Length);
+								int brace = OrdinalStringExtensions.IndexOfChar(line, '{', keyword + "=>".Length);
 
 								splitPos = brace - 1;
 								return;
@@ -1003,52 +1011,52 @@ internal static class _g353
 
 		// No delimiter decided the split, so the next line decides. A next line starting with '{'
 		// makes this line incomplete when it ends in '=', in an attribute, or in `new Type`.
-		if (_g1382._g1383(nextLine, '{'))
+		if (OrdinalStringExtensions.StartsWithChar(nextLine, '{'))
 		{
-			if (_g1382._g1384(trimmed, ']'))
+			if (OrdinalStringExtensions.EndsWithChar(trimmed, ']'))
 			{
-				if (!_g367._g378(line))
+				if (!CSharpConverter.IsIndexerDeclaration(line))
 				{
 					incomplete = true;
 					return;
 				}
 			}
-			else if (_g1382._g1384(trimmed, '='))
+			else if (OrdinalStringExtensions.EndsWithChar(trimmed, '='))
 			{
 				incomplete = true;
 				return;
 			}
 			else
 			{
-				int newPos = _g1397._g1462(line, _g2121._g2162, line.Length - 1, false, true);
+				int newPos = StringFunctions.LastIndexOfUnqualified(line, CSharpKeywords.New, line.Length - 1, false, true);
 
-				if (newPos > -1 && _g1382._g1392(line, ';', newPos) == -1)
+				if (newPos > -1 && OrdinalStringExtensions.IndexOfChar(line, ';', newPos) == -1)
 				{
-					if (newPos + _g2121._g2162.Length == line.Length)
+					if (newPos + CSharpKeywords.New.Length == line.Length)
 					{
 						incomplete = true;
 						return;
 					}
 
-					string typeName = line.Substring(newPos + _g2121._g2162.Length).Trim();
+					string typeName = line.Substring(newPos + CSharpKeywords.New.Length).Trim();
 
-					if (_g1382._g1384(typeName, ')'))
+					if (OrdinalStringExtensions.EndsWithChar(typeName, ')'))
 					{
-						int open = _g1397._g1458(typeName, typeName.Length - 1, _g1381.Round);
+						int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Round);
 
 						if (open > -1)
 							typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
 					}
 
-					if (_g1382._g1384(typeName, '>'))
+					if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
 					{
-						int open = _g1397._g1458(typeName, typeName.Length - 1, _g1381.Angle);
+						int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Angle);
 
 						if (open > -1)
 							typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
 					}
 
-					if (typeName.Length > 0 && _g1664._g1694(typeName))
+					if (typeName.Length > 0 && CodeLineHelper.IsVariableName(typeName))
 					{
 						incomplete = true;
 						return;
@@ -1056,7 +1064,7 @@ internal static class _g353
 				}
 			}
 		}
-		else if (_g1382._g1383(nextLine, '}'))
+		else if (OrdinalStringExtensions.StartsWithChar(nextLine, '}'))
 		{
 			if (line.Contains("{"))
 			{
@@ -1070,7 +1078,7 @@ internal static class _g353
 
 	internal static bool _g357(string line)
 	{
-		return _g1382._g1387(line, VerbatimMarker) > -1;
+		return OrdinalStringExtensions.IndexOfOrdinal(line, VerbatimMarker) > -1;
 	}
 
 	private static void ConvertVerbatimStrings(ref string line, List<string> lines, int index)
@@ -1078,13 +1086,13 @@ internal static class _g353
 		int nextLine = index + 1;
 		int start = -2;
 
-		while ((start = _g1397._g1448(line, "@\"", start + 2, false, true)) > -1)
+		while ((start = StringFunctions.IndexOfOutsideLiterals(line, "@\"", start + 2, false, true)) > -1)
 		{
 			// Dropping the '@' turns the verbatim literal into an ordinary one. start then points
 			// at its opening quote, so start + 2 in the loop condition resumes past it.
 			line = line.Remove(start, 1);
 
-			if (_g256._g277)
+			if (ConverterSettings.PreserveVerbatimStringLiterals)
 				line = line.Insert(start + 1, VerbatimOpenTag);
 
 			int end;
@@ -1121,7 +1129,7 @@ internal static class _g353
 
 			if (end > -1)
 			{
-				if (_g256._g277)
+				if (ConverterSettings.PreserveVerbatimStringLiterals)
 				{
 					line = line.Insert(end, VerbatimCloseTag);
 					end += VerbatimCloseTag.Length;
@@ -1131,28 +1139,28 @@ internal static class _g353
 
 				// Removing an empty-string join shortens the text before end, so end is reduced by
 				// the removed length (6 - 1 = 5 characters).
-				while ((emptyJoin = _g1397._g1448(line, "+ \"\" +", emptyJoin + 1, false, true)) > -1)
+				while ((emptyJoin = StringFunctions.IndexOfOutsideLiterals(line, "+ \"\" +", emptyJoin + 1, false, true)) > -1)
 				{
-					_g1397._g1437(ref line, emptyJoin, ("+ \"\" +").Length, "+");
+					StringFunctions.ReplaceRange(ref line, emptyJoin, ("+ \"\" +").Length, "+");
 					end -= ("+ \"\" +").Length - "+".Length;
 				}
 
 				// Each backslash inside the literal is doubled or replaced by a placeholder, and
 				// end moves by the growth. Starting from start - 1 and stepping by 2 skips over
 				// the backslash pair just inserted.
-				for (int i = start - 1; i + 2 < line.Length && (i = _g1382._g1387(line, "\\", i + 2)) > -1;)
+				for (int i = start - 1; i + 2 < line.Length && (i = OrdinalStringExtensions.IndexOfOrdinal(line, "\\", i + 2)) > -1;)
 				{
 					if (i > end)
 						break;
 
-					if (_g256._g277)
+					if (ConverterSettings.PreserveVerbatimStringLiterals)
 					{
-						_g1397._g1437(ref line, i, 1, VerbatimBackslash);
+						StringFunctions.ReplaceRange(ref line, i, 1, VerbatimBackslash);
 						end += VerbatimBackslash.Length - 1;
 					}
 					else
 					{
-						_g1397._g1437(ref line, i, 1, "\\\\");
+						StringFunctions.ReplaceRange(ref line, i, 1, "\\\\");
 						++end;
 					}
 				}
@@ -1160,25 +1168,25 @@ internal static class _g353
 				// Doubled quotes inside the literal become the quote placeholder or an escaped
 				// quote. The loop stops at the literal's end so that an "" after the closing quote
 				// is left alone.
-				for (int i = start; i + 1 < line.Length && (i = _g1382._g1387(line, "\"\"", i + 1)) > -1;)
+				for (int i = start; i + 1 < line.Length && (i = OrdinalStringExtensions.IndexOfOrdinal(line, "\"\"", i + 1)) > -1;)
 				{
 					if (i + 1 >= end)
 						break;
 
-					if (_g256._g277)
+					if (ConverterSettings.PreserveVerbatimStringLiterals)
 					{
-						_g1397._g1437(ref line, i, 2, VerbatimDoubleQuote);
+						StringFunctions.ReplaceRange(ref line, i, 2, VerbatimDoubleQuote);
 						end += VerbatimDoubleQuote.Length - 2;
 					}
 					else
-						_g1397._g1437(ref line, i, 2, "\\\"");
+						StringFunctions.ReplaceRange(ref line, i, 2, "\\\"");
 				}
 			}
 		}
 
 		// Without raw-string tagging, line-join markers become a literal \r\n escape inside the
 		// ordinary string.
-		if (!_g256._g277)
+		if (!ConverterSettings.PreserveVerbatimStringLiterals)
 			line = line.Replace(VerbatimNewLine, "\\r\\n");
 	}
 
@@ -1188,9 +1196,9 @@ internal static class _g353
 
 		// Only literals tagged by ConvertVerbatimStrings are handled; a start tag with no close
 		// tag ends the scan and leaves the rest of the line as it is.
-		while ((start = _g1382._g1387(line, "\"" + VerbatimOpenTag, start + 1)) > -1)
+		while ((start = OrdinalStringExtensions.IndexOfOrdinal(line, "\"" + VerbatimOpenTag, start + 1)) > -1)
 		{
-			int closeTag = _g1382._g1387(line, VerbatimCloseTag, start + VerbatimOpenTag.Length);
+			int closeTag = OrdinalStringExtensions.IndexOfOrdinal(line, VerbatimCloseTag, start + VerbatimOpenTag.Length);
 
 			if (closeTag == -1)
 				break;
@@ -1204,17 +1212,17 @@ internal static class _g353
 			// Lengthens the raw-string delimiter with '*' while the content ends in ")" followed
 			// by an escaped quote, so the closing sequence cannot end the raw string early.
 			// Example: content ending in `)"` gets delimiter "*", giving R"*(...)"*".
-			while (_g1382._g1386(content, delimiter + ")" + VerbatimDoubleQuote))
+			while (OrdinalStringExtensions.EndsWithOrdinal(content, delimiter + ")" + VerbatimDoubleQuote))
 				delimiter += "*";
 
 			content = content.Replace(VerbatimDoubleQuote, "\"");
 			// Undoes the line joins that ConvertVerbatimStrings added for multi-line literals,
 			// putting real line breaks back inside the raw string.
-			content = content.Replace(VerbatimLineJoin, _g1397._g1402);
-			content = content.Replace("\" + L\"" + VerbatimNewLine + "\" + L\"", _g1397._g1402);
+			content = content.Replace(VerbatimLineJoin, StringFunctions.NewLine);
+			content = content.Replace("\" + L\"" + VerbatimNewLine + "\" + L\"", StringFunctions.NewLine);
 			content = content.Replace(VerbatimBackslash, "\\");
 
-			int closingQuote = _g1382._g1387(line, "\"", closeTag);
+			int closingQuote = OrdinalStringExtensions.IndexOfOrdinal(line, "\"", closeTag);
 
 			if (closingQuote == -1)
 				break;
@@ -1222,7 +1230,7 @@ internal static class _g353
 			// Replaces everything from the opening quote through the first quote after the close
 			// tag with R"delim(content)delim", so a line can hold several converted strings,
 			// handled left to right.
-			_g1397._g1437(ref line, start, 1 + closingQuote - start, "R\"" + delimiter + "(" + content + ")" + delimiter + "\"");
+			StringFunctions.ReplaceRange(ref line, start, 1 + closingQuote - start, "R\"" + delimiter + "(" + content + ")" + delimiter + "\"");
 		}
 	}
 
@@ -1265,7 +1273,7 @@ internal static class _g353
 		string comment = "";
 
 		List<string> lines = new List<string>();
-		lines.AddRange(_g1397._g1409(source));
+		lines.AddRange(StringFunctions.SplitLines(source));
 
 		List<string> headerLines = new List<string>();
 		Stack<string> namespaces = new Stack<string>();
@@ -1283,13 +1291,13 @@ internal static class _g353
 
 			// Leading using-lines, comments and blanks are collected as a header and passed with
 			// every type taken from this file.
-			if (!pastHeader && (_g1382._g1385(line.TrimStart(new char[] {}), _g2121._g2191 + " ") || _g1382._g1385(line.Trim(), CommentMarker) || line.Trim().Length == 0))
+			if (!pastHeader && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] {}), CSharpKeywords.Using + " ") || OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CommentMarker) || line.Trim().Length == 0))
 			{
 				headerLines.Add(line);
 			}
-			else if (!_g1382._g1385(line.Trim(), CommentMarker) && line.Trim().Length != 0)
+			else if (!OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CommentMarker) && line.Trim().Length != 0)
 			{
-				_g1664._g1695(ref line, out comment);
+				CodeLineHelper.SplitComment(ref line, out comment);
 
 				if (line.Trim() == "{")
 				{
@@ -1311,7 +1319,7 @@ internal static class _g353
 						}
 					}
 				}
-				else if (_g367._g377(line) || _g367._g375(line))
+				else if (CSharpConverter.IsDelegateDeclaration(line) || CSharpConverter.IsEnumDeclaration(line))
 				{
 					hasOtherCode = true;
 					pastHeader = true;
@@ -1322,9 +1330,9 @@ internal static class _g353
 
 					if (isDeclaration)
 					{
-						if (_g1382._g1385(line.TrimStart(new char[] {}), _g2121._g2161 + " "))
+						if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] {}), CSharpKeywords.Namespace + " "))
 						{
-							namespaces.Push(_g367._g408(line));
+							namespaces.Push(CSharpConverter.GetNamespaceName(line));
 							braceCounters.Push(new _g465());
 							pastHeader = true;
 						}
@@ -1334,41 +1342,41 @@ internal static class _g353
 							bool isStruct = false;
 							bool isInterface = false;
 
-							if (_g367._g372(line))
+							if (CSharpConverter.IsClassDeclaration(line))
 								isClass = true;
-							else if (_g367._g373(line))
+							else if (CSharpConverter.IsStructureDeclaration(line))
 								isStruct = true;
-							else if (_g367._g374(line))
+							else if (CSharpConverter.IsInterfaceDeclaration(line))
 								isInterface = true;
 
 							if (isClass || isStruct || isInterface)
 							{
 								pastHeader = true;
 
-								if (_g1397._g1451(line, _g2121._g2170, 0, false, true) == -1)
+								if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Partial, 0, false, true) == -1)
 								{
 									hasOtherCode = true;
 								}
 								else
 								{
-									string namespaceName = _g1341._g1342(namespaces);
+									string namespaceName = NameMatching.JoinStack(namespaces);
 
 									string typeName;
 									_g1572 typeKind;
 
 									if (isClass)
 									{
-										typeName = _g367._g385(line);
+										typeName = CSharpConverter.GetClassSimpleClassName(line);
 										typeKind = _g1572.ClassType;
 									}
 									else if (isStruct)
 									{
-										typeName = _g367._g386(line);
+										typeName = CSharpConverter.GetStructSimpleClassName(line);
 										typeKind = _g1572.StructType;
 									}
 									else
 									{
-										typeName = _g367._g387(line);
+										typeName = CSharpConverter.GetInterfaceSimpleClassName(line);
 										typeKind = _g1572.InterfaceType;
 									}
 
@@ -1376,7 +1384,7 @@ internal static class _g353
 									string genericParameters;
 									string baseTypes;
 									string constraints;
-									_g367._g413(line, out header, out genericParameters, out baseTypes, out constraints);
+									CSharpConverter.SplitClassHeader(line, out header, out genericParameters, out baseTypes, out constraints);
 
 									string key;
 
@@ -1387,8 +1395,8 @@ internal static class _g353
 
 									if (genericParameters.Length > 0)
 									{
-										string parameters = _g1397._g1488(genericParameters, 0, _g1381.Angle);
-										int count = _g1397._g1446(parameters, ',').Length;
+										string parameters = StringFunctions.GetBracketContents(genericParameters, 0, _g1381.Angle);
+										int count = StringFunctions.SplitOutsideNesting(parameters, ',').Length;
 
 										if (count == 1)
 											key += " - generic";
@@ -1428,7 +1436,7 @@ internal static class _g353
 			if (index == 0)
 				output.Append(line);
 			else
-				output.Append(_g1397._g1402 + line);
+				output.Append(StringFunctions.NewLine + line);
 
 			if (comment.Length > 0)
 			{
@@ -1442,7 +1450,7 @@ internal static class _g353
 		if (typesFound)
 		{
 			if (hasOtherCode)
-				_g882._g886(filePath, output.ToString(), encoding);
+				FileHelper.WriteFile(filePath, output.ToString(), encoding);
 			else
 			{
 				try

@@ -1,28 +1,37 @@
 using System;
 using System.CodeDom;
 using System.Collections.Generic;
+using CSToCPlusPlus;
 using System.Linq;
 using System.Text;
 using Microsoft.CSharp;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
+using CS_ToCPPConverter;
+using ConvertCSharpToCPlusPlus;
+using _g1381 = BracketType;
+using _g366 = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
+using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using _g1721 = BasicType;
 
 internal static class _g360
 {
 	// Reports "await" usage, which has no equivalent in the target language.
 	internal static void _g361(ref string code, _g366 language)
 	{
-	   if (language != _g366.Cpp)
+	   // Only plain statement lines (Other) are scanned, as in the rewrites General.CheckForAwait
+	   // and StatementAdjustments.CheckAwaitOperator; declarations are not.
+	   if (language != _g366.Other)
 		   return;
 
 		int position = - 1;
 		// Starting at -1 makes the first search begin at index 0. Only the first qualifying
 		// "await" is reported, then the scan stops.
-		while ((position = _g1397._g1451(code, "await", position + 1, false, true)) > - 1)
+		while ((position = StringFunctions.IndexOfUnqualified(code, "await", position + 1, false, true)) > - 1)
 		{
-			if (_g367._g420(code, position))
+			if (CSharpConverter.IsAwaitKeyword(code, position))
 			{
-				_g1075._g1093(_g1074.NoEquivalentToAwait);
+				ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToAwait);
 				return;
 			}
 		}
@@ -39,7 +48,7 @@ internal static class _g360
 		while (i < lines.Count - 1)
 		{
 			// Runs on every line before any early continue.
-			_g1075._g1086();
+			ConverterWarningsNotes.ResetState();
 			// i starts at -1 and is advanced at the top of the loop, so each continue still moves
 			// to the next line.
 			i++;
@@ -47,7 +56,7 @@ internal static class _g360
 			string line = lines[i].TrimEnd(new char[] {'\r'});
 			if (!isDocumentationComment)
 			{
-				if (_g1382._g1385(line.TrimStart(new char[] { }), "//"))
+				if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] { }), "//"))
 					continue;
 				else if (line.Trim() == "/**/")
 				{
@@ -62,7 +71,7 @@ internal static class _g360
 
 			// The modifier from this call moves i before the rewritten text is stored, so the text
 			// goes to the line it now belongs to.
-			_g1075._g1090(lines, i, out int modifier);
+			ConverterWarningsNotes.AddCurrentLinesToExistingList(lines, i, out int modifier);
 			i += modifier;
 
 			// The rewrite is written back even when no comment was found, which strips the
@@ -82,18 +91,18 @@ internal static class _g360
 
 		if (inMultilineComment)
 		{
-			int closingPosition = _g1382._g1387(line, "*/");
+			int closingPosition = OrdinalStringExtensions.IndexOfOrdinal(line, "*/");
 			if (closingPosition > - 1)
 			{
 				// Lines that begin with the same indentation as the opening line keep that
 				// indentation ahead of the marker.
-				if (_g1382._g1385(line, startsWith))
+				if (OrdinalStringExtensions.StartsWithOrdinal(line, startsWith))
 				{
 					line = startsWith + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.Substring(startsWith.Length);
 				}
 				else
 				{
-					line = _g1397._g1407(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
+					line = StringFunctions.GetLeadingWhitespace(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
 				}
 				pastSlashAsterisk = true;
 				inMultilineComment = false;
@@ -102,13 +111,13 @@ internal static class _g360
 			}
 			else
 			{
-				if (_g1382._g1385(line, startsWith))
+				if (OrdinalStringExtensions.StartsWithOrdinal(line, startsWith))
 				{
 					line = startsWith + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.Substring(startsWith.Length);
 				}
 				else
 				{
-					line = _g1397._g1407(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
+					line = StringFunctions.GetLeadingWhitespace(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
 				}
 				pastSlashAsterisk = true;
 				return;
@@ -117,15 +126,15 @@ internal static class _g360
 
 		// startsWith is reset only when a new opener is seen, so it holds the indentation of the
 		// most recent comment that opened a line.
-		if (_g1397._g1448(line, "/*", 0, false, true) > - 1)
+		if (StringFunctions.IndexOfOutsideLiterals(line, "/*", 0, false, true) > - 1)
 		{
 			startsWith = "";
 
 			int commentStart = - 1;
-			while ((commentStart = _g1397._g1448(line, "/*", commentStart + 1, false, true)) > - 1)
+			while ((commentStart = StringFunctions.IndexOfOutsideLiterals(line, "/*", commentStart + 1, false, true)) > - 1)
 			{
 				bool startsWithOpenMultiline;
-				if (_g1382._g1385(line.Trim(), "/*"))
+				if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "/*"))
 				{
 					startsWithOpenMultiline = true;
 				}
@@ -137,21 +146,21 @@ internal static class _g360
 						startsWithOpenMultiline = false;
 				}
 
-				if (_g1382._g1385(line.Substring(commentStart), "/**"))
+				if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(commentStart), "/**"))
 				{
 					isDocComment = true;
 				}
 
-				int commentEnd = _g1382._g1387(line, "*/", commentStart + 2);
+				int commentEnd = OrdinalStringExtensions.IndexOfOrdinal(line, "*/", commentStart + 2);
 				if (commentEnd > - 1 && commentEnd + 2 < line.Length)
 				{
-					if (_g1382._g1385(line.Substring(commentEnd + 2), "/*"))
+					if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(commentEnd + 2), "/*"))
 					{
-						commentEnd = _g1382._g1387(line, "*/", commentEnd + 2);
+						commentEnd = OrdinalStringExtensions.IndexOfOrdinal(line, "*/", commentEnd + 2);
 					}
-					else if (_g1382._g1385(line.Substring(commentEnd + 1), CODE_FOLLOWED_A_COMMENT_INDICATOR))
+					else if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(commentEnd + 1), CODE_FOLLOWED_A_COMMENT_INDICATOR))
 					{
-						commentEnd = _g1382._g1387(line, "*/", commentEnd + CODE_FOLLOWED_A_COMMENT_INDICATOR.Length);
+						commentEnd = OrdinalStringExtensions.IndexOfOrdinal(line, "*/", commentEnd + CODE_FOLLOWED_A_COMMENT_INDICATOR.Length);
 					}
 				}
 
@@ -160,24 +169,24 @@ internal static class _g360
 					inMultilineComment = true;
 					if (startsWithOpenMultiline)
 					{
-						startsWith = _g1397._g1407(line);
-						line = _g1397._g1407(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
+						startsWith = StringFunctions.GetLeadingWhitespace(line);
+						line = StringFunctions.GetLeadingWhitespace(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
 						commentStart += END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR.Length;
 						pastSlashAsterisk = true;
 						continue;
 					}
 					else
 					{
-						if (_g1397._g1479(line, commentStart - 1) == '{')
+						if (StringFunctions.PreviousNonWhitespaceChar(line, commentStart - 1) == '{')
 						{
-							int bracePosition = _g1382._g1395(line, '{', commentStart);
+							int bracePosition = OrdinalStringExtensions.LastIndexOfChar(line, '{', commentStart);
 							string temp = line.Substring(commentStart);
 							// The inserted lines go after lineIndex, and the caller is expected to
 							// step over them through its own index adjustment.
 							lineIndex++;
-							lines.Insert(lineIndex, _g1397._g1407(line) + "{");
+							lines.Insert(lineIndex, StringFunctions.GetLeadingWhitespace(line) + "{");
 							lineIndex++;
-							lines.Insert(lineIndex, _g1397._g1407(line) + temp);
+							lines.Insert(lineIndex, StringFunctions.GetLeadingWhitespace(line) + temp);
 
 							line = line.Substring(0, bracePosition).TrimEnd(new char[] { });
 							inMultilineComment = false;
@@ -197,14 +206,14 @@ internal static class _g360
 					{
 						if (startsWithOpenMultiline)
 						{
-							line = _g1397._g1407(line) + line.Substring(commentEnd + 2).Trim();
+							line = StringFunctions.GetLeadingWhitespace(line) + line.Substring(commentEnd + 2).Trim();
 						}
 						else
 						{
 							// For a closed inline comment with code after it, only the comment
 							// span is removed and the code is kept.
 							line = line.Substring(0, commentStart) + line.Substring(commentEnd + 2);
-							_g1397._g1459(ref line);
+							StringFunctions.CollapseSpaces(ref line);
 						}
 						isDocComment = false;
 						continue;
@@ -213,7 +222,7 @@ internal static class _g360
 					{
 						if (startsWithOpenMultiline)
 						{
-							line = _g1397._g1407(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
+							line = StringFunctions.GetLeadingWhitespace(line) + END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR + line.TrimStart(new char[] { });
 							commentStart += END_OF_MULTILINE_DOCUMENTATION_COMMENT_INDICATOR.Length;
 							pastSlashAsterisk = true;
 							isDocComment = false;
@@ -223,16 +232,16 @@ internal static class _g360
 						{
 							// The closer is deleted before the opener is replaced. It lies after
 							// the opener, so commentStart stays valid.
-							_g1397._g1437(ref line, commentEnd, 2, "");
+							StringFunctions.ReplaceRange(ref line, commentEnd, 2, "");
 
-							if (isDocComment && _g1993._g1998 == _g1980.CPlusPlus)
+							if (isDocComment && CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
 							{
-								_g1397._g1437(ref line, commentStart, 3, "//''");
+								StringFunctions.ReplaceRange(ref line, commentStart, 3, "//''");
 							}
 							else
 							{
-								_g1397._g1437(ref line, commentStart, 2, "//");
-								if (_g1382._g1386(line, CODE_FOLLOWED_A_COMMENT_INDICATOR))
+								StringFunctions.ReplaceRange(ref line, commentStart, 2, "//");
+								if (OrdinalStringExtensions.EndsWithOrdinal(line, CODE_FOLLOWED_A_COMMENT_INDICATOR))
 								{
 									line = line.Substring(0, line.Length - CODE_FOLLOWED_A_COMMENT_INDICATOR.Length);
 								}
@@ -262,26 +271,26 @@ internal static class _g360
 	internal static void _g363(List<string> lines, int startLine, ref int caseLabelCount)
 	{
 		List<string> gotoLines = new List<string>();
-		_g468._g483(lines, _g2121._g2151, startLine + 1, false, true, gotoLines);
+		_g468._g483(lines, CSharpKeywords.Goto, startLine + 1, false, true, gotoLines);
 		for (int index = 0; index < gotoLines.Count; index++)
 		{
 			string gotoLineOfCode = gotoLines[index];
 
 			string assignment;
 			// Any assignment split off the jump line is re-appended after the rewritten jump.
-			_g1664._g1695(ref gotoLineOfCode, out assignment);
-			if (_g1382._g1385(gotoLineOfCode.Trim(), _g2121._g2151 + " " + _g2121._g2128 + " "))
+			CodeLineHelper.SplitComment(ref gotoLineOfCode, out assignment);
+			if (OrdinalStringExtensions.StartsWithOrdinal(gotoLineOfCode.Trim(), CSharpKeywords.Goto + " " + CSharpKeywords.Case + " "))
 			{
 				// For example, "goto case 3;" yields the target "case 3", which is then searched
 				// for as "case 3:".
-				string newTargetName = gotoLineOfCode.Trim().Substring(_g2121._g2151.Length).Trim().TrimEnd(';');
+				string newTargetName = gotoLineOfCode.Trim().Substring(CSharpKeywords.Goto.Length).Trim().TrimEnd(';');
 				int labelLineIndex;
 				if (_g468._g485(lines, newTargetName + ":", startLine + 1, true, false, out labelLineIndex, "", false))
 				{
 					string newLabel;
-					if (_g1382._g1385(lines[labelLineIndex + 1].Trim(), "CaseLabel"))
+					if (OrdinalStringExtensions.StartsWithOrdinal(lines[labelLineIndex + 1].Trim(), "CaseLabel"))
 					{
-						newLabel = _g1397._g1482(lines[labelLineIndex + 1]);
+						newLabel = StringFunctions.FirstIdentifier(lines[labelLineIndex + 1]);
 					}
 					else
 					{
@@ -289,44 +298,44 @@ internal static class _g360
 						newLabel = "CaseLabel" + caseLabelCount;
 						// Inserting shifts later lines down. The jump line is therefore found
 						// again by its text rather than by a saved index.
-						lines.Insert(labelLineIndex + 1, _g1397._g1407(lines[labelLineIndex]) + newLabel + ":");
+						lines.Insert(labelLineIndex + 1, StringFunctions.GetLeadingWhitespace(lines[labelLineIndex]) + newLabel + ":");
 					}
 
 					int gotoLineIndex;
 					if (_g468._g485(lines, gotoLineOfCode.Trim(), startLine + 1, true, false, out gotoLineIndex, "", false))
 					{
-						lines[gotoLineIndex] = _g1397._g1407(gotoLineOfCode) + _g2121._g2151 + " " + newLabel + ";";
+						lines[gotoLineIndex] = StringFunctions.GetLeadingWhitespace(gotoLineOfCode) + CSharpKeywords.Goto + " " + newLabel + ";";
 						if (assignment.Length > 0)
 						{
-							lines[gotoLineIndex] += " " + _g1993._g1997 + assignment;
+							lines[gotoLineIndex] += " " + CSharpSource.DefaultCommentPrefix + assignment;
 						}
 					}
 				}
 			}
-			else if (gotoLineOfCode.Trim() == _g2121._g2151 + " " + _g2121._g2133 + ";")
+			else if (gotoLineOfCode.Trim() == CSharpKeywords.Goto + " " + CSharpKeywords.Default + ";")
 			{
 				int labelLineIndex;
-				if (_g468._g485(lines, _g2121._g2133 + ":", startLine + 1, true, false, out labelLineIndex, "", false))
+				if (_g468._g485(lines, CSharpKeywords.Default + ":", startLine + 1, true, false, out labelLineIndex, "", false))
 				{
 					string newLabel;
-					if (_g1382._g1385(lines[labelLineIndex + 1].Trim(), "CaseLabel"))
+					if (OrdinalStringExtensions.StartsWithOrdinal(lines[labelLineIndex + 1].Trim(), "CaseLabel"))
 					{
-						newLabel = _g1397._g1482(lines[labelLineIndex + 1]);
+						newLabel = StringFunctions.FirstIdentifier(lines[labelLineIndex + 1]);
 					}
 					else
 					{
 						caseLabelCount++;
 						newLabel = "CaseLabel" + caseLabelCount;
-						lines.Insert(labelLineIndex + 1, _g1397._g1407(lines[labelLineIndex]) + newLabel + ":");
+						lines.Insert(labelLineIndex + 1, StringFunctions.GetLeadingWhitespace(lines[labelLineIndex]) + newLabel + ":");
 					}
 
 					int gotoLineIndex;
 					if (_g468._g485(lines, gotoLineOfCode.Trim(), startLine + 1, true, false, out gotoLineIndex, "", false))
 					{
-						lines[gotoLineIndex] = _g1397._g1407(gotoLineOfCode) + _g2121._g2151 + " " + newLabel + ";";
+						lines[gotoLineIndex] = StringFunctions.GetLeadingWhitespace(gotoLineOfCode) + CSharpKeywords.Goto + " " + newLabel + ";";
 						if (assignment.Length > 0)
 						{
-							lines[gotoLineIndex] += " " + _g1993._g1997 + assignment;
+							lines[gotoLineIndex] += " " + CSharpSource.DefaultCommentPrefix + assignment;
 						}
 					}
 				}
@@ -338,43 +347,43 @@ internal static class _g360
 	internal static void _g364(ref string code)
 	{
 		// Only the first "=>" in the string is handled.
-		if (_g1382._g1386(code, "=>"))
+		if (OrdinalStringExtensions.EndsWithOrdinal(code, "=>"))
 		{
-			int arrowPosition = _g1382._g1390(code, "=>");
+			int arrowPosition = OrdinalStringExtensions.LastIndexOfOrdinal(code, "=>");
 
-			if (_g1397._g1479(code, arrowPosition - 1) == ')')
+			if (StringFunctions.PreviousNonWhitespaceChar(code, arrowPosition - 1) == ')')
 			{
 				// The first ')' in the string is used as the end of the parameter list. Everything
 				// after that list, including the arrow and the body, is replaced.
-				int closingParen = _g1382._g1395(code, ')');
-				int openingParen = _g1397._g1458(code, closingParen, _g1381.Round);
+				int closingParen = OrdinalStringExtensions.LastIndexOfChar(code, ')');
+				int openingParen = StringFunctions.FindOpeningBracket(code, closingParen, _g1381.Round);
 				if (openingParen > - 1)
 				{
 					string line = code.Substring(openingParen, 1 + closingParen - openingParen);
-					if (_g1382._g1386(code.Substring(0, openingParen), "async"))
+					if (OrdinalStringExtensions.EndsWithOrdinal(code.Substring(0, openingParen), "async"))
 					{
 						// A space is inserted so the inserted lambda prefix does not fuse with the
 						// preceding "async".
 						code = code.Insert(openingParen, " ");
 						openingParen++;
 					}
-					code = code.Substring(0, openingParen) + _g2121._g2134 + line;
+					code = code.Substring(0, openingParen) + CSharpKeywords.Delegate + line;
 				}
 				return;
 			}
 			else
 			{
-				string lambdaVariableName = _g1397._g1486(code.Substring(0, arrowPosition));
+				string lambdaVariableName = StringFunctions.LastQualifiedIdentifier(code.Substring(0, arrowPosition));
 
-				int variablePosition = _g1382._g1390(code, lambdaVariableName, arrowPosition);
-				if (variablePosition > 0 && _g1382._g1386(code.Substring(0, variablePosition), "async"))
+				int variablePosition = OrdinalStringExtensions.LastIndexOfOrdinal(code, lambdaVariableName, arrowPosition);
+				if (variablePosition > 0 && OrdinalStringExtensions.EndsWithOrdinal(code.Substring(0, variablePosition), "async"))
 				{
 					code = code.Insert(variablePosition, " ");
 					variablePosition++;
 				}
 				// A single untyped parameter is wrapped in parentheses, with or without a leading
 				// type, depending on the settings.
-				code = code.Substring(0, variablePosition) + _g2121._g2134 + (_g1993._g1998 == _g1980.CPlusPlus && _g1993._g2007 ? "(" + lambdaVariableName + ")" : "(" + _g2121._g2165 + " " + lambdaVariableName + ")");
+				code = code.Substring(0, variablePosition) + CSharpKeywords.Delegate + (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode && CSharpSource.UseTargetOption ? "(" + lambdaVariableName + ")" : "(" + CSharpKeywords.Object + " " + lambdaVariableName + ")");
 			}
 		}
 	}
@@ -385,10 +394,10 @@ internal static class _g360
 		// Starting at -2 makes the first search begin at 0. Each later search begins just past the
 		// previous "??".
 		int position = - 2;
-		while ((position = _g1397._g1448(code, "??", position + 2, true, true)) > - 1)
+		while ((position = StringFunctions.IndexOfOutsideLiterals(code, "??", position + 2, true, true)) > - 1)
 		{
-			string variableIsNull = _g1664._g1710(code, position, false).Trim();
-			string ifNotNull = _g1664._g1711(code, position + 1).Trim();
+			string variableIsNull = CodeLineHelper.GetLeftOperand(code, position, false).Trim();
+			string ifNotNull = CodeLineHelper.GetRightOperand(code, position + 1).Trim();
 			if (ifNotNull.Length > 0)
 			{
 				// The space on the right is inserted first, so position is still correct when the
@@ -405,7 +414,7 @@ internal static class _g360
 				string variableIsNullLastAssigned;
 				// A left operand that meets this check is parenthesised before ".HasValue" or "!="
 				// is attached.
-				if (_g1397._g1421(variableIsNull))
+				if (StringFunctions.IsNonLiteral(variableIsNull))
 				{
 					variableIsNullLastAssigned = "(" + variableIsNull + ")";
 				}
@@ -414,28 +423,28 @@ internal static class _g360
 					variableIsNullLastAssigned = variableIsNull;
 				}
 
-				if (_g1993._g1998 == _g1980.CPlusPlus && _g1993._g2006 && (!_g1382._g1383(ifNotNull, '(') || !_g1664._g1691(ifNotNull)))
+				if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode && CSharpSource.IsCaseSensitive && (!OrdinalStringExtensions.StartsWithChar(ifNotNull, '(') || !CodeLineHelper.IsAssignmentToVariable(ifNotNull)))
 				{
-					_g1397._g1438(ref code, variableIsNull + " ?? " + ifNotNull, "If(" + variableIsNull + ", " + ifNotNull + ")", true, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "If(" + variableIsNull + ", " + ifNotNull + ")", true, false, true);
 				}
 				else
 				{
 					string uniqueVariableHolder = "";
 					// Only a left operand ending in ')', such as a call, gets a holder variable,
 					// so the call is evaluated once in the rewritten conditional.
-					if (_g1382._g1384(variableIsNull, ')') && declarations != null)
+					if (OrdinalStringExtensions.EndsWithChar(variableIsNull, ')') && declarations != null)
 					{
 						bool isFirstForm = _g468._g512(code);
 						bool isIfElseSequenceForm = !isFirstForm && _g468._g513(code);
 						bool isInsertBeforeForm = !isFirstForm && !isIfElseSequenceForm && _g468._g514(code);
-						if (isFirstForm || isIfElseSequenceForm || isInsertBeforeForm || !_g367._g395(code))
+						if (isFirstForm || isIfElseSequenceForm || isInsertBeforeForm || !CSharpConverter.IsControlStatement(code))
 						{
 							string variableIsNullReturnType = _g2318._g1633(variableIsNull);
 							if (variableIsNullReturnType.Length > 0)
 							{
-								string indentation = _g1397._g1407(code);
-								uniqueVariableHolder = _g1800._g1833;
-								string variableDeclaration = indentation + (isIfElseSequenceForm ? _g1800._g1822 : "") + variableIsNullReturnType + " " + uniqueVariableHolder + " = " + variableIsNull + ";";
+								string indentation = StringFunctions.GetLeadingWhitespace(code);
+								uniqueVariableHolder = CommonUtilities.NewTempVarName;
+								string variableDeclaration = indentation + (isIfElseSequenceForm ? CommonUtilities.Indentation : "") + variableIsNullReturnType + " " + uniqueVariableHolder + " = " + variableIsNull + ";";
 								if (lines != null)
 								{
 									if (isInsertBeforeForm)
@@ -443,15 +452,15 @@ internal static class _g360
 										int insertionIndex = _g468._g490(lines, lineIndex, out bool hasBrace);
 										if (insertionIndex > - 1)
 										{
-											string storage = _g1397._g1408 + _g1800._g1822 + uniqueVariableHolder + " = " + variableIsNull + ";";
+											string storage = StringFunctions.SavedText + CommonUtilities.Indentation + uniqueVariableHolder + " = " + variableIsNull + ";";
 											if (hasBrace)
 											{
 												// The resulting order is "{" at insertionIndex, the
 												// original line at +1, the storage line at +2 and
 												// "}" at +3.
-												lines.Insert(insertionIndex, _g1397._g1408 + "{");
+												lines.Insert(insertionIndex, StringFunctions.SavedText + "{");
 												lines.Insert(insertionIndex + 2, storage);
-												lines.Insert(insertionIndex + 3, _g1397._g1408 + "}");
+												lines.Insert(insertionIndex + 3, StringFunctions.SavedText + "}");
 											}
 											else
 											{
@@ -462,51 +471,102 @@ internal static class _g360
 									else if (isIfElseSequenceForm)
 									{
 										_g468._g519(declarations, lines, lineIndex, indentation, _g468._g489);
-										_g1397._g1440(ref code, _g2121._g2138, _g2121._g2152, false, false, true);
-										code = _g1800._g1822 + code;
+										StringFunctions.ReplaceUnqualified(ref code, CSharpKeywords.ElseIf, CSharpKeywords.If, false, false, true);
+										code = CommonUtilities.Indentation + code;
 									}
 								}
 
-								declarations.Append(_g1397._g1402 + variableDeclaration);
+								declarations.Append(StringFunctions.NewLine + variableDeclaration);
 							}
 						}
 					}
 
-					string referenceTypeLastAssigned = _g1726._g123(variableIsNull, true);
+					string referenceTypeLastAssigned = DataTypeExtension.GetExprTypeName(variableIsNull, true);
 					// Value types other than string are tested with HasValue. All other types are
 					// compared against the null keyword.
-					if (referenceTypeLastAssigned.Length > 0 && typeIsValueType(referenceTypeLastAssigned) && _g1726._g1760(referenceTypeLastAssigned) != _g1721.String)
+					if (referenceTypeLastAssigned.Length > 0 && typeIsValueType(referenceTypeLastAssigned) && DataTypeExtension.GetVarType(referenceTypeLastAssigned) != _g1721.String)
 					{
 						if (uniqueVariableHolder.Length > 0)
 						{
-							_g1397._g1438(ref code, variableIsNull + " ?? " + ifNotNull, uniqueVariableHolder + ".HasValue ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, uniqueVariableHolder + ".HasValue ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
 						}
 						else
 						{
-							_g1397._g1438(ref code, variableIsNull + " ?? " + ifNotNull, variableIsNullLastAssigned + ".HasValue ? " + variableIsNull + " : " + ifNotNull, false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, variableIsNullLastAssigned + ".HasValue ? " + variableIsNull + " : " + ifNotNull, false, false, true);
 						}
 					}
 					else
 					{
 						if (uniqueVariableHolder.Length > 0)
 						{
-							_g1397._g1438(ref code, variableIsNull + " ?? " + ifNotNull, "(" + uniqueVariableHolder + " != " + _g2121._g2197 + ") ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "(" + uniqueVariableHolder + " != " + CSharpKeywords.NullLiteral + ") ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
 						}
 						else
 						{
-							_g1397._g1438(ref code, variableIsNull + " ?? " + ifNotNull, "(" + variableIsNullLastAssigned + " != " + _g2121._g2197 + ") ? " + variableIsNull + " : " + ifNotNull, false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "(" + variableIsNullLastAssigned + " != " + CSharpKeywords.NullLiteral + ") ? " + variableIsNull + " : " + ifNotNull, false, false, true);
 						}
 					}
 				}
 
-				_g1075._g1106 = code;
+				ConverterWarningsNotes.OriginalCodeText = code;
 			}
 			else
 			{
 				// An empty right-hand operand is reported and stops processing of the rest of the
 				// line.
-				_g1075._g1093(_g1074.CoalesceOperator);
+				ConverterWarningsNotes.AddComment(_g1074.CoalesceOperator);
 				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Turns a declaration that ends in a braced body into one that ends in ";" and marks it as a
+	/// field declaration; for example, "int Count { get; set; }" becomes "int Count;". A dotted name
+	/// (an explicit interface member) is left unchanged, and so is a name that one of the given
+	/// using lines makes a known type. Merged from General.cs, the rewrite of this class that holds
+	/// this member; CodeDetails calls it with no using lines.
+	/// </summary>
+	internal static void ConvertEmptyBodyToDeclaration(ref string line, ref LineType lineType, List<string> usingLines)
+	{
+		if (OrdinalStringExtensions.EndsWithChar(line, '}'))
+		{
+			int openIndex = StringFunctions.FindOpeningBracket(line, line.Length - 1, _g1381.Curly);
+			if (openIndex > -1)
+			{
+				string typeName = StringFunctions.LastWord(line.Substring(0, openIndex).TrimEnd());
+				// A dotted name is qualified; such a body is left unchanged.
+				if (OrdinalStringExtensions.IndexOfChar(typeName, '.') > -1)
+				{
+					return;
+				}
+				if (usingLines != null && usingLines.Count > 0)
+				{
+					// If a namespace named by a using line ("using N;") already holds a type of this
+					// name, the body is kept, so the line does not become a declaration of a type
+					// that already exists.
+					foreach (string usingLine in usingLines)
+					{
+						string namespaceName = usingLine.Trim().TrimEnd(';').Trim();
+						if (!OrdinalStringExtensions.StartsWithOrdinal(namespaceName, CSharpKeywords.Using + " "))
+						{
+							continue;
+						}
+						namespaceName = namespaceName.Substring(CSharpKeywords.Using.Length).Trim();
+						if (namespaceName.Length == 0 || namespaceName.IndexOf('=') > -1 || OrdinalStringExtensions.StartsWithOrdinal(namespaceName, CSharpKeywords.Static + " "))
+						{
+							continue;
+						}
+						string qualifiedName = namespaceName + "." + typeName;
+						string libraryTypeName;
+						if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(qualifiedName) || _g129._g130._g99(qualifiedName, out libraryTypeName) || _g129._g131._g99(qualifiedName, out libraryTypeName))
+						{
+							return;
+						}
+					}
+				}
+				line = line.Substring(0, openIndex).TrimEnd() + ";";
+				lineType = LineType.FieldDeclaration;
 			}
 		}
 	}

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using CS_ToCPPConverter;
+using _g1381 = BracketType;
+using _g1 = CodeLanguage;
 
 /// <summary>
 /// Line-list helpers for the converter. Most walkers treat lines that start with the language
@@ -23,11 +26,11 @@ internal static class _g468
 		while (i < lines.Count - 1)
 		{
 			i++;
-			int commentEnd = _g1397._g1448(lines[i].TrimEnd(), "*/", 0, false, true);
-			if (commentEnd > -1 && !_g1382._g1385(lines[i].TrimStart(), CommentPrefix) && commentEnd < lines[i].TrimEnd().Length - 2 && lines[i][commentEnd + 2] != '/')
+			int commentEnd = StringFunctions.IndexOfOutsideLiterals(lines[i].TrimEnd(), "*/", 0, false, true);
+			if (commentEnd > -1 && !OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), CommentPrefix) && commentEnd < lines[i].TrimEnd().Length - 2 && lines[i][commentEnd + 2] != '/')
 			{
 				lines.Insert(i + 1, lines[i].Substring(commentEnd + 2));
-				if (_g1993._g1998 == _g1.AvailableLanguages.VisualBasic)
+				if (CSharpSource.TargetCodeType == _g1.VBCode)
 				{
 					lines[i] = lines[i].Substring(0, commentEnd + 2);
 				}
@@ -49,7 +52,7 @@ internal static class _g468
 		{
 			lineIndex++;
 			string line = lines[lineIndex];
-			if (line.Length > 0 && _g1370._g1374(ref line))
+			if (line.Length > 0 && StringReplacements.ApplyPreConversion(ref line))
 			{
 				lines[lineIndex] = line;
 			}
@@ -66,9 +69,9 @@ internal static class _g468
 		for (int i = lineIndex + 1; i < lines.Count; i++)
 		{
 			string nextLine = lines[i].Trim();
-			if (!_g1382._g1385(nextLine, CommentPrefix) && !(nextLine == "ignore"))
+			if (!OrdinalStringExtensions.StartsWithOrdinal(nextLine, CommentPrefix) && !(nextLine == "ignore"))
 			{
-				if (_g1382._g1383(nextLine, '#'))
+				if (OrdinalStringExtensions.StartsWithChar(nextLine, '#'))
 				{
 					return false;
 				}
@@ -76,19 +79,19 @@ internal static class _g468
 				string comment;
 				// The trailing comment is dropped from the copy that is joined. The comment text
 				// itself is discarded.
-				_g1664._g1695(ref nextLine, out comment);
+				CodeLineHelper.SplitComment(ref nextLine, out comment);
 				joined.Append(" " + nextLine);
 
-				if (_g1382._g1392(nextLine, '}') > -1)
+				if (OrdinalStringExtensions.IndexOfChar(nextLine, '}') > -1)
 				{
 					int braceIndex = -1;
-					while ((braceIndex = _g1382._g1392(nextLine, '}', braceIndex + 1)) > -1)
+					while ((braceIndex = OrdinalStringExtensions.IndexOfChar(nextLine, '}', braceIndex + 1)) > -1)
 					{
 						// A brace is counted only when it has no opening partner within the same
 						// line.
-						if (braceIndex == 0 || _g1397._g1458(nextLine, braceIndex, _g1381.Curly) == -1)
+						if (braceIndex == 0 || StringFunctions.FindOpeningBracket(nextLine, braceIndex, _g1381.Curly) == -1)
 						{
-							if (_g1397._g1457(joined.ToString(), openBraceIndex, _g1381.Curly) > -1)
+							if (StringFunctions.FindClosingBracket(joined.ToString(), openBraceIndex, _g1381.Curly) > -1)
 							{
 								//remove all lines in list until this one, and fix contents
 								for (int j = lineIndex + 1; j <= i; j++)
@@ -116,16 +119,16 @@ internal static class _g468
 	internal static void _g474(ref string line, List<string> lines, int lineIndex)
 	{
 		int depth = 0;
-		line = _g1664._g1683(line);
+		line = CodeLineHelper.CommentOut(line);
 		for (int i = lineIndex + 1; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (!_g1382._g1385(trimmed, _g1993._g1997) && trimmed.Length > 0)
+			if (!OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix) && trimmed.Length > 0)
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -134,17 +137,17 @@ internal static class _g468
 					depth--;
 					if (depth == 0)
 					{
-						lines[i] = _g1664._g1683(lines[i]);
+						lines[i] = CodeLineHelper.CommentOut(lines[i]);
 						return;
 					}
 				}
 				else if (depth == 0)
 				{
-					lines[i] = _g1664._g1683(lines[i]);
+					lines[i] = CodeLineHelper.CommentOut(lines[i]);
 					return;
 				}
 			}
-			lines[i] = _g1664._g1683(lines[i]);
+			lines[i] = CodeLineHelper.CommentOut(lines[i]);
 		}
 	}
 	/// <summary>
@@ -157,12 +160,12 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (!_g1382._g1385(trimmed, _g1993._g1997) && trimmed.Length > 0)
+			if (!OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix) && trimmed.Length > 0)
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -171,17 +174,17 @@ internal static class _g468
 					depth--;
 					if (depth == 0)
 					{
-						lines[i] = _g1664._g1683(lines[i]);
+						lines[i] = CodeLineHelper.CommentOut(lines[i]);
 						return;
 					}
 				}
 				else if (depth == 0)
 				{
-					lines[i] = _g1664._g1683(lines[i]);
+					lines[i] = CodeLineHelper.CommentOut(lines[i]);
 					return;
 				}
 			}
-			lines[i] = _g1664._g1683(lines[i]);
+			lines[i] = CodeLineHelper.CommentOut(lines[i]);
 		}
 	}
 	/// <summary>
@@ -190,8 +193,8 @@ internal static class _g468
 	/// </summary>
 	internal static void _g476(ref string line)
 	{
-		int openIndex = _g1382._g1392(line, '[');
-		int closeIndex = _g1397._g1493(line, openIndex, _g1381.Square);
+		int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
+		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
 		line = line.Substring(0, openIndex) + line.Substring(closeIndex + 1).TrimStart();
 	}
 	/// <summary>
@@ -200,16 +203,16 @@ internal static class _g468
 	/// </summary>
 	internal static void _g476(ref string line, out string dimensions)
 	{
-		int openIndex = _g1382._g1392(line, '[');
-		int closeIndex = _g1397._g1493(line, openIndex, _g1381.Square);
+		int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
+		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
 		dimensions = line.Substring(openIndex + 1, closeIndex - openIndex - 1).TrimEnd();
 
 		// convert [][] to [,]
-		_g1397._g1438(ref dimensions, "][", ", ", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref dimensions, "][", ", ", true, false, true);
 		// convert [] [] to [, ]
-		_g1397._g1438(ref dimensions, "] [", ", ", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref dimensions, "] [", ", ", true, false, true);
 		// drop a trailing comma
-		if (_g1382._g1384(dimensions, ','))
+		if (OrdinalStringExtensions.EndsWithChar(dimensions, ','))
 		{
 			dimensions = dimensions.Substring(0, dimensions.Length - 1).TrimEnd();
 		}
@@ -228,7 +231,7 @@ internal static class _g468
 			return -1;
 		}
 		int closeIndex;
-		closeIndex = _g1397._g1457(text, openIndex, _g1381.Square);
+		closeIndex = StringFunctions.FindClosingBracket(text, openIndex, _g1381.Square);
 		int count = 0;
 		bool searching = true;
 		while (searching)
@@ -247,7 +250,7 @@ internal static class _g468
 					}
 					else
 					{
-						closeIndex = _g1397._g1457(text, closeIndex + 1, _g1381.Square);
+						closeIndex = StringFunctions.FindClosingBracket(text, closeIndex + 1, _g1381.Square);
 						count++;
 						if (count == additionalBrackets)
 						{
@@ -273,14 +276,14 @@ internal static class _g468
 	/// </summary>
 	internal static bool _g479(string line, List<string> lines, int lineIndex, out int braceLineIndex)
 	{
-		if (_g1382._g1384(line, ';'))
+		if (OrdinalStringExtensions.EndsWithChar(line, ';'))
 		{
 			braceLineIndex = -1;
 			return false;
 		}
 
-		int nextIndex = _g1664._g1701(lines, lineIndex + 1, true);
-		if (nextIndex > -1 && _g1382._g1392(lines[nextIndex], '{') > -1 && _g1382._g1383(lines[nextIndex].Trim(), '{'))
+		int nextIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
+		if (nextIndex > -1 && OrdinalStringExtensions.IndexOfChar(lines[nextIndex], '{') > -1 && OrdinalStringExtensions.StartsWithChar(lines[nextIndex].Trim(), '{'))
 		{
 			braceLineIndex = nextIndex;
 			return true;
@@ -293,17 +296,17 @@ internal static class _g468
 	/// </summary>
 	internal static bool _g479(string line, List<string> lines, int lineIndex)
 	{
-		if (_g1382._g1384(line, ';'))
+		if (OrdinalStringExtensions.EndsWithChar(line, ';'))
 		{
 			return false;
 		}
 
-		int nextIndex = _g1664._g1701(lines, lineIndex + 1, true);
-		if (nextIndex > -1 && _g1382._g1392(lines[nextIndex], '{') > -1 && _g1382._g1383(lines[nextIndex].TrimStart(), '{'))
+		int nextIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
+		if (nextIndex > -1 && OrdinalStringExtensions.IndexOfChar(lines[nextIndex], '{') > -1 && OrdinalStringExtensions.StartsWithChar(lines[nextIndex].TrimStart(), '{'))
 		{
 			return true;
 		}
-		if (_g1382._g1384(line, '{'))
+		if (OrdinalStringExtensions.EndsWithChar(line, '{'))
 		{
 			return true;
 		}
@@ -311,7 +314,7 @@ internal static class _g468
 	}
 	internal static bool _g481(string trimmedLine)
 	{
-		return _g1382._g1383(trimmedLine, '}');
+		return OrdinalStringExtensions.StartsWithChar(trimmedLine, '}');
 	}
 	/// <summary>
 	/// Returns the index of the '}' that closes the block opened at or after startIndex. A '}' seen
@@ -324,12 +327,12 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -358,22 +361,22 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 				if (matchWhole || matchStart)
 				{
 					// Leading dimensions are stripped so "[] x" can match "x", unless the search
 					// text itself starts with '['.
-					if (_g1382._g1383(trimmed, '[') && !_g1382._g1383(searchText, '['))
+					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
 						_g476(ref trimmed);
 					}
 				}
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -395,12 +398,12 @@ internal static class _g468
 				}
 				else if (matchStart)
 				{
-					if (_g1397._g1412(trimmed, searchText, false, true))
+					if (StringFunctions.StartsWithText(trimmed, searchText, false, true))
 					{
 						results.Add(lines[i]);
 					}
 				}
-				else if (_g1397._g1448(trimmed, searchText, 0, false, true) > -1)
+				else if (StringFunctions.IndexOfOutsideLiterals(trimmed, searchText, 0, false, true) > -1)
 				{
 					results.Add(lines[i]);
 				}
@@ -417,19 +420,19 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 				if (matchWhole || matchStart)
 				{
-					if (_g1382._g1383(trimmed, '[') && !_g1382._g1383(searchText, '['))
+					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
 						_g476(ref trimmed);
 					}
 				}
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -450,12 +453,12 @@ internal static class _g468
 				}
 				else if (matchStart)
 				{
-					if (_g1397._g1412(trimmed, searchText, false, true))
+					if (StringFunctions.StartsWithText(trimmed, searchText, false, true))
 					{
 						results.Add(i);
 					}
 				}
-				else if (_g1397._g1448(trimmed, searchText, 0, false, true) > -1)
+				else if (StringFunctions.IndexOfOutsideLiterals(trimmed, searchText, 0, false, true) > -1)
 				{
 					results.Add(i);
 				}
@@ -474,13 +477,13 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 				if (matchWhole || matchStart)
 				{
-					if (_g1382._g1383(trimmed, '[') && !_g1382._g1383(searchText, '['))
+					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
 						_g476(ref trimmed);
@@ -496,11 +499,11 @@ internal static class _g468
 				}
 				else if (matchStart)
 				{
-					if (_g1397._g1412(trimmed, searchText, false, true))
+					if (StringFunctions.StartsWithText(trimmed, searchText, false, true))
 					{
 						if (excludedStart.Length > 0)
 						{
-							if (!_g1397._g1412(trimmed, excludedStart, false, true))
+							if (!StringFunctions.StartsWithText(trimmed, excludedStart, false, true))
 							{
 								foundIndex = i;
 								return true;
@@ -513,14 +516,14 @@ internal static class _g468
 						}
 					}
 				}
-				else if (_g1397._g1448(trimmed, searchText, 0, false, true) > -1)
+				else if (StringFunctions.IndexOfOutsideLiterals(trimmed, searchText, 0, false, true) > -1)
 				{
 					foundIndex = i;
 					return true;
 				}
 				if (!ignoreScope)
 				{
-					if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+					if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 					{
 						depth++;
 					}
@@ -550,13 +553,13 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				String comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 				if (matchWhole || matchStart)
 				{
-					if (_g1382._g1383(trimmed, '['))
+					if (OrdinalStringExtensions.StartsWithChar(trimmed, '['))
 					{
 						//remove dimensions
 						_g476(ref trimmed);
@@ -577,7 +580,7 @@ internal static class _g468
 				{
 					for (int j = 0; j < searchTexts.Length; j++)
 					{
-						if (_g1397._g1412(trimmed, searchTexts[j], false, true))
+						if (StringFunctions.StartsWithText(trimmed, searchTexts[j], false, true))
 						{
 							foundIndex = i;
 							return true;
@@ -589,7 +592,7 @@ internal static class _g468
 				{
 					for (int j = 0; j < searchTexts.Length; j++)
 					{
-						if (_g1397._g1448(trimmed, searchTexts[j], 0, false, true) > -1)
+						if (StringFunctions.IndexOfOutsideLiterals(trimmed, searchTexts[j], 0, false, true) > -1)
 						{
 							foundIndex = i;
 							return true;
@@ -597,7 +600,7 @@ internal static class _g468
 					}
 				}
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -626,13 +629,13 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 				if (matchWhole || matchStart)
 				{
-					if (_g1382._g1383(trimmed, '[') && !_g1382._g1383(searchText, '['))
+					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
 						_g476(ref trimmed);
@@ -648,11 +651,11 @@ internal static class _g468
 				}
 				else if (matchStart)
 				{
-					if (_g1397._g1412(trimmed.Replace(" ", ""), searchText, true, true))
+					if (StringFunctions.StartsWithText(trimmed.Replace(" ", ""), searchText, true, true))
 					{
 						if (excludedStart.Length > 0)
 						{
-							if (!_g1397._g1412(trimmed.Replace(" ", ""), excludedStart, true, true))
+							if (!StringFunctions.StartsWithText(trimmed.Replace(" ", ""), excludedStart, true, true))
 							{
 								foundIndex = i;
 								return true;
@@ -665,12 +668,12 @@ internal static class _g468
 						}
 					}
 				}
-				else if (_g1397._g1448(trimmed.Replace(" ", ""), searchText, 0, true, true) > -1)
+				else if (StringFunctions.IndexOfOutsideLiterals(trimmed.Replace(" ", ""), searchText, 0, true, true) > -1)
 				{
 					foundIndex = i;
 					return true;
 				}
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -697,13 +700,13 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				String comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 				if (matchWhole || matchStart)
 				{
-					if (_g1382._g1383(trimmed, '['))
+					if (OrdinalStringExtensions.StartsWithChar(trimmed, '['))
 					{
 						//remove dimensions
 						_g476(ref trimmed);
@@ -724,7 +727,7 @@ internal static class _g468
 				{
 					for (int j = 0; j < searchTexts.Length; j++)
 					{
-						if (_g1397._g1412(trimmed.Replace(" ", ""), searchTexts[j], true, true))
+						if (StringFunctions.StartsWithText(trimmed.Replace(" ", ""), searchTexts[j], true, true))
 						{
 							foundIndex = i;
 							return true;
@@ -735,7 +738,7 @@ internal static class _g468
 				{
 					for (int j = 0; j < searchTexts.Length; j++)
 					{
-						if (_g1397._g1448(trimmed.Replace(" ", ""), searchTexts[j], 0, true, true) > -1)
+						if (StringFunctions.IndexOfOutsideLiterals(trimmed.Replace(" ", ""), searchTexts[j], 0, true, true) > -1)
 						{
 							foundIndex = i;
 							return true;
@@ -745,7 +748,7 @@ internal static class _g468
 
 				if (!ignoreScope)
 				{
-					if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+					if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 					{
 						depth++;
 					}
@@ -781,15 +784,15 @@ internal static class _g468
 		for (int i = ifLineIndex + 1; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 				if (expectBody || inElse)
 				{
 					expectBody = false;
 					// A braced body starts depth at 1 and is then tracked in the inBody state.
-					if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+					if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 					{
 						expectBody = false;
 						inBody = true;
@@ -807,7 +810,7 @@ internal static class _g468
 				}
 				else if (inBody)
 				{
-					if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+					if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 					{
 						depth++;
 					}
@@ -827,11 +830,11 @@ internal static class _g468
 				}
 				else if (afterBody)
 				{
-					if (_g1382._g1385(trimmed.Replace(" ", ""), "elseif("))
+					if (OrdinalStringExtensions.StartsWithOrdinal(trimmed.Replace(" ", ""), "elseif("))
 					{
 						expectBody = true;
 					}
-					else if (trimmed == _g2121._g2137)
+					else if (trimmed == CSharpKeywords.Else)
 					{
 						inElse = true;
 					}
@@ -858,11 +861,11 @@ internal static class _g468
 		for (int i = startIndex + 1; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length != 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -898,12 +901,12 @@ internal static class _g468
 		for (int i = startIndex + 1; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length > 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -942,12 +945,12 @@ internal static class _g468
 		for (int i = startIndex + 1; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length > 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
@@ -995,12 +998,12 @@ internal static class _g468
 		for (int i = startIndex + 1; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (trimmed.Length > 0 && !_g1382._g1385(trimmed, _g1993._g1997))
+			if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 					if (depth == 1)
@@ -1021,7 +1024,7 @@ internal static class _g468
 						// keep a closing brace that is followed by ')' or ',' in C# code,
 						// as in an initializer passed as an argument
 						bool keepLine = false;
-						if (_g1993._g1999 == _g1.CSharpCode && trimmed.Length > 1)
+						if (CSharpSource.SourceCodeType == _g1.CSharpCode && trimmed.Length > 1)
 						{
 							if (trimmed[1] == ')' || trimmed[1] == ',')
 							{
@@ -1056,11 +1059,11 @@ internal static class _g468
 		int depth = 1;
 		for (; i > -1; i--)
 		{
-			if (_g1382._g1392(lines[i], '{') > -1 && _g1382._g1383(lines[i].TrimStart(), '{'))
+			if (OrdinalStringExtensions.IndexOfChar(lines[i], '{') > -1 && OrdinalStringExtensions.StartsWithChar(lines[i].TrimStart(), '{'))
 			{
 				depth--;
 			}
-			else if (_g1382._g1392(lines[i], '}') > -1 && _g1382._g1383(lines[i].Trim(), '}'))
+			else if (OrdinalStringExtensions.IndexOfChar(lines[i], '}') > -1 && OrdinalStringExtensions.StartsWithChar(lines[i].Trim(), '}'))
 			{
 				depth++;
 			}
@@ -1101,7 +1104,7 @@ internal static class _g468
 
 			// A "select" keyword found between the delimiter and the bound takes priority, and the
 			// operand starts right after it.
-			int selectIndex = _g1397._g1451(line, "select", index, false, true);
+			int selectIndex = StringFunctions.IndexOfUnqualified(line, "select", index, false, true);
 			int afterSelect;
 			if (selectIndex > -1 && selectIndex < searchEnd)
 			{
@@ -1146,11 +1149,11 @@ internal static class _g468
 			{
 				if (c == ')')
 				{
-					int openIndex = _g1397._g1458(line, index, _g1381.Round);
+					int openIndex = StringFunctions.FindOpeningBracket(line, index, _g1381.Round);
 					// stop after a Function or Sub declaration
-					if (_g1993._g1998 == _g1.AvailableLanguages.VisualBasic)
+					if (CSharpSource.TargetCodeType == _g1.VBCode)
 					{
-						string word = _g1397._g1485(line.Substring(0, openIndex));
+						string word = StringFunctions.LastIdentifier(line.Substring(0, openIndex));
 						if (word == "Function" || word == "Sub")
 						{
 							start = index + 1;
@@ -1162,7 +1165,7 @@ internal static class _g468
 				}
 				else if (c == ']')
 				{
-					index = _g1397._g1458(line, index, _g1381.Square);
+					index = StringFunctions.FindOpeningBracket(line, index, _g1381.Square);
 				}
 				// A group that starts the line has nothing left of it to scan.
 				if (index == 0)
@@ -1179,7 +1182,7 @@ internal static class _g468
 		}
 
 		//nothing found yet, check for yield
-		if (_g1397._g1412(line.TrimStart(), "yield return", false, true))
+		if (StringFunctions.StartsWithText(line.TrimStart(), "yield return", false, true))
 		{
 			// Every keyword start is the indent plus the keyword plus one separating space; with 4
 			// spaces of indent, "yield return x" gives 4 + 12 + 1 = 17.
@@ -1187,26 +1190,26 @@ internal static class _g468
 			return;
 		}
 
-		if (_g1397._g1412(line.TrimStart(), _g2121._g2178, false, true))
+		if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.Return, false, true))
 		{
-			start = line.Length - line.TrimStart().Length + _g2121._g2178.Length + 1;
+			start = line.Length - line.TrimStart().Length + CSharpKeywords.Return.Length + 1;
 			return;
 		}
 
-		if (_g1397._g1412(line.TrimStart(), _g2121._g2185, false, true))
+		if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.Throw, false, true))
 		{
-			start = line.Length - line.TrimStart().Length + _g2121._g2185.Length + 1;
+			start = line.Length - line.TrimStart().Length + CSharpKeywords.Throw.Length + 1;
 			return;
 		}
 
-		if (_g1397._g1412(line.TrimStart(), _g2121._g2152, false, true))
+		if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.If, false, true))
 		{
-			start = line.Length - line.TrimStart().Length + _g2121._g2152.Length + 1;
+			start = line.Length - line.TrimStart().Length + CSharpKeywords.If.Length + 1;
 			return;
 		}
 
 		//nothing found yet, check for else if
-		if (_g1397._g1412(line.TrimStart(), "else if", false, true))
+		if (StringFunctions.StartsWithText(line.TrimStart(), "else if", false, true))
 		{
 			start = line.Length - line.TrimStart().Length + "else if".Length + 1;
 			return;
@@ -1232,22 +1235,22 @@ internal static class _g468
 
 			if (c == '(')
 			{
-				int closeIndex = _g1397._g1457(line, index, _g1381.Round);
+				int closeIndex = StringFunctions.FindClosingBracket(line, index, _g1381.Round);
 				index = closeIndex;
 			}
 			else if (c == '[')
 			{
-				index = _g1397._g1457(line, index, _g1381.Square);
+				index = StringFunctions.FindClosingBracket(line, index, _g1381.Square);
 			}
 			else if (c == '"')
 			{
 				// The string helper returns the literal text from the quote, so its length minus
 				// one lands on the closing quote.
-				index = (index + _g1397._g1433(line.Substring(index)).Length) - 1;
+				index = (index + StringFunctions.GetFirstToken(line.Substring(index)).Length) - 1;
 			}
-			else if ((c == '{' && _g1993._g1999 == _g1.CSharpCode))
+			else if ((c == '{' && CSharpSource.SourceCodeType == _g1.CSharpCode))
 			{
-				index = _g1397._g1457(line, index, _g1381.Curly);
+				index = StringFunctions.FindClosingBracket(line, index, _g1381.Curly);
 			}
 			else
 			{
@@ -1262,7 +1265,7 @@ internal static class _g468
 		}
 
 		// Exclude the ending Then
-		if (_g1993._g1998 == _g1.AvailableLanguages.VisualBasic && _g1382._g1386(line.TrimEnd(), " Then"))
+		if (CSharpSource.TargetCodeType == _g1.VBCode && OrdinalStringExtensions.EndsWithOrdinal(line.TrimEnd(), " Then"))
 		{
 			end = line.Length - " Then".Length - 1;
 			return;
@@ -1304,14 +1307,14 @@ internal static class _g468
 		condition = "";
 		iterator = "";
 
-		int openIndex = _g1397._g1448(line, '(', 0);
+		int openIndex = StringFunctions.IndexOfOutsideLiterals(line, '(', 0);
 		if (openIndex == -1)
 		{
 			return;
 		}
 
-		string header = _g1397._g1488(line, openIndex, _g1381.Round);
-		string[] parts = _g1397._g1446(header, ';');
+		string header = StringFunctions.GetBracketContents(line, openIndex, _g1381.Round);
+		string[] parts = StringFunctions.SplitOutsideNesting(header, ';');
 		if (parts.Length != 3)
 		{
 			return;
@@ -1344,9 +1347,9 @@ internal static class _g468
 		isCall = false;
 
 		int incrementIndex;
-		if (_g1382._g1386(statement.TrimEnd(), "++"))
+		if (OrdinalStringExtensions.EndsWithOrdinal(statement.TrimEnd(), "++"))
 		{
-			incrementIndex = _g1382._g1387(statement, "++");
+			incrementIndex = OrdinalStringExtensions.IndexOfOrdinal(statement, "++");
 			variable = statement.Substring(0, incrementIndex).Trim();
 			value = variable + " + 1";
 			return;
@@ -1354,65 +1357,65 @@ internal static class _g468
 		int addIndex;
 		// Only a literal step of 1 is rewritten here; "x += 2" falls through to the general '='
 		// split below.
-		if (_g1382._g1386(statement.TrimEnd().Replace(" ", ""), "+=1"))
+		if (OrdinalStringExtensions.EndsWithOrdinal(statement.TrimEnd().Replace(" ", ""), "+=1"))
 		{
-			addIndex = _g1382._g1387(statement, "+=");
+			addIndex = OrdinalStringExtensions.IndexOfOrdinal(statement, "+=");
 			variable = statement.Substring(0, addIndex).Trim();
 			value = variable + " + 1";
 			return;
 		}
 		int decrementIndex;
-		if (_g1382._g1386(statement.TrimEnd(), "--"))
+		if (OrdinalStringExtensions.EndsWithOrdinal(statement.TrimEnd(), "--"))
 		{
-			decrementIndex = _g1382._g1387(statement, "--");
+			decrementIndex = OrdinalStringExtensions.IndexOfOrdinal(statement, "--");
 			variable = statement.Substring(0, decrementIndex).Trim();
 			value = variable + " - 1";
 			return;
 		}
 		int subtractIndex;
-		if (_g1382._g1386(statement.TrimEnd().Replace(" ", ""), "-=1"))
+		if (OrdinalStringExtensions.EndsWithOrdinal(statement.TrimEnd().Replace(" ", ""), "-=1"))
 		{
-			subtractIndex = _g1382._g1387(statement, "-=");
+			subtractIndex = OrdinalStringExtensions.IndexOfOrdinal(statement, "-=");
 			variable = statement.Substring(0, subtractIndex).Trim();
 			value = variable + " - 1";
 			return;
 		}
 
-		int equalsIndex = _g1382._g1392(statement, '=');
+		int equalsIndex = OrdinalStringExtensions.IndexOfChar(statement, '=');
 		if (equalsIndex == -1)
 		{
-			if (_g1993._g1999 == _g1.CPlusCode)
+			if (CSharpSource.SourceCodeType == _g1.CPlusCode)
 			{
-				if (_g1382._g1384(statement, ')'))
+				if (OrdinalStringExtensions.EndsWithChar(statement, ')'))
 				{
-					int openIndex = _g1397._g1458(statement, statement.Length - 1, _g1381.Round);
+					int openIndex = StringFunctions.FindOpeningBracket(statement, statement.Length - 1, _g1381.Round);
 
 					string arguments;
 					if (openIndex > -1)
 					{
-						arguments = _g1397._g1488(statement, openIndex, _g1381.Round).Trim();
+						arguments = StringFunctions.GetBracketContents(statement, openIndex, _g1381.Round).Trim();
 						if (arguments.Length > 0)
 						{
 							//exclude more than one parameter
-							if (_g1397._g1446(arguments, ',').Length == 1)
+							if (StringFunctions.SplitOutsideNesting(arguments, ',').Length == 1)
 							{
 								value = arguments;
 
 								string callee = statement.Substring(0, openIndex).TrimEnd();
-								variable = _g1397._g1486(callee);
+								variable = StringFunctions.LastQualifiedIdentifier(callee);
 
 								if (findDataType)
 								{
 									// A space left after removing the trailing pointer marks shows
 									// that a type precedes the name.
-									if (_g1382._g1392(callee.TrimEnd(new char[] { '*', '^', ' ' }), ' ') > -1)
+									if (OrdinalStringExtensions.IndexOfChar(callee.TrimEnd(new char[] { '*', '^', ' ' }), ' ') > -1)
 									{
-										dataType = _g1397._g1483(callee);
+										dataType = StringFunctions.FirstQualifiedIdentifier(callee);
 									}
 								}
 								if ((findDataType && dataType.Length > 0) || allowCall)
 								{
-									isPointer = _g1382._g1392(callee, '*') > -1 || _g1382._g1392(callee, '^') > -1;
+									isPointer = OrdinalStringExtensions.IndexOfChar(callee, '*') > -1 || OrdinalStringExtensions.IndexOfChar(callee, '^') > -1;
 									isCall = true;
 									return;
 								}
@@ -1433,20 +1436,20 @@ internal static class _g468
 		{
 			// The last space divides the type from the name, so "unsigned int x" gives the type
 			// "unsigned int".
-			int spaceIndex = _g1382._g1395(left, ' ');
+			int spaceIndex = OrdinalStringExtensions.LastIndexOfChar(left, ' ');
 			if (spaceIndex > -1)
 			{
 				dataType = left.Substring(0, spaceIndex).Trim();
-				if (_g1382._g1384(dataType, '*'))
+				if (OrdinalStringExtensions.EndsWithChar(dataType, '*'))
 				{
 					isPointer = true;
 				}
 				dataType = dataType.TrimEnd(new char[] { '*', '^', ' ' });
 				variable = left.Substring(spaceIndex + 1).Trim();
 				//is *var = 10;
-				if (_g1993._g1999 == _g1.CPlusCode || _g1993._g1999 == _g1.CSharpCode)
+				if (CSharpSource.SourceCodeType == _g1.CPlusCode || CSharpSource.SourceCodeType == _g1.CSharpCode)
 				{
-					if (_g1382._g1383(variable, '*'))
+					if (OrdinalStringExtensions.StartsWithChar(variable, '*'))
 					{
 						isPointer = true;
 					}
@@ -1469,7 +1472,7 @@ internal static class _g468
 	/// </summary>
 	internal static void _g503(string statement, out string variable, out string dataType)
 	{
-		int equalsIndex = _g1382._g1392(statement, '=');
+		int equalsIndex = OrdinalStringExtensions.IndexOfChar(statement, '=');
 
 		if (equalsIndex == -1)
 		{
@@ -1479,9 +1482,9 @@ internal static class _g468
 		}
 
 		string left = statement.Substring(0, equalsIndex).Trim();
-		int spaceIndex = _g1382._g1395(left, ' ');
+		int spaceIndex = OrdinalStringExtensions.LastIndexOfChar(left, ' ');
 		//exclude a space inside angle brackets
-		if (spaceIndex > -1 && !_g1397._g1471(left, spaceIndex, _g1381.Angle))
+		if (spaceIndex > -1 && !StringFunctions.IsInsideBrackets(left, spaceIndex, _g1381.Angle))
 		{
 			string type = left.Substring(0, spaceIndex).Trim();
 			dataType = type.TrimEnd(new char[] { '*', '^', ' ' }); //datatype
@@ -1503,27 +1506,27 @@ internal static class _g468
 		expression = expression.TrimEnd(new char[] { ' ' });
 		if (expression[expression.Length - 1] == ']')
 		{
-			int openIndex = _g1397._g1494(expression, expression.Length - 1, _g1381.Square);
+			int openIndex = StringFunctions.FindStartOfBracketChain(expression, expression.Length - 1, _g1381.Square);
 			string separator = "";
 			if (expression[openIndex - 1] == ' ')
 			{
 				separator = " ";
 			}
 			string beforeBrackets = expression.Substring(0, openIndex);
-			if (_g1382._g1384(beforeBrackets.TrimEnd(), '>'))
+			if (OrdinalStringExtensions.EndsWithChar(beforeBrackets.TrimEnd(), '>'))
 			{
-				int closeAngle = _g1382._g1395(beforeBrackets, '>');
-				int openAngle = _g1397._g1458(beforeBrackets, closeAngle, _g1381.Angle);
-				return _g1397._g1486(beforeBrackets.Substring(0, openAngle)) + expression.Substring(openAngle);
+				int closeAngle = OrdinalStringExtensions.LastIndexOfChar(beforeBrackets, '>');
+				int openAngle = StringFunctions.FindOpeningBracket(beforeBrackets, closeAngle, _g1381.Angle);
+				return StringFunctions.LastQualifiedIdentifier(beforeBrackets.Substring(0, openAngle)) + expression.Substring(openAngle);
 			}
-			return _g1397._g1486(beforeBrackets) + separator + expression.Substring(openIndex);
+			return StringFunctions.LastQualifiedIdentifier(beforeBrackets) + separator + expression.Substring(openIndex);
 		}
 		if (expression[expression.Length - 1] == '>')
 		{
-			int openAngle = _g1397._g1458(expression, expression.Length - 1, _g1381.Angle);
-			return _g1397._g1486(expression.Substring(0, openAngle)) + expression.Substring(openAngle);
+			int openAngle = StringFunctions.FindOpeningBracket(expression, expression.Length - 1, _g1381.Angle);
+			return StringFunctions.LastQualifiedIdentifier(expression.Substring(0, openAngle)) + expression.Substring(openAngle);
 		}
-		return _g1397._g1486(expression);
+		return StringFunctions.LastQualifiedIdentifier(expression);
 	}
 	/// <summary>
 	/// Removes only the braces of the block after startIndex: the header and the outer '{' and '}'
@@ -1536,12 +1539,12 @@ internal static class _g468
 		for (int i = startIndex + 1; i < lines.Count; i++)
 		{
 			string trimmed = lines[i].Trim();
-			if (!_g1382._g1385(trimmed, _g1993._g1997) && trimmed.Length > 0)
+			if (!OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix) && trimmed.Length > 0)
 			{
 				string comment;
-				_g1664._g1695(ref trimmed, out comment);
+				CodeLineHelper.SplitComment(ref trimmed, out comment);
 
-				if (trimmed == "{" || _g1382._g1384(trimmed, '{'))
+				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 					if (depth == 1)
@@ -1576,21 +1579,21 @@ internal static class _g468
 		if (isCall)
 		{
 			//exclude new function[]{}
-			if (_g1397._g1477(line, index + token.Length) == '(')
+			if (StringFunctions.NextNonWhitespaceChar(line, index + token.Length) == '(')
 			{
-				int openIndex = _g1382._g1392(line, '(', index);
-				closeIndex = _g1397._g1457(line, openIndex, _g1381.Round);
+				int openIndex = OrdinalStringExtensions.IndexOfChar(line, '(', index);
+				closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
 
 				if (isArray)
 				{
-					if (_g1397._g1477(line, closeIndex + 1) == '[')
+					if (StringFunctions.NextNonWhitespaceChar(line, closeIndex + 1) == '[')
 					{
-						int openBracket = _g1382._g1392(line, '[', closeIndex + 1);
-						int closeBracket = _g1397._g1493(line, openBracket, _g1381.Square);
-						if (_g1397._g1412(_g1397._g1480(line.Substring(closeBracket + 1)), nextToken, false, true))
+						int openBracket = OrdinalStringExtensions.IndexOfChar(line, '[', closeIndex + 1);
+						int closeBracket = StringFunctions.FindEndOfBracketChain(line, openBracket, _g1381.Square);
+						if (StringFunctions.StartsWithText(StringFunctions.FirstWord(line.Substring(closeBracket + 1)), nextToken, false, true))
 						{
 							fullToken = line.Substring(index, 1 + closeBracket - index);
-							return _g1382._g1387(line, nextToken, closeBracket);
+							return OrdinalStringExtensions.IndexOfOrdinal(line, nextToken, closeBracket);
 						}
 						return -1;
 					}
@@ -1598,10 +1601,10 @@ internal static class _g468
 				}
 
 				//exclude new function()
-				if (_g1397._g1412(_g1397._g1480(line.Substring(closeIndex + 1)), nextToken, false, true))
+				if (StringFunctions.StartsWithText(StringFunctions.FirstWord(line.Substring(closeIndex + 1)), nextToken, false, true))
 				{
 					fullToken = line.Substring(index, 1 + closeIndex - index);
-					return _g1382._g1387(line, nextToken, closeIndex);
+					return OrdinalStringExtensions.IndexOfOrdinal(line, nextToken, closeIndex);
 				}
 				return -1;
 			}
@@ -1611,14 +1614,14 @@ internal static class _g468
 		//exclude new int[] { 
 		if (isArray)
 		{
-			if (_g1397._g1477(line, index + token.Length) == '[')
+			if (StringFunctions.NextNonWhitespaceChar(line, index + token.Length) == '[')
 			{
-				int openBracket = _g1382._g1392(line, '[', index);
-				int closeBracket = _g1397._g1493(line, openBracket, _g1381.Square);
-				if (_g1397._g1412(_g1397._g1480(line.Substring(closeBracket + 1)), nextToken, false, true))
+				int openBracket = OrdinalStringExtensions.IndexOfChar(line, '[', index);
+				int closeBracket = StringFunctions.FindEndOfBracketChain(line, openBracket, _g1381.Square);
+				if (StringFunctions.StartsWithText(StringFunctions.FirstWord(line.Substring(closeBracket + 1)), nextToken, false, true))
 				{
 					fullToken = line.Substring(index, 1 + closeBracket - index);
-					return _g1382._g1387(line, nextToken, closeBracket);
+					return OrdinalStringExtensions.IndexOfOrdinal(line, nextToken, closeBracket);
 				}
 				return -1;
 			}
@@ -1626,9 +1629,9 @@ internal static class _g468
 		}
 
 		//basic tokens
-		if (_g1397._g1412(_g1397._g1480(line.Substring(index + token.Length)), nextToken, false, true))
+		if (StringFunctions.StartsWithText(StringFunctions.FirstWord(line.Substring(index + token.Length)), nextToken, false, true))
 		{
-			return _g1382._g1387(line, nextToken, index + token.Length);
+			return OrdinalStringExtensions.IndexOfOrdinal(line, nextToken, index + token.Length);
 		}
 		return -1;
 	}
@@ -1652,32 +1655,32 @@ internal static class _g468
 			// passed over.
 			if (depth == 1)
 			{
-				if (_g1382._g1385(lines[i].TrimStart(), "#else"))
+				if (OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), "#else"))
 				{
 					hasElse = true;
 				}
-				if (_g1382._g1385(lines[i].TrimStart(), "#elif") || _g1382._g1385(lines[i].TrimStart(), "#else") || _g1382._g1385(lines[i].TrimStart(), "#endif"))
+				if (OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), "#elif") || OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), "#else") || OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), "#endif"))
 				{
 					directives.Add(new DirectiveLine(i, false));
-					int previousIndex = _g1664._g1702(lines, i - 1);
+					int previousIndex = CodeLineHelper.FindPreviousCodeLine(lines, i - 1);
 					if (previousIndex > -1)
 					{
-						if (!_g1382._g1383(lines[previousIndex].TrimStart(), '#'))
+						if (!OrdinalStringExtensions.StartsWithChar(lines[previousIndex].TrimStart(), '#'))
 						{
 							// Attribute lines starting with '[' are not treated as code to
 							// continue, except in VB.
-							if (_g1993._g1998 == _g1.AvailableLanguages.VisualBasic || !_g1382._g1383(lines[previousIndex].TrimStart(), '['))
+							if (CSharpSource.TargetCodeType == _g1.VBCode || !OrdinalStringExtensions.StartsWithChar(lines[previousIndex].TrimStart(), '['))
 							{
 								string previousLine = lines[previousIndex].TrimEnd(new char[] { '\r' });
 								string previousComment;
-								_g1664._g1695(ref previousLine, out previousComment);
+								CodeLineHelper.SplitComment(ref previousLine, out previousComment);
 								bool done = false;
 								int currentIndex = i - 1;
 								bool joined = false;
 								string appended = "";
 								while (!done)
 								{
-									int nextIndex = _g1664._g1701(lines, currentIndex + 1, true);
+									int nextIndex = CodeLineHelper.FindNextStatementLine(lines, currentIndex + 1, true);
 									if (nextIndex <= -1)
 									{
 										break;
@@ -1686,7 +1689,7 @@ internal static class _g468
 									string nextLine = lines[nextIndex].Trim();
 									//trim off comments
 									string nextComment;
-									_g1664._g1695(ref nextLine, out nextComment);
+									CodeLineHelper.SplitComment(ref nextLine, out nextComment);
 									if (nextLine.Length > 0)
 									{
 										string combined = previousLine + appended;
@@ -1736,11 +1739,11 @@ internal static class _g468
 					}
 				}
 			}
-			if (_g1382._g1385(lines[i].TrimStart(), "#if"))
+			if (OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), "#if"))
 			{
 				depth++;
 			}
-			else if (_g1382._g1385(lines[i].TrimStart(), "#endif"))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), "#endif"))
 			{
 				if (depth == 1)
 				{
@@ -1760,7 +1763,7 @@ internal static class _g468
 					{
 						int insertIndex = i;
 						lines.Insert(insertIndex, joinedCode);
-						lines.Insert(insertIndex, _g1397._g1407(lines[startIndex]) + "#else");
+						lines.Insert(insertIndex, StringFunctions.GetLeadingWhitespace(lines[startIndex]) + "#else");
 					}
 
 					//are there inactive statements to add code into? - add code into all of them
@@ -1770,12 +1773,12 @@ internal static class _g468
 						{
 							string codeLine = lines[directives[j].LineIndex - 1].TrimEnd(new char[] { '\r' });
 							string lineComment;
-							_g1664._g1695(ref codeLine, out lineComment);
+							CodeLineHelper.SplitComment(ref codeLine, out lineComment);
 
 							string newLine = codeLine + " " + joinedCode.TrimStart();
 							if (lineComment.Length > 0)
 							{
-								newLine = newLine + " " + _g1993._g1997 + lineComment;
+								newLine = newLine + " " + CSharpSource.DefaultCommentPrefix + lineComment;
 							}
 							lines[directives[j].LineIndex - 1] = newLine;
 						}
@@ -1801,28 +1804,28 @@ internal static class _g468
 		//are we an intentional cast?
 		if (index + typeName.Length < line.Length)
 		{
-			if (_g1397._g1479(line, index - 1) == '(' && _g1397._g1477(line, index + typeName.Length) == ')')
+			if (StringFunctions.PreviousNonWhitespaceChar(line, index - 1) == '(' && StringFunctions.NextNonWhitespaceChar(line, index + typeName.Length) == ')')
 			{
-				int openIndex = _g1382._g1395(line, '(', index - 1);
-				int closeIndex = _g1382._g1392(line, ')', index + typeName.Length);
+				int openIndex = OrdinalStringExtensions.LastIndexOfChar(line, '(', index - 1);
+				int closeIndex = OrdinalStringExtensions.IndexOfChar(line, ')', index + typeName.Length);
 				if (closeIndex + 1 < line.Length)
 				{
-					char next = _g1397._g1477(line, closeIndex + 1);
-					if (_g1397._g1406(next) || (char.IsDigit(next)) || next == '(')
+					char next = StringFunctions.NextNonWhitespaceChar(line, closeIndex + 1);
+					if (StringFunctions.IsIdentifierStartChar(next) || (char.IsDigit(next)) || next == '(')
 					{
 						if (openIndex == 0)
 						{
 							return true;
 						}
-						char previous = _g1397._g1479(line, openIndex - 1);
-						if (!_g1397._g1405(previous) && (!char.IsDigit(previous)) && previous != '_')
+						char previous = StringFunctions.PreviousNonWhitespaceChar(line, openIndex - 1);
+						if (!StringFunctions.IsLetter(previous) && (!char.IsDigit(previous)) && previous != '_')
 						{
 							return true;
 						}
 					}
 				}
 			}
-			else if (_g1993._g1999 == _g1.CSharpCode && line[index + typeName.Length] == '?' && _g1382._g1386(line.Substring(0, index), " as "))
+			else if (CSharpSource.SourceCodeType == _g1.CSharpCode && line[index + typeName.Length] == '?' && OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, index), " as "))
 			{
 				return true;
 			}
@@ -1830,7 +1833,7 @@ internal static class _g468
 			if (index > 0)
 			{
 				string before = line.Substring(0, index).TrimEnd();
-				if (before.Length > 0 && before[before.Length - 1] == '<' && _g1382._g1386(before, "_cast<"))
+				if (before.Length > 0 && before[before.Length - 1] == '<' && OrdinalStringExtensions.EndsWithOrdinal(before, "_cast<"))
 				{
 					return true;
 				}
@@ -1844,23 +1847,23 @@ internal static class _g468
 	/// </summary>
 	internal static bool _g512(string line)
 	{
-		return _g1382._g1392(line, '(') > -1 && line[line.Length - 1] == ')' && (_g1382._g1385(line.TrimStart(), "if (") || _g1382._g1385(line.TrimStart(), "if("));
+		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && line[line.Length - 1] == ')' && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "if (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "if("));
 	}
 	internal static bool _g513(string line)
 	{
-		return _g1382._g1392(line, '(') > -1 && line[line.Length - 1] == ')' && (_g1382._g1385(line.TrimStart(), "else if (") || _g1382._g1385(line.TrimStart(), "else if("));
+		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && line[line.Length - 1] == ')' && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "else if (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "else if("));
 	}
 	internal static bool _g514(string line)
 	{
-		return _g1382._g1392(line, '(') > -1 && (_g1382._g1385(line.TrimStart(), "while (") || _g1382._g1385(line.TrimStart(), "while("));
+		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "while (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "while("));
 	}
 	internal static bool _g515(string line)
 	{
-		return _g1382._g1392(line, '}') > -1 && _g1382._g1392(line, '(') > -1 && (_g1382._g1385(line.TrimStart(), "}while") || _g1382._g1385(line.TrimStart(), "} while"));
+		return OrdinalStringExtensions.IndexOfChar(line, '}') > -1 && OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "}while") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "} while"));
 	}
 	internal static bool _g516(string line)
 	{
-		return _g1382._g1392(line, '(') > -1 && line[line.Length - 1] == ')' && (_g1382._g1385(line.TrimStart(), "for (") || _g1382._g1385(line.TrimStart(), "for("));
+		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && line[line.Length - 1] == ')' && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "for (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "for("));
 	}
 	/// <summary>
 	/// Inserts newLine just inside a block whose '{' is on the line after lineIndex, but only when
@@ -1873,11 +1876,11 @@ internal static class _g468
 		{
 			if (lineIndex + 1 < lines.Count)
 			{
-				if (!_g1382._g1384(lines[lineIndex - 1].TrimEnd(), ';'))
+				if (!OrdinalStringExtensions.EndsWithChar(lines[lineIndex - 1].TrimEnd(), ';'))
 				{
-					if (!_g1382._g1385(lines[lineIndex - 1].TrimStart(), CommentPrefix))
+					if (!OrdinalStringExtensions.StartsWithOrdinal(lines[lineIndex - 1].TrimStart(), CommentPrefix))
 					{
-						if (_g1382._g1383(lines[lineIndex + 1].TrimStart(), '{'))
+						if (OrdinalStringExtensions.StartsWithChar(lines[lineIndex + 1].TrimStart(), '{'))
 						{
 							lines.Insert(lineIndex + 2, newLine);
 							return true;
@@ -1895,9 +1898,9 @@ internal static class _g468
 	internal static void _g518(ref string line, out bool removedSemicolon)
 	{
 		removedSemicolon = false;
-		if (_g1382._g1386(line.TrimEnd(), "};"))
+		if (OrdinalStringExtensions.EndsWithOrdinal(line.TrimEnd(), "};"))
 		{
-			if (line.Trim().Length == 2 || _g1397._g1458(line.Trim(), line.Trim().Length - 2, _g1381.Curly) == -1)
+			if (line.Trim().Length == 2 || StringFunctions.FindOpeningBracket(line.Trim(), line.Trim().Length - 2, _g1381.Curly) == -1)
 			{
 				removedSemicolon = true;
 				line = line.TrimEnd(new char[] { ';' });
@@ -1911,8 +1914,8 @@ internal static class _g468
 	/// </summary>
 	internal static void _g519(System.Text.StringBuilder output, List<string> lines, int lineIndex, string indent, LastLineOfIfElseSequenceDelegate lastLineOfSequence)
 	{
-		output.Append(_g1397._g1402 + indent + _g2121._g2137);
-		output.Append(_g1397._g1402 + indent + "{");
+		output.Append(StringFunctions.NewLine + indent + CSharpKeywords.Else);
+		output.Append(StringFunctions.NewLine + indent + "{");
 
 		int lastIndex = lastLineOfSequence(lines, lineIndex);
 		if (lastIndex == -1)
@@ -1922,9 +1925,9 @@ internal static class _g468
 
 		for (int i = lineIndex; i <= lastIndex; i++)
 		{
-			lines[i] = _g1800._g1822 + lines[i];
+			lines[i] = CommonUtilities.Indentation + lines[i];
 		}
-		lines.Insert(lastIndex + 1, indent + _g1993._g1997 + _g469);
+		lines.Insert(lastIndex + 1, indent + CSharpSource.DefaultCommentPrefix + _g469);
 	}
 	/// <summary>
 	/// Looks past the two-character operator at index and reports whether the next non-space
@@ -1941,7 +1944,7 @@ internal static class _g468
 		}
 
 		char next = line.Substring(index + 2).Trim()[0];
-		if (_g1397._g1406(next))
+		if (StringFunctions.IsIdentifierStartChar(next))
 		{
 			nextIsIdentifier = true;
 			nextIsOther = false;
@@ -1977,11 +1980,11 @@ internal static class _g468
 		for (int i = startIndex; i < lines.Count; i++)
 		{
 			string compact = lines[i].TrimStart().Replace(" ", "");
-			if (_g1382._g1385(compact, "#if"))
+			if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#if"))
 			{
 				depth++;
 			}
-			else if (_g1382._g1385(compact, "#endif"))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#endif"))
 			{
 				if (depth == 1)
 				{
@@ -2002,12 +2005,12 @@ internal static class _g468
 			{
 				if (pending)
 				{
-					if (lines[i].Trim().Length > 0 && !_g1382._g1385(compact, _g1993._g1997) && !_g1382._g1383(compact, '#'))
+					if (lines[i].Trim().Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(compact, CSharpSource.DefaultCommentPrefix) && !OrdinalStringExtensions.StartsWithChar(compact, '#'))
 					{
 						lines[i] = newLine.TrimEnd() + lines[i].TrimStart();
 						pending = false;
 					}
-					else if (_g1382._g1385(compact, "#elif") || _g1382._g1385(compact, "#else"))
+					else if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#elif") || OrdinalStringExtensions.StartsWithOrdinal(compact, "#else"))
 					{
 						lines.Insert(i, newLine);
 						pending = false;
@@ -2015,11 +2018,11 @@ internal static class _g468
 				}
 				else
 				{
-					if (_g1382._g1385(compact, "#if") || _g1382._g1385(compact, "#elif"))
+					if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#if") || OrdinalStringExtensions.StartsWithOrdinal(compact, "#elif"))
 					{
 						pending = true;
 					}
-					else if (_g1382._g1385(compact, "#else"))
+					else if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#else"))
 					{
 						pending = true;
 						hadElse = true;
@@ -2038,11 +2041,11 @@ internal static class _g468
 		for (int i = ifLineIndex + 1; i < lines.Count; i++)
 		{
 			string compact = lines[i].TrimStart().Replace(" ", "");
-			if (_g1382._g1385(compact, "#if"))
+			if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#if"))
 			{
 				depth++;
 			}
-			else if (_g1382._g1385(compact, "#endif"))
+			else if (OrdinalStringExtensions.StartsWithOrdinal(compact, "#endif"))
 			{
 				depth--;
 				if (depth == 0)
@@ -2059,20 +2062,20 @@ internal static class _g468
 	/// </summary>
 	internal static void _g524(List<string> lines, int lineIndex)
 	{
-		int openIndex = _g1664._g1701(lines, lineIndex + 1, true);
-		if (openIndex > -1 && _g1382._g1392(lines[openIndex], '{') > -1 && _g1382._g1383(lines[openIndex].TrimStart(), '{'))
+		int openIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
+		if (openIndex > -1 && OrdinalStringExtensions.IndexOfChar(lines[openIndex], '{') > -1 && OrdinalStringExtensions.StartsWithChar(lines[openIndex].TrimStart(), '{'))
 		{
 			int closeIndex = _g482(lines, openIndex);
 			if (closeIndex > -1)
 			{
-				int nextIndex = _g1664._g1701(lines, closeIndex + 1, true);
-				if (nextIndex > -1 && !_g1382._g1385(lines[nextIndex].TrimStart(), "else"))
+				int nextIndex = CodeLineHelper.FindNextStatementLine(lines, closeIndex + 1, true);
+				if (nextIndex > -1 && !OrdinalStringExtensions.StartsWithOrdinal(lines[nextIndex].TrimStart(), "else"))
 				{
 					lines[openIndex] = "ignore";
 					lines[closeIndex] = "ignore";
 					for (int i = openIndex + 1; i < closeIndex; i++)
 					{
-						lines[i] = _g1397._g1407(lines[lineIndex]) + lines[i].TrimStart();
+						lines[i] = StringFunctions.GetLeadingWhitespace(lines[lineIndex]) + lines[i].TrimStart();
 					}
 				}
 			}
@@ -2091,15 +2094,15 @@ internal static class _g468
 		continuesCode = false;
 		if (line.Trim().Length > 1)
 		{
-			if (_g1382._g1385(line.TrimStart(), _g525))
+			if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), _g525))
 			{
-				line = _g1397._g1498(line);
-				line = _g1397._g1407(line) + line.TrimStart().Substring(_g525.Length);
+				line = StringFunctions.ConvertIndentToTabs(line);
+				line = StringFunctions.GetLeadingWhitespace(line) + line.TrimStart().Substring(_g525.Length);
 				isPreservedLine = true;
 			}
 			else
 			{
-				int markerIndex = _g1382._g1387(line, _g525);
+				int markerIndex = OrdinalStringExtensions.IndexOfOrdinal(line, _g525);
 				if (markerIndex > -1)
 				{
 					//cut off multi-line preserve comments
@@ -2107,7 +2110,7 @@ internal static class _g468
 					line = line.Substring(0, markerIndex).TrimEnd();
 				}
 			}
-			_g1397._g1438(ref line, _g525.TrimStart(new char[] { '/' }), "", true, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, _g525.TrimStart(new char[] { '/' }), "", true, false, true);
 
 			if (line.Contains(_g470))
 			{
@@ -2123,17 +2126,17 @@ internal static class _g468
 	internal static void _g527(string line, List<string> lines, int lineIndex, out bool isDefined)
 	{
 		isDefined = false;
-		if (_g150._g151.Length == 0)
+		if (OptionsManager.OmitFromUpgradeString.Length == 0)
 		{
 			return;
 		}
 
 		string directive = line.Trim();
 		bool isElif = false;
-		if (!_g1382._g1385(directive, "#if"))
+		if (!OrdinalStringExtensions.StartsWithOrdinal(directive, "#if"))
 		{
 			//also check for elseifs
-			if (_g1382._g1385(directive, "#elif"))
+			if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#elif"))
 			{
 				isElif = true;
 			}
@@ -2143,7 +2146,7 @@ internal static class _g468
 			}
 		}
 
-		string[] symbols = _g150._g151.Split(new char[] { ';' });
+		string[] symbols = OptionsManager.OmitFromUpgradeString.Split(new char[] { ';' });
 		bool anyDefined;
 		bool allDefined;
 		CheckDefinedSymbols(directive, symbols, out anyDefined, out allDefined);
@@ -2160,17 +2163,17 @@ internal static class _g468
 	internal static void _g528(string line, List<string> lines, int lineIndex, out bool isDefined)
 	{
 		isDefined = false;
-		if (_g150._g152.Length == 0)
+		if (OptionsManager.CopyUnconvertedPathsString.Length == 0)
 		{
 			return;
 		}
 
 		string directive = line.Trim();
 		bool isElif = false;
-		if (!_g1382._g1385(directive, "#if"))
+		if (!OrdinalStringExtensions.StartsWithOrdinal(directive, "#if"))
 		{
 			//also check for elseifs
-			if (_g1382._g1385(directive, "#elif"))
+			if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#elif"))
 			{
 				isElif = true;
 			}
@@ -2180,7 +2183,7 @@ internal static class _g468
 			}
 		}
 
-		string[] symbols = _g150._g152.Split(new char[] { ';' });
+		string[] symbols = OptionsManager.CopyUnconvertedPathsString.Split(new char[] { ';' });
 		bool anyDefined;
 		bool allDefined;
 		CheckDefinedSymbols(directive, symbols, out anyDefined, out allDefined);
@@ -2199,17 +2202,17 @@ internal static class _g468
 	private static void CheckDefinedSymbols(string directive, string[] symbols, out bool anyDefined, out bool allDefined)
 	{
 		anyDefined = false;
-		allDefined = _g1382._g1392(directive, '=') == -1;
-		if (_g1382._g1392(directive, '&') > -1)
+		allDefined = OrdinalStringExtensions.IndexOfChar(directive, '=') == -1;
+		if (OrdinalStringExtensions.IndexOfChar(directive, '&') > -1)
 		{
 			return;
 		}
 		string condition;
-		if (_g1382._g1385(directive, "#if"))
+		if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#if"))
 		{
 			condition = directive.Substring("#if".Length).Trim();
 		}
-		else if (_g1382._g1385(directive, "#elif"))
+		else if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#elif"))
 		{
 			condition = directive.Substring("#elif".Length).Trim();
 		}
@@ -2217,7 +2220,7 @@ internal static class _g468
 		{
 			return;
 		}
-		foreach (string part in _g1397._g1446(condition, '|')) // check for or conditions
+		foreach (string part in StringFunctions.SplitOutsideNesting(condition, '|')) // check for or conditions
 		{
 			string trimmedPart = part.Trim();
 			string symbol = trimmedPart.Trim('|').Trim();
@@ -2245,7 +2248,7 @@ internal static class _g468
 	}
 	internal static void _g529(ref string line)
 	{
-		if (_g1382._g1385(line.TrimStart(), CommentPrefix + CopyWithoutConversionMarker))
+		if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CommentPrefix + CopyWithoutConversionMarker))
 		{
 			line = line.Replace(CommentPrefix + CopyWithoutConversionMarker, "");
 		}
@@ -2265,7 +2268,7 @@ internal static class _g468
 
 		int elseIndex;
 		int elifIndex;
-		if (_g1664._g1697(lines, ifLineIndex + 1, out elseIndex, out elifIndex))
+		if (CodeLineHelper.HasElseDirective(lines, ifLineIndex + 1, out elseIndex, out elifIndex))
 		{
 			if (elifIndex > -1)
 			{
@@ -2329,7 +2332,7 @@ internal static class _g468
 
 		int elseIndex;
 		int elifIndex;
-		if (_g1664._g1697(lines, ifLineIndex + 1, out elseIndex, out elifIndex))
+		if (CodeLineHelper.HasElseDirective(lines, ifLineIndex + 1, out elseIndex, out elifIndex))
 		{
 			if (elifIndex > -1)
 			{
@@ -2344,7 +2347,7 @@ internal static class _g468
 				//preserve if not true configuration
 				for (int i = ifLineIndex + 1; i < elifIndex; i++)
 				{
-					lines[i] = CommentPrefix + CopyWithoutConversionMarker + _g1397._g1498(lines[i]);
+					lines[i] = CommentPrefix + CopyWithoutConversionMarker + StringFunctions.ConvertIndentToTabs(lines[i]);
 				}
 				return;
 			}
@@ -2361,7 +2364,7 @@ internal static class _g468
 				//preserve if not true configuration
 				for (int i = ifLineIndex + 1; i < elseIndex; i++)
 				{
-					lines[i] = CommentPrefix + CopyWithoutConversionMarker + _g1397._g1498(lines[i]);
+					lines[i] = CommentPrefix + CopyWithoutConversionMarker + StringFunctions.ConvertIndentToTabs(lines[i]);
 				}
 				return;
 			}
@@ -2377,7 +2380,7 @@ internal static class _g468
 		//preserve if not true configuration
 		for (int i = ifLineIndex + 1; i < endIfIndex; i++)
 		{
-			lines[i] = CommentPrefix + CopyWithoutConversionMarker + _g1397._g1498(lines[i]);
+			lines[i] = CommentPrefix + CopyWithoutConversionMarker + StringFunctions.ConvertIndentToTabs(lines[i]);
 		}
 	}
 	/// <summary>
@@ -2387,69 +2390,69 @@ internal static class _g468
 	/// </summary>
 	internal static void _g532(ref string line, List<string> lines, ref int lineIndex)
 	{
-		if (_g1382._g1392(line, '=') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(line, '=') > -1)
 		{
-			_g1397._g1438(ref line, " =new ", " = new ", true, false, true);
-			_g1397._g1438(ref line, "=new ", " = new ", true, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, " =new ", " = new ", true, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, "=new ", " = new ", true, false, true);
 		}
-		if (_g1382._g1392(line, '(') > -1)
+		if (OrdinalStringExtensions.IndexOfChar(line, '(') > -1)
 		{
-			if (_g1382._g1385(line.TrimStart(), "return(") || _g1382._g1385(line.TrimStart(), "throw("))
+			if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "return(") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "throw("))
 			{
-				int openIndex = _g1382._g1392(line, '(');
+				int openIndex = OrdinalStringExtensions.IndexOfChar(line, '(');
 				line = line.Insert(openIndex, " ");
 			}
 		}
 
-		_g1397._g1438(ref line, "< =", "<=", true, false, true);
-		_g1397._g1438(ref line, "> =", ">=", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "< =", "<=", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "> =", ">=", true, false, true);
 
-		_g1397._g1438(ref line, ") (", ")(", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, ") (", ")(", true, false, true);
 
 		//remove extra whitespace after '('
-		_g1397._g1438(ref line, "( ", "(", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "( ", "(", true, false, true);
 		//remove extra whitespace before ')'
-		_g1397._g1438(ref line, " )", ")", true, false, true);
-		_g1397._g1438(ref line, "] [", "][", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, " )", ")", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "] [", "][", true, false, true);
 		//remove extra whitespace after '['
-		_g1397._g1438(ref line, "[ ", "[", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "[ ", "[", true, false, true);
 		//remove extra whitespace before ']'
-		_g1397._g1438(ref line, " ]", "]", true, false, true);
-		_g1397._g1438(ref line, ", ]", ",]", true, false, true);
-		_g1397._g1438(ref line, "[ ]", "[]", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, " ]", "]", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, ", ]", ",]", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "[ ]", "[]", true, false, true);
 
-		_g1397._g1438(ref line, ") [", ")[", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, ") [", ")[", true, false, true);
 
 		//remove extra whitespace before ','
-		_g1397._g1438(ref line, " ,", ",", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, " ,", ",", true, false, true);
 
 		//remove a trailing comma before '}'
-		_g1397._g1438(ref line, ",}", "}", true, false, true);
-		_g1397._g1438(ref line, ", }", "}", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, ",}", "}", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, ", }", "}", true, false, true);
 
-		_g1397._g1438(ref line, "+ =", "+=", true, false, true);
-		_g1397._g1438(ref line, "- =", "-=", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "+ =", "+=", true, false, true);
+		StringFunctions.ReplaceOutsideLiterals(ref line, "- =", "-=", true, false, true);
 		// Separates a postfix "++" from a following assignment.
-		_g1397._g1438(ref line, "++=", "++ =", true, false, true); //special case
-		_g1397._g1438(ref line, "--=", "-- =", true, false, true); //special case
+		StringFunctions.ReplaceOutsideLiterals(ref line, "++=", "++ =", true, false, true); //special case
+		StringFunctions.ReplaceOutsideLiterals(ref line, "--=", "-- =", true, false, true); //special case
 
-		int operatorIndex = _g1382._g1387(line, "+=");
+		int operatorIndex = OrdinalStringExtensions.IndexOfOrdinal(line, "+=");
 		if (operatorIndex == -1)
 		{
-			operatorIndex = _g1382._g1387(line, "-=");
+			operatorIndex = OrdinalStringExtensions.IndexOfOrdinal(line, "-=");
 		}
 		if (operatorIndex == -1)
 		{
-			operatorIndex = _g1382._g1387(line, "*=");
+			operatorIndex = OrdinalStringExtensions.IndexOfOrdinal(line, "*=");
 		}
 		if (operatorIndex == -1)
 		{
-			operatorIndex = _g1382._g1387(line, "/=");
+			operatorIndex = OrdinalStringExtensions.IndexOfOrdinal(line, "/=");
 		}
 		if (operatorIndex > -1)
 		{
 			string before = line.Substring(0, operatorIndex);
-			int equalsIndex = _g1382._g1392(before, '=');
+			int equalsIndex = OrdinalStringExtensions.IndexOfChar(before, '=');
 			// equalsIndex is taken in the text before the compound operator, so a plain '=' must
 			// appear there.
 			if (equalsIndex > -1 && equalsIndex + 1 < line.Length)
@@ -2458,18 +2461,18 @@ internal static class _g468
 				string source = before.Substring(equalsIndex + 1).Trim();
 				if (target == source)
 				{
-					line = _g1397._g1407(line) + target + " " + line.Substring(operatorIndex);
+					line = StringFunctions.GetLeadingWhitespace(line) + target + " " + line.Substring(operatorIndex);
 				}
 			}
 		}
 
 		//complete decimals as in: 2. & 2.f -> 2.0 & 2.0f
-		if (_g1993._g1999 == _g1.CPlusCode || _g1993._g1999 == _g1.JavaCode)
+		if (CSharpSource.SourceCodeType == _g1.CPlusCode || CSharpSource.SourceCodeType == _g1.JavaCode)
 		{
 			foreach (char digit in Digits)
 			{
 				int index = -1;
-				while ((index = _g1397._g1448(line, digit + ".", index + 1, true, true)) > -1)
+				while ((index = StringFunctions.IndexOfOutsideLiterals(line, digit + ".", index + 1, true, true)) > -1)
 				{
 					if (index + 2 == line.Length)
 					{
@@ -2481,14 +2484,14 @@ internal static class _g468
 					{
 						// line[index + 3] assumes the 'f' suffix is not the last character.
 						char afterSuffix = line[index + 3];
-						if (!Char.IsDigit(afterSuffix) && !_g1397._g1406(afterSuffix))
+						if (!Char.IsDigit(afterSuffix) && !StringFunctions.IsIdentifierStartChar(afterSuffix))
 						{
 							// The '0' goes after the dot and before the suffix: "2.f" becomes
 							// "2.0f" and "2." becomes "2.0".
 							line = line.Insert(index + 2, "0");
 						}
 					}
-					else if (!Char.IsDigit(next) && !_g1397._g1406(next))
+					else if (!Char.IsDigit(next) && !StringFunctions.IsIdentifierStartChar(next))
 					{
 						line = line.Insert(index + 2, "0");
 					}
@@ -2497,21 +2500,21 @@ internal static class _g468
 		}
 
 		//remove the whitespace before a trailing ';'
-		if (_g1382._g1386(line, " ;") && line.Trim() != ";")
+		if (OrdinalStringExtensions.EndsWithOrdinal(line, " ;") && line.Trim() != ";")
 		{
 			line = line.TrimEnd(new char[] { ';' }).TrimEnd() + ";";
 		}
 
 		int bracketsEnd = -1; //where the last "]" should be
 
-		int bracketsIndex = _g1397._g1448(line, "[]", 0, false, true);
+		int bracketsIndex = StringFunctions.IndexOfOutsideLiterals(line, "[]", 0, false, true);
 		if (bracketsIndex > -1)
 		{
 			bracketsEnd = bracketsIndex + 2;
 		}
 		else
 		{
-			bracketsIndex = _g1397._g1448(line, "[,]", 0, false, true);
+			bracketsIndex = StringFunctions.IndexOfOutsideLiterals(line, "[,]", 0, false, true);
 			if (bracketsIndex > -1)
 			{
 				bracketsEnd = bracketsIndex + 3;
@@ -2534,8 +2537,8 @@ internal static class _g468
 		}
 
 		System.Collections.Generic.List<string> arguments = new System.Collections.Generic.List<string>();
-		string inner = _g1397._g1488(expression, 0, _g1381.Angle).Trim();
-		string[] parts = _g1397._g1446(inner, ',');
+		string inner = StringFunctions.GetBracketContents(expression, 0, _g1381.Angle).Trim();
+		string[] parts = StringFunctions.SplitOutsideNesting(inner, ',');
 		int i;
 		for (i = 0; (i <= (parts.Length - 1)); i++)
 		{
@@ -2548,16 +2551,16 @@ internal static class _g468
 	/// </summary>
 	internal static void _g534(ref string line, ref int start, ref int end)
 	{
-		if (start > 0 && _g1397._g1479(line, start - 1) == '!')
+		if (start > 0 && StringFunctions.PreviousNonWhitespaceChar(line, start - 1) == '!')
 		{
-			int compareIndex = _g1382._g1387(line, "== 0", end);
-			_g1397._g1437(ref line, compareIndex, 2, ">");
-			int notIndex = _g1382._g1395(line, '!', start - 1);
+			int compareIndex = OrdinalStringExtensions.IndexOfOrdinal(line, "== 0", end);
+			StringFunctions.ReplaceRange(ref line, compareIndex, 2, ">");
+			int notIndex = OrdinalStringExtensions.LastIndexOfChar(line, '!', start - 1);
 			line = line.Remove(notIndex, 1);
 			start--;
 			end--;
 
-			if (_g1382._g1386(line.Substring(0, start), "  "))
+			if (OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, start), "  "))
 			{
 				line = line.Remove(start - 1, 1);
 				start--;
@@ -2578,11 +2581,11 @@ internal static class _g468
 	{
 		// Matches "(x = ...)" where '=' follows the operand directly and is not "==". A for header
 		// is excluded by checking the leading keyword.
-		if (start > 0 && _g1397._g1479(line, start - 1) == '(' && end < line.Length && _g1397._g1477(line, end) == '=' && !_g1382._g1385(line.Substring(end).TrimStart(), "=="))
+		if (start > 0 && StringFunctions.PreviousNonWhitespaceChar(line, start - 1) == '(' && end < line.Length && StringFunctions.NextNonWhitespaceChar(line, end) == '=' && !OrdinalStringExtensions.StartsWithOrdinal(line.Substring(end).TrimStart(), "=="))
 		{
-			openIndex = _g1382._g1395(line, '(', start - 1);
-			closeIndex = _g1397._g1457(line, openIndex, _g1381.Round);
-			if (closeIndex > -1 && !_g1397._g1412(line.TrimStart(), _g2121._g2146, false, true))
+			openIndex = OrdinalStringExtensions.LastIndexOfChar(line, '(', start - 1);
+			closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
+			if (closeIndex > -1 && !StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.For, false, true))
 			{
 				return true;
 			}

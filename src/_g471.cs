@@ -1,4 +1,13 @@
 using System.Collections.Generic;
+using _g1077 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using _g1963 = BlockType;
+using ElvaLin_g1980 = ConversionContext;
+using ConversionController = Language.ConversionController;
+using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
+using _g121 = BracketType;
+using _g1538 = TypeKind;
+using _g1679 = PrimitiveTypeCode;
+using ElvaLin_g470 = LineType;
 
 internal static class _g471
 {
@@ -17,7 +26,7 @@ internal static class _g471
     internal static bool _g473(string block, string directive)
 	{
         List<string> listLines = new List<string>();
-        listLines.AddRange(ElvaLin_g1410._g1419(block));
+        listLines.AddRange(StringFunctions.SplitLines(block));
 
         for (int i = 0; i < listLines.Count; i++)
         {
@@ -28,7 +37,7 @@ internal static class _g471
                 {
                     // A preprocessor line that starts with the directive ends the scan as a
                     // failure; any other '#' line is skipped.
-                    if (_g1401.ElvaLin_g1405(line, directive))
+                    if (OrdinalStringExtensions.StartsWithOrdinal(line, directive))
                     {
                         return false;
                     }
@@ -42,7 +51,7 @@ internal static class _g471
                 }
 
                 // Comment lines are skipped; every other line must pass the checks below.
-                if (!_g1401.ElvaLin_g1405(line, "//"))
+                if (!OrdinalStringExtensions.StartsWithOrdinal(line, "//"))
                 {
                     if (_g491(line))
                     {
@@ -58,27 +67,27 @@ internal static class _g471
 
                     string access;
                     // Removes the access modifier from the line before it is classified.
-                    _g1613._g1638(ref line, out access);
+                    CodeLineHelper.SplitComment(ref line, out access);
                     // The block lines and current index decide whether this line opens a block; an
                     // empty class name turns off constructor matching in _g482.
-                    ElvaLin_g470 symbol = _g474(line, _g564._g572(line, listLines, i), "");
+                    ElvaLin_g470 symbol = _g474(line, _g468._g479(line, listLines, i), "");
                     if (symbol == ElvaLin_g470.FieldDeclaration)
                     {
                         // A field declaration that holds any of these keywords makes the block
                         // fail.
-                        if (ElvaLin_g1410._g1453(line, _g2083._g2144, 0, false, true, false) > -1)
+                        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true, false) > -1)
                         {
                             return false;
                         }
 
                         // The _g2138 keyword fails only when it does not follow _g2139 with one
                         // space between them.
-                        if ((ElvaLin_g1410._g1453(line, _g2083._g2138, 0, false, true, false) > -1) && (ElvaLin_g1410._g1453(line, _g2083._g2139 + " " + _g2083._g2138, 0, false, true, false) == -1))
+                        if ((StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Readonly, 0, false, true, false) > -1) && (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Ref + " " + CSharpKeywords.Readonly, 0, false, true, false) == -1))
                         {
                             return false;
                         }
 
-                        if (ElvaLin_g1410._g1453(line, "volatile", 0, false, true, false) > -1)
+                        if (StringFunctions.IndexOfUnqualified(line, "volatile", 0, false, true, false) > -1)
                         {
                             return false;
                         }
@@ -108,7 +117,7 @@ internal static class _g471
 	{
         // The line is normalised in place before any keyword search, and every later index depends
         // on it.
-        _g918.ElvaLin_g930(ref line);
+        CodeLineHelper.RemoveTypeArguments(ref line);
 
         if (opensBlock)
         {
@@ -136,7 +145,7 @@ internal static class _g471
             {
                 return ElvaLin_g470.EnumHeader;
             }
-            if (_g1401.ElvaLin_g1405(line.TrimStart(), _g2083._g2124 + " "))
+            if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Namespace + " "))
             {
                 return ElvaLin_g470.NamespaceStatement;
             }
@@ -147,7 +156,7 @@ internal static class _g471
                 return ElvaLin_g470.MethodHeader;
             }
             // look for expression-bodied property
-            if (_g1401._g1406(line, "=>"))
+            if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
             {
                 return ElvaLin_g470.FieldDeclaration;
             }
@@ -180,7 +189,7 @@ internal static class _g471
             {
                 return ElvaLin_g470.DelegateDeclaration;
             }
-            else if (_g1401.ElvaLin_g1405(line.TrimStart(), "using "))
+            else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "using "))
             {
                 return ElvaLin_g470.UsingStatement;
             }
@@ -188,17 +197,17 @@ internal static class _g471
             {
                 // '=' found at depth zero; when only a plain name stands before it (what _g972
                 // returns is the whole text), the line is an assignment, not a declaration.
-                int indexEquals = ElvaLin_g1410._g1452(line, '=', 0, false);
+                int indexEquals = StringFunctions.IndexOfOutsideLiterals(line, '=', 0, false);
                 if (indexEquals > -1)
                 {
                     string beforeEquals = line.Substring(0, indexEquals).Trim();
-                    if (_g966._g972(beforeEquals) == beforeEquals)
+                    if (IdentifierHelper.GetTrailingQualifiedIdentifier(beforeEquals) == beforeEquals)
                     {
                         return ElvaLin_g470.Other;
                     }
                 }
 
-                int indexLeftParen = ElvaLin_g1410._g1452(line, '(', 0, false);
+                int indexLeftParen = StringFunctions.IndexOfOutsideLiterals(line, '(', 0, false);
 
                 // With no '(' the line is a field, a plain statement or part of a string literal
                 // that runs over several lines.
@@ -206,17 +215,17 @@ internal static class _g471
                 {
                     // need to check for field initializer where curly is used - enum, array, structure, etc.
 
-                    if (_g1401._g1403(line.TrimStart(), '"'))
+                    if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '"'))
                     {
                         return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
                     } //these quotes and plus signs come from within a multiline string
-                    else if (_g1401._g1403(line.TrimStart(), '+') && !_g1401.ElvaLin_g1405(line.TrimStart(), "++"))
+                    else if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '+') && !OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "++"))
                     {
                         return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
                     }
-                    else if (_g1401._g1404(line.TrimEnd(), '"') || _g1401._g1404(line.TrimEnd(), '+'))
+                    else if (OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), '"') || OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), '+'))
                     {
-                        if (ElvaLin_g1410._g1452(line, '=', 0, false) == -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(line, '=', 0, false) == -1)
                         {
                             return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
                         }
@@ -227,7 +236,7 @@ internal static class _g471
                     }
                     // When what _g972 returns is the whole line without ';', the line is a bare
                     // name, not a declaration.
-                    string type = _g966._g972(line.TrimEnd(';', ' '));
+                    string type = IdentifierHelper.GetTrailingQualifiedIdentifier(line.TrimEnd(';', ' '));
                     if (type == line.Trim().TrimEnd(';', ' '))
                     {
                         return ElvaLin_g470.Other;
@@ -270,10 +279,10 @@ internal static class _g471
     /// </summary>
     internal static bool _g476(string line)
 	{
-        int indexEqualsClassKeyword = ElvaLin_g1410._g1453(line, _g2083._g2092, 0, false, true, false);
+        int indexEqualsClassKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class, 0, false, true, false);
         if (indexEqualsClassKeyword > -1)
         {
-            if (indexEqualsClassKeyword == 0 || ElvaLin_g1410._g1468(line, indexEqualsClassKeyword - 1) != ':')
+            if (indexEqualsClassKeyword == 0 || StringFunctions.PreviousNonWhitespaceChar(line, indexEqualsClassKeyword - 1) != ':')
             {
                 return true;
             }
@@ -286,10 +295,10 @@ internal static class _g471
     /// </summary>
     internal static bool _g477(string line)
 	{
-        int indexEqualsStructKeyword = ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2145, 0, false, true, false);
+        int indexEqualsStructKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct, 0, false, true, false);
         if (indexEqualsStructKeyword > -1)
         {
-            if (indexEqualsStructKeyword == 0 || ElvaLin_g1410._g1468(line, indexEqualsStructKeyword - 1) != ':')
+            if (indexEqualsStructKeyword == 0 || StringFunctions.PreviousNonWhitespaceChar(line, indexEqualsStructKeyword - 1) != ':')
             {
                 return true;
             }
@@ -303,7 +312,7 @@ internal static class _g471
     /// </summary>
     internal static bool _g478(string line)
     {
-        int indexEqualsInterfaceKeyword = ElvaLin_g1410._g1453(line, _g2083._g2119, 0, false, true, false);
+        int indexEqualsInterfaceKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface, 0, false, true, false);
         if (indexEqualsInterfaceKeyword > -1)
         {
             return true;
@@ -313,7 +322,7 @@ internal static class _g471
 
     internal static bool _g479(string line)
 	{
-        int indexEqualsEnumKeyword = ElvaLin_g1410._g1453(line, _g2083._g2102, 0, false, true, false);
+        int indexEqualsEnumKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Enum, 0, false, true, false);
         if (indexEqualsEnumKeyword > -1)
         {
             return true;
@@ -326,7 +335,7 @@ internal static class _g471
     /// </summary>
     internal static bool ElvaLin_g480(string line)
     {
-        int indexEqualsEventKeyword = ElvaLin_g1410._g1453(line, _g2083._g2103, 0, false, true, false);
+        int indexEqualsEventKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Event, 0, false, true, false);
         if (indexEqualsEventKeyword > -1)
         {
             return true;
@@ -336,7 +345,7 @@ internal static class _g471
 
     internal static bool _g481(string line)
 	{
-        int indexEqualsDelegateKeyword = ElvaLin_g1410._g1453(line, _g2083._g2097, 0, false, true, false);
+        int indexEqualsDelegateKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Delegate, 0, false, true, false);
         if (indexEqualsDelegateKeyword > -1)
         {
             return true;
@@ -351,13 +360,13 @@ internal static class _g471
     private static bool IsAbstractAccessor(string line)
     {
         // need to look for parameterless abstract properties and indexers - only acceptable way abstract accessors would be one line w/no blocks
-        int indexEqualsAbstractKeyword = ElvaLin_g1410._g1453(line, _g2083._g2084, 0, false, true, false);
+        int indexEqualsAbstractKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Abstract, 0, false, true, false);
         if (indexEqualsAbstractKeyword > -1)
         {
-            int indexClassKeyword = ElvaLin_g1410._g1453(line, _g2083._g2092, 0, false, true, false);
+            int indexClassKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class, 0, false, true, false);
             // When the class keyword is at index 0 the character read is at index -1; _g1468 must
             // handle that.
-            if ((indexClassKeyword == -1) || (ElvaLin_g1410._g1468(line, indexClassKeyword - 1) == ':'))
+            if ((indexClassKeyword == -1) || (StringFunctions.PreviousNonWhitespaceChar(line, indexClassKeyword - 1) == ':'))
             {
                 return true;
             }
@@ -372,7 +381,7 @@ internal static class _g471
     private static bool IsPartialMethodDefinition(string line)
     {
         // need to look for partial method definition "partial void DoSomething();"
-        if ((ElvaLin_g1410._g1453(line, _g2083._g2133, 0, false, true, false) > -1) & (ElvaLin_g1410._g1453(line, _g2083._g2092, 0, false, true, false) == -1))
+        if ((StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Partial, 0, false, true, false) > -1) & (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class, 0, false, true, false) == -1))
         {
             return true;
         }
@@ -381,10 +390,10 @@ internal static class _g471
 
     private static bool IsExplicitInterfaceMember(string line)
     {
-        int indexDot = ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2105, 0, false, true, false);
+        int indexDot = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Extern, 0, false, true, false);
         if (indexDot > -1)
         {
-            int indexLeftParen = ElvaLin_g1410._g1452(line, '(', indexDot, false);
+            int indexLeftParen = StringFunctions.IndexOfOutsideLiterals(line, '(', indexDot, false);
             if (indexLeftParen > indexDot)
             {
                 return true;
@@ -399,11 +408,11 @@ internal static class _g471
     /// </summary>
     internal static bool _g482(string line, string className)
 	{
-        int indexLeftParen = ElvaLin_g1410._g1452(line, '(', 0, false);
+        int indexLeftParen = StringFunctions.IndexOfOutsideLiterals(line, '(', 0, false);
 
         if (indexLeftParen > -1)
         {
-            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
             // No matching ')' on the line means it is not a complete header.
             if (indexRightParen == -1)
             {
@@ -430,7 +439,7 @@ internal static class _g471
                 {
                     // With no class name known, any '~' name counts as a destructor, and control
                     // statements are rejected.
-                    if (_g1401._g1403(beforeLeftParen, '~'))
+                    if (OrdinalStringExtensions.StartsWithChar(beforeLeftParen, '~'))
                     {
                         return true;
                     }
@@ -443,11 +452,11 @@ internal static class _g471
                 // match and nothing above rejected it.
                 return true;
             }
-            else if (beforeLeftParen == _g2083._g2101)
+            else if (beforeLeftParen == CSharpKeywords.ElseIf)
             {
                 return false;
             }
-            else if (beforeLeftParen.IndexOf('=') > -1 && _g1401._g1408(beforeLeftParen, _g2083._g2129) == -1)
+            else if (beforeLeftParen.IndexOf('=') > -1 && OrdinalStringExtensions.IndexOfOrdinal(beforeLeftParen, CSharpKeywords.Operator) == -1)
             {
                 return false;
             }
@@ -474,11 +483,11 @@ internal static class _g471
         if (indexLeftParen > -1)
         {
             // Normal method call
-            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
             // Needs at least one character after ')', else there is nothing to check.
             if ((indexRightParen > -1) && (indexRightParen + 1 < line.Length))
             {
-                if (ElvaLin_g1410._g1466(line, indexRightParen + 1) == ':')
+                if (StringFunctions.NextNonWhitespaceChar(line, indexRightParen + 1) == ':')
                 {
                     return false;
                 }
@@ -488,7 +497,7 @@ internal static class _g471
 
                     if (nextLeftParen > -1)
                     {
-                        int indexWhereInbetween = ElvaLin_g1410._g1453(line, _g2083._g2158, indexRightParen + 1, false, true, false);
+                        int indexWhereInbetween = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Where, indexRightParen + 1, false, true, false);
                         // The '|' evaluates both sides; the keyword only blocks the match when it
                         // comes before the next '('.
                         if ((indexWhereInbetween == -1) | (indexWhereInbetween > nextLeftParen))
@@ -514,14 +523,14 @@ internal static class _g471
         {
             string beforeLeftParen = line.Substring(0, indexLeftParen);
 
-            if (ElvaLin_g1410._g1453(beforeLeftParen, _g2083._g2139, 0, false, true, false) > -1)
+            if (StringFunctions.IndexOfUnqualified(beforeLeftParen, CSharpKeywords.Ref, 0, false, true, false) > -1)
             {
                 return true;
             }
         }
         else
         {
-            if (ElvaLin_g1410._g1453(line, _g2083._g2139, 0, false, true, false) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Ref, 0, false, true, false) > -1)
             {
                 return true;
             }
@@ -538,33 +547,33 @@ internal static class _g471
     {
         // The two keyword form is tested first; in the reverse order the single keyword test would
         // match it and leave _g2138 on the line.
-        if (_g1401.ElvaLin_g1405(line.TrimStart(), _g2083._g2139 + " " + _g2083._g2138))
+        if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Ref + " " + CSharpKeywords.Readonly))
         {
             // Keeps the leading indentation and drops the keywords with their trailing space.
-            line = ElvaLin_g1410._g1417(line) + line.TrimStart().Substring((_g2083._g2139 + " " + _g2083._g2138 + " ").Length);
+            line = StringFunctions.GetLeadingWhitespace(line) + line.TrimStart().Substring((CSharpKeywords.Ref + " " + CSharpKeywords.Readonly + " ").Length);
             // Both spellings, with and without a space after '=', are rewritten to "= ".
-            ElvaLin_g1410._g1441(ref line, "= ref ", "= ", false, false, true);
-            ElvaLin_g1410._g1441(ref line, "=ref ", "= ", false, false, true);
-            _g1079.ElvaLin_g1095(_g1077.RefReturnLocalOrMethodCall);
+            StringFunctions.ReplaceOutsideLiterals(ref line, "= ref ", "= ", false, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, "=ref ", "= ", false, false, true);
+            ConverterWarningsNotes.AddComment(_g1077.RefReturnLocalOrMethodCall);
             return;
 		}
-        else if (_g1401.ElvaLin_g1405(line.TrimStart(), _g2083._g2139 + " "))
+        else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Ref + " "))
         {
-            line = ElvaLin_g1410._g1417(line) + line.TrimStart().Substring((_g2083._g2139 + " ").Length);
-            ElvaLin_g1410._g1441(ref line, "= ref ", "= ", false, false, true);
-            ElvaLin_g1410._g1441(ref line, "=ref ", "= ", false, false, true);
-            _g1079.ElvaLin_g1095(_g1077.RefReturnLocalOrMethodCall);
+            line = StringFunctions.GetLeadingWhitespace(line) + line.TrimStart().Substring((CSharpKeywords.Ref + " ").Length);
+            StringFunctions.ReplaceOutsideLiterals(ref line, "= ref ", "= ", false, false, true);
+            StringFunctions.ReplaceOutsideLiterals(ref line, "=ref ", "= ", false, false, true);
+            ConverterWarningsNotes.AddComment(_g1077.RefReturnLocalOrMethodCall);
             return;
         }
         else
         {
             // The keyword right after "= " on the right side; only its first match is replaced.
-            int indexofequalsrefreturnlocal = ElvaLin_g1410._g1452(line, "= " + _g2083._g2139 + " ", 0, false, true, false);
+            int indexofequalsrefreturnlocal = StringFunctions.IndexOfOutsideLiterals(line, "= " + CSharpKeywords.Ref + " ", 0, false, true, false);
             if (indexofequalsrefreturnlocal > -1)
             {
                 // remove the ref keyword from the return
-                ElvaLin_g1410.ElvaLin_g1440(ref line, indexofequalsrefreturnlocal, ("= " + _g2083._g2139 + " ").Length, "= ");
-                _g1079.ElvaLin_g1095(_g1077.RefReturnLocalOrMethodCall);
+                StringFunctions.ReplaceRange(ref line, indexofequalsrefreturnlocal, ("= " + CSharpKeywords.Ref + " ").Length, "= ");
+                ConverterWarningsNotes.AddComment(_g1077.RefReturnLocalOrMethodCall);
 			}
 		}
 	}
@@ -576,12 +585,12 @@ internal static class _g471
     internal static void _g486(string line)
     {
         // Throw expression statement is not usable in C++
-        int indexThrowExpression = ElvaLin_g1410._g1453(line, _g2083._g2148, 0, false, true, false);
+        int indexThrowExpression = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Throw, 0, false, true, false);
         if (indexThrowExpression > -1)
         {
             if (line.Substring(0, indexThrowExpression).Trim().Length > 0)
             {
-                _g1079.ElvaLin_g1095(_g1077.ThrowExpression);
+                ConverterWarningsNotes.AddComment(_g1077.ThrowExpression);
 			}
 		}
 	}
@@ -592,7 +601,7 @@ internal static class _g471
     /// </summary>
     internal static bool _g487(string line)
     {
-        bool isIndexer = (ElvaLin_g1410._g1453(line, _g2083._g2147 + "[", 0, false, true, false) > -1);
+        bool isIndexer = (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "[", 0, false, true, false) > -1);
         return isIndexer;
     }
 
@@ -601,7 +610,7 @@ internal static class _g471
     /// </summary>
     internal static bool _g488(string line)
     {
-        return ElvaLin_g1410._g1453(line, _g2083._g2157, 0, false, true, false) == -1;
+        return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Void, 0, false, true, false) == -1;
     }
 
     /// <summary>
@@ -611,16 +620,16 @@ internal static class _g471
     private static bool IsShortHandProperty(string line)
 	{
         // need to look for an auto-implemented property such as "public int Value {get; set;}"
-        if (ElvaLin_g1410._g1453(line, _g2083._g2084, 0, false, true, false) == -1 && line.IndexOf(';') > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Abstract, 0, false, true, false) == -1 && line.IndexOf(';') > -1)
         {
             // Tests run on the form returned by _g1401._g1402, which the "get;}" patterns depend
             // on.
-            string trimmed = _g1401._g1402(line);
-            if (_g1401._g1406(trimmed, _g2083._g2113 + ";}") || _g1401._g1406(trimmed, _g2083._g2143 + ";}"))
+            string trimmed = OrdinalStringExtensions.RemoveWhitespace(line);
+            if (OrdinalStringExtensions.EndsWithOrdinal(trimmed, CSharpKeywords.Get + ";}") || OrdinalStringExtensions.EndsWithOrdinal(trimmed, CSharpKeywords.Set + ";}"))
             {
                 return true;
             }
-            else if (_g1401._g1408(trimmed, _g2083._g2113 + ";}=") > -1 || _g1401._g1408(trimmed, _g2083._g2143 + ";}=") > -1)
+            else if (OrdinalStringExtensions.IndexOfOrdinal(trimmed, CSharpKeywords.Get + ";}=") > -1 || OrdinalStringExtensions.IndexOfOrdinal(trimmed, CSharpKeywords.Set + ";}=") > -1)
             {
                 return true;
             }
@@ -631,7 +640,7 @@ internal static class _g471
     internal static bool _g489(string line)
 	{
         // look for an expression-bodied member
-        return ElvaLin_g1410._g1453(line, _g2083._g2129, 0, false, true, false) > -1;
+        return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Operator, 0, false, true, false) > -1;
     }
 
     #region SubHelpers
@@ -643,29 +652,29 @@ internal static class _g471
     /// </summary>
     internal static string ElvaLin_g490(string line)
     {
-        if (ElvaLin_g1410._g1453(line, _g2083._g2137, 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true, false) > -1)
         {
-            return _g2083._g2137;
+            return CSharpKeywords.Public;
         }
-        if (ElvaLin_g1410._g1453(line, _g2083._g2136 + " " + _g2083.ElvaLin_g2120, 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected + " " + CSharpKeywords.Internal, 0, false, true, false) > -1)
         {
-            return _g2083._g2136 + " " + _g2083.ElvaLin_g2120;
+            return CSharpKeywords.Protected + " " + CSharpKeywords.Internal;
         }
-        if (ElvaLin_g1410._g1453(line, _g2083._g2136, 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected, 0, false, true, false) > -1)
         {
-            return _g2083._g2136;
+            return CSharpKeywords.Protected;
         }
-        if (ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2120, 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Internal, 0, false, true, false) > -1)
         {
-            return _g2083.ElvaLin_g2120;
+            return CSharpKeywords.Internal;
         }
-        if (ElvaLin_g1410._g1453(line, _g2083._g2134, 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private, 0, false, true, false) > -1)
         {
-            return _g2083._g2134;
+            return CSharpKeywords.Private;
         }
-        if (ElvaLin_g1410._g1453(line, _g2083._g2134 + " " + _g2083._g2136, 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private + " " + CSharpKeywords.Protected, 0, false, true, false) > -1)
         {
-            return _g2083._g2134 + " " + _g2083._g2136;
+            return CSharpKeywords.Private + " " + CSharpKeywords.Protected;
         }
         return "";
 	}
@@ -675,7 +684,7 @@ internal static class _g471
     /// </summary>
     internal static bool _g491(string line)
     {
-        return ElvaLin_g1410._g1453(line, _g2083._g2137, 0, false, true, false) > -1 || ElvaLin_g1410._g1453(line, _g2083._g2136, 0, false, true, false) > -1 || ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2120, 0, false, true, false) > -1 || ElvaLin_g1410._g1453(line, _g2083._g2134, 0, false, true, false) > -1;
+        return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true, false) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected, 0, false, true, false) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Internal, 0, false, true, false) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private, 0, false, true, false) > -1;
     }
 
     /// <summary>
@@ -688,7 +697,7 @@ internal static class _g471
         {
             return true;
         }
-        else if (symbol == _g2083._g2134)
+        else if (symbol == CSharpKeywords.Private)
         {
             return true;
         }
@@ -703,12 +712,12 @@ internal static class _g471
     internal static int _g493(string line)
     {
         int indexcolon = -1;
-        while ((indexcolon = ElvaLin_g1410._g1452(line, ':', indexcolon + 1, false)) > -1)
+        while ((indexcolon = StringFunctions.IndexOfOutsideLiterals(line, ':', indexcolon + 1, false)) > -1)
         {
-            string colonPrecedingIdentifier = _g966._g972(line.Substring(0, indexcolon));
+            string colonPrecedingIdentifier = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, indexcolon));
             // The start index indexcolon - name length - 1 is negative when the name starts at 0
             // without a separator, and Substring throws there.
-            if (colonPrecedingIdentifier.IndexOf('.') == -1 && _g966._g971(line.Substring(0, indexcolon - colonPrecedingIdentifier.Length - 1)) != _g2083._g2158)
+            if (colonPrecedingIdentifier.IndexOf('.') == -1 && IdentifierHelper.GetTrailingIdentifier(line.Substring(0, indexcolon - colonPrecedingIdentifier.Length - 1)) != CSharpKeywords.Where)
             {
                 break;
             }
@@ -723,13 +732,13 @@ internal static class _g471
     /// </summary>
     internal static string _g494(string line)
     {
-        int indexEqualAssignmentOperator = ElvaLin_g1410._g1452(line, '=', 0, false);
+        int indexEqualAssignmentOperator = StringFunctions.IndexOfOutsideLiterals(line, '=', 0, false);
         if (indexEqualAssignmentOperator > -1)
         {
-            return _g966._g971(line.Substring(0, indexEqualAssignmentOperator));
+            return IdentifierHelper.GetTrailingIdentifier(line.Substring(0, indexEqualAssignmentOperator));
         }
         line = line.TrimEnd(';');
-        return _g966._g971(line);
+        return IdentifierHelper.GetTrailingIdentifier(line);
 	}
 
     /// <summary>
@@ -737,30 +746,30 @@ internal static class _g471
     /// </summary>
     internal static string ElvaLin_g495(string line)
 	{
-        if (ElvaLin_g1410._g1453(line, _g2083._g2092 + " ", 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class + " ", 0, false, true, false) > -1)
         {
-            int i = ElvaLin_g1410._g1453(line, _g2083._g2092 + " ", 0, false, true, false) + _g2083._g2092.Length + 1;
-            return _g966._g974(line.Substring(i));
+            int i = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class + " ", 0, false, true, false) + CSharpKeywords.Class.Length + 1;
+            return IdentifierHelper.GetLeadingIdentifier(line.Substring(i));
 		}
         return "";
 	}
 
     internal static string _g496(string line)
 	{
-        if (ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2145 + " ", 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct + " ", 0, false, true, false) > -1)
         {
-            int i = ElvaLin_g1410._g1453(line, _g2083.ElvaLin_g2145 + " ", 0, false, true, false) + _g2083.ElvaLin_g2145.Length + 1;
-            return _g966._g974(line.Substring(i));
+            int i = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct + " ", 0, false, true, false) + CSharpKeywords.Struct.Length + 1;
+            return IdentifierHelper.GetLeadingIdentifier(line.Substring(i));
 		}
         return "";
 	}
 
     internal static string _g497(string line)
     {
-        if (ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) > -1)
         {
-            int i = ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) + _g2083._g2119.Length + 1;
-            return _g966._g974(line.Substring(i));
+            int i = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) + CSharpKeywords.Interface.Length + 1;
+            return IdentifierHelper.GetLeadingIdentifier(line.Substring(i));
         }
         return "";
     }
@@ -770,11 +779,11 @@ internal static class _g471
     /// </summary>
     internal static string _g497(string line, out bool isGeneric)
     {
-        if (ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) > -1)
         {
-            int i = ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) + _g2083._g2119.Length + 1;
-            string sname = _g966._g974(line.Substring(i));
-            if (ElvaLin_g1410._g1466(line, i + sname.Length) == '<')
+            int i = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) + CSharpKeywords.Interface.Length + 1;
+            string sname = IdentifierHelper.GetLeadingIdentifier(line.Substring(i));
+            if (StringFunctions.NextNonWhitespaceChar(line, i + sname.Length) == '<')
             {
                 isGeneric = true;
             }
@@ -794,20 +803,20 @@ internal static class _g471
     /// </summary>
     internal static string _g497(string line, out bool isGeneric, List<string> typeParameters)
     {
-        if (ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) > -1)
         {
-            int i = ElvaLin_g1410._g1453(line, _g2083._g2119 + " ", 0, false, true, false) + _g2083._g2119.Length + 1;
-            string sname = _g966._g974(line.Substring(i));
-            if (ElvaLin_g1410._g1466(line, i + sname.Length) == '<')
+            int i = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) + CSharpKeywords.Interface.Length + 1;
+            string sname = IdentifierHelper.GetLeadingIdentifier(line.Substring(i));
+            if (StringFunctions.NextNonWhitespaceChar(line, i + sname.Length) == '<')
             {
                 isGeneric = true;
                 int leftAngleBracket = line.IndexOf('<', i + sname.Length);
-                string typeParamList = _g122._g123(line, leftAngleBracket, _g121.Angle).Trim();
+                string typeParamList = StringFunctions.GetBracketContents(line, leftAngleBracket, _g121.Angle).Trim();
                 if (typeParamList.Length > 0)
                 {
                     // Splitting is done by _g1448, so commas inside nested angle brackets may be
                     // kept together by it.
-                    string[] typeParams = ElvaLin_g1410._g1448(typeParamList, ',');
+                    string[] typeParams = StringFunctions.SplitOutsideNesting(typeParamList, ',');
                     for (int j = 0; j < typeParams.Length; j++)
                     {
                         typeParameters.Add(typeParams[j].Trim());
@@ -829,14 +838,14 @@ internal static class _g471
     /// </summary>
     internal static string _g498(string line)
 	{
-        int indexColon = ElvaLin_g1410._g1452(line, ':', 0, false);
+        int indexColon = StringFunctions.IndexOfOutsideLiterals(line, ':', 0, false);
         if (indexColon > -1)
         {
-            return _g966._g971(line.Substring(0, indexColon));
+            return IdentifierHelper.GetTrailingIdentifier(line.Substring(0, indexColon));
         }
         else
         {
-            return _g966._g971(line);
+            return IdentifierHelper.GetTrailingIdentifier(line);
         }
     }
 
@@ -851,18 +860,18 @@ internal static class _g471
         {
             return "";
         }
-        int indexOfLastLeftParen = _g122._g128(line, indexOfLastRightParen, _g121.Round);
+        int indexOfLastLeftParen = StringFunctions.FindOpeningBracket(line, indexOfLastRightParen, _g121.Round);
 
         // When the character before '(' is '>', the text to scan ends at the matching '<'.
-        if (ElvaLin_g1410._g1468(line, indexOfLastLeftParen - 1) == '>')
+        if (StringFunctions.PreviousNonWhitespaceChar(line, indexOfLastLeftParen - 1) == '>')
         {
             int lastLeftAngleBracket = line.LastIndexOf('>', indexOfLastLeftParen - 1);
-            int firstRightAngleBracket = _g122._g128(line, lastLeftAngleBracket, _g121.Angle);
-            return _g966._g972(line.Substring(0, firstRightAngleBracket));
+            int firstRightAngleBracket = StringFunctions.FindOpeningBracket(line, lastLeftAngleBracket, _g121.Angle);
+            return IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, firstRightAngleBracket));
         }
         else
         {
-            return _g966._g972(line.Substring(0, indexOfLastLeftParen));
+            return IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, indexOfLastLeftParen));
         }
 
     }
@@ -879,13 +888,13 @@ internal static class _g471
         {
             return "";
         }
-        int indexOfLastLeftParen = _g122._g128(line, indexOfLastRightParen, _g121.Round);
+        int indexOfLastLeftParen = StringFunctions.FindOpeningBracket(line, indexOfLastRightParen, _g121.Round);
 
         //Template
-        if (ElvaLin_g1410._g1468(line, indexOfLastLeftParen - 1) == '>')
+        if (StringFunctions.PreviousNonWhitespaceChar(line, indexOfLastLeftParen - 1) == '>')
         {
             int lastLeftAngleBracket = line.LastIndexOf('>', indexOfLastLeftParen - 1);
-            int firstRightAngleBracket = _g122._g128(line, lastLeftAngleBracket, _g121.Angle);
+            int firstRightAngleBracket = StringFunctions.FindOpeningBracket(line, lastLeftAngleBracket, _g121.Angle);
             string sname = line.Substring(firstRightAngleBracket, 1 + lastLeftAngleBracket - firstRightAngleBracket);
             return sname;
         }
@@ -930,15 +939,15 @@ internal static class _g471
         }
 
         // A bare get or set opens an accessor body; "get;" is an auto accessor and gives false.
-        if (ElvaLin_g1410._g1422(trimmed, _g2083._g2113, false, true))
+        if (StringFunctions.StartsWithText(trimmed, CSharpKeywords.Get, false, true))
         {
-            return !ElvaLin_g1410._g1422(trimmed, _g2083._g2113 + ";", false, true);
+            return !StringFunctions.StartsWithText(trimmed, CSharpKeywords.Get + ";", false, true);
         }
-        else if (ElvaLin_g1410._g1422(trimmed, _g2083._g2143, false, true))
+        else if (StringFunctions.StartsWithText(trimmed, CSharpKeywords.Set, false, true))
         {
-            return !ElvaLin_g1410._g1422(trimmed, _g2083._g2143 + ";", false, true);
+            return !StringFunctions.StartsWithText(trimmed, CSharpKeywords.Set + ";", false, true);
         }
-        else if (ElvaLin_g1410._g1422(trimmed, _g2083._g2098, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2100, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2150, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083._g2091, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083._g2107, false, true) || trimmed == "checked" || trimmed == "unchecked" || trimmed == "unsafe" || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2085, false, true) || ElvaLin_g1410._g1422(trimmed, _g2083.ElvaLin_g2140, false, true))
+        else if (StringFunctions.StartsWithText(trimmed, CSharpKeywords.Do, false, true) || StringFunctions.StartsWithText(trimmed, CSharpKeywords.Else, false, true) || StringFunctions.StartsWithText(trimmed, CSharpKeywords.Try, false, true) || StringFunctions.StartsWithText(trimmed, CSharpKeywords.Catch, false, true) || StringFunctions.StartsWithText(trimmed, CSharpKeywords.Finally, false, true) || trimmed == "checked" || trimmed == "unchecked" || trimmed == "unsafe" || StringFunctions.StartsWithText(trimmed, CSharpKeywords.Add, false, true) || StringFunctions.StartsWithText(trimmed, CSharpKeywords.Remove, false, true))
         {
             return true;
         }
@@ -952,79 +961,79 @@ internal static class _g471
     /// </summary>
     internal static bool _g502(string line, bool assumeHandler)
 	{
-        if (ElvaLin_g1410._g1452(line, "+=", 0, false, true, false) == -1)
+        if (StringFunctions.IndexOfOutsideLiterals(line, "+=", 0, false, true, false) == -1)
         {
             return false;
 		}
 
         // The four spellings, with or without a space and '(' after "+=", are tried in turn; the
         // first found is used.
-        int indexPlusPure = ElvaLin_g1410._g1452(line, "+= " + _g2083._g2163, 0, false, true, false);
+        int indexPlusPure = StringFunctions.IndexOfOutsideLiterals(line, "+= " + CSharpKeywords.NewOperator, 0, false, true, false);
         if (indexPlusPure == -1)
         {
-            indexPlusPure = ElvaLin_g1410._g1452(line, "+=" + _g2083._g2163, 0, false, true, false);
+            indexPlusPure = StringFunctions.IndexOfOutsideLiterals(line, "+=" + CSharpKeywords.NewOperator, 0, false, true, false);
         }
 
         if (indexPlusPure == -1)
         {
-            indexPlusPure = ElvaLin_g1410._g1452(line, "+= (" + _g2083._g2163, 0, false, true, false);
+            indexPlusPure = StringFunctions.IndexOfOutsideLiterals(line, "+= (" + CSharpKeywords.NewOperator, 0, false, true, false);
         }
 
         if (indexPlusPure == -1)
         {
-            indexPlusPure = ElvaLin_g1410._g1452(line, "+=(" + _g2083._g2163, 0, false, true, false);
+            indexPlusPure = StringFunctions.IndexOfOutsideLiterals(line, "+=(" + CSharpKeywords.NewOperator, 0, false, true, false);
         }
 
         if (indexPlusPure > -1)
         {
-            int indexThis = ElvaLin_g1410._g1453(line, _g2083._g2163, indexPlusPure, false, true, false);
+            int indexThis = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.NewOperator, indexPlusPure, false, true, false);
             int indexlparen = line.IndexOf('(', indexThis);
             if (indexlparen > -1)
             {
                 int typeArgumentCount = 0;
-                int indexrparen = _g122._g127(line, indexlparen, _g121.Round);
+                int indexrparen = StringFunctions.FindClosingBracket(line, indexlparen, _g121.Round);
                 // An unclosed call is still taken as a subscription.
                 if (indexrparen == -1)
                 {
                     return true;
                 }
 
-                string contains = _g122._g123(line, indexlparen, indexrparen).Trim();
+                string contains = StringFunctions.GetBracketContents(line, indexlparen, indexrparen).Trim();
                 if (contains.Length > 0)
                 {
                     string leftof = line.Substring(0, indexPlusPure).Trim();
                     string declaredType, declaredTypeArguments, meta;
                     // When the left side is a declared local whose type _g1944._g72 reports, it is
                     // not an event subscription.
-                    if (_g1683._g103(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && _g1944._g72(declaredType, _g918._g928(declaredTypeArguments)))
+                    if (SyntaxIdentification.TryGetExpressionType(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && CSharpSource.IsGenericType(declaredType, GenericsHelper.CountTypeArguments(declaredTypeArguments)))
                     {
                         return false;
                     }
 
                     // With assumeHandler set, a call with a single argument is taken as a handler.
-                    if (assumeHandler && ElvaLin_g1410._g1448(contains, ',').Length == 1)
+                    if (assumeHandler && StringFunctions.SplitOutsideNesting(contains, ',').Length == 1)
                     {
                         return true;
 					}
 
                     // Skips past the keyword to read the member name; the offset uses the length
                     // of the _g2125 keyword, not _g2163.
-                    int offsetevent = indexThis + _g2083.ElvaLin_g2125.Length;
-                    string accessedmember = _g966.ElvaLin_g975(line.Substring(offsetevent));
+                    int offsetevent = indexThis + CSharpKeywords.New.Length;
+                    string accessedmember = IdentifierHelper.GetLeadingQualifiedIdentifier(line.Substring(offsetevent));
                     string localvartypeext = "";
-                    int indexofaccessedmember = _g1401._g1408(line, accessedmember, offsetevent);
+                    int indexofaccessedmember = OrdinalStringExtensions.IndexOfOrdinal(line, accessedmember, offsetevent);
                     int indexofleftafteraccessedmember = indexofaccessedmember + accessedmember.Length;
                     int indexoflocaltypeleft, indexoflocaltyperight;
                     // A generic argument list right after the member name gives the type argument
                     // count used to look the type up.
-                    if (ElvaLin_g1410._g1466(line, indexofleftafteraccessedmember) == '<')
+                    if (StringFunctions.NextNonWhitespaceChar(line, indexofleftafteraccessedmember) == '<')
                     {
                         indexoflocaltypeleft = line.IndexOf('<', indexofleftafteraccessedmember);
-                        indexoflocaltyperight = _g122._g139(line, indexoflocaltypeleft);
+                        indexoflocaltyperight = StringFunctions.FindGenericClose(line, indexoflocaltypeleft);
                         if (indexoflocaltyperight > -1)
                         {
                             localvartypeext = line.Substring(indexoflocaltypeleft, 1 + indexoflocaltyperight - indexoflocaltypeleft);
-                            typeArgumentCount = _g918._g928(localvartypeext);
+                            typeArgumentCount = GenericsHelper.CountTypeArguments(localvartypeext);
                         }
                         else
                         {
@@ -1032,23 +1041,23 @@ internal static class _g471
                             return false;
                         }
                     }
-                    if (_g1944._g72(accessedmember, typeArgumentCount) || _g1401._g1406(accessedmember, "EventHandler"))
+                    if (CSharpSource.IsGenericType(accessedmember, typeArgumentCount) || OrdinalStringExtensions.EndsWithOrdinal(accessedmember, "EventHandler"))
                     {
                         //this type of syntax should only be used with events
                         return true;
                     }
-                    if (_g2267._g1597(contains))
+                    if (_g2318._g1650(contains))
                     {
                         return true;
                     }
-                    string anychancenoevent = _g966._g971(leftof);
-                    if (_g1401._g1406(contains, anychancenoevent))
+                    string anychancenoevent = IdentifierHelper.GetTrailingIdentifier(leftof);
+                    if (OrdinalStringExtensions.EndsWithOrdinal(contains, anychancenoevent))
                     {
                         return true;
                     }
                     // Name pattern: for "Clicked" the handler holding "Click" or "Clicke" counts
                     // as a match.
-                    if (_g1401._g1406(anychancenoevent, "ed") && anychancenoevent.Length > 2 && (_g1401._g1406(contains, anychancenoevent.Substring(0, anychancenoevent.Length - 2)) || _g1401._g1406(contains, anychancenoevent.Substring(0, anychancenoevent.Length - 1))))
+                    if (OrdinalStringExtensions.EndsWithOrdinal(anychancenoevent, "ed") && anychancenoevent.Length > 2 && (OrdinalStringExtensions.EndsWithOrdinal(contains, anychancenoevent.Substring(0, anychancenoevent.Length - 2)) || OrdinalStringExtensions.EndsWithOrdinal(contains, anychancenoevent.Substring(0, anychancenoevent.Length - 1))))
                     {
                         return true;
                     }
@@ -1057,7 +1066,7 @@ internal static class _g471
         }
         else
         {
-            indexPlusPure = ElvaLin_g1410._g1452(line, "+=", 0, false, true, false);
+            indexPlusPure = StringFunctions.IndexOfOutsideLiterals(line, "+=", 0, false, true, false);
             if ((indexPlusPure > -1) && ((indexPlusPure + 2) < line.Length))
             {
                 // An '=' before "+=" means this is not a simple subscription.
@@ -1066,19 +1075,19 @@ internal static class _g471
                     return false;
                 }
                 string assigned = line.Substring(indexPlusPure + 2).Trim();
-                if (assumeHandler && _g966.ElvaLin_g970(assigned))
+                if (assumeHandler && IdentifierHelper.IsIdentifier(assigned))
                 {
                     return true;
                 }
-                if (_g1401.ElvaLin_g1405(assigned, _g472))
+                if (OrdinalStringExtensions.StartsWithOrdinal(assigned, _g472))
                 {
                     return true;
                 }
-                string localvartypeext = _g966.ElvaLin_g975(assigned);
+                string localvartypeext = IdentifierHelper.GetLeadingQualifiedIdentifier(assigned);
                 if (localvartypeext.Length > 0)
                 {
                     // a name was detected at the front.
-                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2267._g1597(localvartypeext) && !_g2267._g1598(localvartypeext))
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2318._g1650(localvartypeext) && !_g2318._g1651(localvartypeext))
                     {
                         return true;
 					}
@@ -1093,71 +1102,71 @@ internal static class _g471
     /// </summary>
     internal static bool _g503(string line)
     {
-        if (ElvaLin_g1410._g1452(line, "-=", 0, false, true, false) == -1)
+        if (StringFunctions.IndexOfOutsideLiterals(line, "-=", 0, false, true, false) == -1)
         {
             return false;
 		}
 
-        int indexMinusPure = ElvaLin_g1410._g1452(line, "-= " + _g2083._g2163, 0, false, true, false);
+        int indexMinusPure = StringFunctions.IndexOfOutsideLiterals(line, "-= " + CSharpKeywords.NewOperator, 0, false, true, false);
         if (indexMinusPure == -1)
         {
-            indexMinusPure = ElvaLin_g1410._g1452(line, "-=" + _g2083._g2163, 0, false, true, false);
+            indexMinusPure = StringFunctions.IndexOfOutsideLiterals(line, "-=" + CSharpKeywords.NewOperator, 0, false, true, false);
         }
 
         if (indexMinusPure == -1)
         {
-            indexMinusPure = ElvaLin_g1410._g1452(line, "-= (" + _g2083._g2163, 0, false, true, false);
+            indexMinusPure = StringFunctions.IndexOfOutsideLiterals(line, "-= (" + CSharpKeywords.NewOperator, 0, false, true, false);
         }
 
         if (indexMinusPure == -1)
         {
-            indexMinusPure = ElvaLin_g1410._g1452(line, "-=(" + _g2083._g2163, 0, false, true, false);
+            indexMinusPure = StringFunctions.IndexOfOutsideLiterals(line, "-=(" + CSharpKeywords.NewOperator, 0, false, true, false);
         }
 
         if (indexMinusPure > -1)
         {
-            int indexThis = ElvaLin_g1410._g1453(line, _g2083._g2163, indexMinusPure, false, true, false);
+            int indexThis = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.NewOperator, indexMinusPure, false, true, false);
             int indexlparen = line.IndexOf('(', indexThis);
             if (indexlparen > -1)
             {
                 // The contents come from the open parenthesis alone, not from a closing index as
                 // in _g502.
-                string contains = _g122._g123(line, indexlparen, _g121.Round).Trim();
+                string contains = StringFunctions.GetBracketContents(line, indexlparen, _g121.Round).Trim();
                 if (contains.Length > 0)
                 {
                     string leftof = line.Substring(0, indexMinusPure).Trim();
                     string declaredType, declaredTypeArguments, meta;
-                    if (_g1683._g103(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && _g1944._g72(declaredType, _g918._g928(declaredTypeArguments)))
+                    if (SyntaxIdentification.TryGetExpressionType(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && CSharpSource.IsGenericType(declaredType, GenericsHelper.CountTypeArguments(declaredTypeArguments)))
                     {
                         return false;
                     }
 
-                    int offsetevent = indexThis + _g2083.ElvaLin_g2125.Length;
-                    string accessedmember = _g966.ElvaLin_g975(line.Substring(offsetevent));
+                    int offsetevent = indexThis + CSharpKeywords.New.Length;
+                    string accessedmember = IdentifierHelper.GetLeadingQualifiedIdentifier(line.Substring(offsetevent));
                     string localvartypeext = "";
-                    int indexofaccessedmember = _g1401._g1408(line, accessedmember, offsetevent);
+                    int indexofaccessedmember = OrdinalStringExtensions.IndexOfOrdinal(line, accessedmember, offsetevent);
                     int indexofleftafteraccessedmember = indexofaccessedmember + accessedmember.Length;
-                    if (ElvaLin_g1410._g1466(line, indexofleftafteraccessedmember) == '<')
+                    if (StringFunctions.NextNonWhitespaceChar(line, indexofleftafteraccessedmember) == '<')
                     {
                         int indexoflocaltypeleft = line.IndexOf('<', indexofleftafteraccessedmember);
-                        int indexoflocaltyperight = _g122._g139(line, indexoflocaltypeleft);
+                        int indexoflocaltyperight = StringFunctions.FindGenericClose(line, indexoflocaltypeleft);
                         if (indexoflocaltyperight > -1)
                         {
                             localvartypeext = line.Substring(indexoflocaltypeleft, 1 + indexoflocaltyperight - indexoflocaltypeleft);
                         }
                     }
-                    if (_g1944._g72(accessedmember, _g918._g928(localvartypeext)) || _g1401._g1406(accessedmember, "EventHandler"))
+                    if (CSharpSource.IsGenericType(accessedmember, GenericsHelper.CountTypeArguments(localvartypeext)) || OrdinalStringExtensions.EndsWithOrdinal(accessedmember, "EventHandler"))
                     {
                         //this type of syntax should only be used with events
                         return true;
                     }
 
-                    if (_g2267._g1597(contains))
+                    if (_g2318._g1650(contains))
                     {
                         return true;
                     }
-                    string anychancenoevent = _g966._g971(leftof);
-                    if (_g1401._g1406(contains, anychancenoevent))
+                    string anychancenoevent = IdentifierHelper.GetTrailingIdentifier(leftof);
+                    if (OrdinalStringExtensions.EndsWithOrdinal(contains, anychancenoevent))
                     {
                         return true;
 					}
@@ -1166,7 +1175,7 @@ internal static class _g471
         }
         else
         {
-            indexMinusPure = ElvaLin_g1410._g1452(line, "-=", 0, false, true, false);
+            indexMinusPure = StringFunctions.IndexOfOutsideLiterals(line, "-=", 0, false, true, false);
             if ((indexMinusPure > -1) && ((indexMinusPure + 2) < line.Length))
             {
                 if (line.IndexOf('=') < (indexMinusPure + 1))
@@ -1174,15 +1183,15 @@ internal static class _g471
                     return false;
                 }
                 string assigned = line.Substring(indexMinusPure + 2).Trim();
-                if (_g1401.ElvaLin_g1405(assigned, _g472))
+                if (OrdinalStringExtensions.StartsWithOrdinal(assigned, _g472))
                 {
                     return true;
                 }
-                string localvartypeext = _g966.ElvaLin_g975(assigned);
+                string localvartypeext = IdentifierHelper.GetLeadingQualifiedIdentifier(assigned);
                 if (localvartypeext.Length > 0)
                 {
                     // a name was detected at the front.
-                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2267._g1597(localvartypeext) && !_g2267._g1598(localvartypeext))
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2318._g1650(localvartypeext) && !_g2318._g1651(localvartypeext))
                     {
                         return true;
                     }
@@ -1208,9 +1217,9 @@ internal static class _g471
             }
         }
         int indexleftNameParen = -1;
-        while ((indexleftNameParen = ElvaLin_g1410._g1452(line, '(', indexleftNameParen + 1, false)) > -1)
+        while ((indexleftNameParen = StringFunctions.IndexOfOutsideLiterals(line, '(', indexleftNameParen + 1, false)) > -1)
         {
-            if (!_g122.ElvaLin_g130(line, indexleftNameParen, _g121.Curly))
+            if (!StringFunctions.IsInsideBrackets(line, indexleftNameParen, _g121.Curly))
             {
                 break;
             }
@@ -1226,10 +1235,10 @@ internal static class _g471
         int indexleftNameParen = _g504(line);
         if (indexleftNameParen > -1)
         {
-            int indexrightNameParen = _g122._g127(line, indexleftNameParen, _g121.Round);
+            int indexrightNameParen = StringFunctions.FindClosingBracket(line, indexleftNameParen, _g121.Round);
             if (indexrightNameParen > -1)
             {
-                return _g122._g123(line, indexleftNameParen, indexrightNameParen).Trim();
+                return StringFunctions.GetBracketContents(line, indexleftNameParen, indexrightNameParen).Trim();
             }
         }
         return "";
@@ -1247,7 +1256,7 @@ internal static class _g471
         string parameterList = "";
         if (isIndexer)
         {
-            int indexindexerkeyword = _g1401._g1408(line, "this[");
+            int indexindexerkeyword = OrdinalStringExtensions.IndexOfOrdinal(line, "this[");
             if (indexindexerkeyword > -1)
             {
                 // Points at '[' just after "this"; the index is never negative here, so the inner
@@ -1255,7 +1264,7 @@ internal static class _g471
                 int losquarebracket = indexindexerkeyword + "this".Length;
                 if (losquarebracket > -1)
                 {
-                    parameterList = _g122._g123(line, losquarebracket, _g121.Square).Trim();
+                    parameterList = StringFunctions.GetBracketContents(line, losquarebracket, _g121.Square).Trim();
                 }
             }
         }
@@ -1264,7 +1273,7 @@ internal static class _g471
             int indexlparen = line.IndexOf('(');
             if (indexlparen > -1)
             {
-                parameterList = _g122._g123(line, indexlparen, _g121.Round).Trim();
+                parameterList = StringFunctions.GetBracketContents(line, indexlparen, _g121.Round).Trim();
             }
         }
 
@@ -1277,17 +1286,17 @@ internal static class _g471
                 requiredParameterCount = 1;
                 return;
             }
-            else if (ElvaLin_g1410._g1432(parameterList, ","))
+            else if (StringFunctions.ContainsCharNotIn(parameterList, ","))
             {
-                string[] splitlist = ElvaLin_g1410._g1448(parameterList, ',');
+                string[] splitlist = StringFunctions.SplitOutsideNesting(parameterList, ',');
                 parameterCount = splitlist.Length;
                 for (int i = 0; i < splitlist.Length; i++)
                 {
-                    if (_g1401._g1403(splitlist[i].TrimStart(), '['))
+                    if (OrdinalStringExtensions.StartsWithChar(splitlist[i].TrimStart(), '['))
                     {
                         // Attributes at the front of a parameter are removed first, so an '='
                         // inside them is not read as a default.
-                        _g564.ElvaLin_g570(ref splitlist[i]);
+                        _g468._g476(ref splitlist[i]);
                     }
 
                     if (splitlist[i].IndexOf('=') == -1)
@@ -1305,7 +1314,7 @@ internal static class _g471
     /// </summary>
     internal static void _g507(List<string> lines, int index, out bool hasGetter, out bool hasSetter, out int getterIndex, out int setterIndex)
 	{
-        if (_g564._g577(lines, _g2083._g2113, index + 1, false, false, out getterIndex, "", false))
+        if (_g468._g485(lines, CSharpKeywords.Get, index + 1, false, false, out getterIndex, "", false))
         {
             hasGetter = true;
         }
@@ -1313,7 +1322,7 @@ internal static class _g471
         {
             hasGetter = false;
         }
-        if (_g564._g577(lines, _g2083._g2143, index + 1, false, false, out setterIndex, "", false))
+        if (_g468._g485(lines, CSharpKeywords.Set, index + 1, false, false, out setterIndex, "", false))
         {
             hasSetter = true;
         }
@@ -1329,15 +1338,15 @@ internal static class _g471
     /// </summary>
     internal static bool _g508(string line)
 	{
-        if (ElvaLin_g1410._g1452(line, "=>", 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfOutsideLiterals(line, "=>", 0, false, true, false) > -1)
         {
-            if (ElvaLin_g370._g378)
+            if (ConversionController.IsCLI)
 			{
-                _g1079.ElvaLin_g1095(_g1077.LambdaExpressionsNotConvertedIfLocalsReferenced);
+                ConverterWarningsNotes.AddComment(_g1077.LambdaExpressionsNotConvertedIfLocalsReferenced);
             }
             else
             {
-                _g1079.ElvaLin_g1095(_g1077.LambdaExpressionsCouldNotBeConverted);
+                ConverterWarningsNotes.AddComment(_g1077.LambdaExpressionsCouldNotBeConverted);
             }
             return true;
 		}
@@ -1350,14 +1359,14 @@ internal static class _g471
     /// </summary>
     internal static string _g509(string line)
     {
-        if (ElvaLin_g1410._g1453(line, _g2083._g2157, 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Void, 0, false, true, false) > -1)
         {
             return "";
         }
         bool repeat = true;
-        string virtIdentifier = _g2083.ElvaLin_g2125;
-        string[] Look_For = new string[] { _g2083._g2137, _g2083._g2134, _g2083.ElvaLin_g2120, _g2083._g2136, _g2083._g2144, _g2083._g2156, _g2083._g2131, _g2083._g2084, _g2083._g2142, virtIdentifier };
-        int removeAmount = ElvaLin_g1410._g1417(line).Length;
+        string virtIdentifier = CSharpKeywords.New;
+        string[] Look_For = new string[] { CSharpKeywords.Public, CSharpKeywords.Private, CSharpKeywords.Internal, CSharpKeywords.Protected, CSharpKeywords.Static, CSharpKeywords.Virtual, CSharpKeywords.Override, CSharpKeywords.Abstract, CSharpKeywords.Sealed, virtIdentifier };
+        int removeAmount = StringFunctions.GetLeadingWhitespace(line).Length;
         // Removes modifiers one after another until no keyword in Look_For is found at the current
         // position.
         while (repeat)
@@ -1365,7 +1374,7 @@ internal static class _g471
             bool removeIt = false;
             for (int iIndex = 0; iIndex <= Look_For.Length - 1; iIndex++)
             {
-                if (_g1401.ElvaLin_g1405(line.Substring(removeAmount), Look_For[iIndex]))
+                if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(removeAmount), Look_For[iIndex]))
                 {
                     // Adds the keyword length plus one, so exactly one space must follow each
                     // modifier.
@@ -1378,17 +1387,17 @@ internal static class _g471
                 repeat = false;
             }
         }
-        if (ElvaLin_g1410._g1466(line, removeAmount) == '~')
+        if (StringFunctions.NextNonWhitespaceChar(line, removeAmount) == '~')
         {
             return "";
         }
-        string name = _g966.ElvaLin_g975(line.Substring(removeAmount));
-        int offset = _g1401._g1408(line, name, removeAmount);
+        string name = IdentifierHelper.GetLeadingQualifiedIdentifier(line.Substring(removeAmount));
+        int offset = OrdinalStringExtensions.IndexOfOrdinal(line, name, removeAmount);
         removeAmount = offset + name.Length;
-        if (ElvaLin_g1410._g1466(line, removeAmount) == '<')
+        if (StringFunctions.NextNonWhitespaceChar(line, removeAmount) == '<')
         {
             int indexOfTypeExtLeft = line.IndexOf('<', offset);
-            int indexOfTypeExtRight = _g122._g139(line, indexOfTypeExtLeft);
+            int indexOfTypeExtRight = StringFunctions.FindGenericClose(line, indexOfTypeExtLeft);
             if (indexOfTypeExtRight > -1)
             {
                 removeAmount = indexOfTypeExtRight + 1;
@@ -1399,10 +1408,10 @@ internal static class _g471
                 return line.Substring(offset, removeAmount - offset).Trim();
             }
         }
-        if (App.ElvaLin_g35 == 0 && _g1401.ElvaLin_g1405(line.Substring(removeAmount).TrimStart(), "(Of "))
+        if (CSharpSource.SourceCodeType == 0 && OrdinalStringExtensions.StartsWithOrdinal(line.Substring(removeAmount).TrimStart(), "(Of "))
         {
-            int indexOfTypeListLeft = _g1401._g1408(line, "(Of ", removeAmount);
-            int indexOfTypeListRight = _g122._g127(line, indexOfTypeListLeft, _g121.Round);
+            int indexOfTypeListLeft = OrdinalStringExtensions.IndexOfOrdinal(line, "(Of ", removeAmount);
+            int indexOfTypeListRight = StringFunctions.FindClosingBracket(line, indexOfTypeListLeft, _g121.Round);
             if (indexOfTypeListRight > -1)
             {
                 removeAmount = indexOfTypeListRight + 1;
@@ -1412,15 +1421,15 @@ internal static class _g471
                 return line.Substring(offset, removeAmount - offset).Trim();
             }
         }
-        else if (ElvaLin_g1410._g1466(line, removeAmount) == '(')
+        else if (StringFunctions.NextNonWhitespaceChar(line, removeAmount) == '(')
         {
             return "";
         }
         // get whether there's an index after it
-        if (_g1401._g1403(line.Substring(removeAmount).TrimStart(), '['))
+        if (OrdinalStringExtensions.StartsWithChar(line.Substring(removeAmount).TrimStart(), '['))
         {
             int indexOfArrayLeft = line.IndexOf('[', removeAmount);
-            int indexOfArrayRight = _g122._g138(line, indexOfArrayLeft, _g121.Square);
+            int indexOfArrayRight = StringFunctions.FindEndOfBracketChain(line, indexOfArrayLeft, _g121.Square);
             if (indexOfArrayRight > -1)
             {
                 removeAmount = indexOfArrayRight + 1;
@@ -1442,13 +1451,13 @@ internal static class _g471
     {
         isReadOnly = false;
         hasNoGetter = false;
-        string trimmed = _g1401._g1402(line);
-        if (!trimmed.Contains(_g2083._g2113 + ";"))
+        string trimmed = OrdinalStringExtensions.RemoveWhitespace(line);
+        if (!trimmed.Contains(CSharpKeywords.Get + ";"))
         {
             hasNoGetter = true;
             return;
         }
-        if (!trimmed.Contains(_g2083._g2143 + ";"))
+        if (!trimmed.Contains(CSharpKeywords.Set + ";"))
         {
             isReadOnly = true;
 		}
@@ -1460,7 +1469,7 @@ internal static class _g471
     /// </summary>
     internal static string _g511(string line)
     {
-        return line.Trim().Substring(_g2083._g2124.Length).Trim();
+        return line.Trim().Substring(CSharpKeywords.Namespace.Length).Trim();
     }
 
     internal static string _g512(string line)
@@ -1485,15 +1494,15 @@ internal static class _g471
     {
         isQualified = false;
         qualifier = "";
-        _g918.ElvaLin_g930(ref line);
+        CodeLineHelper.RemoveTypeArguments(ref line);
 
         int leftparenindex = line.IndexOf('(');
         int leftbraceindex = line.IndexOf('{');
 
         if (leftparenindex > -1 && (leftbraceindex == -1 || leftparenindex < leftbraceindex))
         {
-            string vbname = _g966._g971(line.Substring(0, leftparenindex));
-            string typed = _g966._g972(line.Substring(0, leftparenindex));
+            string vbname = IdentifierHelper.GetTrailingIdentifier(line.Substring(0, leftparenindex));
+            string typed = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, leftparenindex));
             isQualified = vbname != typed;
             if (isQualified)
             {
@@ -1504,19 +1513,19 @@ internal static class _g471
             return vbname;
         }
 
-        if (_g1401._g1404(line, '}'))
+        if (OrdinalStringExtensions.EndsWithChar(line, '}'))
         {
             // backtrack to find the opening brace
-            int indexleftbrace = _g122._g128(line, line.Length - 1, _g121.Curly);
+            int indexleftbrace = StringFunctions.FindOpeningBracket(line, line.Length - 1, _g121.Curly);
 
             isQualified = false;
 
             // check for indexer
-            if (_g1401._g1404(line.Substring(0, indexleftbrace).TrimEnd(), ']'))
+            if (OrdinalStringExtensions.EndsWithChar(line.Substring(0, indexleftbrace).TrimEnd(), ']'))
             {
-                return _g2083._g2147;
+                return CSharpKeywords.This;
             }
-            return _g966._g971(line.Substring(0, indexleftbrace));
+            return IdentifierHelper.GetTrailingIdentifier(line.Substring(0, indexleftbrace));
         }
 
         if (IsShortHandProperty(line))
@@ -1524,26 +1533,26 @@ internal static class _g471
             isQualified = false;
 
             int posleftbrace = line.IndexOf('{');
-            int findendbrace = _g122._g127(line, posleftbrace, _g121.Curly);
+            int findendbrace = StringFunctions.FindClosingBracket(line, posleftbrace, _g121.Curly);
             if (findendbrace > -1)
             {
                 line = line.Substring(0, posleftbrace).TrimEnd(' ');
             }
 
-            return _g966._g971(line);
+            return IdentifierHelper.GetTrailingIdentifier(line);
 		}
-        else if (_g1401._g1404(line, ']'))
+        else if (OrdinalStringExtensions.EndsWithChar(line, ']'))
         {
-            int findindexthisbracket = ElvaLin_g1410._g1452(line, ".this[", 0, true, true, false);
+            int findindexthisbracket = StringFunctions.IndexOfOutsideLiterals(line, ".this[", 0, true, true, false);
             isQualified = findindexthisbracket > -1;
             if (isQualified)
             {
-                qualifier = _g966._g972(line.Substring(0, findindexthisbracket));
+                qualifier = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, findindexthisbracket));
             }
-            return _g2083._g2147; //index operator
+            return CSharpKeywords.This; //index operator
 		}
-        string vbname2 = _g966._g971(line);
-        string typed2 = _g966._g972(line);
+        string vbname2 = IdentifierHelper.GetTrailingIdentifier(line);
+        string typed2 = IdentifierHelper.GetTrailingQualifiedIdentifier(line);
         isQualified = vbname2 != typed2;
         if (isQualified)
         {
@@ -1562,7 +1571,7 @@ internal static class _g471
             ElvaLin_g1980[] array = blocks.ToArray();
             for (int i = 0; i <= array.Length - 1; i++)
             {
-                switch (array[i]._g1978)
+                switch (array[i].Owner)
                 {
                     case _g1963.DoWhileBlock:
                     case _g1963.WhileBlock:
@@ -1585,7 +1594,7 @@ internal static class _g471
             ElvaLin_g1980[] array = blocks.ToArray();
             for (int i = 0; i <= array.Length - 1; i++)
             {
-                switch (array[i]._g1978)
+                switch (array[i].Owner)
                 {
                     case _g1963.SwitchBlock:
                     case _g1963.DoWhileBlock:
@@ -1612,7 +1621,7 @@ internal static class _g471
         int indexcolon = _g493(line);
         if (indexcolon > -1)
         {
-            int indexcolonbase = ElvaLin_g1410._g1453(line, _g2083._g2158, indexcolon, false, true, false);
+            int indexcolonbase = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Where, indexcolon, false, true, false);
             if (indexcolonbase > -1)
             {
                 baseList = line.Substring(indexcolon + 1, indexcolonbase - indexcolon - 1).Trim();
@@ -1623,10 +1632,10 @@ internal static class _g471
                 baseList = line.Substring(indexcolon + 1).Trim();
 			}
             // Type parameters just before the colon are taken from the matching '<' to '>'.
-            if (ElvaLin_g1410._g1468(line, indexcolon - 1) == '>')
+            if (StringFunctions.PreviousNonWhitespaceChar(line, indexcolon - 1) == '>')
 			{
                 int indexrightanglebracket = line.LastIndexOf('>', indexcolon);
-                int indexleftanglebracket = _g122._g128(line, indexrightanglebracket, _g121.Angle);
+                int indexleftanglebracket = StringFunctions.FindOpeningBracket(line, indexrightanglebracket, _g121.Angle);
                 if (indexleftanglebracket > -1)
                 {
                     typeParameters = line.Substring(indexleftanglebracket, 1 + indexrightanglebracket - indexleftanglebracket);
@@ -1643,7 +1652,7 @@ internal static class _g471
             int indexpotentialangle = line.IndexOf('<');
             if (indexpotentialangle > -1)
             {
-                int indexrightanglebarcket = _g122._g139(line, indexpotentialangle);
+                int indexrightanglebarcket = StringFunctions.FindGenericClose(line, indexpotentialangle);
                 if (indexrightanglebarcket > -1)
                 {
                     typeParameters = line.Substring(indexpotentialangle, 1 + indexrightanglebarcket - indexpotentialangle);
@@ -1679,22 +1688,22 @@ internal static class _g471
         {
             interfaces = new List<_g1799>();
             interfaceTexts = new List<string>();
-            string[] splitforindex = ElvaLin_g1410._g1448(baseList, ',');
+            string[] splitforindex = StringFunctions.SplitOutsideNesting(baseList, ',');
             bool checkedFirstBase = false;
             foreach (string parameter in splitforindex)
             {
                 string trimparameter = parameter.Trim();
                 // the first entry of a class base list may be the base class
-                if (context == _g1538.Class && !checkedFirstBase)
+                if (context == _g1538.ClassType && !checkedFirstBase)
                 {
                     checkedFirstBase = true;
                     string aftersmallerannotations = "";
                     string parameterstrip = trimparameter;
                     // Trailing generic arguments are removed before the interface test and kept as
                     // baseClassSuffix.
-                    if (_g1401._g1404(parameterstrip, '>'))
+                    if (OrdinalStringExtensions.EndsWithChar(parameterstrip, '>'))
                     {
-                        int leftanglebr = _g122._g128(parameterstrip, parameterstrip.Length - 1, _g121.Angle);
+                        int leftanglebr = StringFunctions.FindOpeningBracket(parameterstrip, parameterstrip.Length - 1, _g121.Angle);
                         if (leftanglebr > -1)
                         {
                             aftersmallerannotations = parameterstrip.Substring(leftanglebr);
@@ -1709,7 +1718,7 @@ internal static class _g471
                         int indexlangle = validSmaller.IndexOf('<');
                         if (indexlangle > -1)
                         {
-                            baseClassTypeArguments = _g918._g939(validSmaller);
+                            baseClassTypeArguments = CSharpConverter.GetGenericParameters(validSmaller);
                             baseClass = validSmaller.Substring(0, indexlangle).TrimEnd();
 						}
                         else
@@ -1720,9 +1729,9 @@ internal static class _g471
 					}
 				}
                 string right, left;
-                _g918._g932(trimparameter, out right, out left);
-                string varname = _g1613.ElvaLin_g1635(right);
-                string typing = _g1683._g1733(right, _g918._g928(left));
+                GenericsHelper.SplitGenericType(trimparameter, out right, out left);
+                string varname = CodeLineHelper.GetUnqualifiedName(right);
+                string typing = SyntaxIdentification.GetQualifiedTypeName(right, GenericsHelper.CountTypeArguments(left));
 
                 var paramval = new _g1799(varname, right, typing, left);
                 interfaces.Add(paramval);
@@ -1739,7 +1748,7 @@ internal static class _g471
 	{
         int indexequals = parameter.IndexOf('=');
         // An '=' inside parentheses belongs to an expression, not to a default value.
-        if (indexequals > -1 && !_g122.ElvaLin_g130(parameter, indexequals, _g121.Round))
+        if (indexequals > -1 && !StringFunctions.IsInsideBrackets(parameter, indexequals, _g121.Round))
         {
             // we still want the assignment - this is for default arguments
             defaultValue = " " + parameter.Substring(indexequals).Trim();
@@ -1750,7 +1759,7 @@ internal static class _g471
             defaultValue = "";
 		}
 
-        string vbname = _g966._g972(parameter);
+        string vbname = IdentifierHelper.GetTrailingQualifiedIdentifier(parameter);
 
         if (vbname == "__arglist")
         {
@@ -1772,7 +1781,7 @@ internal static class _g471
         name = vbname;
         bool indirection;
         // A trailing '*' is removed here and added back to the type name at the end.
-        if (_g1401._g1404(typed, '*'))
+        if (OrdinalStringExtensions.EndsWithChar(typed, '*'))
         {
             typed = typed.TrimEnd('*', ' ');
             indirection = true;
@@ -1781,10 +1790,10 @@ internal static class _g471
         {
             indirection = false;
         }
-        int indexleftname = ElvaLin_g1410._g1452(typed, '<', 0, false);
+        int indexleftname = StringFunctions.IndexOfOutsideLiterals(typed, '<', 0, false);
         if (indexleftname > -1)
         {
-            int indexrightname = _g122._g139(typed, indexleftname);
+            int indexrightname = StringFunctions.FindGenericClose(typed, indexleftname);
             typeArguments = typed.Substring(indexleftname, 1 + indexrightname - indexleftname);
             if (indexrightname != typed.Length - 1)
             {
@@ -1800,18 +1809,18 @@ internal static class _g471
             typeArguments = "";
         }
         // A pointer to _g2157 becomes the _g2128 type with no modifier.
-        if (indirection && typed == _g2083._g2157)
+        if (indirection && typed == CSharpKeywords.Void)
         {
             indirection = false;
-            typeName = ElvaLin_g1410._g1429(_g2083._g2128);
+            typeName = StringFunctions.CapitalizeFirst(CSharpKeywords.Object);
             arraySuffix = "";
-            typed = _g2083._g2128;
+            typed = CSharpKeywords.Object;
             isVoidPointer = true;
             modifier = "";
         }
         else
         {
-            string holders = _g564._g593(typed);
+            string holders = _g468._g504(typed);
             int indexofbracket = holders.IndexOf('[');
             if (indexofbracket > -1)
             {
@@ -1826,10 +1835,10 @@ internal static class _g471
             isVoidPointer = false;
             modifier = typed.Substring(0, typed.Length - holders.Length).Trim();
             // The _g2118 modifier is recorded as InParameter and then handled as _g2139.
-            if (modifier == _g2083._g2118)
+            if (modifier == CSharpKeywords.In)
             {
-                _g1079.ElvaLin_g1095(_g1077.InParameter);
-                modifier = _g2083._g2139;
+                ConverterWarningsNotes.AddComment(_g1077.InParameter);
+                modifier = CSharpKeywords.Ref;
             }
         }
         if (indirection)
@@ -1857,7 +1866,7 @@ internal static class _g471
                 return typeName + "<T" + typeParameterIndex.ToString() + ">" + suffix;
             }
 		}
-        string case1 = _g1683._g1722(typeName);
+        string case1 = SyntaxIdentification.GetClrTypeName(typeName);
         if (typeArguments.Length > 0)
         {
             case1 += "`";
@@ -1871,7 +1880,7 @@ internal static class _g471
     /// </summary>
     internal static _g2234 _g519(string typeName, int typeParameterCount, Dictionary<string, List<_g2234>> types)
     {
-        string typename = _g1613.ElvaLin_g1635(typeName);
+        string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
             foreach (_g2234 target in types[typename])
@@ -1887,22 +1896,22 @@ internal static class _g471
 
     internal static _g2234 ElvaLin_g520(string typeName, int typeParameterCount, Dictionary<string, List<_g2234>> types)
     {
-        string typename = _g1613.ElvaLin_g1635(typeName);
+        string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
-            return _g1683._g1734<_g2234>(typeName, typeParameterCount, types[typename]);
+            return SyntaxIdentification.FindType<_g2234>(typeName, typeParameterCount, types[typename]);
         }
         return null;
 	}
 
     internal static bool _g521(string typeName, Dictionary<string, List<_g2234>> types)
     {
-        string typename = _g1613.ElvaLin_g1635(typeName);
+        string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
             foreach (_g2234 target in types[typename])
             {
-                if (target.ElvaLin_g1495 == typeName || _g1683._g1736(typeName, target.ElvaLin_g1495))
+                if (target.ElvaLin_g1495 == typeName || SyntaxIdentification.TypeNamesMatch(typeName, target.ElvaLin_g1495))
                 {
                     return true;
                 }
@@ -1913,7 +1922,7 @@ internal static class _g471
 
     internal static bool _g522(string typeName, Dictionary<string, List<_g2234>> types)
     {
-        string typename = _g1613.ElvaLin_g1635(typeName);
+        string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
             foreach (_g2234 target in types[typename])
@@ -1964,15 +1973,15 @@ internal static class _g471
         if (typeArguments.Trim().Length > 0)
         {
             rebuilt4renamer = new List<string>();
-            string[] splitter = ElvaLin_g1410._g1448(typeArguments, ',');
+            string[] splitter = StringFunctions.SplitOutsideNesting(typeArguments, ',');
             foreach (string param in splitter)
             {
                 string trimmedArgument = param.Trim();
                 string small, near, aft;
-                _g1613._g1623(trimmedArgument, out small, out near, out aft);
+                CodeLineHelper.SplitAngleTypeParameters(trimmedArgument, out small, out near, out aft);
                 // Each type argument becomes the form used in keys, with '`' added when it has
                 // arguments of its own.
-                rebuilt4renamer.Add(_g1683._g1722(small) + (((near.Length > 0) ? "`" : "")));
+                rebuilt4renamer.Add(SyntaxIdentification.GetClrTypeName(small) + (((near.Length > 0) ? "`" : "")));
 			}
 		}
         string checktypename = _g523(methodName, parameterCount, parameterTypes, returnType);
@@ -1996,7 +2005,7 @@ internal static class _g471
                         if (rebuilt4renamer[index] != "T")
                         {
                             // name mangling for generic names inside parentheses
-                            ElvaLin_g1410._g1441(ref candidate, "T" + index.ToString(), rebuilt4renamer[index], true, false, true);
+                            StringFunctions.ReplaceOutsideLiterals(ref candidate, "T" + index.ToString(), rebuilt4renamer[index], true, false, true);
 						}
 					}
 					if (checktypename == candidate)
@@ -2035,13 +2044,13 @@ internal static class _g471
                     int indexofleftofangle = guaranteed_metatypes.IndexOf('<');
                     if (indexofleftofangle > -1)
                     {
-                        int indexofrightofangle = _g122._g139(guaranteed_metatypes, indexofleftofangle);
+                        int indexofrightofangle = StringFunctions.FindGenericClose(guaranteed_metatypes, indexofleftofangle);
                         if (indexofrightofangle > -1)
                         {
-                            ElvaLin_g1410.ElvaLin_g1440(ref guaranteed_metatypes, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
+                            StringFunctions.ReplaceRange(ref guaranteed_metatypes, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
                         }
                     }
-                    else if (_g1401._g1403(guaranteed_metatypes, 'T'))
+                    else if (OrdinalStringExtensions.StartsWithChar(guaranteed_metatypes, 'T'))
                     {
                         guaranteed_metatypes = typeArguments;
 					}
@@ -2051,7 +2060,7 @@ internal static class _g471
             {
                 guaranteed_metatypes = typeArguments;
 			}
-            if (searchProgramTypes && _g2267._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            if (searchProgramTypes && _g2318._g91(value._g2232 + (value._g1496 > 0 ? "`" : ""), guaranteed_metatypes, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
             {
                 resolvedBaseType = value._g2233;
                 if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
@@ -2059,20 +2068,20 @@ internal static class _g471
                     int indexofleftofangle = resolvedBaseType.IndexOf('<');
                     if (indexofleftofangle > -1)
                     {
-                        int indexofrightofangle = _g122._g139(resolvedBaseType, indexofleftofangle);
+                        int indexofrightofangle = StringFunctions.FindGenericClose(resolvedBaseType, indexofleftofangle);
                         if (indexofrightofangle > -1)
                         {
-                            ElvaLin_g1410.ElvaLin_g1440(ref resolvedBaseType, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
+                            StringFunctions.ReplaceRange(ref resolvedBaseType, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
                         }
                     }
-                    else if (_g1401._g1403(resolvedBaseType, 'T'))
+                    else if (OrdinalStringExtensions.StartsWithChar(resolvedBaseType, 'T'))
                     {
                         resolvedBaseType = typeArguments;
 					}
 				}
                 return true;
             }
-            else if (ElvaLin_g695._g697._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true) || ElvaLin_g695._g696._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            else if (AssemblyTypeHelper.CoreAssemblyTypes._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
             {
                 resolvedBaseType = value._g2233;
                 if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
@@ -2080,13 +2089,13 @@ internal static class _g471
                     int indexofleftofangle = resolvedBaseType.IndexOf('<');
                     if (indexofleftofangle > -1)
                     {
-                        int indexofrightofangle = _g122._g139(resolvedBaseType, indexofleftofangle);
+                        int indexofrightofangle = StringFunctions.FindGenericClose(resolvedBaseType, indexofleftofangle);
                         if (indexofrightofangle > -1)
                         {
-                            ElvaLin_g1410.ElvaLin_g1440(ref resolvedBaseType, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
+                            StringFunctions.ReplaceRange(ref resolvedBaseType, indexofleftofangle + 1, indexofrightofangle - indexofleftofangle - 1, typeArguments);
                         }
                     }
-                    else if (_g1401._g1403(resolvedBaseType, 'T'))
+                    else if (OrdinalStringExtensions.StartsWithChar(resolvedBaseType, 'T'))
                     {
                         resolvedBaseType = typeArguments;
 					}
@@ -2123,11 +2132,11 @@ internal static class _g471
             {
                 continue;
             }
-            if (searchProgramTypes && _g2267.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true))
+            if (searchProgramTypes && _g2318._g92(value._g2232 + (typeParameterCount > 0 ? "`" : ""), memberName, out declaringType, true))
             {
                 return true;
             }
-            if (ElvaLin_g695._g697.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true) || ElvaLin_g695._g696.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true))
+            if (AssemblyTypeHelper.CoreAssemblyTypes.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true))
             {
                 return true;
             }
@@ -2145,16 +2154,16 @@ internal static class _g471
         int afterAwait = indexAwait + "await".Length;
         if (afterAwait < line.Length)
         {
-            char next = ElvaLin_g1410._g1466(line, afterAwait);
+            char next = StringFunctions.NextNonWhitespaceChar(line, afterAwait);
             if (next == '(')
             {
                 int indexLeftParen = line.IndexOf('(', afterAwait);
-                if (indexLeftParen + 1 < line.Length && _g1401.ElvaLin_g1405(line.Substring(indexLeftParen + 1).TrimStart(), "new "))
+                if (indexLeftParen + 1 < line.Length && OrdinalStringExtensions.StartsWithOrdinal(line.Substring(indexLeftParen + 1).TrimStart(), "new "))
                 {
                     return true;
                 }
             }
-            else if (_g966._g967(next))
+            else if (IdentifierHelper.IsIdentifierStartChar(next))
             {
                 return true;
             }
@@ -2168,7 +2177,7 @@ internal static class _g471
     /// </summary>
     internal static string ElvaLin_g525(string line, int startIndex, out int endIndex)
     {
-        endIndex = ElvaLin_g1410._g1453(line, _g2083._g2118, startIndex, false, true, false);
+        endIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.In, startIndex, false, true, false);
         int start = startIndex + 1;
         return line.Substring(start, endIndex - start).Trim();
     }
@@ -2178,9 +2187,9 @@ internal static class _g471
     /// </summary>
     internal static bool _g526(string line)
     {
-        if (ElvaLin_g1410._g1453(line, "unsafe", 0, false, true, false) > -1)
+        if (StringFunctions.IndexOfUnqualified(line, "unsafe", 0, false, true, false) > -1)
         {
-            _g1079.ElvaLin_g1095(_g1077.CSharpUnsafeCode);
+            ConverterWarningsNotes.AddComment(_g1077.CSharpUnsafeCode);
             return true;
         }
         return false;
@@ -2196,11 +2205,11 @@ internal static class _g471
         eventType = "";
         if (eventName.Length > 0)
         {
-            int indexEventKeyword = ElvaLin_g1410._g1453(line, _g2083._g2103, 0, false, true, false);
+            int indexEventKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Event, 0, false, true, false);
             if (indexEventKeyword > -1)
             {
-                int indexName = _g1401._g1409(line, eventName);
-                int afterEventKeyword = indexEventKeyword + _g2083._g2103.Length;
+                int indexName = OrdinalStringExtensions.LastIndexOfOrdinal(line, eventName);
+                int afterEventKeyword = indexEventKeyword + CSharpKeywords.Event.Length;
                 eventType = line.Substring(afterEventKeyword, indexName - afterEventKeyword).Trim();
             }
         }
@@ -2212,29 +2221,29 @@ internal static class _g471
     /// </summary>
     internal static bool _g76(string typeName)
     {
-        if (_g2267._g76(typeName))
+        if (_g2318._g88(typeName))
         {
             return true;
         }
         // A type that _g1539._g1551 reports is never an interface, even when it fits the naming
         // rule.
-        if (_g1539._g1551(typeName))
+        if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(typeName))
         {
             return false;
         }
-        if (ElvaLin_g695._g696._g76(typeName))
+        if (AssemblyTypeHelper.ReferencedAssemblyTypes._g76(typeName))
         {
             return true;
         }
-        if (ElvaLin_g695._g697._g76(typeName))
+        if (AssemblyTypeHelper.CoreAssemblyTypes._g76(typeName))
         {
             return true;
         }
         // naming convention for interfaces: "I" followed by an upper case letter
-        string simpleName = _g1613.ElvaLin_g1635(typeName);
+        string simpleName = CodeLineHelper.GetUnqualifiedName(typeName);
         // "IList" matches; "IO" is too short, and "IOStream" fails because its third letter is
         // upper case.
-        if (simpleName.Length > 2 && _g1401._g1403(simpleName, 'I') && char.IsUpper(simpleName[1]) && !char.IsUpper(simpleName[2]))
+        if (simpleName.Length > 2 && OrdinalStringExtensions.StartsWithChar(simpleName, 'I') && char.IsUpper(simpleName[1]) && !char.IsUpper(simpleName[2]))
         {
             return true;
         }
@@ -2248,17 +2257,17 @@ internal static class _g471
     internal static bool _g528(string line, out string converted)
     {
         converted = "";
-        if (_g1401._g1403(line.TrimStart(), '('))
+        if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '('))
         {
             int indexLeftParen = line.IndexOf('(');
-            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
             // '=' must come right after ')' and must not begin "=>", which marks a lambda.
-            if (indexRightParen > -1 && indexRightParen + 1 < line.Length && ElvaLin_g1410._g1466(line, indexRightParen + 1) == '=' && !_g1401.ElvaLin_g1405(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
+            if (indexRightParen > -1 && indexRightParen + 1 < line.Length && StringFunctions.NextNonWhitespaceChar(line, indexRightParen + 1) == '=' && !OrdinalStringExtensions.StartsWithOrdinal(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
             {
-                string contents = _g122._g123(line, indexLeftParen, indexRightParen).Trim();
+                string contents = StringFunctions.GetBracketContents(line, indexLeftParen, indexRightParen).Trim();
                 if (contents.Length > 0)
                 {
-                    string[] elements = ElvaLin_g1410._g1448(contents, ',');
+                    string[] elements = StringFunctions.SplitOutsideNesting(contents, ',');
                     // A space in the first element means the elements are declarations; without
                     // one the line assigns to variables that already exist.
                     if (elements[0].Trim().Contains(" "))
@@ -2267,13 +2276,13 @@ internal static class _g471
                         bool allVar = true;
                         foreach (string element in elements)
                         {
-                            if (_g1401.ElvaLin_g1405(element.Trim(), "var "))
+                            if (OrdinalStringExtensions.StartsWithOrdinal(element.Trim(), "var "))
                             {
                                 if (names.Length > 0)
                                 {
                                     names += ", ";
                                 }
-                                names += _g966._g972(element.Trim());
+                                names += IdentifierHelper.GetTrailingQualifiedIdentifier(element.Trim());
                             }
                             else
                             {
@@ -2285,30 +2294,30 @@ internal static class _g471
                         {
                             int indexEquals = line.IndexOf('=', indexRightParen + 1);
                             string assignment = line.Substring(indexEquals);
-                            converted = ElvaLin_g1410._g1417(line) + "auto [" + names + "] " + assignment;
+                            converted = StringFunctions.GetLeadingWhitespace(line) + "auto [" + names + "] " + assignment;
                         }
                         else
                         {
-                            _g1079.ElvaLin_g1095(_g1077.DeconstructionDeclarations);
+                            ConverterWarningsNotes.AddComment(_g1077.DeconstructionDeclarations);
                         }
                     }
                     else
                     {
-                        _g1079.ElvaLin_g1095(_g1077.DeconstructionAssignments);
+                        ConverterWarningsNotes.AddComment(_g1077.DeconstructionAssignments);
                     }
                     return true;
                 }
             }
         }
-        else if (_g1401.ElvaLin_g1405(line.TrimStart(), "var") && ElvaLin_g1410._g1466(line.TrimStart(), "var".Length) == '(')
+        else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "var") && StringFunctions.NextNonWhitespaceChar(line.TrimStart(), "var".Length) == '(')
         {
             int indexLeftParen = line.IndexOf('(');
-            int indexRightParen = _g122._g127(line, indexLeftParen, _g121.Round);
-            if (indexRightParen > -1 && indexRightParen + 1 < line.Length && ElvaLin_g1410._g1466(line, indexRightParen + 1) == '=' && !_g1401.ElvaLin_g1405(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
+            if (indexRightParen > -1 && indexRightParen + 1 < line.Length && StringFunctions.NextNonWhitespaceChar(line, indexRightParen + 1) == '=' && !OrdinalStringExtensions.StartsWithOrdinal(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
             {
                 int indexEquals = line.IndexOf('=', indexRightParen + 1);
                 string assignment = line.Substring(indexEquals);
-                converted = ElvaLin_g1410._g1417(line) + "auto [" + _g122._g123(line, indexLeftParen, indexRightParen).Trim() + "] " + assignment;
+                converted = StringFunctions.GetLeadingWhitespace(line) + "auto [" + StringFunctions.GetBracketContents(line, indexLeftParen, indexRightParen).Trim() + "] " + assignment;
                 return true;
             }
         }

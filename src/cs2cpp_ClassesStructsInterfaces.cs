@@ -1,7 +1,18 @@
 using System;
 using System.Collections.Generic;
+using ClassEntry = ElvaLin_g2255;
+using BaseTypeReference = _g1799;
+using MemberVariableEntry = _g2242;
+using MemberMethodEntry = _g2271;
+using NestedTypeEntry = _g2308;
+using TypeInfo = _g2201;
+using StringHelper = OrdinalStringExtensions;
+using MemberKind = MemberCategory;
+using KnownType = PrimitiveTypeCode;
+using ClassType = TypeKind;
+using NameConversionKind = _g177;
 
-internal static class cs2cpp_ClassesStructsInterfaces
+internal static partial class cs2cpp_ClassesStructsInterfaces
 {
 	internal static void ClearClassEntryCache()
 	{
@@ -629,7 +640,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 	/// unless caching is disabled. The key ignores the current class, so ClearMemberEntryCaches is
 	/// needed when it changes.
 	/// </summary>
-	private static MemberVariableEntry FindClassVariable(string sName, Dictionary<string, List<MemberVariableEntry>> oVariablesByClass)
+	internal static MemberVariableEntry FindClassVariable(string sName, Dictionary<string, List<MemberVariableEntry>> oVariablesByClass)
 	{
 		MemberVariableEntry oCached;
 		if ((cs2cpp_expression_globals.gbCachingDisabled == false) && mMemberVariableEntryCache.TryGetValue(sName, out oCached))
@@ -754,7 +765,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 			return oMethod.HasConvertedName;
 		}
 
-		eConversion = NameConversionKind.None;
+		eConversion = NameConversionKind.NotApplicable;
 		return false;
 	}
 
@@ -767,7 +778,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 			return oVariable.HasConvertedName;
 		}
 
-		eConversion = NameConversionKind.None;
+		eConversion = NameConversionKind.NotApplicable;
 		return false;
 	}
 
@@ -1012,15 +1023,15 @@ internal static class cs2cpp_ClassesStructsInterfaces
 				sArraySuffix = sElementArraySuffix;
 			}
 		}
-		else if (oReturnType.GenericFlags.UsesMethodTypeParameters || oReturnType.GenericFlags.UsesClassTypeParameters)
+		else if (oReturnType.GenericFlags.UsesMethodGenerics || oReturnType.GenericFlags.UsesTypeGenerics)
 		{
 			string sMethodTypeArguments = "";
 			string sQualifier = "";
 			// When both flags are set and there is a qualifier, only the class parameters are
 			// resolved; method type arguments are not read.
-			if (oReturnType.GenericFlags.UsesClassTypeParameters && (sExpression.IndexOf('.') > -1))
+			if (oReturnType.GenericFlags.UsesTypeGenerics && (sExpression.IndexOf('.') > -1))
 				sQualifier = Class.GetQualifier(sExpression);
-			else if (oReturnType.GenericFlags.UsesMethodTypeParameters)
+			else if (oReturnType.GenericFlags.UsesMethodGenerics)
 				sMethodTypeArguments = TypeParameterHelper.GetMethodTypeArguments(sExpression);
 
 			string sResolvedTypeName = bConverted ? oReturnType.ConvertedTypeName : oReturnType.TypeName;
@@ -1075,7 +1086,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 				bWithIndex = false;
 			}
 		}
-		else if (oType.GenericFlags.UsesClassTypeParameters)
+		else if (oType.GenericFlags.UsesTypeGenerics)
 		{
 			string sQualifier;
 			if (sExpression.IndexOf('.') > -1)
@@ -1415,7 +1426,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 						// With bMatchArguments, an entry is kept only if the call's argument and
 						// type-argument counts fit. This also sets bWithIndex, which
 						// MethodCanBeIndexed then reads.
-						if (ExpressionParser.MatchesArguments(sExpression, oMethod.IsProperty ? MemberKind.Properties : MemberKind.Methods, sMemberName, oMethod.ParameterCount, oMethod.TypeParameterCount, false, out bWithIndex) == false)
+						if (ExpressionParser.MatchesArguments(sExpression, oMethod.IsProperty ? MemberKind.Properties : MemberKind.Methods, sMemberName, oMethod.ParameterCount, oMethod.RequiredParameterCount, false, out bWithIndex) == false)
 							continue;
 					}
 
@@ -1472,7 +1483,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 				{
 					if (bMatchArguments)
 					{
-						if (ExpressionParser.MatchesArguments(sExpression, oMethod.IsProperty ? MemberKind.Properties : MemberKind.Methods, sMemberName, oMethod.ParameterCount, oMethod.TypeParameterCount, false, out bWithIndex) == false)
+						if (ExpressionParser.MatchesArguments(sExpression, oMethod.IsProperty ? MemberKind.Properties : MemberKind.Methods, sMemberName, oMethod.ParameterCount, oMethod.RequiredParameterCount, false, out bWithIndex) == false)
 							continue;
 					}
 
@@ -1886,7 +1897,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 					string sTranslatedTypeName = TypeNameTranslator.Translate(sTypeName);
 					// The new TypeInfo carries fresh GenericUsage flags, so the substituted type
 					// is no longer treated as generic by later resolution.
-					oType = new TypeInfo(sTranslatedTypeName, sTypeArguments, sArraySuffix, false, sTypeName, false, false, false, new GenericUsage(), false);
+					oType = new TypeInfo(sTranslatedTypeName, sTypeArguments, sArraySuffix, false, sTypeName, false, false, false, -1, -1, false);
 					return;
 				}
 			}
@@ -1917,9 +1928,9 @@ internal static class cs2cpp_ClassesStructsInterfaces
 		{
 			foreach (NestedTypeEntry oNested in oBaseNestedTypes)
 			{
-				// Override entries are copied even when private. Non-override private entries are
+				// Protected entries are copied into the class table only. Other private entries are
 				// skipped.
-				if (oNested.IsOverride)
+				if (oNested.IsProtected)
 				{
 					if (oOverrideNestedTypes == null)
 						oOverrideNestedTypes = new List<NestedTypeEntry>();
@@ -1934,8 +1945,8 @@ internal static class cs2cpp_ClassesStructsInterfaces
 			}
 		}
 
-		// Override copies go only into the per-class table. Other copies are also added to the
-		// by-name table or list, so overrides are not found through qualified by-name lookup.
+		// Protected copies go only into the per-class table. Other copies are also added to the
+		// by-name table or list, so protected members are not found through qualified by-name lookup.
 		if (oOverrideNestedTypes != null)
 		{
 			foreach (NestedTypeEntry oNested in oOverrideNestedTypes)
@@ -1972,7 +1983,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 		{
 			foreach (MemberVariableEntry oVariable in oBaseVariables)
 			{
-				if (oVariable.IsOverride)
+				if (oVariable.IsProtected)
 				{
 					if (oOverrideVariables == null)
 						oOverrideVariables = new List<MemberVariableEntry>();
@@ -2033,8 +2044,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 		{
 			foreach (MemberMethodEntry oMethod in oBaseMethods)
 			{
-				// Constructors are never inherited, and private methods are skipped even when they
-				// override.
+				// Constructors and private methods are never inherited.
 				if (oMethod.IsConstructor || oMethod.IsPrivate)
 					continue;
 
@@ -2058,7 +2068,7 @@ internal static class cs2cpp_ClassesStructsInterfaces
 						continue;
 				}
 
-				if (oMethod.IsOverride)
+				if (oMethod.IsProtected)
 				{
 					if (oOverrideMethods == null)
 						oOverrideMethods = new List<MemberMethodEntry>();

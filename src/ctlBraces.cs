@@ -11,12 +11,12 @@ internal partial class ctlBraces : UserControl
 	public ctlBraces()
 	{
 		InitializeComponent();
-		this.optOpeningBracesOnSameLine.Checked = ConversionSpecs.OpeningBracesOnSameLine;
-		this.optOpeningBracesOnSeparateLine.Checked = !ConversionSpecs.OpeningBracesOnSameLine;
-		this.chkIndentBraces.Checked = ConversionSpecs.IndentBraces;
-		this.chkPlaceElseAndCatchOnSameLineAsClosingBrace.Checked = ConversionSpecs.PlaceElseAndCatchOnSameLineAsClosingBrace;
-		this.chkPlaceWhileOnSameLineAsClosingBrace.Checked = ConversionSpecs.PlaceWhileOnClosingBraceLineOfDo;
-		this.chkIncludeBracesForSingleStatementBlocks.Checked = ConversionSpecs.IncludeBracesForSingleStatementBlocks;
+		this.optOpeningBracesOnSameLine.Checked = Formatting.OpeningBraceOnStatementLine;
+		this.optOpeningBracesOnSeparateLine.Checked = !Formatting.OpeningBraceOnStatementLine;
+		this.chkIndentBraces.Checked = Formatting.IndentBraces;
+		this.chkPlaceElseAndCatchOnSameLineAsClosingBrace.Checked = Formatting.ElseCatchOnClosingBraceLine;
+		this.chkPlaceWhileOnSameLineAsClosingBrace.Checked = Formatting.WhileOnClosingBraceLine;
+		this.chkIncludeBracesForSingleStatementBlocks.Checked = Formatting.IncludeBracesOnSingleStatementBlocks;
 		// Only re-enabled after every control holds its saved value, so the single preview below
 		// reflects the full set.
 		this.disableShowBracesPreview = false;
@@ -30,11 +30,11 @@ internal partial class ctlBraces : UserControl
 
 	public void SetValues()
 	{
-		ConversionSpecs.OpeningBracesOnSameLine = this.optOpeningBracesOnSameLine.Checked;
-		ConversionSpecs.IndentBraces = this.chkIndentBraces.Checked;
-		ConversionSpecs.PlaceElseAndCatchOnSameLineAsClosingBrace = this.chkPlaceElseAndCatchOnSameLineAsClosingBrace.Checked;
-		ConversionSpecs.PlaceWhileOnClosingBraceLineOfDo = this.chkPlaceWhileOnSameLineAsClosingBrace.Checked;
-		ConversionSpecs.IncludeBracesForSingleStatementBlocks = this.chkIncludeBracesForSingleStatementBlocks.Checked;
+		Formatting.OpeningBraceOnStatementLine = this.optOpeningBracesOnSameLine.Checked;
+		Formatting.IndentBraces = this.chkIndentBraces.Checked;
+		Formatting.ElseCatchOnClosingBraceLine = this.chkPlaceElseAndCatchOnSameLineAsClosingBrace.Checked;
+		Formatting.WhileOnClosingBraceLine = this.chkPlaceWhileOnSameLineAsClosingBrace.Checked;
+		Formatting.IncludeBracesOnSingleStatementBlocks = this.chkIncludeBracesForSingleStatementBlocks.Checked;
 	}
 
 	/// <summary>
@@ -82,7 +82,7 @@ internal partial class ctlBraces : UserControl
 		{
 			if (this.chkIncludeBracesForSingleStatementBlocks.Checked)
 			{
-				ConversionSpecs.FormatBracesScheme(this.chkIndentBraces.Checked, this.optOpeningBracesOnSameLine.Checked, this.chkPlaceElseAndCatchOnSameLineAsClosingBrace.Checked, this.txtBracesScheme);
+				this.txtBracesScheme.Text = Formatting.GetBraceSample(this.chkIndentBraces.Checked, this.optOpeningBracesOnSameLine.Checked, this.chkPlaceElseAndCatchOnSameLineAsClosingBrace.Checked);
 			}
 			else
 			{

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using CodeType = CodeLanguage;
+using ConversionSpecs = CSharpSource;
 
 internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserControl
 {
@@ -27,7 +29,7 @@ internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserContr
 	{
 		this.noConvertYet = true;
 
-		if (!ConversionSpecs.CPlusBuildMode)
+		if (ConversionSpecs.TargetCodeType != CodeType.CPlusCode)
 		{
 			this.cmdSourceBrowse.Text = this.cmdSourceBrowse.Text.TrimEnd('.');
 			this.cmdTargetBrowse.Text = this.cmdTargetBrowse.Text.TrimEnd('.');
@@ -72,9 +74,9 @@ internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserContr
 			{
 				fd.InitialDirectory = fileOrFolderName;
 			}
-			else if (ConvertClient.SourceProjectFolder.Length > 0 && Directory.Exists(ConvertClient.SourceProjectFolder))
+			else if (HistoryManager.LastDorbevoProjectFolder.Length > 0 && Directory.Exists(HistoryManager.LastDorbevoProjectFolder))
 			{
-				fd.InitialDirectory = ConvertClient.SourceProjectFolder;
+				fd.InitialDirectory = HistoryManager.LastDorbevoProjectFolder;
 			}
 			else
 			{
@@ -116,9 +118,9 @@ internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserContr
 			{
 				initialPath = fileOrFolderName;
 			}
-			else if (ConvertClient.SourceFolder.Length > 0 && Directory.Exists(ConvertClient.SourceFolder))
+			else if (HistoryManager.LastSourceFolder.Length > 0 && Directory.Exists(HistoryManager.LastSourceFolder))
 			{
-				initialPath = ConvertClient.SourceFolder;
+				initialPath = HistoryManager.LastSourceFolder;
 			}
 			else
 			{
@@ -128,7 +130,7 @@ internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserContr
 			FolderBrowserDialog fbd = new FolderBrowserDialog();
 			fbd.ShowNewFolderButton = false;
 			fbd.SelectedPath = initialPath;
-			fbd.Description = "Select the " + ConversionSpecs.Name + " source folder";
+			fbd.Description = "Select the " + ConversionSpecs.SourceLanguageName + " source folder";
 			if (fbd.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 			{
 				this.txtSource.Text = fbd.SelectedPath;
@@ -148,9 +150,9 @@ internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserContr
 			{
 				initialPath = fileOrFolderName;
 			}
-			else if (ConvertClient.TargetFolder.Length > 0 && Directory.Exists(ConvertClient.TargetFolder))
+			else if (HistoryManager.LastTargetFolder.Length > 0 && Directory.Exists(HistoryManager.LastTargetFolder))
 			{
-				initialPath = ConvertClient.TargetFolder;
+				initialPath = HistoryManager.LastTargetFolder;
 			}
 			else
 			{
@@ -172,9 +174,9 @@ internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserContr
 			{
 				initialPath = fileOrFolderName;
 			}
-			else if (ConvertClient.TargetFolder.Length > 0 && Directory.Exists(ConvertClient.TargetFolder))
+			else if (HistoryManager.LastTargetFolder.Length > 0 && Directory.Exists(HistoryManager.LastTargetFolder))
 			{
-				initialPath = ConvertClient.TargetFolder;
+				initialPath = HistoryManager.LastTargetFolder;
 			}
 			else
 			{
@@ -350,7 +352,7 @@ internal partial class ctlBrowseConvertProgress : System.Windows.Forms.UserContr
 			string sourceFolder = this.txtSource.Text.Trim();
 			// For a project or solution file the suggestion is its folder plus the language name,
 			// e.g. "C:\App\Proj.vbproj" with target C++ gives "C:\App - C++".
-			if (sourceFolder.EndsWithIgnoreCase(".vbproj") || sourceFolder.EndsWithIgnoreCase(".csproj") || StringFunctions.EndsWith(sourceFolder, ".sln", false, false))
+			if (StringFunctions.EndsWithText(sourceFolder, ".vbproj", true, false) || StringFunctions.EndsWithText(sourceFolder, ".csproj", true, false) || StringFunctions.EndsWithText(sourceFolder, ".sln", true, false))
 			{
 				string file = sourceFolder;
 				if (File.Exists(file))

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Language;
 
 internal partial class ctlCPlusTargetTypeOverrides : UserControl
 {
@@ -7,14 +8,14 @@ internal partial class ctlCPlusTargetTypeOverrides : UserControl
 	public ctlCPlusTargetTypeOverrides()
 	{
 		InitializeComponent();
-		ProjectConstants.InitializeTypeOverridesGrid(this.grdTypeOverrides);
-		ProjectConstants.FormatTypeOverrideGridWidths(this.grdTypeOverrides);
+		TypeOverrides.SetupGrid(this.grdTypeOverrides);
+		TypeOverrides.FillGrid(this.grdTypeOverrides);
 		SetDeleteButton();
 	}
 
 	public void SetValues()
 	{
-		ProjectConstants.SaveTypeOverrideGrid(this.grdTypeOverrides);
+		TypeOverrides.Save(this.grdTypeOverrides);
 	}
 
 	/// <summary>
@@ -38,7 +39,7 @@ internal partial class ctlCPlusTargetTypeOverrides : UserControl
 		if (this.grdTypeOverrides.CurrentRow == null)
 		{
 			this.grdTypeOverrides.Rows.Add(1);
-			ProjectConstants.SendValuesToTypeOverrideGrid(this.grdTypeOverrides, 0);
+			TypeOverrides.SetRowDefaults(this.grdTypeOverrides, 0);
 		}
 		else
 		{
@@ -46,7 +47,7 @@ internal partial class ctlCPlusTargetTypeOverrides : UserControl
 			// Inserting at the current index places the new row above the selected one and fills
 			// that index.
 			this.grdTypeOverrides.Rows.Insert(rowIndex, 1);
-			ProjectConstants.SendValuesToTypeOverrideGrid(this.grdTypeOverrides, rowIndex);
+			TypeOverrides.SetRowDefaults(this.grdTypeOverrides, rowIndex);
 		}
 
 		SetDeleteButton();

@@ -5,6 +5,7 @@ partial class ctlConversionOfRegionToCPlus
 	private global::System.Windows.Forms.RadioButton optRegionVisualCPlusFormat;
 	private global::System.Windows.Forms.RadioButton optRegionRemove;
 	private global::System.Windows.Forms.RadioButton optRegionComment;
+	private global::System.Windows.Forms.RadioButton optRegionIfNDef;
 	private global::System.ComponentModel.IContainer components;
 
 	protected override void Dispose(bool disposing)
@@ -23,6 +24,7 @@ partial class ctlConversionOfRegionToCPlus
 		this.optRegionVisualCPlusFormat = new global::System.Windows.Forms.RadioButton();
 		this.optRegionRemove = new global::System.Windows.Forms.RadioButton();
 		this.optRegionComment = new global::System.Windows.Forms.RadioButton();
+		this.optRegionIfNDef = new global::System.Windows.Forms.RadioButton();
 		this.groupBox1.SuspendLayout();
 		this.SuspendLayout();
 		// 
@@ -35,6 +37,7 @@ partial class ctlConversionOfRegionToCPlus
 		this.groupBox1.Controls.Add(this.optRegionVisualCPlusFormat);
 		this.groupBox1.Controls.Add(this.optRegionRemove);
 		this.groupBox1.Controls.Add(this.optRegionComment);
+		this.groupBox1.Controls.Add(this.optRegionIfNDef);
 		this.groupBox1.Location = new global::System.Drawing.Point(3, 3);
 		this.groupBox1.Name = "groupBox2";
 		this.groupBox1.Size = new global::System.Drawing.Size(355, 101);
@@ -44,9 +47,9 @@ partial class ctlConversionOfRegionToCPlus
 		// 
 		// label3
 		// 
-		this.label3.Location = new global::System.Drawing.Point(14, 73);
+		this.label3.Location = new global::System.Drawing.Point(14, 85);
 		this.label3.Name = "label3";
-		this.label3.Size = new global::System.Drawing.Size(335, 24);
+		this.label3.Size = new global::System.Drawing.Size(335, 14);
 		this.label3.TabIndex = 3;
 		this.label3.Text = "(#pragma region is always used for C++/CLI output)";
 		// 
@@ -73,6 +76,14 @@ partial class ctlConversionOfRegionToCPlus
 		this.optRegionComment.Size = new global::System.Drawing.Size(120, 21);
 		this.optRegionComment.TabIndex = 1;
 		this.optRegionComment.Text = "Comment";
+		// 
+		// optRegionIfNDef
+		// 
+		this.optRegionIfNDef.Location = new global::System.Drawing.Point(29, 64);
+		this.optRegionIfNDef.Name = "optRegionIfNDef";
+		this.optRegionIfNDef.Size = new global::System.Drawing.Size(305, 21);
+		this.optRegionIfNDef.TabIndex = 3;
+		this.optRegionIfNDef.Text = "Convert to #ifndef block";
 		this.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.None;
 		this.Controls.Add(this.groupBox1);
 		this.Name = "ctlConversionOfRegionToCPlus";

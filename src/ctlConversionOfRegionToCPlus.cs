@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using CSToCPlusPlus;
 
 internal partial class ctlConversionOfRegionToCPlus : System.Windows.Forms.UserControl
 {
@@ -6,14 +7,18 @@ internal partial class ctlConversionOfRegionToCPlus : System.Windows.Forms.UserC
 	{
 		InitializeComponent();
 
-		switch (ConversionSpecs.RegionConvertTo)
+		switch (ConverterSettings.CommentOrMacroRegionDirectives)
 		{
-			case Specifications.eRegionConvertTo.RemoveRegion:
+			case RegionHandling.RemoveRegion:
 				this.optRegionRemove.Checked = true;
 				break;
 
-			case Specifications.eRegionConvertTo.CommentRegion:
+			case RegionHandling.CommentRegion:
 				this.optRegionComment.Checked = true;
+				break;
+
+			case RegionHandling.ConvertToIfNDefBlock:
+				this.optRegionIfNDef.Checked = true;
 				break;
 
 			default:
@@ -26,15 +31,19 @@ internal partial class ctlConversionOfRegionToCPlus : System.Windows.Forms.UserC
 	{
 		if (this.optRegionRemove.Checked)
 		{
-			ConversionSpecs.RegionConvertTo = Specifications.eRegionConvertTo.RemoveRegion;
+			ConverterSettings.CommentOrMacroRegionDirectives = RegionHandling.RemoveRegion;
 		}
 		else if (this.optRegionComment.Checked)
 		{
-			ConversionSpecs.RegionConvertTo = Specifications.eRegionConvertTo.CommentRegion;
+			ConverterSettings.CommentOrMacroRegionDirectives = RegionHandling.CommentRegion;
+		}
+		else if (this.optRegionIfNDef.Checked)
+		{
+			ConverterSettings.CommentOrMacroRegionDirectives = RegionHandling.ConvertToIfNDefBlock;
 		}
 		else
 		{
-			ConversionSpecs.RegionConvertTo = Specifications.eRegionConvertTo.ConvertToVisualCPlusFormat;
+			ConverterSettings.CommentOrMacroRegionDirectives = RegionHandling.ConvertToVisualCPlusFormat;
 		}
 	}
 }

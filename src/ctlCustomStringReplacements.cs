@@ -25,8 +25,8 @@ internal class ctlCustomStringReplacements : UserControl
 
     internal void Init()
     {
-        Utility.LoadCustomDataGridView(grdReplacements);
-        Utility.RestoreGridColumnSettings(grdReplacements);
+        StringReplacements.SetUpGrid(grdReplacements);
+        StringReplacements.FillGrid(grdReplacements);
         ShowReplacementsList();
         // Both move buttons start disabled; they are only enabled once a row is entered and
         // UpdateUpDownButtons runs.
@@ -149,11 +149,11 @@ internal class ctlCustomStringReplacements : UserControl
     #endregion
     public bool ValidateAllRows()
     {
-        return Utility.ValidateNonEmptyCells(grdReplacements);
+        return StringReplacements.SaveGrid(grdReplacements);
     }
     public void SaveRows()
     {
-        Utility.SaveRows(grdReplacements);
+        StringReplacements.SaveColumnWidths(grdReplacements);
     }
     private void ShowReplacementsList()
     {
@@ -172,13 +172,13 @@ internal class ctlCustomStringReplacements : UserControl
         if (grdReplacements.CurrentRow == null)
         {
             grdReplacements.Rows.Add();
-            Utility.SetGridRowDefaults(grdReplacements, 0);
+            StringReplacements.SetNewRowDefaults(grdReplacements, 0);
         }
         else
         {
             int currentRowNum = grdReplacements.CurrentRow.Index;
             grdReplacements.Rows.Insert(currentRowNum, 1);
-            Utility.SetGridRowDefaults(grdReplacements, currentRowNum);
+            StringReplacements.SetNewRowDefaults(grdReplacements, currentRowNum);
         }
         ShowReplacementsList();
         UpdateUpDownButtons();

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Dorbevo.SharedProject;
+using frmMain = cs2cpp.frmMain;
 
 /// <summary>
 /// History list of past conversions; every handler does nothing until Init has run.
@@ -56,8 +57,8 @@ internal class ctlHistoryList : UserControl
         mnuLaunchProject.Visible = false;
         // Headers are renamed after filling to show the configured source and destination language
         // names.
-        this.columnHeader1.Text = "Original " + ConverterSettings.SourceLanguageName + " Source";
-        this.columnHeader2.Text = "Converted " + ConverterSettings.DestinationLanguageName + " Results";
+        this.columnHeader1.Text = "Original " + CSharpSource.SourceLanguageName + " Source";
+        this.columnHeader2.Text = "Converted " + CSharpSource.TargetLanguageName + " Results";
     }
 
     protected override void Dispose(bool disposing)
@@ -235,7 +236,7 @@ internal class ctlHistoryList : UserControl
     {
         if (!m_Initialized)
             return;
-        clsListView.FillMainForm(lsvHistory, m_ColumnSorter);
+        HistoryManager.RefreshListView(lsvHistory, m_ColumnSorter);
     }
 
     private void mnuViewDestinationFolder_Click(object sender, EventArgs e)
@@ -246,7 +247,7 @@ internal class ctlHistoryList : UserControl
         {
             // Sub-item 1 holds the converted results path shown in the second column.
             string strDestFolder = lsvHistory.SelectedItems[0].SubItems[1].Text;
-            Vendors.OpenDestinationFolder(strDestFolder);
+            FileHelper.OpenFolder(strDestFolder);
         }
     }
 
@@ -291,12 +292,12 @@ internal class ctlHistoryList : UserControl
             return;
         {
             // Perform the sort with these new sort options.
-            m_ColumnSorter.SortByColumn(e.Column, false, true);
+            m_ColumnSorter.SortList(e.Column, false, true);
             // The clicked column and resulting order are recorded and saved so the sort can be
             // restored the next time the list is filled.
-            clsListView.LastSortedColumn = e.Column;
-            clsListView.LastSortedOrderDescending = (m_ColumnSorter.Order == SortOrder.Descending);
-            clsListViewSettings.SaveSortOrder(lsvHistory);
+            HistoryManager.LastHistorySort = e.Column;
+            HistoryManager.LastHistorySortDescending = (m_ColumnSorter.Order == SortOrder.Descending);
+            DorbevoSettings.Save();
         }
     }
 

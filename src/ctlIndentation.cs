@@ -23,8 +23,8 @@ internal class ctlIndentation : UserControl
 
         // The designer limits numTabSize to 2 through 8, so a stored length outside that range
         // makes setting Value throw.
-        numTabSize.Value = _UserPrefs.IndentationLength;
-        if (_UserPrefs.IndentWithTabs)
+        numTabSize.Value = OptionsManager.TabSize;
+        if (OptionsManager.LeadingWhiteSpace)
         {
             optTabs.Checked = true;
         }
@@ -40,8 +40,8 @@ internal class ctlIndentation : UserControl
     public void SaveSettings()
     {
         // The same number is used for both modes; UpdateLabel only changes how it is described.
-        _UserPrefs.IndentationLength = (int)numTabSize.Value;
-        _UserPrefs.IndentWithTabs = optTabs.Checked;
+        OptionsManager.TabSize = (int)numTabSize.Value;
+        OptionsManager.LeadingWhiteSpace = optTabs.Checked;
     }
     protected override void Dispose(bool disposing)
     {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
+using TorbeLio = DorbevoSettings;
 
 /// <summary>
 /// Lists referenced assemblies that could not be resolved and lets the user locate, skip or
@@ -21,6 +22,7 @@ class frmAssemblyResolution : Form
     private ColumnHeader colAssemblyName;
     private Button cmdIgnoreThisConversion;
     private Button cmdIgnoreForAllConversions;
+    private LinkLabel linkHelp;
     private System.ComponentModel.Container components = null;
 
     private const string _strIgnoredAssemblies = "Ignored assemblies";
@@ -39,6 +41,7 @@ class frmAssemblyResolution : Form
         // Required for Windows Form Designer support
         //
         InitializeComponent();
+        AppUI.SetupHelpLink(linkHelp, this);
 
         // The text only has " in <path>" appended when a path is given. An empty path keeps the
         // designer title.
@@ -59,7 +62,7 @@ class frmAssemblyResolution : Form
         {
             // The ignore list is stored as names wrapped in colons, e.g. ":Foo:Bar:". Searching
             // for ":Foo:" matches whole names only, so "Foo" does not hide "FooBar".
-            if (Strings.IndexOf(strIgnoredAssemblies, ":" + clsAssembly.strAssemblyName + ":") <= -1)
+            if (OrdinalStringExtensions.IndexOfOrdinal(strIgnoredAssemblies, ":" + clsAssembly.strAssemblyName + ":") <= -1)
             {
                 lsvItem = new ListViewItem();
 
@@ -120,6 +123,7 @@ class frmAssemblyResolution : Form
         this.lblIntro = new System.Windows.Forms.Label();
         this.cmdIgnoreThisConversion = new System.Windows.Forms.Button();
         this.cmdIgnoreForAllConversions = new System.Windows.Forms.Button();
+        this.linkHelp = new System.Windows.Forms.LinkLabel();
         this.SuspendLayout();
         // 
         // lsvUnresolved
@@ -219,6 +223,16 @@ class frmAssemblyResolution : Form
         this.cmdIgnoreForAllConversions.UseVisualStyleBackColor = true;
         this.cmdIgnoreForAllConversions.Click += new System.EventHandler(this.cmdIgnoreForAllConversions_Click);
         // 
+        // linkHelp
+        // 
+        this.linkHelp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+        this.linkHelp.Image = ((System.Drawing.Image)(resources.GetObject("linkHelp.Image")));
+        this.linkHelp.Location = new System.Drawing.Point(548, 12);
+        this.linkHelp.Name = "linkHelp";
+        this.linkHelp.Size = new System.Drawing.Size(16, 16);
+        this.linkHelp.TabIndex = 0;
+        this.linkHelp.Click += new System.EventHandler(this.linkHelp_Click);
+        // 
         // frmAssemblyResolution
         // 
         this.AutoScaleDimensions = new System.Drawing.SizeF(120F, 120F);
@@ -226,6 +240,7 @@ class frmAssemblyResolution : Form
         this.BackColor = System.Drawing.SystemColors.Control;
         this.CancelButton = this.cmdClose;
         this.ClientSize = new System.Drawing.Size(570, 319);
+        this.Controls.Add(this.linkHelp);
         this.Controls.Add(this.cmdIgnoreForAllConversions);
         this.Controls.Add(this.cmdIgnoreThisConversion);
         this.Controls.Add(this.lblIntro);
@@ -270,7 +285,7 @@ class frmAssemblyResolution : Form
     {
         if (this.lsvUnresolved.Items.Count > 0)
         {
-            if (AppUI.OKToContinue(this, "Some assemblies have not been resolved. Continue with the conversion anyway?", true))
+            if (AppUI.DisplayContinueOrCancel(this, "Some assemblies have not been resolved. Continue with the conversion anyway?", true))
                 _blnResolved = true;
             else
                 _blnResolved = false;
@@ -304,7 +319,7 @@ class frmAssemblyResolution : Form
 
                     // The item is removed and recorded only if the loader accepts the file. A
                     // failed load leaves the list unchanged.
-                    if (clsLoadedAssembly.Loader.Load(strFilePath, (bool)lsvItem.Tag))
+                    if (AssemblyTypeHelper.LoadReferencedAssembly(strFilePath, (bool)lsvItem.Tag))
                     {
                         this.txtAssemblyPath.Text = strFilePath;
                         this.lsvUnresolved.Items.Remove(lsvItem);
@@ -313,7 +328,7 @@ class frmAssemblyResolution : Form
                         TorbeLio.AddResolvedAssembly(_strSettingsFile, lsvItem.Text, txtAssemblyPath.Text);
                         TorbeLio.AddResolvedAssembly(TorbeLio.g_cLastUsed, lsvItem.Text, txtAssemblyPath.Text);
 
-                        clsLoadedAssembly.LastAssemblyDirectory = System.IO.Path.GetDirectoryName(strFilePath);
+                        HistoryManager.LastAssemblyFolder = System.IO.Path.GetDirectoryName(strFilePath);
 
                         string strDirPath = System.IO.Path.GetDirectoryName(strFilePath);
 
@@ -325,7 +340,7 @@ class frmAssemblyResolution : Form
 
                             // Files found this way are loaded but not written to either settings
                             // store. Only the file the user picked is remembered.
-                            if (System.IO.File.Exists(strFilePathWithoutExe) && clsLoadedAssembly.Loader.Load(strFilePathWithoutExe, (bool)lsvUnresolved.Items[i].Tag))
+                            if (System.IO.File.Exists(strFilePathWithoutExe) && AssemblyTypeHelper.LoadReferencedAssembly(strFilePathWithoutExe, (bool)lsvUnresolved.Items[i].Tag))
                             {
                                 lsvItem = lsvUnresolved.Items[i];
 
@@ -365,10 +380,15 @@ class frmAssemblyResolution : Form
 
     private void frmAssemblyResolution_HelpButtonClicked(object eventSender, System.ComponentModel.CancelEventArgs eventArgs)
     {
-        HelpLinks.OpenInBrowser(HelpLinks.WebsiteUrl + "/help/assembly-resolution.html");
+        AppUI.ShowHelp(@"html\hs100.htm");
         // The help request is cancelled so the form does not enter the context-help cursor mode
         // after the browser opens.
         eventArgs.Cancel = true;
+    }
+
+    private void linkHelp_Click(object eventSender, System.EventArgs eventArgs)
+    {
+        AppUI.ShowHelp(@"html\hs100.htm");
     }
 
     private void cmdIgnoreThisConversion_Click(object eventSender, System.EventArgs eventArgs)

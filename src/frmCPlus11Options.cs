@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
+using CSToCPlusPlus;
 
 /// <summary>
 /// Edits the C++11 output switches in ConversionOptions. Values are written back only on OK. Cancel
@@ -25,6 +26,7 @@ class frmCPlus11Options : Form
     private CheckBox chkUseNullptrForNativeOutput;
     private CheckBox chkConvertToCPlus11InferredTyping;
     private CheckBox chkMapEmplaceMethod;
+    private LinkLabel linkCPlus11FeaturesHelp;
     private System.ComponentModel.IContainer components;
 
     public frmCPlus11Options()
@@ -43,24 +45,24 @@ class frmCPlus11Options : Form
         chkConvertDictionaryToUnorderedMap.Text = "Convert .NET Dictionary to std::unordered_map - not applicable for C++/CLI output";
         chkMapEmplaceMethod.Text = "Use std::map && std::unordered_map 'emplace' method - not applicable for C++/CLI output";
 
-        chkUseNullptrForNativeOutput.Checked = ConversionOptions.UseNullptr;
-        chkConvertToRangeFor.Checked = ConversionOptions.ConvertToRangeFor;
-        chkStrongEnums.Checked = ConversionOptions.StrongEnums;
-        chkPreserveSameClassConstructorChaining.Checked = ConversionOptions.PreserveConstructorChaining;
-        chkAllowInClassNonStaticMemberInitialization.Checked = ConversionOptions.AllowInClassMemberInitialization;
-        chkUseOverrideAndFinalSpecifiers.Checked = ConversionOptions.UseOverrideAndFinal;
-        chkConvertDictionaryToUnorderedMap.Checked = ConversionOptions.DictionaryToUnorderedMap;
-        chkCPlus11StringConversions.Checked = ConversionOptions.CPlus11StringConversions;
-        chkCPlus11TypeAliases.Checked = ConversionOptions.CPlus11TypeAliases;
-        chkConvertToConstexpr.Checked = ConversionOptions.ConvertToConstexpr;
-        chkMapEmplaceMethod.Checked = ConversionOptions.UseMapEmplace;
+        chkUseNullptrForNativeOutput.Checked = ConverterSettings.UseNullPtr;
+        chkConvertToRangeFor.Checked = ConverterSettings.ConvertToRangeForLoops;
+        chkStrongEnums.Checked = ConverterSettings.UseStrongEnums;
+        chkPreserveSameClassConstructorChaining.Checked = ConverterSettings.PreserveChainedConstructors;
+        chkAllowInClassNonStaticMemberInitialization.Checked = ConverterSettings.AllowInClassInitialization;
+        chkUseOverrideAndFinalSpecifiers.Checked = ConverterSettings.UseOverrideAndFinal;
+        chkConvertDictionaryToUnorderedMap.Checked = ConverterSettings.UseUnorderedMapForDictionary;
+        chkCPlus11StringConversions.Checked = ConverterSettings.UseNativeStringConversionProcs;
+        chkCPlus11TypeAliases.Checked = ConverterSettings.ConvertToTypeAliases;
+        chkConvertToConstexpr.Checked = ConverterSettings.UseConstexpr;
+        chkMapEmplaceMethod.Checked = ConverterSettings.UseMapEmplace;
 
         // intDisabled stays 0 here, so the shrink block below never runs. It would move the form
         // and the buttons up by 25 pixels for each hidden option, e.g. 2 options means 50 pixels.
         int intDisabled = 0;
 
-        chkConvertToCPlus11InferredTyping.Checked = ConversionOptions.CPlus11InferredTyping;
-        chkPreserveVerbatimStringLiterals.Checked = ConversionOptions.PreserveVerbatimStrings;
+        chkConvertToCPlus11InferredTyping.Checked = ConverterSettings.ConvertToCPlusInferredTyping;
+        chkPreserveVerbatimStringLiterals.Checked = ConverterSettings.PreserveVerbatimStringLiterals;
 
         if (intDisabled > 0)
         {
@@ -91,6 +93,8 @@ class frmCPlus11Options : Form
     [System.Diagnostics.DebuggerStepThrough()]
     private void InitializeComponent()
     {
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmCPlus11Options));
+        this.linkCPlus11FeaturesHelp = new System.Windows.Forms.LinkLabel();
         this.cmdCancel = new System.Windows.Forms.Button();
         this.cmdOK = new System.Windows.Forms.Button();
         this.chkCPlus11TypeAliases = new System.Windows.Forms.CheckBox();
@@ -107,6 +111,16 @@ class frmCPlus11Options : Form
         this.chkConvertToCPlus11InferredTyping = new System.Windows.Forms.CheckBox();
         this.chkMapEmplaceMethod = new System.Windows.Forms.CheckBox();
         this.SuspendLayout();
+        // 
+        // linkCPlus11FeaturesHelp
+        // 
+        this.linkCPlus11FeaturesHelp.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+        this.linkCPlus11FeaturesHelp.Image = (System.Drawing.Image)resources.GetObject("linkCPlus11FeaturesHelp.Image");
+        this.linkCPlus11FeaturesHelp.Location = new System.Drawing.Point(696, 10);
+        this.linkCPlus11FeaturesHelp.Name = "linkCPlus11FeaturesHelp";
+        this.linkCPlus11FeaturesHelp.Size = new System.Drawing.Size(16, 16);
+        this.linkCPlus11FeaturesHelp.TabIndex = 16;
+        this.linkCPlus11FeaturesHelp.Click += new System.EventHandler(this.linkCPlus11FeaturesHelp_Click);
         // 
         // cmdCancel
         // 
@@ -255,6 +269,7 @@ class frmCPlus11Options : Form
         this.BackColor = System.Drawing.SystemColors.Control;
         this.CancelButton = this.cmdCancel;
         this.ClientSize = new System.Drawing.Size(727, 341);
+        this.Controls.Add(this.linkCPlus11FeaturesHelp);
         this.Controls.Add(this.chkMapEmplaceMethod);
         this.Controls.Add(this.chkCPlus11TypeAliases);
         this.Controls.Add(this.chkCPlus11StringConversions);
@@ -292,20 +307,20 @@ class frmCPlus11Options : Form
     /// </summary>
     private void cmdOK_Click(object eventSender, System.EventArgs eventArgs)
     {
-        ConversionOptions.UseNullptr = chkUseNullptrForNativeOutput.Checked;
-        ConversionOptions.ConvertToRangeFor = chkConvertToRangeFor.Checked;
-        ConversionOptions.StrongEnums = chkStrongEnums.Checked;
-        ConversionOptions.PreserveConstructorChaining = chkPreserveSameClassConstructorChaining.Checked;
-        ConversionOptions.AllowInClassMemberInitialization = chkAllowInClassNonStaticMemberInitialization.Checked;
-        ConversionOptions.UseOverrideAndFinal = chkUseOverrideAndFinalSpecifiers.Checked;
-        ConversionOptions.DictionaryToUnorderedMap = chkConvertDictionaryToUnorderedMap.Checked;
-        ConversionOptions.CPlus11StringConversions = chkCPlus11StringConversions.Checked;
-        ConversionOptions.CPlus11TypeAliases = chkCPlus11TypeAliases.Checked;
-        ConversionOptions.ConvertToConstexpr = chkConvertToConstexpr.Checked;
-        ConversionOptions.UseMapEmplace = chkMapEmplaceMethod.Checked;
+        ConverterSettings.UseNullPtr = chkUseNullptrForNativeOutput.Checked;
+        ConverterSettings.ConvertToRangeForLoops = chkConvertToRangeFor.Checked;
+        ConverterSettings.UseStrongEnums = chkStrongEnums.Checked;
+        ConverterSettings.PreserveChainedConstructors = chkPreserveSameClassConstructorChaining.Checked;
+        ConverterSettings.AllowInClassInitialization = chkAllowInClassNonStaticMemberInitialization.Checked;
+        ConverterSettings.UseOverrideAndFinal = chkUseOverrideAndFinalSpecifiers.Checked;
+        ConverterSettings.UseUnorderedMapForDictionary = chkConvertDictionaryToUnorderedMap.Checked;
+        ConverterSettings.UseNativeStringConversionProcs = chkCPlus11StringConversions.Checked;
+        ConverterSettings.ConvertToTypeAliases = chkCPlus11TypeAliases.Checked;
+        ConverterSettings.UseConstexpr = chkConvertToConstexpr.Checked;
+        ConverterSettings.UseMapEmplace = chkMapEmplaceMethod.Checked;
 
-        ConversionOptions.CPlus11InferredTyping = chkConvertToCPlus11InferredTyping.Checked;
-        ConversionOptions.PreserveVerbatimStrings = chkPreserveVerbatimStringLiterals.Checked;
+        ConverterSettings.ConvertToCPlusInferredTyping = chkConvertToCPlus11InferredTyping.Checked;
+        ConverterSettings.PreserveVerbatimStringLiterals = chkPreserveVerbatimStringLiterals.Checked;
 
         // DialogResult is set explicitly because cmdOK has no DialogResult of its own. Without it
         // the caller would see Cancel.
@@ -320,8 +335,13 @@ class frmCPlus11Options : Form
 
     private void frmCPlus11Options_HelpButtonClicked(object eventSender, System.ComponentModel.CancelEventArgs eventArgs)
     {
-        HelpLinks.OpenInBrowser(HelpLinks.OptionsHelpUrl + "#c++11-options");
+        AppUI.ShowHelp(@"html\hs20.htm");
         // Cancelling stops the form from switching to the context-help cursor.
         eventArgs.Cancel = true;
+    }
+
+    private void linkCPlus11FeaturesHelp_Click(object sender, EventArgs e)
+    {
+        AppUI.ShowHelp(@"html\hs20.htm");
     }
 }

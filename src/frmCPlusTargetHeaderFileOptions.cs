@@ -1,3 +1,5 @@
+using CSToCPlusPlus;
+
 /// <summary>
 /// Dialog that edits the header file options in CPlusTargetSettings; nothing is written back unless
 /// OK is pressed.
@@ -25,17 +27,17 @@ internal class frmCPlusTargetHeaderFileOptions : System.Windows.Forms.Form
         AppUI.SetupHelpLink(linkHeaderFileOptionsHelp, this);
         // Both radio buttons are set explicitly so their CheckedChanged handlers run and enable or
         // disable the prefix and suffix boxes to match the stored mode.
-        optPragmaOnce.Checked = CPlusTargetSettings.UsePragmaOnce;
-        optUseIfNDef.Checked = !CPlusTargetSettings.UsePragmaOnce;
-        if (!CPlusTargetSettings.UsePragmaOnce)
+        optPragmaOnce.Checked = ConverterSettings.IncludeGuardUsePragmaOnce;
+        optUseIfNDef.Checked = !ConverterSettings.IncludeGuardUsePragmaOnce;
+        if (!ConverterSettings.IncludeGuardUsePragmaOnce)
         {
-            txtHeaderGuardPrefix.Text = CPlusTargetSettings.HeaderGuardPrefix;
-            txtHeaderGuardSuffix.Text = CPlusTargetSettings.HeaderGuardSuffix;
+            txtHeaderGuardPrefix.Text = ConverterSettings.IncludeGuardPrefix;
+            txtHeaderGuardSuffix.Text = ConverterSettings.IncludeGuardSuffix;
         }
 
-        chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked = CPlusTargetSettings.KeepTemplateImplementationsInHeaders;
-        chkAddIncludeStatementsForMissingTypes.Checked = CPlusTargetSettings.AddIncludesForMissingTypes;
-        chkIncludeStdafx.Checked = CPlusTargetSettings.IncludeStdafx;
+        chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked = ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile;
+        chkAddIncludeStatementsForMissingTypes.Checked = ConverterSettings.AddIncludesForAddedTypes;
+        chkIncludeStdafx.Checked = ConverterSettings.AddIncludeStdAfx;
     }
 
     protected override void Dispose(bool disposing)
@@ -229,16 +231,16 @@ internal class frmCPlusTargetHeaderFileOptions : System.Windows.Forms.Form
 
     private void cmdOK_Click(object sender, System.EventArgs e)
     {
-        CPlusTargetSettings.UsePragmaOnce = optPragmaOnce.Checked;
-        if (!CPlusTargetSettings.UsePragmaOnce)
+        ConverterSettings.IncludeGuardUsePragmaOnce = optPragmaOnce.Checked;
+        if (!ConverterSettings.IncludeGuardUsePragmaOnce)
         {
-            CPlusTargetSettings.HeaderGuardPrefix = txtHeaderGuardPrefix.Text.Trim();
-            CPlusTargetSettings.HeaderGuardSuffix = txtHeaderGuardSuffix.Text.Trim();
+            ConverterSettings.IncludeGuardPrefix = txtHeaderGuardPrefix.Text.Trim();
+            ConverterSettings.IncludeGuardSuffix = txtHeaderGuardSuffix.Text.Trim();
         }
 
-        CPlusTargetSettings.KeepTemplateImplementationsInHeaders = chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked;
-        CPlusTargetSettings.AddIncludesForMissingTypes = chkAddIncludeStatementsForMissingTypes.Checked;
-        CPlusTargetSettings.IncludeStdafx = chkIncludeStdafx.Checked;
+        ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile = chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked;
+        ConverterSettings.AddIncludesForAddedTypes = chkAddIncludeStatementsForMissingTypes.Checked;
+        ConverterSettings.AddIncludeStdAfx = chkIncludeStdafx.Checked;
 
         this.DialogResult = System.Windows.Forms.DialogResult.OK;
         this.Close();

@@ -1,3 +1,6 @@
+using CSToCPlusPlus;
+using StringMacroType = StringLiteralMacro;
+
 /// <summary>
 /// Dialog that edits the native string settings in CPlusTargetSettings; settings change only on OK.
 /// </summary>
@@ -25,7 +28,7 @@ internal class frmCPlusTargetNativeStrings : System.Windows.Forms.Form
         this.Text = "String Conversion Options for Native C++ Output";
         AppUI.SetupHelpLink(this.linkHelp, this);
         // A StringLiteralMacro value outside these four cases leaves every macro option unchecked.
-        switch (CPlusTargetSettings.StringLiteralMacro)
+        switch (ConverterSettings.StringLiteralMacro)
         {
             case StringMacroType.None:
                 this.optNone.Checked = true;
@@ -44,11 +47,11 @@ internal class frmCPlusTargetNativeStrings : System.Windows.Forms.Form
         // CString takes precedence over narrow characters, and wide characters is the fallback
         // when neither flag is set. For example, UseCString true with UseNarrowCharacters true
         // shows CString.
-        if (CPlusTargetSettings.UseCString)
+        if (ConverterSettings.UseCStringForNative)
         {
             this.optCString.Checked = true;
         }
-        else if (CPlusTargetSettings.UseNarrowCharacters)
+        else if (ConverterSettings.UseStdStringForNative)
         {
             this.optNarrowCharacters.Checked = true;
         }
@@ -57,8 +60,8 @@ internal class frmCPlusTargetNativeStrings : System.Windows.Forms.Form
             this.optWideCharacters.Checked = true;
         }
 
-        this.chkUseBoostForStringMethods.Checked = CPlusTargetSettings.UseBoostForStringMethods;
-        this.chkStringParamsToConstReference.Checked = CPlusTargetSettings.StringParamsToConstReference;
+        this.chkUseBoostForStringMethods.Checked = ConverterSettings.UseBoostForString;
+        this.chkStringParamsToConstReference.Checked = ConverterSettings.ConvertStringParamsToConstReferences;
     }
 
     protected override void Dispose(bool disposing)
@@ -268,27 +271,27 @@ internal class frmCPlusTargetNativeStrings : System.Windows.Forms.Form
         // If no macro option is checked, the stored StringLiteralMacro is left unchanged.
         if (this.optNone.Checked)
         {
-            CPlusTargetSettings.StringLiteralMacro = StringMacroType.None;
+            ConverterSettings.StringLiteralMacro = StringMacroType.None;
         }
         else if (this.optUnderscoreTMacro.Checked)
         {
-            CPlusTargetSettings.StringLiteralMacro = StringMacroType.UnderscoreTMacro;
+            ConverterSettings.StringLiteralMacro = StringMacroType.UnderscoreTMacro;
         }
         else if (this.optUnderscoreTextMacro.Checked)
         {
-            CPlusTargetSettings.StringLiteralMacro = StringMacroType.UnderscoreTEXTMacro;
+            ConverterSettings.StringLiteralMacro = StringMacroType.UnderscoreTEXTMacro;
         }
         else if (this.optTextMacro.Checked)
         {
-            CPlusTargetSettings.StringLiteralMacro = StringMacroType.TEXTMacro;
+            ConverterSettings.StringLiteralMacro = StringMacroType.TEXTMacro;
         }
 
         // The two flags come from mutually exclusive radio buttons, so at most one is true; both
         // false means wide characters, which the constructor reads back the same way.
-        CPlusTargetSettings.UseCString = this.optCString.Checked;
-        CPlusTargetSettings.UseNarrowCharacters = this.optNarrowCharacters.Checked;
-        CPlusTargetSettings.UseBoostForStringMethods = this.chkUseBoostForStringMethods.Checked;
-        CPlusTargetSettings.StringParamsToConstReference = this.chkStringParamsToConstReference.Checked;
+        ConverterSettings.UseCStringForNative = this.optCString.Checked;
+        ConverterSettings.UseStdStringForNative = this.optNarrowCharacters.Checked;
+        ConverterSettings.UseBoostForString = this.chkUseBoostForStringMethods.Checked;
+        ConverterSettings.ConvertStringParamsToConstReferences = this.chkStringParamsToConstReference.Checked;
 
         this.DialogResult = System.Windows.Forms.DialogResult.OK;
         this.Close();

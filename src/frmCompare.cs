@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
+using FileUtility = FileHelper;
+using SearchMethodDelegate = System.Action<string, bool, bool>;
 
 /// <summary>
 /// Summary description for frmCompare.
@@ -311,7 +313,7 @@ internal class frmCompare : System.Windows.Forms.Form
 			// SelectedIndex indexes straight into originalFiles, which holds because the combo
 			// items were added from that list in the same order.
 			FileUtility.ReadFile(originalFiles[cboOriginalFiles.SelectedIndex], out code);
-			CodeColorizer.ShowCode(txtOriginal, code, originalKeywords, originalWords, originalLanguage, originalOption);
+			CommonUtilities.HighlightSyntax(txtOriginal, code, originalKeywords, originalWords, originalLanguage, originalOption);
 			mnuSourceFind.Enabled = true;
 			// Find Again is enabled only if a term was searched earlier in this pane. The term
 			// carries over when another file is picked.
@@ -334,7 +336,7 @@ internal class frmCompare : System.Windows.Forms.Form
 			// SelectedIndex indexes straight into convertedFiles, which holds because the combo
 			// items were added from that list in the same order.
 			FileUtility.ReadFile(convertedFiles[cboConvertedFiles.SelectedIndex], out code);
-			CodeColorizer.ShowCode(txtConverted, code, convertedKeywords, convertedWords, convertedLanguage, convertedOption);
+			CommonUtilities.HighlightSyntax(txtConverted, code, convertedKeywords, convertedWords, convertedLanguage, convertedOption);
 			mnuTargetFind.Enabled = true;
 			mnuTargetFindAgain.Enabled = (convertedSearchTerm.Length > 0);
 		}
@@ -411,6 +413,12 @@ internal class frmCompare : System.Windows.Forms.Form
 				MessageBox.Show(this, "The term \"" + searchTerm + "\" was not found.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 		}
+		// Mono's Find returns the match without selecting it; selecting it here also moves the
+		// caret past it, so the next search goes on from there.
+		if (position > -1)
+		{
+			txtConverted.Select(position, searchTerm.Length);
+		}
 		// Find Again stays enabled once a non-empty term has been searched, so F3 can repeat it
 		// without reopening the dialog.
 		mnuTargetFindAgain.Enabled = (convertedSearchTerm.Length > 0);
@@ -427,6 +435,7 @@ internal class frmCompare : System.Windows.Forms.Form
 		// options, so the next dialog opens with the last search filled in.
 		frmFind findForm = new frmFind("Find in Converted Code", convertedSearchTerm, convertedMatchCase, convertedWholeWord, new SearchMethodDelegate(this.searchConverted));
 		findForm.ShowDialog(this);
+		findForm.Dispose();
 	}
 
 	private void mnuTargetFindAgain_Click(object sender, System.EventArgs e)
@@ -474,6 +483,10 @@ internal class frmCompare : System.Windows.Forms.Form
 				MessageBox.Show(this, "The term \"" + searchTerm + "\" was not found.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 		}
+		if (position > -1)
+		{
+			txtOriginal.Select(position, searchTerm.Length);
+		}
 		mnuSourceFindAgain.Enabled = (originalSearchTerm.Length > 0);
 	}
 
@@ -488,6 +501,7 @@ internal class frmCompare : System.Windows.Forms.Form
 		// options, so the next dialog opens with the last search filled in.
 		frmFind findForm = new frmFind("Find in Original Code", originalSearchTerm, originalMatchCase, originalWholeWord, new SearchMethodDelegate(this.searchOriginal));
 		findForm.ShowDialog(this);
+		findForm.Dispose();
 	}
 
 	private void mnuSourceFindAgain_Click(object sender, System.EventArgs e)

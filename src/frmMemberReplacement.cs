@@ -497,7 +497,7 @@ internal class frmMemberReplacement : Form
 		// changed, so an unchanged rule is not reported as a duplicate of itself.
 		if (this.mblnAddNew || strOriginalMemberName != this.mstrOriginalMemberName)
 		{
-			if (modGeneral.IsMemberReferenceDefined(this.mstrJavaFileName, strOriginalMemberName, blnOriginalMemberIsInstance, blnOriginalMemberIsMethod, blnOriginalMemberIsConstructor, intArgCount))
+			if (MemberReplacements.Contains(this.mstrJavaFileName, strOriginalMemberName, blnOriginalMemberIsInstance, blnOriginalMemberIsMethod, blnOriginalMemberIsConstructor, intArgCount))
 			{
 				if (blnOriginalMemberIsConstructor)
 				{
@@ -522,7 +522,7 @@ internal class frmMemberReplacement : Form
 		// 'instance' makes sense only when an instance original becomes a non-instance
 		// replacement. A static original has no instance to pass, and an instance replacement
 		// already carries one, so both cases are rejected.
-		bool blnIncludesInstanceToken = (SourceText.IndexOfToken(this.txtNewArgumentOrdering.Text, "instance", 0, false, true, false) > -1);
+		bool blnIncludesInstanceToken = (StringFunctions.IndexOfOutsideLiterals(this.txtNewArgumentOrdering.Text, "instance", 0, false, true, false) > -1);
 
 		if (blnIncludesInstanceToken)
 		{
@@ -543,14 +543,14 @@ internal class frmMemberReplacement : Form
 		{
 			if (this.optReplacementStaticMethod.Checked)
 			{
-				if (! AppUI.YesNoBox(this, "You are converting an instance member reference to a static method reference, but not using the instance qualifier - are you sure?", true))
+				if (! AppUI.DisplayContinueOrCancel(this, "You are converting an instance member reference to a static method reference, but not using the instance qualifier - are you sure?", true))
 				{
 					return;
 				}
 			}
 			else if (blnReplacementMemberIsConstructor)
 			{
-				if (! AppUI.YesNoBox(this, "You are converting an instance member reference to a constructor reference, but not using the instance qualifier - are you sure?", true))
+				if (! AppUI.DisplayContinueOrCancel(this, "You are converting an instance member reference to a constructor reference, but not using the instance qualifier - are you sure?", true))
 				{
 					return;
 				}
@@ -582,7 +582,7 @@ internal class frmMemberReplacement : Form
 			}
 			else if ((! blnOriginalMemberIsMethod) && ! blnOriginalMemberIsInstance)
 			{
-				if (App.SelectedSourceLanguage == LanguageConstants.JavaCode)
+				if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 				{
 					AppUI.DisplayMessageBox(this, "A static field cannot be converted to an instance member (there is nothing that can be used as the new instance object).");
 				}
@@ -651,35 +651,35 @@ internal class frmMemberReplacement : Form
 		this.mdctMemberReplacements = dctMemberReplacements;
 		this.mstrJavaFileName = strJavaFileName;
 
-		this.mstrOriginalMemberName = memberReplacement.OriginalMemberName;
+		this.mstrOriginalMemberName = memberReplacement.SourceMemberName;
 		txtOriginalMemberName.Enabled = false;
-		txtOriginalMemberName.Text = memberReplacement.OriginalMemberName;
+		txtOriginalMemberName.Text = memberReplacement.SourceMemberName;
 		// Each assignment that checks a radio button raises its CheckedChanged handler, which
 		// re-runs the enabling logic against partly loaded values. The full refresh after loading
 		// settles the final state.
-		optOriginalInstanceMethod.Checked = (memberReplacement.IsMethod && memberReplacement.IsInstance);
-		optOriginalInstancePropertyOrField.Checked = (memberReplacement.IsInstance && ! memberReplacement.IsMethod);
-		optOriginalStaticMethod.Checked = (! memberReplacement.IsInstance && memberReplacement.IsMethod);
-		optOriginalStaticPropertyOrField.Checked = (! memberReplacement.IsMethod && ! memberReplacement.IsInstance && ! memberReplacement.IsConstructor);
+		optOriginalInstanceMethod.Checked = (memberReplacement.IsMethod && memberReplacement.IsInstanceMember);
+		optOriginalInstancePropertyOrField.Checked = (memberReplacement.IsInstanceMember && ! memberReplacement.IsMethod);
+		optOriginalStaticMethod.Checked = (! memberReplacement.IsInstanceMember && memberReplacement.IsMethod);
+		optOriginalStaticPropertyOrField.Checked = (! memberReplacement.IsMethod && ! memberReplacement.IsInstanceMember && ! memberReplacement.IsConstructor);
 		optOriginalConstructor.Checked = memberReplacement.IsConstructor;
-		numNumberArgs.Value = memberReplacement.ArgCount;
-		chkIncludeCommentedOutMemberCall.Checked = memberReplacement.IncludeCommentedOutOriginalMember;
-		txtReplacementMemberName.Text = memberReplacement.NewMemberName;
-		optReplacementInstanceMethod.Checked = (memberReplacement.NewMemberIsMethod && memberReplacement.NewMemberIsInstanceBased);
-		optReplacementInstancePropertyOrField.Checked = (memberReplacement.NewMemberIsInstanceBased && ! memberReplacement.NewMemberIsMethod);
-		optReplacementStaticMethod.Checked = (! memberReplacement.NewMemberIsInstanceBased && memberReplacement.NewMemberIsMethod);
-		optReplacementStaticPropertyOrField.Checked = (! memberReplacement.NewMemberIsMethod && ! memberReplacement.NewMemberIsInstanceBased && ! memberReplacement.NewMemberIsConstructor);
-		optReplacementConstructor.Checked = memberReplacement.NewMemberIsConstructor;
-		this.txtNewArgumentOrdering.Text = memberReplacement.NewArgumentOrdering;
+		numNumberArgs.Value = memberReplacement.ParameterCount;
+		chkIncludeCommentedOutMemberCall.Checked = memberReplacement.FlagsUsage;
+		txtReplacementMemberName.Text = memberReplacement.TargetMemberName;
+		optReplacementInstanceMethod.Checked = (memberReplacement.HasArgumentPattern && memberReplacement.TargetIsInstanceMember);
+		optReplacementInstancePropertyOrField.Checked = (memberReplacement.TargetIsInstanceMember && ! memberReplacement.HasArgumentPattern);
+		optReplacementStaticMethod.Checked = (! memberReplacement.TargetIsInstanceMember && memberReplacement.HasArgumentPattern);
+		optReplacementStaticPropertyOrField.Checked = (! memberReplacement.HasArgumentPattern && ! memberReplacement.TargetIsInstanceMember && ! memberReplacement.TargetIsConstructor);
+		optReplacementConstructor.Checked = memberReplacement.TargetIsConstructor;
+		this.txtNewArgumentOrdering.Text = memberReplacement.ArgumentPattern;
 		// Only one of the two fields is restored. The other keeps its designer default, which is 1
 		// or empty.
-		if (memberReplacement.NewMemberIsInstanceBased)
+		if (memberReplacement.TargetIsInstanceMember)
 		{
-			this.numArgBecomingInstance.Value = memberReplacement.ArgPositionBecomingInstanceObject;
+			this.numArgBecomingInstance.Value = memberReplacement.InstanceArgumentIndex;
 		}
 		else
 		{
-			this.txtNewStaticMemberClass.Text = memberReplacement.NewStaticMemberClass;
+			this.txtNewStaticMemberClass.Text = memberReplacement.TargetTypeName;
 		}
 
 		this.EnableOrDisableCheckboxes();

@@ -2,7 +2,12 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using dorbevo_cs_to_cpp_converter;
+using CSToCPlusPlus;
+using WindowsFormsSettings = CSToCPlusPlus.ConverterSettings;
+using EventConversionSettings = CSToCPlusPlus.ConverterSettings;
+using SmartPointer = SmartPointerOption;
+using FileSystemLibrary = FileSystemOption;
+using TaskLibrary = LockOption;
 
 /// <summary>
 /// Options dialog for native C++ output. Settings are read in the constructor and written back only
@@ -49,10 +54,10 @@ internal class frmNativeOutputOptions : System.Windows.Forms.Form
         // IncludesAllComplete is the stored "smart pointers on" flag, and the pointer kind is read
         // only when it is true. If it is true but SelectedSmartPointer matches neither value, no
         // radio in this group starts checked.
-        if (WindowsFormsSettings.IncludesAllComplete)
+        if (WindowsFormsSettings.UseNativeSmartPtr)
         {
-            this.optStdSharedPtr.Checked = WindowsFormsSettings.SelectedSmartPointer == SmartPointer.StdSmartPtr;
-            this.optBoostSharedPtr.Checked = WindowsFormsSettings.SelectedSmartPointer == SmartPointer.BoostSmartPtr;
+            this.optStdSharedPtr.Checked = WindowsFormsSettings.NativeSmartPointerFlavor == SmartPointer.StdSmartPtr;
+            this.optBoostSharedPtr.Checked = WindowsFormsSettings.NativeSmartPointerFlavor == SmartPointer.BoostSmartPtr;
         }
         else
             this.optSharedPtrNone.Checked = true;
@@ -61,11 +66,11 @@ internal class frmNativeOutputOptions : System.Windows.Forms.Form
         // changes. When a std or boost pointer is restored, None stays unchecked, no event is
         // raised, and the destructor-delete box would otherwise stay enabled.
         UpdateDestructorDeleteEnabled();
-        this.chkDestructorDeleteForClassMembers.Checked = WindowsFormsSettings.DestructorDeleteForClassMembers;
+        this.chkDestructorDeleteForClassMembers.Checked = WindowsFormsSettings.AddDestructorDeleteForClassMembers;
         this.chkConvertArraysToVectors.Checked = WindowsFormsSettings.ConvertArraysToVectors;
         this.chkUseSpacesInNestedGenericLists.Checked = WindowsFormsSettings.UseSpacesInNestedGenericLists;
         this.chkRemoveUsingSystemStatements.Checked = WindowsFormsSettings.RemoveUsingSystemStatements;
-        this.chkAddHelperClassesForExceptions.Checked = WindowsFormsSettings.AddHelperClassesForExceptions;
+        this.chkAddHelperClassesForExceptions.Checked = WindowsFormsSettings.AddExceptionHelperClasses;
         this.chkAddUsingNamespaceStd.Checked = WindowsFormsSettings.AddUsingNamespaceStd;
         this.chkConvertObjectToStdAny.Checked = WindowsFormsSettings.ConvertObjectToStdAny;
         this.chkConvertEvents.Checked = EventConversionSettings.ConvertEvents;
@@ -77,9 +82,9 @@ internal class frmNativeOutputOptions : System.Windows.Forms.Form
         else
             this.optUnchangedFileSystem.Checked = true;
 
-        if (WindowsFormsSettings.SelectedTaskLibrary == TaskLibrary.BoostScopedLock)
+        if (WindowsFormsSettings.LockingConversion == TaskLibrary.BoostScopedLock)
             this.optBoostScopedLock.Checked = true;
-        else if (WindowsFormsSettings.SelectedTaskLibrary == TaskLibrary.StdLockGuard)
+        else if (WindowsFormsSettings.LockingConversion == TaskLibrary.StdLockGuard)
             this.optStdLockGuard.Checked = true;
         else
             this.optUnchangedLockBlocks.Checked = true;
@@ -468,24 +473,24 @@ internal class frmNativeOutputOptions : System.Windows.Forms.Form
         // first.
         if (this.optStdSharedPtr.Checked)
         {
-            WindowsFormsSettings.SelectedSmartPointer = SmartPointer.StdSmartPtr;
-            WindowsFormsSettings.IncludesAllComplete = true;
+            WindowsFormsSettings.NativeSmartPointerFlavor = SmartPointer.StdSmartPtr;
+            WindowsFormsSettings.UseNativeSmartPtr = true;
         }
         else if (this.optBoostSharedPtr.Checked)
         {
-            WindowsFormsSettings.SelectedSmartPointer = SmartPointer.BoostSmartPtr;
-            WindowsFormsSettings.IncludesAllComplete = true;
+            WindowsFormsSettings.NativeSmartPointerFlavor = SmartPointer.BoostSmartPtr;
+            WindowsFormsSettings.UseNativeSmartPtr = true;
         }
         else
         {
-            WindowsFormsSettings.IncludesAllComplete = false;
+            WindowsFormsSettings.UseNativeSmartPtr = false;
         }
 
-        WindowsFormsSettings.DestructorDeleteForClassMembers = this.chkDestructorDeleteForClassMembers.Checked;
+        WindowsFormsSettings.AddDestructorDeleteForClassMembers = this.chkDestructorDeleteForClassMembers.Checked;
         WindowsFormsSettings.ConvertArraysToVectors = this.chkConvertArraysToVectors.Checked;
         WindowsFormsSettings.UseSpacesInNestedGenericLists = this.chkUseSpacesInNestedGenericLists.Checked;
         WindowsFormsSettings.RemoveUsingSystemStatements = this.chkRemoveUsingSystemStatements.Checked;
-        WindowsFormsSettings.AddHelperClassesForExceptions = this.chkAddHelperClassesForExceptions.Checked;
+        WindowsFormsSettings.AddExceptionHelperClasses = this.chkAddHelperClassesForExceptions.Checked;
         WindowsFormsSettings.AddUsingNamespaceStd = this.chkAddUsingNamespaceStd.Checked;
         WindowsFormsSettings.ConvertObjectToStdAny = this.chkConvertObjectToStdAny.Checked;
         EventConversionSettings.ConvertEvents = this.chkConvertEvents.Checked;
@@ -501,11 +506,11 @@ internal class frmNativeOutputOptions : System.Windows.Forms.Form
 
         // Unchanged maps to TaskLibrary.None, matching the fallback the constructor uses on load.
         if (this.optBoostScopedLock.Checked)
-            WindowsFormsSettings.SelectedTaskLibrary = TaskLibrary.BoostScopedLock;
+            WindowsFormsSettings.LockingConversion = TaskLibrary.BoostScopedLock;
         else if (this.optStdLockGuard.Checked)
-            WindowsFormsSettings.SelectedTaskLibrary = TaskLibrary.StdLockGuard;
+            WindowsFormsSettings.LockingConversion = TaskLibrary.StdLockGuard;
         else
-            WindowsFormsSettings.SelectedTaskLibrary = TaskLibrary.None;
+            WindowsFormsSettings.LockingConversion = TaskLibrary.None;
 
         // The radios share one panel, so at most one of these is true. Unchanged leaves both
         // false.
@@ -543,7 +548,7 @@ internal class frmNativeOutputOptions : System.Windows.Forms.Form
 
     private void frmNativeOutputOptions_HelpButtonClicked(System.Object sender, System.ComponentModel.CancelEventArgs e)
     {
-        genOutputFiles.GoToURL(genOutputFiles.HelpURLStub + "#misc-options-native-output");
+        AppUI.ShowHelp(@"html\hs75.htm");
         // Cancelling the event stops Windows Forms from entering its help-cursor mode after the
         // help page has been opened.
         e.Cancel = true;

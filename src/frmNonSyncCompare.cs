@@ -1,3 +1,5 @@
+using LoadingCounter = WaitCursor;
+
 /// <summary>
 /// Modal dialog that shows one original file and one converted file side by side; the two file
 /// lists are chosen independently, so the panes never scroll or select in step.
@@ -64,6 +66,13 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 		this.mnuTargetFind.Enabled = false;
 		this.mnuTargetFindAgain.Enabled = false;
 		this.ShowDialog(OwnerForm);
+	}
+	/// <summary>
+	/// The viewer of the files a conversion wrote: the converted list alone, the original list
+	/// left empty. Like the constructor above, it returns when the dialog closes.
+	/// </summary>
+	internal frmNonSyncCompare(System.Windows.Forms.Form OwnerForm, System.Collections.Generic.List<string> ConvertedCode) : this(OwnerForm, new System.Collections.Generic.List<string>(), ConvertedCode, false, false)
+	{
 	}
 	protected override void Dispose(bool disposing)
 	{
@@ -284,7 +293,7 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 			// is reapplied; an empty pane has nothing to recolour.
 			if (this.txtOriginal.Text.Length > 0)
 			{
-				DorbevoMethods.SetRichTextboxHilites(this.txtOriginal, this.txtOriginal.Text, CodeKeywords.CSharpKeywords, CodeKeywords.CSharpTypes, "//", this._boolUseNamespaceStatements, App.HiliteEnumScopes);
+				CommonUtilities.HighlightSyntax(this.txtOriginal, this.txtOriginal.Text, CSharpToCFinal.KeywordsNonSymbols, null, "//", true);
 			}
 		}
 	}
@@ -299,7 +308,7 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 			DorbevoSettings.SetOptionValue(CONVERTED_FONT_SIZE, newFont.Size.ToString());
 			if (this.txtConverted.Text.Length > 0)
 			{
-				DorbevoMethods.SetRichTextboxHilites(this.txtConverted, this.txtConverted.Text, CodeKeywords.CppKeywords, CodeKeywords.CppTypes, "//", this._boolCppConvertFullyQualifiedEnumValues, App.HiliteCPPEnumScopes);
+				CommonUtilities.HighlightSyntax(this.txtConverted, this.txtConverted.Text, _g969._g986, null, "//", true);
 			}
 		}
 	}
@@ -313,8 +322,8 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 			string fileText;
 			// SelectedIndex is trusted here because the DropDownList style only raises this event
 			// for a real item.
-			FileMethods.LoadFile(this.opCode[this.cboOriginalFiles.SelectedIndex], out fileText);
-			DorbevoMethods.SetRichTextboxHilites(this.txtOriginal, fileText, CodeKeywords.CSharpKeywords, CodeKeywords.CSharpTypes, "//", this._boolUseNamespaceStatements, App.HiliteEnumScopes);
+			FileHelper.ReadFile(this.opCode[this.cboOriginalFiles.SelectedIndex], out fileText);
+			CommonUtilities.HighlightSyntax(this.txtOriginal, fileText, CSharpToCFinal.KeywordsNonSymbols, null, "//", true);
 			this.mnuSourceFind.Enabled = true;
 			// Find Again is enabled only if a search term from an earlier search is kept, which
 			// may have been made in a previously loaded file.
@@ -332,8 +341,8 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 		try
 		{
 			string fileText;
-			FileMethods.LoadFile(this.ConvertedCode[this.cboConvertedFiles.SelectedIndex], out fileText);
-			DorbevoMethods.SetRichTextboxHilites(this.txtConverted, fileText, CodeKeywords.CppKeywords, CodeKeywords.CppTypes, "//", this._boolCppConvertFullyQualifiedEnumValues, App.HiliteCPPEnumScopes);
+			FileHelper.ReadFile(this.ConvertedCode[this.cboConvertedFiles.SelectedIndex], out fileText);
+			CommonUtilities.HighlightSyntax(this.txtConverted, fileText, _g969._g986, null, "//", true);
 			this.mnuTargetFind.Enabled = true;
 			this.mnuTargetFindAgain.Enabled = !string.IsNullOrEmpty(this._strTargetFindText);
 		}
@@ -405,6 +414,12 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 				AppUI.DisplayMessageBox(this, "The term \"" + txt + "\" was not found.");
 			}
 		}
+		// Mono's Find returns the match without selecting it; selecting it here also moves the
+		// caret past it, so the next search goes on from there.
+		if (found > -1)
+		{
+			this.txtConverted.Select(found, txt.Length);
+		}
 		this.mnuTargetFindAgain.Enabled = !string.IsNullOrEmpty(this._strTargetFindText);
 	}
 	private void mnuTargetFind_Click(object sender, System.EventArgs e)
@@ -415,6 +430,7 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 	{
 		frmFind frm = new frmFind("Find in Converted Code", this._strTargetFindText, this._booTargetFindCaseSensitive, this._booTargetFindWholeWords, this.TargetFind);
 		frm.ShowDialog(this);
+		frm.Dispose();
 	}
 	private void mnuTargetFindAgain_Click(object sender, System.EventArgs e)
 	{
@@ -461,6 +477,10 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 				AppUI.DisplayMessageBox(this, "The term \"" + txt + "\" was not found.");
 			}
 		}
+		if (found > -1)
+		{
+			this.txtOriginal.Select(found, txt.Length);
+		}
 		this.mnuSourceFindAgain.Enabled = !string.IsNullOrEmpty(this._strOriginalFindText);
 	}
 	private void mnuSourceFind_Click(object sender, System.EventArgs e)
@@ -471,6 +491,7 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 	{
 		frmFind frm = new frmFind("Find in Original Code", this._strOriginalFindText, this._booOriginalFindCaseSensitive, this._booOriginalFindWholeWords, this.OriginalFind);
 		frm.ShowDialog(this);
+		frm.Dispose();
 	}
 	private void mnuSourceFindAgain_Click(object sender, System.EventArgs e)
 	{

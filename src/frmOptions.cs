@@ -1,5 +1,12 @@
 using System;
 using System.Windows.Forms;
+using CSToCPlusPlus;
+using ctlRenamingToken = CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500._g703;
+using ctlHeaderFileGuards = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p1001_p1150._g700;
+using ctlNativeEnumValueRenaming = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g681;
+using ctlNativePropertyOptions = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g684;
+using ctlNativeStringConversion = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g687;
+using ctlNativeStringLiterals = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g690;
 
 internal class frmOptions : Form
 {
@@ -89,55 +96,55 @@ internal class frmOptions : Form
 		// touch them.
 		InitializeComponent();
 
-		BOILERPLATE.FormLoad(this);
+		FormFormatting.RestoreFormSize(this);
 
 		Text = "C# to C++ Converter Options";
 
 		// This grid receives the form itself, unlike the other grids set up below, which take no
 		// argument.
 		this.ctlTypeAndMemberReplacements1.SetGrid(this);
-		this.ctlCustomStringReplacements1.SetGrid();
+		this.ctlCustomStringReplacements1.Init();
 		this.ctlMessageActivation1.SetGrid();
 		this.ctlOutputEncoding1.SetGrid();
 
 		//C++11 Features tab
-		this.chkConvertToCPlus11Lambdas.Checked = ConversionOptions.blnConvertToCPlus11Lambdas;
-		this.chkConvertToCPlus11InferredTyping.Checked = ConversionOptions.blnConvertToCPlus11InferredTyping;
-		this.chkUseNullptrForNativeOutput.Checked = ConversionOptions.blnUseNullptrForNativeOutput;
-		this.chkConvertToRangeFor.Checked = ConversionOptions.blnConvertToCPlus11RangeFor;
-		this.chkConvertToConstexpr.Checked = ConversionOptions.blnConvertToCPlus11Constexpr;
-		this.chkStrongEnums.Checked = ConversionOptions.blnStrongEnums;
-		this.chkPreserveSameClassConstructorChaining.Checked = ConversionOptions.blnPreserveSameClassConstructorChaining;
-		this.chkPreserveVerbatimStringLiterals.Checked = ConversionOptions.blnPreserveVerbatimStringLiterals;
-		this.chkAllowInClassMemberInitialization.Checked = ConversionOptions.blnAllowInClassMemberInitialization;
-		this.chkUseOverrideAndFinalSpecifiers.Checked = ConversionOptions.blnUseOverrideAndFinalSpecifiers;
-		this.chkUseBraceInitializersForCollections.Checked = ConversionOptions.blnUseBraceInitializersForCollections;
-		this.chkConvertDictionaryToUnorderedMap.Checked = ConversionOptions.blnConvertDictionaryToUnorderedMap;
+		this.chkConvertToCPlus11Lambdas.Checked = ConverterSettings.ConvertToLambdas;
+		this.chkConvertToCPlus11InferredTyping.Checked = ConverterSettings.ConvertToCPlusInferredTyping;
+		this.chkUseNullptrForNativeOutput.Checked = ConverterSettings.UseNullPtr;
+		this.chkConvertToRangeFor.Checked = ConverterSettings.ConvertToRangeForLoops;
+		this.chkConvertToConstexpr.Checked = ConverterSettings.UseConstexpr;
+		this.chkStrongEnums.Checked = ConverterSettings.UseStrongEnums;
+		this.chkPreserveSameClassConstructorChaining.Checked = ConverterSettings.PreserveChainedConstructors;
+		this.chkPreserveVerbatimStringLiterals.Checked = ConverterSettings.PreserveVerbatimStringLiterals;
+		this.chkAllowInClassMemberInitialization.Checked = ConverterSettings.AllowInClassInitialization;
+		this.chkUseOverrideAndFinalSpecifiers.Checked = ConverterSettings.UseOverrideAndFinal;
+		this.chkUseBraceInitializersForCollections.Checked = ConverterSettings.UseBraceInitializersForCollections;
+		this.chkConvertDictionaryToUnorderedMap.Checked = ConverterSettings.UseUnorderedMapForDictionary;
 
 		//Native Output tab
-		this.chkBoostForEach.Checked = ConversionOptions.blnBoostForEach;
-		this.chkConvertArraysToVectors.Checked = ConversionOptions.blnConvertArraysToVectors;
-		this.chkUseSpacesInNestedGenericLists.Checked = ConversionOptions.blnTemplateUsesSpacesInNestedGenericLists;
-		this.chkRemoveUsingSystemStatements.Checked = ConversionOptions.blnRemoveUsingSystemStatements;
+		this.chkBoostForEach.Checked = ConverterSettings.UseBoostForeach;
+		this.chkConvertArraysToVectors.Checked = ConverterSettings.ConvertArraysToVectors;
+		this.chkUseSpacesInNestedGenericLists.Checked = ConverterSettings.UseSpacesInNestedGenericLists;
+		this.chkRemoveUsingSystemStatements.Checked = ConverterSettings.RemoveUsingSystemStatements;
 
 		// Misc Tab
-		this.chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked = ConversionOptions.blnKeepTemplateClassImplementationsWithinHeaderFiles;
-		this.chkUseForwardClassDeclarations.Checked = ConversionOptions.blnUseForwardClassDeclarations;
-		this.chkAddIncludeStatementsForMissingTypes.Checked = ConversionOptions.blnAddIncludeStatementsForMissingTypes;
-		this.chkIncludeStdafx.Checked = ConversionOptions.blnIncludeStdafx;
+		this.chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked = ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile;
+		this.chkUseForwardClassDeclarations.Checked = ConverterSettings.UseForwardClassDeclarations;
+		this.chkAddIncludeStatementsForMissingTypes.Checked = ConverterSettings.AddIncludesForAddedTypes;
+		this.chkIncludeStdafx.Checked = ConverterSettings.AddIncludeStdAfx;
 		// This value lives in AssemblyResolution, not ConversionOptions, so it is read and written
 		// separately from the other Misc options.
-		this.chkBypassAssemblyResolutionDialogs.Checked = AssemblyResolution.blnBypassAssemblyResolutionDialogs;
-		this.chkOmitNamespaces.Checked = ConversionOptions.blnOmitNamespaces;
-		this.chkMoveNestedTypesToBeginningOfClass.Checked = ConversionOptions.blnMoveNestedTypesToBeginningOfClass;
-		this.chkKeepNamesForPureVirtualParameters.Checked = ConversionOptions.blnKeepNamesForPureVirtualParameters;
-		this.txtFileSuffix.Text = ConversionOptions.strFileSuffix;
-		this.txtOmitFromConversionTokens.Text = TokenOptions.strOmitFromConversionTokens;
-		this.txtCopyUnconvertedTokens.Text = TokenOptions.strCopyUnconvertedTokens;
-		this.txtCodeInCommentsTag.Text = TokenOptions.strCSharpCodeInComments;
+		this.chkBypassAssemblyResolutionDialogs.Checked = AssemblyTypeHelper.BypassAssemblyResolutionDialogs;
+		this.chkOmitNamespaces.Checked = ConverterSettings.OmitNamespaces;
+		this.chkMoveNestedTypesToBeginningOfClass.Checked = ConverterSettings.MoveNestedTypesToBeginningOfClass;
+		this.chkKeepNamesForPureVirtualParameters.Checked = ConverterSettings.KeepPureVirtualParameterNames;
+		this.txtFileSuffix.Text = ConverterSettings.FileSuffix;
+		this.txtOmitFromConversionTokens.Text = OptionsManager.OmitFromUpgradeString;
+		this.txtCopyUnconvertedTokens.Text = OptionsManager.CopyUnconvertedPathsString;
+		this.txtCodeInCommentsTag.Text = OptionsManager.CommentTag;
 
 		//Display modal form
-		this.ShowDialog(GLOBALS.frmParent);
+		this.ShowDialog(AppUI.MainForm);
 		blnOk = this.m_blnOk;
 
 	}//Load
@@ -901,10 +908,10 @@ internal class frmOptions : Form
 	{
 		// cmdCancel also has DialogResult.Cancel, which closes the modal form after this handler
 		// runs; Close below repeats that.
-		BOILERPLATE.FormClickExit(this);
+		FormFormatting.SaveFormSize(this);
 
-		//applies changes to the string replacements grid without validation
-		this.ctlCustomStringReplacements1.OptimizeGrid();
+		//keeps the string replacements grid's column widths; the rows themselves are saved only on OK
+		this.ctlCustomStringReplacements1.SaveRows();
 
 		Close();
 
@@ -916,73 +923,73 @@ internal class frmOptions : Form
 	private void cmdOK_Click(object sender, System.EventArgs e)
 	{
 		// Runs before any validation, so it happens even when a check below keeps the dialog open.
-		BOILERPLATE.FormClickExit(this);
+		FormFormatting.SaveFormSize(this);
 
-		// The string replacements grid is checked first. If it fails, the handler returns before
-		// anything is written and the dialog stays open for correction.
-		if (! this.ctlCustomStringReplacements1.ValidateAndGetGridStatus())
+		// The string replacements grid is checked first and saved only when it passes. If it fails,
+		// the handler returns before anything is written and the dialog stays open for correction.
+		if (! this.ctlCustomStringReplacements1.ValidateAllRows())
 		{
 			return;
 		}
-		//Saves the user-defined grid
-		this.ctlCustomStringReplacements1.OptimizeGrid();
+		//Saves the grid's column widths
+		this.ctlCustomStringReplacements1.SaveRows();
 
 		// Returning here leaves the dialog open, but the string replacements grid above has
 		// already been saved.
-		if (! this.ctlRenamingToken1.ValidateData())
+		if (! this.ctlRenamingToken1._g705())
 		{
 			return;
 		}
-		this.ctlRenamingToken1.OptimizeData();
+		this.ctlRenamingToken1._g706();
 
 		//saves options for code formatting options
-		this.ctlIndentation1.OptimizeGrid();
+		this.ctlIndentation1.SaveSettings();
 		this.ctlPlacementOfPointers1.OptimizeData();
-		this.ctlBraces1.OptimizeGrid();
-		this.ctlConversionOfRegionToCPlus1.OptimizeData();
+		this.ctlBraces1.SetValues();
+		this.ctlConversionOfRegionToCPlus1.SetValues();
 		this.ctlSpacingOptions1.OptimizeData();
 
 		//C++11 Features tab
-		ConversionOptions.blnConvertToCPlus11Lambdas = this.chkConvertToCPlus11Lambdas.Checked;
-		ConversionOptions.blnConvertToCPlus11InferredTyping = this.chkConvertToCPlus11InferredTyping.Checked;
-		ConversionOptions.blnUseNullptrForNativeOutput = this.chkUseNullptrForNativeOutput.Checked;
+		ConverterSettings.ConvertToLambdas = this.chkConvertToCPlus11Lambdas.Checked;
+		ConverterSettings.ConvertToCPlusInferredTyping = this.chkConvertToCPlus11InferredTyping.Checked;
+		ConverterSettings.UseNullPtr = this.chkUseNullptrForNativeOutput.Checked;
 		// Convert to range for
-		ConversionOptions.blnConvertToCPlus11RangeFor = this.chkConvertToRangeFor.Checked;
-		ConversionOptions.blnConvertToCPlus11Constexpr = this.chkConvertToConstexpr.Checked;
-		ConversionOptions.blnStrongEnums = this.chkStrongEnums.Checked;
-		ConversionOptions.blnPreserveSameClassConstructorChaining = this.chkPreserveSameClassConstructorChaining.Checked;
-		ConversionOptions.blnPreserveVerbatimStringLiterals = this.chkPreserveVerbatimStringLiterals.Checked;
-		ConversionOptions.blnAllowInClassMemberInitialization = this.chkAllowInClassMemberInitialization.Checked;
-		ConversionOptions.blnUseOverrideAndFinalSpecifiers = this.chkUseOverrideAndFinalSpecifiers.Checked;
-		ConversionOptions.blnUseBraceInitializersForCollections = this.chkUseBraceInitializersForCollections.Checked;
-		ConversionOptions.blnConvertDictionaryToUnorderedMap = this.chkConvertDictionaryToUnorderedMap.Checked;
+		ConverterSettings.ConvertToRangeForLoops = this.chkConvertToRangeFor.Checked;
+		ConverterSettings.UseConstexpr = this.chkConvertToConstexpr.Checked;
+		ConverterSettings.UseStrongEnums = this.chkStrongEnums.Checked;
+		ConverterSettings.PreserveChainedConstructors = this.chkPreserveSameClassConstructorChaining.Checked;
+		ConverterSettings.PreserveVerbatimStringLiterals = this.chkPreserveVerbatimStringLiterals.Checked;
+		ConverterSettings.AllowInClassInitialization = this.chkAllowInClassMemberInitialization.Checked;
+		ConverterSettings.UseOverrideAndFinal = this.chkUseOverrideAndFinalSpecifiers.Checked;
+		ConverterSettings.UseBraceInitializersForCollections = this.chkUseBraceInitializersForCollections.Checked;
+		ConverterSettings.UseUnorderedMapForDictionary = this.chkConvertDictionaryToUnorderedMap.Checked;
 
 		//Native Output tab
-		this.ctlNativeStringConversion1.OptimizeData();
-		this.ctlNativeStringLiterals1.OptimizeData();
+		this.ctlNativeStringConversion1._g689();
+		this.ctlNativeStringLiterals1._g692();
 		this.ctlCPlusTargetSmartPointers1.OptimizeGrid();
-		this.ctlNativePropertyOptions1.OptimizeData();
-		this.ctlNativeEnumValueRenaming1.OptimizeGrid();
+		this.ctlNativePropertyOptions1._g686();
+		this.ctlNativeEnumValueRenaming1._g683();
 
-		ConversionOptions.blnBoostForEach = this.chkBoostForEach.Checked;
-		ConversionOptions.blnConvertArraysToVectors = this.chkConvertArraysToVectors.Checked;
-		ConversionOptions.blnTemplateUsesSpacesInNestedGenericLists = this.chkUseSpacesInNestedGenericLists.Checked;
-		ConversionOptions.blnRemoveUsingSystemStatements = this.chkRemoveUsingSystemStatements.Checked;
+		ConverterSettings.UseBoostForeach = this.chkBoostForEach.Checked;
+		ConverterSettings.ConvertArraysToVectors = this.chkConvertArraysToVectors.Checked;
+		ConverterSettings.UseSpacesInNestedGenericLists = this.chkUseSpacesInNestedGenericLists.Checked;
+		ConverterSettings.RemoveUsingSystemStatements = this.chkRemoveUsingSystemStatements.Checked;
 
 		//Messages tab
 		//store values in shared global -- UI is in user control
 		this.ctlMessageActivation1.OptimizeGrid();
 
 		// Misc Tab
-		this.ctlHeaderFileGuards1.OptimizeData();
-		ConversionOptions.blnKeepTemplateClassImplementationsWithinHeaderFiles = this.chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked;
-		ConversionOptions.blnUseForwardClassDeclarations = this.chkUseForwardClassDeclarations.Checked;
-		ConversionOptions.blnAddIncludeStatementsForMissingTypes = this.chkAddIncludeStatementsForMissingTypes.Checked;
-		ConversionOptions.blnIncludeStdafx = this.chkIncludeStdafx.Checked;
-		AssemblyResolution.blnBypassAssemblyResolutionDialogs = this.chkBypassAssemblyResolutionDialogs.Checked;
-		ConversionOptions.blnOmitNamespaces = this.chkOmitNamespaces.Checked;
-		ConversionOptions.blnMoveNestedTypesToBeginningOfClass = this.chkMoveNestedTypesToBeginningOfClass.Checked;
-		ConversionOptions.blnKeepNamesForPureVirtualParameters = this.chkKeepNamesForPureVirtualParameters.Checked;
+		this.ctlHeaderFileGuards1._g702();
+		ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile = this.chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked;
+		ConverterSettings.UseForwardClassDeclarations = this.chkUseForwardClassDeclarations.Checked;
+		ConverterSettings.AddIncludesForAddedTypes = this.chkAddIncludeStatementsForMissingTypes.Checked;
+		ConverterSettings.AddIncludeStdAfx = this.chkIncludeStdafx.Checked;
+		AssemblyTypeHelper.BypassAssemblyResolutionDialogs = this.chkBypassAssemblyResolutionDialogs.Checked;
+		ConverterSettings.OmitNamespaces = this.chkOmitNamespaces.Checked;
+		ConverterSettings.MoveNestedTypesToBeginningOfClass = this.chkMoveNestedTypesToBeginningOfClass.Checked;
+		ConverterSettings.KeepPureVirtualParameterNames = this.chkKeepNamesForPureVirtualParameters.Checked;
 
 		// The suffix is trimmed before checking, and an empty suffix skips the check and is stored
 		// as empty. A suffix containing any character from Path.GetInvalidFileNameChars is
@@ -996,16 +1003,16 @@ internal class frmOptions : Form
 			// unchanged.
 			return;
 		}
-		ConversionOptions.strFileSuffix = strTemp;
+		ConverterSettings.FileSuffix = strTemp;
 		// The token fields are stored as trimmed text without further checks. The labels describe
 		// them as semicolon-delimited lists.
-		TokenOptions.strOmitFromConversionTokens = this.txtOmitFromConversionTokens.Text.Trim();
-		TokenOptions.strCopyUnconvertedTokens = this.txtCopyUnconvertedTokens.Text.Trim();
-		TokenOptions.strCSharpCodeInComments = this.txtCodeInCommentsTag.Text.Trim();
+		OptionsManager.OmitFromUpgradeString = this.txtOmitFromConversionTokens.Text.Trim();
+		OptionsManager.CopyUnconvertedPathsString = this.txtCopyUnconvertedTokens.Text.Trim();
+		OptionsManager.CommentTag = this.txtCodeInCommentsTag.Text.Trim();
 
 		//these features wait until end to save all changes in one routine
 		this.ctlTypeAndMemberReplacements1.OptimizeGrid();
-		this.ctlCPlusTargetTypeOverrides1.OptimizeGrid();
+		this.ctlCPlusTargetTypeOverrides1.SetValues();
 
 		// Misc Tab
 		this.ctlOutputEncoding1.OptimizeData();
@@ -1021,41 +1028,41 @@ internal class frmOptions : Form
 	{
 		// Each help link opens a fixed topic page. The path is relative and uses Windows
 		// separators.
-		HELP.ShowTopic("html\\hs50.htm");
+		AppUI.ShowHelp("html\\hs50.htm");
 	}
 
 	private void linkCustomReplacements_Click(object sender, EventArgs e)
 	{
-		HELP.ShowTopic("html\\hs60.htm");
+		AppUI.ShowHelp("html\\hs60.htm");
 	}
 
 	private void linkMiscHelp_Click(object sender, EventArgs e)
 	{
-		HELP.ShowTopic("html\\hs70.htm");
+		AppUI.ShowHelp("html\\hs70.htm");
 	}
 
 	private void linkCPlus11FeaturesHelp_Click(object sender, EventArgs e)
 	{
-		HELP.ShowTopic("html\\hs20.htm");
+		AppUI.ShowHelp("html\\hs20.htm");
 	}
 
 	private void linkOverrideTypeHandling_Click(object sender, EventArgs e)
 	{
-		HELP.ShowTopic("html\\hs90.htm");
+		AppUI.ShowHelp("html\\hs90.htm");
 	}
 
 	private void linkCustomMemberReplacements_Click(object sender, EventArgs e)
 	{
-		HELP.ShowTopic("html\\hs30.htm");
+		AppUI.ShowHelp("html\\hs30.htm");
 	}
 
 	private void linkNativeOptions_Click(object sender, EventArgs e)
 	{
-		HELP.ShowTopic("html\\hs75.htm");
+		AppUI.ShowHelp("html\\hs75.htm");
 	}
 
 	private void linkMessages_Click(object sender, EventArgs e)
 	{
-		HELP.ShowTopic("html\\hs65.htm");
+		AppUI.ShowHelp("html\\hs65.htm");
 	}
 }//frmOptions

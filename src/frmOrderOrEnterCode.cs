@@ -87,14 +87,14 @@ internal class frmOrderOrEnterCode : System.Windows.Forms.Form
 		// Marks the link visited before opening the ordering page, so the colour changes even if
 		// starting the process takes a moment.
 		this.lnkOrder.LinkVisited = true;
-		DorbevoProcess.Start(DorbevoProcess.ORDERING_URL);
+		System.Diagnostics.Process.Start(_g20.VendorSite + "/Order/Order.htm");
 	}
 	[System.Diagnostics.DebuggerHidden]
 	private void cmdRegCode_Click(object sender, System.EventArgs e)
 	{
 		// The registration dialog is given the flag only when a code is stored and it is not the
 		// "missing" marker value.
-		bool boolShowLicenseWhereToEnterCode = App.RegistrationCode.Length > 0 && App.RegistrationCode != "missing";
+		bool boolShowLicenseWhereToEnterCode = _g20._g43.Length > 0 && _g20._g43 != "missing";
 		bool booDummy;
 		new frmRegistrationCode(AppUI.MainForm, boolShowLicenseWhereToEnterCode, out booDummy);
 		// Success closes this dialog too and reports it through the constructor's out parameter;

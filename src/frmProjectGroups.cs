@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using frmAddProject = AddProjectToGroupForm;
+using frmGroupName = frmProjectGroup;
 
 internal class frmProjectGroups : Form
 {
@@ -31,7 +33,7 @@ internal class frmProjectGroups : Form
 		InitializeComponent();
 		this.helpTopic = helpTopic;
 
-		CodeLanguage sourceLanguage = ConversionOptions.SourceLanguage;
+		CodeLanguage sourceLanguage = CSharpSource.SourceCodeType;
 		// Source languages other than VB and C# keep the designer caption "Source Project".
 		switch (sourceLanguage)
 		{
@@ -43,7 +45,7 @@ internal class frmProjectGroups : Form
 				break;
 		}
 
-		switch (ConversionOptions.TargetLanguage)
+		switch (CSharpSource.TargetCodeType)
 		{
 			case CodeLanguage.VBCode:
 				colConvertedFolder.Text = "Converted VB Project Folder";
@@ -392,6 +394,6 @@ internal class frmProjectGroups : Form
 
 	private void linkHelp_Click(object sender, EventArgs e)
 	{
-		Utility.ShowHelp(helpTopic);
+		AppUI.ShowHelp(helpTopic);
 	}
 }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System;
 using System.Drawing;
 using System.ComponentModel;
+using _g741 = ctlSplash;
 
 
 class frmSplash : System.Windows.Forms.Form
@@ -28,7 +29,7 @@ class frmSplash : System.Windows.Forms.Form
 		// Required for Windows Form Designer support
 
 		InitializeComponent();
-		this.ctlSplash1._g743(this, isAbout, details);
+		this.ctlSplash1.Init(this, isAbout, details);
 		if (isAbout)
 		{
 			this.Text = "About C# to C++ Converter";
@@ -42,7 +43,7 @@ class frmSplash : System.Windows.Forms.Form
 			ControlBox = false;
 			// The loading splash is shortened by the height the splash control reports, so the
 			// form fits the smaller loading content.
-			this.Height -= ctlSplash1._g744;
+			this.Height -= ctlSplash1.AboutPartHeight;
 			this.Show();
 			// Refresh paints the form now, since startup work may keep the message loop from
 			// running until it finishes.

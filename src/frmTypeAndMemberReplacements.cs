@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using LorriVik;
 
 partial class frmTypeAndMemberReplacements : Form
 {	
@@ -14,12 +15,12 @@ partial class frmTypeAndMemberReplacements : Form
 	public frmTypeAndMemberReplacements()
 	{
 		InitializeComponent();
-		FormPositions.SetWindowProperties(this);
-		// The settings dictionaries are assigned directly, so edits made here act on those same
-		// instances even before OK; only cmdOK_Click calls the save methods.
-		typeReplacements = TypeReplacementSettings.TypeReplacements;
-		memberReplacements = MemberReplacementSettings.MemberReplacements;
-		ReplacementsUI.SetColumnSorter(lsvClasses);
+		FormFormatting.RestoreFormSize(this);
+		// Both properties hand out copies, so edits made here change no stored replacement until
+		// cmdOK_Click calls the save methods.
+		typeReplacements = TypeReplacementDictionary.dictionary;
+		memberReplacements = MemberReplacements.Replacements;
+		TypeReplacementsHelper.FillClassList(lsvClasses);
 		cmdEditClassName.Enabled = false;
 		cmdDeleteClassName.Enabled = false;
 		cmdAddMember.Enabled = false;
@@ -30,14 +31,14 @@ partial class frmTypeAndMemberReplacements : Form
 	private void frmTypeAndMemberReplacements_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
 	{
 		// Setting Cancel stops the default help cursor mode after the page opens.
-		HelpPages.DisplayHelpPage(HelpPages.HelpUrl + "#type-and-member-replacements");
+		AppUI.ShowHelp(@"html\hs30.htm");
 		e.Cancel = true;
 	}
 	
 	private void cmdOK_Click(object sender, EventArgs e)
 	{
-		TypeReplacementSettings.SaveTypeReplacements(typeReplacements);
-		MemberReplacementSettings.SaveMemberReplacements(memberReplacements);
+		TypeReplacementDictionary.SetDictionary(typeReplacements);
+		MemberReplacements.SaveToSettings(memberReplacements);
 		// Set explicitly because cmdOK, unlike cmdCancel, has no DialogResult in the designer.
 		this.DialogResult = System.Windows.Forms.DialogResult.OK;
 		Close();
@@ -60,32 +61,32 @@ partial class frmTypeAndMemberReplacements : Form
 		
 	private void cmdAddClassName_Click(object sender, EventArgs e)
 	{
-		ReplacementsUI.AddTypeReplacement(this, lsvClasses, memberReplacements, typeReplacements);
+		TypeReplacementsHelper.AddClass(this, lsvClasses, memberReplacements, typeReplacements);
 	}
 	
 	private void cmdEditClassName_Click(object sender, EventArgs e)
 	{
 		// A true result means the type entry changed, so the member list is rebuilt for the
 		// current selection.
-		if (ReplacementsUI.DisplayEditTypeForm(this, lsvClasses, memberReplacements, typeReplacements))
+		if (TypeReplacementsHelper.EditClass(this, lsvClasses, memberReplacements, typeReplacements))
 		{
 			ClearMembers();
-			ReplacementsUI.DisplayMemberReplacements(lsvClasses, lsvMembers, memberReplacements);
+			TypeReplacementsHelper.ShowReplacements(lsvClasses, lsvMembers, memberReplacements);
 		}
 	}
 	
 	private void cmdDeleteClassName_Click(object sender, EventArgs e)
 	{
-		if (ReplacementsUI.DeleteType(this, lsvClasses, memberReplacements, typeReplacements))
+		if (TypeReplacementsHelper.DeleteClass(this, lsvClasses, memberReplacements, typeReplacements))
 			ClearMembers();
 	}
 	
 	private void lsvClasses_DoubleClick(object sender, EventArgs e)
 	{
-		if (ReplacementsUI.DisplayEditTypeForm(this, lsvClasses, memberReplacements, typeReplacements))
+		if (TypeReplacementsHelper.EditClass(this, lsvClasses, memberReplacements, typeReplacements))
 		{
 			ClearMembers();
-			ReplacementsUI.DisplayMemberReplacements(lsvClasses, lsvMembers, memberReplacements);
+			TypeReplacementsHelper.ShowReplacements(lsvClasses, lsvMembers, memberReplacements);
 		}
 	}
 	
@@ -99,38 +100,38 @@ partial class frmTypeAndMemberReplacements : Form
 		cmdEditClassName.Enabled = true;
 		cmdDeleteClassName.Enabled = true;
 		ClearMembers();
-		ReplacementsUI.DisplayMemberReplacements(lsvClasses, lsvMembers, memberReplacements);
+		TypeReplacementsHelper.ShowReplacements(lsvClasses, lsvMembers, memberReplacements);
 	}
 		
 	private void cmdAddMember_Click(object sender, EventArgs e)
 	{
-		ReplacementsUI.AddMemberReplacement(this, lsvClasses, lsvMembers, memberReplacements);
+		TypeReplacementsHelper.AddReplacement(this, lsvClasses, lsvMembers, memberReplacements);
 	}
 	
 	private void cmdEditMember_Click(object sender, EventArgs e)
 	{
-		if (ReplacementsUI.DisplayEditMemberForm(this, lsvClasses, lsvMembers, memberReplacements))
+		if (TypeReplacementsHelper.EditReplacement(this, lsvClasses, lsvMembers, memberReplacements))
 		{
 			ClearMembers();
-			ReplacementsUI.DisplayMemberReplacements(lsvClasses, lsvMembers, memberReplacements);
+			TypeReplacementsHelper.ShowReplacements(lsvClasses, lsvMembers, memberReplacements);
 		}
 	}
 	
 	private void cmdDeleteMember_Click(object sender, EventArgs e)
 	{
-		if (ReplacementsUI.DeleteMemberReplacement(lsvClasses, lsvMembers, memberReplacements))
+		if (TypeReplacementsHelper.DeleteReplacement(lsvClasses, lsvMembers, memberReplacements))
 		{
 			ClearMembers();
-			ReplacementsUI.DisplayMemberReplacements(lsvClasses, lsvMembers, memberReplacements);
+			TypeReplacementsHelper.ShowReplacements(lsvClasses, lsvMembers, memberReplacements);
 		}
 	}
 	
 	private void lsvMembers_DoubleClick(object sender, EventArgs e)
 	{
-		if (ReplacementsUI.DisplayEditMemberForm(this, lsvClasses, lsvMembers, memberReplacements))
+		if (TypeReplacementsHelper.EditReplacement(this, lsvClasses, lsvMembers, memberReplacements))
 		{
 			ClearMembers();
-			ReplacementsUI.DisplayMemberReplacements(lsvClasses, lsvMembers, memberReplacements);
+			TypeReplacementsHelper.ShowReplacements(lsvClasses, lsvMembers, memberReplacements);
 		}
 	}
 	
@@ -142,6 +143,6 @@ partial class frmTypeAndMemberReplacements : Form
 
 	private void frmTypeAndMemberReplacements_FormClosing(object sender, FormClosingEventArgs e)
 	{
-		FormPositions.SaveWindowProperties(this);
+		FormFormatting.SaveFormSize(this);
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using LorriVik;
 
 partial class frmTypeReplacement : Form
 {
@@ -71,27 +72,27 @@ partial class frmTypeReplacement : Form
 		}
 		// Generic syntax must match the language: VB uses "(Of T)" and the others use "<T>", so a
 		// bracket of the wrong style is rejected.
-		if (App.SourceLanguage == App.CsTarget.Vb && originalType.IndexOf('<') > -1)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && originalType.IndexOf('<') > -1)
 		{
 			AppUI.DisplayMessageBox(this, "Specify the original type with a VB-format generic.");
 			txtOriginalType.Focus();
 			return;
 		}
-		if (App.SourceLanguage != App.CsTarget.Vb && originalType.IndexOf('(') > -1)
+		if (CSharpSource.SourceCodeType != CodeLanguage.VBCode && originalType.IndexOf('(') > -1)
 		{
-			AppUI.DisplayMessageBox(this, "Specify the original type with a " + App.SourceLanguageName + "-format generic.");
+			AppUI.DisplayMessageBox(this, "Specify the original type with a " + CSharpSource.SourceLanguageName + "-format generic.");
 			txtOriginalType.Focus();
 			return;
 		}
-		if (App.TargetLanguage == App.CsTarget.Vb && replacementType.IndexOf('<') > -1)
+		if (CSharpSource.TargetCodeType == CodeLanguage.VBCode && replacementType.IndexOf('<') > -1)
 		{
 			AppUI.DisplayMessageBox(this, "Specify the replacement type with a VB-format generic.");
 			txtReplacementType.Focus();
 			return;
 		}
-		if (App.TargetLanguage != App.CsTarget.Vb && replacementType.IndexOf('(') > -1)
+		if (CSharpSource.TargetCodeType != CodeLanguage.VBCode && replacementType.IndexOf('(') > -1)
 		{
-			AppUI.DisplayMessageBox(this, "Specify the replacement type with a " + App.TargetLanguageName + "-format generic.");
+			AppUI.DisplayMessageBox(this, "Specify the replacement type with a " + CSharpSource.TargetLanguageName + "-format generic.");
 			txtReplacementType.Focus();
 			return;
 		}
@@ -104,7 +105,7 @@ partial class frmTypeReplacement : Form
 			// Example in C#: "List< ? >" becomes "List<?>", and in VB "List (Of? )" becomes
 			// "List(Of ?)".
 			originalType = originalType.Replace("? ,", "?,");
-			if (App.SourceLanguage == App.CsTarget.Vb)
+			if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 			{
 				originalType = originalType.Replace("(Of?", "(Of ?");
 				originalType = originalType.Replace(" (Of ?", "(Of ?");
@@ -121,7 +122,7 @@ partial class frmTypeReplacement : Form
 			originalWildcardPosition = originalType.IndexOf('?');
 			// The empty branch means the wildcard sits inside the generic brackets of the source
 			// language; anything else is rejected.
-			if ((App.SourceLanguage == App.CsTarget.Vb && GenericTypeParsing.IsWildcardInType(originalType, originalWildcardPosition, BracketType.Round)) || (App.SourceLanguage != App.CsTarget.Vb && GenericTypeParsing.IsWildcardInType(originalType, originalWildcardPosition, BracketType.Angle)))
+			if ((CSharpSource.SourceCodeType == CodeLanguage.VBCode && GenericTypeParsing.IsWildcardInType(originalType, originalWildcardPosition, BracketType.Round)) || (CSharpSource.SourceCodeType != CodeLanguage.VBCode && GenericTypeParsing.IsWildcardInType(originalType, originalWildcardPosition, BracketType.Angle)))
 			{
 			}
 			else
@@ -137,7 +138,7 @@ partial class frmTypeReplacement : Form
 			if (replacementWildcardPosition > -1)
 			{
 				replacementType = replacementType.Replace("? ,", "?,");
-				if (App.TargetLanguage == App.CsTarget.Vb)
+				if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
 				{
 					replacementType = replacementType.Replace("(Of?", "(Of ?");
 					replacementType = replacementType.Replace(" (Of ?", "(Of ?");
@@ -152,7 +153,7 @@ partial class frmTypeReplacement : Form
 					replacementType = replacementType.Replace("?> ", "?>");
 				}
 				replacementWildcardPosition = replacementType.IndexOf('?');
-				if ((App.TargetLanguage == App.CsTarget.Vb && GenericTypeParsing.IsWildcardInType(replacementType, replacementWildcardPosition, BracketType.Round)) || (App.TargetLanguage != App.CsTarget.Vb && GenericTypeParsing.IsWildcardInType(replacementType, replacementWildcardPosition, BracketType.Angle)))
+				if ((CSharpSource.TargetCodeType == CodeLanguage.VBCode && GenericTypeParsing.IsWildcardInType(replacementType, replacementWildcardPosition, BracketType.Round)) || (CSharpSource.TargetCodeType != CodeLanguage.VBCode && GenericTypeParsing.IsWildcardInType(replacementType, replacementWildcardPosition, BracketType.Angle)))
 				{
 				}
 				else
@@ -168,8 +169,8 @@ partial class frmTypeReplacement : Form
 				string replacementGenericText;
 				string [] replacementTypeArguments;
 				string [] replacementArguments;
-				TypeReplacementSettings.ParseGenericType(originalType, out originalBaseName, out originalGenericText, out originalTypeArguments);
-				TypeReplacementSettings.ParseGenericType(replacementType, out replacementBaseName, out replacementGenericText, out replacementTypeArguments);
+				TypeReplacementDictionary.SplitNameAndGenerics(originalType, out originalBaseName, out originalGenericText, out originalTypeArguments);
+				TypeReplacementDictionary.SplitNameAndGenerics(replacementType, out replacementBaseName, out replacementGenericText, out replacementTypeArguments);
 				replacementArguments = replacementTypeArguments;
 				// Arguments are matched by position: a '?' in replacement argument n needs a '?'
 				// at argument n of the original. For example "Dictionary<?, int>" to "Map<?,

@@ -31,10 +31,10 @@ internal class frmUpdateAndUpgrade : Form
 		}
 		chkBypassUpgradeNotification.Visible = showBypassOption;
 		this.currentRegistrationCode = currentRegistrationCode;
-		lblLatestBuildDate.Text = "The latest available build date is " + ProductInfo.LatestBuildDate + ".";
-		lblBuildDateOfUserVersion.Text = "The build date of the version you are using is " + ProductInfo.BuildDate + ".";
+		lblLatestBuildDate.Text = "The latest available build date is " + _g20._g30 + ".";
+		lblBuildDateOfUserVersion.Text = "The build date of the version you are using is " + _g20._g29 + ".";
 
-		if (ProductInfo.Edition == ProductEdition.Free)
+		if (_g20._g22 == _g2.REGULAR_VERSION)
 		{
 			// An ampersand is doubled so the label shows it as text instead of using it as a
 			// mnemonic.
@@ -42,7 +42,7 @@ internal class frmUpdateAndUpgrade : Form
 			lblDownloadInstructions.Visible = false;
 			// Free Edition always links to this fixed page and hides the registration controls,
 			// whatever the upgrade flag says.
-			linkUpdateOrUpgrade.Text = "http://www.vendor.example/Demo.htm";
+			linkUpdateOrUpgrade.Text = _g20.VendorSite + "/Demo.htm";
 			lblRegCode.Visible = false;
 			cmdRegCode.Visible = false;
 		}
@@ -178,7 +178,7 @@ internal class frmUpdateAndUpgrade : Form
 		// clears an earlier choice.
 		if (chkBypassUpgradeNotification.Visible)
 		{
-			UserSettings.BypassUpgradeNotification = chkBypassUpgradeNotification.Checked;
+			OptionsManager.BypassNotification = chkBypassUpgradeNotification.Checked;
 		}
 		Close();
 	}
@@ -201,7 +201,7 @@ internal class frmUpdateAndUpgrade : Form
 		}
 
 		string registrationCode, registrationName;
-		Utility.ParseRegistrationCode(code, out registrationCode, out registrationName);
+		CommonUtilities.SplitQualifiedName(code, out registrationCode, out registrationName);
 		// Reusing the current code is rejected, because an upgrade needs the newly issued code.
 		if (registrationCode == currentRegistrationCode)
 		{
@@ -212,6 +212,6 @@ internal class frmUpdateAndUpgrade : Form
 		// Closes this notice before registering, so it does not stay open behind what Register
 		// shows.
 		Close();
-		ProductInfo.Register(registrationCode, registrationName, true);
+		_g20._g48(registrationCode, registrationName, true);
 	}
 }

@@ -78,3 +78,8 @@ internal class frmWait : Form
 		Close();
 	}
 }
+
+/// <summary>
+/// Polled by frmWait until it returns true, which closes the dialog.
+/// </summary>
+internal delegate bool WaitCompletedDelegate();

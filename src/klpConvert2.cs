@@ -2,6 +2,9 @@ using System.Linq;
 using System.Text;
 using System;
 using System.Collections.Generic;
+using _g2026 = BlockType;
+using _g467 = HeaderParseState;
+using _g1020 = LorriVik.BCLTypeNameForFunctionPtr;
 
 class OutputLine
 {

@@ -1,4 +1,7 @@
 using System;
+using NativeLockConversion = LockOption;
+using NativeStringLiteralMacroChoices = StringLiteralMacro;
+using NativeSmartFlavors = SmartPointerOption;
 
 namespace CSToCPlusPlus
 {
@@ -46,47 +49,47 @@ namespace CSToCPlusPlus
 		{
 			// "array<" is counted as vector use only when arrays are converted to vectors; the
 			// plain std::vector check below sets the same flag regardless of that option.
-			if (ArrayUsed == false && ConverterSettings.ConvertArraysToVectors && (NativeCSharpSyntaxReplacements.FindText(text, "array<", 0, false, true) > -1))
+			if (ArrayUsed == false && ConverterSettings.ConvertArraysToVectors && (StringFunctions.IndexOfOutsideLiterals(text, "array<", 0, false, true) > -1))
 			{
 				ArrayUsed = true;
 			}
-			if (StringUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::wstring", 0, false, true) > -1))
+			if (StringUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::wstring", 0, false, true) > -1))
 			{
 				StringUsed = true;
 			}
-			if (DictionaryUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::map", 0, false, true) > -1))
+			if (DictionaryUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::map", 0, false, true) > -1))
 			{
 				DictionaryUsed = true;
 			}
-			if (UnorderedMapUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::unordered_map", 0, false, true) > -1))
+			if (UnorderedMapUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::unordered_map", 0, false, true) > -1))
 			{
 				UnorderedMapUsed = true;
 			}
-			if (ArrayUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::vector", 0, false, true) > -1))
+			if (ArrayUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::vector", 0, false, true) > -1))
 			{
 				ArrayUsed = true;
 			}
-			if (ListUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::list", 0, false, true) > -1))
+			if (ListUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::list", 0, false, true) > -1))
 			{
 				ListUsed = true;
 			}
-			if (DequeUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::deque", 0, false, true) > -1))
+			if (DequeUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::deque", 0, false, true) > -1))
 			{
 				DequeUsed = true;
 			}
-			if (StackUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::stack", 0, false, true) > -1))
+			if (StackUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::stack", 0, false, true) > -1))
 			{
 				StackUsed = true;
 			}
-			if (SetUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::set", 0, false, true) > -1))
+			if (SetUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::set", 0, false, true) > -1))
 			{
 				SetUsed = true;
 			}
-			if ((PairUsed == false) && (NativeCSharpSyntaxReplacements.FindText(text, "std::pair", 0, false, true) > -1 || (NativeCSharpSyntaxReplacements.FindText(text, "std::make_pair", 0, false, true) > -1)))
+			if ((PairUsed == false) && (StringFunctions.IndexOfOutsideLiterals(text, "std::pair", 0, false, true) > -1 || (StringFunctions.IndexOfOutsideLiterals(text, "std::make_pair", 0, false, true) > -1)))
 			{
 				PairUsed = true;
 			}
-			if ((TupleUsed == false) && (NativeCSharpSyntaxReplacements.FindText(text, "std::tuple", 0, false, true) > -1 || (NativeCSharpSyntaxReplacements.FindText(text, "std::make_tuple", 0, false, true) > -1)))
+			if ((TupleUsed == false) && (StringFunctions.IndexOfOutsideLiterals(text, "std::tuple", 0, false, true) > -1 || (StringFunctions.IndexOfOutsideLiterals(text, "std::make_tuple", 0, false, true) > -1)))
 			{
 				TupleUsed = true;
 			}
@@ -100,21 +103,21 @@ namespace CSToCPlusPlus
 			// example std::mutex in the text is ignored when boost scoped locks are selected.
 			if (ConverterSettings.LockingConversion == NativeLockConversion.StdLockGuard)
 			{
-				if (MutexUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "std::mutex", 0, false, true) > -1))
+				if (MutexUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "std::mutex", 0, false, true) > -1))
 				{
 					MutexUsed = true;
 				}
 			}
 			else if (ConverterSettings.LockingConversion == NativeLockConversion.BoostScopedLock)
 			{
-				if (BoostCriticalSection == false && (NativeCSharpSyntaxReplacements.FindText(text, "boost::mutex", 0, false, true) > -1))
+				if (BoostCriticalSection == false && (StringFunctions.IndexOfOutsideLiterals(text, "boost::mutex", 0, false, true) > -1))
 				{
 					BoostCriticalSection = true;
 				}
 			}
 			if (BoostOptionalUsed == false)
 			{
-				if ((NativeCSharpSyntaxReplacements.FindText(text, "boost::optional", 0, false, true) > -1 || (NativeCSharpSyntaxReplacements.FindText(text, "boost::none", 0, false, true) > -1)))
+				if ((StringFunctions.IndexOfOutsideLiterals(text, "boost::optional", 0, false, true) > -1 || (StringFunctions.IndexOfOutsideLiterals(text, "boost::none", 0, false, true) > -1)))
 				{
 					BoostOptionalUsed = true;
 				}
@@ -123,7 +126,7 @@ namespace CSToCPlusPlus
 			// so both the specific and the common string header can be included.
 			if (BoostTrimUsed == false)
 			{
-				if ((NativeCSharpSyntaxReplacements.FindText(text, "boost::trim_copy", 0, false, true) > -1 || (NativeCSharpSyntaxReplacements.FindText(text, "boost::trim_left_copy", 0, false, true) > -1)) || (NativeCSharpSyntaxReplacements.FindText(text, "boost::trim_right_copy", 0, false, true) > -1))
+				if ((StringFunctions.IndexOfOutsideLiterals(text, "boost::trim_copy", 0, false, true) > -1 || (StringFunctions.IndexOfOutsideLiterals(text, "boost::trim_left_copy", 0, false, true) > -1)) || (StringFunctions.IndexOfOutsideLiterals(text, "boost::trim_right_copy", 0, false, true) > -1))
 				{
 					BoostStringUsed = true;
 					BoostTrimUsed = true;
@@ -131,7 +134,7 @@ namespace CSToCPlusPlus
 			}
 			if (BoostStartsEndsWithUsed == false)
 			{
-				if ((NativeCSharpSyntaxReplacements.FindText(text, "boost::starts_with", 0, false, true) > -1 || (NativeCSharpSyntaxReplacements.FindText(text, "boost::ends_with", 0, false, true) > -1)))
+				if ((StringFunctions.IndexOfOutsideLiterals(text, "boost::starts_with", 0, false, true) > -1 || (StringFunctions.IndexOfOutsideLiterals(text, "boost::ends_with", 0, false, true) > -1)))
 				{
 					BoostStringUsed = true;
 					BoostStartsEndsWithUsed = true;
@@ -139,13 +142,13 @@ namespace CSToCPlusPlus
 			}
 			if (BoostCaseConversionUsed == false)
 			{
-				if ((NativeCSharpSyntaxReplacements.FindText(text, "boost::to_upper_copy", 0, false, true) > -1 || (NativeCSharpSyntaxReplacements.FindText(text, "boost::to_lower_copy", 0, false, true) > -1)))
+				if ((StringFunctions.IndexOfOutsideLiterals(text, "boost::to_upper_copy", 0, false, true) > -1 || (StringFunctions.IndexOfOutsideLiterals(text, "boost::to_lower_copy", 0, false, true) > -1)))
 				{
 					BoostStringUsed = true;
 					BoostCaseConversionUsed = true;
 				}
 			}
-			if (BoostReplaceAllUsed == false && (NativeCSharpSyntaxReplacements.FindText(text, "boost::replace_all_copy", 0, false, true) > -1))
+			if (BoostReplaceAllUsed == false && (StringFunctions.IndexOfOutsideLiterals(text, "boost::replace_all_copy", 0, false, true) > -1))
 			{
 				BoostStringUsed = true;
 				BoostReplaceAllUsed = true;
@@ -155,7 +158,7 @@ namespace CSToCPlusPlus
 			// for either flavor.
 			if (BoostPointerUsed == false && ConverterSettings.UseNativeSmartPtr)
 			{
-				if ((NativeCSharpSyntaxReplacements.FindToken(text, "shared_from_this", 0, false, true) > -1))
+				if ((StringFunctions.IndexOfOutsideLiterals(text, "shared_from_this", 0, false, true) > -1))
 				{
 					BoostPointerUsed = true;
 				}
@@ -163,14 +166,14 @@ namespace CSToCPlusPlus
 				{
 					if (ConverterSettings.NativeSmartPointerFlavor == NativeSmartFlavors.StdSmartPtr)
 					{
-						if ((NativeCSharpSyntaxReplacements.FindText(text, "std::shared_ptr", 0, false, true) > -1) || (NativeCSharpSyntaxReplacements.FindText(text, "std::make_shared", 0, false, true) > -1))
+						if ((StringFunctions.IndexOfOutsideLiterals(text, "std::shared_ptr", 0, false, true) > -1) || (StringFunctions.IndexOfOutsideLiterals(text, "std::make_shared", 0, false, true) > -1))
 						{
 							BoostPointerUsed = true;
 						}
 					}
 					else if (ConverterSettings.NativeSmartPointerFlavor == NativeSmartFlavors.BoostSmartPtr)
 					{
-						if ((NativeCSharpSyntaxReplacements.FindText(text, "boost::shared_ptr", 0, false, true) > -1) || (NativeCSharpSyntaxReplacements.FindText(text, "boost::make_shared", 0, false, true) > -1))
+						if ((StringFunctions.IndexOfOutsideLiterals(text, "boost::shared_ptr", 0, false, true) > -1) || (StringFunctions.IndexOfOutsideLiterals(text, "boost::make_shared", 0, false, true) > -1))
 						{
 							BoostPointerUsed = true;
 						}

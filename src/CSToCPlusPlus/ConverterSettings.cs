@@ -1,4 +1,9 @@
 using System;
+using NativeLockConversion = LockOption;
+using NativeStringLiteralMacroChoices = StringLiteralMacro;
+using NativeCommentOrMacroForRegionDirective = RegionHandling;
+using NativePropertyGeneratedFormat = PropertyAccessorNaming;
+using NativeSmartFlavors = SmartPointerOption;
 
 namespace CSToCPlusPlus
 {
@@ -74,7 +79,7 @@ namespace CSToCPlusPlus
 			{
 				return original + ConverterSettings.CustomPrivateFieldPrefix;
 			}
-			else if (StringHelper.StringStartsWith(original, '@'))
+			else if (OrdinalStringExtensions.StartsWithChar(original, '@'))
 			{
 				return ConverterSettings.CustomPrivateFieldPrefix + original.Substring(1);
 			}
@@ -724,7 +729,7 @@ namespace CSToCPlusPlus
 		/// </summary>
 		internal static bool IsNativeSmartPointerTypeOrDeclaration(string text)
 		{
-			if (UseNativeSmartPtr && Converter.AssemblyState.ArgumentCouldBePtrCandidate)
+			if (UseNativeSmartPtr && Language.ConversionController.IsNative)
 			{
 				if (text == "^" || text == "*")
 				{
@@ -739,13 +744,13 @@ namespace CSToCPlusPlus
 		/// </summary>
 		internal static bool IsNativeSmartPointerTypeOrDeclaration(string text, string neighboringText)
 		{
-			if (UseNativeSmartPtr && Converter.AssemblyState.ArgumentCouldBePtrCandidate)
+			if (UseNativeSmartPtr && Language.ConversionController.IsNative)
 			{
 				if (text == "^" || text == "^%")
 				{
 					return true;
 				}
-				if (text == "%" && !ConvertedStringHelper.IsAllWhiteSpace(neighboringText))
+				if (text == "%" && !string.IsNullOrWhiteSpace(neighboringText))
 				{
 					return true;
 				}
@@ -797,6 +802,493 @@ namespace CSToCPlusPlus
 					return "";
 				}
 				return "";
+			}
+		}
+
+		private const string m_cUseStdOptionalKey = "Use std::optional";
+		/// <summary>
+		/// Nullable types become std::optional; UseBoostOptional chooses boost::optional instead.
+		/// </summary>
+		internal static bool UseStdOptional
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseStdOptionalKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseStdOptionalKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cConvertObjectToStdAnyKey = "Convert object to std::any";
+		/// <summary>
+		/// 'object' becomes std::any in native output.
+		/// </summary>
+		internal static bool ConvertObjectToStdAny
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cConvertObjectToStdAnyKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cConvertObjectToStdAnyKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cConvertToLambdasKey = "Convert to C++11 lambdas";
+		/// <summary>
+		/// Anonymous methods and lambdas become C++11 lambdas.
+		/// </summary>
+		internal static bool ConvertToLambdas
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cConvertToLambdasKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cConvertToLambdasKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseBraceInitializersForCollectionsKey = "Use brace initializers for collections";
+		/// <summary>
+		/// Array and collection initializers keep their braces as C++11 brace initializers.
+		/// </summary>
+		internal static bool UseBraceInitializersForCollections
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseBraceInitializersForCollectionsKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseBraceInitializersForCollectionsKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseForwardClassDeclarationsKey = "Use forward class declarations";
+		/// <summary>
+		/// Referenced types are forward-declared in headers instead of included.
+		/// </summary>
+		internal static bool UseForwardClassDeclarations
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseForwardClassDeclarationsKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseForwardClassDeclarationsKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cMoveNestedTypesToBeginningOfClassKey = "Move nested types to beginning of class";
+		/// <summary>
+		/// Nested types are moved ahead of the other members, so members can use them.
+		/// </summary>
+		internal static bool MoveNestedTypesToBeginningOfClass
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cMoveNestedTypesToBeginningOfClassKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cMoveNestedTypesToBeginningOfClassKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cOmitNamespacesKey = "Omit namespaces";
+		/// <summary>
+		/// Namespace blocks are left out of the output.
+		/// </summary>
+		internal static bool OmitNamespaces
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cOmitNamespacesKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cOmitNamespacesKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseBoostForeachKey = "Use BOOST_FOREACH";
+		/// <summary>
+		/// foreach loops become BOOST_FOREACH instead of range-based for loops.
+		/// </summary>
+		internal static bool UseBoostForeach
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseBoostForeachKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseBoostForeachKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cCopyNonCodeFilesInFolderConversionKey = "Copy non-code files in folder conversion";
+		/// <summary>
+		/// Folder and project conversions also copy the files that are not converted.
+		/// </summary>
+		internal static bool CopyNonCodeFilesInFolderConversion
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cCopyNonCodeFilesInFolderConversionKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cCopyNonCodeFilesInFolderConversionKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseMapEmplaceKey = "Use map emplace method";
+		/// <summary>
+		/// Dictionary.Add becomes emplace on the map.
+		/// </summary>
+		internal static bool UseMapEmplace
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseMapEmplaceKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseMapEmplaceKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cConvertNullableToPointerKey = "Convert nullable to pointer";
+		/// <summary>
+		/// Nullable types become pointers instead of optional types.
+		/// </summary>
+		internal static bool ConvertNullableToPointer
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cConvertNullableToPointerKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cConvertNullableToPointerKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cAddUsingNamespaceStdKey = "Add using namespace std";
+		/// <summary>
+		/// Adds 'using namespace std;' to the .cpp files.
+		/// </summary>
+		internal static bool AddUsingNamespaceStd
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cAddUsingNamespaceStdKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cAddUsingNamespaceStdKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseStdFileSystemKey = "Use std::filesystem";
+		/// <summary>
+		/// File and folder methods use std::filesystem when boost is not chosen for them.
+		/// </summary>
+		internal static bool UseStdFileSystem
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseStdFileSystemKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseStdFileSystemKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cIncludeBaseTypesKey = "Include headers of base types";
+		/// <summary>
+		/// A type used as a base class has its header included rather than forward-declared.
+		/// </summary>
+		internal static bool IncludeBaseTypes
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cIncludeBaseTypesKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cIncludeBaseTypesKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cAllowAddressOfTemporaryKey = "Allow address of temporary";
+		/// <summary>
+		/// When false, a named temporary is declared wherever native output would take the address of a temporary.
+		/// </summary>
+		internal static bool AllowAddressOfTemporary
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cAllowAddressOfTemporaryKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cAllowAddressOfTemporaryKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cPreserveCommentsKey = "Preserve comments";
+		/// <summary>
+		/// Comments inside otherwise empty blocks are kept.
+		/// </summary>
+		internal static bool PreserveComments
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cPreserveCommentsKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cPreserveCommentsKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cConvertQueriesKey = "Convert queries";
+		/// <summary>
+		/// Query expressions are left for the query conversion instead of the statement conversion.
+		/// </summary>
+		internal static bool ConvertQueries
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cConvertQueriesKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cConvertQueriesKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cOptionalConvertsToBoolKey = "Optional converts to bool";
+		/// <summary>
+		/// A null test of an optional value uses its bool conversion instead of has_value().
+		/// </summary>
+		internal static bool OptionalConvertsToBool
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cOptionalConvertsToBoolKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cOptionalConvertsToBoolKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cKeepEnumBaseTypesKey = "Keep enum base types";
+		/// <summary>
+		/// The underlying type of an enum is kept in native output.
+		/// </summary>
+		internal static bool KeepEnumBaseTypes
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cKeepEnumBaseTypesKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cKeepEnumBaseTypesKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseTypeNameInTemplateDeclarationsKey = "Use typename in template declarations";
+		/// <summary>
+		/// Generic type parameters become 'template<typename T>'.
+		/// </summary>
+		internal static bool UseTypeNameInTemplateDeclarations
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseTypeNameInTemplateDeclarationsKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseTypeNameInTemplateDeclarationsKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cLambdasImplementedWithLocalsPassedByReferenceKey = "Lambdas capture locals by reference";
+		/// <summary>
+		/// Lambdas capture the enclosing locals by reference ([&]).
+		/// </summary>
+		internal static bool LambdasImplementedWithLocalsPassedByReference
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cLambdasImplementedWithLocalsPassedByReferenceKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cLambdasImplementedWithLocalsPassedByReferenceKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cNoteNullableOperationsKey = "Note nullable operations";
+		/// <summary>
+		/// Arithmetic and comparisons on nullable values get a conversion note.
+		/// </summary>
+		internal static bool NoteNullableOperations
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cNoteNullableOperationsKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cNoteNullableOperationsKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseUnixLineEndingsKey = "Use Unix line endings";
+		/// <summary>
+		/// Written files use line feeds alone.
+		/// </summary>
+		internal static bool UseUnixLineEndings
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseUnixLineEndingsKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseUnixLineEndingsKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cWriteHelperHeadersKey = "Write helper headers";
+		/// <summary>
+		/// The helper headers holding the used helper definitions are written with a project conversion.
+		/// </summary>
+		internal static bool WriteHelperHeaders
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cWriteHelperHeadersKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cWriteHelperHeadersKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cIgnoreCommentedBlocksKey = "Ignore commented blocks";
+		/// <summary>
+		/// Commented-out project items are listed instead of converted.
+		/// </summary>
+		internal static bool IgnoreCommentedBlocks
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cIgnoreCommentedBlocksKey, "false"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cIgnoreCommentedBlocksKey, value.ToString().ToLower());
+			}
+		}
+
+		private const string m_cUseStandardLibraryKey = "Use standard library member renames";
+		/// <summary>
+		/// Members of known types are renamed to their standard library equivalents.
+		/// </summary>
+		internal static bool UseStandardLibrary
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseStandardLibraryKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cUseStandardLibraryKey, value.ToString().ToLower());
+			}
+		}
+
+		/// <summary>
+		/// Derived, not stored: nullable types become an optional type of either library.
+		/// </summary>
+		internal static bool UseOptional
+		{
+			get
+			{
+				return UseBoostOptional || UseStdOptional;
+			}
+		}
+
+		/// <summary>
+		/// Derived, not stored: smart pointers are on with the std flavor.
+		/// </summary>
+		internal static bool UseStdSmartPointers
+		{
+			get
+			{
+				return UseNativeSmartPtr && NativeSmartPointerFlavor == NativeSmartFlavors.StdSmartPtr;
+			}
+		}
+
+		/// <summary>
+		/// Derived, not stored: smart pointers are on with the boost flavor.
+		/// </summary>
+		internal static bool UseBoostSmartPointers
+		{
+			get
+			{
+				return UseNativeSmartPtr && NativeSmartPointerFlavor == NativeSmartFlavors.BoostSmartPtr;
+			}
+		}
+
+		/// <summary>
+		/// The library for file and folder methods, kept in UseBoostForFileAndFolders and
+		/// UseStdFileSystem; boost wins when both are stored as true.
+		/// </summary>
+		internal static FileSystemOption FileSystemLibrary
+		{
+			get
+			{
+				if (UseBoostForFileAndFolders)
+				{
+					return FileSystemOption.BoostFileSystem;
+				}
+				return UseStdFileSystem ? FileSystemOption.StdFileSystem : FileSystemOption.None;
+			}
+			set
+			{
+				UseBoostForFileAndFolders = value == FileSystemOption.BoostFileSystem;
+				UseStdFileSystem = value == FileSystemOption.StdFileSystem;
+			}
+		}
+
+		private const string m_cConvertEventsKey = "Convert events";
+		/// <summary>
+		/// Events and their uses are converted to native C++; when false they are left as written
+		/// for a native target.
+		/// </summary>
+		internal static bool ConvertEvents
+		{
+			get
+			{
+				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cConvertEventsKey, "true"));
+			}
+			set
+			{
+				DorbevoSettings.SetOptionValue(m_cConvertEventsKey, value.ToString().ToLower());
 			}
 		}
 	}

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Text;
+using BlockInfo = CodeDetails.TypeBraceInfo;
+using CodeLineType = LineType;
+using DelegateMetadata = _g2261;
 
 namespace CSToCPlusPlusConverter
 {

@@ -4,6 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using _g1381 = BracketType;
+using _g1 = CodeLanguage;
+using _g1721 = BasicType;
+using _g1066 = CommentKind;
+using Language;
+using _g338 = Language.TypeOverride;
+using ConvertCSharpToCPlusPlus;
+using CSharpToCPlusPlus;
+using CSToCPlusPlus;
+using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 namespace CS_ToCPPConverter
 {
@@ -115,7 +125,7 @@ namespace CS_ToCPPConverter
 
         internal static bool _g194(string typeName)
         {
-            if (_g1726._g1751(typeName))
+            if (DataTypeExtension.IsArithmeticType(typeName))
                 return true;
 
             if (typeName == "bool" || typeName == "wchar_t")
@@ -124,7 +134,7 @@ namespace CS_ToCPPConverter
             if (typeName == "DorbevoTempchar" || typeName == "DorbevoTempunsignedchar")
                 return true;
 
-            if (_g1993._g77(typeName))
+            if (CSharpSource.IsValueType(typeName))
                 return true;
 
             return false;
@@ -172,31 +182,31 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static void _g201(ref string line)
         {
-            _g1397._g1440(ref line, " " + _g2121._g2168, "", false, false, true);
-            _g1397._g1440(ref line, " " + _g2121._g2179, "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.Override, "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.Sealed, "", false, false, true);
 
-            if (_g1993._g1999 != _g1.JavaCode)
-                _g1397._g1440(ref line, " " + _g2121._g2162, "", false, false, true);
+            if (CSharpSource.SourceCodeType != _g1.JavaCode)
+                StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.New, "", false, false, true);
 
-            _g1397._g1440(ref line, _g2121._g2193 + " ", "", false, false, true);
-            _g1397._g1440(ref line, _g2121._g2181 + " ", "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Virtual + " ", "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " ", "", false, false, true);
         }
 
         internal static void _g202(StringBuilder output, string line, string attributeText, string attributeTarget)
         {
-            if (_g307._g317)
+            if (ConversionController.IsNative)
             {
-                _g1075._g1097(output, _g1074.AttributeForNativeOutput);
+                ConverterWarningsNotes.AddCommentToExisting(output, _g1074.AttributeForNativeOutput);
                 return;
             }
 
-            output.Append(_g1397._g1402 + _g1397._g1407(line) + attributeText);
+            output.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + attributeText);
         }
 
         internal static void _g203(string identifier)
         {
             if (_g969._g981(identifier))
-                _g1075._g1093(_g1066.ToDo, identifier + " is a keyword in C++. Change the name:");
+                ConverterWarningsNotes.AddComment(_g1066.ToDo, identifier + " is a keyword in C++. Change the name:");
         }
 
         internal static void _g204(ref string line, string baseClassName)
@@ -207,10 +217,10 @@ namespace CS_ToCPPConverter
             else
                 qualifier = "__super";
 
-            _g1397._g1440(ref line, _g2121._g2198 + "[", qualifier + "::default[", true);
-            _g1397._g1440(ref line, _g2121._g2198 + ".", qualifier + "::", true);
-            _g1397._g1440(ref line, _g2121._g2198 + "->", qualifier + "::", true);
-            _g1397._g1440(ref line, _g2121._g2198, qualifier, true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.BaseAccess + "[", qualifier + "::default[", true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.BaseAccess + ".", qualifier + "::", true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.BaseAccess + "->", qualifier + "::", true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.BaseAccess, qualifier, true);
         }
 
         /// <summary>
@@ -222,26 +232,26 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static void _g205(string fieldName, string declaration, bool useMemberInitializer, string typeName, string typeSuffix, string arraySuffix)
         {
-            if (_g256._g278)
+            if (ConverterSettings.AllowInClassInitialization)
                 return;
 
             string currentClass = _g1259._g1298;
             if (currentClass.Length == 0)
                 return;
 
-            if (_g307._g317)
+            if (ConversionController.IsNative)
             {
                 #region Fix assignments
 
-                if (_g1726._g1760(typeName) == _g1721.String)
+                if (DataTypeExtension.GetVarType(typeName) == _g1721.String)
                 {
-                    _g1397._g1438(ref declaration, "= nullptr", "= \"\"", false, false, true);
-                    _g1397._g1438(ref declaration, "=nullptr", "= \"\"", false, false, true);
+                    StringFunctions.ReplaceOutsideLiterals(ref declaration, "= nullptr", "= \"\"", false, false, true);
+                    StringFunctions.ReplaceOutsideLiterals(ref declaration, "=nullptr", "= \"\"", false, false, true);
                 }
                 else
                 {
-                    _g1397._g1438(ref declaration, "= nullptr", "= 0", false, false, true);
-                    _g1397._g1438(ref declaration, "=nullptr", "= 0", false, false, true);
+                    StringFunctions.ReplaceOutsideLiterals(ref declaration, "= nullptr", "= 0", false, false, true);
+                    StringFunctions.ReplaceOutsideLiterals(ref declaration, "=nullptr", "= 0", false, false, true);
                 }
             
                 #endregion
@@ -252,7 +262,7 @@ namespace CS_ToCPPConverter
                 if (!_memberInitializers.ContainsKey(currentClass))
                     _memberInitializers.Add(currentClass, new List<MemberInitializer>());
 
-                int equalsIndex = _g1382._g1392(declaration, '=');
+                int equalsIndex = OrdinalStringExtensions.IndexOfChar(declaration, '=');
                 if (equalsIndex == -1)
                     return;
 
@@ -265,7 +275,7 @@ namespace CS_ToCPPConverter
             if (!_fieldInitializers.ContainsKey(currentClass))
                 _fieldInitializers.Add(currentClass, new List<InitializerLine>());
 
-            if (!_g1382._g1384(declaration, ';'))
+            if (!OrdinalStringExtensions.EndsWithChar(declaration, ';'))
                 declaration += ";";
 
             #region Convert arrays
@@ -274,17 +284,17 @@ namespace CS_ToCPPConverter
             // initializes a temporary array of the same type, which is then copied element by
             // element. Its length comes from sizeof(temp) / sizeof(temp[0]); for example, 12 bytes
             // of 4-byte elements gives 3 iterations.
-            if (_g307._g317 && arraySuffix.Length > 0)
+            if (ConversionController.IsNative && arraySuffix.Length > 0)
             {
-                int assignIndex = _g1382._g1392(declaration, '=');
+                int assignIndex = OrdinalStringExtensions.IndexOfChar(declaration, '=');
 
-                if (assignIndex > -1 && _g1397._g1477(declaration, assignIndex + 1) == '{')
+                if (assignIndex > -1 && StringFunctions.NextNonWhitespaceChar(declaration, assignIndex + 1) == '{')
                 {
-                    string indent = _g1397._g1407(declaration);
+                    string indent = StringFunctions.GetLeadingWhitespace(declaration);
                     string tempName = "temp_" + fieldName;
                     string declarationLine = indent + typeName + typeSuffix + arraySuffix + " " + tempName + " " + declaration.Substring(assignIndex);
                     string loopLine = indent + "for (int element = 0; element < sizeof(" + tempName + ") / sizeof(" + tempName + "[0]); element++)";
-                    string copyLine = indent + _g1800._g1822 + fieldName + "[element] = " + tempName + "[element];";
+                    string copyLine = indent + CommonUtilities.Indentation + fieldName + "[element] = " + tempName + "[element];";
 
                     _fieldInitializers[currentClass].Add(new InitializerLine(declarationLine));
                     _fieldInitializers[currentClass].Add(new InitializerLine(loopLine));
@@ -354,23 +364,23 @@ namespace CS_ToCPPConverter
                 if (!_classesWithInitializerMethod.ContainsKey(currentClass))
                     _classesWithInitializerMethod.Add(currentClass, null);
 
-                string memberIndent = _g1397._g1407(line) + _g1800._g1822;
+                string memberIndent = StringFunctions.GetLeadingWhitespace(line) + CommonUtilities.Indentation;
                 string bodyIndent;
                 if (separateFiles)
                     bodyIndent = sourceIndent;
                 else
                     bodyIndent = memberIndent;
 
-                headerOutput.Append(_g1397._g1402 + _g1397._g1402 + _g1397._g1407(line) + _g2121._g2171 + ":" + _g1397._g1402 +
-                    memberIndent + _g2121._g2194 + " " + _g1800._g1810 + "()");
+                headerOutput.Append(StringFunctions.NewLine + StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + CSharpKeywords.Private + ":" + StringFunctions.NewLine +
+                    memberIndent + CSharpKeywords.Void + " " + CommonUtilities.InitializeInstanceFieldsMethodName + "()");
 
                 if (separateFiles)
                 {
                     headerOutput.Append(";");
-                    sourceOutput.Append(_g1397._g1402 + _g1397._g1402 + bodyIndent + _g2121._g2194 + " " + classPrefix + _g1800._g1810 + "()");
+                    sourceOutput.Append(StringFunctions.NewLine + StringFunctions.NewLine + bodyIndent + CSharpKeywords.Void + " " + classPrefix + CommonUtilities.InitializeInstanceFieldsMethodName + "()");
                 }
 
-                string statementIndent = bodyIndent + _g1800._g1822;
+                string statementIndent = bodyIndent + CommonUtilities.Indentation;
 
                 StringBuilder target;
                 if (separateFiles)
@@ -378,7 +388,7 @@ namespace CS_ToCPPConverter
                 else
                     target = headerOutput;
 
-                target.Append(_g1397._g1402 + bodyIndent + "{");
+                target.Append(StringFunctions.NewLine + bodyIndent + "{");
 
                 string previousCondition = "";
                 StringBuilder body = new StringBuilder();
@@ -389,23 +399,23 @@ namespace CS_ToCPPConverter
                     if (initializer.Condition != previousCondition)
                     {
                         if (previousCondition.Length > 0)
-                            body.Append(_g1397._g1402 + "#endif");
+                            body.Append(StringFunctions.NewLine + "#endif");
 
                         if (initializer.Condition.Length > 0)
-                            body.Append(_g1397._g1402 + "#if " + initializer.Condition);
+                            body.Append(StringFunctions.NewLine + "#if " + initializer.Condition);
                     }
 
                     previousCondition = initializer.Condition;
-                    body.Append(_g1397._g1402 + statementIndent + initializer.Text);
+                    body.Append(StringFunctions.NewLine + statementIndent + initializer.Text);
                 }
 
                 if (previousCondition.Length > 0)
-                    body.Append(_g1397._g1402 + "#endif");
+                    body.Append(StringFunctions.NewLine + "#endif");
 
                 string formattedBody = _g2069._g2071(body.ToString());
-                target.Append(_g1397._g1402 + formattedBody);
-                _g1075._g1086();
-                target.Append(_g1397._g1402 + bodyIndent + "}");
+                target.Append(StringFunctions.NewLine + formattedBody);
+                ConverterWarningsNotes.ResetState();
+                target.Append(StringFunctions.NewLine + bodyIndent + "}");
             }
         }
 
@@ -425,21 +435,21 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static string _g213(string content, string fileName)
         {
-            int dotIndex = _g1382._g1392(fileName, '.');
+            int dotIndex = OrdinalStringExtensions.IndexOfChar(fileName, '.');
             string baseName;
             if (dotIndex == -1)
                 baseName = fileName;
             else
                 baseName = fileName.Substring(0, dotIndex);
 
-            string guard = _g256._g288 + baseName.ToUpper() + _g256._g289;
+            string guard = ConverterSettings.IncludeGuardPrefix + baseName.ToUpper() + ConverterSettings.IncludeGuardSuffix;
 
-            return "#ifndef " + guard + _g1397._g1402 +
-                "#define " + guard + _g1397._g1402 +
-                _g1397._g1402 +
-                content + _g1397._g1402 +
-                _g1397._g1402 +
-                "#endif\t//#ifndef " + guard + _g1397._g1402;
+            return "#ifndef " + guard + StringFunctions.NewLine +
+                "#define " + guard + StringFunctions.NewLine +
+                StringFunctions.NewLine +
+                content + StringFunctions.NewLine +
+                StringFunctions.NewLine +
+                "#endif\t//#ifndef " + guard + StringFunctions.NewLine;
         }
 
         /// <summary>
@@ -454,17 +464,17 @@ namespace CS_ToCPPConverter
                 string suffix = digit.ToString() + "F";
                 int position = -1;
 
-                while ((position = _g1397._g1448(line, suffix, position + 1, true, false)) > -1)
+                while ((position = StringFunctions.IndexOfOutsideLiterals(line, suffix, position + 1, true, false)) > -1)
                 {
-                    string literal = _g1397._g1416(line.Substring(0, position + 1));
+                    string literal = StringFunctions.GetTrailingNumber(line.Substring(0, position + 1));
                     int start = position + 1 - literal.Length;
                     if (start > 0)
                     {
                         if (line[start - 1] != '_')
                         {
-                            if (line[start] == '-' || line[start] == '+' || !_g1397._g1405(line[start - 1]))
+                            if (line[start] == '-' || line[start] == '+' || !StringFunctions.IsLetter(line[start - 1]))
                             {
-                                bool isHex = _g1382._g1385(literal, "0x") || _g1382._g1385(literal, "0X");
+                                bool isHex = OrdinalStringExtensions.StartsWithOrdinal(literal, "0x") || OrdinalStringExtensions.StartsWithOrdinal(literal, "0X");
                                 if (!isHex && !literal.Contains("."))
                                     line = line.Insert(position + 1, ".0");
                             }
@@ -496,15 +506,15 @@ namespace CS_ToCPPConverter
                     int matchIndex;
                     if (typeName == type._g170)
                         matchIndex = 0;
-                    else if (!_g1382._g1386(typeName, "::" + type._g170))
+                    else if (!OrdinalStringExtensions.EndsWithOrdinal(typeName, "::" + type._g170))
                         continue;
                     else
-                        matchIndex = _g1382._g1390(typeName, type._g170);
+                        matchIndex = OrdinalStringExtensions.LastIndexOfOrdinal(typeName, type._g170);
 
 
                     if (matchIndex > -1)
                     {
-                        bool isQualified = _g1397._g1427(typeName, matchIndex);
+                        bool isQualified = StringFunctions.IsPrecededByMemberOperator(typeName, matchIndex);
 
                         string qualifier;
                         if (isQualified)
@@ -527,7 +537,7 @@ namespace CS_ToCPPConverter
                             return type._g175;
                         }
 
-                        if (_g1341._g1345(qualifier, type._g175))
+                        if (NameMatching.CompareNames(qualifier, type._g175))
                         {
                             found = true;
                             return type._g175;
@@ -546,14 +556,14 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static void _g216(ref string line)
         {
-            if (_g1382._g1385(line.TrimStart(new char[0]), _g2121._g2194 + " "))
+            if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[0]), CSharpKeywords.Void + " "))
                 return;
-            if (_g1382._g1385(line.TrimStart(new char[0]), _g2121._g2124 + "<"))
+            if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[0]), CSharpKeywords.Array + "<"))
                 return;
-            string typeName = _g1397._g1483(line.TrimStart(new char[0]));
+            string typeName = StringFunctions.FirstQualifiedIdentifier(line.TrimStart(new char[0]));
             if (typeName.Length == 0)
                 return;
-            if (_g1726._g1754(typeName))
+            if (DataTypeExtension.IsKnownType(typeName))
                 return;
 
             if (_g1259._g1298.Length == 0)
@@ -567,20 +577,20 @@ namespace CS_ToCPPConverter
             if (namespaceName.Length == 0)
                 return;
 
-            string shortName = _g1664._g1690(typeName);
+            string shortName = CodeLineHelper.GetUnqualifiedName(typeName);
             if (shortName.Length == 0)
                 return;
 
             string qualifiedName = namespaceName.Replace(".", "::") + "::" + shortName;
 
             string currentNamespace = _g1259._g1296;
-            if (_g1382._g1385(qualifiedName, currentNamespace + "::"))
+            if (OrdinalStringExtensions.StartsWithOrdinal(qualifiedName, currentNamespace + "::"))
                 qualifiedName = qualifiedName.Substring(currentNamespace.Length + "::".Length);
 
             if (qualifiedName == typeName)
                 return;
 
-            _g1397._g1440(ref line, typeName, namespaceName.Replace(".", "::") + "::" + shortName, false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, typeName, namespaceName.Replace(".", "::") + "::" + shortName, false, false, true);
         }
 
         /// <summary>
@@ -588,14 +598,14 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static bool _g217(string line)
         {
-            int newIndex = _g1397._g1451(line, _g2121._g2162, 0, false, true);
+            int newIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.New, 0, false, true);
             if (newIndex > -1)
             {
-                int equalsIndex = _g1382._g1392(line, '=');
+                int equalsIndex = OrdinalStringExtensions.IndexOfChar(line, '=');
 
                 if (equalsIndex == -1 || newIndex < equalsIndex)
                 {
-                    int colonIndex = _g1382._g1392(line, ':');
+                    int colonIndex = OrdinalStringExtensions.IndexOfChar(line, ':');
 
                     if (colonIndex == -1 || newIndex < colonIndex)
                         return true;
@@ -612,7 +622,7 @@ namespace CS_ToCPPConverter
 
         internal static string _g219(string pointerSymbol)
         {
-            if (_g256._g293)
+            if (ConverterSettings.PointerCharAfterType)
                 return pointerSymbol + " ";
 
             return " " + pointerSymbol;
@@ -625,25 +635,25 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static string _g220(string typeName, bool byReference)
         {
-            if (_g1382._g1384(typeName, '>'))
+            if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
             {
-                int openAngle = _g1397._g1458(typeName, typeName.Length - 1, _g1381.Angle);
+                int openAngle = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Angle);
                 if (openAngle > -1)
                     typeName = typeName.Substring(0, openAngle).TrimEnd(new char[0]);
             }
 
             if (byReference)
             {
-                if (_g1993._g2010(typeName))
+                if (CSharpSource.IsFrameworkType(typeName))
                     return "%";
                 if (_g1259._g1273(typeName) || _g2069._g2070(typeName))
                     return "%";
                 return "^%";
             }
             
-            if (_g1993._g2010(typeName))
+            if (CSharpSource.IsFrameworkType(typeName))
                 return "";
-            if (_g307._g317 && _g1993._g83(typeName, 0))
+            if (ConversionController.IsNative && CSharpSource.IsGenericType(typeName, 0))
                 return "";
             if (typeName == "auto")
                 return "";
@@ -660,28 +670,28 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static string _g221(string line)
         {
-            string modifier = _g2121._g2174 + " " + _g2121._g2173;
-            if (_g1397._g1451(line, modifier, 0, false, true) > -1)
+            string modifier = CSharpKeywords.Public + " " + CSharpKeywords.Protected;
+            if (StringFunctions.IndexOfUnqualified(line, modifier, 0, false, true) > -1)
                 return modifier;
 
-            modifier = _g2121._g2171 + " " + _g2121._g2173;
-            if (_g1397._g1451(line, modifier, 0, false, true) > -1)
+            modifier = CSharpKeywords.Private + " " + CSharpKeywords.Protected;
+            if (StringFunctions.IndexOfUnqualified(line, modifier, 0, false, true) > -1)
                 return modifier;
 
-            modifier = _g2121._g2174;
-            if (_g1397._g1451(line, modifier, 0, false, true) > -1)
+            modifier = CSharpKeywords.Public;
+            if (StringFunctions.IndexOfUnqualified(line, modifier, 0, false, true) > -1)
                 return modifier;
 
-            modifier = _g2121._g2171;
-            if (_g1397._g1451(line, modifier, 0, false, true) > -1)
+            modifier = CSharpKeywords.Private;
+            if (StringFunctions.IndexOfUnqualified(line, modifier, 0, false, true) > -1)
                 return modifier;
 
-            modifier = _g2121._g2173;
-            if (_g1397._g1451(line, modifier, 0, false, true) > -1)
+            modifier = CSharpKeywords.Protected;
+            if (StringFunctions.IndexOfUnqualified(line, modifier, 0, false, true) > -1)
                 return modifier;
 
-            modifier = _g2121._g2157;
-            if (_g1397._g1451(line, modifier, 0, false, true) > -1)
+            modifier = CSharpKeywords.Internal;
+            if (StringFunctions.IndexOfUnqualified(line, modifier, 0, false, true) > -1)
                 return modifier;
 
             return "";
@@ -689,22 +699,22 @@ namespace CS_ToCPPConverter
 
         internal static bool _g222(string line)
         {
-            if (line.Trim() == _g2121._g2174 + ":")
+            if (line.Trim() == CSharpKeywords.Public + ":")
                 return true;
 
-            if (line.Trim() == _g2121._g2171 + ":")
+            if (line.Trim() == CSharpKeywords.Private + ":")
                 return true;
 
-            if (line.Trim() == _g2121._g2157 + ":")
+            if (line.Trim() == CSharpKeywords.Internal + ":")
                 return true;
 
-            if (line.Trim() == _g2121._g2174 + " " + _g2121._g2173 + ":")
+            if (line.Trim() == CSharpKeywords.Public + " " + CSharpKeywords.Protected + ":")
                 return true;
 
-            if (line.Trim() == _g2121._g2173 + ":")
+            if (line.Trim() == CSharpKeywords.Protected + ":")
                 return true;
 
-            if (line.Trim() == _g2121._g2171 + " " + _g2121._g2173 + ":")
+            if (line.Trim() == CSharpKeywords.Private + " " + CSharpKeywords.Protected + ":")
                 return true;
 
             return false;
@@ -717,13 +727,13 @@ namespace CS_ToCPPConverter
         internal static void _g223(ref string line)
         {
             int thisIndex = -1;
-            while ((thisIndex = _g1397._g1451(line, _g2121._g2184, thisIndex + 1, false, true)) > -1)
+            while ((thisIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This, thisIndex + 1, false, true)) > -1)
             {
-                if (thisIndex + _g2121._g2184.Length < line.Length)
+                if (thisIndex + CSharpKeywords.This.Length < line.Length)
                 {
-                    if (line[thisIndex + _g2121._g2184.Length] != '.')
+                    if (line[thisIndex + CSharpKeywords.This.Length] != '.')
                     {
-                        if (line[thisIndex + _g2121._g2184.Length] != '-')
+                        if (line[thisIndex + CSharpKeywords.This.Length] != '-')
                         {
                             line = line.Insert(thisIndex, "*");
                             thisIndex++;
@@ -741,56 +751,56 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static string _g224(string elementType, string arraySpecifier, string genericArguments, string pointerSymbol)
         {
-            if (_g1382._g1384(elementType, '>'))
+            if (OrdinalStringExtensions.EndsWithChar(elementType, '>'))
             {
-                int openAngle = _g1397._g1458(elementType, elementType.Length - 1, _g1381.Angle);
+                int openAngle = StringFunctions.FindOpeningBracket(elementType, elementType.Length - 1, _g1381.Angle);
                 if (openAngle > -1)
                     elementType = elementType.Substring(0, openAngle).TrimEnd(new char[0]);
             }
 
             int rank;
-            if (_g1993._g1999 == _g1.VBCode)
-                rank = _g1397._g1472(arraySpecifier, _g1381.Round);
+            if (CSharpSource.SourceCodeType == _g1.VBCode)
+                rank = StringFunctions.CountBracketGroups(arraySpecifier, _g1381.Round);
             else
-                rank = _g1397._g1472(arraySpecifier, _g1381.Square);
+                rank = StringFunctions.CountBracketGroups(arraySpecifier, _g1381.Square);
 
             if (rank == 0)
                 return "";
             if (rank == 1)
             {
                 int dimensions;
-                if (_g1993._g1999 == _g1.VBCode)
-                    dimensions = _g1397._g1446(arraySpecifier.Replace("(", ""), ',').Length;
+                if (CSharpSource.SourceCodeType == _g1.VBCode)
+                    dimensions = StringFunctions.SplitOutsideNesting(arraySpecifier.Replace("(", ""), ',').Length;
                 else
-                    dimensions = _g1397._g1446(arraySpecifier.Replace("[", ""), ',').Length;
+                    dimensions = StringFunctions.SplitOutsideNesting(arraySpecifier.Replace("[", ""), ',').Length;
 
                 if (dimensions == 1)
-                    return _g2121._g2124 + "<" + elementType.Replace(".", "::") + genericArguments + pointerSymbol + ">";
+                    return CSharpKeywords.Array + "<" + elementType.Replace(".", "::") + genericArguments + pointerSymbol + ">";
 
-                return _g2121._g2124 + "<" + elementType.Replace(".", "::") + genericArguments + pointerSymbol + ", " + dimensions.ToString() + ">";
+                return CSharpKeywords.Array + "<" + elementType.Replace(".", "::") + genericArguments + pointerSymbol + ", " + dimensions.ToString() + ">";
             }
 
             List<string> arraySpecifiers;
-            if (_g1993._g1999 == _g1.VBCode)
-                arraySpecifiers = _g1397._g1473(arraySpecifier, _g1381.Round);
+            if (CSharpSource.SourceCodeType == _g1.VBCode)
+                arraySpecifiers = StringFunctions.GetBracketGroups(arraySpecifier, _g1381.Round);
             else
-                arraySpecifiers = _g1397._g1473(arraySpecifier, _g1381.Square);
+                arraySpecifiers = StringFunctions.GetBracketGroups(arraySpecifier, _g1381.Square);
 
             string prefix = "";
             string suffix = "";
 
             for (int level = 1; level <= rank; level++)
             {
-                prefix = prefix + _g2121._g2124 + "<";
+                prefix = prefix + CSharpKeywords.Array + "<";
 
                 if (level > 1)
                     suffix += "^";
 
                 int levelDimensions;
-                if (_g1993._g1999 == _g1.VBCode)
-                    levelDimensions = _g1397._g1446(arraySpecifiers[rank - level].Replace("(", ""), ',').Length;
+                if (CSharpSource.SourceCodeType == _g1.VBCode)
+                    levelDimensions = StringFunctions.SplitOutsideNesting(arraySpecifiers[rank - level].Replace("(", ""), ',').Length;
                 else
-                    levelDimensions = _g1397._g1446(arraySpecifiers[rank - level].Replace("[", ""), ',').Length;
+                    levelDimensions = StringFunctions.SplitOutsideNesting(arraySpecifiers[rank - level].Replace("[", ""), ',').Length;
 
                 if (levelDimensions > 1)
                     suffix = suffix + ", " + levelDimensions.ToString();
@@ -806,9 +816,9 @@ namespace CS_ToCPPConverter
 
             // Walks the string literals on a line. A literal used directly as the object of a
             // member call is turned into a heap string object so that the call can work on it.
-            while ((quoteIndex = _g1397._g1448(line, "\"", quoteIndex + 1, false, true)) > -1)
+            while ((quoteIndex = StringFunctions.IndexOfOutsideLiterals(line, "\"", quoteIndex + 1, false, true)) > -1)
             {
-                int endQuote = _g1397._g1470(line, quoteIndex);
+                int endQuote = StringFunctions.FindStringLiteralEnd(line, quoteIndex);
 
                 if (!WrapStringLiteralForConcatenation(ref line, ref quoteIndex, ref endQuote))
                 {
@@ -816,7 +826,7 @@ namespace CS_ToCPPConverter
                     {
                         // ".ToString()" on a literal adds nothing and is removed. The loop
                         // continues from the same quote so the shortened line is scanned again.
-                        if (_g1382._g1385(line.Substring(endQuote + 1), ".ToString()"))
+                        if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endQuote + 1), ".ToString()"))
                         {
                             line = line.Remove(endQuote + 1, ".ToString()".Length);
                             continue;
@@ -824,23 +834,23 @@ namespace CS_ToCPPConverter
 
                         string literal = line.Substring(quoteIndex, 1 + endQuote - quoteIndex);
 
-                        if (_g307._g317)
+                        if (ConversionController.IsNative)
                         {
                             // For native output the literal is briefly replaced by a placeholder
                             // name so that convertReferences can rewrite the member access after
                             // it without seeing the quotes. The placeholder is then swapped for
                             // the wstring construction.
-                            _g1397._g1437(ref line, quoteIndex, literal.Length, "uniquetempvar");
+                            StringFunctions.ReplaceRange(ref line, quoteIndex, literal.Length, "uniquetempvar");
                             int placeholderEnd = quoteIndex + "uniquetempvar".Length;
                             int placeholderStart = quoteIndex;
                             convertReferences(ref line, "uniquetempvar", ref placeholderStart, ref placeholderEnd);
                             string nativeReplacement = "(new std::wstring(" + literal + "))";
-                            _g1397._g1440(ref line, "uniquetempvar", nativeReplacement, true);
+                            StringFunctions.ReplaceUnqualified(ref line, "uniquetempvar", nativeReplacement, true);
                         }
                         else
                         {
                             string managedReplacement = "(new String(" + literal + "))";
-                            _g1397._g1437(ref line, quoteIndex, literal.Length, managedReplacement);
+                            StringFunctions.ReplaceRange(ref line, quoteIndex, literal.Length, managedReplacement);
                         }
                     }
 
@@ -858,69 +868,69 @@ namespace CS_ToCPPConverter
             // Walks each '.' and picks "::" for namespace, type or static access and "->" for
             // handle access. When no rule matches, the dot is kept, as it is for value-type
             // members.
-            while ((dotIndex = _g1397._g1448(line, '.', dotIndex + 1)) > -1)
+            while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(line, '.', dotIndex + 1)) > -1)
             {
                 if (dotIndex != 0)
                 {
                     // A '.' right after '>' follows a closing generic argument list and is treated
                     // as scope access.
                     if (dotIndex > 0 && line[dotIndex - 1] == '>')
-                        _g1397._g1437(ref line, dotIndex, 1, "::");
+                        StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                     else
                     {
-                        string qualifier = _g1664._g1710(line, dotIndex, false).Trim();
+                        string qualifier = CodeLineHelper.GetLeftOperand(line, dotIndex, false).Trim();
                         if (qualifier.Length != 0)
                         {
                             // For a cast like "(T)x", only the expression after the closing
                             // parenthesis counts as the qualifier.
                             if (qualifier[0] == '(')
                             {
-                                int closeIndex = _g1397._g1457(qualifier, 0, _g1381.Round);
+                                int closeIndex = StringFunctions.FindClosingBracket(qualifier, 0, _g1381.Round);
                                 if (closeIndex > -1)
                                 {
                                     if (closeIndex < qualifier.Length - 1)
                                     {
-                                        char nextChar = _g1397._g1477(qualifier, closeIndex + 1);
-                                        if (_g1397._g1406(nextChar))
+                                        char nextChar = StringFunctions.NextNonWhitespaceChar(qualifier, closeIndex + 1);
+                                        if (StringFunctions.IsIdentifierStartChar(nextChar))
                                             qualifier = qualifier.Substring(closeIndex + 1).TrimStart(new char[0]);
                                     }
                                 }
                             }
 
-                            if (!_g1213._g1216(qualifier))
+                            if (!Dorbevo.NumericConverter.IsNumeric(qualifier))
                             {
                                 // The leading "new " is stripped so that a type created inline is
                                 // looked up by its own name.
-                                if (qualifier[0] == 'n' && _g1382._g1385(qualifier, "new "))
+                                if (qualifier[0] == 'n' && OrdinalStringExtensions.StartsWithOrdinal(qualifier, "new "))
                                     qualifier = qualifier.Substring("new ".Length);
                                 
-                                if (qualifier == _g2121._g2184)
-                                    _g1397._g1437(ref line, dotIndex, 1, "->");
-                                else if (qualifier == _g2121._g2198)
-                                    _g1397._g1437(ref line, dotIndex, 1, "::");
+                                if (qualifier == CSharpKeywords.This)
+                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
+                                else if (qualifier == CSharpKeywords.BaseAccess)
+                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                 else if (qualifier[0] == 'M' && qualifier == "Microsoft")
-                                    _g1397._g1437(ref line, dotIndex, 1, "::");
-                                else if (qualifier[0] == 'S' && _g1382._g1385(qualifier, "System") && (qualifier == "System" || _g1382._g1385(qualifier, "System::Windows")))
-                                    _g1397._g1437(ref line, dotIndex, 1, "::");
+                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
+                                else if (qualifier[0] == 'S' && OrdinalStringExtensions.StartsWithOrdinal(qualifier, "System") && (qualifier == "System" || OrdinalStringExtensions.StartsWithOrdinal(qualifier, "System::Windows")))
+                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                 else
                                 {
-                                    string memberText = _g1397._g1482(line.Substring(dotIndex + 1));
-                                    if (memberText.Length != 0 && _g1664._g1694(memberText))
+                                    string memberText = StringFunctions.FirstIdentifier(line.Substring(dotIndex + 1));
+                                    if (memberText.Length != 0 && CodeLineHelper.IsVariableName(memberText))
                                     {
-                                        string memberName = _g1397._g1482(memberText);
+                                        string memberName = StringFunctions.FirstIdentifier(memberText);
                                         string baseExpression;
                                         bool isIndexed = false;
                                         bool isCall = false;
 
-                                        if (_g1382._g1384(qualifier, ']'))
+                                        if (OrdinalStringExtensions.EndsWithChar(qualifier, ']'))
                                         {
-                                            int openBracket = _g1397._g1494(qualifier, qualifier.Length - 1, _g1381.Square);
+                                            int openBracket = StringFunctions.FindStartOfBracketChain(qualifier, qualifier.Length - 1, _g1381.Square);
                                             baseExpression = qualifier.Substring(0, openBracket).TrimEnd(new char[0]);
                                             isIndexed = true;
                                         }
-                                        else if (_g1382._g1384(qualifier, ')'))
+                                        else if (OrdinalStringExtensions.EndsWithChar(qualifier, ')'))
                                         {
-                                            if (!_g1382._g1383(qualifier, '('))
+                                            if (!OrdinalStringExtensions.StartsWithChar(qualifier, '('))
                                                 isCall = true;
 
                                             baseExpression = qualifier;
@@ -931,21 +941,21 @@ namespace CS_ToCPPConverter
 
                                             // A "::typeid" qualifier yields a type object, so its
                                             // members are reached through "->".
-                                            if (_g1382._g1386(qualifier, "::typeid"))
+                                            if (OrdinalStringExtensions.EndsWithOrdinal(qualifier, "::typeid"))
                                             {
-                                                _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                 continue;
                                             }
 
                                             bool isTypeName = false;
 
-                                            if (_g536._g539(qualifier))
+                                            if (ListRemover.NamespaceMapHasName(qualifier))
                                                 isTypeName = true;
                                             else if (_g2318._g455(qualifier))
                                                 isTypeName = true;
-                                            else if (_g1993._g2019(qualifier))
+                                            else if (CSharpSource.IsStaticClass(qualifier))
                                                 isTypeName = true;
-                                            else if (_g1726._g1760(qualifier) != default(_g1721))
+                                            else if (DataTypeExtension.GetVarType(qualifier) != default(_g1721))
                                                 isTypeName = true;
                                             
                                             // Names recognised as types get "::" unless they also
@@ -953,12 +963,12 @@ namespace CS_ToCPPConverter
                                             // stay instance access.
                                             if (isTypeName && !_g2318._g1620(qualifier) && !_g2318._g99(qualifier))
                                             {
-                                                _g1397._g1437(ref line, dotIndex, 1, "::");
+                                                StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                                 continue;
                                             }
                                         }
 
-                                        string baseName = _g1397._g1485(baseExpression);
+                                        string baseName = StringFunctions.LastIdentifier(baseExpression);
                                         string propertyType = "";
                                         string methodType = "";
                                         bool isReference = true;
@@ -982,12 +992,12 @@ namespace CS_ToCPPConverter
                                             int afterIndex = dotIndex + memberText.Length + 1;
                                             if (afterIndex < line.Length)
                                             {
-                                                char afterChar = _g1397._g1477(line, afterIndex);
+                                                char afterChar = StringFunctions.NextNonWhitespaceChar(line, afterIndex);
 
                                                 if (afterChar == '(')
                                                 {
-                                                    int openParen = _g1382._g1392(line, '(', afterIndex);
-                                                    int closeParen = _g1397._g1457(line, openParen, _g1381.Round);
+                                                    int openParen = OrdinalStringExtensions.IndexOfChar(line, '(', afterIndex);
+                                                    int closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
 
                                                     if (closeParen > -1)
                                                         callText = memberText + line.Substring(openParen, 1 + closeParen - openParen);
@@ -1007,71 +1017,71 @@ namespace CS_ToCPPConverter
                                         if (isKnownMember)
                                         {
                                             if (isStatic)
-                                                _g1397._g1437(ref line, dotIndex, 1, "::");
-                                            else if (!_g1993._g2010(memberType))
-                                                _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
+                                            else if (!CSharpSource.IsFrameworkType(memberType))
+                                                StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                         }
                                         else
                                         {
                                             string genericPart;
                                             string arrayPart;
 
-                                            _g1726._g124(qualifier, true, out declaredType, out genericPart, out arrayPart);
+                                            DataTypeExtension.GetNameAndArrayPart(qualifier, true, out declaredType, out genericPart, out arrayPart);
 
                                             if (declaredType.Length > 0)
                                             {
-                                                isReference = arrayPart.Length > 0 || !_g1993._g2010(declaredType);
+                                                isReference = arrayPart.Length > 0 || !CSharpSource.IsFrameworkType(declaredType);
 
                                                 // Length on an array, or any member of a
                                                 // reference-typed declaration, uses "->". Value
                                                 // types take "::" only for members other than
                                                 // Equals, CompareTo and ToString.
                                                 if (isArray && memberText == "Length")
-                                                    _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                 else if (isReference)
-                                                    _g1397._g1437(ref line, dotIndex, 1, "->");
-                                                else if (_g1993._g77(declaredType) && memberName != "Equals" && memberName != "CompareTo" && memberName != "ToString")
-                                                    _g1397._g1437(ref line, dotIndex, 1, "::");
+                                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
+                                                else if (CSharpSource.IsValueType(declaredType) && memberName != "Equals" && memberName != "CompareTo" && memberName != "ToString")
+                                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                             }
-                                            else if (!isCall && !isIndexed && _g536._g539(qualifier + "." + memberName))
-                                                _g1397._g1437(ref line, dotIndex, 1, "::");
-                                            else if (_g307._g317 && line.Contains("::const_iterator") && (memberName == "begin" || memberName == "end")) { }
+                                            else if (!isCall && !isIndexed && ListRemover.NamespaceMapHasName(qualifier + "." + memberName))
+                                                StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
+                                            else if (ConversionController.IsNative && line.Contains("::const_iterator") && (memberName == "begin" || memberName == "end")) { }
                                             else if (IsFollowedByAssignment(line, dotIndex, memberName))
-                                                _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                             else
                                             {
                                                 if (!isIndexed)
                                                 {
                                                     if (isCall)
                                                     {
-                                                        int callOpenParen = _g1397._g1458(qualifier, qualifier.Length - 1, _g1381.Round);
+                                                        int callOpenParen = StringFunctions.FindOpeningBracket(qualifier, qualifier.Length - 1, _g1381.Round);
 
                                                         if (callOpenParen > -1)
                                                         {
-                                                            string functionName = _g1397._g1485(qualifier.Substring(0, callOpenParen).TrimEnd(new char[0]));
-                                                            if (functionName.Length > 0 && _g1993._g2023(functionName))
+                                                            string functionName = StringFunctions.LastIdentifier(qualifier.Substring(0, callOpenParen).TrimEnd(new char[0]));
+                                                            if (functionName.Length > 0 && CSharpSource.IsSealedClass(functionName))
                                                             {
-                                                                _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                                StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                                 continue;
                                                             }
                                                         }
                                                     }
-                                                    else if (_g1993._g2021(baseName))
+                                                    else if (CSharpSource.IsDelegate(baseName))
                                                     {
-                                                        _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                        StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                         continue;
                                                     }
                                                 }
 
-                                                if (isCall && _g1397._g1414(qualifier, "GetType()", false, !(_g1993._g1999 == _g1.VBCode)))
-                                                    _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                if (isCall && StringFunctions.EndsWithText(qualifier, "GetType()", false, !(CSharpSource.SourceCodeType == _g1.VBCode)))
+                                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                 else if (IsInstanceMemberName(memberName))
                                                 {
                                                     if (memberName != "ToString")
-                                                        _g1397._g1437(ref line, dotIndex, 1, "->");
+                                                        StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                 }
                                                 else if (memberName != "HasValue" && !isIndexed && !isCall && !ContainsTopLevelArrow(qualifier) && line[dotIndex - 1] != ')')
-                                                    _g1397._g1437(ref line, dotIndex, 1, "::");
+                                                    StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                             }
                                         }
                                     }
@@ -1092,14 +1102,14 @@ namespace CS_ToCPPConverter
         {
             initializerList = "";
 
-            if (_g307._g317)
+            if (ConversionController.IsNative)
             {
                 List<string> memberNames = _g2318._g237;
 
                 foreach (string memberName in memberNames)
                 {
                     int lineIndex;
-                    if (_g1664._g1686(lines, memberName + " = ", startIndex, endIndex - startIndex, false, true, out lineIndex) || _g1664._g1686(lines, "this." + memberName + " = ", startIndex, endIndex - startIndex, false, true, out lineIndex))
+                    if (CodeLineHelper.FindLine(lines, memberName + " = ", startIndex, endIndex - startIndex, false, true, out lineIndex) || CodeLineHelper.FindLine(lines, "this." + memberName + " = ", startIndex, endIndex - startIndex, false, true, out lineIndex))
                     {
                         if (initializerList.Length > 0)
                             initializerList = initializerList + ", ";
@@ -1108,8 +1118,8 @@ namespace CS_ToCPPConverter
                         assignment = _g2069._g2071(assignment);
 
                         string comment;
-                        _g1664._g1695(ref assignment, out comment);
-                        int equalsIndex = _g1382._g1392(assignment, '=');
+                        CodeLineHelper.SplitComment(ref assignment, out comment);
+                        int equalsIndex = OrdinalStringExtensions.IndexOfChar(assignment, '=');
                         string value = assignment.Substring(equalsIndex + 1).TrimStart(new char[0]);
                         string initializer = memberName + "(" + value.TrimEnd(new char[2] { ';', ' ' }) + ")";
 
@@ -1130,6 +1140,11 @@ namespace CS_ToCPPConverter
 
             if (results.Trim().Length == 0)
             {
+                if (_g20._g26)
+                {
+                    _g20._g28("There are no conversion results to save at this time");
+                    return;
+                }
                 MessageBox.Show(_g20._g36, "There are no conversion results to save at this time", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
@@ -1154,8 +1169,8 @@ namespace CS_ToCPPConverter
                 dialog.RestoreDirectory = true;
                 dialog.OverwritePrompt = true;
 
-                if (_g137._g138.Length > 0 && Directory.Exists(_g137._g138))
-                    dialog.InitialDirectory = _g137._g138;
+                if (HistoryManager.LastSnippetFolder.Length > 0 && Directory.Exists(HistoryManager.LastSnippetFolder))
+                    dialog.InitialDirectory = HistoryManager.LastSnippetFolder;
 
                 if (dialog.ShowDialog(_g20._g36) == DialogResult.OK)
                     fileName = dialog.FileName;
@@ -1179,27 +1194,27 @@ namespace CS_ToCPPConverter
                 }
             }
 
-            _g137._g138 = Path.GetDirectoryName(fileName);
+            HistoryManager.LastSnippetFolder = Path.GetDirectoryName(fileName);
 
             string headerText = "";
             string sourceText = "";
             if (writeHeaderAndSource)
             {
-                string headerName = _g882._g899(fileName);
+                string headerName = FileHelper.GetLastPathPart(fileName);
 
                 _g2069._g2075(source, false, headerName, "", true, out headerText, out sourceText);
 
-                if (headerText.Length > 0 && _g150._g155.Length > 0)
-                    sourceText = _g1800._g1824(sourceText, _g150._g155, _g2069._g2074);
+                if (headerText.Length > 0 && OptionsManager.CommentTag.Length > 0)
+                    sourceText = CommonUtilities.ConvertTaggedCommentBlocks(sourceText, OptionsManager.CommentTag, _g2069._g2074);
             }
 
             string outputText;
             if (writeHeaderAndSource)
                 outputText = headerText;
             else
-                outputText = results.Trim().Replace('\n'.ToString(), _g1397._g1402);
+                outputText = results.Trim().Replace('\n'.ToString(), StringFunctions.NewLine);
 
-            _g882._g886(fileName, outputText, new UTF8Encoding(_g150._g162));
+            FileHelper.WriteFile(fileName, outputText, new UTF8Encoding(OptionsManager.IncludeUTF8BOM));
 
             if (writeHeaderAndSource)
             {
@@ -1221,13 +1236,13 @@ namespace CS_ToCPPConverter
                     }
                 }
 
-                _g882._g886(sourceFileName, sourceText, new UTF8Encoding(_g150._g162));
+                FileHelper.WriteFile(sourceFileName, sourceText, new UTF8Encoding(OptionsManager.IncludeUTF8BOM));
             }
 
             // In console mode, the app writes the status text and exits after saving.
             if (_g20._g26)
             {
-                Console.WriteLine(_g1075._g1110);
+                Console.WriteLine(ConverterWarningsNotes.Done);
                 Application.Exit();
             }
         }
@@ -1239,15 +1254,15 @@ namespace CS_ToCPPConverter
             string typeName;
             string genericArguments;
             string arraySpecifier;
-            _g1664._g1672(typeText, out typeName, out genericArguments, out arraySpecifier);
+            CodeLineHelper.SplitAngleTypeParameters(typeText, out typeName, out genericArguments, out arraySpecifier);
 
             string convertedArguments;
             bool isGeneric;
             if (genericArguments.Length > 0)
             {
                 isGeneric = true;
-                if (typeName != _g2121._g2124 && typeName != "dynamic_cast" && typeName != "safe_cast")
-                    convertedArguments = _g1993._g2017(genericArguments);
+                if (typeName != CSharpKeywords.Array && typeName != "dynamic_cast" && typeName != "safe_cast")
+                    convertedArguments = CSharpSource.ConvertTypeArguments(genericArguments);
                 else
                     convertedArguments = genericArguments;
             }
@@ -1257,18 +1272,18 @@ namespace CS_ToCPPConverter
                 convertedArguments = "";
             }
 
-            string convertedType = _g1993._g2016(typeName);
+            string convertedType = CSharpSource.GetFrameworkTypeName(typeName);
             if (arraySpecifier.Length > 0)
             {
                 string pointerSymbol = _g220(convertedType, false);
                 return _g224(convertedType, arraySpecifier, convertedArguments, pointerSymbol) + "^";
             }
 
-            if (_g1382._g1384(convertedType, '^'))
+            if (OrdinalStringExtensions.EndsWithChar(convertedType, '^'))
                 return convertedType.Replace(".", "::");
             else if (isGeneric)
             {
-                if (_g307._g317 && _g1382._g1385(convertedType, "std::"))
+                if (ConversionController.IsNative && OrdinalStringExtensions.StartsWithOrdinal(convertedType, "std::"))
                     return convertedType.Replace(".", "::") + convertedArguments;
                 else
                     return convertedType.Replace(".", "::") + convertedArguments + "^";
@@ -1284,7 +1299,7 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static string _g172(string filePath, string rootFolder)
         {
-            string folder = _g882._g900(filePath);
+            string folder = FileHelper.RemoveLastPathPart(filePath);
             if (folder.Length > rootFolder.Length)
             {
                 string relativeFolder = folder.Substring(rootFolder.Length);
@@ -1297,10 +1312,10 @@ namespace CS_ToCPPConverter
         {
             get 
             {
-                if (_g307._g319) 
+                if (ConversionController.IsCLI) 
                     return "DisposeObject";
 
-                if(_g1993._g1999 == _g1.JavaCode)
+                if(CSharpSource.SourceCodeType == _g1.JavaCode)
                     return "dispose";
 
                 return "Dispose"; 
@@ -1311,36 +1326,36 @@ namespace CS_ToCPPConverter
         {
             bool isDisposeCall = false;
 
-            if (_g1993._g1999 == _g1.VBCode)
+            if (CSharpSource.SourceCodeType == _g1.VBCode)
             {
-                if (_g1397._g1414(line, "Dispose(True)", false, false) || _g1397._g1414(line, "Dispose(False)", false, false))
+                if (StringFunctions.EndsWithText(line, "Dispose(True)", false, false) || StringFunctions.EndsWithText(line, "Dispose(False)", false, false))
                     isDisposeCall = true;
             }
 
-            if (!isDisposeCall && _g1993._g1999 == _g1.JavaCode)
+            if (!isDisposeCall && CSharpSource.SourceCodeType == _g1.JavaCode)
             {
-                if (_g1397._g1414(line, "dispose(true);", false, true) || _g1397._g1414(line, "dispose(false);", false, true))
+                if (StringFunctions.EndsWithText(line, "dispose(true);", false, true) || StringFunctions.EndsWithText(line, "dispose(false);", false, true))
                     isDisposeCall = true;
             }
 
             if (!isDisposeCall)
             {
-                if (_g1397._g1414(line, "Dispose(true);", false, true) || _g1397._g1414(line, "Dispose(false);", false, true))
+                if (StringFunctions.EndsWithText(line, "Dispose(true);", false, true) || StringFunctions.EndsWithText(line, "Dispose(false);", false, true))
                     isDisposeCall = true;
             }
             
             // A Dispose(bool) call is renamed only in classes flagged by _g197.
             if (isDisposeCall && _g199)
             {
-                if (_g1993._g1999 == _g1.JavaCode)
+                if (CSharpSource.SourceCodeType == _g1.JavaCode)
                 {
-                    _g1397._g1440(ref line, "dispose", _g232);
-                    _g1397._g1440(ref line, "this.dispose", "this->" + _g232);
+                    StringFunctions.ReplaceUnqualified(ref line, "dispose", _g232);
+                    StringFunctions.ReplaceUnqualified(ref line, "this.dispose", "this->" + _g232);
                     return;
                 }
 
-                _g1397._g1440(ref line, "Dispose", _g232);
-                _g1397._g1440(ref line, "this.Dispose", "this->" + _g232);
+                StringFunctions.ReplaceUnqualified(ref line, "Dispose", _g232);
+                StringFunctions.ReplaceUnqualified(ref line, "this.Dispose", "this->" + _g232);
             }
         }
 
@@ -1350,23 +1365,23 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static bool _g234(ref string line)
         {
-            if (_g1993._g1999 == _g1.JavaCode)
+            if (CSharpSource.SourceCodeType == _g1.JavaCode)
             {
-                int superIndex = _g1397._g1448(line, "super.dispose(", 0, false, true);
+                int superIndex = StringFunctions.IndexOfOutsideLiterals(line, "super.dispose(", 0, false, true);
                 if (superIndex > -1)
                 {
-                    _g1075._g1093(_g1074.NoCallToBaseClassDispose);
-                    line = _g1664._g1683(line);
+                    ConverterWarningsNotes.AddComment(_g1074.NoCallToBaseClassDispose);
+                    line = CodeLineHelper.CommentOut(line);
                     return true;
                 }
             }
             else
             {
-                int baseIndex = _g1397._g1448(line, "base.Dispose(", 0, false, true);
+                int baseIndex = StringFunctions.IndexOfOutsideLiterals(line, "base.Dispose(", 0, false, true);
                 if (baseIndex > -1)
                 {
-                    _g1075._g1093(_g1074.NoCallToBaseClassDispose);
-                    line = _g1664._g1683(line);
+                    ConverterWarningsNotes.AddComment(_g1074.NoCallToBaseClassDispose);
+                    line = CodeLineHelper.CommentOut(line);
                     return true;
                 }
             }
@@ -1400,8 +1415,8 @@ namespace CS_ToCPPConverter
                 if (writeLabel)
                 {
                     string label;
-                    if (_g307._g317)
-                        label = _g1176._g1195(accessModifier);
+                    if (ConversionController.IsNative)
+                        label = FrameworkConversionMethods.GetNonConflictingAccessSpecifier(accessModifier);
                     else
                         label = accessModifier;
 
@@ -1421,17 +1436,17 @@ namespace CS_ToCPPConverter
                             else if (!keepPreviousAccess)
                                 lastAccess = label;
 
-                            string indent = _g1397._g1407(line);
+                            string indent = StringFunctions.GetLeadingWhitespace(line);
                             // The label is outdented by one indent unit relative to the member
                             // line, but only when the line is indented at least that much.
-                            if (indent.Length >= _g1800._g1822.Length)
-                                indent = indent.Substring(_g1800._g1822.Length);
+                            if (indent.Length >= CommonUtilities.Indentation.Length)
+                                indent = indent.Substring(CommonUtilities.Indentation.Length);
 
-                            output.Append(_g1397._g1402 + indent + label + ":");
+                            output.Append(StringFunctions.NewLine + indent + label + ":");
                         }
                     }
 
-                    _g1397._g1438(ref line, accessModifier + " ", "", false, false, true);
+                    StringFunctions.ReplaceOutsideLiterals(ref line, accessModifier + " ", "", false, false, true);
                 }
             }
         }
@@ -1440,11 +1455,11 @@ namespace CS_ToCPPConverter
         {
             if (indentPrefix.Length > 0)
             {
-                if (_g1382._g1385(line, indentPrefix))
+                if (OrdinalStringExtensions.StartsWithOrdinal(line, indentPrefix))
                     line = line.Substring(indentPrefix.Length);
 
-                if (indentLevel > 0 && !_g256._g292)
-                    line = _g1397._g1497(indentLevel + extraLevel) + line;
+                if (indentLevel > 0 && !ConverterSettings.OmitNamespaces)
+                    line = StringFunctions.GetIndent(indentLevel + extraLevel) + line;
             }
         }
 
@@ -1476,32 +1491,32 @@ namespace CS_ToCPPConverter
 
         internal static string _g238(string expression, string delegateType, string genericArguments)
         {
-            genericArguments = _g1993._g2017(genericArguments);
+            genericArguments = CSharpSource.ConvertTypeArguments(genericArguments);
 
             if (delegateType == "EventHandler")
             {
                 delegateType = "System::EventHandler";
-                _g1397._g1440(ref expression, "eventhandler", "System::EventHandler", false, false, false);
+                StringFunctions.ReplaceUnqualified(ref expression, "eventhandler", "System::EventHandler", false, false, false);
             }
 
             string trimmed = expression.Trim();
             string methodName;
-            if (_g1993._g1999 == _g1.CSharpCode)
+            if (CSharpSource.SourceCodeType == _g1.CSharpCode)
             {
-                if (_g1382._g1385(trimmed, _g2121._g2162 + " "))
+                if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpKeywords.New + " "))
                 {
-                    int afterNewIndex = _g2121._g2162.Length + 1;
-                    string createdType = _g1397._g1483(expression.Substring(afterNewIndex));
+                    int afterNewIndex = CSharpKeywords.New.Length + 1;
+                    string createdType = StringFunctions.FirstQualifiedIdentifier(expression.Substring(afterNewIndex));
 
-                    if (createdType == delegateType || _g1664._g1690(createdType) == _g1664._g1690(delegateType))
+                    if (createdType == delegateType || CodeLineHelper.GetUnqualifiedName(createdType) == CodeLineHelper.GetUnqualifiedName(delegateType))
                     {
-                        int openParen = _g1382._g1392(expression, '(', 0);
+                        int openParen = OrdinalStringExtensions.IndexOfChar(expression, '(', 0);
 
-                        string arguments = _g1397._g1488(expression, openParen, _g1381.Round).Trim();
+                        string arguments = StringFunctions.GetBracketContents(expression, openParen, _g1381.Round).Trim();
 
                         // Only a single-argument "new D(method)" is unwrapped. Anything else
                         // returns the expression unchanged.
-                        if (arguments.Length > 0 && _g1397._g1446(arguments, ',').Length == 1)
+                        if (arguments.Length > 0 && StringFunctions.SplitOutsideNesting(arguments, ',').Length == 1)
                             methodName = arguments;
                         else
                             methodName = "";
@@ -1510,58 +1525,58 @@ namespace CS_ToCPPConverter
                         methodName = "";
                 }
                 else
-                    methodName = _g1397._g1483(expression);
+                    methodName = StringFunctions.FirstQualifiedIdentifier(expression);
 
-                if (methodName.Length > 0 && (_g1382._g1385(methodName, "AnonymousMethod") || _g2318._g1607(methodName)))
+                if (methodName.Length > 0 && (OrdinalStringExtensions.StartsWithOrdinal(methodName, "AnonymousMethod") || _g2318._g1607(methodName)))
                 {
                     string className = _g1259._g1291();
                     // Free functions, or code outside a class, use the single-argument delegate
                     // form. Members bind "this" and take the method address qualified by the
                     // class.
                     if (className.Length == 0 || _g2318._g1652(methodName))
-                        return _g2121._g2162 + " " + delegateType + genericArguments + "(&" + methodName + ")";
+                        return CSharpKeywords.New + " " + delegateType + genericArguments + "(&" + methodName + ")";
                     else
                     {
-                        string shortName = _g1397._g1485(methodName);
-                        return _g2121._g2162 + " " + delegateType + genericArguments + "(" + _g2121._g2184 + ", &" + className + "::" + shortName + ")";
+                        string shortName = StringFunctions.LastIdentifier(methodName);
+                        return CSharpKeywords.New + " " + delegateType + genericArguments + "(" + CSharpKeywords.This + ", &" + className + "::" + shortName + ")";
                     }
                 }
             }
-            else if (_g1993._g1999 == _g1.VBCode)
+            else if (CSharpSource.SourceCodeType == _g1.VBCode)
             {
                 bool isDelegateCreation = false;
-                if (_g1382._g1385(trimmed, _g2121._g2162 + " "))
+                if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpKeywords.New + " "))
                 {
-                    int typeStart = _g2121._g2162.Length + 1;
-                    string newType = _g1397._g1483(expression.Substring(typeStart));
+                    int typeStart = CSharpKeywords.New.Length + 1;
+                    string newType = StringFunctions.FirstQualifiedIdentifier(expression.Substring(typeStart));
 
-                    if (newType == delegateType || _g1664._g1690(newType) == _g1664._g1690(delegateType))
+                    if (newType == delegateType || CodeLineHelper.GetUnqualifiedName(newType) == CodeLineHelper.GetUnqualifiedName(delegateType))
                     {
-                        if (_g1397._g1412(trimmed, _g2121._g2162 + " " + newType + genericArguments + "(addressof ", false, false))
+                        if (StringFunctions.StartsWithText(trimmed, CSharpKeywords.New + " " + newType + genericArguments + "(addressof ", false, false))
                             isDelegateCreation = true;
                     }
                 }
 
-                if (isDelegateCreation || _g1397._g1412(trimmed, "addressof ", false, false))
+                if (isDelegateCreation || StringFunctions.StartsWithText(trimmed, "addressof ", false, false))
                 {
-                    int addressOfIndex = _g1397._g1448(expression, "addressof", 0, false, false);
-                    string target = _g1397._g1483(expression.Substring(addressOfIndex + "addressof".Length));
+                    int addressOfIndex = StringFunctions.IndexOfOutsideLiterals(expression, "addressof", 0, false, false);
+                    string target = StringFunctions.FirstQualifiedIdentifier(expression.Substring(addressOfIndex + "addressof".Length));
                     string currentClass = _g1259._g1291();
 
                     if (currentClass.Length > 0 && !_g2318._g1652(target))
                     {
                         string qualifiedTarget;
-                        if (_g1382._g1385(target, _g2121._g2184 + "."))
-                            qualifiedTarget = currentClass + "::" + target.Substring(_g2121._g2184.Length + ".".Length);
-                        else if (_g1382._g1392(target, '.') == -1 && _g1382._g1387(target, "::") == -1)
+                        if (OrdinalStringExtensions.StartsWithOrdinal(target, CSharpKeywords.This + "."))
+                            qualifiedTarget = currentClass + "::" + target.Substring(CSharpKeywords.This.Length + ".".Length);
+                        else if (OrdinalStringExtensions.IndexOfChar(target, '.') == -1 && OrdinalStringExtensions.IndexOfOrdinal(target, "::") == -1)
                             qualifiedTarget = currentClass + "::" + target;
                         else
                             qualifiedTarget = target;
 
-                        return _g2121._g2162 + " " + delegateType.Replace(".", "::") + genericArguments + "(" + _g2121._g2184 + ", &" + qualifiedTarget + ")";
+                        return CSharpKeywords.New + " " + delegateType.Replace(".", "::") + genericArguments + "(" + CSharpKeywords.This + ", &" + qualifiedTarget + ")";
                     }
                     else
-                        return _g2121._g2162 + " " + delegateType.Replace(".", "::") + genericArguments + "(&" + target + ")";
+                        return CSharpKeywords.New + " " + delegateType.Replace(".", "::") + genericArguments + "(&" + target + ")";
                 }
             }
 
@@ -1570,35 +1585,35 @@ namespace CS_ToCPPConverter
 
         internal static bool _g239(string line)
         {
-            if (_g1397._g1451(line, "DateTime", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "DateTime", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Decimal", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Decimal", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "String", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "String", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Object", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Object", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Char", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Char", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Byte", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Byte", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "SByte", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "SByte", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Int64", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Int64", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "UInt16", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "UInt16", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "UInt32", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "UInt32", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "UInt64", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "UInt64", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Array", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Array", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Convert", 0, false, true) > -1 && line.Contains("Convert::To"))
+            if (StringFunctions.IndexOfUnqualified(line, "Convert", 0, false, true) > -1 && line.Contains("Convert::To"))
                 return true;
-            if (_g1397._g1451(line, "Environment::Exit", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Environment::Exit", 0, false, true) > -1)
                 return true;
-            if (_g1397._g1451(line, "Math", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, "Math", 0, false, true) > -1)
                 return true;
             return false;
         }
@@ -1609,37 +1624,37 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static void _g240(ref string content)
         {
-            if (!_g307._g317)
+            if (!ConversionController.IsNative)
             {
                 if (!content.Contains("using namespace System;"))
                 {
-                    if (_g1382._g1385(content.TrimStart(new char[0]), "using "))
-                        content = "using namespace System;" + _g1397._g1402 + content;
+                    if (OrdinalStringExtensions.StartsWithOrdinal(content.TrimStart(new char[0]), "using "))
+                        content = "using namespace System;" + StringFunctions.NewLine + content;
                     else
-                        content = "using namespace System;" + _g1397._g1402 + _g1397._g1402 + content;
+                        content = "using namespace System;" + StringFunctions.NewLine + StringFunctions.NewLine + content;
                 }
             }
         }
 
         internal static void _g241(ref string line)
         {
-            if (_g307._g317)
+            if (ConversionController.IsNative)
                 return;
 
-            _g1397._g1440(ref line, "Byte", "System::Byte", true);
-            _g1397._g1440(ref line, "SByte", "System::SByte", true);
-            _g1397._g1440(ref line, "Single", "System::Single", true);
-            _g1397._g1440(ref line, "Double", "System::Double", true);
-            _g1397._g1440(ref line, "String", "System::String", true);
-            _g1397._g1440(ref line, "Decimal", "System::Decimal", true);
-            _g1397._g1440(ref line, "Object", "System::Object", true);
-            _g1397._g1440(ref line, "Char", "System::Char", true);
-            _g1397._g1440(ref line, "Int32", "System::Int32", true);
-            _g1397._g1440(ref line, "Int64", "System::Int64", true);
-            _g1397._g1440(ref line, "Int16", "System::Int16", true);
-            _g1397._g1440(ref line, "UInt32", "System::UInt32", true);
-            _g1397._g1440(ref line, "UInt64", "System::UInt64", true);
-            _g1397._g1440(ref line, "UInt16", "System::UInt16", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Byte", "System::Byte", true);
+            StringFunctions.ReplaceUnqualified(ref line, "SByte", "System::SByte", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Single", "System::Single", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Double", "System::Double", true);
+            StringFunctions.ReplaceUnqualified(ref line, "String", "System::String", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Decimal", "System::Decimal", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Object", "System::Object", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Char", "System::Char", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Int32", "System::Int32", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Int64", "System::Int64", true);
+            StringFunctions.ReplaceUnqualified(ref line, "Int16", "System::Int16", true);
+            StringFunctions.ReplaceUnqualified(ref line, "UInt32", "System::UInt32", true);
+            StringFunctions.ReplaceUnqualified(ref line, "UInt64", "System::UInt64", true);
+            StringFunctions.ReplaceUnqualified(ref line, "UInt16", "System::UInt16", true);
         }
 
         internal static void _g242(ref string line)
@@ -1649,42 +1664,42 @@ namespace CS_ToCPPConverter
             // Wraps "new T(...)" in parentheses when a member access follows, so that the access
             // applies to the new object. The search resumes one place later to cover the inserted
             // '('.
-            while ((newIndex = _g1397._g1451(line, _g2121._g2162, newIndex + 1, false, true)) > -1)
+            while ((newIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.New, newIndex + 1, false, true)) > -1)
             {
-                int afterNew = newIndex + _g2121._g2162.Length;
+                int afterNew = newIndex + CSharpKeywords.New.Length;
                 if (afterNew == line.Length)
                     return;
 
-                string typeName = _g1397._g1483(line.Substring(afterNew));
+                string typeName = StringFunctions.FirstQualifiedIdentifier(line.Substring(afterNew));
 
                 if (typeName.Length == 0)
                     continue;
 
-                int typeIndex = _g1382._g1387(line, typeName, afterNew);
+                int typeIndex = OrdinalStringExtensions.IndexOfOrdinal(line, typeName, afterNew);
                 int typeEnd = typeIndex + typeName.Length;
                 if (typeEnd == line.Length)
                     return;
 
                 int openParen = -1;
-                if (_g1397._g1477(line, typeEnd) == '<')
+                if (StringFunctions.NextNonWhitespaceChar(line, typeEnd) == '<')
                 {
-                    int openAngle = _g1382._g1392(line, '<', typeEnd);
-                    int closeAngle = _g1397._g1503(line, openAngle);
+                    int openAngle = OrdinalStringExtensions.IndexOfChar(line, '<', typeEnd);
+                    int closeAngle = StringFunctions.FindGenericClose(line, openAngle);
 
                     if (closeAngle == -1)
                         return;
                     if (closeAngle == line.Length - 1)
                         return;
 
-                    if (_g1397._g1477(line, closeAngle + 1) == '(')
-                        openParen = _g1382._g1392(line, '(', closeAngle + 1);
+                    if (StringFunctions.NextNonWhitespaceChar(line, closeAngle + 1) == '(')
+                        openParen = OrdinalStringExtensions.IndexOfChar(line, '(', closeAngle + 1);
                 }
-                else if (_g1397._g1477(line, typeEnd) == '(')
-                    openParen = _g1382._g1392(line, '(', typeEnd);
+                else if (StringFunctions.NextNonWhitespaceChar(line, typeEnd) == '(')
+                    openParen = OrdinalStringExtensions.IndexOfChar(line, '(', typeEnd);
 
                 if (openParen > -1)
                 {
-                    int closeParen = _g1397._g1457(line, openParen, _g1381.Round);
+                    int closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
 
                     if (closeParen == -1)
                         return;
@@ -1704,7 +1719,7 @@ namespace CS_ToCPPConverter
         internal static void _g243(List<string> lines, int classIndex)
         {
             // Hoisting runs only when the matching option is on.
-            if (!_g256._g290)
+            if (!ConverterSettings.MoveNestedTypesToBeginningOfClass)
                 return;
 
             bool foundOtherMember = false;
@@ -1716,11 +1731,11 @@ namespace CS_ToCPPConverter
                 string trimmed = lines[index].Trim();
                 if (trimmed.Length == 0)
                     continue;
-                if (_g1382._g1385(trimmed, _g1993._g1997))
+                if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.DefaultCommentPrefix))
                     continue;
 
                 string comment;
-                _g1664._g1695(ref trimmed, out comment);
+                CodeLineHelper.SplitComment(ref trimmed, out comment);
                 if (trimmed == "{")
                     braceDepth++;
                 else if (_g468._g481(trimmed))
@@ -1736,7 +1751,7 @@ namespace CS_ToCPPConverter
                     int blockStart;
                     if (_g468._g479(trimmed, lines, index, out blockStart))
                     {
-                        bool isTypeDeclaration = _g367._g372(trimmed) || _g367._g373(trimmed) || _g367._g375(trimmed) || _g367._g374(trimmed);
+                        bool isTypeDeclaration = CSharpConverter.IsClassDeclaration(trimmed) || CSharpConverter.IsStructureDeclaration(trimmed) || CSharpConverter.IsEnumDeclaration(trimmed) || CSharpConverter.IsInterfaceDeclaration(trimmed);
 
                         if (isTypeDeclaration)
                         {
@@ -1809,9 +1824,9 @@ namespace CS_ToCPPConverter
                 return;
 
             if (isParameter)
-                _g1075._g1093(_g1066.Note, "The parameter " + name + " was renamed since it is named the same as a user-defined type:");
+                ConverterWarningsNotes.AddComment(_g1066.Note, "The parameter " + name + " was renamed since it is named the same as a user-defined type:");
             else
-                _g1075._g1093(_g1066.Note, "The variable " + name + " was renamed since it is named the same as a user-defined type:");
+                ConverterWarningsNotes.AddComment(_g1066.Note, "The variable " + name + " was renamed since it is named the same as a user-defined type:");
         }
 
         /// <summary>
@@ -1825,12 +1840,12 @@ namespace CS_ToCPPConverter
             bool firstFlag = false;
             bool secondFlag = false;
 
-            foreach (_g338 typeInfo in _g344._g345)
+            foreach (_g338 typeInfo in TypeOverrides.Overrides)
             {
-                if (typeInfo._g339 == typeName || (_g1382._g1392(typeInfo._g339, '.') > -1 && _g1341._g1345(typeName, typeInfo._g339)))
+                if (typeInfo.TypeName == typeName || (OrdinalStringExtensions.IndexOfChar(typeInfo.TypeName, '.') > -1 && NameMatching.CompareNames(typeName, typeInfo.TypeName)))
                 {
-                    firstFlag = typeInfo._g341;
-                    secondFlag = typeInfo._g342;
+                    firstFlag = typeInfo.ConstNonRefParameters;
+                    secondFlag = typeInfo.AlwaysReferenceParameters;
                     break;
                 }
             }
@@ -1851,22 +1866,22 @@ namespace CS_ToCPPConverter
 
         internal static void _g246(ref string line, string memberName, string className)
         {
-            _g1397._g1440(ref line, _g2121._g2181 + " ", "", false, false, true);
-            _g1397._g1440(ref line, _g2121._g2159 + " ", _g2121._g2131 + " ", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " ", "", false, false, true);
+            StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Literal + " ", CSharpKeywords.Const + " ", false, false, true);
 
             string qualifiedClass;
             if (className.Length > 0)
             {
                 qualifiedClass = _g1259._g1292;
-                _g1397._g1440(ref line, memberName, qualifiedClass.Replace(".", "::") + "::" + memberName);
+                StringFunctions.ReplaceUnqualified(ref line, memberName, qualifiedClass.Replace(".", "::") + "::" + memberName);
             }
             else
-                _g1397._g1440(ref line, memberName, _g247 + "::" + memberName);
+                StringFunctions.ReplaceUnqualified(ref line, memberName, _g247 + "::" + memberName);
 
             string modifier = _g221(line);
 
             if (modifier.Length > 0)
-                _g1397._g1440(ref line, modifier + " ", "", false, false, true);
+                StringFunctions.ReplaceUnqualified(ref line, modifier + " ", "", false, false, true);
         }
 
         internal static string _g247
@@ -1876,19 +1891,19 @@ namespace CS_ToCPPConverter
 
         internal static void _g248(string namespaceName)
         {
-            if (_g256._g292 && !_namespacesToStrip.ContainsKey(namespaceName))
+            if (ConverterSettings.OmitNamespaces && !_namespacesToStrip.ContainsKey(namespaceName))
                 _namespacesToStrip.Add(namespaceName, null);
         }
 
         internal static void _g249(ref string line)
         {
-            if (!_g256._g292)
+            if (!ConverterSettings.OmitNamespaces)
                 return;
 
             foreach (string namespaceName in _namespacesToStrip.Keys)
             {
-                _g1397._g1440(ref line, namespaceName.Replace(".", "::") + "::", "", true);
-                _g1397._g1440(ref line, namespaceName + ".", "", true);
+                StringFunctions.ReplaceUnqualified(ref line, namespaceName.Replace(".", "::") + "::", "", true);
+                StringFunctions.ReplaceUnqualified(ref line, namespaceName + ".", "", true);
             }
         }
 
@@ -1897,16 +1912,16 @@ namespace CS_ToCPPConverter
             string condition = _g1300._g1310;
             if (condition.Length > 0)
             {
-                if (_g1397._g1451(condition, _g179, 0, false, true) > -1)
-                    output.Append(_g1397._g1402 + "#define " + _g179);
-                output.Append(_g1397._g1402 + "#if " + condition);
+                if (StringFunctions.IndexOfUnqualified(condition, _g179, 0, false, true) > -1)
+                    output.Append(StringFunctions.NewLine + "#define " + _g179);
+                output.Append(StringFunctions.NewLine + "#if " + condition);
             }
         }
 
         internal static void _g251(StringBuilder output)
         {
             if (_g1300._g1310.Length > 0)
-                output.Append(_g1397._g1402 + "#endif");
+                output.Append(StringFunctions.NewLine + "#endif");
         }
 
         /// <summary>
@@ -1916,14 +1931,14 @@ namespace CS_ToCPPConverter
         internal static void _g252(ref string currentCondition, StringBuilder output)
         {
             if (currentCondition.Length > 0)
-                output.Append(_g1397._g1402 + "#endif");
+                output.Append(StringFunctions.NewLine + "#endif");
 
             currentCondition = _g1300._g1310;
             if (currentCondition.Length > 0)
             {
-                if (_g1397._g1451(currentCondition, _g179, 0, false, true) > -1)
-                    output.Append(_g1397._g1402 + "#define _TRUE_");
-                output.Append(_g1397._g1402 + "#if " + currentCondition);
+                if (StringFunctions.IndexOfUnqualified(currentCondition, _g179, 0, false, true) > -1)
+                    output.Append(StringFunctions.NewLine + "#define _TRUE_");
+                output.Append(StringFunctions.NewLine + "#if " + currentCondition);
             }
         }
 
@@ -1938,9 +1953,9 @@ namespace CS_ToCPPConverter
 
                 if (condition != currentCondition)
                 {
-                    output.Append(_g1397._g1402 + "#endif");
+                    output.Append(StringFunctions.NewLine + "#endif");
                     if (condition.Length > 0)
-                        output.Append(_g1397._g1402 + "#if " + condition);
+                        output.Append(StringFunctions.NewLine + "#if " + condition);
                 }
 
                 currentCondition = "";
@@ -1951,38 +1966,38 @@ namespace CS_ToCPPConverter
         {
             // A line ending in "=>" has its body on the following lines, and this method does not
             // handle that form.
-            if (_g1382._g1386(line, "=>"))
+            if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
                 return false;
 
             bool replaced = false;
             int arrowIndex = -1;
 
-            while ((arrowIndex = _g1397._g1448(line, "=>", arrowIndex + 1, false, true)) > -1)
+            while ((arrowIndex = StringFunctions.IndexOfOutsideLiterals(line, "=>", arrowIndex + 1, false, true)) > -1)
             {
                 bool hasBlockBody = false;
 
-                if (_g1397._g1477(line, arrowIndex + "=>".Length) == '{')
+                if (StringFunctions.NextNonWhitespaceChar(line, arrowIndex + "=>".Length) == '{')
                 {
-                    int openBrace = _g1382._g1392(line, '{', arrowIndex);
-                    int closeBrace = _g1397._g1457(line, openBrace, _g1381.Curly);
+                    int openBrace = OrdinalStringExtensions.IndexOfChar(line, '{', arrowIndex);
+                    int closeBrace = StringFunctions.FindClosingBracket(line, openBrace, _g1381.Curly);
 
                     if (closeBrace > -1)
                     {
                         hasBlockBody = true;
-                        string body = _g1397._g1488(line, openBrace, _g1381.Curly).Trim();
+                        string body = StringFunctions.GetBracketContents(line, openBrace, _g1381.Curly).Trim();
                         int convertedCount;
                         string convertedBody = _g353._g355(body, out convertedCount, true, false, false, "");
                         convertedBody = _g2069._g2071(convertedBody);
-                        convertedBody = "{" + _g1397._g1402 + convertedBody + _g1397._g1402 + "}";
-                        string[] bodyLines = _g1397._g1409(convertedBody);
+                        convertedBody = "{" + StringFunctions.NewLine + convertedBody + StringFunctions.NewLine + "}";
+                        string[] bodyLines = StringFunctions.SplitLines(convertedBody);
                         lambdaCount = lambdaCount + 1;
                         // Each block body is swapped for a numbered placeholder, and its lines and
                         // indent are saved under that key so the caller can expand them later; the
                         // counter keeps keys unique across calls.
                         string placeholder = "dorbevoinnerlambda" + lambdaCount;
                         lambdaBodies.Add(placeholder, bodyLines);
-                        _g1397._g1437(ref line, openBrace, 1 + closeBrace - openBrace, placeholder);
-                        lambdaIndents.Add(placeholder, _g1397._g1407(line));
+                        StringFunctions.ReplaceRange(ref line, openBrace, 1 + closeBrace - openBrace, placeholder);
+                        lambdaIndents.Add(placeholder, StringFunctions.GetLeadingWhitespace(line));
                         replaced = true;
                     }
                     else
@@ -2020,7 +2035,7 @@ namespace CS_ToCPPConverter
                     // characters 7..12, from just after "=>" through expressionEnd.
                     string expression = line.Substring(arrowIndex + 2, expressionEnd - arrowIndex - 1);
 
-                    int expressionIndex = _g1382._g1387(line, expression);
+                    int expressionIndex = OrdinalStringExtensions.IndexOfOrdinal(line, expression);
 
                     string remainder;
                     if (expressionIndex + expression.Length < line.Length)
@@ -2028,10 +2043,10 @@ namespace CS_ToCPPConverter
                     else
                         remainder = "";
 
-                    if (!_g1382._g1384(expression, ';'))
+                    if (!OrdinalStringExtensions.EndsWithChar(expression, ';'))
                         expression = expression + ";";
 
-                    string indent = _g1397._g1408;
+                    string indent = StringFunctions.SavedText;
 
                     // The expression body is turned into a block on new lines after the current
                     // one; lineIndex moves with each insert so the caller resumes after them.
@@ -2039,7 +2054,7 @@ namespace CS_ToCPPConverter
                     lines.Insert(lineIndex, indent + "{");
 
                     lineIndex = lineIndex + 1;
-                    lines.Insert(lineIndex, indent + _g1800._g1822 + expression.TrimStart(new char[0]));
+                    lines.Insert(lineIndex, indent + CommonUtilities.Indentation + expression.TrimStart(new char[0]));
 
                     // When text follows the lambda, such as the closing ')' of a call, the block
                     // closes with "}" and that text goes on its own line; otherwise the block ends
@@ -2062,21 +2077,21 @@ namespace CS_ToCPPConverter
                 // Parenthesized parameters become a "[&] (...)" capture list. For an expression
                 // body the line is cut at the parameters, because the body now lives on the
                 // inserted lines.
-                if (_g1397._g1479(line, arrowIndex - 1) == ')')
+                if (StringFunctions.PreviousNonWhitespaceChar(line, arrowIndex - 1) == ')')
                 {
-                    int closeParen = _g1382._g1390(line, ")", arrowIndex);
-                    int openParen = _g1397._g1458(line, closeParen, _g1381.Round);
+                    int closeParen = OrdinalStringExtensions.LastIndexOfOrdinal(line, ")", arrowIndex);
+                    int openParen = StringFunctions.FindOpeningBracket(line, closeParen, _g1381.Round);
 
                     if (openParen > -1)
                     {
-                        string parameters = _g1397._g1488(line, openParen, _g1381.Round).Trim();
+                        string parameters = StringFunctions.GetBracketContents(line, openParen, _g1381.Round).Trim();
                         string convertedParameters;
                         int parameterCount;
                         string unusedText = "";
-                        _g1938._g1953(parameters, out convertedParameters, out parameterCount, false, false, ref unusedText, false, false, false, null, null, false, "");
+                        DeclarationConverter.ConvertParameterList(parameters, out convertedParameters, out parameterCount, false, false, ref unusedText, false, false, false, null, null, false, "");
 
                         if (hasBlockBody)
-                            _g1397._g1437(ref line, openParen, 1 + arrowIndex + "=>".Length - openParen, "[&] (" + convertedParameters + ")");
+                            StringFunctions.ReplaceRange(ref line, openParen, 1 + arrowIndex + "=>".Length - openParen, "[&] (" + convertedParameters + ")");
                         else
                         {
                             line = line.Substring(0, openParen) + "[&] (" + convertedParameters + ")";
@@ -2088,14 +2103,14 @@ namespace CS_ToCPPConverter
                 {
                     // A single parameter with no parentheses takes the type from _g2165 plus a
                     // handle symbol, placed according to _g219.
-                    string parameterName = _g1397._g1486(line.Substring(0, arrowIndex));
-                    int parameterIndex = _g1382._g1390(line, parameterName, arrowIndex);
+                    string parameterName = StringFunctions.LastQualifiedIdentifier(line.Substring(0, arrowIndex));
+                    int parameterIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, parameterName, arrowIndex);
 
                     if (hasBlockBody)
-                        _g1397._g1437(ref line, parameterIndex, 1 + arrowIndex + "=>".Length - parameterIndex, "[&] (" + _g1397._g1425(_g2121._g2165) + _g219("^") + parameterName + ")");
+                        StringFunctions.ReplaceRange(ref line, parameterIndex, 1 + arrowIndex + "=>".Length - parameterIndex, "[&] (" + StringFunctions.CapitalizeFirst(CSharpKeywords.Object) + _g219("^") + parameterName + ")");
                     else
                     {
-                        line = line.Substring(0, parameterIndex) + "[&] (" + _g1397._g1425(_g2121._g2165) + _g219("^") + parameterName + ")";
+                        line = line.Substring(0, parameterIndex) + "[&] (" + StringFunctions.CapitalizeFirst(CSharpKeywords.Object) + _g219("^") + parameterName + ")";
                         return true;
                     }
                 }
@@ -2110,25 +2125,25 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static bool _g255(ref string line)
         {
-            if (_g1382._g1386(line, "=>"))
+            if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
             {
-                int arrowIndex = _g1382._g1390(line, "=>");
+                int arrowIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, "=>");
 
-                if (_g1397._g1479(line, arrowIndex - 1) == ')')
+                if (StringFunctions.PreviousNonWhitespaceChar(line, arrowIndex - 1) == ')')
                 {
                     // This uses the first ')' in the line rather than the one just before the
                     // arrow.
-                    int closeParen = _g1382._g1390(line, ")");
-                    int openParen = _g1397._g1458(line, closeParen, _g1381.Round);
+                    int closeParen = OrdinalStringExtensions.LastIndexOfOrdinal(line, ")");
+                    int openParen = StringFunctions.FindOpeningBracket(line, closeParen, _g1381.Round);
 
                     if (openParen > -1)
                     {
-                        string parameters = _g1397._g1488(line, openParen, _g1381.Round).Trim();
+                        string parameters = StringFunctions.GetBracketContents(line, openParen, _g1381.Round).Trim();
 
                         string convertedParameters;
                         int parameterCount;
                         string unusedText = "";
-                        _g1938._g1953(parameters, out convertedParameters, out parameterCount, false, false, ref unusedText, false, false, false, null, null, false, "");
+                        DeclarationConverter.ConvertParameterList(parameters, out convertedParameters, out parameterCount, false, false, ref unusedText, false, false, false, null, null, false, "");
 
                         line = line.Substring(0, openParen) + "[&] (" + convertedParameters + ")";
                         return true;
@@ -2136,9 +2151,9 @@ namespace CS_ToCPPConverter
                 }
                 else
                 {
-                    string parameterName = _g1397._g1486(line.Substring(0, arrowIndex));
-                    int parameterIndex = _g1382._g1390(line, parameterName, arrowIndex);
-                    line = line.Substring(0, parameterIndex) + "[&] (" + _g2121._g2165 + _g219("^") + parameterName + ")";
+                    string parameterName = StringFunctions.LastQualifiedIdentifier(line.Substring(0, arrowIndex));
+                    int parameterIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, parameterName, arrowIndex);
+                    line = line.Substring(0, parameterIndex) + "[&] (" + CSharpKeywords.Object + _g219("^") + parameterName + ")";
                     return true;
                 }
             }
@@ -2247,9 +2262,9 @@ namespace CS_ToCPPConverter
             // brackets.
             int arrowIndex = expression.Length;
 
-            while ((arrowIndex = _g1397._g1447(expression, "->", arrowIndex - 1, false, true)) > -1)
+            while ((arrowIndex = StringFunctions.LastIndexOfOutsideLiterals(expression, "->", arrowIndex - 1, false, true)) > -1)
             {
-                if (!_g1397._g1471(expression, arrowIndex, _g1381.Round) && !_g1397._g1471(expression, arrowIndex, _g1381.Square))
+                if (!StringFunctions.IsInsideBrackets(expression, arrowIndex, _g1381.Round) && !StringFunctions.IsInsideBrackets(expression, arrowIndex, _g1381.Square))
                     return true;
             }
 
@@ -2264,7 +2279,7 @@ namespace CS_ToCPPConverter
                 return false;
 
             // Looks for '=' immediately after the member name, with no space in between.
-            if (_g1397._g1477(line, dotIndex + memberName.Length + 1) == '=')
+            if (StringFunctions.NextNonWhitespaceChar(line, dotIndex + memberName.Length + 1) == '=')
                 return true;
 
             return false;
@@ -2280,13 +2295,13 @@ namespace CS_ToCPPConverter
             if (_g353._g357(line))
                 return false;
 
-            if (_g307._g317)
+            if (ConversionController.IsNative)
             {
-                if (_g256._g266 || _g256._g265)
+                if (ConverterSettings.UseStdStringForNative || ConverterSettings.UseWStringForNative)
                 {
                     char nextChar;
                     if (endIndex + 1 < line.Length)
-                        nextChar = _g1397._g1477(line, endIndex + 1);
+                        nextChar = StringFunctions.NextNonWhitespaceChar(line, endIndex + 1);
                     else
                         nextChar = new char();
 
@@ -2299,9 +2314,9 @@ namespace CS_ToCPPConverter
 
                     if (startIndex > 0)
                     {
-                        if (_g1397._g1479(line, startIndex - 1) == '+' || _g1382._g1386(line.Substring(0, startIndex).TrimEnd(new char[0]), "+="))
+                        if (StringFunctions.PreviousNonWhitespaceChar(line, startIndex - 1) == '+' || OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, startIndex).TrimEnd(new char[0]), "+="))
                             isConcatenation = true;
-                        else if (_g1382._g1386(line.Substring(0, startIndex).TrimEnd(new char[0]), "<<"))
+                        else if (OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, startIndex).TrimEnd(new char[0]), "<<"))
                             isConcatenation = true;
                     }
 
@@ -2309,7 +2324,7 @@ namespace CS_ToCPPConverter
                     {
                         if (endIndex + 1 < line.Length)
                         {
-                            if (nextChar == '+' || _g1382._g1385(line.Substring(endIndex + 1).TrimStart(new char[0]), "<<"))
+                            if (nextChar == '+' || OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex + 1).TrimStart(new char[0]), "<<"))
                                 isConcatenation = true;
                         }
                     }
@@ -2321,9 +2336,9 @@ namespace CS_ToCPPConverter
                         line = line.Insert(endIndex + 1, ")");
 
                         string stringType;
-                        if (_g256._g266)
+                        if (ConverterSettings.UseStdStringForNative)
                             stringType = "std::string";
-                        else if (_g256._g265)
+                        else if (ConverterSettings.UseWStringForNative)
                             stringType = "std::wstring";
                         else
                             stringType = "";

@@ -3,6 +3,19 @@ using System.Text;
 
 namespace CSharpToCPlusPlus
 {
+	using CS_ToCPPConverter;
+	using Keywords = CSharpKeywords;
+	using StringExtensions = OrdinalStringExtensions;
+	using Bracket = BracketType;
+	using BlockKind = BlockType;
+	using TypeCategory = BasicType;
+	using Target = Language.ConversionController;
+	using TypeMapper = CS_ToCPPConverter._g178;
+	using TypeNames = CSharpSource;
+	using Options = CSToCPlusPlus.ConverterSettings;
+	using NoteKind = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+	using SymbolInfo = _g2242;
+
 	/// <summary>
 	/// Converts C# declarations and statement headers to C++.
 	/// </summary>
@@ -37,7 +50,7 @@ namespace CSharpToCPlusPlus
 			string prefix;
 			bool isConst;
 			bool isImplicit;
-			if (DeclarationParser.TryParse(line, true, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
+			if (_g1926._g1935(line, true, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
 			{
 				string pointer;
 				// Captured before the line is rebuilt, because the rebuilt text is compared
@@ -45,18 +58,18 @@ namespace CSharpToCPlusPlus
 				bool endsWithSemicolon = StringExtensions.EndsWithChar(line, ';');
 				if (type == "dynamic")
 				{
-					Notes.Add(NoteKind.DynamicKeyword);
+					ConverterWarningsNotes.AddComment(NoteKind.DynamicKeyword);
 					// A dynamic field gets no pointer symbol, so it is written as a bare type.
 					pointer = "";
 				}
 				else
 				{
-					pointer = TypeMapper.GetPointerSymbol(type, false);
+					pointer = TypeMapper._g220(type, false);
 				}
 
 				// From here the line is rebuilt from scratch: indentation, prefix, type and then
 				// the names, so nothing of the original text survives past this point.
-				line = TextUtil.GetIndentation(line);
+				line = StringFunctions.GetLeadingWhitespace(line);
 				if (prefix.Length > 0)
 				{
 					line = line + prefix + " ";
@@ -76,7 +89,7 @@ namespace CSharpToCPlusPlus
 					// Native arrays are written as fixed-size or raw pointer arrays unless vectors
 					// are requested. Only the first initializer can carry a size, so only that one
 					// is handed over and written back.
-					if (Target.IsNative && !Options.UseVectorsForArrays)
+					if (Target.IsNative && !Options.ConvertArraysToVectors)
 					{
 						string firstInitializer = initializers[0];
 						ConvertArrayDeclaration(ref line, arraySpec, type, genericArgs, ref firstInitializer, ref pointer, out hasFixedSize, out sizeSuffix, out isPointer);
@@ -84,12 +97,12 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper.GetArrayType(type, arraySpec, genericArgs, pointer);
+						line = line + TypeMapper._g224(type, arraySpec, genericArgs, pointer);
 					}
 				}
-				else if (Options.IsSmartPointer(pointer))
+				else if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer))
 				{
-					line = line + Options.SmartPointer + "<" + type.Replace(".", "::") + genericArgs + ">";
+					line = line + Options.NativeSmartPtrVariable + "<" + type.Replace(".", "::") + genericArgs + ">";
 					isSmartPointer = true;
 				}
 				else
@@ -99,7 +112,7 @@ namespace CSharpToCPlusPlus
 
 				// Decided once, after the type is written and before the names are appended,
 				// because it is checked for every name in the loop.
-				bool isStaticField = TextUtil.IndexOfWord(line, Keywords.Static, 0, false, true) > -1;
+				bool isStaticField = StringFunctions.IndexOfUnqualified(line, Keywords.Static, 0, false, true) > -1;
 				for (int i = 0; i < names.Count; i++)
 				{
 					// A fixed-size array puts its size after each name (for example "int
@@ -110,7 +123,7 @@ namespace CSharpToCPlusPlus
 					}
 					else if (arraySpec.Length > 0 && !isPointer)
 					{
-						line = line + TypeMapper.FormatPointer("^") + names[i];
+						line = line + TypeMapper._g219("^") + names[i];
 					}
 					else if (isSmartPointer)
 					{
@@ -118,20 +131,20 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper.FormatPointer(pointer) + names[i];
+						line = line + TypeMapper._g219(pointer) + names[i];
 					}
 
 					// Checked against the rebuilt line, so initonly must already have replaced
 					// readonly by this point.
-					bool isReadOnly = TextUtil.IndexOfWord(line, Keywords.InitOnly, 0, false, true) > -1;
+					bool isReadOnly = StringFunctions.IndexOfUnqualified(line, Keywords.Initonly, 0, false, true) > -1;
 					if (initializers[i].Length == 0)
 					{
 						// no initializer value was given for this field
-						if (pointer.Length == 0 && arraySpec.Length == 0 && !hasFixedSize && TypeMapper.NeedsInitialization(type))
+						if (pointer.Length == 0 && arraySpec.Length == 0 && !hasFixedSize && TypeMapper._g194(type))
 						{
 							// Readonly fields are excluded because an in-class default would
 							// conflict with the value set in the constructor.
-							if (Options.UseMemberInitializers && !isReadOnly)
+							if (Options.AllowInClassInitialization && !isReadOnly)
 							{
 								string defaultValue = TypeNames.GetDefaultValue(type, genericArgs);
 								if (defaultValue.Length > 0)
@@ -155,12 +168,12 @@ namespace CSharpToCPlusPlus
 											// AddStaticDefinition then qualifies it with the class
 											// name.
 											staticDefinition = line.TrimStart().TrimEnd(';') + " = " + defaultValue + ";";
-											TypeMapper.AddStaticDefinition(ref staticDefinition, names[i], className);
+											TypeMapper._g246(ref staticDefinition, names[i], className);
 										}
 									}
 									else if (registerMembers && !isReadOnly)
 									{
-										TypeMapper.AddConstructorInitialization(names[i], names[i] + " = " + defaultValue + ";", isReadOnly, originalType, rawGenericArgs, arraySpec);
+										TypeMapper._g205(names[i], names[i] + " = " + defaultValue + ";", isReadOnly, originalType, rawGenericArgs, arraySpec);
 									}
 								}
 							}
@@ -170,7 +183,7 @@ namespace CSharpToCPlusPlus
 					{
 						line = line + initializers[i];
 					}
-					else if (Options.UseMemberInitializers)
+					else if (Options.AllowInClassInitialization)
 					{
 						line = line + initializers[i];
 					}
@@ -178,7 +191,7 @@ namespace CSharpToCPlusPlus
 					{
 						// Const fields, and static readonly fields of collection type, keep their
 						// initializer inline.
-						if ((isConst || isReadOnly && isStaticField) && InitializerConverter.IsCollectionType(type))
+						if ((isConst || isReadOnly && isStaticField) && FrameworkConversionMethods.IsConvertedToCPlusPlusType(type))
 						{
 							line = line + initializers[i];
 						}
@@ -192,7 +205,7 @@ namespace CSharpToCPlusPlus
 							{
 								// The stored assignment is the name plus the trimmed initializer
 								// text, which still begins with "=", for example "count = 5".
-								TypeMapper.AddConstructorInitialization(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, originalType, rawGenericArgs, arraySpec);
+								TypeMapper._g205(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, originalType, rawGenericArgs, arraySpec);
 							}
 						}
 						else if (!registerMembers)
@@ -208,7 +221,7 @@ namespace CSharpToCPlusPlus
 								// full assignment; only the text from "=" onward is kept
 								// afterwards.
 								string expression = "foo " + initializers[i].Trim();
-								expression = LineConverter.Convert(expression, true, true, false, true, out unusedComment, "", "");
+								expression = _g2069._g2072(expression, true, true, false, true, out unusedComment, "", "");
 								int equalsIndex = StringExtensions.IndexOfChar(expression, '=');
 								// With no "=" in the converted text, no static definition is
 								// produced.
@@ -216,7 +229,7 @@ namespace CSharpToCPlusPlus
 								{
 									string assignment = expression.Substring(equalsIndex);
 									staticDefinition = line.TrimStart().TrimEnd(';') + " " + assignment.Trim();
-									TypeMapper.AddStaticDefinition(ref staticDefinition, names[i], className);
+									TypeMapper._g246(ref staticDefinition, names[i], className);
 								}
 							}
 							else
@@ -225,7 +238,7 @@ namespace CSharpToCPlusPlus
 
 								if (!notedFieldInitialization)
 								{
-									Notes.Add(NoteKind.ClassFieldInitialization);
+									ConverterWarningsNotes.AddComment(NoteKind.ClassFieldInitialization);
 									notedFieldInitialization = true;
 								}
 							}
@@ -235,7 +248,7 @@ namespace CSharpToCPlusPlus
 					{
 						// Spaces are removed so that "= 0 ;" and "=0" compare as equal.
 						string compactInitializer = initializers[i].Trim().Replace(" ", "").TrimEnd(';');
-						if (compactInitializer == "=" + TypeMapper.Null ||
+						if (compactInitializer == "=" + TypeMapper._g218 ||
 						    compactInitializer == "=0" ||
 						    compactInitializer == "=false")
 						{
@@ -250,7 +263,7 @@ namespace CSharpToCPlusPlus
 							}
 							if (registerMembers)
 							{
-								TypeMapper.AddConstructorInitialization(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, "", "", "");
+								TypeMapper._g205(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, "", "", "");
 							}
 						}
 						else
@@ -274,7 +287,7 @@ namespace CSharpToCPlusPlus
 					{
 						// The trailing space stops a longer word that only starts with the keyword
 						// from counting as a match.
-						bool isPrivate = TextUtil.IndexOfWord(line, Keywords.Private + " ", 0, false, true) > -1;
+						bool isPrivate = StringFunctions.IndexOfUnqualified(line, Keywords.Private + " ", 0, false, true) > -1;
 						bool isProtected;
 						if (isPrivate)
 						{
@@ -284,11 +297,11 @@ namespace CSharpToCPlusPlus
 						{
 							// "public protected", converted from protected internal, is not
 							// treated as protected.
-							isProtected = TextUtil.IndexOfWord(line, Keywords.Protected, 0, false, true) > -1 &&
-								TextUtil.IndexOfWord(line, Keywords.Internal, 0, false, true) == -1;
+							isProtected = StringFunctions.IndexOfUnqualified(line, Keywords.Protected, 0, false, true) > -1 &&
+								StringFunctions.IndexOfUnqualified(line, Keywords.Internal, 0, false, true) == -1;
 						}
 
-						Symbols.Add(
+						_g2318._g2322(
 							names[i],
 							true,
 							isPrivate,
@@ -313,10 +326,10 @@ namespace CSharpToCPlusPlus
 					{
 						// When symbols are not being registered, the lookup is used only to report
 						// a name clash.
-						SymbolInfo symbol = Symbols.Find(names[i]);
-						if (symbol != null && symbol.IsConflicting)
+						SymbolInfo symbol = _g2318._g1606(names[i]);
+						if (symbol != null && symbol._g2251)
 						{
-							TypeMapper.ReportConflict(names[i], false, symbol.ConflictingName);
+							TypeMapper._g244(names[i], false, symbol._g2252);
 						}
 					}
 				}
@@ -349,7 +362,7 @@ namespace CSharpToCPlusPlus
 			}
 			else if (initializer.Length > 0 && StringExtensions.EndsWithChar(initializer.TrimEnd(';', ' '), '}'))
 			{
-				if (InitializerConverter.TryConvertArrayInitializer(ref initializer, out sizeSuffix))
+				if (TryConvertArrayInitializer(ref initializer, out sizeSuffix))
 				{
 					hasFixedSize = true;
 					line = line + type.Replace(".", "::") + genericArgs;
@@ -369,9 +382,9 @@ namespace CSharpToCPlusPlus
 				isPointer = true;
 				// A pointer array needs one star per dimension: "[,]" is one bracket group plus
 				// one comma, which gives "**".
-				int rank = TextUtil.CountBracketGroups(arraySpec, Bracket.Square);
-				int commas = TextUtil.CountOccurrences(arraySpec, ",", false);
-				pointer = TextUtil.Repeat(rank + commas, "*");
+				int rank = StringFunctions.CountBracketGroups(arraySpec, Bracket.Square);
+				int commas = StringFunctions.CountOccurrences(arraySpec, ",", false);
+				pointer = StringFunctions.Repeat(rank + commas, "*");
 
 				line = line + type.Replace(".", "::") + genericArgs;
 				if (rank > 1 || arraySpec.Contains(","))
@@ -380,7 +393,7 @@ namespace CSharpToCPlusPlus
 					// bracket-group count equals the declared rank.
 					if (StringExtensions.StartsWithOrdinal(initializer.TrimStart(), "= " + Keywords.New + " "))
 					{
-						int sizeGroups = 1 + TextUtil.CountOccurrences(initializer, "][", false);
+						int sizeGroups = 1 + StringFunctions.CountOccurrences(initializer, "][", false);
 						if (rank == sizeGroups)
 						{
 							int open = StringExtensions.IndexOfChar(initializer, '[');
@@ -388,10 +401,10 @@ namespace CSharpToCPlusPlus
 							{
 								return;
 							}
-							int firstClose = TextUtil.FindClosingBracket(initializer, open, Bracket.Square);
+							int firstClose = StringFunctions.FindClosingBracket(initializer, open, Bracket.Square);
 							if (firstClose > -1)
 							{
-								int lastClose = TextUtil.FindEndOfBracketGroups(initializer, open, Bracket.Square);
+								int lastClose = StringFunctions.FindEndOfBracketChain(initializer, open, Bracket.Square);
 								if (lastClose > -1 && firstClose != lastClose)
 								{
 									// Removes the size groups after the first, so that only the
@@ -402,16 +415,16 @@ namespace CSharpToCPlusPlus
 
 							// The element type of the outer allocation has one star fewer than the
 							// variable itself.
-							string stars = TextUtil.Repeat(rank + commas - 1, "*");
+							string stars = StringFunctions.Repeat(rank + commas - 1, "*");
 							initializer = initializer.Insert(open, stars);
 
-							TextUtil.ReplaceWholeWord(ref initializer, Keywords.New, Keywords.ArrayNew, false, false, true);
+							StringFunctions.ReplaceUnqualified(ref initializer, Keywords.New, Keywords.NewOperator, false, false, true);
 						}
 					}
 				}
 
 				// This note is added on every pointer path, including the early-return case above.
-				Notes.Add(NoteKind.UnknownArraySize);
+				ConverterWarningsNotes.AddComment(NoteKind.ArrayConvertedToPointer);
 			}
 		}
 
@@ -425,15 +438,15 @@ namespace CSharpToCPlusPlus
 			if (StringExtensions.StartsWithOrdinal(initializer.TrimStart(), "= " + Keywords.New + " "))
 			{
 				int open = StringExtensions.IndexOfChar(initializer, '[');
-				int close = TextUtil.FindEndOfBracketGroups(initializer, open, Bracket.Square);
-				int lastOpen = TextUtil.FindOpeningBracket(initializer, close, Bracket.Square);
+				int close = StringFunctions.FindEndOfBracketChain(initializer, open, Bracket.Square);
+				int lastOpen = StringFunctions.FindOpeningBracket(initializer, close, Bracket.Square);
 				if (lastOpen > -1)
 				{
-					string lastSize = TextUtil.GetBracketContents(initializer, lastOpen, Bracket.Square).Trim();
+					string lastSize = StringFunctions.GetBracketContents(initializer, lastOpen, Bracket.Square).Trim();
 					// The allowed characters are ',', '0' and ' ' as written, so for example
 					// "[10]" passes the test but "[5]" does not.
 					if (lastSize.Length > 0 &&
-					    TextUtil.ContainsOnly(lastSize, ",0 "))
+					    !StringFunctions.ContainsCharNotIn(lastSize, ",0 "))
 					{
 						// The suffix covers every bracket group, for example "[2][3]".
 						sizeSuffix = initializer.Substring(open, 1 + close - open);
@@ -456,6 +469,34 @@ namespace CSharpToCPlusPlus
 		}
 
 		/// <summary>
+		/// Turns a one-dimensional brace initializer, "= { 1, 2 }" or "= new T[] { 1, 2 }", into
+		/// "= { 1, 2 };" for a fixed-size native array, and gives the element count as sizeSuffix,
+		/// for example "[2]". Empty and nested lists are left alone and give false.
+		/// </summary>
+		static bool TryConvertArrayInitializer(ref string initializer, out string sizeSuffix)
+		{
+			sizeSuffix = "";
+			int open = StringExtensions.IndexOfChar(initializer, '{');
+			if (open == -1)
+			{
+				return false;
+			}
+			int close = StringFunctions.FindClosingBracket(initializer, open, Bracket.Curly);
+			if (close == -1)
+			{
+				return false;
+			}
+			string elements = StringFunctions.GetBracketContents(initializer, open, close).Trim();
+			if (elements.Length == 0 || StringExtensions.IndexOfChar(elements, '{') > -1)
+			{
+				return false;
+			}
+			sizeSuffix = "[" + StringFunctions.SplitOutsideNesting(elements, ',').Length.ToString() + "]";
+			initializer = " = { " + elements + " };";
+			return true;
+		}
+
+		/// <summary>
 		/// Rewrites a local variable declaration. Each declared name is registered as a symbol at
 		/// the given depth so that later lines can resolve its type.
 		/// </summary>
@@ -473,19 +514,19 @@ namespace CSharpToCPlusPlus
 			string prefix;
 			bool isConst;
 			bool isImplicit;
-			if (DeclarationParser.TryParse(line, false, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
+			if (_g1926._g1935(line, false, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
 			{
 				bool endsWithSemicolon = StringExtensions.EndsWithChar(line, ';');
 
 				// var support
 				bool useAuto = false;
-				if (Options.UseAuto)
+				if (Options.ConvertToCPlusInferredTyping)
 				{
 					if (isImplicit)
 					{
 						useAuto = true;
 					}
-					else if (isSimple && Target.IsNative && arraySpec.Length == 0 && TypeCategories.GetCategory(type) == TypeCategory.Object)
+					else if (isSimple && Target.IsNative && arraySpec.Length == 0 && DataTypeExtension.GetVarType(type) == TypeCategory.Object)
 					{
 						type = "var";
 						useAuto = true;
@@ -495,7 +536,7 @@ namespace CSharpToCPlusPlus
 				string pointer;
 				if (type == "dynamic")
 				{
-					Notes.Add(NoteKind.DynamicKeyword);
+					ConverterWarningsNotes.AddComment(NoteKind.DynamicKeyword);
 					pointer = "";
 				}
 				else if (isImplicit && (useAuto || type == "var"))
@@ -504,10 +545,10 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					pointer = TypeMapper.GetPointerSymbol(type, false);
+					pointer = TypeMapper._g220(type, false);
 				}
 
-				line = TextUtil.GetIndentation(line);
+				line = StringFunctions.GetLeadingWhitespace(line);
 				if (prefix.Length > 0)
 				{
 					line = line + prefix + " ";
@@ -536,7 +577,7 @@ namespace CSharpToCPlusPlus
 				}
 				else if (arraySpec.Length > 0)
 				{
-					if (Target.IsNative && !Options.UseVectorsForArrays)
+					if (Target.IsNative && !Options.ConvertArraysToVectors)
 					{
 						string firstInitializer = initializers[0];
 						ConvertArrayDeclaration(ref line, arraySpec, type, genericArgs, ref firstInitializer, ref pointer, out hasFixedSize, out sizeSuffix, out isPointer);
@@ -544,12 +585,12 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper.GetArrayType(type, arraySpec, genericArgs, pointer);
+						line = line + TypeMapper._g224(type, arraySpec, genericArgs, pointer);
 					}
 				}
-				else if (Options.IsSmartPointer(pointer))
+				else if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer))
 				{
-					line = line + Options.SmartPointer + "<" + type.Replace(".", "::") + genericArgs + ">";
+					line = line + Options.NativeSmartPtrVariable + "<" + type.Replace(".", "::") + genericArgs + ">";
 					isSmartPointer = true;
 				}
 				else
@@ -565,7 +606,7 @@ namespace CSharpToCPlusPlus
 					}
 					else if (arraySpec.Length > 0 && !isPointer && !useAuto)
 					{
-						line = line + TypeMapper.FormatPointer("^") + names[i];
+						line = line + TypeMapper._g219("^") + names[i];
 					}
 					else if (isConst && pointer.Length > 0)
 					{
@@ -578,7 +619,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper.FormatPointer(pointer) + names[i];
+						line = line + TypeMapper._g219(pointer) + names[i];
 					}
 
 					if (initializers[i].Length > 0)
@@ -591,10 +632,10 @@ namespace CSharpToCPlusPlus
 						line = line + ",";
 					}
 
-					SymbolInfo symbol = Symbols.Add(names[i], false, false, className, type, false, depth, isConst, false, false, rawGenericArgs, arraySpec, false, false, false, isPointer, false, false, originalType);
-					if (symbol != null && symbol.IsConflicting)
+					SymbolInfo symbol = _g2318._g2322(names[i], false, false, className, type, false, depth, isConst, false, false, rawGenericArgs, arraySpec, false, false, false, isPointer, false, false, originalType);
+					if (symbol != null && symbol._g2251)
 					{
-						TypeMapper.ReportConflict(names[i], false, symbol.ConflictingName);
+						TypeMapper._g244(names[i], false, symbol._g2252);
 					}
 				}
 				if (endsWithSemicolon && !StringExtensions.EndsWithChar(line, ';'))
@@ -613,7 +654,7 @@ namespace CSharpToCPlusPlus
 			alias = "";
 			// Done first so that the alias-name substring below can skip exactly the length of
 			// "using namespace" plus one space.
-			TextUtil.ReplaceText(ref line, "using ", "using namespace ", false, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, "using ", "using namespace ", false, false, true);
 			int equalsIndex = StringExtensions.IndexOfOrdinal(line, "=");
 			bool hasAlias = equalsIndex > -1;
 
@@ -626,11 +667,11 @@ namespace CSharpToCPlusPlus
 			}
 			else
 			{
-				target = TextUtil.GetLastWord(line.TrimEnd(';'));
+				target = IdentifierHelper.GetTrailingQualifiedIdentifier(line.TrimEnd(';'));
 				aliasName = "";
 			}
 
-			Usings.CheckIsType(target, out isType);
+			CheckIsType(target, out isType);
 			if (hasAlias)
 			{
 				if (isType)
@@ -642,13 +683,13 @@ namespace CSharpToCPlusPlus
 					}
 					// An alias that repeats the type's own last name, such as "using Foo =
 					// A.B.Foo", becomes a plain using-declaration instead of a typedef.
-					if (aliasName == TextUtil.GetLastQualifierPart(target))
+					if (aliasName == IdentifierHelper.GetTrailingIdentifier(target))
 					{
-						line = TextUtil.GetIndentation(line) + Keywords.Using + " " + target.Replace(".", "::") + ";";
+						line = StringFunctions.GetLeadingWhitespace(line) + Keywords.Using + " " + target.Replace(".", "::") + ";";
 					}
 					else
 					{
-						line = TextUtil.GetIndentation(line) + "typedef " + target.Replace(".", "::") + " " + aliasName + ";";
+						line = StringFunctions.GetLeadingWhitespace(line) + "typedef " + target.Replace(".", "::") + " " + aliasName + ";";
 					}
 				}
 				else
@@ -658,7 +699,7 @@ namespace CSharpToCPlusPlus
 						namespaceAliases.Add(aliasName, target);
 						alias = aliasName;
 					}
-					line = TextUtil.GetIndentation(line) + "namespace " + aliasName + " = " + target.Replace(".", "::") + ";";
+					line = StringFunctions.GetLeadingWhitespace(line) + "namespace " + aliasName + " = " + target.Replace(".", "::") + ";";
 				}
 			}
 
@@ -671,6 +712,15 @@ namespace CSharpToCPlusPlus
 		/// Expands a using statement into declarations, a try block and a finally block that
 		/// disposes each resource. The caller writes the footer where the block ends.
 		/// </summary>
+		/// <summary>
+		/// Tells whether the target of a using directive names a type rather than a namespace: a
+		/// generic type, a framework type, a known class or a type declared in the source.
+		/// </summary>
+		static void CheckIsType(string target, out bool isType)
+		{
+			isType = StringExtensions.IndexOfChar(target, '<') > -1 || CSharpSource.IsFrameworkType(target) || CSharpSource.IsKnownClass(target) || _g2318._g455(target);
+		}
+
 		internal static void ConvertUsingBlock(string line, bool addOpeningBrace, out string header, out string footer)
 		{
 			header = "";
@@ -678,20 +728,20 @@ namespace CSharpToCPlusPlus
 			int parenIndex = StringExtensions.IndexOfChar(line, '(');
 			if (parenIndex > -1)
 			{
-				Notes.Add(NoteKind.UsingBlock);
+				ConverterWarningsNotes.AddComment(NoteKind.UsingBlockReplaced);
 
 				// The footer closes the try body and opens the finally body; the dispose calls are
 				// appended to it, and the caller must close the finally.
-				header = TextUtil.NewLine + CodeText.CommentOut(line);   // the original using statement precedes the conversion
+				header = StringFunctions.NewLine + CodeLineHelper.CommentOut(line);   // the original using statement precedes the conversion
 
-				string indent = TextUtil.GetIndentation(line);
+				string indent = StringFunctions.GetLeadingWhitespace(line);
 
-				footer = TextUtil.NewLine + indent + "}" +
-					TextUtil.NewLine + indent + Keywords.Finally +
-					TextUtil.NewLine + indent + "{";
+				footer = StringFunctions.NewLine + indent + "}" +
+					StringFunctions.NewLine + indent + Keywords.Finally +
+					StringFunctions.NewLine + indent + "{";
 
-				string resources = TextUtil.GetBracketContents(line, parenIndex, Bracket.Round).Trim();
-				string[] declarations = TextUtil.SplitOutsideBrackets(resources, ',');
+				string resources = StringFunctions.GetBracketContents(line, parenIndex, Bracket.Round).Trim();
+				string[] declarations = StringFunctions.SplitOutsideNesting(resources, ',');
 
 				string lastType = "";
 				string unusedComment;
@@ -699,7 +749,7 @@ namespace CSharpToCPlusPlus
 				{
 					string declaration = declarations[i].Trim();
 					string variable = "";
-					string typeName = TextUtil.GetTypeName(declaration);
+					string typeName = IdentifierHelper.GetLeadingQualifiedIdentifier(declaration);
 					// The resource is a bare variable name, so no declaration is emitted for it.
 					if (declaration == typeName)
 					{
@@ -710,22 +760,22 @@ namespace CSharpToCPlusPlus
 						variable = typeName;
 						if (lastType.Length > 0)
 						{
-							header = header + TextUtil.NewLine + LineConverter.Convert(indent + lastType + " " + declaration + ";", true, true, true, false, out unusedComment, "", "");
+							header = header + StringFunctions.NewLine + _g2069._g2072(indent + lastType + " " + declaration + ";", true, true, true, false, out unusedComment, "", "");
 						}
 						else
 						{
-							header = header + TextUtil.NewLine + LineConverter.Convert(indent + declaration + ";", true, true, true, false, out unusedComment, "", "");
+							header = header + StringFunctions.NewLine + _g2069._g2072(indent + declaration + ";", true, true, true, false, out unusedComment, "", "");
 						}
 					}
 					else
 					{
 						string statement;
-						if (TextUtil.StartsWithText(declaration, Keywords.New, false, true))
+						if (StringFunctions.StartsWithText(declaration, Keywords.New, false, true))
 						{
-							typeName = TextUtil.GetTypeName(declaration.Substring(Keywords.New.Length));
+							typeName = IdentifierHelper.GetLeadingQualifiedIdentifier(declaration.Substring(Keywords.New.Length));
 							// An unnamed "new T(...)" gets a generated variable, for example
 							// "TempFoo".
-							variable = "Temp" + CodeText.Capitalize(typeName);
+							variable = "Temp" + StringFunctions.CapitalizeFirst(typeName);
 							statement = indent + typeName + " " + variable + " = " + declaration + ";";
 						}
 						else
@@ -734,10 +784,10 @@ namespace CSharpToCPlusPlus
 							if (StringExtensions.StartsWithOrdinal(declaration, typeName + "<"))
 							{
 								int angleStart = StringExtensions.IndexOfOrdinal(declaration, "<");
-								int angleEnd = TextUtil.FindClosingAngle(declaration, angleStart);
+								int angleEnd = StringFunctions.FindGenericClose(declaration, angleStart);
 								if (angleEnd > -1)
 								{
-									variable = TextUtil.GetFirstWord(declaration.Substring(angleEnd + 1));
+									variable = IdentifierHelper.GetLeadingIdentifier(declaration.Substring(angleEnd + 1));
 									lastType = typeName + declaration.Substring(angleStart, 1 + angleEnd - angleStart);
 								}
 								else
@@ -748,38 +798,38 @@ namespace CSharpToCPlusPlus
 							}
 							else
 							{
-								variable = TextUtil.GetFirstWord(declaration.Substring(typeName.Length));
+								variable = IdentifierHelper.GetLeadingIdentifier(declaration.Substring(typeName.Length));
 								lastType = typeName;
 							}
 						}
 
-						header = header + TextUtil.NewLine + LineConverter.Convert(statement, true, true, true, false, out unusedComment, "", "");
+						header = header + StringFunctions.NewLine + _g2069._g2072(statement, true, true, true, false, out unusedComment, "", "");
 					}
 
 					if (variable.Length > 0)
 					{
 						// Native and mixed output dispose through a null-checked Dispose call; the
 						// other target deletes the variable.
-						if (Target.IsNative || Target.IsMixed)
+						if (Target.IsNative || Target.IsCX)
 						{
 							footer = footer +
-								TextUtil.NewLine + indent + Formatting.Indent + "if (" + variable + " != " + (Options.UseNullptr ? "nullptr" : "0") + ")" +
-								TextUtil.NewLine + indent + Formatting.Indent + "{" +
-								TextUtil.NewLine + indent + Formatting.Indent + Formatting.Indent + variable + ".Dispose();" +
-								TextUtil.NewLine + indent + Formatting.Indent + "}";
+								StringFunctions.NewLine + indent + CommonUtilities.Indentation + "if (" + variable + " != " + (Options.UseNullPtr ? "nullptr" : "0") + ")" +
+								StringFunctions.NewLine + indent + CommonUtilities.Indentation + "{" +
+								StringFunctions.NewLine + indent + CommonUtilities.Indentation + CommonUtilities.Indentation + variable + ".Dispose();" +
+								StringFunctions.NewLine + indent + CommonUtilities.Indentation + "}";
 						}
 						else
 						{
-							footer = footer + TextUtil.NewLine + indent + Formatting.Indent + "delete " + variable + ";";
+							footer = footer + StringFunctions.NewLine + indent + CommonUtilities.Indentation + "delete " + variable + ";";
 						}
 					}
 				}
 
-				header = header + TextUtil.NewLine + indent + Keywords.Try;
+				header = header + StringFunctions.NewLine + indent + Keywords.Try;
 
 				if (addOpeningBrace)
 				{
-					header = header + TextUtil.NewLine + indent + "{";
+					header = header + StringFunctions.NewLine + indent + "{";
 				}
 			}
 		}
@@ -791,31 +841,31 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertLockBlock(string line, bool addOpeningBrace, out string header, out string footer)
 		{
 			footer = "";
-			Notes.Add(NoteKind.LockBlock);
-			header = TextUtil.NewLine + CodeText.CommentOut(line);
+			ConverterWarningsNotes.AddComment(NoteKind.LockBlock);
+			header = StringFunctions.NewLine + CodeLineHelper.CommentOut(line);
 
 			int parenIndex = StringExtensions.IndexOfChar(line, '(');
 			if (parenIndex > -1)
 			{
-				string indent = TextUtil.GetIndentation(line);
-				string lockObject = TextUtil.GetBracketContents(line, parenIndex, Bracket.Round).Trim();
+				string indent = StringFunctions.GetLeadingWhitespace(line);
+				string lockObject = StringFunctions.GetBracketContents(line, parenIndex, Bracket.Round).Trim();
 
 				// Allows lock(typeof(X)) by turning the typeof into a typeid expression.
 				ConvertTypeOf(ref lockObject);
 
-				header = header + TextUtil.NewLine + indent + "System::Threading::Monitor::Enter(" + lockObject + ");" +
-					TextUtil.NewLine + indent + Keywords.Try;
+				header = header + StringFunctions.NewLine + indent + "System::Threading::Monitor::Enter(" + lockObject + ");" +
+					StringFunctions.NewLine + indent + Keywords.Try;
 
 				if (addOpeningBrace)
 				{
-					header = header + TextUtil.NewLine + indent + "{";
+					header = header + StringFunctions.NewLine + indent + "{";
 				}
 
 				footer = footer +
-					TextUtil.NewLine + indent + "}" +
-					TextUtil.NewLine + indent + Keywords.Finally +
-					TextUtil.NewLine + indent + "{" +
-					TextUtil.NewLine + indent + Formatting.Indent + "System::Threading::Monitor::Exit(" + lockObject + ");";
+					StringFunctions.NewLine + indent + "}" +
+					StringFunctions.NewLine + indent + Keywords.Finally +
+					StringFunctions.NewLine + indent + "{" +
+					StringFunctions.NewLine + indent + CommonUtilities.Indentation + "System::Threading::Monitor::Exit(" + lockObject + ");";
 			}
 		}
 
@@ -826,7 +876,7 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertGenericArguments(ref string line)
 		{
 			int lastGenericStart = -1;
-			while ((lastGenericStart = TextUtil.IndexOfCode(line, '<', lastGenericStart + 1)) > -1)
+			while ((lastGenericStart = StringFunctions.IndexOfOutsideLiterals(line, '<', lastGenericStart + 1)) > -1)
 			{
 				// A "<<" shift operator is skipped over in a single step.
 				if (line[lastGenericStart + 1] == '<')
@@ -834,20 +884,20 @@ namespace CSharpToCPlusPlus
 					lastGenericStart++;
 					continue;
 				}
-				string prefix = TextUtil.GetLastWord(line.Substring(0, lastGenericStart));
-				if (prefix == Keywords.StaticCast ||
+				string prefix = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, lastGenericStart));
+				if (prefix == "static_cast" ||
 				    prefix == "dynamic_cast" ||
 				    prefix == "safe_cast")
 				{
 					continue;
 				}
 
-				if (Options.UseSmartPointers && prefix == Options.SmartPointer)
+				if (Options.UseNativeSmartPtr && prefix == Options.NativeSmartPtrVariable)
 				{
 					continue;
 				}
 
-				int genericEnd = TextUtil.FindClosingAngle(line, lastGenericStart);
+				int genericEnd = StringFunctions.FindGenericClose(line, lastGenericStart);
 				if (genericEnd > -1)
 				{
 					int length = 1 + genericEnd - lastGenericStart;
@@ -856,8 +906,8 @@ namespace CSharpToCPlusPlus
 					// generic argument list.
 					if (arguments.IndexOfAny(new char[] { '&', '|', '+', '-', '=', '*', '/' }) == -1)
 					{
-						string converted = TypeNames.ConvertGenericArgumentList(arguments);
-						TextUtil.ReplaceRange(ref line, lastGenericStart, length, converted);
+						string converted = TypeNames.ConvertTypeArguments(arguments);
+						StringFunctions.ReplaceRange(ref line, lastGenericStart, length, converted);
 					}
 
 					// Scanning continues after the closing angle, so nested arguments are not
@@ -884,6 +934,31 @@ namespace CSharpToCPlusPlus
 		}
 
 		/// <summary>
+		/// Attribute sections written in front of a type header on the same line. Native output has
+		/// no attributes, so they are dropped there with a note; C++/CLI keeps them as written.
+		/// </summary>
+		static void ConvertAttributes(ref string line)
+		{
+			if (!Target.IsNative)
+			{
+				return;
+			}
+			string indent = StringFunctions.GetLeadingWhitespace(line);
+			string header = line.TrimStart();
+			while (StringExtensions.StartsWithChar(header, '['))
+			{
+				int close = StringFunctions.FindClosingBracket(header, 0, Bracket.Square);
+				if (close == -1)
+				{
+					break;
+				}
+				header = header.Substring(close + 1).TrimStart();
+				ConverterWarningsNotes.AddComment(NoteKind.AttributeForNativeOutput);
+			}
+			line = indent + header;
+		}
+
+		/// <summary>
 		/// Converts a class header into a ref class declaration. The base list is split into a base
 		/// class and interfaces, and static, sealed and abstract are moved after the name.
 		/// </summary>
@@ -891,17 +966,17 @@ namespace CSharpToCPlusPlus
 		{
 			baseClass = "";
 			baseList = "";
-			if (!Target.IsMixed)
+			if (!Target.IsCX)
 			{
-				AttributeConverter.ConvertAttributes(ref line, className);
+				ConvertAttributes(ref line);
 			}
 
-			int colonIndex = DeclarationText.IndexOfBaseList(line);
+			int colonIndex = ConvertCSharpToCPlusPlus.CSharpConverter.IndexOfColonForInheritanceListInClassDeclaration(line);
 			string declaration;
 			string bases;
 			if (colonIndex > -1)
 			{
-				int whereIndex = TextUtil.IndexOfWord(line, Keywords.Where, colonIndex, false, true);
+				int whereIndex = StringFunctions.IndexOfUnqualified(line, Keywords.Where, colonIndex, false, true);
 				if (whereIndex > -1)
 				{
 					// A where clause stays with the declaration, and only the text between the
@@ -914,7 +989,7 @@ namespace CSharpToCPlusPlus
 					declaration = line.Substring(0, colonIndex).TrimEnd();
 					bases = line.Substring(colonIndex + 1).TrimStart();
 				}
-				if (bases == "Form" && TypeResolver.ResolvesTo("Form", "System.Windows.Forms.Form", "", Usings.Namespaces))
+				if (bases == "Form" && NameMatching.CompareNames("Form", "System.Windows.Forms.Form"))
 				{
 					bases = "System.Windows.Forms.Form";
 				}
@@ -928,11 +1003,11 @@ namespace CSharpToCPlusPlus
 			SplitGenericParameters(ref declaration, out genericParameters);
 			ConvertAccessModifiers(ref declaration, true, isNested, true);
 			RemoveUnsafe(ref declaration);
-			TextUtil.ReplaceWholeWord(ref declaration, Keywords.New + " ", "", false, false, true);
-			TextUtil.ReplaceText(ref declaration, Keywords.Class, Keywords.Ref + " " + Keywords.Class, false, false, true);
-			if (TextUtil.IndexOfWord(declaration, Keywords.Static + " ", 0, false, true) > -1)
+			StringFunctions.ReplaceUnqualified(ref declaration, Keywords.New + " ", "", false, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref declaration, Keywords.Class, Keywords.Ref + " " + Keywords.Class, false, false, true);
+			if (StringFunctions.IndexOfUnqualified(declaration, Keywords.Static + " ", 0, false, true) > -1)
 			{
-				TextUtil.ReplaceWholeWord(ref declaration, Keywords.Static + " ", "", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref declaration, Keywords.Static + " ", "", false, false, true);
 				isStatic = true;
 			}
 			else
@@ -952,10 +1027,10 @@ namespace CSharpToCPlusPlus
 				{
 					baseList = bases;
 					line = declaration;
-					string[] baseTypes = TextUtil.SplitOutsideBrackets(bases, ',');
+					string[] baseTypes = StringFunctions.SplitOutsideNesting(bases, ',');
 					string firstBase = baseTypes[0].Trim();
 					string lookupName;
-					int angleIndex = TextUtil.IndexOfCode(firstBase, '<', 0);
+					int angleIndex = StringFunctions.IndexOfOutsideLiterals(firstBase, '<', 0);
 					if (angleIndex > -1)
 					{
 						firstBase = firstBase.Substring(0, angleIndex).Trim();
@@ -976,20 +1051,20 @@ namespace CSharpToCPlusPlus
 						{
 							string interfaceName = baseTypes[i].Trim();
 							interfaces.Add(interfaceName);
-							BaseTypes.Register(interfaceName);
+							Language.IncludeFileManager.AddIncludedType(interfaceName);
 						}
 					}
 					else
 					{
 						baseClass = firstBase;
-						BaseTypes.Register(baseClass);
+						Language.IncludeFileManager.AddIncludedType(baseClass);
 						if (baseTypes.Length > 1)
 						{
 							for (int i = 1; i < baseTypes.Length; i++)
 							{
 								string interfaceName = baseTypes[i].Trim();
 								interfaces.Add(interfaceName);
-								BaseTypes.Register(interfaceName);
+								Language.IncludeFileManager.AddIncludedType(interfaceName);
 							}
 						}
 					}
@@ -1008,19 +1083,19 @@ namespace CSharpToCPlusPlus
 			}
 			else
 			{
-				isAbstract = TextUtil.IndexOfWord(line, Keywords.Abstract, 0, false, true) > -1;
-				isSealed = TextUtil.IndexOfWord(line, Keywords.Sealed, 0, false, true) > -1;
+				isAbstract = StringFunctions.IndexOfUnqualified(line, Keywords.Abstract, 0, false, true) > -1;
+				isSealed = StringFunctions.IndexOfUnqualified(line, Keywords.Sealed, 0, false, true) > -1;
 			}
 
 			if (isStatic || isSealed || isAbstract)
 			{
 				if (isSealed)
 				{
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Sealed + " ", "", false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Sealed + " ", "", false, false, true);
 				}
 				if (isAbstract)
 				{
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Abstract + " ", "", false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Abstract + " ", "", false, false, true);
 				}
 				// C++/CLI puts these modifiers after the class name and before the base list, so
 				// they are inserted right before the colon.
@@ -1071,17 +1146,17 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertStructHeader(ref string line, string className, bool isNested, out string genericParameters, List<string> interfaces, out string baseList)
 		{
 			baseList = "";
-			if (!Target.IsMixed)
+			if (!Target.IsCX)
 			{
-				AttributeConverter.ConvertAttributes(ref line, className);
+				ConvertAttributes(ref line);
 			}
 
-			int colonIndex = DeclarationText.IndexOfBaseList(line);
+			int colonIndex = ConvertCSharpToCPlusPlus.CSharpConverter.IndexOfColonForInheritanceListInClassDeclaration(line);
 			string declaration;
 			string bases;
 			if (colonIndex > -1)
 			{
-				int whereIndex = TextUtil.IndexOfWord(line, Keywords.Where, colonIndex, false, true);
+				int whereIndex = StringFunctions.IndexOfUnqualified(line, Keywords.Where, colonIndex, false, true);
 				if (whereIndex > -1)
 				{
 					declaration = line.Substring(0, colonIndex).TrimEnd() + " " + line.Substring(whereIndex);
@@ -1102,13 +1177,13 @@ namespace CSharpToCPlusPlus
 			SplitGenericParameters(ref declaration, out genericParameters);
 			ConvertAccessModifiers(ref declaration, true, isNested, true);
 			RemoveUnsafe(ref declaration);
-			TextUtil.ReplaceText(ref declaration, Keywords.Struct, Keywords.Value + " " + Keywords.Class, false, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref declaration, Keywords.Struct, Keywords.Value + " " + Keywords.Class, false, false, true);
 
 			if (colonIndex > -1)
 			{
 				baseList = bases;
 				line = declaration;
-				string[] baseTypes = TextUtil.SplitOutsideBrackets(bases, ',');
+				string[] baseTypes = StringFunctions.SplitOutsideNesting(bases, ',');
 				interfaces.Add(baseTypes[0].Trim());
 				for (int i = 1; i < baseTypes.Length; i++)
 				{
@@ -1130,17 +1205,17 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertInterfaceHeader(ref string line, string className, bool isNested, out string genericParameters, out string baseList)
 		{
 			baseList = "";
-			if (!Target.IsMixed)
+			if (!Target.IsCX)
 			{
-				AttributeConverter.ConvertAttributes(ref line, className);
+				ConvertAttributes(ref line);
 			}
 
-			int colonIndex = DeclarationText.IndexOfBaseList(line);
+			int colonIndex = ConvertCSharpToCPlusPlus.CSharpConverter.IndexOfColonForInheritanceListInClassDeclaration(line);
 			string declaration;
 			string bases;
 			if (colonIndex > -1)
 			{
-				int whereIndex = TextUtil.IndexOfWord(line, Keywords.Where, colonIndex, false, true);
+				int whereIndex = StringFunctions.IndexOfUnqualified(line, Keywords.Where, colonIndex, false, true);
 				if (whereIndex > -1)
 				{
 					declaration = line.Substring(0, colonIndex).TrimEnd() + " " + line.Substring(whereIndex);
@@ -1162,7 +1237,7 @@ namespace CSharpToCPlusPlus
 			ConvertAccessModifiers(ref declaration, true, isNested, true);
 			ConvertFieldModifiers(ref declaration);
 			RemoveUnsafe(ref declaration);
-			TextUtil.ReplaceText(ref declaration, Keywords.Interface, Keywords.Interface + " " + Keywords.Class, false, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref declaration, Keywords.Interface, Keywords.Interface + " " + Keywords.Class, false, false, true);
 
 			if (colonIndex > -1)
 			{
@@ -1179,7 +1254,7 @@ namespace CSharpToCPlusPlus
 		/// </summary>
 		internal static string ConvertTypeList(string types)
 		{
-			string[] parts = TextUtil.SplitOutsideBrackets(types, ',');
+			string[] parts = StringFunctions.SplitOutsideNesting(types, ',');
 			string first = parts[0].Trim();
 			ConvertToCliTypeNames(ref first);
 			string result = first.TrimEnd('^');
@@ -1201,18 +1276,18 @@ namespace CSharpToCPlusPlus
 		{
 			ConvertAccessModifiers(ref line, true, isNested, true);
 			ConvertFieldModifiers(ref line);
-			TextUtil.ReplaceText(ref line, Keywords.Enum, Keywords.Enum + " " + Keywords.Class, false, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, Keywords.Enum, Keywords.Enum + " " + Keywords.Class, false, false, true);
 			int colonIndex = StringExtensions.IndexOfOrdinal(line, ":");
 			if (colonIndex > -1)
 			{
-				if ((Target.IsNative || Target.IsMixed) && !Options.KeepEnumBaseTypes)
+				if ((Target.IsNative || Target.IsCX) && !Options.KeepEnumBaseTypes)
 				{
 					line = line.Substring(0, colonIndex).TrimEnd();
 					return;
 				}
 
-				string baseType = TypeNames.ToCppType(line.Substring(colonIndex + 1).Trim());
-				switch (TypeCategories.GetCategory(baseType))
+				string baseType = TypeNames.GetFrameworkTypeName(line.Substring(colonIndex + 1).Trim());
+				switch (DataTypeExtension.GetVarType(baseType))
 				{
 					case TypeCategory.Int:
 					case TypeCategory.Long:
@@ -1223,7 +1298,7 @@ namespace CSharpToCPlusPlus
 						baseType = "int";
 						break;
 				}
-				TextUtil.ReplaceRange(ref line, colonIndex, line.Length - colonIndex, ": " + baseType);
+				StringFunctions.ReplaceRange(ref line, colonIndex, line.Length - colonIndex, ": " + baseType);
 			}
 		}
 
@@ -1258,22 +1333,22 @@ namespace CSharpToCPlusPlus
 			bool isExplicit;
 			string qualifiedName;
 			string declaredType;
-			TypeNames.ParseEvent(line, out name, out nameIndex, out isExplicit, out qualifiedName, out declaredType);
+			TypeNames.ParseVariable(line, out name, out nameIndex, out isExplicit, out qualifiedName, out declaredType);
 
 			if (declaredType.Length > 0)
 			{
-				CodeText.SplitType(declaredType, out typeName, out genericArgs, out arraySpec);
-				cppType = TypeNames.ToCppType(typeName).Replace(".", "::");
-				string pointer = TypeMapper.GetPointerSymbol(cppType, false);
+				CodeLineHelper.SplitAngleTypeParameters(declaredType, out typeName, out genericArgs, out arraySpec);
+				cppType = TypeNames.GetFrameworkTypeName(typeName).Replace(".", "::");
+				string pointer = TypeMapper._g220(cppType, false);
 				if (arraySpec.Length > 0)
 				{
-					convertedType = TypeMapper.GetArrayType(cppType, arraySpec, genericArgs, pointer) + TypeMapper.FormatPointer("^");
+					convertedType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
 				}
 				else
 				{
-					convertedType = cppType + genericArgs + TypeMapper.FormatPointer(pointer);
+					convertedType = cppType + genericArgs + TypeMapper._g219(pointer);
 				}
-				TextUtil.ReplaceWholeWord(ref line, declaredType + " ", convertedType, false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, declaredType + " ", convertedType, false, false, true);
 				ConvertGenericArguments(ref line);
 			}
 
@@ -1281,7 +1356,7 @@ namespace CSharpToCPlusPlus
 			if (isExplicit)
 			{
 				hasBaseMember = true;
-				TextUtil.ReplaceText(ref line, qualifiedName, name, false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, qualifiedName, name, false, false, true);
 				// When deferred, the caller writes the explicit-interface clause, so only the name
 				// is returned.
 				if (deferExplicitImplementation)
@@ -1291,7 +1366,7 @@ namespace CSharpToCPlusPlus
 				else
 				{
 					line = line.TrimEnd(';');
-					if (TextUtil.IndexOfWord(line, Keywords.Sealed, 0, false, true) == -1)
+					if (StringFunctions.IndexOfUnqualified(line, Keywords.Sealed, 0, false, true) == -1)
 					{
 						line = line + " " + Keywords.Sealed;
 					}
@@ -1303,7 +1378,7 @@ namespace CSharpToCPlusPlus
 			{
 				foreach (string baseType in baseTypes)
 				{
-					int angleIndex = TextUtil.IndexOfCode(baseType, '<', 0);
+					int angleIndex = StringFunctions.IndexOfOutsideLiterals(baseType, '<', 0);
 					string baseName;
 					if (angleIndex > -1)
 					{
@@ -1317,25 +1392,25 @@ namespace CSharpToCPlusPlus
 					// The project's own symbols are searched before referenced assemblies and then
 					// the framework. A type found but lacking the member moves on to the next
 					// base.
-					if (Symbols.ContainsType(baseName))
+					if (_g2318._g88(baseName))
 					{
-						if (!Symbols.TryFindBaseMember(baseName, name, out memberType, false))
+						if (!_g2318._g92(baseName, name, out memberType, false))
 						{
 							continue;
 						}
 						hasBaseMember = true;
 						break;
 					}
-					if (TypeCatalogs.Referenced.ContainsType(baseName))
+					if (_g129._g130._g88(baseName))
 					{
-						if (!TypeCatalogs.Referenced.TryFindBaseMember(baseName, name, out memberType, false))
+						if (!_g129._g130._g92(baseName, name, out memberType, false))
 						{
 							continue;
 						}
 						hasBaseMember = true;
 						break;
 					}
-					if (TypeCatalogs.Framework.ContainsType(baseName) && TypeCatalogs.Framework.TryFindBaseMember(baseName, name, out memberType, false))
+					if (_g129._g131._g88(baseName) && _g129._g131._g92(baseName, name, out memberType, false))
 					{
 						hasBaseMember = true;
 						break;
@@ -1350,9 +1425,9 @@ namespace CSharpToCPlusPlus
 					needsOverride = true;
 					return;
 				}
-				if (TextUtil.IndexOfWord(line, Keywords.Virtual, 0, false, true) == -1)
+				if (StringFunctions.IndexOfUnqualified(line, Keywords.Virtual, 0, false, true) == -1)
 				{
-					line = TextUtil.GetIndentation(line) + Keywords.Virtual + " " + line.Trim();
+					line = StringFunctions.GetLeadingWhitespace(line) + Keywords.Virtual + " " + line.Trim();
 				}
 			}
 		}
@@ -1370,27 +1445,27 @@ namespace CSharpToCPlusPlus
 			returnsString = false;
 			callsSameClassConstructor = false;
 			constructorInitializer = "";
-			LineCleaner.Normalize(ref line);
+			CodeLineHelper.RemoveSpaceBeforeParenthesis(ref line);
 			bool isConstructor = false;
 			int parameterCount = 0;
 			string genericParameters = "";
 			constraints = "";
-			int parenIndex = DeclarationText.IndexOfParameters(line);
+			int parenIndex = ConvertCSharpToCPlusPlus.CSharpConverter.GetBaseMethodCallNameLParen(line);
 			List<string> parameterTypeNames = new List<string>();
 
 			int angleStart;
 			int angleEnd;
 			if (parenIndex == -1)
 			{
-				angleEnd = TextUtil.LastIndexOfCode(line, '>', line.Length - 1);
+				angleEnd = StringFunctions.LastIndexOfOutsideLiterals(line, '>', line.Length - 1);
 			}
 			else
 			{
-				angleEnd = TextUtil.LastIndexOfCode(line, '>', parenIndex);
+				angleEnd = StringFunctions.LastIndexOfOutsideLiterals(line, '>', parenIndex);
 			}
 			if (angleEnd > -1)
 			{
-				angleStart = TextUtil.FindOpeningBracket(line, angleEnd, Bracket.Angle);
+				angleStart = StringFunctions.FindOpeningBracket(line, angleEnd, Bracket.Angle);
 			}
 			else
 			{
@@ -1400,7 +1475,7 @@ namespace CSharpToCPlusPlus
 			string explicitGenericArgs = "";
 			if (angleStart > -1)
 			{
-				int closeAngle = TextUtil.FindClosingAngle(line, angleStart);
+				int closeAngle = StringFunctions.FindGenericClose(line, angleStart);
 				if (closeAngle > -1)
 				{
 					// The angle group counts as generic parameters only when it ends the line or
@@ -1416,14 +1491,14 @@ namespace CSharpToCPlusPlus
 						{
 							line = line.Substring(0, angleStart);
 						}
-						constraints = DeclarationParser.ConvertConstraints(genericParameters, genericTypeParameters);
-						int whereIndex = TextUtil.IndexOfWord(line, Keywords.Where, 0, false, true);
+						constraints = _g1926._g1933(genericParameters, genericTypeParameters);
+						int whereIndex = StringFunctions.IndexOfUnqualified(line, Keywords.Where, 0, false, true);
 						if (whereIndex > -1)
 						{
 							string whereClause = " " + line.Substring(whereIndex).TrimEnd(';');
 							ConvertGenericArguments(ref whereClause);
-							TextUtil.ReplaceText(ref whereClause, Keywords.Class, "ref class", false, false, true);
-							TextUtil.ReplaceText(ref whereClause, Keywords.Struct, "value class", false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref whereClause, Keywords.Class, "ref class", false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref whereClause, Keywords.Struct, "value class", false, false, true);
 							constraints = constraints + whereClause;
 							line = line.Substring(0, whereIndex).TrimEnd();
 						}
@@ -1432,7 +1507,7 @@ namespace CSharpToCPlusPlus
 					{
 						// A name such as "IFoo<T>.Method" keeps its argument list so that it can
 						// be reinserted in the explicit-implementation clause.
-						if (TextUtil.NextNonSpaceChar(line, closeAngle + 1) == '.')
+						if (StringFunctions.NextNonWhitespaceChar(line, closeAngle + 1) == '.')
 						{
 							explicitGenericArgs = line.Substring(angleStart, 1 + closeAngle - angleStart);
 							line = line.Substring(0, angleStart) + line.Substring(closeAngle + 1);
@@ -1448,14 +1523,14 @@ namespace CSharpToCPlusPlus
 			if (StringExtensions.IndexOfOrdinal(line, "<") > 0)
 			{
 				int start = StringExtensions.IndexOfOrdinal(line, "<");
-				int end = TextUtil.FindClosingAngle(line, start);
+				int end = StringFunctions.FindGenericClose(line, start);
 				if (end > -1 && end + 1 < line.Length && line[end + 1] != ' ')
 				{
 					line = line.Insert(end + 1, " ");
 				}
 			}
 
-			if (TextUtil.IndexOfCode(line, "Dispose", 0, false, true) > -1)
+			if (StringFunctions.IndexOfOutsideLiterals(line, "Dispose", 0, false, true) > -1)
 			{
 				string compact = line.Trim().Replace(" ", "");
 				// A parameterless Dispose becomes the destructor, and nothing else in the header
@@ -1464,12 +1539,12 @@ namespace CSharpToCPlusPlus
 				{
 					if (className.Length > 0)
 					{
-						line = TextUtil.GetIndentation(line) + Keywords.Public + " ~" + className + "()";
+						line = StringFunctions.GetLeadingWhitespace(line) + Keywords.Public + " ~" + className + "()";
 					}
 					else
 					{
-						Notes.Add(NoteKind.DestructorOutsideOfClass);
-						line = TextUtil.GetIndentation(line) + Keywords.Public + " ~ <class name>()";
+						ConverterWarningsNotes.AddComment(NoteKind.DestructorOutsideOfClass);
+						line = StringFunctions.GetLeadingWhitespace(line) + Keywords.Public + " ~ <class name>()";
 					}
 					blockKind = BlockKind.MethodBlock;
 					return;
@@ -1478,21 +1553,21 @@ namespace CSharpToCPlusPlus
 				// collide with the destructor.
 				if (StringExtensions.IndexOfOrdinal(compact, "Dispose(bool", 0) > -1 || StringExtensions.IndexOfOrdinal(compact, "Dispose(Boolean", 0) > -1 || StringExtensions.IndexOfOrdinal(compact, "Dispose(System.Boolean", 0) > -1)
 				{
-					TextUtil.ReplaceWholeWord(ref line, "Dispose", TypeMapper.DisposeMethod, false, false, true);
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Public, Keywords.Private, false, false, true);
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Protected + " " + Keywords.Internal, Keywords.Private, false, false, true);
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Protected, Keywords.Private, false, false, true);
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Internal, Keywords.Private, false, false, true);
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Override + " ", "", false, false, true);
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Virtual + " ", "", false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, "Dispose", TypeMapper._g232, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Public, Keywords.Private, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Protected + " " + Keywords.Internal, Keywords.Private, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Protected, Keywords.Private, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Internal, Keywords.Private, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Override + " ", "", false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Virtual + " ", "", false, false, true);
 				}
 			}
 
-			if (TextUtil.IndexOfWord(line, Keywords.Override, 0, false, true) > -1 && TextUtil.IndexOfWord(line, Keywords.Virtual, 0, false, true) == -1)
+			if (StringFunctions.IndexOfUnqualified(line, Keywords.Override, 0, false, true) > -1 && StringFunctions.IndexOfUnqualified(line, Keywords.Virtual, 0, false, true) == -1)
 			{
-				if (!omitVirtualForNative || !Target.IsNative || Options.KeepVirtualOnOverrides)
+				if (!omitVirtualForNative || !Target.IsNative || Options.UseOverrideAndFinal)
 				{
-					TextUtil.ReplaceText(ref line, Keywords.Override, Keywords.Virtual + " " + Keywords.Override, false, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, Keywords.Override, Keywords.Virtual + " " + Keywords.Override, false, false, true);
 				}
 			}
 
@@ -1500,10 +1575,10 @@ namespace CSharpToCPlusPlus
 			{
 				bool internalToPrivate = false;
 				bool addDefaultAccess;
-				if (DeclarationText.GetExplicitInterface(line).Length == 0)
+				if (ConvertCSharpToCPlusPlus.CSharpConverter.GetVisibilityIfExists(line).Length == 0)
 				{
 					// A static main is given no default access modifier.
-					if (TextUtil.IndexOfWord(line, "main", 0, false, false) > -1 && isStatic)
+					if (StringFunctions.IndexOfUnqualified(line, "main", 0, false, false) > -1 && isStatic)
 					{
 						addDefaultAccess = false;
 					}
@@ -1517,7 +1592,7 @@ namespace CSharpToCPlusPlus
 					}
 					else if (className.Length > 0)
 					{
-						int nameIndex = TextUtil.IndexOfCode(line, className, 0, false, true);
+						int nameIndex = StringFunctions.IndexOfOutsideLiterals(line, className, 0, false, true);
 						if (nameIndex > -1 && nameIndex < parenIndex)
 						{
 							if (isStatic)
@@ -1530,22 +1605,22 @@ namespace CSharpToCPlusPlus
 								// becomes a private Finalize method.
 								if (StringExtensions.StartsWithChar(line.Trim(), '~'))
 								{
-									if (Target.IsCli)
+									if (Target.IsCLI)
 									{
-										TextUtil.ReplaceText(ref line, "~", Keywords.Private + " " + Keywords.Protected + " !", false, false, true);
+										StringFunctions.ReplaceOutsideLiterals(ref line, "~", Keywords.Private + " " + Keywords.Protected + " !", false, false, true);
 									}
 									else
 									{
-										Notes.Add(NoteKind.Finalizer);
-										line = TextUtil.GetIndentation(line) + Keywords.Private + " " + Keywords.Void + " Finalize()";
+										ConverterWarningsNotes.AddComment(NoteKind.Finalizer);
+										line = StringFunctions.GetLeadingWhitespace(line) + Keywords.Private + " " + Keywords.Void + " Finalize()";
 									}
 									int disposeLine;
 									int braceLine;
 									// A call to Dispose(false) is added right after the opening
 									// brace, unless the body already contains one.
-									if (TypeMapper.CallDisposeFromFinalizer && !LineSearch.FindLine(lines, "this.Dispose(false);", lineIndex, true, false, out disposeLine, "", false) && LineSearch.FindLine(lines, "{", lineIndex, true, false, out braceLine, "", false))
+									if (TypeMapper._g199 && !_g468._g485(lines, "this.Dispose(false);", lineIndex, true, false, out disposeLine, "", false) && _g468._g485(lines, "{", lineIndex, true, false, out braceLine, "", false))
 									{
-										lines.Insert(braceLine + 1, TextUtil.GetIndentation(line) + Formatting.Indent + Keywords.This + "->" + TypeMapper.DisposeMethod + "(false);");
+										lines.Insert(braceLine + 1, StringFunctions.GetLeadingWhitespace(line) + CommonUtilities.Indentation + Keywords.This + "->" + TypeMapper._g232 + "(false);");
 									}
 									blockKind = BlockKind.MethodBlock;
 									return;
@@ -1571,17 +1646,17 @@ namespace CSharpToCPlusPlus
 			}
 
 			RemoveUnsafe(ref line);
-			string indentation = TextUtil.GetIndentation(line);
+			string indentation = StringFunctions.GetLeadingWhitespace(line);
 			List<string> parameterTypes = new List<string>();
 			bool isIndexer;
-			if (TextUtil.IndexOfCode(line, Keywords.This + "[", 0, false, true) > -1 || TextUtil.IndexOfCode(line, Keywords.This + " [", 0, false, true) > -1)
+			if (StringFunctions.IndexOfOutsideLiterals(line, Keywords.This + "[", 0, false, true) > -1 || StringFunctions.IndexOfOutsideLiterals(line, Keywords.This + " [", 0, false, true) > -1)
 			{
 				isIndexer = true;
 				// Indexers become the default property, so their brackets are turned into
 				// parentheses in order to parse them like parameters.
 				line = line.Replace("[", "(");
 				line = line.Replace("]", ")");
-				TextUtil.ReplaceText(ref line, Keywords.This, Keywords.Default, false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, Keywords.This, Keywords.Default, false, false, true);
 			}
 			else
 			{
@@ -1590,8 +1665,8 @@ namespace CSharpToCPlusPlus
 
 			if (isInterface)
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.Abstract, "", false, false, true);
-				TextUtil.CollapseSpaces(ref line);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.Abstract, "", false, false, true);
+				StringFunctions.CollapseSpaces(ref line);
 			}
 
 			bool isOperator = false;
@@ -1599,22 +1674,22 @@ namespace CSharpToCPlusPlus
 			bool returnTypeIsGeneric = false;
 			bool isConversionOperator = false;
 			string name;
-			int paren = DeclarationText.IndexOfParameters(line);
+			int paren = ConvertCSharpToCPlusPlus.CSharpConverter.GetBaseMethodCallNameLParen(line);
 			string abstractSuffix = isInterface ? " " + Keywords.Abstract : "";
 			if (paren > -1)
 			{
 				string beforeParen = line.Substring(0, paren).Trim();
-				name = TextUtil.GetLastIdentifier(beforeParen);
+				name = StringFunctions.LastIdentifier(beforeParen);
 				bool isOrphanConstructor = false;
-				int wordCount = TextUtil.SplitOutsideBrackets(beforeParen, ' ').Length;
+				int wordCount = StringFunctions.SplitOutsideNesting(beforeParen, ' ').Length;
 				// Outside a known class, a header with a single word, or with two words where the
 				// first is an access modifier or static, is treated as a constructor.
 				if (className.Length == 0 && wordCount <= 2)
 				{
 					if (wordCount == 2)
 					{
-						int staticIndex = TextUtil.IndexOfWord(line, Keywords.Static, 0, false, true);
-						if (DeclarationText.HasAccessModifier(line) || staticIndex > -1 && staticIndex < paren)
+						int staticIndex = StringFunctions.IndexOfUnqualified(line, Keywords.Static, 0, false, true);
+						if (ConvertCSharpToCPlusPlus.CSharpConverter.HasAccessModifier(line) || staticIndex > -1 && staticIndex < paren)
 						{
 							isOrphanConstructor = true;
 						}
@@ -1625,16 +1700,16 @@ namespace CSharpToCPlusPlus
 					}
 					if (isOrphanConstructor)
 					{
-						Notes.Add(NoteKind.ConstructorOutsideOfClass);
+						ConverterWarningsNotes.AddComment(NoteKind.ConstructorOutsideOfClass);
 					}
 				}
 
 				if (name == className || isOrphanConstructor)
 				{
-					if (TextUtil.IndexOfWord(line, Keywords.Operator, 0, false, true) == -1)
+					if (StringFunctions.IndexOfUnqualified(line, Keywords.Operator, 0, false, true) == -1)
 					{
 						isConstructor = true;
-						int closeParen = TextUtil.FindClosingBracket(line, paren, Bracket.Round);
+						int closeParen = StringFunctions.FindClosingBracket(line, paren, Bracket.Round);
 						if (closeParen > -1)
 						{
 							// The constructor initializer ("base(...)"/"this(...)") is split off
@@ -1648,9 +1723,9 @@ namespace CSharpToCPlusPlus
 						}
 						if (isStatic)
 						{
-							if (Target.IsNative || Target.IsMixed)
+							if (Target.IsNative || Target.IsCX)
 							{
-								Notes.Add(NoteKind.StaticConstructor);
+								ConverterWarningsNotes.AddComment(NoteKind.StaticConstructor);
 							}
 						}
 					}
@@ -1658,7 +1733,7 @@ namespace CSharpToCPlusPlus
 
 				string modifiers = beforeParen.Substring(0, beforeParen.Length - name.Length).Trim();
 				string accessPart;
-				if (TextUtil.EndsWithText(modifiers, Keywords.Operator, false, true))
+				if (StringFunctions.EndsWithText(modifiers, Keywords.Operator, false, true))
 				{
 					isOperator = true;
 					modifiers = modifiers.Substring(0, modifiers.Length - Keywords.Operator.Length).Trim();
@@ -1667,7 +1742,7 @@ namespace CSharpToCPlusPlus
 					if (StringExtensions.IndexOfOrdinal(modifiers, Keywords.Implicit) > -1)
 					{
 						returnType = name;
-						TextUtil.ReplaceText(ref modifiers, " " + Keywords.Implicit, "", false, false, true);
+						StringFunctions.ReplaceOutsideLiterals(ref modifiers, " " + Keywords.Implicit, "", false, false, true);
 						accessPart = modifiers;
 						isConversionOperator = true;
 					}
@@ -1679,16 +1754,16 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						returnType = LineSearch.GetReturnType(modifiers);
+						returnType = _g468._g504(modifiers);
 						accessPart = modifiers.Substring(0, modifiers.Length - returnType.Length).Trim();
 						ConvertGenericArguments(ref returnType);
 						if (name == Keywords.True)
 						{
-							Notes.Add(NoteKind.NoEquivalentToOverloadingTrueOperator);
+							ConverterWarningsNotes.AddComment(NoteKind.NoEquivalentToOverloadingTrueOperator);
 						}
 						else if (name == Keywords.False)
 						{
-							Notes.Add(NoteKind.NoEquivalentToOverloadingFalseOperator);
+							ConverterWarningsNotes.AddComment(NoteKind.NoEquivalentToOverloadingFalseOperator);
 						}
 					}
 				}
@@ -1699,7 +1774,7 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					returnType = LineSearch.GetReturnType(modifiers);
+					returnType = _g468._g504(modifiers);
 					returnTypeIsGeneric = returnType.Contains("<");
 					accessPart = modifiers.Substring(0, modifiers.Length - returnType.Length).Trim();
 					ConvertGenericArguments(ref returnType);
@@ -1714,7 +1789,7 @@ namespace CSharpToCPlusPlus
 				string accessPrefix = accessPart.Length > 0 ? accessPart + " " : "";
 
 				string parameters = "";
-				string parameterText = TextUtil.GetBracketContents(line, paren, Bracket.Round).Trim();
+				string parameterText = StringFunctions.GetBracketContents(line, paren, Bracket.Round).Trim();
 				if (parameterText.Length > 0)
 				{
 					isExtension = StringExtensions.StartsWithOrdinal(parameterText, Keywords.This + " ");
@@ -1727,7 +1802,7 @@ namespace CSharpToCPlusPlus
 					bool convertsFromEnclosingType = isOperator && className == name;
 					if (convertsFromEnclosingType && Target.IsNative)
 					{
-						Notes.Add(NoteKind.CPlusCastOperatorsMustConvertFromEnclosingTypeToAnotherType);
+						ConverterWarningsNotes.AddComment(NoteKind.CPlusCastOperatorsMustConvertFromEnclosingTypeToAnotherType);
 					}
 					ConvertParameterList(parameterText, out parameters, out parameterCount, isOperator, convertsFromEnclosingType, ref implicitOperandName, isInterface, isAbstract, isDeclarationOnly, parameterTypes, parameterTypeNames, registerParameters, className);
 				}
@@ -1737,7 +1812,7 @@ namespace CSharpToCPlusPlus
 					blockKind = BlockKind.MethodBlock;
 					if (constraints.Length > 0)
 					{
-						output.Append(TextUtil.NewLine + indentation + constraints);
+						output.Append(StringFunctions.NewLine + indentation + constraints);
 					}
 					line = indentation + accessPrefix + name + "(" + parameters + ")";
 				}
@@ -1746,12 +1821,12 @@ namespace CSharpToCPlusPlus
 					blockKind = BlockKind.MethodBlock;
 					if (constraints.Length > 0)
 					{
-						output.Append(TextUtil.NewLine + indentation + constraints);
+						output.Append(StringFunctions.NewLine + indentation + constraints);
 					}
 					line = indentation + accessPrefix + Keywords.Void + " " + name + "(" + parameters + ")";
 					if (isInterface)
 					{
-						if (TextUtil.IndexOfWord(line, Keywords.Virtual, 0, false, true) == -1)
+						if (StringFunctions.IndexOfUnqualified(line, Keywords.Virtual, 0, false, true) == -1)
 						{
 							line = indentation + Keywords.Virtual + " " + line.Trim();
 						}
@@ -1767,35 +1842,35 @@ namespace CSharpToCPlusPlus
 					string baseType;
 					string genericArgs;
 					string arraySpec;
-					CodeText.SplitType(returnType, out baseType, out genericArgs, out arraySpec);
-					returnsString = arraySpec.Length == 0 && genericArgs.Length == 0 && TypeCategories.GetCategory(baseType) == TypeCategory.String;
-					string cppType = TypeNames.ToCppType(baseType);
-					string pointer = TypeMapper.GetPointerSymbol(cppType, false);
+					CodeLineHelper.SplitAngleTypeParameters(returnType, out baseType, out genericArgs, out arraySpec);
+					returnsString = arraySpec.Length == 0 && genericArgs.Length == 0 && DataTypeExtension.GetVarType(baseType) == TypeCategory.String;
+					string cppType = TypeNames.GetFrameworkTypeName(baseType);
+					string pointer = TypeMapper._g220(cppType, false);
 					string typeName;
 					string typeWithPointer;
 					string compactType;
 					if (arraySpec.Length > 0)
 					{
-						string arrayType = TypeMapper.GetArrayType(cppType, arraySpec, genericArgs, pointer);
+						string arrayType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer);
 						typeName = arrayType;
-						typeWithPointer = arrayType + TypeMapper.FormatPointer("^");
+						typeWithPointer = arrayType + TypeMapper._g219("^");
 						compactType = arrayType + "^";
 					}
 					else
 					{
 						string fullType = cppType + genericArgs;
-						if (Options.IsSmartPointer(pointer))
+						if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer))
 						{
 							// The smart-pointer type is left open here and closed with "> " in
 							// typeWithPointer.
-							typeName = Options.SmartPointer + "<" + fullType.Replace(".", "::");
+							typeName = Options.NativeSmartPtrVariable + "<" + fullType.Replace(".", "::");
 							typeWithPointer = typeName + "> ";
 							compactType = typeWithPointer.TrimEnd();
 						}
 						else
 						{
 							typeName = fullType.Replace(".", "::");
-							typeWithPointer = fullType.Replace(".", "::") + TypeMapper.FormatPointer(pointer);
+							typeWithPointer = fullType.Replace(".", "::") + TypeMapper._g219(pointer);
 							compactType = fullType.Replace(".", "::") + pointer;
 						}
 					}
@@ -1805,11 +1880,11 @@ namespace CSharpToCPlusPlus
 						blockKind = BlockKind.OperatorBlock;
 						if (constraints.Length > 0)
 						{
-							output.Append(TextUtil.NewLine + indentation + constraints);
+							output.Append(StringFunctions.NewLine + indentation + constraints);
 						}
 						if (isConversionOperator)
 						{
-							string namePointer = TypeMapper.GetPointerSymbol(name, false);
+							string namePointer = TypeMapper._g220(name, false);
 							line = indentation + accessPrefix + Keywords.Operator + " " + name + namePointer + "(" + parameters + ")";
 						}
 						else
@@ -1827,13 +1902,13 @@ namespace CSharpToCPlusPlus
 							line = line.Substring(0, braceIndex).TrimEnd(' ');
 							bool isReadOnly;
 							bool isWriteOnly;
-							DeclarationText.GetAccessorKinds(accessors, out isReadOnly, out isWriteOnly);
+							ConvertCSharpToCPlusPlus.CSharpConverter.CheckAutoPropertyAccessors(accessors, out isReadOnly, out isWriteOnly);
 							bool hasGetter = !isWriteOnly;
 							bool hasSetter = !isReadOnly;
 							string accessorBlock;
 							if (hasGetter && hasSetter)
 							{
-								if (Options.NameSetterParameters)
+								if (Options.KeepPureVirtualParameterNames)
 								{
 									accessorBlock = "{" + typeWithPointer + Keywords.Get + "(" + parameters + ")" + abstractSuffix + "; " + Keywords.Void + " " + Keywords.Set + "(" + parameters + ", " + typeWithPointer.Replace(".", "::") + Keywords.Value + ")" + abstractSuffix + ";}";
 								}
@@ -1848,7 +1923,7 @@ namespace CSharpToCPlusPlus
 							}
 							else if (hasSetter)
 							{
-								if (Options.NameSetterParameters)
+								if (Options.KeepPureVirtualParameterNames)
 								{
 									accessorBlock = "{" + Keywords.Void + " " + Keywords.Set + "(" + parameters + ", " + typeWithPointer.Replace(".", "::") + Keywords.Value + ")" + abstractSuffix + ";}";
 								}
@@ -1870,11 +1945,11 @@ namespace CSharpToCPlusPlus
 									indexTypes += ", ";
 								}
 								indexTypes += parameterTypes[i];
-								indexTypes += TypeMapper.GetPointerSymbol(parameterTypes[i], false);
+								indexTypes += TypeMapper._g220(parameterTypes[i], false);
 							}
 							if (constraints.Length > 0)
 							{
-								output.Append(TextUtil.NewLine + indentation + constraints);
+								output.Append(StringFunctions.NewLine + indentation + constraints);
 							}
 							line = indentation + accessPrefix + (isInterface ? Keywords.Virtual + " " : "") + Keywords.Property + " " + typeWithPointer + Keywords.Default + "[" + indexTypes + "]" + accessorBlock;
 						}
@@ -1884,7 +1959,7 @@ namespace CSharpToCPlusPlus
 							bool hasSetter;
 							int getterLine;
 							int setterLine;
-							DeclarationText.FindAccessors(lines, lineIndex, out hasGetter, out hasSetter, out getterLine, out setterLine);
+							ConvertCSharpToCPlusPlus.CSharpConverter.FindPropertyAccessorLines(lines, lineIndex, out hasGetter, out hasSetter, out getterLine, out setterLine);
 							string indexTypes = "";
 							for (int i = 0; i < parameterTypes.Count; i++)
 							{
@@ -1893,11 +1968,11 @@ namespace CSharpToCPlusPlus
 									indexTypes += ", ";
 								}
 								indexTypes += parameterTypes[i];
-								indexTypes += TypeMapper.GetPointerSymbol(parameterTypes[i], false);
+								indexTypes += TypeMapper._g220(parameterTypes[i], false);
 							}
 							if (constraints.Length > 0)
 							{
-								output.Append(TextUtil.NewLine + indentation + constraints);
+								output.Append(StringFunctions.NewLine + indentation + constraints);
 							}
 							string indexerName;
 							// An explicit interface indexer gets a qualified default name, for
@@ -1922,12 +1997,12 @@ namespace CSharpToCPlusPlus
 						blockKind = BlockKind.MethodBlock;
 						if (constraints.Length > 0)
 						{
-							output.Append(TextUtil.NewLine + indentation + constraints);
+							output.Append(StringFunctions.NewLine + indentation + constraints);
 						}
 						line = indentation + accessPrefix + typeWithPointer + name + "(" + parameters + ")";
 						if (isInterface)
 						{
-							if (TextUtil.IndexOfWord(line, Keywords.Virtual, 0, false, true) == -1)
+							if (StringFunctions.IndexOfUnqualified(line, Keywords.Virtual, 0, false, true) == -1)
 							{
 								line = indentation + Keywords.Virtual + " " + line.Trim();
 							}
@@ -1950,9 +2025,9 @@ namespace CSharpToCPlusPlus
 					accessors = line.Substring(braceIndex);
 					line = line.Substring(0, braceIndex).TrimEnd(' ');
 				}
-				name = TextUtil.GetLastWord(line);
+				name = IdentifierHelper.GetTrailingQualifiedIdentifier(line);
 				string declaration = line.Substring(0, line.Length - name.Length).Trim();
-				returnType = LineSearch.GetReturnType(declaration);
+				returnType = _g468._g504(declaration);
 				returnTypeIsGeneric = returnType.Contains("<");
 				string accessPart = declaration.Substring(0, declaration.Length - returnType.Length).Trim();
 				ConvertGenericArguments(ref returnType);
@@ -1965,10 +2040,10 @@ namespace CSharpToCPlusPlus
 				string baseType;
 				string genericArgs;
 				string arraySpec;
-				CodeText.SplitType(returnType, out baseType, out genericArgs, out arraySpec);
-				returnsString = arraySpec.Length == 0 && genericArgs.Length == 0 && TypeCategories.GetCategory(baseType) == TypeCategory.String;
-				string cppType = TypeNames.ToCppType(baseType);
-				string pointer = TypeMapper.GetPointerSymbol(cppType, false);
+				CodeLineHelper.SplitAngleTypeParameters(returnType, out baseType, out genericArgs, out arraySpec);
+				returnsString = arraySpec.Length == 0 && genericArgs.Length == 0 && DataTypeExtension.GetVarType(baseType) == TypeCategory.String;
+				string cppType = TypeNames.GetFrameworkTypeName(baseType);
+				string pointer = TypeMapper._g220(cppType, false);
 				bool isSmartPointer = false;
 				string typeName;
 				string pointerPart;
@@ -1976,18 +2051,18 @@ namespace CSharpToCPlusPlus
 				string arrayType;
 				if (arraySpec.Length > 0)
 				{
-					arrayType = TypeMapper.GetArrayType(cppType, arraySpec, genericArgs, pointer);
+					arrayType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer);
 					typeName = arrayType;
 					pointerPart = "^";
-					typeWithPointer = arrayType + TypeMapper.FormatPointer("^");
+					typeWithPointer = arrayType + TypeMapper._g219("^");
 				}
 				else
 				{
 					arrayType = "";
 					string fullType = cppType + genericArgs;
-					if (Options.IsSmartPointer(pointer))
+					if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer))
 					{
-						typeName = Options.SmartPointer + "<" + fullType.Replace(".", "::");
+						typeName = Options.NativeSmartPtrVariable + "<" + fullType.Replace(".", "::");
 						pointerPart = ">";
 						typeWithPointer = typeName + "> ";
 						isSmartPointer = true;
@@ -1996,7 +2071,7 @@ namespace CSharpToCPlusPlus
 					{
 						typeName = fullType.Replace(".", "::");
 						pointerPart = pointer;
-						typeWithPointer = fullType.Replace(".", "::") + TypeMapper.FormatPointer(pointer);
+						typeWithPointer = fullType.Replace(".", "::") + TypeMapper._g219(pointer);
 					}
 				}
 
@@ -2004,7 +2079,7 @@ namespace CSharpToCPlusPlus
 				{
 					bool isReadOnly;
 					bool isWriteOnly;
-					DeclarationText.GetAccessorKinds(accessors, out isReadOnly, out isWriteOnly);
+					ConvertCSharpToCPlusPlus.CSharpConverter.CheckAutoPropertyAccessors(accessors, out isReadOnly, out isWriteOnly);
 					bool hasGetter = !isWriteOnly;
 					bool hasSetter = !isReadOnly;
 					string getter;
@@ -2022,9 +2097,9 @@ namespace CSharpToCPlusPlus
 					{
 						if (arrayType.Length > 0)
 						{
-							if (Options.NameSetterParameters)
+							if (Options.KeepPureVirtualParameterNames)
 							{
-								setter = Keywords.Void + " " + Keywords.Set + "(" + arrayType + TypeMapper.FormatPointer("^") + Keywords.Value + ")" + abstractSuffix + ";";
+								setter = Keywords.Void + " " + Keywords.Set + "(" + arrayType + TypeMapper._g219("^") + Keywords.Value + ")" + abstractSuffix + ";";
 							}
 							else
 							{
@@ -2041,13 +2116,13 @@ namespace CSharpToCPlusPlus
 							bool isStdType = !isWideString && StringExtensions.StartsWithOrdinal(typeName, "std::");
 							bool isConst;
 							bool byReference;
-							TypeMapper.GetParameterPassing(cppType, isWideString, isStdType, false, true, out isConst, out byReference);
+							TypeMapper._g245(cppType, isWideString, isStdType, false, true, out isConst, out byReference);
 							// A setter that takes its value by reference uses "%" instead of the
 							// type's pointer symbol.
 							string setterPointer = byReference ? "%" : pointerPart;
-							if (Options.NameSetterParameters)
+							if (Options.KeepPureVirtualParameterNames)
 							{
-								setter = Keywords.Void + " " + Keywords.Set + "(" + (isConst ? "const " : "") + typeName.Replace(".", "::") + TypeMapper.FormatPointer(setterPointer) + Keywords.Value + ")" + abstractSuffix + ";";
+								setter = Keywords.Void + " " + Keywords.Set + "(" + (isConst ? "const " : "") + typeName.Replace(".", "::") + TypeMapper._g219(setterPointer) + Keywords.Value + ")" + abstractSuffix + ";";
 							}
 							else
 							{
@@ -2079,7 +2154,7 @@ namespace CSharpToCPlusPlus
 					}
 					if (constraints.Length > 0)
 					{
-						output.Append(TextUtil.NewLine + indentation + constraints);
+						output.Append(StringFunctions.NewLine + indentation + constraints);
 					}
 					line = indentation + accessPrefix + (isInterface ? Keywords.Virtual + " " : "") + Keywords.Property + " " + typeWithPointer + name + accessorBlock;
 				}
@@ -2089,10 +2164,10 @@ namespace CSharpToCPlusPlus
 					bool hasSetter;
 					int getterLine;
 					int setterLine;
-					DeclarationText.FindAccessors(lines, lineIndex, out hasGetter, out hasSetter, out getterLine, out setterLine);
+					ConvertCSharpToCPlusPlus.CSharpConverter.FindPropertyAccessorLines(lines, lineIndex, out hasGetter, out hasSetter, out getterLine, out setterLine);
 					if (constraints.Length > 0)
 					{
-						output.Append(TextUtil.NewLine + indentation + constraints);
+						output.Append(StringFunctions.NewLine + indentation + constraints);
 					}
 					line = indentation + accessPrefix + Keywords.Property + " " + typeWithPointer + name;
 					header.Name = name;
@@ -2109,9 +2184,9 @@ namespace CSharpToCPlusPlus
 				}
 			}
 
-			if (TextUtil.IndexOfWord(line, Keywords.Sealed, 0, false, true) > -1)
+			if (StringFunctions.IndexOfUnqualified(line, Keywords.Sealed, 0, false, true) > -1)
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.Sealed + " ", "", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.Sealed + " ", "", false, false, true);
 				// Properties record sealed, override and new in the header for the accessors;
 				// methods have them appended after the signature instead.
 				if (blockKind == BlockKind.PropertyBlock)
@@ -2123,13 +2198,13 @@ namespace CSharpToCPlusPlus
 					line = line + " " + Keywords.Sealed;
 				}
 			}
-			if (blockKind == BlockKind.PropertyBlock && TextUtil.IndexOfWord(line, Keywords.Virtual, 0, false, true) > -1)
+			if (blockKind == BlockKind.PropertyBlock && StringFunctions.IndexOfUnqualified(line, Keywords.Virtual, 0, false, true) > -1)
 			{
 				header.IsVirtual = true;
 			}
-			if (TextUtil.IndexOfWord(line, Keywords.Override, 0, false, true) > -1)
+			if (StringFunctions.IndexOfUnqualified(line, Keywords.Override, 0, false, true) > -1)
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.Override + " ", "", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.Override + " ", "", false, false, true);
 				if (blockKind == BlockKind.PropertyBlock)
 				{
 					header.IsOverride = true;
@@ -2139,16 +2214,16 @@ namespace CSharpToCPlusPlus
 					line = line + " " + Keywords.Override;
 				}
 			}
-			if (TextUtil.IndexOfWord(line, Keywords.New, 0, false, true) > -1)
+			if (StringFunctions.IndexOfUnqualified(line, Keywords.New, 0, false, true) > -1)
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.New + " ", "", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.New + " ", "", false, false, true);
 				if (!isStatic && !isDelegateType)
 				{
 					if (blockKind == BlockKind.PropertyBlock)
 					{
 						header.IsNew = true;
 					}
-					else if (Target.IsCli)
+					else if (Target.IsCLI)
 					{
 						line = line + " " + Keywords.New;
 					}
@@ -2158,27 +2233,27 @@ namespace CSharpToCPlusPlus
 			if (StringExtensions.IndexOfOrdinal(name, ".") > -1)
 			{
 				implementsBaseMember = true;
-				string memberName = TextUtil.GetLastQualifierPart(name);
-				if (Symbols.IsAmbiguous(memberName))
+				string memberName = IdentifierHelper.GetTrailingIdentifier(name);
+				if (_g2318._g2339(memberName))
 				{
 					// An ambiguous member name is qualified with underscores, for example
 					// "IFoo_Bar".
 					memberName = name.Replace(".", "_");
 				}
-				TextUtil.ReplaceText(ref line, name, memberName, false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, name, memberName, false, false, true);
 				if (Target.IsNative)
 				{
 					// Native explicit implementations must be public.
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Private, Keywords.Public, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Private, Keywords.Public, false, false, true);
 				}
 				if (blockKind == BlockKind.PropertyBlock)
 				{
 					header.ExplicitInterface = name.Replace(".", "::");
 					header.Name = memberName;
 				}
-				else if (Target.IsCli)
+				else if (Target.IsCLI)
 				{
-					if (TextUtil.IndexOfWord(line, Keywords.Sealed, 0, false, true) == -1)
+					if (StringFunctions.IndexOfUnqualified(line, Keywords.Sealed, 0, false, true) == -1)
 					{
 						line = line + " " + Keywords.Sealed;
 					}
@@ -2194,7 +2269,7 @@ namespace CSharpToCPlusPlus
 			{
 				foreach (string baseType in baseTypes)
 				{
-					int angleIndex = TextUtil.IndexOfCode(baseType, '<', 0);
+					int angleIndex = StringFunctions.IndexOfOutsideLiterals(baseType, '<', 0);
 					string baseName;
 					string typeArguments;
 					if (angleIndex > -1)
@@ -2202,7 +2277,7 @@ namespace CSharpToCPlusPlus
 						baseName = baseType.Substring(0, angleIndex).Trim();
 						// A backtick marks a generic base for the method lookup.
 						baseName += "`";
-						typeArguments = TextUtil.GetBracketContents(baseType, angleIndex, Bracket.Angle).Trim();
+						typeArguments = StringFunctions.GetBracketContents(baseType, angleIndex, Bracket.Angle).Trim();
 					}
 					else
 					{
@@ -2213,15 +2288,15 @@ namespace CSharpToCPlusPlus
 					string returnTypeName;
 					if (returnType.Length == 0 || returnType == Keywords.Void)
 					{
-						returnTypeName = TextUtil.QualifyKeywordType(Keywords.Void);
+						returnTypeName = StringFunctions.CapitalizeFirst(Keywords.Void);
 					}
 					else
 					{
 						string returnBase;
 						string returnGenericArgs;
 						string returnArraySpec;
-						CodeText.SplitType(returnType, out returnBase, out returnGenericArgs, out returnArraySpec);
-						returnTypeName = TypeCategories.GetFullName(returnBase);
+						CodeLineHelper.SplitAngleTypeParameters(returnType, out returnBase, out returnGenericArgs, out returnArraySpec);
+						returnTypeName = DataTypeExtension.GetDotNetTypeName(returnBase);
 						if (returnTypeIsGeneric)
 						{
 							returnTypeName += "`";
@@ -2231,25 +2306,25 @@ namespace CSharpToCPlusPlus
 
 					string foundMember = "";
 					string foundType = "";
-					if (Symbols.ContainsType(baseName))
+					if (_g2318._g88(baseName))
 					{
-						if (!Symbols.TryFindBaseMethod(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
+						if (!_g2318._g91(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
 						{
 							continue;
 						}
 						implementsBaseMember = true;
 						break;
 					}
-					if (TypeCatalogs.Referenced.ContainsType(baseName))
+					if (_g129._g130._g88(baseName))
 					{
-						if (!TypeCatalogs.Referenced.TryFindBaseMethod(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
+						if (!_g129._g130._g91(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
 						{
 							continue;
 						}
 						implementsBaseMember = true;
 						break;
 					}
-					if (TypeCatalogs.Framework.ContainsType(baseName) && TypeCatalogs.Framework.TryFindBaseMethod(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
+					if (_g129._g131._g88(baseName) && _g129._g131._g91(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
 					{
 						implementsBaseMember = true;
 						break;
@@ -2268,10 +2343,10 @@ namespace CSharpToCPlusPlus
 						header.IsSealed = true;
 					}
 				}
-				else if (TextUtil.IndexOfWord(line, Keywords.Virtual, 0, false, true) == -1)
+				else if (StringFunctions.IndexOfUnqualified(line, Keywords.Virtual, 0, false, true) == -1)
 				{
 					line = indentation + Keywords.Virtual + " " + line.Trim();
-					if (TextUtil.IndexOfWord(line, Keywords.Sealed, 0, false, true) == -1)
+					if (StringFunctions.IndexOfUnqualified(line, Keywords.Sealed, 0, false, true) == -1)
 					{
 						line = line + " " + Keywords.Sealed;
 					}
@@ -2281,7 +2356,7 @@ namespace CSharpToCPlusPlus
 			// Virtual is removed from a concrete non-static property header on non-native output.
 			if (!Target.IsNative && !isStatic && blockKind == BlockKind.PropertyBlock && header.IsVirtual && !isDeclarationOnly && !isInterface && !isAbstract)
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.Virtual + " ", "", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.Virtual + " ", "", false, false, true);
 			}
 
 			if (isConstructor && constructorInitializer.Length > 0)
@@ -2292,7 +2367,7 @@ namespace CSharpToCPlusPlus
 				{
 					if (baseClass.Length == 0)
 					{
-						Notes.Add(NoteKind.NoBaseClassDetermined);
+						ConverterWarningsNotes.AddComment(NoteKind.NoBaseClassDetermined);
 					}
 					else
 					{
@@ -2302,11 +2377,11 @@ namespace CSharpToCPlusPlus
 				else
 				{
 					callsSameClassConstructor = true;
-					if (Options.UseDelegatingConstructors)
+					if (Options.PreserveChainedConstructors)
 					{
 						if (className.Length == 0)
 						{
-							Notes.Add(NoteKind.NoCurrentClassDetermined);
+							ConverterWarningsNotes.AddComment(NoteKind.NoCurrentClassDetermined);
 						}
 						else
 						{
@@ -2316,7 +2391,7 @@ namespace CSharpToCPlusPlus
 					else
 					{
 						constructorInitializer = "";
-						Notes.Add(NoteKind.CallsToSameClassConstructor);
+						ConverterWarningsNotes.AddComment(NoteKind.CallsToSameClassConstructor);
 					}
 				}
 
@@ -2328,9 +2403,9 @@ namespace CSharpToCPlusPlus
 					if (initializerParen > -1)
 					{
 						string unusedComment;
-						string converted = LineConverter.Convert(constructorInitializer, true, true, true, false, out unusedComment, "", "");
+						string converted = _g2069._g2072(constructorInitializer, true, true, true, false, out unusedComment, "", "");
 						int convertedParen = StringExtensions.IndexOfChar(converted, '(');
-						string arguments = TextUtil.GetBracketContents(converted, convertedParen, Bracket.Round);
+						string arguments = StringFunctions.GetBracketContents(converted, convertedParen, Bracket.Round);
 						if (callsBase)
 						{
 							constructorInitializer = baseClass.Replace(".", "::") + "(" + arguments + ")";
@@ -2344,9 +2419,9 @@ namespace CSharpToCPlusPlus
 			}
 
 			// A method whose name is a reserved word is escaped where it is followed by "(".
-			if (!isConstructor && !isOperator && ReservedWords.IsReserved(name))
+			if (!isConstructor && !isOperator && _g969._g981(name))
 			{
-				TextUtil.ReplaceWholeWord(ref line, name + "(", Identifiers.Escape(name) + "(", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, name + "(", OptionsManager.RenameWithMyConvention(name) + "(", false, false, true);
 			}
 		}
 
@@ -2357,7 +2432,7 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertParameterList(string parameterText, out string parameters, out int parameterCount, bool isOperator, bool convertsFromEnclosingType, ref string implicitOperandName, bool isInterface, bool isAbstract, bool isDeclarationOnly, List<string> parameterTypes, List<string> parameterTypeNames, bool registerParameters, string className)
 		{
 			parameters = "";
-			string[] items = TextUtil.SplitOutsideBrackets(parameterText, ',');
+			string[] items = StringFunctions.SplitOutsideNesting(parameterText, ',');
 			parameterCount = items.Length;
 			for (int i = 0; i < parameterCount; i++)
 			{
@@ -2365,7 +2440,7 @@ namespace CSharpToCPlusPlus
 				if (items[i] == "__arglist")
 				{
 					parameters = "__arglist";
-					Notes.Add(NoteKind.ArgListKeyword);
+					ConverterWarningsNotes.AddComment(NoteKind.ArgListKeyword);
 					return;
 				}
 				if (!items[i].Contains(" "))
@@ -2382,15 +2457,15 @@ namespace CSharpToCPlusPlus
 				bool firstFlag;
 				string defaultValue;
 				bool secondFlag;
-				DeclarationText.ParseParameter(items[i], out name, out genericArgs, out type, out arraySpec, out modifiers, out firstFlag, out defaultValue, out secondFlag);
+				ConvertCSharpToCPlusPlus.CSharpConverter.DropParameterTypesHandleParameterModifiers(items[i], out name, out genericArgs, out type, out arraySpec, out modifiers, out firstFlag, out defaultValue, out secondFlag);
 				if (defaultValue.Length > 0)
 				{
 					int equalsIndex = StringExtensions.IndexOfChar(items[i], '=');
 					defaultValue = " " + items[i].Substring(equalsIndex).Trim();
 					items[i] = items[i].Substring(0, equalsIndex).TrimEnd();
-					if (Target.IsCli)
+					if (Target.IsCLI)
 					{
-						Notes.Add(NoteKind.OptionalParametersNotConvertedToCLI);
+						ConverterWarningsNotes.AddComment(NoteKind.OptionalParametersNotConvertedToCLI);
 					}
 				}
 				else
@@ -2416,8 +2491,8 @@ namespace CSharpToCPlusPlus
 				{
 					originalGenericArgs = "";
 				}
-				string cppType = TypeNames.ToCppType(type);
-				if (!Target.IsCli)
+				string cppType = TypeNames.GetFrameworkTypeName(type);
+				if (!Target.IsCLI)
 				{
 					// Non-CLI output removes a leading [Out] attribute.
 					int outAttribute = StringExtensions.IndexOfOrdinal(modifiers, "[Out");
@@ -2427,7 +2502,7 @@ namespace CSharpToCPlusPlus
 					}
 					if (outAttribute > -1)
 					{
-						int attributeEnd = TextUtil.FindClosingBracket(modifiers, outAttribute, Bracket.Square);
+						int attributeEnd = StringFunctions.FindClosingBracket(modifiers, outAttribute, Bracket.Square);
 						if (attributeEnd > -1)
 						{
 							modifiers = modifiers.Remove(outAttribute, 1 + attributeEnd - outAttribute);
@@ -2441,12 +2516,12 @@ namespace CSharpToCPlusPlus
 				bool isByReference;
 				// An "out" modifier becomes a by-reference parameter; CLI output adds the
 				// InteropServices Out attribute in its place.
-				if (TextUtil.IndexOfWord(modifiers, Keywords.Out, 0, false, true) > -1 && !TextUtil.StartsWithText(modifiers, "[Out", false, false) && !TextUtil.StartsWithText(modifiers, "[System.Runtime.InteropServices.Out", false, false))
+				if (StringFunctions.IndexOfUnqualified(modifiers, Keywords.Out, 0, false, true) > -1 && !StringFunctions.StartsWithText(modifiers, "[Out", false, false) && !StringFunctions.StartsWithText(modifiers, "[System.Runtime.InteropServices.Out", false, false))
 				{
 					isByReference = true;
-					TextUtil.ReplaceWholeWord(ref modifiers, Keywords.Out, "", false, false, true);
-					TextUtil.CollapseSpaces(ref modifiers);
-					if (Target.IsCli)
+					StringFunctions.ReplaceUnqualified(ref modifiers, Keywords.Out, "", false, false, true);
+					StringFunctions.CollapseSpaces(ref modifiers);
+					if (Target.IsCLI)
 					{
 						string outAttributeName = "System::Runtime::InteropServices::Out";
 						if (StringExtensions.StartsWithChar(modifiers, '['))
@@ -2458,14 +2533,14 @@ namespace CSharpToCPlusPlus
 							modifiers = "[" + outAttributeName + "] " + modifiers;
 						}
 					}
-					pointer = TypeMapper.GetPointerSymbol(cppType, arraySpec.Length == 0);
+					pointer = TypeMapper._g220(cppType, arraySpec.Length == 0);
 				}
-				else if (TextUtil.IndexOfWord(modifiers, Keywords.Ref, 0, false, true) > -1)
+				else if (StringFunctions.IndexOfUnqualified(modifiers, Keywords.Ref, 0, false, true) > -1)
 				{
 					isByReference = true;
-					TextUtil.ReplaceWholeWord(ref modifiers, Keywords.Ref, "", false, false, true);
-					TextUtil.CollapseSpaces(ref modifiers);
-					pointer = TypeMapper.GetPointerSymbol(cppType, arraySpec.Length == 0);
+					StringFunctions.ReplaceUnqualified(ref modifiers, Keywords.Ref, "", false, false, true);
+					StringFunctions.CollapseSpaces(ref modifiers);
+					pointer = TypeMapper._g220(cppType, arraySpec.Length == 0);
 				}
 				else
 				{
@@ -2483,25 +2558,25 @@ namespace CSharpToCPlusPlus
 					else if (cppType == "dynamic")
 					{
 						pointer = "";
-						Notes.Add(NoteKind.DynamicKeyword);
+						ConverterWarningsNotes.AddComment(NoteKind.DynamicKeyword);
 					}
 					else
 					{
-						pointer = TypeMapper.GetPointerSymbol(cppType, isByReference);
+						pointer = TypeMapper._g220(cppType, isByReference);
 					}
 				}
 
 				if (StringExtensions.StartsWithChar(modifiers, '['))
 				{
 					string attributes;
-					DeclarationParser.ExtractAttributes(ref modifiers, out attributes);
+					_g1926._g1937(ref modifiers, out attributes);
 					if (Target.IsNative)
 					{
-						Notes.Add(NoteKind.AttributeForNativeOutput);
+						ConverterWarningsNotes.AddComment(NoteKind.AttributeForNativeOutput);
 					}
 					else
 					{
-						if (TextUtil.StartsWithText(attributes.Replace(" ", ""), "[param:", true, false))
+						if (StringFunctions.StartsWithText(attributes.Replace(" ", ""), "[param:", true, false))
 						{
 							attributes = "[" + attributes.Substring(StringExtensions.IndexOfOrdinal(attributes, ":") + 1).Trim();
 						}
@@ -2509,7 +2584,7 @@ namespace CSharpToCPlusPlus
 					}
 				}
 
-				if (TextUtil.IndexOfCode(modifiers, Keywords.Params, 0, false, true) > -1)
+				if (StringFunctions.IndexOfOutsideLiterals(modifiers, Keywords.Params, 0, false, true) > -1)
 				{
 					if (Target.IsNative)
 					{
@@ -2523,20 +2598,20 @@ namespace CSharpToCPlusPlus
 						{
 							parameters = parameters + ", ...";
 						}
-						Notes.Add(NoteKind.VarArgs);
+						ConverterWarningsNotes.AddComment(NoteKind.VarArgs);
 						continue;
 					}
-					TextUtil.ReplaceText(ref modifiers, Keywords.Params, "...", false, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref modifiers, Keywords.Params, "...", false, false, true);
 				}
 
 				string modifierPrefix = modifiers.Length > 0 ? modifiers + " " : "";
 				// Abstract members, and interface or declaration-only members when setter
 				// parameters are not named, leave out parameter names.
-				bool omitName = isAbstract || (isInterface || isDeclarationOnly) && !Options.NameSetterParameters;
+				bool omitName = isAbstract || (isInterface || isDeclarationOnly) && !Options.KeepPureVirtualParameterNames;
 				string declaration;
 				if (arraySpec.Length > 0)
 				{
-					string arrayType = TypeMapper.GetArrayType(cppType, arraySpec, genericArgs, pointer);
+					string arrayType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer);
 					string arrayPointer;
 					if (isByReference && !Target.IsNative)
 					{
@@ -2552,10 +2627,10 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						declaration = modifierPrefix + arrayType + TypeMapper.FormatPointer(arrayPointer) + name;
+						declaration = modifierPrefix + arrayType + TypeMapper._g219(arrayPointer) + name;
 					}
 				}
-				else if (Options.IsSmartPointer(pointer, cppType))
+				else if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer, cppType))
 				{
 					if (isByReference)
 					{
@@ -2565,14 +2640,14 @@ namespace CSharpToCPlusPlus
 					{
 						declaration = "const ";
 					}
-					declaration += Options.SmartPointer;
-					declaration = declaration + "<" + cppType + genericArgs + ">" + TypeMapper.FormatPointer("%") + name;
+					declaration += Options.NativeSmartPtrVariable;
+					declaration = declaration + "<" + cppType + genericArgs + ">" + TypeMapper._g219("%") + name;
 				}
 				else
 				{
 					bool isConst;
 					bool byReference;
-					TypeMapper.GetParameterPassing(type, isWideString, isStdByReference, isByReference, false, out isConst, out byReference);
+					TypeMapper._g245(type, isWideString, isStdByReference, isByReference, false, out isConst, out byReference);
 					declaration = modifierPrefix + (isConst ? "const " : "") + cppType.Replace(".", "::") + genericArgs;
 					if (omitName)
 					{
@@ -2580,7 +2655,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						declaration += byReference ? TypeMapper.FormatPointer("%") : TypeMapper.FormatPointer(pointer);
+						declaration += byReference ? TypeMapper._g219("%") : TypeMapper._g219(pointer);
 						declaration += name;
 					}
 				}
@@ -2607,21 +2682,21 @@ namespace CSharpToCPlusPlus
 				}
 				if (parameterTypeNames != null)
 				{
-					parameterTypeNames.Add(TypeCategories.GetFullName(cppType) + (genericArgs.Length > 0 ? "`" : "") + arraySpec);
+					parameterTypeNames.Add(DataTypeExtension.GetDotNetTypeName(cppType) + (genericArgs.Length > 0 ? "`" : "") + arraySpec);
 				}
 				if (registerParameters)
 				{
-					SymbolInfo symbol = Symbols.Add(name, false, false, className, cppType, true, 0, false, false, false, originalGenericArgs, arraySpec, false, false, false, false, false, false, type);
-					if (symbol != null && symbol.IsConflicting)
+					SymbolInfo symbol = _g2318._g2322(name, false, false, className, cppType, true, 0, false, false, false, originalGenericArgs, arraySpec, false, false, false, false, false, false, type);
+					if (symbol != null && symbol._g2251)
 					{
-						TypeMapper.ReportConflict(name, true, symbol.ConflictingName);
+						TypeMapper._g244(name, true, symbol._g2252);
 					}
 				}
 				// This message is added for every parameter of a declaration-only member, whatever
 				// its name.
 				if (isDeclarationOnly)
 				{
-					Notes.AddMessage("The parameter " + name + " was renamed since it is a keyword");
+					ConverterWarningsNotes.AddComment(CommentKind.Note, "The parameter " + name + " was renamed since it is a keyword");
 				}
 			}
 		}
@@ -2643,16 +2718,16 @@ namespace CSharpToCPlusPlus
 			string rawGenericArgs;
 			string genericArgs;
 			bool isImplicit;
-			TypeNames.ParseForeach(ref line, out declaration, out variable, out originalType, out type, out arraySpec, out collection, out isHandleType, out rawGenericArgs, out genericArgs, out isImplicit);
+			TypeNames.ParseHeader(ref line, out declaration, out variable, out originalType, out type, out arraySpec, out collection, out isHandleType, out rawGenericArgs, out genericArgs, out isImplicit);
 
 			bool useAuto = false;
-			if (Options.UseAuto)
+			if (Options.ConvertToCPlusInferredTyping)
 			{
 				if (isImplicit)
 				{
 					useAuto = true;
 				}
-				else if (Target.IsNative && arraySpec.Length == 0 && TypeCategories.GetCategory(type) == TypeCategory.Object)
+				else if (Target.IsNative && arraySpec.Length == 0 && DataTypeExtension.GetVarType(type) == TypeCategory.Object)
 				{
 					type = "var";
 					useAuto = true;
@@ -2660,7 +2735,7 @@ namespace CSharpToCPlusPlus
 			}
 			if (isImplicit && !useAuto)
 			{
-				Notes.Add(NoteKind.ImplicitTyping);
+				ConverterWarningsNotes.AddComment(NoteKind.ImplicitTyping);
 			}
 
 			string pointer;
@@ -2674,11 +2749,11 @@ namespace CSharpToCPlusPlus
 				{
 					pointer = "^";
 				}
-				TextUtil.ReplaceText(ref line, type + " " + genericArgs, type + genericArgs, false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, type + " " + genericArgs, type + genericArgs, false, false, true);
 			}
 			else
 			{
-				pointer = TypeMapper.GetPointerSymbol(type, false);
+				pointer = TypeMapper._g220(type, false);
 			}
 
 			string variableType;
@@ -2688,15 +2763,15 @@ namespace CSharpToCPlusPlus
 			}
 			else if (Target.IsNative)
 			{
-				variableType = type + genericArgs + arraySpec + TypeMapper.FormatPointer(pointer);
+				variableType = type + genericArgs + arraySpec + TypeMapper._g219(pointer);
 			}
 			else if (arraySpec.Length > 0)
 			{
-				variableType = TypeMapper.GetArrayType(type, arraySpec, genericArgs, pointer) + TypeMapper.FormatPointer("^");
+				variableType = TypeMapper._g224(type, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
 			}
 			else
 			{
-				variableType = type + genericArgs + TypeMapper.FormatPointer(pointer);
+				variableType = type + genericArgs + TypeMapper._g219(pointer);
 			}
 
 			if (Target.IsNative && !Options.UseBoostForeach)
@@ -2713,7 +2788,7 @@ namespace CSharpToCPlusPlus
 				if (StringExtensions.EndsWithOrdinal(collection, ".Keys"))
 				{
 					string owner = collection.Substring(0, collection.Length - ".Keys".Length);
-					if (TypeCategories.TryInferCollectionType(owner, true, out inferredType, out inferredArgs, out unusedElement))
+					if (DataTypeExtension.GetNameAndArrayPart(owner, true, out inferredType, out inferredArgs, out unusedElement))
 					{
 						containerType = inferredType;
 						containerArgs = inferredArgs;
@@ -2724,7 +2799,7 @@ namespace CSharpToCPlusPlus
 				else if (StringExtensions.EndsWithOrdinal(collection, ".Values"))
 				{
 					string owner = collection.Substring(0, collection.Length - ".Values".Length);
-					if (TypeCategories.TryInferCollectionType(owner, true, out inferredType, out inferredArgs, out unusedElement))
+					if (DataTypeExtension.GetNameAndArrayPart(owner, true, out inferredType, out inferredArgs, out unusedElement))
 					{
 						containerType = inferredType;
 						containerArgs = inferredArgs;
@@ -2735,7 +2810,7 @@ namespace CSharpToCPlusPlus
 
 				if (containerType.Length == 0)
 				{
-					if (TypeCategories.TryInferCollectionType(collection, true, out inferredType, out inferredArgs, out unusedElement))
+					if (DataTypeExtension.GetNameAndArrayPart(collection, true, out inferredType, out inferredArgs, out unusedElement))
 					{
 						containerType = inferredType;
 						containerArgs = inferredArgs;
@@ -2746,55 +2821,55 @@ namespace CSharpToCPlusPlus
 					}
 				}
 
-				if (Options.UseRangeFor)
+				if (Options.ConvertToRangeForLoops)
 				{
 					if (containerType == "unknown")
 					{
-						rangeForLine = TextUtil.GetIndentation(line) + Keywords.For + " (" + variableType + variable + " : " + collection + ")";
+						rangeForLine = StringFunctions.GetLeadingWhitespace(line) + Keywords.For + " (" + variableType + variable + " : " + collection + ")";
 					}
 					else
 					{
-						rangeForLine = TextUtil.GetIndentation(line) + Keywords.For + " (auto " + variable + " : " + collection + ")";
+						rangeForLine = StringFunctions.GetLeadingWhitespace(line) + Keywords.For + " (auto " + variable + " : " + collection + ")";
 					}
 				}
 
 				string iteratorType = containerType + containerArgs + "::const_iterator";
 				// The iterator takes over the loop variable's name, for example "for
 				// (std::map<K,V>::const_iterator x = m.begin(); ...)".
-				line = TextUtil.GetIndentation(line) + Keywords.For + " (" + iteratorType + " " + variable + " = " + collection + ".begin(); " + variable + " != " + collection + ".end(); ++" + variable + ")";
-				SymbolInfo iteratorSymbol = Symbols.Add(variable, false, false, "", type, false, depth + 1, false, false, false, "", arraySpec, true, iteratesKeys, iteratesValues, false, false, false, originalType);
-				if (iteratorSymbol != null && iteratorSymbol.IsConflicting)
+				line = StringFunctions.GetLeadingWhitespace(line) + Keywords.For + " (" + iteratorType + " " + variable + " = " + collection + ".begin(); " + variable + " != " + collection + ".end(); ++" + variable + ")";
+				SymbolInfo iteratorSymbol = _g2318._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, "", arraySpec, true, iteratesKeys, iteratesValues, false, false, false, originalType);
+				if (iteratorSymbol != null && iteratorSymbol._g2251)
 				{
-					TypeMapper.ReportConflict(variable, false, iteratorSymbol.ConflictingName);
+					TypeMapper._g244(variable, false, iteratorSymbol._g2252);
 				}
 				return;
 			}
 
-			if (!Symbols.Contains(variable))
+			if (!_g2318._g1601(variable))
 			{
-				SymbolInfo symbol = Symbols.Add(variable, false, false, "", type, false, depth + 1, false, false, false, rawGenericArgs, arraySpec, false, false, false, false, false, false, originalType);
-				if (symbol != null && symbol.IsConflicting)
+				SymbolInfo symbol = _g2318._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, rawGenericArgs, arraySpec, false, false, false, false, false, false, originalType);
+				if (symbol != null && symbol._g2251)
 				{
-					TypeMapper.ReportConflict(variable, false, symbol.ConflictingName);
+					TypeMapper._g244(variable, false, symbol._g2252);
 				}
 			}
 
-			TextUtil.ReplaceText(ref line, declaration, variableType + variable, false, false, true);
-			if (Target.IsCli)
+			StringFunctions.ReplaceOutsideLiterals(ref line, declaration, variableType + variable, false, false, true);
+			if (Target.IsCLI)
 			{
-				TextUtil.ReplaceText(ref line, Keywords.For + Keywords.Each, Keywords.For + " " + Keywords.Each, false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, Keywords.For + Keywords.Each, Keywords.For + " " + Keywords.Each, false, false, true);
 				return;
 			}
-			if (Options.UseRangeFor)
+			if (Options.ConvertToRangeForLoops)
 			{
-				TextUtil.ReplaceText(ref line, Keywords.For + Keywords.Each, Keywords.For, false, false, true);
-				TextUtil.ReplaceText(ref line, " " + Keywords.In + " ", " : ", false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, Keywords.For + Keywords.Each, Keywords.For, false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, " " + Keywords.In + " ", " : ", false, false, true);
 				return;
 			}
 			if (Options.UseBoostForeach)
 			{
-				TextUtil.ReplaceText(ref line, Keywords.For + Keywords.Each, "BOOST_FOREACH", false, false, true);
-				TextUtil.ReplaceText(ref line, " " + Keywords.In + " ", ", ", false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, Keywords.For + Keywords.Each, "BOOST_FOREACH", false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, " " + Keywords.In + " ", ", ", false, false, true);
 			}
 		}
 
@@ -2824,17 +2899,17 @@ namespace CSharpToCPlusPlus
 			bool definesTrue = false;
 			while (index < line.Length)
 			{
-				if (TextUtil.IsLetter(line[index]) || line[index] == '_')
+				if (StringFunctions.IsLetter(line[index]) || line[index] == '_')
 				{
-					string word = TextUtil.GetFirstWord(line.Substring(index));
-					if (TextUtil.IsPartOfDefinedCall(line, index))
+					string word = IdentifierHelper.GetLeadingIdentifier(line.Substring(index));
+					if (StringFunctions.IsInsideLiteral(line, index))
 					{
 						index += word.Length;
 					}
 					else if (isIf && word == "true")
 					{
 						definesTrue = true;
-						TextUtil.ReplaceRange(ref line, index, word.Length, "defined(_TRUE_)");
+						StringFunctions.ReplaceRange(ref line, index, word.Length, "defined(_TRUE_)");
 						// The index steps past the replacement: "defined(_TRUE_)" is the 6 letters
 						// of _TRUE_, the 7 of defined and 2 parentheses, 15 in all.
 						index += "_TRUE_".Length + "defined".Length + 2;
@@ -2844,12 +2919,12 @@ namespace CSharpToCPlusPlus
 						definesTrue = true;
 						// For false, definesTrue is also set, because the negated check needs
 						// _TRUE_ to be defined.
-						TextUtil.ReplaceRange(ref line, index, word.Length, "! defined(_TRUE_)");
+						StringFunctions.ReplaceRange(ref line, index, word.Length, "! defined(_TRUE_)");
 						index += "_TRUE_".Length + "! defined".Length + 2;
 					}
 					else
 					{
-						TextUtil.ReplaceRange(ref line, index, word.Length, "defined(" + word + ")");
+						StringFunctions.ReplaceRange(ref line, index, word.Length, "defined(" + word + ")");
 						index += word.Length + "defined".Length + 2;
 					}
 				}
@@ -2861,44 +2936,44 @@ namespace CSharpToCPlusPlus
 
 			if (definesTrue)
 			{
-				line = TextUtil.GetIndentation(line) + "#define _TRUE_" + TextUtil.NewLine + line;
+				line = StringFunctions.GetLeadingWhitespace(line) + "#define _TRUE_" + StringFunctions.NewLine + line;
 			}
 		}
 
 		internal static void ConvertPreprocessorLine(ref string line)
 		{
-			line = CodeText.NormalizeDirective(line);
-			if (TextUtil.StartsWithText(line.TrimStart(), "#if", true, false) || TextUtil.StartsWithText(line.TrimStart(), "#elif", true, false))
+			line = CodeLineHelper.RemoveSpaceAfterHash(line);
+			if (StringFunctions.StartsWithText(line.TrimStart(), "#if", true, false) || StringFunctions.StartsWithText(line.TrimStart(), "#elif", true, false))
 			{
 				ConvertConditionalDirective(ref line);
 			}
 
 			if (Target.IsNative)
 			{
-				if (Options.Regions == Options.RegionMode.Remove)
+				if (Options.CommentOrMacroRegionDirectives == RegionHandling.RemoveRegion)
 				{
 					if (StringExtensions.StartsWithOrdinal(line.TrimStart(), "#region") || StringExtensions.StartsWithOrdinal(line.TrimStart(), "#endregion"))
 					{
 						line = "";
 					}
 				}
-				else if (Options.Regions == Options.RegionMode.CommentRegion)
+				else if (Options.CommentOrMacroRegionDirectives == RegionHandling.CommentRegion)
 				{
 					if (StringExtensions.StartsWithOrdinal(line.TrimStart(), "#region") || StringExtensions.StartsWithOrdinal(line.TrimStart(), "#endregion"))
 					{
-						line = CodeText.CommentOut(line);
+						line = CodeLineHelper.CommentOut(line);
 					}
 				}
 				else
 				{
-					TextUtil.ReplaceText(ref line, "#region", "#pragma region", false, false, true);
-					TextUtil.ReplaceText(ref line, "#endregion", "#pragma endregion", false, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "#region", "#pragma region", false, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "#endregion", "#pragma endregion", false, false, true);
 				}
 			}
 			else
 			{
-				TextUtil.ReplaceText(ref line, "#region", "#pragma region", false, false, true);
-				TextUtil.ReplaceText(ref line, "#endregion", "#pragma endregion", false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "#region", "#pragma region", false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "#endregion", "#pragma endregion", false, false, true);
 			}
 		}
 
@@ -2909,28 +2984,28 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertIsOperator(ref string line)
 		{
 			int index = -1;
-			while ((index = TextUtil.IndexOfWord(line, Keywords.Is, index + 1, false, true)) > -1)
+			while ((index = StringFunctions.IndexOfUnqualified(line, Keywords.Is, index + 1, false, true)) > -1)
 			{
 				if (index - 1 <= 0 || line[index - 1] == ' ')
 				{
 					if (index + Keywords.Is.Length >= line.Length || line[index + Keywords.Is.Length] == ' ')
 					{
-						string operand = CodeText.GetOperandBefore(line, index, false).Trim();
-						string typeName = CodeText.GetOperandAfter(line, index + Keywords.Is.Length).Trim();
+						string operand = CodeLineHelper.GetLeftOperand(line, index, false).Trim();
+						string typeName = CodeLineHelper.GetRightOperand(line, index + Keywords.Is.Length).Trim();
 						if (operand.Length > 0 && typeName.Length > 0)
 						{
-							string cppType = TypeMapper.ToCppTypeName(typeName);
+							string cppType = TypeMapper._g229(typeName);
 							string cast = "dynamic_cast";
 							if (!Target.IsNative)
 							{
-								string operandType = Symbols.GetTypeOf(operand);
-								if (operandType.Length > 0 && (EnumRegistry.IsEnum(operandType) || LineConverter.IsValueType(operandType)))
+								string operandType = _g2318._g2366(operand);
+								if (operandType.Length > 0 && (CodeDetails.IsEnum(operandType) || CSharpSource.IsValueType(operandType)))
 								{
 									cast = "safe_cast";
 								}
 							}
 
-							TextUtil.ReplaceText(ref line, operand + " " + Keywords.Is + " " + typeName, cast + "<" + cppType + ">(" + operand + ") != " + TypeMapper.Null, false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref line, operand + " " + Keywords.Is + " " + typeName, cast + "<" + cppType + ">(" + operand + ") != " + TypeMapper._g218, false, false, true);
 						}
 					}
 				}
@@ -2945,15 +3020,15 @@ namespace CSharpToCPlusPlus
 			if (StringExtensions.IndexOfChar(line, '(') > -1)
 			{
 				int index = -1;
-				while ((index = TextUtil.IndexOfWord(line, Keywords.TypeOf + "(", index + 1, false, true)) > -1)
+				while ((index = StringFunctions.IndexOfUnqualified(line, Keywords.Typeof + "(", index + 1, false, true)) > -1)
 				{
-					int open = index + Keywords.TypeOf.Length;
-					int close = TextUtil.FindClosingBracket(line, open, Bracket.Round);
+					int open = index + Keywords.Typeof.Length;
+					int close = StringFunctions.FindClosingBracket(line, open, Bracket.Round);
 					if (close > -1)
 					{
 						string typeName = line.Substring(open + 1, close - open - 1).Trim();
-						string cppType = TypeMapper.ToCppTypeName(typeName).TrimEnd('^');
-						TextUtil.ReplaceRange(ref line, index, 1 + close - index, cppType + "::" + Keywords.TypeId);
+						string cppType = TypeMapper._g229(typeName).TrimEnd('^');
+						StringFunctions.ReplaceRange(ref line, index, 1 + close - index, cppType + "::" + Keywords.Typeid);
 					}
 				}
 			}
@@ -2966,11 +3041,11 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertNewExpressions(ref string line, bool addArraySize)
 		{
 			int index = -1;
-			while ((index = TextUtil.IndexOfWord(line, Keywords.New + " ", index + 1, false, true)) > -1)
+			while ((index = StringFunctions.IndexOfUnqualified(line, Keywords.New + " ", index + 1, false, true)) > -1)
 			{
-				int parenIndex = TextUtil.IndexOfCode(line, '(', index);
-				int bracketIndex = TextUtil.IndexOfCode(line, '[', index);
-				string typeName = TextUtil.GetTypeName(line.Substring(index + Keywords.New.Length));
+				int parenIndex = StringFunctions.IndexOfOutsideLiterals(line, '(', index);
+				int bracketIndex = StringFunctions.IndexOfOutsideLiterals(line, '[', index);
+				string typeName = IdentifierHelper.GetLeadingQualifiedIdentifier(line.Substring(index + Keywords.New.Length));
 				if (typeName.Length == 0)
 				{
 					continue;
@@ -2979,30 +3054,30 @@ namespace CSharpToCPlusPlus
 				bool isArray = bracketIndex > -1 && (parenIndex == -1 || bracketIndex < parenIndex);
 				if (isArray)
 				{
-					string elementType = TextUtil.GetLastQualifierPart(typeName);
-					string pointer = TypeMapper.GetPointerSymbol(elementType, false);
-					int bracketsEnd = TextUtil.FindEndOfBracketGroups(line, bracketIndex, Bracket.Square);
-					int braceIndex = TextUtil.IndexOfCode(line, "{", bracketsEnd, false, true);
+					string elementType = IdentifierHelper.GetTrailingIdentifier(typeName);
+					string pointer = TypeMapper._g220(elementType, false);
+					int bracketsEnd = StringFunctions.FindEndOfBracketChain(line, bracketIndex, Bracket.Square);
+					int braceIndex = StringFunctions.IndexOfOutsideLiterals(line, "{", bracketsEnd, false, true);
 					string dimensions = line.Substring(bracketIndex, 1 + bracketsEnd - bracketIndex);
 					string genericArgs;
-					int angleIndex = TextUtil.IndexOfCode(line, '<', index);
+					int angleIndex = StringFunctions.IndexOfOutsideLiterals(line, '<', index);
 					if (angleIndex > -1 && angleIndex < bracketIndex)
 					{
-						genericArgs = "<" + TextUtil.GetBracketContents(line, angleIndex, Bracket.Angle) + ">";
-						genericArgs = TypeNames.ConvertGenericArgumentList(genericArgs);
+						genericArgs = "<" + StringFunctions.GetBracketContents(line, angleIndex, Bracket.Angle) + ">";
+						genericArgs = TypeNames.ConvertTypeArguments(genericArgs);
 					}
 					else
 					{
 						genericArgs = "";
 					}
 
-					string arrayType = TypeMapper.GetArrayType(typeName, dimensions, genericArgs, pointer);
-					int groups = TextUtil.CountBracketGroups(dimensions, Bracket.Square);
+					string arrayType = TypeMapper._g224(typeName, dimensions, genericArgs, pointer);
+					int groups = StringFunctions.CountBracketGroups(dimensions, Bracket.Square);
 					// Only the first bracket group gives the allocation size; the remaining groups
 					// are jagged dimensions.
 					if (groups > 1)
 					{
-						int firstClose = TextUtil.FindClosingBracket(dimensions, 0, Bracket.Square);
+						int firstClose = StringFunctions.FindClosingBracket(dimensions, 0, Bracket.Square);
 						dimensions = dimensions.Substring(0, firstClose + 1);
 					}
 
@@ -3013,16 +3088,16 @@ namespace CSharpToCPlusPlus
 						{
 							// Only the outer brackets become parentheses, for example "[n]" gives
 							// "(n)".
-							if (i == 0 || !TextUtil.IsNestedBracket(originalDimensions, i, Bracket.Square))
+							if (i == 0 || !StringFunctions.IsInsideBrackets(originalDimensions, i, Bracket.Square))
 							{
-								TextUtil.ReplaceRange(ref dimensions, i, 1, "(");
+								StringFunctions.ReplaceRange(ref dimensions, i, 1, "(");
 							}
 						}
 						else if (originalDimensions[i] == ']')
 						{
-							if (i == originalDimensions.Length - 1 || !TextUtil.IsNestedBracket(originalDimensions, i, Bracket.Square))
+							if (i == originalDimensions.Length - 1 || !StringFunctions.IsInsideBrackets(originalDimensions, i, Bracket.Square))
 							{
-								TextUtil.ReplaceRange(ref dimensions, i, 1, ")");
+								StringFunctions.ReplaceRange(ref dimensions, i, 1, ")");
 							}
 						}
 					}
@@ -3032,11 +3107,11 @@ namespace CSharpToCPlusPlus
 					string elements = "";
 					if (braceIndex > -1)
 					{
-						int braceEnd = TextUtil.FindClosingBracket(line, braceIndex, Bracket.Curly);
+						int braceEnd = StringFunctions.FindClosingBracket(line, braceIndex, Bracket.Curly);
 						if (braceEnd > -1)
 						{
-							elements = TextUtil.GetBracketContents(line, braceIndex, braceEnd).Trim();
-							hasElements = !TextUtil.ContainsOnly(elements, "{} ");
+							elements = StringFunctions.GetBracketContents(line, braceIndex, braceEnd).Trim();
+							hasElements = StringFunctions.ContainsCharNotIn(elements, "{} ");
 						}
 						else
 						{
@@ -3048,7 +3123,7 @@ namespace CSharpToCPlusPlus
 						hasElements = false;
 					}
 
-					string sizes = TextUtil.GetBracketContents(dimensions, 0, Bracket.Round).Trim();
+					string sizes = StringFunctions.GetBracketContents(dimensions, 0, Bracket.Round).Trim();
 					if (braceIndex > -1 && sizes.Length == 0 && !hasElements)
 					{
 						replacement = Keywords.New + " " + arrayType;
@@ -3056,11 +3131,11 @@ namespace CSharpToCPlusPlus
 						{
 							// An empty size with a brace initializer gets its size from the
 							// element count.
-							int elementCount = TextUtil.SplitOutsideBrackets(elements, ',').Length;
+							int elementCount = StringFunctions.SplitOutsideNesting(elements, ',').Length;
 							replacement = replacement + "(" + elementCount.ToString() + ")";
 						}
 					}
-					else if (hasElements && (sizes.Length == 0 || !TextUtil.ContainsOnly(sizes, ",")))
+					else if (hasElements && (sizes.Length == 0 || StringFunctions.ContainsCharNotIn(sizes, ",")))
 					{
 						replacement = Keywords.New + " " + arrayType;
 					}
@@ -3069,8 +3144,8 @@ namespace CSharpToCPlusPlus
 						replacement = Keywords.New + " " + arrayType + dimensions;
 					}
 
-					TextUtil.ReplaceRange(ref line, index, 1 + bracketsEnd - index, replacement);
-					TextUtil.ReplaceText(ref line, "  {", " {", false, false, true);
+					StringFunctions.ReplaceRange(ref line, index, 1 + bracketsEnd - index, replacement);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "  {", " {", false, false, true);
 				}
 				else if (Target.IsNative && StringExtensions.StartsWithOrdinal(line.TrimStart(), Keywords.Throw))
 				{
@@ -3078,29 +3153,29 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					string cppType = TypeNames.ToCppType(typeName);
-					if (TypeNames.IsLibraryContainer(cppType) && !TypeNames.IsValueContainer(cppType))
+					string cppType = TypeNames.GetFrameworkTypeName(typeName);
+					if (TypeNames.IsFrameworkType(cppType) && !TypeNames.IsValueContainer(cppType))
 					{
 						line = line.Remove(index, Keywords.New.Length + 1);
 						if (cppType == "std::map")
 						{
 							int mapIndex = StringExtensions.IndexOfOrdinal(line, "std::map", index);
 							int afterName = mapIndex + "std::map".Length;
-							if (afterName < line.Length && TextUtil.NextNonSpaceChar(line, afterName) == '<')
+							if (afterName < line.Length && StringFunctions.NextNonWhitespaceChar(line, afterName) == '<')
 							{
 								int angleStart = StringExtensions.IndexOfChar(line, '<', afterName);
-								int angleEnd = TextUtil.FindClosingAngle(line, angleStart);
-								if (angleEnd > -1 && angleEnd < line.Length - 1 && TextUtil.NextNonSpaceChar(line, angleEnd + 1) == '(')
+								int angleEnd = StringFunctions.FindGenericClose(line, angleStart);
+								if (angleEnd > -1 && angleEnd < line.Length - 1 && StringFunctions.NextNonWhitespaceChar(line, angleEnd + 1) == '(')
 								{
 									int open = StringExtensions.IndexOfChar(line, '(', angleEnd + 1);
-									int close = TextUtil.FindClosingBracket(line, open, Bracket.Round);
+									int close = StringFunctions.FindClosingBracket(line, open, Bracket.Round);
 									if (close > -1)
 									{
-										string arguments = TextUtil.GetBracketContents(line, open, close).Trim();
+										string arguments = StringFunctions.GetBracketContents(line, open, close).Trim();
 										if (arguments.Length > 0)
 										{
-											string[] parts = TextUtil.SplitOutsideBrackets(arguments, ',');
-											if (parts.Length == 1 && TypeCategories.IsIntegerExpression(arguments))
+											string[] parts = StringFunctions.SplitOutsideNesting(arguments, ',');
+											if (parts.Length == 1 && DataTypeExtension.IsNumberType(arguments))
 											{
 												// a capacity argument has no equivalent for std::map
 												line = line.Remove(open + 1, close - open - 1);
@@ -3111,15 +3186,15 @@ namespace CSharpToCPlusPlus
 							}
 						}
 					}
-					else if (Options.UseSmartPointers)
+					else if (Options.UseNativeSmartPtr)
 					{
 						int typeStart = StringExtensions.IndexOfOrdinal(line, typeName, index);
 						int typeEnd = typeStart + typeName.Length;
 						int lastTypeChar;
-						if (typeEnd < line.Length && TextUtil.NextNonSpaceChar(line, typeEnd) == '<')
+						if (typeEnd < line.Length && StringFunctions.NextNonWhitespaceChar(line, typeEnd) == '<')
 						{
 							int angleStart = StringExtensions.IndexOfChar(line, '<', typeEnd);
-							int angleEnd = TextUtil.FindClosingAngle(line, angleStart);
+							int angleEnd = StringFunctions.FindGenericClose(line, angleStart);
 							if (angleEnd > -1)
 							{
 								lastTypeChar = angleEnd;
@@ -3134,7 +3209,7 @@ namespace CSharpToCPlusPlus
 							lastTypeChar = typeEnd - 1;
 						}
 						string fullType = line.Substring(typeStart, 1 + lastTypeChar - typeStart);
-						TextUtil.ReplaceRange(ref line, index, 1 + lastTypeChar - index, Options.MakeSmartPointer + "<" + fullType + ">");
+						StringFunctions.ReplaceRange(ref line, index, 1 + lastTypeChar - index, Options.NativeSmartPtrFunction + "<" + fullType + ">");
 					}
 				}
 			}
@@ -3144,48 +3219,48 @@ namespace CSharpToCPlusPlus
 		{
 			if (Target.IsNative)
 			{
-				NativeKeywords.Convert(ref line);
+				StringFunctions.CollapseSpaces(ref line);
 			}
 			// Spaces are added around ^ and %, then collapsed, so that the operators stand on
 			// their own.
-			TextUtil.ReplaceText(ref line, "^", " ^^ ", true, false, true);
-			TextUtil.ReplaceText(ref line, "%", " %% ", true, false, true);
-			TextUtil.CollapseSpaces(ref line);
-			TextUtil.ReplaceWholeWord(ref line, Keywords.Null, TypeMapper.Null, true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "global::", "", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "global ::", "", true, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, "^", " ^^ ", true, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, "%", " %% ", true, false, true);
+			StringFunctions.CollapseSpaces(ref line);
+			StringFunctions.ReplaceUnqualified(ref line, Keywords.Null, TypeMapper._g218, true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "global::", "", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "global ::", "", true, false, true);
 			if (StringExtensions.IndexOfChar(line, '(') > -1)
 			{
-				TextUtil.ReplaceText(ref line, "Dispose (false)", "Dispose(false)", false, false, true);
-				TextUtil.ReplaceWholeWord(ref line, "Dispose(false)", "this.Dispose(false)", false, false, true);
-				TextUtil.ReplaceText(ref line, "Dispose (true)", "Dispose(true)", false, false, true);
-				TextUtil.ReplaceWholeWord(ref line, "Dispose(true)", "this.Dispose(true)", false, false, true);
-				TextUtil.ReplaceText(ref line, "Dispose ()", "Dispose()", false, false, true);
-				int disposeIndex = TextUtil.IndexOfCode(line, ".Dispose()", 0, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "Dispose (false)", "Dispose(false)", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, "Dispose(false)", "this.Dispose(false)", false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "Dispose (true)", "Dispose(true)", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, "Dispose(true)", "this.Dispose(true)", false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, "Dispose ()", "Dispose()", false, false, true);
+				int disposeIndex = StringFunctions.IndexOfOutsideLiterals(line, ".Dispose()", 0, false, true);
 				if (disposeIndex > -1)
 				{
-					string target = TextUtil.GetLastWord(line.Substring(0, disposeIndex));
+					string target = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, disposeIndex));
 					if (target != Keywords.Base)
 					{
 						// A lone "x.Dispose();" becomes "delete x;", and a cast to IDisposable
 						// before Dispose is handled the same way.
 						if (line.Trim().Replace(" ", "") == target + ".Dispose();")
 						{
-							line = TextUtil.GetIndentation(line) + "delete " + target + ";";
+							line = StringFunctions.GetLeadingWhitespace(line) + "delete " + target + ";";
 							return;
 						}
 						if (StringExtensions.StartsWithOrdinal(line.TrimStart().Replace(" ", ""), "((IDisposable)") || StringExtensions.StartsWithOrdinal(line.TrimStart().Replace(" ", ""), "((System.IDisposable)"))
 						{
 							int outerOpen = StringExtensions.IndexOfChar(line, '(');
-							int outerClose = TextUtil.FindClosingBracket(line, outerOpen, Bracket.Round);
+							int outerClose = StringFunctions.FindClosingBracket(line, outerOpen, Bracket.Round);
 							if (outerClose == disposeIndex - 1)
 							{
 								int castOpen = StringExtensions.IndexOfChar(line, '(', outerOpen + 1);
-								int castClose = TextUtil.FindClosingBracket(line, castOpen, Bracket.Round);
+								int castClose = StringFunctions.FindClosingBracket(line, castOpen, Bracket.Round);
 								string disposed = line.Substring(castClose + 1, outerClose - castClose - 1).Trim();
-								if (CodeText.IsIdentifier(disposed))
+								if (IdentifierHelper.IsIdentifier(disposed))
 								{
-									line = TextUtil.GetIndentation(line) + "delete " + disposed + ";";
+									line = StringFunctions.GetLeadingWhitespace(line) + "delete " + disposed + ";";
 									return;
 								}
 							}
@@ -3194,7 +3269,7 @@ namespace CSharpToCPlusPlus
 				}
 				else if (line.Trim() == "Dispose();")
 				{
-					line = TextUtil.GetIndentation(line) + "delete this;";
+					line = StringFunctions.GetLeadingWhitespace(line) + "delete this;";
 				}
 			}
 		}
@@ -3208,7 +3283,7 @@ namespace CSharpToCPlusPlus
 			int parenIndex = StringExtensions.IndexOfChar(line, '(');
 			if (parenIndex > -1)
 			{
-				string declaration = TextUtil.GetBracketContents(line, parenIndex, Bracket.Round).Trim();
+				string declaration = StringFunctions.GetBracketContents(line, parenIndex, Bracket.Round).Trim();
 				int spaceIndex = StringExtensions.LastIndexOfChar(declaration, ' ');
 				if (spaceIndex == -1)
 				{
@@ -3216,12 +3291,12 @@ namespace CSharpToCPlusPlus
 					string baseType;
 					string genericArgs;
 					string arraySpec;
-					CodeText.SplitType(declaration, out baseType, out genericArgs, out arraySpec);
-					string cppType = TypeNames.ToCppType(baseType);
+					CodeLineHelper.SplitAngleTypeParameters(declaration, out baseType, out genericArgs, out arraySpec);
+					string cppType = TypeNames.GetFrameworkTypeName(baseType);
 					string variableType;
 					if (arraySpec.Length == 0 && StringExtensions.StartsWithOrdinal(cppType, "std::"))
 					{
-						variableType = cppType + genericArgs + TypeMapper.FormatPointer("%");
+						variableType = cppType + genericArgs + TypeMapper._g219("%");
 					}
 					else if (Target.IsNative)
 					{
@@ -3229,10 +3304,10 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						variableType = cppType + genericArgs + arraySpec + TypeMapper.FormatPointer("^");
+						variableType = cppType + genericArgs + arraySpec + TypeMapper._g219("^");
 					}
 					string replacement = variableType + "e" + exceptionCounter.ToString();
-					TextUtil.ReplaceRange(ref line, parenIndex + 1, declaration.Length, replacement);
+					StringFunctions.ReplaceRange(ref line, parenIndex + 1, declaration.Length, replacement);
 				}
 				else
 				{
@@ -3240,12 +3315,12 @@ namespace CSharpToCPlusPlus
 					string baseType;
 					string genericArgs;
 					string arraySpec;
-					CodeText.SplitType(typeText, out baseType, out genericArgs, out arraySpec);
-					string cppType = TypeNames.ToCppType(baseType);
+					CodeLineHelper.SplitAngleTypeParameters(typeText, out baseType, out genericArgs, out arraySpec);
+					string cppType = TypeNames.GetFrameworkTypeName(baseType);
 					string variableType;
 					if (arraySpec.Length == 0 && StringExtensions.StartsWithOrdinal(cppType, "std::"))
 					{
-						variableType = cppType + genericArgs + TypeMapper.FormatPointer("%");
+						variableType = cppType + genericArgs + TypeMapper._g219("%");
 					}
 					else if (Target.IsNative)
 					{
@@ -3253,14 +3328,14 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						variableType = cppType + genericArgs + arraySpec + TypeMapper.FormatPointer("^");
+						variableType = cppType + genericArgs + arraySpec + TypeMapper._g219("^");
 					}
 					string variable = declaration.Substring(spaceIndex + 1);
-					TextUtil.ReplaceText(ref line, typeText + " " + variable, variableType + variable, false, false, true);
-					SymbolInfo symbol = Symbols.Add(variable, false, false, "", cppType, false, depth + 1, false, false, false, genericArgs, arraySpec, false, false, false, false, false, false, baseType);
-					if (symbol != null && symbol.IsConflicting)
+					StringFunctions.ReplaceOutsideLiterals(ref line, typeText + " " + variable, variableType + variable, false, false, true);
+					SymbolInfo symbol = _g2318._g2322(variable, false, false, "", cppType, false, depth + 1, false, false, false, genericArgs, arraySpec, false, false, false, false, false, false, baseType);
+					if (symbol != null && symbol._g2251)
 					{
-						TypeMapper.ReportConflict(variable, false, symbol.ConflictingName);
+						TypeMapper._g244(variable, false, symbol._g2252);
 					}
 				}
 			}
@@ -3301,7 +3376,7 @@ namespace CSharpToCPlusPlus
 				isGetter = true;
 				return;
 			}
-			if (TextUtil.IndexOfWord(keyword, Keywords.Get, 0, false, true) > -1)
+			if (StringFunctions.IndexOfUnqualified(keyword, Keywords.Get, 0, false, true) > -1)
 			{
 				if (keyword == Keywords.Private + " " + Keywords.Get ||
 				    keyword == Keywords.Internal + " " + Keywords.Get ||
@@ -3319,7 +3394,7 @@ namespace CSharpToCPlusPlus
 					isSetter = true;
 					return;
 				}
-				if (TextUtil.IndexOfWord(keyword, Keywords.Set, 0, false, true) > -1)
+				if (StringFunctions.IndexOfUnqualified(keyword, Keywords.Set, 0, false, true) > -1)
 				{
 					if (keyword == Keywords.Private + " " + Keywords.Set ||
 					    keyword == Keywords.Internal + " " + Keywords.Set ||
@@ -3404,43 +3479,43 @@ namespace CSharpToCPlusPlus
 		/// </summary>
 		internal static void ConvertAccessModifiers(ref string line, bool isTypeDeclaration, bool internalToPrivate, bool addDefaultAccess)
 		{
-			if (!DeclarationText.HasAccessModifier(line))
+			if (!ConvertCSharpToCPlusPlus.CSharpConverter.HasAccessModifier(line))
 			{
 				if (addDefaultAccess)
 				{
-					line = TextUtil.GetIndentation(line) + Keywords.Private + " " + line.Trim();
+					line = StringFunctions.GetLeadingWhitespace(line) + Keywords.Private + " " + line.Trim();
 				}
 			}
-			else if (TextUtil.IndexOfWord(line, Keywords.Protected + " " + Keywords.Internal, 0, false, true) > -1)
+			else if (StringFunctions.IndexOfUnqualified(line, Keywords.Protected + " " + Keywords.Internal, 0, false, true) > -1)
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.Protected + " " + Keywords.Internal, Keywords.Public + " " + Keywords.Protected, false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.Protected + " " + Keywords.Internal, Keywords.Public + " " + Keywords.Protected, false, false, true);
 			}
-			else if (TextUtil.IndexOfWord(line, Keywords.Internal, 0, false, true) > -1)
+			else if (StringFunctions.IndexOfUnqualified(line, Keywords.Internal, 0, false, true) > -1)
 			{
 				if (internalToPrivate)
 				{
-					TextUtil.ReplaceWholeWord(ref line, Keywords.Internal, Keywords.Private, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, Keywords.Internal, Keywords.Private, false, false, true);
 				}
 			}
 		}
 
 		internal static void ConvertFieldModifiers(ref string line)
 		{
-			if (TextUtil.IndexOfWord(line, Keywords.ReadOnly, 0, false, true) > -1)
+			if (StringFunctions.IndexOfUnqualified(line, Keywords.Readonly, 0, false, true) > -1)
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.ReadOnly + " ", Keywords.InitOnly + " ", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.Readonly + " ", Keywords.Initonly + " ", false, false, true);
 			}
-			if (TypeMapper.HasNewModifier(line))
+			if (TypeMapper._g217(line))
 			{
-				TextUtil.ReplaceWholeWord(ref line, Keywords.New + " ", "", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, Keywords.New + " ", "", false, false, true);
 			}
 		}
 
 		internal static void RemoveUnsafe(ref string line)
 		{
-			if (TextUtil.IndexOfWord(line, "unsafe", 0, false, true) > -1)
+			if (StringFunctions.IndexOfUnqualified(line, "unsafe", 0, false, true) > -1)
 			{
-				TextUtil.ReplaceWholeWord(ref line, "unsafe ", "", false, false, true);
+				StringFunctions.ReplaceUnqualified(ref line, "unsafe ", "", false, false, true);
 			}
 		}
 
@@ -3451,25 +3526,25 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertCasts(ref string line)
 		{
 			int index = -1;
-			while ((index = TextUtil.IndexOfCode(line, '(', index + 1)) > -1)
+			while ((index = StringFunctions.IndexOfOutsideLiterals(line, '(', index + 1)) > -1)
 			{
 				int operandStart;
 				string castType;
 				string operand;
-				if (Formatting.TryParseCast(ref line, index, out operandStart, out castType, out operand))
+				if (CommonUtilities.TryParseCast(ref line, index, out operandStart, out castType, out operand))
 				{
 					int operandEnd = operandStart + operand.Length;
 					operand = operand.Trim();
 					// Outer parentheses around the operand are removed only when they enclose all
 					// of it.
-					if (StringExtensions.StartsWithChar(operand, '(') && StringExtensions.EndsWithChar(operand, ')') && TextUtil.FindClosingBracket(operand, 0, Bracket.Round) == operand.Length - 1)
+					if (StringExtensions.StartsWithChar(operand, '(') && StringExtensions.EndsWithChar(operand, ')') && StringFunctions.FindClosingBracket(operand, 0, Bracket.Round) == operand.Length - 1)
 					{
 						operand = operand.Substring(1, operand.Length - 2);
 					}
-					string cppType = TypeMapper.ToCppTypeName(castType);
+					string cppType = TypeMapper._g229(castType);
 					string typeArgument = "<" + cppType + ">";
 					string cast = "safe_cast" + typeArgument + "(" + operand + ")";
-					TextUtil.ReplaceRange(ref line, index, 1 + operandEnd - index, cast);
+					StringFunctions.ReplaceRange(ref line, index, 1 + operandEnd - index, cast);
 					index += "safe_cast".Length + typeArgument.Length;
 				}
 			}
@@ -3483,31 +3558,31 @@ namespace CSharpToCPlusPlus
 		{
 			if (Target.IsNative)
 			{
-				NativeKeywords.ConvertTypeNames(ref line);
+				NativeTypeConversion.ReplaceTypeNames(ref line);
 				return;
 			}
-			TextUtil.ReplaceWholeWord(ref line, "byte", "Byte", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "char", "Char", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "decimal", "Decimal", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "long", "Int64", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "sbyte", "SByte", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "String", "String^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "string", "String^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "new String^", "new String", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "String^^", "String^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "String^ ^", "String ^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "String^::", "String::", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "String^.", "String.", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "Object", "Object^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "object", "Object^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "new Object^", "new Object", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "Object^^", "Object^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "Object^ ^", "Object ^", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "Object^::", "Object::", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "Object^.", "Object.", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "uint", "UInt32", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "ulong", "UInt64", true, false, true);
-			TextUtil.ReplaceWholeWord(ref line, "ushort", "UInt16", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "byte", "Byte", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "char", "Char", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "decimal", "Decimal", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "long", "Int64", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "sbyte", "SByte", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "String", "String^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "string", "String^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "new String^", "new String", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "String^^", "String^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "String^ ^", "String ^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "String^::", "String::", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "String^.", "String.", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "Object", "Object^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "object", "Object^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "new Object^", "new Object", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "Object^^", "Object^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "Object^ ^", "Object ^", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "Object^::", "Object::", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "Object^.", "Object.", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "uint", "UInt32", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "ulong", "UInt64", true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, "ushort", "UInt16", true, false, true);
 		}
 
 		/// <summary>
@@ -3517,28 +3592,28 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertAsOperator(ref string line)
 		{
 			int index = -1;
-			while ((index = TextUtil.IndexOfWord(line, Keywords.As, index + 1, false, true)) > -1)
+			while ((index = StringFunctions.IndexOfUnqualified(line, Keywords.As, index + 1, false, true)) > -1)
 			{
-				string operand = CodeText.GetOperandBefore(line, index, false).Trim();
-				string typeName = CodeText.GetOperandAfter(line, index + 2).Trim();
+				string operand = CodeLineHelper.GetLeftOperand(line, index, false).Trim();
+				string typeName = CodeLineHelper.GetRightOperand(line, index + 2).Trim();
 				int typeIndex = StringExtensions.IndexOfOrdinal(line, typeName, index + 2);
 				if (typeIndex + typeName.Length < line.Length && line[typeIndex + typeName.Length] == '?')
 				{
 					typeName += "?";
 				}
-				string cppType = TypeMapper.ToCppTypeName(typeName);
+				string cppType = TypeMapper._g229(typeName);
 				string cast = "dynamic_cast";
 				if (!Target.IsNative)
 				{
-					string operandType = Symbols.GetTypeOf(operand);
-					if (operandType.Length > 0 && (EnumRegistry.IsEnum(operandType) || LineConverter.IsValueType(operandType)))
+					string operandType = _g2318._g2366(operand);
+					if (operandType.Length > 0 && (CodeDetails.IsEnum(operandType) || CSharpSource.IsValueType(operandType)))
 					{
 						cast = "safe_cast";
 					}
 				}
 
 				string replacement = cast + "<" + cppType + ">(" + operand + ")";
-				TextUtil.ReplaceText(ref line, operand + " " + Keywords.As + " " + typeName, replacement, false, false, true);
+				StringFunctions.ReplaceOutsideLiterals(ref line, operand + " " + Keywords.As + " " + typeName, replacement, false, false, true);
 			}
 		}
 
@@ -3552,13 +3627,13 @@ namespace CSharpToCPlusPlus
 			{
 				return;
 			}
-			if (Options.UseRangeFor && !Target.IsCli && StringExtensions.StartsWithOrdinal(line.TrimStart(), Keywords.For))
+			if (Options.ConvertToRangeForLoops && !Target.IsCLI && StringExtensions.StartsWithOrdinal(line.TrimStart(), Keywords.For))
 			{
 				return;
 			}
 
 			int index = -1;
-			while ((index = TextUtil.IndexOfCode(line, ':', index + 1)) > -1)
+			while ((index = StringFunctions.IndexOfOutsideLiterals(line, ':', index + 1)) > -1)
 			{
 				if (index == line.Length - 1)
 				{
@@ -3570,7 +3645,7 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					int open = TextUtil.FindEnclosingBracket(line, index, Bracket.Round);
+					int open = StringFunctions.FindOpeningBracketSimple(line, index, Bracket.Round);
 					if (open == -1)
 					{
 						return;
@@ -3579,13 +3654,23 @@ namespace CSharpToCPlusPlus
 					{
 						return;
 					}
-					int questionIndex = TextUtil.IndexOfCode(line, '?', open);
+					int questionIndex = StringFunctions.IndexOfOutsideLiterals(line, '?', open);
 					if (questionIndex <= -1 || questionIndex >= index)
 					{
-						Notes.Add(NoteKind.NamedParameters);
+						ConverterWarningsNotes.AddComment(NoteKind.NamedParameters);
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Cuts a trailing comment off the line; commentRemoved tells whether one was there.
+		/// </summary>
+		static void RemoveTrailingComment(ref string line, out bool commentRemoved)
+		{
+			string comment;
+			CodeLineHelper.SplitComment(ref line, out comment);
+			commentRemoved = comment.Length > 0;
 		}
 
 		internal static void ConvertEnumMembers(string line, string enumName, List<string> memberNames, ref string trailingComment, ref bool hasPendingAttribute, ref string pendingAttribute, StringBuilder output, out bool handled)
@@ -3593,24 +3678,24 @@ namespace CSharpToCPlusPlus
 			handled = false;
 			if (line.Trim().Length > 0 && line.Trim() != "{" && line.Trim() != "}")
 			{
-				string indent = TextUtil.GetIndentation(line);
+				string indent = StringFunctions.GetLeadingWhitespace(line);
 				if (hasPendingAttribute)
 				{
 					if (Target.IsNative)
 					{
-						Notes.Append(output, NoteKind.AttributeForNativeOutput);
+						ConverterWarningsNotes.AddCommentToExisting(output, NoteKind.AttributeForNativeOutput);
 						hasPendingAttribute = false;
 						pendingAttribute = "";
 					}
 					else
 					{
-						output.Append(TextUtil.NewLine + indent + pendingAttribute);
+						output.Append(StringFunctions.NewLine + indent + pendingAttribute);
 					}
 				}
 
 				bool commentRemoved;
-				LineCleaner.RemoveTrailingComment(ref line, out commentRemoved);
-				string[] members = TextUtil.SplitOutsideBrackets(line, ',');
+				RemoveTrailingComment(ref line, out commentRemoved);
+				string[] members = StringFunctions.SplitOutsideNesting(line, ',');
 				for (int i = 0; i < members.Length; i++)
 				{
 					string member = members[i].Trim();
@@ -3622,36 +3707,36 @@ namespace CSharpToCPlusPlus
 					string attributes;
 					if (StringExtensions.StartsWithChar(member, '['))
 					{
-						DeclarationParser.ExtractAttributes(ref member, out attributes);
+						_g1926._g1937(ref member, out attributes);
 					}
 					else
 					{
 						attributes = "";
 					}
-					string memberName = TextUtil.GetFirstWord(member);
+					string memberName = IdentifierHelper.GetLeadingIdentifier(member);
 					memberNames.Add(memberName);
 					if (Target.IsNative)
 					{
-						InitializerConverter.ConvertEnumValue(memberName, ref member, enumName, memberNames);
+						FrameworkConversionMethods.ConvertEnumMemberDeclaration(memberName, ref member, enumName, memberNames);
 					}
 					int equalsIndex = StringExtensions.IndexOfChar(member, '=');
 					if (equalsIndex > -1)
 					{
 						ConvertCasts(ref member);
-						TypeMapper.ConvertExpression(ref member);
+						TypeMapper._g226(ref member);
 						ConvertToCliTypeNames(ref member);
 					}
 					if (attributes.Length > 0)
 					{
-						output.Append(TextUtil.NewLine + indent + attributes);
+						output.Append(StringFunctions.NewLine + indent + attributes);
 					}
 					if (i < members.Length - 1)
 					{
-						output.Append(TextUtil.NewLine + indent + member + ",");
+						output.Append(StringFunctions.NewLine + indent + member + ",");
 					}
 					else
 					{
-						output.Append(TextUtil.NewLine + indent + member);
+						output.Append(StringFunctions.NewLine + indent + member);
 					}
 				}
 
@@ -3670,17 +3755,17 @@ namespace CSharpToCPlusPlus
 		/// </summary>
 		internal static bool ConvertAnonymousMethodHeader(ref string line, List<string> lines, int lineIndex)
 		{
-			int index = TextUtil.IndexOfWord(line, Keywords.Delegate, 0, false, true);
-			if (index > -1 && LineSearch.IsAnonymousMethod(line, lines, lineIndex))
+			int index = StringFunctions.IndexOfUnqualified(line, Keywords.Delegate, 0, false, true);
+			if (index > -1 && _g468._g479(line, lines, lineIndex))
 			{
 				int afterKeyword = index + Keywords.Delegate.Length;
-				if (afterKeyword < line.Length && TextUtil.NextNonSpaceChar(line, afterKeyword) == '(')
+				if (afterKeyword < line.Length && StringFunctions.NextNonWhitespaceChar(line, afterKeyword) == '(')
 				{
 					int open = StringExtensions.IndexOfChar(line, '(', afterKeyword);
-					int close = TextUtil.FindClosingBracket(line, open, Bracket.Round);
+					int close = StringFunctions.FindClosingBracket(line, open, Bracket.Round);
 					if (close == line.Length - 1)
 					{
-						string parameterText = TextUtil.GetBracketContents(line, open, Bracket.Round).Trim();
+						string parameterText = StringFunctions.GetBracketContents(line, open, Bracket.Round).Trim();
 						string parameters;
 						int parameterCount;
 						string implicitOperandName = "";
@@ -3710,9 +3795,9 @@ namespace CSharpToCPlusPlus
 			}
 
 			int index = -1;
-			while ((index = TextUtil.IndexOfCode(line, "=>", index + 1, false, true)) > -1)
+			while ((index = StringFunctions.IndexOfOutsideLiterals(line, "=>", index + 1, false, true)) > -1)
 			{
-				char next = TextUtil.NextNonSpaceChar(line, index + "=>".Length);
+				char next = StringFunctions.NextNonWhitespaceChar(line, index + "=>".Length);
 				if (next == '{')
 				{
 					continue;
@@ -3759,11 +3844,11 @@ namespace CSharpToCPlusPlus
 					body += ";";
 				}
 
-				string indent = TextUtil.CurrentIndentation;
+				string indent = StringFunctions.GetLeadingWhitespace(line);
 				lineIndex = lineIndex + 1;
 				lines.Insert(lineIndex, indent + "{");
 				lineIndex = lineIndex + 1;
-				lines.Insert(lineIndex, indent + Formatting.Indent + body.TrimStart());
+				lines.Insert(lineIndex, indent + CommonUtilities.Indentation + body.TrimStart());
 				if (remainder.Trim().Length > 0)
 				{
 					lineIndex = lineIndex + 1;
@@ -3777,10 +3862,10 @@ namespace CSharpToCPlusPlus
 					lines.Insert(lineIndex, indent + "};");
 				}
 
-				if (TextUtil.PreviousNonSpaceChar(line, index - 1) == ')')
+				if (StringFunctions.PreviousNonWhitespaceChar(line, index - 1) == ')')
 				{
 					int close = StringExtensions.LastIndexOfChar(line, ')', index);
-					int open = TextUtil.FindOpeningBracket(line, close, Bracket.Round);
+					int open = StringFunctions.FindOpeningBracket(line, close, Bracket.Round);
 					if (open > -1)
 					{
 						string parameters = line.Substring(open, 1 + close - open);
@@ -3795,7 +3880,7 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					string parameter = TextUtil.GetLastWord(line.Substring(0, index));
+					string parameter = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, index));
 					int parameterStart = StringExtensions.LastIndexOfOrdinal(line, parameter, index);
 					if (parameterStart > 0 && StringExtensions.EndsWithOrdinal(line.Substring(0, parameterStart), "async"))
 					{
@@ -3803,7 +3888,7 @@ namespace CSharpToCPlusPlus
 						parameterStart++;
 						index++;
 					}
-					line = line.Substring(0, parameterStart) + Keywords.Delegate + "(" + Keywords.ImplicitType + " " + parameter + ")";
+					line = line.Substring(0, parameterStart) + Keywords.Delegate + "(" + "auto" + " " + parameter + ")";
 				}
 			}
 		}
@@ -3828,9 +3913,9 @@ namespace CSharpToCPlusPlus
 			{
 				int plusIndex = StringExtensions.IndexOfChar(line, '+', position);
 				string handler = line.Substring(plusIndex + "+=".Length).Trim().TrimEnd(';');
-				if (CodeText.IsIdentifier(handler))
+				if (IdentifierHelper.IsIdentifier(handler))
 				{
-					string converted = TypeMapper.ConvertHandlerName(handler, className, namespaceName);
+					string converted = TypeMapper._g238(handler, className, namespaceName);
 					if (converted != handler)
 					{
 						line = line.Substring(0, plusIndex) + "+= " + converted + ";";
@@ -3860,17 +3945,17 @@ namespace CSharpToCPlusPlus
 				bool hasBraces = false;
 				int openLine = -1;
 				int closeLine = -1;
-				int nextLine = CodeText.NextCodeLine(lines, lineIndex + 1);
+				int nextLine = CodeLineHelper.FindNextCodeLine(lines, lineIndex + 1);
 				if (nextLine > -1)
 				{
 					bool unexpectedLayout = false;
 					if (StringExtensions.StartsWithChar(lines[nextLine].Trim(), '{'))
 					{
 						openLine = nextLine;
-						nextLine = CodeText.NextCodeLine(lines, nextLine + 1);
+						nextLine = CodeLineHelper.FindNextCodeLine(lines, nextLine + 1);
 						if (nextLine > -1)
 						{
-							closeLine = CodeText.NextCodeLine(lines, nextLine + 1);
+							closeLine = CodeLineHelper.FindNextCodeLine(lines, nextLine + 1);
 							if (closeLine > -1 && StringExtensions.StartsWithChar(lines[closeLine].Trim(), '}'))
 							{
 								hasBraces = true;
@@ -3897,9 +3982,9 @@ namespace CSharpToCPlusPlus
 						if (isNullCheck)
 						{
 							line = "ignore";
-							if (StringExtensions.StartsWithOrdinal(lines[nextLine], Formatting.Indent))
+							if (StringExtensions.StartsWithOrdinal(lines[nextLine], CommonUtilities.Indentation))
 							{
-								lines[nextLine] = lines[nextLine].Substring(Formatting.Indent.Length);
+								lines[nextLine] = lines[nextLine].Substring(CommonUtilities.Indentation.Length);
 							}
 							if (hasBraces)
 							{
@@ -3929,23 +4014,23 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertCollectionInitializers(ref string line)
 		{
 			int index = -1;
-			while ((index = TextUtil.IndexOfCode(line, '{', index + 1)) > 0)
+			while ((index = StringFunctions.IndexOfOutsideLiterals(line, '{', index + 1)) > 0)
 			{
-				if (TextUtil.NextNonSpaceChar(line, index + 1) == '{')
+				if (StringFunctions.NextNonWhitespaceChar(line, index + 1) == '{')
 				{
 					continue;
 				}
-				if (TextUtil.PreviousNonSpaceChar(line, index - 1) == '>')
+				if (StringFunctions.PreviousNonWhitespaceChar(line, index - 1) == '>')
 				{
 					int angleIndex = StringExtensions.LastIndexOfChar(line, '>', index - 1);
 					line = line.Insert(angleIndex + 1, "()");
 				}
-				if (TextUtil.PreviousNonSpaceChar(line, index - 1) == ')')
+				if (StringFunctions.PreviousNonWhitespaceChar(line, index - 1) == ')')
 				{
 					int closeParen = StringExtensions.LastIndexOfChar(line, ')', index - 1);
-					if (TextUtil.PreviousNonSpaceChar(line, closeParen - 1) == '(')
+					if (StringFunctions.PreviousNonWhitespaceChar(line, closeParen - 1) == '(')
 					{
-						int braceEnd = TextUtil.FindClosingBracket(line, index, Bracket.Curly);
+						int braceEnd = StringFunctions.FindClosingBracket(line, index, Bracket.Curly);
 						if (braceEnd == -1)
 						{
 							return;
@@ -3958,7 +4043,7 @@ namespace CSharpToCPlusPlus
 						{
 							line = line.Insert(braceEnd + 1, ")");
 						}
-						TextUtil.ReplaceRange(ref line, closeParen, 1, "new[] ");
+						StringFunctions.ReplaceRange(ref line, closeParen, 1, "new[] ");
 					}
 				}
 			}

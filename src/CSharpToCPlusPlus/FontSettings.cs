@@ -1,3 +1,6 @@
+using System;
+using SettingsService = DorbevoSettings;
+
 namespace CSharpToCPlusPlus
 {
     /// <summary>
@@ -25,7 +28,7 @@ namespace CSharpToCPlusPlus
         static FontSettings()
         {
             // Linux gets "Noto Mono"; every other platform gets "Consolas".
-            if ( AppCore.platform == eOSPlatform.Linux )
+            if ( Environment.OSVersion.Platform == PlatformID.Unix )
                 _defaultFontFamilyName = "Noto Mono";
             else
                 _defaultFontFamilyName = "Consolas";

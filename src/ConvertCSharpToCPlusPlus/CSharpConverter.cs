@@ -5,9 +5,22 @@ using System.Text;
 
 namespace ConvertCSharpToCPlusPlus
 {
-    static public class CSharpConverter
+    using DeclarationType = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
+    using GroupingSymbol = BracketType;
+    using BlockKind = BlockType;
+    using BlockInfo = ConversionContext;
+    using ConversionError = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+    using LanguageKind = CodeLanguage;
+
+    static internal class CSharpConverter
     {
         public delegate List<string> InterfaceKeysForPossiblyUnqualifiedName(string objectName);
+
+        /// <summary>
+        /// Removes the generic argument lists from an expression in place, so that their brackets
+        /// are not taken for call or initializer syntax.
+        /// </summary>
+        public delegate void RemoveGenericListMethod(ref string expression);
 
         public const string AnonymousMethod = "AnonymousMethod";
 
@@ -31,17 +44,17 @@ namespace ConvertCSharpToCPlusPlus
 
                     if (currentTypeGenericTypes.Trim().Length > 0)
                     {
-                        string[] split = currentTypeGenericTypes.SplitOutsideGroupings(',');
+                        string[] split = StringFunctions.SplitOutsideNesting(currentTypeGenericTypes, ',');
 
                         foreach (string s in split)
                         {
                             string usingAliasFree = s.Trim();
                             string main, pre, post;
-                            StatementPreprocessor.SplitPrePostFix(usingAliasFree, out main, out pre, out post);
+                            CodeLineHelper.SplitAngleTypeParameters(usingAliasFree, out main, out pre, out post);
                             // Each generic argument is reduced to its last name segment with its
                             // prefix and postfix kept. This lets "System.String" match an array
                             // type written as "String".
-                            knownGenericList.Add(TypeNameHelpers.AfterQualifier(main) + pre + post);
+                            knownGenericList.Add(CodeLineHelper.GetUnqualifiedName(main) + pre + post);
                         }
                     }
 
@@ -178,7 +191,7 @@ namespace ConvertCSharpToCPlusPlus
                             // Base types are looked up first in the known-members table, and only
                             // when followDerivationsInClasses is set. The C# parser table is tried
                             // next, then the Visual Basic one. The first hit wins.
-                            if ((followDerivationsInClasses) && KnownMembers.InterfaceOrClassVariableIsListed(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true))
+                            if ((followDerivationsInClasses) && _g2318._g91(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true))
                             {
                                 // On a hit in a base, the returned generic types are replaced by
                                 // the arguments written on that base entry, overwriting what the
@@ -187,7 +200,7 @@ namespace ConvertCSharpToCPlusPlus
                                 return true;
                             }
 
-                            if ((Parsers.CSharp.InterfaceOrClassVariableIsListed(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true) || Parsers.VisualBasic.InterfaceOrClassVariableIsListed(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true)))
+                            if ((_g129._g130._g91(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true) || _g129._g131._g91(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true)))
                             {
                                 interfaceOrClassGenericTypes = baseInterface.GenericTypes;
                                 return true;
@@ -230,12 +243,12 @@ namespace ConvertCSharpToCPlusPlus
                         }
                         else
                         {
-                            if ((followDerivationsInClasses) && KnownMembers.TypeIsListed(baseInterface.FullName, variableName, out interfaceOrClassName, true))
+                            if ((followDerivationsInClasses) && _g2318._g92(baseInterface.FullName, variableName, out interfaceOrClassName, true))
                             {
                                 return true;
                             }
 
-                            if ((Parsers.CSharp.TypeIsListed(baseInterface.FullName, variableName, out interfaceOrClassName, true) || Parsers.VisualBasic.TypeIsListed(baseInterface.FullName, variableName, out interfaceOrClassName, true)))
+                            if ((_g129._g130._g92(baseInterface.FullName, variableName, out interfaceOrClassName, true) || _g129._g131._g92(baseInterface.FullName, variableName, out interfaceOrClassName, true)))
                             {
                                 return true;
                             }
@@ -253,7 +266,7 @@ namespace ConvertCSharpToCPlusPlus
         {
             List<string> lines = new List<string>();
 
-            lines.AddRange(header.SplitLines());
+            lines.AddRange(StringFunctions.SplitLines(header));
             
             for (int headerLineIndex = 0; headerLineIndex < lines.Count; headerLineIndex++)
             {
@@ -295,18 +308,18 @@ namespace ConvertCSharpToCPlusPlus
                                 return true;
                             }
 
-                            StatementPreprocessor.GetSummaryComment(ref trimmedHeaderLine, out comment);
+                            CodeLineHelper.SplitComment(ref trimmedHeaderLine, out comment);
 
-                            DeclarationType headerLineType = CSharpConverter.GetDeclarationType(trimmedHeaderLine, ConversionHelpers.IsFoldedMethodCall(trimmedHeaderLine, lines, headerLineIndex), "");
+                            DeclarationType headerLineType = CSharpConverter.GetDeclarationType(trimmedHeaderLine, _g468._g479(trimmedHeaderLine, lines, headerLineIndex), "");
 
                             if (headerLineType == DeclarationType.FileLevelDeclaration)
                             {
-                                if (trimmedHeaderLine.IndexOfWord(OutputStringTable.StaticString, 0, false, true) > -1)
+                                if (StringFunctions.IndexOfUnqualified(trimmedHeaderLine, CSharpKeywords.Static, 0, false, true) > -1)
                                 {
                                     return false;
                                 }
 
-                                if (trimmedHeaderLine.IndexOfWord(OutputStringTable.ReadonlyString, 0, false, true) > -1)
+                                if (StringFunctions.IndexOfUnqualified(trimmedHeaderLine, CSharpKeywords.Readonly, 0, false, true) > -1)
                                 {
                                     return false;
                                 }
@@ -327,7 +340,7 @@ namespace ConvertCSharpToCPlusPlus
         {
             // Comments are stripped first, so words inside a trailing comment do not change the
             // classification.
-            StatementPreprocessor.TrimComments(ref line);
+            CodeLineHelper.RemoveTypeArguments(ref line);
 
             // Folded lines, where a header is spread over several lines, are tested for type,
             // event, enum, namespace and method headers. All other lines are tested for member
@@ -355,7 +368,7 @@ namespace ConvertCSharpToCPlusPlus
                 {
                     return DeclarationType.EnumHeader;
                 }
-                else if (line.Trim().StartsWith(OutputStringTable.NamespaceString + " ", StringComparison.Ordinal))
+                else if (line.Trim().StartsWith(CSharpKeywords.Namespace + " ", StringComparison.Ordinal))
                 {
                     return DeclarationType.NamespaceStatement;
                 }
@@ -405,13 +418,13 @@ namespace ConvertCSharpToCPlusPlus
                 // A line whose text before '=' is a bare, possibly dotted, name is a plain
                 // assignment such as "x.y = Foo(1)". It is classed as Other before the parenthesis
                 // tests below can call it a declaration.
-                int indexOfEqualsSign = line.IndexOfInCode('=', 0);
-                if (indexOfEqualsSign > -1 && line.Substring(0, indexOfEqualsSign).Trim().LastQualifiedName() == line.Substring(0, indexOfEqualsSign).Trim())
+                int indexOfEqualsSign = StringFunctions.IndexOfOutsideLiterals(line, '=', 0);
+                if (indexOfEqualsSign > -1 && StringFunctions.LastQualifiedIdentifier(line.Substring(0, indexOfEqualsSign).Trim()) == line.Substring(0, indexOfEqualsSign).Trim())
                 {
                     return DeclarationType.Other;
                 }
 
-                int indexOfLParenFileLevel = line.IndexOfInCode('(', 0);
+                int indexOfLParenFileLevel = StringFunctions.IndexOfOutsideLiterals(line, '(', 0);
 
                 // A line with no '(' in code at this point is taken as a field-level declaration.
                 if (indexOfLParenFileLevel == -1)
@@ -443,13 +456,13 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsClassDeclaration(string line)
         {
-            int foundIndex = line.IndexOfWord(OutputStringTable.ClassString, 0, false, true);
+            int foundIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class, 0, false, true);
             
             if (foundIndex > -1)
             {
                 // A class word preceded by ':' is a generic constraint such as "where T : class",
                 // not a class header. The struct test below applies the same rule.
-                if (foundIndex == 0 || line.NonSpaceCharAtOrBefore(foundIndex - 1) != ':')
+                if (foundIndex == 0 || StringFunctions.PreviousNonWhitespaceChar(line, foundIndex - 1) != ':')
                 {
                     return true;
                 }
@@ -460,11 +473,11 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsStructureDeclaration(string line)
         {
-            int foundIndex = line.IndexOfWord(OutputStringTable.StructString, 0, false, true);
+            int foundIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct, 0, false, true);
             
             if (foundIndex > -1)
             {
-                if (foundIndex == 0 || line.NonSpaceCharAtOrBefore(foundIndex - 1) != ':')
+                if (foundIndex == 0 || StringFunctions.PreviousNonWhitespaceChar(line, foundIndex - 1) != ':')
                 {
                     return true;
                 }
@@ -475,7 +488,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsInterfaceDeclaration(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.InterfaceString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface, 0, false, true) > -1)
             {
                 return true;
             }
@@ -485,7 +498,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsEnumDeclaration(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.EnumString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Enum, 0, false, true) > -1)
             {
                 return true;
             }
@@ -495,7 +508,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsEventDeclaration(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.EventString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Event, 0, false, true) > -1)
             {
                 return true;
             }
@@ -505,7 +518,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsDelegateDeclaration(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.DelegateString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Delegate, 0, false, true) > -1)
             {
                 return true;
             }
@@ -515,14 +528,14 @@ namespace ConvertCSharpToCPlusPlus
 
         static private bool IsAbstractMethodDeclaration(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.AbstractString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Abstract, 0, false, true) > -1)
             {
-                int indexOfClassOrStruct = line.IndexOfWord(OutputStringTable.ClassString, 0, false, true);
+                int indexOfClassOrStruct = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class, 0, false, true);
                 
                 // Abstract counts as a method declaration when no class word appears, or when that
                 // word is only a "where T : class" constraint. "abstract class" lines are left to
                 // the class test.
-                if (indexOfClassOrStruct == -1 || line.NonSpaceCharAtOrBefore(indexOfClassOrStruct - 1) == ':')
+                if (indexOfClassOrStruct == -1 || StringFunctions.PreviousNonWhitespaceChar(line, indexOfClassOrStruct - 1) == ':')
                 {
                     return true;
                 }
@@ -533,11 +546,11 @@ namespace ConvertCSharpToCPlusPlus
 
         static private bool IsPartialMethodHeader(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.PartialString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Partial, 0, false, true) > -1)
             {
                 // A partial line that also contains the class word is a partial class, not a
                 // partial method.
-                if (line.IndexOfWord(OutputStringTable.ClassString, 0, false, true) == -1)
+                if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class, 0, false, true) == -1)
                 {
                     return true;
                 }
@@ -548,11 +561,11 @@ namespace ConvertCSharpToCPlusPlus
 
         static private bool IsApiDeclaration(string line)
         {
-            int indexOfExtern = line.IndexOfWord(OutputStringTable.ExternString, 0, false, true);
+            int indexOfExtern = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Extern, 0, false, true);
 
             if (indexOfExtern > -1)
             {
-                int indexOfLParenAPI = line.IndexOfInCode('(', indexOfExtern);
+                int indexOfLParenAPI = StringFunctions.IndexOfOutsideLiterals(line, '(', indexOfExtern);
 
                 // Extern marks an imported API only when a parameter list follows it on the same
                 // line.
@@ -567,11 +580,11 @@ namespace ConvertCSharpToCPlusPlus
 
         static private bool IsMethodHeader(string line, string methodNameToTest)
         {
-            int indexOfOpenFileLevel = line.IndexOfInCode('(', 0);
+            int indexOfOpenFileLevel = StringFunctions.IndexOfOutsideLiterals(line, '(', 0);
 
             if (indexOfOpenFileLevel > -1)
             {
-                int indexOfCloseFileLevel = line.IndexOfMatchingClose(indexOfOpenFileLevel, GroupingSymbol.Round);
+                int indexOfCloseFileLevel = StringFunctions.FindClosingBracket(line, indexOfOpenFileLevel, GroupingSymbol.Round);
 
                 if (indexOfCloseFileLevel == -1)
                 {
@@ -604,7 +617,7 @@ namespace ConvertCSharpToCPlusPlus
                         // With no name to compare against, any destructor counts. Any other single
                         // token counts too, unless the line is a control statement such as "if
                         // (x)".
-                        if (beforeParen.StartsWith('~'))
+                        if (beforeParen.StartsWithChar('~'))
                         {
                             return true;
                         }
@@ -618,15 +631,15 @@ namespace ConvertCSharpToCPlusPlus
                 }
                 else
                 {
-                    if (beforeParen == OutputStringTable.ElseIfString)
+                    if (beforeParen == CSharpKeywords.ElseIf)
                     {
                         return false;
                     }
-                    else if (beforeParen.IndexOfWord(OutputStringTable.DelegateString, 0, false, true) > -1)
+                    else if (StringFunctions.IndexOfUnqualified(beforeParen, CSharpKeywords.Delegate, 0, false, true) > -1)
                     {
                         return false;
                     }
-                    else if (beforeParen.IndexOf('=') > -1 && beforeParen.IndexOf(OutputStringTable.OperatorString, StringComparison.Ordinal) == -1)
+                    else if (beforeParen.IndexOf('=') > -1 && beforeParen.IndexOf(CSharpKeywords.Operator, StringComparison.Ordinal) == -1)
                     {
                         return false;
                     }
@@ -647,7 +660,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsIndexerDeclaration(string line)
         {
-            bool found = line.IndexOfWord(OutputStringTable.ThisString + "[", 0, false, true) > -1;
+            bool found = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "[", 0, false, true) > -1;
 
             return found;
         }
@@ -655,20 +668,20 @@ namespace ConvertCSharpToCPlusPlus
         static public bool HasReturnValue(string line)
         {
             // Any line without the void word counts as returning a value.
-            return line.IndexOfWord(OutputStringTable.VoidString, 0, false, true) == -1;
+            return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Void, 0, false, true) == -1;
         }
 
         static private bool IsShortHandProperty(string line)
         {
             // Abstract lines are never short-hand properties. Otherwise the line, with spaces
             // removed, must end in "get;}" or "set;}".
-            bool found = line.IndexOfWord(OutputStringTable.AbstractString, 0, false, true) == -1;
+            bool found = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Abstract, 0, false, true) == -1;
         
             if (found)
             {
                 string temp = line.Trim().Replace(" ", "");
 
-                return temp.EndsWith(OutputStringTable.GetString + ";}", StringComparison.Ordinal) || temp.EndsWith(OutputStringTable.SetString + ";}", StringComparison.Ordinal);
+                return temp.EndsWith(CSharpKeywords.Get + ";}", StringComparison.Ordinal) || temp.EndsWith(CSharpKeywords.Set + ";}", StringComparison.Ordinal);
             }
 
             return false;
@@ -676,30 +689,30 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsOperatorDeclaration(string line)
         {
-            return line.IndexOfWord(OutputStringTable.OperatorString, 0, false, true) > -1;
+            return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Operator, 0, false, true) > -1;
         }
 
         static public string GetVisibilityIfExists(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.PublicString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true) > -1)
             { 
-                return OutputStringTable.PublicString;
+                return CSharpKeywords.Public;
             }
-            else if (line.IndexOfWord(OutputStringTable.ProtectedString + " " + OutputStringTable.InternalString, 0, false, true) > -1)
+            else if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected + " " + CSharpKeywords.Internal, 0, false, true) > -1)
             {
-                return OutputStringTable.ProtectedString + " " + OutputStringTable.InternalString;
+                return CSharpKeywords.Protected + " " + CSharpKeywords.Internal;
             }
-            else if (line.IndexOfWord(OutputStringTable.ProtectedString, 0, false, true) > -1)
+            else if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected, 0, false, true) > -1)
             {
-                return OutputStringTable.ProtectedString;
+                return CSharpKeywords.Protected;
             }
-            else if (line.IndexOfWord(OutputStringTable.InternalString, 0, false, true) > -1)
+            else if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Internal, 0, false, true) > -1)
             {
-                return OutputStringTable.InternalString;
+                return CSharpKeywords.Internal;
             }
-            else if (line.IndexOfWord(OutputStringTable.PrivateString, 0, false, true) > -1)
+            else if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private, 0, false, true) > -1)
             {
-                return OutputStringTable.PrivateString;
+                return CSharpKeywords.Private;
             }
 
             return "";
@@ -714,7 +727,7 @@ namespace ConvertCSharpToCPlusPlus
             {
                 return true;
             }
-            else if (visibility == OutputStringTable.PrivateString)
+            else if (visibility == CSharpKeywords.Private)
             {
                 return true;
             }
@@ -732,9 +745,9 @@ namespace ConvertCSharpToCPlusPlus
             // qualifies.
             while ((indexOfNextColon = line.IndexOf(':', indexOfNextColon + 1)) > -1)
             {
-                string name = line.Substring(0, indexOfNextColon).LastQualifiedName();
+                string name = StringFunctions.LastQualifiedIdentifier(line.Substring(0, indexOfNextColon));
 
-                if (name.IndexOf('.') == -1 && line.Substring(0, indexOfNextColon - name.Length - 1).LastSimpleName() != OutputStringTable.WhereString)
+                if (name.IndexOf('.') == -1 && StringFunctions.LastIdentifier(line.Substring(0, indexOfNextColon - name.Length - 1)) != CSharpKeywords.Where)
                 {
                     break;
                 }
@@ -745,29 +758,29 @@ namespace ConvertCSharpToCPlusPlus
 
         static public string GetDefaultPropertyNewModifierName(string line)
         {
-            int indexOfEquals = line.IndexOfInCode('=', 0);
+            int indexOfEquals = StringFunctions.IndexOfOutsideLiterals(line, '=', 0);
 
             if (indexOfEquals > -1)
             {
                 // With an initializer, the name is the last simple name before '='. Otherwise a
                 // trailing ';' is dropped first.
-                return line.Substring(0, indexOfEquals).LastSimpleName();
+                return StringFunctions.LastIdentifier(line.Substring(0, indexOfEquals));
             }
 
             string temp = line;
 
             temp = temp.TrimEnd(';');
 
-            return temp.LastSimpleName();
+            return StringFunctions.LastIdentifier(temp);
         }
 
         static public string GetClassSimpleClassName(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.ClassString + " ", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class + " ", 0, false, true) > -1)
             {
-                int index = line.IndexOfWord(OutputStringTable.ClassString + " ", 0, false, true) + OutputStringTable.ClassString.Length + 1;
+                int index = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class + " ", 0, false, true) + CSharpKeywords.Class.Length + 1;
 
-                return line.Substring(index).GetNameInLineIfItExists();
+                return IdentifierHelper.GetLeadingIdentifier(line.Substring(index));
             }
 
             return "";
@@ -775,11 +788,11 @@ namespace ConvertCSharpToCPlusPlus
 
         static public string GetStructSimpleClassName(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.StructString + " ", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct + " ", 0, false, true) > -1)
             {
-                int index = line.IndexOfWord(OutputStringTable.StructString + " ", 0, false, true) + OutputStringTable.StructString.Length + 1;
+                int index = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct + " ", 0, false, true) + CSharpKeywords.Struct.Length + 1;
 
-                return line.Substring(index).GetNameInLineIfItExists();
+                return IdentifierHelper.GetLeadingIdentifier(line.Substring(index));
             }
 
             return "";
@@ -787,11 +800,11 @@ namespace ConvertCSharpToCPlusPlus
 
         static public string GetInterfaceSimpleClassName(string line)
         {
-            if (line.IndexOfWord(OutputStringTable.InterfaceString + " ", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true) > -1)
             {
-                int index = line.IndexOfWord(OutputStringTable.InterfaceString + " ", 0, false, true) + OutputStringTable.InterfaceString.Length + 1;
+                int index = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true) + CSharpKeywords.Interface.Length + 1;
 
-                return line.Substring(index).GetNameInLineIfItExists();
+                return IdentifierHelper.GetLeadingIdentifier(line.Substring(index));
             }
 
             return "";
@@ -799,14 +812,14 @@ namespace ConvertCSharpToCPlusPlus
 
         static public string GetInterfaceSimpleClassName(string line, out bool afterNameIsGeneric)
         {
-            if (line.IndexOfWord(OutputStringTable.InterfaceString + " ", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true) > -1)
             {
-                int index = line.IndexOfWord(OutputStringTable.InterfaceString + " ", 0, false, true) + OutputStringTable.InterfaceString.Length + 1;
+                int index = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true) + CSharpKeywords.Interface.Length + 1;
 
-                string name = line.Substring(index).GetNameInLineIfItExists();
+                string name = IdentifierHelper.GetLeadingIdentifier(line.Substring(index));
 
                 // afterNameIsGeneric is true only when '<' follows the name with no space.
-                if (line.ElementAtOrApplyDefault(index + name.Length) == '<')
+                if (line.ElementAtOrDefault(index + name.Length) == '<')
                 {
                     afterNameIsGeneric = true;
                 }
@@ -825,22 +838,22 @@ namespace ConvertCSharpToCPlusPlus
 
         static public string GetInterfaceSimpleClassName(string line, out bool afterNameIsGeneric, List<string> genericTypes)
         {
-            if (line.IndexOfWord(OutputStringTable.InterfaceString + " ", 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true) > -1)
             {
-                int index = line.IndexOfWord(OutputStringTable.InterfaceString + " ", 0, false, true) + OutputStringTable.InterfaceString.Length + 1;
+                int index = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true) + CSharpKeywords.Interface.Length + 1;
 
-                string name = line.Substring(index).GetNameInLineIfItExists();
+                string name = IdentifierHelper.GetLeadingIdentifier(line.Substring(index));
 
-                if (line.ElementAtOrApplyDefault(index + name.Length) == '<')
+                if (line.ElementAtOrDefault(index + name.Length) == '<')
                 {
                     afterNameIsGeneric = true;
 
                     int indexOfLAngle = line.IndexOf('<', index + name.Length);
-                    string genericList = line.GroupingSymbolContents(indexOfLAngle, GroupingSymbol.Angle).Trim();
+                    string genericList = StringFunctions.GetBracketContents(line, indexOfLAngle, GroupingSymbol.Angle).Trim();
 
                     if (genericList.Length > 0)
                     {
-                        string[] split = genericList.SplitOutsideGroupings(',');
+                        string[] split = StringFunctions.SplitOutsideNesting(genericList, ',');
                         foreach (string item in split)
                         {
                             // Generic arguments are appended to the caller's list, which is not
@@ -864,14 +877,14 @@ namespace ConvertCSharpToCPlusPlus
 
         static public string GetNameBeforeColon(string line)
         {
-            int index = line.IndexOfInCode(':', 0);
+            int index = StringFunctions.IndexOfOutsideLiterals(line, ':', 0);
 
             if (index > -1)
             {
-                return line.Substring(0, index).LastSimpleName();
+                return StringFunctions.LastIdentifier(line.Substring(0, index));
             }
 
-            return line.LastSimpleName();
+            return StringFunctions.LastIdentifier(line);
         }
 
         static public string GetMethodName(string line)
@@ -886,18 +899,18 @@ namespace ConvertCSharpToCPlusPlus
                 return "";
             }
 
-            int indexOfLParen = line.IndexOfMatchingOpen(indexOfLastRParen, GroupingSymbol.Round);
+            int indexOfLParen = StringFunctions.FindOpeningBracket(line, indexOfLastRParen, GroupingSymbol.Round);
 
-            if (line.NonSpaceCharAtOrBefore(indexOfLParen - 1) == '>')
+            if (StringFunctions.PreviousNonWhitespaceChar(line, indexOfLParen - 1) == '>')
             {
                 int indexOfRAngle = line.LastIndexOf('>', indexOfLParen - 1);
 
-                int indexOfLAngle = line.IndexOfMatchingOpen(indexOfRAngle, GroupingSymbol.Angle);
+                int indexOfLAngle = StringFunctions.FindOpeningBracket(line, indexOfRAngle, GroupingSymbol.Angle);
 
-                return line.Substring(0, indexOfLAngle).LastQualifiedName();
+                return StringFunctions.LastQualifiedIdentifier(line.Substring(0, indexOfLAngle));
             }
 
-            return line.Substring(0, indexOfLParen).LastQualifiedName();
+            return StringFunctions.LastQualifiedIdentifier(line.Substring(0, indexOfLParen));
         }
 
         static public string GetMethodTypeParameters(string line)
@@ -909,13 +922,13 @@ namespace ConvertCSharpToCPlusPlus
                 return "";
             }
 
-            int indexOfLParen = line.IndexOfMatchingOpen(indexOfLastRParen, GroupingSymbol.Round);
+            int indexOfLParen = StringFunctions.FindOpeningBracket(line, indexOfLastRParen, GroupingSymbol.Round);
 
-            if (line.NonSpaceCharAtOrBefore(indexOfLParen - 1) == '>')
+            if (StringFunctions.PreviousNonWhitespaceChar(line, indexOfLParen - 1) == '>')
             {
                 int indexOfRAngle = line.LastIndexOf('>', indexOfLParen - 1);
 
-                int indexOfLAngle = line.IndexOfMatchingOpen(indexOfRAngle, GroupingSymbol.Angle);
+                int indexOfLAngle = StringFunctions.FindOpeningBracket(line, indexOfRAngle, GroupingSymbol.Angle);
 
                 // Returns the angle-bracket list including both brackets. For example, "void
                 // Foo<T, U>(T a)" gives "<T, U>", and a non-generic method gives "".
@@ -929,7 +942,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool HasAccessModifier(string line)
         {
-            bool found = (line.IndexOfWord(OutputStringTable.PublicString, 0, false, true) > -1) || (line.IndexOfWord(OutputStringTable.ProtectedString, 0, false, true) > -1) || (line.IndexOfWord(OutputStringTable.InternalString, 0, false, true) > -1) || (line.IndexOfWord(OutputStringTable.PrivateString, 0, false, true) > -1);
+            bool found = (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Internal, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private, 0, false, true) > -1);
 
             return found;
         }
@@ -940,7 +953,7 @@ namespace ConvertCSharpToCPlusPlus
 
             if (lineIndex > 0)
             {
-                int previous = StatementPreprocessor.FindNonEmptyLineIndexBackwardFrom(lines, lineIndex - 1);
+                int previous = CodeLineHelper.FindPreviousCodeLine(lines, lineIndex - 1);
 
                 if (previous > -1)
                 {
@@ -950,7 +963,7 @@ namespace ConvertCSharpToCPlusPlus
                     // returned so the body can be placed at the statement's level.
                     if (previousLine.Length > 1 && IsControlStatement(previousLine))
                     {
-                        controlStatementIndentation = lines[previous].GetIndentation();
+                        controlStatementIndentation = StringFunctions.GetLeadingWhitespace(lines[previous]);
 
                         return true;
                     }
@@ -995,19 +1008,19 @@ namespace ConvertCSharpToCPlusPlus
 
             // "get" or "set" opens an accessor body. "get;" and "set;" are auto-property accessors
             // and are not bodies.
-            if (trimmedLine.StartsWithWord(OutputStringTable.GetString, false, true))
+            if (StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Get, false, true))
             {
-                return !trimmedLine.StartsWithWord(OutputStringTable.GetString + ";", false, true);
+                return !StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Get + ";", false, true);
             }
 
-            if (trimmedLine.StartsWithWord(OutputStringTable.SetString, false, true))
+            if (StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Set, false, true))
             {
-                return !trimmedLine.StartsWithWord(OutputStringTable.SetString + ";", false, true);
+                return !StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Set + ";", false, true);
             }
 
             // Bare checked, unchecked and unsafe count only when they are the whole line. The
             // other keywords count when they start the line as a word.
-            if (trimmedLine.StartsWithWord(OutputStringTable.DoString, false, true) || trimmedLine.StartsWithWord(OutputStringTable.ElseString, false, true) || trimmedLine.StartsWithWord(OutputStringTable.TryString, false, true) || trimmedLine.StartsWithWord(OutputStringTable.CatchString, false, true) || trimmedLine.StartsWithWord(OutputStringTable.FinallyString, false, true) || trimmedLine == "checked" || trimmedLine == "unchecked" || trimmedLine == "unsafe" || trimmedLine.StartsWithWord(OutputStringTable.AddString, false, true) || trimmedLine.StartsWithWord(OutputStringTable.RemoveString, false, true))
+            if (StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Do, false, true) || StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Else, false, true) || StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Try, false, true) || StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Catch, false, true) || StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Finally, false, true) || trimmedLine == "checked" || trimmedLine == "unchecked" || trimmedLine == "unsafe" || StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Add, false, true) || StringFunctions.StartsWithText(trimmedLine, CSharpKeywords.Remove, false, true))
             {
                 return true;
             }
@@ -1028,54 +1041,54 @@ namespace ConvertCSharpToCPlusPlus
             isWithoutNew = false;
             nameToOutput = "";
 
-            if (line.IndexOfInCode("+=", 0, false, true) == -1)
+            if (StringFunctions.IndexOfOutsideLiterals(line, "+=", 0, false, true) == -1)
             {
                 return false;
             }
 
             // Four spellings of "+= new" are accepted: with or without a space after "+=", and
             // with or without an opening parenthesis before new.
-            int indexOfAddNew = line.IndexOfInCode("+= " + OutputStringTable.NewOperatorString, 0, false, true);
+            int indexOfAddNew = StringFunctions.IndexOfOutsideLiterals(line, "+= " + CSharpKeywords.NewOperator, 0, false, true);
 
             if (indexOfAddNew == -1)
             {
-                indexOfAddNew = line.IndexOfInCode("+=" + OutputStringTable.NewOperatorString, 0, false, true);
+                indexOfAddNew = StringFunctions.IndexOfOutsideLiterals(line, "+=" + CSharpKeywords.NewOperator, 0, false, true);
             }
 
             if (indexOfAddNew == -1)
             {
-                indexOfAddNew = line.IndexOfInCode("+= (" + OutputStringTable.NewOperatorString, 0, false, true);
+                indexOfAddNew = StringFunctions.IndexOfOutsideLiterals(line, "+= (" + CSharpKeywords.NewOperator, 0, false, true);
             }
 
             if (indexOfAddNew == -1)
             {
-                indexOfAddNew = line.IndexOfInCode("+=(" + OutputStringTable.NewOperatorString, 0, false, true);
+                indexOfAddNew = StringFunctions.IndexOfOutsideLiterals(line, "+=(" + CSharpKeywords.NewOperator, 0, false, true);
             }
 
             if (indexOfAddNew > -1)
             {
-                int indexOfNew = line.IndexOfWord(OutputStringTable.NewOperatorString, indexOfAddNew, false, true);
+                int indexOfNew = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.NewOperator, indexOfAddNew, false, true);
 
                 int indexOfLParenEvent = line.IndexOf('(', indexOfNew);
 
                 if (indexOfLParenEvent > -1)
                 {
-                    string grouped = line.GroupingSymbolContents(indexOfLParenEvent, GroupingSymbol.Round).Trim();
+                    string grouped = StringFunctions.GetBracketContents(line, indexOfLParenEvent, GroupingSymbol.Round).Trim();
 
                     if (grouped.Length > 0)
                     {
                         // With acceptSingleArgument set, any "new X(arg)" with exactly one
                         // top-level argument is taken as a subscription without checking X.
-                        if (acceptSingleArgument && grouped.SplitOutsideGroupings(',').Length == 1)
+                        if (acceptSingleArgument && StringFunctions.SplitOutsideNesting(grouped, ',').Length == 1)
                         {
                             nameToOutput = grouped;
 
                             return true;
                         }
 
-                        int dispIndex = indexOfNew + OutputStringTable.NewString.Length;
+                        int dispIndex = indexOfNew + CSharpKeywords.New.Length;
 
-                        string dispName = line.Substring(dispIndex).DeclaredWordInLineIfItExists();
+                        string dispName = IdentifierHelper.GetLeadingQualifiedIdentifier(line.Substring(dispIndex));
 
                         string delegateType = "";
 
@@ -1083,11 +1096,11 @@ namespace ConvertCSharpToCPlusPlus
 
                         int indexAfterName = nameIndex + dispName.Length;
 
-                        if (line.ElementAtOrApplyDefault(indexAfterName) == '<')
+                        if (line.ElementAtOrDefault(indexAfterName) == '<')
                         {
                             int indexOfLAngle = line.IndexOf('<', indexAfterName);
 
-                            int indexOfRAngle = line.IndexOfMatchingAngle(indexOfLAngle);
+                            int indexOfRAngle = StringFunctions.FindGenericClose(line, indexOfLAngle);
 
                             if (indexOfRAngle > -1)
                             {
@@ -1097,14 +1110,14 @@ namespace ConvertCSharpToCPlusPlus
 
                         // The created type counts as a delegate when the conversion context knows
                         // it under its generic arity, or when its name ends in "EventHandler".
-                        if (ConversionContext.IsDelegateType(dispName, StatementPreprocessor.GetGenericParameterCount(delegateType)) || dispName.EndsWith("EventHandler", StringComparison.Ordinal))
+                        if (CodeDetails.IsDelegate(dispName, CodeLineHelper.CountTypeParameters(delegateType)) || dispName.EndsWith("EventHandler", StringComparison.Ordinal))
                         {
                             nameToOutput = grouped;
 
                             return true;
                         }
 
-                        if (KnownMembers.IsKnownMethod(grouped))
+                        if (_g2318._g1607(grouped))
                         {
                             nameToOutput = grouped;
 
@@ -1119,7 +1132,7 @@ namespace ConvertCSharpToCPlusPlus
                 // rejected.
                 isWithoutNew = true;
 
-                int indexOfAdd = line.IndexOfInCode("+=", 0, false, true);
+                int indexOfAdd = StringFunctions.IndexOfOutsideLiterals(line, "+=", 0, false, true);
 
                 if (indexOfAdd > -1 && indexOfAdd + 2 < line.Length)
                 {
@@ -1140,7 +1153,7 @@ namespace ConvertCSharpToCPlusPlus
                         return true;
                     }
 
-                    string handlerName = handler.DeclaredWordInLineIfItExists();
+                    string handlerName = IdentifierHelper.GetLeadingQualifiedIdentifier(handler);
 
                     if (handlerName.Length > 0)
                     {
@@ -1148,7 +1161,7 @@ namespace ConvertCSharpToCPlusPlus
                         // ' and ')' are dropped. It must be a known method and not also a known
                         // variable, so "x += y" with a numeric y is not taken as an event
                         // subscription.
-                        if (handlerName == handler.TrimEnd(';', ' ', ')') && KnownMembers.IsKnownMethod(handlerName) && !KnownMembers.IsKnownVariable(handlerName))
+                        if (handlerName == handler.TrimEnd(';', ' ', ')') && _g2318._g1607(handlerName) && !_g2318._g1620(handlerName))
                         {
                             nameToOutput = handler;
 
@@ -1178,41 +1191,41 @@ namespace ConvertCSharpToCPlusPlus
             isWithoutNew = false;
             nameToOutput = "";
 
-            if (line.IndexOfInCode("-=", 0, false, true) == -1)
+            if (StringFunctions.IndexOfOutsideLiterals(line, "-=", 0, false, true) == -1)
             {
                 return false;
             }
 
-            int indexOfRemoveNew = line.IndexOfInCode("-= " + OutputStringTable.NewOperatorString, 0, false, true);
+            int indexOfRemoveNew = StringFunctions.IndexOfOutsideLiterals(line, "-= " + CSharpKeywords.NewOperator, 0, false, true);
 
             if (indexOfRemoveNew == -1)
             {
-                indexOfRemoveNew = line.IndexOfInCode("-=" + OutputStringTable.NewOperatorString, 0, false, true);
+                indexOfRemoveNew = StringFunctions.IndexOfOutsideLiterals(line, "-=" + CSharpKeywords.NewOperator, 0, false, true);
             }
 
             if (indexOfRemoveNew == -1)
             {
-                indexOfRemoveNew = line.IndexOfInCode("-= (" + OutputStringTable.NewOperatorString, 0, false, true);
+                indexOfRemoveNew = StringFunctions.IndexOfOutsideLiterals(line, "-= (" + CSharpKeywords.NewOperator, 0, false, true);
             }
 
             if (indexOfRemoveNew == -1)
             {
-                indexOfRemoveNew = line.IndexOfInCode("-=(" + OutputStringTable.NewOperatorString, 0, false, true);
+                indexOfRemoveNew = StringFunctions.IndexOfOutsideLiterals(line, "-=(" + CSharpKeywords.NewOperator, 0, false, true);
             }
 
             if (indexOfRemoveNew > -1)
             {
-                int indexOfNew = line.IndexOfWord(OutputStringTable.NewOperatorString, indexOfRemoveNew, false, true);
+                int indexOfNew = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.NewOperator, indexOfRemoveNew, false, true);
 
                 int indexOfLParenEvent = line.IndexOf('(', indexOfNew);
 
                 if (indexOfLParenEvent > -1)
                 {
-                    string grouped = line.GroupingSymbolContents(indexOfLParenEvent, GroupingSymbol.Round);
+                    string grouped = StringFunctions.GetBracketContents(line, indexOfLParenEvent, GroupingSymbol.Round);
 
-                    int dispIndex = indexOfNew + OutputStringTable.NewString.Length;
+                    int dispIndex = indexOfNew + CSharpKeywords.New.Length;
 
-                    string dispName = line.Substring(dispIndex).DeclaredWordInLineIfItExists();
+                    string dispName = IdentifierHelper.GetLeadingQualifiedIdentifier(line.Substring(dispIndex));
 
                     string delegateType = "";
 
@@ -1220,11 +1233,11 @@ namespace ConvertCSharpToCPlusPlus
 
                     int indexAfterName = nameIndex + dispName.Length;
 
-                    if (line.ElementAtOrApplyDefault(indexAfterName) == '<')
+                    if (line.ElementAtOrDefault(indexAfterName) == '<')
                     {
                         int indexOfLAngle = line.IndexOf('<', indexAfterName);
 
-                        int indexOfRAngle = line.IndexOfMatchingAngle(indexOfLAngle);
+                        int indexOfRAngle = StringFunctions.FindGenericClose(line, indexOfLAngle);
 
                         if (indexOfRAngle > -1)
                         {
@@ -1232,14 +1245,14 @@ namespace ConvertCSharpToCPlusPlus
                         }
                     }
 
-                    if (ConversionContext.IsDelegateType(dispName, StatementPreprocessor.GetGenericParameterCount(delegateType)) || dispName.EndsWith("EventHandler", StringComparison.Ordinal))
+                    if (CodeDetails.IsDelegate(dispName, CodeLineHelper.CountTypeParameters(delegateType)) || dispName.EndsWith("EventHandler", StringComparison.Ordinal))
                     {
                         nameToOutput = grouped;
 
                         return true;
                     }
 
-                    if (KnownMembers.IsKnownMethod(grouped))
+                    if (_g2318._g1607(grouped))
                     {
                         nameToOutput = grouped;
 
@@ -1251,7 +1264,7 @@ namespace ConvertCSharpToCPlusPlus
             {
                 isWithoutNew = true;
 
-                int indexOfRemove = line.IndexOfInCode("-=", 0, false, true);
+                int indexOfRemove = StringFunctions.IndexOfOutsideLiterals(line, "-=", 0, false, true);
 
                 if (indexOfRemove > -1 && indexOfRemove + 2 < line.Length)
                 {
@@ -1271,11 +1284,11 @@ namespace ConvertCSharpToCPlusPlus
                         return true;
                     }
 
-                    string handlerName = handler.DeclaredWordInLineIfItExists();
+                    string handlerName = IdentifierHelper.GetLeadingQualifiedIdentifier(handler);
 
                     if (handlerName.Length > 0)
                     {
-                        if (handlerName == handler.TrimEnd(';', ' ', ')') && KnownMembers.IsKnownMethod(handlerName) && !KnownMembers.IsKnownVariable(handlerName))
+                        if (handlerName == handler.TrimEnd(';', ' ', ')') && _g2318._g1607(handlerName) && !_g2318._g1620(handlerName))
                         {
                             nameToOutput = handler;
 
@@ -1292,17 +1305,17 @@ namespace ConvertCSharpToCPlusPlus
         {
             int indexOfLParen = -1;
 
-            while ((indexOfLParen = line.IndexOfInCode('(', indexOfLParen + 1)) > -1)
+            while ((indexOfLParen = StringFunctions.IndexOfOutsideLiterals(line, '(', indexOfLParen + 1)) > -1)
             {
                 // For Visual Basic, a "(Of ...)" generic list is jumped over as a whole, because
                 // it is not a call's argument list.
-                if (ConversionContext.CurrentLanguage == InputLanguage.VisualBasic && line.IndexOfInCode("(Of ", indexOfLParen, false, true) == indexOfLParen)
+                if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && StringFunctions.IndexOfOutsideLiterals(line, "(Of ", indexOfLParen, false, true) == indexOfLParen)
                 {
-                    int indexOfOuterClose = line.IndexOfMatchingClose(indexOfLParen, GroupingSymbol.Round);
+                    int indexOfOuterClose = StringFunctions.FindClosingBracket(line, indexOfLParen, GroupingSymbol.Round);
 
                     indexOfLParen = indexOfOuterClose;
                 }
-                else if (!line.IsWithinGroupingSymbols(indexOfLParen, GroupingSymbol.Curly))
+                else if (!StringFunctions.IsInsideBrackets(line, indexOfLParen, GroupingSymbol.Curly))
                 {
                     break;
                 }
@@ -1317,11 +1330,11 @@ namespace ConvertCSharpToCPlusPlus
 
             if (indexOfFirstOpenParen > -1)
             {
-                int indexOfMatchingRParen = line.IndexOfMatchingClose(indexOfFirstOpenParen, GroupingSymbol.Round);
+                int indexOfMatchingRParen = StringFunctions.FindClosingBracket(line, indexOfFirstOpenParen, GroupingSymbol.Round);
 
                 if (indexOfMatchingRParen > -1)
                 {
-                    return line.GroupingSymbolContents(indexOfFirstOpenParen, indexOfMatchingRParen).Trim();
+                    return StringFunctions.GetBracketContents(line, indexOfFirstOpenParen, indexOfMatchingRParen).Trim();
                 }
             }
 
@@ -1347,7 +1360,7 @@ namespace ConvertCSharpToCPlusPlus
 
                     if (indexOfLParen > -1)
                     {
-                        grouping = statement.GroupingSymbolContents(indexOfLParen, GroupingSymbol.Square).Trim();
+                        grouping = StringFunctions.GetBracketContents(statement, indexOfLParen, GroupingSymbol.Square).Trim();
                     }
                 }
             }
@@ -1357,7 +1370,7 @@ namespace ConvertCSharpToCPlusPlus
 
                 if (indexOfLParen > -1)
                 {
-                    grouping = statement.GroupingSymbolContents(indexOfLParen, GroupingSymbol.Round).Trim();
+                    grouping = StringFunctions.GetBracketContents(statement, indexOfLParen, GroupingSymbol.Round).Trim();
                 }
             }
 
@@ -1373,9 +1386,9 @@ namespace ConvertCSharpToCPlusPlus
 
                 // Only comma-separated lists are counted. An empty list, or a single argument with
                 // no top-level comma, leaves both totals at zero.
-                if (grouping.ContainsInCode(","))
+                if (StringFunctions.IndexOfOutsideLiterals(grouping, ",", 0, false, true) > -1)
                 {
-                    string[] split = grouping.SplitOutsideGroupings(',');
+                    string[] split = StringFunctions.SplitOutsideNesting(grouping, ',');
 
                     parametersTotal = split.Length;
 
@@ -1383,9 +1396,9 @@ namespace ConvertCSharpToCPlusPlus
                     {
                         // Arguments starting with '[' go through statement matching first, so any
                         // '=' inside them is handled before the named-argument test.
-                        if (split[i].Trim().StartsWith('['))
+                        if (split[i].Trim().StartsWithChar('['))
                         {
-                            ConversionHelpers.DoStatementMatching(ref split[i]);
+                            _g468._g476(ref split[i]);
                         }
 
                         // An argument with no '=' is counted as positional. One with '=' is
@@ -1403,7 +1416,7 @@ namespace ConvertCSharpToCPlusPlus
         {
             // Each accessor is searched for from the line after lineIndex. The index is only
             // meaningful when the matching flag is true.
-            if (ConversionHelpers.FindNonEmptyLineWithWord(lines, OutputStringTable.GetString, lineIndex + 1, false, false, out getterLineIndex, "", false))
+            if (_g468._g485(lines, CSharpKeywords.Get, lineIndex + 1, false, false, out getterLineIndex, "", false))
             {
                 hasGetter = true;
             }
@@ -1412,7 +1425,7 @@ namespace ConvertCSharpToCPlusPlus
                 hasGetter = false;
             }
 
-            if (ConversionHelpers.FindNonEmptyLineWithWord(lines, OutputStringTable.SetString, lineIndex + 1, false, false, out setterLineIndex, "", false))
+            if (_g468._g485(lines, CSharpKeywords.Set, lineIndex + 1, false, false, out setterLineIndex, "", false))
             {
                 hasSetter = true;
             }
@@ -1425,27 +1438,27 @@ namespace ConvertCSharpToCPlusPlus
         static public bool StartsWithControlKeyword(string line)
         {
             // These are plain prefix tests, not word tests.
-            if (line.TrimStart().StartsWith(OutputStringTable.IfString, StringComparison.Ordinal))
+            if (line.TrimStart().StartsWith(CSharpKeywords.If, StringComparison.Ordinal))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(OutputStringTable.ElseString, StringComparison.Ordinal))
+            if (line.TrimStart().StartsWith(CSharpKeywords.Else, StringComparison.Ordinal))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(OutputStringTable.WhileString, StringComparison.Ordinal))
+            if (line.TrimStart().StartsWith(CSharpKeywords.While, StringComparison.Ordinal))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(OutputStringTable.DoString, StringComparison.Ordinal))
+            if (line.TrimStart().StartsWith(CSharpKeywords.Do, StringComparison.Ordinal))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(OutputStringTable.ForString, StringComparison.Ordinal))
+            if (line.TrimStart().StartsWith(CSharpKeywords.For, StringComparison.Ordinal))
             {
                 return true;
             }
@@ -1457,30 +1470,30 @@ namespace ConvertCSharpToCPlusPlus
         {
             // Any "=>" is rejected unless lambdas with locals passed by reference are enabled. The
             // error is raised here as a side effect of the test.
-            if (line.IndexOfInCode("=>", 0, false, true) > -1 && !Settings.LambdasImplementedWithLocalsPassedByReference)
+            if (StringFunctions.IndexOfOutsideLiterals(line, "=>", 0, false, true) > -1 && !CSToCPlusPlus.ConverterSettings.LambdasImplementedWithLocalsPassedByReference)
             {
-                ErrorOutput.TriggerError4000(ConversionError.LambdaExpressionsNotConvertedUnlessOptionSelected);
+                ConverterWarningsNotes.AddComment(ConversionError.LambdaExpressionsCouldNotBeConverted);
 
                 return true;
             }
 
-            if (line.IndexOfWord(OutputStringTable.DelegateString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Delegate, 0, false, true) > -1)
             {
-                int indexOfDelegate = line.IndexOfWord(OutputStringTable.DelegateString, 0, false, true);
+                int indexOfDelegate = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Delegate, 0, false, true);
 
-                char nextChar = line.ElementAtOrApplyDefault(indexOfDelegate + OutputStringTable.DelegateString.Length);
+                char nextChar = line.ElementAtOrDefault(indexOfDelegate + CSharpKeywords.Delegate.Length);
 
                 // delegate followed by '(', '{' or the end of the line is an anonymous method.
                 // Either way an error is raised, and the setting only picks which one.
                 if ((nextChar == '(') || (nextChar == '{') || (nextChar == '\0'))
                 {
-                    if (Settings.LambdasImplementedWithLocalsPassedByReference)
+                    if (CSToCPlusPlus.ConverterSettings.LambdasImplementedWithLocalsPassedByReference)
                     {
-                        ErrorOutput.TriggerError4000(ConversionError.LambdaExpressionsNotConvertedIfLocalsReferenced);
+                        ConverterWarningsNotes.AddComment(ConversionError.LambdaExpressionsNotConvertedIfLocalsReferenced);
                     }
                     else
                     {
-                        ErrorOutput.TriggerError4000(ConversionError.LambdaExpressionsNotConvertedUnlessOptionSelected);
+                        ConverterWarningsNotes.AddComment(ConversionError.LambdaExpressionsCouldNotBeConverted);
                     }
 
                     return true;
@@ -1493,30 +1506,30 @@ namespace ConvertCSharpToCPlusPlus
         static public string GetDeclaredTypeName(string line)
         {
             // Void methods and operators declare no type, so "" is returned.
-            if (line.IndexOfWord(OutputStringTable.VoidString, 0, false, true) > -1 || line.IndexOfWord(OutputStringTable.OperatorString, 0, false, true) > -1)
+            if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Void, 0, false, true) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Operator, 0, false, true) > -1)
             {
                 return "";
             }
 
             bool found = true;
 
-            string replaceString = OutputStringTable.NewString;
+            string replaceString = CSharpKeywords.New;
 
             string[] ignoreStrings = new string[]
             { 
-                OutputStringTable.PublicString,
-                OutputStringTable.PrivateString,
-                OutputStringTable.InternalString,
-                OutputStringTable.ProtectedString,
-                OutputStringTable.StaticString,
-                OutputStringTable.VirtualString,
-                OutputStringTable.OverrideString,
-                OutputStringTable.AbstractString,
-                OutputStringTable.SealedString,
+                CSharpKeywords.Public,
+                CSharpKeywords.Private,
+                CSharpKeywords.Internal,
+                CSharpKeywords.Protected,
+                CSharpKeywords.Static,
+                CSharpKeywords.Virtual,
+                CSharpKeywords.Override,
+                CSharpKeywords.Abstract,
+                CSharpKeywords.Sealed,
                 replaceString
             };
 
-            int trimmedCount = line.GetIndentation().Length;
+            int trimmedCount = StringFunctions.GetLeadingWhitespace(line).Length;
 
             while (found)
             {
@@ -1537,12 +1550,12 @@ namespace ConvertCSharpToCPlusPlus
             }
 
             // A destructor has no declared type.
-            if (line.ElementAtOrApplyDefault(trimmedCount) == '~')
+            if (line.ElementAtOrDefault(trimmedCount) == '~')
             {
                 return "";
             }
 
-            string nameInLine = line.Substring(trimmedCount).DeclaredWordInLineIfItExists();
+            string nameInLine = IdentifierHelper.GetLeadingQualifiedIdentifier(line.Substring(trimmedCount));
 
             int indexOfName = line.IndexOf(nameInLine, trimmedCount, StringComparison.Ordinal);
 
@@ -1551,11 +1564,11 @@ namespace ConvertCSharpToCPlusPlus
             // A generic type keeps its full argument list. For example, "Dictionary<int, string>
             // d" gives "Dictionary<int, string>". With no closing bracket, only the bare name is
             // returned.
-            if (line.ElementAtOrApplyDefault(indexAfterName) == '<')
+            if (line.ElementAtOrDefault(indexAfterName) == '<')
             {
                 int indexOfLAngle = line.IndexOf('<', indexOfName);
 
-                int indexOfRAngle = line.IndexOfMatchingAngle(indexOfLAngle);
+                int indexOfRAngle = StringFunctions.FindGenericClose(line, indexOfLAngle);
 
                 if (indexOfRAngle > -1)
                 {
@@ -1567,11 +1580,11 @@ namespace ConvertCSharpToCPlusPlus
                 }
             }
 
-            if (ConversionContext.CurrentLanguage == InputLanguage.VisualBasic && line.Substring(indexAfterName).TrimStart(new char[0]).StartsWith("(Of ", StringComparison.Ordinal))
+            if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && line.Substring(indexAfterName).TrimStart(new char[0]).StartsWith("(Of ", StringComparison.Ordinal))
             {
                 int indexOfOf = line.IndexOf("(Of ", indexAfterName, StringComparison.Ordinal);
 
-                int indexOfRParen = line.IndexOfMatchingClose(indexOfOf, GroupingSymbol.Round);
+                int indexOfRParen = StringFunctions.FindClosingBracket(line, indexOfOf, GroupingSymbol.Round);
 
                 if (indexOfRParen > -1)
                 {
@@ -1582,17 +1595,17 @@ namespace ConvertCSharpToCPlusPlus
                     return line.Substring(indexOfName, indexAfterName - indexOfName).Trim();
                 }
             }
-            else if (line.ElementAtOrApplyDefault(indexAfterName) == '(')
+            else if (line.ElementAtOrDefault(indexAfterName) == '(')
             {
                 return "";
             }
 
             // Array brackets after the type belong to it. For example, "int[] a" gives "int[]".
-            if (line.Substring(indexAfterName).TrimStart(new char[0]).StartsWith('['))
+            if (line.Substring(indexAfterName).TrimStart(new char[0]).StartsWithChar('['))
             {
                 int indexOfLBracket = line.IndexOf('[', indexAfterName);
 
-                int indexOfRBracket = line.FindClosingSymbol(indexOfLBracket, GroupingSymbol.Square);
+                int indexOfRBracket = StringFunctions.FindClosingBracket(line, indexOfLBracket, GroupingSymbol.Square);
 
                 if (indexOfRBracket > -1)
                 {
@@ -1618,13 +1631,13 @@ namespace ConvertCSharpToCPlusPlus
 
             // When the getter is missing the method returns at once, so lacksSetter is never set
             // together with lacksGetter.
-            if (!withoutSpaces.Contains(OutputStringTable.GetString + ";"))
+            if (!withoutSpaces.Contains(CSharpKeywords.Get + ";"))
             {
                 lacksGetter = true;
                 return;
             }
 
-            if (!withoutSpaces.Contains(OutputStringTable.SetString + ";"))
+            if (!withoutSpaces.Contains(CSharpKeywords.Set + ";"))
             {
                 lacksSetter = true;
             }
@@ -1633,7 +1646,7 @@ namespace ConvertCSharpToCPlusPlus
         static public string GetNamespaceName(string line)
         {
             // Assumes the line starts with the namespace keyword once trimmed.
-            return line.Trim().Substring(OutputStringTable.NamespaceString.Length).Trim();
+            return line.Trim().Substring(CSharpKeywords.Namespace.Length).Trim();
         }
 
         static public string GetAccessedMemberName(string expression, RemoveGenericListMethod removeGenericList)
@@ -1658,8 +1671,8 @@ namespace ConvertCSharpToCPlusPlus
                 // before it is returned, and isQualified tells whether a qualifier preceded it.
                 if (indexOfLBrace == -1 || indexOfLParen < indexOfLBrace)
                 {
-                    string simpleName = expression.Substring(0, indexOfLParen).LastSimpleName();
-                    string qualifiedName = expression.Substring(0, indexOfLParen).LastQualifiedName();
+                    string simpleName = StringFunctions.LastIdentifier(expression.Substring(0, indexOfLParen));
+                    string qualifiedName = StringFunctions.LastQualifiedIdentifier(expression.Substring(0, indexOfLParen));
 
                     isQualified = simpleName != qualifiedName;
 
@@ -1667,33 +1680,33 @@ namespace ConvertCSharpToCPlusPlus
                 }
             }
 
-            if (expression.EndsWith('}'))
+            if (expression.EndsWithChar('}'))
             {
-                int indexOfOpenBrace = expression.IndexOfMatchingOpen(expression.Length - 1, GroupingSymbol.Curly);
+                int indexOfOpenBrace = StringFunctions.FindOpeningBracket(expression, expression.Length - 1, GroupingSymbol.Curly);
 
                 isQualified = false;
 
                 // An initializer following ']' belongs to an indexer access, so "this" is
                 // returned.
-                if (expression.Substring(0, indexOfOpenBrace).TrimEnd().EndsWith(']'))
+                if (expression.Substring(0, indexOfOpenBrace).TrimEnd().EndsWithChar(']'))
                 {
-                    return OutputStringTable.ThisString;
+                    return CSharpKeywords.This;
                 }
 
-                return expression.Substring(0, indexOfOpenBrace).LastSimpleName();
+                return StringFunctions.LastIdentifier(expression.Substring(0, indexOfOpenBrace));
             }
 
-            if (expression.EndsWith(']'))
+            if (expression.EndsWithChar(']'))
             {
                 // An expression ending in ']' is an indexer access. It is qualified only when
                 // written as ".this[".
-                isQualified = expression.IndexOfInCode(".this[", 0, true, true) > -1;
+                isQualified = StringFunctions.IndexOfOutsideLiterals(expression, ".this[", 0, true, true) > -1;
 
-                return OutputStringTable.ThisString;
+                return CSharpKeywords.This;
             }
 
-            string lastSimpleName = expression.LastSimpleName();
-            string lastQualifiedName = expression.LastQualifiedName();
+            string lastSimpleName = StringFunctions.LastIdentifier(expression);
+            string lastQualifiedName = StringFunctions.LastQualifiedIdentifier(expression);
 
             isQualified = lastSimpleName != lastQualifiedName;
 
@@ -1710,7 +1723,7 @@ namespace ConvertCSharpToCPlusPlus
 
                 for (int i = 0; i < blockArray.Length; i++)
                 {
-                    switch (blockArray[i].Kind)
+                    switch (blockArray[i].Owner)
                     {
                         case BlockKind.DoWhileBlock:
                         case BlockKind.WhileBlock:
@@ -1735,7 +1748,7 @@ namespace ConvertCSharpToCPlusPlus
 
                 for (int i = 0; i < blockArray.Length; i++)
                 {
-                    switch (blockArray[i].Kind)
+                    switch (blockArray[i].Owner)
                     {
                         case BlockKind.SwitchBlock:
                         case BlockKind.DoWhileBlock:
@@ -1766,7 +1779,7 @@ namespace ConvertCSharpToCPlusPlus
 
             if (indexOfColon > -1)
             {
-                int indexOfWhere = header.IndexOfWord(OutputStringTable.WhereString, indexOfColon, false, true);
+                int indexOfWhere = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Where, indexOfColon, false, true);
 
                 if (indexOfWhere > -1)
                 {
@@ -1780,11 +1793,11 @@ namespace ConvertCSharpToCPlusPlus
 
                 // The generic list is taken only when it directly precedes the inheritance colon.
                 // Otherwise everything before the colon is the name.
-                if (header.NonSpaceCharAtOrBefore(indexOfColon - 1) == '>')
+                if (StringFunctions.PreviousNonWhitespaceChar(header, indexOfColon - 1) == '>')
                 {
                     int indexOfRAngle = header.LastIndexOf('>', indexOfColon);
 
-                    int indexOfLAngle = header.IndexOfMatchingOpen(indexOfRAngle, GroupingSymbol.Angle);
+                    int indexOfLAngle = StringFunctions.FindOpeningBracket(header, indexOfRAngle, GroupingSymbol.Angle);
 
                     if (indexOfLAngle > -1)
                     {
@@ -1803,7 +1816,7 @@ namespace ConvertCSharpToCPlusPlus
 
                 if (indexOfLAngle > -1)
                 {
-                    int indexOfRAngle = header.IndexOfMatchingAngle(indexOfLAngle);
+                    int indexOfRAngle = StringFunctions.FindGenericClose(header, indexOfLAngle);
 
                     if (indexOfRAngle > -1)
                     {
@@ -1843,7 +1856,7 @@ namespace ConvertCSharpToCPlusPlus
             {
                 interfaces = new List<InheritedInterface>();
 
-                string[] split = inheritanceList.SplitOutsideGroupings(',');
+                string[] split = StringFunctions.SplitOutsideNesting(inheritanceList, ',');
 
                 bool baseClassChecked = false;
 
@@ -1854,13 +1867,13 @@ namespace ConvertCSharpToCPlusPlus
                     // In C#, leading entries that are not known interfaces are taken as the base
                     // class. Checking stops at the first interface, and every entry from there on
                     // is listed as an interface.
-                    if (language == LanguageKind.CSharp && !baseClassChecked)
+                    if (language == CodeLanguage.CSharpCode && !baseClassChecked)
                     {
                         string lookupName = trimmedItem;
 
-                        if (lookupName.EndsWith('>'))
+                        if (lookupName.EndsWithChar('>'))
                         {
-                            int indexOfLAngle = lookupName.IndexOfMatchingOpen(lookupName.Length - 1, GroupingSymbol.Angle);
+                            int indexOfLAngle = StringFunctions.FindOpeningBracket(lookupName, lookupName.Length - 1, GroupingSymbol.Angle);
 
                             if (indexOfLAngle > -1)
                             {
@@ -1871,7 +1884,7 @@ namespace ConvertCSharpToCPlusPlus
                             }
                         }
 
-                        if (!ConversionContext.IsInterface(lookupName))
+                        if (!CSharpSource.IsInterface(lookupName))
                         {
                             int indexOfGeneric = trimmedItem.IndexOf('<');
 
@@ -1892,12 +1905,12 @@ namespace ConvertCSharpToCPlusPlus
                     string genericTypes;
                     string typeName;
 
-                    if (trimmedItem.EndsWith('>'))
+                    if (trimmedItem.EndsWithChar('>'))
                     {
-                        int indexOfLAngle = trimmedItem.IndexOfMatchingOpen(trimmedItem.Length - 1, GroupingSymbol.Angle);
+                        int indexOfLAngle = StringFunctions.FindOpeningBracket(trimmedItem, trimmedItem.Length - 1, GroupingSymbol.Angle);
 
                         genericTypes = trimmedItem.Substring(indexOfLAngle);
-                        typeName = trimmedItem.Substring(0, indexOfLAngle).LastQualifiedName();
+                        typeName = StringFunctions.LastQualifiedIdentifier(trimmedItem.Substring(0, indexOfLAngle));
                     }
                     else
                     {
@@ -1905,8 +1918,8 @@ namespace ConvertCSharpToCPlusPlus
                         typeName = trimmedItem;
                     }
 
-                    string fullName = StatementPreprocessor.GetQualifiedTypeName(typeName);
-                    string typeKey = TypeNameHelpers.GetTypeKey(typeName, (genericTypes.Length > 0));
+                    string fullName = CodeLineHelper.GetUnqualifiedName(typeName);
+                    string typeKey = GetTypeKey(typeName, (genericTypes.Length > 0));
 
                     interfaces.Add(new InheritedInterface(fullName, typeName, typeKey, genericTypes));
                 }
@@ -1918,7 +1931,7 @@ namespace ConvertCSharpToCPlusPlus
             int indexOfEquals = token.IndexOf('=');
             // '=' inside parentheses belongs to an expression in the type, not to a default value.
             // The default value is kept with a leading space, for example " = null".
-            if (indexOfEquals > -1 && !token.IsWithinGroupingSymbols(indexOfEquals, GroupingSymbol.Round))
+            if (indexOfEquals > -1 && !StringFunctions.IsInsideBrackets(token, indexOfEquals, GroupingSymbol.Round))
             {
                 defaultValue = " " + token.Substring(indexOfEquals).Trim();
                 token = token.Substring(0, indexOfEquals).TrimEnd(new char[0]);
@@ -1930,7 +1943,7 @@ namespace ConvertCSharpToCPlusPlus
 
             // The last name in the token is the parameter name, and everything before it is the
             // type together with its modifiers.
-            name = token.LastQualifiedName();
+            name = StringFunctions.LastQualifiedIdentifier(token);
 
             if (name == "__arglist")
             {
@@ -1947,11 +1960,11 @@ namespace ConvertCSharpToCPlusPlus
 
                 string modifiedName = token.Substring(0, token.Length - name.Length).Trim();
 
-                int indexOfOpenAngle = modifiedName.IndexOfInCode('<', 0);
+                int indexOfOpenAngle = StringFunctions.IndexOfOutsideLiterals(modifiedName, '<', 0);
 
                 if (indexOfOpenAngle > -1)
                 {
-                    int indexOfCloseAngle = modifiedName.IndexOfMatchingAngle(indexOfOpenAngle);
+                    int indexOfCloseAngle = StringFunctions.FindGenericClose(modifiedName, indexOfOpenAngle);
 
                     parameterList = modifiedName.Substring(indexOfOpenAngle, 1 + indexOfCloseAngle - indexOfOpenAngle);
 
@@ -1970,16 +1983,16 @@ namespace ConvertCSharpToCPlusPlus
                 }
 
                 // A void pointer parameter maps to the pointer type and is flagged as an array.
-                if (modifiedName.Replace(" ", "") == OutputStringTable.VoidString + "*")
+                if (modifiedName.Replace(" ", "") == CSharpKeywords.Void + "*")
                 {
-                    signatureType = OutputStringTable.PointerString.GetNameFromTypeInCSharp();
+                    signatureType = StringFunctions.CapitalizeFirst(CSharpKeywords.Object);
                     identifierModifiers = "";
                     isArray = true;
                     pointerModifiers = "";
                     return;
                 }
 
-                string nameModifierList = ConversionHelpers.DropParameterModifiers(modifiedName);
+                string nameModifierList = _g468._g504(modifiedName);
 
                 // Brackets after the type become identifier modifiers. For example, "int[]" gives
                 // type "int" and modifiers "[]".
@@ -2006,7 +2019,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public List<string> GetGenericParameters(string declaration)
         {
-            int indexOfLAngle = declaration.IndexOfInCode('<', 0);
+            int indexOfLAngle = StringFunctions.IndexOfOutsideLiterals(declaration, '<', 0);
 
             if (indexOfLAngle == -1)
             {
@@ -2022,7 +2035,7 @@ namespace ConvertCSharpToCPlusPlus
                 return null;
             }
 
-            int indexOfRAngle = declaration.IndexOfMatchingAngle(indexOfLAngle);
+            int indexOfRAngle = StringFunctions.FindGenericClose(declaration, indexOfLAngle);
 
             if (indexOfRAngle == -1)
             {
@@ -2031,9 +2044,9 @@ namespace ConvertCSharpToCPlusPlus
 
             List<string> genericParameters = new List<string>();
 
-            string genericList = declaration.GroupingSymbolContents(indexOfLAngle, indexOfRAngle);
+            string genericList = StringFunctions.GetBracketContents(declaration, indexOfLAngle, indexOfRAngle);
 
-            foreach (string item in genericList.SplitOutsideGroupings(','))
+            foreach (string item in StringFunctions.SplitOutsideNesting(genericList, ','))
             {
                 string genericParameter = item.Trim();
 
@@ -2067,7 +2080,7 @@ namespace ConvertCSharpToCPlusPlus
 
             foreach (string genericParameter in genericParameters)
             {
-                int indexOfWhere = declaration.IndexOfWord(OutputStringTable.WhereString + " " + genericParameter, 0, false, true);
+                int indexOfWhere = StringFunctions.IndexOfUnqualified(declaration, CSharpKeywords.Where + " " + genericParameter, 0, false, true);
 
                 if (indexOfWhere > -1)
                 {
@@ -2079,7 +2092,7 @@ namespace ConvertCSharpToCPlusPlus
 
                         // The constraint list for one parameter runs up to the next where clause
                         // or the end of the line.
-                        int indexOfNextWhere = declaration.IndexOfWord(OutputStringTable.WhereString, indexOfColon, false, true);
+                        int indexOfNextWhere = StringFunctions.IndexOfUnqualified(declaration, CSharpKeywords.Where, indexOfColon, false, true);
 
                         if (indexOfNextWhere > -1)
                         {
@@ -2092,7 +2105,7 @@ namespace ConvertCSharpToCPlusPlus
 
                         if (constraintList.Length > 0)
                         {
-                            foreach (string item in constraintList.SplitOutsideGroupings(','))
+                            foreach (string item in StringFunctions.SplitOutsideNesting(constraintList, ','))
                             {
                                 string constraint = item.Trim();
 
@@ -2114,13 +2127,22 @@ namespace ConvertCSharpToCPlusPlus
             }
         }
 
+        /// <summary>
+        /// The lookup key of a type name: generic types are keyed by their name plus a backtick,
+        /// for example "List`".
+        /// </summary>
+        static private string GetTypeKey(string typeName, bool isGeneric)
+        {
+            return isGeneric ? typeName + "`" : typeName;
+        }
+
         static public bool IsAwaitKeyword(string line, int indexOfAwait)
         {
             int indexAfterAwait = indexOfAwait + "await".Length;
 
             if (indexAfterAwait < line.Length)
             {
-                char nextChar = line.ElementAtOrApplyDefault(indexAfterAwait);
+                char nextChar = line.ElementAtOrDefault(indexAfterAwait);
 
                 if (nextChar == '(')
                 {
@@ -2134,7 +2156,7 @@ namespace ConvertCSharpToCPlusPlus
                         return true;
                     }
                 }
-                else if (StringExtensions.IsWordSeparator(nextChar))
+                else if (!StringFunctions.IsIdentifierChar(nextChar))
                 {
                     return true;
                 }

@@ -1,3 +1,6 @@
+using Globals = StringFunctions;
+using StringHelper = OrdinalStringExtensions;
+using NumberType = BasicType;
 namespace Dorbevo
 {
     using System;
@@ -132,10 +135,10 @@ namespace Dorbevo
         {
             // Any 'e' or 'E' is enough to pass this check, so a hex value such as "0x1E" is also
             // accepted.
-            int index = Globals.IndexOf(number, 'e', 0);
+            int index = Globals.IndexOfOutsideLiterals(number, 'e', 0);
             if (index == -1)
             {
-                index = Globals.IndexOf(number, 'E', 0);
+                index = Globals.IndexOfOutsideLiterals(number, 'E', 0);
                 if (index == -1)
                 {
                     return false;
@@ -251,7 +254,7 @@ namespace Dorbevo
         internal static bool IsNumericOutOfRange(string number, NumberType type)
         {
             string str;
-            if (Globals.IsWrappedString(number))
+            if (Globals.IsFullyParenthesized(number))
             {
                 str = number.Substring(1, number.Length - 2).Trim();
             }
@@ -391,7 +394,7 @@ namespace Dorbevo
                 return true;
             }
             string str;
-            if (Globals.IsWrappedString(value))
+            if (Globals.IsFullyParenthesized(value))
             {
                 str = value.Substring(1, value.Length - 2).Trim();
             }
@@ -404,9 +407,9 @@ namespace Dorbevo
             {
                 // An index greater than 0 skips a leading sign, so "-5" is not split into an empty
                 // part and "5".
-                if (StringHelper.IndexOf(str, ch) > 0)
+                if (StringHelper.IndexOfChar(str, ch) > 0)
                 {
-                    strArray = Globals.Split(str, ch);
+                    strArray = Globals.SplitOutsideNesting(str, ch);
                     if (strArray.Length > 1)
                     {
                         for (int i = 0; i < strArray.Length; i++)
@@ -442,7 +445,7 @@ namespace Dorbevo
 
         private static bool HasHexPrefix(string number)
         {
-            return StringHelper.StartsWith(number, "0x") || StringHelper.StartsWith(number, "0X") || StringHelper.StartsWith(number, "&H") || StringHelper.StartsWith(number, "&h");
+            return StringHelper.StartsWithOrdinal(number, "0x") || StringHelper.StartsWithOrdinal(number, "0X") || StringHelper.StartsWithOrdinal(number, "&H") || StringHelper.StartsWithOrdinal(number, "&h");
         }
 
         /// <summary>
@@ -539,7 +542,7 @@ namespace Dorbevo
         {
             if (number.Length > 1)
             {
-                if (StringHelper.EndsWith(number, 'D') || StringHelper.EndsWith(number, 'd'))
+                if (StringHelper.EndsWithChar(number, 'D') || StringHelper.EndsWithChar(number, 'd'))
                 {
                     // Rejects a letter or whitespace before the suffix, so identifiers such as
                     // "id" or "x d" are not read as numbers with a D suffix.
@@ -556,7 +559,7 @@ namespace Dorbevo
         {
             if (number.Length > 1)
             {
-                if (StringHelper.EndsWith(number, 'F') || StringHelper.EndsWith(number, 'f'))
+                if (StringHelper.EndsWithChar(number, 'F') || StringHelper.EndsWithChar(number, 'f'))
                 {
                     if (!char.IsWhiteSpace(number[number.Length - 2]) && !Globals.IsLetter(number[number.Length - 2]))
                     {
@@ -571,7 +574,7 @@ namespace Dorbevo
         {
             if (number.Length > 1)
             {
-                if (StringHelper.EndsWith(number, 'M') || StringHelper.EndsWith(number, 'm'))
+                if (StringHelper.EndsWithChar(number, 'M') || StringHelper.EndsWithChar(number, 'm'))
                 {
                     if (!char.IsWhiteSpace(number[number.Length - 2]) && !Globals.IsLetter(number[number.Length - 2]))
                     {
@@ -587,7 +590,7 @@ namespace Dorbevo
             suffixLength = 0;
             if (number.Length > 1)
             {
-                if (StringHelper.EndsWith(number, 'L') || StringHelper.EndsWith(number, 'l'))
+                if (StringHelper.EndsWithChar(number, 'L') || StringHelper.EndsWithChar(number, 'l'))
                 {
                     // Unlike the other suffix checks, a letter before the L is allowed when the
                     // whole text is a hex literal, as in "0xFFL".
@@ -622,7 +625,7 @@ namespace Dorbevo
             suffixLength = 0;
             if (number.Length > 1)
             {
-                if (StringHelper.EndsWith(number, 'U') || StringHelper.EndsWith(number, 'u'))
+                if (StringHelper.EndsWithChar(number, 'U') || StringHelper.EndsWithChar(number, 'u'))
                 {
                     if (!char.IsWhiteSpace(number[number.Length - 2]) && !Globals.IsLetter(number[number.Length - 2]))
                     {
@@ -641,7 +644,7 @@ namespace Dorbevo
             // at Length - 3.
             if (number.Length > 2)
             {
-                if (StringHelper.EndsWith(number, "UL") || StringHelper.EndsWith(number, "ul") || StringHelper.EndsWith(number, "LU") || StringHelper.EndsWith(number, "lu"))
+                if (StringHelper.EndsWithOrdinal(number, "UL") || StringHelper.EndsWithOrdinal(number, "ul") || StringHelper.EndsWithOrdinal(number, "LU") || StringHelper.EndsWithOrdinal(number, "lu"))
                 {
                     if (!char.IsWhiteSpace(number[number.Length - 3]) && !Globals.IsLetter(number[number.Length - 3]))
                     {
@@ -773,31 +776,31 @@ namespace Dorbevo
         /// <summary>
         /// Finds each digit immediately followed by the letter and removes the letter or puts the
         /// replacement in its place. Operand tokens preceded by '_' are skipped, and so are tokens
-        /// glued to a letter, unless the token is hex or starts with a sign.
+        /// that begin with a letter (identifiers), unless the token is hex or starts with a sign.
         /// </summary>
         internal static void ReplaceLetterFloat_D(ref string value, string letter, string replacement)
         {
             foreach (char digit in numericCharacters)
             {
-                if ((StringHelper.IndexOf(value, digit) != -1) || (StringHelper.IndexOf(value, char.ToUpper(digit)) != -1))
+                if ((StringHelper.IndexOfChar(value, digit) != -1) || (StringHelper.IndexOfChar(value, char.ToUpper(digit)) != -1))
                 {
                     string str = digit.ToString() + letter;
                     int index = -1;
                     // index points at the digit. The suffix letter sits at index + 1, and the
                     // search restarts just past the digit.
-                    while ((index = Globals.IndexOf(value, str, index + 1, true, false)) > -1)
+                    while ((index = Globals.IndexOfOutsideLiterals(value, str, index + 1, true, false)) > -1)
                     {
-                        string str2 = Globals.GetLastToken(value.Substring(0, index + 1));
+                        string str2 = Globals.LastQualifiedToken(value.Substring(0, index + 1));
                         // num2 is where the token containing the digit begins. With value "x =
                         // 12M" and index 5, the token is "12" and num2 is 4.
                         int num2 = (index + 1) - str2.Length;
                         if ((num2 > 0) && (value[num2 - 1] != '_'))
                         {
-                            bool flag1 = Globals.IsLetter(value[num2 - 1]);
-                            bool flag = StringHelper.StartsWith(str2, "0x") || StringHelper.StartsWith(str2, "0X");
+                            bool flag1 = Globals.IsLetter(value[num2]);
+                            bool flag = StringHelper.StartsWithOrdinal(str2, "0x") || StringHelper.StartsWithOrdinal(str2, "0X");
                             // In a 0x literal a letter that is itself a hex digit, such as D or F,
                             // is part of the number and must not be treated as a suffix.
-                            if (!flag || (StringHelper.IndexOf(CurrentHexNumericValue, letter[0]) <= -1))
+                            if (!flag || (StringHelper.IndexOfChar(CurrentHexNumericValue, letter[0]) <= -1))
                             {
                                 if ((flag || !flag1) || ((value[num2] == '-') || (value[num2] == '+')))
                                 {
@@ -806,22 +809,22 @@ namespace Dorbevo
                                         // For Java output, the values 0, 1 and 10 map to the named
                                         // BigDecimal constants. The length covers the digits plus
                                         // the one-letter suffix.
-                                        if ((LanguageConverter.LanguageTo == Language.JavaCode) && (((LanguageConverter.LanguageFrom == Language.CSharpCode) && (letter == "M")) || ((LanguageConverter.LanguageFrom == Language.VBCode) && (letter == "D"))))
+                                        if ((CSharpSource.TargetCodeType == CodeLanguage.JavaCode) && (((CSharpSource.SourceCodeType == CodeLanguage.CSharpCode) && (letter == "M")) || ((CSharpSource.SourceCodeType == CodeLanguage.VBCode) && (letter == "D"))))
                                         {
                                             string str3 = value.Substring(num2, (index + 1) - num2);
                                             if (str3 == "0")
                                             {
-                                                Globals.Replace(ref value, num2, (index + 2) - num2, "java.math.BigDecimal.ZERO");
+                                                Globals.ReplaceRange(ref value, num2, (index + 2) - num2, "java.math.BigDecimal.ZERO");
                                                 continue;
                                             }
                                             if ((str3 == "1") || (str3 == "1.0"))
                                             {
-                                                Globals.Replace(ref value, num2, (index + 2) - num2, "java.math.BigDecimal.ONE");
+                                                Globals.ReplaceRange(ref value, num2, (index + 2) - num2, "java.math.BigDecimal.ONE");
                                                 continue;
                                             }
                                             if ((str3 == "10") || (str3 == "10.0"))
                                             {
-                                                Globals.Replace(ref value, num2, (index + 2) - num2, "java.math.BigDecimal.TEN");
+                                                Globals.ReplaceRange(ref value, num2, (index + 2) - num2, "java.math.BigDecimal.TEN");
                                                 continue;
                                             }
                                             value = value.Remove(index + 1, letter.Length);
@@ -833,7 +836,7 @@ namespace Dorbevo
                                     }
                                     else
                                     {
-                                        Globals.Replace(ref value, index + 1, letter.Length, replacement);
+                                        Globals.ReplaceRange(ref value, index + 1, letter.Length, replacement);
                                     }
                                 }
                             }
@@ -847,27 +850,27 @@ namespace Dorbevo
         {
             foreach (char digit in numericCharacters)
             {
-                if ((StringHelper.IndexOf(value, digit) != -1) || (StringHelper.IndexOf(value, char.ToUpper(digit)) != -1))
+                if ((StringHelper.IndexOfChar(value, digit) != -1) || (StringHelper.IndexOfChar(value, char.ToUpper(digit)) != -1))
                 {
                     string str = digit.ToString() + letter;
                     int startIndex = -1;
-                    while ((startIndex = Globals.IndexOf(value, str, startIndex + 1, true, false)) > -1)
+                    while ((startIndex = Globals.IndexOfOutsideLiterals(value, str, startIndex + 1, true, false)) > -1)
                     {
                         // When the letter is U and the next character is L, the U belongs to a UL
                         // suffix and is left for the two-letter handling.
                         if (((letter != "U") || (startIndex + 2 >= value.Length)) || (char.ToUpper(value[startIndex + 2]) != 'L'))
                         {
-                            string str2 = Globals.GetLastToken(value.Substring(0, startIndex + 1));
+                            string str2 = Globals.LastQualifiedToken(value.Substring(0, startIndex + 1));
                             int num2 = (startIndex + 1) - str2.Length;
                             if ((num2 > 0) && (value[num2 - 1] != '_'))
                             {
                                 bool flag1 = Globals.IsLetter(value[num2 - 1]);
-                                bool flag = StringHelper.StartsWith(str2, "&H");
-                                if (!flag || (StringHelper.IndexOf(CurrentHexNumericValue, letter[0]) <= -1))
+                                bool flag = StringHelper.StartsWithOrdinal(str2, "&H");
+                                if (!flag || (StringHelper.IndexOfChar(CurrentHexNumericValue, letter[0]) <= -1))
                                 {
                                     if ((flag || !flag1) || ((value[num2] == '-') || (value[num2] == '+')))
                                     {
-                                        Globals.Replace(ref value, startIndex + 1, letter.Length, replacement);
+                                        Globals.ReplaceRange(ref value, startIndex + 1, letter.Length, replacement);
                                         // After a D replacement, a following sign would read as an
                                         // exponent such as "1D-2", so a space is inserted to keep
                                         // it a separate operator.
@@ -905,14 +908,14 @@ namespace Dorbevo
             {
                 return (GetLongFromNumber(number) - 1L).ToString();
             }
-            if (StringHelper.EndsWith(number, "+ 1") || StringHelper.EndsWith(number, "+1"))
+            if (StringHelper.EndsWithOrdinal(number, "+ 1") || StringHelper.EndsWithOrdinal(number, "+1"))
             {
-                int index = StringHelper.LastIndexOf(number, '+');
+                int index = StringHelper.LastIndexOfChar(number, '+');
                 return number.Substring(0, index).TrimEnd(new char[0]);
             }
-            if (StringHelper.EndsWith(number, "- 1") || StringHelper.EndsWith(number, "-1"))
+            if (StringHelper.EndsWithOrdinal(number, "- 1") || StringHelper.EndsWithOrdinal(number, "-1"))
             {
-                int num2 = StringHelper.LastIndexOf(number, '-');
+                int num2 = StringHelper.LastIndexOfChar(number, '-');
                 return (number.Substring(0, num2).TrimEnd(new char[0]) + " - 2");
             }
             if (Globals.IsSignedExpression(number))
@@ -933,14 +936,14 @@ namespace Dorbevo
             {
                 return (GetLongFromNumber(number) + 1L).ToString();
             }
-            if (StringHelper.EndsWith(number, "- 1") || StringHelper.EndsWith(number, "-1"))
+            if (StringHelper.EndsWithOrdinal(number, "- 1") || StringHelper.EndsWithOrdinal(number, "-1"))
             {
-                int index = StringHelper.LastIndexOf(number, '-');
+                int index = StringHelper.LastIndexOfChar(number, '-');
                 return number.Substring(0, index).TrimEnd(new char[0]);
             }
-            if (StringHelper.EndsWith(number, "+ 1") || StringHelper.EndsWith(number, "+1"))
+            if (StringHelper.EndsWithOrdinal(number, "+ 1") || StringHelper.EndsWithOrdinal(number, "+1"))
             {
-                int num2 = StringHelper.LastIndexOf(number, '+');
+                int num2 = StringHelper.LastIndexOfChar(number, '+');
                 return (number.Substring(0, num2).TrimEnd(new char[0]) + " + 2");
             }
             if (Globals.IsSignedExpression(number))
@@ -952,7 +955,7 @@ namespace Dorbevo
 
         internal static bool IsHexLiteral(string number)
         {
-            if (LanguageConverter.LanguageTo == Language.VBCode)
+            if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
             {
                 return IsHex(number);
             }
@@ -961,12 +964,12 @@ namespace Dorbevo
 
         internal static bool IsOctalLiteral(string number)
         {
-            if (LanguageConverter.LanguageTo == Language.VBCode)
+            if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
             {
                 return IsOctal(number);
             }
             // C# has no octal literals, so no C# target text is treated as octal.
-            if (LanguageConverter.LanguageTo == Language.CSharpCode)
+            if (CSharpSource.TargetCodeType == CodeLanguage.CSharpCode)
             {
                 return false;
             }
@@ -979,35 +982,35 @@ namespace Dorbevo
         /// </summary>
         internal static void EraseLastCharacterSignifyingNumericType(ref string original)
         {
-            if (Globals.EndsWith(original, "LU", true, false))
+            if (Globals.EndsWithText(original, "LU", true, false))
             {
                 original = original.Remove(original.Length - 2);
             }
-            else if (Globals.EndsWith(original, "UL", true, false))
+            else if (Globals.EndsWithText(original, "UL", true, false))
             {
                 original = original.Remove(original.Length - 2);
             }
-            else if (Globals.EndsWith(original, "UI", true, false))
+            else if (Globals.EndsWithText(original, "UI", true, false))
             {
                 original = original.Remove(original.Length - 2);
             }
-            else if (Globals.EndsWith(original, "US", true, false))
+            else if (Globals.EndsWithText(original, "US", true, false))
             {
                 original = original.Remove(original.Length - 2);
             }
-            else if (Globals.EndsWith(original, "LL", true, false))
+            else if (Globals.EndsWithText(original, "LL", true, false))
             {
                 original = original.Remove(original.Length - 2);
             }
-            else if (Globals.EndsWith(original, "L", true, false))
+            else if (Globals.EndsWithText(original, "L", true, false))
             {
                 original = original.Remove(original.Length - 1);
             }
-            else if (Globals.EndsWith(original, "U", true, false))
+            else if (Globals.EndsWithText(original, "U", true, false))
             {
                 original = original.Remove(original.Length - 1);
             }
-            else if (Globals.EndsWith(original, "I", true, false))
+            else if (Globals.EndsWithText(original, "I", true, false))
             {
                 original = original.Remove(original.Length - 1);
             }
@@ -1090,7 +1093,7 @@ namespace Dorbevo
             if (remainder != 0)
             {
                 int appendCount = 4 - remainder;
-                binary = Globals.PadLeft(appendCount, "0") + binary;
+                binary = Globals.Repeat(appendCount, "0") + binary;
                 if ((binary.Length % 4) != 0)
                 {
                     return octal;
@@ -1179,7 +1182,7 @@ namespace Dorbevo
         {
             // The caller must pass i >= 1, because value[i - 1] is read. The signs inside
             // exponents such as "1e-5" are not treated as the start of a number.
-            if ((((i < (value.Length - 1)) && char.IsDigit(value[i + 1])) && (!Globals.IsLetter(value[i - 1]) && !char.IsDigit(value[i - 1]))) && ((((value[i - 1] != '.') && (value[i - 1] != '_')) && !StringHelper.EndsWith(value.Substring(0, i), "e+")) && !StringHelper.EndsWith(value.Substring(0, i), "e-")))
+            if ((((i < (value.Length - 1)) && char.IsDigit(value[i + 1])) && (!Globals.IsLetter(value[i - 1]) && !char.IsDigit(value[i - 1]))) && ((((value[i - 1] != '.') && (value[i - 1] != '_')) && !StringHelper.EndsWithOrdinal(value.Substring(0, i), "e+")) && !StringHelper.EndsWithOrdinal(value.Substring(0, i), "e-")))
             {
                 return true;
             }
@@ -1191,7 +1194,7 @@ namespace Dorbevo
             if ((value.Length > 2) && (value.StartsWith("&h") || value.StartsWith("&H")))
             {
                 EraseLastCharacterSignifyingNumericType(ref value);
-                if (Globals.ContainsCharactersOtherThan(value.Substring(2), CurrentHexNumericValue))
+                if (Globals.ContainsCharNotIn(value.Substring(2), CurrentHexNumericValue))
                 {
                     return false;
                 }
@@ -1205,7 +1208,7 @@ namespace Dorbevo
             if ((value.Length > 2) && (value.StartsWith("&o") || value.StartsWith("&O")))
             {
                 EraseLastCharacterSignifyingNumericType(ref value);
-                if (Globals.ContainsCharactersOtherThan(value.Substring(2), CurrentOctalNumericValue))
+                if (Globals.ContainsCharNotIn(value.Substring(2), CurrentOctalNumericValue))
                 {
                     return false;
                 }
@@ -1219,7 +1222,7 @@ namespace Dorbevo
             if ((value.Length > 2) && (value.StartsWith("0x") || value.StartsWith("0X")))
             {
                 EraseLastCharacterSignifyingNumericType(ref value);
-                if (Globals.ContainsCharactersOtherThan(value.Substring(2), CurrentHexNumericValue))
+                if (Globals.ContainsCharNotIn(value.Substring(2), CurrentHexNumericValue))
                 {
                     return false;
                 }
@@ -1249,7 +1252,7 @@ namespace Dorbevo
             {
                 return false;
             }
-            if (Globals.ContainsCharactersOtherThan(value, CurrentOctalNumericValue))
+            if (Globals.ContainsCharNotIn(value, CurrentOctalNumericValue))
             {
                 return false;
             }
@@ -1260,7 +1263,7 @@ namespace Dorbevo
         {
             // Ten or more characters means at least eight hex digits after 0x. A first digit of 8
             // or higher then sets the sign bit of a 32-bit value, as in "0x80000000".
-            return ((IsHexNotationCorrect(value) && (value.Length >= 10)) && Globals.ContainsCharactersOtherThan(value[2].ToString(), "01234567"));
+            return ((IsHexNotationCorrect(value) && (value.Length >= 10)) && Globals.ContainsCharNotIn(value[2].ToString(), "01234567"));
         }
 
         /// <summary>
@@ -1271,7 +1274,7 @@ namespace Dorbevo
         {
             for (int i = index + 1; i < value.Length; i++)
             {
-                if (StringHelper.IndexOf(CurrentHexNumericValue, value[i]) == -1)
+                if (StringHelper.IndexOfChar(CurrentHexNumericValue, value[i]) == -1)
                 {
                     return (i - index) - 1;
                 }
@@ -1306,7 +1309,7 @@ namespace Dorbevo
                     case 'f':
                         {
                             int num;
-                            if (LanguageConverter.LanguageTo == Language.VBCode)
+                            if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
                             {
                                 num = IndexOfLastDigitHexadecimalNumeralOrAmpersand(value.Substring(i));
                             }
@@ -1333,7 +1336,7 @@ namespace Dorbevo
             }
             for (int i = 2; i < value.Length; i++)
             {
-                if (StringHelper.IndexOf(CurrentHexNumericValue, value[i]) == -1)
+                if (StringHelper.IndexOfChar(CurrentHexNumericValue, value[i]) == -1)
                 {
                     // Letters directly after the digits are counted too, so a suffix such as "L"
                     // is included in the returned end index.
@@ -1360,7 +1363,7 @@ namespace Dorbevo
             }
             for (int i = 2; i < value.Length; i++)
             {
-                if (StringHelper.IndexOf(CurrentHexNumericValue, value[i]) == -1)
+                if (StringHelper.IndexOfChar(CurrentHexNumericValue, value[i]) == -1)
                 {
                     // A trailing '&' type character is counted in the returned end index.
                     if (value[i] == '&')
@@ -1390,7 +1393,7 @@ namespace Dorbevo
             }
             for (int i = 2; i < value.Length; i++)
             {
-                if (StringHelper.IndexOf(CurrentOctalNumericValue, value[i]) == -1)
+                if (StringHelper.IndexOfChar(CurrentOctalNumericValue, value[i]) == -1)
                 {
                     if (value[i] == '&')
                     {

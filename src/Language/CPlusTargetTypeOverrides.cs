@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using _g0 = CSharpToVBConverter.Entity.Enums.DpiSetting;
 
 namespace Language
 {
@@ -40,7 +41,7 @@ namespace Language
         {
             Overrides.Clear();
             string[] sets;
-            foreach (string type_set in cs2cpp.DorbevoSettings.CPlusTargetTypeOverridesList)
+            foreach (string type_set in DorbevoSettings.CPlusTargetTypeOverridesList)
             {
                 sets = type_set.Split('@');
                 if (sets.Length == 4)
@@ -63,19 +64,19 @@ namespace Language
             grid.ColumnHeadersDefaultCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             grid.RowHeadersVisible = false;
             grid.EditMode = DataGridViewEditMode.EditOnKeystroke;
-            _g1800._g1826(grid, "Fully qualified type", 150, 100, false);
+            CommonUtilities.AddTextBoxColumn(grid, "Fully qualified type", 150, 100, false);
             // Column widths depend on this setting.
             switch (_g20._g24)
             {
-                case _g0._g1:
-                    _g1800._g1829(grid, "Allocate on stack", 100);
-                    _g1800._g1829(grid, "Non-ref parameters of type are 'const'", 190);
-                    _g1800._g1829(grid, "Parameters are always reference parameters", 225);
+                case _g0.DPIRegular:
+                    CommonUtilities.AddCheckBoxColumn(grid, "Allocate on stack", 100);
+                    CommonUtilities.AddCheckBoxColumn(grid, "Non-ref parameters of type are 'const'", 190);
+                    CommonUtilities.AddCheckBoxColumn(grid, "Parameters are always reference parameters", 225);
                     break;
                 default:
-                    _g1800._g1829(grid, "Allocate on stack", 120);
-                    _g1800._g1829(grid, "Non-ref parameters of type are 'const'", 240);
-                    _g1800._g1829(grid, "Parameters are always reference parameters", 300);
+                    CommonUtilities.AddCheckBoxColumn(grid, "Allocate on stack", 120);
+                    CommonUtilities.AddCheckBoxColumn(grid, "Non-ref parameters of type are 'const'", 240);
+                    CommonUtilities.AddCheckBoxColumn(grid, "Parameters are always reference parameters", 300);
                     break;
             }
         }
@@ -126,14 +127,14 @@ namespace Language
                     Add(new TypeOverride(type_value.ToString(), allocate_on_stack, const_non_ref_parameters, always_reference_parameters));
                 }
             }
-            cs2cpp.DorbevoSettings.CPlusTargetTypeOverridesList.Clear();
+            DorbevoSettings.CPlusTargetTypeOverridesList.Clear();
             for (int i = 0; i < Overrides.Count; i++)
             {
                 // Booleans are lowercased so that Load reads them back with Convert.ToBoolean.
                 string final = Overrides[i].TypeName + "@" + Overrides[i].AllocateOnStack.ToString().ToLower()
                     + "@" + Overrides[i].ConstNonRefParameters.ToString().ToLower()
                     + "@" + Overrides[i].AlwaysReferenceParameters.ToString().ToLower();
-                cs2cpp.DorbevoSettings.CPlusTargetTypeOverridesList.Add(final);
+                DorbevoSettings.CPlusTargetTypeOverridesList.Add(final);
             }
         }
 
@@ -145,8 +146,8 @@ namespace Language
         {
             foreach (TypeOverride types_set in Overrides)
                 if (types_set.TypeName == type_name
-                    || (_g1382._g1392(types_set.TypeName, '.') > -1
-                    && _g1341._g1345(type_name, types_set.TypeName)))
+                    || (OrdinalStringExtensions.IndexOfChar(types_set.TypeName, '.') > -1
+                    && NameMatching.CompareNames(type_name, types_set.TypeName)))
                     return types_set.AllocateOnStack;
             return false;
         }

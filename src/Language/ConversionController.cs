@@ -1,9 +1,12 @@
 using cs2cpp;
-using cs2cpp.Properties;
+using CS_ToCPPConverter;
 using Language;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using _g623 = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer;
+using _g967 = WaitCursor;
+using CSToCPlusPlus;
 
 namespace Language
 {
@@ -14,12 +17,12 @@ namespace Language
     static class ConversionController
     {
         private static cs2cpp.frmMain main_form;
-        private static cs2cpp._g624 options;
-        private static cs2cpp._g582 folder_options;
+        private static MenuAndToolbarControl options;
+        private static ctlBrowseConvertProgress folder_options;
 
-        private static cs2cpp._g707 code_panel;
+        private static cs2cpp.frmMain code_panel;
         #region Internal Methods
-        internal static void Initialize(cs2cpp.frmMain form, cs2cpp._g624 conversion_options, cs2cpp._g582 folders, cs2cpp._g707 code)
+        internal static void Initialize(cs2cpp.frmMain form, MenuAndToolbarControl conversion_options, ctlBrowseConvertProgress folders, cs2cpp.frmMain code)
         {
             main_form = form;
             options = conversion_options;
@@ -32,11 +35,11 @@ namespace Language
             bool cx_project_group_file_passed;
             // A trailing .DAT argument is a settings backup file; it is imported first and then
             // counts as one extra argument in every length check below.
-            if ((args.Length > 1) && _g1382._g1386((args[args.Length - 1].ToUpper()), ".DAT"))
+            if ((args.Length > 1) && OrdinalStringExtensions.EndsWithOrdinal((args[args.Length - 1].ToUpper()), ".DAT"))
             {
                 cx_project_group_file_passed = true;
                 string backup_file_name = args[args.Length - 1].Trim();
-                if (cs2cpp.DorbevoSettings.CommandLineImportFromBackupFile(backup_file_name))
+                if (DorbevoSettings.CommandLineImportFromBackupFile(backup_file_name))
                     _g20._g27(main_form);
                 else
                     _g20._g28("The settings file " + backup_file_name + " could not be found.");
@@ -48,20 +51,20 @@ namespace Language
             if (args.Length == 3 || (cx_project_group_file_passed && args.Length == 4))
             {
                 if (args[2].Trim() == "cli")
-                    options._g316 = _g623.CLI;
+                    options.OutputLanguage = _g623.CLI;
                 else if (args[2].Trim() == "cx")
-                    options._g316 = _g623.CX;
+                    options.OutputLanguage = _g623.CX;
                 else if (args[2].Trim() == "native")
-                    options._g316 = _g623.Native;
+                    options.OutputLanguage = _g623.Native;
             }
             // Runs after the kind may have changed, so it sees the value chosen on the command
             // line.
-            options._g650();
+            options.SelectOutputLanguage();
             // Two or three arguments mean source then destination; the branches test a .cs file,
             // then a folder, then any other existing file, in that order.
-            if (args.Length == 2 || args.Length == 3 || (cx_project_group_file_passed && (args.Length == 3 || args.Length == 4)))
+            if ((!cx_project_group_file_passed && (args.Length == 2 || args.Length == 3)) || (cx_project_group_file_passed && (args.Length == 3 || args.Length == 4)))
             {
-                if (_g1397._g1414(args[0].Trim(), _g1993._g2003, false, false))
+                if (StringFunctions.EndsWithText(args[0].Trim(), CSharpSource.ProjectFileExtension, false, false))
                 {
                     // They gave one .cs file as arg[0] and an output .cpp file as arg[1].
                     // We're just doing this one.
@@ -69,17 +72,17 @@ namespace Language
                     string cpp_destination_file = args[1].Trim();
                     // The paths are stored in the folder options before the form converts, so the
                     // form works from the same source and destination.
-                    folder_options._g596 = converted_code_file;
-                    folder_options._g597 = cpp_destination_file;
-                    main_form._g2385(converted_code_file, cpp_destination_file, false, false, false);
+                    folder_options.SourceFolder = converted_code_file;
+                    folder_options.TargetFolder = cpp_destination_file;
+                    main_form.ConvertFile(converted_code_file, cpp_destination_file);
                 }
                 else if (System.IO.Directory.Exists(args[0].Trim()))
                 {
                     // They gave a folder.  Convert all files therein.
                     string source_directory = args[0].Trim();
                     string destination_directory = args[1].Trim();
-                    folder_options._g596 = source_directory;
-                    folder_options._g597 = destination_directory;
+                    folder_options.SourceFolder = source_directory;
+                    folder_options.TargetFolder = destination_directory;
                     ConvertFolder(converted_file_list, problem_file_list, ref last_destination_directory);
                 }
                 else if (System.IO.File.Exists(args[0].Trim()))
@@ -89,22 +92,22 @@ namespace Language
                     string cpp_destination_file = args[1].Trim();
                     // The code file's directory is recorded before reading it, as ConvertFile does
                     // before converting.
-                    _g137._g139 = System.IO.Path.GetDirectoryName(converted_code_file);
+                    HistoryManager.LastInsertFilePath = System.IO.Path.GetDirectoryName(converted_code_file);
                     string source_code;
-                    _g882._g884(converted_code_file, out source_code);
-                    code_panel._g731 = source_code;
+                    FileHelper.ReadFile(converted_code_file, out source_code);
+                    code_panel.InputCode = source_code;
                     ConvertCode(false);
                     // Output is written from the panel after ConvertCode has filled it; with no
                     // message shown, empty input leaves nothing new to write.
-                    _g178._g228(cpp_destination_file, code_panel._g731, code_panel._g733, options._g315);
+                    _g178._g228(cpp_destination_file, code_panel.InputCode, code_panel.ResultText, options.OutputHeaderFilesOnly);
                 }
             }
             else if (args.Length == 1 || (cx_project_group_file_passed && args.Length == 2))
             {
                 string file_name = args[0].Trim();
-                if (_g1382._g1386(file_name, _g1993._g2003))
+                if (OrdinalStringExtensions.EndsWithOrdinal(file_name, CSharpSource.ProjectFileExtension))
                 {
-                    folder_options._g596 = file_name;
+                    folder_options.SourceFolder = file_name;
                     // Cleared here, while the folder branch leaves it as it is; ConvertFolder only
                     // exits the application and skips re-enabling the form when it is set.
                     _g20._g26 = false;
@@ -113,7 +116,9 @@ namespace Language
                 {
                     string project_group_file_name = file_name;
                     if (DorbevoSettings.ProjectGroupExists(project_group_file_name))
-                        main_form._g2382(project_group_file_name);
+                        Conversions.ConvertProjectGroup(project_group_file_name, converted_file_list, problem_file_list, ref last_destination_directory);
+                    else if (_g20._g26)
+                        _g20._g28("The project group specified does not exist.");
                     else
                     {
                         System.Windows.Forms.MessageBox.Show(main_form, "The project group specified does not exist.",
@@ -126,20 +131,20 @@ namespace Language
 
         internal static void EnableMenuItems(bool enabled)
         {
-            options._g633 = enabled;
-            options._g635 = enabled;
-            options._g638 = enabled;
-            options._g641 = enabled;
-            options._g634 = enabled;
+            options.InsertFileButtonVisible = enabled;
+            options.SelectAllButtonVisible = enabled;
+            options.SaveButtonVisible = enabled;
+            options.FindButtonVisible = enabled;
+            options.InsertFileMenuEnabled = enabled;
             // These two are always disabled here, whatever the requested state.
-            options._g637 = false;
-            options._g640 = false;
-            options._g643 = enabled;
+            options.SelectConvertedCodeMenuEnabled = false;
+            options.SaveMenuEnabled = false;
+            options.FindMenuEnabled = enabled;
             // Enabled only when the list it depends on is non-empty.
-            options._g644 = enabled && _g1352._g1353.Length > 0;
+            options.FindAgainMenuEnabled = enabled && CodeSearch.SearchTerm.Length > 0;
             if (enabled)
-                code_panel._g737();
-            options._g646 = enabled;
+                code_panel.RefreshEditCommands();
+            options.EditCommandsEnabled = enabled;
         }
 
         /// <summary>
@@ -153,7 +158,7 @@ namespace Language
             if (lines_converted > 0)
             {
                 int seconds = (Environment.TickCount - start_ticks) / 1000;
-                result = "The conversion to " + _g1993._g2001 + " is complete: " + Application.ProductName + " converted " + lines_converted.ToString() + " lines in " + seconds.ToString() + " seconds.";
+                result = "The conversion to " + CSharpSource.TargetLanguageName + " is complete: " + Application.ProductName + " converted " + lines_converted.ToString() + " lines in " + seconds.ToString() + " seconds.";
  
             }
             else
@@ -165,13 +170,13 @@ namespace Language
         {
             // Whitespace-only input counts as empty, and the message is shown only when the caller
             // asks for it.
-            if (code_panel._g731.Trim().Length == 0)
+            if (code_panel.InputCode.Trim().Length == 0)
             {
                 if (show_message)
                 {
-                    System.Windows.Forms.MessageBox.Show(main_form, "Enter some " + _g1993._g2005 + " code to convert.", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK,
+                    System.Windows.Forms.MessageBox.Show(main_form, "Enter some " + CSharpSource.SourceLanguageName + " code to convert.", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK,
                         MessageBoxIcon.Information);
-                    code_panel._g726();
+                    code_panel.FocusInputCode();
                 }
             }
             else
@@ -186,23 +191,23 @@ namespace Language
                     string converted_header_code, other_code;
                     // The last flag is the inverse of single-file mode, so header and source code
                     // are split only in separate-file mode.
-                    _g2069._g2075(code_panel._g731, false, "", "", !options._g315, out converted_header_code, out other_code);
+                    _g2069._g2075(code_panel.InputCode, false, "", "", !options.OutputHeaderFilesOnly, out converted_header_code, out other_code);
                     if (converted_header_code.Length > 0)
                     {
                         // Form the output.
-                        if (_g150._g155.Length > 0)
-                            converted_header_code = _g1800._g1824(converted_header_code, _g150._g155, _g2069._g2074);
+                        if (OptionsManager.CommentTag.Length > 0)
+                            converted_header_code = CommonUtilities.ConvertTaggedCommentBlocks(converted_header_code, OptionsManager.CommentTag, _g2069._g2074);
 
                         // In single-file mode, or when there is no source part, only the header
                         // text is shown; otherwise both parts are shown, each under a labelling
                         // comment.
-                        if (options._g315 || other_code.Trim().Length == 0)
-                            main_form._g2388(converted_header_code);
+                        if (options.OutputHeaderFilesOnly || other_code.Trim().Length == 0)
+                            main_form.SetOutputCode(converted_header_code);
                         else
-                            main_form._g2388("//.h file code:" + _g1397._g1402 + _g1397._g1402 + converted_header_code + _g1397._g1402 + _g1397._g1402 + "//.cpp file code:" + _g1397._g1402 + _g1397._g1402 + other_code);
+                            main_form.SetOutputCode("//.h file code:" + StringFunctions.NewLine + StringFunctions.NewLine + converted_header_code + StringFunctions.NewLine + StringFunctions.NewLine + "//.cpp file code:" + StringFunctions.NewLine + StringFunctions.NewLine + other_code);
                     }
                     else
-                        code_panel._g733 = "";
+                        code_panel.SetOutputCode("");
                     // Not in the finally block, so an exception skips this call while the controls
                     // are still re-enabled.
                     _g967.Remove();
@@ -216,9 +221,9 @@ namespace Language
 
         private static void EnableConversion(bool enabled)
         {
-            options._g631 = enabled;
-            options._g628 = enabled;
-            code_panel._g711 = enabled;
+            options.ConvertButtonEnabled = enabled;
+            options.ConvertSnippetEnabled = enabled;
+            code_panel.SnippetControlsEnabled = enabled;
 
         }
         #endregion
@@ -226,7 +231,7 @@ namespace Language
         #region Public Constructors and Internal Methods
         internal static void Reconvert()
         {
-            if (code_panel._g731.Length > 0)
+            if (code_panel.InputCode.Length > 0)
                 ConvertCode(true);
         }
 
@@ -235,60 +240,60 @@ namespace Language
         /// </summary>
         internal static void ReconvertAfterOptionsChange()
         {
-            if (code_panel._g731.Length > 0)
+            if (code_panel.InputCode.Length > 0)
                 ConvertCode(true);
         }
 
         internal static bool SingleFile {
-            get { return options._g315; }
-            set { options._g315 = value; }
+            get { return options.OutputHeaderFilesOnly; }
+            set { options.OutputHeaderFilesOnly = value; }
         }
 
         internal static _g623 LanguageKind {
-            get {return options._g316;}
+            get {return options.OutputLanguage;}
             set
             {
-                options._g316 = value;
+                options.OutputLanguage = value;
                 // Choosing CLI turns these three flags on; switching away later does not turn them
                 // off.
                 if (value == _g623.CLI)
                 {
                     // We need these files in CLI.
-                    _g256._g268 = true;
-                    _g256._g269 = true;
-                    _g256._g270 = true;
+                    ConverterSettings.ConvertToLambdas = true;
+                    ConverterSettings.ConvertToCPlusInferredTyping = true;
+                    ConverterSettings.ConvertToRangeForLoops = true;
                 }
             }
         }
 
         internal static bool IsNative
         {
-            get { return options._g316 == _g623.Native; }
+            get { return options.OutputLanguage == _g623.Native; }
         }
 
         internal static bool IsCX
         {
-            get { return options._g316 == _g623.CX; }
+            get { return options.OutputLanguage == _g623.CX; }
         }
 
         internal static bool IsCLI
         {
-            get { return options._g316 == _g623.CLI; }
+            get { return options.OutputLanguage == _g623.CLI; }
         }
         #endregion
 
         #region Internal Methods
         internal static void ConvertFile()
         {
-            if (_g1860._g1865)
+            if (ConvertHandler.CheckIfConversionInProgress)
                 return;
             // We're going file by file.
             string converted_file_name, directory_name_of_code_file;
             // Conversion runs only when the file selection succeeds, after the directory is
             // recorded for later lookups.
-            if (_g882._g323(_g1993._g2002, "*" + _g1993._g2002, code_panel._g732, _g137._g139, out converted_file_name, out directory_name_of_code_file))
+            if (FileHelper.OpenSourceFile(CSharpSource.SourceFileExtension, "*" + CSharpSource.SourceFileExtension, code_panel.InputCodeBox, HistoryManager.LastInsertFilePath, out converted_file_name, out directory_name_of_code_file))
             {
-                _g137._g139 = directory_name_of_code_file;
+                HistoryManager.LastInsertFilePath = directory_name_of_code_file;
                 ConvertCode(true);
             }
         }
@@ -303,9 +308,9 @@ namespace Language
             {
                 _g967.Add();
                 List<string> existing_cs_file_list = new List<string>();
-                _g882._g890(directory, "*.h", existing_cs_file_list);
-                _g882._g890(directory, "*.cpp", existing_cs_file_list);
-                new _g932(main_form, existing_cs_file_list);
+                FileHelper.FindFiles(directory, "*.h", existing_cs_file_list);
+                FileHelper.FindFiles(directory, "*.cpp", existing_cs_file_list);
+                new frmNonSyncCompare(main_form, new List<string>(), existing_cs_file_list, false, false);
                 _g967.Remove();
             }
             else
@@ -319,45 +324,45 @@ namespace Language
         /// </summary>
         internal static void ConvertFolder(List<string> converted_file_list, List<string> problem_file_list, ref string last_destination_directory)
         {
-            string source_directory = folder_options._g596;
+            string source_directory = folder_options.SourceFolder;
             if (source_directory.Length == 0)
             {
-                System.Windows.Forms.MessageBox.Show(main_form, "Select a folder for the " + _g1993._g2005 + " source files", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK,
+                System.Windows.Forms.MessageBox.Show(main_form, "Select a folder for the " + CSharpSource.SourceLanguageName + " source files", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
 
-                folder_options._g593();
+                folder_options.SetFocusSourceFolder();
                 return;
             }
             if (!System.IO.Directory.Exists(source_directory))
             {
-                System.Windows.Forms.MessageBox.Show(main_form, "The " + _g1993._g2005 + " source directory specified could not be found", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK,
+                System.Windows.Forms.MessageBox.Show(main_form, "The " + CSharpSource.SourceLanguageName + " source directory specified could not be found", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
-                folder_options._g593();
+                folder_options.SetFocusSourceFolder();
                 return;
             }
-            string destination_directory = folder_options._g597;
-            if (!_g882._g904(destination_directory, source_directory))
+            string destination_directory = folder_options.TargetFolder;
+            if (!FileHelper.ValidateTargetFolder(destination_directory, source_directory))
             {
-                folder_options._g594();
+                folder_options.SetFocusTargetFolder();
                 return;
             }
-            main_form._g2389(false);
+            main_form.FolderControlsEnabled = false;
             try
             {
-                folder_options._g589();
-                main_form._g2383 = false;
+                folder_options.ShowProgressBar();
+                main_form.ViewLogEnabled = false;
                 last_destination_directory = destination_directory;
                 int lines_converted, conversion_time_ticks;
                 conversion_time_ticks = Environment.TickCount;
-                _g1075._g1085();
+                ConverterWarningsNotes.ResetCounts();
                 // The caller's lists are cleared here, so they only ever hold the results of this
                 // run.
                 converted_file_list.Clear();
                 problem_file_list.Clear();
                 // The last flag is the inverse of single-file mode, as in ConvertCode.
-                _g1860._g325(source_directory, destination_directory, folder_options._g598, folder_options._g600, out lines_converted, converted_file_list, problem_file_list, !options._g315);
-                folder_options._g588();
-                main_form._g2383 = true;
+                ConvertHandler.Convert(source_directory, destination_directory, folder_options.Progress, folder_options.StatusLabel, out lines_converted, converted_file_list, problem_file_list, !options.OutputHeaderFilesOnly);
+                folder_options.InitializeProgress();
+                main_form.ViewLogEnabled = true;
                 // Calculate the conversion time.
                 ShowConversionTime(conversion_time_ticks, lines_converted);
                 if (lines_converted > 0)
@@ -366,23 +371,23 @@ namespace Language
                     // exits instead of showing results.
                     if (_g20._g26)
                     {
-                        Console.WriteLine(_g1075._g1110);
+                        Console.WriteLine(ConverterWarningsNotes.Done);
                         Application.Exit();
                     }
                     else
                     {
-                        main_form._g619();
-                        main_form._g2384 = true;
+                        main_form.ShowLog();
+                        main_form.ViewResultsEnabled = true;
                     }
                 }
                 else
-                    main_form._g2384 = false;
+                    main_form.ViewResultsEnabled = false;
             }
             finally
             {
                 // Skipped in command-line mode because the application is already exiting.
                 if (!_g20._g26)
-                    main_form._g2389(true);
+                    main_form.FolderControlsEnabled = true;
             }
         }
         #endregion

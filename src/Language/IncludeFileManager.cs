@@ -3,6 +3,9 @@ using Language;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using CS_ToCPPConverter;
+using _g1381 = BracketType;
+using CSToCPlusPlus;
 
 namespace Language
 {
@@ -37,13 +40,13 @@ namespace Language
         /// </summary>
         internal static void AddReferencedType(string type_name)
         {
-            if (_g256._g285)
+            if (ConverterSettings.AddIncludesForAddedTypes)
             {
-                if (_g1993._g2010(type_name))
+                if (CSharpSource.IsFrameworkType(type_name))
                     return;
                 if (_g2318._g455(type_name))
                     return;
-                string name_to_look_for = _g1664._g1690(type_name);
+                string name_to_look_for = CodeLineHelper.GetUnqualifiedName(type_name);
                 if (name_to_look_for.Length > 0)
                 {
                     if (!included_types.ContainsKey(name_to_look_for))
@@ -53,7 +56,7 @@ namespace Language
                             || !referenced_types_by_file[_g178._g193].ContainsKey(name_to_look_for))
                         {
                             if (!_g969._g981(name_to_look_for)
-                                && _g1726._g1757(type_name).Length == 0
+                                && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
                                 && type_name != "var"
                                 && !_g129._g131._g126(type_name.Replace("::", ".")))
                             {
@@ -73,14 +76,14 @@ namespace Language
         /// </summary>
         internal static void AddIncludedType(string type_name)
         {
-            if (_g256._g285)
+            if (ConverterSettings.AddIncludesForAddedTypes)
             {
                 if (_g2318._g455(type_name))
                     return;
                 // Names with these prefixes never become includes.
-                if (_g1382._g1385(type_name, "DorbevoTemp") || _g1382._g1385(type_name, "unknown::") || _g1382._g1385(type_name, "std::"))
+                if (OrdinalStringExtensions.StartsWithOrdinal(type_name, "DorbevoTemp") || OrdinalStringExtensions.StartsWithOrdinal(type_name, "unknown::") || OrdinalStringExtensions.StartsWithOrdinal(type_name, "std::"))
                     return;
-                string name_to_look_for = _g1664._g1690(type_name);
+                string name_to_look_for = CodeLineHelper.GetUnqualifiedName(type_name);
                 if (name_to_look_for.Length > 0)
                 {
                     if (referenced_types_by_file.ContainsKey(_g178._g193)
@@ -88,7 +91,7 @@ namespace Language
                         referenced_types_by_file[_g178._g193].Remove(name_to_look_for);
                     if (!included_types.ContainsKey(name_to_look_for)
                         && !_g969._g981(name_to_look_for)
-                        && _g1726._g1757(type_name).Length == 0
+                        && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
                         && !_g129._g131._g126(type_name.Replace("::", ".")))
                         included_types.Add(name_to_look_for, null);
                 }
@@ -121,12 +124,12 @@ namespace Language
                         else
                             write_include_in_cs_file = true;
 		
-                    i1 = _g1397._g1448(code, type._g170, 0, false, true);
+                    i1 = StringFunctions.IndexOfOutsideLiterals(code, type._g170, 0, false, true);
                     if (i1 > -1)
                     {
-                        bool foundType = _g1397._g1427(code, i1, out iFound);
+                        bool foundType = StringFunctions.IsPrecededByMemberOperator(code, i1, out iFound);
                         if (foundType)
-                            sFoundInstanceQualifier = _g1397._g1486(code.Substring(0, iFound));
+                            sFoundInstanceQualifier = StringFunctions.LastQualifiedIdentifier(code.Substring(0, iFound));
                         else
                             sFoundInstanceQualifier = "";
                         bool writeInstance = false;
@@ -141,7 +144,7 @@ namespace Language
                         }
                         else if (foundType && sFoundInstanceQualifier == type._g175)
                             writeInstance = true;
-                        else if (_g1341._g1345(sFoundInstanceQualifier, type._g175))
+                        else if (NameMatching.CompareNames(sFoundInstanceQualifier, type._g175))
                             writeInstance = true;
 
                         if (writeInstance)
@@ -150,13 +153,13 @@ namespace Language
                             // code.
                             if (i1 + type._g170.Length < code.Length && !type._g176)
                             {
-                                wb_first_char = _g1397._g1477(code, i1 + type._g170.Length);
+                                wb_first_char = StringFunctions.NextNonWhitespaceChar(code, i1 + type._g170.Length);
                                 // A '*' or '^' after the name means pointer or handle use, so a
                                 // forward declaration can replace a header include.
                                 if (wb_first_char == '*' || wb_first_char == '^')
                                     bUse = true;
                                 else
-                                    bUse = _g1397._g1471(code, i1, _g1381.Angle);
+                                    bUse = StringFunctions.IsInsideBrackets(code, i1, _g1381.Angle);
                                 bHasChar = bUse;
                             }
                             else
@@ -179,7 +182,7 @@ namespace Language
         {
             if (separate_header)
             {
-                if (_g256._g284)
+                if (ConverterSettings.UseForwardClassDeclarations)
                 {
                     if (include_in_source)
                     {
@@ -199,8 +202,8 @@ namespace Language
                                 forward_declaration = "";
                                 // When this flag is set the namespaces are not written out around
                                 // the class declaration.
-                                if (_g256._g292)
-                                    forward_declaration = "class " + type._g170 + ";" + _g1397._g1402;
+                                if (ConverterSettings.OmitNamespaces)
+                                    forward_declaration = "class " + type._g170 + ";" + StringFunctions.NewLine;
                                 else
                                 {
                                     // Each namespace part opens a nested block indented by its
@@ -211,21 +214,21 @@ namespace Language
                                     {
                                         string tab;
                                         if (i2 != 0)
-                                            tab = _g1397._g1491(i2, _g1800._g1822);
+                                            tab = StringFunctions.Repeat(i2, CommonUtilities.Indentation);
                                         else
                                             tab = "";
-                                        forward_declaration += tab + "namespace " + namespace_names[i2].Trim() + _g1397._g1402;
-                                        forward_declaration += tab + "{" + _g1397._g1402;
+                                        forward_declaration += tab + "namespace " + namespace_names[i2].Trim() + StringFunctions.NewLine;
+                                        forward_declaration += tab + "{" + StringFunctions.NewLine;
                                     }
-                                    forward_declaration += _g1397._g1491(namespace_names.Length, _g1800._g1822) + "class " + type._g170 + ";" + _g1397._g1402;
+                                    forward_declaration += StringFunctions.Repeat(namespace_names.Length, CommonUtilities.Indentation) + "class " + type._g170 + ";" + StringFunctions.NewLine;
                                     for (int i3 = namespace_names.Length - 1; i3 >= 0; i3--)
                                     {
                                         string tab;
                                         if (i3 != 0)
-                                            tab = _g1397._g1491(i3, _g1800._g1822);
+                                            tab = StringFunctions.Repeat(i3, CommonUtilities.Indentation);
                                         else
                                             tab = "";
-                                        forward_declaration += tab + "}" + _g1397._g1402;
+                                        forward_declaration += tab + "}" + StringFunctions.NewLine;
                                     }
                                 }
                             }
@@ -297,7 +300,7 @@ namespace Language
 
             // Must come before any include so that <cmath> defines the math constants.
             if (uses_math_defines)
-                result += "#define _USE_MATH_DEFINES" + _g1397._g1402;
+                result += "#define _USE_MATH_DEFINES" + StringFunctions.NewLine;
 
             // Include special include file or files.
             if (header_include_list.Count > 0)
@@ -306,96 +309,96 @@ namespace Language
                 foreach (string include in header_include_list)
                 {
                     listed_path = GetIncludePath(include, include_root);
-                    result += "#include \"" + listed_path + "\"" + _g1397._g1402;
+                    result += "#include \"" + listed_path + "\"" + StringFunctions.NewLine;
                 }
             }
-            if (_g256._g285)
+            if (ConverterSettings.AddIncludesForAddedTypes)
             {
                 foreach (string include in included_types.Keys)
-                    result += "#include \"" + include + ".h\"" + _g1397._g1402;
+                    result += "#include \"" + include + ".h\"" + StringFunctions.NewLine;
                 // Referenced types go into the header only when forward declarations are off or
                 // there is no separate header; otherwise ForwardDeclarations declares them.
-                if (!_g256._g284 || !separate_header)
+                if (!ConverterSettings.UseForwardClassDeclarations || !separate_header)
                     // In the .h file, declare any referenced types that was
                     // not defined in the .h file that may have been referenced in the .cs
                     // class derivations.
                     if (referenced_types_by_file.ContainsKey(_g178._g193))
                         foreach (string include in referenced_types_by_file[_g178._g193].Keys)
-                            result += "#include \"" + include + ".h\"" + _g1397._g1402;
+                            result += "#include \"" + include + ".h\"" + StringFunctions.NewLine;
 	        }
 
             if (ConversionController.IsNative)
             {
-                if (uses_string && !_g256._g267)
+                if (uses_string && !ConverterSettings.UseCStringForNative)
                 {
-                    result += "#include <string>" + _g1397._g1402;
+                    result += "#include <string>" + StringFunctions.NewLine;
                 }
 
                 if (uses_map)
-                    result += "#include <map>" + _g1397._g1402;
+                    result += "#include <map>" + StringFunctions.NewLine;
 
                 if (uses_unordered_map)
-                    result += "#include <unordered_map>" + _g1397._g1402;
+                    result += "#include <unordered_map>" + StringFunctions.NewLine;
 
                 if (uses_vector)
-                    result += "#include <vector>" + _g1397._g1402;
+                    result += "#include <vector>" + StringFunctions.NewLine;
 
                 if (uses_list)
-                    result += "#include <list>" + _g1397._g1402;
+                    result += "#include <list>" + StringFunctions.NewLine;
 
                 if (uses_queue)
-                    result += "#include <queue>" + _g1397._g1402;
+                    result += "#include <queue>" + StringFunctions.NewLine;
 
                 if (uses_stack)
-                    result += "#include <stack>" + _g1397._g1402;
+                    result += "#include <stack>" + StringFunctions.NewLine;
 
                 if (uses_set)
-                    result += "#include <set>" + _g1397._g1402;
+                    result += "#include <set>" + StringFunctions.NewLine;
 
                 if (uses_algorithm)
-                    result += "#include <algorithm>" + _g1397._g1402;
+                    result += "#include <algorithm>" + StringFunctions.NewLine;
 
                 if (uses_iostream)
-                    result += "#include <iostream>" + _g1397._g1402;
+                    result += "#include <iostream>" + StringFunctions.NewLine;
 
                 if (uses_iomanip)
-                    result += "#include <iomanip>" + _g1397._g1402;
+                    result += "#include <iomanip>" + StringFunctions.NewLine;
 
                 if (uses_cmath)
-                    result += "#include <cmath>" + _g1397._g1402;
+                    result += "#include <cmath>" + StringFunctions.NewLine;
 
                 if (uses_float_h)
-                    result += "#include <float.h>" + _g1397._g1402;
+                    result += "#include <float.h>" + StringFunctions.NewLine;
 
                 if (uses_cctype)
-                    result += "#include <cctype>" + _g1397._g1402;
+                    result += "#include <cctype>" + StringFunctions.NewLine;
 
                 if (uses_stdexcept)
-                    result += "#include <stdexcept>" + _g1397._g1402;
+                    result += "#include <stdexcept>" + StringFunctions.NewLine;
 
                 if (uses_boost_foreach)
-                    result += "#include <boost/foreach.hpp>" + _g1397._g1402;
+                    result += "#include <boost/foreach.hpp>" + StringFunctions.NewLine;
 
                 if (uses_tchar)
-                    result += "#include <tchar.h>" + _g1397._g1402;
+                    result += "#include <tchar.h>" + StringFunctions.NewLine;
 
                 // Boost smart pointers take precedence over <memory> when both flags are set.
-                if (_g256._g301)
+                if (ConverterSettings.UseBoostSmartPointers)
                 {
-                    result += "#include <boost/shared_ptr.hpp>" + _g1397._g1402;
-                    result += "#include <boost/make_shared.hpp>" + _g1397._g1402;
+                    result += "#include <boost/shared_ptr.hpp>" + StringFunctions.NewLine;
+                    result += "#include <boost/make_shared.hpp>" + StringFunctions.NewLine;
                 }
-                else if (_g256._g302)
-                    result += "#include <memory>" + _g1397._g1402;
+                else if (ConverterSettings.UseNativeSmartPtr)
+                    result += "#include <memory>" + StringFunctions.NewLine;
 
                 if (uses_string_converter)
-                    result += "#include \"" + CPlusTargetHelperClasses.StringConverterHelperClassFileName + "\"" + _g1397._g1402;
+                    result += "#include \"" + CPlusTargetHelperClasses.StringHelperClassFileName + "\"" + StringFunctions.NewLine;
 
                 if (uses_vector_helper)
-                    result += "#include \"" + CPlusTargetHelperClasses.VectorHelperClassFileName + "\"" + _g1397._g1402;
+                    result += "#include \"" + CPlusTargetHelperClasses.VectorHelperClassFileName + "\"" + StringFunctions.NewLine;
             }
             if (result.Length > 0)
-                result += _g1397._g1402;
+                result += StringFunctions.NewLine;
 
             return result;
         }
@@ -408,10 +411,10 @@ namespace Language
         {
             if (include_root.Length > 0)
             {
-                if (_g1397._g1412(include, include_root, false, false))
+                if (StringFunctions.StartsWithText(include, include_root, false, false))
                     return include.Substring(include_root.Length);
                 else
-                    return _g1397._g1491(_g1397._g1474(include_root, '/', false), "../") + include;
+                    return StringFunctions.Repeat(StringFunctions.CountOccurrences(include_root, '/', false), "../") + include;
             }
             else
                 return include;
@@ -421,10 +424,10 @@ namespace Language
         {
             string result = "";
             // stdafx.h has to be the first include in the source file.
-            if (_g256._g286 && !no_includes)
-                result += "#include \"stdafx.h\"" + _g1397._g1402;
+            if (ConverterSettings.AddIncludeStdAfx && !no_includes)
+                result += "#include \"stdafx.h\"" + StringFunctions.NewLine;
             if (header_file_name.Length > 0)
-                result += "#include \"" + header_file_name + "\"" + _g1397._g1402;
+                result += "#include \"" + header_file_name + "\"" + StringFunctions.NewLine;
 	        // Include special include file or files.
             if (source_include_list.Count > 0)
             {
@@ -432,15 +435,15 @@ namespace Language
                 foreach (string include in source_include_list)
                 {
                     listed_path = GetIncludePath(include, include_root);
-                    result += "#include \"" + listed_path + "\"" + _g1397._g1402;
+                    result += "#include \"" + listed_path + "\"" + StringFunctions.NewLine;
                 }
             }
-            if (_g256._g285)
+            if (ConverterSettings.AddIncludesForAddedTypes)
                 if (referenced_types_by_file.ContainsKey(_g178._g193))
                     foreach (string include in referenced_types_by_file[_g178._g193].Keys)
-                        result += "#include \"" + include + ".h\"" + _g1397._g1402;
+                        result += "#include \"" + include + ".h\"" + StringFunctions.NewLine;
             if (result.Length > 0)
-                result += _g1397._g1402;
+                result += StringFunctions.NewLine;
             return result;
         }
 
@@ -450,18 +453,18 @@ namespace Language
             {
                 // Returns nothing unless forward declarations are enabled, matching the choice
                 // made in AddInclude.
-                if (!_g256._g284)
+                if (!ConverterSettings.UseForwardClassDeclarations)
                     return "";
                 string result = "";
                 if (forward_declaration_list.Count > 0)
                     foreach (string forward_declaration_line in forward_declaration_list)
-                        result += forward_declaration_line + _g1397._g1402;
-                if (_g256._g285)
+                        result += forward_declaration_line + StringFunctions.NewLine;
+                if (ConverterSettings.AddIncludesForAddedTypes)
                     if (referenced_types_by_file.ContainsKey(_g178._g193))
                         foreach (string include in referenced_types_by_file[_g178._g193].Keys)
-                            result += "class " + include + ";" + _g1397._g1402;
+                            result += "class " + include + ";" + StringFunctions.NewLine;
                 if (result.Length > 0)
-                    result += _g1397._g1402;
+                    result += StringFunctions.NewLine;
                 return result;
             }
         }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using LorriVik;
 using System.Windows.Forms;
+using Brackets = BracketType;
 
 namespace LorriVik
 {
@@ -84,7 +85,7 @@ namespace LorriVik
                 if (value.Length > 0)
                 {
                     // there can be more than one cs type for a c++ type.
-                    if ((App.CodeToConvert == Language.VBCode && !value.Contains("(Of ")) || (App.CodeToConvert != Language.VBCode && value.IndexOf('<') == -1))
+                    if ((CSharpSource.TargetCodeType == CodeLanguage.VBCode && !value.Contains("(Of ")) || (CSharpSource.TargetCodeType != CodeLanguage.VBCode && value.IndexOf('<') == -1))
                     {
                         // A non-generic value matches only a bare type name. For example, a value
                         // of "int" matches ("int", "") but not ("int", "<T>").
@@ -214,7 +215,7 @@ namespace LorriVik
                 if (types[key].Length == 0)
                     continue;
 
-                if (App.CodeToConvert == Language.CPlusCode)
+                if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                 {
                     // For C++ output the dotted value is written with :: scope separators.
                     cType = types[key].Replace(".", "::");
@@ -250,7 +251,7 @@ namespace LorriVik
                         isCPlusPlusTypeUsedWithDoubleColonScopeResolution = true;
                         break;
                     }
-                    if (App.CodeToConvert == Language.CPlusCode || App.HeaderToConvert == Language.CPlusCode)
+                    if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode || CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                     {
                         string newScopeCType = (newCSharpType.Replace(".", "::") + generics.Replace(".", "::"));
 
@@ -268,7 +269,7 @@ namespace LorriVik
 
                     // Starts each search one past the previous hit. Because text changes length
                     // during the loop, a hit is found again from the index of the replacement.
-                    while ((iOfKeyType = StringFunctions.ContainsWords(text, newCSharpType, iOfKeyType + 1, false, true, false)) > -1)
+                    while ((iOfKeyType = StringFunctions.IndexOfOutsideLiterals(text, newCSharpType, iOfKeyType + 1, false, true, false)) > -1)
                     {
                         bool wasNullableType;
                         int iOfFirstGenericBracket;
@@ -290,16 +291,16 @@ namespace LorriVik
                                 {
                                     // Writes VB (Of ...) syntax only when the header language is
                                     // VB, and angle brackets otherwise.
-                                    if (App.HeaderToConvert == Language.VBCode)
-                                        StringFunctions.Replace(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "(Of " + newGenericsString + ")");
+                                    if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
+                                        StringFunctions.ReplaceRange(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "(Of " + newGenericsString + ")");
                                     else
-                                        StringFunctions.Replace(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "<" + newGenericsString + ">");
+                                        StringFunctions.ReplaceRange(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "<" + newGenericsString + ">");
                                 }
                                 else
                                 {
                                     // There was no bracket in the text, but the mapping requires
                                     // parameters, so they are inserted directly after the name.
-                                    if (App.HeaderToConvert == Language.VBCode)
+                                    if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
                                         text = text.Insert(iOfKeyType + newCSharpType.Length, "(Of " + newGenericsString + ")");
                                     else
                                         text = text.Insert(iOfKeyType + newCSharpType.Length, "<" + newGenericsString + ">");
@@ -317,7 +318,7 @@ namespace LorriVik
 
                             // When the source already carried the nullable marker, the trailing ?
                             // is removed from the value so it is not doubled.
-                            StringFunctions.Replace(ref text, iOfKeyType, newCSharpType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
+                            StringFunctions.ReplaceRange(ref text, iOfKeyType, newCSharpType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
 
                             if (!cTypesAlreadyConverted.Contains(cType))
                             {
@@ -328,13 +329,13 @@ namespace LorriVik
 
                     // Second pass for C++ sources, where a dotted key can appear with ::
                     // separators. For example, "A.B" is also searched as "A::B".
-                    if (App.CodeToConvert == Language.CPlusCode || App.HeaderToConvert == Language.CPlusCode)
+                    if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode || CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                     {
                         string newScopeCType = (newCSharpType.Replace(".", "::"));
 
                         iOfKeyType = -1;
 
-                        while ((iOfKeyType = StringFunctions.ContainsWords(text, newScopeCType, iOfKeyType + 1, false, true, false)) > -1)
+                        while ((iOfKeyType = StringFunctions.IndexOfOutsideLiterals(text, newScopeCType, iOfKeyType + 1, false, true, false)) > -1)
                         {
                             bool wasNullableType;
                             int iOfFirstGenericBracket;
@@ -349,14 +350,14 @@ namespace LorriVik
                                 {
                                     if (iOfFirstGenericBracket > -1 && iOfLastGenericBracket > -1)
                                     {
-                                        if (App.HeaderToConvert == Language.VBCode)
-                                            StringFunctions.Replace(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "(Of " + newGenericsString + ")");
+                                        if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
+                                            StringFunctions.ReplaceRange(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "(Of " + newGenericsString + ")");
                                         else
-                                            StringFunctions.Replace(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "<" + newGenericsString + ">");
+                                            StringFunctions.ReplaceRange(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "<" + newGenericsString + ">");
                                     }
                                     else
                                     {
-                                        if (App.HeaderToConvert == Language.VBCode)
+                                        if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
                                             text = text.Insert(iOfKeyType + newScopeCType.Length, "(Of " + newGenericsString + ")");
                                         else
                                             text = text.Insert(iOfKeyType + newScopeCType.Length, "<" + newGenericsString + ">");
@@ -370,7 +371,7 @@ namespace LorriVik
                                     }
                                 }
 
-                                StringFunctions.Replace(ref text, iOfKeyType, newScopeCType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
+                                StringFunctions.ReplaceRange(ref text, iOfKeyType, newScopeCType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
 
 
                                 if (!cTypesAlreadyConverted.Contains(cType))
@@ -383,7 +384,7 @@ namespace LorriVik
 
                     // This checks for nested types to convert.
                     if (newCSharpType.IndexOf('.') > -1 ||
-                        (App.HeaderToConvert == Language.CPlusCode && newCSharpType.Contains("::")))
+                        (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode && newCSharpType.Contains("::")))
                     {
                         // Gets the shorter name used for the nested type, which is compared
                         // against the full key next.
@@ -394,7 +395,7 @@ namespace LorriVik
                         if (Types.IsParentType(partialCType, newCSharpType))
                         {
                             int iOfPartialKeyType = -1;
-                            while ((iOfPartialKeyType = StringFunctions.ContainsWords(text, partialCType, iOfPartialKeyType + 1, false, true, false)) > -1)
+                            while ((iOfPartialKeyType = StringFunctions.IndexOfOutsideLiterals(text, partialCType, iOfPartialKeyType + 1, false, true, false)) > -1)
                             {
                                 bool wasNullableType;
                                 int iOfFirstGenericBracket;
@@ -411,14 +412,14 @@ namespace LorriVik
                                     {
                                         if (iOfFirstGenericBracket > -1 && iOfLastGenericBracket > -1)
                                         {
-                                            if (App.HeaderToConvert == Language.VBCode)
-                                                StringFunctions.Replace(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "(Of " + newGenericsString + ")");
+                                            if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
+                                                StringFunctions.ReplaceRange(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "(Of " + newGenericsString + ")");
                                             else
-                                                StringFunctions.Replace(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "<" + newGenericsString + ">");
+                                                StringFunctions.ReplaceRange(ref text, iOfFirstGenericBracket, 1 + iOfLastGenericBracket - iOfFirstGenericBracket, "<" + newGenericsString + ">");
                                         }
                                         else
                                         {
-                                            if (App.HeaderToConvert == Language.VBCode)
+                                            if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
                                                 text = text.Insert(iOfPartialKeyType + partialCType.Length, "(Of " + newGenericsString + ")");
                                             else
                                                 text = text.Insert(iOfPartialKeyType + partialCType.Length, "<" + newGenericsString + ">");
@@ -434,7 +435,7 @@ namespace LorriVik
                                     //In this case (i.e. System.IO.Path), the nested type's parent is the type that was used (i.e. System.IO):
                                     if (Replacements.ContainsUnidentifiedIdentifierCharacter(text, iOfPartialKeyType, partialCType, cType, out wasNullableType))
                                     {
-                                        StringFunctions.Replace(ref text, iOfPartialKeyType, partialCType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
+                                        StringFunctions.ReplaceRange(ref text, iOfPartialKeyType, partialCType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
                                     }
                                 }
                             }
@@ -457,17 +458,17 @@ namespace LorriVik
                 return null;
             }
 
-            if (generics.StartsWith('<') && generics.EndsWith('>'))
+            if (generics.StartsWithChar('<') && generics.EndsWithChar('>'))
             {
                 string params_ = generics.Substring(1, generics.Length - 2).Trim();
-                return StringFunctions.Split(params_, ',');
+                return StringFunctions.SplitOutsideNesting(params_, ',');
             }
-            else if (generics.StartsWith("(Of ") && generics.EndsWith(')'))
+            else if (generics.StartsWith("(Of ") && generics.EndsWithChar(')'))
             {
                 // Skips the "(Of " opening and the final ")". For example, "(Of K, V)" gives "K,
                 // V".
                 string params_ = generics.Substring("(Of ".Length, generics.Length - (1 + "(Of ".Length)).Trim();
-                return StringFunctions.Split(params_, ',');
+                return StringFunctions.SplitOutsideNesting(params_, ',');
             }
             else
             {
@@ -493,11 +494,11 @@ namespace LorriVik
                 typeName = type.Substring(0, angleBracketLocation).TrimEnd();
                 generics = type.Substring(angleBracketLocation);
 
-                string params_ = BracketFunctions.GetCodeWithinBrackets(type, angleBracketLocation, Brackets.Angle).Trim();
+                string params_ = StringFunctions.GetBracketContents(type, angleBracketLocation, Brackets.Angle).Trim();
 
                 if (params_.Length > 0)
                 {
-                    typeParams = StringFunctions.Split(params_, ',');
+                    typeParams = StringFunctions.SplitOutsideNesting(params_, ',');
                 }
                 else
                 {
@@ -516,14 +517,14 @@ namespace LorriVik
                     typeName = type.Substring(0, angleBracketLocation).TrimEnd();
                     generics = type.Substring(angleBracketLocation);
 
-                    string params_ = BracketFunctions.GetCodeWithinBrackets(type, angleBracketLocation, Brackets.Round).Trim();
+                    string params_ = StringFunctions.GetBracketContents(type, angleBracketLocation, Brackets.Round).Trim();
                     // Drops the "Of " keyword that GetCodeWithinBrackets leaves inside the round
                     // brackets.
                     params_ = params_.Substring("Of ".Length).Trim();
 
                     if (params_.Length > 0)
                     {
-                        typeParams = StringFunctions.Split(params_, ',');
+                        typeParams = StringFunctions.SplitOutsideNesting(params_, ',');
                     }
                     else
                     {
@@ -563,15 +564,15 @@ namespace LorriVik
             string[] generics = null;
 
             // Since some types use different type parameters.
-            if (iOfGenerics < text.Length && StringFunctions.GetCharAtOffset(text, iOfGenerics) == '<')
+            if (iOfGenerics < text.Length && StringFunctions.NextNonWhitespaceChar(text, iOfGenerics) == '<')
             {
                 iOfFirstGenericBracket = text.IndexOf('<', iOfGenerics);
-                iOfLastGenericBracket = BracketFunctions.GetClosingBracketIndex(text, iOfFirstGenericBracket);
+                iOfLastGenericBracket = StringFunctions.FindClosingAngle(text, iOfFirstGenericBracket);
 
                 if (iOfLastGenericBracket > -1)
                 {
-                    string genericsParams = BracketFunctions.GetCodeWithinBrackets(text, iOfFirstGenericBracket, iOfLastGenericBracket).Trim();
-                    generics = StringFunctions.Split(genericsParams, ',');
+                    string genericsParams = StringFunctions.GetBracketContents(text, iOfFirstGenericBracket, iOfLastGenericBracket).Trim();
+                    generics = StringFunctions.SplitOutsideNesting(genericsParams, ',');
                 }
                 else
                 {
@@ -583,13 +584,13 @@ namespace LorriVik
             else if (iOfGenerics < text.Length && text.Substring(iOfGenerics).TrimStart().StartsWith("(Of "))
             {
                 iOfFirstGenericBracket = text.IndexOf('(', iOfGenerics);
-                iOfLastGenericBracket = BracketFunctions.GetClosingBracketIndex(text, iOfFirstGenericBracket, Brackets.Round);
+                iOfLastGenericBracket = StringFunctions.FindClosingBracket(text, iOfFirstGenericBracket, Brackets.Round);
 
                 if (iOfLastGenericBracket > -1)
                 {
-                    string genericsParams = BracketFunctions.GetCodeWithinBrackets(text, iOfFirstGenericBracket, iOfLastGenericBracket).Trim();
+                    string genericsParams = StringFunctions.GetBracketContents(text, iOfFirstGenericBracket, iOfLastGenericBracket).Trim();
                     genericsParams = genericsParams.Substring("Of ".Length).Trim();
-                    generics = StringFunctions.Split(genericsParams, ',');
+                    generics = StringFunctions.SplitOutsideNesting(genericsParams, ',');
                 }
                 else
                 {
@@ -750,7 +751,7 @@ namespace LorriVik
             {
                 string cPlusPlusType;
                 string genericType;
-                TypeNameParser.SplitTypeAndGenerics(fullType, out cPlusPlusType, out genericType);
+                SplitNameAndGenerics(fullType, out cPlusPlusType, out genericType, out _);
 
                 List<string> cSharpKeys = FindCSharpKeysByValue(cPlusPlusType, genericType);
 
@@ -794,7 +795,7 @@ namespace LorriVik
                 {
                     // Every matching word in cSharpCode is replaced, not only the one at
                     // startIndexOfDotNetType.
-                    StringFunctions.ReplaceMatchingWords(ref cSharpCode, cSharpType, currentTypeName.DelegateName, false, false, true);
+                    StringFunctions.ReplaceUnqualified(ref cSharpCode, cSharpType, currentTypeName.DelegateName, false, false, true);
                     cSharpType = currentTypeName.DelegateName;
                     break;
                 }

@@ -103,6 +103,34 @@ namespace CSharpToVBConverter.Entity.Enums
         LambdaExpressionsNotConvertedIfLocalsReferenced,
         UsageOfBitwiseOperatorsOnNullableTypes,
 
-        UsingStaticCannotBeConverted
+        UsingStaticCannotBeConverted,
+
+        // Used by the converter's own notes and by the App_Initialization table; appended so the
+        // members above keep their values.
+        EndOfUnsafeBlock,
+        MemoryAllocationDelete,
+        NoCallToBaseClassDispose,
+        NoEvents,
+        NoMultithreading,
+        DeconstructionAssignments,
+        DeconstructionDeclarations,
+        InParameter,
+        PrivateProtectedAccess,
+        ReadOnlyStruct,
+        RefReturnMethod,
+        RefStruct,
+        StatementInterruptedByPreprocessor,
+        TupleVariable,
+
+        // Notes on nullable values in comparisons and arithmetic (SyntaxIdentification.
+        // AddNullableOperationNotes); the bitwise case is UsageOfBitwiseOperatorsOnNullableTypes.
+        ComparisonInvolvingNullableTypeInstancesCLITarget,
+        ComparisonInvolvingNullableTypeInstancesNativeTarget,
+        ArithmeticOperationInvolvingNullableTypeInstances,
+
+        // Notes of the declaration converter (DeclarationConverter): a static constructor in
+        // native output, and a native 'params' parameter written as a C variable argument list.
+        StaticConstructor,
+        VarArgs
     }
 }

@@ -19,8 +19,8 @@ namespace CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500
 
 			// The designer checks Suffix by default, but this branch always sets the radio buttons
 			// from the stored flag.
-			txtRenamingToken.Text = _g150._g159;
-			if (_g150._g160)
+			txtRenamingToken.Text = OptionsManager.myRenamingToken;
+			if (OptionsManager.RenameUsingSuffix)
 			{
 				optRenamingSuffix.Checked = true;
 			}
@@ -121,7 +121,7 @@ namespace CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500
 		public bool _g705()
 		{
 			// The empty-length test comes first, so _g1694 is never given an empty string.
-			if (txtRenamingToken.Text.Trim().Length == 0 || ! _g1664._g1694(txtRenamingToken.Text.Trim()))
+			if (txtRenamingToken.Text.Trim().Length == 0 || ! CodeLineHelper.IsVariableName(txtRenamingToken.Text.Trim()))
 			{
 				System.Windows.Forms.MessageBox.Show(this, "Enter a renaming token identifier", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
 				txtRenamingToken.Focus();
@@ -139,8 +139,8 @@ namespace CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500
 		/// </summary>
 		public void _g706()
 		{
-			_g150._g159 = txtRenamingToken.Text.Trim();
-			_g150._g160 = optRenamingSuffix.Checked;
+			OptionsManager.myRenamingToken = txtRenamingToken.Text.Trim();
+			OptionsManager.RenameUsingSuffix = optRenamingSuffix.Checked;
 		}
 
 	#endregion

@@ -1,5 +1,6 @@
 using Microsoft.VisualBasic;
 using System;
+using CSToCPlusPlus;
 
 namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p1001_p1150
 {
@@ -20,12 +21,12 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p1001_p1150
 
 			// Setting the radio buttons here raises their CheckedChanged handlers, which enable or
 			// disable the prefix and suffix fields to match the loaded style.
-			optPragmaOnce.Checked = _g256._g287;
-			optUseIfNDef.Checked = !_g256._g287;
-			if (!_g256._g287)
+			optPragmaOnce.Checked = ConverterSettings.IncludeGuardUsePragmaOnce;
+			optUseIfNDef.Checked = !ConverterSettings.IncludeGuardUsePragmaOnce;
+			if (!ConverterSettings.IncludeGuardUsePragmaOnce)
 			{
-				txtHeaderGuardPrefix.Text = _g256._g288;
-				txtHeaderGuardSuffix.Text = _g256._g289;
+				txtHeaderGuardPrefix.Text = ConverterSettings.IncludeGuardPrefix;
+				txtHeaderGuardSuffix.Text = ConverterSettings.IncludeGuardSuffix;
 			}
 		}
 
@@ -151,11 +152,11 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p1001_p1150
 
 		public void _g702()
 		{
-			_g256._g287 = optPragmaOnce.Checked;
-			if (!_g256._g287)
+			ConverterSettings.IncludeGuardUsePragmaOnce = optPragmaOnce.Checked;
+			if (!ConverterSettings.IncludeGuardUsePragmaOnce)
 			{
-				_g256._g288 = txtHeaderGuardPrefix.Text.Trim();
-				_g256._g289 = txtHeaderGuardSuffix.Text.Trim();
+				ConverterSettings.IncludeGuardPrefix = txtHeaderGuardPrefix.Text.Trim();
+				ConverterSettings.IncludeGuardSuffix = txtHeaderGuardSuffix.Text.Trim();
 			}
 		}
 

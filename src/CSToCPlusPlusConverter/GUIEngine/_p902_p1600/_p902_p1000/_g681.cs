@@ -1,5 +1,6 @@
 using Microsoft.VisualBasic;
 using System;
+using CSToCPlusPlus;
 
 namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 {
@@ -18,9 +19,9 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 
-			chkAllCapitalLetters.Checked = _g256._g262;
-			chkUnderscores.Checked = _g256._g261;
-			chkPrefixEnumValueWithEnumTypeName.Checked = _g256._g260;
+			chkAllCapitalLetters.Checked = ConverterSettings.NativeEnumValuesAllCapitals;
+			chkUnderscores.Checked = ConverterSettings.NativeEnumValueUnderscroresKey;
+			chkPrefixEnumValueWithEnumTypeName.Checked = ConverterSettings.NativeEnumValuesPrefixWithTypeName;
 		}
 
 			//UserControl overrides dispose to clean up the component list.
@@ -129,9 +130,9 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 		/// </summary>
 		public void _g683()
 		{
-			_g256._g262 = chkAllCapitalLetters.Checked;
-			_g256._g261 = chkUnderscores.Checked;
-			_g256._g260 = chkPrefixEnumValueWithEnumTypeName.Checked;
+			ConverterSettings.NativeEnumValuesAllCapitals = chkAllCapitalLetters.Checked;
+			ConverterSettings.NativeEnumValueUnderscroresKey = chkUnderscores.Checked;
+			ConverterSettings.NativeEnumValuesPrefixWithTypeName = chkPrefixEnumValueWithEnumTypeName.Checked;
 		}
 
 	#endregion

@@ -1,4 +1,5 @@
 using Microsoft.VisualBasic;
+using CSToCPlusPlus;
 
 namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 {
@@ -17,21 +18,21 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 			InitializeComponent();
 
 			// A stored value outside these three cases leaves every naming radio button unchecked.
-			switch (_g256._g296)
+			switch (ConverterSettings.LowerCaseGetSet)
 			{
-				case _g256._g295.LowerCaseGetSet:
+				case PropertyAccessorNaming.LowerCaseGetSet:
 					optGetSetLowerCase.Checked = true;
 					break;
-				case _g256._g295.UnderscoreLowerCaseGetSet:
+				case PropertyAccessorNaming.UnderscoreLowerCaseGetSet:
 					optGetSetLowerCaseUnderscore.Checked = true;
 					break;
-				case _g256._g295.UpperCaseGetSet:
+				case PropertyAccessorNaming.UpperCaseGetSet:
 					optGetSetUpperCase.Checked = true;
 					break;
 			}
-			chkDeclspecProperties.Checked = _g256._g294;
-			chkUseConstReferenceForValueTypeProperties.Checked = _g256._g280;
-			chkAdjustSyntaxOfAssemblyPropertyReferences.Checked = _g256._g258;
+			chkDeclspecProperties.Checked = ConverterSettings.ConvertDeclspecProperties;
+			chkUseConstReferenceForValueTypeProperties.Checked = ConverterSettings.ConvertProperyToConstAndReference;
+			chkAdjustSyntaxOfAssemblyPropertyReferences.Checked = ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences;
 		}
 
 			//UserControl overrides dispose to clean up the component list.
@@ -169,20 +170,20 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 		{
 			if (optGetSetLowerCase.Checked)
 			{
-				_g256._g296 = _g256._g295.LowerCaseGetSet;
+				ConverterSettings.LowerCaseGetSet = PropertyAccessorNaming.LowerCaseGetSet;
 			}
 			else if (optGetSetLowerCaseUnderscore.Checked)
 			{
-				_g256._g296 = _g256._g295.UnderscoreLowerCaseGetSet;
+				ConverterSettings.LowerCaseGetSet = PropertyAccessorNaming.UnderscoreLowerCaseGetSet;
 			}
 			else if (optGetSetUpperCase.Checked)
 			{
-				_g256._g296 = _g256._g295.UpperCaseGetSet;
+				ConverterSettings.LowerCaseGetSet = PropertyAccessorNaming.UpperCaseGetSet;
 			}
 			// These three flags are written whatever the naming choice, so they are always saved.
-			_g256._g294 = chkDeclspecProperties.Checked;
-			_g256._g280 = chkUseConstReferenceForValueTypeProperties.Checked;
-			_g256._g258 = chkAdjustSyntaxOfAssemblyPropertyReferences.Checked;
+			ConverterSettings.ConvertDeclspecProperties = chkDeclspecProperties.Checked;
+			ConverterSettings.ConvertProperyToConstAndReference = chkUseConstReferenceForValueTypeProperties.Checked;
+			ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences = chkAdjustSyntaxOfAssemblyPropertyReferences.Checked;
 		}
 
 	#endregion

@@ -1,5 +1,6 @@
 using Microsoft.VisualBasic;
 using System;
+using CSToCPlusPlus;
 
 namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 {
@@ -18,11 +19,11 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 			InitializeComponent();
 			// CString is tested first, so when both flags are set the panel shows CString; wide
 			// characters is the fallback when neither is set.
-			if (_g256._g267)
+			if (ConverterSettings.UseCStringForNative)
 			{
 				optCString.Checked = true;
 			}
-			else if (_g256._g266)
+			else if (ConverterSettings.UseStdStringForNative)
 			{
 				optNarrowCharacters.Checked = true;
 			}
@@ -120,8 +121,8 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 		/// </summary>
 		public void _g689()
 		{
-			_g256._g267 = optCString.Checked;
-			_g256._g266 = optNarrowCharacters.Checked;
+			ConverterSettings.UseCStringForNative = optCString.Checked;
+			ConverterSettings.UseStdStringForNative = optNarrowCharacters.Checked;
 		}
 
 	#endregion

@@ -1,5 +1,6 @@
 using Microsoft.VisualBasic;
 using System;
+using CSToCPlusPlus;
 
 namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 {
@@ -17,18 +18,18 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 			// An unlisted stored value leaves all four radio buttons unchecked.
-			switch (_g256._g264)
+			switch (ConverterSettings.StringLiteralMacro)
 			{
-				case _g256._g263.None:
+				case StringLiteralMacro.None:
 					optNone.Checked = true;
 					break;
-				case _g256._g263.UnderscoreTMacro:
+				case StringLiteralMacro.UnderscoreTMacro:
 					optUnderscoreTMacro.Checked = true;
 					break;
-				case _g256._g263.UnderscoreTEXTMacro:
+				case StringLiteralMacro.UnderscoreTEXTMacro:
 					optUnderscoreTextMacro.Checked = true;
 					break;
-				case _g256._g263.TEXTMacro:
+				case StringLiteralMacro.TEXTMacro:
 					optTextMacro.Checked = true;
 					break;
 			}
@@ -135,19 +136,19 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 		{
 			if (optNone.Checked)
 			{
-				_g256._g264 = _g256._g263.None;
+				ConverterSettings.StringLiteralMacro = StringLiteralMacro.None;
 			}
 			else if (optUnderscoreTMacro.Checked)
 			{
-				_g256._g264 = _g256._g263.UnderscoreTMacro;
+				ConverterSettings.StringLiteralMacro = StringLiteralMacro.UnderscoreTMacro;
 			}
 			else if (optUnderscoreTextMacro.Checked)
 			{
-				_g256._g264 = _g256._g263.UnderscoreTEXTMacro;
+				ConverterSettings.StringLiteralMacro = StringLiteralMacro.UnderscoreTEXTMacro;
 			}
 			else if (optTextMacro.Checked)
 			{
-				_g256._g264 = _g256._g263.TEXTMacro;
+				ConverterSettings.StringLiteralMacro = StringLiteralMacro.TEXTMacro;
 			}
 		}
 

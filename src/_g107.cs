@@ -1,0 +1,499 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+/// <summary>
+/// A table of the public .NET types of a set of assemblies, read by reflection:
+/// AssemblyTypeHelper.ReferencedAssemblyTypes holds the types of the assemblies a converted
+/// project references (each added by _g108); the core table (_g111) holds the framework types.
+/// Types are found by qualified name, or by short name through the namespaces the converted
+/// source imports. Interfaces also get a shape record (_g2234: base interfaces, events and
+/// method/property signatures) for the interface searches of _g471.
+/// </summary>
+internal class _g107
+{
+    /// <summary>
+    /// The types of the table, keyed by their short name without the generic arity.
+    /// </summary>
+    private Dictionary<string, List<Type>> typesByName = new Dictionary<string, List<Type>>();
+
+    /// <summary>
+    /// Interface shapes keyed by short name, built when a name is first asked for.
+    /// </summary>
+    private Dictionary<string, List<_g2234>> interfaceShapes = new Dictionary<string, List<_g2234>>();
+
+    private HashSet<string> shapedNames = new HashSet<string>();
+
+    private Dictionary<Type, _g2261> delegates = new Dictionary<Type, _g2261>();
+
+    private bool loaded = false;
+
+    /// <summary>
+    /// Adds the types of the assembly file. False when the file could not be loaded. option is
+    /// taken as the callers pass it; the table holds every public type either way.
+    /// </summary>
+    internal bool _g108(string assemblyPath, bool option)
+    {
+        Assembly assembly = AssemblyTypeHelper.LoadAssembly(assemblyPath);
+
+        if (assembly == null)
+            return false;
+
+        AddAssembly(assembly);
+        return true;
+    }
+
+    /// <summary>
+    /// True when the table holds the type (qualified, or short and imported).
+    /// </summary>
+    internal bool _g67(string typeName)
+    {
+        return FindType(typeName, -1) != null;
+    }
+
+    /// <summary>
+    /// The delegate type of the table with the name and type-argument count, as the record of its
+    /// Invoke signature; null when the table has no such delegate.
+    /// </summary>
+    internal _g2261 _g71(string typeName, int typeArgumentCount)
+    {
+        Type type = FindType(typeName, typeArgumentCount);
+
+        if (type == null)
+            return null;
+
+        _g2261 result;
+
+        if (delegates.TryGetValue(type, out result))
+            return result;
+
+        string shortName, fullName;
+        AssemblyTypeHelper.GetTypeNameForms(type, out shortName, out fullName);
+
+        // Entered as "no delegate" until the signature is read: reading a parameter may look up a
+        // delegate type again, and a signature that cannot be read leaves the type out.
+        delegates.Add(type, null);
+
+        MethodInfo invoke = AssemblyTypeHelper.IsDelegateType(type, shortName) ? type.GetMethod("Invoke") : null;
+
+        if (invoke == null)
+            return null;
+
+        try
+        {
+            string returnType = "void";
+
+            if (invoke.ReturnType != typeof(void))
+            {
+                string returnName, returnArguments, returnSuffix;
+                AssemblyTypeHelper.GetTypeNames(invoke.ReturnType, out returnName, out returnArguments, out returnSuffix);
+                returnType = returnName + returnArguments + returnSuffix;
+            }
+
+            // The type parameter names, e.g. "<T, TResult>" for Func<T, TResult>.
+            string typeParameters = "";
+            Type[] genericArguments = type.IsGenericTypeDefinition ? type.GetGenericArguments() : Type.EmptyTypes;
+
+            if (genericArguments.Length > 0)
+            {
+                List<string> names = new List<string>();
+
+                foreach (Type genericArgument in genericArguments)
+                    names.Add(genericArgument.Name);
+
+                typeParameters = "<" + string.Join(", ", names.ToArray()) + ">";
+            }
+
+            ParameterInfo[] parameters = invoke.GetParameters();
+            List<ElvaLin_g2240> parameterList = new List<ElvaLin_g2240>();
+            int requiredCount = 0;
+
+            foreach (ParameterInfo parameter in parameters)
+            {
+                if (!parameter.IsOptional)
+                    requiredCount++;
+
+                string parameterType, parameterArguments, parameterSuffix;
+                AssemblyTypeHelper.GetTypeNames(parameter.ParameterType, out parameterType, out parameterArguments, out parameterSuffix);
+                parameterList.Add(new ElvaLin_g2240(parameter.Name, parameterType, parameterSuffix, parameterArguments, new GenericConstraintsVerifier(-1, -1, -1, -1), "", false));
+            }
+
+            result = new _g2261(fullName, genericArguments.Length, returnType, parameters.Length, requiredCount, parameterList, typeParameters);
+            // A library type has no enclosing scope of the converted source.
+            result.ElvaLin_g1495 = fullName;
+            delegates[type] = result;
+            return result;
+        }
+        catch
+        {
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// True for an interface of the table.
+    /// </summary>
+    internal bool _g76(string typeName)
+    {
+        return _g471._g521(typeName, GetInterfaceShapes(typeName));
+    }
+
+    /// <summary>
+    /// Which interface of the table (or of its base interfaces) declares the method; see
+    /// _g471._g79.
+    /// </summary>
+    internal bool _g79(string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf)
+    {
+        return _g471._g79(false, typeName, typeArguments, typeParameterCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, skipSelf, GetInterfaceShapes(typeName));
+    }
+
+    /// <summary>
+    /// Which interface of the table (or of its base interfaces) declares the event; see
+    /// _g471.ElvaLin_g80.
+    /// </summary>
+    internal bool ElvaLin_g80(string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf)
+    {
+        return _g471.ElvaLin_g80(false, typeName, memberName, typeParameterCount, out declaringType, skipSelf, GetInterfaceShapes(typeName));
+    }
+
+    /// <summary>
+    /// Takes the public and protected members of a base type of the table over into the class
+    /// being read (className) through the declarations registry: methods, properties other than
+    /// indexers (those come through AssemblyTypeHelper.RegisterMemberVariables) and fields. A
+    /// member typed by a type parameter of the base gets the type argument of the derived class's
+    /// base list (_g1259._g1269). baseShortName, the base name without its qualifier, is not
+    /// needed: the written name finds the type through the imported namespaces.
+    /// </summary>
+    internal void _g102(string baseTypeName, string baseShortName, string className, int typeArgumentCount)
+    {
+        Type type = FindType(baseTypeName, typeArgumentCount);
+
+        if (type == null || !(type.IsClass || type.IsInterface))
+            return;
+
+        string shortName, fullName;
+        AssemblyTypeHelper.GetTypeNameForms(type, out shortName, out fullName);
+
+        Type[] typeGenerics = type.IsGenericTypeDefinition ? type.GetGenericArguments() : Type.EmptyTypes;
+
+        foreach (MethodInfo method in type.GetMethods(AssemblyTypeHelper.AllMembersFlags))
+        {
+            if (method.IsSpecialName || AssemblyTypeHelper.IsNonPublicMethod(method) || AssemblyTypeHelper.ObjectMemberNames.Contains(method.Name) || AssemblyTypeHelper.HasSpecialFirstChar(method.Name))
+                continue;
+
+            _g1868 member = NewMember(MemberCategory.Methods, method.Name, !method.IsPublic, method.IsStatic, fullName, type, method.ReturnType == typeof(void) ? null : method.ReturnType);
+            ParameterInfo[] parameters = method.GetParameters();
+            member._g1876 = parameters.Length;
+            member._g1877 = GetParameters(parameters, typeGenerics, method.GetGenericArguments());
+            _g2318._g2371(member, className, true);
+        }
+
+        foreach (PropertyInfo property in type.GetProperties(AssemblyTypeHelper.AllMembersFlags))
+        {
+            MethodInfo accessor = AssemblyTypeHelper.GetAccessorMethod(property);
+
+            if (accessor == null || property.GetIndexParameters().Length > 0 || AssemblyTypeHelper.HasSpecialFirstChar(property.Name))
+                continue;
+
+            _g1868 member = NewMember(MemberCategory.Properties, property.Name, !accessor.IsPublic, accessor.IsStatic, fullName, type, property.PropertyType);
+            member._g1875 = property.CanWrite;
+            _g2318._g2372(member, className, true);
+        }
+
+        foreach (FieldInfo field in type.GetFields(AssemblyTypeHelper.AllMembersFlags))
+        {
+            if (field.IsSpecialName || AssemblyTypeHelper.IsNonPublicField(field) || AssemblyTypeHelper.HasSpecialFirstChar(field.Name))
+                continue;
+
+            _g1868 member = NewMember(MemberCategory.Fields, field.Name, !field.IsPublic, field.IsStatic, fullName, type, field.FieldType);
+            _g2318._g2373(member, className, true);
+        }
+    }
+
+    /// <summary>
+    /// Reads the types of the table's own assemblies; the referenced-assembly table has none until
+    /// _g108 adds them.
+    /// </summary>
+    protected virtual void LoadTypes()
+    {
+    }
+
+    protected void AddAssembly(Assembly assembly)
+    {
+        Type[] types;
+
+        try
+        {
+            types = assembly.GetExportedTypes();
+        }
+        catch (ReflectionTypeLoadException ex)
+        {
+            types = ex.Types;
+        }
+        catch
+        {
+            return;
+        }
+
+        foreach (Type type in types)
+        {
+            if (type == null)
+                continue;
+
+            string shortName, fullName;
+            AssemblyTypeHelper.GetTypeNameForms(type, out shortName, out fullName);
+
+            // A type nested in a generic type has no name of its own form ("" here).
+            if (fullName.Length == 0)
+                continue;
+
+            List<Type> sameName;
+
+            if (!typesByName.TryGetValue(shortName, out sameName))
+            {
+                sameName = new List<Type>();
+                typesByName.Add(shortName, sameName);
+            }
+
+            if (!sameName.Contains(type))
+                sameName.Add(type);
+        }
+
+        // Shapes built before may now have more candidates.
+        shapedNames.Clear();
+        interfaceShapes.Clear();
+    }
+
+    /// <summary>
+    /// Finds a type by its qualified name, or by a short name that the namespaces of the source
+    /// resolve to it. typeArgumentCount -1 takes any arity; type arguments written in the name
+    /// ("List&lt;int&gt;") are ignored and give the arity when none is asked for.
+    /// </summary>
+    private Type FindType(string typeName, int typeArgumentCount)
+    {
+        if (!loaded)
+        {
+            loaded = true;
+            LoadTypes();
+        }
+
+        if (typeName == null)
+            return null;
+
+        string name = typeName.Replace("::", ".").Trim();
+        int angleIndex = name.IndexOf('<');
+
+        if (angleIndex > -1)
+        {
+            if (typeArgumentCount < 0)
+                typeArgumentCount = GenericsHelper.CountTypeArguments(name.Substring(angleIndex));
+
+            name = name.Substring(0, angleIndex).TrimEnd();
+        }
+
+        if (OrdinalStringExtensions.StartsWithOrdinal(name, "global."))
+            name = name.Substring("global.".Length);
+
+        List<Type> candidates;
+
+        if (name.Length == 0 || !typesByName.TryGetValue(CodeLineHelper.GetUnqualifiedName(name), out candidates))
+            return null;
+
+        foreach (Type candidate in candidates)
+        {
+            if (ArityMatches(candidate, typeArgumentCount) && GetFullName(candidate) == name)
+                return candidate;
+        }
+
+        foreach (Type candidate in candidates)
+        {
+            if (ArityMatches(candidate, typeArgumentCount) && SyntaxIdentification.TypeNamesMatch(name, GetFullName(candidate)))
+                return candidate;
+        }
+
+        return null;
+    }
+
+    private static bool ArityMatches(Type type, int typeArgumentCount)
+    {
+        return typeArgumentCount < 0 || (type.IsGenericTypeDefinition ? type.GetGenericArguments().Length : 0) == typeArgumentCount;
+    }
+
+    private static string GetFullName(Type type)
+    {
+        string shortName, fullName;
+        AssemblyTypeHelper.GetTypeNameForms(type, out shortName, out fullName);
+        return fullName;
+    }
+
+    /// <summary>
+    /// The shape table with every interface of the table that has the short name of typeName.
+    /// </summary>
+    private Dictionary<string, List<_g2234>> GetInterfaceShapes(string typeName)
+    {
+        if (!loaded)
+        {
+            loaded = true;
+            LoadTypes();
+        }
+
+        string key = CodeLineHelper.GetUnqualifiedName(typeName);
+
+        if (shapedNames.Contains(key))
+            return interfaceShapes;
+
+        shapedNames.Add(key);
+
+        List<Type> candidates;
+
+        if (typesByName.TryGetValue(key, out candidates))
+        {
+            foreach (Type candidate in candidates)
+            {
+                // An interface whose signatures cannot be read is left out of the shapes.
+                try
+                {
+                    if (candidate.IsInterface)
+                        AddInterfaceShape(key, candidate);
+                }
+                catch
+                {
+                }
+            }
+        }
+
+        return interfaceShapes;
+    }
+
+    /// <summary>
+    /// Records an interface: its base interfaces (name, type-argument text, count), its events by
+    /// name, and its methods and properties by signature key (_g471._g523).
+    /// </summary>
+    private void AddInterfaceShape(string key, Type type)
+    {
+        string shortName, fullName;
+        AssemblyTypeHelper.GetTypeNameForms(type, out shortName, out fullName);
+
+        Type[] typeGenerics = type.IsGenericTypeDefinition ? type.GetGenericArguments() : Type.EmptyTypes;
+
+        List<_g2231> baseInterfaces = new List<_g2231>();
+
+        foreach (Type baseInterface in type.GetInterfaces())
+        {
+            string baseName, baseArguments, baseSuffix;
+            AssemblyTypeHelper.GetTypeNames(baseInterface, out baseName, out baseArguments, out baseSuffix);
+            baseInterfaces.Add(new _g2231(baseName, GenericsHelper.GetTypeArgumentsText(baseArguments), GenericsHelper.CountTypeArguments(baseArguments)));
+        }
+
+        _g2234 shape = new _g2234(key, fullName, baseInterfaces, typeGenerics.Length);
+
+        foreach (EventInfo eventInfo in type.GetEvents())
+            shape._g2238(eventInfo.Name);
+
+        foreach (MethodInfo method in type.GetMethods())
+        {
+            if (method.IsSpecialName)
+                continue;
+
+            ParameterInfo[] parameters = method.GetParameters();
+            Type[] methodGenerics = method.GetGenericArguments();
+            List<string> parameterTypes = null;
+
+            foreach (ParameterInfo parameter in parameters)
+            {
+                string parameterType, parameterArguments, parameterSuffix;
+                AssemblyTypeHelper.GetTypeNames(parameter.ParameterType, out parameterType, out parameterArguments, out parameterSuffix);
+
+                int typeParameterIndex, typeArgumentIndex, methodTypeParameterIndex, methodTypeArgumentIndex;
+                bool isGeneric = GenericsHelper.FindParameterGenerics(parameter, parameterType, parameterArguments, parameterSuffix, typeGenerics, methodGenerics, out typeParameterIndex, out typeArgumentIndex, out methodTypeParameterIndex, out methodTypeArgumentIndex);
+
+                // The position of the type's (or else the method's) type parameter names the
+                // parameter in the key, e.g. "T0".
+                int parameterIndex = typeParameterIndex > -1 ? typeParameterIndex : methodTypeParameterIndex;
+                int argumentIndex = typeArgumentIndex > -1 ? typeArgumentIndex : methodTypeArgumentIndex;
+
+                if (parameterTypes == null)
+                    parameterTypes = new List<string>();
+
+                parameterTypes.Add(_g471._g518(parameterType, parameterArguments, parameterSuffix, isGeneric, parameterIndex, argumentIndex));
+            }
+
+            shape._g2239(method.Name, parameters.Length, parameterTypes, GetShapeTypeName(method.ReturnType));
+        }
+
+        foreach (PropertyInfo property in type.GetProperties())
+            shape._g2239(property.Name, 0, null, GetShapeTypeName(property.PropertyType));
+
+        List<_g2234> shapes;
+
+        if (!interfaceShapes.TryGetValue(key, out shapes))
+        {
+            shapes = new List<_g2234>();
+            interfaceShapes.Add(key, shapes);
+        }
+
+        shapes.Add(shape);
+    }
+
+    /// <summary>
+    /// A type as written in a shape key: "T" plus the position of a type parameter, or the short
+    /// name with any arity cut to a trailing '`' ("List`1" gives "List`").
+    /// </summary>
+    private static string GetShapeTypeName(Type type)
+    {
+        if (type.IsGenericParameter)
+            return "T" + type.GenericParameterPosition.ToString();
+
+        string name = type.Name;
+        int tickIndex = name.IndexOf('`');
+
+        if (tickIndex > -1 && tickIndex != name.Length - 1)
+            name = name.Substring(0, tickIndex).Trim() + "`";
+
+        return name;
+    }
+
+    private static _g1868 NewMember(MemberCategory kind, string name, bool isNonPublic, bool isStatic, string declaringTypeName, Type declaringType, Type memberType)
+    {
+        _g1868 member = new _g1868();
+        member._g1869 = kind;
+        member._g760 = name;
+        member._g1871 = isNonPublic;
+        member._g1872 = isStatic;
+        member._g1873 = declaringTypeName;
+        member.DeclaringType = declaringType;
+
+        if (memberType != null)
+        {
+            AssemblyTypeHelper.GetTypeNames(memberType, out member._g1878, out member._g1879, out member._g1880);
+
+            // Only a type parameter of the declaring type can take the derived class's type
+            // argument.
+            if (memberType.IsGenericParameter && memberType.DeclaringMethod == null)
+                member._g766 = memberType.GenericParameterPosition;
+        }
+
+        return member;
+    }
+
+    private static List<ElvaLin_g2240> GetParameters(ParameterInfo[] parameters, Type[] typeGenerics, Type[] methodGenerics)
+    {
+        List<ElvaLin_g2240> result = new List<ElvaLin_g2240>();
+
+        foreach (ParameterInfo parameter in parameters)
+        {
+            string parameterType, parameterArguments, parameterSuffix;
+            AssemblyTypeHelper.GetTypeNames(parameter.ParameterType, out parameterType, out parameterArguments, out parameterSuffix);
+
+            int typeParameterIndex, typeArgumentIndex, methodTypeParameterIndex, methodTypeArgumentIndex;
+            GenericsHelper.FindParameterGenerics(parameter, parameterType, parameterArguments, parameterSuffix, typeGenerics, methodGenerics, out typeParameterIndex, out typeArgumentIndex, out methodTypeParameterIndex, out methodTypeArgumentIndex);
+
+            bool isParamArray = parameter.IsDefined(typeof(ParamArrayAttribute), false);
+            string defaultValue = parameter.IsOptional ? AssemblyTypeHelper.GetDefaultValueText(parameter) : "";
+
+            result.Add(new ElvaLin_g2240(parameter.Name, parameterType, parameterSuffix, parameterArguments, new GenericConstraintsVerifier(typeParameterIndex, typeArgumentIndex, methodTypeParameterIndex, methodTypeArgumentIndex), defaultValue, isParamArray));
+        }
+
+        return result;
+    }
+}

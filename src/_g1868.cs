@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// One member of a library (assembly) type as the declarations registry takes it over into a
+/// class that derives from the type (_g2318._g2371 to _g2373) and as the type registry
+/// (TypeRegistry) looks it up: its kind, name, access and static flags, the declaring type, its
+/// parameters and its type (name, type arguments and array suffix), the position of that type
+/// among the type's generic parameters (-1 for none), and the alternate text TypeRegistry may use.
+/// </summary>
+internal class _g1868
+{
+    internal MemberCategory _g1869 = MemberCategory.None;
+    internal string _g760 = "";
+    /// <summary>
+    /// True for a member that is not public.
+    /// </summary>
+    internal bool _g1871 = false;
+    internal bool _g1872 = false;
+    /// <summary>
+    /// The name of the declaring type.
+    /// </summary>
+    internal string _g1873 = "";
+    /// <summary>
+    /// True for a property with a setter.
+    /// </summary>
+    internal bool _g1875 = false;
+    internal int _g1876 = 0;
+    internal List<ElvaLin_g2240> _g1877 = null;
+    internal string _g1878 = "";
+    internal string _g1879 = "";
+    internal string _g1880 = "";
+    /// <summary>
+    /// Whether the entry may be used for an alternate (looser) match, and its alternate text.
+    /// </summary>
+    internal bool _g1881 = false;
+    internal string _g1882 = "";
+    internal int _g766 = -1;
+    /// <summary>
+    /// The declaring type itself.
+    /// </summary>
+    internal Type DeclaringType = null;
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The type names declared in each namespace of the converted code; the global namespace is "".
+/// </summary>
+internal static class _g613
+{
+    private static Dictionary<string, List<string>> typesByNamespace = new Dictionary<string, List<string>>();
+
+    internal static void Copyright_LorriVik_g415()
+    {
+        typesByNamespace.Clear();
+    }
+
+    /// <summary>
+    /// A type already recorded for the namespace is not added again.
+    /// </summary>
+    internal static void Copyright_LorriVik_g620(string namespaceName, string typeName, string fileName)
+    {
+        if (!typesByNamespace.ContainsKey(namespaceName))
+        {
+            typesByNamespace.Add(namespaceName, new List<string>());
+        }
+        if (!typesByNamespace[namespaceName].Contains(typeName))
+        {
+            typesByNamespace[namespaceName].Add(typeName);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Diagnostics mode, switched on and off by double-clicking the toolbar twice
+/// (MenuAndToolbarControl); the conversion passes check it before writing their diagnostics.
+/// </summary>
+internal static partial class _g754
+{
+	internal static bool _g755;
+}

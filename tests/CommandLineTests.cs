@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+/// <summary>
+/// The program run from the command line, as its own process (under Mono when the tests run
+/// there), with its settings in a temporary folder: a source file is converted to its output files
+/// with exit code 0, and an unknown project group ends with an error message and a non-zero exit
+/// code.
+/// </summary>
+public class CommandLineTests : IDisposable
+{
+	private const int TimeoutMilliseconds = 120000;
+	private readonly string folder = Path.Combine(Path.GetTempPath(), "cs2cpp-commandline-" + Guid.NewGuid().ToString("N"));
+
+	public CommandLineTests()
+	{
+		Directory.CreateDirectory(folder);
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(folder))
+			Directory.Delete(folder, true);
+	}
+
+	[Fact]
+	public void AFileIsConvertedToItsOutputFiles()
+	{
+		string source = Path.Combine(folder, "Counter.cs");
+		File.WriteAllText(source, "public class Counter\n{\n\tprivate int count;\n\n\tpublic int Next()\n\t{\n\t\treturn ++count;\n\t}\n}\n");
+		string header = Path.Combine(folder, "Counter.h");
+		// Separate .h and .cpp files are the output structure of a fresh settings file.
+		string implementation = Path.Combine(folder, "Counter.cpp");
+
+		ProgramRun run = RunProgram(source, header, "native");
+
+		Assert.True(run.ExitCode == 0, run.Describe());
+		Assert.Contains("Conversion completed.", run.Output);
+		Assert.True(File.Exists(header), run.Describe());
+		Assert.True(File.Exists(implementation), run.Describe());
+		string converted = File.ReadAllText(header) + File.ReadAllText(implementation);
+		Assert.Contains("class Counter", converted);
+		Assert.Contains("Next", converted);
+	}
+
+	[Fact]
+	public void AnUnknownProjectGroupIsAnError()
+	{
+		ProgramRun run = RunProgram("No Such Project Group");
+
+		Assert.True(run.ExitCode != 0, run.Describe());
+		Assert.Contains("The project group specified does not exist.", run.Output);
+	}
+
+	private sealed class ProgramRun
+	{
+		internal int ExitCode;
+		internal string Output;
+		internal string Errors;
+
+		internal string Describe()
+		{
+			return "exit code " + ExitCode.ToString() + Environment.NewLine + "output:" + Environment.NewLine + Output + Environment.NewLine + "errors:" + Environment.NewLine + Errors;
+		}
+	}
+
+	/// <summary>
+	/// Runs the program (the project the tests reference) with the arguments and waits for it to
+	/// end; a run that does not end in time (a dialog waiting for an answer, say) fails the test.
+	/// </summary>
+	private ProgramRun RunProgram(params string[] args)
+	{
+		string program = typeof(_g20).Assembly.Location;
+		string arguments = string.Join(" ", args.Select(Quote));
+		ProcessStartInfo start = new ProcessStartInfo();
+		if (Type.GetType("Mono.Runtime") != null)
+		{
+			start.FileName = MonoExecutable();
+			start.Arguments = Quote(program) + " " + arguments;
+		}
+		else
+		{
+			start.FileName = program;
+			start.Arguments = arguments;
+		}
+		start.UseShellExecute = false;
+		start.CreateNoWindow = true;
+		start.RedirectStandardOutput = true;
+		start.RedirectStandardError = true;
+		start.WorkingDirectory = folder;
+		start.EnvironmentVariables["CS2CPP_SETTINGS_DIR"] = Path.Combine(folder, "settings");
+
+		using (Process process = Process.Start(start))
+		{
+			Task<string> output = process.StandardOutput.ReadToEndAsync();
+			Task<string> errors = process.StandardError.ReadToEndAsync();
+			if (!process.WaitForExit(TimeoutMilliseconds))
+			{
+				process.Kill();
+				process.WaitForExit();
+				Assert.True(false, "The program did not end within " + (TimeoutMilliseconds / 1000).ToString() + " seconds (a dialog may be waiting for an answer)." + Environment.NewLine + output.Result + Environment.NewLine + errors.Result);
+			}
+			process.WaitForExit();
+			ProgramRun run = new ProgramRun();
+			run.ExitCode = process.ExitCode;
+			run.Output = output.Result;
+			run.Errors = errors.Result;
+			return run;
+		}
+	}
+
+	private static string MonoExecutable()
+	{
+		string current = Process.GetCurrentProcess().MainModule.FileName;
+		if (Path.GetFileNameWithoutExtension(current).StartsWith("mono", StringComparison.OrdinalIgnoreCase))
+			return current;
+		return "mono";
+	}
+
+	private static string Quote(string argument)
+	{
+		return "\"" + argument + "\"";
+	}
+}

@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using CS_ToCPPConverter;
+using Language;
+using Xunit;
+
+/// <summary>
+/// The conversions of the main window on files the tests write to a temporary folder, each
+/// through the driver the window calls: a file converted in the snippet boxes and saved as a .h
+/// and .cpp pair (_g178._g228), a folder with a subfolder (Conversions.ConvertSourceFolder), a
+/// project with an extra file that is copied (Conversions.ConvertProject through ConvertHandler),
+/// a project group of two projects (Conversions.ConvertProjectGroup), and the refusals: a missing
+/// source folder and project, and a folder over the Free Edition's 1,000-line limit. The window is
+/// created (run under xvfb-run) and the runs are in console mode, so messages go to the console
+/// instead of message boxes. Paths with backslashes in the drivers need MONO_IOMAP=all under Mono.
+/// </summary>
+public class DriversTests : IDisposable
+{
+	private const string CounterSource = "public class Counter\n{\n\tprivate int count;\n\n\tpublic int Next()\n\t{\n\t\treturn ++count;\n\t}\n}\n";
+	private const string ShapeSource = "namespace Shapes\n{\n\tpublic class Square\n\t{\n\t\tprivate double side;\n\n\t\tpublic double Area()\n\t\t{\n\t\t\treturn side * side;\n\t\t}\n\t}\n}\n";
+
+	private readonly string folder = Path.Combine(Path.GetTempPath(), "cs2cpp-drivers-" + Guid.NewGuid().ToString("N"));
+	private readonly bool consoleModeBefore;
+	private readonly bool appConsoleModeBefore;
+	private readonly TextWriter consoleBefore;
+	private readonly StringWriter console = new StringWriter();
+	private cs2cpp.frmMain window;
+
+	public DriversTests()
+	{
+		Directory.CreateDirectory(folder);
+		DorbevoSettings.SettingsFolder = Path.Combine(folder, "settings");
+		consoleModeBefore = _g20._g26;
+		appConsoleModeBefore = AppUI.IsConsoleMode;
+		consoleBefore = Console.Out;
+		Console.SetOut(console);
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(consoleBefore);
+		_g20._g26 = consoleModeBefore;
+		AppUI.IsConsoleMode = appConsoleModeBefore;
+		// A console-mode group run sets the error exit code whatever its result.
+		Environment.ExitCode = 0;
+		if (window != null)
+			window.Dispose();
+		if (Directory.Exists(folder))
+			Directory.Delete(folder, true);
+	}
+
+	/// <summary>
+	/// The main window, which Initializes ConversionController and is AppUI.MainForm; with
+	/// consoleMode the runs write their messages to the console.
+	/// </summary>
+	private cs2cpp.frmMain CreateWindow(bool consoleMode)
+	{
+		window = new cs2cpp.frmMain();
+		_g20._g26 = consoleMode;
+		AppUI.IsConsoleMode = consoleMode;
+		return window;
+	}
+
+	private string WriteFile(string relativePath, string text)
+	{
+		string path = Path.Combine(folder, relativePath);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, text);
+		return path;
+	}
+
+	private string WriteProject(string name, string[] sources, string[] otherFiles)
+	{
+		StringBuilder project = new StringBuilder();
+		project.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n");
+		project.Append("<Project ToolsVersion=\"4.0\" DefaultTargets=\"Build\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n");
+		project.Append("  <PropertyGroup>\n    <OutputType>Library</OutputType>\n    <TargetFrameworkVersion>v4.8</TargetFrameworkVersion>\n  </PropertyGroup>\n");
+		project.Append("  <ItemGroup>\n");
+		foreach (string source in sources)
+			project.Append("    <Compile Include=\"" + source + "\" />\n");
+		project.Append("  </ItemGroup>\n  <ItemGroup>\n");
+		foreach (string otherFile in otherFiles)
+			project.Append("    <None Include=\"" + otherFile + "\" />\n");
+		project.Append("  </ItemGroup>\n</Project>\n");
+		return WriteFile(Path.Combine(name, name + ".csproj"), project.ToString());
+	}
+
+	private string Describe()
+	{
+		return "console output:" + Environment.NewLine + console.ToString();
+	}
+
+	[Fact]
+	public void AFileIsConvertedAndSavedAsAHeaderAndSourcePair()
+	{
+		cs2cpp.frmMain main = CreateWindow(false);
+		string source = WriteFile("Counter.cs", CounterSource);
+		string header = Path.Combine(folder, "out", "Counter.h");
+		Directory.CreateDirectory(Path.GetDirectoryName(header));
+
+		// What Insert File does once the file is chosen: the file into the input box, converted.
+		main.InputCode = File.ReadAllText(source);
+		ConversionController.ConvertCode(false);
+		Assert.Contains("Counter", main.ResultText);
+
+		_g178._g228(header, main.InputCode, main.ResultText, main.SingleFileOutput);
+
+		string implementation = Path.Combine(folder, "out", "Counter.cpp");
+		Assert.True(File.Exists(header));
+		Assert.True(File.Exists(implementation));
+		Assert.Contains("Next", File.ReadAllText(header));
+		// The .cpp part includes the header it was saved with.
+		Assert.Contains("Counter.h\"", File.ReadAllText(implementation));
+		Assert.Contains("Counter::Next", File.ReadAllText(implementation));
+
+		// Saving again keeps the earlier files as .bak files.
+		_g178._g228(header, main.InputCode, main.ResultText, main.SingleFileOutput);
+		Assert.True(File.Exists(header + ".bak"));
+		Assert.True(File.Exists(implementation + ".bak"));
+	}
+
+	[Fact]
+	public void AFolderIsConvertedWithItsLayout()
+	{
+		CreateWindow(true);
+		WriteFile(Path.Combine("src", "Counter.cs"), CounterSource);
+		WriteFile(Path.Combine("src", "Shapes", "Square.cs"), ShapeSource);
+		string sourceFolder = Path.Combine(folder, "src");
+		string targetFolder = Path.Combine(folder, "out");
+		List<string> sourceFiles = new List<string>();
+		List<string> convertedFiles = new List<string>();
+		string lastTargetFolder = "";
+
+		Conversions.ConvertSourceFolder(sourceFolder, targetFolder, sourceFiles, convertedFiles, ref lastTargetFolder);
+
+		Assert.Equal(2, sourceFiles.Count);
+		Assert.Equal(targetFolder, lastTargetFolder);
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.h")), Describe());
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.cpp")), Describe());
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Shapes", "Square.h")), Describe());
+		Assert.Contains("Next", File.ReadAllText(Path.Combine(targetFolder, "Counter.h")));
+		Assert.Contains("#include \"Square.h\"", File.ReadAllText(Path.Combine(targetFolder, "Shapes", "Square.cpp")));
+		Assert.Contains("Square::Area", File.ReadAllText(Path.Combine(targetFolder, "Shapes", "Square.cpp")));
+		Assert.Contains(Path.Combine(targetFolder, "Shapes", "Square.h"), convertedFiles);
+	}
+
+	[Fact]
+	public void AProjectIsConvertedAndItsOtherFilesAreCopied()
+	{
+		CreateWindow(true);
+		string project = WriteProject("Geometry", new string[] { "Square.cs", "Counter.cs" }, new string[] { "readme.txt" });
+		WriteFile(Path.Combine("Geometry", "Square.cs"), ShapeSource);
+		WriteFile(Path.Combine("Geometry", "Counter.cs"), CounterSource);
+		WriteFile(Path.Combine("Geometry", "readme.txt"), "Not converted, only copied.");
+		// A file the project does not list is neither converted nor copied.
+		WriteFile(Path.Combine("Geometry", "Unlisted.cs"), "public class Unlisted\n{\n}\n");
+		string targetFolder = Path.Combine(folder, "Geometry - C++");
+		List<string> sourceFiles = new List<string>();
+		List<string> convertedFiles = new List<string>();
+		string lastTargetFolder = "";
+
+		Conversions.ConvertProject(project, targetFolder, false, sourceFiles, convertedFiles, ref lastTargetFolder);
+
+		Assert.Equal(2, sourceFiles.Count);
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Square.h")), Describe());
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Square.cpp")), Describe());
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.h")), Describe());
+		Assert.Contains("Counter::Next", File.ReadAllText(Path.Combine(targetFolder, "Counter.cpp")));
+		Assert.Equal("Not converted, only copied.", File.ReadAllText(Path.Combine(targetFolder, "readme.txt")));
+		Assert.False(File.Exists(Path.Combine(targetFolder, "Unlisted.h")));
+	}
+
+	[Fact]
+	public void AnSdkStyleProjectConvertsTheFilesBelowItsFolder()
+	{
+		CreateWindow(true);
+		string project = WriteFile(Path.Combine("Modern", "Modern.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\">\n  <PropertyGroup>\n    <TargetFramework>net8.0</TargetFramework>\n  </PropertyGroup>\n</Project>\n");
+		WriteFile(Path.Combine("Modern", "Counter.cs"), CounterSource);
+		WriteFile(Path.Combine("Modern", "Shapes", "Square.cs"), ShapeSource);
+		// Files under obj (generated by a build) are not part of the project's sources.
+		WriteFile(Path.Combine("Modern", "obj", "Generated.cs"), "public class Generated\n{\n}\n");
+		string targetFolder = Path.Combine(folder, "Modern - C++");
+		List<string> sourceFiles = new List<string>();
+		string lastTargetFolder = "";
+
+		Conversions.ConvertProject(project, targetFolder, false, sourceFiles, new List<string>(), ref lastTargetFolder);
+
+		Assert.Equal(2, sourceFiles.Count);
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.h")), Describe());
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Shapes", "Square.h")), Describe());
+		Assert.False(File.Exists(Path.Combine(targetFolder, "obj", "Generated.h")));
+	}
+
+	[Fact]
+	public void AProjectGroupConvertsEachOfItsProjects()
+	{
+		CreateWindow(true);
+		string first = WriteProject("First", new string[] { "Counter.cs" }, new string[0]);
+		WriteFile(Path.Combine("First", "Counter.cs"), CounterSource);
+		string second = WriteProject("Second", new string[] { "Square.cs" }, new string[0]);
+		WriteFile(Path.Combine("Second", "Square.cs"), ShapeSource);
+		string firstTarget = Path.Combine(folder, "First - C++");
+		string secondTarget = Path.Combine(folder, "Second - C++");
+		DorbevoSettings.AddProjectToGroup("Both", first, firstTarget);
+		DorbevoSettings.AddProjectToGroup("Both", second, secondTarget);
+		string lastTargetFolder = "";
+
+		Conversions.ConvertProjectGroup("Both", new List<string>(), new List<string>(), ref lastTargetFolder);
+
+		Assert.True(File.Exists(Path.Combine(firstTarget, "Counter.h")), Describe());
+		Assert.True(File.Exists(Path.Combine(secondTarget, "Square.h")), Describe());
+		Assert.Equal(secondTarget, lastTargetFolder);
+	}
+
+	[Fact]
+	public void AMissingSourceFolderIsReported()
+	{
+		cs2cpp.frmMain main = CreateWindow(true);
+		string sourceFolder = Path.Combine(folder, "no such folder");
+		string targetFolder = Path.Combine(folder, "out");
+
+		// The Convert button of the Project / Folder tab with a folder as the source.
+		main.ConvertFolder(sourceFolder, targetFolder);
+
+		Assert.Contains("source folder specified could not be found", console.ToString());
+		Assert.False(Directory.Exists(targetFolder));
+	}
+
+	[Fact]
+	public void AMissingProjectIsReported()
+	{
+		CreateWindow(true);
+		string project = Path.Combine(folder, "Missing", "Missing.csproj");
+		string targetFolder = Path.Combine(folder, "out");
+		string lastTargetFolder = "";
+
+		Conversions.ConvertProject(project, targetFolder, false, new List<string>(), new List<string>(), ref lastTargetFolder);
+
+		Assert.Contains("project specified could not be found", console.ToString());
+		Assert.False(Directory.Exists(targetFolder));
+	}
+
+	[Fact]
+	public void AFolderOverTheFreeEditionLimitIsRefused()
+	{
+		CreateWindow(true);
+		StringBuilder source = new StringBuilder("public class Big\n{\n");
+		for (int index = 0; index < 1100; index++)
+			source.Append("\tprivate int field" + index.ToString() + ";\n");
+		source.Append("}\n");
+		WriteFile(Path.Combine("big", "Big.cs"), source.ToString());
+		string targetFolder = Path.Combine(folder, "big out");
+		List<string> convertedFiles = new List<string>();
+		string lastTargetFolder = "";
+
+		Conversions.ConvertSourceFolder(Path.Combine(folder, "big"), targetFolder, new List<string>(), convertedFiles, ref lastTargetFolder);
+
+		Assert.Contains("Free Edition", console.ToString());
+		Assert.Empty(convertedFiles);
+		Assert.False(File.Exists(Path.Combine(targetFolder, "Big.h")));
+	}
+}
