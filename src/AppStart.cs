@@ -21,19 +21,25 @@ static class AppStart
 			return;
 		}
 
+		Application.Run(CreateMainWindow());
+	}
+
+	/// <summary>
+	/// Shows the splash while the main window is built, and returns the main window (not yet shown).
+	/// </summary>
+	internal static cs2cpp.frmMain CreateMainWindow()
+	{
 		frmSplash splash = new frmSplash(null, false, "");
 		// Lets the splash paint before the main window is built.
 		Application.DoEvents();
-		cs2cpp.frmMain mainForm;
 		try
 		{
-			mainForm = new cs2cpp.frmMain();
+			return new cs2cpp.frmMain();
 		}
 		finally
 		{
 			splash.Close();
 		}
-		Application.Run(mainForm);
 	}
 
 	/// <summary>

@@ -34,7 +34,7 @@ internal static class Conversions
 					FileHelper.FindFiles(path, "*" + LanguageSettings.HeaderFileExtension, fileUrls);
 				}
 
-				new frmNonSyncCompare(AppUI.MainForm, new List<string>(), fileUrls, false, false);
+				new frmNonSyncCompare(AppUI.MainForm, new List<string>(), fileUrls, false, false).Dispose();
 			}
 			finally
 			{
@@ -417,6 +417,10 @@ internal static class Conversions
 			return;
 		}
 
+		// ConvertProject clears the lists it is given; these gather the files of every project of
+		// the group, and are handed back in the caller's lists once all projects are converted.
+		List<string> groupCsFiles = new List<string>();
+		List<string> groupFinalFiles = new List<string>();
 		for (int i = 0; i < numberOfProjects; i++)
 		{
 			KeyValuePair<string, string> projectItem = projectsList[i];
@@ -429,6 +433,8 @@ internal static class Conversions
 			// Each project is converted silently, so per-project dialogs do not interrupt the
 			// group; only cancellation or an interrupted statement stops the loop.
 			ConvertProject(projectFile, destinationFolder, true, allCsFiles, finalFiles, ref lastConvertedDestinationFolder);
+			groupCsFiles.AddRange(allCsFiles);
+			groupFinalFiles.AddRange(finalFiles);
 
 			if (App.CancelRequested)
 			{
@@ -442,6 +448,11 @@ internal static class Conversions
 				return;
 			}
 		}
+
+		allCsFiles.Clear();
+		allCsFiles.AddRange(groupCsFiles);
+		finalFiles.Clear();
+		finalFiles.AddRange(groupFinalFiles);
 
 		// In console mode a group conversion always prints the failure message and sets the error
 		// exit code, with no check of whether any file actually failed.

@@ -86,12 +86,14 @@ static class ConvertHandler
             else if (!AssemblyTypeHelper.BypassAssemblyResolutionDialogs)
             {
                 bool continueWithConversion = true;
-                new frmAssemblyResolution(_g20._g36, solutionDirectory, "", ToUnresolvedAssemblies(preCompiledHeaderList), ref continueWithConversion);
+                new frmAssemblyResolution(_g20._g36, solutionDirectory, "", ToUnresolvedAssemblies(preCompiledHeaderList), ref continueWithConversion).Dispose();
                 // The user cancelled in the dialog. The flag has to be cleared by hand here
                 // because this return comes before the try/finally below.
                 if (!continueWithConversion)
                 {
                     ConversionInProgress = false;
+                    // So the caller reports a cancelled conversion, not a completed one.
+                    App.CancelRequested = true;
                     return;
                 }
             }

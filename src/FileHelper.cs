@@ -474,24 +474,24 @@ internal static class FileHelper
 	}
 	/// <summary>
 	/// Rejects an empty target folder, the source folder itself, or any folder inside it. The
-	/// trailing "\" keeps a sibling such as "C:\src2" from matching "C:\src". A missing target is
+	/// trailing separator keeps a sibling such as "C:\src2" from matching "C:\src". A missing target is
 	/// created here, and a failed creation is reported rather than thrown.
 	/// </summary>
 	internal static bool ValidateTargetFolder(string targetFolder, string sourceFolder)
 	{
 		if (targetFolder.Length == 0)
 		{
-			global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "Select a folder for the converted files.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
+			ShowTargetFolderMessage("Select a folder for the converted files.", global::System.Windows.Forms.MessageBoxIcon.Asterisk);
 			return false;
 		}
 		if (targetFolder == sourceFolder)
 		{
-			global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "The target folder cannot be the same as the " + global::CSharpSource.SourceLanguageName + " folder.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
+			ShowTargetFolderMessage("The target folder cannot be the same as the " + global::CSharpSource.SourceLanguageName + " folder.", global::System.Windows.Forms.MessageBoxIcon.Asterisk);
 			return false;
 		}
-		if (global::StringFunctions.IndexOfOutsideLiterals(targetFolder, sourceFolder + "\\", 0, true, false) == 0)
+		if (global::StringFunctions.IndexOfOutsideLiterals(targetFolder, sourceFolder + global::System.IO.Path.DirectorySeparatorChar, 0, true, false) == 0)
 		{
-			global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "The target folder cannot be within the " + global::CSharpSource.SourceLanguageName + " folder.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
+			ShowTargetFolderMessage("The target folder cannot be within the " + global::CSharpSource.SourceLanguageName + " folder.", global::System.Windows.Forms.MessageBoxIcon.Asterisk);
 			return false;
 		}
 		if (!global::System.IO.Directory.Exists(targetFolder))
@@ -505,11 +505,26 @@ internal static class FileHelper
 			}
 			if (!global::System.IO.Directory.Exists(targetFolder))
 			{
-				global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, "The target folder specified could not be created.", global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Exclamation);
+				ShowTargetFolderMessage("The target folder specified could not be created.", global::System.Windows.Forms.MessageBoxIcon.Exclamation);
 				return false;
 			}
 		}
 		return true;
+	}
+	/// <summary>
+	/// The refusals of ValidateTargetFolder: a message box, or in a command-line run a line on the
+	/// console (a message box would wait there for an answer nobody can give) and a failing exit
+	/// code.
+	/// </summary>
+	private static void ShowTargetFolderMessage(string message, global::System.Windows.Forms.MessageBoxIcon icon)
+	{
+		if (global::AppUI.IsConsoleMode)
+		{
+			global::System.Console.WriteLine(message);
+			global::AppUI.SetErrorExitCode();
+			return;
+		}
+		global::System.Windows.Forms.MessageBox.Show(global::_g20._g36, message, global::System.Windows.Forms.Application.ProductName, global::System.Windows.Forms.MessageBoxButtons.OK, icon);
 	}
 	/// <summary>
 	/// Returns the trailing path segments, from the first segment where the two paths differ, each

@@ -1683,6 +1683,19 @@ internal class MenuAndToolbarControl : UserControl
 		Process.Start(_g20.VendorSite + "/Order/Order.htm");
 	}
 
+	/// <summary>
+	/// Reads the output language and structure from the settings again and shows them, after the
+	/// settings were replaced (File > Import Settings from Backup File).
+	/// </summary>
+	internal void ReloadOutputChoices()
+	{
+		outputLanguage = (_g623)Enum.Parse(typeof(_g623), DorbevoSettings.GetOptionValue(OutputLanguageSetting, _g623.Native.ToString()));
+		SelectOutputLanguage();
+
+		outputHeaderFilesOnly = Convert.ToBoolean(DorbevoSettings.GetUserValue(OutputHeaderFilesOnlySetting, "false"));
+		SelectOutputStructure();
+	}
+
 }
 
 /// <summary>

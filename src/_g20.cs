@@ -425,7 +425,7 @@ internal static class _g20
 			string enteredText;
 			bool entered;
 			// Cancelling the entry dialog ends registration with false.
-			new _g938 (false, out entered, out enteredText);
+			new _g938 (false, out entered, out enteredText).Dispose();
 			if (entered)
 			{
 				CommonUtilities.SplitQualifiedName (enteredText, out regCode, out regName);
@@ -553,7 +553,7 @@ internal static class _g20
 				return;
 		}
 
-		new _g944 (mainForm, Application.ProductName, _g46, regCode, VendorAddress (updateUrl), VendorAddress (upgradeUrl), automatic);
+		new _g944 (mainForm, Application.ProductName, _g46, regCode, VendorAddress (updateUrl), VendorAddress (upgradeUrl), automatic).Dispose();
 	}
 
 	internal static bool _g46

@@ -1975,6 +1975,9 @@ static class _g2069
                                 if (ConversionController.IsNative)
                                 {
                                     NativeTypeConversion.ConvertMiscellaneousMembers(ref line);
+                                    // The native keyword rewrites (generic to template, the finally note, initonly, the
+                                    // enumerator placeholders that NativeTypeConversion leaves, Debug::Assert, Exit).
+                                    FrameworkConversionMethods.ModifyKeywords(ref line, lines, lineIndex);
                                     FrameworkConversionMethods.ConvertArrayTypes(ref line);
                                     FrameworkConversionMethods.ModifyInterfaceKeyword(ref line);
                                     FrameworkConversionMethods.ModifyModifiers(ref line);
@@ -3546,6 +3549,12 @@ static class _g2069
             {
                 usesSet = true;
             }
+        }
+        // A managed array type ("array<int> ^values") is still on the line at this point; it
+        // becomes a std::vector later in the line's conversion.
+        if (ConverterSettings.ConvertArraysToVectors && OrdinalStringExtensions.IndexOfOrdinal(line, "array<") > -1)
+        {
+            usesVector = true;
         }
         if (OrdinalStringExtensions.IndexOfOrdinal(line, "_T(\"") > -1 || StringFunctions.IndexOfWord(line, "TCHAR", 0, false, true) > -1)
         {

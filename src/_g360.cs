@@ -234,7 +234,7 @@ internal static class _g360
 							// the opener, so commentStart stays valid.
 							StringFunctions.ReplaceRange(ref line, commentEnd, 2, "");
 
-							if (isDocComment && CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
+							if (isDocComment && CSharpSource.TargetCodeType == CodeLanguage.VBCode)
 							{
 								StringFunctions.ReplaceRange(ref line, commentStart, 3, "//''");
 							}
@@ -383,7 +383,7 @@ internal static class _g360
 				}
 				// A single untyped parameter is wrapped in parentheses, with or without a leading
 				// type, depending on the settings.
-				code = code.Substring(0, variablePosition) + CSharpKeywords.Delegate + (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode && CSharpSource.UseTargetOption ? "(" + lambdaVariableName + ")" : "(" + CSharpKeywords.Object + " " + lambdaVariableName + ")");
+				code = code.Substring(0, variablePosition) + CSharpKeywords.Delegate + (CSharpSource.TargetCodeType == CodeLanguage.VBCode && CSharpSource.UseTargetOption ? "(" + lambdaVariableName + ")" : "(" + CSharpKeywords.Object + " " + lambdaVariableName + ")");
 			}
 		}
 	}
@@ -423,7 +423,7 @@ internal static class _g360
 					variableIsNullLastAssigned = variableIsNull;
 				}
 
-				if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode && CSharpSource.IsCaseSensitive && (!OrdinalStringExtensions.StartsWithChar(ifNotNull, '(') || !CodeLineHelper.IsAssignmentToVariable(ifNotNull)))
+				if (CSharpSource.TargetCodeType == CodeLanguage.VBCode && CSharpSource.IsCaseSensitive && (!OrdinalStringExtensions.StartsWithChar(ifNotNull, '(') || !CodeLineHelper.IsAssignmentToVariable(ifNotNull)))
 				{
 					StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "If(" + variableIsNull + ", " + ifNotNull + ")", true, false, true);
 				}

@@ -235,7 +235,7 @@ class frmAssemblyResolution : Form
         // 
         // frmAssemblyResolution
         // 
-        this.AutoScaleDimensions = new System.Drawing.SizeF(120F, 120F);
+        this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
         this.BackColor = System.Drawing.SystemColors.Control;
         this.CancelButton = this.cmdClose;

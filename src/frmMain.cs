@@ -46,7 +46,7 @@ namespace cs2cpp
 			menuAndToolbar.InitializeMenusAndToolbar();
 			menuAndToolbar.CutClicked += delegate { EditTarget().Cut(); };
 			menuAndToolbar.CopyClicked += delegate { EditTarget().Copy(); };
-			menuAndToolbar.PasteClicked += delegate { EditTarget().Paste(); };
+			menuAndToolbar.PasteClicked += PastePlainText;
 			menuAndToolbar.UndoClicked += delegate { EditTarget().Undo(); };
 			menuAndToolbar.ClearClicked += ClearCode;
 			menuAndToolbar.SelectAllClicked += SelectAndCopyOutput;
@@ -87,7 +87,7 @@ namespace cs2cpp
 		private void ShowOptions()
 		{
 			bool optionsChanged;
-			new frmOptions(out optionsChanged);
+			new frmOptions(out optionsChanged).Dispose();
 			if (optionsChanged)
 				Language.ConversionController.ReconvertAfterOptionsChange();
 		}
@@ -281,6 +281,8 @@ namespace cs2cpp
 
 		internal void StartProgress(int maximum)
 		{
+			// A copy of the other files (SetProgressCaption("Copying:")) leaves its caption behind.
+			browseConvertProgress.ProgressLabel.Text = "Progress:";
 			browseConvertProgress.ShowProgressBar();
 			browseConvertProgress.ShowProgressStatus(maximum);
 		}
@@ -454,10 +456,36 @@ namespace cs2cpp
 			}
 		}
 
+		/// <summary>
+		/// Pastes the text of the clipboard without its formatting: a rich-text paste would carry
+		/// fonts and colours into the code box, and under Mono it adds a line break and cannot be
+		/// undone.
+		/// </summary>
+		private void PastePlainText()
+		{
+			TextBoxBase target = EditTarget();
+			RichTextBox codeBox = target as RichTextBox;
+			if (codeBox != null)
+				codeBox.Paste(DataFormats.GetFormat(DataFormats.Text));
+			else
+				target.Paste();
+		}
+
 		private void ImportSettings()
 		{
 			if (DorbevoSettings.ImportFromBackupFile())
-				historyList.ShowMyConversionHistory();
+				SettingsImported();
+		}
+
+		/// <summary>
+		/// After File > Import Settings from Backup File: what was read from the old settings is
+		/// read again (_g20._g27: the replacement lists, the type overrides and the history), and
+		/// the toolbar shows the imported output language and structure.
+		/// </summary>
+		internal void SettingsImported()
+		{
+			_g20._g27(this);
+			menuAndToolbar.ReloadOutputChoices();
 		}
 
 		#endregion

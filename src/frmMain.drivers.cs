@@ -174,7 +174,7 @@ namespace cs2cpp
 			if (convertedFiles.Count == 0 || AppUI.IsConsoleMode || _g20._g26)
 				return;
 			ViewResultsEnabled = true;
-			new frmNonSyncCompare(this, sourceFiles, convertedFiles, false, false);
+			new frmNonSyncCompare(this, sourceFiles, convertedFiles, false, false).Dispose();
 		}
 	}
 }

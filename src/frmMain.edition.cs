@@ -29,7 +29,7 @@ namespace cs2cpp
 		private void EnterRegistrationCode()
 		{
 			bool registered;
-			new frmOrderOrEnterCode(out registered);
+			new frmOrderOrEnterCode(out registered).Dispose();
 		}
 
 		/// <summary>
@@ -43,24 +43,28 @@ namespace cs2cpp
 		{
 			Language.ConversionController.Initialize(this, menuAndToolbar, browseConvertProgress, this);
 			List<string> convertedFiles = new List<string>();
-			List<string> problemFiles = new List<string>();
+			// ProcessCommandLine calls its second list the problem files, but the drivers it hands
+			// it to (ConvertHandler.Convert for a folder, Conversions.ConvertProjectGroup) fill it
+			// with the .h and .cpp files they wrote.
+			List<string> writtenFiles = new List<string>();
 			string lastDestinationFolder = "";
 			DateTime start = DateTime.UtcNow;
-			Language.ConversionController.ProcessCommandLine(args, convertedFiles, problemFiles, ref lastDestinationFolder);
+			Language.ConversionController.ProcessCommandLine(args, convertedFiles, writtenFiles, ref lastDestinationFolder);
 			if (!_g20._g26)
 				return true;
-			if (problemFiles.Count > 0 || !CommandLineSucceeded(args, start))
+			if (!CommandLineSucceeded(args, start, writtenFiles))
 				AppUI.SetErrorExitCode();
 			return false;
 		}
 
 		/// <summary>
 		/// What the command line was to produce, looked at after the run. A single source file
-		/// succeeds when its output file was written in this run; a project group when it exists.
-		/// The folder and project conversions report their own failures (AppUI.SetErrorExitCode).
-		/// A source that does not exist, or arguments of no known form, fail with a message.
+		/// succeeds when its output file was written in this run; a folder when files were written
+		/// (a refused or empty folder writes none); a project group when it exists. The project
+		/// conversion reports its own failures (AppUI.SetErrorExitCode). A source that does not
+		/// exist, or arguments of no known form, fail with a message.
 		/// </summary>
-		private static bool CommandLineSucceeded(string[] args, DateTime start)
+		private static bool CommandLineSucceeded(string[] args, DateTime start, List<string> writtenFiles)
 		{
 			List<string> words = new List<string>(args);
 			if (words.Count > 1 && words[words.Count - 1].Trim().ToUpper().EndsWith(".DAT"))
@@ -73,8 +77,10 @@ namespace cs2cpp
 			{
 				string source = words[0].Trim();
 				string target = words[1].Trim();
-				if (source.EndsWith(CSharpSource.ProjectFileExtension, StringComparison.OrdinalIgnoreCase) || Directory.Exists(source))
+				if (source.EndsWith(CSharpSource.ProjectFileExtension, StringComparison.OrdinalIgnoreCase))
 					return true;
+				if (Directory.Exists(source))
+					return writtenFiles.Count > 0;
 				if (File.Exists(source))
 					return File.Exists(target) && File.GetLastWriteTimeUtc(target) >= start.AddSeconds(-2);
 				_g20._g28("The source file or folder " + source + " could not be found.");

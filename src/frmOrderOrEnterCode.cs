@@ -60,7 +60,7 @@ internal class frmOrderOrEnterCode : System.Windows.Forms.Form
 		this.lblRegCode.TabIndex = 1;
 		this.lblRegCode.Text = "Enter the registration code you received after ordering:";
 		this.AcceptButton = this.lnkOrder;
-		this.AutoScaleDimensions = new System.Drawing.SizeF(120f, 120f);
+		this.AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f);
 		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 		this.BackColor = System.Drawing.SystemColors.Control;
 		this.CancelButton = this.cmdClose;

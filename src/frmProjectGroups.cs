@@ -230,7 +230,7 @@ internal class frmProjectGroups : Form
 		string sourceProject, convertedFolder;
 		// frmAddProject reports its result through out parameters, so the project is saved only
 		// when ok is true.
-		new frmAddProject(this, group, out ok, out sourceProject, out convertedFolder);
+		new frmAddProject(this, group, out ok, out sourceProject, out convertedFolder).Dispose();
 		if (ok)
 		{
 			DorbevoSettings.AddProjectToGroup(group, sourceProject, convertedFolder);
@@ -367,7 +367,7 @@ internal class frmProjectGroups : Form
 
 		bool ok;
 		string newName;
-		new frmGroupName(this, out ok, group, out newName);
+		new frmGroupName(this, out ok, group, out newName).Dispose();
 		// An unchanged name skips the rename, so a group is never renamed onto itself.
 		if (ok && newName != group)
 		{
@@ -383,7 +383,7 @@ internal class frmProjectGroups : Form
 	{
 		bool ok;
 		string newName;
-		new frmGroupName(this, out ok, "", out newName);
+		new frmGroupName(this, out ok, "", out newName).Dispose();
 		if (ok)
 		{
 			DorbevoSettings.AddProjectGroup(newName);

@@ -12,7 +12,7 @@ internal class frmRegistrationCode
 		registered = false;
 		bool codeEntered;
 		string code;
-		new frmRegCode(newCode, out codeEntered, out code);
+		new frmRegCode(newCode, out codeEntered, out code).Dispose();
 		if (!codeEntered)
 		{
 			return;

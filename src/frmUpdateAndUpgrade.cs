@@ -194,7 +194,7 @@ internal class frmUpdateAndUpgrade : Form
 	{
 		bool codeEntered;
 		string code;
-		new frmRegCode(true, out codeEntered, out code);
+		new frmRegCode(true, out codeEntered, out code).Dispose();
 		if (!codeEntered)
 		{
 			return;

@@ -14,6 +14,7 @@ using Xunit;
 public class CommandLineTests : IDisposable
 {
 	private const int TimeoutMilliseconds = 120000;
+	private const string CounterSource = "public class Counter\n{\n\tprivate int count;\n\n\tpublic int Next()\n\t{\n\t\treturn ++count;\n\t}\n}\n";
 	private readonly string folder = Path.Combine(Path.GetTempPath(), "cs2cpp-commandline-" + Guid.NewGuid().ToString("N"));
 
 	public CommandLineTests()
@@ -54,6 +55,82 @@ public class CommandLineTests : IDisposable
 
 		Assert.True(run.ExitCode != 0, run.Describe());
 		Assert.Contains("The project group specified does not exist.", run.Output);
+	}
+
+	[Fact]
+	public void AFolderIsConvertedWithExitCodeZero()
+	{
+		string sourceFolder = Path.Combine(folder, "src");
+		Directory.CreateDirectory(sourceFolder);
+		File.WriteAllText(Path.Combine(sourceFolder, "Counter.cs"), CounterSource);
+		string targetFolder = Path.Combine(folder, "out");
+
+		// The converted files were once taken for problem files, so a folder that converted
+		// ended with exit code 1.
+		ProgramRun run = RunProgram(sourceFolder, targetFolder);
+
+		Assert.True(run.ExitCode == 0, run.Describe());
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.h")), run.Describe());
+		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.cpp")), run.Describe());
+	}
+
+	[Fact]
+	public void AFolderOverTheFreeEditionLimitIsAnError()
+	{
+		string sourceFolder = Path.Combine(folder, "big");
+		Directory.CreateDirectory(sourceFolder);
+		File.WriteAllLines(Path.Combine(sourceFolder, "Big.cs"), new string[] { "public class Big", "{" }.Concat(Enumerable.Range(1, 1100).Select(index => "\tprivate int field" + index.ToString() + ";")).Concat(new string[] { "}" }));
+		string targetFolder = Path.Combine(folder, "big out");
+
+		ProgramRun run = RunProgram(sourceFolder, targetFolder);
+
+		Assert.True(run.ExitCode != 0, run.Describe());
+		Assert.Contains("doesn't allow conversion of projects or folders with more than 1000 lines.", run.Output);
+		Assert.False(File.Exists(Path.Combine(targetFolder, "Big.h")), run.Describe());
+	}
+
+	[Fact]
+	public void ATargetFolderThatCannotBeCreatedIsReportedOnTheConsole()
+	{
+		string sourceFolder = Path.Combine(folder, "src");
+		Directory.CreateDirectory(sourceFolder);
+		File.WriteAllText(Path.Combine(sourceFolder, "Counter.cs"), CounterSource);
+		// A folder cannot be made below a file.
+		string blocker = Path.Combine(folder, "blocker.txt");
+		File.WriteAllText(blocker, "");
+
+		// The refusal was a message box, which left the run waiting for an answer.
+		ProgramRun run = RunProgram(sourceFolder, Path.Combine(blocker, "out"));
+
+		Assert.True(run.ExitCode != 0, run.Describe());
+		Assert.Contains("The target folder specified could not be created.", run.Output);
+	}
+
+	[Fact]
+	public void ASettingsBackupGivenLastIsImportedBeforeConverting()
+	{
+		string source = Path.Combine(folder, "Counter.cs");
+		File.WriteAllText(source, CounterSource);
+		string header = Path.Combine(folder, "Counter.h");
+		// A backup made by File > Export Settings of a program set to C++/CLI.
+		string backup = Path.Combine(folder, "Settings.DAT");
+		string settingsFolderBefore = DorbevoSettings.SettingsFolder;
+		try
+		{
+			DorbevoSettings.SettingsFolder = Path.Combine(folder, "exported");
+			DorbevoSettings.SetOptionValue("Output Language", "CLI");
+			DorbevoSettings.ExportToBackupFile(backup);
+		}
+		finally
+		{
+			DorbevoSettings.SettingsFolder = settingsFolderBefore;
+		}
+
+		// The import once left the output language the window had read at its start (native).
+		ProgramRun run = RunProgram(source, header, backup);
+
+		Assert.True(run.ExitCode == 0, run.Describe());
+		Assert.Contains("ref class Counter", File.ReadAllText(header));
 	}
 
 	private sealed class ProgramRun

@@ -261,4 +261,48 @@ public class DriversTests : IDisposable
 		Assert.Empty(convertedFiles);
 		Assert.False(File.Exists(Path.Combine(targetFolder, "Big.h")));
 	}
+
+	[Fact]
+	public void ATargetFolderInsideTheSourceFolderIsRefused()
+	{
+		CreateWindow(true);
+		WriteFile(Path.Combine("src", "Counter.cs"), CounterSource);
+		string sourceFolder = Path.Combine(folder, "src");
+		string targetFolder = Path.Combine(sourceFolder, "out");
+		List<string> convertedFiles = new List<string>();
+		string lastTargetFolder = "";
+
+		// The check once looked for the source folder followed by "\" only, so under Mono the
+		// target was accepted and its folder tree copied into itself until the path was too long.
+		Conversions.ConvertSourceFolder(sourceFolder, targetFolder, new List<string>(), convertedFiles, ref lastTargetFolder);
+
+		Assert.Contains("The target folder cannot be within the C# folder.", console.ToString());
+		Assert.Empty(convertedFiles);
+		Assert.False(Directory.Exists(targetFolder));
+	}
+
+	[Fact]
+	public void AProjectGroupHandsBackTheFilesOfAllItsProjects()
+	{
+		CreateWindow(true);
+		string first = WriteProject("First", new string[] { "Counter.cs" }, new string[0]);
+		WriteFile(Path.Combine("First", "Counter.cs"), CounterSource);
+		string second = WriteProject("Second", new string[] { "Square.cs" }, new string[0]);
+		WriteFile(Path.Combine("Second", "Square.cs"), ShapeSource);
+		DorbevoSettings.AddProjectToGroup("Both", first, Path.Combine(folder, "First - C++"));
+		DorbevoSettings.AddProjectToGroup("Both", second, Path.Combine(folder, "Second - C++"));
+		List<string> sourceFiles = new List<string>();
+		List<string> convertedFiles = new List<string>();
+		string lastTargetFolder = "";
+
+		// The lists the window shows in its viewer once the group is converted: each project's
+		// conversion clears them, so they once held the last project's files only.
+		Conversions.ConvertProjectGroup("Both", sourceFiles, convertedFiles, ref lastTargetFolder);
+
+		Assert.Equal(2, sourceFiles.Count);
+		Assert.Contains(sourceFiles, file => file.EndsWith("Counter.cs"));
+		Assert.Contains(sourceFiles, file => file.EndsWith("Square.cs"));
+		Assert.Contains(convertedFiles, file => file.EndsWith("Counter.h"));
+		Assert.Contains(convertedFiles, file => file.EndsWith("Square.h"));
+	}
 }

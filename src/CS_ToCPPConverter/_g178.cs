@@ -1026,7 +1026,10 @@ namespace CS_ToCPPConverter
                                             string genericPart;
                                             string arrayPart;
 
-                                            DataTypeExtension.GetNameAndArrayPart(qualifier, true, out declaredType, out genericPart, out arrayPart);
+                                            // In native output a variable's type is taken in its converted form (std::wstring,
+                                            // std::vector ...), the form CSharpSource.IsFrameworkType knows as stack-allocated.
+                                            if (!(ConversionController.IsNative && _g2318.GetConvertedVariableType(qualifier, out declaredType, out genericPart, out arrayPart)))
+                                                DataTypeExtension.GetNameAndArrayPart(qualifier, true, out declaredType, out genericPart, out arrayPart);
 
                                             if (declaredType.Length > 0)
                                             {

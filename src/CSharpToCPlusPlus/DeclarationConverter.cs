@@ -2964,6 +2964,11 @@ namespace CSharpToCPlusPlus
 						line = CodeLineHelper.CommentOut(line);
 					}
 				}
+				else if (Options.CommentOrMacroRegionDirectives == RegionHandling.ConvertToIfNDefBlock)
+				{
+					StringFunctions.ReplaceOutsideLiterals(ref line, "#region", "#ifndef", false, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref line, "#endregion", "#endif", false, false, true);
+				}
 				else
 				{
 					StringFunctions.ReplaceOutsideLiterals(ref line, "#region", "#pragma region", false, false, true);

@@ -40,7 +40,7 @@ namespace Language
                 cx_project_group_file_passed = true;
                 string backup_file_name = args[args.Length - 1].Trim();
                 if (DorbevoSettings.CommandLineImportFromBackupFile(backup_file_name))
-                    _g20._g27(main_form);
+                    main_form.SettingsImported();
                 else
                     _g20._g28("The settings file " + backup_file_name + " could not be found.");
             }
@@ -310,7 +310,7 @@ namespace Language
                 List<string> existing_cs_file_list = new List<string>();
                 FileHelper.FindFiles(directory, "*.h", existing_cs_file_list);
                 FileHelper.FindFiles(directory, "*.cpp", existing_cs_file_list);
-                new frmNonSyncCompare(main_form, new List<string>(), existing_cs_file_list, false, false);
+                new frmNonSyncCompare(main_form, new List<string>(), existing_cs_file_list, false, false).Dispose();
                 _g967.Remove();
             }
             else

@@ -77,11 +77,13 @@ namespace LorriVik
         }
 
         /// <summary>
-        /// True when parentName qualifies typeName, as "System.IO" does "System.IO.Path".
+        /// True when parentName is a known type that qualifies typeName, as "System.Environment"
+        /// does the nested "System.Environment.SpecialFolder". A namespace such as "System.IO" for
+        /// "System.IO.Path" is no parent type, so a replaced type does not rewrite its namespace.
         /// </summary>
         internal static bool IsParentType(string parentName, string typeName)
         {
-            return parentName.Length > 0 && (typeName.StartsWith(parentName + ".", StringComparison.Ordinal) || typeName.StartsWith(parentName + "::", StringComparison.Ordinal));
+            return parentName.Length > 0 && (typeName.StartsWith(parentName + ".", StringComparison.Ordinal) || typeName.StartsWith(parentName + "::", StringComparison.Ordinal)) && AssemblyTypeHelper.IsKnownType(parentName);
         }
     }
 

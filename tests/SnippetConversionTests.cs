@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Language;
+using Xunit;
+
+/// <summary>
+/// Snippet conversion as the main window's Convert button runs it: the C# in the input box goes
+/// through Language.ConversionController.ConvertCode to the output box (frmMain.ResultText), with
+/// the default options (native C++, separate .h and .cpp parts, properties as get/set methods).
+/// </summary>
+public class SnippetConversionTests : IDisposable
+{
+	private const string InventorySource =
+		"using System;\n" +
+		"using System.Collections.Generic;\n" +
+		"\n" +
+		"public class Inventory\n" +
+		"{\n" +
+		"    private List<int> counts = new List<int>();\n" +
+		"    private string name;\n" +
+		"\n" +
+		"    public Inventory(string name)\n" +
+		"    {\n" +
+		"        this.name = name;\n" +
+		"    }\n" +
+		"\n" +
+		"    public string Name\n" +
+		"    {\n" +
+		"        get { return name; }\n" +
+		"        set { name = value; }\n" +
+		"    }\n" +
+		"\n" +
+		"    public int CountMatching(string other)\n" +
+		"    {\n" +
+		"        int total = 0;\n" +
+		"        foreach (int count in counts)\n" +
+		"        {\n" +
+		"            if (name == other)\n" +
+		"                total += count;\n" +
+		"        }\n" +
+		"        return total;\n" +
+		"    }\n" +
+		"}\n";
+
+	private readonly string folder = Path.Combine(Path.GetTempPath(), "cs2cpp-snippet-" + Guid.NewGuid().ToString("N"));
+	private readonly bool consoleModeBefore;
+	private readonly bool appConsoleModeBefore;
+	private readonly TextWriter consoleBefore;
+	private readonly StringWriter console = new StringWriter();
+	private readonly cs2cpp.frmMain window;
+
+	public SnippetConversionTests()
+	{
+		DorbevoSettings.SettingsFolder = folder;
+		consoleModeBefore = _g20._g26;
+		appConsoleModeBefore = AppUI.IsConsoleMode;
+		consoleBefore = Console.Out;
+		Console.SetOut(console);
+		// The window as the program creates it at start-up; it initializes ConversionController.
+		window = new cs2cpp.frmMain();
+		// The edition messages (_g917) then go to the console instead of a message box.
+		_g20._g26 = true;
+		AppUI.IsConsoleMode = true;
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(consoleBefore);
+		_g20._g26 = consoleModeBefore;
+		AppUI.IsConsoleMode = appConsoleModeBefore;
+		window.Dispose();
+		if (Directory.Exists(folder))
+			Directory.Delete(folder, true);
+	}
+
+	/// <summary>
+	/// What pressing Convert does with the given C# in the input box.
+	/// </summary>
+	private string Convert(string source)
+	{
+		window.InputCode = source;
+		ConversionController.ConvertCode(false);
+		return window.ResultText.Replace("\r\n", "\n");
+	}
+
+	private static string Lines(params string[] lines)
+	{
+		return string.Join("\n", lines) + "\n";
+	}
+
+	[Fact]
+	public void APastedClassBecomesAHeaderAndASourcePart()
+	{
+		string cpp = Convert(InventorySource);
+
+		string header = Lines(
+			"//.h file code:",
+			"",
+			"#include <string>",
+			"#include <vector>",
+			"",
+			"",
+			"class Inventory",
+			"{",
+			"private:",
+			"\tstd::vector<int> counts;",
+			"\tstd::wstring name;",
+			"",
+			"public:",
+			"\tInventory(const std::wstring & name);",
+			"",
+			"\tconst std::wstring & getName() const;",
+			"\tvoid setName(const std::wstring & value);",
+			"",
+			"\tint CountMatching(const std::wstring & other);",
+			"};");
+		string source = Lines(
+			"//.cpp file code:",
+			"",
+			"Inventory::Inventory(const std::wstring & name)",
+			"{",
+			"\tthis->name = name;",
+			"}",
+			"",
+			"const std::wstring & Inventory::getName() const",
+			"{",
+			"\treturn name;",
+			"}",
+			"",
+			"void Inventory::setName(const std::wstring & value)",
+			"{",
+			"\tname = value;",
+			"}",
+			"",
+			"int Inventory::CountMatching(const std::wstring & other)",
+			"{",
+			"\tint total = 0;",
+			"\tfor (auto count : counts)",
+			"\t{",
+			"\t\tif (name == other)",
+			"\t\t{",
+			"\t\t\ttotal += count;",
+			"\t\t}",
+			"\t}",
+			"\treturn total;",
+			"}");
+		Assert.StartsWith(header, cpp);
+		Assert.Contains(source, cpp + "\n");
+		Assert.True(cpp.IndexOf("//.h file code:") < cpp.IndexOf("//.cpp file code:"));
+	}
+
+	[Fact]
+	public void DeclarationsMapToNativeTypesAndIncludes()
+	{
+		string cpp = Convert(
+			"using System.Collections.Generic;\n" +
+			"public enum Color\n{\n    Red,\n    Green = 5,\n    Blue\n}\n" +
+			"public interface IShape\n{\n    double Area();\n}\n" +
+			"public abstract class Shape : IShape\n{\n" +
+			"    protected Dictionary<string, int> tags = new Dictionary<string, int>();\n" +
+			"    protected int[] sizes = new int[4];\n" +
+			"    public abstract double Area();\n}\n" +
+			"public class Circle : Shape\n{\n" +
+			"    private double radius;\n" +
+			"    public Circle(double r)\n    {\n        radius = r;\n    }\n" +
+			"    public override double Area()\n    {\n        return 3.14 * radius * radius;\n    }\n}\n" +
+			"public class Box<T>\n{\n    private T item;\n    public T Get()\n    {\n        return item;\n    }\n}\n");
+
+		// Includes: one per standard type in use, the vector one also for an array.
+		Assert.Contains("#include <string>\n", cpp);
+		Assert.Contains("#include <unordered_map>\n", cpp);
+		Assert.Contains("#include <vector>\n", cpp);
+		// Enum, interface, abstract base and derived class.
+		Assert.Contains(Lines("enum class Color", "{", "\tRed,", "\tGreen = 5,", "\tBlue", "};"), cpp);
+		Assert.Contains(Lines("class IShape", "{", "public:", "\tvirtual double Area() = 0;", "};"), cpp);
+		Assert.Contains("class Shape : public IShape\n", cpp);
+		Assert.Contains("\tstd::unordered_map<std::wstring, int> tags;\n", cpp);
+		Assert.Contains("\tstd::vector<int> sizes", cpp);
+		Assert.Contains("class Circle : public Shape\n", cpp);
+		Assert.Contains("\tvirtual double Area() override;\n", cpp);
+		Assert.Contains(Lines("Circle::Circle(double r)", "{", "\tradius = r;", "}"), cpp);
+		// A generic class is a template in native C++.
+		Assert.Contains("template<typename T>\nclass Box\n", cpp);
+		Assert.DoesNotContain("generic<", cpp);
+		Assert.DoesNotContain("array<", cpp);
+	}
+
+	[Fact]
+	public void StatementsKeepTheirMeaning()
+	{
+		string cpp = Convert(
+			"using System;\nusing System.Collections.Generic;\n" +
+			"public class Report\n{\n" +
+			"    private List<string> lines = new List<string>();\n" +
+			"    private Dictionary<string, int> counts = new Dictionary<string, int>();\n" +
+			"    public int Summarize(string text, int code)\n    {\n" +
+			"        int total = text.Length;\n" +
+			"        if (!counts.ContainsKey(text))\n            lines.Add(text);\n" +
+			"        foreach (string line in lines)\n            total++;\n" +
+			"        Dictionary<string, int>.Enumerator e = counts.GetEnumerator();\n" +
+			"        while (e.MoveNext())\n            Console.WriteLine(e.Current.Key);\n" +
+			"        switch (code)\n        {\n            case 1:\n                return total;\n            default:\n                break;\n        }\n" +
+			"        try\n        {\n            total++;\n        }\n        finally\n        {\n            total--;\n        }\n" +
+			"        System.Diagnostics.Debug.Assert(total > 0);\n" +
+			"        return total;\n    }\n}\n");
+
+		Assert.Contains("#include <iostream>\n", cpp);
+		// Members of strings and collections, which live on the stack, are reached with '.'.
+		Assert.Contains("\tint total = text.length();\n", cpp);
+		Assert.Contains("\tif (counts.find(text) == counts.end())\n", cpp);
+		Assert.Contains("\t\tlines.push_back(text);\n", cpp);
+		Assert.Contains("\tfor (auto line : lines)\n", cpp);
+		// An enumerator loop becomes an iterator loop.
+		Assert.Contains(Lines(
+			"\tstd::unordered_map<std::wstring, int>::const_iterator e = counts.begin();",
+			"\twhile (e != counts.end())",
+			"\t{",
+			"\t\tstd::cout << e->first << std::endl;",
+			"\t\te++;",
+			"\t}"), cpp);
+		Assert.Contains(Lines("\tswitch (code)", "\t{", "\t\tcase 1:", "\t\t\treturn total;", "\t\tdefault:", "\t\t\tbreak;", "\t}"), cpp);
+		// C++ has no finally clause: it stays, under a note.
+		Assert.Contains("TODO TASK: There is no native C++ equivalent to the exception 'finally' clause:\n\tfinally\n", cpp);
+		Assert.Contains("\tassert(total > 0);\n", cpp);
+		Assert.DoesNotContain("Dorbevo", cpp);
+		Assert.DoesNotContain("->length", cpp);
+	}
+
+	[Fact]
+	public void FeaturesWithoutAnEquivalentAreRewrittenOrNoted()
+	{
+		string cpp = Convert(
+			"public class Greeter\n{\n" +
+			"    public delegate void Greeted(string name);\n" +
+			"    public event Greeted OnGreeted;\n" +
+			"    private string last;\n" +
+			"    public string Greet(string name)\n    {\n" +
+			"        string who = name ?? \"world\";\n" +
+			"        last ??= who;\n" +
+			"        return who;\n    }\n}\n");
+
+		// "a ?? b" becomes a conditional expression (the If(a, b) form is for Visual Basic).
+		Assert.Contains("\tstd::wstring who = (name != nullptr) ? name : L\"world\";\n", cpp);
+		Assert.DoesNotContain("If(", cpp);
+		// "??=" has no right operand to rewrite: it stays, under the '??' note.
+		Assert.Contains("TODO TASK: C++ has no equivalent to the C# '??' operator:\n\tlast ??= who;\n", cpp);
+		// An event has no native equivalent: it is commented out under its note.
+		Assert.Contains("TODO TASK: There is no direct equivalent to .NET events in native C++:\n//\tpublic event Greeted OnGreeted;\n", cpp);
+	}
+
+	[Fact]
+	public void CustomReplacementsApplyBeforeAndAfterConversion()
+	{
+		// Fields: replacement@active@after conversion@match case@whole word@comments@strings@regex.
+		DorbevoSettings.StringReplacementsList.Add(new KeyValuePair<string, string>("Widget", "Gadget@true@false@true@true@false@false@false"));
+		DorbevoSettings.StringReplacementsList.Add(new KeyValuePair<string, string>("counter", "tally@true@true@true@true@false@false@false"));
+		DorbevoSettings.TypeReplacementsList["Thing"] = "OtherThing";
+		// What the program does after the settings change (as after a settings import).
+		_g20._g27(window);
+		try
+		{
+			string cpp = Convert("public class Widget\n{\n    private int counter;\n    private Thing thing;\n    public void Step()\n    {\n        counter++;\n    }\n}\n");
+
+			Assert.Contains("class Gadget\n", cpp);
+			Assert.Contains("void Gadget::Step()\n", cpp);
+			Assert.Contains("\tint tally = 0;\n", cpp);
+			Assert.Contains("\ttally++;\n", cpp);
+			Assert.Contains("\tOtherThing * thing;\n", cpp);
+			Assert.DoesNotContain("Widget", cpp);
+			Assert.DoesNotContain("counter", cpp);
+		}
+		finally
+		{
+			DorbevoSettings.StringReplacementsList.Clear();
+			DorbevoSettings.TypeReplacementsList.Clear();
+			_g20._g27(window);
+		}
+	}
+
+	[Fact]
+	public void EmptyAndOverlongSnippetsAreNotConverted()
+	{
+		string converted = Convert(InventorySource);
+
+		// Blank input: nothing to convert, the output stays as it was.
+		Assert.Equal(converted, Convert("  \n\t\n"));
+
+		// The Free Edition converts 100 code lines at a time (blank and comment lines don't
+		// count); one more is refused with the edition's message and no output.
+		List<string> lines = new List<string> { "public class Fields", "{", "    // counters" };
+		for (int i = 0; lines.Count < 100; i++)
+			lines.Add("    private int value" + i + " = " + i + ";");
+		lines.Add("");
+		lines.Add("}");
+		string hundred = string.Join("\n", lines) + "\n";
+		string cpp = Convert(hundred);
+		Assert.StartsWith("class Fields\n{\n\t// counters\nprivate:\n", cpp);
+		Assert.Contains("\tint value96 = 96;\n", cpp);
+		Assert.DoesNotContain("doesn't allow", console.ToString());
+
+		Assert.Equal("", Convert(hundred.Replace("    // counters", "    private int extra = 0;")));
+		Assert.Contains("doesn't allow conversion of snippets with more than 100 lines at a time.", console.ToString());
+	}
+}
