@@ -10,11 +10,6 @@ internal static partial class App
 	internal static bool CancelRequested;
 
 	/// <summary>
-	/// True while a run converts several projects in turn (a project group or a solution).
-	/// </summary>
-	internal static bool ConvertingMultipleProjects;
-
-	/// <summary>
 	/// The product name shown in messages and notes (the assembly's product name).
 	/// </summary>
 	internal static string ProductName

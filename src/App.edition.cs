@@ -1,43 +1,21 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The edition checks under the names the conversion drivers of several generations use. Each one
-/// hands on to _g20, which holds the edition and the Free Edition limits; none of them lets a
-/// conversion pass that _g20 refuses.
+/// The edition checks under the names the conversion drivers and screens call. Each one hands on
+/// to _g20, which holds the edition and the Free Edition limits; none of them lets a conversion
+/// pass that _g20 refuses.
 /// </summary>
 internal static partial class App
 {
 	/// <summary>
-	/// True when the program runs as the Free Edition (_g20._g22 is REGULAR_VERSION), which is
-	/// always the case unless an edition is set there.
+	/// True when the program runs as the Free Edition (_g20._g22 is REGULAR_VERSION, the only
+	/// edition _g2 has).
 	/// </summary>
 	internal static bool IsFreeEdition
 	{
 		get
 		{
 			return _g20._g22 == _g2.REGULAR_VERSION;
-		}
-	}
-
-	/// <summary>
-	/// The Free Edition under its trial name.
-	/// </summary>
-	internal static bool IsTrialVersion
-	{
-		get
-		{
-			return IsFreeEdition;
-		}
-	}
-
-	/// <summary>
-	/// The Free Edition test as family C's _g398 reads it.
-	/// </summary>
-	internal static bool _g12
-	{
-		get
-		{
-			return IsFreeEdition;
 		}
 	}
 
@@ -59,22 +37,5 @@ internal static partial class App
 	internal static bool WithinFreeEditionLimits(List<string> files, _g20._g41 kind)
 	{
 		return _g20._g42(files, kind);
-	}
-
-	/// <summary>
-	/// The same limit check as WithinFreeEditionLimits, under its trial name.
-	/// </summary>
-	internal static bool CheckConversionLimit(List<string> files, _g20._g41 kind)
-	{
-		return _g20._g42(files, kind);
-	}
-
-	/// <summary>
-	/// The 100-line limit of a snippet (_g20._g38); false, after the limit message, when the
-	/// lines are over it.
-	/// </summary>
-	internal static bool _g23(List<string> lines)
-	{
-		return _g20._g38(lines);
 	}
 }

@@ -1,7 +1,8 @@
 using System;
 
 /// <summary>
-/// Holder of the scrambled message texts' reader.
+/// Stand-in for the reader of the scrambled message texts, which the program does not hold:
+/// Decrypt decodes nothing and hands its text on unchanged.
 /// </summary>
 internal static class CheckEncrypt
 {

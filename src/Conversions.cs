@@ -454,7 +454,7 @@ internal static class Conversions
 		finalFiles.Clear();
 		finalFiles.AddRange(groupFinalFiles);
 
-		// In console mode a group conversion always prints the failure message and sets the error
+		// In console mode a group conversion always prints ConverterWarningsNotes.Done and sets the error
 		// exit code, with no check of whether any file actually failed.
 		if (AppUI.IsConsoleMode)
 		{

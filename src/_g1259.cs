@@ -390,7 +390,7 @@ internal static class _g1259
                 {
                     return true;
                 }
-                if (_g1341._g1345(existing, constraint))
+                if (NameMatching.CompareNames(existing, constraint))
                 {
                     return true;
                 }
@@ -576,7 +576,7 @@ internal static class _g1259
             _namespaceName = "";
             return;
         }
-        _namespaceName = _g1341._g1342(_namespaces);
+        _namespaceName = NameMatching.JoinStack(_namespaces);
     }
 
     /// <summary>

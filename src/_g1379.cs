@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The classes of the converted code with their base classes and static methods, keyed by the
-/// fully qualified class name.
+/// fully qualified class name. Stand-in for the missing original: CodeDetails records into it,
+/// and nothing in the built program reads the records back.
 /// </summary>
 internal static class _g1379
 {

@@ -438,7 +438,7 @@ internal static class _g2318
         }
         foreach (var interfaceKey in interfaces.Keys)
         {
-            if (_g1341._g1345(name, interfaceKey))
+            if (NameMatching.CompareNames(name, interfaceKey))
             {
                 return true;
             }
@@ -460,7 +460,7 @@ internal static class _g2318
     {
         var matches = new System.Collections.Generic.List<string>();
         // An exact key short-circuits the scan and yields exactly one key. Otherwise every key
-        // that passes the _g1341._g1345 test is returned.
+        // that passes the NameMatching.CompareNames test is returned.
         if (interfaces.ContainsKey(name))
         {
             matches.Add(name);
@@ -469,7 +469,7 @@ internal static class _g2318
         {
             foreach (var interfaceKey in interfaces.Keys)
             {
-                if (_g1341._g1345(name, interfaceKey))
+                if (NameMatching.CompareNames(name, interfaceKey))
                 {
                     matches.Add(interfaceKey);
                 }
@@ -1094,7 +1094,7 @@ internal static class _g2318
                     {
                         if (candidate._g992)
                         {
-                            if (_g1341._g1345(memberName, candidate._g1793))
+                            if (NameMatching.CompareNames(memberName, candidate._g1793))
                             {
                                 ReplaceMethodCalls(ref code, candidate, candidate._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                             }

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The type names declared in each namespace of the converted code; the global namespace is "".
+/// Stand-in for the missing original: CodeDetails records into it, and nothing in the built
+/// program reads the records back.
 /// </summary>
 internal static class _g613
 {

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Methods whose declarations carry square brackets after the parameter list, recorded with their
-/// parameter counts, name and type text.
+/// parameter counts, name and type text. Stand-in for the missing original: CodeDetails and
+/// AssemblyTypeHelper record into it, and nothing in the built program reads the records back.
 /// </summary>
 internal static class _g757
 {

@@ -65,8 +65,7 @@ public class CommandLineTests : IDisposable
 		File.WriteAllText(Path.Combine(sourceFolder, "Counter.cs"), CounterSource);
 		string targetFolder = Path.Combine(folder, "out");
 
-		// The converted files were once taken for problem files, so a folder that converted
-		// ended with exit code 1.
+		// The files a folder conversion writes are its output, not problem files: exit code 0.
 		ProgramRun run = RunProgram(sourceFolder, targetFolder);
 
 		Assert.True(run.ExitCode == 0, run.Describe());
@@ -99,7 +98,7 @@ public class CommandLineTests : IDisposable
 		string blocker = Path.Combine(folder, "blocker.txt");
 		File.WriteAllText(blocker, "");
 
-		// The refusal was a message box, which left the run waiting for an answer.
+		// The refusal goes to the console; a message box would leave the run waiting for an answer.
 		ProgramRun run = RunProgram(sourceFolder, Path.Combine(blocker, "out"));
 
 		Assert.True(run.ExitCode != 0, run.Describe());
@@ -126,7 +125,8 @@ public class CommandLineTests : IDisposable
 			DorbevoSettings.SettingsFolder = settingsFolderBefore;
 		}
 
-		// The import once left the output language the window had read at its start (native).
+		// The imported output language (C++/CLI) replaces the one the window read at its start
+		// (native).
 		ProgramRun run = RunProgram(source, header, backup);
 
 		Assert.True(run.ExitCode == 0, run.Describe());

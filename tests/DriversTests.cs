@@ -205,13 +205,22 @@ public class DriversTests : IDisposable
 		string secondTarget = Path.Combine(folder, "Second - C++");
 		DorbevoSettings.AddProjectToGroup("Both", first, firstTarget);
 		DorbevoSettings.AddProjectToGroup("Both", second, secondTarget);
+		List<string> sourceFiles = new List<string>();
+		List<string> convertedFiles = new List<string>();
 		string lastTargetFolder = "";
 
-		Conversions.ConvertProjectGroup("Both", new List<string>(), new List<string>(), ref lastTargetFolder);
+		Conversions.ConvertProjectGroup("Both", sourceFiles, convertedFiles, ref lastTargetFolder);
 
 		Assert.True(File.Exists(Path.Combine(firstTarget, "Counter.h")), Describe());
 		Assert.True(File.Exists(Path.Combine(secondTarget, "Square.h")), Describe());
 		Assert.Equal(secondTarget, lastTargetFolder);
+		// The lists the window shows in its viewer once the group is converted hold the files of
+		// every project, not only the last one's.
+		Assert.Equal(2, sourceFiles.Count);
+		Assert.Contains(sourceFiles, file => file.EndsWith("Counter.cs"));
+		Assert.Contains(sourceFiles, file => file.EndsWith("Square.cs"));
+		Assert.Contains(convertedFiles, file => file.EndsWith("Counter.h"));
+		Assert.Contains(convertedFiles, file => file.EndsWith("Square.h"));
 	}
 
 	[Fact]
@@ -272,37 +281,12 @@ public class DriversTests : IDisposable
 		List<string> convertedFiles = new List<string>();
 		string lastTargetFolder = "";
 
-		// The check once looked for the source folder followed by "\" only, so under Mono the
-		// target was accepted and its folder tree copied into itself until the path was too long.
+		// The check takes the platform's path separator, so under Mono too a folder below the
+		// source is refused before anything is copied into it.
 		Conversions.ConvertSourceFolder(sourceFolder, targetFolder, new List<string>(), convertedFiles, ref lastTargetFolder);
 
 		Assert.Contains("The target folder cannot be within the C# folder.", console.ToString());
 		Assert.Empty(convertedFiles);
 		Assert.False(Directory.Exists(targetFolder));
-	}
-
-	[Fact]
-	public void AProjectGroupHandsBackTheFilesOfAllItsProjects()
-	{
-		CreateWindow(true);
-		string first = WriteProject("First", new string[] { "Counter.cs" }, new string[0]);
-		WriteFile(Path.Combine("First", "Counter.cs"), CounterSource);
-		string second = WriteProject("Second", new string[] { "Square.cs" }, new string[0]);
-		WriteFile(Path.Combine("Second", "Square.cs"), ShapeSource);
-		DorbevoSettings.AddProjectToGroup("Both", first, Path.Combine(folder, "First - C++"));
-		DorbevoSettings.AddProjectToGroup("Both", second, Path.Combine(folder, "Second - C++"));
-		List<string> sourceFiles = new List<string>();
-		List<string> convertedFiles = new List<string>();
-		string lastTargetFolder = "";
-
-		// The lists the window shows in its viewer once the group is converted: each project's
-		// conversion clears them, so they once held the last project's files only.
-		Conversions.ConvertProjectGroup("Both", sourceFiles, convertedFiles, ref lastTargetFolder);
-
-		Assert.Equal(2, sourceFiles.Count);
-		Assert.Contains(sourceFiles, file => file.EndsWith("Counter.cs"));
-		Assert.Contains(sourceFiles, file => file.EndsWith("Square.cs"));
-		Assert.Contains(convertedFiles, file => file.EndsWith("Counter.h"));
-		Assert.Contains(convertedFiles, file => file.EndsWith("Square.h"));
 	}
 }

@@ -50,8 +50,8 @@ public class MainWindowTests : IDisposable
 	}
 
 	/// <summary>
-	/// Paste puts back exactly the copied text (a rich-text paste under Mono added a line break)
-	/// and Undo takes the paste back.
+	/// Paste puts back exactly the copied text, as plain text with no added line break, and Undo
+	/// takes the paste back.
 	/// </summary>
 	[Fact]
 	public void CopyClearPasteAndUndoActOnTheInputBox()

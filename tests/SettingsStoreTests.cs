@@ -57,11 +57,11 @@ public class SettingsStoreTests : IDisposable
 	public void AMissingFileGivesTheDefaults()
 	{
 		Assert.False(DorbevoSettings.SettingsFileFoundOnStartup);
-		Assert.Equal("4", DorbevoSettings.GetOptionValue("Tab Size", "4"));
-		Assert.Equal("Normal", DorbevoSettings.GetUserValue("Main window state", "Normal"));
+		Assert.True(CSToCPlusPlus.ConverterSettings.ConvertToRangeForLoops);
+		Assert.True(CSToCPlusPlus.ConverterSettings.RemoveUsingSystemStatements);
 		Assert.Empty(DorbevoSettings.TypeReplacementsList);
 		Assert.Empty(DorbevoSettings.SavedProjectGroups);
-		Assert.Equal("", DorbevoSettings.LastResolvedAssemblyPath("C:\\src", "Lib"));
+		Assert.False(File.Exists(Path.Combine(DorbevoSettings.SettingsFolder, "settings.txt")));
 	}
 
 	[Fact]

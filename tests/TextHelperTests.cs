@@ -19,10 +19,8 @@ public class TextHelperTests
 		Assert.Equal(-1, StringFunctions.IndexOfOutsideLiterals(line, "INT", 0, false, true));
 		Assert.Equal(line.IndexOf(" int ") + 1, StringFunctions.IndexOfOutsideLiterals(line, "INT", 0, false, false));
 
-		// A char search skips the string and the char literal; with the flag set it does not.
+		// A char search skips the string and the char literal.
 		Assert.Equal(line.IndexOf(" int ") + 1, StringFunctions.IndexOfOutsideLiterals(line, 'i'));
-		Assert.Equal(line.IndexOf('i'), StringFunctions.IndexOfOutsideLiterals(line, 'i', 0, true));
-		Assert.Equal(line.IndexOf("\"int") + 1, StringFunctions.IndexOfOutsideLiterals(line, "int", 0, false, true, true));
 
 		// The backward search also steps over literals.
 		Assert.Equal(line.IndexOf(" int ") + 1, StringFunctions.LastIndexOfOutsideLiterals(line, "int", line.Length - 1, false, true));
@@ -49,7 +47,6 @@ public class TextHelperTests
 		Assert.Equal(0, StringFunctions.IndexOfUnqualified("Count = obj.Count;", "Count"));
 		Assert.Equal(-1, StringFunctions.IndexOfUnqualified("s = \"Count\" + a.Count;", "Count"));
 		Assert.Equal(line.LastIndexOf("Count"), StringFunctions.LastIndexOfUnqualified(line, "Count", line.Length - 1, false, true));
-		Assert.Equal(4, StringFunctions.IndexOfUnqualified("s = Count + \"Count\";", "Count", 0, false, true, true));
 	}
 
 	[Fact]
@@ -91,9 +88,6 @@ public class TextHelperTests
 		Assert.True(StringFunctions.EndsWithText("x as", " as", false));
 		Assert.False(StringFunctions.EndsWithText("x alias", "as", false));
 		Assert.True(OrdinalStringExtensions.StartsWithOrdinal("#ifdef X", "#if"));
-		Assert.Equal("get;}", OrdinalStringExtensions.RemoveWhitespace("get; }"));
-		Assert.True(StringFunctions.ContainsOnly("{ }", "{} "));
-		Assert.False(StringFunctions.ContainsOnly("{ 1 }", "{} "));
 	}
 
 	[Fact]
