@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using CodeType = CodeLanguage;
+using StringHelper = OrdinalStringExtensions;
 
 class BlockDepthTracker
 {
@@ -10,8 +12,8 @@ class BlockDepthTracker
 
 	internal BlockDepthTracker()
 	{
-		_isVisualBasic = ConverterSettings.InputLanguage == CodeType.VBCode;
-		_isJava = ConverterSettings.OutputLanguage == CodeType.JavaCode;
+		_isVisualBasic = CSharpSource.SourceCodeType == CodeType.VBCode;
+		_isJava = CSharpSource.TargetCodeType == CodeType.JavaCode;
 	}
 
 	internal BlockDepthTracker(int initialDepth) : this()
@@ -36,7 +38,7 @@ class BlockDepthTracker
 		// side never unbalances the depth.
 		if (_activeBranches.Count == 0 || _activeBranches.Peek())
 		{
-			if (BraceHelper.IsClosingBrace(line))
+			if (StringHelper.StartsWithChar(line, '}'))
 			{
 				_depth--;
 				if (_depth <= 0)
@@ -46,7 +48,7 @@ class BlockDepthTracker
 			else
 			{
 				// A line ending in an opening brace counts unless it starts with a line comment.
-				if (line == "{" || StringHelper.EndsWithChar(line, '{') && !StringHelper.StartsWithText(line, ConverterSettings.LineCommentToken))
+				if (line == "{" || StringHelper.EndsWithChar(line, '{') && !StringHelper.StartsWithText(line, CSharpSource.LineCommentPrefix))
 				{
 					_depth++;
 					return true;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Copyright_LorriVik_g0 = CodeLanguage;
+using TorbeLio = DorbevoSettings;
 
 internal class RectangularArraysHelper
 {
@@ -35,14 +37,14 @@ internal class RectangularArraysHelper
 	internal static string GetMethodName(string typeName)
 	{
 		// Dots and "::" are stripped so that qualified type names give a valid identifier.
-		return "AllocatedAndInitialized" + Copyright_LorriVik_g1410._g1429(typeName.Replace(".", "").Replace("::", "")) + "Array";
+		return "AllocatedAndInitialized" + StringFunctions.CapitalizeFirst(typeName.Replace(".", "").Replace("::", "")) + "Array";
 	}
 
 	private static string HeaderComment
 	{
 		get
 		{
-			return "//----------------------------------------------------------------------------------------" + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//\tCopyright © " + EUAText.CopyrightYearRange + " LorriVik Inc." + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//\tThis class can be used by anyone provided that the copyright notice remains intact." + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//" + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//\tThis class provides the logic to replicate " + App._g42 + " multidimensional arrays, which are" + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//\tautomatically allocated and initialized." + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//----------------------------------------------------------------------------------------";
+			return "//----------------------------------------------------------------------------------------" + StringFunctions.NewLine + "//\tCopyright © " + EUAText.CopyrightYearRange + " LorriVik Inc." + StringFunctions.NewLine + "//\tThis class can be used by anyone provided that the copyright notice remains intact." + StringFunctions.NewLine + "//" + StringFunctions.NewLine + "//\tThis class provides the logic to replicate " + App.SourceLanguageName + " multidimensional arrays, which are" + StringFunctions.NewLine + "//\tautomatically allocated and initialized." + StringFunctions.NewLine + "//----------------------------------------------------------------------------------------";
 		}
 	}
 
@@ -57,20 +59,20 @@ internal class RectangularArraysHelper
 		if (info.IsValueType)
 		{
 			// Value element types are stored inline, so a rank of 2 yields "T**".
-			arrayType = elementType + Copyright_LorriVik_g1410._g1474(rank, "*");
+			arrayType = elementType + StringFunctions.Repeat(rank, "*");
 		}
 		else
 		{
 			// Non-value element types are stored by pointer, so the result has one more '*' than
 			// the rank; for rank 2 that is "T***" instead of "T**".
-			arrayType = elementType + Copyright_LorriVik_g1410._g1474(1 + rank, "*");
+			arrayType = elementType + StringFunctions.Repeat(1 + rank, "*");
 		}
 		string code = "";
 		if (templateSuffix.Length > 0)
 		{
-			code = _g1808._g1837 + "template<typename T>" + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415;
+			code = CommonUtilities.Indentation + "template<typename T>" + StringFunctions.NewLine;
 		}
-		code = code + _g1808._g1837 + "static " + arrayType;
+		code = code + CommonUtilities.Indentation + "static " + arrayType;
 		code += " " + GetMethodName(typeName) + "(";
 		int i;
 		for (i = 1; i <= rank; i++)
@@ -82,7 +84,7 @@ internal class RectangularArraysHelper
 			code += "int size" + i;
 		}
 		code += ")";
-		code += Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + _g1808._g1837 + "{";
+		code += StringFunctions.NewLine + CommonUtilities.Indentation + "{";
 		string variableName = "newArray";
 		int dimension;
 		string indentation, loopVariable, sizeName, indexers;
@@ -93,21 +95,21 @@ internal class RectangularArraysHelper
 		{
 			// Depth grows with dimension, so each nested allocation sits one indent deeper than
 			// its enclosing loop; dimension 1 gets two indents, matching the method body.
-			indentation = Copyright_LorriVik_g1410._g1474(dimension + 1, _g1808._g1837);
+			indentation = StringFunctions.Repeat(dimension + 1, CommonUtilities.Indentation);
 			loopVariable = "array" + dimension;
 			sizeName = "size" + dimension;
 			if (dimension == 1)
 			{
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + arrayType + " " + variableName;
+				code = code + StringFunctions.NewLine + indentation + arrayType + " " + variableName;
 				if (info.IsValueType)
 				{
 					// Each level allocates an array whose element type drops one '*' per dimension
 					// already handled; with rank 3 this allocates "T**[size1]".
-					code = code + " = new " + elementType + Copyright_LorriVik_g1410._g1474(rank - dimension, "*") + "[" + sizeName + "]";
+					code = code + " = new " + elementType + StringFunctions.Repeat(rank - dimension, "*") + "[" + sizeName + "]";
 				}
 				else
 				{
-					code = code + " = new " + elementType + Copyright_LorriVik_g1410._g1474(1 + rank - dimension, "*") + "[" + sizeName + "]";
+					code = code + " = new " + elementType + StringFunctions.Repeat(1 + rank - dimension, "*") + "[" + sizeName + "]";
 				}
 			}
 			else
@@ -117,14 +119,14 @@ internal class RectangularArraysHelper
 				{
 					indexers = indexers + "[array" + index + "]";
 				}
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + variableName + indexers;
+				code = code + StringFunctions.NewLine + indentation + variableName + indexers;
 				if (info.IsValueType)
 				{
-					code = code + " = new " + elementType + Copyright_LorriVik_g1410._g1474(rank - dimension, "*") + "[" + sizeName + "]";
+					code = code + " = new " + elementType + StringFunctions.Repeat(rank - dimension, "*") + "[" + sizeName + "]";
 				}
 				else
 				{
-					code = code + " = new " + elementType + Copyright_LorriVik_g1410._g1474(1 + rank - dimension, "*") + "[" + sizeName + "]";
+					code = code + " = new " + elementType + StringFunctions.Repeat(1 + rank - dimension, "*") + "[" + sizeName + "]";
 				}
 			}
 			if (dimension == rank)
@@ -138,20 +140,20 @@ internal class RectangularArraysHelper
 			// allocated for each slot; the last dimension opens none.
 			if (dimension < rank)
 			{
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + "for (int " + loopVariable + " = 0; " + loopVariable + " < " + sizeName + "; " + loopVariable + "++)";
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + "{";
+				code = code + StringFunctions.NewLine + indentation + "for (int " + loopVariable + " = 0; " + loopVariable + " < " + sizeName + "; " + loopVariable + "++)";
+				code = code + StringFunctions.NewLine + indentation + "{";
 			}
 		}
 		// Closes the rank - 1 loops opened above, innermost first, reusing the indentation each
 		// loop was opened with.
 		for (level = rank - 1; level > 0; level--)
 		{
-			closingIndentation = Copyright_LorriVik_g1410._g1474(level + 1, _g1808._g1837);
-			code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + closingIndentation + "}";
+			closingIndentation = StringFunctions.Repeat(level + 1, CommonUtilities.Indentation);
+			code = code + StringFunctions.NewLine + closingIndentation + "}";
 		}
-		code += Copyright_LorriVik_g1410.Copyright_LorriVik_g1415;
-		code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + _g1808._g1837 + _g1808._g1837 + "return " + variableName + ";";
-		code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + _g1808._g1837 + "}";
+		code += StringFunctions.NewLine;
+		code = code + StringFunctions.NewLine + CommonUtilities.Indentation + CommonUtilities.Indentation + "return " + variableName + ";";
+		code = code + StringFunctions.NewLine + CommonUtilities.Indentation + "}";
 
 		return code;
 	}
@@ -166,9 +168,9 @@ internal class RectangularArraysHelper
 			{
 				string classCode;
 				classCode = HeaderComment;
-				classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "class ";
-				classCode = classCode + ClassName + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "{";
-				classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "public:";
+				classCode = classCode + StringFunctions.NewLine + "class ";
+				classCode = classCode + ClassName + StringFunctions.NewLine + "{";
+				classCode = classCode + StringFunctions.NewLine + "public:";
 				bool notFirst = false;
 				// Entries are emitted in dictionary enumeration order, with a blank line between
 				// methods but none before the first.
@@ -176,15 +178,15 @@ internal class RectangularArraysHelper
 				{
 					if (notFirst)
 					{
-						classCode += Copyright_LorriVik_g1410.Copyright_LorriVik_g1415;
+						classCode += StringFunctions.NewLine;
 					}
 					else
 					{
 						notFirst = true;
 					}
-					classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + GetMethodCode(entries[key]);
+					classCode = classCode + StringFunctions.NewLine + GetMethodCode(entries[key]);
 				}
-				classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "};";
+				classCode = classCode + StringFunctions.NewLine + "};";
 				return classCode;
 			}
 			return "";
@@ -207,7 +209,7 @@ internal class RectangularArrayInfo
 		Rank = rank;
 		// Generic types are never treated as value types, so their elements are always handled
 		// through pointers.
-		IsValueType = genericParameter.Length == 0 && _g1944.Copyright_LorriVik_g1950(TypeName);
+		IsValueType = genericParameter.Length == 0 && CSharpSource.IsFrameworkType(TypeName);
 	}
 }
 internal class RectangularVectorsHelper
@@ -236,14 +238,14 @@ internal class RectangularVectorsHelper
 
 	internal static string GetMethodName(string typeName)
 	{
-		return "ReturnRectangular" + Copyright_LorriVik_g1410._g1429(typeName.Replace(".", "").Replace("::", "")) + "Vector";
+		return "ReturnRectangular" + StringFunctions.CapitalizeFirst(typeName.Replace(".", "").Replace("::", "")) + "Vector";
 	}
 
 	private static string HeaderComment
 	{
 		get
 		{
-			return "//----------------------------------------------------------------------------------------" + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//\tCopyright © " + EUAText.CopyrightYearRange + " LorriVik Inc." + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//\tThis class can be used by anyone provided that the copyright notice remains intact." + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//" + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//\tThis class includes methods to convert multidimensional arrays to C++ vectors." + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "//----------------------------------------------------------------------------------------";
+			return "//----------------------------------------------------------------------------------------" + StringFunctions.NewLine + "//\tCopyright © " + EUAText.CopyrightYearRange + " LorriVik Inc." + StringFunctions.NewLine + "//\tThis class can be used by anyone provided that the copyright notice remains intact." + StringFunctions.NewLine + "//" + StringFunctions.NewLine + "//\tThis class includes methods to convert multidimensional arrays to C++ vectors." + StringFunctions.NewLine + "//----------------------------------------------------------------------------------------";
 		}
 	}
 
@@ -260,13 +262,13 @@ internal class RectangularVectorsHelper
 		}
 		// Nests the vector template once per dimension; rank 2 with a value type gives
 		// "std::vector<std::vector<T>>".
-		string vectorType = Copyright_LorriVik_g1410._g1474(rank, "std::vector<") + elementType + Copyright_LorriVik_g1410._g1474(rank, ">");
+		string vectorType = StringFunctions.Repeat(rank, "std::vector<") + elementType + StringFunctions.Repeat(rank, ">");
 		string code = "";
 		if (templateSuffix.Length > 0)
 		{
-			code = _g1808._g1837 + "template<typename T>" + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415;
+			code = CommonUtilities.Indentation + "template<typename T>" + StringFunctions.NewLine;
 		}
-		code = code + _g1808._g1837 + "static " + vectorType;
+		code = code + CommonUtilities.Indentation + "static " + vectorType;
 		code += " " + GetMethodName(typeName) + "(";
 		int i;
 		for (i = 1; i <= rank; i++)
@@ -278,7 +280,7 @@ internal class RectangularVectorsHelper
 			code += "int size" + i;
 		}
 		code += ")";
-		code += Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + _g1808._g1837 + "{";
+		code += StringFunctions.NewLine + CommonUtilities.Indentation + "{";
 		string variableName = "newVector";
 		string indentation = "";
 		int dimension;
@@ -291,20 +293,20 @@ internal class RectangularVectorsHelper
 		{
 			// In Java mode, levels beyond the second take a double indent because each is wrapped
 			// in an extra "if" block.
-			if (App._g36 == Copyright_LorriVik_g0.JavaCode)
+			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode)
 			{
 				if (dimension == 1 || dimension == 2)
 				{
-					indentation += _g1808._g1837;
+					indentation += CommonUtilities.Indentation;
 				}
 				else
 				{
-					indentation += Copyright_LorriVik_g1410._g1474(2, _g1808._g1837);
+					indentation += StringFunctions.Repeat(2, CommonUtilities.Indentation);
 				}
 			}
 			else
 			{
-				indentation += _g1808._g1837;
+				indentation += CommonUtilities.Indentation;
 			}
 			loopVariable = "vector" + dimension;
 			sizeName = "size" + dimension;
@@ -312,7 +314,7 @@ internal class RectangularVectorsHelper
 			{
 				// The outermost vector is constructed directly with size1 elements; deeper levels
 				// are assigned freshly sized vectors.
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + _g1808._g1837 + _g1808._g1837 + vectorType + " " + variableName;
+				code = code + StringFunctions.NewLine + CommonUtilities.Indentation + CommonUtilities.Indentation + vectorType + " " + variableName;
 			}
 			else
 			{
@@ -321,7 +323,7 @@ internal class RectangularVectorsHelper
 				{
 					indexers = indexers + "[vector" + index + "]";
 				}
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + _g1808._g1837 + variableName + indexers;
+				code = code + StringFunctions.NewLine + indentation + CommonUtilities.Indentation + variableName + indexers;
 			}
 			if (dimension == 1)
 			{
@@ -331,28 +333,28 @@ internal class RectangularVectorsHelper
 			{
 				// Level d is assigned a vector nested 1 + rank - d deep; with rank 3 and d = 2
 				// that is "std::vector<std::vector<T>>(size2)".
-				code = code + " = " + Copyright_LorriVik_g1410._g1474(1 + rank - dimension, "std::vector<") + elementType + Copyright_LorriVik_g1410._g1474(1 + rank - dimension, ">") + "(" + sizeName + ");";
+				code = code + " = " + StringFunctions.Repeat(1 + rank - dimension, "std::vector<") + elementType + StringFunctions.Repeat(1 + rank - dimension, ">") + "(" + sizeName + ");";
 			}
 			if (dimension < rank)
 			{
 				nextSizeName = "size" + (dimension + 1);
 				// In Java mode, loops for the third level onward are guarded by "size > -1", which
 				// adds an extra brace that the closing loop must also emit.
-				if (App._g36 == Copyright_LorriVik_g0.JavaCode && dimension + 1 > 2)
+				if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && dimension + 1 > 2)
 				{
-					code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + _g1808._g1837 + "if (" + nextSizeName + " > -1)";
-					code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + _g1808._g1837 + "{";
+					code = code + StringFunctions.NewLine + indentation + CommonUtilities.Indentation + "if (" + nextSizeName + " > -1)";
+					code = code + StringFunctions.NewLine + indentation + CommonUtilities.Indentation + "{";
 				}
-				if (App._g36 == Copyright_LorriVik_g0.JavaCode && dimension + 1 > 2)
+				if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && dimension + 1 > 2)
 				{
-					loopIndentation = indentation + _g1808._g1837 + _g1808._g1837;
+					loopIndentation = indentation + CommonUtilities.Indentation + CommonUtilities.Indentation;
 				}
 				else
 				{
-					loopIndentation = indentation + _g1808._g1837;
+					loopIndentation = indentation + CommonUtilities.Indentation;
 				}
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + loopIndentation + "for (int " + loopVariable + " = 0; " + loopVariable + " < " + sizeName + "; " + loopVariable + "++)";
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + loopIndentation + "{";
+				code = code + StringFunctions.NewLine + loopIndentation + "for (int " + loopVariable + " = 0; " + loopVariable + " < " + sizeName + "; " + loopVariable + "++)";
+				code = code + StringFunctions.NewLine + loopIndentation + "{";
 			}
 		}
 		// Peels indentation in reverse of how it was built, two indents for Java levels above 2
@@ -360,48 +362,48 @@ internal class RectangularVectorsHelper
 		// shorter.
 		for (level = rank; level > 1; level--)
 		{
-			if (App._g36 == Copyright_LorriVik_g0.JavaCode)
+			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode)
 			{
 				if (level == 2)
 				{
-					if (indentation.Length >= _g1808._g1837.Length)
+					if (indentation.Length >= CommonUtilities.Indentation.Length)
 					{
-						indentation = indentation.Substring(_g1808._g1837.Length);
+						indentation = indentation.Substring(CommonUtilities.Indentation.Length);
 					}
 				}
 				else
 				{
-					if (indentation.Length >= _g1808._g1837.Length * 2)
+					if (indentation.Length >= CommonUtilities.Indentation.Length * 2)
 					{
-						indentation = indentation.Substring(_g1808._g1837.Length * 2);
+						indentation = indentation.Substring(CommonUtilities.Indentation.Length * 2);
 					}
 				}
 			}
 			else
 			{
-				if (indentation.Length >= _g1808._g1837.Length)
+				if (indentation.Length >= CommonUtilities.Indentation.Length)
 				{
-					indentation = indentation.Substring(_g1808._g1837.Length);
+					indentation = indentation.Substring(CommonUtilities.Indentation.Length);
 				}
 			}
-			if (App._g36 == Copyright_LorriVik_g0.JavaCode && level > 2)
+			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && level > 2)
 			{
-				closingIndentation = indentation + _g1808._g1837 + _g1808._g1837;
+				closingIndentation = indentation + CommonUtilities.Indentation + CommonUtilities.Indentation;
 			}
 			else
 			{
-				closingIndentation = indentation + _g1808._g1837;
+				closingIndentation = indentation + CommonUtilities.Indentation;
 			}
-			code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + closingIndentation + "}";
+			code = code + StringFunctions.NewLine + closingIndentation + "}";
 			// Closes the extra "if" block opened for this level in Java mode.
-			if (App._g36 == Copyright_LorriVik_g0.JavaCode && level > 2)
+			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && level > 2)
 			{
-				code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + indentation + _g1808._g1837 + "}";
+				code = code + StringFunctions.NewLine + indentation + CommonUtilities.Indentation + "}";
 			}
 		}
-		code += Copyright_LorriVik_g1410.Copyright_LorriVik_g1415;
-		code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + _g1808._g1837 + _g1808._g1837 + "return " + variableName + ";";
-		code = code + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + _g1808._g1837 + "}";
+		code += StringFunctions.NewLine;
+		code = code + StringFunctions.NewLine + CommonUtilities.Indentation + CommonUtilities.Indentation + "return " + variableName + ";";
+		code = code + StringFunctions.NewLine + CommonUtilities.Indentation + "}";
 
 		return code;
 	}
@@ -414,23 +416,23 @@ internal class RectangularVectorsHelper
 			{
 				string classCode;
 				classCode = HeaderComment;
-				classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "class ";
-				classCode = classCode + ClassName + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "{";
-				classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "public:";
+				classCode = classCode + StringFunctions.NewLine + "class ";
+				classCode = classCode + ClassName + StringFunctions.NewLine + "{";
+				classCode = classCode + StringFunctions.NewLine + "public:";
 				bool notFirst = false;
 				foreach (string key in entries.Keys)
 				{
 					if (notFirst)
 					{
-						classCode += Copyright_LorriVik_g1410.Copyright_LorriVik_g1415;
+						classCode += StringFunctions.NewLine;
 					}
 					else
 					{
 						notFirst = true;
 					}
-					classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + GetMethodCode(entries[key]);
+					classCode = classCode + StringFunctions.NewLine + GetMethodCode(entries[key]);
 				}
-				classCode = classCode + Copyright_LorriVik_g1410.Copyright_LorriVik_g1415 + "};";
+				classCode = classCode + StringFunctions.NewLine + "};";
 				return classCode;
 			}
 			return "";
@@ -451,7 +453,7 @@ internal class RectangularVectorInfo
 		TypeName = typeName;
 		GenericParameter = genericParameter;
 		Rank = rank;
-		IsValueType = genericParameter.Length == 0 && _g1944.Copyright_LorriVik_g1950(TypeName);
+		IsValueType = genericParameter.Length == 0 && CSharpSource.IsFrameworkType(TypeName);
 	}
 }
 internal static class TargetTypeOverrides
@@ -505,7 +507,7 @@ internal static class TargetTypeOverrides
 			// gives false.
 			if (entry.TypeName == typeName
 					|| (entry.TypeName.IndexOf('.') > -1
-							&& _g1683._g1736(typeName, entry.TypeName)))
+							&& SyntaxIdentification.TypeNamesMatch(typeName, entry.TypeName)))
 			{
 				return entry.NonRefParametersAreConst;
 			}
@@ -521,7 +523,7 @@ internal static class TargetTypeOverrides
 			// matches.
 			if (entry.TypeName == typeName
 					|| (entry.TypeName.IndexOf('.') > -1
-							&& _g1683._g1736(typeName, entry.TypeName)))
+							&& SyntaxIdentification.TypeNamesMatch(typeName, entry.TypeName)))
 			{
 				return entry.FourthOption;
 			}

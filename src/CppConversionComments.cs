@@ -37,7 +37,6 @@ using CommentCategory = CommentKind;
             comments.Add(CodeCommentWarning.RectangularVectorInitialization, new CommentDefinition("The following call to the 'RectangularVectors' helper class reproduces the rectangular array initialization that is automatic in " + App.SourceLanguageName + ":", CommentCategory.Note, true));
             // Notes on nullable values as operands, added when the 'Note nullable operations' option is
             // on.
-            comments.Add(CodeCommentWarning.UsageOfBitwiseOperatorsOnNullableTypes, new CommentDefinition("C++ does not support usage of the bitwise operators on nullable types:", CommentCategory.ToDo, true));
             comments.Add(CodeCommentWarning.ArithmeticOperationInvolvingNullableTypeInstances, new CommentDefinition("C++ does not support usage of the arithmetic operators on nullable types:", CommentCategory.ToDo, true));
             comments.Add(CodeCommentWarning.ComparisonInvolvingNullableTypeInstancesCLITarget, new CommentDefinition("C++/CLI does not support comparisons involving nullable type instances:", CommentCategory.ToDo, true));
             comments.Add(CodeCommentWarning.ComparisonInvolvingNullableTypeInstancesNativeTarget, new CommentDefinition("Comparisons involving C++ optional values do not follow the rules of C# comparisons involving nullable type instances:", CommentCategory.ToDo, true));
@@ -47,13 +46,12 @@ using CommentCategory = CommentKind;
         }
 
         /// <summary>
-        /// Fills the notes table of ConverterWarningsNotes with every registered message: this
-        /// half, the half in CppConversionComments.2.cs and the App_Initialization entries.
+        /// Fills the notes table of ConverterWarningsNotes with every registered message:
+        /// RequiredConversions2 adds this half, the half in CppConversionComments.2.cs, the
+        /// App_Initialization entries and its own.
         /// </summary>
         internal static void Fill(Dictionary<CodeCommentWarning, CommentDefinition> comments)
         {
-            AddComments(comments);
-            AddMoreComments(comments);
-            App_Initialization.Converter_Notifications(comments);
+            LorriVik.RequiredConversions2.AddUserConversions(comments);
         }
     }

@@ -37,8 +37,8 @@ internal class FileTreeView { const string FolderKey = "DorbevoFolderKey";
     AddRootNode();
    // The folder key must match a node FullPath, so file paths are expected to start with rootName
    // and use the TreeView path separator, Path.DirectorySeparatorChar by default.
-   string folder = _g806._g819(filePath);
-   string fileName = _g806._g818(filePath);
+   string folder = FileHelper.RemoveLastPathPart(filePath);
+   string fileName = FileHelper.GetLastPathPart(filePath);
    if (!folderNodes.ContainsKey(folder))
    {
     TreeNode deepest = FindDeepestFolder(folder, rootNode);
@@ -126,7 +126,7 @@ internal class FileTreeView { const string FolderKey = "DorbevoFolderKey";
     foreach (TreeNode child in current.Nodes)
     {
      // The separator is appended so "R\ab" does not count as inside "R\a".
-     if (folderPath == child.FullPath || _g1401.Copyright_LorriVik_g1405(folderPath, child.FullPath + Path.DirectorySeparatorChar))
+     if (folderPath == child.FullPath || OrdinalStringExtensions.StartsWithOrdinal(folderPath, child.FullPath + Path.DirectorySeparatorChar))
      {
       current = child;
       found = true;
@@ -164,7 +164,7 @@ internal class FileTreeView { const string FolderKey = "DorbevoFolderKey";
      HashSet<string> keysToRemove = new HashSet<string>();
      foreach (string key in folderNodes.Keys)
      {
-      if (key == folderPath || _g1401.Copyright_LorriVik_g1405(key, folderPath + Path.DirectorySeparatorChar))
+      if (key == folderPath || OrdinalStringExtensions.StartsWithOrdinal(key, folderPath + Path.DirectorySeparatorChar))
        keysToRemove.Add(key);
      }
      foreach (string key in keysToRemove)

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using _g2294 = ElvaLin_g2255;
+using _g1776 = MemberCategory;
+using _g1866 = RegisteredType;
 
 // Registry of known types, indexers and member conversion entries.
 internal class TypeRegistry
@@ -89,7 +91,7 @@ internal class TypeRegistry
     }
 
     /// <summary>
-    /// An exact key match is tried before the looser _g1345 comparison; returns an empty string
+    /// An exact key match is tried before the looser CompareNames comparison; returns an empty string
     /// when nothing matches.
     /// </summary>
     internal string FindTypeName(string typeName, string namespaceName, bool secondary)
@@ -106,7 +108,7 @@ internal class TypeRegistry
                 return typeName;
             foreach (string name in types.Keys)
             {
-                if (_g1341._g1345(typeName, name))
+                if (NameMatching.CompareNames(typeName, name))
                     return name;
             }
         }
@@ -144,7 +146,7 @@ internal class TypeRegistry
             }
             foreach (string name in types.Keys)
             {
-                if (_g1341._g1345(typeName, name))
+                if (NameMatching.CompareNames(typeName, name))
                 {
                     matchedName = name;
                     return true;
@@ -158,8 +160,8 @@ internal class TypeRegistry
     {
         string adjustedNamespace;
         string adjustedTypeName;
-        // The adjusted names from _g810 are used only when includeAll is set.
-        if (includeAll && _g791._g810(type, namespaceName, typeName, out adjustedNamespace, out adjustedTypeName))
+        // The adjusted (underscore-stripped) names are used only when includeAll is set.
+        if (includeAll && AssemblyTypeHelper.IsUnderscorePrefixedInterface(type, namespaceName, typeName, out adjustedNamespace, out adjustedTypeName))
         {
             namespaceName = adjustedNamespace;
             typeName = adjustedTypeName;
@@ -182,9 +184,9 @@ internal class TypeRegistry
         if (defaultMembers == null || defaultMembers.Length == 0)
             return;
 
-        foreach (PropertyInfo property in type.GetProperties(_g791._g823))
+        foreach (PropertyInfo property in type.GetProperties(AssemblyTypeHelper.InstanceMembersFlags))
         {
-            MethodInfo accessor = _g791._g821(property);
+            MethodInfo accessor = AssemblyTypeHelper.GetAccessorMethod(property);
             if (accessor == null)
                 continue;
 
@@ -195,11 +197,11 @@ internal class TypeRegistry
             string baseName;
             string genericPart;
             string arrayPart;
-            _g791._g811(property.PropertyType, out baseName, out genericPart, out arrayPart);
+            AssemblyTypeHelper.GetTypeNames(property.PropertyType, out baseName, out genericPart, out arrayPart);
 
             string propertyTypeName;
             // For Visual Basic, "List<int>[]" style text becomes "List(Of int)()".
-            if (_g1993._g1999 == CodeLanguage.VisualBasic)
+            if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
                 propertyTypeName = baseName + genericPart.Replace("<", "(Of ").Replace('>', ')') + arrayPart.Replace('[', '(').Replace(']', ')');
             else
                 propertyTypeName = baseName + genericPart + arrayPart;
@@ -243,7 +245,7 @@ internal class TypeRegistry
                 return indexersByType[typeName];
             foreach (string name in indexedTypesByNamespace[namespaceName])
             {
-                if (_g1341._g1345(typeName, name))
+                if (NameMatching.CompareNames(typeName, name))
                     return indexersByType[name];
             }
         }
@@ -327,7 +329,7 @@ internal class TypeRegistry
                 return true;
             foreach (string name in names.GetValues(namespaceName).Keys)
             {
-                if (_g1341._g1345(typeName, name))
+                if (NameMatching.CompareNames(typeName, name))
                     return true;
             }
         }
@@ -356,13 +358,13 @@ internal class TypeRegistry
         {
             // Entries whose type text does not contain typeName are skipped before the stricter
             // comparison.
-            if (_g1382._g1387(entry._g1873, typeName) <= -1)
+            if (OrdinalStringExtensions.IndexOfOrdinal(entry._g1873, typeName) <= -1)
                 continue;
 
             bool matches;
             if (matchedTypeName.Length > 0)
                 matches = entry._g1873 == matchedTypeName;
-            else if (_g1341._g1345(typeName, entry._g1873))
+            else if (NameMatching.CompareNames(typeName, entry._g1873))
             {
                 matches = true;
                 matchedTypeName = entry._g1873;
@@ -396,7 +398,7 @@ internal class TypeRegistry
                 if (TryGetAlternateParts(entry, out leftPart, out middlePart, out rightPart))
                     return leftPart;
             }
-            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && _g1664._g1681(qualifier, entry._g766, out leftPart, out middlePart, out rightPart))
+            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && CodeLineHelper.GetTypeParameterParts(qualifier, entry._g766, out leftPart, out middlePart, out rightPart))
             {
                 return leftPart;
             }
@@ -430,7 +432,7 @@ internal class TypeRegistry
                     return true;
                 }
             }
-            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && _g1664._g1681(qualifier, entry._g766, out left, out middle, out right))
+            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && CodeLineHelper.GetTypeParameterParts(qualifier, entry._g766, out left, out middle, out right))
             {
                 leftPart = left;
                 middlePart = middle;
@@ -446,7 +448,7 @@ internal class TypeRegistry
     }
 
     /// <summary>
-    /// Candidates come from the exact member name, or from the name with the _g1203 prefix removed;
+    /// Candidates come from the exact member name, or from the name with the getter prefix removed;
     /// the first candidate whose qualifier or qualifier type matches wins.
     /// </summary>
     private _g1868 FindEntry(string expression, _g1776 kind, string qualifier, ref string qualifierType, string memberName, bool preferAlternate, out bool isAlternate)
@@ -462,9 +464,9 @@ internal class TypeRegistry
             candidates = entriesByName[memberName];
         else
         {
-            string prefix = _g1176._g1203;
+            string prefix = FrameworkConversionMethods.GetterPrefix;
             int prefixLength = prefix.Length;
-            if (memberName.Length > prefixLength && _g1382._g1385(memberName, prefix) && entriesByName.ContainsKey(memberName.Substring(prefixLength)))
+            if (memberName.Length > prefixLength && OrdinalStringExtensions.StartsWithOrdinal(memberName, prefix) && entriesByName.ContainsKey(memberName.Substring(prefixLength)))
                 candidates = entriesByName[memberName.Substring(prefixLength)];
             else
                 return null;
@@ -477,7 +479,7 @@ internal class TypeRegistry
                 continue;
 
             bool alternate;
-            if (!_g1000._g1005(expression, candidate._g1869, memberName, candidate._g1876, candidate._g1876, true, out alternate))
+            if (!ConvSymbols.NgRuleAllowsMemberCheck(expression, candidate._g1869, memberName, candidate._g1876, candidate._g1876, true, out alternate))
                 continue;
             // An alternate match is usable only if the entry allows it or has alternate text.
             if (alternate && !candidate._g1881 && candidate._g1882.Length == 0)
@@ -485,7 +487,7 @@ internal class TypeRegistry
 
             if (candidate._g1872)
             {
-                if (_g1341._g1345(qualifier, candidate._g1873))
+                if (NameMatching.CompareNames(qualifier, candidate._g1873))
                 {
                     isAlternate = alternate;
                     return candidate;
@@ -496,8 +498,8 @@ internal class TypeRegistry
                 // qualifierType is resolved once and handed back through the ref, so later calls
                 // with the same value skip the lookup.
                 if (qualifierType == null)
-                    qualifierType = _g1726._g123(qualifier, true);
-                if (qualifierType.Length > 0 && _g1341._g1345(qualifierType, candidate._g1873))
+                    qualifierType = DataTypeExtension.GetExprTypeName(qualifier, true);
+                if (qualifierType.Length > 0 && NameMatching.CompareNames(qualifierType, candidate._g1873))
                 {
                     isAlternate = alternate;
                     return candidate;
@@ -528,10 +530,10 @@ internal class TypeRegistry
 
         if (template.Length > 0)
         {
-            string pattern = _g1664._g1669(template);
+            string pattern = CodeLineHelper.GetLastTypeParameter(template);
             if (pattern.Length > 0)
             {
-                _g1664._g1672(pattern, out leftPart, out middlePart, out rightPart);
+                CodeLineHelper.SplitAngleTypeParameters(pattern, out leftPart, out middlePart, out rightPart);
                 return true;
             }
         }

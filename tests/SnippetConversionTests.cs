@@ -238,7 +238,8 @@ public class SnippetConversionTests : IDisposable
 			"    public string Greet(string name)\n    {\n" +
 			"        string who = name ?? \"world\";\n" +
 			"        last ??= who;\n" +
-			"        return who;\n    }\n}\n");
+			"        return who;\n    }\n" +
+			"    public System.Collections.Generic.IEnumerable<int> Counts()\n    {\n        yield return 1;\n    }\n}\n");
 
 		// "a ?? b" becomes a conditional expression (the If(a, b) form is for Visual Basic).
 		Assert.Contains("\tstd::wstring who = (name != nullptr) ? name : L\"world\";\n", cpp);
@@ -247,6 +248,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("TODO TASK: C++ has no equivalent to the C# '??' operator:\n\tlast ??= who;\n", cpp);
 		// An event has no native equivalent: it is commented out under its note.
 		Assert.Contains("TODO TASK: There is no direct equivalent to .NET events in native C++:\n//\tpublic event Greeted OnGreeted;\n", cpp);
+		// The notes of the RequiredConversions2 table are registered too.
+		Assert.Contains("TODO TASK: C++ does not have an equivalent to the C# 'yield' keyword:\n", cpp);
 	}
 
 	[Fact]

@@ -59,13 +59,13 @@ namespace CSharpToCPlusPlus
             else
             {
                 if ( matchCase && wholeWord )
-                    return SourceUtility.FindWholeWord( str, message, startIndex, false, true );
+                    return StringFunctions.IndexOfWord( str, message, startIndex, false, true );
                 else if ( matchCase )
                     return str.IndexOf( message, startIndex );
                 else if ( wholeWord )
-                    return SourceUtility.FindWholeWord( str, message, startIndex, false, false );
+                    return StringFunctions.IndexOfWord( str, message, startIndex, false, false );
                 else
-                    return Utilities.IndexOfIgnoreCase( str, message, startIndex );
+                    return StringFunctions.IndexOfWord( str, message, startIndex, true, false );
             }
         }
     }

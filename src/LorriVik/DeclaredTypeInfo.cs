@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using ITypeNameInfo = ITypeInfo;
+using FullNameTypeParams = ITypeInfo;
 
 namespace LorriVik
 {

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CodeIssueType = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using UnconvertedCodeMessage = CommentDefinition;
+using UnconvertedCodeMessageStyles = CommentKind;
 
 namespace LorriVik
 {
@@ -19,13 +22,13 @@ namespace LorriVik
         {
             // Add the conversions that must be completed that are hard-coded:
 
-            StaticConstructors.AddUserConversions(userConversions);
+            CppConversionComments.AddComments(userConversions);
             // The helper classes register their own entries first; none of the keys below may
             // repeat one of theirs.
-            PropertiesAndIndexers.AddUserConversions(userConversions);
+            CppConversionComments.AddMoreComments(userConversions);
             // Order only matters for which Add throws on a duplicate key; lookups by key are
             // unaffected.
-            NamespaceAliases.AddUserConversions(userConversions);
+            App_Initialization.Converter_Notifications(userConversions);
 
             // Add the conversions that must be completed:
 

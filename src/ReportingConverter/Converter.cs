@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 namespace ReportingConverter
 {
+    using ConversionSettings = global::AnonymousMethodInfo;
+
     /// <summary>
     /// The settings object is built once from the constructor arguments, so later changes to Merge
     /// or IndentReduction do not reach CsSettings.
