@@ -9,6 +9,11 @@ using System.Windows.Forms;
 
 using System.Collections;
 using System.Collections.Generic;
+using CS_ToCPPConverter;
+using _g121 = BracketType;
+// The context handed in is the main pass's state (_g2069._g2072 keeps it in _g2076): _g2081 is its
+// inside-a-body flag and _g2107 its extra indent level.
+using _g2009 = _g2076;
 
     internal static class LambdaTokenizer
     {
@@ -56,7 +61,7 @@ using System.Collections.Generic;
 
             //Get all occurrences of anonymous method definitions.
             int arrowIndex = -1;
-            while ((arrowIndex = ElvaLin_g1410._g1452(line, arrow, arrowIndex + 1, false, true, false)) > -1)
+            while ((arrowIndex = StringFunctions.IndexOfOutsideLiterals(line, arrow, arrowIndex + 1, false, true, false)) > -1)
             {
                 //found a lambda expression here
 
@@ -66,7 +71,7 @@ using System.Collections.Generic;
                 bool endsAfterArrow = afterArrow == line.TrimEnd().Length;
 
                 //flag if there's a '{' multiline lambda expression.
-                bool hasBrace = (!endsAfterArrow && afterArrow < line.Length ? ElvaLin_g1410._g1466(line, afterArrow) == '{' : false);
+                bool hasBrace = (!endsAfterArrow && afterArrow < line.Length ? StringFunctions.NextNonWhitespaceChar(line, afterArrow) == '{' : false);
 
                 if (hasBrace)
                 {
@@ -74,7 +79,7 @@ using System.Collections.Generic;
 
                     int openIndex = line.IndexOf('{', afterArrow);
 
-                    int closeIndex = _g122._g127(line, openIndex, _g121.Curly);
+                    int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g121.Curly);
 
                     if (closeIndex > -1)
                     {
@@ -89,25 +94,25 @@ using System.Collections.Generic;
                         body = line.Substring(openIndex + 1, closeIndex - openIndex - 1).Trim();
 
                         //Replace code.
-                        ElvaLin_g1410.ElvaLin_g1440(ref line, openIndex, 1 + closeIndex - openIndex, token);
+                        StringFunctions.ReplaceRange(ref line, openIndex, 1 + closeIndex - openIndex, token);
 
                         //Convert the code for next level.
-                        _g977._g997(ref body);
-                        body = _g452.ElvaLin_g455(body, out conversionResult, true, false, false, "");
+                        _g969._g988(ref body);
+                        body = _g353._g355(body, out conversionResult, true, false, false, "");
 
                         List<string> bodyLines = new List<string>();
-                        bodyLines.AddRange(ElvaLin_g1410._g1419(body));
+                        bodyLines.AddRange(StringFunctions.SplitLines(body));
 
                         List<string> wrappedLines = new List<string>();
                         String indent;
-                        indent = ElvaLin_g1410._g1417(line);
+                        indent = StringFunctions.GetLeadingWhitespace(line);
 
                         // The braces go back around the converted body, using the source line's
                         // indent. Each body line gets one extra indent step.
                         wrappedLines.Add(indent + "{");
                         foreach (string bodyLine in bodyLines)
                         {
-                            wrappedLines.Add(indent + _g1808._g1837 + bodyLine);
+                            wrappedLines.Add(indent + CommonUtilities.Indentation + bodyLine);
                         }
                         wrappedLines.Add(indent + "}");
 
@@ -133,7 +138,7 @@ using System.Collections.Generic;
                         currentLine = lines[i].TrimEnd();
 
                         //check for bracket
-                        if (!foundBracket && _g1401._g1403(currentLine.TrimStart(), '{'))
+                        if (!foundBracket && OrdinalStringExtensions.StartsWithChar(currentLine.TrimStart(), '{'))
                         {
                             foundBracket = true;
                         }
@@ -142,13 +147,13 @@ using System.Collections.Generic;
                         {
 
                             // Blank lines, lines starting with '#', lines passing the check on
-                            // _g1944._g1947 and the literal "ignore" are stored without going into
-                            // brace matching.
-                            if (currentLine.Length > 0 && !_g1401.ElvaLin_g1405(currentLine.TrimStart(), _g1944._g1947) && currentLine.TrimStart()[0] != '#' && currentLine != "ignore")
+                            // CSharpSource.CommentPrefix (comment lines) and the literal "ignore" are
+                            // stored without going into brace matching.
+                            if (currentLine.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(currentLine.TrimStart(), CSharpSource.CommentPrefix) && currentLine.TrimStart()[0] != '#' && currentLine != "ignore")
                             {
 
                                 string comment;
-                                _g1613._g1638(ref currentLine, out comment);
+                                CodeLineHelper.SplitComment(ref currentLine, out comment);
 
                                 //check if there's an anonymous method
                                 TokenizeLambdas(ref currentLine, lines, i, context);
@@ -162,7 +167,7 @@ using System.Collections.Generic;
                                 // Matching always starts from the first '{' across all accumulated
                                 // lines, so the body ends only when that brace closes.
                                 openPos = accumulated.IndexOf('{');
-                                closePos = _g122._g127(accumulated, openPos, _g121.Curly);
+                                closePos = StringFunctions.FindClosingBracket(accumulated, openPos, _g121.Curly);
 
                                 if (closePos > -1)
                                 {
@@ -190,7 +195,7 @@ using System.Collections.Generic;
                                     }
 
                                     //store the rest of the statement
-                                    if (!_g471._g501(line) && !_g1401._g1404(line, ';'))
+                                    if (!_g471._g501(line) && !OrdinalStringExtensions.EndsWithChar(line, ';'))
                                     {
                                         // The j--, j++ pair leaves j at i + 1 on every pass.
                                         // RemoveAt(j) moves the following line into slot j, so
@@ -203,7 +208,7 @@ using System.Collections.Generic;
                                             nextLine = lines[j].TrimEnd();
 
                                             string nextComment;
-                                            _g1613._g1638(ref nextLine, out nextComment);
+                                            CodeLineHelper.SplitComment(ref nextLine, out nextComment);
 
                                             //check if there's an anonymous method
                                             TokenizeLambdas(ref nextLine, lines, j, context);
@@ -211,7 +216,7 @@ using System.Collections.Generic;
                                             line = line + nextLine.TrimStart();
                                             lines.RemoveAt(j);
 
-                                            if (_g1401._g1404(nextLine, ';'))
+                                            if (OrdinalStringExtensions.EndsWithChar(nextLine, ';'))
                                             {
                                                 if (nextComment.Length > 0)
                                                 {
@@ -295,11 +300,11 @@ using System.Collections.Generic;
             // The search runs from the end of the line backwards, so tokens are handled right to
             // left. Pushing them on a stack and popping later writes the bodies in left-to-right
             // order.
-            while ((position = _g1401._g1409(line, TokenPrefix, position - 1)) > -1)
+            while ((position = OrdinalStringExtensions.LastIndexOfOrdinal(line, TokenPrefix, position - 1)) > -1)
             {
 
                 string token;
-                token = _g966._g974(line.Substring(position));
+                token = IdentifierHelper.GetLeadingIdentifier(line.Substring(position));
 
                 if (token.Length != 0 && tokenizedLambdas.ContainsKey(token))
                 {
@@ -324,20 +329,20 @@ using System.Collections.Generic;
                     List<string> lambdaLines;
                     lambdaLines = tokenizedLambdas[token];
 
-                    //check if this is within a nested lambda and only declare the variable for the nested lambda on the first lambda.
-                    _g221._g293(ref line, context, lambdaLines);
+                    //convert the lambda header ("x =>" or "(a, b) =>") that now ends the line into a "[&] (...)" capture.
+                    _g178._g255(ref line);
 
                     // Only the outermost expansion sets the context flag, so only it clears the
                     // flag again. Nested expansions see the flag as already set and leave it
                     // alone.
                     bool ownsFlag;
-                    if (context._g2017)
+                    if (context._g2081)
                     {
                         ownsFlag = false;
                     }
                     else
                     {
-                        context._g2017 = true;
+                        context._g2081 = true;
                         ownsFlag = true;
                     }
 
@@ -354,7 +359,7 @@ using System.Collections.Generic;
                     //reset back to original value.
                     if (ownsFlag)
                     {
-                        context._g2017 = false;
+                        context._g2081 = false;
                     }
 
                     if (lambdaStack == null)
@@ -378,7 +383,7 @@ using System.Collections.Generic;
                 // Text before the first token goes out first, then the lambda bodies in order.
                 if (line.Length > 0)
                 {
-                    output.Append(ElvaLin_g1410.ElvaLin_g1415 + line);
+                    output.Append(StringFunctions.NewLine + line);
                 }
 
                 //there's lambdas being passed as parameters
@@ -389,7 +394,7 @@ using System.Collections.Generic;
                     poppedLines = lambdaStack.Pop();
                     for (int j = 0; j < poppedLines.Count; j++)
                     {
-                        output.Append(ElvaLin_g1410.ElvaLin_g1415 + poppedLines[j]);
+                        output.Append(StringFunctions.NewLine + poppedLines[j]);
                     }
                 }
 
@@ -416,14 +421,14 @@ using System.Collections.Generic;
 
                 if (adjustLines)
                 {
-                    _g221._g278(ref currentLine, scope, _g1256._g1296, context._g2042);
+                    _g178._g236(ref currentLine, scope, _g1259._g1288, context._g2107);
                 }
 
                 if (i > 0)
                 {
                     // Lines are joined with the separator so the body converts as one block, then
                     // split apart again afterwards.
-                    combined += ElvaLin_g1410.ElvaLin_g1415;
+                    combined += StringFunctions.NewLine;
                 }
 
                 combined += currentLine;
@@ -431,16 +436,16 @@ using System.Collections.Generic;
             }
 
             //Recursion for any lambdas within this lambda.
-            _g1079._g1088();
+            ConverterWarningsNotes.ResetState();
 
             string unusedOutput;
             // The context flag goes to the nested conversion, so lambdas inside this body see that
             // they are nested.
-            combined = _g1997.ElvaLin_g2005(combined, true, true, context, context._g2017, false, out unusedOutput, "", "").TrimEnd();
+            combined = _g2069._g2072(combined, true, true, context._g2081, false, out unusedOutput, "", "").TrimEnd();
 
             //break all the lines up.
             lines.Clear();
-            lines.AddRange(ElvaLin_g1410._g1419(combined));
+            lines.AddRange(StringFunctions.SplitLines(combined));
 
         }
 
