@@ -160,6 +160,7 @@ public class SnippetConversionTests : IDisposable
 			"public abstract class Shape : IShape\n{\n" +
 			"    protected Dictionary<string, int> tags = new Dictionary<string, int>();\n" +
 			"    protected int[] sizes = new int[4];\n" +
+			"    protected int[,] grid;\n" +
 			"    public abstract double Area();\n}\n" +
 			"public class Circle : Shape\n{\n" +
 			"    private double radius;\n" +
@@ -177,6 +178,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("class Shape : public IShape\n", cpp);
 		Assert.Contains("\tstd::unordered_map<std::wstring, int> tags;\n", cpp);
 		Assert.Contains("\tstd::vector<int> sizes", cpp);
+		// A two-dimensional array becomes nested vectors; its rank is no type to take a pointer.
+		Assert.Contains("\tstd::vector<std::vector<int>> grid;\n", cpp);
 		Assert.Contains("class Circle : public Shape\n", cpp);
 		Assert.Contains("\tvirtual double Area() override;\n", cpp);
 		Assert.Contains(Lines("Circle::Circle(double r)", "{", "\tradius = r;", "}"), cpp);

@@ -886,6 +886,7 @@ namespace CSharpToCPlusPlus
 				}
 				string prefix = IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, lastGenericStart));
 				if (prefix == "static_cast" ||
+				    prefix == Keywords.Array ||
 				    prefix == "dynamic_cast" ||
 				    prefix == "safe_cast")
 				{
