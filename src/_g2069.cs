@@ -1978,7 +1978,7 @@ static class _g2069
                                     // The native keyword rewrites (generic to template, the finally note, initonly, the
                                     // enumerator placeholders that NativeTypeConversion leaves, Debug::Assert, Exit).
                                     FrameworkConversionMethods.ModifyKeywords(ref line, lines, lineIndex);
-                                    FrameworkConversionMethods.ConvertArrayTypes(ref line);
+                                    FrameworkConversionMethods.ModifyArrayDeclaration(ref line, lines, lineIndex);
                                     FrameworkConversionMethods.ModifyInterfaceKeyword(ref line);
                                     FrameworkConversionMethods.ModifyModifiers(ref line);
                                     FrameworkConversionMethods.ModifyEqualsNullKeywords(ref line);

@@ -199,6 +199,7 @@ public class SnippetConversionTests : IDisposable
 			"    private Dictionary<string, int> counts = new Dictionary<string, int>();\n" +
 			"    public int Summarize(string text, int code)\n    {\n" +
 			"        int total = text.Length;\n" +
+			"        int[] slots = new int[4];\n" +
 			"        if (!counts.ContainsKey(text))\n            lines.Add(text);\n" +
 			"        foreach (string line in lines)\n            total++;\n" +
 			"        Dictionary<string, int>.Enumerator e = counts.GetEnumerator();\n" +
@@ -211,6 +212,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("#include <iostream>\n", cpp);
 		// Members of strings and collections, which live on the stack, are reached with '.'.
 		Assert.Contains("\tint total = text.length();\n", cpp);
+		// An array created with new is a vector constructed in place.
+		Assert.Contains("\tstd::vector<int> slots(4);\n", cpp);
 		Assert.Contains("\tif (counts.find(text) == counts.end())\n", cpp);
 		Assert.Contains("\t\tlines.push_back(text);\n", cpp);
 		Assert.Contains("\tfor (auto line : lines)\n", cpp);
