@@ -197,6 +197,7 @@ public class SnippetConversionTests : IDisposable
 			"public class Report\n{\n" +
 			"    private List<string> lines = new List<string>();\n" +
 			"    private Dictionary<string, int> counts = new Dictionary<string, int>();\n" +
+			"    public void Keep(string[] names)\n    {\n    }\n" +
 			"    public int Summarize(string text, int code)\n    {\n" +
 			"        int total = text.Length;\n" +
 			"        int[] slots = new int[4];\n" +
@@ -214,6 +215,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("\tint total = text.length();\n", cpp);
 		// An array created with new is a vector constructed in place.
 		Assert.Contains("\tstd::vector<int> slots(4);\n", cpp);
+		// An array parameter is a vector passed by reference; its string elements stay values.
+		Assert.Contains("void Report::Keep(std::vector<std::wstring> &names)\n", cpp);
 		Assert.Contains("\tif (counts.find(text) == counts.end())\n", cpp);
 		Assert.Contains("\t\tlines.push_back(text);\n", cpp);
 		Assert.Contains("\tfor (auto line : lines)\n", cpp);

@@ -2547,7 +2547,7 @@ namespace CSharpToCPlusPlus
 				{
 					isByReference = false;
 					// Native std types other than wstring are passed by reference.
-					if (Target.IsNative && StringExtensions.StartsWithOrdinal(cppType, "std::") && !isWideString)
+					if (Target.IsNative && StringExtensions.StartsWithOrdinal(cppType, "std::") && !isWideString && arraySpec.Length == 0)
 					{
 						isStdByReference = true;
 						isByReference = true;
