@@ -670,6 +670,10 @@ internal static class FrameworkConversionMethods
 				StringHelper.ReplaceUnqualified(ref line, Keywords.Initonly, Keywords.Const, true, false, true);
 		}
 
+		// A literal field (a C# const) is a static constant of the class, the form that the
+		// out-of-class definition (_g178._g246, literal to const) pairs with.
+		StringHelper.ReplaceUnqualified(ref line, Keywords.Literal, Keywords.Static + " " + Keywords.Const, true, false, true);
+
 		StringHelper.ReplaceUnqualified(ref line, "safe_cast<", "static_cast<", true, false, true);
 		StringHelper.ReplaceUnqualified(ref line, "System::Diagnostics::Debug::Assert(", "assert(", true, false, true);
 		StringHelper.ReplaceUnqualified(ref line, "Debug::Assert(", "assert(", true, false, true);

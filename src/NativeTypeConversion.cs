@@ -384,7 +384,7 @@ internal static class NativeTypeConversion
 			return;
 		}
 
-		// .Add(k, v) becomes .insert(make_pair(k, v)). The whole argument list, including its
+		// .Add(k, v) becomes .insert(std::make_pair(k, v)). The whole argument list, including its
 		// comma, is passed to make_pair.
 		if (sOffset < s.Length && OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".Add("))
 		{ //For SortedDictionary, Dictionary, SortedSet, HashSet
@@ -393,7 +393,7 @@ internal static class NativeTypeConversion
 			if (closeParenIndex > -1)
 			{
 				string insertedText = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
-				StringFunctions.ReplaceRange(ref s, sOffset, 1 + closeParenIndex - sOffset, ".insert(make_pair(" + insertedText + "))");
+				StringFunctions.ReplaceRange(ref s, sOffset, 1 + closeParenIndex - sOffset, ".insert(std::make_pair(" + insertedText + "))");
 				return;
 			}
 		}

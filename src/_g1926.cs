@@ -19,6 +19,7 @@ internal static class _g1926
     {
         _g2318._g427();
         CodeDetails.Clear();
+        cs2cpp_ClassesStructsInterfaces.ClearClassEntryCache();
         _g841._g427();
         ListRemover.SetupNamespaceNames();
         ConvertHandler.ClearConversionInProgress();
@@ -38,7 +39,7 @@ internal static class _g1926
     {
         _g129._g131._g56();
         _g129._g130._g56();
-        cs2cpp_ClassesStructsInterfaces.ClearClassEntryCache();
+        cs2cpp_ClassesStructsInterfaces.ClearMemberEntryCaches();
         _g129._g133();
         cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
     }

@@ -952,7 +952,7 @@ static class _g2069
                                     // In a body, a line that looks like a local declaration takes
                                     // the declaration path, and the block depth is passed for
                                     // naming.
-                                    if (state._g2081 && CodeLineHelper.IsSimpleDeclaration(line))
+                                    if (state._g2081 && CodeLineHelper.IsDeclaration(line))
                                     {
                                         isDeclaration = true;
                                         DeclarationConverter.ConvertLocalDeclaration(ref line, state._g2113, state._g2078.Count, lines, lineIndex);

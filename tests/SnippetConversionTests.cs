@@ -163,9 +163,13 @@ public class SnippetConversionTests : IDisposable
 			"    protected int[,] grid;\n" +
 			"    public abstract double Area();\n}\n" +
 			"public class Circle : Shape\n{\n" +
+			"    public const int Sides = 6;\n" +
+			"    private static int made;\n" +
 			"    private double radius;\n" +
 			"    public Circle(double r)\n    {\n        radius = r;\n    }\n" +
-			"    public override double Area()\n    {\n        return 3.14 * radius * radius;\n    }\n}\n" +
+			"    public override double Area()\n    {\n        return 3.14 * radius * radius;\n    }\n" +
+			"    public void Paint(Color tint)\n    {\n    }\n" +
+			"    public static Circle operator +(Circle a, Circle b)\n    {\n        return a;\n    }\n}\n" +
 			"public class Box<T>\n{\n    private T item;\n    public T Get()\n    {\n        return item;\n    }\n}\n");
 
 		// Includes: one per standard type in use, the vector one also for an array.
@@ -182,11 +186,23 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("\tstd::vector<std::vector<int>> grid;\n", cpp);
 		Assert.Contains("class Circle : public Shape\n", cpp);
 		Assert.Contains("\tvirtual double Area() override;\n", cpp);
+		// A const field is a static constant (no C++/CLI literal); a static field is defined out
+		// of the class, where its default goes.
+		Assert.Contains("\tstatic const int Sides = 6;\n", cpp);
+		Assert.Contains("\tstatic int made;\n", cpp);
+		Assert.Contains("int Circle::made = 0;", cpp);
+		Assert.DoesNotContain("literal", cpp);
 		Assert.Contains(Lines("Circle::Circle(double r)", "{", "\tradius = r;", "}"), cpp);
+		// An enum declared in the snippet is a value type: no pointer.
+		Assert.Contains("\tvoid Paint(Color tint);\n", cpp);
+		// A binary operator is a member whose left operand is this.
+		Assert.Contains("\tCircle * operator + (Circle * b);\n", cpp);
 		// A generic class is a template in native C++.
 		Assert.Contains("template<typename T>\nclass Box\n", cpp);
 		Assert.DoesNotContain("generic<", cpp);
 		Assert.DoesNotContain("array<", cpp);
+		// The next snippet's Color is a class again: the types of the last one are forgotten.
+		Assert.Contains("\tColor * ink;\n", Convert("public class Color\n{\n}\npublic class Pen\n{\n    private Color ink;\n}\n"));
 	}
 
 	[Fact]
@@ -197,12 +213,17 @@ public class SnippetConversionTests : IDisposable
 			"public class Report\n{\n" +
 			"    private List<string> lines = new List<string>();\n" +
 			"    private Dictionary<string, int> counts = new Dictionary<string, int>();\n" +
+			"    private Dictionary<int, int> codes = new Dictionary<int, int>();\n" +
+			"    private List<List<int>> rows = new List<List<int>>();\n" +
 			"    public void Keep(string[] names)\n    {\n    }\n" +
+			"    public int Skip(int n)\n    {\n        if (n > 0)\n            goto done;\n        n++;\n    done:\n        return n;\n    }\n" +
 			"    public int Summarize(string text, int code)\n    {\n" +
 			"        int total = text.Length;\n" +
 			"        int[] slots = new int[4];\n" +
 			"        if (!counts.ContainsKey(text))\n            lines.Add(text);\n" +
 			"        foreach (string line in lines)\n            total++;\n" +
+			"        codes.Add(code, total);\n" +
+			"        rows[code].Add(code);\n        rows[code].Clear();\n" +
 			"        Dictionary<string, int>.Enumerator e = counts.GetEnumerator();\n" +
 			"        while (e.MoveNext())\n            Console.WriteLine(e.Current.Key);\n" +
 			"        switch (code)\n        {\n            case 1:\n                return total;\n            default:\n                break;\n        }\n" +
@@ -220,6 +241,12 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("\tif (counts.find(text) == counts.end())\n", cpp);
 		Assert.Contains("\t\tlines.push_back(text);\n", cpp);
 		Assert.Contains("\tfor (auto line : lines)\n", cpp);
+		// Dictionary.Add inserts a pair made with the qualified std::make_pair (int keys find no
+		// unqualified make_pair).
+		Assert.Contains("\tcodes.insert(std::make_pair(code, total));\n", cpp);
+		// Member names after an index are no numeric literals: no suffix letter is cut from them.
+		Assert.DoesNotContain("].Ad(", cpp);
+		Assert.DoesNotContain("].CLLear(", cpp);
 		// An enumerator loop becomes an iterator loop.
 		Assert.Contains(Lines(
 			"\tstd::unordered_map<std::wstring, int>::const_iterator e = counts.begin();",
@@ -228,6 +255,8 @@ public class SnippetConversionTests : IDisposable
 			"\t\tstd::cout << e->first << std::endl;",
 			"\t\te++;",
 			"\t}"), cpp);
+		// A goto statement is no declaration: its label gets no pointer.
+		Assert.Contains("\t\tgoto done;\n", cpp);
 		Assert.Contains(Lines("\tswitch (code)", "\t{", "\t\tcase 1:", "\t\t\treturn total;", "\t\tdefault:", "\t\t\tbreak;", "\t}"), cpp);
 		// C++ has no finally clause: it stays, under a note.
 		Assert.Contains("TODO TASK: There is no native C++ equivalent to the exception 'finally' clause:\n\tfinally\n", cpp);

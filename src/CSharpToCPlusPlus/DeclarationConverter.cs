@@ -143,8 +143,9 @@ namespace CSharpToCPlusPlus
 						if (pointer.Length == 0 && arraySpec.Length == 0 && !hasFixedSize && TypeMapper._g194(type))
 						{
 							// Readonly fields are excluded because an in-class default would
-							// conflict with the value set in the constructor.
-							if (Options.AllowInClassInitialization && !isReadOnly)
+							// conflict with the value set in the constructor. Static fields are
+							// excluded too: a native one gets its default out of the class below.
+							if (Options.AllowInClassInitialization && !isReadOnly && !isStaticField)
 							{
 								string defaultValue = TypeNames.GetDefaultValue(type, genericArgs);
 								if (defaultValue.Length > 0)
@@ -183,7 +184,7 @@ namespace CSharpToCPlusPlus
 					{
 						line = line + initializers[i];
 					}
-					else if (Options.AllowInClassInitialization)
+					else if (Options.AllowInClassInitialization && !isStaticField)
 					{
 						line = line + initializers[i];
 					}
@@ -1680,7 +1681,7 @@ namespace CSharpToCPlusPlus
 			if (paren > -1)
 			{
 				string beforeParen = line.Substring(0, paren).Trim();
-				name = StringFunctions.LastIdentifier(beforeParen);
+				name = StringFunctions.LastWord(beforeParen);
 				bool isOrphanConstructor = false;
 				int wordCount = StringFunctions.SplitOutsideNesting(beforeParen, ' ').Length;
 				// Outside a known class, a header with a single word, or with two words where the

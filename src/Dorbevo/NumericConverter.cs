@@ -796,7 +796,7 @@ namespace Dorbevo
                         int num2 = (index + 1) - str2.Length;
                         if ((num2 > 0) && (value[num2 - 1] != '_'))
                         {
-                            bool flag1 = Globals.IsLetter(value[num2]);
+                            bool flag1 = Globals.IsLetter(value[num2]) || (value[num2] == '.' && Globals.IsLetter(value[num2 + 1]));
                             bool flag = StringHelper.StartsWithOrdinal(str2, "0x") || StringHelper.StartsWithOrdinal(str2, "0X");
                             // In a 0x literal a letter that is itself a hex digit, such as D or F,
                             // is part of the number and must not be treated as a suffix.

@@ -192,10 +192,13 @@ namespace Language
                     else
                     {
                         string forward_declaration = "";
+                        // A managed target declares its classes as ref classes, and a forward
+                        // declaration must match that.
+                        string class_keyword = ConversionController.IsNative ? "class " : "ref class ";
                         if (!type._g176)
                         {
                             if (type._g173.Length == 0)
-                                forward_declaration = "class " + type._g170 + ";";
+                                forward_declaration = class_keyword + type._g170 + ";";
                             else
                             {
                                 // We need a forward declare with namespace designations pushed out.
@@ -203,7 +206,7 @@ namespace Language
                                 // When this flag is set the namespaces are not written out around
                                 // the class declaration.
                                 if (ConverterSettings.OmitNamespaces)
-                                    forward_declaration = "class " + type._g170 + ";" + StringFunctions.NewLine;
+                                    forward_declaration = class_keyword + type._g170 + ";" + StringFunctions.NewLine;
                                 else
                                 {
                                     // Each namespace part opens a nested block indented by its
@@ -220,7 +223,7 @@ namespace Language
                                         forward_declaration += tab + "namespace " + namespace_names[i2].Trim() + StringFunctions.NewLine;
                                         forward_declaration += tab + "{" + StringFunctions.NewLine;
                                     }
-                                    forward_declaration += StringFunctions.Repeat(namespace_names.Length, CommonUtilities.Indentation) + "class " + type._g170 + ";" + StringFunctions.NewLine;
+                                    forward_declaration += StringFunctions.Repeat(namespace_names.Length, CommonUtilities.Indentation) + class_keyword + type._g170 + ";" + StringFunctions.NewLine;
                                     for (int i3 = namespace_names.Length - 1; i3 >= 0; i3--)
                                     {
                                         string tab;
