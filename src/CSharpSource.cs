@@ -597,7 +597,7 @@ static class CSharpSource
 			}
 			break;
 		}
-		if (IsValueType(typeName))
+		if (IsValueType(typeName) && typeName != "Nullable")
 		{
 			return "0";
 		}

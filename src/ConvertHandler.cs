@@ -514,6 +514,7 @@ static class ConvertHandler
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
             _g178._g193 = solutionParentDirectory;
+            _g129._g131._g54(true, currentCodeFileContents, false);
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             string fileContents = _g2069._g2072(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], fileContents, encoding);
@@ -647,16 +648,21 @@ static class ConvertHandler
     internal static bool recursiveCallForEvents = false;
 
     /// <summary>
-    /// The path of a file below folder, with '/' separators, as the include paths of the converted
-    /// files take it: "C:\Out\Sub\Foo.h" below "C:\Out" gives "Sub/Foo.h". A file outside folder
-    /// gives its file name.
+    /// The folder of a file below folder, with '/' separators and a trailing '/', as the include
+    /// paths of the converted files take it (the path written before a header's file name, and
+    /// the root that a file's own includes are made relative to; see _g178._g172):
+    /// "C:\Out\Sub\Foo.h" below "C:\Out" gives "Sub/". A file directly in folder, or outside
+    /// it, gives "".
     /// </summary>
     private static string GetRelativePath(string filePath, string folder)
     {
         string root = folder.TrimEnd('\\', '/');
         if (root.Length > 0 && filePath.Length > root.Length && filePath.StartsWith(root, StringComparison.OrdinalIgnoreCase) && (filePath[root.Length] == '\\' || filePath[root.Length] == '/'))
-            return filePath.Substring(root.Length + 1).Replace('\\', '/');
-        return Path.GetFileName(filePath);
+        {
+            string relativePath = filePath.Substring(root.Length + 1).Replace('\\', '/');
+            return relativePath.Substring(0, relativePath.LastIndexOf('/') + 1);
+        }
+        return "";
     }
 
     /// <summary>

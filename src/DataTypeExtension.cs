@@ -1124,9 +1124,9 @@ internal static class DataTypeExtension
         typeName = typeName.Replace("::", ".");
 
         // The names starting with "DorbevoTemp" are C++ multi-word types written as one token;
-        // they are recognised only when C++ options are on and the source is C++. A plain "char"
+        // the type mapping writes them for C++ output, so they are recognised then. A plain "char"
         // there maps to SByte and "unsigned char" to Byte.
-        if (LanguageSettings.DestLang == CodeLanguage.CPlusCode && LanguageSettings.SrcLang == CodeLanguage.CPlusCode)
+        if (LanguageSettings.DestLang == CodeLanguage.CPlusCode)
         {
             if (typeName == "std.wstring" || typeName == "std.string" || typeName == "CString")
             {

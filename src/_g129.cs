@@ -200,7 +200,7 @@ internal static class _g129
         /// </summary>
         internal bool _g77(string typeName)
         {
-            Type type = FindType(typeName);
+            Type type = FindType(typeName, true);
             return type != null && type.IsValueType;
         }
 
@@ -219,7 +219,7 @@ internal static class _g129
         /// </summary>
         internal bool _g80(string typeName)
         {
-            Type type = FindType(typeName);
+            Type type = FindType(typeName, true);
             return type != null && type.IsValueType && !type.IsEnum;
         }
 
@@ -228,7 +228,7 @@ internal static class _g129
         /// </summary>
         internal bool _g81(string typeName)
         {
-            Type type = FindType(typeName);
+            Type type = FindType(typeName, true);
             return type != null && type.IsValueType && !type.IsEnum;
         }
 
@@ -502,11 +502,19 @@ internal static class _g129
             return name.Replace('+', '.');
         }
 
+        private Type FindType(string typeName)
+        {
+            return FindType(typeName, false);
+        }
+
         /// <summary>
         /// Finds a public library type by its qualified or short name (type arguments, array
-        /// brackets and a trailing '^' or '*' are ignored).
+        /// brackets and a trailing '^' or '*' are ignored). With ofValue the name is the type of a
+        /// variable or value, which a static class never is: a name without type arguments then
+        /// passes a static class by ("KeyValuePair" and "Nullable" name static classes too) and
+        /// finds the generic type of that name.
         /// </summary>
-        private Type FindType(string typeName)
+        private Type FindType(string typeName, bool ofValue)
         {
             if (typeName == null)
             {
@@ -546,17 +554,17 @@ internal static class _g129
             {
                 return null;
             }
-            string key = name + "`" + arityCount;
+            string key = name + "`" + arityCount + (ofValue ? " value" : "");
             Type type;
             if (!typesByName.TryGetValue(key, out type))
             {
-                type = ResolveType(name, arityCount);
+                type = ResolveType(name, arityCount, ofValue);
                 typesByName.Add(key, type);
             }
             return type;
         }
 
-        private Type ResolveType(string name, int arityCount)
+        private Type ResolveType(string name, int arityCount, bool ofValue)
         {
             List<string> candidates = new List<string>();
             candidates.Add(name);
@@ -570,7 +578,7 @@ internal static class _g129
             }
             foreach (string candidate in candidates)
             {
-                Type type = FindLibraryType(candidate, arityCount);
+                Type type = FindLibraryType(candidate, arityCount, ofValue);
                 if (type != null)
                 {
                     return type;
@@ -579,7 +587,7 @@ internal static class _g129
             return null;
         }
 
-        private static Type FindLibraryType(string qualifiedName, int arityCount)
+        private static Type FindLibraryType(string qualifiedName, int arityCount, bool ofValue)
         {
             // A name without type arguments may still name a generic type ("List" in
             // "List.Enumerator" style references), so the non-generic name is tried first and
@@ -611,7 +619,7 @@ internal static class _g129
                             type = assembly.GetType(clrName.Substring(0, dotIndex) + "+" + clrName.Substring(dotIndex + 1), false);
                         }
                     }
-                    if (type != null && (type.IsPublic || type.IsNestedPublic))
+                    if (type != null && (type.IsPublic || type.IsNestedPublic) && !(ofValue && type.IsAbstract && type.IsSealed))
                     {
                         return type;
                     }

@@ -731,6 +731,7 @@ static class _g2069
                                             // interface member path above.
                                             state._g2090 = true;
                                             string interfaceName = CSharpConverter.GetInterfaceSimpleClassName(line);
+                                            CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> interfaceGenericNames, out Dictionary<string, List<string>> interfaceConstraints);
                                             _g178._g203(interfaceName);
                                             DeclarationConverter.ConvertInterfaceHeader(ref line, interfaceName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
                                             if (interfaceTemplateParameters.Length > 0)
@@ -741,6 +742,7 @@ static class _g2069
 
                                             state._g2078.Push(new _g2045(_g2026.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + interfaceName);
+                                            _g1259._g1281(interfaceName, interfaceGenericNames, interfaceConstraints);
                                             if (interfaceBaseList.Length > 0)
                                             {
                                                 interfaceBaseList = DeclarationConverter.ConvertTypeList(interfaceBaseList);
@@ -3047,6 +3049,11 @@ static class _g2069
                     if (classClosed || structClosed || interfaceClosed && ConversionController.IsNative)
                     {
                         currentAccess = "";
+                    }
+
+                    if (interfaceClosed)
+                    {
+                        _g1259._g1287();
                     }
 
                     if (classClosed || structClosed)

@@ -205,7 +205,7 @@ internal class _g2201
             }
             else
             {
-                this._g2214 = CSharpSource.IsValueType(this._g2203);
+                this._g2214 = CSharpSource.IsValueType(this._g2203) && !DataTypeExtension.IsNullableNotation(this._g2203);
             }
             this._g2212 = !this._g2214 && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
             this._g2211 = !this._g2214 && CSharpSource.IsGenericType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));

@@ -119,6 +119,14 @@ public class DriversTests : IDisposable
 		_g178._g228(header, main.InputCode, main.ResultText, main.SingleFileOutput);
 		Assert.True(File.Exists(header + ".bak"));
 		Assert.True(File.Exists(implementation + ".bak"));
+
+		// With in-class initialization off, the saved pair defines the initializer method that its
+		// constructor calls (the save's conversion starts from a reset state, as the snippet's does).
+		CSToCPlusPlus.ConverterSettings.AllowInClassInitialization = false;
+		main.InputCode = "public class Tally\n{\n\tprivate int start = 5;\n}\n";
+		ConversionController.ConvertCode(false);
+		_g178._g228(Path.Combine(folder, "out", "Tally.h"), main.InputCode, main.ResultText, main.SingleFileOutput);
+		Assert.Contains("void Tally::InitializeInstanceFields()", File.ReadAllText(Path.Combine(folder, "out", "Tally.cpp")));
 	}
 
 	[Fact]
@@ -127,6 +135,7 @@ public class DriversTests : IDisposable
 		CreateWindow(true);
 		WriteFile(Path.Combine("src", "Counter.cs"), CounterSource);
 		WriteFile(Path.Combine("src", "Shapes", "Square.cs"), ShapeSource);
+		WriteFile(Path.Combine("src", "Holder.cs"), "using Parts;\n\nnamespace Parts\n{\n\tpublic struct Corner\n\t{\n\t\tpublic int X;\n\t}\n}\n\nnamespace Shapes\n{\n\tpublic class Holder\n\t{\n\t\tprivate Square square;\n\n\t\tpublic int Left()\n\t\t{\n\t\t\tCorner corner = new Corner();\n\t\t\treturn corner.X;\n\t\t}\n\t}\n}\n");
 		string sourceFolder = Path.Combine(folder, "src");
 		string targetFolder = Path.Combine(folder, "out");
 		List<string> sourceFiles = new List<string>();
@@ -135,7 +144,7 @@ public class DriversTests : IDisposable
 
 		Conversions.ConvertSourceFolder(sourceFolder, targetFolder, sourceFiles, convertedFiles, ref lastTargetFolder);
 
-		Assert.Equal(2, sourceFiles.Count);
+		Assert.Equal(3, sourceFiles.Count);
 		Assert.Equal(targetFolder, lastTargetFolder);
 		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.h")), Describe());
 		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.cpp")), Describe());
@@ -144,6 +153,11 @@ public class DriversTests : IDisposable
 		Assert.Contains("#include \"Square.h\"", File.ReadAllText(Path.Combine(targetFolder, "Shapes", "Square.cpp")));
 		Assert.Contains("Square::Area", File.ReadAllText(Path.Combine(targetFolder, "Shapes", "Square.cpp")));
 		Assert.Contains(Path.Combine(targetFolder, "Shapes", "Square.h"), convertedFiles);
+		// A file includes the header of a type of a subfolder by its path below the target folder,
+		// and the types of its using directives are known: a struct stays a value.
+		string holder = File.ReadAllText(Path.Combine(targetFolder, "Holder.cpp"));
+		Assert.Contains("#include \"Shapes/Square.h\"\n", holder.Replace("\r\n", "\n"));
+		Assert.Contains("\t\tCorner corner = Corner();", holder);
 	}
 
 	[Fact]

@@ -157,6 +157,8 @@ public class SnippetConversionTests : IDisposable
 			"using System.Collections.Generic;\n" +
 			"public enum Color\n{\n    Red,\n    Green = 5,\n    Blue\n}\n" +
 			"public interface IShape\n{\n    double Area();\n}\n" +
+			"public enum Size : long\n{\n    Small\n}\n" +
+			"public interface IStore<T>\n{\n    void Put(T item);\n}\n" +
 			"public abstract class Shape : IShape\n{\n" +
 			"    protected Dictionary<string, int> tags = new Dictionary<string, int>();\n" +
 			"    protected int[] sizes = new int[4];\n" +
@@ -166,6 +168,7 @@ public class SnippetConversionTests : IDisposable
 			"    public const int Sides = 6;\n" +
 			"    private static int made;\n" +
 			"    private double radius;\n" +
+			"    private byte level;\n" +
 			"    public Circle(double r)\n    {\n        radius = r;\n    }\n" +
 			"    public override double Area()\n    {\n        return 3.14 * radius * radius;\n    }\n" +
 			"    public void Paint(Color tint)\n    {\n    }\n" +
@@ -179,6 +182,12 @@ public class SnippetConversionTests : IDisposable
 		// Enum, interface, abstract base and derived class.
 		Assert.Contains(Lines("enum class Color", "{", "\tRed,", "\tGreen = 5,", "\tBlue", "};"), cpp);
 		Assert.Contains(Lines("class IShape", "{", "public:", "\tvirtual double Area() = 0;", "};"), cpp);
+		// A long base type stays 64-bit, and a byte field defaults to 0: the converter's own
+		// one-word names for long long and unsigned char are known types.
+		Assert.Contains("enum class Size : long long\n", cpp);
+		Assert.Contains("\tunsigned char level = 0;\n", cpp);
+		// A generic interface's type parameter is no class: no pointer.
+		Assert.Contains("\tvirtual void Put(T item) = 0;\n", cpp);
 		Assert.Contains("class Shape : public IShape\n", cpp);
 		Assert.Contains("\tstd::unordered_map<std::wstring, int> tags;\n", cpp);
 		Assert.Contains("\tstd::vector<int> sizes", cpp);
@@ -216,6 +225,7 @@ public class SnippetConversionTests : IDisposable
 			"    private Dictionary<int, int> codes = new Dictionary<int, int>();\n" +
 			"    private List<List<int>> rows = new List<List<int>>();\n" +
 			"    public void Keep(string[] names)\n    {\n    }\n" +
+			"    public int Pairs(DateTime when)\n    {\n        int? extra = 0;\n        int sum = when.Year;\n        foreach (KeyValuePair<string, int> kv in counts)\n            sum += kv.Value;\n        return sum;\n    }\n" +
 			"    public int Skip(int n)\n    {\n        if (n > 0)\n            goto done;\n        n++;\n    done:\n        return n;\n    }\n" +
 			"    public int Summarize(string text, int code)\n    {\n" +
 			"        int total = text.Length;\n" +
@@ -263,6 +273,11 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("\tassert(total > 0);\n", cpp);
 		Assert.DoesNotContain("Dorbevo", cpp);
 		Assert.DoesNotContain("->length", cpp);
+		// Framework structures (KeyValuePair, DateTime, Nullable) are values: their members take
+		// '.', and a nullable gets no enum cast.
+		Assert.Contains("\t\tsum += kv.second;\n", cpp);
+		Assert.Contains("\tint sum = when.Year;\n", cpp);
+		Assert.Contains("\tNullable<int> extra = 0;\n", cpp);
 	}
 
 	[Fact]

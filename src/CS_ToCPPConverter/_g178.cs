@@ -1043,7 +1043,7 @@ namespace CS_ToCPPConverter
                                                     StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                 else if (isReference)
                                                     StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
-                                                else if (CSharpSource.IsValueType(declaredType) && memberName != "Equals" && memberName != "CompareTo" && memberName != "ToString")
+                                                else if (CSharpSource.IsValueType(declaredType) && !_g2318._g1620(qualifier) && memberName != "Equals" && memberName != "CompareTo" && memberName != "ToString")
                                                     StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                             }
                                             else if (!isCall && !isIndexed && ListRemover.NamespaceMapHasName(qualifier + "." + memberName))
@@ -1205,6 +1205,7 @@ namespace CS_ToCPPConverter
             {
                 string headerName = FileHelper.GetLastPathPart(fileName);
 
+                _g1926._g192();
                 _g2069._g2075(source, false, headerName, "", true, out headerText, out sourceText);
 
                 if (headerText.Length > 0 && OptionsManager.CommentTag.Length > 0)

@@ -2741,7 +2741,7 @@ namespace CSharpToCPlusPlus
 			}
 
 			string pointer;
-			if (isHandleType)
+			if (isHandleType && !TypeNames.IsFrameworkType(type))
 			{
 				if (Target.IsNative)
 				{

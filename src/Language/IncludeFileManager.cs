@@ -192,9 +192,12 @@ namespace Language
                     else
                     {
                         string forward_declaration = "";
-                        // A managed target declares its classes as ref classes, and a forward
-                        // declaration must match that.
-                        string class_keyword = ConversionController.IsNative ? "class " : "ref class ";
+                        // A managed target declares its classes as ref classes and its interfaces
+                        // as interface classes, and a forward declaration must match that. A
+                        // delegate has no forward declaration there, so its header is included.
+                        string class_keyword = ConversionController.IsNative ? "class " : (_g2318._g88(type._g170) ? "interface class " : "ref class ");
+                        if (!ConversionController.IsNative && CodeDetails.IsDelegate(type._g170, 0))
+                            used_by_pointer = false;
                         if (!type._g176)
                         {
                             if (type._g173.Length == 0)
