@@ -2070,6 +2070,12 @@ internal static class NativeTypeConversion
 			return;
 		}
 
+		if (!ConverterSettings.UseCStringForNative && sOffset < s.Length && (OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".IndexOf(") || OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".LastIndexOf(")))
+		{
+			FrameworkConversionMethods.ConvertIndexOfComparison(ref s, ref sourceListStart, ref sOffset);
+			return;
+		}
+
 		if (sOffset < s.Length && OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".Contains("))
 		{
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);

@@ -169,6 +169,7 @@ public class SnippetConversionTests : IDisposable
 			"    private static int made;\n" +
 			"    private double radius;\n" +
 			"    private byte level;\n" +
+			"    private int low, high;\n" +
 			"    public Circle(double r)\n    {\n        radius = r;\n    }\n" +
 			"    public override double Area()\n    {\n        return 3.14 * radius * radius;\n    }\n" +
 			"    public void Paint(Color tint)\n    {\n    }\n" +
@@ -186,6 +187,8 @@ public class SnippetConversionTests : IDisposable
 		// one-word names for long long and unsigned char are known types.
 		Assert.Contains("enum class Size : long long\n", cpp);
 		Assert.Contains("\tunsigned char level = 0;\n", cpp);
+		// Names declared together keep one statement: the semicolon comes after the last default.
+		Assert.Contains("\tint low = 0, high = 0;\n", cpp);
 		// A generic interface's type parameter is no class: no pointer.
 		Assert.Contains("\tvirtual void Put(T item) = 0;\n", cpp);
 		Assert.Contains("class Shape : public IShape\n", cpp);
@@ -229,6 +232,7 @@ public class SnippetConversionTests : IDisposable
 			"    public int Skip(int n)\n    {\n        if (n > 0)\n            goto done;\n        n++;\n    done:\n        return n;\n    }\n" +
 			"    public int Summarize(string text, int code)\n    {\n" +
 			"        int total = text.Length;\n" +
+			"        if (text.IndexOf(\"x\") > -1)\n            total++;\n" +
 			"        int[] slots = new int[4];\n" +
 			"        if (!counts.ContainsKey(text))\n            lines.Add(text);\n" +
 			"        foreach (string line in lines)\n            total++;\n" +
@@ -244,6 +248,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("#include <iostream>\n", cpp);
 		// Members of strings and collections, which live on the stack, are reached with '.'.
 		Assert.Contains("\tint total = text.length();\n", cpp);
+		// An IndexOf test against -1 becomes a test against npos (find gives an unsigned npos).
+		Assert.Contains("\tif (text.find(L\"x\") != string::npos)\n", cpp);
 		// An array created with new is a vector constructed in place.
 		Assert.Contains("\tstd::vector<int> slots(4);\n", cpp);
 		// An array parameter is a vector passed by reference; its string elements stay values.
@@ -292,7 +298,9 @@ public class SnippetConversionTests : IDisposable
 			"        string who = name ?? \"world\";\n" +
 			"        last ??= who;\n" +
 			"        return who;\n    }\n" +
-			"    public System.Collections.Generic.IEnumerable<int> Counts()\n    {\n        yield return 1;\n    }\n}\n");
+			"    public System.Collections.Generic.IEnumerable<int> Counts()\n    {\n        yield return 1;\n    }\n" +
+			"    public void Hook()\n    {\n        OnGreeted += Say;\n        OnGreeted -= Say;\n    }\n" +
+			"    public void Say(string name)\n    {\n    }\n}\n");
 
 		// "a ?? b" becomes a conditional expression (the If(a, b) form is for Visual Basic).
 		Assert.Contains("\tstd::wstring who = (name != nullptr) ? name : L\"world\";\n", cpp);
@@ -303,6 +311,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("TODO TASK: There is no direct equivalent to .NET events in native C++:\n//\tpublic event Greeted OnGreeted;\n", cpp);
 		// The notes of the RequiredConversions2 table are registered too.
 		Assert.Contains("TODO TASK: C++ does not have an equivalent to the C# 'yield' keyword:\n", cpp);
+		// A handler is removed in the same form as it is added.
+		Assert.Contains("\tOnGreeted -= new Greeted(this, &Greeter::Say);\n", cpp);
 	}
 
 	[Fact]

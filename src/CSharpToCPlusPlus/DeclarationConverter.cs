@@ -150,7 +150,11 @@ namespace CSharpToCPlusPlus
 								string defaultValue = TypeNames.GetDefaultValue(type, genericArgs);
 								if (defaultValue.Length > 0)
 								{
-									line = line + " = " + defaultValue + ";";
+									line = line + " = " + defaultValue;
+									if (i == names.Count - 1)
+									{
+										line = line + ";";
+									}
 								}
 							}
 							else if (Target.IsNative)
@@ -3916,16 +3920,18 @@ namespace CSharpToCPlusPlus
 				qualifiedName = eventName;
 			}
 
-			if (position < line.Length && StringExtensions.StartsWithOrdinal(line.Substring(position).TrimStart(), "+="))
+			// "-=" removes a handler the same way "+=" adds it.
+			string assignOperator = position < line.Length && StringExtensions.StartsWithOrdinal(line.Substring(position).TrimStart(), "-=") ? "-=" : "+=";
+			if (position < line.Length && StringExtensions.StartsWithOrdinal(line.Substring(position).TrimStart(), assignOperator))
 			{
-				int plusIndex = StringExtensions.IndexOfChar(line, '+', position);
+				int plusIndex = StringExtensions.IndexOfChar(line, assignOperator[0], position);
 				string handler = line.Substring(plusIndex + "+=".Length).Trim().TrimEnd(';');
 				if (IdentifierHelper.IsIdentifier(handler))
 				{
 					string converted = TypeMapper._g238(handler, className, namespaceName);
 					if (converted != handler)
 					{
-						line = line.Substring(0, plusIndex) + "+= " + converted + ";";
+						line = line.Substring(0, plusIndex) + assignOperator + " " + converted + ";";
 					}
 					return true;
 				}
