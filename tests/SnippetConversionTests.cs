@@ -299,6 +299,7 @@ public class SnippetConversionTests : IDisposable
 			"        last ??= who;\n" +
 			"        return who;\n    }\n" +
 			"    public System.Collections.Generic.IEnumerable<int> Counts()\n    {\n        yield return 1;\n    }\n" +
+			"    public void Guard()\n    {\n        lock (this)\n        {\n            last = null;\n        }\n    }\n" +
 			"    public void Hook()\n    {\n        OnGreeted += Say;\n        OnGreeted -= Say;\n    }\n" +
 			"    public void Say(string name)\n    {\n    }\n}\n");
 
@@ -311,6 +312,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("TODO TASK: There is no direct equivalent to .NET events in native C++:\n//\tpublic event Greeted OnGreeted;\n", cpp);
 		// The notes of the RequiredConversions2 table are registered too.
 		Assert.Contains("TODO TASK: C++ does not have an equivalent to the C# 'yield' keyword:\n", cpp);
+		// So are those of the copies merged into the built tables.
+		Assert.Contains("TODO TASK: There is no built-in support for multithreading in native C++:\n\tlock (this)\n", cpp);
 		// A handler is removed in the same form as it is added.
 		Assert.Contains("\tOnGreeted -= new Greeted(this, &Greeter::Say);\n", cpp);
 	}
