@@ -1281,7 +1281,10 @@ internal static class NativeTypeConversion
 					}
 				}
 				// Getters never change the object, so they are marked const.
-				s += " const";
+				if (ConverterSettings.MakeGetterMethodsConst)
+				{
+					s += " const";
+				}
 			}
 			return;
 		}
@@ -1355,11 +1358,11 @@ internal static class NativeTypeConversion
 					targetCppIndex += 1;
 					if (UseConstReference(s))
 					{
-						sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " const " + potentialPointerTypeName + _g178._g219("&") + FrameworkConversionMethods.GetterPrefix + tempName + "() const = 0;");
+						sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " const " + potentialPointerTypeName + _g178._g219("&") + FrameworkConversionMethods.GetterPrefix + tempName + "()" + (ConverterSettings.MakeGetterMethodsConst ? " const" : "") + " = 0;");
 					}
 					else
 					{
-						sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " " + tempTypeName + " " + FrameworkConversionMethods.GetterPrefix + tempName + "() const = 0;");
+						sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " " + tempTypeName + " " + FrameworkConversionMethods.GetterPrefix + tempName + "()" + (ConverterSettings.MakeGetterMethodsConst ? " const" : "") + " = 0;");
 					}
 				}
 
@@ -1442,7 +1445,10 @@ internal static class NativeTypeConversion
 				tempString = tempString.Replace(" & ", " &");
 			}
 
-			tempString = tempString + " const";
+			if (ConverterSettings.MakeGetterMethodsConst)
+			{
+				tempString = tempString + " const";
+			}
 
 			if (semiColonFound)
 			{

@@ -308,6 +308,38 @@ public class OptionsTests : IDisposable
 	}
 
 	/// <summary>
+	/// The property conversion options (PropertyConversionOptions): with "Make getter methods
+	/// const" turned off, the getters lose their const: the pure virtual one, the declaration and
+	/// the definition.
+	/// </summary>
+	[Fact]
+	public void GettersAreConstOnlyWhileTheirOptionIsOn()
+	{
+		const string source = "interface IShape\n{\nint Sides { get; }\n}\nclass Square : IShape\n{\npublic int Sides\n{\nget { return 4; }\n}\n}\n";
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			string before = Convert(main, source);
+			using (OptionsDialogDriver driver = new OptionsDialogDriver())
+			{
+				driver.On<PropertyConversionOptions>(delegate (PropertyConversionOptions dialog)
+				{
+					Assert.True(Find<CheckBox>(dialog, "chkConstGetters").Checked);
+					Find<CheckBox>(dialog, "chkConstGetters").Checked = false;
+					Find<Button>(dialog, "cmdOK").PerformClick();
+				});
+				using (PropertyConversionOptions dialog = new PropertyConversionOptions())
+				{
+					dialog.ShowDialog(main);
+				}
+				driver.AssertDone();
+			}
+			string after = Convert(main, source);
+			Assert.Equal(new[] { "virtual const int & getSides() const = 0;", "const int & getSides() const;", "const int & Square::getSides() const" }, Removed(before, after));
+			Assert.Equal(new[] { "virtual const int & getSides() = 0;", "const int & getSides();", "const int & Square::getSides()" }, Removed(after, before));
+		});
+	}
+
+	/// <summary>
 	/// What a page checks: an invalid renaming token, a type replacement without a name and a
 	/// string replacement whose regular expression does not compile each show the page's message
 	/// and keep the dialog open; cancelled, nothing of the dialog is saved, not even the C++11

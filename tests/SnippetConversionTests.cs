@@ -243,6 +243,7 @@ public class SnippetConversionTests : IDisposable
 			"        switch (code)\n        {\n            case 1:\n                return total;\n            default:\n                break;\n        }\n" +
 			"        try\n        {\n            total++;\n        }\n        finally\n        {\n            total--;\n        }\n" +
 			"        System.Diagnostics.Debug.Assert(total > 0);\n" +
+			"        int delete = total;\n" +
 			"        return total;\n    }\n}\n");
 
 		Assert.Contains("#include <iostream>\n", cpp);
@@ -277,6 +278,9 @@ public class SnippetConversionTests : IDisposable
 		// C++ has no finally clause: it stays, under a note.
 		Assert.Contains("TODO TASK: There is no native C++ equivalent to the exception 'finally' clause:\n\tfinally\n", cpp);
 		Assert.Contains("\tassert(total > 0);\n", cpp);
+		// A local named like a C++ keyword gets the renaming token; the '@' the keyword carries
+		// meanwhile makes no numeric literal of it (no suffix letter of "delete" is doubled).
+		Assert.Contains("\tint delete_Renamed = total;\n", cpp);
 		Assert.DoesNotContain("Dorbevo", cpp);
 		Assert.DoesNotContain("->length", cpp);
 		// Framework structures (KeyValuePair, DateTime, Nullable) are values: their members take

@@ -776,7 +776,8 @@ namespace Dorbevo
         /// <summary>
         /// Finds each digit immediately followed by the letter and removes the letter or puts the
         /// replacement in its place. Operand tokens preceded by '_' are skipped, and so are tokens
-        /// that begin with a letter (identifiers), unless the token is hex or starts with a sign.
+        /// that begin like an identifier (a letter, '_' or a keyword's '@'), unless the token is hex or
+        /// starts with a sign.
         /// </summary>
         internal static void ReplaceLetterFloat_D(ref string value, string letter, string replacement)
         {
@@ -796,7 +797,7 @@ namespace Dorbevo
                         int num2 = (index + 1) - str2.Length;
                         if ((num2 > 0) && (value[num2 - 1] != '_'))
                         {
-                            bool flag1 = Globals.IsLetter(value[num2]) || (value[num2] == '.' && Globals.IsLetter(value[num2 + 1]));
+                            bool flag1 = Globals.IsIdentifierStartChar(value[num2]) || (value[num2] == '.' && Globals.IsLetter(value[num2 + 1]));
                             bool flag = StringHelper.StartsWithOrdinal(str2, "0x") || StringHelper.StartsWithOrdinal(str2, "0X");
                             // In a 0x literal a letter that is itself a hex digit, such as D or F,
                             // is part of the number and must not be treated as a suffix.
