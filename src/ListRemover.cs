@@ -283,10 +283,17 @@ internal static class ListRemover
 	}
 
 	/// <summary>
-	/// Names visible in every scope. Nothing in this program adds to the list, so it stays empty.
+	/// Names visible in every scope of the source: the namespaces of its using directives, which
+	/// the name comparisons take as imported namespaces.
 	/// </summary>
 	private static class GlobalHashIdentifiers
 	{
-		internal static List<string> GlobalIdentifiers = new List<string>();
+		internal static List<string> GlobalIdentifiers
+		{
+			get
+			{
+				return _g129.LibraryTypeTable.ImportedNamespaces;
+			}
+		}
 	}
 }

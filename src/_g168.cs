@@ -12,7 +12,7 @@ internal class _g168
     internal string _g172;
     /// <summary>The dotted namespace the type is declared in.</summary>
     internal string _g173;
-    /// <summary>The name within its namespace: enclosing type, a '.', then the type name.</summary>
+    /// <summary>The qualified name as the converter records declared types: namespace, enclosing type, then the type name, joined by '.'.</summary>
     internal string _g174;
     /// <summary>The dotted qualifier of the type: namespace, then enclosing type.</summary>
     internal string _g175;
@@ -25,7 +25,7 @@ internal class _g168
         _g171 = fileName;
         _g172 = filePath;
         _g173 = namespaceName;
-        _g174 = (enclosingTypeName.Length > 0 ? enclosingTypeName + "." : "") + typeName;
+        _g174 = (namespaceName.Length > 0 ? namespaceName + "." : "") + (enclosingTypeName.Length > 0 ? enclosingTypeName + "." : "") + typeName;
         _g175 = namespaceName + (namespaceName.Length > 0 && enclosingTypeName.Length > 0 ? "." : "") + enclosingTypeName;
         _g176 = isValueType;
     }

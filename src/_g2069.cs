@@ -472,6 +472,9 @@ static class _g2069
                                                 line += " = 0;";
                                             }
 
+                                            // An interface member leaves the line pass here, so
+                                            // its standard headers are flagged here too.
+                                            SetStandardIncludeFlags(line, ref needsInclude1, ref needsInclude2, ref needsInclude3, ref needsInclude4, ref needsInclude5, ref needsInclude6, ref needsInclude7, ref needsInclude8, ref needsInclude16);
                                         }
 
                                     }
@@ -1477,6 +1480,8 @@ static class _g2069
 
                                     DeclarationConverter.ConvertCasts(ref line);
                                     CastParenthesizer.ParenthesizeCasts(ref line);
+                                    // Constructor rules have their own pass; the static pass skips them.
+                                    MemberReplacements.ReplaceConstructorCalls(ref line);
                                     MemberReplacements.ReplaceStaticUsages(ref line, lines, lineIndex);
                                     // Each of these rewrites may take over the line and empty it,
                                     // for example after inserting replacement lines. An empty

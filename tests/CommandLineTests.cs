@@ -52,14 +52,15 @@ public class CommandLineTests : IDisposable
 	public void ACppCliForwardDeclarationMatchesItsType()
 	{
 		string source = Path.Combine(folder, "User.cs");
-		File.WriteAllText(source, "namespace Demo\n{\n\tpublic delegate void Handler(int x);\n\tpublic interface IThing { void Do(); }\n\tpublic class User\n\t{\n\t\tprivate IThing thing;\n\t\tprivate Handler handler;\n\t}\n}\n");
+		File.WriteAllText(source, "namespace Demo\n{\n\tpublic delegate void Handler(int x);\n\tpublic class User\n\t{\n\t\tprivate IThing thing;\n\t\tprivate Handler handler;\n\t}\n\tpublic interface IThing { void Do(); }\n}\n");
 		string header = Path.Combine(folder, "User.h");
 
 		ProgramRun run = RunProgram(source, header, "cli");
 
 		Assert.True(run.ExitCode == 0, run.Describe());
 		string converted = File.ReadAllText(header);
-		// An interface is forward-declared as an interface class; a delegate is not forward-declared.
+		// An interface declared after its use is forward-declared as an interface class; a delegate
+		// is not forward-declared.
 		Assert.Contains("interface class IThing;", converted);
 		Assert.DoesNotContain("ref class IThing;", converted);
 		Assert.DoesNotContain("ref class Handler;", converted);

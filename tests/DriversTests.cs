@@ -136,6 +136,7 @@ public class DriversTests : IDisposable
 		WriteFile(Path.Combine("src", "Counter.cs"), CounterSource);
 		WriteFile(Path.Combine("src", "Shapes", "Square.cs"), ShapeSource);
 		WriteFile(Path.Combine("src", "Holder.cs"), "using Parts;\n\nnamespace Parts\n{\n\tpublic struct Corner\n\t{\n\t\tpublic int X;\n\t}\n}\n\nnamespace Shapes\n{\n\tpublic class Holder\n\t{\n\t\tprivate Square square;\n\n\t\tpublic int Left()\n\t\t{\n\t\t\tCorner corner = new Corner();\n\t\t\treturn corner.X;\n\t\t}\n\t}\n}\n");
+		WriteFile(Path.Combine("src", "Program.cs"), "using Shapes;\n\nnamespace App\n{\n\tpublic class Program\n\t{\n\t\tprivate Square square;\n\t}\n}\n");
 		string sourceFolder = Path.Combine(folder, "src");
 		string targetFolder = Path.Combine(folder, "out");
 		List<string> sourceFiles = new List<string>();
@@ -144,7 +145,7 @@ public class DriversTests : IDisposable
 
 		Conversions.ConvertSourceFolder(sourceFolder, targetFolder, sourceFiles, convertedFiles, ref lastTargetFolder);
 
-		Assert.Equal(3, sourceFiles.Count);
+		Assert.Equal(4, sourceFiles.Count);
 		Assert.Equal(targetFolder, lastTargetFolder);
 		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.h")), Describe());
 		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.cpp")), Describe());
@@ -158,6 +159,8 @@ public class DriversTests : IDisposable
 		string holder = File.ReadAllText(Path.Combine(targetFolder, "Holder.cpp"));
 		Assert.Contains("#include \"Shapes/Square.h\"\n", holder.Replace("\r\n", "\n"));
 		Assert.Contains("\t\tCorner corner = Corner();", holder);
+		// A type of a using directive's namespace is included in an unrelated namespace too.
+		Assert.Contains("#include \"Shapes/Square.h\"", File.ReadAllText(Path.Combine(targetFolder, "Program.cpp")));
 	}
 
 	[Fact]

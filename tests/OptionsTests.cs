@@ -20,6 +20,7 @@ public class OptionsTests : IDisposable
 {
 	private const string LoopSource = "class Demo\n{\n#region Fields\nprivate int total;\n#endregion\nvoid Sum(int[] values)\n{\nforeach (int v in values)\n{\ntotal += v;\n}\nstring s = \"hello world\";\n}\n}\n";
 	private const string BuilderSource = "using System.Text;\nclass Demo\n{\nprivate System.Text.StringBuilder sb = new System.Text.StringBuilder();\nvoid Build()\n{\nsb.Append(\"x\");\nSystem.Text.Encoding e = null;\n}\n}\n";
+	private const string PointSource = "class Point\n{\npublic Point(int x, int y)\n{\n}\n}\nclass Demo\n{\nvoid Run()\n{\nPoint p = new Point(1, 2);\nPoint q = new Point(4);\n}\n}\n";
 	private const string FinalizerSource = "class Demo\n{\n~Demo()\n{\n}\nvoid Run()\n{\nstring s = \"hi\";\nif (s == null)\n{\nreturn;\n}\n}\n}\n";
 
 	private readonly string folder = Path.Combine(Path.GetTempPath(), "cs2cpp-options-" + Guid.NewGuid().ToString("N"));
@@ -129,6 +130,53 @@ public class OptionsTests : IDisposable
 		WithMainWindow(delegate (cs2cpp.frmMain main)
 		{
 			Assert.Equal(after, Convert(main, BuilderSource));
+		});
+	}
+
+	/// <summary>
+	/// A member replacement of kind constructor: the Point constructor with two arguments becomes a
+	/// call of the static method the rule names, with the arguments in the rule's order; the call
+	/// with one argument stays.
+	/// </summary>
+	[Fact]
+	public void AConstructorReplacementRewritesTheConstructorCall()
+	{
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			string before = Convert(main, PointSource);
+			Assert.Contains("Point * p = new Point(1, 2);", Lines(before));
+
+			using (OptionsDialogDriver driver = new OptionsDialogDriver())
+			{
+				driver.On<frmOptions>(delegate (frmOptions options)
+				{
+					ShowPage(options, "tabCustomTypeAndMemberReplacements");
+					Find<Button>(options, "cmdAddClassName").PerformClick();
+					Find<ListView>(options, "lsvClasses").Items[0].Selected = true;
+					Find<Button>(options, "cmdAddMember").PerformClick();
+					Find<Button>(options, "cmdOK").PerformClick();
+				});
+				driver.On<frmTypeReplacement>(delegate (frmTypeReplacement dialog)
+				{
+					Find<TextBox>(dialog, "txtOriginalType").Text = "Point";
+					Find<CheckBox>(dialog, "chkReplaceTypeName").Checked = false;
+					Find<Button>(dialog, "cmdOK").PerformClick();
+				});
+				driver.On<frmMemberReplacement>(delegate (frmMemberReplacement dialog)
+				{
+					Find<RadioButton>(dialog, "optOriginalConstructor").Checked = true;
+					Find<NumericUpDown>(dialog, "numNumberArgs").Value = 2;
+					Find<TextBox>(dialog, "txtReplacementMemberName").Text = "Make";
+					Find<TextBox>(dialog, "txtNewStaticMemberClass").Text = "Points";
+					Find<TextBox>(dialog, "txtNewArgumentOrdering").Text = "a2, a1";
+					Find<Button>(dialog, "cmdOK").PerformClick();
+				});
+				OpenOptions(main);
+				driver.AssertDone();
+			}
+			string after = main.ResultText;
+			Assert.Equal(new[] { "Point * p = new Point(1, 2);" }, Removed(before, after));
+			Assert.Equal(new[] { "Point * p = Points::Make(2, 1);" }, Removed(after, before));
 		});
 	}
 

@@ -215,6 +215,11 @@ public class SnippetConversionTests : IDisposable
 		Assert.DoesNotContain("array<", cpp);
 		// The next snippet's Color is a class again: the types of the last one are forgotten.
 		Assert.Contains("\tColor * ink;\n", Convert("public class Color\n{\n}\npublic class Pen\n{\n    private Color ink;\n}\n"));
+		// A string only in an interface method still includes <string>.
+		Assert.Contains("#include <string>\n", Convert("public interface IGreeter\n{\n    void Greet(string name);\n}\n"));
+		// A nested class declared before its use in a namespace gets no forward declaration at
+		// namespace scope (where it would declare another class).
+		Assert.DoesNotContain("class Node;", Convert("namespace Outer\n{\n    public class Config\n    {\n        public class Node\n        {\n        }\n        private Node root;\n    }\n}\n"));
 	}
 
 	[Fact]
