@@ -1,31 +1,24 @@
-using System.Collections.Generic;
+using System;
 
 /// <summary>
-/// Methods whose declarations carry square brackets after the parameter list, recorded with their
-/// parameter counts, name and type text. Stand-in for the missing original: CodeDetails and
-/// AssemblyTypeHelper record into it, and nothing in the built program reads the records back.
+/// Records the indexers ("this[...]" members) of the types declared in the source: CodeDetails
+/// records each public or protected indexer a type declares, and AssemblyTypeHelper the indexers
+/// a type takes over from its base class. Each is filed in the user type table (_g841) under the
+/// type being read, so a variable of that type knows its element type.
 /// </summary>
 internal static class _g757
 {
-    internal class Entry
-    {
-        internal int ParameterCount;
-        internal int RequiredParameterCount;
-        internal string Name;
-        internal string TypeText;
-        internal bool Flag;
-    }
-
-    private static List<Entry> entries = new List<Entry>();
-
+    /// <summary>
+    /// Files an indexer of the current type (_g1259._g1298, also under its short name): its
+    /// parameter counts (either order), name, type text and whether it ends in a params array.
+    /// </summary>
     internal static void _g758(int parameterCount, int requiredParameterCount, string name, string typeText, bool flag)
     {
-        Entry entry = new Entry();
-        entry.ParameterCount = parameterCount;
-        entry.RequiredParameterCount = requiredParameterCount;
-        entry.Name = name;
-        entry.TypeText = typeText;
-        entry.Flag = flag;
-        entries.Add(entry);
+        if (typeText == null || typeText.Length == 0)
+        {
+            return;
+        }
+        _g759 indexer = new _g759(name, Math.Min(parameterCount, requiredParameterCount), Math.Max(parameterCount, requiredParameterCount), typeText, -1, flag);
+        _g841.AddIndexer(_g1259._g1298, _g1259._g1291(), indexer);
     }
 }

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The table of types from user assemblies, asked before the library tables of _g129. This
-/// version reads no user assemblies, so the table stays empty: it knows no type and no indexer,
-/// and the lookups fall through to the library tables.
+/// The table of the types declared in the source that have indexers, asked before the library
+/// tables of _g129: _g757 files each indexer under its type's qualified and short name while the
+/// source is read. A type without indexers is not in the table, and its lookups fall through to
+/// the library tables.
 /// </summary>
 internal static class _g841
 {
@@ -15,6 +16,30 @@ internal static class _g841
     internal static void _g427()
     {
         indexersByType.Clear();
+    }
+
+    /// <summary>
+    /// Files an indexer under the type's qualified name and its short name.
+    /// </summary>
+    internal static void AddIndexer(string typeName, string shortName, _g759 indexer)
+    {
+        foreach (string key in new string[] { typeName, shortName })
+        {
+            if (key == null || key.Length == 0)
+            {
+                continue;
+            }
+            List<_g759> indexers;
+            if (!indexersByType.TryGetValue(key, out indexers))
+            {
+                indexers = new List<_g759>();
+                indexersByType.Add(key, indexers);
+            }
+            if (!indexers.Contains(indexer))
+            {
+                indexers.Add(indexer);
+            }
+        }
     }
 
     /// <summary>

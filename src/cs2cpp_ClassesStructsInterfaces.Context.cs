@@ -428,7 +428,8 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 
 		/// <summary>
 		/// The type of an element of the type: an indexed array loses its first rank ("int[][]"
-		/// gives "int[]"), and a dictionary-like container gives its value type. False when the type
+		/// gives "int[]"), a dictionary-like container gives its value type and another collection
+		/// with an indexer its element type. False when the type
 		/// has no element type known here.
 		/// </summary>
 		internal static bool GetElementTypeInfo(TypeInfo type, string expression, bool withIndex, out string typeName, out string typeArguments, out string arraySuffix, bool converted)
@@ -444,7 +445,9 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 				arraySuffix = rankEnd > -1 ? type.ArraySuffix.Substring(rankEnd + 1) : "";
 				return true;
 			}
-			TypeInfo element = type._g2237;
+			// As the member walk of the type record (_g2201) steps in: a dictionary to its value type
+			// (_g2237), another indexed collection to its element type (ElementType).
+			TypeInfo element = type._g2237 ?? type.ElementType;
 			if (element != null)
 			{
 				typeName = converted ? element.ConvertedTypeName : element.TypeName;

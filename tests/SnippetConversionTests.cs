@@ -249,11 +249,15 @@ public class SnippetConversionTests : IDisposable
 			"        try\n        {\n            total++;\n        }\n        finally\n        {\n            total--;\n        }\n" +
 			"        System.Diagnostics.Debug.Assert(total > 0);\n" +
 			"        int delete = total;\n" +
-			"        return total;\n    }\n}\n");
+			"        return total;\n    }\n" +
+			"    public int Cell(Cells row)\n    {\n        return row[0].Length;\n    }\n}\n" +
+			"public struct Cells\n{\n    public string this[int i]\n    {\n        get { return \"\"; }\n    }\n}\n");
 
 		Assert.Contains("#include <iostream>\n", cpp);
 		// Members of strings and collections, which live on the stack, are reached with '.'.
 		Assert.Contains("\tint total = text.length();\n", cpp);
+		// The element a source type's indexer gives has the indexer's type: a string, reached with '.'.
+		Assert.Contains("\treturn row[0].length();\n", cpp);
 		// An IndexOf test against -1 becomes a test against npos (find gives an unsigned npos).
 		Assert.Contains("\tif (text.find(L\"x\") != string::npos)\n", cpp);
 		// An array created with new is a vector constructed in place.
