@@ -476,10 +476,72 @@ internal static class _g129
         }
 
         /// <summary>
-        /// Library members get no rewriting of their own here, so the line is left as it is.
+        /// Rewrites the uses of public instance properties of library types on variables
+        /// ("sb.Capacity"; a type of the source of the same name is no library type) as the user
+        /// properties are rewritten (_g2318): a read becomes the getter call, an assignment the
+        /// setter call when the property has a public setter (an assignment to a read-only
+        /// property is left as it is), and ++/-- on a property is expanded first.
         /// </summary>
         internal void _g116(ref string line, bool isDeclaration, string className, List<string> lines, ref int insertIndex, StringBuilder output)
         {
+            int dotIndex = -1;
+            while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(line, '.', dotIndex + 1)) > -1)
+            {
+                if (dotIndex == 0 || dotIndex == line.Length - 1)
+                {
+                    continue;
+                }
+                int position = dotIndex + 1;
+                string propertyName = StringFunctions.FirstIdentifier(line.Substring(position));
+                if (propertyName.Length == 0)
+                {
+                    continue;
+                }
+                string qualifier = CodeHelper.GetQualifierBefore(line, position);
+                string typeName, typeArguments, arraySuffix;
+                if (qualifier.Length == 0 || !_g2318._g1641(qualifier, out typeName, out typeArguments, out arraySuffix) || arraySuffix.Length > 0)
+                {
+                    continue;
+                }
+                // A type of the source itself hides a library type of the same name.
+                if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(typeName))
+                {
+                    continue;
+                }
+                PropertyInfo property = FindInstanceProperty(FindType(typeName, true), propertyName);
+                if (property == null)
+                {
+                    continue;
+                }
+                int start = OrdinalStringExtensions.LastIndexOfOrdinal(line, qualifier, dotIndex);
+                StatementConversion.ConvertPropertyIncrement(ref line, propertyName, ref position, ref start, qualifier, lines, ref insertIndex, output, ConvertCSharpToCPlusPlus.CSharpConverter.IsControlStatement(line));
+                int end = position + propertyName.Length;
+                Functions.ReplacePropertyAtPosition(ref line, propertyName, position, true, property.GetSetMethod() != null, ref end);
+                dotIndex = position;
+            }
+        }
+
+        /// <summary>
+        /// The public instance property (not an indexer) of the type or its bases with this name,
+        /// or null.
+        /// </summary>
+        private static PropertyInfo FindInstanceProperty(Type type, string propertyName)
+        {
+            if (type == null)
+            {
+                return null;
+            }
+            foreach (Type candidate in TypeAndBases(type))
+            {
+                foreach (PropertyInfo property in candidate.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    if (property.Name == propertyName && property.GetIndexParameters().Length == 0)
+                    {
+                        return property;
+                    }
+                }
+            }
+            return null;
         }
 
         /// <summary>

@@ -388,6 +388,39 @@ public class OptionsTests : IDisposable
 	}
 
 	/// <summary>
+	/// The property conversion page: with "Adjust syntax of referenced assembly property calls"
+	/// turned on, the properties of a library type are used through their getters and setters as
+	/// the source's own properties are; a read-only one that is assigned stays as it is.
+	/// </summary>
+	[Fact]
+	public void LibraryPropertiesUseGettersAndSettersOnlyWhileTheirOptionIsOn()
+	{
+		const string source = "using System;\nusing System.Text;\nclass Demo\n{\nvoid Run(StringBuilder sb, Version v)\n{\nsb.Capacity = 5;\nint c = sb.Capacity + sb.Length;\nv.Major = 3;\n}\n}\n";
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			string before = Convert(main, source);
+			using (OptionsDialogDriver driver = new OptionsDialogDriver())
+			{
+				driver.On<PropertyConversionOptions>(delegate (PropertyConversionOptions dialog)
+				{
+					Assert.False(Find<CheckBox>(dialog, "chkAdjustSyntaxOfAssemblyPropertyReferences").Checked);
+					Find<CheckBox>(dialog, "chkAdjustSyntaxOfAssemblyPropertyReferences").Checked = true;
+					Find<Button>(dialog, "cmdOK").PerformClick();
+				});
+				using (PropertyConversionOptions dialog = new PropertyConversionOptions())
+				{
+					dialog.ShowDialog(main);
+				}
+				driver.AssertDone();
+			}
+			string after = Convert(main, source);
+			Assert.Equal(new[] { "sb->Capacity = 5;", "int c = sb->Capacity + sb->Length;" }, Removed(before, after));
+			Assert.Equal(new[] { "sb->setCapacity(5);", "int c = sb->getCapacity() + sb->getLength();" }, Removed(after, before));
+			Assert.Contains("v->Major = 3;", Lines(after));
+		});
+	}
+
+	/// <summary>
 	/// What a page checks: an invalid renaming token, a type replacement without a name and a
 	/// string replacement whose regular expression does not compile each show the page's message
 	/// and keep the dialog open; cancelled, nothing of the dialog is saved, not even the C++11

@@ -290,6 +290,9 @@ public class SnippetConversionTests : IDisposable
 		// A local named like a C++ keyword gets the renaming token; the '@' the keyword carries
 		// meanwhile makes no numeric literal of it (no suffix letter of "delete" is doubled).
 		Assert.Contains("\tint delete_Renamed = total;\n", cpp);
+		// A property named like a C++ keyword is reached through its renamed accessors.
+		string renamed = Convert("public class Item\n{\n    public int union { get { return 1; } set { } }\n}\npublic class User\n{\n    public void Run(Item it)\n    {\n        it.union = it.union + 1;\n    }\n}\n");
+		Assert.Contains("\tit->setunion_Renamed(it->getunion_Renamed() + 1);\n", renamed);
 		Assert.DoesNotContain("Dorbevo", cpp);
 		Assert.DoesNotContain("->length", cpp);
 		// Framework structures (KeyValuePair, DateTime, Nullable) are values: their members take
