@@ -132,9 +132,9 @@ static class ConvertHandler
             if (usesNativeCodeProcessor)
             {
                 ProjectFileReferences.CollectIncludedFiles(ref fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList, precompiledHeadersCpp2, precompiledHeadersInf2);
-                // An SDK-style project lists no source files: it compiles the .cs files below its folder.
-                if (sourceFilePathWithNamePortionList.Count == 0)
-                    ProjectFileReferences.CollectSdkProjectFiles(fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList);
+                // An SDK-style project compiles the .cs files below its folder besides those it
+                // lists (such as linked files).
+                ProjectFileReferences.CollectSdkProjectFiles(fileContents, solutionDirectory, sourceFilePathWithNamePortionList, subDirectoryList);
                 if (!ProjectFileReferences.ValidateTargetPathDepth(outputDirectory, sourceFilePathWithNamePortionList, subDirectoryList))
                 {
                     // Leaving here still runs the finally block, so the session count and the

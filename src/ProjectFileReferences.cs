@@ -1396,7 +1396,8 @@ internal static class ProjectFileReferences
     /// The source files of an SDK-style project (&lt;Project Sdk="..."&gt;), which compiles every
     /// source file below its folder except those under its bin and obj folders, unless
     /// EnableDefaultCompileItems is false. Each file's folder relative to the project goes to
-    /// subFolders, "" for the project folder itself. Other project files add nothing.
+    /// subFolders, "" for the project folder itself; files already in sourceFiles are not added again.
+    /// Other project files add nothing.
     /// </summary>
     internal static void CollectSdkProjectFiles(string projectText, string projectFolder, List<string> sourceFiles, List<string> subFolders)
     {
@@ -1415,7 +1416,7 @@ internal static class ProjectFileReferences
         {
             string relativeFolder = GetRelativeFolder(projectFolder, System.IO.Path.GetDirectoryName(file)).TrimEnd(System.IO.Path.DirectorySeparatorChar);
             string firstFolder = relativeFolder.Split(System.IO.Path.DirectorySeparatorChar)[0];
-            if (string.Equals(firstFolder, "bin", StringComparison.OrdinalIgnoreCase) || string.Equals(firstFolder, "obj", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(firstFolder, "bin", StringComparison.OrdinalIgnoreCase) || string.Equals(firstFolder, "obj", StringComparison.OrdinalIgnoreCase) || sourceFiles.Contains(System.IO.Path.GetFullPath(file)))
             {
                 continue;
             }

@@ -61,8 +61,9 @@ namespace cs2cpp
 		/// What the command line was to produce, looked at after the run. A single source file
 		/// succeeds when its output file was written in this run; a folder when files were written
 		/// (a refused or empty folder writes none); a project group when it exists. The project
-		/// conversion reports its own failures (AppUI.SetErrorExitCode). A source that does not
-		/// exist, or arguments of no known form, fail with a message.
+		/// conversion reports its own failures (AppUI.SetErrorExitCode); a missing project file, which
+		/// it only reports, fails. A source that does not exist, or arguments of no known form, fail
+		/// with a message.
 		/// </summary>
 		private static bool CommandLineSucceeded(string[] args, DateTime start, List<string> writtenFiles)
 		{
@@ -78,7 +79,7 @@ namespace cs2cpp
 				string source = words[0].Trim();
 				string target = words[1].Trim();
 				if (source.EndsWith(CSharpSource.ProjectFileExtension, StringComparison.OrdinalIgnoreCase))
-					return true;
+					return File.Exists(source);
 				if (Directory.Exists(source))
 					return writtenFiles.Count > 0;
 				if (File.Exists(source))

@@ -73,6 +73,11 @@ public class CommandLineTests : IDisposable
 
 		Assert.True(run.ExitCode != 0, run.Describe());
 		Assert.Contains("The project group specified does not exist.", run.Output);
+
+		// A project file that does not exist is reported and fails as well.
+		run = RunProgram(Path.Combine(folder, "Missing.csproj"), Path.Combine(folder, "out"));
+		Assert.True(run.ExitCode != 0, run.Describe());
+		Assert.Contains("project specified could not be found", run.Output);
 	}
 
 	[Fact]

@@ -208,6 +208,13 @@ public class DriversTests : IDisposable
 		Assert.True(File.Exists(Path.Combine(targetFolder, "Counter.h")), Describe());
 		Assert.True(File.Exists(Path.Combine(targetFolder, "Shapes", "Square.h")), Describe());
 		Assert.False(File.Exists(Path.Combine(targetFolder, "obj", "Generated.h")));
+
+		// A file linked from outside the folder is converted besides the files below it.
+		WriteFile(Path.Combine("Shared", "Square.cs"), ShapeSource);
+		string linking = WriteFile(Path.Combine("Linking", "Linking.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\">\n  <ItemGroup>\n    <Compile Include=\"..\\Shared\\Square.cs\" Link=\"Square.cs\" />\n  </ItemGroup>\n</Project>\n");
+		WriteFile(Path.Combine("Linking", "Counter.cs"), CounterSource);
+		Conversions.ConvertProject(linking, Path.Combine(folder, "Linking - C++"), false, sourceFiles, new List<string>(), ref lastTargetFolder);
+		Assert.True(File.Exists(Path.Combine(folder, "Linking - C++", "Counter.h")), Describe());
 	}
 
 	[Fact]
