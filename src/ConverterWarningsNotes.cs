@@ -593,14 +593,6 @@ internal static class ConverterWarningsNotes
 		}
 	}
 
-	/// <summary>
-	/// Adds a free-text note, such as a renamed parameter, to the current lines.
-	/// </summary>
-	internal static void AddMessage(string message)
-	{
-		AddComment(ConverterWarningsNotesEnum_Jul10.Note, message);
-	}
-
 	internal static void RemoveCurrentLineContaining(string substringtolookfor)
 	{
 		// Removing while enumerating would make the next MoveNext throw, so only the first

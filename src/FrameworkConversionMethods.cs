@@ -1604,39 +1604,4 @@ internal static class FrameworkConversionMethods
 	/// </summary>
 	private static readonly List<string> FoundComparisons = new List<string>() { "> -1", ">-1", ">= 0", ">=0", "!= -1", "!=-1" };
 	private static readonly List<string> NotFoundComparisons = new List<string>() { "== -1", "==-1", "< 0", "<0" };
-
-	/// <summary>
-	/// Array size taken from a brace initializer: for "{1, 2, 3}" starting at openIndex it gives
-	/// "[3]". An empty or unclosed initializer gives "[]".
-	/// </summary>
-	internal static string GetInitializerArraySize(string line, int openIndex)
-	{
-		int closeIndex = ParenthesesHelper.FindClosingBracket(line, openIndex, ParenthesesType.Curly);
-		if (closeIndex > -1)
-		{
-			string contents = ParenthesesHelper.GetBracketContents(line, openIndex, closeIndex).Trim();
-			if (contents.Length > 0)
-			{
-				string[] items = StringHelper.SplitOutsideNesting(contents, ',');
-				return "[" + items.Length + "]";
-			}
-		}
-		return "[]";
-	}
-
-	/// <summary>
-	/// True for std template types with arguments, except std::shared_ptr when smart pointers are
-	/// in use.
-	/// </summary>
-	internal static bool IsStdTemplateType(string typeName, string typeArguments)
-	{
-		if (typeArguments.Length > 0 && StringMethods.StartsWithOrdinal(typeName, "std::"))
-		{
-			if (!ConverterSettings.UseNativeSmartPtr || !StringMethods.StartsWithOrdinal(typeName, "std::shared_ptr"))
-			{
-				return true;
-			}
-		}
-		return false;
-	}
 }

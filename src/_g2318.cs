@@ -1731,7 +1731,7 @@ internal static class _g2318
 
     /// <summary>
     /// Records a name declared in the current class by a statement other than a declaration (the
-    /// object of a lock statement), for IsDeclaredName.
+    /// object of a lock statement).
     /// </summary>
     internal static void AddDeclaredName(string name)
     {
@@ -1741,12 +1741,6 @@ internal static class _g2318
             declaredNames.Add(classKey, new System.Collections.Generic.List<string>());
         }
         declaredNames[classKey].Add(name);
-    }
-
-    internal static bool IsDeclaredName(string name)
-    {
-        var classKey = _g1259._g1298;
-        return declaredNames.ContainsKey(classKey) && declaredNames[classKey].Contains(name);
     }
 
     /// <summary>

@@ -332,6 +332,12 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("TODO TASK: There is no built-in support for multithreading in native C++:\n\tlock (this)\n", cpp);
 		// A handler is removed in the same form as it is added.
 		Assert.Contains("\tOnGreeted -= new Greeted(this, &Greeter::Say);\n", cpp);
+		// Only an interface parameter renamed for being a keyword is noted; a warning pragma gets
+		// the C++ form under its note.
+		string noted = Convert("public interface IShape\n{\n    void Move(int distance, int delete);\n}\npublic class Counter\n{\n    public int Count()\n    {\n#pragma warning disable 168\n        int unused;\n#pragma warning restore 168\n        return 1;\n    }\n}\n");
+		Assert.DoesNotContain("The parameter distance", noted);
+		Assert.Contains("NOTE: The parameter delete was renamed since it is a keyword\n\tvirtual void Move(int distance, int delete_Renamed) = 0;\n", noted);
+		Assert.Contains("TODO TASK: C++ #pragma warning numbers are different from C# #pragma warning numbers:\n#pragma warning( disable: 168 )\n", noted);
 	}
 
 	[Fact]

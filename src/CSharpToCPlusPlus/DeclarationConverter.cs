@@ -2698,11 +2698,11 @@ namespace CSharpToCPlusPlus
 						TypeMapper._g244(name, true, symbol._g2252);
 					}
 				}
-				// This message is added for every parameter of a declaration-only member, whatever
-				// its name.
-				if (isDeclarationOnly)
+				// A declaration-only member notes each parameter named like a reserved word of the
+				// target: it came escaped with '@' and is renamed.
+				if (isDeclarationOnly && StringExtensions.StartsWithChar(name, '@') && _g969._g981(name.Substring(1)))
 				{
-					ConverterWarningsNotes.AddComment(CommentKind.Note, "The parameter " + name + " was renamed since it is a keyword");
+					ConverterWarningsNotes.AddComment(CommentKind.Note, "The parameter " + name.Substring(1) + " was renamed since it is a keyword");
 				}
 			}
 		}
@@ -2949,6 +2949,17 @@ namespace CSharpToCPlusPlus
 		internal static void ConvertPreprocessorLine(ref string line)
 		{
 			line = CodeLineHelper.RemoveSpaceAfterHash(line);
+			// Warning numbers differ between the languages, so the converted pragma gets a note.
+			StringFunctions.ReplaceOutsideLiterals(ref line, "#pragma warning disable", "#pragma warning( disable:", false, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, "#pragma warning restore", "#pragma warning( default:", false, false, true);
+			if (StringExtensions.StartsWithOrdinal(line.TrimStart(), "#pragma warning("))
+			{
+				line = line + " )";
+				line = line.Replace(", ", " ");
+				line = line.Replace(",", " ");
+				ConverterWarningsNotes.AddComment(NoteKind.PragmaWarning);
+				return;
+			}
 			if (StringFunctions.StartsWithText(line.TrimStart(), "#if", true, false) || StringFunctions.StartsWithText(line.TrimStart(), "#elif", true, false))
 			{
 				ConvertConditionalDirective(ref line);
