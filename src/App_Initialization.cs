@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Notification = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using Comment = CommentDefinition;
+using Comment = ConversionNoteOption;
 using Category = CommentKind;
 
 /// <summary>

@@ -1,9 +1,25 @@
+using NoteCategory = CommentKind;
+using NoteKind = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+
+/// <summary>
+/// One entry of the notes table that ConverterWarningsNotes fills: the message text, its kind
+/// (note, warning or to-do), whether it is shown when no option says otherwise, and whether the
+/// original line is added after it.
+/// </summary>
 internal class ConversionNoteOption
 {
     internal string Name;
     internal NoteCategory Category;
     internal bool Enabled;
     internal bool ShowInOutput;
+
+    /// <summary>
+    /// The flag is the placement flag: true adds the original line after the message. The entry
+    /// is shown by default.
+    /// </summary>
+    internal ConversionNoteOption(string name, NoteCategory category, bool showInOutput) : this(name, category, true, showInOutput)
+    {
+    }
 
     internal ConversionNoteOption(string name, NoteCategory category, bool enabled, bool showInOutput)
     {

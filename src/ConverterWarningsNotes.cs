@@ -5,7 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using ConverterWarningsNotesEnum = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 using ConverterWarningsNotesEnum_Jul10 = CommentKind;
-using InformationRuleFoundCount = CommentDefinition;
+using InformationRuleFoundCount = ConversionNoteOption;
 using ConverterWarningsNotes_Jul10 = CppConversionComments;
 using StringHelper = StringFunctions;
 
@@ -155,7 +155,7 @@ internal static class ConverterWarningsNotes
 	/// </summary>
 	internal static bool DoesWarningNoteTodoExist(ConverterWarningsNotesEnum val)
 	{
-		return (FoundMessages.ContainsKey(val) && Convert.ToBoolean(DorbevoSettings.GetOptionValue(InformationRuleFoundCount.GetRuleNameFromEnum(val), FoundMessages[val].DefaultValue.ToString())));
+		return (FoundMessages.ContainsKey(val) && Convert.ToBoolean(DorbevoSettings.GetOptionValue(InformationRuleFoundCount.GetDisplayMessageKey(val), FoundMessages[val].Enabled.ToString())));
 	}
 
 	internal static void AddComment(ConverterWarningsNotesEnum val)
@@ -176,8 +176,8 @@ internal static class ConverterWarningsNotes
 			return;
 		}
 
-		UpdateTextCounts(FoundMessages[val].Type);
-		string output = ConvertTextToString(FoundMessages[val].Text, FoundMessages[val].Type);
+		UpdateTextCounts(FoundMessages[val].Category);
+		string output = ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category);
 		// A template containing "..." is a slot that must be filled, so it is dropped when no
 		// extra text is given. A template without "..." is dropped when extra text is given.
 		// Otherwise every "..." is replaced, for example "Type ... is not supported" with "Foo"
@@ -203,7 +203,7 @@ internal static class ConverterWarningsNotes
 		}
 		// The original line is appended after the message, so it always follows the first message
 		// that asks for it.
-		if (FoundMessages[val].AddOriginalLine)
+		if (FoundMessages[val].ShowInOutput)
 		{
 			AddOriginalLine();
 		}
@@ -259,14 +259,14 @@ internal static class ConverterWarningsNotes
 			return;
 		}
 
-		UpdateTextCounts(FoundMessages[val].Type);
+		UpdateTextCounts(FoundMessages[val].Category);
 		// The separator is appended before the ellipsis checks, so a dropped message still leaves
 		// a newline in stb.
 		if (stb.Length > 0)
 		{
 			stb.Append(StringHelper.NewLine);
 		}
-		string output = ConvertTextToString(FoundMessages[val].Text, FoundMessages[val].Type);
+		string output = ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category);
 		if (extraAssignment.Length == 0 && output.Contains("..."))
 		{
 			return;
@@ -280,7 +280,7 @@ internal static class ConverterWarningsNotes
 			output = output.Replace("...", extraAssignment);
 		}
 		stb.Append("//" + output);
-		if (FoundMessages[val].AddOriginalLine)
+		if (FoundMessages[val].ShowInOutput)
 		{
 			AddOriginalLine(stb);
 		}
@@ -317,9 +317,9 @@ internal static class ConverterWarningsNotes
 			return;
 		}
 
-		UpdateTextCounts(FoundMessages[val].Type);
-		lines.Add("//" + ConvertTextToString(FoundMessages[val].Text, FoundMessages[val].Type));
-		if (FoundMessages[val].AddOriginalLine)
+		UpdateTextCounts(FoundMessages[val].Category);
+		lines.Add("//" + ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category));
+		if (FoundMessages[val].ShowInOutput)
 		{
 			// HandleSettings rewrites mOriginalCodeText in place. Unlike AddOriginalLine, this
 			// path has no null check or once-only guard.
@@ -358,8 +358,8 @@ internal static class ConverterWarningsNotes
 			return;
 		}
 
-		UpdateTextCounts(FoundMessages[val].Type);
-		lines.Insert(index, "//" + ConvertTextToString(FoundMessages[val].Text, FoundMessages[val].Type));
+		UpdateTextCounts(FoundMessages[val].Category);
+		lines.Insert(index, "//" + ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category));
 	}
 	internal static void AddCommentToList(List<string> lines, int index, ConverterWarningsNotesEnum_Jul10 val, string extraAssignment)
 	{
@@ -384,8 +384,8 @@ internal static class ConverterWarningsNotes
 			return;
 		}
 
-		UpdateTextCounts(FoundMessages[val].Type);
-		output += "//" + ConvertTextToString(FoundMessages[val].Text, FoundMessages[val].Type);
+		UpdateTextCounts(FoundMessages[val].Category);
+		output += "//" + ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category);
 	}
 	internal static void AddCommentToStringForXml(ref string output, ConverterWarningsNotesEnum_Jul10 val, string extraAssignment)
 	{

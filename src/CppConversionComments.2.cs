@@ -1,4 +1,5 @@
 using CSharpToVBConverter.Entity.Enums;
+using CommentDefinition = ConversionNoteOption;
 
 internal static partial class CppConversionComments
 {

@@ -5,6 +5,7 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using CSharpToVBConverter.Entity.Enums;
 using CommentCategory = CommentKind;
+using CommentDefinition = ConversionNoteOption;
 
     /// <summary>
     /// Registers the fixed wording, category and flag for each note the converter can insert where

@@ -66,12 +66,12 @@ internal class ctlMessageActivation : UserControl
 		CommonUtilities.AddCheckBoxColumn(grdMessages, "Active", 60);
 		CommonUtilities.AddTextBoxColumn(grdMessages, "Type", 80, 20, false, true);
 		CommonUtilities.AddTextBoxColumn(grdMessages, "Message", 590, 1000, true, true);
-		foreach (KeyValuePair<CodeCommentWarning, CommentDefinition> message in ConverterWarningsNotes.Messages)
+		foreach (KeyValuePair<CodeCommentWarning, ConversionNoteOption> message in ConverterWarningsNotes.Messages)
 		{
 			int rowIndex = grdMessages.Rows.Add();
-			grdMessages[0, rowIndex].Value = Convert.ToBoolean(DorbevoSettings.GetOptionValue(CommentDefinition.GetRuleNameFromEnum(message.Key), message.Value.DefaultValue.ToString()));
-			grdMessages[1, rowIndex].Value = message.Value.Type.ToString();
-			grdMessages[2, rowIndex].Value = message.Value.Text;
+			grdMessages[0, rowIndex].Value = Convert.ToBoolean(DorbevoSettings.GetOptionValue(ConversionNoteOption.GetDisplayMessageKey(message.Key), message.Value.Enabled.ToString()));
+			grdMessages[1, rowIndex].Value = message.Value.Category.ToString();
+			grdMessages[2, rowIndex].Value = message.Value.Name;
 			grdMessages.Rows[rowIndex].Tag = message.Key;
 		}
 	}
@@ -82,7 +82,7 @@ internal class ctlMessageActivation : UserControl
 		foreach (DataGridViewRow row in grdMessages.Rows)
 		{
 			CodeCommentWarning message = (CodeCommentWarning)row.Tag;
-			DorbevoSettings.SetOptionValue(CommentDefinition.GetRuleNameFromEnum(message), Convert.ToBoolean(row.Cells[0].Value).ToString().ToLower());
+			DorbevoSettings.SetOptionValue(ConversionNoteOption.GetDisplayMessageKey(message), Convert.ToBoolean(row.Cells[0].Value).ToString().ToLower());
 		}
 	}
 }

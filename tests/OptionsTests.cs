@@ -344,6 +344,7 @@ public class OptionsTests : IDisposable
 				Find<Button>(options, "cmdOK").PerformClick();
 			});
 			after = main.ResultText;
+			Assert.Equal("false", DorbevoSettings.GetOptionValue("Finalizer-display message", null));
 			Assert.Equal(warnings, Removed(before, after));
 			Assert.Empty(Removed(after, before));
 		});

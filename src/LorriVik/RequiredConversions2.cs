@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CodeIssueType = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using UnconvertedCodeMessage = CommentDefinition;
+using UnconvertedCodeMessage = ConversionNoteOption;
 using UnconvertedCodeMessageStyles = CommentKind;
 
 namespace LorriVik
