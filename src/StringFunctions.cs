@@ -564,16 +564,6 @@ internal static partial class StringFunctions
         return false;
     }
 
-    /// <summary>
-    /// The reverse of ContainsCharNotIn: true when every character of text is one of
-    /// allowedChars, so an empty text gives true.
-    /// </summary>
-    [DebuggerStepThrough]
-    internal static bool ContainsOnly(string text, string allowedChars)
-    {
-        return !ContainsCharNotIn(text, allowedChars);
-    }
-
     [DebuggerStepThrough]
     internal static string KeepOnlyChars(string text, string keptChars)
     {

@@ -40,10 +40,4 @@ internal class ArityMapping
 {
 	internal string Name;
 	internal int ArgumentCount;
-
-	internal ArityMapping(string name, int argumentCount)
-	{
-		Name = name;
-		ArgumentCount = argumentCount;
-	}
 }

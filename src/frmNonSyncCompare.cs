@@ -67,13 +67,6 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 		this.mnuTargetFindAgain.Enabled = false;
 		this.ShowDialog(OwnerForm);
 	}
-	/// <summary>
-	/// The viewer of the files a conversion wrote: the converted list alone, the original list
-	/// left empty. Like the constructor above, it returns when the dialog closes.
-	/// </summary>
-	internal frmNonSyncCompare(System.Windows.Forms.Form OwnerForm, System.Collections.Generic.List<string> ConvertedCode) : this(OwnerForm, new System.Collections.Generic.List<string>(), ConvertedCode, false, false)
-	{
-	}
 	protected override void Dispose(bool disposing)
 	{
 		if (disposing && components != null)

@@ -252,7 +252,7 @@ public class ScreensTests : IDisposable
 					found = ((RichTextBox)ScreensDialogDriver.Find(viewer, "txtConverted")).SelectionStart;
 					viewer.Close();
 				});
-				new frmNonSyncCompare(main, new List<string> { header }).Dispose();
+				new frmNonSyncCompare(main, new List<string>(), new List<string> { header }, false, false).Dispose();
 				driver.AssertDone();
 			}
 			Assert.Contains("class Square", shown);

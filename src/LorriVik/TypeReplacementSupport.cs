@@ -145,13 +145,6 @@ namespace LorriVik
         internal int StartIndex;
         internal bool IsFunctionPointerHandled;
         internal bool IsFunctionPointerSkipped;
-
-        internal BCLTypeNameForFunctionPtr(string type, string delegateName, int startIndex)
-        {
-            Type = type;
-            DelegateName = delegateName;
-            StartIndex = startIndex;
-        }
     }
 
     /// <summary>
