@@ -482,6 +482,10 @@ internal static partial class DorbevoSettings
 		if (Current != store)
 			current = store;
 		Save();
+		// The imported options are not set through ConverterSettings, so the refreshes its setters
+		// run are run here.
+		CSToCPlusPlus.NativeHeaderSnippets.RefreshUnorderedMapHeader();
+		CSToCPlusPlus.NativeHeaderSnippets.RefreshOptionalHeader();
 		return true;
 	}
 

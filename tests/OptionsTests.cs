@@ -181,6 +181,30 @@ public class OptionsTests : IDisposable
 	}
 
 	/// <summary>
+	/// "Convert .NET Dictionary to std::unordered_map" takes effect at the next conversion, and so
+	/// does a settings import that turns it back on: no restart is needed.
+	/// </summary>
+	[Fact]
+	public void TheDictionaryOptionTakesEffectWithoutARestart()
+	{
+		const string source = "using System.Collections.Generic;\nclass Demo\n{\nprivate Dictionary<string, int> counts;\n}\n";
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			string before = Convert(main, source);
+			string backup = Path.Combine(folder, "backup.dat");
+			DorbevoSettings.ExportToBackupFile(backup);
+			ChangeOptions(main, delegate (frmOptions options)
+			{
+				Find<CheckBox>(options, "chkConvertDictionaryToUnorderedMap").Checked = false;
+				Find<Button>(options, "cmdOK").PerformClick();
+			});
+			Assert.Equal(new[] { "#include <map>", "std::map<std::wstring, int> counts;" }, Removed(main.ResultText, before));
+			Assert.True(DorbevoSettings.CommandLineImportFromBackupFile(backup));
+			Assert.Equal(before, Convert(main, source));
+		});
+	}
+
+	/// <summary>
 	/// The Override Type Handling page: a type allocated on the stack is no longer a pointer.
 	/// </summary>
 	[Fact]

@@ -1,9 +1,10 @@
 namespace CSToCPlusPlus
 {
 	/// <summary>
-	/// Called by the ConverterSettings setters whose options change an emitted header. This
-	/// program keeps no cached header text: IncludeFileManager builds the includes from the current
-	/// option values at each conversion, so there is nothing to rebuild here.
+	/// Called by the ConverterSettings setters whose options change an emitted header, and after a
+	/// settings import. The Dictionary entries of NativeTypeConversion's type table are filled once
+	/// by its static constructor, so they are set again here from the option's current value. The
+	/// optional options keep nothing of their own: they are read where they are used (_g2208).
 	/// </summary>
 	internal static class NativeHeaderSnippets
 	{
@@ -13,6 +14,7 @@ namespace CSToCPlusPlus
 
 		internal static void RefreshUnorderedMapHeader()
 		{
+			NativeTypeConversion.SetDictionaryReplacement();
 		}
 	}
 }
