@@ -2151,21 +2151,80 @@ internal static class NativeTypeConversion
 		StringFunctions.ReplaceUnqualified(ref s, "std::wstring ,", "std::wstring,");
 		StringFunctions.ReplaceUnqualified(ref s, "std::wstring >", "std::wstring>");
 	}
-	internal static void ConvertDoubleLimits(ref string s, ref bool usesFloatLimits)
+	private static readonly System.Collections.Generic.List<string> FloatingPointTypeNames = new System.Collections.Generic.List<string>() {"double", "float"};
+
+	private static readonly System.Collections.Generic.List<string> IntegralTypeNames = new System.Collections.Generic.List<string>() {"byte", "sbyte", "char", "int", "long", "short", "uint", "ulong", "ushort"};
+
+	internal static void ConvertNumericPropertyReferences(ref string OutputString, ref bool usesLimits)
 	{
-		StringFunctions.ReplaceUnqualified(ref s, "System.Double.MaxValue", "double.MaxValue");
-		StringFunctions.ReplaceUnqualified(ref s, "Double.MaxValue", "double.MaxValue");
-		if (StringFunctions.IndexOfUnqualified(s, "double.MaxValue", 0) > -1)
+		// Every pattern handled below contains a '.', so a string without one can be skipped
+		// cheaply.
+		if (OrdinalStringExtensions.IndexOfChar(OutputString, '.') == -1)
 		{
-			StringFunctions.ReplaceUnqualified(ref s, "double.MaxValue", "DBL_MAX");
-			usesFloatLimits = true;
+			return;
 		}
-		StringFunctions.ReplaceUnqualified(ref s, "System.Double.MinValue", "double.MinValue");
-		StringFunctions.ReplaceUnqualified(ref s, "Double.MinValue", "double.MinValue");
-		if (StringFunctions.IndexOfUnqualified(s, "double.MinValue", 0) > -1)
+
+		// The first type list maps MinValue to lowest(), which is the most negative value. For
+		// floating-point types min() would give the smallest positive value instead. The infinity
+		// properties are only converted for this list.
+		if (OrdinalStringExtensions.IndexOfOrdinal(OutputString, ".MaxValue") > -1 || OrdinalStringExtensions.IndexOfOrdinal(OutputString, ".MinValue") > -1 || OrdinalStringExtensions.IndexOfOrdinal(OutputString, ".PositiveInfinity") > -1 || OrdinalStringExtensions.IndexOfOrdinal(OutputString, ".NegativeInfinity") > -1)
 		{
-			StringFunctions.ReplaceUnqualified(ref s, "double.MinValue", "-DBL_MAX");
-			usesFloatLimits = true;
+			foreach (string dotNetType in FloatingPointTypeNames)
+			{
+				StringFunctions.ReplaceUnqualified(ref OutputString, dotNetType + ".MaxValue", "std::numeric_limits<" + dotNetType + ">::max()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, dotNetType + ".MinValue", "std::numeric_limits<" + dotNetType + ">::lowest()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, dotNetType + ".PositiveInfinity", "std::numeric_limits<" + dotNetType + ">::infinity()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, dotNetType + ".NegativeInfinity", "-std::numeric_limits<" + dotNetType + ">::infinity()", true, false, true);
+
+				// Each type can appear as a short name, a System-prefixed name or a strict name.
+				// All three spellings map to the same numeric_limits<dotNetType> form.
+				string systemPrefixedDotNetType = SyntaxIdentification.GetSystemTypeName(dotNetType);
+
+				StringFunctions.ReplaceUnqualified(ref OutputString, systemPrefixedDotNetType + ".MaxValue", "std::numeric_limits<" + dotNetType + ">::max()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, systemPrefixedDotNetType + ".MinValue", "std::numeric_limits<" + dotNetType + ">::lowest()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, systemPrefixedDotNetType + ".PositiveInfinity", "std::numeric_limits<" + dotNetType + ">::infinity()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, systemPrefixedDotNetType + ".NegativeInfinity", "-std::numeric_limits<" + dotNetType + ">::infinity()", true, false, true);
+
+				string strictSystemPrefixedDotNetType = SyntaxIdentification.GetClrTypeName(systemPrefixedDotNetType);
+
+				StringFunctions.ReplaceUnqualified(ref OutputString, strictSystemPrefixedDotNetType + ".MaxValue", "std::numeric_limits<" + dotNetType + ">::max()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, strictSystemPrefixedDotNetType + ".MinValue", "std::numeric_limits<" + dotNetType + ">::lowest()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, strictSystemPrefixedDotNetType + ".PositiveInfinity", "std::numeric_limits<" + dotNetType + ">::infinity()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, strictSystemPrefixedDotNetType + ".NegativeInfinity", "-std::numeric_limits<" + dotNetType + ">::infinity()", true, false, true);
+			}
+
+			// The flag is only ever raised here and never cleared. It is set only once a
+			// numeric_limits reference has actually been produced.
+			if (!usesLimits && OrdinalStringExtensions.IndexOfOrdinal(OutputString, "std::numeric_limits") > -1)
+			{
+				usesLimits = true;
+			}
+		}
+
+		if (OrdinalStringExtensions.IndexOfOrdinal(OutputString, ".MaxValue") > -1 || OrdinalStringExtensions.IndexOfOrdinal(OutputString, ".MinValue") > -1)
+		{
+			foreach (string dotNetType in IntegralTypeNames)
+			{
+				StringFunctions.ReplaceUnqualified(ref OutputString, dotNetType + ".MaxValue", "std::numeric_limits<" + dotNetType + ">::max()", true, false, true);
+				// The second list maps MinValue to min(), which equals lowest() only for integral
+				// types.
+				StringFunctions.ReplaceUnqualified(ref OutputString, dotNetType + ".MinValue", "std::numeric_limits<" + dotNetType + ">::min()", true, false, true);
+
+				string systemPrefixedDotNetType = SyntaxIdentification.GetSystemTypeName(dotNetType);
+
+				StringFunctions.ReplaceUnqualified(ref OutputString, systemPrefixedDotNetType + ".MaxValue", "std::numeric_limits<" + dotNetType + ">::max()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, systemPrefixedDotNetType + ".MinValue", "std::numeric_limits<" + dotNetType + ">::min()", true, false, true);
+
+				string strictSystemPrefixedDotNetType = SyntaxIdentification.GetClrTypeName(systemPrefixedDotNetType);
+
+				StringFunctions.ReplaceUnqualified(ref OutputString, strictSystemPrefixedDotNetType + ".MaxValue", "std::numeric_limits<" + dotNetType + ">::max()", true, false, true);
+				StringFunctions.ReplaceUnqualified(ref OutputString, strictSystemPrefixedDotNetType + ".MinValue", "std::numeric_limits<" + dotNetType + ">::min()", true, false, true);
+			}
+
+			if (!usesLimits && OrdinalStringExtensions.IndexOfOrdinal(OutputString, "std::numeric_limits") > -1)
+			{
+				usesLimits = true;
+			}
 		}
 	}
 	internal static void ConvertMathMethods(ref string s, ref bool usesMath, ref bool usesMathDefines)

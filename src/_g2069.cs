@@ -814,6 +814,13 @@ static class _g2069
                                             }
 
                                             StatementConversion.RemoveCheckedKeywords(ref line, out bool _);
+                                            // A field initializer takes the numeric limits as a
+                                            // statement does, before its type names are converted.
+                                            if (ConversionController.IsNative)
+                                            {
+                                                NativeTypeConversion.ConvertNumericPropertyReferences(ref line, ref needsInclude14);
+                                            }
+
                                             DeclarationConverter.ConvertFieldDeclaration(ref line, state._g2113, false, separateSource, state._g2109, out string sourceDefinition);
                                             // In split mode a static field definition also goes to
                                             // the source text, set apart by a blank line when the
@@ -1266,7 +1273,7 @@ static class _g2069
                                     {
                                         NativeTypeConversion.ConvertConsoleMethods(ref line, ref needsInclude10, ref needsInclude11, isDeclaration, state._g2079);
                                         NativeTypeConversion.ConvertMathMethods(ref line, ref needsInclude12, ref needsInclude13);
-                                        NativeTypeConversion.ConvertDoubleLimits(ref line, ref needsInclude14);
+                                        NativeTypeConversion.ConvertNumericPropertyReferences(ref line, ref needsInclude14);
                                         NativeTypeConversion.ConvertThreadSleep(ref line);
                                         NativeTypeConversion.ConvertStringAndCharMethods(ref line, ref needsInclude15);
                                         if (state._g2093 && state._g2094.Length > 0)

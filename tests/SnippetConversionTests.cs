@@ -223,6 +223,14 @@ public class SnippetConversionTests : IDisposable
 	}
 
 	[Fact]
+	public void NumericLimitsBecomeNumericLimitsCalls()
+	{
+		string cpp = Convert("public class Range\n{\n    public int Max = int.MaxValue;\n    public double Low = System.Double.MinValue;\n}\n");
+
+		Assert.Contains(Lines("#include <limits>", "", "class Range", "{", "public:", "\tint Max = std::numeric_limits<int>::max();", "\tdouble Low = std::numeric_limits<double>::lowest();"), cpp);
+	}
+
+	[Fact]
 	public void StatementsKeepTheirMeaning()
 	{
 		string cpp = Convert(

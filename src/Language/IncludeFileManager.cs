@@ -300,7 +300,7 @@ namespace Language
                 header_include_list.Add(include);
         }
 
-        internal static string GetHeaderIncludes(bool no_includes, string include_root, bool uses_string, bool uses_map, bool uses_unordered_map, bool uses_vector, bool uses_list, bool uses_queue, bool uses_stack, bool uses_set, bool uses_algorithm, bool uses_iostream, bool uses_iomanip, bool uses_cmath, bool uses_math_defines, bool uses_float_h, bool uses_cctype, bool uses_stdexcept, bool uses_boost_foreach, bool uses_tchar, bool uses_string_converter, bool uses_vector_helper, bool separate_header)
+        internal static string GetHeaderIncludes(bool no_includes, string include_root, bool uses_string, bool uses_map, bool uses_unordered_map, bool uses_vector, bool uses_list, bool uses_queue, bool uses_stack, bool uses_set, bool uses_algorithm, bool uses_iostream, bool uses_iomanip, bool uses_cmath, bool uses_math_defines, bool uses_limits, bool uses_cctype, bool uses_stdexcept, bool uses_boost_foreach, bool uses_tchar, bool uses_string_converter, bool uses_vector_helper, bool separate_header)
         {
             string result = "";
 
@@ -373,8 +373,8 @@ namespace Language
                 if (uses_cmath)
                     result += "#include <cmath>" + StringFunctions.NewLine;
 
-                if (uses_float_h)
-                    result += "#include <float.h>" + StringFunctions.NewLine;
+                if (uses_limits)
+                    result += "#include <limits>" + StringFunctions.NewLine;
 
                 if (uses_cctype)
                     result += "#include <cctype>" + StringFunctions.NewLine;
