@@ -1013,38 +1013,6 @@ namespace CSToCPlusPlus
 			}
 		}
 
-		private const string m_cIncludeBaseTypesKey = "Include headers of base types";
-		/// <summary>
-		/// A type used as a base class has its header included rather than forward-declared.
-		/// </summary>
-		internal static bool IncludeBaseTypes
-		{
-			get
-			{
-				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cIncludeBaseTypesKey, "true"));
-			}
-			set
-			{
-				DorbevoSettings.SetOptionValue(m_cIncludeBaseTypesKey, value.ToString().ToLower());
-			}
-		}
-
-		private const string m_cAllowAddressOfTemporaryKey = "Allow address of temporary";
-		/// <summary>
-		/// When false, a named temporary is declared wherever native output would take the address of a temporary.
-		/// </summary>
-		internal static bool AllowAddressOfTemporary
-		{
-			get
-			{
-				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cAllowAddressOfTemporaryKey, "false"));
-			}
-			set
-			{
-				DorbevoSettings.SetOptionValue(m_cAllowAddressOfTemporaryKey, value.ToString().ToLower());
-			}
-		}
-
 		private const string m_cPreserveCommentsKey = "Preserve comments";
 		/// <summary>
 		/// Comments inside otherwise empty blocks are kept.
@@ -1077,22 +1045,6 @@ namespace CSToCPlusPlus
 			}
 		}
 
-		private const string m_cOptionalConvertsToBoolKey = "Optional converts to bool";
-		/// <summary>
-		/// A null test of an optional value uses its bool conversion instead of has_value().
-		/// </summary>
-		internal static bool OptionalConvertsToBool
-		{
-			get
-			{
-				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cOptionalConvertsToBoolKey, "false"));
-			}
-			set
-			{
-				DorbevoSettings.SetOptionValue(m_cOptionalConvertsToBoolKey, value.ToString().ToLower());
-			}
-		}
-
 		private const string m_cKeepEnumBaseTypesKey = "Keep enum base types";
 		/// <summary>
 		/// The underlying type of an enum is kept in native output.
@@ -1106,22 +1058,6 @@ namespace CSToCPlusPlus
 			set
 			{
 				DorbevoSettings.SetOptionValue(m_cKeepEnumBaseTypesKey, value.ToString().ToLower());
-			}
-		}
-
-		private const string m_cUseTypeNameInTemplateDeclarationsKey = "Use typename in template declarations";
-		/// <summary>
-		/// Generic type parameters become 'template<typename T>'.
-		/// </summary>
-		internal static bool UseTypeNameInTemplateDeclarations
-		{
-			get
-			{
-				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseTypeNameInTemplateDeclarationsKey, "true"));
-			}
-			set
-			{
-				DorbevoSettings.SetOptionValue(m_cUseTypeNameInTemplateDeclarationsKey, value.ToString().ToLower());
 			}
 		}
 
@@ -1170,65 +1106,6 @@ namespace CSToCPlusPlus
 			set
 			{
 				DorbevoSettings.SetOptionValue(m_cUseUnixLineEndingsKey, value.ToString().ToLower());
-			}
-		}
-
-		private const string m_cWriteHelperHeadersKey = "Write helper headers";
-		/// <summary>
-		/// The helper headers holding the used helper definitions are written with a project conversion.
-		/// </summary>
-		internal static bool WriteHelperHeaders
-		{
-			get
-			{
-				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cWriteHelperHeadersKey, "true"));
-			}
-			set
-			{
-				DorbevoSettings.SetOptionValue(m_cWriteHelperHeadersKey, value.ToString().ToLower());
-			}
-		}
-
-		private const string m_cIgnoreCommentedBlocksKey = "Ignore commented blocks";
-		/// <summary>
-		/// Commented-out project items are listed instead of converted.
-		/// </summary>
-		internal static bool IgnoreCommentedBlocks
-		{
-			get
-			{
-				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cIgnoreCommentedBlocksKey, "false"));
-			}
-			set
-			{
-				DorbevoSettings.SetOptionValue(m_cIgnoreCommentedBlocksKey, value.ToString().ToLower());
-			}
-		}
-
-		private const string m_cUseStandardLibraryKey = "Use standard library member renames";
-		/// <summary>
-		/// Members of known types are renamed to their standard library equivalents.
-		/// </summary>
-		internal static bool UseStandardLibrary
-		{
-			get
-			{
-				return Convert.ToBoolean(DorbevoSettings.GetOptionValue(m_cUseStandardLibraryKey, "true"));
-			}
-			set
-			{
-				DorbevoSettings.SetOptionValue(m_cUseStandardLibraryKey, value.ToString().ToLower());
-			}
-		}
-
-		/// <summary>
-		/// Derived, not stored: nullable types become an optional type of either library.
-		/// </summary>
-		internal static bool UseOptional
-		{
-			get
-			{
-				return UseBoostOptional || UseStdOptional;
 			}
 		}
 
