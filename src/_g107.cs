@@ -26,6 +26,8 @@ internal class _g107
 
     private Dictionary<Type, _g2261> delegates = new Dictionary<Type, _g2261>();
 
+    private Dictionary<string, List<_g2308>> eventMembers = new Dictionary<string, List<_g2308>>(); // events
+
     private bool loaded = false;
 
     /// <summary>
@@ -157,6 +159,32 @@ internal class _g107
     }
 
     /// <summary>
+    /// Rewrites the handler attached to (+=) or removed from (-=) an event of a type of the table
+    /// on a variable of that type, as the source's own events are rewritten (_g2318._g2327): a
+    /// method name becomes a new delegate of the event's handler type.
+    /// </summary>
+    internal bool _g57(ref string code, bool option, List<string> lines, int lineIndex, string context, string eventName, int position)
+    {
+        List<_g2308> candidates;
+        if (this.eventMembers.TryGetValue(eventName, out candidates))
+        {
+            foreach (var func in candidates)
+            {
+                int start;
+                int end;
+                string matchedText;
+                var matched = ConvSymbols.IndexOfReferenceNL(code, eventName, VariableScope.Global, position, false, func._g2058, false, "", out matchedText, context, out start, out end, false, option, (this is _g111 ? CodeOrigin.SystemAssemblyCode : CodeOrigin.CustomAssemblyCode)) > -1;
+                if (matched)
+                {
+                    CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, eventName, matchedText, lines, lineIndex, end, func._g2312, func._g2313);
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
     /// Takes the public and protected members of a base type of the table over into the class
     /// being read (className) through the declarations registry: methods, properties other than
     /// indexers (those come through AssemblyTypeHelper.RegisterMemberVariables) and fields. A
@@ -256,7 +284,34 @@ internal class _g107
             }
 
             if (!sameName.Contains(type))
+            {
                 sameName.Add(type);
+
+                // An event whose handler type cannot be read is left out.
+                try
+                {
+                    foreach (var eventInfo in type.GetEvents())
+                    {
+                        string handlerTypeName;
+                        string handlerTypeArguments;
+                        string handlerTypeSuffix;
+                        AssemblyTypeHelper.GetTypeNames(eventInfo.EventHandlerType, out handlerTypeName, out handlerTypeArguments, out handlerTypeSuffix);
+                        _g2308 eventMember = new _g2308(eventInfo.Name, fullName, false, handlerTypeName, handlerTypeArguments, false, false);
+                        List<_g2308> sameEvent;
+
+                        if (!eventMembers.TryGetValue(eventInfo.Name, out sameEvent))
+                        {
+                            sameEvent = new List<_g2308>();
+                            eventMembers.Add(eventInfo.Name, sameEvent);
+                        }
+
+                        sameEvent.Add(eventMember);
+                    }
+                }
+                catch
+                {
+                }
+            }
         }
 
         // Shapes built before may now have more candidates.

@@ -189,10 +189,25 @@ internal static class _g129
         }
 
         /// <summary>
-        /// Library members get no rewriting of their own here, so the line is left as it is.
+        /// Rewrites the handlers attached to or removed from events of library types
+        /// ("timer.Elapsed += OnElapsed;") through the catalogues of the framework and referenced
+        /// types (_g107._g57). Native C++ has no .NET events, so there the line is left as it is.
         /// </summary>
         internal void _g69(ref string line, bool isDeclaration, List<string> lines, int lineIndex, string className)
         {
+            if (Language.ConversionController.IsNative)
+            {
+                return;
+            }
+            int dotIndex = -1;
+            while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(line, '.', dotIndex + 1)) > -1)
+            {
+                string eventName = StringFunctions.FirstIdentifier(line.Substring(dotIndex + 1));
+                if (eventName.Length > 0 && !AssemblyTypeHelper.CoreAssemblyTypes._g57(ref line, isDeclaration, lines, lineIndex, className, eventName, dotIndex))
+                {
+                    AssemblyTypeHelper.ReferencedAssemblyTypes._g57(ref line, isDeclaration, lines, lineIndex, className, eventName, dotIndex);
+                }
+            }
         }
 
         /// <summary>

@@ -1250,27 +1250,6 @@ internal class _g1896 : _g1501
 		return false;
 	}
 
-	internal bool _g57(ref string code, bool option, List<string> lines, int lineIndex, string context, string eventName, int position)
-	{
-		List<_g1497> candidates;
-		if (this.eventMembers.TryGetValue(eventName, out candidates))
-		{
-			foreach (var func in candidates)
-			{
-				int start;
-				int end;
-				string matchedText;
-				var matched = _g1014._g1016(code, eventName, position, _g1796.Global, false, func._g1498, false, "", out matchedText, context, out start, out end, option, (this._g1504 ? _g1013.CS : _g1013.CPP));
-				if (matched)
-				{
-					_g1901._g1931(ref code, eventName, matchedText, lines, lineIndex, end, null, null, func._g1499, func.ElvaLin_g1500);
-					return true;
-				}
-			}
-		}
-		return false;
-	}
-
 	private Dictionary<string, List<ElvaLin_g1885>> fieldMembers = new Dictionary<string, List<ElvaLin_g1885>>(); // fields
 
 	private Dictionary<string, List<ElvaLin_g1885>> propertyMembers = new Dictionary<string, List<ElvaLin_g1885>>(); // properties

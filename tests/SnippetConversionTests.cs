@@ -335,6 +335,19 @@ public class SnippetConversionTests : IDisposable
 	}
 
 	[Fact]
+	public void CliHandlersOfFrameworkEventsGetTheEventsDelegateType()
+	{
+		window.TargetMode = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
+		string cpp = Convert(
+			"public class Clock\n{\n" +
+			"    private System.Timers.Timer timer = new System.Timers.Timer();\n" +
+			"    public void Start()\n    {\n        timer.Elapsed += OnElapsed;\n        timer.Elapsed -= OnElapsed;\n    }\n" +
+			"    private void OnElapsed(object s, System.Timers.ElapsedEventArgs e)\n    {\n    }\n}\n");
+
+		Assert.Contains("\ttimer->Elapsed += gcnew System::Timers::ElapsedEventHandler(this, &Clock::OnElapsed);\n\ttimer->Elapsed -= gcnew System::Timers::ElapsedEventHandler(this, &Clock::OnElapsed);\n", cpp);
+	}
+
+	[Fact]
 	public void CustomReplacementsApplyBeforeAndAfterConversion()
 	{
 		// Fields: replacement@active@after conversion@match case@whole word@comments@strings@regex.
