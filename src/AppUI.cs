@@ -46,19 +46,6 @@ internal static partial class AppUI
 		}
 	}
 
-	/// <summary>
-	/// Shows a save-file dialog that asks before overwriting; the chosen path, or "" when
-	/// cancelled.
-	/// </summary>
-	internal static string SaveFileSelected(string title, string filter, string defaultExtension, string initialFolder, string fileName, IWin32Window owner)
-	{
-		using (SaveFileDialog dialog = new SaveFileDialog())
-		{
-			dialog.OverwritePrompt = true;
-			return ShowFileDialog(dialog, title, filter, defaultExtension, initialFolder, fileName, owner);
-		}
-	}
-
 	private static string ShowFileDialog(FileDialog dialog, string title, string filter, string defaultExtension, string initialFolder, string fileName, IWin32Window owner)
 	{
 		dialog.Title = title;
@@ -163,45 +150,5 @@ internal static partial class AppUI
 		{
 			DisplayMessageBox(message);
 		}
-	}
-
-	/// <summary>
-	/// The command-line mode under the name some conversion drivers use: the flag is _g20._g26
-	/// (setting it attaches the parent console), which the start sets for a command-line run.
-	/// </summary>
-	internal static bool CommandLineMode
-	{
-		get
-		{
-			return _g20._g26;
-		}
-		set
-		{
-			_g20._g26 = value;
-		}
-	}
-
-	/// <summary>
-	/// The same flag as CommandLineMode (_g20._g26), under the name the include-file builder uses.
-	/// </summary>
-	internal static bool ConsoleMode
-	{
-		get
-		{
-			return _g20._g26;
-		}
-		set
-		{
-			_g20._g26 = value;
-		}
-	}
-
-	/// <summary>
-	/// Ends a command-line run once its conversion is done: leaves the message loop if one runs;
-	/// the start then ends the process with Environment.ExitCode (see SetErrorExitCode).
-	/// </summary>
-	internal static void ExitCommandLine()
-	{
-		Application.Exit();
 	}
 }

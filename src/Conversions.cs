@@ -421,6 +421,7 @@ internal static class Conversions
 		// the group, and are handed back in the caller's lists once all projects are converted.
 		List<string> groupCsFiles = new List<string>();
 		List<string> groupFinalFiles = new List<string>();
+		bool projectFailed = false;
 		for (int i = 0; i < numberOfProjects; i++)
 		{
 			KeyValuePair<string, string> projectItem = projectsList[i];
@@ -432,9 +433,12 @@ internal static class Conversions
 
 			// Each project is converted silently, so per-project dialogs do not interrupt the
 			// group; only cancellation or an interrupted statement stops the loop.
+			// A project that writes no file (missing, refused or failed) fails the group.
+			finalFiles.Clear();
 			ConvertProject(projectFile, destinationFolder, true, allCsFiles, finalFiles, ref lastConvertedDestinationFolder);
 			groupCsFiles.AddRange(allCsFiles);
 			groupFinalFiles.AddRange(finalFiles);
+			projectFailed |= finalFiles.Count == 0;
 
 			if (App.CancelRequested)
 			{
@@ -454,12 +458,12 @@ internal static class Conversions
 		finalFiles.Clear();
 		finalFiles.AddRange(groupFinalFiles);
 
-		// In console mode a group conversion always prints ConverterWarningsNotes.Done and sets the error
-		// exit code, with no check of whether any file actually failed.
+		// In console mode the error exit code is set only when a project of the group failed.
 		if (AppUI.IsConsoleMode)
 		{
 			Console.WriteLine(ConverterWarningsNotes.Done);
-			AppUI.SetErrorExitCode();
+			if (projectFailed)
+				AppUI.SetErrorExitCode();
 		}
 		else
 			AppUI.DisplayToMessageBoxOrConsole("The conversion of the project group " + groupFilename + " is complete.");

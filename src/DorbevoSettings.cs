@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
@@ -254,36 +253,6 @@ internal static partial class DorbevoSettings
 	{
 		Current.History.Clear();
 		Save();
-	}
-
-	/// <summary>
-	/// The snippet colour of one kind of code item: a user value holding the colour's ARGB number.
-	/// </summary>
-	internal static Color GetSnippetColor(SnippetColorItem item)
-	{
-		Color defaultColor;
-		switch (item)
-		{
-			case SnippetColorItem.KeywordItems:
-				defaultColor = Color.Blue;
-				break;
-			case SnippetColorItem.TypeItems:
-				defaultColor = Color.FromArgb(43, 145, 175);
-				break;
-			case SnippetColorItem.CommentItems:
-				defaultColor = Color.Green;
-				break;
-			case SnippetColorItem.PreprocessorTermItems:
-				defaultColor = Color.Gray;
-				break;
-			default:
-				defaultColor = Color.FromArgb(163, 21, 21);
-				break;
-		}
-		int argb;
-		if (int.TryParse(GetUserValue("Snippet color " + item.ToString(), ""), out argb))
-			return Color.FromArgb(argb);
-		return defaultColor;
 	}
 
 	internal static void AddResolvedAssembly(string folder, string assemblyName, string path)

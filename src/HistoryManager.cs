@@ -14,7 +14,6 @@ static class HistoryManager {
     private const string LastDorbevoProjectKey = "Last source project folder";
     private const string LastHistorySortKey = "Preferred history sort column";
     private const string LastHistorySortDescendingKey = "Prefer history sort descending";
-    private const string LastAssemblyFolderKey = "Last assembly folder";
 
     internal static string LastSnippetFolder
     {
@@ -73,21 +72,6 @@ static class HistoryManager {
         set
         {
             DorbevoSettings.SetUserValue(LastDorbevoProjectKey, value);
-        }
-    }
-
-    /// <summary>
-    /// The folder of the assembly last picked in frmAssemblyResolution.
-    /// </summary>
-    internal static string LastAssemblyFolder
-    {
-        get
-        {
-            return DorbevoSettings.GetUserValue(LastAssemblyFolderKey, "");
-        }
-        set
-        {
-            DorbevoSettings.SetUserValue(LastAssemblyFolderKey, value);
         }
     }
 

@@ -328,7 +328,7 @@ class frmAssemblyResolution : Form
                         TorbeLio.AddResolvedAssembly(_strSettingsFile, lsvItem.Text, txtAssemblyPath.Text);
                         TorbeLio.AddResolvedAssembly(TorbeLio.g_cLastUsed, lsvItem.Text, txtAssemblyPath.Text);
 
-                        HistoryManager.LastAssemblyFolder = System.IO.Path.GetDirectoryName(strFilePath);
+                        AssemblyTypeHelper.LastAssemblyResolutionFolder = System.IO.Path.GetDirectoryName(strFilePath);
 
                         string strDirPath = System.IO.Path.GetDirectoryName(strFilePath);
 

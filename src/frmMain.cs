@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using Dorbevo.SharedProject;
-using _g623 = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer;
 
 namespace cs2cpp
 {
@@ -157,26 +156,6 @@ namespace cs2cpp
 			{
 				menuAndToolbar.OutputHeaderFilesOnly = value;
 			}
-		}
-
-		/// <summary>
-		/// The output language chosen in the toolbar; UpdateTargetMode shows a changed value there.
-		/// </summary>
-		internal _g623 TargetMode
-		{
-			get
-			{
-				return menuAndToolbar.OutputLanguage;
-			}
-			set
-			{
-				menuAndToolbar.OutputLanguage = value;
-			}
-		}
-
-		internal void UpdateTargetMode()
-		{
-			menuAndToolbar.SelectOutputLanguage();
 		}
 
 		#endregion
@@ -417,7 +396,10 @@ namespace cs2cpp
 
 		private void ClearCode()
 		{
+			// Mono's text box throws painting a cleared box whose selection is still set.
+			txtInput.Select(0, 0);
 			txtInput.Clear();
+			txtOutput.Select(0, 0);
 			txtOutput.Clear();
 			FocusInputCode();
 		}
@@ -432,20 +414,6 @@ namespace cs2cpp
 			txtOutput.SelectAll();
 			if (txtOutput.TextLength > 0)
 				txtOutput.Copy();
-		}
-
-		/// <summary>
-		/// Loads a source file into the input box, starting in the folder used last.
-		/// </summary>
-		private void InsertFile()
-		{
-			string fileName;
-			string folder;
-			if (FileHelper.OpenSourceFile(CSharpSource.SourceFileExtension, "*" + CSharpSource.SourceFileExtension, txtInput, HistoryManager.LastInsertFilePath, out fileName, out folder))
-			{
-				HistoryManager.LastInsertFilePath = folder;
-				FocusInputCode();
-			}
 		}
 
 		private void ShowAbout()

@@ -43,7 +43,7 @@ public class DriversTests : IDisposable
 		Console.SetOut(consoleBefore);
 		_g20._g26 = consoleModeBefore;
 		AppUI.IsConsoleMode = appConsoleModeBefore;
-		// A console-mode group run sets the error exit code whatever its result.
+		// A console-mode run that fails sets the error exit code.
 		Environment.ExitCode = 0;
 		if (window != null)
 			window.Dispose();
@@ -238,6 +238,8 @@ public class DriversTests : IDisposable
 		Assert.True(File.Exists(Path.Combine(firstTarget, "Counter.h")), Describe());
 		Assert.True(File.Exists(Path.Combine(secondTarget, "Square.h")), Describe());
 		Assert.Equal(secondTarget, lastTargetFolder);
+		// The console-mode (command-line) run of a group that converted every project succeeds.
+		Assert.Equal(0, Environment.ExitCode);
 		// The lists the window shows in its viewer once the group is converted hold the files of
 		// every project, not only the last one's.
 		Assert.Equal(2, sourceFiles.Count);

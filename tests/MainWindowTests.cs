@@ -71,6 +71,11 @@ public class MainWindowTests : IDisposable
 			Assert.Equal(code, main.InputCode);
 			Click(menuAndToolbar, "mnuUndo");
 			Assert.Equal("", main.InputCode);
+			// Clearing a selected line wider than the box leaves the box shown (not a red cross).
+			input.Text = "public class Point { public int X; public int Y; public int Z; }";
+			input.SelectAll();
+			Click(menuAndToolbar, "mnuClear");
+			Assert.True(input.Visible);
 		});
 	}
 
@@ -97,7 +102,7 @@ public class MainWindowTests : IDisposable
 			Assert.True(DorbevoSettings.CommandLineImportFromBackupFile(backup));
 			main.SettingsImported();
 			Assert.Equal("C++/CLI", language.Text);
-			Assert.Equal(CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI, main.TargetMode);
+			Assert.Equal(CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI, menuAndToolbar.OutputLanguage);
 			Assert.True(main.SingleFileOutput);
 		});
 	}

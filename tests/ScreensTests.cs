@@ -342,6 +342,42 @@ public class ScreensTests : IDisposable
 	}
 
 	[Fact]
+	public void TheFolderOfAChosenAssemblyIsTheNextDefault()
+	{
+		WithWindow(delegate (cs2cpp.frmMain main)
+		{
+			string library = Path.Combine(folder, "Libraries", "Other.Library.dll");
+			Directory.CreateDirectory(Path.GetDirectoryName(library));
+			File.Copy(typeof(Xunit.Abstractions.ITestOutputHelper).Assembly.Location, library);
+			bool resolved = false;
+			using (ScreensDialogDriver driver = new ScreensDialogDriver())
+			{
+				driver.On<frmAssemblyResolution>(delegate (frmAssemblyResolution dialog)
+				{
+					SelectRow(dialog, "Other.Library");
+					ScreensDialogDriver.Click(dialog, "cmdAssemblyPath");
+				});
+				driver.OnTitled("Select the dll", delegate (Form open)
+				{
+					// Mono's file dialog: its file name box is the combo box that can be typed in.
+					foreach (Control control in open.Controls)
+					{
+						if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+							control.Text = library;
+						if (control is Button && control.Text == "Open")
+							ScreensDialogDriver.Post(open, ((Button)control).PerformClick);
+					}
+				});
+				// "All assemblies have been resolved or ignored."
+				driver.OnMessage("OK", null);
+				new frmAssemblyResolution(main, Path.Combine(folder, "Shapes"), "", Unresolved("Other.Library"), ref resolved).Dispose();
+				driver.AssertDone();
+			}
+			Assert.Equal(Path.GetDirectoryName(library), AssemblyTypeHelper.LastAssemblyResolutionFolder);
+		});
+	}
+
+	[Fact]
 	public void TheFreeEditionsSamplesLoadIntoTheInputBox()
 	{
 		for (Sample sample = Sample.Arrays; sample < Sample.EOF; sample++)
