@@ -351,7 +351,7 @@ public class SnippetConversionTests : IDisposable
 	[Fact]
 	public void CliHandlersOfFrameworkEventsGetTheEventsDelegateType()
 	{
-		window.TargetMode = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
+		((MenuAndToolbarControl)window.Controls["menuAndToolbar"]).OutputLanguage = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
 		string cpp = Convert(
 			"public class Clock\n{\n" +
 			"    private System.Timers.Timer timer = new System.Timers.Timer();\n" +
