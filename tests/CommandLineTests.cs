@@ -37,7 +37,8 @@ public class CommandLineTests : IDisposable
 		// Separate .h and .cpp files are the output structure of a fresh settings file.
 		string implementation = Path.Combine(folder, "Counter.cpp");
 
-		ProgramRun run = RunProgram(source, header, "native");
+		// The output is named relative to the working folder.
+		ProgramRun run = RunProgram(source, "Counter.h", "native");
 
 		Assert.True(run.ExitCode == 0, run.Describe());
 		Assert.Contains("Conversion completed.", run.Output);

@@ -69,7 +69,7 @@ namespace Language
                     // They gave one .cs file as arg[0] and an output .cpp file as arg[1].
                     // We're just doing this one.
                     string converted_code_file = args[0].Trim();
-                    string cpp_destination_file = args[1].Trim();
+                    string cpp_destination_file = System.IO.Path.GetFullPath(args[1].Trim());
                     // The paths are stored in the folder options before the form converts, so the
                     // form works from the same source and destination.
                     folder_options.SourceFolder = converted_code_file;
@@ -89,7 +89,7 @@ namespace Language
                 {
                     // They gave one code file, but not the appropriate extension.  We'll just do this one.
                     string converted_code_file = args[0].Trim();
-                    string cpp_destination_file = args[1].Trim();
+                    string cpp_destination_file = System.IO.Path.GetFullPath(args[1].Trim());
                     // The code file's directory is recorded before reading it, as ConvertFile does
                     // before converting.
                     HistoryManager.LastInsertFilePath = System.IO.Path.GetDirectoryName(converted_code_file);
