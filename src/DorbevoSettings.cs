@@ -451,10 +451,9 @@ internal static partial class DorbevoSettings
 		if (Current != store)
 			current = store;
 		Save();
-		// The imported options are not set through ConverterSettings, so the refreshes its setters
-		// run are run here.
+		// The imported options are not set through ConverterSettings, so the Dictionary refresh its
+		// setter runs is run here.
 		CSToCPlusPlus.NativeHeaderSnippets.RefreshUnorderedMapHeader();
-		CSToCPlusPlus.NativeHeaderSnippets.RefreshOptionalHeader();
 		return true;
 	}
 
