@@ -350,6 +350,8 @@ public class ScreensTests : IDisposable
 			Directory.CreateDirectory(Path.GetDirectoryName(library));
 			File.Copy(typeof(Xunit.Abstractions.ITestOutputHelper).Assembly.Location, library);
 			bool resolved = false;
+			// Mono's file dialog, given no folder, opens on the desktop folder, which may not exist.
+			Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
 			using (ScreensDialogDriver driver = new ScreensDialogDriver())
 			{
 				driver.On<frmAssemblyResolution>(delegate (frmAssemblyResolution dialog)
@@ -373,6 +375,7 @@ public class ScreensTests : IDisposable
 				new frmAssemblyResolution(main, Path.Combine(folder, "Shapes"), "", Unresolved("Other.Library"), ref resolved).Dispose();
 				driver.AssertDone();
 			}
+			Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", null);
 			Assert.Equal(Path.GetDirectoryName(library), AssemblyTypeHelper.LastAssemblyResolutionFolder);
 		});
 	}
