@@ -62,6 +62,9 @@ namespace cs2cpp
 
 			// Convert: the snippet in the input box (Language.ConversionController.ConvertCode).
 			menuAndToolbar.ConvertClicked += delegate { Language.ConversionController.ConvertCode(true); };
+			// Another output language or structure on the toolbar: the snippet is converted again.
+			menuAndToolbar.OutputLanguageChanged += Language.ConversionController.Reconvert;
+			menuAndToolbar.OutputStructureChanged += Language.ConversionController.Reconvert;
 			menuAndToolbar.OptionsClicked += ShowOptions;
 			// Insert File, Save, and the project and folder conversions (frmMain.drivers.cs).
 			InitializeDrivers();
@@ -460,7 +463,11 @@ namespace cs2cpp
 
 		private void frmMain_Load(object sender, EventArgs e)
 		{
+			Point unplaced = Location;
 			FormFormatting.RestoreForm(this);
+			// Mono places the window by its StartPosition after Load, which would undo a restored position.
+			if (Location != unplaced)
+				StartPosition = FormStartPosition.Manual;
 		}
 
 		private void frmMain_FormClosing(object sender, FormClosingEventArgs e)

@@ -91,7 +91,10 @@ public class MainWindowTests : IDisposable
 			MenuAndToolbarControl menuAndToolbar = Find<MenuAndToolbarControl>(main, null);
 			ToolStripComboBox language = (ToolStripComboBox)Find<ToolStrip>(menuAndToolbar, "toolStrip1").Items["cboOutputLanguage"];
 			ToolStripComboBox structure = (ToolStripComboBox)Find<ToolStrip>(menuAndToolbar, "toolStrip1").Items["cboOutputStructure"];
+			main.InputCode = "class Point { }";
 			language.SelectedItem = "C++/CLI";
+			// The snippet shown is converted again for the language chosen.
+			Assert.Contains("ref class Point", main.ResultText);
 			structure.SelectedItem = "Header files only";
 			string backup = Path.Combine(folder, "backup.dat");
 			DorbevoSettings.ExportToBackupFile(backup);
@@ -104,6 +107,23 @@ public class MainWindowTests : IDisposable
 			Assert.Equal("C++/CLI", language.Text);
 			Assert.Equal(CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI, menuAndToolbar.OutputLanguage);
 			Assert.True(main.SingleFileOutput);
+		});
+	}
+
+	/// <summary>
+	/// The main window comes back where it was when it was closed.
+	/// </summary>
+	[Fact]
+	public void TheMainWindowReopensWhereItWasClosed()
+	{
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			main.Location = new System.Drawing.Point(50, 40);
+			main.Close();
+		});
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			Assert.Equal(new System.Drawing.Point(50, 40), main.Location);
 		});
 	}
 
