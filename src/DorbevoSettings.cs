@@ -451,9 +451,11 @@ internal static partial class DorbevoSettings
 		if (Current != store)
 			current = store;
 		Save();
-		// The imported options are not set through ConverterSettings, so the Dictionary refresh its
-		// setter runs is run here.
+		// The imported options are not set through ConverterSettings and OptionsManager, so the
+		// refreshes their setters run (the Dictionary entries, the indentation of a tab size) are
+		// run here.
 		CSToCPlusPlus.NativeHeaderSnippets.RefreshUnorderedMapHeader();
+		CommonUtilities.Indentation = "".PadLeft(OptionsManager.TabSize, ' ');
 		return true;
 	}
 

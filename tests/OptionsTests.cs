@@ -205,6 +205,36 @@ public class OptionsTests : IDisposable
 	}
 
 	/// <summary>
+	/// An imported indentation (four spaces, over the two chosen since the backup was made) takes
+	/// effect at the next conversion, as the command line's backup import needs.
+	/// </summary>
+	[Fact]
+	public void AnImportedIndentationTakesEffectWithoutARestart()
+	{
+		const string source = "class Demo\n{\n    private int total;\n}\n";
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			Convert(main, source);
+			ChangeOptions(main, delegate (frmOptions options)
+			{
+				Find<RadioButton>(options, "optSpaces").Checked = true;
+				Find<Button>(options, "cmdOK").PerformClick();
+			});
+			string fourSpaces = main.ResultText;
+			string backup = Path.Combine(folder, "backup.dat");
+			DorbevoSettings.ExportToBackupFile(backup);
+			ChangeOptions(main, delegate (frmOptions options)
+			{
+				Find<NumericUpDown>(options, "numTabSize").Value = 2;
+				Find<Button>(options, "cmdOK").PerformClick();
+			});
+			Assert.NotEqual(fourSpaces, main.ResultText);
+			Assert.True(DorbevoSettings.CommandLineImportFromBackupFile(backup));
+			Assert.Equal(fourSpaces, Convert(main, source));
+		});
+	}
+
+	/// <summary>
 	/// The Override Type Handling page: a type allocated on the stack is no longer a pointer.
 	/// </summary>
 	[Fact]
