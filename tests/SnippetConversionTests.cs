@@ -346,6 +346,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.DoesNotContain("The parameter distance", noted);
 		Assert.Contains("NOTE: The parameter delete was renamed since it is a keyword\n\tvirtual void Move(int distance, int delete_Renamed) = 0;\n", noted);
 		Assert.Contains("TODO TASK: C++ #pragma warning numbers are different from C# #pragma warning numbers:\n#pragma warning( disable: 168 )\n", noted);
+		// A standard exception is constructed as its C++ class allows: std::exception takes no message.
+		Assert.Contains("The std::exception constructor has no parameters:\n//ORIGINAL LINE: throw new Exception(\"bad\");\n\tthrow std::exception();\n", Convert("using System;\npublic class Guard\n{\n    public void Fail()\n    {\n        throw new Exception(\"bad\");\n    }\n}\n"));
 	}
 
 	[Fact]

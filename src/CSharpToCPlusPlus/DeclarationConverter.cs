@@ -3073,6 +3073,7 @@ namespace CSharpToCPlusPlus
 					continue;
 				}
 
+				FrameworkConversionMethods.ModifyStandardExceptionConstruction(ref line, typeName, index, parenIndex);
 				bool isArray = bracketIndex > -1 && (parenIndex == -1 || bracketIndex < parenIndex);
 				if (isArray)
 				{
