@@ -501,8 +501,9 @@ internal static class ProjectFileReferences
                         // Relative to the project folder, look for the files.
                         List<string> files = new List<string>();
                         // A "\**" folder suffix means a recursive search from the folder before
-                        // it. Only the backslash form is recognized.
-                        if (StringUtility.EndsWithText(folder, "\\" + "**"))
+                        // it: the backslash form, or the separator that joined the project folder
+                        // to a "**" at its top (a "/" under Mono).
+                        if (StringUtility.EndsWithText(folder, "\\" + "**") || StringUtility.EndsWithText(folder, System.IO.Path.DirectorySeparatorChar + "**"))
                         {
                             string baseFolder = folder.Substring(0, folder.Length - ("\\" + "**").Length);
                             FileUtility.FindFiles(baseFolder, fileName, files); // includes sub folders
@@ -1395,9 +1396,10 @@ internal static class ProjectFileReferences
     /// <summary>
     /// The source files of an SDK-style project (&lt;Project Sdk="..."&gt;), which compiles every
     /// source file below its folder except those under its bin and obj folders, unless
-    /// EnableDefaultCompileItems is false. Each file's folder relative to the project goes to
-    /// subFolders, "" for the project folder itself; files already in sourceFiles are not added again.
-    /// Other project files add nothing.
+    /// EnableDefaultCompileItems is false, and those a &lt;Compile Remove="..."&gt; names (file paths,
+    /// without wildcards). Each file's folder relative to the project goes to subFolders, "" for
+    /// the project folder itself; files already in sourceFiles are not added again. Other project
+    /// files add nothing.
     /// </summary>
     internal static void CollectSdkProjectFiles(string projectText, string projectFolder, List<string> sourceFiles, List<string> subFolders)
     {
@@ -1409,6 +1411,17 @@ internal static class ProjectFileReferences
         {
             return;
         }
+        List<string> removedFiles = new List<string>();
+        foreach (System.Text.RegularExpressions.Match remove in System.Text.RegularExpressions.Regex.Matches(projectText, @"<Compile\s+Remove\s*=\s*""([^""]*)""", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+        {
+            foreach (string item in remove.Groups[1].Value.Split(';'))
+            {
+                if (item.IndexOf('*') == -1)
+                {
+                    removedFiles.Add(System.IO.Path.GetFullPath(System.IO.Path.Combine(projectFolder, item.Trim().Replace('\\', System.IO.Path.DirectorySeparatorChar))));
+                }
+            }
+        }
         List<string> files = new List<string>();
         FileHelper.FindFiles(projectFolder, "*" + CSharpSource.SourceFileExtension, files);
         files.Sort(StringComparer.OrdinalIgnoreCase);
@@ -1416,7 +1429,7 @@ internal static class ProjectFileReferences
         {
             string relativeFolder = GetRelativeFolder(projectFolder, System.IO.Path.GetDirectoryName(file)).TrimEnd(System.IO.Path.DirectorySeparatorChar);
             string firstFolder = relativeFolder.Split(System.IO.Path.DirectorySeparatorChar)[0];
-            if (string.Equals(firstFolder, "bin", StringComparison.OrdinalIgnoreCase) || string.Equals(firstFolder, "obj", StringComparison.OrdinalIgnoreCase) || sourceFiles.Contains(System.IO.Path.GetFullPath(file)))
+            if (string.Equals(firstFolder, "bin", StringComparison.OrdinalIgnoreCase) || string.Equals(firstFolder, "obj", StringComparison.OrdinalIgnoreCase) || sourceFiles.Contains(System.IO.Path.GetFullPath(file)) || removedFiles.Contains(System.IO.Path.GetFullPath(file)))
             {
                 continue;
             }

@@ -142,7 +142,7 @@ namespace cs2cpp
 
 		/// <summary>
 		/// Runs a conversion of the Project / Folder tab; a target folder that cannot be written
-		/// is reported instead of ending the program.
+		/// is reported instead of ending the program, and fails a command-line run.
 		/// </summary>
 		private void RunConversion(string targetFolder, MethodInvoker conversion)
 		{
@@ -156,6 +156,8 @@ namespace cs2cpp
 				if (!(ex is IOException || ex is UnauthorizedAccessException))
 					throw;
 				AppUI.DisplayToMessageBoxOrConsole("The target folder " + targetFolder + " could not be written: " + ex.Message);
+				if (AppUI.IsConsoleMode)
+					AppUI.SetErrorExitCode();
 			}
 			finally
 			{

@@ -113,6 +113,20 @@ public class CommandLineTests : IDisposable
 	}
 
 	[Fact]
+	public void AProjectNamedRelativelyIsNotConvertedIntoItsOwnFolder()
+	{
+		Directory.CreateDirectory(Path.Combine(folder, "Geometry"));
+		File.WriteAllText(Path.Combine(folder, "Geometry", "Counter.cs"), CounterSource);
+		File.WriteAllText(Path.Combine(folder, "Geometry", "Geometry.csproj"), "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n  <ItemGroup>\n    <Compile Include=\"Counter.cs\" />\n  </ItemGroup>\n</Project>\n");
+
+		// Both named relative to the working folder: the project's path is compared with the full
+		// path of the target.
+		ProgramRun run = RunProgram(Path.Combine("Geometry", "Geometry.csproj"), Path.Combine("Geometry", "cpp"));
+
+		Assert.Contains("The target folder cannot be within the C# folder.", run.Output);
+	}
+
+	[Fact]
 	public void ATargetFolderThatCannotBeCreatedIsReportedOnTheConsole()
 	{
 		string sourceFolder = Path.Combine(folder, "src");

@@ -68,7 +68,7 @@ namespace Language
                 {
                     // They gave one .cs file as arg[0] and an output .cpp file as arg[1].
                     // We're just doing this one.
-                    string converted_code_file = args[0].Trim();
+                    string converted_code_file = System.IO.Path.GetFullPath(args[0].Trim());
                     string cpp_destination_file = System.IO.Path.GetFullPath(args[1].Trim());
                     // The paths are stored in the folder options before the form converts, so the
                     // form works from the same source and destination.
