@@ -254,14 +254,15 @@ internal static class _g129
         }
 
         /// <summary>
-        /// True for a generic type of this table; fullName is its namespace-qualified name
-        /// without type arguments.
+        /// True for a delegate type of this table (as _g98), the library half of
+        /// CSharpSource.IsGenericType after the source's own delegates; fullName is its
+        /// namespace-qualified name without type arguments.
         /// </summary>
         internal bool _g83(string typeName, out string fullName)
         {
             fullName = "";
             Type type = FindType(typeName);
-            if (type == null || !type.IsGenericTypeDefinition)
+            if (type == null || !_g98(typeName))
             {
                 return false;
             }

@@ -416,4 +416,20 @@ public class SnippetConversionTests : IDisposable
 		Assert.Equal("", Convert(hundred.Replace("    // counters", "    private int extra = 0;")));
 		Assert.Contains("doesn't allow conversion of snippets with more than 100 lines at a time.", console.ToString());
 	}
+
+	[Fact]
+	public void CliTargetJoins()
+	{
+		((MenuAndToolbarControl)window.Controls["menuAndToolbar"]).OutputLanguage = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
+		string cpp = Convert(
+			"using System;\nusing System.Collections.Generic;\n\npublic class Runner\n{\n" +
+			"    private Action done;\n    private List<int> items;\n" +
+			"    public void Start()\n    {\n        done = Finish;\n        items = Make();\n    }\n" +
+			"    private void Finish()\n    {\n    }\n" +
+			"    private List<int> Make()\n    {\n        return new List<int>();\n    }\n}\n");
+
+		// A method assigned to a variable of a library delegate type becomes a new delegate; a
+		// call's result assigned to a variable of another library type stays as it is.
+		Assert.Contains("\tdone = gcnew Action(this, &Runner::Finish);\n\titems = Make();\n", cpp);
+	}
 }
