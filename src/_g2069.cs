@@ -1852,7 +1852,7 @@ static class _g2069
         {
             // Includes are chosen from the flags gathered during the pass. A sub-pass returns its
             // text without them.
-            includeText = IncludeFileManager.GetHeaderIncludes(addRootScope, headerName, needsInclude1, needsInclude2, needsInclude3, needsInclude4, needsInclude5, needsInclude6, needsInclude7, needsInclude8, needsInclude9, needsInclude10, needsInclude11, needsInclude12, needsInclude13, needsInclude14, needsInclude15, usesStdException, usesBoostForeach, needsInclude16, HelperClassRegistry.IsUsed(_g948.StringHelper), HelperClassRegistry.IsUsed(_g948.VectorHelper), separateSource);
+            includeText = IncludeFileManager.GetHeaderIncludes(addRootScope, headerName, needsInclude1, needsInclude2, needsInclude3, needsInclude4, needsInclude5, needsInclude6, needsInclude7, needsInclude8, needsInclude9, needsInclude10, needsInclude11, needsInclude12, needsInclude13, needsInclude14, needsInclude15, usesStdException, usesBoostForeach, needsInclude16, HelperClassRegistry.IsUsedInCurrentFile(_g948.StringHelper), HelperClassRegistry.IsUsedInCurrentFile(_g948.VectorHelper), separateSource);
             if (separateSource)
             {
                 sourcePreamble = IncludeFileManager.GetSourceIncludes(fileName, addRootScope, headerName);
@@ -3575,7 +3575,9 @@ static class _g2069
         {
             usesVector = true;
         }
-        if (OrdinalStringExtensions.IndexOfOrdinal(line, "_T(\"") > -1 || StringFunctions.IndexOfWord(line, "TCHAR", 0, false, true) > -1)
+        // The _T macro is put around string literals by the final pass, after the includes are
+        // chosen, so with that option a line with a literal counts as using it.
+        if (OrdinalStringExtensions.IndexOfOrdinal(line, "_T(\"") > -1 || (OrdinalStringExtensions.IndexOfChar(line, '"') > -1 && ConverterSettings.StringLiteralMacro == StringLiteralMacro.UnderscoreTMacro) || StringFunctions.IndexOfWord(line, "TCHAR", 0, false, true) > -1)
         {
             usesTchar = true;
         }

@@ -164,6 +164,27 @@ public class DriversTests : IDisposable
 	}
 
 	[Fact]
+	public void AFolderIncludesTheHelperAndLibraryHeadersWhereTheyAreUsed()
+	{
+		CreateWindow(true);
+		// String literals in the _T macro (a Native Output option) need <tchar.h>.
+		CSToCPlusPlus.ConverterSettings.StringLiteralMacro = StringLiteralMacro.UnderscoreTMacro;
+		WriteFile(Path.Combine("src", "Tally.cs"), "public class Tally\n{\n\tprivate int count;\n\n\tpublic string Show()\n\t{\n\t\treturn count.ToString() + \"!\";\n\t}\n}\n");
+		WriteFile(Path.Combine("src", "Shapes", "Square.cs"), ShapeSource);
+		string targetFolder = Path.Combine(folder, "out");
+		string lastTargetFolder = "";
+
+		Conversions.ConvertSourceFolder(Path.Combine(folder, "src"), targetFolder, new List<string>(), new List<string>(), ref lastTargetFolder);
+
+		string tally = File.ReadAllText(Path.Combine(targetFolder, "Tally.h"));
+		Assert.Contains("#include \"stringhelper.h\"", tally);
+		Assert.Contains("#include <tchar.h>", tally);
+		Assert.True(File.Exists(Path.Combine(targetFolder, "stringhelper.h")), Describe());
+		// A file converted after it that calls no helper does not include the helper's header.
+		Assert.DoesNotContain("stringhelper.h", File.ReadAllText(Path.Combine(targetFolder, "Shapes", "Square.h")));
+	}
+
+	[Fact]
 	public void AProjectIsConvertedAndItsOtherFilesAreCopied()
 	{
 		CreateWindow(true);
