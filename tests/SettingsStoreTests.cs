@@ -10,6 +10,8 @@ using Xunit;
 public class SettingsStoreTests : IDisposable
 {
 	private readonly string folder = Path.Combine(Path.GetTempPath(), "cs2cpp-settings-" + Guid.NewGuid().ToString("N"));
+	// An imported backup sets the indentation the converter uses; the next test class gets it back.
+	private readonly string indentationBefore = CommonUtilities.Indentation;
 
 	public SettingsStoreTests()
 	{
@@ -18,6 +20,7 @@ public class SettingsStoreTests : IDisposable
 
 	public void Dispose()
 	{
+		CommonUtilities.Indentation = indentationBefore;
 		if (Directory.Exists(folder))
 			Directory.Delete(folder, true);
 	}
