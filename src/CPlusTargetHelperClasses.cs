@@ -280,19 +280,21 @@ public:
 #include <string>
 #include <sstream>
 #include <vector>
+#include <algorithm>
+#include <cctype>
 
 class " + StringHelperClassName + @"
 {
 public:
 	static std::wstring toLower(std::wstring source)
 	{
-		std::transform(source.begin(), source.end(), source.begin(), std::tolower);
+		std::transform(source.begin(), source.end(), source.begin(), [](wchar_t c) { return (wchar_t)std::tolower(c); });
 		return source;
 	}
 
 	static std::wstring toUpper(std::wstring source)
 	{
-		std::transform(source.begin(), source.end(), source.begin(), std::toupper);
+		std::transform(source.begin(), source.end(), source.begin(), [](wchar_t c) { return (wchar_t)std::toupper(c); });
 		return source;
 	}
 
