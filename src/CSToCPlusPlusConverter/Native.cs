@@ -75,8 +75,8 @@ namespace CSToCPlusPlusConverter
 				intializer = "";
 			string csTypeAndIdentifier = csDeclLine.Substring(0, lastOpenCurlyPos).TrimEnd();
 			string csType = CSTypeOfID.GetVariableType(csTypeAndIdentifier);
-			string identifierName = Program.GetIdentifierName(csType);
-			string nativeType = TypeConverter.ConvertClassOrStructType(csTypeAndIdentifier);
+			string identifierName = Program.GetIdentifierName(csTypeAndIdentifier);
+			string nativeType = TypeConverter.ConvertClassOrStructType(csType);
 			bool isStaticProperty = Lines.LineIndexContainsWholeWord(csDeclLine, ProgramCS.Static, 0, false, true) > -1;
 	
 			return Lines.GetWhitespacePrefix(csDeclLine) + "private " + (isStaticProperty ? ProgramCS.Static + " " : "") + nativeType +
