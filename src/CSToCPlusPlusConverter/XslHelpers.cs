@@ -375,6 +375,24 @@ namespace CSToCPlusPlusConverter
 			containsUnchecked = false;
 			// "checked(" also matches inside "unchecked(". That is why this pass runs first and
 			// each match is located by its own search.
+			if (StringHelper.FindNotInQuotesAndAfterIndex(lineCode, "unchecked(", 0, false, true) > -1)
+			{
+				ConversionNotes.Add(ConversionNoteID.NoEquivalentToUnchecked);
+				containsUnchecked = true;
+				int uncheckedIndex = -1;
+				while ((uncheckedIndex = StringHelper.FindNotInQuotesAndAfterIndex(lineCode, "unchecked(", uncheckedIndex + 1,
+					false, true)) > -1)
+				{
+					int openingParenthesisIndex = StringFunctions.IndexOfNotInQuotes(lineCode, '(', uncheckedIndex);
+					int closingParenthesisIndex = MatchingCharHelper.IndexOfClosingChar(lineCode, openingParenthesisIndex,
+						GroupingChars.Round);
+					if (closingParenthesisIndex > -1)
+					{
+						lineCode = lineCode.Remove(closingParenthesisIndex, 1);
+						lineCode = lineCode.Remove(uncheckedIndex, "unchecked(".Length);
+					}
+				}
+			}
 			if (StringHelper.FindNotInQuotesAndAfterIndex(lineCode, "checked(", 0, false, true) > -1)
 			{
 				ConversionNotes.Add(ConversionNoteID.NoEquivalentToChecked);
@@ -391,24 +409,6 @@ namespace CSToCPlusPlusConverter
 						// lies further right and its index stays valid after the first removal.
 						lineCode = lineCode.Remove(closingParenthesisIndex, 1);
 						lineCode = lineCode.Remove(checkedIndex, "checked(".Length);
-					}
-				}
-			}
-			if (StringHelper.FindNotInQuotesAndAfterIndex(lineCode, "unchecked(", 0, false, true) > -1)
-			{
-				ConversionNotes.Add(ConversionNoteID.NoEquivalentToUnchecked);
-				containsUnchecked = true;
-				int uncheckedIndex = -1;
-				while ((uncheckedIndex = StringHelper.FindNotInQuotesAndAfterIndex(lineCode, "unchecked(", uncheckedIndex + 1,
-					false, true)) > -1)
-				{
-					int openingParenthesisIndex = StringFunctions.IndexOfNotInQuotes(lineCode, '(', uncheckedIndex);
-					int closingParenthesisIndex = MatchingCharHelper.IndexOfClosingChar(lineCode, openingParenthesisIndex,
-						GroupingChars.Round);
-					if (closingParenthesisIndex > -1)
-					{
-						lineCode = lineCode.Remove(closingParenthesisIndex, 1);
-						lineCode = lineCode.Remove(uncheckedIndex, "unchecked(".Length);
 					}
 				}
 			}
@@ -816,10 +816,11 @@ namespace CSToCPlusPlusConverter
 						// Each inserted line moves lineIndex forward so that the caller continues
 						// after the added lines.
 						++lineIndex;
+						string memberSeparator = StringFunctions.StartsWithChar(assignment, '[') ? "" : ".";
 						if (isAssignment)
-							lines.Insert(lineIndex, StringHelper.InsertedLineMarker + assignedVariable + "." + assignment + ";");
+							lines.Insert(lineIndex, StringHelper.InsertedLineMarker + assignedVariable + memberSeparator + assignment + ";");
 						else
-							lines.Insert(lineIndex, StringHelper.InsertedLineMarker + tempVariable + "." + assignment + ";");
+							lines.Insert(lineIndex, StringHelper.InsertedLineMarker + tempVariable + memberSeparator + assignment + ";");
 					}
 					if (!isAssignment)
 					{
