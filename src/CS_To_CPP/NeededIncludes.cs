@@ -59,6 +59,12 @@ namespace CS_To_CPP
                 NeedsStack = true;
             if (!NeedsSet && StringSearch.FindQualifiedName(line, "std::set", 0, false, true, false) > -1)
                 NeedsSet = true;
+            if (!NeedsQueue && StringSearch.FindQualifiedName(line, "std::queue", 0, false, true, false) > -1)
+                NeedsQueue = true;
+            if (!NeedsUnorderedSet && StringSearch.FindQualifiedName(line, "std::unordered_set", 0, false, true, false) > -1)
+                NeedsUnorderedSet = true;
+            if (!NeedsFunctional && StringSearch.FindQualifiedName(line, "std::function", 0, false, true, false) > -1)
+                NeedsFunctional = true;
             // && binds tighter than ||, so the !NeedsUtility guard skips only the std::pair
             // search. std::make_pair is searched even when the flag is already set, which just
             // sets it to true again.
