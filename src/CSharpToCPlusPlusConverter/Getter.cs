@@ -49,13 +49,15 @@ namespace CSharpToCPlusPlusConverter
         /// </summary>
         private Dictionary<string, bool> _containNamespace = new Dictionary<string, bool>();
         /// <summary>
-        /// Written by both ContainsClass and ContainsConsoleApplication. A name recorded by either
-        /// method is returned as is by the other.
+        /// Answers from ContainsConsoleApplication, keyed by class name.
         /// </summary>
         private Dictionary<string, bool> _containConsole = new Dictionary<string, bool>();
         /// <summary>
-        /// Written by both ContainsWPFApplication and VerifyWinformsDesignerClass under the same
-        /// class-name keys.
+        /// Answers from ContainsClass, keyed by the search string.
+        /// </summary>
+        private Dictionary<string, bool> _containClass = new Dictionary<string, bool>();
+        /// <summary>
+        /// Answers from ContainsWPFApplication, keyed by class name.
         /// </summary>
         private Dictionary<string, bool> _containWPFApplication = new Dictionary<string, bool>();
         private Dictionary<string, bool> _containWinForm = new Dictionary<string, bool>();
@@ -792,9 +794,9 @@ namespace CSharpToCPlusPlusConverter
         }
 
         /// <summary>
-        /// Returns true when some "System.Windows" occurrence in the text is followed by anything
-        /// other than exactly "System.Windows.Forms". The comparison uses the whole rest of the
-        /// string from that occurrence, not just the next word. Each search starts one character
+        /// Returns true when some "System.Windows" occurrence in the text does not begin
+        /// "System.Windows.Forms". Only the start of the rest of the string from that occurrence
+        /// is compared. Each search starts one character
         /// past the previous hit, so every occurrence is checked. Text with no occurrence returns
         /// false.
         /// </summary>
@@ -803,7 +805,7 @@ namespace CSharpToCPlusPlusConverter
             int index = -1;
             while ((index = StringUtility.Find(projectName, "System.Windows", index + 1, false, true)) > -1)
             {
-                if (!StringHelper.Equals(projectName.Substring(index), "System.Windows.Forms"))
+                if (!projectName.Substring(index).StartsWith("System.Windows.Forms", StringComparison.Ordinal))
                 {
                     return true;
                 }
@@ -852,6 +854,7 @@ namespace CSharpToCPlusPlusConverter
         {
             _containNamespace.Clear();
             _containConsole.Clear();
+            _containClass.Clear();
             _containWPFApplication.Clear();
             _containWinForm.Clear();
             _containDesigner.Clear();
@@ -1001,9 +1004,9 @@ namespace CSharpToCPlusPlusConverter
         {
             // The answer is cached under the original search string, both hits and misses.
             // Clearing needs ClearCache.
-            if (_containConsole.ContainsKey(search))
+            if (_containClass.ContainsKey(search))
             {
-                return _containConsole[search];
+                return _containClass[search];
             }
 
             // The namespace part is derived once and passed to every wrapper, instead of each
@@ -1013,12 +1016,12 @@ namespace CSharpToCPlusPlusConverter
             {
                 if (wrapper.ContainsClass(search, container))
                 {
-                    _containConsole.Add(search, true);
+                    _containClass.Add(search, true);
                     return true;
                 }
             }
 
-            _containConsole.Add(search, false);
+            _containClass.Add(search, false);
             return false;
         }
 
@@ -1083,14 +1086,14 @@ namespace CSharpToCPlusPlusConverter
         }
 
         /// <summary>
-        /// Reads and writes the same cache as ContainsWPFApplication. The wrapper map is consulted
+        /// Reads and writes _containWinForm. The wrapper map is consulted
         /// as in ContainsConsoleApplication.
         /// </summary>
         internal bool VerifyWinformsDesignerClass(string className)
         {
-            if (_containWPFApplication.ContainsKey(className))
+            if (_containWinForm.ContainsKey(className))
             {
-                return _containWPFApplication[className];
+                return _containWinForm[className];
             }
 
             Wrapper cachedWrapper = CachedGetter(className);
@@ -1098,7 +1101,7 @@ namespace CSharpToCPlusPlusConverter
             {
                 if (cachedWrapper.VerifyWinformsDesignerClass(className))
                 {
-                    _containWPFApplication.Add(className, true);
+                    _containWinForm.Add(className, true);
                     return true;
                 }
             }
@@ -1108,14 +1111,14 @@ namespace CSharpToCPlusPlusConverter
                 {
                     if (wrapper.VerifyWinformsDesignerClass(className))
                     {
-                        _containWPFApplication.Add(className, true);
+                        _containWinForm.Add(className, true);
                         CacheSetter(className, wrapper);
                         return true;
                     }
                 }
             }
 
-            _containWPFApplication.Add(className, false);
+            _containWinForm.Add(className, false);
             return false;
         }
 
