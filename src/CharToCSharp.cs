@@ -188,6 +188,8 @@ static class CharToCSharp
 	{
 		int openBracket = text.IndexOf('[');
 		int closeBracket = BracketMethods.FindClosingBracketSimple(text, openBracket, BracketType.Square);
+		while (closeBracket > -1 && StringMethods.NextNonSpaceChar(text, closeBracket + 1) == '[')
+			closeBracket = BracketMethods.FindClosingBracketSimple(text, text.IndexOf('[', closeBracket + 1), BracketType.Square);
 		attributes = text.Substring(openBracket + 1, closeBracket - openBracket - 1).TrimEnd();
 		StringMethods.ReplaceOutsideStrings(ref attributes, "][", ", ", true, false, true);
 		StringMethods.ReplaceOutsideStrings(ref attributes, "] [", ", ", true, false, true);
