@@ -17,17 +17,16 @@ static class CleanerFunctions {
 
         int i = -1, j = -1, k = -1, m = -1;
 
-        // Each pass searches past i, and j, k and m keep their values from the previous pass;
-        // static_cast is preferred when several are found.
+        // Each pass searches past i for all three casts and takes the earliest one found.
         while ((j = cleanedContent.IndexOfText("static_cast<", i + 1, false, true)) > -1
-        || (k = cleanedContent.IndexOfText("safe_cast<", i + 1, false, true)) > -1
-        || (m = cleanedContent.IndexOfText("dynamic_cast<", i + 1, false, true)) > -1)
+        | (k = cleanedContent.IndexOfText("safe_cast<", i + 1, false, true)) > -1
+        | (m = cleanedContent.IndexOfText("dynamic_cast<", i + 1, false, true)) > -1)
         {
-            if(j > -1)
+            if(j > -1 && (k == -1 || j < k) && (m == -1 || j < m))
             {
                 i = j;
             }
-            else if(k > -1)
+            else if(k > -1 && (m == -1 || k < m))
             {
                 i = k;
             }
@@ -67,14 +66,14 @@ static class CleanerFunctions {
         i = -1;
 
         while ((j = cleanedContent.IndexOfText("(static_cast<", i + 1, false, true)) > -1
-        || (k = cleanedContent.IndexOfText("(safe_cast<", i + 1, false, true)) > -1
-        || (m = cleanedContent.IndexOfText("(dynamic_cast<", i + 1, false, true)) > -1)
+        | (k = cleanedContent.IndexOfText("(safe_cast<", i + 1, false, true)) > -1
+        | (m = cleanedContent.IndexOfText("(dynamic_cast<", i + 1, false, true)) > -1)
         {
-            if(j > -1)
+            if(j > -1 && (k == -1 || j < k) && (m == -1 || j < m))
             {
                 i = j;
             }
-            else if(k > -1)
+            else if(k > -1 && (m == -1 || k < m))
             {
                 i = k;
             }
