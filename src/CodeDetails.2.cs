@@ -142,6 +142,10 @@ internal static class CodeDetails
 			nestedEnumsByClass.Add(className, new List<string>());
 		}
 		nestedEnumsByClass[className].Add(enumName);
+		if (isFlags)
+		{
+			flagsEnums.Add((className.Length > 0) ? (className + "." + enumName) : enumName);
+		}
 		if (!nestedEnumTypesByClass.ContainsKey(className))
 		{
 			nestedEnumTypesByClass.Add(className, new Dictionary<string, EnumBaseType>());
@@ -281,6 +285,7 @@ internal static class CodeDetails
 		bool insideEnum = false;
 		string enumName = "";
 		bool isFlags = false;
+		bool flagsAttributePending = false;
 		Stack<NamespaceScope> namespaceScopes = new Stack<NamespaceScope>();
 		bool insideInterface = false;
 		int interfaceBraceDepth = 0;
@@ -325,19 +330,21 @@ internal static class CodeDetails
 					{
 						continue;
 					}
-					// isFlags is reset on every line, so a [Flags] attribute only marks an enum
-					// when the attribute line is directly followed by the enum header; any line in
-					// between clears it.
-					isFlags = false;
+					// isFlags is reset on every line except the one after an attribute-only line,
+					// so a [Flags] attribute only marks an enum when it is on the enum header or
+					// the attribute line is directly followed by it; any line in between clears it.
+					isFlags = flagsAttributePending;
+					flagsAttributePending = false;
 					if (TextUtil.StartsWithChar(trimmed, '['))
 					{
 						// The attribute text is searched before the attributes are stripped, since
 						// after Lines.StripAttributes the word is gone.
-						isFlags = WordSearch.IndexOfWord(trimmed, "Flags", 0, false, true) > -1 || WordSearch.IndexOfWord(trimmed, "FlagsAttribute", 0, false, true) > -1;
+						isFlags = isFlags || WordSearch.IndexOfWord(trimmed, "Flags", 0, false, true) > -1 || WordSearch.IndexOfWord(trimmed, "FlagsAttribute", 0, false, true) > -1;
 						Lines.StripAttributes(ref line);
 						trimmed = line.Trim();
 						if (trimmed.Length == 0)
 						{
+							flagsAttributePending = isFlags;
 							continue;
 						}
 					}
