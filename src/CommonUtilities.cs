@@ -597,7 +597,7 @@ internal static class CommonUtilities
 			{
 				int openingTagIndex = StringFunctions.IndexOfOutsideLiterals(line, openingTag, 0, false, true);
 
-				if (openingTagIndex > -1)
+				if (openingTagIndex > -1 && HasClosingTag(lines, lineIndex, lineCount, closingTag))
 				{
 					bool contentOnFirstLine = false;
 					bool closingTagOnContentLine = false;
@@ -729,6 +729,22 @@ internal static class CommonUtilities
 		}
 
 		return result.ToString();
+	}
+
+	private static bool HasClosingTag(string[] lines, int startIndex, int lineCount, string closingTag)
+	{
+		for (int index = startIndex; index < lineCount; index++)
+		{
+			if (index == startIndex || (lines[index].Trim().Length > 0 && OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(new char[0]), "//")))
+			{
+				if (StringFunctions.IndexOfOutsideLiterals(lines[index], closingTag, 0, false, true) > -1)
+				{
+					return true;
+				}
+			}
+		}
+
+		return false;
 	}
 
 	/// <summary>
