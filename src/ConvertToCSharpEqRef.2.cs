@@ -92,13 +92,13 @@ internal partial class ConvertToCSharpEqRef
 						break;
 					}
 					// arr.Length is replaced by the expression from the array converter. The name
-					// is then found again from the start of the line, because the replacement
-					// changes offsets.
+					// is then found again from where the replacement begins, because the
+					// replacement changes offsets.
 					if (!typeRef.IsGenericType && end < line.Length + 1 && TextHelper.StartsWith(line.Substring(end), ".Length"))
 					{
 						string lengthExpression = ArrayConverter.GetLengthExpression(name);
 						StringUtility.ReplaceRange(ref line, start, end + ".Length".Length - start, lengthExpression);
-						start = StringUtility.FindIdentifier(line, name, 0, false, true, false);
+						start = StringUtility.FindIdentifier(line, name, start, false, true, false);
 						end = start + name.Length;
 					}
 					if (end >= line.Length + 1)
