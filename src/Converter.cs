@@ -202,7 +202,7 @@ internal static partial class Converter
 					return;
 				}
 				string arrayIndex = ConvertCommon.GetText(StatementText, bracketOpenPos, bracketClosePos).Trim();
-				int doubleColonPos = StatementText.IndexOf("::", bracketOpenPos);
+				int doubleColonPos = StatementText.LastIndexOf("::", bracketOpenPos);
 				StringHelper.ReplaceAtPositionTotalLength(ref StatementText, doubleColonPos, 1 + bracketClosePos - doubleColonPos, "::operator[](" + arrayIndex + ")");
 			}
 		}
@@ -232,7 +232,7 @@ get {
 		bool isAutoConfirmed = StatementText.TrimStart(null).StartsWith("auto ", StringComparison.Ordinal);
 		// A "()" at the end is dropped when the next two lines open braces, so the constructor
 		// call is replaced by the initializer that follows.
-		if (StatementText.Contains(">()") && methodCallLineNumber + 1 < lines.Count && lines[methodCallLineNumber + 1].TrimStart(null).StartsWith("{", StringComparison.Ordinal) && lines[methodCallLineNumber + 2].TrimStart(null).StartsWith("{", StringComparison.Ordinal))
+		if (StatementText.Contains(">()") && methodCallLineNumber + 2 < lines.Count && lines[methodCallLineNumber + 1].TrimStart(null).StartsWith("{", StringComparison.Ordinal) && lines[methodCallLineNumber + 2].TrimStart(null).StartsWith("{", StringComparison.Ordinal))
 		{
 			StatementText = StatementText.Substring(0, StatementText.Length - "()".Length);
 		}
@@ -317,12 +317,12 @@ get {
 					else
 					{
 						string value = ConvertTypes.GetDeclarationInParentheses(StatementText.Substring(0, xPos));
-						typePos = StatementText.IndexOf(value, xPos);
+						typePos = StatementText.LastIndexOf(value, xPos);
 						// When the type follows "new", removal starts at "new" so the allocation
 						// keyword goes too.
 						if (StringHelper.EndsWith(StatementText.Substring(0, typePos).TrimEnd(null), "new", false, true))
 						{
-							insertPos = StatementText.IndexOf("new", typePos);
+							insertPos = StatementText.LastIndexOf("new", typePos);
 						}
 						else
 						{
