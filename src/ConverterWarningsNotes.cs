@@ -127,9 +127,9 @@ internal static class ConverterWarningsNotes
 	}
 	internal static void AddCurrentLinesToExistingList(List<string> lines, int index, out int newIndex)
 	{
-		// newIndex starts at the number of current lines and gains one per inserted line. With 3
-		// current lines it ends at 6, regardless of index.
-		newIndex = CurrentLines.Count;
+		// newIndex starts at index and gains one per inserted line. With 3 current lines it ends
+		// at index + 3.
+		newIndex = index;
 		for (int i = 0; i < CurrentLines.Count; i++)
 		{
 			++newIndex;

@@ -69,10 +69,10 @@ internal static class _g360
 			// shift i here.
 			fixOtherOccurrencesOfCommentNotation(ref line, lines, ref j, ref isDocumentationComment, ref isSalvageComment, out _);
 
-			// The modifier from this call moves i before the rewritten text is stored, so the text
-			// goes to the line it now belongs to.
+			// The index returned by this call moves i past the inserted lines before the
+			// rewritten text is stored, so the text goes to the line it now belongs to.
 			ConverterWarningsNotes.AddCurrentLinesToExistingList(lines, i, out int modifier);
-			i += modifier;
+			i = modifier;
 
 			// The rewrite is written back even when no comment was found, which strips the
 			// trailing '\r'.
