@@ -229,10 +229,10 @@ using System.Resources;
         }
         finally
         {
-            // The cancel flag is reset here, so a caller checking App.ConversionCancelled after
-            // return always sees false. ConvertProjectGroup's cancel check therefore never fires
-            // after a cancelled project.
-            App.ConversionCancelled = false;
+            // The cancel flag is reset here for a single project; inside a group it is left set so
+            // ConvertProjectGroup can see a cancelled project and reset it itself.
+            if (!inGroup)
+                App.ConversionCancelled = false;
 
             if (!AppUI.CommandLineMode)
                 AppUI.MainForm.ProjectControlsEnabled = true;
@@ -466,6 +466,7 @@ using System.Resources;
 
             if (App.ConversionCancelled)
             {
+                App.ConversionCancelled = false;
                 AppUI.DisplayMessageBox("The group conversion was cancelled.");
                 return;
             }
