@@ -534,8 +534,7 @@ namespace Copyright_LorriVik.CSToCPlusPlus
                             if (!type.SkipArrayLength && end < line.Length + 1 && StringMatching.StartsWithOrdinal(line.Substring(end), ".Length")) {
                                 string lengthExpression = ArrayLengthConverter.GetLengthExpression(expression);
                                 StringFunctions.ReplaceRange(ref line, start, end + ".Length".Length - start, lengthExpression);
-                                start = StringFunctions.IndexOfWord(line, expression, 0, false, true);
-                                end = start + expression.Length;
+                                end = start + lengthExpression.Length;
                             }
 
                             if (end >= line.Length + 1)
@@ -863,12 +862,11 @@ namespace Copyright_LorriVik.CSToCPlusPlus
                     converted = true;
                     int expressionIndex = StringMatching.IndexOfOrdinal(line, expression, operatorIndex);
                     StringFunctions.ReplaceRange(ref line, expressionIndex, expression.Length, expression + ")");
-                    start = start + 1;
-                    end = end + 1;
 
                     StringFunctions.ReplaceRange(ref line, operatorIndex - 1, 4, "." + methodName + "(");
                     // Replacing 4 characters with ".Equals(" (8 characters) moves later text by 4,
-                    // which is 6 - 2 for "Equals". The ')' added just before moved them by 1.
+                    // which is 6 - 2 for "Equals". The ')' added just before follows the
+                    // expression and does not move it.
                     int shift = methodName.Length - 2;
                     start = start + shift;
                     end = end + shift;
