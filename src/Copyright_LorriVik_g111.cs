@@ -22,7 +22,9 @@ class ScopeLookup
         // was first found in.
         _userNestedTypeCache.Clear();
         _userClassCache.Clear();
+        _innerClassCache.Clear();
         _nestedTypeCache.Clear();
+        _structTypeCache.Clear();
         _itemTypeCache.Clear();
         _constantCache.Clear();
     }
@@ -53,6 +55,8 @@ class ScopeLookup
     private Dictionary<string, bool> _userNestedTypeCache = new Dictionary<string, bool>();
     private Dictionary<string, bool> _userClassCache = new Dictionary<string, bool>();
     private Dictionary<string, bool> _nestedTypeCache = new Dictionary<string, bool>();
+    private Dictionary<string, bool> _innerClassCache = new Dictionary<string, bool>();
+    private Dictionary<string, bool> _structTypeCache = new Dictionary<string, bool>();
     private Dictionary<string, string> _itemTypeCache = new Dictionary<string, string>(); // for property resolution
     private Dictionary<string, bool> _constantCache = new Dictionary<string, bool>(); // for usage in switch statements - constant enums
     private Dictionary<string, StaticMemberAccess> _staticMemberAccessCache = new Dictionary<string, StaticMemberAccess>(); // static member access results per file
@@ -206,13 +210,13 @@ class ScopeLookup
 
 
     /// <summary>
-    /// Shares _userClassCache with IsUserClassType, so a cached answer from either method is
-    /// returned by the other for the same text.
+    /// Uses its own cache, separate from the one used by IsUserClassType, so the two methods do
+    /// not see each other's cached answers.
     /// </summary>
     internal bool IsInnerClass(string text)
     {
         bool cached; // avoid duplicate IsInnerClass calls
-        if (_userClassCache.TryGetValue(text, out cached))
+        if (_innerClassCache.TryGetValue(text, out cached))
             return cached;
 
         string stripped = TypeNameHelper.StripGenericArguments(text);
@@ -223,12 +227,12 @@ class ScopeLookup
             {
                 // Add throws on a duplicate key; it is safe here only because the TryGetValue
                 // check above returned without a hit.
-                _userClassCache.Add(text, true);
+                _innerClassCache.Add(text, true);
                 return true;
             }
         }
 
-        _userClassCache.Add(text, false);
+        _innerClassCache.Add(text, false);
         return false;
     }
 
@@ -269,13 +273,13 @@ class ScopeLookup
 
 
     /// <summary>
-    /// Shares _nestedTypeCache with IsNestedType, so the two methods see each other's cached
-    /// answers.
+    /// Uses its own cache, separate from the one used by IsNestedType, so the two methods do not
+    /// see each other's cached answers.
     /// </summary>
     internal bool IsStructType(string text)
     {
         bool cached; // avoid duplicate IsStructNested calls
-        if (_nestedTypeCache.TryGetValue(text, out cached))
+        if (_structTypeCache.TryGetValue(text, out cached))
             return cached;
 
         string stripped = TypeNameHelper.StripGenericArguments(text);
@@ -284,12 +288,12 @@ class ScopeLookup
         {
             if (scope.IsStructType(text, stripped))
             {
-                _nestedTypeCache.Add(text, true);
+                _structTypeCache.Add(text, true);
                 return true;
             }
         }
 
-        _nestedTypeCache.Add(text, false);
+        _structTypeCache.Add(text, false);
         return false;
     }
 
