@@ -367,12 +367,12 @@ static class DeclarationParser
 					return false;
 				}
 
-				int openBracePos = _g1308._g1316(line, '(', closeParenPos + 1);
+				int openBracePos = _g1308._g1316(line, '{', closeParenPos + 1);
 				if (openBracePos > -1)
 				{
 					int declEndPos = _g1318.Copyright_LorriVik_g1355(line, Copyright_LorriVik_g1975.Copyright_LorriVik_g2050, closeParenPos + 1);
 
-					// A where clause that starts after the next '(' does not stop the line
+					// A where clause that starts after the next '{' does not stop the line
 					// counting as having an inline body.
 					if (declEndPos == -1 || declEndPos > openBracePos)
 						return true;
@@ -936,6 +936,8 @@ static class DeclarationParser
 			{
 				int pos = _g102._g107(line, openParenPos, _g101.Round);
 				openParenPos = pos;
+				if (pos == -1)
+					break;
 			}
 			else if (!_g102.Copyright_LorriVik_g110(line, openParenPos, _g101.Curly))
 			{
@@ -1562,7 +1564,7 @@ Copyright_LorriVik_g1975._g2023, Copyright_LorriVik_g1975._g1976, Copyright_Lorr
 			}
 			else if (headerTypeParamIndex > -1 && typeParams.Length > 0)
 			{
-				return typeName + "<T" + typeParamIndex.ToString() + ">" + suffix;
+				return typeName + "<T" + headerTypeParamIndex.ToString() + ">" + suffix;
 			}
 		}
 
