@@ -1193,11 +1193,11 @@ internal static class DeclarationRegistry
 					if (method.HasOverloadAmbiguity)
 					{
 						bool mismatch = false;
-						for (int argumentIndex = 0; argumentIndex < arguments.Length; argumentIndex++)
+						for (int argumentIndex = 0; argumentIndex < arguments.Length && argumentIndex < method.Parameters.Count; argumentIndex++)
 						{
-							// The index assumes a parameter exists at each argument position. A
-							// call with more arguments than parameters (params) would go past the
-							// list.
+							// Only argument positions that have a parameter are checked. Extra
+							// arguments of a call with more arguments than parameters (params)
+							// are not compared.
 							if (!TypeCompatibility.ArgumentMatches(arguments[argumentIndex].Trim(), method.Parameters[argumentIndex]))
 							{
 								mismatch = true;
