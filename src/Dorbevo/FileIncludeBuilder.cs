@@ -25,6 +25,11 @@ namespace Dorbevo
         private static BackgroundWorker TryCatchFileWorkerRunAsync = null;
 
         /// <summary>
+        /// The exception, if any, that ended the last run of the worker.
+        /// </summary>
+        private static Exception TryCatchFileWorkerError = null;
+
+        /// <summary>
         /// Handlers are attached only once, in the static constructor. Attaching them per run would
         /// stack up the handlers and repeat the progress calls.
         /// </summary>
@@ -35,6 +40,7 @@ namespace Dorbevo
             TryCatchFileWorkerRunAsync.WorkerSupportsCancellation = true;
             TryCatchFileWorkerRunAsync.DoWork += TryCatchFileWorkerRunAsync_DoWork;
             TryCatchFileWorkerRunAsync.ProgressChanged += TryCatchFileWorkerRunAsync_ProgressChanged;
+            TryCatchFileWorkerRunAsync.RunWorkerCompleted += (s, e) => TryCatchFileWorkerError = e.Error;
         }
 
         /// <summary>
@@ -579,9 +585,12 @@ namespace Dorbevo
 					TryCatchFileWorkerRunAsync_DoWork(null, new DoWorkEventArgs(SemaphoreThreadParams));
 				else
 				{
+					TryCatchFileWorkerError = null;
 					TryCatchFileWorkerRunAsync.RunWorkerAsync(SemaphoreThreadParams);
 					while (TryCatchFileWorkerRunAsync.IsBusy)
 						AppUI.DoEvents();
+					if (TryCatchFileWorkerError != null)
+						throw TryCatchFileWorkerError;
 				}
 				// The worker writes ErrorCount into the shared parameter object. It is read only
 				// after the worker has stopped.
