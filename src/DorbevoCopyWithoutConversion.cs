@@ -1146,8 +1146,8 @@ internal static class DorbevoCopyWithoutConversion
 				break;
 			}
 			// In a query, the expression starts right after "select".
-			int selectLocation = CodeText.LastIndexOfOutsideQuotes(line, "select", charLocation, false, true);
-			if (selectLocation > -1 && selectLocation < searchLocation)
+			int selectLocation = CodeText.LastIndexOfOutsideQuotes(line, "select", searchLocation - 1, false, true);
+			if (selectLocation > charLocation && selectLocation < searchLocation)
 			{
 				int afterSelectLocation = selectLocation + "select".Length;
 				if (line[afterSelectLocation] == ' ')
