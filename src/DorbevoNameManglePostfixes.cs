@@ -255,15 +255,19 @@ internal class DorbevoTempAmpersand
 				{
 					return false;
 				}
+				iBracketStart = iArrayEnd + 1;
 			}
 			else if (!TextSearch.TextAfterPosMatchesSentence(str.Substring(iEnd), "." + Name + "("))
 			{
 				return false;
 			}
 
-			// Points just past ".Name", at the opening round bracket. For a generic call this
-			// still lands on the '<', not on the bracket.
-			iBracketStart = iEnd + 1 + Name.Length;
+			// Points just past ".Name", at the opening round bracket. For a generic call it was
+			// already set to the bracket after the closing angle bracket.
+			if (iBracketStart == -1)
+			{
+				iBracketStart = iEnd + 1 + Name.Length;
+			}
 			strArrayAndNext = CodeText.textAfterPosNoCommentTrimmed(str, iBracketStart, BracketKind.Round).Trim();
 			// An empty argument list matches only rules with paramCount 0. Otherwise the split
 			// argument count must equal paramCount exactly.
@@ -381,7 +385,7 @@ internal class DorbevoTempAmpersand
 					remTBIbraces(ref str, iBracketStart);
 				}
 				string strforadd = FieldtbiWhensomethingChanged + strLook2 + newName + DorbevoNameManglePostfixes.DorbevoNameManglePostfix;
-				CodeText.InsertString(ref str, pos, iBracketStart - pos, strforadd);
+				CodeText.InsertString(ref str, pos, iEnd + 1 + Name.Length - pos, strforadd);
 			}
 			else
 			{
