@@ -46,18 +46,14 @@ internal static class DorbevoNameManglePostfixesForm
 	}
 
 	/// <summary>
-	/// The class type entry is removed before the confirmation prompt, so answering No still drops
-	/// it from classTypeTable.
+	/// The class type entry is removed only after the confirmation prompt, so answering No keeps
+	/// it in classTypeTable.
 	/// </summary>
 	internal static bool RemoveTBISET(Form f, ListView listview, Dictionary<string, List<DorbevoTempAmpersand>> repTable, Dictionary<string, string> classTypeTable)
 	{
 		if (listview.SelectedItems.Count > 0)
 		{
 			string targetedClass = listview.SelectedItems[0].Text;
-			if (classTypeTable.ContainsKey(targetedClass))
-			{
-				classTypeTable.Remove(targetedClass);
-			}
 			if (repTable.ContainsKey(targetedClass))
 			{
 				List<DorbevoTempAmpersand> ttamps = repTable[targetedClass];
@@ -68,6 +64,10 @@ internal static class DorbevoNameManglePostfixesForm
                     }
 				}
 				repTable.Remove(targetedClass);
+			}
+			if (classTypeTable.ContainsKey(targetedClass))
+			{
+				classTypeTable.Remove(targetedClass);
 			}
 			listview.Items.Remove(listview.SelectedItems[0]);
 			return true;
@@ -228,9 +228,8 @@ internal static class DorbevoNameManglePostfixesForm
 			    {
                     repTable[targetedClass].Insert(j, newRep);
 			    }
-                // The new rule is written to the Tag of the selected class item, not to the option
-                // item.
-                listview.SelectedItems[0].Tag = newRep;
+                // The new rule is written to the Tag of the selected option item.
+                options.SelectedItems[0].Tag = newRep;
                 return true;
             }
 		}
