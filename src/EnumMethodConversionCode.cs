@@ -10,8 +10,8 @@ internal static partial class EnumMethodConversionCode
         // Enumerator types from the source are mapped to read-only C++ iterators.
         StringFunctions.Replace(ref OutputString, "::Enumerator", "::const_iterator", true, false, true);
 
-        StringFunctions.ReplaceWholeWord(ref OutputString, "IntPtr", "void*", true, false, true);
         StringFunctions.ReplaceWholeWord(ref OutputString, "System::IntPtr", "void*", true, false, true);
+        StringFunctions.ReplaceWholeWord(ref OutputString, "IntPtr", "void*", true, false, true);
 
         foreach (string UnderlyingDotNetKey in ElvaLin_m0.Keys)
 		{
@@ -80,8 +80,8 @@ internal static partial class EnumMethodConversionCode
 		// The lowercase keyword aliases double and float are only checked when the source is C#.
 		if (StringFunctions.FindWholeWord(OutputString, "Double.IsNaN", 0, false, true) > -1 || StringFunctions.FindWholeWord(OutputString, "System.Double.IsNaN", 0, false, true) > -1 || (LanguageSettings.SourceLanguage == Language.CSharpCode && StringFunctions.FindWholeWord(OutputString, "double.IsNaN", 0, false, true) > -1))
 		{
-            StringFunctions.ReplaceWholeWord(ref OutputString, "Double.IsNaN", "std::isnan", true, false, true);
             StringFunctions.ReplaceWholeWord(ref OutputString, "System.Double.IsNaN", "std::isnan", true, false, true);
+            StringFunctions.ReplaceWholeWord(ref OutputString, "Double.IsNaN", "std::isnan", true, false, true);
             if (LanguageSettings.SourceLanguage == Language.CSharpCode)
 			{
                 StringFunctions.ReplaceWholeWord(ref OutputString, "double.IsNaN", "std::isnan", true, false, true);
@@ -94,8 +94,8 @@ internal static partial class EnumMethodConversionCode
 
 		if (StringFunctions.FindWholeWord(OutputString, "Single.IsNaN", 0, false, true) > -1 || StringFunctions.FindWholeWord(OutputString, "System.Single.IsNaN", 0, false, true) > -1 || (LanguageSettings.SourceLanguage == Language.CSharpCode && StringFunctions.FindWholeWord(OutputString, "float.IsNaN", 0, false, true) > -1))
 		{
-            StringFunctions.ReplaceWholeWord(ref OutputString, "Single.IsNaN", "std::isnan", true, false, true);
             StringFunctions.ReplaceWholeWord(ref OutputString, "System.Single.IsNaN", "std::isnan", true, false, true);
+            StringFunctions.ReplaceWholeWord(ref OutputString, "Single.IsNaN", "std::isnan", true, false, true);
             if (LanguageSettings.SourceLanguage == Language.CSharpCode)
 			{
                 StringFunctions.ReplaceWholeWord(ref OutputString, "float.IsNaN", "std::isnan", true, false, true);
@@ -252,7 +252,7 @@ internal static partial class EnumMethodConversionCode
 			// if Console.ReadLine is assigned to a variable
 			else if (StringFunctions.CharAt(OutputString, LastIndex - 1) == '=')
 			{
-				int ConversionStartIndex = OrdinalText.IndexOf(OutputString, '=', LastIndex);
+				int ConversionStartIndex = OutputString.LastIndexOf('=', LastIndex);
 
                 string TempVariableName = OutputString.Substring(0, ConversionStartIndex).Trim();
                 string ConversionCode;
@@ -267,7 +267,7 @@ internal static partial class EnumMethodConversionCode
 
 				if (ConversionCode.Length > 0)
 				{
-					int ConversionIndex = OrdinalText.IndexOf(OutputString, TempVariableName, ConversionStartIndex);
+					int ConversionIndex = OrdinalText.IndexOf(OutputString, TempVariableName);
 
 					int ConversionEndIndex = OrdinalText.IndexOf(OutputString, ')', LastIndex);
 
@@ -624,6 +624,11 @@ internal static partial class EnumMethodConversionCode
 					// The running counter is advanced after each format item, so items without an
 					// explicit index use 0, 1, 2 and so on.
 					TempFormatItemPosition++;
+				}
+
+				if (FormatPartToConvert.Length > 0)
+				{
+					ConsoleCode += " << \"" + FormatPartToConvert + "\"";
 				}
 
 				if (ConsoleWriteLineFound)
