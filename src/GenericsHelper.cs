@@ -512,14 +512,14 @@ internal static class GenericsHelper
 	{
 		int parenthesisIndex = text.IndexOf('(');
 		// Type arguments count only when '>' directly precedes the first '(' (ignoring spaces), as
-		// in Foo<int>(x); the span taken begins at the first '<' in the text.
+		// in Foo<int>(x); the span taken is the angle group that closes right before that '('.
 		if (parenthesisIndex > 0 && StringHelper.PreviousNonWhitespaceChar(text, parenthesisIndex - 1) == '>')
 		{
-			int openIndex = text.IndexOf('<');
-			if (openIndex > -1)
+			int openIndex = -1;
+			while ((openIndex = text.IndexOf('<', openIndex + 1)) > -1 && openIndex < parenthesisIndex)
 			{
 				int closeIndex = BracketHelper.FindClosingAngle(text, openIndex);
-				if (closeIndex > -1)
+				if (closeIndex > -1 && closeIndex < parenthesisIndex && StringHelper.NextNonWhitespaceChar(text, closeIndex + 1) == '(')
 				{
 					return text.Substring(openIndex, 1 + closeIndex - openIndex);
 				}
