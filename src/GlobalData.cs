@@ -414,12 +414,12 @@ internal class GlobalData : GlobalDataBase
 											{
 												Type[] other_generic_params = methods[i].GetGenericArguments();
 
-												// The two type arrays are passed in the opposite
-												// order from the call that built method_details.
-												// This method's and the other overload's details may
-												// therefore be computed with the roles of the arrays
-												// swapped.
-												List<CheckReturnValueInfo> other_details = GetMethodDetails(other_args, potential_type_args, other_generic_params, out int _, out List<bool> _, out List<string> other_parameter_types, out bool _);
+												// The two type arrays are passed in the same
+												// order as the call that built method_details.
+												// This method's and the other overload's details are
+												// therefore computed with the arrays in the same
+												// roles.
+												List<CheckReturnValueInfo> other_details = GetMethodDetails(other_args, other_generic_params, potential_type_args, out int _, out List<bool> _, out List<string> other_parameter_types, out bool _);
 
 												for (int k = 0; k < args.Length; k++)
 												{
@@ -818,7 +818,7 @@ internal class GlobalData : GlobalDataBase
 			{
 				if (Find.FindIdentifier(lang, methods[i].name, number_of_chars, TargetScope.Global, methods[i].is_static, methods[i].type_identifier, methods[i].is_generic, "", false, out string entire_found_identifier, out string args_to_convert, file_path, out int identifier_index, out int to_range, methods[i].detail, is_var_args, _is_csharp ? SearchMode.CaseSensitive : SearchMode.CaseInsensitive) && entire_found_identifier.Length != 0)
 				{
-					ConvertOverloadArguments(ref lang, number_of_chars, methods[i].name, entire_found_identifier, methods[i]);
+					ConvertOverloadArguments(ref lang, number_of_chars, methods[i].name, args_to_convert, methods[i]);
 					return true;
 				}
 			}
