@@ -461,9 +461,9 @@ internal static class Identifiers
                             // from the qualified reference.
                             StringSearch.ReplaceAt(ref data, index, methodReferences[y].Length, replacementByRemoving ? qualifiedMethodReference.TrimEnd('?') : qualifiedMethodReference);
                         }
-                        // This advance covers the member type, the generics and the dot, and it
-                        // runs whether or not a replacement was made.
-                        index += memberType.Length + generics.Length + 1;
+                        // This advance covers the qualified type and its dot, the member type, the
+                        // generics and the dot, and it runs whether or not a replacement was made.
+                        index += (qualifiedType.Length > 0 ? qualifiedType.Length + 1 : 0) + memberType.Length + generics.Length + 1;
                     }
                 }
             }
