@@ -206,7 +206,7 @@ internal static class LineFormatter
 								// quote.
 								rtbCodeView.Select(startPos + thisLineStart + 1, line.Length - startPos);
 								rtbCodeView.SelectionColor = DorbevoSettings.GetSnippetColor(SnippetColorItem.StringLiteralItems);
-								do
+								while (NewlinePos > -1)
 								{
 									thisLineStart = NewlinePos;
 									NewlinePos = Original.IndexOf("\n", thisLineStart + 1);
@@ -232,7 +232,7 @@ internal static class LineFormatter
 									}
 									rtbCodeView.Select(thisLineStart + 1, line.Length);
 									rtbCodeView.SelectionColor = DorbevoSettings.GetSnippetColor(SnippetColorItem.StringLiteralItems);
-								} while (thisLineStart > -1);
+								}
 								break;
 							}
 
