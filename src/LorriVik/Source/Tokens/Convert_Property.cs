@@ -98,12 +98,12 @@ namespace LorriVik.Source.Tokens
 									if (p == '*' || p == '&' || p == '%' || p == '^')
 									{
 										line = line.Remove(space - 1, 1);
+										--space;
 									}
 								}
 								// The single space at the type/name boundary becomes the reference
-								// symbol; this relies on space still being valid after the
-								// one-character removal above, which holds only when the removed
-								// sigil lay at or after it.
+								// symbol; space is moved back by one above when the removed
+								// sigil lay before it, so it still marks that boundary.
 								String.REPLACE_AT(ref line, space, 1, CORE.Convert_Symbol("&"));
 
 								// Inserted last, at indexOpen + 1, because every earlier edit in
