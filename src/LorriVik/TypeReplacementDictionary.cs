@@ -692,9 +692,11 @@ namespace LorriVik
 
                     if (newTypeParams == null)
                     {
-                        // These appended parameters are joined with no separator between them.
+                        // These appended parameters are joined with a comma between them.
                         for (int i = 0; i < typeParams.Length; i++)
                         {
+                            if (i > 0)
+                                newGenericsString += ", ";
                             newGenericsString += typeParams[i];
                         }
                     }
@@ -702,6 +704,8 @@ namespace LorriVik
                     {
                         for (int i = newTypeParams.Length; i < typeParams.Length; i++)
                         {
+                            if (i > newTypeParams.Length)
+                                newGenericsString += ", ";
                             newGenericsString += typeParams[i];
                         }
                     }
