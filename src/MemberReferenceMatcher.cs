@@ -99,11 +99,6 @@ internal static class MemberReferenceMatcher
 		bool isQualified;
 		if (IdentifierHelper.IsQualifiedAt(code, position))
 		{
-			if (scope == ReferenceScope.Global)
-			{
-				qualifier = "";
-				return false;
-			}
 			qualifier = ExpressionParser.GetQualifier(code, position);
 			isQualified = true;
 		}
@@ -590,9 +585,9 @@ internal static class MemberReferenceMatcher
 						return true;
 					}
 					int openParen = code.IndexOf('(', position);
-					// With a signature, a call with a non-empty argument list is excluded at this
-					// step. Only an empty "()" passes, and only when the signature is not a field.
-					if (BracketMatcher.GetContents(code, openParen, BracketType.Round).Trim().Length > 0)
+					// With a signature that takes no parameters, a call with a non-empty argument
+					// list is excluded at this step. Other argument counts are checked below.
+					if (BracketMatcher.GetContents(code, openParen, BracketType.Round).Trim().Length > 0 && signature.MaxParameterCount == 0)
 					{
 						exclusionCache.Add(cacheKey, true);
 						return true;
@@ -797,7 +792,7 @@ internal static class MemberReferenceMatcher
 					isQualified = true;
 					// A parenthesised cast qualifier like "(T)x" is cut down to the part after the
 					// ')'.
-					if (qualifier[0] == '(' && CodeScanner.NextNonWhitespaceChar(qualifier, 0) != '(')
+					if (qualifier[0] == '(' && CodeScanner.NextNonWhitespaceChar(qualifier, 1) != '(')
 					{
 						int closeIndex = BracketMatcher.FindClosing(qualifier, 0, BracketType.Round);
 						if (closeIndex > -1 && closeIndex != qualifier.Length - 1 && closeIndex + 1 < qualifier.Length)
@@ -941,6 +936,7 @@ internal static class MemberReferenceMatcher
 		}
 		string cacheKey = qualifier + declaringType + isGenericType + alternateTypeNames + ((int) origin) + ((int) scope) + isStatic;
 		cacheKey += arraySuffix;
+		cacheKey += contextName;
 		bool cached;
 		if (qualifierCache.TryGetValue(cacheKey, out cached))
 		{
