@@ -127,7 +127,7 @@ internal static partial class OrdinalStringExtensions
 
 	internal static int LastIndexOfChar(this string text, char value, int startIndex)
 	{
-		if (text.Length < startIndex) {
+		if (text.Length <= startIndex) {
 			return -1;
 		}
 
