@@ -596,7 +596,7 @@ internal static class ProjectFileReferences
                                     else if (otherFiles != null && !otherFiles.Contains(fullPath))
                                     {
                                         otherFiles.Add(fullPath);
-                                        otherSubFolders.Add(relativeFolder);
+                                        otherSubFolders.Add(outputSubFolder);
                                     }
                                 }
                             }
