@@ -213,10 +213,10 @@ internal static class ProjectHeaders
 
 						if (!UsedThroughPointer)
 						{
-							// With native struct classes that prefer non-pointer members this
+							// With native struct classes that do not prefer non-pointer members this
 							// forces the pointer path, which routes the type into the forward
 							// declaration map.
-							UsedThroughPointer = StructClassesNative && PreferNonPointerMembers;
+							UsedThroughPointer = StructClassesNative && !PreferNonPointerMembers;
 						}
 					}
 					else
