@@ -1605,11 +1605,11 @@ internal static class ReflectionHelper
             List<string> externalParams = new List<string>();
 
             int curlyIndex = searchStart;
-            while ((curlyIndex = _g1308._g1316(str, '{', curlyIndex + 1)) > -1)
+            while ((curlyIndex = _g1308._g1316(str, '{', curlyIndex + 1)) > -1 && curlyIndex < dblQuoteIndx)
             {
-                // This reads curlyIndex+1 without a bounds check, so a '{' as the very last
-                // character would throw IndexOutOfRange.
-                if (str[curlyIndex + 1] == '{')
+                // The length test keeps a '{' as the very last character from being read past
+                // the end.
+                if (curlyIndex + 1 < str.Length && str[curlyIndex + 1] == '{')
                     curlyIndex++;
                 else
                 {
@@ -1651,6 +1651,7 @@ internal static class ReflectionHelper
                     // required as closingCurlIndex was just modified
                     closingCurlyIndex = _g1308._g1316(str, '}', curlyIndex + 1);
                     curlyIndex = closingCurlyIndex;
+                    dblQuoteIndx = _g1318.ElvaLin_g1365(str, dollarSthIndex);
 
                     externalParams.Add(externalParam);
                 }
