@@ -16,16 +16,15 @@ internal static class SafeCast
             return;
 
         int safeCastIndex = -1, castIndex = -1, safeCastMatch = -1, dynamicCastIndex = -1;
-        // Each search starts one past the last match, so a match is never revisited. The ||
-        // short-circuits, so the later index variables may keep values from an earlier pass. That
-        // is why the if/else chain tests them in the same order.
-        while ((castIndex = Lang.IndexOf(text, "static_cast<", safeCastIndex + 1, false, true)) > -1 ||
-            (safeCastMatch = Lang.IndexOf(text, "safe_cast<", safeCastIndex + 1, false, true)) > -1 ||
+        // Each search starts one past the last match, so a match is never revisited. All three
+        // searches run on every pass, and the if/else chain takes the earliest match found.
+        while ((castIndex = Lang.IndexOf(text, "static_cast<", safeCastIndex + 1, false, true)) > -1 |
+            (safeCastMatch = Lang.IndexOf(text, "safe_cast<", safeCastIndex + 1, false, true)) > -1 |
             (dynamicCastIndex = Lang.IndexOf(text, "dynamic_cast<", safeCastIndex + 1, false, true)) > -1)
         {
-            if (castIndex > -1)
+            if (castIndex > -1 && (safeCastMatch == -1 || castIndex < safeCastMatch) && (dynamicCastIndex == -1 || castIndex < dynamicCastIndex))
                 safeCastIndex = castIndex;
-            else if (safeCastMatch > -1)
+            else if (safeCastMatch > -1 && (dynamicCastIndex == -1 || safeCastMatch < dynamicCastIndex))
                 safeCastIndex = safeCastMatch;
             else if (dynamicCastIndex > -1)
                 safeCastIndex = dynamicCastIndex;
@@ -64,13 +63,13 @@ internal static class SafeCast
         // The second pass sees both the casts that were just wrapped and any that were already
         // parenthesized.
         safeCastIndex = -1;
-        while ((castIndex = Lang.IndexOf(text, "(static_cast<", safeCastIndex + 1, false, true)) > -1 ||
-            (safeCastMatch = Lang.IndexOf(text, "(safe_cast<", safeCastIndex + 1, false, true)) > -1 ||
+        while ((castIndex = Lang.IndexOf(text, "(static_cast<", safeCastIndex + 1, false, true)) > -1 |
+            (safeCastMatch = Lang.IndexOf(text, "(safe_cast<", safeCastIndex + 1, false, true)) > -1 |
             (dynamicCastIndex = Lang.IndexOf(text, "(dynamic_cast<", safeCastIndex + 1, false, true)) > -1)
         {
-            if (castIndex > -1)
+            if (castIndex > -1 && (safeCastMatch == -1 || castIndex < safeCastMatch) && (dynamicCastIndex == -1 || castIndex < dynamicCastIndex))
                 safeCastIndex = castIndex;
-            else if (safeCastMatch > -1)
+            else if (safeCastMatch > -1 && (dynamicCastIndex == -1 || safeCastMatch < dynamicCastIndex))
                 safeCastIndex = safeCastMatch;
             else if (dynamicCastIndex > -1)
                 safeCastIndex = dynamicCastIndex;
