@@ -493,9 +493,9 @@ internal static class SpaceConverter
 					return;
 				}
 
-				// CharAt is compared with the closing index to detect empty brackets; the whole
-				// line is then left as it is.
-				if (StringHelper.CharAt(line, openIndex + 1) == closeIndex) // empty parens
+				// The position after the opening index is compared with the closing index to detect
+				// empty brackets; the whole line is then left as it is.
+				if (openIndex + 1 == closeIndex) // empty parens
 				{
 					return;
 				}
