@@ -500,9 +500,9 @@ internal static class StatementConversion
                 }
             }
 
-            // A ',' or ')' that continues the call on the line after the block is pulled back onto
-            // this line.
-            if (closeBraceLine + 1 < lines.Count)
+            // A ',' or ')' that continues the call on the line after an extracted block is pulled
+            // back onto this line.
+            if (!usesLocals && closeBraceLine + 1 < lines.Count)
             {
                 string following = lines[closeBraceLine + 1].Trim();
                 if (TextSearch.StartsWithChar(following, ',') || TextSearch.StartsWithChar(following, ')'))
