@@ -353,9 +353,9 @@ internal static class TypeConversions
 				int shorterIndex = -1;
 				while ((shorterIndex = CodeStringHelper.IndexOfFromCodePart(strFinishedFile, shorterKey, shorterIndex + 1, false, true)) > -1)
 				{
-					// Here the argument list is rewritten before the whole-type check. The check
-					// then runs on the updated text at the same shorterIndex.
-					if (GetIndexPositionsOfArgsToReplace(strFinishedFile, shorterIndex + shorterKey.Length, arrTestKeyTypeArgs, arrKeyTypeArgs, out int openIndex, out int closeIndex, out string replacedArgsWithNullableType))
+					// Here the whole-type check runs before the argument list is rewritten, as in
+					// the loops above.
+					if (TypeProcessing.IsStartOrEndOfType(strFinishedFile, shorterIndex, shorterKey, originalType, out bool replacedIsNullable) && GetIndexPositionsOfArgsToReplace(strFinishedFile, shorterIndex + shorterKey.Length, arrTestKeyTypeArgs, arrKeyTypeArgs, out int openIndex, out int closeIndex, out string replacedArgsWithNullableType))
 					{
 						if (replacedArgsWithNullableType.Length > 0)
 						{
@@ -387,10 +387,7 @@ internal static class TypeConversions
 							strFinishedFile = strFinishedFile.Remove(openIndex, 1 + closeIndex - openIndex);
 						}
 
-						if (TypeProcessing.IsStartOrEndOfType(strFinishedFile, shorterIndex, shorterKey, originalType, out bool replacedIsNullable))
-						{
-							CodeStringHelper.ReplaceAtIndex(ref strFinishedFile, shorterIndex, shorterKey.Length, replacedIsNullable ? originalBaseType.TrimEnd('?') : originalBaseType);
-						}
+						CodeStringHelper.ReplaceAtIndex(ref strFinishedFile, shorterIndex, shorterKey.Length, replacedIsNullable ? originalBaseType.TrimEnd('?') : originalBaseType);
 					}
 				}
 				}
