@@ -368,10 +368,10 @@ internal static class LocalVariableStatements
 					{
 						if (App.TargetLanguage != Languages.JavaCode || !StringHelper.StartsWithOrdinal(baseNamespace, "java."))
 						{
-							// Unlike the check on the converted type itself, the library is asked
-							// here with the base type's namespace rather than its full name, and
-							// only the target language decides the java. skip.
-							HashSet<TypeReference> libraryBaseTypes = ReferenceLibrary.Instance.GetBaseTypes(baseNamespace, baseType.Arity);
+							// As with the check on the converted type itself, the library is asked
+							// here with the base type's full name, but only the target language
+							// decides the java. skip.
+							HashSet<TypeReference> libraryBaseTypes = ReferenceLibrary.Instance.GetBaseTypes(baseType.FullName, baseType.Arity);
 							if (libraryBaseTypes != null)
 							{
 								foreach (TypeReference libraryBaseType in libraryBaseTypes)
