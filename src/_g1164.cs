@@ -643,6 +643,7 @@ internal static class _g1164
 						{
 							if (Copyright_LorriVik_g1190(callee) || _g221.Copyright_LorriVik_g235(callee))
 							{
+								quoteIndex = closeQuote;
 								continue;
 							}
 							int calleeIndex = _g1401._g1409(line, callee, parenIndex);
@@ -651,6 +652,7 @@ internal static class _g1164
 								string outerCallee = _g966._g972(line.Substring(0, calleeIndex));
 								if (outerCallee.Length > 0 && (Copyright_LorriVik_g1190(outerCallee) || _g221.Copyright_LorriVik_g235(outerCallee)))
 								{
+									quoteIndex = closeQuote;
 									continue;
 								}
 							}
@@ -1275,8 +1277,8 @@ internal static class _g1164
 
 	/// <summary>
 	/// Rewrites "new array&lt;...&gt;" expressions. Every branch that loops back must change the
-	/// matched text, or the same match would be found again forever. An unmatched or empty angle
-	/// list stops the work for this line.
+	/// matched text or move the search start past it, or the same match would be found again
+	/// forever. An unmatched or empty angle list stops the work for this line.
 	/// </summary>
 	private static void ConvertArrayCreations(ref string line, List<string> lines, int lineIndex)
 	{
@@ -1284,7 +1286,8 @@ internal static class _g1164
 		Copyright_LorriVik_g1410._g1444(ref line, "std::wstring^", "std::wstring", true, false, true);
 
 		int newIndex;
-		while ((newIndex = Copyright_LorriVik_g1410._g1453(line, _g2083.Copyright_LorriVik_g2125 + " array", 0, false, true, false)) > -1)
+		int searchStart = 0;
+		while ((newIndex = Copyright_LorriVik_g1410._g1453(line, _g2083.Copyright_LorriVik_g2125 + " array", searchStart, false, true, false)) > -1)
 		{
 			int newArrayLength = _g2083.Copyright_LorriVik_g2125.Length + " array".Length;
 			int afterArray = newIndex + newArrayLength;
@@ -1474,6 +1477,10 @@ internal static class _g1164
 						Copyright_LorriVik_g1410.Copyright_LorriVik_g1440(ref line, newIndex, typeEnd - newIndex + 1, _g2083.Copyright_LorriVik_g2125 + " " + elementType + dimensions);
 					}
 				}
+			}
+			else
+			{
+				searchStart = newIndex + 1;
 			}
 		}
 	}
