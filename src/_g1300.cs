@@ -79,8 +79,13 @@ internal static class _g1300
             }
             else
             {
-                CurrentCondition = ParentCondition + " && " + Condition;
+                CurrentCondition = Group(ParentCondition) + " && " + Group(Condition);
             }
+        }
+
+        private static string Group(string condition)
+        {
+            return OrdinalStringExtensions.IndexOfChar(condition, ' ') > -1 ? "(" + condition + ")" : condition;
         }
 
         internal string Current
@@ -108,11 +113,11 @@ internal static class _g1300
             }
             else if (OrdinalStringExtensions.IndexOfChar(condition, ' ') > -1)
             {
-                CurrentCondition = ParentCondition + " && " + NegatedConditions + " && (" + condition + ")";
+                CurrentCondition = Group(ParentCondition) + " && " + NegatedConditions + " && (" + condition + ")";
             }
             else
             {
-                CurrentCondition = ParentCondition + " && " + NegatedConditions + " && " + condition;
+                CurrentCondition = Group(ParentCondition) + " && " + NegatedConditions + " && " + condition;
             }
             ElifConditions.Add(condition);
         }
@@ -126,7 +131,7 @@ internal static class _g1300
             }
             else
             {
-                CurrentCondition = ParentCondition + " && " + NegatedConditions;
+                CurrentCondition = Group(ParentCondition) + " && " + NegatedConditions;
             }
         }
 
