@@ -79,12 +79,12 @@ internal class MultiDictionary<T>
     {
     }
     /// <summary>
-    /// Like the non-generic version, the reverse lookup survives a clear, and GetByValue can then
-    /// fail on the missing forward key.
+    /// Unlike the non-generic version, the reverse lookup is emptied together with the forward one.
     /// </summary>
     internal void Clear()
     {
         dictionaryVariableToValueToElement.Clear();
+        dictionaryValueToVariable.Clear();
     }
 
     internal int Count
