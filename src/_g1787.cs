@@ -4684,6 +4684,8 @@ internal static class _g1787
 				else
 				{
 					output.Append(_g1318._g1323 + whitespace + pendingAttribute);
+					hasPendingAttribute = false;
+					pendingAttribute = "";
 				}
 			}
 
