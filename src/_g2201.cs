@@ -716,9 +716,9 @@ internal class _g2201
         if (endIndex < line.Length)
         {
             char lcCharAfterEndIndex = StringFunctions.NextNonWhitespaceChar(line, endIndex);
-            // This reads endIndex + 1 without checking the length, so a line that ends with a
-            // single | or & after the name would throw.
-            if (lcCharAfterEndIndex == '|' && line[endIndex + 1] != '|' || lcCharAfterEndIndex == '&' && line[endIndex + 1] != '&')
+            // A single | or & after the name, including one at the very end of the line, is
+            // treated as a bitwise operator.
+            if (lcCharAfterEndIndex == '|' && (endIndex + 1 >= line.Length || line[endIndex + 1] != '|') || lcCharAfterEndIndex == '&' && (endIndex + 1 >= line.Length || line[endIndex + 1] != '&'))
             {
                 //Bitwise operator on nullable type.
                 ConverterWarningsNotes.AddComment(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
