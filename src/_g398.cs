@@ -1432,7 +1432,7 @@ foreach (string keyword in _g896.Copyright_LorriVik_g910)
         }
       }
 
-      int doubleQuote = literalStart;
+      int doubleQuote = literalStart - 1;
       // The loop stops once a pair would include the closing quote. For example, in "a""" the last
       // two quotes are the escaped quote and the terminator, and only the first pair is rewritten.
       while (doubleQuote + 2 < line.Length && (doubleQuote = _g1308._g1314(line, "\"\"", doubleQuote + 2)) > -1) {
