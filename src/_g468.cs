@@ -788,7 +788,7 @@ internal static class _g468
 			{
 				string comment;
 				CodeLineHelper.SplitComment(ref trimmed, out comment);
-				if (expectBody || inElse)
+				if (expectBody || (inElse && !inBody))
 				{
 					expectBody = false;
 					// A braced body starts depth at 1 and is then tracked in the inBody state.
@@ -1257,7 +1257,7 @@ internal static class _g468
 				end = index - 1;
 				return;
 			}
-			if (index >= line.Length)
+			if (index < 0 || index >= line.Length)
 			{
 				break;
 			}
@@ -1560,6 +1560,10 @@ internal static class _g468
 						lines[i] = "ignore";
 						return;
 					}
+				}
+				else if (depth == 0)
+				{
+					return;
 				}
 			}
 		}
