@@ -93,9 +93,9 @@ using System.Windows.Forms;
                                     if ((beforeChar == '*') || (beforeChar == '&') || (beforeChar == '%') || (beforeChar == '^'))
                                     {
                                         // Removing the character before the space moves the space
-                                        // one place left, yet spaceIndex is still used below
-                                        // without adjusting.
+                                        // one place left, so spaceIndex is moved back to match.
                                         line = line.Remove(spaceIndex - 1, 1);
+                                        spaceIndex--;
                                     }
                                 }
                                 // The space after the type becomes a reference marker, so the
