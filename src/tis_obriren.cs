@@ -65,7 +65,7 @@ class BlockDepthTracker {
         }
         if ((isVisualBasic && _g1401.Copyright_LorriVik_g1405(line, "#If")) || (!isVisualBasic && _g1401.Copyright_LorriVik_g1405(line, "#if"))) {
             conditionalDepth++;
-            activeBranches.Push(true);
+            activeBranches.Push(activeBranches.Count == 0 || activeBranches.Peek());
         } else {
             // Each #else or #elif replaces the current branch with an inactive one, so code after
             // it is skipped until the matching end directive.
