@@ -402,10 +402,10 @@ namespace LorriVik
                                 int iOfLastGenericBracket;
                                 string newGenericsString;
 
-                                // Here the generic check runs before the identifier check, the
-                                // reverse of the passes above. Brackets can therefore change even
-                                // when the name itself is not replaced.
-                                if (IsKeyTypeWithNewGenericsUsed(text, iOfPartialKeyType + partialCType.Length, typeParams, newTypeParams,
+                                // The identifier check runs before the generic check, as in the
+                                // passes above, so brackets change only where the name is replaced.
+                                if (Replacements.ContainsUnidentifiedIdentifierCharacter(text, iOfPartialKeyType, partialCType, cType, out wasNullableType) &&
+                                    IsKeyTypeWithNewGenericsUsed(text, iOfPartialKeyType + partialCType.Length, typeParams, newTypeParams,
                                     out iOfFirstGenericBracket, out iOfLastGenericBracket, out newGenericsString))
                                 {
                                     if (newGenericsString.Length > 0)
@@ -433,10 +433,7 @@ namespace LorriVik
                                         }
                                     }
                                     //In this case (i.e. System.IO.Path), the nested type's parent is the type that was used (i.e. System.IO):
-                                    if (Replacements.ContainsUnidentifiedIdentifierCharacter(text, iOfPartialKeyType, partialCType, cType, out wasNullableType))
-                                    {
-                                        StringFunctions.ReplaceRange(ref text, iOfPartialKeyType, partialCType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
-                                    }
+                                    StringFunctions.ReplaceRange(ref text, iOfPartialKeyType, partialCType.Length, wasNullableType ? cSharpType.TrimEnd(new char[] { '?' }) : cSharpType);
                                 }
                             }
                         }
