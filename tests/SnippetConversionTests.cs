@@ -220,6 +220,8 @@ public class SnippetConversionTests : IDisposable
 		// A nested class declared before its use in a namespace gets no forward declaration at
 		// namespace scope (where it would declare another class).
 		Assert.DoesNotContain("class Node;", Convert("namespace Outer\n{\n    public class Config\n    {\n        public class Node\n        {\n        }\n        private Node root;\n    }\n}\n"));
+		// The string helper header emitted for a ToString call includes the headers its methods use.
+		Assert.Contains("#include <vector>\n#include <algorithm>\n", Convert("public class Label\n{\n    public string Text(int i)\n    {\n        return i.ToString();\n    }\n}\n"));
 	}
 
 	[Fact]
@@ -370,17 +372,20 @@ public class SnippetConversionTests : IDisposable
 		DorbevoSettings.StringReplacementsList.Add(new KeyValuePair<string, string>("Widget", "Gadget@true@false@true@true@false@false@false"));
 		DorbevoSettings.StringReplacementsList.Add(new KeyValuePair<string, string>("counter", "tally@true@true@true@true@false@false@false"));
 		DorbevoSettings.TypeReplacementsList["Thing"] = "OtherThing";
+		DorbevoSettings.TypeReplacementsList["Pairing"] = "Couple<int, bool>";
 		// What the program does after the settings change (as after a settings import).
 		_g20._g27(window);
 		try
 		{
-			string cpp = Convert("public class Widget\n{\n    private int counter;\n    private Thing thing;\n    public void Step()\n    {\n        counter++;\n    }\n}\n");
+			string cpp = Convert("public class Widget\n{\n    private int counter;\n    private Thing thing;\n    private Pairing pair;\n    public void Step()\n    {\n        counter++;\n    }\n}\n");
 
 			Assert.Contains("class Gadget\n", cpp);
 			Assert.Contains("void Gadget::Step()\n", cpp);
 			Assert.Contains("\tint tally = 0;\n", cpp);
 			Assert.Contains("\ttally++;\n", cpp);
 			Assert.Contains("\tOtherThing * thing;\n", cpp);
+			// A value with more type arguments than its key gets them separated by commas.
+			Assert.Contains("Couple<int, bool>", cpp);
 			Assert.DoesNotContain("Widget", cpp);
 			Assert.DoesNotContain("counter", cpp);
 		}
