@@ -719,7 +719,7 @@ internal static class ConvSymbols
                     noVarSuffix = true;
                     // A leading bracket that RealCharAt skips is removed with its contents, so
                     // only the text after it is kept as the prefix.
-                    if (prefix[0] == '(' && StringFunctions.NextNonWhitespaceChar(prefix, 0) != '(')
+                    if (prefix[0] == '(' && StringFunctions.NextNonWhitespaceChar(prefix, 1) != '(')
                     {
                         int cp = StringFunctions.FindClosingBracket(prefix, 0, BracketType.Round);
                         if (cp > -1 && cp != prefix.Length - 1 && cp + 1 < prefix.Length)
