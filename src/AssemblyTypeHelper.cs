@@ -1418,9 +1418,8 @@ internal static class AssemblyTypeHelper
 
             int bracketIdx = start;
 
-            // The brace search is not limited to quoteEnd, so a '{' later in the code after this
-            // string is also rewritten.
-            while ((bracketIdx = code.IndexOf('{', bracketIdx + 1)) > -1)
+            // The brace search stops at quoteEnd, so a '{' later in the code is left alone.
+            while ((bracketIdx = code.IndexOf('{', bracketIdx + 1)) > -1 && bracketIdx < quoteEnd)
             {
                 if (code[bracketIdx + 1] == '{')
                 {
@@ -1472,6 +1471,7 @@ internal static class AssemblyTypeHelper
                 endIdx = code.IndexOf('}', bracketIdx + 1);
 
                 bracketIdx = endIdx;
+                quoteEnd = StringFunctions.FindStringLiteralEnd(code, idx);
 
                 usedExprs.Add(exprInQuotes);
             }
