@@ -1167,8 +1167,8 @@ internal static class _g353
 
 				// Doubled quotes inside the literal become the quote placeholder or an escaped
 				// quote. The loop stops at the literal's end so that an "" after the closing quote
-				// is left alone.
-				for (int i = start; i + 1 < line.Length && (i = OrdinalStringExtensions.IndexOfOrdinal(line, "\"\"", i + 1)) > -1;)
+				// is left alone. As above, the step of 2 skips the quote of an inserted escape.
+				for (int i = start - 1; i + 2 < line.Length && (i = OrdinalStringExtensions.IndexOfOrdinal(line, "\"\"", i + 2)) > -1;)
 				{
 					if (i + 1 >= end)
 						break;
