@@ -34,8 +34,8 @@ class BlockDepthTracker
 		if (line.Length == 0)
 			return false;
 
-		// Braces are counted only outside any directive branch or in its first branch, so the else
-		// side never unbalances the depth.
+		// Braces are counted only outside any directive branch or in a first branch that lies in
+		// no else side, so the else side never unbalances the depth.
 		if (_activeBranches.Count == 0 || _activeBranches.Peek())
 		{
 			if (StringHelper.StartsWithChar(line, '}'))
@@ -73,7 +73,7 @@ class BlockDepthTracker
 		if (_isVisualBasic && StringHelper.StartsWithText(line, "#If") || !_isVisualBasic && StringHelper.StartsWithText(line, "#if"))
 		{
 			_conditionalNesting++;
-			_activeBranches.Push(true);
+			_activeBranches.Push(_activeBranches.Count == 0 || _activeBranches.Peek());
 		}
 		else if (_isVisualBasic && StringHelper.StartsWithText(line, "#Else") || !_isVisualBasic && (StringHelper.StartsWithText(line, "#elif") || StringHelper.StartsWithText(line, "#else")))
 		{
