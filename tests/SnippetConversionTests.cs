@@ -310,6 +310,33 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("\t\tsum += kv.second;\n", cpp);
 		Assert.Contains("\tint sum = when.Year;\n", cpp);
 		Assert.Contains("\tNullable<int> extra = 0;\n", cpp);
+		// An "else if" whose '??' operand is held in a variable goes into a new else block, which
+		// ends after the whole braced else body of the chain.
+		Assert.Contains("\t\t\tn++;\n\t\t\treturn 3;\n\t\t}\n", Convert("public class Pick\n{\n    private string Get()\n    {\n        return null;\n    }\n    public int F(int n)\n    {\n        if (n > 0)\n        {\n            return 1;\n        }\n        else if (Get() ?? \"x\" == \"y\")\n        {\n            return 2;\n        }\n        else\n        {\n            n++;\n            return 3;\n        }\n    }\n}\n"));
+	}
+
+	[Fact]
+	public void NestedConditionalSectionsKeepTheirConditions()
+	{
+		string cpp = Convert("public class P\n{\n#if A || B\n#if C\n    public int F()\n    {\n        return 1;\n    }\n#elif D\n    public int G()\n    {\n        return 2;\n    }\n#else\n    public int H()\n    {\n        return 3;\n    }\n#endif\n#endif\n}\n");
+
+		// The methods defined out of the class keep the condition of each section, the enclosing
+		// one grouped.
+		Assert.Contains("#if (defined(A) || defined(B)) && defined(C)\nint P::F()\n", cpp);
+		Assert.Contains("#if (defined(A) || defined(B)) && ! defined(C) && defined(D)\nint P::G()\n", cpp);
+		Assert.Contains("#if (defined(A) || defined(B)) && ! defined(C) && ! defined(D)\nint P::H()\n", cpp);
+	}
+
+	[Fact]
+	public void CommentTagsAndPlainVerbatimLiteralsKeepTheCode()
+	{
+		// A comment with an opening code tag and no closing one drops none of the code after it.
+		OptionsManager.CommentTag = "cpp";
+		Assert.Contains("\tint kept = 0;\n", Convert("public class Tag\n{\n    // <cpp> int extra;\n    private int kept;\n}\n"));
+
+		// A verbatim literal written as an ordinary one keeps each doubled quote as an escaped quote.
+		CSToCPlusPlus.ConverterSettings.PreserveVerbatimStringLiterals = false;
+		Assert.Contains("\tstd::wstring t = L\"a\\\"\\\"b\";\n", Convert("public class Quote\n{\n    public void F()\n    {\n        string t = @\"a\"\"\"\"b\";\n    }\n}\n"));
 	}
 
 	[Fact]
