@@ -1535,6 +1535,10 @@ internal static class DorbevoCopyWithoutConversion
 						}
 					}
 				}
+				else if (curlyBracketMatch.OpenCurlyBracketCount == 0)
+				{
+					return;
+				}
 			}
 		}
 	}
