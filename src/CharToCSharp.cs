@@ -1137,6 +1137,8 @@ static class CharToCSharp
 							fileContents[count] = "ignore";
 					}
 				}
+				else if (blockEnd.BlockOffset == 0)
+					return;
 			}
 		}
 	}
