@@ -200,8 +200,10 @@ internal static class Conversions
 		finally
 		{
 			// The cancel flag is cleared on every exit path, including early returns, so the next
-			// conversion does not start already cancelled.
-			App.CancelRequested = false;
+			// conversion does not start already cancelled; inside a group (converted silently) it
+			// is left set so ConvertProjectGroup can see a cancelled project and clear it itself.
+			if (!convertSilently)
+				App.CancelRequested = false;
 			if (!AppUI.IsConsoleMode)
 				AppUI.MainForm.ProjectControlsEnabled = true;
 		}
@@ -442,6 +444,7 @@ internal static class Conversions
 
 			if (App.CancelRequested)
 			{
+				App.CancelRequested = false;
 				AppUI.DisplayMessageBox("The group conversion was cancelled.");
 				return;
 			}
