@@ -280,6 +280,33 @@ public class DriversTests : IDisposable
 	}
 
 	[Fact]
+	public void ACancelledProjectStopsItsGroup()
+	{
+		CreateWindow(true);
+		string first = WriteProject("First", new string[] { "Counter.cs" }, new string[0]);
+		WriteFile(Path.Combine("First", "Counter.cs"), CounterSource);
+		string second = WriteProject("Second", new string[] { "Square.cs" }, new string[0]);
+		WriteFile(Path.Combine("Second", "Square.cs"), ShapeSource);
+		DorbevoSettings.AddProjectToGroup("Both", first, Path.Combine(folder, "First - C++"));
+		DorbevoSettings.AddProjectToGroup("Both", second, Path.Combine(folder, "Second - C++"));
+		string lastTargetFolder = "";
+
+		// The Cancel button, clicked while the first project converts: the project and then the
+		// group report the cancel in a message box.
+		App.CancelRequested = true;
+		using (ScreensDialogDriver driver = new ScreensDialogDriver())
+		{
+			driver.OnMessage("OK", null);
+			driver.OnMessage("OK", null);
+			Conversions.ConvertProjectGroup("Both", new List<string>(), new List<string>(), ref lastTargetFolder);
+			driver.AssertDone();
+		}
+
+		Assert.False(File.Exists(Path.Combine(folder, "Second - C++", "Square.h")), Describe());
+		Assert.False(App.CancelRequested);
+	}
+
+	[Fact]
 	public void AMissingSourceFolderIsReported()
 	{
 		cs2cpp.frmMain main = CreateWindow(true);
