@@ -319,6 +319,7 @@ internal class MemberReplacement
                 {
                     return false;
                 }
+                argumentsStart = code.IndexOf('(', typeArgumentsEnd + 1);
             }
             else
             {
@@ -327,9 +328,12 @@ internal class MemberReplacement
                     return false;
                 }
             }
-            // position marks the '.', so the argument list begins after the dot and the name. The
-            // type-argument span is not added, so for a generic call this index points at '<'.
-            argumentsStart = position + 1 + SourceMemberName.Length;
+            // position marks the '.', so the argument list begins after the dot and the name. For a
+            // generic call it was already set to the '(' after the closing '>'.
+            if (argumentsStart == -1)
+            {
+                argumentsStart = position + 1 + SourceMemberName.Length;
+            }
             string arguments = StringFunctions.GetBracketContents(code, argumentsStart, _g121.Round).Trim();
             // An empty list matches only rules with ParameterCount 0; otherwise the split count
             // must equal ParameterCount exactly.
@@ -454,7 +458,7 @@ internal class MemberReplacement
                 // Static target: everything from start (the receiver) up to the argument list is
                 // replaced by Type::Member. The receiver stays only if the pattern puts it back
                 // with "instance".
-                StringFunctions.ReplaceRange(ref code, start, argumentsStart - start, replacement);
+                StringFunctions.ReplaceRange(ref code, start, position + 1 + SourceMemberName.Length - start, replacement);
             }
             else
             {
