@@ -450,6 +450,28 @@ public class SnippetConversionTests : IDisposable
 	}
 
 	[Fact]
+	public void AMemberReplacementRewritesAGenericCall()
+	{
+		// A rule as the Options dialog stores it: Box's instance method Get with one argument
+		// becomes fetch, its argument kept.
+		DorbevoSettings.MemberReplacementsList["Box"] = new List<string> { "Get@True@True@False@1@fetch@True@True@False@@0@False@a1" };
+		MemberReplacements.LoadFromSettings();
+		string cpp;
+		try
+		{
+			cpp = Convert("public class Box\n{\n\tpublic T Get<T>(int i)\n\t{\n\t\treturn default(T);\n\t}\n}\n" +
+				"public class User\n{\n\tpublic void Run(Box b)\n\t{\n\t\tint v = b.Get<int>(3);\n\t}\n}\n");
+		}
+		finally
+		{
+			DorbevoSettings.MemberReplacementsList.Remove("Box");
+			MemberReplacements.LoadFromSettings();
+		}
+
+		Assert.Contains("\tint v = b->fetch<int>(3);\n", cpp);
+	}
+
+	[Fact]
 	public void CliTargetJoins()
 	{
 		((MenuAndToolbarControl)window.Controls["menuAndToolbar"]).OutputLanguage = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
