@@ -200,7 +200,7 @@ internal static class TypeReplacementsHelper {
      replacements[className].Add(replacement);
     else
      replacements[className].Insert(index, replacement);
-    classList.SelectedItems[0].Tag = replacement;
+    replacementList.SelectedItems[0].Tag = replacement;
     return true;
    }
   }
