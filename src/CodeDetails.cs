@@ -205,6 +205,10 @@ internal static class CodeDetails
             nestedEnumNames.Add(scope, new List<string>());
         }
         nestedEnumNames[scope].Add(name);
+        if (isFlags)
+        {
+            flagsEnumNames.Add(scope.Length > 0 ? scope + "." + name : name);
+        }
 
         if (!nestedEnumTypes.ContainsKey(scope))
         {
@@ -340,6 +344,7 @@ internal static class CodeDetails
 
         var inEnum = false;
         var enumName = "";
+        var enumFlagsPending = false;
         var namespaceStack = new Stack<NamespaceBraceInfo>();
 
         var inInterface = false;
@@ -384,20 +389,22 @@ internal static class CodeDetails
                     // over from a multi-line call, carry nothing to record.
                     if (clean.Trim(')', ';').Length == 0) { continue; }
 
-                    var isEnumFlags = false;
+                    // A Flags attribute on a line of its own is carried to the next line.
+                    var isEnumFlags = enumFlagsPending;
+                    enumFlagsPending = false;
                     // The Flags check must run before the attribute is stripped from the line,
                     // because the enum header on the following text no longer shows it; the result
                     // is only consumed by the EnumHeader case.
                     if (OrdinalStringExtensions.StartsWithChar(clean, '['))
                     {
-                        isEnumFlags = StringFunctions.IndexOfUnqualified(clean, "Flags", 0, false, true, false) > -1 ||
+                        isEnumFlags = isEnumFlags || StringFunctions.IndexOfUnqualified(clean, "Flags", 0, false, true, false) > -1 ||
                                       StringFunctions.IndexOfUnqualified(clean, "FlagsAttribute", 0, false, true, false) > -1;
                         _g468._g476(ref self);
                         clean = self.Trim();
 
                         // A line that held nothing but an attribute is finished once the attribute
                         // is removed.
-                        if (clean.Length == 0) { continue; }
+                        if (clean.Length == 0) { enumFlagsPending = isEnumFlags; continue; }
                     }
                     else if (OrdinalStringExtensions.StartsWithChar(clean, '#'))
                     {
