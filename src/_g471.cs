@@ -1861,9 +1861,7 @@ internal static class _g471
             }
             if (methodTypeParameterIndex > -1 && typeArguments.Length > 0)
             {
-                // The index written is typeParameterIndex, though the test uses
-                // methodTypeParameterIndex.
-                return typeName + "<T" + typeParameterIndex.ToString() + ">" + suffix;
+                return typeName + "<T" + methodTypeParameterIndex.ToString() + ">" + suffix;
             }
 		}
         string case1 = SyntaxIdentification.GetClrTypeName(typeName);
