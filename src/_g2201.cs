@@ -529,7 +529,7 @@ internal class _g2201
                             {
                                 string lsComplexArraySize = FrameworkConversionMethods.GetExpressionEquivalentToSizeOf(objectAndClassVariableName);
                                 StringFunctions.ReplaceRange(ref line, startIndex, endIndex + ".Length".Length - startIndex, lsComplexArraySize);
-                                startIndex = StringFunctions.IndexOfUnqualified(line, objectAndClassVariableName, 0, false, true);
+                                startIndex = StringFunctions.IndexOfUnqualified(line, objectAndClassVariableName, startIndex, false, true);
                                 endIndex = startIndex + objectAndClassVariableName.Length;
                             }
                         }
