@@ -178,11 +178,8 @@ internal static class _g1926
                 replacementsDone = true;
 
                 int InstanceInParenthesesPos = OrdinalStringExtensions.IndexOfOrdinal(codeString, instance, Equalses);
-                // Appending ")" after the instance makes the text one character longer, which is
-                // why pos and endPos are each increased by one.
+                // The ")" appended after the instance follows it and does not move it.
                 StringFunctions.ReplaceRange(ref codeString, InstanceInParenthesesPos, instance.Length, instance + ")");
-                pos++;
-                endPos++;
 
                 StringFunctions.ReplaceRange(ref codeString, Equalses - 1, 4, "." + method + "(");
 
