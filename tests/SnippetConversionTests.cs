@@ -377,6 +377,8 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("TODO TASK: C++ #pragma warning numbers are different from C# #pragma warning numbers:\n#pragma warning( disable: 168 )\n", noted);
 		// A standard exception is constructed as its C++ class allows: std::exception takes no message.
 		Assert.Contains("The std::exception constructor has no parameters:\n//ORIGINAL LINE: throw new Exception(\"bad\");\n\tthrow std::exception();\n", Convert("using System;\npublic class Guard\n{\n    public void Fail()\n    {\n        throw new Exception(\"bad\");\n    }\n}\n"));
+		// A nullable compared on the right of "==" is no operand of the '|' that follows.
+		Assert.Contains("{\n\tbool d = x.Equals(n) | true;\n", Convert("public class Flags\n{\n    public bool Check(int x, int? n)\n    {\n        bool d = x == n|true;\n        return d;\n    }\n}\n"));
 	}
 
 	[Fact]
