@@ -731,7 +731,7 @@ internal static class CommonUtilities
 		return result.ToString();
 	}
 
-	private static bool HasClosingTag(string[] lines, int startIndex, int lineCount, string closingTag)
+	internal static bool HasClosingTag(string[] lines, int startIndex, int lineCount, string closingTag)
 	{
 		for (int index = startIndex; index < lineCount; index++)
 		{

@@ -539,7 +539,7 @@ internal static class Conversions
 			// A start tag counts only on a line that begins with "//" after leading whitespace; a
 			// tag inside trailing comments of code lines is copied through unchanged.
 			int startTagIndex = IsCommentLine(line) ? StringFunctions.IndexOfOutsideLiterals(line, startTag, 0, false, true) : -1;
-			if (startTagIndex > -1)
+			if (startTagIndex > -1 && CommonUtilities.HasClosingTag(lines, lineIndex, lineCount, endTag))
 			{
 				bool codeOnStartLine = false;
 				bool endTagOnCodeLine = false;
@@ -547,8 +547,8 @@ internal static class Conversions
 
 				// Scans forward from the start-tag line, collecting the text after "//" on each
 				// comment line until the end tag is found. Every visited line, including
-				// non-comment ones, is replaced by the sentinel, so an unterminated block consumes
-				// the rest of the input.
+				// non-comment ones, is replaced by the sentinel; a start tag without an end tag
+				// after it is copied through unchanged.
 				for (int current = lineIndex; current < lineCount; current++)
 				{
 					if (current == lineIndex || IsCommentLine(lines[current]))
