@@ -30,13 +30,13 @@ internal static class CastParenthesizer
             safeCastIndex = -1,
             dynamicCastIndex = -1;
 
-        // Each condition is tried in order, so a later cast kind is searched only when the earlier
-        // ones find nothing from the current position.
-        while ((staticCastIndex = StringFunctions.IndexOfUnqualified(line, "static_cast<", index + 1, false, true, false)) > -1 || (safeCastIndex = StringFunctions.IndexOfUnqualified(line, "safe_cast<", index + 1, false, true, false)) > -1 || (dynamicCastIndex = StringFunctions.IndexOfUnqualified(line, "dynamic_cast<", index + 1, false, true, false)) > -1)
+        // All three cast kinds are searched from the current position on every pass, and the
+        // earliest one found is taken.
+        while ((staticCastIndex = StringFunctions.IndexOfUnqualified(line, "static_cast<", index + 1, false, true, false)) > -1 | (safeCastIndex = StringFunctions.IndexOfUnqualified(line, "safe_cast<", index + 1, false, true, false)) > -1 | (dynamicCastIndex = StringFunctions.IndexOfUnqualified(line, "dynamic_cast<", index + 1, false, true, false)) > -1)
         {
-            if (staticCastIndex > -1)
+            if (staticCastIndex > -1 && (safeCastIndex == -1 || staticCastIndex < safeCastIndex) && (dynamicCastIndex == -1 || staticCastIndex < dynamicCastIndex))
                 index = staticCastIndex;
-            else if (safeCastIndex > -1)
+            else if (safeCastIndex > -1 && (dynamicCastIndex == -1 || safeCastIndex < dynamicCastIndex))
                 index = safeCastIndex;
             else if (dynamicCastIndex > -1)
                 index = dynamicCastIndex;
@@ -82,11 +82,11 @@ internal static class CastParenthesizer
 
         // The second pass works only on casts that are now wrapped, whether the first pass wrapped
         // them or they came in that way.
-        while ((staticCastIndex = StringFunctions.IndexOfUnqualified(line, "(static_cast<", index + 1, false, true, false)) > -1 || (safeCastIndex = StringFunctions.IndexOfUnqualified(line, "(safe_cast<", index + 1, false, true, false)) > -1 || (dynamicCastIndex = StringFunctions.IndexOfUnqualified(line, "(dynamic_cast<", index + 1, false, true, false)) > -1)
+        while ((staticCastIndex = StringFunctions.IndexOfUnqualified(line, "(static_cast<", index + 1, false, true, false)) > -1 | (safeCastIndex = StringFunctions.IndexOfUnqualified(line, "(safe_cast<", index + 1, false, true, false)) > -1 | (dynamicCastIndex = StringFunctions.IndexOfUnqualified(line, "(dynamic_cast<", index + 1, false, true, false)) > -1)
         {
-            if (staticCastIndex > -1)
+            if (staticCastIndex > -1 && (safeCastIndex == -1 || staticCastIndex < safeCastIndex) && (dynamicCastIndex == -1 || staticCastIndex < dynamicCastIndex))
                 index = staticCastIndex;
-            else if (safeCastIndex > -1)
+            else if (safeCastIndex > -1 && (dynamicCastIndex == -1 || safeCastIndex < dynamicCastIndex))
                 index = safeCastIndex;
             else if (dynamicCastIndex > -1)
                 index = dynamicCastIndex;
