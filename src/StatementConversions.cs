@@ -824,13 +824,14 @@ internal static class StatementConversions
 					// Each assignment goes on its own line after the construction, in source
 					// order; lineIndex ends on the last inserted line.
 					lineIndex = lineIndex + 1;
+					string memberSeparator = StringExtras.StartsWithChar(assignment, '[') ? "" : ".";
 					if (hasAssignment)
 					{
-						lines.Insert(lineIndex, CodeText.SavedText + variableName + "." + assignment + ";");
+						lines.Insert(lineIndex, CodeText.SavedText + variableName + memberSeparator + assignment + ";");
 					}
 					else
 					{
-						lines.Insert(lineIndex, CodeText.SavedText + tempName + "." + assignment + ";");
+						lines.Insert(lineIndex, CodeText.SavedText + tempName + memberSeparator + assignment + ";");
 					}
 				}
 
