@@ -488,4 +488,18 @@ public class SnippetConversionTests : IDisposable
 		// call's result assigned to a variable of another library type stays as it is.
 		Assert.Contains("\tdone = gcnew Action(this, &Runner::Finish);\n\titems = Make();\n", cpp);
 	}
+
+	[Fact]
+	public void CliDelegateUsingALocalStaysWhole()
+	{
+		((MenuAndToolbarControl)window.Controls["menuAndToolbar"]).OutputLanguage = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
+		string cpp = Convert(
+			"using System;\n\npublic class Runner\n{\n" +
+			"    public void Run(int limit)\n    {\n        int total = 0;\n" +
+			"        Call(delegate(int x)\n        {\n            total += x;\n        }, limit);\n    }\n" +
+			"    public void Call(Action<int> a, int n)\n    {\n    }\n}\n");
+
+		// A delegate left inline keeps its body between its header and the rest of the call.
+		Assert.Contains("\tCall(delegate(int x)\n\t{\n\t\ttotal += x;\n\t}\n", cpp);
+	}
 }
