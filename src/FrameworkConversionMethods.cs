@@ -1121,9 +1121,10 @@ internal static class FrameworkConversionMethods
 		StringHelper.ReplaceUnqualified(ref line, "std::wstring^", "std::wstring", true, false, true);
 
 		int index = -1;
-		// Each pass searches from the start of the line again, and relies on the match being
-		// rewritten or removed during that pass.
-		while ((index = StringHelper.IndexOfUnqualified(line, Keywords.New + " array", 0, false, true)) > -1)
+		int searchStart = 0;
+		// Each pass searches from searchStart, and relies on the match being rewritten or removed
+		// during that pass; a match not followed by '<' is stepped over.
+		while ((index = StringHelper.IndexOfUnqualified(line, Keywords.New + " array", searchStart, false, true)) > -1)
 		{
 			int newArrayLength = Keywords.New.Length + " array".Length;
 			int forwardIndex = index + newArrayLength;
@@ -1293,6 +1294,10 @@ internal static class FrameworkConversionMethods
 						StringHelper.ReplaceRange(ref line, index, 1 + arrayDeclarationOffset - index, Keywords.New + " " + elementType + rank + arraySizeString);
 					}
 				}
+			}
+			else
+			{
+				searchStart = index + 1;
 			}
 		}
 	}
