@@ -68,6 +68,18 @@ public class CommandLineTests : IDisposable
 	}
 
 	[Fact]
+	public void ACreationOfAClassNamedArrayEnds()
+	{
+		string source = Path.Combine(folder, "Maker.cs");
+		File.WriteAllText(source, "public class array\n{\n}\npublic class Maker\n{\n\tpublic void Make()\n\t{\n\t\tarray a = new array();\n\t}\n}\n");
+
+		ProgramRun run = RunProgram(source, "Maker.h", "native");
+
+		Assert.True(run.ExitCode == 0, run.Describe());
+		Assert.Contains("new array();", File.ReadAllText(Path.Combine(folder, "Maker.cpp")));
+	}
+
+	[Fact]
 	public void AnUnknownProjectGroupIsAnError()
 	{
 		ProgramRun run = RunProgram("No Such Project Group");
