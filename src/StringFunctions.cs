@@ -1008,8 +1008,8 @@ internal static partial class StringFunctions
     }
 
     /// <summary>
-    /// Backward search that skips matches inside string or char literals. startIndex may equal
-    /// text.Length and is then passed straight to LastIndexOf.
+    /// Backward search that skips matches inside string or char literals. A startIndex at or past
+    /// text.Length finds nothing.
     /// </summary>
     [DebuggerStepThrough]
     internal static int LastIndexOfOutsideLiterals(string text, char value, int startIndex)
@@ -1019,7 +1019,7 @@ internal static partial class StringFunctions
             return -1;
         }
 
-        if (text.Length < startIndex)
+        if (text.Length <= startIndex)
         {
             return -1;
         }
@@ -1180,7 +1180,7 @@ internal static partial class StringFunctions
             return -1;
         }
 
-        if (length == 1)
+        if (length == 1 && startIndex < text.Length)
         {
             return text.LastIndexOf(value[0], startIndex);
         }
