@@ -29,7 +29,7 @@ internal static class AssemblyTypeHelper
     private static Dictionary<string, Assembly> _loadedAssemblies = new Dictionary<string, Assembly>();
     
     internal static _g107 ReferencedAssemblyTypes = new _g107();
-    internal static _g111 CoreAssemblyTypes = new _g111();
+    internal static CoreAssemblyTypeTable CoreAssemblyTypes = new CoreAssemblyTypeTable();
 
     /// <summary>
     /// The handler is hooked up before the loaded assemblies are recorded, so any resolve event

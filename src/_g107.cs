@@ -5,7 +5,7 @@ using System.Reflection;
 /// <summary>
 /// A table of the public .NET types of a set of assemblies, read by reflection:
 /// AssemblyTypeHelper.ReferencedAssemblyTypes holds the types of the assemblies a converted
-/// project references (each added by _g108); the core table (_g111) holds the framework types.
+/// project references (each added by _g108); the core table (CoreAssemblyTypeTable) holds the framework types.
 /// Types are found by qualified name, or by short name through the namespaces the converted
 /// source imports. Interfaces also get a shape record (_g2234: base interfaces, events and
 /// method/property signatures) for the interface searches of _g471.
@@ -173,7 +173,7 @@ internal class _g107
                 int start;
                 int end;
                 string matchedText;
-                var matched = ConvSymbols.IndexOfReferenceNL(code, eventName, VariableScope.Global, position, false, func._g2058, false, "", out matchedText, context, out start, out end, false, option, (this is _g111 ? CodeOrigin.SystemAssemblyCode : CodeOrigin.CustomAssemblyCode)) > -1;
+                var matched = ConvSymbols.IndexOfReferenceNL(code, eventName, VariableScope.Global, position, false, func._g2058, false, "", out matchedText, context, out start, out end, false, option, (this is CoreAssemblyTypeTable ? CodeOrigin.SystemAssemblyCode : CodeOrigin.CustomAssemblyCode)) > -1;
                 if (matched)
                 {
                     CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, eventName, matchedText, lines, lineIndex, end, func._g2312, func._g2313);
