@@ -133,7 +133,7 @@ static class CSharpSource
 		// "::" is turned into "." so C++-style qualified names match the dotted names the lookups
 		// use.
 		typeName = typeName.Replace("::", ".");
-		return CodeDetails.IsEnum(typeName) || _g129._g131._g77(typeName) || _g129._g130._g77(typeName);
+		return CodeDetails.IsEnum(typeName) || LibraryTypeTables.VisualBasicTypes._g77(typeName) || LibraryTypeTables.CSharpTypes._g77(typeName);
 	}
 
 	public static bool IsFrameworkType(string typeName)
@@ -167,12 +167,12 @@ static class CSharpSource
 			return false;
 		}
 
-		if (_g129._g130._g77(typeName) || _g129._g130._g80(typeName))
+		if (LibraryTypeTables.CSharpTypes._g77(typeName) || LibraryTypeTables.CSharpTypes._g80(typeName))
 		{
 			return true;
 		}
 
-		if (_g129._g131._g77(typeName) || _g129._g131._g80(typeName))
+		if (LibraryTypeTables.VisualBasicTypes._g77(typeName) || LibraryTypeTables.VisualBasicTypes._g80(typeName))
 		{
 			return true;
 		}
@@ -203,11 +203,11 @@ static class CSharpSource
 		{
 			return true;
 		}
-		if (_g129._g131._g66(typeName, shortName))
+		if (LibraryTypeTables.VisualBasicTypes._g66(typeName, shortName))
 		{
 			return true;
 		}
-		if (_g129._g130._g66(typeName, shortName))
+		if (LibraryTypeTables.CSharpTypes._g66(typeName, shortName))
 		{
 			return true;
 		}
@@ -227,12 +227,12 @@ static class CSharpSource
 		if (members != null)
 		{ return members; }
 
-		members = _g129._g131._g67(typeName, shortName);
+		members = LibraryTypeTables.VisualBasicTypes._g67(typeName, shortName);
 
 		if (members != null)
 		{ return members; }
 
-		members = _g129._g130._g67(typeName, shortName);
+		members = LibraryTypeTables.CSharpTypes._g67(typeName, shortName);
 
 		if (members != null)
 		{ return members; }
@@ -246,11 +246,11 @@ static class CSharpSource
 		{
 			return true;
 		}
-		else if (_g129._g130._g83(typeName))
+		else if (LibraryTypeTables.CSharpTypes._g83(typeName))
 		{
 			return true;
 		}
-		else if (_g129._g131._g83(typeName))
+		else if (LibraryTypeTables.VisualBasicTypes._g83(typeName))
 		{
 			return true;
 		}
@@ -264,11 +264,11 @@ static class CSharpSource
 		{
 			return true;
 		}
-		else if (_g129._g130._g83(typeName, out fullName))
+		else if (LibraryTypeTables.CSharpTypes._g83(typeName, out fullName))
 		{
 			return true;
 		}
-		else if (_g129._g131._g83(typeName, out fullName))
+		else if (LibraryTypeTables.VisualBasicTypes._g83(typeName, out fullName))
 		{
 			return true;
 		}
@@ -282,12 +282,12 @@ static class CSharpSource
 			return true;
 		}
 
-		if (_g129._g130._g88(typeName))
+		if (LibraryTypeTables.CSharpTypes._g88(typeName))
 		{
 			return true;
 		}
 
-		if (_g129._g131._g88(typeName))
+		if (LibraryTypeTables.VisualBasicTypes._g88(typeName))
 		{
 			return true;
 		}
@@ -433,7 +433,7 @@ static class CSharpSource
 
 		else
 		{
-			isFrameworkType = _g129._g130._g99(typeName, out frameworkQualified) || _g129._g131._g99(typeName, out frameworkQualified);
+			isFrameworkType = LibraryTypeTables.CSharpTypes._g99(typeName, out frameworkQualified) || LibraryTypeTables.VisualBasicTypes._g99(typeName, out frameworkQualified);
 		}
 
 		// True when either lookup reports the name as qualified; the framework result is checked
@@ -450,27 +450,27 @@ static class CSharpSource
 
 	public static bool IsStaticClass(string typeName)
 	{
-		return _g129._g131._g126(typeName) || _g129._g130._g126(typeName);
+		return LibraryTypeTables.VisualBasicTypes._g126(typeName) || LibraryTypeTables.CSharpTypes._g126(typeName);
 	}
 
 	public static bool IsStructure(string typeName)
 	{
-		return _g129._g131._g97(typeName) || _g129._g130._g97(typeName);
+		return LibraryTypeTables.VisualBasicTypes._g97(typeName) || LibraryTypeTables.CSharpTypes._g97(typeName);
 	}
 
 	public static bool IsDelegate(string typeName)
 	{
-		return _g129._g131._g98(typeName) || _g129._g130._g98(typeName);
+		return LibraryTypeTables.VisualBasicTypes._g98(typeName) || LibraryTypeTables.CSharpTypes._g98(typeName);
 	}
 
 	public static bool IsAbstractClass(string typeName)
 	{
-		return _g129._g131._g95(typeName) || _g129._g130._g95(typeName);
+		return LibraryTypeTables.VisualBasicTypes._g95(typeName) || LibraryTypeTables.CSharpTypes._g95(typeName);
 	}
 
 	public static bool IsSealedClass(string typeName)
 	{
-		return _g129._g131._g96(typeName) || _g129._g130._g96(typeName);
+		return LibraryTypeTables.VisualBasicTypes._g96(typeName) || LibraryTypeTables.CSharpTypes._g96(typeName);
 	}
 
 	/// <summary>

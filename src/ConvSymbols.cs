@@ -553,7 +553,7 @@ internal static class ConvSymbols
                 }
             }
             // An unqualified operator keyword at class level is excluded while stopIfParam is on.
-            if (!dotted_ns && sctype == ScopeType.ClassLevel && (_g129._g130._g66(refstr, "") || _g129._g131._g66(refstr, "")))
+            if (!dotted_ns && sctype == ScopeType.ClassLevel && (LibraryTypeTables.CSharpTypes._g66(refstr, "") || LibraryTypeTables.VisualBasicTypes._g66(refstr, "")))
                 return true;
         }
 
@@ -583,9 +583,9 @@ internal static class ConvSymbols
                     }
                     else
                     {
-                        if ((_g129._g130._g66(refstr, "") || _g129._g131._g66(refstr, "")))
+                        if ((LibraryTypeTables.CSharpTypes._g66(refstr, "") || LibraryTypeTables.VisualBasicTypes._g66(refstr, "")))
                             return true;
-                        if (_g129._g131._g83(refstr))
+                        if (LibraryTypeTables.VisualBasicTypes._g83(refstr))
                             return true;
                     }
                 }

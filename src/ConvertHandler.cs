@@ -514,7 +514,7 @@ static class ConvertHandler
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
             _g178._g193 = solutionParentDirectory;
-            _g129._g131._g54(true, currentCodeFileContents, false);
+            LibraryTypeTables.VisualBasicTypes._g54(true, currentCodeFileContents, false);
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             string fileContents = _g2069._g2072(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], fileContents, encoding);

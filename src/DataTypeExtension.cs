@@ -2472,13 +2472,13 @@ internal static class DataTypeExtension
             return mappedName;
         }
 
-        _g129._g131._g99(typeName, out mappedName);
+        LibraryTypeTables.VisualBasicTypes._g99(typeName, out mappedName);
         if (mappedName.Length > 0)
         {
             return mappedName;
         }
 
-        _g129._g130._g99(typeName, out mappedName);
+        LibraryTypeTables.CSharpTypes._g99(typeName, out mappedName);
         if (mappedName.Length > 0)
         {
             return mappedName;

@@ -292,7 +292,7 @@ internal static class ListRemover
 		{
 			get
 			{
-				return _g129.LibraryTypeTable.ImportedNamespaces;
+				return LibraryTypeTables.LibraryTypeTable.ImportedNamespaces;
 			}
 		}
 	}

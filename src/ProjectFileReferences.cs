@@ -754,7 +754,7 @@ internal static class ProjectFileReferences
         {
             // The locator cache is reset even if resolution throws, so later runs start without
             // stale entries.
-            _g129._g131._g54(false, "", false);
+            LibraryTypeTables.VisualBasicTypes._g54(false, "", false);
         }
     }
 
@@ -1273,7 +1273,7 @@ internal static class ProjectFileReferences
         finally
         {
             // The locator cache is reset even when resolution throws or returns early.
-            _g129._g131._g54(false, "", false);
+            LibraryTypeTables.VisualBasicTypes._g54(false, "", false);
         }
     }
 

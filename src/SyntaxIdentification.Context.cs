@@ -111,7 +111,7 @@ internal static partial class SyntaxIdentification
 		{
 			get
 			{
-				return _g129.LibraryTypeTable.ImportedNamespaces;
+				return LibraryTypeTables.LibraryTypeTable.ImportedNamespaces;
 			}
 		}
 
@@ -133,7 +133,7 @@ internal static partial class SyntaxIdentification
 		internal static bool IsAliasFor(string typeName, string candidateName)
 		{
 			string target;
-			if (typeName.Length > 0 && _g129.LibraryTypeTable.ImportedAliases.TryGetValue(typeName, out target))
+			if (typeName.Length > 0 && LibraryTypeTables.LibraryTypeTable.ImportedAliases.TryGetValue(typeName, out target))
 			{
 				return target.Replace("::", ".") == candidateName;
 			}
@@ -212,7 +212,7 @@ internal static partial class SyntaxIdentification
 	/// The namespace-qualified name of a framework library type, or "" when the table does not
 	/// hold it.
 	/// </summary>
-	private static string GetLibraryTypeName(_g129.LibraryTypeTable table, string typeName)
+	private static string GetLibraryTypeName(LibraryTypeTables.LibraryTypeTable table, string typeName)
 	{
 		string qualifiedName;
 		if (table._g99(typeName, out qualifiedName))

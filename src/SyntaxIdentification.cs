@@ -2998,12 +2998,12 @@ internal static partial class SyntaxIdentification
 		{
 			return typeEntry.ElvaLin_g1495;
 		}
-		string qualifiedName = GetLibraryTypeName(_g129._g130, typeName);
+		string qualifiedName = GetLibraryTypeName(LibraryTypeTables.CSharpTypes, typeName);
 		if (qualifiedName.Length > 0)
 		{
 			return qualifiedName;
 		}
-		qualifiedName = GetLibraryTypeName(_g129._g131, typeName);
+		qualifiedName = GetLibraryTypeName(LibraryTypeTables.VisualBasicTypes, typeName);
 		if (qualifiedName.Length > 0)
 		{
 			return qualifiedName;

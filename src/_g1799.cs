@@ -84,7 +84,7 @@ internal class _g1799
     /// </summary>
     internal String ActiveQualificationAtDeclaration = _g1259._g1298;
 
-    internal List<String> ImportsList = new List<String>(_g129.LibraryTypeTable.ImportedNamespaces);
+    internal List<String> ImportsList = new List<String>(LibraryTypeTables.LibraryTypeTable.ImportedNamespaces);
 
     internal List<String> BaseClasses = _g1259._g1285;
 }

@@ -37,10 +37,10 @@ internal static class _g1926
 
     internal static void _g56()
     {
-        _g129._g131._g56();
-        _g129._g130._g56();
+        LibraryTypeTables.VisualBasicTypes._g56();
+        LibraryTypeTables.CSharpTypes._g56();
         cs2cpp_ClassesStructsInterfaces.ClearMemberEntryCaches();
-        _g129._g133();
+        LibraryTypeTables.ClearLookups();
         cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
     }
 
@@ -48,7 +48,7 @@ internal static class _g1926
     {
         _g2318._g2324();
         CommonUtilities.ResetTempVarCounter();
-        _g129._g133();
+        LibraryTypeTables.ClearLookups();
         cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
     }
 

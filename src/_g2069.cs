@@ -1410,8 +1410,8 @@ static class _g2069
 
                                 if (lineKind == _g366.Other)
                                 {
-                                    _g129._g130._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
-                                    _g129._g131._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
+                                    LibraryTypeTables.CSharpTypes._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
+                                    LibraryTypeTables.VisualBasicTypes._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
                                     _g2318._g2327(ref line, lineKind, lines, lineIndex, state._g2113);
                                     // A converter can consume the line by returning "ignore". If
                                     // it was the condition of a just-opened if, that block is
@@ -1563,8 +1563,8 @@ static class _g2069
                                     StatementConversion.AddImplicitArrayType(ref line);
                                     if (ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences && ConversionController.IsNative && !ConverterSettings.ConvertDeclspecProperties)
                                     {
-                                        _g129._g130._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
-                                        _g129._g131._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
+                                        LibraryTypeTables.CSharpTypes._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
+                                        LibraryTypeTables.VisualBasicTypes._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
                                     }
 
                                 }
@@ -2263,7 +2263,7 @@ static class _g2069
     /// </summary>
     internal static void _g2075(string source, bool unusedFlag, string fileName, string headerName, bool splitFiles, out string code, out string sourceText)
     {
-        _g129._g131._g54(true, source, false);
+        LibraryTypeTables.VisualBasicTypes._g54(true, source, false);
         // The comment marker is set before and after preprocessing, because preprocessing may
         // change it.
         CSharpSource.DefaultCommentPrefix = "//";

@@ -170,7 +170,7 @@ internal class _g2201
         if (lbIsANetDictionary)
         {
             this._g2213 = lsDictionaryName == "System.Nullable";
-            this._g2214 = _g129._g131._g78(lsDictionaryName);
+            this._g2214 = LibraryTypeTables.VisualBasicTypes._g78(lsDictionaryName);
             // An enum type never gets the _g2212 flag set.
             if (this._g2214)
             {
@@ -178,14 +178,14 @@ internal class _g2201
             }
             else
             {
-                this._g2212 = !DataTypeExtension.IsNumType(lsDictionaryName) && !_g129._g131._g81(lsDictionaryName);
-                if (_g129._g131._g83(lsDictionaryName))
+                this._g2212 = !DataTypeExtension.IsNumType(lsDictionaryName) && !LibraryTypeTables.VisualBasicTypes._g81(lsDictionaryName);
+                if (LibraryTypeTables.VisualBasicTypes._g83(lsDictionaryName))
                 {
                     this._g2211 = true;
                 }
                 else
                 {
-                    List<_g759> lstDictionaryKeyValueDataTypes = _g129._g131._g68(lsDictionaryName);
+                    List<_g759> lstDictionaryKeyValueDataTypes = LibraryTypeTables.VisualBasicTypes._g68(lsDictionaryName);
                     if (lstDictionaryKeyValueDataTypes != null && lstDictionaryKeyValueDataTypes.Count > 0)
                     {
                         this._g2232 = true;

@@ -559,7 +559,7 @@ internal static class _g360
 						}
 						string qualifiedName = namespaceName + "." + typeName;
 						string libraryTypeName;
-						if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(qualifiedName) || _g129._g130._g99(qualifiedName, out libraryTypeName) || _g129._g131._g99(qualifiedName, out libraryTypeName))
+						if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(qualifiedName) || LibraryTypeTables.CSharpTypes._g99(qualifiedName, out libraryTypeName) || LibraryTypeTables.VisualBasicTypes._g99(qualifiedName, out libraryTypeName))
 						{
 							return;
 						}

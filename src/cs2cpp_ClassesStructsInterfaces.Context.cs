@@ -9,7 +9,7 @@ using TypeInfo = _g2201;
 /// What the type cache reads from the rest of the converter, under the names its code uses: the
 /// scope of the current line (_g1259), the type lookups of SyntaxIdentification, the string,
 /// type-argument and expression helpers, the member tables of the declarations registry (_g2318),
-/// and the framework types of the library tables (_g129).
+/// and the framework types of the library tables (LibraryTypeTables).
 /// </summary>
 internal static partial class cs2cpp_ClassesStructsInterfaces
 {
@@ -330,7 +330,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g129.LibraryTypeTable.ImportedNamespaces;
+				return LibraryTypeTables.LibraryTypeTable.ImportedNamespaces;
 			}
 		}
 	}
@@ -529,7 +529,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 	}
 
 	/// <summary>
-	/// The framework classes and interfaces of the library tables (_g129).
+	/// The framework classes and interfaces of the library tables (LibraryTypeTables).
 	/// </summary>
 	private static class KnownTypes
 	{
@@ -553,7 +553,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		internal KnownTypeEntry Find(string typeName, int typeParameterCount)
 		{
 			string qualifiedName;
-			if (!_g129._g131._g99(typeName, out qualifiedName) || _g129._g131._g88(typeName) != mHoldsInterfaces)
+			if (!LibraryTypeTables.VisualBasicTypes._g99(typeName, out qualifiedName) || LibraryTypeTables.VisualBasicTypes._g88(typeName) != mHoldsInterfaces)
 			{
 				return null;
 			}

@@ -58,7 +58,7 @@ namespace Language
                             if (!_g969._g981(name_to_look_for)
                                 && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
                                 && type_name != "var"
-                                && !_g129._g131._g126(type_name.Replace("::", ".")))
+                                && !LibraryTypeTables.VisualBasicTypes._g126(type_name.Replace("::", ".")))
                             {
                                 if (!referenced_types_by_file.ContainsKey(_g178._g193))
                                     referenced_types_by_file.Add(_g178._g193, new Dictionary<string, string>());
@@ -92,7 +92,7 @@ namespace Language
                     if (!included_types.ContainsKey(name_to_look_for)
                         && !_g969._g981(name_to_look_for)
                         && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
-                        && !_g129._g131._g126(type_name.Replace("::", ".")))
+                        && !LibraryTypeTables.VisualBasicTypes._g126(type_name.Replace("::", ".")))
                         included_types.Add(name_to_look_for, null);
                 }
             }

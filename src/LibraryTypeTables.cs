@@ -4,24 +4,24 @@ using System.Reflection;
 using System.Text;
 
 /// <summary>
-/// The two tables of .NET library types the converter knows (the C# table _g130 and the Visual
-/// Basic table _g131). Both read every kind of type (classes, interfaces, delegates, structures
+/// The two tables of .NET library types the converter knows (the C# table CSharpTypes and the Visual
+/// Basic table VisualBasicTypes). Both read every kind of type (classes, interfaces, delegates, structures
 /// and enums) of the framework assemblies the program itself runs on, so they give the same
 /// answers; the callers ask either or both. A short name is resolved through the namespaces that
 /// the converted source imports.
 /// </summary>
-internal static class _g129
+internal static class LibraryTypeTables
 {
-    internal static readonly LibraryTypeTable _g130 = new LibraryTypeTable();
-    internal static readonly LibraryTypeTable _g131 = new LibraryTypeTable();
+    internal static readonly LibraryTypeTable CSharpTypes = new LibraryTypeTable();
+    internal static readonly LibraryTypeTable VisualBasicTypes = new LibraryTypeTable();
 
     /// <summary>
     /// Forgets every type name looked up so far, in both tables; the imported namespaces stay.
     /// </summary>
-    internal static void _g133()
+    internal static void ClearLookups()
     {
-        _g130.ClearLookups();
-        _g131.ClearLookups();
+        CSharpTypes.ClearLookups();
+        VisualBasicTypes.ClearLookups();
     }
 
     internal class LibraryTypeTable
@@ -65,7 +65,7 @@ internal static class _g129
                 importedAliases.Clear();
             }
             // Names looked up before may resolve differently with the new namespaces.
-            _g133();
+            LibraryTypeTables.ClearLookups();
             if (source == null)
             {
                 return;
