@@ -732,7 +732,7 @@ internal static class CodeDetails
                                             var attributeString2 = _g471._g509(self);
                                             int attribute_start_index2, attribute_end_index2;
                                             _g471._g506(self, false, out attribute_start_index2, out attribute_end_index2);
-                                            _g1379._g1382(returnDataTypeExpression, _g1259._g1298, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
+                                            DeclaredClassRecords.RecordStaticMethod(returnDataTypeExpression, _g1259._g1298, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
                                         }
                                     }
                                 }
@@ -820,7 +820,7 @@ internal static class CodeDetails
                                         if (baseClassInfo != null && baseClassInfo._g2258 == _g1538.ClassType)
                                         {
                                             AssemblyTypeHelper.RegisterMemberVariables(LHS, RHS);
-                                            _g1379.Copyright_LorriVik_g1380(_g1259._g1298, LHS);
+                                            DeclaredClassRecords.RecordBaseClass(_g1259._g1298, LHS);
                                         }
                                     }
                                 }
@@ -833,7 +833,7 @@ internal static class CodeDetails
                                         _g1808._g1823(className);
                                     }
                                     var classStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
-                                    _g1379._g1381(scope, classStartsWithModifier);
+                                    DeclaredClassRecords.RecordClass(scope, classStartsWithModifier);
                                     var classInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                     // Type info is created only if none exists for the current
                                     // scope, so repeated passes do not replace it.
@@ -921,7 +921,7 @@ internal static class CodeDetails
                                     }
 
                                     var structStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
-                                    _g1379._g1381(qualifiedStructName, structStartsWithModifier);
+                                    DeclaredClassRecords.RecordClass(qualifiedStructName, structStartsWithModifier);
 
                                     _g613.Copyright_LorriVik_g620(_g1259._g1296, structName, "");
                                     if (_g1259._g1292.Length > 0) { AddScopedType(structName); }

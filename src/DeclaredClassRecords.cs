@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// fully qualified class name. Stand-in for the missing original: CodeDetails records into it,
 /// and nothing in the built program reads the records back.
 /// </summary>
-internal static class _g1379
+internal static class DeclaredClassRecords
 {
     internal class StaticMethod
     {
@@ -26,7 +26,7 @@ internal static class _g1379
     /// <summary>
     /// A class keeps its first recorded base class.
     /// </summary>
-    internal static void Copyright_LorriVik_g1380(string className, string baseClass)
+    internal static void RecordBaseClass(string className, string baseClass)
     {
         if (!baseClasses.ContainsKey(className))
         {
@@ -37,7 +37,7 @@ internal static class _g1379
     /// <summary>
     /// A class keeps the flag it was first recorded with.
     /// </summary>
-    internal static void _g1381(string className, bool startsWithModifier)
+    internal static void RecordClass(string className, bool startsWithModifier)
     {
         if (!classes.ContainsKey(className))
         {
@@ -45,7 +45,7 @@ internal static class _g1379
         }
     }
 
-    internal static void _g1382(string name, string className, bool firstFlag, bool secondFlag, bool hasTypeText, int parameterCount, int requiredParameterCount, bool startsWithModifier, bool endsWithBracket)
+    internal static void RecordStaticMethod(string name, string className, bool firstFlag, bool secondFlag, bool hasTypeText, int parameterCount, int requiredParameterCount, bool startsWithModifier, bool endsWithBracket)
     {
         StaticMethod method = new StaticMethod();
         method.Name = name;
