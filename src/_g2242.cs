@@ -2,7 +2,7 @@ internal class _g2242
 {
     private _g2242() {}
 
-    internal _g2242(string name, string ownerName, string dataType, bool isReadOnly, _g177 passingMode, int position, bool hasDefaultValue, bool isConst, bool isParamArray, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isStaticContext, bool isInstanceContext, bool isDotNetType, string originalDataType)
+    internal _g2242(string name, string ownerName, string dataType, bool isReadOnly, RenameReason passingMode, int position, bool hasDefaultValue, bool isConst, bool isParamArray, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isStaticContext, bool isInstanceContext, bool isDotNetType, string originalDataType)
     {
         this._g760 = name;
         this._g2058 = ownerName;
@@ -49,7 +49,7 @@ internal class _g2242
     internal bool _g2249 = false;
     internal bool _g2250 = false;
     internal bool _g2251 = false;
-    internal _g177 _g2252;
+    internal RenameReason _g2252;
     internal int _g2253 = 0;
     internal bool _g2254 = false;
     internal bool _g2255 = false;
@@ -152,7 +152,7 @@ internal class _g2242
         get { return this._g2251; }
     }
 
-    internal _g177 NameConversion
+    internal RenameReason NameConversion
     {
         get { return this._g2252; }
     }

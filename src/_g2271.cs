@@ -198,9 +198,9 @@ internal class _g2271
         get { return false; }
     }
 
-    internal _g177 NameConversion
+    internal RenameReason NameConversion
     {
-        get { return _g177.NotApplicable; }
+        get { return RenameReason.NotApplicable; }
     }
 
     /// <summary>

@@ -52,11 +52,11 @@ internal static class _g2318
         }
 
         bool sameNameAsType = false;
-        _g177 nameConflict = _g177.NotApplicable;
+        RenameReason nameConflict = RenameReason.NotApplicable;
         if (_g455(name))
         {
             sameNameAsType = true;
-            nameConflict = _g177.SameNameAsUserType;
+            nameConflict = RenameReason.SameNameAsUserType;
         }
 
         _g2242 declaration = new _g2242(name, className, returnType, sameNameAsType, nameConflict, arity, isGeneric, isStatic, isPointer, genericPart, typeSuffix, isRef, isOut, isParams, isOptional, isPrivate, isProtected, keepOriginalType, originalType);
@@ -1725,7 +1725,7 @@ internal static class _g2318
         {
             return;
         }
-        _g2242 declaration = new _g2242(name, className, className, false, _g177.NotApplicable, 0, false, true, false, "", "", false, false, false, false, false, false, false, className);
+        _g2242 declaration = new _g2242(name, className, className, false, RenameReason.NotApplicable, 0, false, true, false, "", "", false, false, false, false, false, false, false, className);
         delegateLookup.Add(declaration, name);
     }
 

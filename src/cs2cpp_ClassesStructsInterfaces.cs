@@ -10,7 +10,7 @@ using StringHelper = OrdinalStringExtensions;
 using MemberKind = MemberCategory;
 using KnownType = PrimitiveTypeCode;
 using ClassType = TypeKind;
-using NameConversionKind = _g177;
+using NameConversionKind = RenameReason;
 
 internal static partial class cs2cpp_ClassesStructsInterfaces
 {

@@ -1821,10 +1821,10 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g244(string name, bool isParameter, _g177 renameReason)
+        internal static void _g244(string name, bool isParameter, RenameReason renameReason)
         {
-            _g177 reason = renameReason;
-            if (reason != _g177.SameNameAsUserType)
+            RenameReason reason = renameReason;
+            if (reason != RenameReason.SameNameAsUserType)
                 return;
 
             if (isParameter)

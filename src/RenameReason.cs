@@ -2,7 +2,7 @@
 /// Why a declared name would clash in the output: a local, field or parameter named like a type
 /// declared in the source is renamed, and _g178._g244 then adds a note.
 /// </summary>
-internal enum _g177
+internal enum RenameReason
 {
     NotApplicable,
     SameNameAsUserType
