@@ -5,7 +5,7 @@ using _g1538 = TypeKind;
 /// <summary>
 /// A container name and full name with an optional list of type parameters.
 /// </summary>
-internal class ElvaLin_g2255 : _g1794
+internal class ElvaLin_g2255 : IDeclaredType
 {
     internal String _g1989;
     internal String ElvaLin_g1495;
@@ -36,7 +36,7 @@ internal class ElvaLin_g2255 : _g1794
         }
     }
 
-    int _g1794.TypeParams
+    int IDeclaredType.TypeParams
     {
         get
         {
@@ -44,7 +44,7 @@ internal class ElvaLin_g2255 : _g1794
         }
     }
 
-    String _g1794.FullyQualifiedName
+    String IDeclaredType.FullyQualifiedName
     {
         get
         {

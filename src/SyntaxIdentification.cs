@@ -2,7 +2,7 @@
 
 using System;
 using System.Collections.Generic;
-using TypeDescriptor = _g1794;
+using TypeDescriptor = IDeclaredType;
 using StringHelper = OrdinalStringExtensions;
 using CodeType = CodeLanguage;
 using ParenthesesType = BracketType;

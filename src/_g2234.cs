@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// A named entry with a parameter list. It also keeps a set of strings and a map of keyed _g2228
 /// records, and a duplicate key keeps the first record.
 /// </summary>
-internal class _g2234 : _g1794
+internal class _g2234 : IDeclaredType
 {
     internal String _g669;
     internal String ElvaLin_g1495;
@@ -43,7 +43,7 @@ internal class _g2234 : _g1794
         }
     }
 
-    int _g1794.TypeParams
+    int IDeclaredType.TypeParams
     {
         get
         {
@@ -51,7 +51,7 @@ internal class _g2234 : _g1794
         }
     }
 
-    String _g1794.FullyQualifiedName
+    String IDeclaredType.FullyQualifiedName
     {
         get
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A named definition whose full name is prefixed with the scope active when it was constructed.
 /// </summary>
-internal class _g2261 : _g1794
+internal class _g2261 : IDeclaredType
 {
     internal String _g2262;
     internal String ElvaLin_g1495;
@@ -39,7 +39,7 @@ internal class _g2261 : _g1794
         ElvaLin_g1500 = typeArguments;
     }
 
-    int _g1794.TypeParams
+    int IDeclaredType.TypeParams
     {
         get
         {
@@ -47,7 +47,7 @@ internal class _g2261 : _g1794
         }
     }
 
-    String _g1794.FullyQualifiedName
+    String IDeclaredType.FullyQualifiedName
     {
         get
         {

@@ -374,7 +374,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 
 	private static class StructureDeclarationSearcher
 	{
-		internal static T NarrowBasedOnTypeParams<T>(string typeName, int typeParameterCount, List<T> types) where T : _g1794
+		internal static T NarrowBasedOnTypeParams<T>(string typeName, int typeParameterCount, List<T> types) where T : IDeclaredType
 		{
 			return SyntaxIdentification.FindType<T>(typeName, typeParameterCount, types);
 		}
@@ -383,7 +383,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		/// Resolves the name as it was written where it was declared: relative to the class key
 		/// then, its using directives, then the base types then in force.
 		/// </summary>
-		internal static T NarrowBasedOnContext<T>(string typeName, int typeParameterCount, List<T> types, string qualification, List<string> importsList, List<string> baseClasses) where T : _g1794
+		internal static T NarrowBasedOnContext<T>(string typeName, int typeParameterCount, List<T> types, string qualification, List<string> importsList, List<string> baseClasses) where T : IDeclaredType
 		{
 			return SyntaxIdentification.FindTypeInContext<T>(typeName, typeParameterCount, types, qualification, baseClasses ?? new List<string>(), importsList ?? new List<string>());
 		}
