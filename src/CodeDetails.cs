@@ -768,7 +768,7 @@ internal static class CodeDetails
                             _g1259._g1281(className, classGenericParameters, classGenericConstraints);
 
                             string LHS, RHS;
-                            List<_g1799> baseTypes;
+                            List<BaseTypeEntry> baseTypes;
                             List<string> typeArguments, interfaceNames;
                             _g471._g516(self, _g1538.ClassType, out LHS, out baseTypes, out RHS, out typeArguments, out interfaceNames);
                             if (className.Length > 0)
@@ -866,14 +866,14 @@ internal static class CodeDetails
                                             {
                                                 RHSFullyQualified = SyntaxIdentification.GetQualifiedTypeName(LHS, 0);
                                             }
-                                            derivedClassInfo._g2256 = new _g1799(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
+                                            derivedClassInfo._g2256 = new BaseTypeEntry(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
                                             if (_g1259._g1267) 
                                             { 
                                                 _g1808._g1823(LHS);
                                                 if (baseTypes != null)
                                                     foreach (var baseType in baseTypes)
                                                     {
-                                                        _g1808._g1823(baseType.Copyright_LorriVik_g1800);
+                                                        _g1808._g1823(baseType.UnqualifiedName);
                                                     }
                                             }
                                         }
@@ -965,7 +965,7 @@ internal static class CodeDetails
                                 if (pass == _g1359.UserBaseClassMembers || pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers || pass == _g1359.BaseClasses)
                                 {
                                     string interfaceBaseName, interfaceBaseExpression;
-                                    List<_g1799> interfaceBaseTypes;
+                                    List<BaseTypeEntry> interfaceBaseTypes;
                                     List<string> interfaceTypeArguments, interfaceInterfaces;
                                     _g471._g516(self, _g1538.InterfaceType, out interfaceBaseName, out interfaceBaseTypes, out interfaceBaseExpression, out interfaceTypeArguments, out interfaceInterfaces);
                                     if (interfaceBaseTypes != null)
@@ -976,7 +976,7 @@ internal static class CodeDetails
                                             {
                                                 try
                                                 {
-                                                    _g2318.InheritMembersFromBaseInterface(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, baseInterface._g1803);
+                                                    _g2318.InheritMembersFromBaseInterface(baseInterface.WrittenName, baseInterface.UnqualifiedName, baseInterface.TypeArguments);
                                                 }
                                                 catch
                                                 {
@@ -986,7 +986,7 @@ internal static class CodeDetails
                                             {
                                                 try
                                                 {
-                                                    AssemblyTypeHelper.ReferencedAssemblyTypes._g102(baseInterface._g1801, baseInterface.Copyright_LorriVik_g1800, interfaceName, baseInterface._g1496);
+                                                    AssemblyTypeHelper.ReferencedAssemblyTypes._g102(baseInterface.WrittenName, baseInterface.UnqualifiedName, interfaceName, baseInterface.TypeArgumentCount);
                                                 }
                                                 catch
                                                 { 
@@ -994,7 +994,7 @@ internal static class CodeDetails
                                             }
                                             else if (pass == _g1359.BaseClasses)
                                             {
-                                                var baseInterfaceCopy = new _g1799(baseInterface.Copyright_LorriVik_g1800, baseInterface._g1801, baseInterface._g1802, baseInterface._g1803);
+                                                var baseInterfaceCopy = new BaseTypeEntry(baseInterface.UnqualifiedName, baseInterface.WrittenName, baseInterface.QualifiedName, baseInterface.TypeArguments);
                                                 var interfaceInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                                 if (interfaceInfo != null)
                                                 {
@@ -1002,7 +1002,7 @@ internal static class CodeDetails
                                                 }
                                                 if (_g1259._g1267) 
                                                 { 
-                                                    _g1808._g1823(baseInterface.Copyright_LorriVik_g1800);
+                                                    _g1808._g1823(baseInterface.UnqualifiedName);
                                                 }
                                             }
                                         }

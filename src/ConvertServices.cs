@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using InfoAboutBaseType = _g1799;
+using InfoAboutBaseType = BaseTypeEntry;
 
 class ConvertServices
 {

@@ -9,8 +9,8 @@ internal class ElvaLin_g2255 : IDeclaredType
 {
     internal String _g1989;
     internal String ElvaLin_g1495;
-    internal List<_g1799> _g2257 = new List<_g1799>();
-    internal _g1799 _g2256;
+    internal List<BaseTypeEntry> _g2257 = new List<BaseTypeEntry>();
+    internal BaseTypeEntry _g2256;
     internal _g1538 _g2258;
     internal List<String> _g2259;
     internal bool ElvaLin_g2260;
@@ -105,7 +105,7 @@ internal class ElvaLin_g2255 : IDeclaredType
         }
     }
 
-    internal _g1799 BaseClass
+    internal BaseTypeEntry BaseClass
     {
         get
         {
@@ -113,7 +113,7 @@ internal class ElvaLin_g2255 : IDeclaredType
         }
     }
 
-    internal List<_g1799> Interfaces
+    internal List<BaseTypeEntry> Interfaces
     {
         get
         {

@@ -156,7 +156,7 @@ internal static class MemberReplacements
     }
     internal static System.Collections.Generic.List<MemberReplacement> Find(string typeName, string typeArguments)
     {
-        _g1799 baseType = null;
+        BaseTypeEntry baseType = null;
         return Find(typeName, typeArguments, baseType);
     }
     /// <summary>
@@ -164,13 +164,13 @@ internal static class MemberReplacements
     /// arguments. "?" in a key matches any argument, and arguments that differ must have the same
     /// non-default kind. With generic arguments on only one side it counts as a mismatch.
     /// </summary>
-    internal static System.Collections.Generic.List<MemberReplacement> Find(string typeName, string typeArguments, _g1799 baseType)
+    internal static System.Collections.Generic.List<MemberReplacement> Find(string typeName, string typeArguments, BaseTypeEntry baseType)
     {
         string[] typeArgumentItems = TypeReplacementDictionary.SplitAndClean(typeArguments);
         string[] baseTypeArgumentItems;
         if (baseType != null)
         {
-            baseTypeArgumentItems = TypeReplacementDictionary.SplitAndClean(baseType._g1803);
+            baseTypeArgumentItems = TypeReplacementDictionary.SplitAndClean(baseType.TypeArguments);
         }
         else
         {
@@ -230,7 +230,7 @@ internal static class MemberReplacements
                 }
             }
             // The base type check runs only when the type itself did not match this key.
-            if (baseType != null && baseType._g1802 == keyTypeName)
+            if (baseType != null && baseType.QualifiedName == keyTypeName)
             {
                 bool baseMismatch = false;
                 if (keyTypeArguments == null && baseTypeArgumentItems != null)

@@ -1675,7 +1675,7 @@ internal static class _g471
     /// Reads the base list of a header. For a class the first entry is the base class unless _g76
     /// says it is an interface; every other entry goes to the interface lists.
     /// </summary>
-    internal static void _g516(string line, _g1538 context, out string baseClass, out List<_g1799> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
+    internal static void _g516(string line, _g1538 context, out string baseClass, out List<BaseTypeEntry> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
 	{
         baseClass = "";
         interfaces = null;
@@ -1686,7 +1686,7 @@ internal static class _g471
         ElvaLin_g515(line, out name, out typeParameters, out baseList, out constraints);
         if (baseList.Length > 0)
         {
-            interfaces = new List<_g1799>();
+            interfaces = new List<BaseTypeEntry>();
             interfaceTexts = new List<string>();
             string[] splitforindex = StringFunctions.SplitOutsideNesting(baseList, ',');
             bool checkedFirstBase = false;
@@ -1733,7 +1733,7 @@ internal static class _g471
                 string varname = CodeLineHelper.GetUnqualifiedName(right);
                 string typing = SyntaxIdentification.GetQualifiedTypeName(right, GenericsHelper.CountTypeArguments(left));
 
-                var paramval = new _g1799(varname, right, typing, left);
+                var paramval = new BaseTypeEntry(varname, right, typing, left);
                 interfaces.Add(paramval);
                 interfaceTexts.Add(trimparameter);
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ClassEntry = ElvaLin_g2255;
-using BaseTypeReference = _g1799;
+using BaseTypeReference = BaseTypeEntry;
 using ClassType = TypeKind;
 using TypeInfo = _g2201;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ClassEntry = ElvaLin_g2255;
-using BaseTypeReference = _g1799;
+using BaseTypeReference = BaseTypeEntry;
 using MemberVariableEntry = _g2242;
 using MemberMethodEntry = _g2271;
 using NestedTypeEntry = _g2308;

@@ -5,28 +5,28 @@ using System.Collections.Generic;
 /// One entry of a type's base list: the name without its qualifier, the name as written, the name
 /// qualified with its number of type arguments, and the type argument text.
 /// </summary>
-internal class _g1799
+internal class BaseTypeEntry
 {
-    internal String Copyright_LorriVik_g1800;
-    internal String _g1801;
-    internal String _g1802;
-    internal String _g1803;
-    internal int _g1496;
+    internal String UnqualifiedName;
+    internal String WrittenName;
+    internal String QualifiedName;
+    internal String TypeArguments;
+    internal int TypeArgumentCount;
 
-    internal _g1799(String name, String fullName, String qualifiedName, String typeArguments)
+    internal BaseTypeEntry(String name, String fullName, String qualifiedName, String typeArguments)
     {
-        Copyright_LorriVik_g1800 = name;
-        _g1801 = fullName;
-        _g1802 = qualifiedName;
-        _g1803 = typeArguments;
+        UnqualifiedName = name;
+        WrittenName = fullName;
+        QualifiedName = qualifiedName;
+        TypeArguments = typeArguments;
         // No type argument text means no type parameters.
-        if (_g1803.Length > 0)
+        if (TypeArguments.Length > 0)
         {
-            _g1496 = GenericsHelper.CountTypeArguments(_g1803);
+            TypeArgumentCount = GenericsHelper.CountTypeArguments(TypeArguments);
         }
         else
         {
-            _g1496 = 0;
+            TypeArgumentCount = 0;
         }
     }
 
@@ -38,7 +38,7 @@ internal class _g1799
     {
         get
         {
-            return Copyright_LorriVik_g1800;
+            return UnqualifiedName;
         }
     }
 
@@ -46,7 +46,7 @@ internal class _g1799
     {
         get
         {
-            return _g1801;
+            return WrittenName;
         }
     }
 
@@ -54,7 +54,7 @@ internal class _g1799
     {
         get
         {
-            return _g1802;
+            return QualifiedName;
         }
     }
 
@@ -62,7 +62,7 @@ internal class _g1799
     {
         get
         {
-            return _g1496;
+            return TypeArgumentCount;
         }
     }
 
@@ -73,7 +73,7 @@ internal class _g1799
     {
         get
         {
-            ElvaLin_g2255 entry = cs2cpp_ClassesStructsInterfaces.CachedClassEntry(_g1801, _g1496);
+            ElvaLin_g2255 entry = cs2cpp_ClassesStructsInterfaces.CachedClassEntry(WrittenName, TypeArgumentCount);
             return entry != null && entry.IsStruct;
         }
     }
