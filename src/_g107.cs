@@ -209,7 +209,7 @@ internal class _g107
             if (method.IsSpecialName || AssemblyTypeHelper.IsNonPublicMethod(method) || AssemblyTypeHelper.ObjectMemberNames.Contains(method.Name) || AssemblyTypeHelper.HasSpecialFirstChar(method.Name))
                 continue;
 
-            _g1868 member = NewMember(MemberCategory.Methods, method.Name, !method.IsPublic, method.IsStatic, fullName, type, method.ReturnType == typeof(void) ? null : method.ReturnType);
+            LibraryMemberEntry member = NewMember(MemberCategory.Methods, method.Name, !method.IsPublic, method.IsStatic, fullName, type, method.ReturnType == typeof(void) ? null : method.ReturnType);
             ParameterInfo[] parameters = method.GetParameters();
             member._g1876 = parameters.Length;
             member._g1877 = GetParameters(parameters, typeGenerics, method.GetGenericArguments());
@@ -223,8 +223,8 @@ internal class _g107
             if (accessor == null || property.GetIndexParameters().Length > 0 || AssemblyTypeHelper.HasSpecialFirstChar(property.Name))
                 continue;
 
-            _g1868 member = NewMember(MemberCategory.Properties, property.Name, !accessor.IsPublic, accessor.IsStatic, fullName, type, property.PropertyType);
-            member._g1875 = property.CanWrite;
+            LibraryMemberEntry member = NewMember(MemberCategory.Properties, property.Name, !accessor.IsPublic, accessor.IsStatic, fullName, type, property.PropertyType);
+            member.HasSetter = property.CanWrite;
             _g2318._g2372(member, className, true);
         }
 
@@ -233,7 +233,7 @@ internal class _g107
             if (field.IsSpecialName || AssemblyTypeHelper.IsNonPublicField(field) || AssemblyTypeHelper.HasSpecialFirstChar(field.Name))
                 continue;
 
-            _g1868 member = NewMember(MemberCategory.Fields, field.Name, !field.IsPublic, field.IsStatic, fullName, type, field.FieldType);
+            LibraryMemberEntry member = NewMember(MemberCategory.Fields, field.Name, !field.IsPublic, field.IsStatic, fullName, type, field.FieldType);
             _g2318._g2373(member, className, true);
         }
     }
@@ -508,14 +508,14 @@ internal class _g107
         return name;
     }
 
-    private static _g1868 NewMember(MemberCategory kind, string name, bool isNonPublic, bool isStatic, string declaringTypeName, Type declaringType, Type memberType)
+    private static LibraryMemberEntry NewMember(MemberCategory kind, string name, bool isNonPublic, bool isStatic, string declaringTypeName, Type declaringType, Type memberType)
     {
-        _g1868 member = new _g1868();
-        member._g1869 = kind;
+        LibraryMemberEntry member = new LibraryMemberEntry();
+        member.Category = kind;
         member._g760 = name;
-        member._g1871 = isNonPublic;
+        member.IsNonPublic = isNonPublic;
         member._g1872 = isStatic;
-        member._g1873 = declaringTypeName;
+        member.DeclaringTypeName = declaringTypeName;
         member.DeclaringType = declaringType;
 
         if (memberType != null)

@@ -16,25 +16,25 @@ internal class TypeRegistry
     /// Entries are grouped by _g760; several entries may share it and are later tried in the order
     /// added.
     /// </summary>
-    internal void AddEntry(_g1868 entry)
+    internal void AddEntry(LibraryMemberEntry entry)
     {
         if (!entriesByName.ContainsKey(entry._g760))
-            entriesByName.Add(entry._g760, new List<_g1868>());
+            entriesByName.Add(entry._g760, new List<LibraryMemberEntry>());
         entriesByName[entry._g760].Add(entry);
     }
 
-    internal void AddTypeEntry(string namespaceName, _g1868 entry)
+    internal void AddTypeEntry(string namespaceName, LibraryMemberEntry entry)
     {
         AddToNamespace(typeEntries, namespaceName, entry);
     }
 
-    internal void AddSecondaryTypeEntry(string namespaceName, _g1868 entry, bool skip)
+    internal void AddSecondaryTypeEntry(string namespaceName, LibraryMemberEntry entry, bool skip)
     {
         if (!skip)
             AddToNamespace(secondaryTypeEntries, namespaceName, entry);
     }
 
-    internal void AddTertiaryTypeEntry(string namespaceName, _g1868 entry, bool skip)
+    internal void AddTertiaryTypeEntry(string namespaceName, LibraryMemberEntry entry, bool skip)
     {
         if (!skip)
             AddToNamespace(tertiaryTypeEntries, namespaceName, entry);
@@ -43,10 +43,10 @@ internal class TypeRegistry
     /// <summary>
     /// The first entry for a given _g760 in a namespace wins; later ones are silently dropped.
     /// </summary>
-    private static void AddToNamespace(Dictionary<string, Dictionary<string, _g1868>> entries, string namespaceName, _g1868 entry)
+    private static void AddToNamespace(Dictionary<string, Dictionary<string, LibraryMemberEntry>> entries, string namespaceName, LibraryMemberEntry entry)
     {
         if (!entries.ContainsKey(namespaceName))
-            entries.Add(namespaceName, new Dictionary<string, _g1868>());
+            entries.Add(namespaceName, new Dictionary<string, LibraryMemberEntry>());
         if (!entries[namespaceName].ContainsKey(entry._g760))
             entries[namespaceName].Add(entry._g760, entry);
     }
@@ -59,12 +59,12 @@ internal class TypeRegistry
     {
         entryFlag = false;
         bool isAlternate;
-        _g1868 entry = FindEntry(expression, _g1776.Properties, qualifier, ref qualifierType, memberName, false, out isAlternate);
+        LibraryMemberEntry entry = FindEntry(expression, _g1776.Properties, qualifier, ref qualifierType, memberName, false, out isAlternate);
         if (isAlternate)
             return false;
         if (entry != null)
         {
-            entryFlag = entry._g1875;
+            entryFlag = entry.HasSetter;
             return true;
         }
         return false;
@@ -349,25 +349,25 @@ internal class TypeRegistry
         return matchedTypeName.Length > 0;
     }
 
-    private static void ApplyToMatchingEntries(Dictionary<string, Dictionary<string, _g1868>> entries, string typeName, string namespaceName, ref string matchedTypeName, Action<_g1868> apply)
+    private static void ApplyToMatchingEntries(Dictionary<string, Dictionary<string, LibraryMemberEntry>> entries, string typeName, string namespaceName, ref string matchedTypeName, Action<LibraryMemberEntry> apply)
     {
         if (!entries.ContainsKey(namespaceName))
             return;
 
-        foreach (_g1868 entry in entries[namespaceName].Values)
+        foreach (LibraryMemberEntry entry in entries[namespaceName].Values)
         {
             // Entries whose type text does not contain typeName are skipped before the stricter
             // comparison.
-            if (OrdinalStringExtensions.IndexOfOrdinal(entry._g1873, typeName) <= -1)
+            if (OrdinalStringExtensions.IndexOfOrdinal(entry.DeclaringTypeName, typeName) <= -1)
                 continue;
 
             bool matches;
             if (matchedTypeName.Length > 0)
-                matches = entry._g1873 == matchedTypeName;
-            else if (NameMatching.CompareNames(typeName, entry._g1873))
+                matches = entry.DeclaringTypeName == matchedTypeName;
+            else if (NameMatching.CompareNames(typeName, entry.DeclaringTypeName))
             {
                 matches = true;
-                matchedTypeName = entry._g1873;
+                matchedTypeName = entry.DeclaringTypeName;
             }
             else
                 matches = false;
@@ -387,7 +387,7 @@ internal class TypeRegistry
             return "";
 
         bool isAlternate;
-        _g1868 entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
+        LibraryMemberEntry entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
         if (entry != null)
         {
             string leftPart;
@@ -416,7 +416,7 @@ internal class TypeRegistry
             return false;
 
         bool isAlternate;
-        _g1868 entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
+        LibraryMemberEntry entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
         if (entry != null)
         {
             string left;
@@ -451,7 +451,7 @@ internal class TypeRegistry
     /// Candidates come from the exact member name, or from the name with the getter prefix removed;
     /// the first candidate whose qualifier or qualifier type matches wins.
     /// </summary>
-    private _g1868 FindEntry(string expression, _g1776 kind, string qualifier, ref string qualifierType, string memberName, bool preferAlternate, out bool isAlternate)
+    private LibraryMemberEntry FindEntry(string expression, _g1776 kind, string qualifier, ref string qualifierType, string memberName, bool preferAlternate, out bool isAlternate)
     {
         isAlternate = false;
         if (entriesByName == null || entriesByName.Count == 0)
@@ -459,7 +459,7 @@ internal class TypeRegistry
         if (expression.Length == 0)
             return null;
 
-        List<_g1868> candidates;
+        List<LibraryMemberEntry> candidates;
         if (entriesByName.ContainsKey(memberName))
             candidates = entriesByName[memberName];
         else
@@ -474,12 +474,12 @@ internal class TypeRegistry
 
         for (int i = 0; i < candidates.Count; i++)
         {
-            _g1868 candidate = candidates[i];
-            if (kind != _g1776.None && kind != candidate._g1869)
+            LibraryMemberEntry candidate = candidates[i];
+            if (kind != _g1776.None && kind != candidate.Category)
                 continue;
 
             bool alternate;
-            if (!ConvSymbols.NgRuleAllowsMemberCheck(expression, candidate._g1869, memberName, candidate._g1876, candidate._g1876, true, out alternate))
+            if (!ConvSymbols.NgRuleAllowsMemberCheck(expression, candidate.Category, memberName, candidate._g1876, candidate._g1876, true, out alternate))
                 continue;
             // An alternate match is usable only if the entry allows it or has alternate text.
             if (alternate && !candidate._g1881 && candidate._g1882.Length == 0)
@@ -487,7 +487,7 @@ internal class TypeRegistry
 
             if (candidate._g1872)
             {
-                if (NameMatching.CompareNames(qualifier, candidate._g1873))
+                if (NameMatching.CompareNames(qualifier, candidate.DeclaringTypeName))
                 {
                     isAlternate = alternate;
                     return candidate;
@@ -499,7 +499,7 @@ internal class TypeRegistry
                 // with the same value skip the lookup.
                 if (qualifierType == null)
                     qualifierType = DataTypeExtension.GetExprTypeName(qualifier, true);
-                if (qualifierType.Length > 0 && NameMatching.CompareNames(qualifierType, candidate._g1873))
+                if (qualifierType.Length > 0 && NameMatching.CompareNames(qualifierType, candidate.DeclaringTypeName))
                 {
                     isAlternate = alternate;
                     return candidate;
@@ -513,7 +513,7 @@ internal class TypeRegistry
     /// A non-empty suffix takes precedence over the template, which takes precedence over the
     /// alternate text.
     /// </summary>
-    private bool TryGetAlternateParts(_g1868 entry, out string leftPart, out string middlePart, out string rightPart)
+    private bool TryGetAlternateParts(LibraryMemberEntry entry, out string leftPart, out string middlePart, out string rightPart)
     {
         leftPart = "";
         middlePart = "";
@@ -551,10 +551,10 @@ internal class TypeRegistry
     private MultiDictionary otherTypeNames = new MultiDictionary();
     private Dictionary<string, List<_g759>> indexersByType = new Dictionary<string, List<_g759>>();
     private Dictionary<string, List<string>> indexedTypesByNamespace = new Dictionary<string, List<string>>();
-    private Dictionary<string, List<_g1868>> entriesByName = new Dictionary<string, List<_g1868>>();
-    private Dictionary<string, Dictionary<string, _g1868>> typeEntries = new Dictionary<string, Dictionary<string, _g1868>>();
-    private Dictionary<string, Dictionary<string, _g1868>> secondaryTypeEntries = new Dictionary<string, Dictionary<string, _g1868>>();
-    private Dictionary<string, Dictionary<string, _g1868>> tertiaryTypeEntries = new Dictionary<string, Dictionary<string, _g1868>>();
+    private Dictionary<string, List<LibraryMemberEntry>> entriesByName = new Dictionary<string, List<LibraryMemberEntry>>();
+    private Dictionary<string, Dictionary<string, LibraryMemberEntry>> typeEntries = new Dictionary<string, Dictionary<string, LibraryMemberEntry>>();
+    private Dictionary<string, Dictionary<string, LibraryMemberEntry>> secondaryTypeEntries = new Dictionary<string, Dictionary<string, LibraryMemberEntry>>();
+    private Dictionary<string, Dictionary<string, LibraryMemberEntry>> tertiaryTypeEntries = new Dictionary<string, Dictionary<string, LibraryMemberEntry>>();
 }
 
 internal class SourceElement

@@ -1530,7 +1530,7 @@ internal static class _g2318
         CodeDetails.AddContainedIdentifiers(code, localDelegates, declarations);
     }
 
-    internal static void _g2371(_g1868 member, string className, bool keepOriginalType)
+    internal static void _g2371(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         // Both an empty return type and "System.Void" count as no return type.
         var hasReturnType = member._g1878.Length > 0 && member._g1878 != "System.Void";
@@ -1570,15 +1570,15 @@ internal static class _g2318
             typeSuffix = "";
         }
 
-        // The one _g1871 flag supplies both the private and the protected argument.
-        _g2271 method = new _g2271(member._g760, className, member._g1871, member._g1871, baseType, genericPart, typeSuffix, hasReturnType, false, false, member._g1872, false, false, member._g1876, member._g1876, member._g1877, keepOriginalType, baseType, -1);
+        // The one IsNonPublic flag supplies both the private and the protected argument.
+        _g2271 method = new _g2271(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, hasReturnType, false, false, member._g1872, false, false, member._g1876, member._g1876, member._g1877, keepOriginalType, baseType, -1);
         var classKey = _g1259._g1298;
         if (!(classMethods.ContainsKey(classKey)))
         {
             classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
         }
         classMethods[classKey].Add(method);
-        // Members with _g2255 set, or whose _g1873 passes _g791._g833, stay out of the lookup by
+        // Members with _g2255 set, or whose DeclaringTypeName passes _g791._g833, stay out of the lookup by
         // name.
         if (!(method._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
         {
@@ -1586,7 +1586,7 @@ internal static class _g2318
         }
     }
 
-    internal static void _g2372(_g1868 member, string className, bool keepOriginalType)
+    internal static void _g2372(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         string baseType, genericPart, typeSuffix;
         if (member._g766 > -1)
@@ -1613,7 +1613,7 @@ internal static class _g2318
         }
 
         // Properties are recorded with no parameters: the counts are 0 and the list is null.
-        _g2271 property = new _g2271(member._g760, className, member._g1871, member._g1871, baseType, genericPart, typeSuffix, false, true, member._g1875, member._g1872, false, false, 0, 0, null, keepOriginalType, baseType, -1);
+        _g2271 property = new _g2271(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, false, true, member.HasSetter, member._g1872, false, false, 0, 0, null, keepOriginalType, baseType, -1);
         var classKey = _g1259._g1298;
         if (!(classMethods.ContainsKey(classKey)))
         {
@@ -1626,7 +1626,7 @@ internal static class _g2318
         }
     }
 
-    internal static void _g2373(_g1868 member, string className, bool keepOriginalType)
+    internal static void _g2373(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         string baseType, genericPart, typeSuffix;
         if (member._g766 > -1)
@@ -1652,9 +1652,9 @@ internal static class _g2318
             typeSuffix = member._g1880;
         }
         string convertedType = CSharpSource.GetFrameworkTypeName(baseType);
-        // This is registered as a class-level delegate that is never private. _g1871 goes in as
+        // This is registered as a class-level delegate that is never private. IsNonPublic goes in as
         // the protected flag, which keeps the entry out of the public delegate lookup.
-        _g2322(member._g760, true, false, className, convertedType, false, 0, false, member._g1872, false, genericPart, typeSuffix, false, false, false, false, member._g1871, keepOriginalType, baseType);
+        _g2322(member._g760, true, false, className, convertedType, false, 0, false, member._g1872, false, genericPart, typeSuffix, false, false, false, false, member.IsNonPublic, keepOriginalType, baseType);
     }
 
     internal static void _g1206(ref string code)

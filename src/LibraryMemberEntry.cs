@@ -8,23 +8,23 @@ using System.Collections.Generic;
 /// parameters and its type (name, type arguments and array suffix), the position of that type
 /// among the type's generic parameters (-1 for none), and the alternate text TypeRegistry may use.
 /// </summary>
-internal class _g1868
+internal class LibraryMemberEntry
 {
-    internal MemberCategory _g1869 = MemberCategory.None;
+    internal MemberCategory Category = MemberCategory.None;
     internal string _g760 = "";
     /// <summary>
     /// True for a member that is not public.
     /// </summary>
-    internal bool _g1871 = false;
+    internal bool IsNonPublic = false;
     internal bool _g1872 = false;
     /// <summary>
     /// The name of the declaring type.
     /// </summary>
-    internal string _g1873 = "";
+    internal string DeclaringTypeName = "";
     /// <summary>
     /// True for a property with a setter.
     /// </summary>
-    internal bool _g1875 = false;
+    internal bool HasSetter = false;
     internal int _g1876 = 0;
     internal List<ElvaLin_g2240> _g1877 = null;
     internal string _g1878 = "";
