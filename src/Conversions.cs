@@ -72,7 +72,7 @@ internal static class Conversions
 			string outputCode, outputCodeCpp;
 			// The fifth argument asks for a separate .cpp output unless single-file output is
 			// selected.
-			_g2069._g2075(AppUI.MainForm.InputCode, false, "", "", !AppUI.MainForm.SingleFileOutput, out outputCode, out outputCodeCpp);
+			ConversionPasses.ConvertSource(AppUI.MainForm.InputCode, false, "", "", !AppUI.MainForm.SingleFileOutput, out outputCode, out outputCodeCpp);
 
 			if (outputCode.Length > 0)
 			{
@@ -607,7 +607,7 @@ internal static class Conversions
 				_g1926._g192();
 
 				string convertedCode, convertedCodeCpp;
-				_g2069._g2075(commentedCode, false, "", "", false, out convertedCode, out convertedCodeCpp);
+				ConversionPasses.ConvertSource(commentedCode, false, "", "", false, out convertedCode, out convertedCodeCpp);
 
 				// A block whose conversion yields nothing is removed entirely: its lines are
 				// already consumed and no tags are written back.

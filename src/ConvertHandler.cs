@@ -516,7 +516,7 @@ static class ConvertHandler
             _g178._g193 = solutionParentDirectory;
             LibraryTypeTables.VisualBasicTypes._g54(true, currentCodeFileContents, false);
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            string fileContents = _g2069._g2072(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
+            string fileContents = ConversionPasses.RunMainPass(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], fileContents, encoding);
 
             if (createCppFiles)
@@ -549,7 +549,7 @@ static class ConvertHandler
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
             string fileName = Path.GetFileName(codeFilePathsList2[index]);
-      currentCodeFileContents = _g2069._g2073(currentCodeFileContents, false, false, out bool isInterface, fileName);
+      currentCodeFileContents = ConversionPasses.RunFinalPass(currentCodeFileContents, false, false, out bool isInterface, fileName);
 
             _g178._g240(ref currentCodeFileContents);
             if (ConverterSettings.IncludeGuardUsePragmaOnce)
@@ -572,7 +572,7 @@ static class ConvertHandler
                 // An empty .cpp file is written back unchanged.
                 if (currentCppFileContents.Length > 0)
                 {
-                    currentCppFileContents = _g2069._g2073(currentCppFileContents, false, true, out bool isInterface2, fileName);
+                    currentCppFileContents = ConversionPasses.RunFinalPass(currentCppFileContents, false, true, out bool isInterface2, fileName);
                     _g178._g240(ref currentCppFileContents);
                 }
                 DorbevoFileIO.WriteFile(filePath, currentCppFileContents, cppEncoding);
@@ -602,7 +602,7 @@ static class ConvertHandler
                 Encoding encoding;
                 DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
-                currentCodeFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCodeFileContents, OptionsManager.CommentTag, new _g2075(_g2069._g2074));
+                currentCodeFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCodeFileContents, OptionsManager.CommentTag, new _g2075(ConversionPasses.ConvertToHeader));
 
                 DorbevoFileIO.WriteFile(codeFilePathsList2[index], currentCodeFileContents.TrimStart('\n', '\r'), encoding);
 
@@ -613,7 +613,7 @@ static class ConvertHandler
 
                     if (currentCppFileContents.Length > 0)
                     {
-                        currentCppFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCppFileContents, OptionsManager.CommentTag, new _g2075(_g2069._g2074));
+                        currentCppFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCppFileContents, OptionsManager.CommentTag, new _g2075(ConversionPasses.ConvertToHeader));
                     }
 
                     DorbevoFileIO.WriteFile(filePath, currentCppFileContents, cppEncoding);

@@ -11,7 +11,7 @@ using System.Collections;
 using System.Collections.Generic;
 using CS_ToCPPConverter;
 using _g121 = BracketType;
-// The context handed in is the main pass's state (_g2069._g2072 keeps it in _g2076): _g2081 is its
+// The context handed in is the main pass's state (ConversionPasses.RunMainPass keeps it in _g2076): _g2081 is its
 // inside-a-body flag and _g2107 its extra indent level.
 using _g2009 = _g2076;
 
@@ -441,7 +441,7 @@ using _g2009 = _g2076;
             string unusedOutput;
             // The context flag goes to the nested conversion, so lambdas inside this body see that
             // they are nested.
-            combined = _g2069._g2072(combined, true, true, context._g2081, false, out unusedOutput, "", "").TrimEnd();
+            combined = ConversionPasses.RunMainPass(combined, true, true, context._g2081, false, out unusedOutput, "", "").TrimEnd();
 
             //break all the lines up.
             lines.Clear();

@@ -20,7 +20,7 @@ static class SampleLoader
 
 		// The fifth argument asks for separate header and implementation output only when
 		// single-file output is off.
-		_g2069._g2075(csharp, true, "", "", !AppUI.MainForm.SingleFileOutput, out cp, out cpp);
+		ConversionPasses.ConvertSource(csharp, true, "", "", !AppUI.MainForm.SingleFileOutput, out cp, out cpp);
 		string code;
 		// With single-file output, or when the implementation part is blank, only the header text
 		// is shown, with no section labels.

@@ -221,8 +221,8 @@ internal class _g2201
             }
         }
         // This call is skipped for .NET names, for types with a known index and for names that
-        // _g2069._g2070 accepts.
-        if(!lbIsANetDictionary && this._g766 == -1 && !_g2069._g2070(this._g784))
+        // ConversionPasses.IsGenericTypeParameter accepts.
+        if(!lbIsANetDictionary && this._g766 == -1 && !ConversionPasses.IsGenericTypeParameter(this._g784))
         {
             IncludeFileManager.AddReferencedType(this._g784);
         }

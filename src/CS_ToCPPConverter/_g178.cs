@@ -412,7 +412,7 @@ namespace CS_ToCPPConverter
                 if (previousCondition.Length > 0)
                     body.Append(StringFunctions.NewLine + "#endif");
 
-                string formattedBody = _g2069._g2071(body.ToString());
+                string formattedBody = ConversionPasses.ConvertFragment(body.ToString());
                 target.Append(StringFunctions.NewLine + formattedBody);
                 ConverterWarningsNotes.ResetState();
                 target.Append(StringFunctions.NewLine + bodyIndent + "}");
@@ -646,7 +646,7 @@ namespace CS_ToCPPConverter
             {
                 if (CSharpSource.IsFrameworkType(typeName))
                     return "%";
-                if (_g1259._g1273(typeName) || _g2069._g2070(typeName))
+                if (_g1259._g1273(typeName) || ConversionPasses.IsGenericTypeParameter(typeName))
                     return "%";
                 return "^%";
             }
@@ -659,7 +659,7 @@ namespace CS_ToCPPConverter
                 return "";
             if (typeName == "var")
                 return "";
-            if (_g1259._g1273(typeName) || _g2069._g2070(typeName))
+            if (_g1259._g1273(typeName) || ConversionPasses.IsGenericTypeParameter(typeName))
                 return "";
             return "^";
         }
@@ -1118,7 +1118,7 @@ namespace CS_ToCPPConverter
                             initializerList = initializerList + ", ";
 
                         string assignment = lines[lineIndex].Trim();
-                        assignment = _g2069._g2071(assignment);
+                        assignment = ConversionPasses.ConvertFragment(assignment);
 
                         string comment;
                         CodeLineHelper.SplitComment(ref assignment, out comment);
@@ -1206,10 +1206,10 @@ namespace CS_ToCPPConverter
                 string headerName = FileHelper.GetLastPathPart(fileName);
 
                 _g1926._g192();
-                _g2069._g2075(source, false, headerName, "", true, out headerText, out sourceText);
+                ConversionPasses.ConvertSource(source, false, headerName, "", true, out headerText, out sourceText);
 
                 if (headerText.Length > 0 && OptionsManager.CommentTag.Length > 0)
-                    sourceText = CommonUtilities.ConvertTaggedCommentBlocks(sourceText, OptionsManager.CommentTag, _g2069._g2074);
+                    sourceText = CommonUtilities.ConvertTaggedCommentBlocks(sourceText, OptionsManager.CommentTag, ConversionPasses.ConvertToHeader);
             }
 
             string outputText;
@@ -1991,7 +1991,7 @@ namespace CS_ToCPPConverter
                         string body = StringFunctions.GetBracketContents(line, openBrace, _g1381.Curly).Trim();
                         int convertedCount;
                         string convertedBody = _g353._g355(body, out convertedCount, true, false, false, "");
-                        convertedBody = _g2069._g2071(convertedBody);
+                        convertedBody = ConversionPasses.ConvertFragment(convertedBody);
                         convertedBody = "{" + StringFunctions.NewLine + convertedBody + StringFunctions.NewLine + "}";
                         string[] bodyLines = StringFunctions.SplitLines(convertedBody);
                         lambdaCount = lambdaCount + 1;

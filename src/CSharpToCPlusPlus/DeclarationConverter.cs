@@ -226,7 +226,7 @@ namespace CSharpToCPlusPlus
 								// full assignment; only the text from "=" onward is kept
 								// afterwards.
 								string expression = "foo " + initializers[i].Trim();
-								expression = _g2069._g2072(expression, true, true, false, true, out unusedComment, "", "");
+								expression = ConversionPasses.RunMainPass(expression, true, true, false, true, out unusedComment, "", "");
 								int equalsIndex = StringExtensions.IndexOfChar(expression, '=');
 								// With no "=" in the converted text, no static definition is
 								// produced.
@@ -765,11 +765,11 @@ namespace CSharpToCPlusPlus
 						variable = typeName;
 						if (lastType.Length > 0)
 						{
-							header = header + StringFunctions.NewLine + _g2069._g2072(indent + lastType + " " + declaration + ";", true, true, true, false, out unusedComment, "", "");
+							header = header + StringFunctions.NewLine + ConversionPasses.RunMainPass(indent + lastType + " " + declaration + ";", true, true, true, false, out unusedComment, "", "");
 						}
 						else
 						{
-							header = header + StringFunctions.NewLine + _g2069._g2072(indent + declaration + ";", true, true, true, false, out unusedComment, "", "");
+							header = header + StringFunctions.NewLine + ConversionPasses.RunMainPass(indent + declaration + ";", true, true, true, false, out unusedComment, "", "");
 						}
 					}
 					else
@@ -808,7 +808,7 @@ namespace CSharpToCPlusPlus
 							}
 						}
 
-						header = header + StringFunctions.NewLine + _g2069._g2072(statement, true, true, true, false, out unusedComment, "", "");
+						header = header + StringFunctions.NewLine + ConversionPasses.RunMainPass(statement, true, true, true, false, out unusedComment, "", "");
 					}
 
 					if (variable.Length > 0)
@@ -2409,7 +2409,7 @@ namespace CSharpToCPlusPlus
 					if (initializerParen > -1)
 					{
 						string unusedComment;
-						string converted = _g2069._g2072(constructorInitializer, true, true, true, false, out unusedComment, "", "");
+						string converted = ConversionPasses.RunMainPass(constructorInitializer, true, true, true, false, out unusedComment, "", "");
 						int convertedParen = StringExtensions.IndexOfChar(converted, '(');
 						string arguments = StringFunctions.GetBracketContents(converted, convertedParen, Bracket.Round);
 						if (callsBase)

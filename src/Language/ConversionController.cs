@@ -191,12 +191,12 @@ namespace Language
                     string converted_header_code, other_code;
                     // The last flag is the inverse of single-file mode, so header and source code
                     // are split only in separate-file mode.
-                    _g2069._g2075(code_panel.InputCode, false, "", "", !options.OutputHeaderFilesOnly, out converted_header_code, out other_code);
+                    ConversionPasses.ConvertSource(code_panel.InputCode, false, "", "", !options.OutputHeaderFilesOnly, out converted_header_code, out other_code);
                     if (converted_header_code.Length > 0)
                     {
                         // Form the output.
                         if (OptionsManager.CommentTag.Length > 0)
-                            converted_header_code = CommonUtilities.ConvertTaggedCommentBlocks(converted_header_code, OptionsManager.CommentTag, _g2069._g2074);
+                            converted_header_code = CommonUtilities.ConvertTaggedCommentBlocks(converted_header_code, OptionsManager.CommentTag, ConversionPasses.ConvertToHeader);
 
                         // In single-file mode, or when there is no source part, only the header
                         // text is shown; otherwise both parts are shown, each under a labelling

@@ -24,7 +24,7 @@ using System.Windows.Forms;
 
 using System.Text;
 
-static class _g2069
+static class ConversionPasses
 {
     private static _g2057 currentClass;
     /// <summary>
@@ -34,7 +34,7 @@ static class _g2069
     /// </summary>
     private static System.Collections.Generic.List<string> genericTypeParameters = new List<string>();
 
-    internal static bool _g2070(string name)
+    internal static bool IsGenericTypeParameter(string name)
     {
         // The null check guards the lookup. The list starts non-null and is only ever cleared,
         // never replaced.
@@ -45,10 +45,10 @@ static class _g2069
     /// Runs the main pass as a sub-pass with a root scope, starting inside a body, without file
     /// splitting. The source-file text it produces is thrown away.
     /// </summary>
-    internal static string _g2071(string source)
+    internal static string ConvertFragment(string source)
     {
         string sourceText;
-        return _g2072(source, true, true, true, false, out sourceText, "", "");
+        return RunMainPass(source, true, true, true, false, out sourceText, "", "");
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ static class _g2069
     /// sourceText. A sub-pass (isSubPass) skips all global resets, progress output and include
     /// generation, so it can run on a fragment in the middle of a larger conversion.
     /// </summary>
-    internal static string _g2072(string source, bool addRootScope, bool isSubPass, bool startInBody, bool splitFiles, out string sourceText, string fileName, string headerName)
+    internal static string RunMainPass(string source, bool addRootScope, bool isSubPass, bool startInBody, bool splitFiles, out string sourceText, string fileName, string headerName)
     {
         if (!isSubPass && _g754._g755)
         {
@@ -1884,7 +1884,7 @@ static class _g2069
     /// and target-specific forms. needsHelperCode reports whether a complete, non-native file needs
     /// the helper code added.
     /// </summary>
-    internal static string _g2073(string source, bool isCompleteFile, bool isSourceFile, out bool needsHelperCode, string fileName)
+    internal static string RunFinalPass(string source, bool isCompleteFile, bool isSourceFile, out bool needsHelperCode, string fileName)
     {
         needsHelperCode = false;
         if (_g754._g755)
@@ -2249,10 +2249,10 @@ static class _g2069
     /// <summary>
     /// Converts the whole source without splitting and returns only the header text.
     /// </summary>
-    internal static string _g2074(string source)
+    internal static string ConvertToHeader(string source)
     {
         string code, sourceText;
-        _g2075(source, false, "", "", false, out code, out sourceText);
+        ConvertSource(source, false, "", "", false, out code, out sourceText);
         return code;
     }
 
@@ -2261,7 +2261,7 @@ static class _g2069
     /// pass, and helper code when needed. When nothing remains after preprocessing, both outputs
     /// are empty strings. unusedFlag is not read.
     /// </summary>
-    internal static void _g2075(string source, bool unusedFlag, string fileName, string headerName, bool splitFiles, out string code, out string sourceText)
+    internal static void ConvertSource(string source, bool unusedFlag, string fileName, string headerName, bool splitFiles, out string code, out string sourceText)
     {
         LibraryTypeTables.VisualBasicTypes._g54(true, source, false);
         // The comment marker is set before and after preprocessing, because preprocessing may
@@ -2290,9 +2290,9 @@ static class _g2069
             preparedLines = new List<string>();
             preparedLines.AddRange(StringFunctions.SplitLines(prepared));
             CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.UserBaseClassMembers, hasDefines, fileName, headerName);
-            prepared = _g2072(prepared, true, false, hasDefines, splitFiles, out sourceText, fileName, headerName);
+            prepared = RunMainPass(prepared, true, false, hasDefines, splitFiles, out sourceText, fileName, headerName);
             bool needsHelperCode;
-            string finalCode = _g2073(prepared, true, false, out needsHelperCode, fileName);
+            string finalCode = RunFinalPass(prepared, true, false, out needsHelperCode, fileName);
             code = finalCode.TrimStart(new char[] { '\n', '\r' }).TrimEnd();
             HelperClassRegistry.AppendHelperClasses(ref code);
             if (!hasDefines)
@@ -2308,7 +2308,7 @@ static class _g2069
             {
                 // The source text goes through the final pass on its own, with its own helper-code
                 // check.
-                string finalSource = _g2073(sourceText, true, true, out needsHelperCode, fileName);
+                string finalSource = RunFinalPass(sourceText, true, true, out needsHelperCode, fileName);
                 sourceText = finalSource.TrimStart(new char[] { '\n', '\r' }).TrimEnd();
                 if (sourceText.Length > 0 && !hasDefines)
                 {
