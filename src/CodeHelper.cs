@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using BlockKind = ControlBlockType;
-using BlockContext = _g2076;
+using BlockContext = MainPassState;
 using TextUtil = OrdinalStringExtensions;
 using LineUtil = StringFunctions;
 using BracketMatcher = StringFunctions;
@@ -3076,7 +3076,7 @@ internal static class CodeHelper
 
 		if (LineUtil.StartsWithText(trimmed, KeywordText.For, false, true))
 			return BlockKind.ForBlock;
-		else if (context != null && BlockUtil.IsWhileStatement(line, context._g2078, out bool isWhile, out bool isDoWhileEnd))
+		else if (context != null && BlockUtil.IsWhileStatement(line, context.ContextStack, out bool isWhile, out bool isDoWhileEnd))
 			return isWhile ? BlockKind.WhileBlock : BlockKind.DoWhileBlock;
 		else if (LineUtil.StartsWithText(trimmed, KeywordText.Switch, false, true))
 			return BlockKind.SwitchBlock;

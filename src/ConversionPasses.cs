@@ -96,8 +96,8 @@ static class ConversionPasses
         StringBuilder sourceOutput = new StringBuilder();
         // state._g2079 is the builder that receives output right now. Every append below goes
         // through it, so pointing it at sourceOutput moves method bodies into the source text.
-        _g2076 state = new _g2076();
-        Stack<_g2076> stateStack = new Stack<_g2076>();
+        MainPassState state = new MainPassState();
+        Stack<MainPassState> stateStack = new Stack<MainPassState>();
         state._g2079 = mainOutput;
         string savedScopeText = "";
         string currentAccess = "";
@@ -137,7 +137,7 @@ static class ConversionPasses
             if (addRootScope)
             {
                 currentClass = new _g2057("", "", false, false, new List<string>(), false, "");
-                state._g2077.Push(currentClass);
+                state.MemberStack.Push(currentClass);
                 _g1259._g1281("", null, null);
             }
         }
@@ -249,13 +249,13 @@ static class ConversionPasses
                         }
 
                         StatementConversion.TrackPreprocessorState(line.TrimStart(), lines, lineIndex, stateStack, ref state);
-                        if (closeBlocks && state._g2078.Count > 0)
+                        if (closeBlocks && state.ContextStack.Count > 0)
                         {
                             Queue<_g2039> closedBlocks = new Queue<_g2039>();
                             // Blocks are popped from the block stack and queued in closing order.
                             // Each closed block writes its own closing text, then a '}' only if a
                             // brace was written when it opened.
-                            _g1926._g1936(state._g2078, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                            _g1926._g1936(state.ContextStack, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
                             while (closedBlocks.Count > 0)
                             {
                                 _g2039 closedBlock = closedBlocks.Dequeue();
@@ -278,7 +278,7 @@ static class ConversionPasses
                         if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim().Replace(" ", ""), CSharpKeywords.Fixed + "("))
                         {
                             state._g2081 = true;
-                            state._g2078.Push(new _g2045(_g2026.FixedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                            state.ContextStack.Push(new _g2045(_g2026.FixedBlock, StringFunctions.GetLeadingWhitespace(line)));
                             line = CodeLineHelper.CommentOut(line);
                             ConverterWarningsNotes.AddComment(_g1074.NoFixedBlockEquivalent);
                         }
@@ -326,7 +326,7 @@ static class ConversionPasses
                             {
                                 _g360._g364(ref line);
                                 DeclarationConverter.ConvertLambdas(ref line, lines, ref insertIndex);
-                                if (StatementConversion.ConvertAnonymousMethods(ref line, lines, lineIndex, deferredLines, state._g2083, state._g2113))
+                                if (StatementConversion.ConvertAnonymousMethods(ref line, lines, lineIndex, deferredLines, state._g2083, state.CurrentMemberSourceName))
                                 {
                                     handledByCli = true;
                                 }
@@ -339,7 +339,7 @@ static class ConversionPasses
                             if (isLambdaField && !handledByCli)
                             {
                                 state._g2109 = true;
-                                state._g2078.Push(new _g2045(_g2026.FieldLambdaBlock, _g467.HeaderState, StringFunctions.GetLeadingWhitespace(line)));
+                                state.ContextStack.Push(new _g2045(_g2026.FieldLambdaBlock, _g467.HeaderState, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
                             // Runs only at class level, outside method bodies.
@@ -450,11 +450,11 @@ static class ConversionPasses
                                             goto finishLine;
                                         }
 
-                                        DeclarationConverter.ConvertEventDeclaration(ref line, state._g2118, true, "", false);
+                                        DeclarationConverter.ConvertEventDeclaration(ref line, state.CurrentMemberParameters, true, "", false);
                                     }
                                     else
                                     {
-                                        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
                                         string memberName = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
                                         // A member named like a reserved word is renamed, except
                                         // for the indexer name "this".
@@ -490,9 +490,9 @@ static class ConversionPasses
                                 // Brace-less control bodies: the first statement under a block
                                 // with no brace yet gets a '{'. _g2043 records this so closing
                                 // writes the matching '}'.
-                                if (state._g2078.Count > 0 && !isSubPass)
+                                if (state.ContextStack.Count > 0 && !isSubPass)
                                 {
-                                    _g2045 topBlock = state._g2078.Peek();
+                                    _g2045 topBlock = state.ContextStack.Peek();
                                     if (topBlock.State == _g467.Nothing && topBlock.Owner != _g2026.FieldLambdaBlock)
                                     {
                                         topBlock.State = _g467.WaitingForStatement;
@@ -552,7 +552,7 @@ static class ConversionPasses
                                     }
                                     else
                                     {
-                                        lineKind = CSharpConverter.GetDeclarationType(line, hasBody, state._g2113);
+                                        lineKind = CSharpConverter.GetDeclarationType(line, hasBody, state.CurrentMemberSourceName);
                                     }
 
                                     switch (lineKind)
@@ -561,7 +561,7 @@ static class ConversionPasses
                                             ConverterWarningsNotes.AddComment(_g1074.PartialMethods);
                                             break;
                                         case _g366.AbstractMethodHeader:
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state._g2113, true, false, false, state._g2117, state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, true, false, false, state.CurrentMemberTargetName, state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
                                             break;
                                         case _g366.ShortHandProperty:
                                             // For native output the property is rewritten as
@@ -579,7 +579,7 @@ static class ConversionPasses
                                             // function was declared static. The two replacements
                                             // that follow merge either order of the static and
                                             // extern keywords into one keyword.
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
                                             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " " + CSharpKeywords.Extern, CSharpKeywords.Static, false, false, true);
                                             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Extern + " " + CSharpKeywords.Static, CSharpKeywords.Static, false, false, true);
                                             line += ";";
@@ -602,7 +602,7 @@ static class ConversionPasses
                                             // enclosing scope, for example "Outer.Handler", for
                                             // the declaration summary passed to _g326._g331.
                                             declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + delegateName);
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out isExtension, true, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state._g2115, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, true, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
                                             line += ";";
                                             if (ConversionController.IsNative)
                                             {
@@ -632,7 +632,7 @@ static class ConversionPasses
                                             _g178._g203(className);
                                             // The flag passed tells whether the type sits at top
                                             // level: no open class, or only the root scope entry.
-                                            DeclarationConverter.ConvertClassHeader(ref line, className, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string classBaseName, out bool classFlagA, out bool classFlagB, out string classTemplateParameters, classGenericParameters, out string classBaseList);
+                                            DeclarationConverter.ConvertClassHeader(ref line, className, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1, out string classBaseName, out bool classFlagA, out bool classFlagB, out string classTemplateParameters, classGenericParameters, out string classBaseList);
                                             string classTemplateLine = "";
                                             if (classTemplateParameters.Length > 0)
                                             {
@@ -652,9 +652,9 @@ static class ConversionPasses
                                                 separateSource = splitFiles;
                                             }
 
-                                            state._g2078.Push(new _g2045(_g2026.ClassBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new _g2045(_g2026.ClassBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             currentClass = new _g2057(className, classBaseName, classFlagA, classFlagB, classGenericParameters, false, classTemplateLine);
-                                            state._g2077.Push(currentClass);
+                                            state.MemberStack.Push(currentClass);
                                             _g1259._g1281(className, classGenericNames, classConstraints);
                                             _g1259._g1268 = classBaseName;
                                             _g1259._g1283(classBaseName, classGenericParameters);
@@ -695,7 +695,7 @@ static class ConversionPasses
                                             string structName = CSharpConverter.GetStructSimpleClassName(line);
                                             List<string> structGenericParameters = new List<string>();
                                             _g178._g203(structName);
-                                            DeclarationConverter.ConvertStructHeader(ref line, structName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string structTemplateParameters, structGenericParameters, out string structBaseList);
+                                            DeclarationConverter.ConvertStructHeader(ref line, structName, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1, out string structTemplateParameters, structGenericParameters, out string structBaseList);
                                             string structTemplateLine = "";
                                             if (structTemplateParameters.Length > 0)
                                             {
@@ -712,9 +712,9 @@ static class ConversionPasses
                                                 separateSource = splitFiles;
                                             }
 
-                                            state._g2078.Push(new _g2045(_g2026.StructBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new _g2045(_g2026.StructBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             currentClass = new _g2057(structName, "", false, false, structGenericParameters, true, structTemplateLine);
-                                            state._g2077.Push(currentClass);
+                                            state.MemberStack.Push(currentClass);
                                             _g1259._g1281(structName, structGenericNames, structConstraints);
                                             declaredTypes.Add(_g1259._g1298);
                                             if (structBaseList.Length > 0)
@@ -736,14 +736,14 @@ static class ConversionPasses
                                             string interfaceName = CSharpConverter.GetInterfaceSimpleClassName(line);
                                             CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> interfaceGenericNames, out Dictionary<string, List<string>> interfaceConstraints);
                                             _g178._g203(interfaceName);
-                                            DeclarationConverter.ConvertInterfaceHeader(ref line, interfaceName, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
+                                            DeclarationConverter.ConvertInterfaceHeader(ref line, interfaceName, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
                                             if (interfaceTemplateParameters.Length > 0)
                                             {
                                                 string interfaceTemplateLine = _g1926._g1934(interfaceTemplateParameters);
                                                 state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + interfaceTemplateLine);
                                             }
 
-                                            state._g2078.Push(new _g2045(_g2026.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new _g2045(_g2026.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + interfaceName);
                                             _g1259._g1281(interfaceName, interfaceGenericNames, interfaceConstraints);
                                             if (interfaceBaseList.Length > 0)
@@ -759,8 +759,8 @@ static class ConversionPasses
                                             state._g2088 = enumName;
                                             state._g2089.Clear();
                                             _g178._g203(state._g2088);
-                                            DeclarationConverter.ConvertEnumHeader(ref line, state._g2077.Count == 0 || addRootScope && state._g2077.Count == 1);
-                                            state._g2078.Push(new _g2045(_g2026.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            DeclarationConverter.ConvertEnumHeader(ref line, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1);
+                                            state.ContextStack.Push(new _g2045(_g2026.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + enumName);
                                             break;
                                         case _g366.EventDeclaration:
@@ -771,7 +771,7 @@ static class ConversionPasses
                                                 goto finishLine;
                                             }
 
-                                            DeclarationConverter.ConvertEventDeclaration(ref line, state._g2118, false, state._g2113, false);
+                                            DeclarationConverter.ConvertEventDeclaration(ref line, state.CurrentMemberParameters, false, state.CurrentMemberSourceName, false);
                                             CSharpConverter.LineIncludesLambdaExpression(line);
                                             break;
                                         case _g366.ExplicitEventHeader:
@@ -787,10 +787,10 @@ static class ConversionPasses
                                             // generated names inside one body.
                                             state._g2104 = 0;
                                             state._g2105 = 0;
-                                            DeclarationConverter.ConvertEventDeclaration(ref line, state._g2118, false, state._g2113, true, out state._g2101, out state._g2096, out state._g2098, out state._g2097, out state._g2099, out state._g2100, out state._g2102, out state._g2103);
+                                            DeclarationConverter.ConvertEventDeclaration(ref line, state.CurrentMemberParameters, false, state.CurrentMemberSourceName, true, out state._g2101, out state._g2096, out state._g2098, out state._g2097, out state._g2099, out state._g2100, out state._g2102, out state._g2103);
                                             state._g2081 = true;
                                             state._g2095 = true;
-                                            state._g2078.Push(new _g2045(_g2026.ExplicitEventBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new _g2045(_g2026.ExplicitEventBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             break;
                                         case _g366.FileLevelDeclaration:
                                             // A stray ';' at class level produces no output.
@@ -821,7 +821,7 @@ static class ConversionPasses
                                                 NativeTypeConversion.ConvertNumericPropertyReferences(ref line, ref needsInclude14);
                                             }
 
-                                            DeclarationConverter.ConvertFieldDeclaration(ref line, state._g2113, false, separateSource, state._g2109, out string sourceDefinition);
+                                            DeclarationConverter.ConvertFieldDeclaration(ref line, state.CurrentMemberSourceName, false, separateSource, state._g2109, out string sourceDefinition);
                                             // In split mode a static field definition also goes to
                                             // the source text, set apart by a blank line when the
                                             // text so far does not end with ';'.
@@ -886,7 +886,7 @@ static class ConversionPasses
                                             // "namespace A.B" gives "A.B".
                                             state._g2106 = line.Trim().Substring("namespace".Length).Trim();
                                             _g1259._g1289(state._g2106);
-                                            state._g2078.Push(new _g2045(_g2026.NamespaceBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new _g2045(_g2026.NamespaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             if (ConverterSettings.OmitNamespaces)
                                             {
                                                 continue;
@@ -924,7 +924,7 @@ static class ConversionPasses
                                                     lines[bracePosition] = "ignore";
                                                 }
 
-                                                state._g2078.Peek().State = _g467.WaitingForClosingBrace;
+                                                state.ContextStack.Peek().State = _g467.WaitingForClosingBrace;
                                                 continue;
                                             }
 
@@ -967,36 +967,36 @@ static class ConversionPasses
                                     if (state._g2081 && CodeLineHelper.IsDeclaration(line))
                                     {
                                         isDeclaration = true;
-                                        DeclarationConverter.ConvertLocalDeclaration(ref line, state._g2113, state._g2078.Count, lines, lineIndex);
+                                        DeclarationConverter.ConvertLocalDeclaration(ref line, state.CurrentMemberSourceName, state.ContextStack.Count, lines, lineIndex);
                                     }
                                     else if (_g468._g512(line))
                                     {
                                         state._g2081 = true;
-                                        state._g2078.Push(new _g2045(_g2026.IfBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                        state.ContextStack.Push(new _g2045(_g2026.IfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (_g468._g513(line))
                                     {
                                         state._g2081 = true;
-                                        state._g2078.Push(new _g2045(_g2026.ElseIfBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                        state.ContextStack.Push(new _g2045(_g2026.ElseIfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (_g468._g516(line))
                                     {
                                         state._g2081 = true;
-                                        _g1926._g1932(line, state._g2078.Count);
+                                        _g1926._g1932(line, state.ContextStack.Count);
                                         _g2045 forBlock = new _g2045(_g2026.ForBlock, StringFunctions.GetLeadingWhitespace(line));
-                                        state._g2078.Push(forBlock);
+                                        state.ContextStack.Push(forBlock);
                                     }
                                     else if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + " (") || OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + "("))
                                     {
                                         state._g2081 = true;
-                                        DeclarationConverter.ConvertForeach(ref line, state._g2078.Count, lines, ref insertIndex, out string foreachLine);
+                                        DeclarationConverter.ConvertForeach(ref line, state.ContextStack.Count, lines, ref insertIndex, out string foreachLine);
                                         if (ConversionController.IsNative && foreachLine.Length > 0)
                                         {
                                             line = foreachLine;
                                         }
 
                                         _g2045 foreachBlock = new _g2045(_g2026.ForEachBlock, StringFunctions.GetLeadingWhitespace(line));
-                                        state._g2078.Push(foreachBlock);
+                                        state.ContextStack.Push(foreachBlock);
                                     }
                                     else if (_g468._g514(line))
                                     {
@@ -1006,12 +1006,12 @@ static class ConversionPasses
                                         // and then the do block.
                                         if (OrdinalStringExtensions.EndsWithChar(line, ';'))
                                         {
-                                            if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.DoWhileBlock)
+                                            if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.DoWhileBlock)
                                             {
-                                                if (state._g2078.Peek().IsHandled)
+                                                if (state.ContextStack.Peek().IsHandled)
                                                 {
                                                     line = StringFunctions.GetLeadingWhitespace(line) + "} " + line.TrimStart();
-                                                    state._g2078.Peek().IsHandled = false;
+                                                    state.ContextStack.Peek().IsHandled = false;
                                                 }
 
                                                 closeBlocks = true;
@@ -1029,7 +1029,7 @@ static class ConversionPasses
                                                 FrameworkConversionMethods.AddIteratorIncrement(line, ref whileBlock.Prefix);
                                             }
 
-                                            state._g2078.Push(whileBlock);
+                                            state.ContextStack.Push(whileBlock);
                                         }
 
                                     }
@@ -1037,7 +1037,7 @@ static class ConversionPasses
                                     {
                                         // The line after a do-while closes it the same way.
                                         state._g2081 = true;
-                                        if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.DoWhileBlock)
+                                        if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.DoWhileBlock)
                                         {
                                             closeBlocks = true;
                                         }
@@ -1045,8 +1045,8 @@ static class ConversionPasses
                                     }
                                     else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Catch, false, true))
                                     {
-                                        DeclarationConverter.ConvertCatchClause(ref line, ref state._g2104, state._g2078.Count);
-                                        state._g2078.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                        DeclarationConverter.ConvertCatchClause(ref line, ref state._g2104, state.ContextStack.Count);
+                                        state.ContextStack.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Case, false, true))
                                     {
@@ -1055,10 +1055,10 @@ static class ConversionPasses
                                         // keyword, and later branches close the previous branch's
                                         // brace first.
                                         state._g2081 = true;
-                                        if (state._g2078.Peek().HasHeader)
+                                        if (state.ContextStack.Peek().HasHeader)
                                         {
                                             ConverterWarningsNotes.AddOriginalLine();
-                                            _g2045 caseSwitch = state._g2078.Peek();
+                                            _g2045 caseSwitch = state.ContextStack.Peek();
                                             string caseKeyword;
                                             if (caseSwitch.IsNested)
                                             {
@@ -1133,7 +1133,7 @@ static class ConversionPasses
                                         {
                                             state._g2081 = true;
                                             _g2045 switchBlock = new _g2045(_g2026.SwitchBlock, StringFunctions.GetLeadingWhitespace(line));
-                                            state._g2078.Push(switchBlock);
+                                            state.ContextStack.Push(switchBlock);
                                             int switchParen = OrdinalStringExtensions.IndexOfChar(line, '(');
                                             string switchExpression = StringFunctions.GetBracketContents(line, switchParen, _g1381.Round);
                                             bool isStringSwitch = DataTypeExtension.IsStringVar(switchExpression);
@@ -1172,9 +1172,9 @@ static class ConversionPasses
                                             // "default:" in a converted switch is an else branch.
                                             // If it is the first label there is no earlier branch
                                             // to close, so only a brace is written.
-                                            if (state._g2078.Peek().HasHeader)
+                                            if (state.ContextStack.Peek().HasHeader)
                                             {
-                                                _g2045 defaultSwitch = state._g2078.Peek();
+                                                _g2045 defaultSwitch = state.ContextStack.Peek();
                                                 if (defaultSwitch.IsNested)
                                                 {
                                                     line = defaultSwitch.Identifier + "{";
@@ -1201,7 +1201,7 @@ static class ConversionPasses
                                                 string lockEnd;
                                                 DeclarationConverter.ConvertLockBlock(line, lockHasBody, out lockStart, out lockEnd);
                                                 lockBlock.Prefix = lockEnd;
-                                                state._g2078.Push(lockBlock);
+                                                state.ContextStack.Push(lockBlock);
                                                 ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
                                                 if (lockStart.Length > 0)
                                                 {
@@ -1211,7 +1211,7 @@ static class ConversionPasses
                                                 continue;
                                             }
 
-                                            state._g2078.Push(lockBlock);
+                                            state.ContextStack.Push(lockBlock);
                                             ConverterWarningsNotes.AddComment(_g1074.NoMultithreading);
                                         }
                                         else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Using, false, true))
@@ -1245,7 +1245,7 @@ static class ConversionPasses
                                             DeclarationConverter.ConvertUsingBlock(line, usingHasBody, out usingStart, out usingEnd);
                                             _g2045 usingBlock = new _g2045(_g2026.UsingBlock, StringFunctions.GetLeadingWhitespace(line));
                                             usingBlock.Prefix = usingEnd;
-                                            state._g2078.Push(usingBlock);
+                                            state.ContextStack.Push(usingBlock);
                                             ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
                                             if (usingStart.Length > 0)
                                             {
@@ -1257,9 +1257,9 @@ static class ConversionPasses
 
                                     }
 
-                                    if (state._g2077.Count > 0)
+                                    if (state.MemberStack.Count > 0)
                                     {
-                                        string classQualifier = state._g2077.Peek().TargetName;
+                                        string classQualifier = state.MemberStack.Peek().TargetName;
                                         if (classQualifier.Length > 0)
                                         {
                                             // Inside a named class, member names on this line are
@@ -1290,7 +1290,7 @@ static class ConversionPasses
 
                                     }
 
-                                    if (state._g2116)
+                                    if (state.CurrentMemberIsIndexer)
                                     {
                                         _g178._g223(ref line);
                                     }
@@ -1344,7 +1344,7 @@ static class ConversionPasses
                                                     string newArguments = "";
                                                     if (argumentParts.Length == 1)
                                                     {
-                                                        string scopeName = state._g2113;
+                                                        string scopeName = state.CurrentMemberSourceName;
                                                         if (scopeName.Length > 0)
                                                         {
                                                             if (OrdinalStringExtensions.StartsWithOrdinal(argumentParts[0].Trim(), CSharpKeywords.This + "."))
@@ -1371,7 +1371,7 @@ static class ConversionPasses
                                                     }
                                                     else if (argumentParts.Length == 2)
                                                     {
-                                                        string targetScopeName = state._g2113;
+                                                        string targetScopeName = state.CurrentMemberSourceName;
                                                         if (targetScopeName.Length > 0)
                                                         {
                                                             if (OrdinalStringExtensions.StartsWithOrdinal(argumentParts[1].Trim(), CSharpKeywords.This + "."))
@@ -1398,7 +1398,7 @@ static class ConversionPasses
                                     }
 
                                     CSharpConverter.LineIncludesLambdaExpression(line);
-                                    StatementConversion.QualifyDialogResult(ref line, state._g2117);
+                                    StatementConversion.QualifyDialogResult(ref line, state.CurrentMemberTargetName);
                                     CommonUtilities.ConvertInvokeCalls(ref line);
                                 }
 
@@ -1410,17 +1410,17 @@ static class ConversionPasses
 
                                 if (lineKind == _g366.Other)
                                 {
-                                    LibraryTypeTables.CSharpTypes._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
-                                    LibraryTypeTables.VisualBasicTypes._g69(ref line, isDeclaration, lines, lineIndex, state._g2113);
-                                    _g2318._g2327(ref line, lineKind, lines, lineIndex, state._g2113);
+                                    LibraryTypeTables.CSharpTypes._g69(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
+                                    LibraryTypeTables.VisualBasicTypes._g69(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
+                                    _g2318._g2327(ref line, lineKind, lines, lineIndex, state.CurrentMemberSourceName);
                                     // A converter can consume the line by returning "ignore". If
                                     // it was the condition of a just-opened if, that block is
                                     // popped too, so its body is not closed twice.
                                     if (line == "ignore")
                                     {
-                                        if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.IfBlock)
+                                        if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.IfBlock)
                                         {
-                                            state._g2078.Pop();
+                                            state.ContextStack.Pop();
                                         }
 
                                         continue;
@@ -1493,25 +1493,25 @@ static class ConversionPasses
                                     // Each of these rewrites may take over the line and empty it,
                                     // for example after inserting replacement lines. An empty
                                     // result ends processing for this line.
-                                    _g2318._g2355(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2355(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    _g2318._g2357(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2357(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    _g2318._g2356(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2356(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    _g2318._g2359(ref line, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2359(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
@@ -1526,7 +1526,7 @@ static class ConversionPasses
                                     case _g366.MethodHeader:
                                         // This rewrite also sees the untouched line saved in
                                         // _g1075._g1106 and can consume the line.
-                                        _g2318._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state._g2113, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                        _g2318._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                         if (line.Length == 0)
                                         {
                                             continue;
@@ -1554,17 +1554,17 @@ static class ConversionPasses
                                         currentClassQualifier = "";
                                     }
 
-                                    _g2318._g2350(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g2318._g2352(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g2318._g2351(ref line, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g2318._g2353(ref line, currentClassQualifier, state._g2113, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2350(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2352(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2351(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    _g2318._g2353(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
                                     _g360._g365(ref line, state._g2079, CSharpSource.IsFrameworkType, lines, lineIndex);
                                     DeclarationConverter.ConvertCollectionInitializers(ref line);
                                     StatementConversion.AddImplicitArrayType(ref line);
                                     if (ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences && ConversionController.IsNative && !ConverterSettings.ConvertDeclspecProperties)
                                     {
-                                        LibraryTypeTables.CSharpTypes._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
-                                        LibraryTypeTables.VisualBasicTypes._g116(ref line, isDeclaration, state._g2113, lines, ref insertIndex, state._g2079);
+                                        LibraryTypeTables.CSharpTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state._g2079);
+                                        LibraryTypeTables.VisualBasicTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state._g2079);
                                     }
 
                                 }
@@ -1586,10 +1586,10 @@ static class ConversionPasses
                                     SetStandardIncludeFlags(line, ref needsInclude1, ref needsInclude2, ref needsInclude3, ref needsInclude4, ref needsInclude5, ref needsInclude6, ref needsInclude7, ref needsInclude8, ref needsInclude16);
                                 }
 
-                                _g178._g204(ref line, state._g2117);
+                                _g178._g204(ref line, state.CurrentMemberTargetName);
                                 if (ConversionController.IsNative)
                                 {
-                                    NativeTypeConversion.ConvertIndexerCalls(ref line, state._g2117);
+                                    NativeTypeConversion.ConvertIndexerCalls(ref line, state.CurrentMemberTargetName);
                                 }
 
                                 // Namespace aliases are expanded here for every output. Type
@@ -1648,7 +1648,7 @@ static class ConversionPasses
                 if (line.Trim().Length > 1 && !OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//"))
                 {
                     bool isTypeHeader = lineKind == _g366.ClassHeader || lineKind == _g366.StructureHeader;
-                    _g178._g235(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state._g2077.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
+                    _g178._g235(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state.MemberStack.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
                 }
 
                 if (isExtension && ConversionController.IsCLI)
@@ -1735,18 +1735,18 @@ static class ConversionPasses
                 // the previous branch.
                 if (reopenBrace)
                 {
-                    if (state._g2078.Count > 0)
+                    if (state.ContextStack.Count > 0)
                     {
-                        state._g2079.Append(StringFunctions.NewLine + state._g2078.Peek().Identifier + "{");
+                        state._g2079.Append(StringFunctions.NewLine + state.ContextStack.Peek().Identifier + "{");
                     }
 
                     reopenBrace = false;
                 }
 
-                if (closeBlocks && state._g2078.Count > 0)
+                if (closeBlocks && state.ContextStack.Count > 0)
                 {
                     Queue<_g2039> pendingClosures = new Queue<_g2039>();
-                    _g1926._g1936(state._g2078, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    _g1926._g1936(state.ContextStack, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
                     while (pendingClosures.Count > 0)
                     {
                         _g2039 pendingClosure = pendingClosures.Dequeue();
@@ -2334,7 +2334,7 @@ static class ConversionPasses
     /// Clears all per-method state when a method body closes, then inserts any deferred lines after
     /// the closing brace.
     /// </summary>
-    private static void ResetMethodState(_g2076 state, string line, List<List<string>> deferredLines, List<string> lines, ref int insertIndex)
+    private static void ResetMethodState(MainPassState state, string line, List<List<string>> deferredLines, List<string> lines, ref int insertIndex)
     {
         state._g2081 = false;
         state._g2082 = "";
@@ -2381,7 +2381,7 @@ static class ConversionPasses
     /// builds the constructor initializer list, and marks the line as a method header when it is
     /// not a property.
     /// </summary>
-    private static void ProcessMethodHeader(ref string line, _g2076 state, List<string> lines, int lineIndex, StringBuilder output, out string templatePrefix, out bool isExtension, out bool dropInitializer, bool separateSource, ref bool isMethodHeader, ref string methodIndent, ref string initializerList)
+    private static void ProcessMethodHeader(ref string line, MainPassState state, List<string> lines, int lineIndex, StringBuilder output, out string templatePrefix, out bool isExtension, out bool dropInitializer, bool separateSource, ref bool isMethodHeader, ref string methodIndent, ref string initializerList)
     {
         state._g2081 = true;
         // Static is recorded for the body. It changes how member pointers and this are generated
@@ -2396,9 +2396,9 @@ static class ConversionPasses
         state._g2105 = 0;
         // The destructor and finalizer bodies are written once per class, before the first member
         // header. Both call the dispose method with true or false.
-        if (!state._g2119)
+        if (!state.CurrentMemberIsProcessed)
         {
-            state._g2120();
+            state.MarkCurrentMemberProcessed();
             if (_g178._g199 && _g1259._g1291().Length > 0)
             {
                 string indent = StringFunctions.GetLeadingWhitespace(line);
@@ -2433,7 +2433,7 @@ static class ConversionPasses
         // A constructor that chains to this(...) does not also get field initializers when the
         // _g256._g276 option is on, because the chained constructor already sets them.
         bool callsThisConstructor = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "(", 0, false, true) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + " (", 0, false, true) > -1;
-        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 blockKind, state._g2113, false, false, false, state._g2117, output, out state._g2108, true, genericTypeParameters, state._g2118, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, state._g2083, state._g2115, out state._g2084, out bool hasConstructorChain, out string baseInitializer);
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 blockKind, state.CurrentMemberSourceName, false, false, false, state.CurrentMemberTargetName, output, out state._g2108, true, genericTypeParameters, state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, state._g2083, state.CurrentMemberIsStatic, out state._g2084, out bool hasConstructorChain, out string baseInitializer);
         if (baseInitializer.Length > 0)
         {
             initializerList = " : " + baseInitializer;
@@ -2442,7 +2442,7 @@ static class ConversionPasses
         string memberInitializer = "";
         state._g2082 = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
         // A method whose name equals the class name is a constructor.
-        state._g2086 = state._g2082 == state._g2113;
+        state._g2086 = state._g2082 == state.CurrentMemberSourceName;
         if (state._g2086)
         {
             if (!state._g2083)
@@ -2555,7 +2555,7 @@ static class ConversionPasses
             line = line + initializerList;
         }
 
-        state._g2078.Push(new _g2045(blockKind, StringFunctions.GetLeadingWhitespace(line)));
+        state.ContextStack.Push(new _g2045(blockKind, StringFunctions.GetLeadingWhitespace(line)));
         // For non-constructors the member name is found in the untouched line. Its start position
         // is passed on together with the current class, so currentClass must be set here.
         if (!state._g2086)
@@ -2572,7 +2572,7 @@ static class ConversionPasses
     /// dropped (expanded = true). Other targets keep a property declaration ending in ';'. The line
     /// must contain '{'.
     /// </summary>
-    private static void ProcessAutoProperty(ref string line, _g2076 state, StringBuilder output, List<string> lines, int lineIndex, ref int insertIndex, ref string templatePrefix, ref bool dropInitializer, out bool expanded)
+    private static void ProcessAutoProperty(ref string line, MainPassState state, StringBuilder output, List<string> lines, int lineIndex, ref int insertIndex, ref string templatePrefix, ref bool dropInitializer, out bool expanded)
     {
         expanded = false;
         if (ConversionController.IsNative)
@@ -2629,7 +2629,7 @@ static class ConversionPasses
             return;
         }
 
-        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state._g2113, false, true, false, state._g2117, output, out state._g2108, false, new List<string>(), state._g2118, out templatePrefix, out bool _, false, out dropInitializer, out state._g2094, StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1, state._g2115, out bool _, out bool _, out string _);
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, true, false, state.CurrentMemberTargetName, output, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out bool _, false, out dropInitializer, out state._g2094, StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1, state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
         int openBrace = OrdinalStringExtensions.IndexOfOrdinal(line, "{");
         line = line.Substring(0, openBrace).TrimEnd() + ";";
 
@@ -2640,15 +2640,15 @@ static class ConversionPasses
     /// Unnamed entries (the root scope) are skipped. With no named class, the default scope name
     /// from _g178._g247 is used.
     /// </summary>
-    private static string GetClassQualifier(_g2076 state)
+    private static string GetClassQualifier(MainPassState state)
     {
         string qualifier = "";
-        if (state._g2077 != null && state._g2077.Count > 0)
+        if (state.MemberStack != null && state.MemberStack.Count > 0)
         {
-            _g2057[] classes = new _g2057[state._g2077.Count];
+            _g2057[] classes = new _g2057[state.MemberStack.Count];
             // CopyTo puts the top of the stack first, so walking backwards goes from the outermost
             // class inward.
-            state._g2077.CopyTo(classes, 0);
+            state.MemberStack.CopyTo(classes, 0);
             for (int index = classes.Length - 1; index > -1; index--)
             {
                 if (classes[index].SourceName.Length > 0)
@@ -2693,7 +2693,7 @@ static class ConversionPasses
     /// Writes the source-file definition header for the method just seen. It switches output to
     /// sourceOutput, which stays in use until the body closes.
     /// </summary>
-    private static void WriteMethodDefinitionHeader(ref string line, _g2076 state, ref StringBuilder output, StringBuilder sourceOutput, string initializerList, bool dropInitializer, string templatePrefix, ref string savedScopeText)
+    private static void WriteMethodDefinitionHeader(ref string line, MainPassState state, ref StringBuilder output, StringBuilder sourceOutput, string initializerList, bool dropInitializer, string templatePrefix, ref string savedScopeText)
     {
         output = sourceOutput;
         line = line.TrimStart();
@@ -2705,7 +2705,7 @@ static class ConversionPasses
         {
             line = qualifier + line;
         }
-        else if (state._g2078.Count > 0 && state._g2078.Peek().Owner == _g2026.OperatorBlock)
+        else if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.OperatorBlock)
         {
             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Operator, qualifier + CSharpKeywords.Operator, false, false, true);
         }
@@ -2804,7 +2804,7 @@ static class ConversionPasses
     /// Indent for text written outside the current namespace depth. It is empty when namespaces are
     /// flattened.
     /// </summary>
-    private static string GetNamespaceIndent(_g2076 state)
+    private static string GetNamespaceIndent(MainPassState state)
     {
         if (ConverterSettings.OmitNamespaces)
         {
@@ -2819,7 +2819,7 @@ static class ConversionPasses
     /// do/checked/unchecked/unsafe and event add/remove. It opens or closes blocks on the stack.
     /// isBlockLine false means the line is an ordinary statement.
     /// </summary>
-    private static void ProcessBlockLine(ref string line, _g2076 state, out bool isBlockLine, out bool skipLine, bool isSubPass, ref StringBuilder output, StringBuilder mainOutput, StringBuilder sourceOutput, List<string> lines, int lineIndex, ref int insertIndex, List<List<string>> deferredLines, ref string trailingComment, ref bool closeBlocks, ref bool separateSource, bool splitFiles, ref bool isGetter, ref bool isSetter, ref bool isMethodHeader, ref string methodIndent, ref bool returnToMain, ref string currentAccess, ref string savedScopeText)
+    private static void ProcessBlockLine(ref string line, MainPassState state, out bool isBlockLine, out bool skipLine, bool isSubPass, ref StringBuilder output, StringBuilder mainOutput, StringBuilder sourceOutput, List<string> lines, int lineIndex, ref int insertIndex, List<List<string>> deferredLines, ref string trailingComment, ref bool closeBlocks, ref bool separateSource, bool splitFiles, ref bool isGetter, ref bool isSetter, ref bool isMethodHeader, ref string methodIndent, ref bool returnToMain, ref string currentAccess, ref string savedScopeText)
     {
         skipLine = false;
         bool endsStatement;
@@ -2881,9 +2881,9 @@ static class ConversionPasses
             if (isOpenBrace)
             {
                 _g2045 topBlock;
-                if (state._g2078.Count > 0)
+                if (state.ContextStack.Count > 0)
                 {
-                    topBlock = state._g2078.Peek();
+                    topBlock = state.ContextStack.Peek();
                 }
                 else
                 {
@@ -2891,14 +2891,14 @@ static class ConversionPasses
                 }
 
                 // The opening brace of a flattened namespace is dropped.
-                if (ConverterSettings.OmitNamespaces && state._g2078.Count > 0 && topBlock.Owner == _g2026.NamespaceBlock)
+                if (ConverterSettings.OmitNamespaces && state.ContextStack.Count > 0 && topBlock.Owner == _g2026.NamespaceBlock)
                 {
                     topBlock.State = _g467.WaitingForClosingBrace;
                     skipLine = true;
                     return;
                 }
 
-                if (state._g2078.Count > 0)
+                if (state.ContextStack.Count > 0)
                 {
                     // Blocks whose header became a comment or start code also drop their own
                     // opening brace, so only the body remains.
@@ -2911,7 +2911,7 @@ static class ConversionPasses
 
                 }
 
-                if (state._g2078.Count > 0)
+                if (state.ContextStack.Count > 0)
                 {
                     // A lock keeps its brace only for native output.
                     if (topBlock.Owner == _g2026.UsingBlock || topBlock.Owner == _g2026.LockBlock && !ConversionController.IsNative)
@@ -2924,9 +2924,9 @@ static class ConversionPasses
                 }
 
                 // A brace with no block waiting for one opens an anonymous scope block.
-                if (state._g2078.Count == 0 || topBlock.State != _g467.Nothing)
+                if (state.ContextStack.Count == 0 || topBlock.State != _g467.Nothing)
                 {
-                    state._g2078.Push(new _g2045(_g2026.UnknownBlock, _g467.WaitingForClosingBrace, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new _g2045(_g2026.UnknownBlock, _g467.WaitingForClosingBrace, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
 
@@ -2946,7 +2946,7 @@ static class ConversionPasses
             }
             else if (isCloseBrace)
             {
-                if (state._g2078.Count > 0)
+                if (state.ContextStack.Count > 0)
                 {
                     if (lineIndex + 1 < lines.Count)
                     {
@@ -2963,10 +2963,10 @@ static class ConversionPasses
 
                     // The field-lambda mode ends only when the outermost lambda block closes, that
                     // is, when just one such block is left on the stack.
-                    if (state._g2109 && state._g2078.Peek().Owner == _g2026.FieldLambdaBlock)
+                    if (state._g2109 && state.ContextStack.Peek().Owner == _g2026.FieldLambdaBlock)
                     {
                         int lambdaBlockCount = 0;
-                        foreach (_g2045 block in state._g2078)
+                        foreach (_g2045 block in state.ContextStack)
                         {
                             if (block.Owner == _g2026.FieldLambdaBlock)
                             {
@@ -2984,13 +2984,13 @@ static class ConversionPasses
                     }
 
                     // A do block's '}' is left open here. The following while line closes it.
-                    if (state._g2078.Peek().Owner == _g2026.DoWhileBlock)
+                    if (state.ContextStack.Peek().Owner == _g2026.DoWhileBlock)
                     {
                         return;
                     }
 
                     Queue<_g2039> closedBlocks = new Queue<_g2039>();
-                    _g1926._g1936(state._g2078, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    _g1926._g1936(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
                     if (methodClosed)
                     {
                         ResetMethodState(state, line, deferredLines, lines, ref insertIndex);
@@ -3074,19 +3074,19 @@ static class ConversionPasses
                         // The class entry is popped and the enclosing class becomes current again.
                         // Splitting turns back on unless that outer class has template parameters.
                         currentClass = null;
-                        if (state._g2077.Count > 0)
+                        if (state.MemberStack.Count > 0)
                         {
-                            state._g2077.Pop();
-                            if (state._g2077.Count > 0)
+                            state.MemberStack.Pop();
+                            if (state.MemberStack.Count > 0)
                             {
-                                currentClass = state._g2077.Peek();
+                                currentClass = state.MemberStack.Peek();
                             }
 
                         }
 
                         if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                         {
-                            if (state._g2077.Count > 0 && state._g2077.Peek().ReturnType.Length > 0)
+                            if (state.MemberStack.Count > 0 && state.MemberStack.Peek().ReturnType.Length > 0)
                             {
                                 separateSource = false;
                             }
@@ -3194,7 +3194,7 @@ static class ConversionPasses
 
                     }
 
-                    _g2318._g521(state._g2078.Count + 1);
+                    _g2318._g521(state.ContextStack.Count + 1);
                     if (separateSource && !isSubPass)
                     {
                         if (returnToMain)
@@ -3211,14 +3211,14 @@ static class ConversionPasses
                     return;
                 }
 
-                _g2318._g521(state._g2078.Count + 1);
+                _g2318._g521(state.ContextStack.Count + 1);
                 return;
             }
             else
             {
-                if (state._g2078.Count > 0)
+                if (state.ContextStack.Count > 0)
                 {
-                    _g2045 pendingBlock = state._g2078.Peek();
+                    _g2045 pendingBlock = state.ContextStack.Peek();
                     if (pendingBlock.State == _g467.Nothing)
                     {
                         pendingBlock.State = _g467.WaitingForStatement;
@@ -3238,7 +3238,7 @@ static class ConversionPasses
                     if (isBreak)
                     {
                         _g2045 enclosingBlock = null;
-                        _g2045[] openBlocks = state._g2078.ToArray();
+                        _g2045[] openBlocks = state.ContextStack.ToArray();
                         for (int blockIndex = 0; blockIndex < openBlocks.Length; blockIndex++)
                         {
                             if (openBlocks[blockIndex].Owner != _g2026.Nothing)
@@ -3261,25 +3261,25 @@ static class ConversionPasses
 
                 if (isElse)
                 {
-                    state._g2078.Push(new _g2045(_g2026.ElseBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new _g2045(_g2026.ElseBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isTry)
                 {
                     state._g2081 = true;
-                    state._g2078.Push(new _g2045(_g2026.TryBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new _g2045(_g2026.TryBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isCatchAll)
                 {
                     // A bare catch becomes catch (...).
                     line = line + "(...)";
-                    state._g2078.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isFinally)
                 {
-                    state._g2078.Push(new _g2045(_g2026.FinallyBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new _g2045(_g2026.FinallyBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
 
@@ -3287,7 +3287,7 @@ static class ConversionPasses
                 {
                     state._g2081 = true;
                     state._g2092 = true;
-                    state._g2078.Push(new _g2045(_g2026.GetBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new _g2045(_g2026.GetBlock, StringFunctions.GetLeadingWhitespace(line)));
                     // A getter becomes a get method with the property type, access, virtual, and
                     // the override or abstract keywords. The access falls back to the current
                     // access only after an earlier accessor had an explicit one.
@@ -3317,7 +3317,7 @@ static class ConversionPasses
                         {
                             // For native output, virtual is left out for static or override
                             // properties unless option _g256._g272 is on.
-                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state._g2115))
+                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state.CurrentMemberIsStatic))
                             {
                                 getterIsVirtual = false;
                             }
@@ -3377,7 +3377,7 @@ static class ConversionPasses
                 {
                     state._g2081 = true;
                     state._g2092 = false;
-                    state._g2078.Push(new _g2045(_g2026.SetBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new _g2045(_g2026.SetBlock, StringFunctions.GetLeadingWhitespace(line)));
                     if (state._g2108.TypeName.Length > 0)
                     {
                         CodeLineHelper.SplitAngleTypeParameters(state._g2108.TypeName, out string setterType, out string setterTypeExtra, out string setterTemplateType);
@@ -3418,7 +3418,7 @@ static class ConversionPasses
                         }
                         else if (ConversionController.IsNative)
                         {
-                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state._g2115))
+                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state.CurrentMemberIsStatic))
                             {
                                 setterIsVirtual = false;
                             }
@@ -3461,7 +3461,7 @@ static class ConversionPasses
 
                         // The setter's value parameter is registered with its type, so later lines
                         // in the body treat it correctly.
-                        _g2318._g2322(CSharpKeywords.Value, false, false, currentClass.SourceName, setterType, false, state._g2078.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
+                        _g2318._g2322(CSharpKeywords.Value, false, false, currentClass.SourceName, setterType, false, state.ContextStack.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
                         return;
                     }
 
@@ -3471,27 +3471,27 @@ static class ConversionPasses
                     if (isDo)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.DoWhileBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new _g2045(_g2026.DoWhileBlock, StringFunctions.GetLeadingWhitespace(line)));
                         return;
                     }
                     else if (isChecked)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.CheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new _g2045(_g2026.CheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnchecked)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.UncheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new _g2045(_g2026.UncheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnsafe)
                     {
                         state._g2081 = true;
-                        state._g2078.Push(new _g2045(_g2026.UnsafeBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new _g2045(_g2026.UnsafeBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
@@ -3507,12 +3507,12 @@ static class ConversionPasses
                             if (isAddAccessor)
                             {
                                 accessorName = CSharpKeywords.Add;
-                                state._g2078.Push(new _g2045(_g2026.EventAddHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                state.ContextStack.Push(new _g2045(_g2026.EventAddHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
                             }
                             else if (isRemoveAccessor)
                             {
                                 accessorName = CSharpKeywords.Remove;
-                                state._g2078.Push(new _g2045(_g2026.EventRemoveHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                state.ContextStack.Push(new _g2045(_g2026.EventRemoveHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
                             line = StringFunctions.GetLeadingWhitespace(line) + (state._g2103 ? CSharpKeywords.Virtual + " " : "") + CSharpKeywords.Void + " " + accessorName + "(" + state._g2096 + CSharpKeywords.Value + ")" + (state._g2102.Length > 0 ? " " + CSharpKeywords.Sealed + " = " + state._g2102 + "::" + accessorName : "");

@@ -11,9 +11,9 @@ using System.Collections;
 using System.Collections.Generic;
 using CS_ToCPPConverter;
 using _g121 = BracketType;
-// The context handed in is the main pass's state (ConversionPasses.RunMainPass keeps it in _g2076): _g2081 is its
+// The context handed in is the main pass's state (ConversionPasses.RunMainPass keeps it in MainPassState): _g2081 is its
 // inside-a-body flag and _g2107 its extra indent level.
-using _g2009 = _g2076;
+using _g2009 = MainPassState;
 
     internal static class LambdaTokenizer
     {

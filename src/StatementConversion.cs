@@ -8,7 +8,7 @@ using Keywords = CSharpKeywords;
 using LineParsing = CodeLineHelper;
 using ControlStatements = _g468;
 using ConversionMessage = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using ParseState = _g2076;
+using ParseState = MainPassState;
 using LocalVariable = _g2242;
 
 internal static class StatementConversion
@@ -582,7 +582,7 @@ internal static class StatementConversion
         {
             if (LineParsing.HasElseDirective(lines, lineIndex + 1))
             {
-                savedStates.Push(state._g1034);
+                savedStates.Push(state.Copy);
                 return;
             }
             savedStates.Push(null);
@@ -592,7 +592,7 @@ internal static class StatementConversion
         {
             if (savedStates.Count > 0 && savedStates.Peek() != null)
             {
-                state = savedStates.Peek()._g1034;
+                state = savedStates.Peek().Copy;
             }
         }
         else if (TextSearch.StartsWithOrdinal(line, "#endif") || isVB && TextSearch.StartsWithOrdinal(line, "#End If"))

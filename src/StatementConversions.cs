@@ -14,7 +14,7 @@ using WarningKind = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 using ExpressionOptions = OperatorPrecedence;
 using CodeTarget = CodeLanguage;
 using BlockKind = ControlBlockType;
-using CodeBlockStack = _g2076;
+using CodeBlockStack = MainPassState;
 
 internal static class StatementConversions
 {

@@ -1834,7 +1834,7 @@ internal static class _g471
             }
             isVoidPointer = false;
             modifier = typed.Substring(0, typed.Length - holders.Length).Trim();
-            // The _g2118 modifier is recorded as InParameter and then handled as _g2139.
+            // The CurrentMemberParameters modifier is recorded as InParameter and then handled as _g2139.
             if (modifier == CSharpKeywords.In)
             {
                 ConverterWarningsNotes.AddComment(_g1077.InParameter);
@@ -2170,7 +2170,7 @@ internal static class _g471
     }
 
     /// <summary>
-    /// Gives the trimmed text from after startIndex up to the _g2118 keyword; when that keyword is
+    /// Gives the trimmed text from after startIndex up to the CurrentMemberParameters keyword; when that keyword is
     /// missing, endIndex is -1 and Substring throws.
     /// </summary>
     internal static string ElvaLin_g525(string line, int startIndex, out int endIndex)

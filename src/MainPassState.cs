@@ -4,10 +4,10 @@ using _g2045 = ConversionContext;
 using _g2057 = ConvertedMember;
 using _g2027 = MemberHeader;
 
-internal class _g2076
+internal class MainPassState
 {
-    internal Stack<_g2057> _g2077 = new Stack<_g2057>();
-    internal Stack<_g2045> _g2078 = new Stack<_g2045>();
+    internal Stack<_g2057> MemberStack = new Stack<_g2057>();
+    internal Stack<_g2045> ContextStack = new Stack<_g2045>();
     internal StringBuilder _g2079 = null;
     internal bool _g2080 = false;
     internal bool _g2081 = false;
@@ -40,29 +40,29 @@ internal class _g2076
     internal _g2027 _g2108 = new _g2027();
     internal bool _g2109 = false;
 
-    internal _g2076 _g1034
+    internal MainPassState Copy
     {
         get
         {
             // The two stacks get copies of their elements, but the StringBuilder and the string
             // list are shared with this instance, so changes to either show through both objects.
-            _g2076 loClone = new _g2076();
-            if (this._g2077.Count > 0)
+            MainPassState loClone = new MainPassState();
+            if (this.MemberStack.Count > 0)
             {
-                _g2057[] loArray1 = this._g2077.ToArray();
+                _g2057[] loArray1 = this.MemberStack.ToArray();
                 // ToArray lists a stack from top to bottom, so pushing from the last element back
                 // to the first rebuilds the same order in the clone.
                 for (int liIndex = loArray1.Length - 1;liIndex >= 0;liIndex--)
                 {
-                    loClone._g2077.Push(loArray1[liIndex].Copy);
+                    loClone.MemberStack.Push(loArray1[liIndex].Copy);
                 }
             }
-            if (this._g2078.Count > 0)
+            if (this.ContextStack.Count > 0)
             {
-                _g2045[] loArray2 = this._g2078.ToArray();
+                _g2045[] loArray2 = this.ContextStack.ToArray();
                 for (int liIndex = loArray2.Length - 1;liIndex >= 0;liIndex--)
                 {
-                    loClone._g2078.Push(loArray2[liIndex].Copy);
+                    loClone.ContextStack.Push(loArray2[liIndex].Copy);
                 }
             }
             loClone._g2108 = this._g2108.Copy;
@@ -117,15 +117,15 @@ internal class _g2076
         this._g2103 = false;
     }
 
-    internal string _g2113
+    internal string CurrentMemberSourceName
     {
         get
         {
             // With an empty stack every getter below gives a neutral value ("" or false), so
             // callers never need to check Count first.
-            if (this._g2077.Count > 0)
+            if (this.MemberStack.Count > 0)
             {
-                return this._g2077.Peek().SourceName;
+                return this.MemberStack.Peek().SourceName;
             }
             else
             {
@@ -134,37 +134,37 @@ internal class _g2076
         }
     }
 
-    internal bool _g2114
+    internal bool CurrentMemberIsProperty
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek().IsProperty;
+            return this.MemberStack.Count > 0 && this.MemberStack.Peek().IsProperty;
         }
     }
 
-    internal bool _g2115
+    internal bool CurrentMemberIsStatic
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek().IsStatic;
+            return this.MemberStack.Count > 0 && this.MemberStack.Peek().IsStatic;
         }
     }
 
-    internal bool _g2116
+    internal bool CurrentMemberIsIndexer
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek().IsIndexer;
+            return this.MemberStack.Count > 0 && this.MemberStack.Peek().IsIndexer;
         }
     }
 
-    internal string _g2117
+    internal string CurrentMemberTargetName
     {
         get
         {
-            if (this._g2077.Count > 0)
+            if (this.MemberStack.Count > 0)
             {
-                return this._g2077.Peek().TargetName;
+                return this.MemberStack.Peek().TargetName;
             }
             else
             {
@@ -173,13 +173,13 @@ internal class _g2076
         }
     }
 
-    internal List<string> _g2118
+    internal List<string> CurrentMemberParameters
     {
         get
         {
-            if (this._g2077.Count > 0)
+            if (this.MemberStack.Count > 0)
             {
-                return this._g2077.Peek().Parameters;
+                return this.MemberStack.Peek().Parameters;
             }
             else
             {
@@ -190,22 +190,22 @@ internal class _g2076
         }
     }
 
-    internal bool _g2119
+    internal bool CurrentMemberIsProcessed
     {
         get
         {
-            return this._g2077.Count > 0 && this._g2077.Peek().IsProcessed;
+            return this.MemberStack.Count > 0 && this.MemberStack.Peek().IsProcessed;
         }
     }
 
     /// <summary>
     /// Does nothing when the stack is empty.
     /// </summary>
-    internal void _g2120()
+    internal void MarkCurrentMemberProcessed()
     {
-        if (this._g2077.Count > 0)
+        if (this.MemberStack.Count > 0)
         {
-            this._g2077.Peek().IsProcessed = true;
+            this.MemberStack.Peek().IsProcessed = true;
         }
     }
 
