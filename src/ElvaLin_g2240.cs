@@ -4,7 +4,7 @@ using _g1679 = PrimitiveTypeCode;
 using _g912 = GenericConstraintsVerifier;
 
 /// <summary>
-/// One parameter of a method or delegate. The resolved _g2208 is cached and rebuilt by _m1 whenever
+/// One parameter of a method or delegate. The resolved ArgumentTypeConverter is cached and rebuilt by _m1 whenever
 /// the name, arguments or base type change.
 /// </summary>
 internal class ElvaLin_g2240
@@ -14,7 +14,7 @@ internal class ElvaLin_g2240
     internal bool _g1817;
     internal bool ElvaLin_g2170;
     internal bool _g2243;
-    private _g2208 ElvaLin_m0;
+    private ArgumentTypeConverter ElvaLin_m0;
 
     internal _g912 _g1893;
 
@@ -65,11 +65,11 @@ internal class ElvaLin_g2240
         }
         else
         {
-            ElvaLin_m0 = new _g2208(_g2166, ElvaLin_g1500, _g1798);
+            ElvaLin_m0 = new ArgumentTypeConverter(_g2166, ElvaLin_g1500, _g1798);
         }
     }
 
-    internal _g2208 _g2244()
+    internal ArgumentTypeConverter _g2244()
     {
         return ElvaLin_m0;
     }
@@ -78,14 +78,14 @@ internal class ElvaLin_g2240
     /// Resolves again in the given context and scope. When _g918._g922 reports no change, the
     /// cached instance is returned instead of a new one.
     /// </summary>
-    internal _g2208 ElvaLin_g2245(String context, String scope)
+    internal ArgumentTypeConverter ElvaLin_g2245(String context, String scope)
     {
         String name = _g2166;
         String arguments = ElvaLin_g1500;
         String baseName = _g1798;
         if (GenericsHelper.ApplyGenericArguments(false, scope, _g1893, context, ref name, ref arguments, ref baseName))
         {
-            return new _g2208(name, arguments, baseName);
+            return new ArgumentTypeConverter(name, arguments, baseName);
         }
         else
         {
@@ -119,11 +119,11 @@ internal class ElvaLin_g2240
 
             if (ElvaLin_m0 != null)
             {
-                if (ElvaLin_m0._g2173)
+                if (ElvaLin_m0.IsKnownType)
                 {
                     return true;
                 }
-                if (ElvaLin_m0._g2212 || ElvaLin_m0._g384)
+                if (ElvaLin_m0.IsIntegral || ElvaLin_m0.IsPlainString)
                 {
                     return true;
                 }
@@ -157,7 +157,7 @@ internal class ElvaLin_g2240
     {
         get
         {
-            return ElvaLin_m0 != null && ElvaLin_m0._g384;
+            return ElvaLin_m0 != null && ElvaLin_m0.IsPlainString;
         }
     }
 
@@ -169,7 +169,7 @@ internal class ElvaLin_g2240
     {
         get
         {
-            return ElvaLin_m0 != null && ElvaLin_m0._g2173;
+            return ElvaLin_m0 != null && ElvaLin_m0.IsKnownType;
         }
     }
 
@@ -179,7 +179,7 @@ internal class ElvaLin_g2240
         {
             if (ElvaLin_m0 != null)
             {
-                return ElvaLin_m0.ElvaLin_g2210;
+                return ElvaLin_m0.FullName;
             }
             return _g2166;
         }

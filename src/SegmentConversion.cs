@@ -4,7 +4,7 @@ internal static class SegmentConversion
 	/// Converts the two segments found in text and writes back each one the converter changes.
 	/// Returns false when no segments are found or neither changes.
 	/// </summary>
-	internal static bool ConvertSegments(_g2208 converter, ref string text)
+	internal static bool ConvertSegments(ArgumentTypeConverter converter, ref string text)
 	{
 		int alignmentStart;
 		string startRow;
@@ -19,7 +19,7 @@ internal static class SegmentConversion
 				// The length is taken before conversion, since the ref call may resize the segment
 				// and the splice must replace exactly the original span.
 				oldLength = @switch.Length;
-				if (converter._g2214(ref @switch, false))
+				if (converter.ConvertArgument(ref @switch, false))
 				{
 					alignStartChanged = true;
 					StringFunctions.ReplaceRange(ref text, indentLength, oldLength, @switch);
@@ -30,7 +30,7 @@ internal static class SegmentConversion
 			if (!CodeHelper.IsAssignment(startRow))
 			{
 				int oldEndLength = startRow.Length;
-				if (converter._g2214(ref startRow, false))
+				if (converter.ConvertArgument(ref startRow, false))
 				{
 					alignEndChanged = true;
 					StringFunctions.ReplaceRange(ref text, alignmentStart, oldEndLength, startRow);

@@ -13,7 +13,7 @@ using ConversionController = Language.ConversionController;
 using ConverterSettings = CSToCPlusPlus.ConverterSettings;
 using TypeEntry = ElvaLin_g2255;
 using ParameterDescriptor = ElvaLin_g2240;
-using PrimitiveTypeInfo = _g2208;
+using PrimitiveTypeInfo = ArgumentTypeConverter;
 
 #endregion
 
@@ -2616,8 +2616,8 @@ internal static partial class SyntaxIdentification
 		}
 		else
 		{
-			parameterTypeCode = primitiveTypeInfo._g2209;
-			allowsWidening = primitiveTypeInfo._g2212;
+			parameterTypeCode = primitiveTypeInfo.PrimitiveType;
+			allowsWidening = primitiveTypeInfo.IsIntegral;
 		}
 		if (argumentTypeCode != PrimitiveTypeCode.None && parameterTypeCode != PrimitiveTypeCode.None)
 		{

@@ -171,7 +171,7 @@ internal class _g2201
         {
             this._g2213 = lsDictionaryName == "System.Nullable";
             this._g2214 = LibraryTypeTables.VisualBasicTypes._g78(lsDictionaryName);
-            // An enum type never gets the _g2212 flag set.
+            // An enum type never gets the IsIntegral flag set.
             if (this._g2214)
             {
                 this._g2212 = false;

@@ -28,7 +28,7 @@ internal class _g2242
         this._g2254 = isStaticContext;
         this._g2255 = isInstanceContext;
         this._g2258 = new _g2201(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, _g1259._g1274(dataType), -1, isDotNetType);
-        // For types with the _g2211 flag, a method record is built from what _g423._g431 returns,
+        // For types with the IsNullable flag, a method record is built from what _g423._g431 returns,
         // but only when that lookup finds something.
         if (this._g2258._g2211)
         {

@@ -618,7 +618,7 @@ internal static class _g2318
                 else
                 {
                     var isPrivate = ConvertCSharpToCPlusPlus.CSharpConverter.IsDefaultPrivateVisibility(header);
-                    // A header containing both the _g2121._g2173 and _g2121._g2157 keywords does
+                    // A header containing both the _g2121.IsKnownType and _g2121._g2157 keywords does
                     // not count as protected. It therefore stays public and reaches the lookup by
                     // name.
                     var isProtected = !(isPrivate) && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Protected, 0, false, true) > -1 && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Internal, 0, false, true) == -1;

@@ -4,73 +4,73 @@ using CS_ToCPPConverter;
 using Language;
 using _g1679 = PrimitiveTypeCode;
 
-internal class _g2208
+internal class ArgumentTypeConverter
 {
-    internal _g1679 _g2209;
-    internal String ElvaLin_g2210;
-    internal String ElvaLin_g1500;
-    internal String _g692;
-    internal bool _g384;
-    internal bool _g2211;
-    internal bool _g2212;
-    internal bool _g2173;
-    internal _g2261 _g2213;
-    internal _g2261 ElvaLin_g2175;
+    internal _g1679 PrimitiveType;
+    internal String FullName;
+    internal String TypeArguments;
+    internal String BaseTypeName;
+    internal bool IsPlainString;
+    internal bool IsNullable;
+    internal bool IsIntegral;
+    internal bool IsKnownType;
+    internal _g2261 DelegateDefinition;
+    internal _g2261 AssemblyType;
 
-    internal _g2208(String typeName, String typeArguments, String baseTypeName)
+    internal ArgumentTypeConverter(String typeName, String typeArguments, String baseTypeName)
     {
-        _g2209 = SyntaxIdentification.GetPrimitiveTypeCode(typeName);
-        ElvaLin_g1500 = typeArguments;
-        _g692 = baseTypeName;
+        PrimitiveType = SyntaxIdentification.GetPrimitiveTypeCode(typeName);
+        TypeArguments = typeArguments;
+        BaseTypeName = baseTypeName;
 
         // Each type name ends up in at most one of three modes: the first branch, a plain string
         // with no base type or type arguments, or an optional-like generic checked below.
-        if (_g2209 != PrimitiveTypeCode.None && SyntaxIdentification.IsIntegralType(_g2209))
+        if (PrimitiveType != PrimitiveTypeCode.None && SyntaxIdentification.IsIntegralType(PrimitiveType))
         {
-            _g2212 = true;
+            IsIntegral = true;
         }
-        else if (_g2209 == _g1679.String && _g692.Length == 0 && ElvaLin_g1500.Length == 0)
+        else if (PrimitiveType == _g1679.String && BaseTypeName.Length == 0 && TypeArguments.Length == 0)
         {
-            _g384 = true;
+            IsPlainString = true;
         }
 
         // Only possible when the type has type arguments, no base type and is not the plain-string
-        // case; this selects the optional rewrites in _g2214.
-        _g2211 = !_g384 && _g692.Length == 0 && ElvaLin_g1500.Length > 0 && SyntaxIdentification.IsNullableTypeName(typeName);
-        // Lookup order matters: _g2213 is tried first, then ElvaLin_g695._g696, then
+        // case; this selects the optional rewrites in ConvertArgument.
+        IsNullable = !IsPlainString && BaseTypeName.Length == 0 && TypeArguments.Length > 0 && SyntaxIdentification.IsNullableTypeName(typeName);
+        // Lookup order matters: DelegateDefinition is tried first, then ElvaLin_g695._g696, then
         // ElvaLin_g695._g697, and the first match wins. The same order appears in _g2216 and
         // _g2264.
-        if (!_g384 && !_g2211 && _g2209 == PrimitiveTypeCode.None)
+        if (!IsPlainString && !IsNullable && PrimitiveType == PrimitiveTypeCode.None)
         {
-            int argumentCount = GenericsHelper.CountTypeArguments(ElvaLin_g1500);
-            _g2213 = CodeDetails.GetDelegate(typeName, argumentCount);
+            int argumentCount = GenericsHelper.CountTypeArguments(TypeArguments);
+            DelegateDefinition = CodeDetails.GetDelegate(typeName, argumentCount);
 
-            _g2173 = _g2213 != null;
-            if (!_g2173)
+            IsKnownType = DelegateDefinition != null;
+            if (!IsKnownType)
             {
-                ElvaLin_g2175 = AssemblyTypeHelper.ReferencedAssemblyTypes._g71(typeName, argumentCount);
-                _g2173 = ElvaLin_g2175 != null;
-                if (!_g2173)
+                AssemblyType = AssemblyTypeHelper.ReferencedAssemblyTypes._g71(typeName, argumentCount);
+                IsKnownType = AssemblyType != null;
+                if (!IsKnownType)
                 {
-                    ElvaLin_g2175 = AssemblyTypeHelper.CoreAssemblyTypes._g71(typeName, argumentCount);
-                    _g2173 = ElvaLin_g2175 != null;
+                    AssemblyType = AssemblyTypeHelper.CoreAssemblyTypes._g71(typeName, argumentCount);
+                    IsKnownType = AssemblyType != null;
                 }
             }
         }
 
         // The full name comes from whichever definition was found; with none, it is built from the
         // type name and its argument count.
-        if (_g2213 != null)
+        if (DelegateDefinition != null)
         {
-            ElvaLin_g2210 = _g2213.ElvaLin_g1495;
+            FullName = DelegateDefinition.ElvaLin_g1495;
         }
-        else if (ElvaLin_g2175 != null)
+        else if (AssemblyType != null)
         {
-            ElvaLin_g2210 = ElvaLin_g2175.ElvaLin_g1495;
+            FullName = AssemblyType.ElvaLin_g1495;
         }
         else
         {
-            ElvaLin_g2210 = SyntaxIdentification.GetQualifiedTypeName(typeName, GenericsHelper.CountTypeArguments(ElvaLin_g1500));
+            FullName = SyntaxIdentification.GetQualifiedTypeName(typeName, GenericsHelper.CountTypeArguments(TypeArguments));
         }
     }
 
@@ -78,7 +78,7 @@ internal class _g2208
     /// Returns true only when code was replaced. skipOptional only disables the optional rewrites;
     /// the other branches ignore it.
     /// </summary>
-    internal bool _g2214(ref String code, bool skipOptional)
+    internal bool ConvertArgument(ref String code, bool skipOptional)
     {
         // This hook runs before every other rule; when it handles the code, nothing else is
         // applied.
@@ -87,7 +87,7 @@ internal class _g2208
             return true;
         }
 
-        if (_g2211)
+        if (IsNullable)
         {
             if (!skipOptional && ConversionController.IsNative && (ConverterSettings.UseBoostOptional || ConverterSettings.UseStdOptional))
             {
@@ -111,7 +111,7 @@ internal class _g2208
                 }
             }
         }
-        else if (_g384)
+        else if (IsPlainString)
         {
             if (ConversionController.IsNative && code == CSharpKeywords.Nullptr)
             {
@@ -120,23 +120,23 @@ internal class _g2208
                 return true;
             }
         }
-        else if (_g2173)
+        else if (IsKnownType)
         {
             String converted;
-            if (_g2213 != null)
+            if (DelegateDefinition != null)
             {
                 converted = _g178._g238(
                     code,
-                    ElvaLin_g2210,
-                    ElvaLin_g1500
+                    FullName,
+                    TypeArguments
                     );
             }
-            else if (ElvaLin_g2175 != null)
+            else if (AssemblyType != null)
             {
                 converted = _g178._g238(
                     code,
-                    ElvaLin_g2210,
-                    ElvaLin_g1500);
+                    FullName,
+                    TypeArguments);
             }
             else
             {
@@ -144,8 +144,8 @@ internal class _g2208
                 // conversion (_g178._g238) needs only the delegate type and its type arguments.
                 converted = _g178._g238(
                     code,
-                    ElvaLin_g2210,
-                    ElvaLin_g1500);
+                    FullName,
+                    TypeArguments);
             }
 
             // An empty result or one equal to the input counts as no change, so the code is kept
