@@ -431,13 +431,13 @@ internal class _g107
 
         Type[] typeGenerics = type.IsGenericTypeDefinition ? type.GetGenericArguments() : Type.EmptyTypes;
 
-        List<_g2231> baseInterfaces = new List<_g2231>();
+        List<BaseInterfaceReference> baseInterfaces = new List<BaseInterfaceReference>();
 
         foreach (Type baseInterface in type.GetInterfaces())
         {
             string baseName, baseArguments, baseSuffix;
             AssemblyTypeHelper.GetTypeNames(baseInterface, out baseName, out baseArguments, out baseSuffix);
-            baseInterfaces.Add(new _g2231(baseName, GenericsHelper.GetTypeArgumentsText(baseArguments), GenericsHelper.CountTypeArguments(baseArguments)));
+            baseInterfaces.Add(new BaseInterfaceReference(baseName, GenericsHelper.GetTypeArgumentsText(baseArguments), GenericsHelper.CountTypeArguments(baseArguments)));
         }
 
         _g2234 shape = new _g2234(key, fullName, baseInterfaces, typeGenerics.Length);

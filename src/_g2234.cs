@@ -10,12 +10,12 @@ internal class _g2234 : IDeclaredType
     internal String _g669;
     internal String ElvaLin_g1495;
     internal int _g1496;
-    internal List<_g2231> ElvaLin_g2235;
+    internal List<BaseInterfaceReference> ElvaLin_g2235;
 
     internal HashSet<String> _g2236 = new HashSet<String>();
     internal Dictionary<String, _g2228> _g2237 = new Dictionary<String, _g2228>();
 
-    internal _g2234(String name, String fullName, List<_g2231> parameters, int typeParameterCount)
+    internal _g2234(String name, String fullName, List<BaseInterfaceReference> parameters, int typeParameterCount)
     {
         _g669 = name;
         ElvaLin_g1495 = fullName;

@@ -2022,11 +2022,11 @@ internal static class _g471
 			return true;
 		}
 
-		foreach (_g2231 value in sequence.ElvaLin_g2235)
+		foreach (BaseInterfaceReference value in sequence.ElvaLin_g2235)
         {
             // With skipSelf set, a base entry equal to the type itself is skipped, so a self
             // reference is not searched again.
-            if (skipSelf && (typeName == value._g2232 && typeParameterCount == value._g1496))
+            if (skipSelf && (typeName == value.Name && typeParameterCount == value.TypeArgumentCount))
             {
                 continue;
             }
@@ -2034,9 +2034,9 @@ internal static class _g471
             string guaranteed_metatypes;
             // The base type's generic argument list is replaced with the caller's type arguments
             // before the recursive search.
-            if (value._g2233.Length > 0)
+            if (value.TypeArguments.Length > 0)
             {
-                guaranteed_metatypes = value._g2233;
+                guaranteed_metatypes = value.TypeArguments;
 				if (typeArguments.Length > 0)
                 {
                     int indexofleftofangle = guaranteed_metatypes.IndexOf('<');
@@ -2058,9 +2058,9 @@ internal static class _g471
             {
                 guaranteed_metatypes = typeArguments;
 			}
-            if (searchProgramTypes && _g2318._g91(value._g2232 + (value._g1496 > 0 ? "`" : ""), guaranteed_metatypes, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            if (searchProgramTypes && _g2318._g91(value.Name + (value.TypeArgumentCount > 0 ? "`" : ""), guaranteed_metatypes, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
             {
-                resolvedBaseType = value._g2233;
+                resolvedBaseType = value.TypeArguments;
                 if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
                 {
                     int indexofleftofangle = resolvedBaseType.IndexOf('<');
@@ -2079,9 +2079,9 @@ internal static class _g471
 				}
                 return true;
             }
-            else if (AssemblyTypeHelper.CoreAssemblyTypes._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes._g79(value._g2232, guaranteed_metatypes, value._g1496, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            else if (AssemblyTypeHelper.CoreAssemblyTypes._g79(value.Name, guaranteed_metatypes, value.TypeArgumentCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes._g79(value.Name, guaranteed_metatypes, value.TypeArgumentCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
             {
-                resolvedBaseType = value._g2233;
+                resolvedBaseType = value.TypeArguments;
                 if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
                 {
                     int indexofleftofangle = resolvedBaseType.IndexOf('<');
@@ -2124,17 +2124,17 @@ internal static class _g471
             declaringType = sequence.ElvaLin_g1495;
             return true;
         }
-        foreach (_g2231 value in sequence.ElvaLin_g2235)
+        foreach (BaseInterfaceReference value in sequence.ElvaLin_g2235)
         {
-            if (skipSelf && (typeName == value._g2232 && typeParameterCount == value._g1496))
+            if (skipSelf && (typeName == value.Name && typeParameterCount == value.TypeArgumentCount))
             {
                 continue;
             }
-            if (searchProgramTypes && _g2318._g92(value._g2232 + (typeParameterCount > 0 ? "`" : ""), memberName, out declaringType, true))
+            if (searchProgramTypes && _g2318._g92(value.Name + (typeParameterCount > 0 ? "`" : ""), memberName, out declaringType, true))
             {
                 return true;
             }
-            if (AssemblyTypeHelper.CoreAssemblyTypes.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes.ElvaLin_g80(value._g2232, memberName, typeParameterCount, out declaringType, true))
+            if (AssemblyTypeHelper.CoreAssemblyTypes.ElvaLin_g80(value.Name, memberName, typeParameterCount, out declaringType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes.ElvaLin_g80(value.Name, memberName, typeParameterCount, out declaringType, true))
             {
                 return true;
             }
