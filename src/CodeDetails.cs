@@ -289,7 +289,7 @@ internal static class CodeDetails
         return false;
     }
 
-    internal static bool ContainsAnyIdentifier(string line, List<_g2242> identifiers)
+    internal static bool ContainsAnyIdentifier(string line, List<VariableDeclarationRecord> identifiers)
     {
         for (var index = 0; index < identifiers.Count; index++)
         {
@@ -303,7 +303,7 @@ internal static class CodeDetails
     /// Adds each identifier found in the line once; identifiers already in the result list are not
     /// added again.
     /// </summary>
-    internal static void AddContainedIdentifiers(string line, List<_g2242> identifiers, List<_g2242> found)
+    internal static void AddContainedIdentifiers(string line, List<VariableDeclarationRecord> identifiers, List<VariableDeclarationRecord> found)
     {
         for (var index = 0; index < identifiers.Count; index++)
         {
@@ -316,7 +316,7 @@ internal static class CodeDetails
     /// after the class it belongs to, inside that class, is "this" when the text does not use the
     /// class name itself.
     /// </summary>
-    internal static string ResolveMemberName(string text, _g2242 member, string className, string unused)
+    internal static string ResolveMemberName(string text, VariableDeclarationRecord member, string className, string unused)
     {
         if (member._g2251)
         {

@@ -10,7 +10,7 @@ using IdentifierUtil = IdentifierHelper;
 using KeywordText = CSharpKeywords;
 using Options = CSToCPlusPlus.ConverterSettings;
 using NumberLiterals = Dorbevo.NumericConverter;
-using ForEachLoop = _g2242;
+using ForEachLoop = VariableDeclarationRecord;
 
 /// <summary>
 /// Shared helpers for the C# to C++ conversion. They work on source text one line at a time, or on

@@ -256,7 +256,7 @@ internal static class CodeLineHelper {
 
     // Normalizes the trailing comments of the lines in a section of a switch statement to the " //" form.
     private static void FormatSwitchSectionLines(List<string> lines, int firstLine, int lastLine, string switchExpression, bool optionA, bool optionB,
-        bool optionC, bool optionD, _g2242 label) {
+        bool optionC, bool optionD, VariableDeclarationRecord label) {
         for (int index = firstLine; index <= lastLine; index++) {
             // Lines that are already whole comments are left as they are.
             if (!OrdinalStringExtensions.StartsWithOrdinal(lines[index].TrimStart(), "//")) {

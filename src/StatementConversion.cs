@@ -9,7 +9,7 @@ using LineParsing = CodeLineHelper;
 using ControlStatements = _g468;
 using ConversionMessage = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 using ParseState = MainPassState;
-using LocalVariable = _g2242;
+using LocalVariable = VariableDeclarationRecord;
 
 internal static class StatementConversion
 {

@@ -250,7 +250,7 @@ internal static class _g1926
                 CodeLineHelper.SplitAngleTypeParameters(II, out typeName, out typeParameters, out arrayPart);
                 // The variable is registered one nesting level deeper than the 'for' line, because
                 // its scope is the loop body rather than the enclosing block.
-                _g2242 DecVarC = _g2318._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
+                VariableDeclarationRecord DecVarC = _g2318._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
                     blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
                 if (DecVarC != null && DecVarC._g2251)
                     _g178._g244(SS, false, DecVarC._g2252);

@@ -35,7 +35,7 @@ internal static class _g2318
         return cs2cpp_ClassesStructsInterfaces.GetMethodInfo(text, classMethods, methodLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix);
     }
 
-    internal static _g2242 _g2322(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int arity, bool isGeneric, bool isStatic, bool isPointer, string genericPart, string typeSuffix, bool isRef, bool isOut, bool isParams, bool isOptional, bool isProtected, bool keepOriginalType, string originalType)
+    internal static VariableDeclarationRecord _g2322(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int arity, bool isGeneric, bool isStatic, bool isPointer, string genericPart, string typeSuffix, bool isRef, bool isOut, bool isParams, bool isOptional, bool isProtected, bool keepOriginalType, string originalType)
     {
         // Only local declarations are checked against the local list. A local name already present
         // is not added again and the caller receives null. Class-level names can be added more
@@ -59,14 +59,14 @@ internal static class _g2318
             nameConflict = RenameReason.SameNameAsUserType;
         }
 
-        _g2242 declaration = new _g2242(name, className, returnType, sameNameAsType, nameConflict, arity, isGeneric, isStatic, isPointer, genericPart, typeSuffix, isRef, isOut, isParams, isOptional, isPrivate, isProtected, keepOriginalType, originalType);
+        VariableDeclarationRecord declaration = new VariableDeclarationRecord(name, className, returnType, sameNameAsType, nameConflict, arity, isGeneric, isStatic, isPointer, genericPart, typeSuffix, isRef, isOut, isParams, isOptional, isPrivate, isProtected, keepOriginalType, originalType);
 
         if (isClassLevel)
         {
             string classKey = _g1259._g1298;
             if (!(classDelegates.ContainsKey(classKey)))
             {
-                classDelegates.Add(classKey, new System.Collections.Generic.List<_g2242>());
+                classDelegates.Add(classKey, new System.Collections.Generic.List<VariableDeclarationRecord>());
             }
 
             classDelegates[classKey].Add(declaration);
@@ -1277,7 +1277,7 @@ internal static class _g2318
             return;
         }
         var classKey = _g1259._g1298;
-        List<_g2242> declarations;
+        List<VariableDeclarationRecord> declarations;
         if (classDelegates.ContainsKey(classKey))
         {
             declarations = classDelegates[classKey];
@@ -1308,7 +1308,7 @@ internal static class _g2318
         {
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             classKey = classKey.Substring(0, lastDot);
-            List<_g2242> declarations;
+            List<VariableDeclarationRecord> declarations;
             if (classDelegates.ContainsKey(classKey))
             {
                 declarations = classDelegates[classKey];
@@ -1346,7 +1346,7 @@ internal static class _g2318
             var outerClassKey = classKey.Substring(0, lastDot);
             if (classDelegates.ContainsKey(outerClassKey))
             {
-                List<_g2242> outerDeclarations = classDelegates[outerClassKey];
+                List<VariableDeclarationRecord> outerDeclarations = classDelegates[outerClassKey];
                 for (var k = 0;
                 k < outerDeclarations.Count;
                 k++)
@@ -1415,10 +1415,10 @@ internal static class _g2318
                 }
                 seenIdentifiers.Add(identifier, null);
             }
-            List<_g2242> candidates = delegateLookup.GetList(identifier);
+            List<VariableDeclarationRecord> candidates = delegateLookup.GetList(identifier);
             if (candidates != null)
             {
-                foreach (_g2242 declaration in candidates)
+                foreach (VariableDeclarationRecord declaration in candidates)
                 {
                     ReplaceDelegateCalls(ref code, declaration, _g1775.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                 }
@@ -1430,7 +1430,7 @@ internal static class _g2318
     /// <summary>
     /// Rewrites every use of one delegate declaration, then the calls made through it.
     /// </summary>
-    private static void ReplaceDelegateCalls(ref string code, _g2242 declaration, _g1775 scope, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    private static void ReplaceDelegateCalls(ref string code, VariableDeclarationRecord declaration, _g1775 scope, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         var position = -1;
         string qualifier;
@@ -1510,7 +1510,7 @@ internal static class _g2318
         return cs2cpp_ClassesStructsInterfaces.GetVariableTypeName(text, localDelegates, classDelegates, delegateLookup.Items);
     }
 
-    internal static _g2242 _g1606(string name)
+    internal static VariableDeclarationRecord _g1606(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.FindClassVariable(name, classDelegates);
     }
@@ -1525,7 +1525,7 @@ internal static class _g2318
         return CodeDetails.ContainsAnyIdentifier(code, localDelegates);
     }
 
-    internal static void _g440(string code, List<_g2242> declarations)
+    internal static void _g440(string code, List<VariableDeclarationRecord> declarations)
     {
         CodeDetails.AddContainedIdentifiers(code, localDelegates, declarations);
     }
@@ -1725,7 +1725,7 @@ internal static class _g2318
         {
             return;
         }
-        _g2242 declaration = new _g2242(name, className, className, false, RenameReason.NotApplicable, 0, false, true, false, "", "", false, false, false, false, false, false, false, className);
+        VariableDeclarationRecord declaration = new VariableDeclarationRecord(name, className, className, false, RenameReason.NotApplicable, 0, false, true, false, "", "", false, false, false, false, false, false, false, className);
         delegateLookup.Add(declaration, name);
     }
 
@@ -1747,13 +1747,13 @@ internal static class _g2318
     /// Local delegates for the method being processed. This list is cleared by _g2324, not by
     /// _g427.
     /// </summary>
-    private static System.Collections.Generic.List<_g2242> localDelegates = new System.Collections.Generic.List<_g2242>();
+    private static System.Collections.Generic.List<VariableDeclarationRecord> localDelegates = new System.Collections.Generic.List<VariableDeclarationRecord>();
     /// <summary>
     /// Per-class lists are keyed by the current class key _g1259._g1298. Every declaration is kept
     /// here, whatever its access.
     /// </summary>
-    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2242>> classDelegates = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2242>>();
-    private static MultiListDictionary<_g2242> delegateLookup = new MultiListDictionary<_g2242>();
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>> classDelegates = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>>();
+    private static MultiListDictionary<VariableDeclarationRecord> delegateLookup = new MultiListDictionary<VariableDeclarationRecord>();
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>> classMethods = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>>();
     private static MultiListDictionary<_g2271> methodLookup = new MultiListDictionary<_g2271>();
     private static MultiListDictionary<_g2271> extensionMethodLookup = new MultiListDictionary<_g2271>();

@@ -1961,7 +1961,7 @@ internal static class _g468
 	/// Discards entries positioned at or after lineIndex. The loop runs backwards so removal does
 	/// not skip elements.
 	/// </summary>
-	internal static void _g521(int lineIndex, List<_g2242> items)
+	internal static void _g521(int lineIndex, List<VariableDeclarationRecord> items)
 	{
 		for (int i = items.Count - 1; i >= 0; i--)
 		{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ClassEntry = ElvaLin_g2255;
 using BaseTypeReference = BaseTypeEntry;
-using MemberVariableEntry = _g2242;
+using MemberVariableEntry = VariableDeclarationRecord;
 using MemberMethodEntry = _g2271;
 using NestedTypeEntry = _g2308;
 using TypeInfo = _g2201;

@@ -1471,7 +1471,7 @@ namespace CS_ToCPPConverter
         /// Returns the names of the current class's members for which _g1872 is false and _g2249 is
         /// true. It returns an empty list when the class has none.
         /// </summary>
-        internal static List<string> _g237(Dictionary<string, List<_g2242>> membersByClass)
+        internal static List<string> _g237(Dictionary<string, List<VariableDeclarationRecord>> membersByClass)
         {
             List<string> names = new List<string>();
 
@@ -1481,7 +1481,7 @@ namespace CS_ToCPPConverter
 
                 if (membersByClass.ContainsKey(currentClass))
                 {
-                    List<_g2242> members = membersByClass[currentClass];
+                    List<VariableDeclarationRecord> members = membersByClass[currentClass];
                     for (int index = 0; index < members.Count; index++)
                     {
                         if (!members[index]._g1872 && members[index]._g2249)

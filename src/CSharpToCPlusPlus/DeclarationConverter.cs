@@ -14,7 +14,7 @@ namespace CSharpToCPlusPlus
 	using TypeNames = CSharpSource;
 	using Options = CSToCPlusPlus.ConverterSettings;
 	using NoteKind = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-	using SymbolInfo = _g2242;
+	using SymbolInfo = VariableDeclarationRecord;
 
 	/// <summary>
 	/// Converts C# declarations and statement headers to C++.

@@ -1,8 +1,8 @@
-internal class _g2242
+internal class VariableDeclarationRecord
 {
-    private _g2242() {}
+    private VariableDeclarationRecord() {}
 
-    internal _g2242(string name, string ownerName, string dataType, bool isReadOnly, RenameReason passingMode, int position, bool hasDefaultValue, bool isConst, bool isParamArray, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isStaticContext, bool isInstanceContext, bool isDotNetType, string originalDataType)
+    internal VariableDeclarationRecord(string name, string ownerName, string dataType, bool isReadOnly, RenameReason passingMode, int position, bool hasDefaultValue, bool isConst, bool isParamArray, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isStaticContext, bool isInstanceContext, bool isDotNetType, string originalDataType)
     {
         this._g760 = name;
         this._g2058 = ownerName;
@@ -60,11 +60,11 @@ internal class _g2242
     /// <summary>
     /// Shallow copy: the method record and the type object are shared with the original.
     /// </summary>
-    internal _g2242 _g1034
+    internal VariableDeclarationRecord _g1034
     {
         get
         {
-            _g2242 loClone = new _g2242();
+            VariableDeclarationRecord loClone = new VariableDeclarationRecord();
             loClone._g760 = this._g760;
             loClone._g2058 = this._g2058;
             loClone._g2245 = this._g2245;
@@ -171,7 +171,7 @@ internal class _g2242
     /// </summary>
     internal bool InStruct = false;
 
-    internal _g2242 Copy
+    internal VariableDeclarationRecord Copy
     {
         get { return this._g1034; }
     }
