@@ -10,7 +10,7 @@ using _g1679 = PrimitiveTypeCode;
 using _g1538 = TypeKind;
 using _g1796 = VariableScope;
 using _g668 = _g759;
-using _g2248 = _g2271;
+using _g2248 = MethodDeclarationRecord;
 using _g1013 = CodeOrigin;
 using Language;
 

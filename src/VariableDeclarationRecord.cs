@@ -35,7 +35,7 @@ internal class VariableDeclarationRecord
             _g2261 loMethodInfo = CodeDetails.GetDelegate(dataType, CodeLineHelper.CountTypeParameters(genericArgs));
             if (loMethodInfo != null)
             {
-                this._g2257 = new _g2271(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo._g1007, false, false, false, false, false, loMethodInfo.ElvaLin_g670, loMethodInfo.ElvaLin_g670, loMethodInfo._g1491, isDotNetType, originalDataType, -1);
+                this._g2257 = new MethodDeclarationRecord(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo._g1007, false, false, false, false, false, loMethodInfo.ElvaLin_g670, loMethodInfo.ElvaLin_g670, loMethodInfo._g1491, isDotNetType, originalDataType, -1);
             }
         }
     }
@@ -54,7 +54,7 @@ internal class VariableDeclarationRecord
     internal bool _g2254 = false;
     internal bool _g2255 = false;
     internal string _g2256 = "";
-    internal _g2271 _g2257 = null;
+    internal MethodDeclarationRecord _g2257 = null;
     internal _g2201 _g2258 = null;
 
     /// <summary>

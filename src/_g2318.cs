@@ -221,7 +221,7 @@ internal static class _g2318
         // This also runs for properties. parameters can come back null (see ParseParameters).
         ParseParameters(header, typeParameters, false, out parameterCount, out requiredCount, out parameters);
 
-        _g2271 method = new _g2271(name, className, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, isStatic, isGenericMethod, isConstructor, parameterCount, requiredCount, parameters, false, returnBaseType, returnTypeParameterIndex);
+        MethodDeclarationRecord method = new MethodDeclarationRecord(name, className, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, isStatic, isGenericMethod, isConstructor, parameterCount, requiredCount, parameters, false, returnBaseType, returnTypeParameterIndex);
         // A static method whose parameter list opens with the _g2121._g2184 keyword is treated as
         // an extension method. A second entry is built as if it were an instance member of the
         // first parameter's type: that parameter is removed, both counts drop by one, and it is
@@ -232,7 +232,7 @@ internal static class _g2318
             var remainingParameters = new List<ElvaLin_g2240>();
             remainingParameters.AddRange(parameters);
             remainingParameters.RemoveAt(0);
-            var extensionMethod = new _g2271(name, parameters[0]._g2166, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
+            var extensionMethod = new MethodDeclarationRecord(name, parameters[0]._g2166, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
             // The declaring class name moves to _g2280 before _g1793 is overwritten with the
             // extended type. Swapping these two lines would lose the declaring class.
             extensionMethod._g2280 = extensionMethod._g1793;
@@ -260,7 +260,7 @@ internal static class _g2318
             var classKey = _g1259._g1298;
             if (!(classMethods.ContainsKey(classKey)))
             {
-                classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
+                classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
             }
             classMethods[classKey].Add(method);
         }
@@ -926,7 +926,7 @@ internal static class _g2318
             return;
         }
         var classKey = _g1259._g1298;
-        List<_g2271> methods;
+        List<MethodDeclarationRecord> methods;
         if (classMethods.ContainsKey(classKey))
         {
             methods = classMethods[classKey];
@@ -960,7 +960,7 @@ internal static class _g2318
         {
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             classKey = classKey.Substring(0, lastDot);
-            List<_g2271> methods;
+            List<MethodDeclarationRecord> methods;
             if (classMethods.ContainsKey(classKey))
             {
                 methods = classMethods[classKey];
@@ -1002,7 +1002,7 @@ internal static class _g2318
             var outerClassKey = classKey.Substring(0, lastDot);
             if (classMethods.ContainsKey(outerClassKey))
             {
-                List<_g2271> outerMethods = classMethods[outerClassKey];
+                List<MethodDeclarationRecord> outerMethods = classMethods[outerClassKey];
                 for (var k = 0;
                 k < outerMethods.Count;
                 k++)
@@ -1037,7 +1037,7 @@ internal static class _g2318
             var candidates = methodLookup.GetList(className);
             if (candidates != null)
             {
-                foreach (_g2271 candidate in candidates)
+                foreach (MethodDeclarationRecord candidate in candidates)
                 {
                     if (candidate._g2058 == className)
                     {
@@ -1053,7 +1053,7 @@ internal static class _g2318
             var candidates = methodLookup.GetList(baseClassName);
             if (candidates != null)
             {
-                foreach (_g2271 candidate in candidates)
+                foreach (MethodDeclarationRecord candidate in candidates)
                 {
                     if (candidate._g2058 == baseClassName)
                     {
@@ -1087,10 +1087,10 @@ internal static class _g2318
                     seenMemberNames.Add(memberName, null);
                 }
                 string lookupName = CodeLineHelper.GetUnqualifiedName(memberName);
-                List<_g2271> candidates = methodLookup.GetList(lookupName);
+                List<MethodDeclarationRecord> candidates = methodLookup.GetList(lookupName);
                 if (candidates != null)
                 {
-                    foreach (_g2271 candidate in candidates)
+                    foreach (MethodDeclarationRecord candidate in candidates)
                     {
                         if (candidate._g992)
                         {
@@ -1134,10 +1134,10 @@ internal static class _g2318
                 }
                 seenIdentifiers.Add(identifier, null);
             }
-            List<_g2271> candidates = methodLookup.GetList(identifier);
+            List<MethodDeclarationRecord> candidates = methodLookup.GetList(identifier);
             if (candidates != null)
             {
-                foreach (_g2271 candidate in candidates)
+                foreach (MethodDeclarationRecord candidate in candidates)
                 {
                     if (!(candidate._g992))
                     {
@@ -1162,7 +1162,7 @@ internal static class _g2318
     /// Rewrites every match of callName in code for one method. The _g2291 rewrite runs first, then
     /// constructor handling, then argument conversion for the same occurrence.
     /// </summary>
-    private static void ReplaceMethodCalls(ref string code, _g2271 method, string callName, _g1775 scope, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    private static void ReplaceMethodCalls(ref string code, MethodDeclarationRecord method, string callName, _g1775 scope, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         var position = -1;
         string qualifier;
@@ -1571,11 +1571,11 @@ internal static class _g2318
         }
 
         // The one IsNonPublic flag supplies both the private and the protected argument.
-        _g2271 method = new _g2271(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, hasReturnType, false, false, member._g1872, false, false, member._g1876, member._g1876, member._g1877, keepOriginalType, baseType, -1);
+        MethodDeclarationRecord method = new MethodDeclarationRecord(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, hasReturnType, false, false, member._g1872, false, false, member._g1876, member._g1876, member._g1877, keepOriginalType, baseType, -1);
         var classKey = _g1259._g1298;
         if (!(classMethods.ContainsKey(classKey)))
         {
-            classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
+            classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
         }
         classMethods[classKey].Add(method);
         // Members with _g2255 set, or whose DeclaringTypeName passes _g791._g833, stay out of the lookup by
@@ -1613,11 +1613,11 @@ internal static class _g2318
         }
 
         // Properties are recorded with no parameters: the counts are 0 and the list is null.
-        _g2271 property = new _g2271(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, false, true, member.HasSetter, member._g1872, false, false, 0, 0, null, keepOriginalType, baseType, -1);
+        MethodDeclarationRecord property = new MethodDeclarationRecord(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, false, true, member.HasSetter, member._g1872, false, false, 0, 0, null, keepOriginalType, baseType, -1);
         var classKey = _g1259._g1298;
         if (!(classMethods.ContainsKey(classKey)))
         {
-            classMethods.Add(classKey, new System.Collections.Generic.List<_g2271>());
+            classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
         }
         classMethods[classKey].Add(property);
         if (!(property._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
@@ -1754,9 +1754,9 @@ internal static class _g2318
     /// </summary>
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>> classDelegates = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>>();
     private static MultiListDictionary<VariableDeclarationRecord> delegateLookup = new MultiListDictionary<VariableDeclarationRecord>();
-    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>> classMethods = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2271>>();
-    private static MultiListDictionary<_g2271> methodLookup = new MultiListDictionary<_g2271>();
-    private static MultiListDictionary<_g2271> extensionMethodLookup = new MultiListDictionary<_g2271>();
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MethodDeclarationRecord>> classMethods = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MethodDeclarationRecord>>();
+    private static MultiListDictionary<MethodDeclarationRecord> methodLookup = new MultiListDictionary<MethodDeclarationRecord>();
+    private static MultiListDictionary<MethodDeclarationRecord> extensionMethodLookup = new MultiListDictionary<MethodDeclarationRecord>();
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>> classMemberReplacements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>>();
     private static System.Collections.Generic.List<_g2308> globalMemberReplacements = new System.Collections.Generic.List<_g2308>();
     private static System.Collections.Generic.Dictionary<string, _g1985> interfaces = new System.Collections.Generic.Dictionary<string, _g1985>();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ClassEntry = ElvaLin_g2255;
 using BaseTypeReference = BaseTypeEntry;
 using MemberVariableEntry = VariableDeclarationRecord;
-using MemberMethodEntry = _g2271;
+using MemberMethodEntry = MethodDeclarationRecord;
 using NestedTypeEntry = _g2308;
 using TypeInfo = _g2201;
 using StringHelper = OrdinalStringExtensions;

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 
-internal class _g2271
+internal class MethodDeclarationRecord
 {
-    private _g2271() {}
+    private MethodDeclarationRecord() {}
 
-    internal _g2271(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<ElvaLin_g2240> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
+    internal MethodDeclarationRecord(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<ElvaLin_g2240> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
     {
         this._g760 = name;
         this._g2058 = ownerName;
@@ -68,11 +68,11 @@ internal class _g2271
     /// <summary>
     /// Shallow copy: the parameter list, _g2290 and _g2291 are shared with the original.
     /// </summary>
-    internal _g2271 _g1034
+    internal MethodDeclarationRecord _g1034
     {
         get
         {
-            _g2271 loClone = new _g2271();
+            MethodDeclarationRecord loClone = new MethodDeclarationRecord();
             loClone._g760 = this._g760;
             loClone._g2058 = this._g2058;
             loClone._g2245 = this._g2245;
@@ -217,7 +217,7 @@ internal class _g2271
     /// </summary>
     internal bool InStruct = false;
 
-    internal _g2271 Copy
+    internal MethodDeclarationRecord Copy
     {
         get { return this._g1034; }
     }
