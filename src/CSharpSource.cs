@@ -277,7 +277,7 @@ static class CSharpSource
 
 	public static bool IsInterface(string typeName)
 	{
-		if (_g2318._g88(typeName))
+		if (SourceDeclarationRegistry._g88(typeName))
 		{
 			return true;
 		}
@@ -373,7 +373,7 @@ static class CSharpSource
 		}
 		if (result.Length == 0)
 		{
-			if (_g2318._g1607(typeName))
+			if (SourceDeclarationRegistry._g1607(typeName))
 			{
 				bool found;
 				var moduleName = _g178._g175(typeName, true, out found);
@@ -422,7 +422,7 @@ static class CSharpSource
 	public static bool IsSpecialType(string typeName, out bool isQualified)
 	{
 		bool knownQualified;
-		Boolean isKnown = _g2318._g99(typeName, out knownQualified);
+		Boolean isKnown = SourceDeclarationRegistry._g99(typeName, out knownQualified);
 
 		bool frameworkQualified, isFrameworkType;
 		if (isKnown)

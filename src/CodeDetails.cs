@@ -351,7 +351,7 @@ internal static class CodeDetails
         var interfaceCurly = 0;
         var interfaceName = "";
         var fullyQualifiedInterfaceName = "";
-        // The key under which the registry (_g2318._g2349) recorded the current interface, or ""
+        // The key under which the registry (SourceDeclarationRegistry._g2349) recorded the current interface, or ""
         // when it recorded none.
         var interfaceKey = "";
         var interfaceLines = new List<string>();
@@ -518,7 +518,7 @@ internal static class CodeDetails
                                 // recorded is "Red".
                                 var equalsIndex = enumMember.IndexOf('=');
                                 var memberName = equalsIndex > -1 ? enumMember.Substring(0, equalsIndex).Trim() : enumMember;
-                                _g2318.AddStaticClassReference(memberName, qualifiedEnumName);
+                                SourceDeclarationRegistry.AddStaticClassReference(memberName, qualifiedEnumName);
                             }
                         }
                         continue;
@@ -536,7 +536,7 @@ internal static class CodeDetails
                             isEventDeclaration = true;
                             if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                _g2318._g2348(self, interfaceKey);
+                                SourceDeclarationRegistry._g2348(self, interfaceKey);
                                 continue;
                             }
                         }
@@ -548,7 +548,7 @@ internal static class CodeDetails
                                 if (!_g471._g484(self) && !_g471._g483(self))
                                 {
                                     _g1259.EnterMethod(self);
-                                    _g2318._g2347(ref self, interfaceKey, interfaceLines);
+                                    SourceDeclarationRegistry._g2347(ref self, interfaceKey, interfaceLines);
                                     _g1259.ExitMethod();
                                 }
                                 continue;
@@ -626,7 +626,7 @@ internal static class CodeDetails
                         case Copyright_LorriVik_g470.ShortHandProperty:
                             if (pass == _g1359.Members)
                             {
-                                _g2318._g2345(self, lines, index);
+                                SourceDeclarationRegistry._g2345(self, lines, index);
                             }
                             break;
                         case Copyright_LorriVik_g470.DelegateDeclaration:
@@ -636,7 +636,7 @@ internal static class CodeDetails
                                 if (_g1259._g1267) { _g1808._g1823(delegateName); }
 
                                 _g1259.EnterMethod(self);
-                                _g2318._g2346(self, delegateName, typeStack, fileName, sourcePath, delegateNames, delegatesByScope, delegatesByQualifier);
+                                SourceDeclarationRegistry._g2346(self, delegateName, typeStack, fileName, sourcePath, delegateNames, delegatesByScope, delegatesByQualifier);
                                 _g1259.ExitMethod();
                             }
                             break;
@@ -739,7 +739,7 @@ internal static class CodeDetails
                                 else if (pass == _g1359.Members)
                                 {
                                     RecordUsedAliases(self, aliases, fileName);
-                                    _g2318._g2344(self, inInterface, interfaceName, lines, index, (APIDeclarationType)kind);
+                                    SourceDeclarationRegistry._g2344(self, inInterface, interfaceName, lines, index, (APIDeclarationType)kind);
                                 }
 
                                 _g1259.ExitMethod();
@@ -796,7 +796,7 @@ internal static class CodeDetails
                                     {
                                         try
                                         {
-                                            _g2318._g1662(LHS, baseQualifier, RHS);
+                                            SourceDeclarationRegistry._g1662(LHS, baseQualifier, RHS);
                                         }
                                         catch
                                         { 
@@ -886,11 +886,11 @@ internal static class CodeDetails
                                     // have no instance.
                                     if (!isStaticClass)
                                     {
-                                        _g2318._g2322("this", true, true, className, className, false, 0, false, false, false, "", "", false, false, false, false, false, false, className);
+                                        SourceDeclarationRegistry._g2322("this", true, true, className, className, false, 0, false, false, false, "", "", false, false, false, false, false, false, className);
                                         if (LHS.Length > 0)
                                         {
                                             var baseTypeName = CSharpSource.GetFrameworkTypeName(LHS);
-                                            _g2318._g2322("base", true, true, className, baseTypeName, false, 0, false, false, false, "", "", false, false, false, false, false, false, LHS);
+                                            SourceDeclarationRegistry._g2322("base", true, true, className, baseTypeName, false, 0, false, false, false, "", "", false, false, false, false, false, false, LHS);
                                         }
                                     }
                                 }
@@ -932,7 +932,7 @@ internal static class CodeDetails
                                 _g1259._g1281(structName, structGenericParameters, structGenericConstraints);
                                 if (pass == _g1359.Members)
                                 {
-                                    _g2318._g2322("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
+                                    SourceDeclarationRegistry._g2322("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
                                 }
                             }
 
@@ -956,7 +956,7 @@ internal static class CodeDetails
                                         _g1808._g1823(interfaceName);
                                     }
                                     interfaceKey = "";
-                                    _g2318._g2349(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, ref interfaceKey);
+                                    SourceDeclarationRegistry._g2349(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, ref interfaceKey);
                                     RecordUsedAliases(self, aliases, fileName);
                                     if (_g1259._g1292.Length > 0) { AddScopedType(interfaceName); }
                                 }
@@ -976,7 +976,7 @@ internal static class CodeDetails
                                             {
                                                 try
                                                 {
-                                                    _g2318.InheritMembersFromBaseInterface(baseInterface.WrittenName, baseInterface.UnqualifiedName, baseInterface.TypeArguments);
+                                                    SourceDeclarationRegistry.InheritMembersFromBaseInterface(baseInterface.WrittenName, baseInterface.UnqualifiedName, baseInterface.TypeArguments);
                                                 }
                                                 catch
                                                 {
@@ -1081,7 +1081,7 @@ internal static class CodeDetails
                                     // arguments apart.
                                     string eventTypeName, eventTypeArguments;
                                     GenericsHelper.SplitGenericType(eventType, out eventTypeName, out eventTypeArguments);
-                                    _g2318._g2326(eventName, _g1259._g1298, StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1, eventTypeName, eventTypeArguments, eventModifier == CSharpKeywords.Private || eventModifier.Length == 0, eventModifier == CSharpKeywords.Protected);
+                                    SourceDeclarationRegistry._g2326(eventName, _g1259._g1298, StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1, eventTypeName, eventTypeArguments, eventModifier == CSharpKeywords.Private || eventModifier.Length == 0, eventModifier == CSharpKeywords.Protected);
                                 }
                             }
 
@@ -1130,7 +1130,7 @@ internal static class CodeDetails
                                         {
                                             RHS3 = RHS3.Substring((_g1259._g1298 + ".").Length);
                                         }
-                                        _g2318.AddDeclaredName(RHS3);
+                                        SourceDeclarationRegistry.AddDeclaredName(RHS3);
                                     }
                                 }
                             }

@@ -477,7 +477,7 @@ internal static class CodeLineHelper {
             return false;
         }
         // An empty result means that there is no type parameter at this index.
-        string typeParameter = _g2318._g1634(expression, index);
+        string typeParameter = SourceDeclarationRegistry._g1634(expression, index);
         if (typeParameter.Length == 0) {
             return false;
         }

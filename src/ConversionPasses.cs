@@ -957,7 +957,7 @@ static class ConversionPasses
                                 {
                                     if (!ConversionController.IsCLI)
                                     {
-                                        _g2318._g839(ref line, _g1259._g1291(), isDeclaration);
+                                        SourceDeclarationRegistry._g839(ref line, _g1259._g1291(), isDeclaration);
                                     }
 
                                     StatementConversion.RemoveCheckedKeywords(ref line, out bool _);
@@ -1308,7 +1308,7 @@ static class ConversionPasses
                                     if (equalsIndex > -1)
                                     {
                                         string assignTarget = line.Substring(0, equalsIndex).Trim();
-                                        if (CodeLineHelper.IsVariableName(assignTarget) && _g2318._g2342(assignTarget))
+                                        if (CodeLineHelper.IsVariableName(assignTarget) && SourceDeclarationRegistry._g2342(assignTarget))
                                         {
                                             line = line.Insert(equalsIndex, "+");
                                         }
@@ -1412,7 +1412,7 @@ static class ConversionPasses
                                 {
                                     LibraryTypeTables.CSharpTypes._g69(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
                                     LibraryTypeTables.VisualBasicTypes._g69(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
-                                    _g2318._g2327(ref line, lineKind, lines, lineIndex, state.CurrentMemberSourceName);
+                                    SourceDeclarationRegistry._g2327(ref line, lineKind, lines, lineIndex, state.CurrentMemberSourceName);
                                     // A converter can consume the line by returning "ignore". If
                                     // it was the condition of a just-opened if, that block is
                                     // popped too, so its body is not closed twice.
@@ -1493,25 +1493,25 @@ static class ConversionPasses
                                     // Each of these rewrites may take over the line and empty it,
                                     // for example after inserting replacement lines. An empty
                                     // result ends processing for this line.
-                                    _g2318._g2355(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2355(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    _g2318._g2357(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2357(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    _g2318._g2356(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2356(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    _g2318._g2359(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2359(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                     if (line.Length == 0)
                                     {
                                         continue;
@@ -1526,7 +1526,7 @@ static class ConversionPasses
                                     case _g366.MethodHeader:
                                         // This rewrite also sees the untouched line saved in
                                         // _g1075._g1106 and can consume the line.
-                                        _g2318._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                        SourceDeclarationRegistry._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
                                         if (line.Length == 0)
                                         {
                                             continue;
@@ -1540,7 +1540,7 @@ static class ConversionPasses
                                     if (ConversionController.IsNative)
                                     {
                                         AssemblyTypeHelper.ConvertMarshalSizeOf(ref line);
-                                        _g2318._g1206(ref line);
+                                        SourceDeclarationRegistry._g1206(ref line);
                                         StatementConversion.SplitChainedPropertyAssignment(ref line, lines, lineIndex, ref insertIndex, isDeclaration);
                                     }
 
@@ -1554,10 +1554,10 @@ static class ConversionPasses
                                         currentClassQualifier = "";
                                     }
 
-                                    _g2318._g2350(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g2318._g2352(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g2318._g2351(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g2318._g2353(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2350(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2352(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2351(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2353(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
                                     _g360._g365(ref line, state._g2079, CSharpSource.IsFrameworkType, lines, lineIndex);
                                     DeclarationConverter.ConvertCollectionInitializers(ref line);
                                     StatementConversion.AddImplicitArrayType(ref line);
@@ -3029,9 +3029,9 @@ static class ConversionPasses
                         }
 
                         // A default constructor is generated once if a required call or
-                        // initializer was never placed by an explicit constructor. _g2318._g2379
+                        // initializer was never placed by an explicit constructor. SourceDeclarationRegistry._g2379
                         // prevents a second one.
-                        if (currentClass != null && !_g2318._g2379)
+                        if (currentClass != null && !SourceDeclarationRegistry._g2379)
                         {
                             if (_g178._g206 || _g178._g207)
                             {
@@ -3051,7 +3051,7 @@ static class ConversionPasses
                                 }
 
                                 output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + "}");
-                                _g2318._g2379 = true;
+                                SourceDeclarationRegistry._g2379 = true;
                             }
 
                         }
@@ -3194,7 +3194,7 @@ static class ConversionPasses
 
                     }
 
-                    _g2318._g521(state.ContextStack.Count + 1);
+                    SourceDeclarationRegistry._g521(state.ContextStack.Count + 1);
                     if (separateSource && !isSubPass)
                     {
                         if (returnToMain)
@@ -3211,7 +3211,7 @@ static class ConversionPasses
                     return;
                 }
 
-                _g2318._g521(state.ContextStack.Count + 1);
+                SourceDeclarationRegistry._g521(state.ContextStack.Count + 1);
                 return;
             }
             else
@@ -3461,7 +3461,7 @@ static class ConversionPasses
 
                         // The setter's value parameter is registered with its type, so later lines
                         // in the body treat it correctly.
-                        _g2318._g2322(CSharpKeywords.Value, false, false, currentClass.SourceName, setterType, false, state.ContextStack.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
+                        SourceDeclarationRegistry._g2322(CSharpKeywords.Value, false, false, currentClass.SourceName, setterType, false, state.ContextStack.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
                         return;
                     }
 
@@ -3502,7 +3502,7 @@ static class ConversionPasses
                         // an explicit interface name they bind to that interface's method.
                         if (state._g2097.Length > 0)
                         {
-                            _g2318._g2322(CSharpKeywords.Value, false, false, "", state._g2097, true, 0, false, false, false, state._g2099, state._g2100, false, false, false, false, false, false, state._g2098);
+                            SourceDeclarationRegistry._g2322(CSharpKeywords.Value, false, false, "", state._g2097, true, 0, false, false, false, state._g2099, state._g2100, false, false, false, false, false, false, state._g2098);
                             string accessorName = "";
                             if (isAddAccessor)
                             {

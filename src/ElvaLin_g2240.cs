@@ -46,7 +46,7 @@ internal class ElvaLin_g2240
     }
 
     /// <summary>
-    /// A parameter read from a method or delegate header by the declarations registry (_g2318):
+    /// A parameter read from a method or delegate header by the declarations registry (SourceDeclarationRegistry):
     /// its type, array suffix and type arguments, and where the type is a type parameter, its
     /// position among the class's type parameters (typeIndex) and among the method's
     /// (typeParameterIndex), -1 for neither. The parameter name is not kept.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The members of one interface declared in the source, as the declarations registry (_g2318)
+/// The members of one interface declared in the source, as the declarations registry (SourceDeclarationRegistry)
 /// records them: properties and fields by name, methods by a key made of the name, the parameter
 /// count, the parameter signatures and the return signature joined with no separator (for
 /// example "Add2Int32StringVoid"). CSharpConverter.InterfaceOrClassVariableIsListed and

@@ -494,7 +494,7 @@ internal static class LibraryTypeTables
         /// <summary>
         /// Rewrites the uses of public instance properties of library types on variables
         /// ("sb.Capacity"; a type of the source of the same name is no library type) as the user
-        /// properties are rewritten (_g2318): a read becomes the getter call, an assignment the
+        /// properties are rewritten (SourceDeclarationRegistry): a read becomes the getter call, an assignment the
         /// setter call when the property has a public setter (an assignment to a read-only
         /// property is left as it is), and ++/-- on a property is expanded first.
         /// </summary>
@@ -515,7 +515,7 @@ internal static class LibraryTypeTables
                 }
                 string qualifier = CodeHelper.GetQualifierBefore(line, position);
                 string typeName, typeArguments, arraySuffix;
-                if (qualifier.Length == 0 || !_g2318._g1641(qualifier, out typeName, out typeArguments, out arraySuffix) || arraySuffix.Length > 0)
+                if (qualifier.Length == 0 || !SourceDeclarationRegistry._g1641(qualifier, out typeName, out typeArguments, out arraySuffix) || arraySuffix.Length > 0)
                 {
                     continue;
                 }

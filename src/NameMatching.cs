@@ -295,7 +295,7 @@ internal static class NameMatching
 
 				// Check for a leading class name match for static calls action.
 
-				if (_g2318._g454(leadingName, typeName)) {
+				if (SourceDeclarationRegistry._g454(leadingName, typeName)) {
 					return false;
 				}
 
@@ -312,7 +312,7 @@ internal static class NameMatching
 				return false;
 			}
 
-			if (_g2318._g454(name, comparedName)) {
+			if (SourceDeclarationRegistry._g454(name, comparedName)) {
 				return false;
 			}
 

@@ -87,14 +87,14 @@ internal static class StatementConversions
 										arrayName = target;
 									}
 
-									isMember = _g2318._g1620(arrayName) || _g2318._g1651(arrayName);
+									isMember = SourceDeclarationRegistry._g1620(arrayName) || SourceDeclarationRegistry._g1651(arrayName);
 								}
 								else
 								{
 									StringFunctions.LastIdentifier(target);
 									bool found;
 
-									if (_g2318._g99(target, out found))
+									if (SourceDeclarationRegistry._g99(target, out found))
 									{
 										isMember = found;
 									}
@@ -419,7 +419,7 @@ internal static class StatementConversions
 			{
 				if (!cs2cpp_ClassesStructsInterfaces.ClassEntryExists("DialogResult"))
 				{
-					if (!_g2318._g455("DialogResult"))
+					if (!SourceDeclarationRegistry._g455("DialogResult"))
 					{
 						// DialogResult is a NET class:
 						if (CSharpSource.SourceCodeType == CodeTarget.CPlusCode)
@@ -1039,7 +1039,7 @@ internal static class StatementConversions
 					break;
 				}
 
-				string typeName = _g2318._g2366(instance);
+				string typeName = SourceDeclarationRegistry._g2366(instance);
 
 				if (typeName.Length == 0)
 				{

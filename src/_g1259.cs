@@ -338,7 +338,7 @@ internal static class _g1259
                     string qualifiedName;
 
                     // Resolution is relative to the qualified parent type name.
-                    _g2294 typeInfo = _g2318._g453(baseName, out qualifiedName, _g175, ListRemover.RemovableNames);
+                    _g2294 typeInfo = SourceDeclarationRegistry._g453(baseName, out qualifiedName, _g175, ListRemover.RemovableNames);
                     if (typeInfo != null)
                     {
                         _typeScopes.Peek().BaseTypes.Add(qualifiedName);

@@ -17,7 +17,7 @@ internal static class _g1926
 {
     internal static void _g192()
     {
-        _g2318._g427();
+        SourceDeclarationRegistry._g427();
         CodeDetails.Clear();
         cs2cpp_ClassesStructsInterfaces.ClearClassEntryCache();
         _g841._g427();
@@ -46,7 +46,7 @@ internal static class _g1926
 
     internal static void _g1930()
     {
-        _g2318._g2324();
+        SourceDeclarationRegistry._g2324();
         CommonUtilities.ResetTempVarCounter();
         LibraryTypeTables.ClearLookups();
         cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
@@ -244,13 +244,13 @@ internal static class _g1926
             _g468._g503(s1, out SS, out II); // E.g. int i = 0
             // Only clauses with a type part are registered. A clause that merely assigns an
             // existing variable, or whose name the check in this condition rejects, is skipped.
-            if (II.Length > 0 && !_g2318._g1601(SS))
+            if (II.Length > 0 && !SourceDeclarationRegistry._g1601(SS))
             {
                 string typeName, typeParameters, arrayPart;
                 CodeLineHelper.SplitAngleTypeParameters(II, out typeName, out typeParameters, out arrayPart);
                 // The variable is registered one nesting level deeper than the 'for' line, because
                 // its scope is the loop body rather than the enclosing block.
-                VariableDeclarationRecord DecVarC = _g2318._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
+                VariableDeclarationRecord DecVarC = SourceDeclarationRegistry._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
                     blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
                 if (DecVarC != null && DecVarC._g2251)
                     _g178._g244(SS, false, DecVarC._g2252);

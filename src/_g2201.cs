@@ -69,7 +69,7 @@ internal class _g2201
         }
         else
         {
-            lbIsKnownDotNetObject = _g2318._g455(dataType, out lsType, out leKnownDotNetObject);
+            lbIsKnownDotNetObject = SourceDeclarationRegistry._g455(dataType, out lsType, out leKnownDotNetObject);
             if (lbIsKnownDotNetObject)
             {
                 //Type is supported in .NET as a known object.
@@ -262,7 +262,7 @@ internal class _g2201
             {
                 // When _g423._g457 returns a name, the normalised form of that name is used in the
                 // switch; otherwise the raw dataType is used.
-                string lsNonConstPointerDataType = _g2318._g457(dataType);
+                string lsNonConstPointerDataType = SourceDeclarationRegistry._g457(dataType);
                 if(lsNonConstPointerDataType.Length > 0)
                 {
                     lsDataType = CSharpSource.GetFrameworkTypeName(lsNonConstPointerDataType);

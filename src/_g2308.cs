@@ -1,5 +1,5 @@
 /// <summary>
-/// An event declared in a class, kept by the declarations registry (_g2318._g2326) so that later
+/// An event declared in a class, kept by the declarations registry (SourceDeclarationRegistry._g2326) so that later
 /// lines can rewrite its uses: _g760 is the event name, _g2058 the declaring class, _g1793 the
 /// class key current at registration, _g1872 whether the event is static, and _g2312/_g2313 the
 /// delegate type of the event and its type arguments, which a handler attached with "+=" or

@@ -439,7 +439,7 @@ internal static class _g360
 						bool isInsertBeforeForm = !isFirstForm && !isIfElseSequenceForm && _g468._g514(code);
 						if (isFirstForm || isIfElseSequenceForm || isInsertBeforeForm || !CSharpConverter.IsControlStatement(code))
 						{
-							string variableIsNullReturnType = _g2318._g1633(variableIsNull);
+							string variableIsNullReturnType = SourceDeclarationRegistry._g1633(variableIsNull);
 							if (variableIsNullReturnType.Length > 0)
 							{
 								string indentation = StringFunctions.GetLeadingWhitespace(code);

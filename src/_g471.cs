@@ -1046,7 +1046,7 @@ internal static class _g471
                         //this type of syntax should only be used with events
                         return true;
                     }
-                    if (_g2318._g1650(contains))
+                    if (SourceDeclarationRegistry._g1650(contains))
                     {
                         return true;
                     }
@@ -1087,7 +1087,7 @@ internal static class _g471
                 if (localvartypeext.Length > 0)
                 {
                     // a name was detected at the front.
-                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2318._g1650(localvartypeext) && !_g2318._g1651(localvartypeext))
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry._g1650(localvartypeext) && !SourceDeclarationRegistry._g1651(localvartypeext))
                     {
                         return true;
 					}
@@ -1161,7 +1161,7 @@ internal static class _g471
                         return true;
                     }
 
-                    if (_g2318._g1650(contains))
+                    if (SourceDeclarationRegistry._g1650(contains))
                     {
                         return true;
                     }
@@ -1191,7 +1191,7 @@ internal static class _g471
                 if (localvartypeext.Length > 0)
                 {
                     // a name was detected at the front.
-                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && _g2318._g1650(localvartypeext) && !_g2318._g1651(localvartypeext))
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry._g1650(localvartypeext) && !SourceDeclarationRegistry._g1651(localvartypeext))
                     {
                         return true;
                     }
@@ -2058,7 +2058,7 @@ internal static class _g471
             {
                 guaranteed_metatypes = typeArguments;
 			}
-            if (searchProgramTypes && _g2318._g91(value.Name + (value.TypeArgumentCount > 0 ? "`" : ""), guaranteed_metatypes, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            if (searchProgramTypes && SourceDeclarationRegistry._g91(value.Name + (value.TypeArgumentCount > 0 ? "`" : ""), guaranteed_metatypes, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
             {
                 resolvedBaseType = value.TypeArguments;
                 if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
@@ -2130,7 +2130,7 @@ internal static class _g471
             {
                 continue;
             }
-            if (searchProgramTypes && _g2318._g92(value.Name + (typeParameterCount > 0 ? "`" : ""), memberName, out declaringType, true))
+            if (searchProgramTypes && SourceDeclarationRegistry._g92(value.Name + (typeParameterCount > 0 ? "`" : ""), memberName, out declaringType, true))
             {
                 return true;
             }
@@ -2219,7 +2219,7 @@ internal static class _g471
     /// </summary>
     internal static bool _g76(string typeName)
     {
-        if (_g2318._g88(typeName))
+        if (SourceDeclarationRegistry._g88(typeName))
         {
             return true;
         }

@@ -23,8 +23,8 @@ internal class _g990
         this._g996 = defaultParameterStart;
     }
 
-    // The names under which ConvSymbols (the reference search of _g2318) reads this call shape.
-    // _g2318 builds it from the member's flags (method or value-returning, constructor, property)
+    // The names under which ConvSymbols (the reference search of SourceDeclarationRegistry) reads this call shape.
+    // SourceDeclarationRegistry builds it from the member's flags (method or value-returning, constructor, property)
     // and its parameter counts.
 
     /// <summary>

@@ -8,7 +8,7 @@ using TypeInfo = _g2201;
 /// <summary>
 /// What the type cache reads from the rest of the converter, under the names its code uses: the
 /// scope of the current line (_g1259), the type lookups of SyntaxIdentification, the string,
-/// type-argument and expression helpers, the member tables of the declarations registry (_g2318),
+/// type-argument and expression helpers, the member tables of the declarations registry (SourceDeclarationRegistry),
 /// and the framework types of the library tables (LibraryTypeTables).
 /// </summary>
 internal static partial class cs2cpp_ClassesStructsInterfaces
@@ -499,32 +499,32 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 	{
 		internal static string GetVariableTypeName(string expression)
 		{
-			return _g2318._g2366(expression);
+			return SourceDeclarationRegistry._g2366(expression);
 		}
 
 		internal static string GetMethodReturnTypeName(string expression)
 		{
-			return _g2318._g2360(expression);
+			return SourceDeclarationRegistry._g2360(expression);
 		}
 
 		internal static bool GetVariableType(string expression, out string typeName, out string typeArguments, out string arraySuffix)
 		{
-			return _g2318._g1641(expression, out typeName, out typeArguments, out arraySuffix);
+			return SourceDeclarationRegistry._g1641(expression, out typeName, out typeArguments, out arraySuffix);
 		}
 
 		internal static bool GetMethodReturnType(string expression, out string typeName, out string typeArguments, out string arraySuffix)
 		{
-			return _g2318._g1638(expression, out typeName, out typeArguments, out arraySuffix);
+			return SourceDeclarationRegistry._g1638(expression, out typeName, out typeArguments, out arraySuffix);
 		}
 
 		internal static bool GetConvertedVariableType(string expression, out string typeName, out string typeArguments, out string arraySuffix)
 		{
-			return _g2318.GetConvertedVariableType(expression, out typeName, out typeArguments, out arraySuffix);
+			return SourceDeclarationRegistry.GetConvertedVariableType(expression, out typeName, out typeArguments, out arraySuffix);
 		}
 
 		internal static bool GetConvertedMethodReturnType(string expression, out string typeName, out string typeArguments, out string arraySuffix)
 		{
-			return _g2318.GetConvertedMethodReturnType(expression, out typeName, out typeArguments, out arraySuffix);
+			return SourceDeclarationRegistry.GetConvertedMethodReturnType(expression, out typeName, out typeArguments, out arraySuffix);
 		}
 	}
 

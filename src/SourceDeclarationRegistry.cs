@@ -18,7 +18,7 @@ using _g2294 = ElvaLin_g2255;
 /// A static registry of the declarations found in the translated source, used to rewrite their
 /// uses. Its state persists across calls until _g427 or _g2324 clears it.
 /// </summary>
-internal static class _g2318
+internal static class SourceDeclarationRegistry
 {
     internal static bool _g1601(string name)
     {
