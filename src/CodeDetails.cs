@@ -605,7 +605,7 @@ internal static class CodeDetails
                                 if (ConverterSettings.ConvertAutomaticPropertiesToFields && OrdinalStringExtensions.IndexOfOrdinal(self, "private set") == -1  &&
                                     OrdinalStringExtensions.IndexOfOrdinal(self, "private get") == -1)
                                 {
-                                    _g360.ConvertEmptyBodyToDeclaration(ref self, ref kind, null);
+                                    StatementRewrites.ConvertEmptyBodyToDeclaration(ref self, ref kind, null);
                                 }
                                 else if (pass == _g1359.Members)
                                 {

@@ -324,7 +324,7 @@ static class ConversionPasses
                             }
                             else if (ConversionController.IsCLI)
                             {
-                                _g360._g364(ref line);
+                                StatementRewrites.ConvertLambdaArrow(ref line);
                                 DeclarationConverter.ConvertLambdas(ref line, lines, ref insertIndex);
                                 if (StatementConversion.ConvertAnonymousMethods(ref line, lines, lineIndex, deferredLines, state._g2083, state.CurrentMemberSourceName))
                                 {
@@ -1159,7 +1159,7 @@ static class ConversionPasses
 
                                             // Runs for every switch, whether or not it is
                                             // converted.
-                                            _g360._g363(lines, lineIndex, ref state._g2105);
+                                            StatementRewrites.ConvertGotoCase(lines, lineIndex, ref state._g2105);
                                             if (switchBlock.HasHeader)
                                             {
                                                 goto finishLine;
@@ -1476,7 +1476,7 @@ static class ConversionPasses
 
                                 if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                 {
-                                    _g360._g361(ref line, lineKind);
+                                    StatementRewrites.CheckForAwait(ref line, lineKind);
                                     DeclarationConverter.ConvertGenericArguments(ref line);
                                     DeclarationConverter.ConvertIsOperator(ref line);
                                     DeclarationConverter.ConvertTypeOf(ref line);
@@ -1558,7 +1558,7 @@ static class ConversionPasses
                                     SourceDeclarationRegistry._g2352(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
                                     SourceDeclarationRegistry._g2351(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
                                     SourceDeclarationRegistry._g2353(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    _g360._g365(ref line, state._g2079, CSharpSource.IsFrameworkType, lines, lineIndex);
+                                    StatementRewrites.ConvertCoalesceOperator(ref line, state._g2079, CSharpSource.IsFrameworkType, lines, lineIndex);
                                     DeclarationConverter.ConvertCollectionInitializers(ref line);
                                     StatementConversion.AddImplicitArrayType(ref line);
                                     if (ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences && ConversionController.IsNative && !ConverterSettings.ConvertDeclspecProperties)

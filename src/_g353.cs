@@ -64,7 +64,7 @@ internal static class _g353
 
 		_g468._g472(lines);
 
-		_g360._g362(lines);
+		StatementRewrites.ConvertBlockComments(lines);
 
 		StringBuilder output = new StringBuilder();
 		string line = "";

@@ -14,10 +14,10 @@ using _g366 = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
 using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 using _g1721 = BasicType;
 
-internal static class _g360
+internal static class StatementRewrites
 {
 	// Reports "await" usage, which has no equivalent in the target language.
-	internal static void _g361(ref string code, _g366 language)
+	internal static void CheckForAwait(ref string code, _g366 language)
 	{
 	   // Only plain statement lines (Other) are scanned, as in the rewrites General.CheckForAwait
 	   // and StatementAdjustments.CheckAwaitOperator; declarations are not.
@@ -37,7 +37,7 @@ internal static class _g360
 		}
 	}
 
-	internal static void _g362(List<string> lines)
+	internal static void ConvertBlockComments(List<string> lines)
 	{
 		_g468._g471(lines);
 
@@ -268,7 +268,7 @@ internal static class _g360
 	/// line right after it. An existing one is reused, and caseLabelCount keeps new names unique
 	/// across calls.
 	/// </summary>
-	internal static void _g363(List<string> lines, int startLine, ref int caseLabelCount)
+	internal static void ConvertGotoCase(List<string> lines, int startLine, ref int caseLabelCount)
 	{
 		List<string> gotoLines = new List<string>();
 		_g468._g483(lines, CSharpKeywords.Goto, startLine + 1, false, true, gotoLines);
@@ -344,7 +344,7 @@ internal static class _g360
 	}
 
 	// Converts "=>" lambda syntax into the target language's lambda form.
-	internal static void _g364(ref string code)
+	internal static void ConvertLambdaArrow(ref string code)
 	{
 		// Only the first "=>" in the string is handled.
 		if (OrdinalStringExtensions.EndsWithOrdinal(code, "=>"))
@@ -389,7 +389,7 @@ internal static class _g360
 	}
 
 	// Converts the coalesce operator "x ?? y" into a conditional expression.
-	internal static void _g365(ref string code, StringBuilder declarations, TypeIsValueTypeDelegate typeIsValueType, List<string> lines, int lineIndex)
+	internal static void ConvertCoalesceOperator(ref string code, StringBuilder declarations, TypeIsValueTypeDelegate typeIsValueType, List<string> lines, int lineIndex)
 	{
 		// Starting at -2 makes the first search begin at 0. Each later search begins just past the
 		// previous "??".
