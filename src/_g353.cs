@@ -1277,7 +1277,7 @@ internal static class _g353
 
 		List<string> headerLines = new List<string>();
 		Stack<string> namespaces = new Stack<string>();
-		Stack<_g465> braceCounters = new Stack<_g465>();
+		Stack<NamespaceBraceCounter> braceCounters = new Stack<NamespaceBraceCounter>();
 
 		bool pastHeader = false;
 
@@ -1302,7 +1302,7 @@ internal static class _g353
 				if (line.Trim() == "{")
 				{
 					if (braceCounters.Count > 0)
-						++braceCounters.Peek()._g466;
+						++braceCounters.Peek().OpenBraces;
 				}
 				else if (_g468._g481(line.Trim()))
 				{
@@ -1310,9 +1310,9 @@ internal static class _g353
 					{
 						// Each namespace has its own brace counter. The namespace is left when its
 						// counter comes back to 0.
-						--braceCounters.Peek()._g466;
+						--braceCounters.Peek().OpenBraces;
 
-						if (braceCounters.Peek()._g466 == 0)
+						if (braceCounters.Peek().OpenBraces == 0)
 						{
 							namespaces.Pop();
 							braceCounters.Pop();
@@ -1333,7 +1333,7 @@ internal static class _g353
 						if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] {}), CSharpKeywords.Namespace + " "))
 						{
 							namespaces.Push(CSharpConverter.GetNamespaceName(line));
-							braceCounters.Push(new _g465());
+							braceCounters.Push(new NamespaceBraceCounter());
 							pastHeader = true;
 						}
 						else

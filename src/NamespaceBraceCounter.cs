@@ -2,7 +2,7 @@
 /// Counts the braces opened and not yet closed inside one namespace while _g353._g359 reads a
 /// file; the namespace ends when the count comes back to 0.
 /// </summary>
-internal class _g465
+internal class NamespaceBraceCounter
 {
-    internal int _g466 = 0;
+    internal int OpenBraces = 0;
 }
