@@ -8,7 +8,7 @@ using System.Reflection;
 /// project references (each added by _g108); the core table (CoreAssemblyTypeTable) holds the framework types.
 /// Types are found by qualified name, or by short name through the namespaces the converted
 /// source imports. Interfaces also get a shape record (_g2234: base interfaces, events and
-/// method/property signatures) for the interface searches of _g471.
+/// method/property signatures) for the interface searches of DeclarationLineParser.
 /// </summary>
 internal class _g107
 {
@@ -137,25 +137,25 @@ internal class _g107
     /// </summary>
     internal bool _g76(string typeName)
     {
-        return _g471._g521(typeName, GetInterfaceShapes(typeName));
+        return DeclarationLineParser._g521(typeName, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
     /// Which interface of the table (or of its base interfaces) declares the method; see
-    /// _g471._g79.
+    /// DeclarationLineParser._g79.
     /// </summary>
     internal bool _g79(string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf)
     {
-        return _g471._g79(false, typeName, typeArguments, typeParameterCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, skipSelf, GetInterfaceShapes(typeName));
+        return DeclarationLineParser._g79(false, typeName, typeArguments, typeParameterCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, skipSelf, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
     /// Which interface of the table (or of its base interfaces) declares the event; see
-    /// _g471.ElvaLin_g80.
+    /// DeclarationLineParser.ElvaLin_g80.
     /// </summary>
     internal bool ElvaLin_g80(string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf)
     {
-        return _g471.ElvaLin_g80(false, typeName, memberName, typeParameterCount, out declaringType, skipSelf, GetInterfaceShapes(typeName));
+        return DeclarationLineParser.ElvaLin_g80(false, typeName, memberName, typeParameterCount, out declaringType, skipSelf, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
@@ -422,7 +422,7 @@ internal class _g107
 
     /// <summary>
     /// Records an interface: its base interfaces (name, type-argument text, count), its events by
-    /// name, and its methods and properties by signature key (_g471._g523).
+    /// name, and its methods and properties by signature key (DeclarationLineParser._g523).
     /// </summary>
     private void AddInterfaceShape(string key, Type type)
     {
@@ -470,7 +470,7 @@ internal class _g107
                 if (parameterTypes == null)
                     parameterTypes = new List<string>();
 
-                parameterTypes.Add(_g471._g518(parameterType, parameterArguments, parameterSuffix, isGeneric, parameterIndex, argumentIndex));
+                parameterTypes.Add(DeclarationLineParser._g518(parameterType, parameterArguments, parameterSuffix, isGeneric, parameterIndex, argumentIndex));
             }
 
             shape._g2239(method.Name, parameters.Length, parameterTypes, GetShapeTypeName(method.ReturnType));

@@ -36,7 +36,7 @@ internal class _g2234 : IDeclaredType
     {
         // The key combines the name, count, arguments and text, so entries that differ only in
         // text are stored separately.
-        String key = _g471._g523(typeName, count, arguments, text);
+        String key = DeclarationLineParser._g523(typeName, count, arguments, text);
         if (!_g2237.ContainsKey(key))
         {
             _g2237.Add(key, new _g2228(typeName, text, count));

@@ -2089,7 +2089,7 @@ internal static class _g468
 	/// <summary>
 	/// Handles the preserve marker. A line starting with it is kept verbatim, minus the marker. A
 	/// marker later in a line splits off the rest as preservedComment. The continue-code marker set
-	/// by _g471 is stripped and reported through continuesCode.
+	/// by DeclarationLineParser is stripped and reported through continuesCode.
 	/// </summary>
 	internal static void _g526(ref string line, out string preservedComment, out bool isPreservedLine, out bool continuesCode)
 	{

@@ -9,7 +9,7 @@ using _g1538 = TypeKind;
 using _g1679 = PrimitiveTypeCode;
 using ElvaLin_g470 = LineType;
 
-internal static class _g471
+internal static class DeclarationLineParser
 {
 	#region Fields
 
