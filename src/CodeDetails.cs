@@ -376,7 +376,7 @@ internal static class CodeDetails
                 {
                     if (self == "ignore") { continue; }
 
-                    _g659._g666(self, "AcquireCodeDetailsPass(" + pass.ToString() + ")", fileName, false);
+                    CodeDetailsDiagnostics.RecordLine(self, "AcquireCodeDetailsPass(" + pass.ToString() + ")", fileName, false);
                     if (self.Trim().Length == 0 || OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpSource.CommentPrefix)) { continue; }
                     ConverterWarningsNotes.ResetState();
 
@@ -1150,7 +1150,7 @@ internal static class CodeDetails
             _g1259._g1271 = false;
 
             // Snippets with no file name are logged under "snippet".
-            _g659.Copyright_LorriVik_g665(fileName.Length > 0 ? fileName : "snippet", (Environment.TickCount - startTicks), "ACD");
+            CodeDetailsDiagnostics.EndScan(fileName.Length > 0 ? fileName : "snippet", (Environment.TickCount - startTicks), "ACD");
         }
     }
 

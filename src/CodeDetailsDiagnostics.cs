@@ -2,14 +2,14 @@
 /// Lets the code-details scans write the lines they read to the diagnostics record of _g754, like
 /// the conversion passes do, when diagnostics mode is on.
 /// </summary>
-internal static class _g659
+internal static class CodeDetailsDiagnostics
 {
     private static string currentPass = "";
 
     /// <summary>
     /// Records one line; the first line of a new pass starts a new record under the pass name.
     /// </summary>
-    internal static void _g666(string line, string passName, string fileName, bool flag)
+    internal static void RecordLine(string line, string passName, string fileName, bool flag)
     {
         if (!_g754._g755)
         {
@@ -26,7 +26,7 @@ internal static class _g659
     /// <summary>
     /// Ends the record of a scan with the time it took, in milliseconds, and writes it out.
     /// </summary>
-    internal static void Copyright_LorriVik_g665(string fileName, int milliseconds, string passTag)
+    internal static void EndScan(string fileName, int milliseconds, string passTag)
     {
         if (!_g754._g755)
         {
