@@ -1,5 +1,5 @@
 /// <summary>
-/// Lets the code-details scans write the lines they read to the diagnostics record of _g754, like
+/// Lets the code-details scans write the lines they read to the diagnostics record of ConversionDiagnostics, like
 /// the conversion passes do, when diagnostics mode is on.
 /// </summary>
 internal static class CodeDetailsDiagnostics
@@ -11,16 +11,16 @@ internal static class CodeDetailsDiagnostics
     /// </summary>
     internal static void RecordLine(string line, string passName, string fileName, bool flag)
     {
-        if (!_g754._g755)
+        if (!ConversionDiagnostics.Enabled)
         {
             return;
         }
         if (passName != currentPass)
         {
             currentPass = passName;
-            _g754._g756(fileName, passName);
+            ConversionDiagnostics.BeginPass(fileName, passName);
         }
-        _g754._g757(line);
+        ConversionDiagnostics.RecordLine(line);
     }
 
     /// <summary>
@@ -28,12 +28,12 @@ internal static class CodeDetailsDiagnostics
     /// </summary>
     internal static void EndScan(string fileName, int milliseconds, string passTag)
     {
-        if (!_g754._g755)
+        if (!ConversionDiagnostics.Enabled)
         {
             return;
         }
-        _g754._g757("--- " + passTag + " " + fileName + ": " + milliseconds + " ms");
-        _g754._g758();
+        ConversionDiagnostics.RecordLine("--- " + passTag + " " + fileName + ": " + milliseconds + " ms");
+        ConversionDiagnostics.EndPass();
         currentPass = "";
     }
 }

@@ -59,9 +59,9 @@ static class ConversionPasses
     /// </summary>
     internal static string RunMainPass(string source, bool addRootScope, bool isSubPass, bool startInBody, bool splitFiles, out string sourceText, string fileName, string headerName)
     {
-        if (!isSubPass && _g754._g755)
+        if (!isSubPass && ConversionDiagnostics.Enabled)
         {
-            _g754._g756(fileName, "MainPass");
+            ConversionDiagnostics.BeginPass(fileName, "MainPass");
         }
         // Starts equal to splitFiles but can be switched off and back on per type. Inside a type
         // with template parameters, bodies must stay in the header.
@@ -181,9 +181,9 @@ static class ConversionPasses
                     continue;
                 }
                 line = lines[lineIndex].TrimEnd('\r');
-                if (_g754._g755)
+                if (ConversionDiagnostics.Enabled)
                 {
-                    _g754._g757(line);
+                    ConversionDiagnostics.RecordLine(line);
                 }
 
                 if (!isSubPass)
@@ -1834,9 +1834,9 @@ static class ConversionPasses
 
         }
 
-        if (_g754._g755)
+        if (ConversionDiagnostics.Enabled)
         {
-            _g754._g758();
+            ConversionDiagnostics.EndPass();
         }
 
         if (!isSubPass)
@@ -1887,9 +1887,9 @@ static class ConversionPasses
     internal static string RunFinalPass(string source, bool isCompleteFile, bool isSourceFile, out bool needsHelperCode, string fileName)
     {
         needsHelperCode = false;
-        if (_g754._g755)
+        if (ConversionDiagnostics.Enabled)
         {
-            _g754._g756(fileName, "FinalPass");
+            ConversionDiagnostics.BeginPass(fileName, "FinalPass");
         }
 
         StringBuilder result = new StringBuilder();
@@ -1912,9 +1912,9 @@ static class ConversionPasses
             if (!(lines[lineIndex] == "ignore"))
             {
                 line = lines[lineIndex].TrimEnd('\r');
-                if (_g754._g755)
+                if (ConversionDiagnostics.Enabled)
                 {
-                    _g754._g757(line);
+                    ConversionDiagnostics.RecordLine(line);
                 }
 
                 ConverterWarningsNotes.ResetState();
@@ -2121,9 +2121,9 @@ static class ConversionPasses
 
         }
 
-        if (_g754._g755)
+        if (ConversionDiagnostics.Enabled)
         {
-            _g754._g758();
+            ConversionDiagnostics.EndPass();
         }
 
         // Partial fragments always end with a line break so they can be joined to other text.

@@ -1124,18 +1124,18 @@ internal class MenuAndToolbarControl : UserControl
 			return;
 		}
 
-		if (_g754._g755)
+		if (ConversionDiagnostics.Enabled)
 		{
 			if (MessageBox.Show(this, "Leave diagnostics mode?", Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
-				_g754._g755 = false;
+				ConversionDiagnostics.Enabled = false;
 			}
 		}
 		else if (toolbarDoubleClicked)
 		{
 			if (MessageBox.Show(this, "Enter diagnostics mode?", Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
-				_g754._g755 = true;
+				ConversionDiagnostics.Enabled = true;
 			}
 		}
 		else

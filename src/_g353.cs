@@ -50,8 +50,8 @@ internal static class _g353
 	{
 		_g1259._g1267 = checkLines;
 
-		if (_g754._g755)
-			_g754._g756(fileName, "CleanupPass");
+		if (ConversionDiagnostics.Enabled)
+			ConversionDiagnostics.BeginPass(fileName, "CleanupPass");
 		
 		lineCount = 0;
 
@@ -114,8 +114,8 @@ internal static class _g353
 					line = line.Substring(0, carriageReturn);
 				}
 
-				if (_g754._g755)
-					_g754._g757(line);
+				if (ConversionDiagnostics.Enabled)
+					ConversionDiagnostics.RecordLine(line);
 
 				CommonUtilities.ReplaceCurlyQuotes(ref line);
 
@@ -507,8 +507,8 @@ internal static class _g353
 
 		lineCount = lines.Count - blankLines;
 
-		if (_g754._g755)
-			_g754._g758();
+		if (ConversionDiagnostics.Enabled)
+			ConversionDiagnostics.EndPass();
 
 		return output.ToString();
 	}

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The table of the types declared in the source that have indexers, asked before the library
-/// tables of LibraryTypeTables: _g757 files each indexer under its type's qualified and short name while the
+/// tables of LibraryTypeTables: RecordLine files each indexer under its type's qualified and short name while the
 /// source is read. A type without indexers is not in the table, and its lookups fall through to
 /// the library tables.
 /// </summary>

@@ -3,11 +3,11 @@ using System.IO;
 using System.Text;
 
 /// <summary>
-/// While diagnostics mode (_g755) is on, each conversion pass records the lines it reads, and the
+/// While diagnostics mode (Enabled) is on, each conversion pass records the lines it reads, and the
 /// record is appended to a text file in the temporary folder when the pass ends, so the last line
 /// read before a failure can be found.
 /// </summary>
-internal static partial class _g754
+internal static partial class ConversionDiagnostics
 {
     private static StringBuilder passLines = new StringBuilder();
 
@@ -22,7 +22,7 @@ internal static partial class _g754
     /// <summary>
     /// Starts the record of one pass over one file.
     /// </summary>
-    internal static void _g756(string fileName, string passName)
+    internal static void BeginPass(string fileName, string passName)
     {
         passLines = new StringBuilder();
         passLines.AppendLine("=== " + passName + (string.IsNullOrEmpty(fileName) ? "" : " (" + fileName + ")") + " " + DateTime.Now.ToString("s"));
@@ -31,7 +31,7 @@ internal static partial class _g754
     /// <summary>
     /// Records one line as the pass reads it.
     /// </summary>
-    internal static void _g757(string line)
+    internal static void RecordLine(string line)
     {
         passLines.AppendLine(line);
     }
@@ -40,7 +40,7 @@ internal static partial class _g754
     /// Ends the pass and appends its record to the log file. A failure to write is ignored, so
     /// diagnostics never stop a conversion.
     /// </summary>
-    internal static void _g758()
+    internal static void EndPass()
     {
         try
         {
