@@ -1211,7 +1211,7 @@ internal static class AssemblyTypeHelper
                         varName = pieces[info._g766];
                 }
 
-                _g757._g758(info._g761, info._g762, info._g760, varName, info._g763);
+                IndexerRecorder.RecordIndexer(info._g761, info._g762, info._g760, varName, info._g763);
             }
         }
     }

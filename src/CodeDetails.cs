@@ -685,7 +685,7 @@ internal static class CodeDetails
                                                 int attribute_start_index, attribute_end_index;
                                                 DeclarationLineParser._g506(self, true, out attribute_start_index, out attribute_end_index);
                                                 string attributeString = DeclarationLineParser._g509(self);
-                                                _g757._g758(attribute_start_index, attribute_end_index, returnDataTypeExpression, attributeString, false);
+                                                IndexerRecorder.RecordIndexer(attribute_start_index, attribute_end_index, returnDataTypeExpression, attributeString, false);
                                             }
                                         }
                                     }

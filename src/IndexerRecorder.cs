@@ -6,13 +6,13 @@ using System;
 /// a type takes over from its base class. Each is filed in the user type table (_g841) under the
 /// type being read, so a variable of that type knows its element type.
 /// </summary>
-internal static class _g757
+internal static class IndexerRecorder
 {
     /// <summary>
     /// Files an indexer of the current type (_g1259._g1298, also under its short name): its
     /// parameter counts (either order), name, type text and whether it ends in a params array.
     /// </summary>
-    internal static void _g758(int parameterCount, int requiredParameterCount, string name, string typeText, bool flag)
+    internal static void RecordIndexer(int parameterCount, int requiredParameterCount, string name, string typeText, bool flag)
     {
         if (typeText == null || typeText.Length == 0)
         {
