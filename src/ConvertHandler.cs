@@ -350,7 +350,7 @@ static class ConvertHandler
         // none of the later passes and never reach codeFilePathsList.
         if (!MultiFileAnalysis)
      {
-      Dictionary<string, _g768> typeNameParameters = new Dictionary<string, _g768>();
+      Dictionary<string, MergedPartialType> typeNameParameters = new Dictionary<string, MergedPartialType>();
       bool conversionOccurred = false;
       for (int index = 0; index < codeFilePathsList2.Count; index++)
       {
@@ -689,11 +689,11 @@ static class ConvertHandler
     /// type, e.g. "Ns.Form1" gives "Form1.h" (with the file suffix setting); a name already taken
     /// gets " - 2", " - 3" and so on.
     /// </summary>
-    private static void WriteMergedTypeFiles(Dictionary<string, _g768> types, List<string> codeFilePaths)
+    private static void WriteMergedTypeFiles(Dictionary<string, MergedPartialType> types, List<string> codeFilePaths)
     {
-        foreach (KeyValuePair<string, _g768> pair in types)
+        foreach (KeyValuePair<string, MergedPartialType> pair in types)
         {
-            _g768 type = pair.Value;
+            MergedPartialType type = pair.Value;
             string typeName = pair.Key;
             int genericIndex = typeName.IndexOf(" - generic", StringComparison.Ordinal);
             if (genericIndex > -1)

@@ -1262,7 +1262,7 @@ internal static class _g353
 	/// into types. The key is namespace.name, plus " - generic" and a count when there are several
 	/// type parameters.
 	/// </summary>
-	internal static void _g359(string source, string filePath, Dictionary<string, _g768> types, Encoding encoding, out bool typesFound, out bool fileDeleted)
+	internal static void _g359(string source, string filePath, Dictionary<string, MergedPartialType> types, Encoding encoding, out bool typesFound, out bool fileDeleted)
 	{
 		typesFound = false;
 		fileDeleted = false;
@@ -1416,7 +1416,7 @@ internal static class _g353
 									{
 										string directory = Path.GetDirectoryName(filePath);
 
-										types.Add(key, new _g768(typeKind, header, genericParameters, constraints, headerLines, "", baseTypes, typeLines, namespaces, directory, encoding));
+										types.Add(key, new MergedPartialType(typeKind, header, genericParameters, constraints, headerLines, "", baseTypes, typeLines, namespaces, directory, encoding));
 									}
 
 									typeLines.Clear();

@@ -6,7 +6,7 @@ using System.Text;
 /// declaration of its first part, the using lines and other header lines of the files it came
 /// from, and the body lines of every part, in the order the parts were read.
 /// </summary>
-internal class _g768
+internal class MergedPartialType
 {
     internal TypeKind Kind;
     internal string Header;
@@ -23,7 +23,7 @@ internal class _g768
     /// <summary>
     /// The lists given are copied, since the caller reuses them for the next type.
     /// </summary>
-    internal _g768(TypeKind kind, string header, string genericParameters, string constraints, List<string> headerLines, string leadingComments, string baseTypes, List<string> bodyLines, Stack<string> namespaces, string directory, Encoding encoding)
+    internal MergedPartialType(TypeKind kind, string header, string genericParameters, string constraints, List<string> headerLines, string leadingComments, string baseTypes, List<string> bodyLines, Stack<string> namespaces, string directory, Encoding encoding)
     {
         Kind = kind;
         Header = header;
