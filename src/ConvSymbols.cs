@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using ScopeType = VariableScope;
-using ReferencesMode = _g990;
+using ReferencesMode = MethodCallShape;
 using RuleTarget = MemberCategory;
 using ConvStrings = StringFunctions;
 

@@ -1,6 +1,6 @@
 using _g121 = BracketType;
 using _g1796 = VariableScope;
-using _g1006 = _g990;
+using _g1006 = MethodCallShape;
 using _g1013 = CodeOrigin;
 /// <summary>
 /// One user-defined rule that rewrites a source member (property, method or constructor) into a

@@ -41,7 +41,7 @@ internal class MethodDeclarationRecord
             this._g2291 = null;
         }
         // The fourth argument is true whenever there is at least one parameter.
-        this._g2290 = new _g990(this._g991, this._g992, this._g993, (this._g995 > 0), this._g995, this._g2288);
+        this._g2290 = new MethodCallShape(this._g991, this._g992, this._g993, (this._g995 > 0), this._g995, this._g2288);
     }
 
     internal string _g760;
@@ -62,7 +62,7 @@ internal class MethodDeclarationRecord
     internal int _g995 = 0;
     internal int _g2288 = -1;
     internal List<ElvaLin_g2240> _g1877 = null;
-    internal _g990 _g2290 = null;
+    internal MethodCallShape _g2290 = null;
     internal _g2201 _g2291 = null;
 
     /// <summary>

@@ -237,7 +237,7 @@ internal static class SourceDeclarationRegistry
             // extended type. Swapping these two lines would lose the declaring class.
             extensionMethod._g2280 = extensionMethod._g1793;
             extensionMethod._g1793 = parameters[0]._g2166;
-            extensionMethod._g2290._g997 = parameters[0]._g1798;
+            extensionMethod._g2290.ExtendedType = parameters[0]._g1798;
             extensionMethod._g1874 = parameters[0].ElvaLin_g1500.Length > 0;
             // With the _g307._g319 setting on, the extension copy goes into the general method
             // lookup and the method returns at once. The static method itself is then kept neither
@@ -974,7 +974,7 @@ internal static class SourceDeclarationRegistry
             k++)
             {
                 // This pass and _g2352 split the enclosing class's members on _g1872, and both
-                // leave out _g992 members. This one uses Global scope.
+                // leave out IsOverride members. This one uses Global scope.
                 if (methods[k]._g2254 || methods[k]._g2255)
                 {
                     if (!(methods[k]._g1872) && !(methods[k]._g992))
@@ -1065,7 +1065,7 @@ internal static class SourceDeclarationRegistry
         Dictionary<string, string> seenMemberNames = null;
         int memberAccessIndex = -1;
         // Each distinct name after _g2121._g2162 is processed once. ReplaceMethodCalls already
-        // rewrites every occurrence, so later repeats are skipped. Only _g992 candidates whose
+        // rewrites every occurrence, so later repeats are skipped. Only IsOverride candidates whose
         // _g1793 matches the name are used.
         while ((memberAccessIndex = StringFunctions.IndexOfUnqualified(code, CSharpKeywords.New, memberAccessIndex + 1, false, true)) > -1)
         {
@@ -1107,7 +1107,7 @@ internal static class SourceDeclarationRegistry
         //static and instance for ids of form: ClassName1.ClassName2...Method
         var dotIndex = -1;
         // The code may be rewritten inside this loop, so dotIndex refers to the text as already
-        // changed. Each distinct identifier after a dot is looked up once. Non-_g992 candidates
+        // changed. Each distinct identifier after a dot is looked up once. Non-IsOverride candidates
         // are rewritten with Global scope.
         while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(code, '.', dotIndex + 1)) > -1)
         {
@@ -1389,7 +1389,7 @@ internal static class SourceDeclarationRegistry
         Dictionary<string, string> seenIdentifiers = null;
         var dotIndex = -1;
         // This works like the identifier scan in _g2353, but every candidate from the public
-        // delegate lookup is rewritten with Global scope, without any _g992 filter.
+        // delegate lookup is rewritten with Global scope, without any IsOverride filter.
         while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(code, '.', dotIndex + 1)) > -1)
         {
             if (dotIndex == code.Length - 1)

@@ -1,26 +1,26 @@
 /// <summary>
 /// The call shape of a method, as its calls are matched: whether it returns a value, overrides or
 /// is const, whether it has parameters, how many, and where the parameters with default values
-/// start (-1 when none has one). _g997 is the extended type of an extension method.
+/// start (-1 when none has one). ExtendedType is the extended type of an extension method.
 /// </summary>
-internal class _g990
+internal class MethodCallShape
 {
-    internal bool _g991;
-    internal bool _g992;
-    internal bool _g993;
-    internal bool _g994;
-    internal int _g995;
-    internal int _g996;
-    internal string _g997 = "";
+    internal bool ReturnsValue;
+    internal bool IsOverride;
+    internal bool IsConstMethod;
+    internal bool HasParameters;
+    internal int ParameterCount;
+    internal int DefaultParameterStart;
+    internal string ExtendedType = "";
 
-    internal _g990(bool returnsValue, bool isOverride, bool isConstMethod, bool hasParameters, int parameterCount, int defaultParameterStart)
+    internal MethodCallShape(bool returnsValue, bool isOverride, bool isConstMethod, bool hasParameters, int parameterCount, int defaultParameterStart)
     {
-        this._g991 = returnsValue;
-        this._g992 = isOverride;
-        this._g993 = isConstMethod;
-        this._g994 = hasParameters;
-        this._g995 = parameterCount;
-        this._g996 = defaultParameterStart;
+        this.ReturnsValue = returnsValue;
+        this.IsOverride = isOverride;
+        this.IsConstMethod = isConstMethod;
+        this.HasParameters = hasParameters;
+        this.ParameterCount = parameterCount;
+        this.DefaultParameterStart = defaultParameterStart;
     }
 
     // The names under which ConvSymbols (the reference search of SourceDeclarationRegistry) reads this call shape.
@@ -32,7 +32,7 @@ internal class _g990
     /// </summary>
     internal bool Evs_AllowChained
     {
-        get { return this._g991; }
+        get { return this.ReturnsValue; }
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ internal class _g990
     /// </summary>
     internal bool Evs_ForceGlobal
     {
-        get { return this._g992; }
+        get { return this.IsOverride; }
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ internal class _g990
     /// </summary>
     internal bool Evs_Strict
     {
-        get { return this._g993; }
+        get { return this.IsConstMethod; }
     }
 
     /// <summary>
@@ -56,17 +56,17 @@ internal class _g990
     /// </summary>
     internal bool Evs_UpdateComputation
     {
-        get { return this._g994; }
+        get { return this.HasParameters; }
     }
 
     internal int Evs_MaxParams
     {
-        get { return this._g995; }
+        get { return this.ParameterCount; }
     }
 
     internal int Evs_MinParams
     {
-        get { return this._g996; }
+        get { return this.DefaultParameterStart; }
     }
 
     /// <summary>
@@ -74,6 +74,6 @@ internal class _g990
     /// </summary>
     internal string Evs_ForceGlobalClass
     {
-        get { return this._g997; }
+        get { return this.ExtendedType; }
     }
 }
