@@ -7,7 +7,7 @@ using TextHelper = OrdinalStringExtensions;
 using BracketKind = BracketType;
 using Keywords = CSharpKeywords;
 using ProjectType = CodeLanguage;
-using ParameterSignature = ElvaLin_g2240;
+using ParameterSignature = MethodParameter;
 
 internal static class GenericsHelper
 {
@@ -115,7 +115,7 @@ internal static class GenericsHelper
 		bool usesTypeGenerics = false;
 		foreach (ParameterSignature parameter in parameters)
 		{
-			if (parameter._g1893.UsesTypeGenerics)
+			if (parameter.GenericFlags.UsesTypeGenerics)
 			{
 				usesTypeGenerics = true;
 				break;
@@ -135,7 +135,7 @@ internal static class GenericsHelper
 
 		for (int i = 0; i < parameters.Count; i++)
 		{
-			if (parameters[i]._g1893.TypeParameterIndex > -1 || parameters[i]._g1893.TypeArgumentIndex > -1)
+			if (parameters[i].GenericFlags.TypeParameterIndex > -1 || parameters[i].GenericFlags.TypeArgumentIndex > -1)
 			{
 				// Missing trailing arguments (optional or params) are skipped rather than treated
 				// as errors; any gap they leave makes the result incomplete below.
@@ -160,14 +160,14 @@ internal static class GenericsHelper
 							innerArgument = "";
 						}
 
-						if (parameters[i]._g1893.TypeParameterIndex > -1)
+						if (parameters[i].GenericFlags.TypeParameterIndex > -1)
 						{
-							if (parameters[i]._g1893.TypeParameterIndex > highestIndex)
+							if (parameters[i].GenericFlags.TypeParameterIndex > highestIndex)
 							{
-								highestIndex = parameters[i]._g1893.TypeParameterIndex;
+								highestIndex = parameters[i].GenericFlags.TypeParameterIndex;
 							}
 
-							if (!typeArguments.ContainsKey(parameters[i]._g1893.TypeParameterIndex))
+							if (!typeArguments.ContainsKey(parameters[i].GenericFlags.TypeParameterIndex))
 							{
 								String typeArgument;
 								if (innerArgument.Length > 0)
@@ -195,19 +195,19 @@ internal static class GenericsHelper
 								{
 									typeArgument += suffix;
 								}
-								typeArguments.Add(parameters[i]._g1893.TypeParameterIndex, typeArgument);
+								typeArguments.Add(parameters[i].GenericFlags.TypeParameterIndex, typeArgument);
 							}
 						}
-						else if (parameters[i]._g1893.TypeArgumentIndex > -1)
+						else if (parameters[i].GenericFlags.TypeArgumentIndex > -1)
 						{
-							if (parameters[i]._g1893.TypeArgumentIndex > highestIndex)
+							if (parameters[i].GenericFlags.TypeArgumentIndex > highestIndex)
 							{
-								highestIndex = parameters[i]._g1893.TypeArgumentIndex;
+								highestIndex = parameters[i].GenericFlags.TypeArgumentIndex;
 							}
 
-							if (!typeArguments.ContainsKey(parameters[i]._g1893.TypeArgumentIndex))
+							if (!typeArguments.ContainsKey(parameters[i].GenericFlags.TypeArgumentIndex))
 							{
-								typeArguments.Add(parameters[i]._g1893.TypeArgumentIndex, innerArgument);
+								typeArguments.Add(parameters[i].GenericFlags.TypeArgumentIndex, innerArgument);
 							}
 						}
 					}

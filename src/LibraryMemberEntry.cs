@@ -26,7 +26,7 @@ internal class LibraryMemberEntry
     /// </summary>
     internal bool HasSetter = false;
     internal int _g1876 = 0;
-    internal List<ElvaLin_g2240> _g1877 = null;
+    internal List<MethodParameter> _g1877 = null;
     internal string _g1878 = "";
     internal string _g1879 = "";
     internal string _g1880 = "";

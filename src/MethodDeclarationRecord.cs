@@ -4,7 +4,7 @@ internal class MethodDeclarationRecord
 {
     private MethodDeclarationRecord() {}
 
-    internal MethodDeclarationRecord(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<ElvaLin_g2240> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
+    internal MethodDeclarationRecord(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<MethodParameter> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
     {
         this._g760 = name;
         this._g2058 = ownerName;
@@ -61,7 +61,7 @@ internal class MethodDeclarationRecord
     internal bool _g2286 = false;
     internal int _g995 = 0;
     internal int _g2288 = -1;
-    internal List<ElvaLin_g2240> _g1877 = null;
+    internal List<MethodParameter> _g1877 = null;
     internal MethodCallShape _g2290 = null;
     internal _g2201 _g2291 = null;
 

@@ -146,7 +146,7 @@ internal static class SourceDeclarationRegistry
         bool hasGetter = false;
         bool hasSetter = false;
         int parameterListIndex;
-        // Constructors, and headers containing the _g2121._g2194 or _g2121._g2166 keyword, are
+        // Constructors, and headers containing the _g2121._g2194 or _g2121.TypeName keyword, are
         // classified as neither method nor property. Their getter and setter flags stay false.
         if (!(isConstructor || (StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Void, 0, false, true) != -1 || StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Operator, 0, false, true) != -1)))
         {
@@ -217,7 +217,7 @@ internal static class SourceDeclarationRegistry
 
         int parameterCount;
         int requiredCount;
-        List<ElvaLin_g2240> parameters;
+        List<MethodParameter> parameters;
         // This also runs for properties. parameters can come back null (see ParseParameters).
         ParseParameters(header, typeParameters, false, out parameterCount, out requiredCount, out parameters);
 
@@ -229,16 +229,16 @@ internal static class SourceDeclarationRegistry
         // header text proves the list is not empty.
         if (isStatic && StringFunctions.IndexOfUnqualified(header, "(" + CSharpKeywords.This + " ", 0, false, true) > -1)
         {
-            var remainingParameters = new List<ElvaLin_g2240>();
+            var remainingParameters = new List<MethodParameter>();
             remainingParameters.AddRange(parameters);
             remainingParameters.RemoveAt(0);
-            var extensionMethod = new MethodDeclarationRecord(name, parameters[0]._g2166, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
+            var extensionMethod = new MethodDeclarationRecord(name, parameters[0].TypeName, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
             // The declaring class name moves to _g2280 before _g1793 is overwritten with the
             // extended type. Swapping these two lines would lose the declaring class.
             extensionMethod._g2280 = extensionMethod._g1793;
-            extensionMethod._g1793 = parameters[0]._g2166;
-            extensionMethod._g2290.ExtendedType = parameters[0]._g1798;
-            extensionMethod._g1874 = parameters[0].ElvaLin_g1500.Length > 0;
+            extensionMethod._g1793 = parameters[0].TypeName;
+            extensionMethod._g2290.ExtendedType = parameters[0].ArraySuffix;
+            extensionMethod._g1874 = parameters[0].TypeArguments.Length > 0;
             // With the _g307._g319 setting on, the extension copy goes into the general method
             // lookup and the method returns at once. The static method itself is then kept neither
             // in the per-class list nor in the name lookup.
@@ -277,7 +277,7 @@ internal static class SourceDeclarationRegistry
     /// Splits the header's parameter list. parameters stays null, and both counts stay 0, when
     /// there is no list or it is empty, so callers must allow for null.
     /// </summary>
-    private static void ParseParameters(string header, string typeParameters, bool isIndexer, out int parameterCount, out int requiredCount, out List<ElvaLin_g2240> parameters)
+    private static void ParseParameters(string header, string typeParameters, bool isIndexer, out int parameterCount, out int requiredCount, out List<MethodParameter> parameters)
     {
         parameterCount = 0;
         requiredCount = 0;
@@ -308,7 +308,7 @@ internal static class SourceDeclarationRegistry
         {
             var parameterTexts = StringFunctions.SplitOutsideNesting(parameterList, ',');
             parameterCount = parameterTexts.Length;
-            parameters = new System.Collections.Generic.List<ElvaLin_g2240>();
+            parameters = new System.Collections.Generic.List<MethodParameter>();
             requiredCount = parameterCount;
             var optionalFound = false;
             for (var k = 0;
@@ -342,7 +342,7 @@ internal static class SourceDeclarationRegistry
                 {
                     typeIndex = -1;
                 }
-                parameters.Add(new ElvaLin_g2240(parameterType, parameterSuffix, parameterGenericPart, typeIndex, typeParameterIndex));
+                parameters.Add(new MethodParameter(parameterType, parameterSuffix, parameterGenericPart, typeIndex, typeParameterIndex));
             }
         }
     }
@@ -685,7 +685,7 @@ internal static class SourceDeclarationRegistry
         string returnType = StringFunctions.FirstQualifiedIdentifier(header.Substring(keywordIndex + CSharpKeywords.Delegate.Length));
         int parameterCount;
         int requiredCount;
-        var parameters = new List<ElvaLin_g2240>();
+        var parameters = new List<MethodParameter>();
         // No type-parameter text is passed here, so no delegate parameter is matched as a type
         // parameter.
         ParseParameters(header, "", false, out parameterCount, out requiredCount, out parameters);
@@ -1220,11 +1220,11 @@ internal static class SourceDeclarationRegistry
                                 newArguments += ", ";
                             }
                             arguments[k] = arguments[k].Trim();
-                            var parameterType = method._g1877[k]._g2166;
-                            var parameterSuffix = method._g1877[k].ElvaLin_g1500;
-                            var parameterGenericPart = method._g1877[k]._g1798;
+                            var parameterType = method._g1877[k].TypeName;
+                            var parameterSuffix = method._g1877[k].TypeArguments;
+                            var parameterGenericPart = method._g1877[k].ArraySuffix;
 
-                            CommonUtilities.TryGetSignatureParts(false, callContext, arguments[k], method._g1877[k]._g1893.MethodTypeParameterIndex, qualifier, method._g1877[k]._g1893.TypeParameterIndex, ref parameterType, ref parameterSuffix, ref parameterGenericPart);
+                            CommonUtilities.TryGetSignatureParts(false, callContext, arguments[k], method._g1877[k].GenericFlags.MethodTypeParameterIndex, qualifier, method._g1877[k].GenericFlags.TypeParameterIndex, ref parameterType, ref parameterSuffix, ref parameterGenericPart);
 
                             // An argument for a string parameter is never copied into the new
                             // list. The only exception is that, with _g307._g317 on, an argument
@@ -1240,7 +1240,7 @@ internal static class SourceDeclarationRegistry
                             }
                             if (method._g1877[k].IsDelegateType)
                             {
-                                string replacement = _g178._g238(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].ElvaLin_g1500);
+                                string replacement = _g178._g238(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].TypeArguments);
                                 if (replacement != arguments[k])
                                 {
                                     argumentsChanged = true;

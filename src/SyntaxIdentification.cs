@@ -12,7 +12,7 @@ using NumericConverter = Dorbevo.NumericConverter;
 using ConversionController = Language.ConversionController;
 using ConverterSettings = CSToCPlusPlus.ConverterSettings;
 using TypeEntry = ElvaLin_g2255;
-using ParameterDescriptor = ElvaLin_g2240;
+using ParameterDescriptor = MethodParameter;
 using PrimitiveTypeInfo = ArgumentTypeConverter;
 
 #endregion
@@ -2573,7 +2573,7 @@ internal static partial class SyntaxIdentification
 	/// </summary>
 	internal static bool ArgumentMatchesParameter(string argumentString, ParameterDescriptor parameter)
 	{
-		string parameterTypeName = parameter._g2166;
+		string parameterTypeName = parameter.TypeName;
 		if (argumentString.Length == 0 || parameterTypeName.Length == 0)
 		{
 			return false;
@@ -2589,26 +2589,26 @@ internal static partial class SyntaxIdentification
 		{
 			return false;
 		}
-		if (arraySuffix.Length == 0 && parameter.ElvaLin_g2170 && !parameter._g2243)
+		if (arraySuffix.Length == 0 && parameter.HasArraySuffix && !parameter.IsParamArray)
 		{
 			return false;
 		}
-		if (arraySuffix.Length > 0 && !parameter.ElvaLin_g2170)
+		if (arraySuffix.Length > 0 && !parameter.HasArraySuffix)
 		{
 			return false;
 		}
-		if (typeArguments.Length == 0 && parameter._g1817)
+		if (typeArguments.Length == 0 && parameter.HasTypeArguments)
 		{
 			return false;
 		}
-		if (typeArguments.Length > 0 && !parameter._g1817)
+		if (typeArguments.Length > 0 && !parameter.HasTypeArguments)
 		{
 			return false;
 		}
 		PrimitiveTypeCode argumentTypeCode = GetPrimitiveTypeCode(typeName);
 		PrimitiveTypeCode parameterTypeCode;
 		bool allowsWidening;
-		PrimitiveTypeInfo primitiveTypeInfo = parameter._g2244();
+		PrimitiveTypeInfo primitiveTypeInfo = parameter.GetResolvedType();
 		if (primitiveTypeInfo == null)
 		{
 			parameterTypeCode = PrimitiveTypeCode.None;

@@ -107,7 +107,7 @@ internal class _g107
             }
 
             ParameterInfo[] parameters = invoke.GetParameters();
-            List<ElvaLin_g2240> parameterList = new List<ElvaLin_g2240>();
+            List<MethodParameter> parameterList = new List<MethodParameter>();
             int requiredCount = 0;
 
             foreach (ParameterInfo parameter in parameters)
@@ -117,7 +117,7 @@ internal class _g107
 
                 string parameterType, parameterArguments, parameterSuffix;
                 AssemblyTypeHelper.GetTypeNames(parameter.ParameterType, out parameterType, out parameterArguments, out parameterSuffix);
-                parameterList.Add(new ElvaLin_g2240(parameter.Name, parameterType, parameterSuffix, parameterArguments, new GenericConstraintsVerifier(-1, -1, -1, -1), "", false));
+                parameterList.Add(new MethodParameter(parameter.Name, parameterType, parameterSuffix, parameterArguments, new GenericConstraintsVerifier(-1, -1, -1, -1), "", false));
             }
 
             result = new _g2261(fullName, genericArguments.Length, returnType, parameters.Length, requiredCount, parameterList, typeParameters);
@@ -531,9 +531,9 @@ internal class _g107
         return member;
     }
 
-    private static List<ElvaLin_g2240> GetParameters(ParameterInfo[] parameters, Type[] typeGenerics, Type[] methodGenerics)
+    private static List<MethodParameter> GetParameters(ParameterInfo[] parameters, Type[] typeGenerics, Type[] methodGenerics)
     {
-        List<ElvaLin_g2240> result = new List<ElvaLin_g2240>();
+        List<MethodParameter> result = new List<MethodParameter>();
 
         foreach (ParameterInfo parameter in parameters)
         {
@@ -546,7 +546,7 @@ internal class _g107
             bool isParamArray = parameter.IsDefined(typeof(ParamArrayAttribute), false);
             string defaultValue = parameter.IsOptional ? AssemblyTypeHelper.GetDefaultValueText(parameter) : "";
 
-            result.Add(new ElvaLin_g2240(parameter.Name, parameterType, parameterSuffix, parameterArguments, new GenericConstraintsVerifier(typeParameterIndex, typeArgumentIndex, methodTypeParameterIndex, methodTypeArgumentIndex), defaultValue, isParamArray));
+            result.Add(new MethodParameter(parameter.Name, parameterType, parameterSuffix, parameterArguments, new GenericConstraintsVerifier(typeParameterIndex, typeArgumentIndex, methodTypeParameterIndex, methodTypeArgumentIndex), defaultValue, isParamArray));
         }
 
         return result;

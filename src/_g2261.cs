@@ -11,12 +11,12 @@ internal class _g2261 : IDeclaredType
     internal int _g1496;
     internal String _g2263;
     internal bool _g1007;
-    internal List<ElvaLin_g2240> _g1491;
+    internal List<MethodParameter> _g1491;
     internal int ElvaLin_g670;
     internal int _g671;
     internal String ElvaLin_g1500;
 
-    internal _g2261(String name, int typeParameterCount, String returnType, int position, int line, List<ElvaLin_g2240> baseTypes, String typeArguments)
+    internal _g2261(String name, int typeParameterCount, String returnType, int position, int line, List<MethodParameter> baseTypes, String typeArguments)
     {
         _g2262 = name;
         // Read once at construction time, so later scope changes do not rename the definition.
