@@ -48,11 +48,11 @@ internal class ArgumentTypeConverter
             IsKnownType = DelegateDefinition != null;
             if (!IsKnownType)
             {
-                AssemblyType = AssemblyTypeHelper.ReferencedAssemblyTypes._g71(typeName, argumentCount);
+                AssemblyType = AssemblyTypeHelper.ReferencedAssemblyTypes.GetDelegate(typeName, argumentCount);
                 IsKnownType = AssemblyType != null;
                 if (!IsKnownType)
                 {
-                    AssemblyType = AssemblyTypeHelper.CoreAssemblyTypes._g71(typeName, argumentCount);
+                    AssemblyType = AssemblyTypeHelper.CoreAssemblyTypes.GetDelegate(typeName, argumentCount);
                     IsKnownType = AssemblyType != null;
                 }
             }

@@ -28,7 +28,7 @@ internal static class AssemblyTypeHelper
     /// </summary>
     private static Dictionary<string, Assembly> _loadedAssemblies = new Dictionary<string, Assembly>();
     
-    internal static _g107 ReferencedAssemblyTypes = new _g107();
+    internal static AssemblyTypeTable ReferencedAssemblyTypes = new AssemblyTypeTable();
     internal static CoreAssemblyTypeTable CoreAssemblyTypes = new CoreAssemblyTypeTable();
 
     /// <summary>
@@ -51,7 +51,7 @@ internal static class AssemblyTypeHelper
 
     internal static void ResetReferencedAssemblyTypes()
     {
-        ReferencedAssemblyTypes = new _g107();
+        ReferencedAssemblyTypes = new AssemblyTypeTable();
     }
 
     #region Events
@@ -360,7 +360,7 @@ internal static class AssemblyTypeHelper
 
     internal static bool LoadReferencedAssembly(string assemblyPath, bool option)
     {
-        if (ReferencedAssemblyTypes._g108(assemblyPath, option))
+        if (ReferencedAssemblyTypes.LoadAssemblyFile(assemblyPath, option))
             return true;
 
         return false;
@@ -376,7 +376,7 @@ internal static class AssemblyTypeHelper
         {
             fileExists = true;
 
-            if (!ReferencedAssemblyTypes._g108(assemblyPath, option))
+            if (!ReferencedAssemblyTypes.LoadAssemblyFile(assemblyPath, option))
             {
                 _g1327 failure = new _g1327();
                 failure._g1328 = assemblyName;
@@ -1182,10 +1182,10 @@ internal static class AssemblyTypeHelper
         if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(typeName))
             return true;
 
-        if (CoreAssemblyTypes._g67(typeName))
+        if (CoreAssemblyTypes.ContainsType(typeName))
             return true;
 
-        if (ReferencedAssemblyTypes._g67(typeName))
+        if (ReferencedAssemblyTypes.ContainsType(typeName))
             return true;
 
         return false;

@@ -807,8 +807,8 @@ internal static class CodeDetails
                                         try
                                         {
                                             _g1259._g1269 = typeArguments;
-                                            AssemblyTypeHelper.CoreAssemblyTypes._g102(LHS, baseQualifier, className, generic_index);
-                                            AssemblyTypeHelper.ReferencedAssemblyTypes._g102(LHS, baseQualifier, className, generic_index);
+                                            AssemblyTypeHelper.CoreAssemblyTypes.InheritBaseTypeMembers(LHS, baseQualifier, className, generic_index);
+                                            AssemblyTypeHelper.ReferencedAssemblyTypes.InheritBaseTypeMembers(LHS, baseQualifier, className, generic_index);
                                         }
                                         catch
                                         { 
@@ -986,7 +986,7 @@ internal static class CodeDetails
                                             {
                                                 try
                                                 {
-                                                    AssemblyTypeHelper.ReferencedAssemblyTypes._g102(baseInterface.WrittenName, baseInterface.UnqualifiedName, interfaceName, baseInterface.TypeArgumentCount);
+                                                    AssemblyTypeHelper.ReferencedAssemblyTypes.InheritBaseTypeMembers(baseInterface.WrittenName, baseInterface.UnqualifiedName, interfaceName, baseInterface.TypeArgumentCount);
                                                 }
                                                 catch
                                                 { 

@@ -6,7 +6,7 @@ using System.Reflection;
 /// of the framework assemblies the program itself runs on, read the first time the table is
 /// asked.
 /// </summary>
-internal class CoreAssemblyTypeTable : _g107
+internal class CoreAssemblyTypeTable : AssemblyTypeTable
 {
     protected override void LoadTypes()
     {

@@ -1672,7 +1672,7 @@ internal static class DeclarationLineParser
 	}
 
     /// <summary>
-    /// Reads the base list of a header. For a class the first entry is the base class unless _g76
+    /// Reads the base list of a header. For a class the first entry is the base class unless IsInterface
     /// says it is an interface; every other entry goes to the interface lists.
     /// </summary>
     internal static void _g516(string line, _g1538 context, out string baseClass, out List<BaseTypeEntry> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
@@ -2079,7 +2079,7 @@ internal static class DeclarationLineParser
 				}
                 return true;
             }
-            else if (AssemblyTypeHelper.CoreAssemblyTypes._g79(value.Name, guaranteed_metatypes, value.TypeArgumentCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes._g79(value.Name, guaranteed_metatypes, value.TypeArgumentCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            else if (AssemblyTypeHelper.CoreAssemblyTypes.FindMethodDeclaringType(value.Name, guaranteed_metatypes, value.TypeArgumentCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes.FindMethodDeclaringType(value.Name, guaranteed_metatypes, value.TypeArgumentCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
             {
                 resolvedBaseType = value.TypeArguments;
                 if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
@@ -2108,7 +2108,7 @@ internal static class DeclarationLineParser
 
 
     /// <summary>
-    /// Same search as _g79 for a member by name only, looking in the type's member set and then in
+    /// Same search as FindMethodDeclaringType for a member by name only, looking in the type's member set and then in
     /// its base types.
     /// </summary>
     internal static bool ElvaLin_g80(bool searchProgramTypes, string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf, Dictionary<string, List<_g2234>> types)
@@ -2134,7 +2134,7 @@ internal static class DeclarationLineParser
             {
                 return true;
             }
-            if (AssemblyTypeHelper.CoreAssemblyTypes.ElvaLin_g80(value.Name, memberName, typeParameterCount, out declaringType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes.ElvaLin_g80(value.Name, memberName, typeParameterCount, out declaringType, true))
+            if (AssemblyTypeHelper.CoreAssemblyTypes.FindEventDeclaringType(value.Name, memberName, typeParameterCount, out declaringType, true) || AssemblyTypeHelper.ReferencedAssemblyTypes.FindEventDeclaringType(value.Name, memberName, typeParameterCount, out declaringType, true))
             {
                 return true;
             }
@@ -2229,11 +2229,11 @@ internal static class DeclarationLineParser
         {
             return false;
         }
-        if (AssemblyTypeHelper.ReferencedAssemblyTypes._g76(typeName))
+        if (AssemblyTypeHelper.ReferencedAssemblyTypes.IsInterface(typeName))
         {
             return true;
         }
-        if (AssemblyTypeHelper.CoreAssemblyTypes._g76(typeName))
+        if (AssemblyTypeHelper.CoreAssemblyTypes.IsInterface(typeName))
         {
             return true;
         }

@@ -191,7 +191,7 @@ internal static class LibraryTypeTables
         /// <summary>
         /// Rewrites the handlers attached to or removed from events of library types
         /// ("timer.Elapsed += OnElapsed;") through the catalogues of the framework and referenced
-        /// types (_g107._g57). Native C++ has no .NET events, so there the line is left as it is.
+        /// types (AssemblyTypeTable.ConvertEventHandlerAssignment). Native C++ has no .NET events, so there the line is left as it is.
         /// </summary>
         internal void _g69(ref string line, bool isDeclaration, List<string> lines, int lineIndex, string className)
         {
@@ -203,9 +203,9 @@ internal static class LibraryTypeTables
             while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(line, '.', dotIndex + 1)) > -1)
             {
                 string eventName = StringFunctions.FirstIdentifier(line.Substring(dotIndex + 1));
-                if (eventName.Length > 0 && !AssemblyTypeHelper.CoreAssemblyTypes._g57(ref line, isDeclaration, lines, lineIndex, className, eventName, dotIndex))
+                if (eventName.Length > 0 && !AssemblyTypeHelper.CoreAssemblyTypes.ConvertEventHandlerAssignment(ref line, isDeclaration, lines, lineIndex, className, eventName, dotIndex))
                 {
-                    AssemblyTypeHelper.ReferencedAssemblyTypes._g57(ref line, isDeclaration, lines, lineIndex, className, eventName, dotIndex);
+                    AssemblyTypeHelper.ReferencedAssemblyTypes.ConvertEventHandlerAssignment(ref line, isDeclaration, lines, lineIndex, className, eventName, dotIndex);
                 }
             }
         }

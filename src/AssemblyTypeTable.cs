@@ -5,12 +5,12 @@ using System.Reflection;
 /// <summary>
 /// A table of the public .NET types of a set of assemblies, read by reflection:
 /// AssemblyTypeHelper.ReferencedAssemblyTypes holds the types of the assemblies a converted
-/// project references (each added by _g108); the core table (CoreAssemblyTypeTable) holds the framework types.
+/// project references (each added by LoadAssemblyFile); the core table (CoreAssemblyTypeTable) holds the framework types.
 /// Types are found by qualified name, or by short name through the namespaces the converted
 /// source imports. Interfaces also get a shape record (_g2234: base interfaces, events and
 /// method/property signatures) for the interface searches of DeclarationLineParser.
 /// </summary>
-internal class _g107
+internal class AssemblyTypeTable
 {
     /// <summary>
     /// The types of the table, keyed by their short name without the generic arity.
@@ -34,7 +34,7 @@ internal class _g107
     /// Adds the types of the assembly file. False when the file could not be loaded. option is
     /// taken as the callers pass it; the table holds every public type either way.
     /// </summary>
-    internal bool _g108(string assemblyPath, bool option)
+    internal bool LoadAssemblyFile(string assemblyPath, bool option)
     {
         Assembly assembly = AssemblyTypeHelper.LoadAssembly(assemblyPath);
 
@@ -48,7 +48,7 @@ internal class _g107
     /// <summary>
     /// True when the table holds the type (qualified, or short and imported).
     /// </summary>
-    internal bool _g67(string typeName)
+    internal bool ContainsType(string typeName)
     {
         return FindType(typeName, -1) != null;
     }
@@ -57,7 +57,7 @@ internal class _g107
     /// The delegate type of the table with the name and type-argument count, as the record of its
     /// Invoke signature; null when the table has no such delegate.
     /// </summary>
-    internal _g2261 _g71(string typeName, int typeArgumentCount)
+    internal _g2261 GetDelegate(string typeName, int typeArgumentCount)
     {
         Type type = FindType(typeName, typeArgumentCount);
 
@@ -135,25 +135,25 @@ internal class _g107
     /// <summary>
     /// True for an interface of the table.
     /// </summary>
-    internal bool _g76(string typeName)
+    internal bool IsInterface(string typeName)
     {
         return DeclarationLineParser._g521(typeName, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
     /// Which interface of the table (or of its base interfaces) declares the method; see
-    /// DeclarationLineParser._g79.
+    /// DeclarationLineParser.FindMethodDeclaringType.
     /// </summary>
-    internal bool _g79(string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf)
+    internal bool FindMethodDeclaringType(string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf)
     {
         return DeclarationLineParser._g79(false, typeName, typeArguments, typeParameterCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, skipSelf, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
     /// Which interface of the table (or of its base interfaces) declares the event; see
-    /// DeclarationLineParser.ElvaLin_g80.
+    /// DeclarationLineParser.FindEventDeclaringType.
     /// </summary>
-    internal bool ElvaLin_g80(string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf)
+    internal bool FindEventDeclaringType(string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf)
     {
         return DeclarationLineParser.ElvaLin_g80(false, typeName, memberName, typeParameterCount, out declaringType, skipSelf, GetInterfaceShapes(typeName));
     }
@@ -163,7 +163,7 @@ internal class _g107
     /// on a variable of that type, as the source's own events are rewritten (SourceDeclarationRegistry._g2327): a
     /// method name becomes a new delegate of the event's handler type.
     /// </summary>
-    internal bool _g57(ref string code, bool option, List<string> lines, int lineIndex, string context, string eventName, int position)
+    internal bool ConvertEventHandlerAssignment(ref string code, bool option, List<string> lines, int lineIndex, string context, string eventName, int position)
     {
         List<_g2308> candidates;
         if (this.eventMembers.TryGetValue(eventName, out candidates))
@@ -192,7 +192,7 @@ internal class _g107
     /// base list (_g1259._g1269). baseShortName, the base name without its qualifier, is not
     /// needed: the written name finds the type through the imported namespaces.
     /// </summary>
-    internal void _g102(string baseTypeName, string baseShortName, string className, int typeArgumentCount)
+    internal void InheritBaseTypeMembers(string baseTypeName, string baseShortName, string className, int typeArgumentCount)
     {
         Type type = FindType(baseTypeName, typeArgumentCount);
 
@@ -240,7 +240,7 @@ internal class _g107
 
     /// <summary>
     /// Reads the types of the table's own assemblies; the referenced-assembly table has none until
-    /// _g108 adds them.
+    /// LoadAssemblyFile adds them.
     /// </summary>
     protected virtual void LoadTypes()
     {
