@@ -1506,7 +1506,7 @@ internal static class AssemblyTypeHelper
         {
             // When markup was scanned, the WPF flag comes from that scan and not from the project
             // setting.
-            if (_g1259._g1267)
+            if (DeclarationScope._g1267)
                 return MarkupUsesWpf;
 
             return ProjectFileReferences.UsesWpf;

@@ -189,7 +189,7 @@ internal class AssemblyTypeTable
     /// being read (className) through the declarations registry: methods, properties other than
     /// indexers (those come through AssemblyTypeHelper.RegisterMemberVariables) and fields. A
     /// member typed by a type parameter of the base gets the type argument of the derived class's
-    /// base list (_g1259._g1269). baseShortName, the base name without its qualifier, is not
+    /// base list (DeclarationScope.CurrentBaseTypeArguments). baseShortName, the base name without its qualifier, is not
     /// needed: the written name finds the type through the imported namespaces.
     /// </summary>
     internal void InheritBaseTypeMembers(string baseTypeName, string baseShortName, string className, int typeArgumentCount)

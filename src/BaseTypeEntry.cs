@@ -82,9 +82,9 @@ internal class BaseTypeEntry
     /// Where the base was named: the class key, the using directives and the base types in force at
     /// that point, so the base can later be resolved as it was written.
     /// </summary>
-    internal String ActiveQualificationAtDeclaration = _g1259._g1298;
+    internal String ActiveQualificationAtDeclaration = DeclarationScope.QualifiedTypeName;
 
     internal List<String> ImportsList = new List<String>(LibraryTypeTables.LibraryTypeTable.ImportedNamespaces);
 
-    internal List<String> BaseClasses = _g1259._g1285;
+    internal List<String> BaseClasses = DeclarationScope.EnclosingBaseTypes;
 }

@@ -80,7 +80,7 @@ internal static class CodeDetails
 
     private static void AddScopedType(string name)
     {
-        var scope = _g1259._g1298;
+        var scope = DeclarationScope.QualifiedTypeName;
         if (!typesByScope.ContainsKey(scope))
         {
             typesByScope.Add(scope, new List<string>());
@@ -103,7 +103,7 @@ internal static class CodeDetails
     {
         if (delegatesByScope.Count > 0)
         {
-            var scope = _g1259._g1298;
+            var scope = DeclarationScope.QualifiedTypeName;
             if (delegatesByScope.ContainsKey(scope))
             {
                 var found = SyntaxIdentification.FindType<_g2261>(name, index, new List<_g2261>(delegatesByScope[scope].Values));
@@ -170,7 +170,7 @@ internal static class CodeDetails
     /// </summary>
     private static void AddEnum(string name, _g1679 type, bool isFlags)
     {
-        var scope = _g1259._g1298;
+        var scope = DeclarationScope.QualifiedTypeName;
         String FullyQualifiedName;
         if (scope.Length > 0)
             FullyQualifiedName = scope + "." + name;
@@ -199,7 +199,7 @@ internal static class CodeDetails
     /// </summary>
     private static void AddNestedEnum(string name, _g1679 type, bool isFlags)
     {
-        var scope = _g1259._g1298;
+        var scope = DeclarationScope.QualifiedTypeName;
         if (!nestedEnumNames.ContainsKey(scope))
         {
             nestedEnumNames.Add(scope, new List<string>());
@@ -228,7 +228,7 @@ internal static class CodeDetails
     {
         if (nestedEnumTypes.Count > 0)
         {
-            var scope = _g1259._g1298;
+            var scope = DeclarationScope.QualifiedTypeName;
             if (nestedEnumTypes.ContainsKey(scope))
             {
                 foreach (KeyValuePair<string, _g1679> kvp in nestedEnumTypes[scope])
@@ -332,8 +332,8 @@ internal static class CodeDetails
     internal static void AcquireCodeDetailsPass(List<string> lines, _g1359 pass, bool insideMethod, string fileName, string sourcePath)
     {
         var startTicks = Environment.TickCount;
-        _g1259._g1272();
-        _g1259._g1271 = true;
+        DeclarationScope.Reset();
+        DeclarationScope.IsAcquiringCodeDetails = true;
         var typeStack = new Stack<TypeBraceInfo>();
         var inMethod = insideMethod;
         // When the lines come from inside a method body, the method brace depth starts at one so
@@ -438,7 +438,7 @@ internal static class CodeDetails
                             if (--typeStack.Peek().OpenBraces == 0)
                             {
                                 typeStack.Pop();
-                                _g1259._g1287();
+                                DeclarationScope.ExitType();
                             }
                         }
 
@@ -455,7 +455,7 @@ internal static class CodeDetails
                                 inInterface = false;
 
                                 interfaceName = "";
-                                _g1259._g1287();
+                                DeclarationScope.ExitType();
                                 fullyQualifiedInterfaceName = "";
                                 interfaceKey = "";
                                 interfaceLines.Clear();
@@ -465,11 +465,11 @@ internal static class CodeDetails
                         // Namespace braces are only unwound while the scope reports an open
                         // namespace, so a stray closing brace outside any namespace does not touch
                         // the empty namespace stack.
-                        if (_g1259._g1288 > 0)
+                        if (DeclarationScope.NamespaceDepth > 0)
                         {
                             if (--namespaceStack.Peek().OpenBraces == 0)
                             {
-                                _g1259._g1290();
+                                DeclarationScope.ExitNamespace();
                                 namespaceStack.Pop();
                             }
                         }
@@ -505,9 +505,9 @@ internal static class CodeDetails
                                 }
 
                                 string qualifiedEnumName;
-                                if (_g1259._g1298.Length > 0)
+                                if (DeclarationScope.QualifiedTypeName.Length > 0)
                                 {
-                                    qualifiedEnumName = _g1259._g1298 + "." + enumName;
+                                    qualifiedEnumName = DeclarationScope.QualifiedTypeName + "." + enumName;
                                 }
                                 else
                                 {
@@ -547,9 +547,9 @@ internal static class CodeDetails
                             {
                                 if (!DeclarationLineParser._g484(self) && !DeclarationLineParser._g483(self))
                                 {
-                                    _g1259.EnterMethod(self);
+                                    DeclarationScope.EnterMethod(self);
                                     SourceDeclarationRegistry._g2347(ref self, interfaceKey, interfaceLines);
-                                    _g1259.ExitMethod();
+                                    DeclarationScope.ExitMethod();
                                 }
                                 continue;
                             }
@@ -595,7 +595,7 @@ internal static class CodeDetails
                         }
                         else
                         {
-                            kind = DeclarationLineParser._g474(self, isMultiLineStatement, _g1259._g1291());
+                            kind = DeclarationLineParser._g474(self, isMultiLineStatement, DeclarationScope.GetInnermostTypeName());
 
                             if (kind == Copyright_LorriVik_g470.ShortHandProperty && ConversionController.IsNative)
                             {
@@ -611,10 +611,10 @@ internal static class CodeDetails
                                 {
                                     // Properties are recorded per scope only when a scope exists;
                                     // at file level nothing is stored.
-                                    if (_g1259._g1298.Length > 0)
+                                    if (DeclarationScope.QualifiedTypeName.Length > 0)
                                     {
-                                        if (!shortHandPropertiesByScope.ContainsKey(_g1259._g1298)) { shortHandPropertiesByScope.Add(_g1259._g1298, new List<string>()); }
-                                        shortHandPropertiesByScope[_g1259._g1298].Add(GetShortHandPropertyName(self));
+                                        if (!shortHandPropertiesByScope.ContainsKey(DeclarationScope.QualifiedTypeName)) { shortHandPropertiesByScope.Add(DeclarationScope.QualifiedTypeName, new List<string>()); }
+                                        shortHandPropertiesByScope[DeclarationScope.QualifiedTypeName].Add(GetShortHandPropertyName(self));
                                     }
                                 }
                             }
@@ -633,11 +633,11 @@ internal static class CodeDetails
                             var delegateName = DeclarationLineParser._g499(self);
                             if (delegateName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                if (_g1259._g1267) { _g1808._g1823(delegateName); }
+                                if (DeclarationScope._g1267) { _g1808._g1823(delegateName); }
 
-                                _g1259.EnterMethod(self);
+                                DeclarationScope.EnterMethod(self);
                                 SourceDeclarationRegistry._g2346(self, delegateName, typeStack, fileName, sourcePath, delegateNames, delegatesByScope, delegatesByQualifier);
-                                _g1259.ExitMethod();
+                                DeclarationScope.ExitMethod();
                             }
                             break;
                         case Copyright_LorriVik_g470.AbstractMethodHeader:
@@ -660,7 +660,7 @@ internal static class CodeDetails
                             }
                             else
                             {
-                                _g1259.EnterMethod(self);
+                                DeclarationScope.EnterMethod(self);
 
                                 // Interface method headers have no body, so method mode is not
                                 // entered for them.
@@ -696,7 +696,7 @@ internal static class CodeDetails
                                         // A static method whose return expression equals the
                                         // current type name is treated as a static constructor and
                                         // is skipped.
-                                        var isConstructor = returnDataTypeExpression == _g1259._g1291();
+                                        var isConstructor = returnDataTypeExpression == DeclarationScope.GetInnermostTypeName();
                                         if (!isConstructor)
                                         {
                                             if (ConversionController.IsNative && DeclarationLineParser._g489(self))
@@ -732,7 +732,7 @@ internal static class CodeDetails
                                             var attributeString2 = DeclarationLineParser._g509(self);
                                             int attribute_start_index2, attribute_end_index2;
                                             DeclarationLineParser._g506(self, false, out attribute_start_index2, out attribute_end_index2);
-                                            DeclaredClassRecords.RecordStaticMethod(returnDataTypeExpression, _g1259._g1298, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
+                                            DeclaredClassRecords.RecordStaticMethod(returnDataTypeExpression, DeclarationScope.QualifiedTypeName, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
                                         }
                                     }
                                 }
@@ -742,7 +742,7 @@ internal static class CodeDetails
                                     SourceDeclarationRegistry._g2344(self, inInterface, interfaceName, lines, index, (APIDeclarationType)kind);
                                 }
 
-                                _g1259.ExitMethod();
+                                DeclarationScope.ExitMethod();
                             }
                             break;
                         case Copyright_LorriVik_g470.ClassHeader:
@@ -751,13 +751,13 @@ internal static class CodeDetails
                             CSharpConverter.GetGenericParametersAndConstraints(self, out classGenericParameters, out classGenericConstraints);
                             if (className.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                CS_ToCPPConverter._g178._g212(_g1259._g1296, _g1259._g1292, className, fileName, sourcePath, false);
+                                CS_ToCPPConverter._g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, className, fileName, sourcePath, false);
                                 RecordUsedAliases(self, aliases, fileName);
                             }
 
                             // Only types declared inside an enclosing scope are added to the
                             // scoped list.
-                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers && _g1259._g1292.Length > 0)
+                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers && DeclarationScope.TypeName.Length > 0)
                             {
                                 AddScopedType(className);
                             }
@@ -765,7 +765,7 @@ internal static class CodeDetails
                             // The type brace tracker is pushed even when no name was found, so the
                             // matching closing brace still pops it and restores the scope.
                             typeStack.Push(new TypeBraceInfo());
-                            _g1259._g1281(className, classGenericParameters, classGenericConstraints);
+                            DeclarationScope.EnterType(className, classGenericParameters, classGenericConstraints);
 
                             string LHS, RHS;
                             List<BaseTypeEntry> baseTypes;
@@ -780,14 +780,14 @@ internal static class CodeDetails
                                     {
                                         temp.Add(iface);
                                     }
-                                    _g1259._g1283("", temp);
+                                    DeclarationScope.SetBaseTypes("", temp);
                                 }
 
                                 if (LHS.Length > 0)
                                 {
                                     int generic_index = GenericsHelper.CountTypeArguments(RHS);
 
-                                    _g1259._g1283(LHS, interfaceNames);
+                                    DeclarationScope.SetBaseTypes(LHS, interfaceNames);
                                     var baseQualifier = CodeLineHelper.GetUnqualifiedName(LHS);
                                     // Each pass handles the base type differently; failures while
                                     // resolving base members are swallowed so one unresolved base
@@ -806,7 +806,7 @@ internal static class CodeDetails
                                     {
                                         try
                                         {
-                                            _g1259._g1269 = typeArguments;
+                                            DeclarationScope.CurrentBaseTypeArguments = typeArguments;
                                             AssemblyTypeHelper.CoreAssemblyTypes.InheritBaseTypeMembers(LHS, baseQualifier, className, generic_index);
                                             AssemblyTypeHelper.ReferencedAssemblyTypes.InheritBaseTypeMembers(LHS, baseQualifier, className, generic_index);
                                         }
@@ -820,15 +820,15 @@ internal static class CodeDetails
                                         if (baseClassInfo != null && baseClassInfo._g2258 == _g1538.ClassType)
                                         {
                                             AssemblyTypeHelper.RegisterMemberVariables(LHS, RHS);
-                                            DeclaredClassRecords.RecordBaseClass(_g1259._g1298, LHS);
+                                            DeclaredClassRecords.RecordBaseClass(DeclarationScope.QualifiedTypeName, LHS);
                                         }
                                     }
                                 }
 
-                                var scope = _g1259._g1298;
+                                var scope = DeclarationScope.QualifiedTypeName;
                                 if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    if (_g1259._g1267) 
+                                    if (DeclarationScope._g1267) 
                                     { 
                                         _g1808._g1823(className);
                                     }
@@ -843,7 +843,7 @@ internal static class CodeDetails
                                         cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(className, classInfo);
                                     }
 
-                                    _g613.Copyright_LorriVik_g620(_g1259._g1296, className, "");
+                                    _g613.Copyright_LorriVik_g620(DeclarationScope.NamespaceName, className, "");
                                 }
                                 else if (pass == _g1359.BaseClasses)
                                 {
@@ -867,7 +867,7 @@ internal static class CodeDetails
                                                 RHSFullyQualified = SyntaxIdentification.GetQualifiedTypeName(LHS, 0);
                                             }
                                             derivedClassInfo._g2256 = new BaseTypeEntry(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
-                                            if (_g1259._g1267) 
+                                            if (DeclarationScope._g1267) 
                                             { 
                                                 _g1808._g1823(LHS);
                                                 if (baseTypes != null)
@@ -905,13 +905,13 @@ internal static class CodeDetails
                                 CSharpConverter.GetGenericParametersAndConstraints(self, out structGenericParameters, out structGenericConstraints);
                                 if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    if (_g1259._g1267) 
+                                    if (DeclarationScope._g1267) 
                                     { 
                                         _g1808._g1823(structName);
                                     }
-                                    CS_ToCPPConverter._g178._g212(_g1259._g1296, _g1259._g1292, structName, fileName, sourcePath, false);
+                                    CS_ToCPPConverter._g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, structName, fileName, sourcePath, false);
                                     RecordUsedAliases(self, aliases, fileName);
-                                    var structScope = _g1259._g1298;
+                                    var structScope = DeclarationScope.QualifiedTypeName;
                                     var qualifiedStructName = (structScope.Length > 0 ? structScope + "." : "") + structName;
                                     var structInfo = cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(qualifiedStructName);
                                     if (structInfo == null)
@@ -923,13 +923,13 @@ internal static class CodeDetails
                                     var structStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
                                     DeclaredClassRecords.RecordClass(qualifiedStructName, structStartsWithModifier);
 
-                                    _g613.Copyright_LorriVik_g620(_g1259._g1296, structName, "");
-                                    if (_g1259._g1292.Length > 0) { AddScopedType(structName); }
+                                    _g613.Copyright_LorriVik_g620(DeclarationScope.NamespaceName, structName, "");
+                                    if (DeclarationScope.TypeName.Length > 0) { AddScopedType(structName); }
                                 }
                                 // Unlike classes, a struct with no parsed name pushes no brace
                                 // tracker.
                                 typeStack.Push(new TypeBraceInfo());
-                                _g1259._g1281(structName, structGenericParameters, structGenericConstraints);
+                                DeclarationScope.EnterType(structName, structGenericParameters, structGenericConstraints);
                                 if (pass == _g1359.Members)
                                 {
                                     SourceDeclarationRegistry._g2322("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
@@ -944,23 +944,23 @@ internal static class CodeDetails
                             interfaceName = DeclarationLineParser._g497(self, out interfaceFlag, interfaceLines);
                             if (interfaceName.Length > 0)
                             {
-                                var interfaceScope = _g1259._g1298;
+                                var interfaceScope = DeclarationScope.QualifiedTypeName;
                                 fullyQualifiedInterfaceName = (interfaceScope.Length > 0 ? interfaceScope + "." : "") + interfaceName;
 
                                 List<string> interfaceGenericParameters; Dictionary<string, List<string>> interfaceGenericConstraints;
                                 CSharpConverter.GetGenericParametersAndConstraints(self, out interfaceGenericParameters, out interfaceGenericConstraints);
                                 if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    if (_g1259._g1267) 
+                                    if (DeclarationScope._g1267) 
                                     { 
                                         _g1808._g1823(interfaceName);
                                     }
                                     interfaceKey = "";
                                     SourceDeclarationRegistry._g2349(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, ref interfaceKey);
                                     RecordUsedAliases(self, aliases, fileName);
-                                    if (_g1259._g1292.Length > 0) { AddScopedType(interfaceName); }
+                                    if (DeclarationScope.TypeName.Length > 0) { AddScopedType(interfaceName); }
                                 }
-                                _g1259._g1281(interfaceName, interfaceGenericParameters, interfaceGenericConstraints);
+                                DeclarationScope.EnterType(interfaceName, interfaceGenericParameters, interfaceGenericConstraints);
 
                                 if (pass == _g1359.UserBaseClassMembers || pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers || pass == _g1359.BaseClasses)
                                 {
@@ -1000,7 +1000,7 @@ internal static class CodeDetails
                                                 {
                                                     interfaceInfo._g2257.Add(baseInterfaceCopy);
                                                 }
-                                                if (_g1259._g1267) 
+                                                if (DeclarationScope._g1267) 
                                                 { 
                                                     _g1808._g1823(baseInterface.UnqualifiedName);
                                                 }
@@ -1015,7 +1015,7 @@ internal static class CodeDetails
                             enumName = DeclarationLineParser._g498(self);
                             if (enumName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                if (_g1259._g1267) { _g1808._g1823(enumName); }
+                                if (DeclarationScope._g1267) { _g1808._g1823(enumName); }
                                 var colonIndex = self.IndexOf(':');
                                 _g1679 enumType;
                                 // Without an explicit base after ':' the enum's underlying type
@@ -1042,7 +1042,7 @@ internal static class CodeDetails
                                     AddEnum(enumName, enumType, isEnumFlags);
                                 }
 
-                                var enumScope = _g1259._g1298;
+                                var enumScope = DeclarationScope.QualifiedTypeName;
                                 string qualified_Type;
                                 if (enumScope.Length > 0)
                                 {
@@ -1055,10 +1055,10 @@ internal static class CodeDetails
                                 var enumInfo = new Copyright_LorriVik_g2255(enumName, qualified_Type, _g1538.EnumType, null);
                                 cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(enumName, enumInfo);
 
-                                if (_g1259._g1292.Length > 0) { AddScopedType(enumName); }
+                                if (DeclarationScope.TypeName.Length > 0) { AddScopedType(enumName); }
 
-                                _g613.Copyright_LorriVik_g620(_g1259._g1296, enumName, "");
-                                CS_ToCPPConverter._g178._g212(_g1259._g1296, _g1259._g1292, enumName, fileName, sourcePath, true);
+                                _g613.Copyright_LorriVik_g620(DeclarationScope.NamespaceName, enumName, "");
+                                CS_ToCPPConverter._g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, enumName, fileName, sourcePath, true);
                             }
                             break;
                         case Copyright_LorriVik_g470.EventDeclaration:
@@ -1081,7 +1081,7 @@ internal static class CodeDetails
                                     // arguments apart.
                                     string eventTypeName, eventTypeArguments;
                                     GenericsHelper.SplitGenericType(eventType, out eventTypeName, out eventTypeArguments);
-                                    SourceDeclarationRegistry._g2326(eventName, _g1259._g1298, StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1, eventTypeName, eventTypeArguments, eventModifier == CSharpKeywords.Private || eventModifier.Length == 0, eventModifier == CSharpKeywords.Protected);
+                                    SourceDeclarationRegistry._g2326(eventName, DeclarationScope.QualifiedTypeName, StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1, eventTypeName, eventTypeArguments, eventModifier == CSharpKeywords.Private || eventModifier.Length == 0, eventModifier == CSharpKeywords.Protected);
                                 }
                             }
 
@@ -1091,7 +1091,7 @@ internal static class CodeDetails
                             {
                                 RecordUsedAliases(self, aliases, fileName);
                                 string fieldInfo;
-                                DeclarationConverter.ConvertFieldDeclaration(ref self, _g1259._g1291(), true, false, false, out fieldInfo);
+                                DeclarationConverter.ConvertFieldDeclaration(ref self, DeclarationScope.GetInnermostTypeName(), true, false, false, out fieldInfo);
                             }
                             break;
                         case Copyright_LorriVik_g470.UsingStatement:
@@ -1101,7 +1101,7 @@ internal static class CodeDetails
                             break;
                         case Copyright_LorriVik_g470.NamespaceStatement:
                             var namespaceName = DeclarationLineParser._g511(self);
-                            _g1259._g1289(namespaceName);
+                            DeclarationScope.EnterNamespace(namespaceName);
                             namespaceStack.Push(new NamespaceBraceInfo());
                             break;
                         case Copyright_LorriVik_g470.Other:
@@ -1122,13 +1122,13 @@ internal static class CodeDetails
                                         {
                                             RHS3 = RHS3.Substring((CSharpKeywords.This + ".").Length);
                                         }
-                                        else if (OrdinalStringExtensions.StartsWithOrdinal(RHS3, _g1259._g1291() + "."))
+                                        else if (OrdinalStringExtensions.StartsWithOrdinal(RHS3, DeclarationScope.GetInnermostTypeName() + "."))
                                         {
-                                            RHS3 = RHS3.Substring((_g1259._g1291() + ".").Length);
+                                            RHS3 = RHS3.Substring((DeclarationScope.GetInnermostTypeName() + ".").Length);
                                         }
-                                        else if (OrdinalStringExtensions.StartsWithOrdinal(RHS3, _g1259._g1298 + "."))
+                                        else if (OrdinalStringExtensions.StartsWithOrdinal(RHS3, DeclarationScope.QualifiedTypeName + "."))
                                         {
-                                            RHS3 = RHS3.Substring((_g1259._g1298 + ".").Length);
+                                            RHS3 = RHS3.Substring((DeclarationScope.QualifiedTypeName + ".").Length);
                                         }
                                         SourceDeclarationRegistry.AddDeclaredName(RHS3);
                                     }
@@ -1147,7 +1147,7 @@ internal static class CodeDetails
             // Always reset the shared flags and log elapsed time, even when the loop returns early
             // or throws.
             ConverterWarningsNotes.ShowWarningNoteTodoTasks = false;
-            _g1259._g1271 = false;
+            DeclarationScope.IsAcquiringCodeDetails = false;
 
             // Snippets with no file name are logged under "snippet".
             CodeDetailsDiagnostics.EndScan(fileName.Length > 0 ? fileName : "snippet", (Environment.TickCount - startTicks), "ACD");
@@ -1162,9 +1162,9 @@ internal static class CodeDetails
     {
         get
         {
-            if (shortHandPropertiesByScope.ContainsKey(_g1259._g1298))
+            if (shortHandPropertiesByScope.ContainsKey(DeclarationScope.QualifiedTypeName))
             {
-                return shortHandPropertiesByScope[_g1259._g1298];
+                return shortHandPropertiesByScope[DeclarationScope.QualifiedTypeName];
             }
 
             return null;
@@ -1183,9 +1183,9 @@ internal static class CodeDetails
 
     internal static void RemoveShortHandProperties()
     {
-        if (shortHandPropertiesByScope.ContainsKey(_g1259._g1298))
+        if (shortHandPropertiesByScope.ContainsKey(DeclarationScope.QualifiedTypeName))
         {
-            shortHandPropertiesByScope.Remove(_g1259._g1298);
+            shortHandPropertiesByScope.Remove(DeclarationScope.QualifiedTypeName);
         }
     }
 

@@ -126,7 +126,7 @@ static class ConversionPasses
         {
             currentClass = null;
             genericTypeParameters.Clear();
-            _g1259._g1272();
+            DeclarationScope.Reset();
             _g1300._g1309();
             _g1926._g1928();
             _g1926._g56();
@@ -138,7 +138,7 @@ static class ConversionPasses
             {
                 currentClass = new _g2057("", "", false, false, new List<string>(), false, "");
                 state.MemberStack.Push(currentClass);
-                _g1259._g1281("", null, null);
+                DeclarationScope.EnterType("", null, null);
             }
         }
 
@@ -203,14 +203,14 @@ static class ConversionPasses
                     // method depth and namespace depth before it is converted.
                     if (separateSource && state._g2079 == sourceOutput)
                     {
-                        _g178._g236(ref line, methodIndent, _g1259._g1288, state._g2107);
+                        _g178._g236(ref line, methodIndent, DeclarationScope.NamespaceDepth, state._g2107);
                     }
 
                 }
                 // When the option behind _g256._g292 is set, one indent unit is taken off each
                 // line inside a namespace. Preprocessor lines are left alone because they carry no
                 // indent.
-                if (ConverterSettings.OmitNamespaces && !unexpectedIndent && !isSubPass && _g1259._g1288 > 0 && line.Trim().Length > 0 && !OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
+                if (ConverterSettings.OmitNamespaces && !unexpectedIndent && !isSubPass && DeclarationScope.NamespaceDepth > 0 && line.Trim().Length > 0 && !OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
                 {
                     if (OrdinalStringExtensions.StartsWithOrdinal(line, CommonUtilities.Indentation))
                     {
@@ -601,7 +601,7 @@ static class ConversionPasses
                                             // Types declared in this file are recorded with their
                                             // enclosing scope, for example "Outer.Handler", for
                                             // the declaration summary passed to _g326._g331.
-                                            declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + delegateName);
+                                            declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + delegateName);
                                             DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, true, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
                                             line += ";";
                                             if (ConversionController.IsNative)
@@ -655,10 +655,10 @@ static class ConversionPasses
                                             state.ContextStack.Push(new _g2045(_g2026.ClassBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             currentClass = new _g2057(className, classBaseName, classFlagA, classFlagB, classGenericParameters, false, classTemplateLine);
                                             state.MemberStack.Push(currentClass);
-                                            _g1259._g1281(className, classGenericNames, classConstraints);
-                                            _g1259._g1268 = classBaseName;
-                                            _g1259._g1283(classBaseName, classGenericParameters);
-                                            declaredTypes.Add(_g1259._g1298);
+                                            DeclarationScope.EnterType(className, classGenericNames, classConstraints);
+                                            DeclarationScope.CurrentTypeBaseName = classBaseName;
+                                            DeclarationScope.SetBaseTypes(classBaseName, classGenericParameters);
+                                            declaredTypes.Add(DeclarationScope.QualifiedTypeName);
                                             if (classBaseList.Length > 0)
                                             {
                                                 classBaseList = DeclarationConverter.ConvertTypeList(classBaseList);
@@ -715,8 +715,8 @@ static class ConversionPasses
                                             state.ContextStack.Push(new _g2045(_g2026.StructBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             currentClass = new _g2057(structName, "", false, false, structGenericParameters, true, structTemplateLine);
                                             state.MemberStack.Push(currentClass);
-                                            _g1259._g1281(structName, structGenericNames, structConstraints);
-                                            declaredTypes.Add(_g1259._g1298);
+                                            DeclarationScope.EnterType(structName, structGenericNames, structConstraints);
+                                            declaredTypes.Add(DeclarationScope.QualifiedTypeName);
                                             if (structBaseList.Length > 0)
                                             {
                                                 structBaseList = DeclarationConverter.ConvertTypeList(structBaseList);
@@ -744,8 +744,8 @@ static class ConversionPasses
                                             }
 
                                             state.ContextStack.Push(new _g2045(_g2026.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
-                                            declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + interfaceName);
-                                            _g1259._g1281(interfaceName, interfaceGenericNames, interfaceConstraints);
+                                            declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + interfaceName);
+                                            DeclarationScope.EnterType(interfaceName, interfaceGenericNames, interfaceConstraints);
                                             if (interfaceBaseList.Length > 0)
                                             {
                                                 interfaceBaseList = DeclarationConverter.ConvertTypeList(interfaceBaseList);
@@ -761,7 +761,7 @@ static class ConversionPasses
                                             _g178._g203(state._g2088);
                                             DeclarationConverter.ConvertEnumHeader(ref line, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1);
                                             state.ContextStack.Push(new _g2045(_g2026.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
-                                            declaredTypes.Add((_g1259._g1298.Length > 0 ? _g1259._g1298 + "." : "") + enumName);
+                                            declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + enumName);
                                             break;
                                         case _g366.EventDeclaration:
                                             if (ConversionController.IsNative)
@@ -885,7 +885,7 @@ static class ConversionPasses
                                             // Takes the name after the "namespace" keyword.
                                             // "namespace A.B" gives "A.B".
                                             state._g2106 = line.Trim().Substring("namespace".Length).Trim();
-                                            _g1259._g1289(state._g2106);
+                                            DeclarationScope.EnterNamespace(state._g2106);
                                             state.ContextStack.Push(new _g2045(_g2026.NamespaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             if (ConverterSettings.OmitNamespaces)
                                             {
@@ -937,7 +937,7 @@ static class ConversionPasses
                                             // An outermost namespace in the source text is set
                                             // apart by a blank line. Nested ones get a single line
                                             // break.
-                                            if (_g1259._g1288 > 1)
+                                            if (DeclarationScope.NamespaceDepth > 1)
                                             {
                                                 namespaceSeparator = StringFunctions.NewLine;
                                             }
@@ -957,7 +957,7 @@ static class ConversionPasses
                                 {
                                     if (!ConversionController.IsCLI)
                                     {
-                                        SourceDeclarationRegistry._g839(ref line, _g1259._g1291(), isDeclaration);
+                                        SourceDeclarationRegistry._g839(ref line, DeclarationScope.GetInnermostTypeName(), isDeclaration);
                                     }
 
                                     StatementConversion.RemoveCheckedKeywords(ref line, out bool _);
@@ -1441,7 +1441,7 @@ static class ConversionPasses
                                             if (defaultType.Length > 0)
                                             {
                                                 bool replaced = false;
-                                                foreach (string knownType in _g1259._g1276)
+                                                foreach (string knownType in DeclarationScope.CurrentTypeParameters)
                                                 {
                                                     if (defaultType == knownType)
                                                     {
@@ -2399,12 +2399,12 @@ static class ConversionPasses
         if (!state.CurrentMemberIsProcessed)
         {
             state.MarkCurrentMemberProcessed();
-            if (_g178._g199 && _g1259._g1291().Length > 0)
+            if (_g178._g199 && DeclarationScope.GetInnermostTypeName().Length > 0)
             {
                 string indent = StringFunctions.GetLeadingWhitespace(line);
                 if (!_g178._g198)
                 {
-                    string[] destructorParts = { StringFunctions.NewLine, indent, CSharpKeywords.Public, ":", StringFunctions.NewLine, indent, "~", _g1259._g1291(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(true);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                    string[] destructorParts = { StringFunctions.NewLine, indent, CSharpKeywords.Public, ":", StringFunctions.NewLine, indent, "~", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(true);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                     output.Append(string.Concat(destructorParts));
                 }
 
@@ -2414,7 +2414,7 @@ static class ConversionPasses
                     // method with a note.
                     if (ConversionController.IsCLI)
                     {
-                        string[] finalizerParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, " ", CSharpKeywords.Protected, ":", StringFunctions.NewLine, indent, "!", _g1259._g1291(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                        string[] finalizerParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, " ", CSharpKeywords.Protected, ":", StringFunctions.NewLine, indent, "!", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizerParts));
                     }
                     else
@@ -2711,7 +2711,7 @@ static class ConversionPasses
         }
         else
         {
-            bool isConstructor = OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), _g1259._g1291() + "(");
+            bool isConstructor = OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), DeclarationScope.GetInnermostTypeName() + "(");
             if (isConstructor)
             {
                 // A static constructor keeps static here except in native output.
@@ -2789,7 +2789,7 @@ static class ConversionPasses
         }
 
         ConverterWarningsNotes.ConvertCurrentLinesToString(sourceOutput);
-        if (_g1259._g1288 > 0)
+        if (DeclarationScope.NamespaceDepth > 0)
         {
             sourceOutput.Append(StringFunctions.NewLine + GetNamespaceIndent(state) + line);
         }
@@ -2811,7 +2811,7 @@ static class ConversionPasses
             return "";
         }
 
-        return StringFunctions.GetIndent(_g1259._g1288 + state._g2107);
+        return StringFunctions.GetIndent(DeclarationScope.NamespaceDepth + state._g2107);
     }
 
     /// <summary>
@@ -3037,7 +3037,7 @@ static class ConversionPasses
                             {
                                 string indent = StringFunctions.GetLeadingWhitespace(line);
                                 output.Append(StringFunctions.NewLine + StringFunctions.NewLine + "public:");
-                                output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + _g1259._g1291() + "()");
+                                output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + DeclarationScope.GetInnermostTypeName() + "()");
                                 if (_g178._g207)
                                 {
                                     output.Append(" : " + _g178._g208);
@@ -3065,7 +3065,7 @@ static class ConversionPasses
 
                     if (interfaceClosed)
                     {
-                        _g1259._g1287();
+                        DeclarationScope.ExitType();
                     }
 
                     if (classClosed || structClosed)
@@ -3097,9 +3097,9 @@ static class ConversionPasses
 
                         }
 
-                        _g1259._g1287();
+                        DeclarationScope.ExitType();
                     }
-                    else if (namespaceClosed && _g1259._g1288 > 0)
+                    else if (namespaceClosed && DeclarationScope.NamespaceDepth > 0)
                     {
                         if (!ConverterSettings.OmitNamespaces)
                         {
@@ -3109,7 +3109,7 @@ static class ConversionPasses
                                 // deepest level outward. With two dots, the braces are indented
                                 // two levels, then one, and the extra depth goes back by 2, never
                                 // below 0.
-                                int nestedCount = StringFunctions.CountOccurrences(_g1259._g1294(), ".", false);
+                                int nestedCount = StringFunctions.CountOccurrences(DeclarationScope.GetInnermostNamespace(), ".", false);
                                 string nestedIndent = StringFunctions.GetIndent(nestedCount);
                                 if (OrdinalStringExtensions.StartsWithOrdinal(line, nestedIndent))
                                 {
@@ -3142,10 +3142,10 @@ static class ConversionPasses
 
                         }
 
-                        _g1259._g1290();
-                        if (_g1259._g1288 > 0)
+                        DeclarationScope.ExitNamespace();
+                        if (DeclarationScope.NamespaceDepth > 0)
                         {
-                            state._g2106 = _g1259._g1294();
+                            state._g2106 = DeclarationScope.GetInnermostNamespace();
                         }
                         else
                         {

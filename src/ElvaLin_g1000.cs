@@ -421,7 +421,7 @@ using _g2009 = MainPassState;
 
                 if (adjustLines)
                 {
-                    _g178._g236(ref currentLine, scope, _g1259._g1288, context._g2107);
+                    _g178._g236(ref currentLine, scope, DeclarationScope.NamespaceDepth, context._g2107);
                 }
 
                 if (i > 0)

@@ -9,7 +9,7 @@ using System;
 internal static class IndexerRecorder
 {
     /// <summary>
-    /// Files an indexer of the current type (_g1259._g1298, also under its short name): its
+    /// Files an indexer of the current type (DeclarationScope.QualifiedTypeName, also under its short name): its
     /// parameter counts (either order), name, type text and whether it ends in a params array.
     /// </summary>
     internal static void RecordIndexer(int parameterCount, int requiredParameterCount, string name, string typeText, bool flag)
@@ -19,6 +19,6 @@ internal static class IndexerRecorder
             return;
         }
         _g759 indexer = new _g759(name, Math.Min(parameterCount, requiredParameterCount), Math.Max(parameterCount, requiredParameterCount), typeText, -1, flag);
-        _g841.AddIndexer(_g1259._g1298, _g1259._g1291(), indexer);
+        _g841.AddIndexer(DeclarationScope.QualifiedTypeName, DeclarationScope.GetInnermostTypeName(), indexer);
     }
 }

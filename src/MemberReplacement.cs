@@ -112,7 +112,7 @@ internal class MemberReplacement
         string matchedType, matchedQualifier;
         if (IsMethod)
         {
-            while ((position = ConvSymbols.IndexOfReference(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", false, out matchedType, out matchedQualifier, _g1259._g1292, out start, out end, SignatureOptions, false, false, scope)) > -1)
+            while ((position = ConvSymbols.IndexOfReference(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", false, out matchedType, out matchedQualifier, DeclarationScope.TypeName, out start, out end, SignatureOptions, false, false, scope)) > -1)
             {
                 string matchedText = code.Substring(start, end - start);
                 int originalStart = start;
@@ -123,7 +123,7 @@ internal class MemberReplacement
             }
             return;
         }
-        while ((position = ConvSymbols.IndexOfReferenceNL(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", out matchedType, _g1259._g1292, out start, out end, false, false, scope)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", out matchedType, DeclarationScope.TypeName, out start, out end, false, false, scope)) > -1)
         {
             string matchedText = code.Substring(start, end - start);
             int originalStart = start;

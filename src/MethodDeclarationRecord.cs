@@ -8,18 +8,18 @@ internal class MethodDeclarationRecord
     {
         this._g760 = name;
         this._g2058 = ownerName;
-        // The two context values from _g1259 are recorded only when there is an owner name.
+        // The two context values from DeclarationScope are recorded only when there is an owner name.
         if (this._g2058.Length > 0)
         {
-            this._g2245 = _g1259._g1296;
-            this._g1793 = _g1259._g1298;
+            this._g2245 = DeclarationScope.NamespaceName;
+            this._g1793 = DeclarationScope.QualifiedTypeName;
         }
         else
         {
             this._g2245 = "";
             this._g1793 = "";
         }
-        this._g1874 = _g1259._g1275;
+        this._g1874 = DeclarationScope.HasTypeParameters;
         this._g2254 = isStaticContext;
         this._g2255 = isInstanceContext;
         this._g1872 = isConst;
@@ -34,7 +34,7 @@ internal class MethodDeclarationRecord
         // An empty dataType leaves _g2291 null, so callers must check it before use.
         if (dataType.Length > 0)
         {
-            this._g2291 = new _g2201(dataType, genericArgs, arraySuffix, false, originalDataType, false, false, false, _g1259._g1274(dataType), scopeIndex, isDotNetType);
+            this._g2291 = new _g2201(dataType, genericArgs, arraySuffix, false, originalDataType, false, false, false, DeclarationScope.GetTypeParameterIndex(dataType), scopeIndex, isDotNetType);
         }
         else
         {

@@ -44,7 +44,7 @@ internal static class NameMatching
 
 	internal static bool CompareNamesExtended(string name, string comparedName)
 	{
-		return CompareNames(name, comparedName, _g1259._g175, ListRemover.AllReadOnlyNames);
+		return CompareNames(name, comparedName, DeclarationScope.QualifiedParentTypeName, ListRemover.AllReadOnlyNames);
 	}
 
 	// Check to see if the compared name matches the name within any of the additional namespaces.
@@ -53,8 +53,8 @@ internal static class NameMatching
 	{
 		// A compared name shorter than the name can never end with it, so the namespace scan is
 		// skipped.
-		if (comparedName.Length >= name.Length && _g1259._g1285 != null) {
-			foreach (string namespaceName in _g1259._g1285) {
+		if (comparedName.Length >= name.Length && DeclarationScope.EnclosingBaseTypes != null) {
+			foreach (string namespaceName in DeclarationScope.EnclosingBaseTypes) {
 				if (MatchesNamespace(name, comparedName, namespaceName)) {
 					return true;
 				}
@@ -68,7 +68,7 @@ internal static class NameMatching
 
 	internal static bool CompareNames(string name, string comparedName)
 	{
-		return CompareNames(name, comparedName, _g1259._g175, ListRemover.RemovableNames);
+		return CompareNames(name, comparedName, DeclarationScope.QualifiedParentTypeName, ListRemover.RemovableNames);
 	}
 
 	// The main CompareNames method that takes into account multiple settings.
@@ -87,7 +87,7 @@ internal static class NameMatching
 				return true;
 			}
 
-			if (_g1259._g1286(name, comparedName)) {
+			if (DeclarationScope.HasConstraint(name, comparedName)) {
 				return true;
 			}
 		}
@@ -108,8 +108,8 @@ internal static class NameMatching
 
 		// Check the name qualified with the current class name.
 
-		if (_g1259._g1280 > 0) {
-			string className = _g1259._g1292;
+		if (DeclarationScope.TypeScopeDepth > 0) {
+			string className = DeclarationScope.TypeName;
 
 			// An empty name stands for the class itself. A name that already contains "ClassName."
 			// is not prefixed a second time.
@@ -132,7 +132,7 @@ internal static class NameMatching
 
 		// Only a fixed set of System namespaces is accepted here. For example, "Int32" matches
 		// "System.Int32", but not "System.IO.Int32".
-		if (_g1259._g1267 && comparedName.IndexOf('.') > -1 && name.Length > 0 && comparedName.StartsWithOrdinal("System.")) {
+		if (DeclarationScope._g1267 && comparedName.IndexOf('.') > -1 && name.Length > 0 && comparedName.StartsWithOrdinal("System.")) {
 			if (comparedName == ("System." + name) || comparedName == ("System.Data." + name) || comparedName == ("System.Text." + name) || comparedName == ("System.Collections." + name) || comparedName == ("System.Collections.Generic." + name)) {
 				return true;
 			}
@@ -285,7 +285,7 @@ internal static class NameMatching
 			string leadingName = DataTypeExtension.GetExprTypeName(name, false);
 
 			if (leadingName.Length > 0) {
-				string currentName = _g1259._g1298;
+				string currentName = DeclarationScope.QualifiedTypeName;
 
 				// Check for a normal namespace match against the single qualification.
 

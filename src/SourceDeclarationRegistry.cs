@@ -63,7 +63,7 @@ internal static class SourceDeclarationRegistry
 
         if (isClassLevel)
         {
-            string classKey = _g1259._g1298;
+            string classKey = DeclarationScope.QualifiedTypeName;
             if (!(classDelegates.ContainsKey(classKey)))
             {
                 classDelegates.Add(classKey, new System.Collections.Generic.List<VariableDeclarationRecord>());
@@ -257,7 +257,7 @@ internal static class SourceDeclarationRegistry
         }
         else
         {
-            var classKey = _g1259._g1298;
+            var classKey = DeclarationScope.QualifiedTypeName;
             if (!(classMethods.ContainsKey(classKey)))
             {
                 classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
@@ -336,7 +336,7 @@ internal static class SourceDeclarationRegistry
                 int typeIndex;
                 if (typeParameterIndex == -1)
                 {
-                    typeIndex = _g1259._g1274(parameterType);
+                    typeIndex = DeclarationScope.GetTypeParameterIndex(parameterType);
                 }
                 else
                 {
@@ -377,7 +377,7 @@ internal static class SourceDeclarationRegistry
 
     internal static void _g2326(string name, string className, bool isStatic, string firstReplacement, string secondReplacement, bool isPrivate, bool isProtected)
     {
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         _g2308 entry = new _g2308(name, className, isStatic, firstReplacement, secondReplacement, isPrivate, isProtected);
         if (!(classMemberReplacements.ContainsKey(classKey)))
         {
@@ -395,7 +395,7 @@ internal static class SourceDeclarationRegistry
 
     internal static void _g2327(ref string code, _g366 lineKind, List<string> lines, int lineIndex, string className)
     {
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         if (classMemberReplacements.ContainsKey(classKey))
         {
             for (var k = 0;
@@ -517,7 +517,7 @@ internal static class SourceDeclarationRegistry
     {
         if (CodeLineHelper.IsVariableName(name))
         {
-            var classKey = _g1259._g1298;
+            var classKey = DeclarationScope.QualifiedTypeName;
             if (classMethods.ContainsKey(classKey))
             {
                 var methods = classMethods[classKey];
@@ -537,7 +537,7 @@ internal static class SourceDeclarationRegistry
 
     internal static bool _g2339(string methodName)
     {
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         if (classMethods.ContainsKey(classKey))
         {
             var methods = classMethods[classKey];
@@ -569,7 +569,7 @@ internal static class SourceDeclarationRegistry
 
     internal static bool _g2342(string name)
     {
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         if (classMemberReplacements.ContainsKey(classKey))
         {
             var entries = classMemberReplacements[classKey];
@@ -613,7 +613,7 @@ internal static class SourceDeclarationRegistry
                 {
                     // Interface members are recorded under the interface name, as public, with
                     // their accessors read from the header text.
-                    AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), interfaceName, isStatic, false, false, true);
+                    AddMethod(name, isGenericMethod, header, lines, lineIndex, DeclarationScope.GetInnermostNamespace(), interfaceName, isStatic, false, false, true);
                 }
                 else
                 {
@@ -622,13 +622,13 @@ internal static class SourceDeclarationRegistry
                     // not count as protected. It therefore stays public and reaches the lookup by
                     // name.
                     var isProtected = !(isPrivate) && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Protected, 0, false, true) > -1 && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Internal, 0, false, true) == -1;
-                    var className = _g1259._g1291();
-                    AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), className, isStatic, isPrivate, isProtected, lineKind == _g366.AbstractMethodHeader);
+                    var className = DeclarationScope.GetInnermostTypeName();
+                    AddMethod(name, isGenericMethod, header, lines, lineIndex, DeclarationScope.GetInnermostNamespace(), className, isStatic, isPrivate, isProtected, lineKind == _g366.AbstractMethodHeader);
                     // Only non-static members named after the class mark it as having an instance
                     // constructor. _g2379 reads this mark.
                     if (!(isStatic) && className.Length > 0 && name == className)
                     {
-                        var classKey = _g1259._g1298;
+                        var classKey = DeclarationScope.QualifiedTypeName;
                         if (!(classesWithInstanceConstructor.ContainsKey(classKey)))
                         {
                             classesWithInstanceConstructor.Add(classKey, null); //value not needed
@@ -641,7 +641,7 @@ internal static class SourceDeclarationRegistry
             if (lineKind == _g366.MethodHeader)
             { //destructor\Dispose
                 // TrimStart with an empty character array trims whitespace.
-                if (OrdinalStringExtensions.StartsWithChar(header.TrimStart(new char[] { }), '~') && name == _g1259._g1291())
+                if (OrdinalStringExtensions.StartsWithChar(header.TrimStart(new char[] { }), '~') && name == DeclarationScope.GetInnermostTypeName())
                 {
                     _g178._g195();
                     return;
@@ -675,7 +675,7 @@ internal static class SourceDeclarationRegistry
             var isPrivate = ConvertCSharpToCPlusPlus.CSharpConverter.IsDefaultPrivateVisibility(header);
             var isProtected = !(isPrivate) && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Protected, 0, false, true) > -1 && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Internal, 0, false, true) == -1;
             var isStatic = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Static, 0, false, true) > -1;
-            AddMethod(name, isGenericMethod, header, lines, lineIndex, _g1259._g1294(), _g1259._g1291(), isStatic, isPrivate, isProtected, true);
+            AddMethod(name, isGenericMethod, header, lines, lineIndex, DeclarationScope.GetInnermostNamespace(), DeclarationScope.GetInnermostTypeName(), isStatic, isPrivate, isProtected, true);
         }
     }
 
@@ -704,7 +704,7 @@ internal static class SourceDeclarationRegistry
         // inside a scope and the _g367._g393 test fails. Otherwise it is global.
         if (ConvertCSharpToCPlusPlus.CSharpConverter.GetVisibilityIfExists(header) == CSharpKeywords.Private || (scopeStack.Count > 0 && !(ConvertCSharpToCPlusPlus.CSharpConverter.HasAccessModifier(header))))
         {
-            var classKey = _g1259._g1298;
+            var classKey = DeclarationScope.QualifiedTypeName;
             if (!(classDelegateTypes.ContainsKey(classKey)))
             {
                 classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<_g1777, _g2261>());
@@ -719,7 +719,7 @@ internal static class SourceDeclarationRegistry
         }
         else
         {
-            var classKey = _g1259._g1298;
+            var classKey = DeclarationScope.QualifiedTypeName;
             _g1777 key;
             // Global keys are prefixed with the class key when there is one. For example, the
             // class key "Outer" and the name "Handler" give "Outer.Handler".
@@ -740,8 +740,8 @@ internal static class SourceDeclarationRegistry
         {
             delegateNames.Add(delegateName, null); //value not needed
         }
-        ListRemover.AddToNamespaceMap(_g1259._g1296, delegateName);
-        _g178._g212(_g1259._g1296, _g1259._g1292, delegateName, firstDetail, secondDetail, false);
+        ListRemover.AddToNamespaceMap(DeclarationScope.NamespaceName, delegateName);
+        _g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, delegateName, firstDetail, secondDetail, false);
     }
 
     internal static void _g2347(ref string header, string interfaceKey, List<string> typeParameterNames)
@@ -909,14 +909,14 @@ internal static class SourceDeclarationRegistry
                 }
             }
         }
-        _g178._g212(_g1259._g1296, _g1259._g1292, interfaceName, firstDetail, secondDetail, false);
+        _g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, interfaceName, firstDetail, secondDetail, false);
         // The first type registered under a qualified name wins. The type cache keeps it under
         // its short name.
         if (cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(qualifiedName) == null)
         {
             cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(interfaceName, new _g2294(interfaceName, qualifiedName, _g1572.InterfaceType, ConvertCSharpToCPlusPlus.CSharpConverter.GetGenericParameters(header)));
         }
-        ListRemover.AddToNamespaceMap(_g1259._g1296, interfaceName);
+        ListRemover.AddToNamespaceMap(DeclarationScope.NamespaceName, interfaceName);
     }
 
     internal static void _g2350(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
@@ -925,7 +925,7 @@ internal static class SourceDeclarationRegistry
         {
             return;
         }
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         List<MethodDeclarationRecord> methods;
         if (classMethods.ContainsKey(classKey))
         {
@@ -953,10 +953,10 @@ internal static class SourceDeclarationRegistry
         {
             return;
         }
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         // Only nested classes qualify. The last segment is dropped to reach the immediately
         // enclosing class, so "A.B.C" gives "A.B".
-        if (classKey.Contains(".") && _g1259._g1292.Contains("."))
+        if (classKey.Contains(".") && DeclarationScope.TypeName.Contains("."))
         {
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             classKey = classKey.Substring(0, lastDot);
@@ -995,9 +995,9 @@ internal static class SourceDeclarationRegistry
         {
             return;
         }
-        if (_g1259._g1292.Contains("."))
+        if (DeclarationScope.TypeName.Contains("."))
         {
-            var classKey = _g1259._g1298;
+            var classKey = DeclarationScope.QualifiedTypeName;
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             var outerClassKey = classKey.Substring(0, lastDot);
             if (classMethods.ContainsKey(outerClassKey))
@@ -1276,7 +1276,7 @@ internal static class SourceDeclarationRegistry
         {
             return;
         }
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         List<VariableDeclarationRecord> declarations;
         if (classDelegates.ContainsKey(classKey))
         {
@@ -1303,8 +1303,8 @@ internal static class SourceDeclarationRegistry
         {
             return;
         }
-        var classKey = _g1259._g1298;
-        if (classKey.Contains(".") && _g1259._g1292.Contains("."))
+        var classKey = DeclarationScope.QualifiedTypeName;
+        if (classKey.Contains(".") && DeclarationScope.TypeName.Contains("."))
         {
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             classKey = classKey.Substring(0, lastDot);
@@ -1339,9 +1339,9 @@ internal static class SourceDeclarationRegistry
 
     internal static void _g2357(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
-        if (_g1259._g1292.Contains("."))
+        if (DeclarationScope.TypeName.Contains("."))
         {
-            var classKey = _g1259._g1298;
+            var classKey = DeclarationScope.QualifiedTypeName;
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             var outerClassKey = classKey.Substring(0, lastDot);
             if (classDelegates.ContainsKey(outerClassKey))
@@ -1542,7 +1542,7 @@ internal static class SourceDeclarationRegistry
             // is used with no generic part or suffix.
             if (member._g766 > -1)
             {
-                var specializedType = _g1259._g1270(member._g766);
+                var specializedType = DeclarationScope.GetBaseTypeArgument(member._g766);
                 if (specializedType.Length > 0)
                 {
                     string typeText = specializedType;
@@ -1572,7 +1572,7 @@ internal static class SourceDeclarationRegistry
 
         // The one IsNonPublic flag supplies both the private and the protected argument.
         MethodDeclarationRecord method = new MethodDeclarationRecord(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, hasReturnType, false, false, member._g1872, false, false, member._g1876, member._g1876, member._g1877, keepOriginalType, baseType, -1);
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         if (!(classMethods.ContainsKey(classKey)))
         {
             classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
@@ -1591,7 +1591,7 @@ internal static class SourceDeclarationRegistry
         string baseType, genericPart, typeSuffix;
         if (member._g766 > -1)
         {
-            var specializedType = _g1259._g1270(member._g766);
+            var specializedType = DeclarationScope.GetBaseTypeArgument(member._g766);
             if (specializedType.Length > 0)
             {
                 string typeText = specializedType;
@@ -1614,7 +1614,7 @@ internal static class SourceDeclarationRegistry
 
         // Properties are recorded with no parameters: the counts are 0 and the list is null.
         MethodDeclarationRecord property = new MethodDeclarationRecord(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, false, true, member.HasSetter, member._g1872, false, false, 0, 0, null, keepOriginalType, baseType, -1);
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         if (!(classMethods.ContainsKey(classKey)))
         {
             classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
@@ -1631,7 +1631,7 @@ internal static class SourceDeclarationRegistry
         string baseType, genericPart, typeSuffix;
         if (member._g766 > -1)
         {
-            var specializedType = _g1259._g1270(member._g766);
+            var specializedType = DeclarationScope.GetBaseTypeArgument(member._g766);
             if (specializedType.Length > 0)
             {
                 string typeText = specializedType;
@@ -1659,7 +1659,7 @@ internal static class SourceDeclarationRegistry
 
     internal static void _g1206(ref string code)
     {
-        string classKey = _g1259._g1298;
+        string classKey = DeclarationScope.QualifiedTypeName;
         if (CodeDetails.NestedEnumNames.ContainsKey(classKey))
         {
             // The entries for the current class are applied before the global ones.
@@ -1692,7 +1692,7 @@ internal static class SourceDeclarationRegistry
     {
         get
         {
-            if (classesWithInstanceConstructor.ContainsKey(_g1259._g1298))
+            if (classesWithInstanceConstructor.ContainsKey(DeclarationScope.QualifiedTypeName))
             {
                 return true;
             }
@@ -1702,7 +1702,7 @@ internal static class SourceDeclarationRegistry
         // instance constructor.
         set
         {
-            var classKey = _g1259._g1298;
+            var classKey = DeclarationScope.QualifiedTypeName;
             if (!(classesWithInstanceConstructor.ContainsKey(classKey)))
             {
                 classesWithInstanceConstructor.Add(classKey, null);
@@ -1735,7 +1735,7 @@ internal static class SourceDeclarationRegistry
     /// </summary>
     internal static void AddDeclaredName(string name)
     {
-        var classKey = _g1259._g1298;
+        var classKey = DeclarationScope.QualifiedTypeName;
         if (!(declaredNames.ContainsKey(classKey)))
         {
             declaredNames.Add(classKey, new System.Collections.Generic.List<string>());
@@ -1749,7 +1749,7 @@ internal static class SourceDeclarationRegistry
     /// </summary>
     private static System.Collections.Generic.List<VariableDeclarationRecord> localDelegates = new System.Collections.Generic.List<VariableDeclarationRecord>();
     /// <summary>
-    /// Per-class lists are keyed by the current class key _g1259._g1298. Every declaration is kept
+    /// Per-class lists are keyed by the current class key DeclarationScope.QualifiedTypeName. Every declaration is kept
     /// here, whatever its access.
     /// </summary>
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>> classDelegates = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>>();

@@ -100,7 +100,7 @@ internal static partial class SyntaxIdentification
 		{
 			get
 			{
-				return _g1259._g1298;
+				return DeclarationScope.QualifiedTypeName;
 			}
 		}
 

@@ -8,17 +8,17 @@ internal class VariableDeclarationRecord
         this._g2058 = ownerName;
         if (this._g2058.Length > 0)
         {
-            // The two context values from _g1259 are stored only for parameters that have an
+            // The two context values from DeclarationScope are stored only for parameters that have an
             // owner; others get empty strings.
-            this._g2245 = _g1259._g1296;
-            this._g1793 = _g1259._g1298;
+            this._g2245 = DeclarationScope.NamespaceName;
+            this._g1793 = DeclarationScope.QualifiedTypeName;
         }
         else
         {
             this._g2245 = "";
             this._g1793 = "";
         }
-        this._g1874 = _g1259._g1275;
+        this._g1874 = DeclarationScope.HasTypeParameters;
         this._g1872 = isConst;
         this._g2249 = isParamArray;
         this._g2250 = hasDefaultValue;
@@ -27,7 +27,7 @@ internal class VariableDeclarationRecord
         this._g2253 = position;
         this._g2254 = isStaticContext;
         this._g2255 = isInstanceContext;
-        this._g2258 = new _g2201(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, _g1259._g1274(dataType), -1, isDotNetType);
+        this._g2258 = new _g2201(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, DeclarationScope.GetTypeParameterIndex(dataType), -1, isDotNetType);
         // For types with the IsNullable flag, a method record is built from what _g423._g431 returns,
         // but only when that lookup finds something.
         if (this._g2258._g2211)

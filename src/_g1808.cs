@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The type names met while lines are being checked (_g1259._g1267 on). Stand-in for the missing
+/// The type names met while lines are being checked (DeclarationScope._g1267 on). Stand-in for the missing
 /// original: CodeDetails records into it, and nothing in the built program reads the names back.
 /// </summary>
 internal static class _g1808

@@ -91,7 +91,7 @@ internal class _g2201
             DeclarationConverter.ConvertToCliTypeNames(ref this._g770);
         }
         this._g2235 = isDotNetType;
-        if (_g1259._g1271)
+        if (DeclarationScope.IsAcquiringCodeDetails)
         {
             this._g2066 = MemberReplacements.Find(this._g2203, genericArgs);
         }

@@ -20,7 +20,7 @@ internal class _g2261 : IDeclaredType
     {
         _g2262 = name;
         // Read once at construction time, so later scope changes do not rename the definition.
-        String scope = _g1259._g1298;
+        String scope = DeclarationScope.QualifiedTypeName;
         if (scope.Length > 0)
         {
             ElvaLin_g1495 = scope + "." + _g2262;

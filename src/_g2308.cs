@@ -11,7 +11,7 @@ internal class _g2308
     {
         this._g760 = name;
         this._g2058 = ownerName;
-        this._g1793 = _g1259._g1298;
+        this._g1793 = DeclarationScope.QualifiedTypeName;
         this._g1872 = isStatic;
         this._g2312 = delegateType;
         this._g2313 = delegateTypeArguments;

@@ -48,7 +48,7 @@ internal static class _g353
 	/// </summary>
 	internal static string _g355(string source, out int lineCount, bool checkLines, bool ignoreDirectives, bool forceConversion, string fileName)
 	{
-		_g1259._g1267 = checkLines;
+		DeclarationScope._g1267 = checkLines;
 
 		if (ConversionDiagnostics.Enabled)
 			ConversionDiagnostics.BeginPass(fileName, "CleanupPass");

@@ -7,7 +7,7 @@ using TypeInfo = _g2201;
 
 /// <summary>
 /// What the type cache reads from the rest of the converter, under the names its code uses: the
-/// scope of the current line (_g1259), the type lookups of SyntaxIdentification, the string,
+/// scope of the current line (DeclarationScope), the type lookups of SyntaxIdentification, the string,
 /// type-argument and expression helpers, the member tables of the declarations registry (SourceDeclarationRegistry),
 /// and the framework types of the library tables (LibraryTypeTables).
 /// </summary>
@@ -107,7 +107,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g1259._g1298;
+				return DeclarationScope.QualifiedTypeName;
 			}
 		}
 
@@ -118,7 +118,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g1259._g1292;
+				return DeclarationScope.TypeName;
 			}
 		}
 
@@ -130,7 +130,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g1259._g1293;
+				return DeclarationScope.ParentTypeName;
 			}
 		}
 
@@ -138,7 +138,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g1259._g1296;
+				return DeclarationScope.NamespaceName;
 			}
 		}
 
@@ -146,7 +146,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g1259._g1288;
+				return DeclarationScope.NamespaceDepth;
 			}
 		}
 
@@ -157,7 +157,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g1259._g1276.Count;
+				return DeclarationScope.CurrentTypeParameters.Count;
 			}
 		}
 
@@ -168,7 +168,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		{
 			get
 			{
-				return _g1259._g1285;
+				return DeclarationScope.EnclosingBaseTypes;
 			}
 		}
 

@@ -84,8 +84,8 @@ namespace CS_ToCPPConverter
         {
             get
             {
-                if (_fieldInitializers.ContainsKey(_g1259._g1298))
-                    return _fieldInitializers[_g1259._g1298];
+                if (_fieldInitializers.ContainsKey(DeclarationScope.QualifiedTypeName))
+                    return _fieldInitializers[DeclarationScope.QualifiedTypeName];
 
                 return null;
             }
@@ -95,8 +95,8 @@ namespace CS_ToCPPConverter
         {
             get
             {
-                if (_memberInitializers.ContainsKey(_g1259._g1298))
-                    return _memberInitializers[_g1259._g1298];
+                if (_memberInitializers.ContainsKey(DeclarationScope.QualifiedTypeName))
+                    return _memberInitializers[DeclarationScope.QualifiedTypeName];
 
                 return null;
             }
@@ -142,38 +142,38 @@ namespace CS_ToCPPConverter
 
         internal static void _g195()
         {
-            var currentClass = _g1259._g1298;
+            var currentClass = DeclarationScope.QualifiedTypeName;
             if (!_markedClasses.ContainsKey(currentClass))
                 _markedClasses.Add(currentClass, true);
         }
 
         internal static void _g196()
         {
-            var currentClass = _g1259._g1298;
+            var currentClass = DeclarationScope.QualifiedTypeName;
             if (!_flaggedClasses.ContainsKey(currentClass))
                 _flaggedClasses.Add(currentClass, true);
         }
 
         internal static void _g197()
         {
-            var currentClass = _g1259._g1298;
+            var currentClass = DeclarationScope.QualifiedTypeName;
             if (!_disposingClasses.ContainsKey(currentClass))
                 _disposingClasses.Add(currentClass, true);
         }
 
         internal static bool _g198
         {
-            get { return (_flaggedClasses.ContainsKey(_g1259._g1298) ? true : false); }
+            get { return (_flaggedClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
         }
 
         internal static bool _g199
         {
-            get { return (_disposingClasses.ContainsKey(_g1259._g1298) ? true : false); }
+            get { return (_disposingClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
         }
 
         internal static bool _g200
         {
-            get { return (_markedClasses.ContainsKey(_g1259._g1298) ? true : false); }
+            get { return (_markedClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace CS_ToCPPConverter
             if (ConverterSettings.AllowInClassInitialization)
                 return;
 
-            string currentClass = _g1259._g1298;
+            string currentClass = DeclarationScope.QualifiedTypeName;
             if (currentClass.Length == 0)
                 return;
 
@@ -310,12 +310,12 @@ namespace CS_ToCPPConverter
 
         internal static bool _g206
         {
-            get { return _fieldInitializers.ContainsKey(_g1259._g1298); }
+            get { return _fieldInitializers.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
 
         internal static bool _g207
         {
-            get { return _memberInitializers.ContainsKey(_g1259._g1298); }
+            get { return _memberInitializers.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace CS_ToCPPConverter
         {
             get
             {
-                if (_classesWithInitializerMethod.ContainsKey(_g1259._g1298))
+                if (_classesWithInitializerMethod.ContainsKey(DeclarationScope.QualifiedTypeName))
                     return true;
 
                 return false;
@@ -360,7 +360,7 @@ namespace CS_ToCPPConverter
             List<InitializerLine> initializers = CurrentFieldInitializers;
             if (initializers != null && initializers.Count > 0)
             {
-                string currentClass = _g1259._g1298;
+                string currentClass = DeclarationScope.QualifiedTypeName;
                 if (!_classesWithInitializerMethod.ContainsKey(currentClass))
                     _classesWithInitializerMethod.Add(currentClass, null);
 
@@ -566,7 +566,7 @@ namespace CS_ToCPPConverter
             if (DataTypeExtension.IsKnownType(typeName))
                 return;
 
-            if (_g1259._g1298.Length == 0)
+            if (DeclarationScope.QualifiedTypeName.Length == 0)
                 return;
 
             bool found;
@@ -583,7 +583,7 @@ namespace CS_ToCPPConverter
 
             string qualifiedName = namespaceName.Replace(".", "::") + "::" + shortName;
 
-            string currentNamespace = _g1259._g1296;
+            string currentNamespace = DeclarationScope.NamespaceName;
             if (OrdinalStringExtensions.StartsWithOrdinal(qualifiedName, currentNamespace + "::"))
                 qualifiedName = qualifiedName.Substring(currentNamespace.Length + "::".Length);
 
@@ -646,7 +646,7 @@ namespace CS_ToCPPConverter
             {
                 if (CSharpSource.IsFrameworkType(typeName))
                     return "%";
-                if (_g1259._g1273(typeName) || ConversionPasses.IsGenericTypeParameter(typeName))
+                if (DeclarationScope.IsTypeParameter(typeName) || ConversionPasses.IsGenericTypeParameter(typeName))
                     return "%";
                 return "^%";
             }
@@ -659,7 +659,7 @@ namespace CS_ToCPPConverter
                 return "";
             if (typeName == "var")
                 return "";
-            if (_g1259._g1273(typeName) || ConversionPasses.IsGenericTypeParameter(typeName))
+            if (DeclarationScope.IsTypeParameter(typeName) || ConversionPasses.IsGenericTypeParameter(typeName))
                 return "";
             return "^";
         }
@@ -1477,7 +1477,7 @@ namespace CS_ToCPPConverter
 
             if (membersByClass.Count > 0)
             {
-                string currentClass = _g1259._g1298;
+                string currentClass = DeclarationScope.QualifiedTypeName;
 
                 if (membersByClass.ContainsKey(currentClass))
                 {
@@ -1533,7 +1533,7 @@ namespace CS_ToCPPConverter
 
                 if (methodName.Length > 0 && (OrdinalStringExtensions.StartsWithOrdinal(methodName, "AnonymousMethod") || SourceDeclarationRegistry._g1607(methodName)))
                 {
-                    string className = _g1259._g1291();
+                    string className = DeclarationScope.GetInnermostTypeName();
                     // Free functions, or code outside a class, use the single-argument delegate
                     // form. Members bind "this" and take the method address qualified by the
                     // class.
@@ -1565,7 +1565,7 @@ namespace CS_ToCPPConverter
                 {
                     int addressOfIndex = StringFunctions.IndexOfOutsideLiterals(expression, "addressof", 0, false, false);
                     string target = StringFunctions.FirstQualifiedIdentifier(expression.Substring(addressOfIndex + "addressof".Length));
-                    string currentClass = _g1259._g1291();
+                    string currentClass = DeclarationScope.GetInnermostTypeName();
 
                     if (currentClass.Length > 0 && !SourceDeclarationRegistry._g1652(target))
                     {
@@ -1876,7 +1876,7 @@ namespace CS_ToCPPConverter
             string qualifiedClass;
             if (className.Length > 0)
             {
-                qualifiedClass = _g1259._g1292;
+                qualifiedClass = DeclarationScope.TypeName;
                 StringFunctions.ReplaceUnqualified(ref line, memberName, qualifiedClass.Replace(".", "::") + "::" + memberName);
             }
             else

@@ -19,7 +19,7 @@ namespace LorriVik
             if (!Contains(n))
                 namespaces.Add(n);
 
-            string c = _g1259._g1296;
+            string c = DeclarationScope.NamespaceName;
             // Without a current namespace, nothing is mapped. Importing the current namespace
             // itself is not mapped either.
             if (c.Length > 0)

@@ -3,7 +3,7 @@ using _g1 = CodeLanguage;
 using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
 using _g2294 = ElvaLin_g2255;
 
-internal static class _g1259
+internal static class DeclarationScope
 {
     private class TypeScope
     {
@@ -63,7 +63,7 @@ internal static class _g1259
         }
     }
 
-    internal static string _g1268
+    internal static string CurrentTypeBaseName
     {
         get
         {
@@ -82,7 +82,7 @@ internal static class _g1259
         }
     }
 
-    internal static List<string> _g1269
+    internal static List<string> CurrentBaseTypeArguments
     {
         set
         {
@@ -96,7 +96,7 @@ internal static class _g1259
     /// <summary>
     /// An index past the end, or no arguments set, gives an empty string.
     /// </summary>
-    internal static string _g1270(int index)
+    internal static string GetBaseTypeArgument(int index)
     {
         if (_typeScopes != null && _typeScopes.Count > 0)
         {
@@ -109,7 +109,7 @@ internal static class _g1259
         return "";
     }
 
-    internal static bool _g1271
+    internal static bool IsAcquiringCodeDetails
     {
         get
         {
@@ -124,7 +124,7 @@ internal static class _g1259
     /// <summary>
     /// Resets all scope state; call before reading a new source.
     /// </summary>
-    internal static void _g1272()
+    internal static void Reset()
     {
         _typeName = "";
         _parentTypeName = "";
@@ -136,7 +136,7 @@ internal static class _g1259
         _typeScopes.Clear();
     }
 
-    internal static bool _g1273(string name)
+    internal static bool IsTypeParameter(string name)
     {
         if (_typeScopes != null && _typeScopes.Count > 0 && _typeScopes.Peek().TypeParameters != null && _typeScopes.Peek().TypeParameters.Contains(name))
         {
@@ -149,7 +149,7 @@ internal static class _g1259
     /// Gives the position among the current type's own parameters, or -1 when absent or no scope is
     /// open.
     /// </summary>
-    internal static int _g1274(string name)
+    internal static int GetTypeParameterIndex(string name)
     {
         if (_typeScopes != null && _typeScopes.Count > 0 && _typeScopes.Peek().TypeParameters != null)
         {
@@ -165,7 +165,7 @@ internal static class _g1259
         return -1;
     }
 
-    internal static bool _g1275
+    internal static bool HasTypeParameters
     {
         get
         {
@@ -174,7 +174,7 @@ internal static class _g1259
 
     }
 
-    internal static List<string> _g1276
+    internal static List<string> CurrentTypeParameters
     {
         get
         {
@@ -186,12 +186,12 @@ internal static class _g1259
         }
     }
 
-    internal static string _g1277
+    internal static string TypeParameterList
     {
         get
         {
             string result = "";
-            List<string> typeParameters = _g1276;
+            List<string> typeParameters = CurrentTypeParameters;
             if (typeParameters.Count > 0)
             {
                 foreach (string typeParameter in typeParameters)
@@ -211,7 +211,7 @@ internal static class _g1259
         }
     }
 
-    internal static string _g1278
+    internal static string ParentTypeParameterList
     {
         get
         {
@@ -238,7 +238,7 @@ internal static class _g1259
     /// <summary>
     /// Same list as the angle-bracket form but written as "(Of T, U)".
     /// </summary>
-    internal static string _g1279
+    internal static string ParentTypeParameterListOf
     {
         get
         {
@@ -262,7 +262,7 @@ internal static class _g1259
         }
     }
 
-    internal static int _g1280
+    internal static int TypeScopeDepth
     {
         get
         {
@@ -270,7 +270,7 @@ internal static class _g1259
         }
     }
 
-    internal static void _g1281(string name, List<string> typeParameters, Dictionary<string, List<string>> constraints)
+    internal static void EnterType(string name, List<string> typeParameters, Dictionary<string, List<string>> constraints)
     {
         // Pushing the same name twice in a row is ignored, so re-entering the current type does
         // not add a second scope.
@@ -292,7 +292,7 @@ internal static class _g1259
     /// The type name's generic part, in either &lt;...&gt; or (Of ...) form, is cut off before its
     /// bases are looked up.
     /// </summary>
-    internal static void _g1283(string typeName, List<string> baseTypes)
+    internal static void SetBaseTypes(string typeName, List<string> baseTypes)
     {
         if (_typeScopes.Count > 0)
         {
@@ -338,7 +338,7 @@ internal static class _g1259
                     string qualifiedName;
 
                     // Resolution is relative to the qualified parent type name.
-                    _g2294 typeInfo = SourceDeclarationRegistry._g453(baseName, out qualifiedName, _g175, ListRemover.RemovableNames);
+                    _g2294 typeInfo = SourceDeclarationRegistry._g453(baseName, out qualifiedName, QualifiedParentTypeName, ListRemover.RemovableNames);
                     if (typeInfo != null)
                     {
                         _typeScopes.Peek().BaseTypes.Add(qualifiedName);
@@ -353,7 +353,7 @@ internal static class _g1259
         }
     }
 
-    internal static List<string> _g1285
+    internal static List<string> EnclosingBaseTypes
     {
         get
         {
@@ -380,7 +380,7 @@ internal static class _g1259
     /// True when the parameter already has this constraint, either equal or matched by the helper
     /// check on the existing one.
     /// </summary>
-    internal static bool _g1286(string typeParameter, string constraint)
+    internal static bool HasConstraint(string typeParameter, string constraint)
     {
         if (_typeScopes.Count > 0 && _typeScopes.Peek().Constraints != null && _typeScopes.Peek().Constraints.ContainsKey(typeParameter))
         {
@@ -402,7 +402,7 @@ internal static class _g1259
     /// <summary>
     /// Names are rebuilt even when nothing was popped, so they always match the stack.
     /// </summary>
-    internal static void _g1287()
+    internal static void ExitType()
     {
         if (_typeScopes.Count > 0)
         {
@@ -412,7 +412,7 @@ internal static class _g1259
         UpdateQualifiedNames();
     }
 
-    internal static int _g1288
+    internal static int NamespaceDepth
     {
         get
         {
@@ -420,7 +420,7 @@ internal static class _g1259
         }
     }
 
-    internal static void _g1289(string namespaceName)
+    internal static void EnterNamespace(string namespaceName)
     {
         if (_namespaces.Count > 0)
         {
@@ -451,7 +451,7 @@ internal static class _g1259
         UpdateQualifiedNames();
     }
 
-    internal static string _g1290()
+    internal static string ExitNamespace()
     {
         if (_namespaces.Count > 0)
         {
@@ -463,7 +463,7 @@ internal static class _g1259
         return "";
     }
 
-    internal static string _g1291()
+    internal static string GetInnermostTypeName()
     {
         if (_typeScopes == null || _typeScopes.Count == 0)
         {
@@ -473,7 +473,7 @@ internal static class _g1259
         return scope.Name;
     }
 
-    internal static string _g1292
+    internal static string TypeName
     {
         get
         {
@@ -482,7 +482,7 @@ internal static class _g1259
 
     }
 
-    internal static string _g1293
+    internal static string ParentTypeName
     {
         get
         {
@@ -538,7 +538,7 @@ internal static class _g1259
         }
     }
 
-    internal static string _g1294()
+    internal static string GetInnermostNamespace()
     {
         if (_namespaces.Count > 0)
         {
@@ -547,7 +547,7 @@ internal static class _g1259
         return "";
     }
 
-    internal static string _g1295
+    internal static string OutermostNamespace
     {
         get
         {
@@ -561,7 +561,7 @@ internal static class _g1259
 
     }
 
-    internal static string _g1296
+    internal static string NamespaceName
     {
         get
         {
@@ -583,14 +583,14 @@ internal static class _g1259
     /// Yields the parent type name and each shorter dotted prefix, qualified by the namespace, e.g.
     /// parent "A.B" in "N" yields "N.A.B" then "N.A".
     /// </summary>
-    internal static IEnumerable<string> _g1297()
+    internal static IEnumerable<string> GetParentTypeQualifiers()
     {
-        if (_g1293.Length > 0)
+        if (ParentTypeName.Length > 0)
         {
-            string parentName = _g1293;
-            if (_g1296.Length > 0)
+            string parentName = ParentTypeName;
+            if (NamespaceName.Length > 0)
             {
-                yield return _g1296 + "." + parentName;
+                yield return NamespaceName + "." + parentName;
             }
             else
             {
@@ -607,9 +607,9 @@ internal static class _g1259
                 {
                     break;
                 }
-                if (_g1296.Length > 0)
+                if (NamespaceName.Length > 0)
                 {
-                    yield return _g1296 + "." + parentName.Substring(0, length);
+                    yield return NamespaceName + "." + parentName.Substring(0, length);
                 }
                 else
                 {
@@ -643,7 +643,7 @@ internal static class _g1259
         _methodTypeParameters.Clear();
     }
 
-    internal static string _g1298
+    internal static string QualifiedTypeName
     {
         get
         {
@@ -651,7 +651,7 @@ internal static class _g1259
         }
     }
 
-    internal static string _g175
+    internal static string QualifiedParentTypeName
     {
         get
         {
@@ -664,8 +664,8 @@ internal static class _g1259
     /// </summary>
     private static void UpdateQualifiedNames()
     {
-        string namespaceName = _g1296;
-        string typeName = _g1292;
+        string namespaceName = NamespaceName;
+        string typeName = TypeName;
         if (typeName.Length > 0)
         {
             // Namespace "A.B" with type "C.D" gives "A.B.C.D"; with no type the qualified name is
@@ -676,7 +676,7 @@ internal static class _g1259
         {
             _qualifiedTypeName = namespaceName;
         }
-        string parentName = _g1293;
+        string parentName = ParentTypeName;
         if (parentName.Length > 0)
         {
             _qualifiedParentTypeName = (namespaceName.Length > 0 ? namespaceName + "." : "") + parentName;
