@@ -359,7 +359,7 @@ internal static class CodeDetails
         ConverterWarningsNotes.ShowWarningNoteTodoTasks = true;
         _g613.Copyright_LorriVik_g415();
 
-        _g1300._g1309();
+        PreprocessorConditionTracker.Reset();
         try
         {
             for (var index = 0; index < lines.Count; index++)
@@ -408,7 +408,7 @@ internal static class CodeDetails
                     }
                     else if (OrdinalStringExtensions.StartsWithChar(clean, '#'))
                     {
-                        _g1300._g1311(self);
+                        PreprocessorConditionTracker.ProcessDirective(self);
                         continue;
                     }
 

@@ -127,7 +127,7 @@ static class ConversionPasses
             currentClass = null;
             genericTypeParameters.Clear();
             DeclarationScope.Reset();
-            _g1300._g1309();
+            PreprocessorConditionTracker.Reset();
             _g1926._g1928();
             _g1926._g56();
             _g1926._g1930();
@@ -238,7 +238,7 @@ static class ConversionPasses
                 {
                     if (OrdinalStringExtensions.StartsWithChar(line.Trim(), '#'))
                     {
-                        _g1300._g1311(line);
+                        PreprocessorConditionTracker.ProcessDirective(line);
                         // A single-statement body whose close was put off because it sat inside an
                         // #if/#else/#elif region (see the check further down) is closed now, after
                         // the directive line has been handled.

@@ -1913,7 +1913,7 @@ namespace CS_ToCPPConverter
 
         internal static void _g250(StringBuilder output)
         {
-            string condition = _g1300._g1310;
+            string condition = PreprocessorConditionTracker.CurrentCondition;
             if (condition.Length > 0)
             {
                 if (StringFunctions.IndexOfUnqualified(condition, _g179, 0, false, true) > -1)
@@ -1924,7 +1924,7 @@ namespace CS_ToCPPConverter
 
         internal static void _g251(StringBuilder output)
         {
-            if (_g1300._g1310.Length > 0)
+            if (PreprocessorConditionTracker.CurrentCondition.Length > 0)
                 output.Append(StringFunctions.NewLine + "#endif");
         }
 
@@ -1937,7 +1937,7 @@ namespace CS_ToCPPConverter
             if (currentCondition.Length > 0)
                 output.Append(StringFunctions.NewLine + "#endif");
 
-            currentCondition = _g1300._g1310;
+            currentCondition = PreprocessorConditionTracker.CurrentCondition;
             if (currentCondition.Length > 0)
             {
                 if (StringFunctions.IndexOfUnqualified(currentCondition, _g179, 0, false, true) > -1)
@@ -1953,7 +1953,7 @@ namespace CS_ToCPPConverter
         {
             if (currentCondition.Length > 0)
             {
-                string condition = _g1300._g1310;
+                string condition = PreprocessorConditionTracker.CurrentCondition;
 
                 if (condition != currentCondition)
                 {
@@ -2383,7 +2383,7 @@ namespace CS_ToCPPConverter
             internal InitializerLine(string text)
             {
                 Text = text;
-                Condition = _g1300._g1310;
+                Condition = PreprocessorConditionTracker.CurrentCondition;
             }
 
             #endregion
@@ -2410,7 +2410,7 @@ namespace CS_ToCPPConverter
             {
                 Name = name;
                 Value = value;
-                Condition = _g1300._g1310;
+                Condition = PreprocessorConditionTracker.CurrentCondition;
                 Expression = Name + "(" + Value + ")";
             }
 

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 
-internal static class _g1300
+internal static class PreprocessorConditionTracker
 {
-    internal static void _g1309()
+    internal static void Reset()
     {
         _blocks.Clear();
     }
 
-    internal static string _g1310
+    internal static string CurrentCondition
     {
         get
         {
@@ -20,7 +20,7 @@ internal static class _g1300
 
     }
 
-    internal static void _g1311(string line)
+    internal static void ProcessDirective(string line)
     {
         if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(),"#if "))
         {
