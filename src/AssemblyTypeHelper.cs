@@ -370,7 +370,7 @@ internal static class AssemblyTypeHelper
     /// fileExists is always assigned. A file that exists but fails to load is added to unresolved
     /// by assembly name. A missing file is not added here.
     /// </summary>
-    internal static void LoadReferencedAssemblyFile(string assemblyPath, string assemblyName, List<_g1327> unresolved, out bool fileExists, bool option)
+    internal static void LoadReferencedAssemblyFile(string assemblyPath, string assemblyName, List<UnresolvedAssemblyReference> unresolved, out bool fileExists, bool option)
     {
         if (File.Exists(assemblyPath))
         {
@@ -378,8 +378,8 @@ internal static class AssemblyTypeHelper
 
             if (!ReferencedAssemblyTypes.LoadAssemblyFile(assemblyPath, option))
             {
-                _g1327 failure = new _g1327();
-                failure._g1328 = assemblyName;
+                UnresolvedAssemblyReference failure = new UnresolvedAssemblyReference();
+                failure.AssemblyName = assemblyName;
                 unresolved.Add(failure);
             }
         }
@@ -988,7 +988,7 @@ internal static class AssemblyTypeHelper
     /// <summary>
     /// Outputs a message to the console for each unresolved assembly.
     /// </summary>
-    internal static void WriteUnresolvedAssemblies(List<_g1327> unresolved)
+    internal static void WriteUnresolvedAssemblies(List<UnresolvedAssemblyReference> unresolved)
     {
         if (AppUI.IsConsoleMode)
         {
@@ -996,10 +996,10 @@ internal static class AssemblyTypeHelper
             {
                 foreach (var item in unresolved)
                 {
-                    if (item._g1328.Length > 0)
-                        Console.WriteLine("The " + item._g1328 + " assembly could not be resolved.");
-                    else if (item._g1329.Length > 0)
-                        Console.WriteLine("The " + item._g1329 + " project assembly could not be resolved.");
+                    if (item.AssemblyName.Length > 0)
+                        Console.WriteLine("The " + item.AssemblyName + " assembly could not be resolved.");
+                    else if (item.ProjectName.Length > 0)
+                        Console.WriteLine("The " + item.ProjectName + " project assembly could not be resolved.");
                 }
             }
             catch { Console.WriteLine("Error displaying assembly resolution failure messages to console."); }

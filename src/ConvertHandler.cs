@@ -9,7 +9,7 @@ using CS_ToCPPConverter;
 using CSToCPlusPlus;
 using DorbevoFileIO = FileHelper;
 using ConversionSession = WaitCursor;
-using HeaderFilePreCompiledInfo = _g1327;
+using HeaderFilePreCompiledInfo = UnresolvedAssemblyReference;
 using TypeSearchPass = LookupCategory;
 
 /// <summary>
@@ -674,8 +674,8 @@ static class ConvertHandler
         foreach (HeaderFilePreCompiledInfo reference in references)
         {
             clsUnresolvedAssembly assembly = new clsUnresolvedAssembly();
-            assembly.strAssemblyName = reference._g1328;
-            assembly.strPackageName = reference._g1329;
+            assembly.strAssemblyName = reference.AssemblyName;
+            assembly.strPackageName = reference.ProjectName;
             assembly.blnReference = reference.IsInterop;
             unresolved.Add(assembly);
         }

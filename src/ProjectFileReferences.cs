@@ -4,7 +4,7 @@ using System.Linq;
 using StringUtility = OrdinalStringExtensions;
 using FileUtility = FileHelper;
 using TorbeLio = DorbevoSettings;
-using AssemblyReference = _g1327;
+using AssemblyReference = UnresolvedAssemblyReference;
 
 internal static class ProjectFileReferences
 {
@@ -741,7 +741,7 @@ internal static class ProjectFileReferences
                                     // If nothing is found, a placeholder that carries only
                                     // ProjectName is added, so the reference is still listed.
                                     AssemblyReference reference = new AssemblyReference();
-                                    reference._g1329 = projectName;
+                                    reference.ProjectName = projectName;
                                     references.Add(reference);
                                 }
                             }
@@ -873,7 +873,7 @@ internal static class ProjectFileReferences
             // An unresolved reference keeps its bare name and interop flag, so it can still be
             // reported or resolved later.
             AssemblyReference reference = new AssemblyReference();
-            reference._g1328 = assemblyName;
+            reference.AssemblyName = assemblyName;
             reference.IsInterop = isInterop;
             references.Add(reference);
         }
@@ -1124,7 +1124,7 @@ internal static class ProjectFileReferences
                                 if (!AssemblyLocator.AddConvertedLibrary(assemblyName, false))
                                 {
                                     AssemblyReference reference = new AssemblyReference();
-                                    reference._g1328 = assemblyName;
+                                    reference.AssemblyName = assemblyName;
                                     reference.IsInterop = false;
                                     references.Add(reference);
                                 }
@@ -1195,7 +1195,7 @@ internal static class ProjectFileReferences
                             // An unresolved project reference carries only ProjectName, like the
                             // placeholders in ResolveReferences.
                             AssemblyReference reference = new AssemblyReference();
-                            reference._g1329 = projectName;
+                            reference.ProjectName = projectName;
                             reference.IsInterop = false;
                             references.Add(reference);
                         }
@@ -1262,7 +1262,7 @@ internal static class ProjectFileReferences
                                 }
                             }
                             AssemblyReference reference = new AssemblyReference();
-                            reference._g1328 = interopName;
+                            reference.AssemblyName = interopName;
                             reference.IsInterop = true;
                             references.Add(reference);
                         }
