@@ -650,7 +650,7 @@ static class ConvertHandler
     /// <summary>
     /// The folder of a file below folder, with '/' separators and a trailing '/', as the include
     /// paths of the converted files take it (the path written before a header's file name, and
-    /// the root that a file's own includes are made relative to; see _g178._g172):
+    /// the root that a file's own includes are made relative to; see _g178.IncludePath):
     /// "C:\Out\Sub\Foo.h" below "C:\Out" gives "Sub/". A file directly in folder, or outside
     /// it, gives "".
     /// </summary>

@@ -27,8 +27,8 @@ namespace CS_ToCPPConverter
 
         private static Dictionary<string, string> _instanceMemberNames;
         private static Dictionary<string, string> _namespacesToStrip;
-        private static List<_g168> _knownTypes;
-        private static List<_g168> _userTypes;
+        private static List<KnownTypeRecord> _knownTypes;
+        private static List<KnownTypeRecord> _userTypes;
         private static Dictionary<string, List<InitializerLine>> _fieldInitializers;
         private static Dictionary<string, string> _classesWithInitializerMethod;
         private static Dictionary<string, List<MemberInitializer>> _memberInitializers;
@@ -41,7 +41,7 @@ namespace CS_ToCPPConverter
 
         #region Internal Static Properties
 
-        internal static List<_g168> _g183
+        internal static List<KnownTypeRecord> _g183
         {
             get { return _userTypes; }
         }
@@ -64,8 +64,8 @@ namespace CS_ToCPPConverter
         {
             _instanceMemberNames = new Dictionary<string, string>();
             _namespacesToStrip = new Dictionary<string, string>();
-            _knownTypes = new List<_g168>();
-            _userTypes = new List<_g168>();
+            _knownTypes = new List<KnownTypeRecord>();
+            _userTypes = new List<KnownTypeRecord>();
             _fieldInitializers = new Dictionary<string, List<InitializerLine>>();
             _classesWithInitializerMethod = new Dictionary<string, string>();
             _memberInitializers = new Dictionary<string, List<MemberInitializer>>();
@@ -421,12 +421,12 @@ namespace CS_ToCPPConverter
 
         internal static void _g211(string qualifiedName, string typeName, bool isValueType)
         {
-            _knownTypes.Add(new _g168(typeName, "", "", qualifiedName, "", isValueType));
+            _knownTypes.Add(new KnownTypeRecord(typeName, "", "", qualifiedName, "", isValueType));
         }
 
         internal static void _g212(string qualifiedName, string namespaceName, string typeName, string fileName, string filePath, bool isValueType)
         {
-            _userTypes.Add(new _g168(typeName, fileName, filePath, qualifiedName, namespaceName, isValueType));
+            _userTypes.Add(new KnownTypeRecord(typeName, fileName, filePath, qualifiedName, namespaceName, isValueType));
         }
 
         /// <summary>
@@ -491,25 +491,25 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static string _g175(string typeName, bool includeKnownTypes, out bool found)
         {
-            List<_g168>[] typeLists;
+            List<KnownTypeRecord>[] typeLists;
 
             if (includeKnownTypes)
-                typeLists = new List<_g168>[2] { _knownTypes, _userTypes };
+                typeLists = new List<KnownTypeRecord>[2] { _knownTypes, _userTypes };
             else
-                typeLists = new List<_g168>[1] { _userTypes };
+                typeLists = new List<KnownTypeRecord>[1] { _userTypes };
 
 
-            foreach (List<_g168> list in typeLists)
+            foreach (List<KnownTypeRecord> list in typeLists)
             {
-                foreach (_g168 type in list)
+                foreach (KnownTypeRecord type in list)
                 {
                     int matchIndex;
-                    if (typeName == type._g170)
+                    if (typeName == type.TypeName)
                         matchIndex = 0;
-                    else if (!OrdinalStringExtensions.EndsWithOrdinal(typeName, "::" + type._g170))
+                    else if (!OrdinalStringExtensions.EndsWithOrdinal(typeName, "::" + type.TypeName))
                         continue;
                     else
-                        matchIndex = OrdinalStringExtensions.LastIndexOfOrdinal(typeName, type._g170);
+                        matchIndex = OrdinalStringExtensions.LastIndexOfOrdinal(typeName, type.TypeName);
 
 
                     if (matchIndex > -1)
@@ -522,7 +522,7 @@ namespace CS_ToCPPConverter
                         else
                             qualifier = "";
 
-                        if (type._g175.Length == 0)
+                        if (type.Qualifier.Length == 0)
                         {
                             if (isQualified)
                                 continue;
@@ -531,16 +531,16 @@ namespace CS_ToCPPConverter
                             return "";
                         }
 
-                        if (isQualified && qualifier == type._g175)
+                        if (isQualified && qualifier == type.Qualifier)
                         {
                             found = true;
-                            return type._g175;
+                            return type.Qualifier;
                         }
 
-                        if (NameMatching.CompareNames(qualifier, type._g175))
+                        if (NameMatching.CompareNames(qualifier, type.Qualifier))
                         {
                             found = true;
-                            return type._g175;
+                            return type.Qualifier;
                         }
                     }
                 }

@@ -110,21 +110,21 @@ namespace Language
 	        string sFoundInstanceQualifier;
 	        bool bHasChar;
 
-	        foreach (_g168 type in _g178._g183)
+	        foreach (KnownTypeRecord type in _g178._g183)
 	        {
-                if (!excluded_types.Contains(type._g174))
+                if (!excluded_types.Contains(type.QualifiedName))
                 {
                     // With no_includes, write_include stays false but forward declarations can
                     // still be collected in AddInclude.
                     if (no_includes)
                         write_include_in_cs_file = false;
                     else
-                        if (type._g171.Length == 0 || header_include_list.Contains(type._g172 + type._g171) || type._g171 == header_file_name)
+                        if (type.HeaderFileName.Length == 0 || header_include_list.Contains(type.IncludePath + type.HeaderFileName) || type.HeaderFileName == header_file_name)
                             write_include_in_cs_file = false;
                         else
                             write_include_in_cs_file = true;
 		
-                    i1 = StringFunctions.IndexOfOutsideLiterals(code, type._g170, 0, false, true);
+                    i1 = StringFunctions.IndexOfOutsideLiterals(code, type.TypeName, 0, false, true);
                     if (i1 > -1)
                     {
                         bool foundType = StringFunctions.IsPrecededByMemberOperator(code, i1, out iFound);
@@ -135,25 +135,25 @@ namespace Language
                         bool writeInstance = false;
                         // A type with no qualifier is skipped when the lookup succeeds and written
                         // otherwise.
-                        if (type._g175.Length == 0)
+                        if (type.Qualifier.Length == 0)
                         {
                             if (foundType)
                                 continue;
                             else
                                 writeInstance = true;
                         }
-                        else if (foundType && sFoundInstanceQualifier == type._g175)
+                        else if (foundType && sFoundInstanceQualifier == type.Qualifier)
                             writeInstance = true;
-                        else if (NameMatching.CompareNames(sFoundInstanceQualifier, type._g175))
+                        else if (NameMatching.CompareNames(sFoundInstanceQualifier, type.Qualifier))
                             writeInstance = true;
 
                         if (writeInstance)
                         {
                             // The bounds check keeps the character read after the name inside the
                             // code.
-                            if (i1 + type._g170.Length < code.Length && !type._g176)
+                            if (i1 + type.TypeName.Length < code.Length && !type.IsValueType)
                             {
-                                wb_first_char = StringFunctions.NextNonWhitespaceChar(code, i1 + type._g170.Length);
+                                wb_first_char = StringFunctions.NextNonWhitespaceChar(code, i1 + type.TypeName.Length);
                                 // A '*' or '^' after the name means pointer or handle use, so a
                                 // forward declaration can replace a header include.
                                 if (wb_first_char == '*' || wb_first_char == '^')
@@ -177,7 +177,7 @@ namespace Language
         /// included in the source and forward-declared in the header; any other use needs a header
         /// include.
         /// </summary>
-        private static void AddInclude(bool separate_header, bool include_in_source, _g168 type,
+        private static void AddInclude(bool separate_header, bool include_in_source, KnownTypeRecord type,
             string code, bool used_by_pointer, bool write_include)
         {
             if (separate_header)
@@ -195,13 +195,13 @@ namespace Language
                         // A managed target declares its classes as ref classes and its interfaces
                         // as interface classes, and a forward declaration must match that. A
                         // delegate has no forward declaration there, so its header is included.
-                        string class_keyword = ConversionController.IsNative ? "class " : (SourceDeclarationRegistry._g88(type._g170) ? "interface class " : "ref class ");
-                        if (!ConversionController.IsNative && CodeDetails.IsDelegate(type._g170, 0))
+                        string class_keyword = ConversionController.IsNative ? "class " : (SourceDeclarationRegistry._g88(type.TypeName) ? "interface class " : "ref class ");
+                        if (!ConversionController.IsNative && CodeDetails.IsDelegate(type.TypeName, 0))
                             used_by_pointer = false;
-                        if (!type._g176)
+                        if (!type.IsValueType)
                         {
-                            if (type._g173.Length == 0)
-                                forward_declaration = class_keyword + type._g170 + ";";
+                            if (type.NamespaceName.Length == 0)
+                                forward_declaration = class_keyword + type.TypeName + ";";
                             else
                             {
                                 // We need a forward declare with namespace designations pushed out.
@@ -209,13 +209,13 @@ namespace Language
                                 // When this flag is set the namespaces are not written out around
                                 // the class declaration.
                                 if (ConverterSettings.OmitNamespaces)
-                                    forward_declaration = class_keyword + type._g170 + ";" + StringFunctions.NewLine;
+                                    forward_declaration = class_keyword + type.TypeName + ";" + StringFunctions.NewLine;
                                 else
                                 {
                                     // Each namespace part opens a nested block indented by its
                                     // depth, and the blocks close in reverse order; for "A.B" the
                                     // class sits at depth 2 inside two blocks.
-                                    string[] namespace_names = type._g173.Split('.');
+                                    string[] namespace_names = type.NamespaceName.Split('.');
                                     for (int i2 = 0; i2 < namespace_names.Length; i2++)
                                     {
                                         string tab;
@@ -226,7 +226,7 @@ namespace Language
                                         forward_declaration += tab + "namespace " + namespace_names[i2].Trim() + StringFunctions.NewLine;
                                         forward_declaration += tab + "{" + StringFunctions.NewLine;
                                     }
-                                    forward_declaration += StringFunctions.Repeat(namespace_names.Length, CommonUtilities.Indentation) + class_keyword + type._g170 + ";" + StringFunctions.NewLine;
+                                    forward_declaration += StringFunctions.Repeat(namespace_names.Length, CommonUtilities.Indentation) + class_keyword + type.TypeName + ";" + StringFunctions.NewLine;
                                     for (int i3 = namespace_names.Length - 1; i3 >= 0; i3--)
                                     {
                                         string tab;
@@ -240,7 +240,7 @@ namespace Language
                             }
                         }
 
-                        if (used_by_pointer && !type._g176)
+                        if (used_by_pointer && !type.IsValueType)
                         {
                             if (write_include)
                                 AddSourceInclude(type);
@@ -278,9 +278,9 @@ namespace Language
             }
         }
 
-        private static void AddSourceInclude(_g168 type)
+        private static void AddSourceInclude(KnownTypeRecord type)
         {
-            string include = type._g172 + type._g171;
+            string include = type.IncludePath + type.HeaderFileName;
             if (!source_include_list.Contains(include))
                 source_include_list.Add(include);
         }
@@ -289,12 +289,12 @@ namespace Language
         /// A header include replaces the same source include and its forward declaration, so the
         /// type is never both included and declared.
         /// </summary>
-        private static void AddHeaderInclude(_g168 type, string forward_declaration)
+        private static void AddHeaderInclude(KnownTypeRecord type, string forward_declaration)
         {
-            string include = type._g172 + type._g171;
+            string include = type.IncludePath + type.HeaderFileName;
             if (source_include_list.Contains(include))
                 source_include_list.Remove(include);
-            if (!type._g176 && forward_declaration.Length > 0 && forward_declaration_list.Contains(forward_declaration))
+            if (!type.IsValueType && forward_declaration.Length > 0 && forward_declaration_list.Contains(forward_declaration))
                 forward_declaration_list.Remove(forward_declaration);
             if (!header_include_list.Contains(include))
                 header_include_list.Add(include);
