@@ -115,7 +115,7 @@ internal class ArgumentTypeConverter
         {
             if (ConversionController.IsNative && code == CSharpKeywords.Nullptr)
             {
-                // The null literal is replaced by the value _g221 produces for the String kind.
+                // The null literal is replaced by the value GetAccessSpecifier produces for the String kind.
                 code = TargetDefaultValue(_g1679.String);
                 return true;
             }
@@ -125,7 +125,7 @@ internal class ArgumentTypeConverter
             String converted;
             if (DelegateDefinition != null)
             {
-                converted = _g178._g238(
+                converted = CppConversionHelper._g238(
                     code,
                     FullName,
                     TypeArguments
@@ -133,7 +133,7 @@ internal class ArgumentTypeConverter
             }
             else if (AssemblyType != null)
             {
-                converted = _g178._g238(
+                converted = CppConversionHelper._g238(
                     code,
                     FullName,
                     TypeArguments);
@@ -141,8 +141,8 @@ internal class ArgumentTypeConverter
             else
             {
                 // With no definition found the delegate is converted the same way: the
-                // conversion (_g178._g238) needs only the delegate type and its type arguments.
-                converted = _g178._g238(
+                // conversion (CppConversionHelper._g238) needs only the delegate type and its type arguments.
+                converted = CppConversionHelper._g238(
                     code,
                     FullName,
                     TypeArguments);

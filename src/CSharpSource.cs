@@ -376,7 +376,7 @@ static class CSharpSource
 			if (SourceDeclarationRegistry._g1607(typeName))
 			{
 				bool found;
-				var moduleName = _g178._g175(typeName, true, out found);
+				var moduleName = CppConversionHelper.FindTypeNamespace(typeName, true, out found);
 				if (found && moduleName.Length > 0)
 				{
 					// A name found in a module is qualified with "::", for example module "M" and
@@ -413,7 +413,7 @@ static class CSharpSource
 			{
 				converted += ", ";
 			}
-			converted += _g178._g229(arguments[i]);
+			converted += CppConversionHelper._g229(arguments[i]);
 		}
 
 		return '<' + converted + '>';

@@ -751,7 +751,7 @@ internal static class CodeDetails
                             CSharpConverter.GetGenericParametersAndConstraints(self, out classGenericParameters, out classGenericConstraints);
                             if (className.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                CS_ToCPPConverter._g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, className, fileName, sourcePath, false);
+                                CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, className, fileName, sourcePath, false);
                                 RecordUsedAliases(self, aliases, fileName);
                             }
 
@@ -909,7 +909,7 @@ internal static class CodeDetails
                                     { 
                                         _g1808._g1823(structName);
                                     }
-                                    CS_ToCPPConverter._g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, structName, fileName, sourcePath, false);
+                                    CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, structName, fileName, sourcePath, false);
                                     RecordUsedAliases(self, aliases, fileName);
                                     var structScope = DeclarationScope.QualifiedTypeName;
                                     var qualifiedStructName = (structScope.Length > 0 ? structScope + "." : "") + structName;
@@ -1058,7 +1058,7 @@ internal static class CodeDetails
                                 if (DeclarationScope.TypeName.Length > 0) { AddScopedType(enumName); }
 
                                 _g613.Copyright_LorriVik_g620(DeclarationScope.NamespaceName, enumName, "");
-                                CS_ToCPPConverter._g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, enumName, fileName, sourcePath, true);
+                                CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, enumName, fileName, sourcePath, true);
                             }
                             break;
                         case Copyright_LorriVik_g470.EventDeclaration:

@@ -203,7 +203,7 @@ static class ConversionPasses
                     // method depth and namespace depth before it is converted.
                     if (separateSource && state._g2079 == sourceOutput)
                     {
-                        _g178._g236(ref line, methodIndent, DeclarationScope.NamespaceDepth, state._g2107);
+                        CppConversionHelper.AdjustIndentation(ref line, methodIndent, DeclarationScope.NamespaceDepth, state._g2107);
                     }
 
                 }
@@ -316,9 +316,9 @@ static class ConversionPasses
                             bool handledByCli = false;
                             if ((ConversionController.IsNative || ConversionController.IsCX) && ConverterSettings.ConvertToLambdas)
                             {
-                                if (!DeclarationConverter.ConvertAnonymousMethodHeader(ref line, lines, lineIndex) && !_g178._g255(ref line))
+                                if (!DeclarationConverter.ConvertAnonymousMethodHeader(ref line, lines, lineIndex) && !CppConversionHelper.ConvertTrailingLambda(ref line))
                                 {
-                                    _g178._g254(ref line, lines, ref insertIndex, ref splitCounter, splitParts, splitIndents);
+                                    CppConversionHelper._g254(ref line, lines, ref insertIndex, ref splitCounter, splitParts, splitIndents);
                                 }
 
                             }
@@ -399,7 +399,7 @@ static class ConversionPasses
                                     goto finishLine;
                                 }
                                 // The attribute is held and written next to the converted
-                                // declaration in the finishLine section, in the form _g178._g202
+                                // declaration in the finishLine section, in the form CppConversionHelper.AppendAttribute
                                 // chooses.
                                 hasAttribute = true;
                                 string compactAttribute = attributeText.Replace(" ", "");
@@ -629,7 +629,7 @@ static class ConversionPasses
                                             currentAccess = "";
                                             string className = CSharpConverter.GetClassSimpleClassName(line);
                                             List<string> classGenericParameters = new List<string>();
-                                            _g178._g203(className);
+                                            CppConversionHelper.WarnIfCppKeyword(className);
                                             // The flag passed tells whether the type sits at top
                                             // level: no open class, or only the root scope entry.
                                             DeclarationConverter.ConvertClassHeader(ref line, className, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1, out string classBaseName, out bool classFlagA, out bool classFlagB, out string classTemplateParameters, classGenericParameters, out string classBaseList);
@@ -694,7 +694,7 @@ static class ConversionPasses
                                             currentAccess = "";
                                             string structName = CSharpConverter.GetStructSimpleClassName(line);
                                             List<string> structGenericParameters = new List<string>();
-                                            _g178._g203(structName);
+                                            CppConversionHelper.WarnIfCppKeyword(structName);
                                             DeclarationConverter.ConvertStructHeader(ref line, structName, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1, out string structTemplateParameters, structGenericParameters, out string structBaseList);
                                             string structTemplateLine = "";
                                             if (structTemplateParameters.Length > 0)
@@ -735,7 +735,7 @@ static class ConversionPasses
                                             state._g2090 = true;
                                             string interfaceName = CSharpConverter.GetInterfaceSimpleClassName(line);
                                             CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> interfaceGenericNames, out Dictionary<string, List<string>> interfaceConstraints);
-                                            _g178._g203(interfaceName);
+                                            CppConversionHelper.WarnIfCppKeyword(interfaceName);
                                             DeclarationConverter.ConvertInterfaceHeader(ref line, interfaceName, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
                                             if (interfaceTemplateParameters.Length > 0)
                                             {
@@ -758,7 +758,7 @@ static class ConversionPasses
                                             string enumName = CSharpConverter.GetNameBeforeColon(line);
                                             state._g2088 = enumName;
                                             state._g2089.Clear();
-                                            _g178._g203(state._g2088);
+                                            CppConversionHelper.WarnIfCppKeyword(state._g2088);
                                             DeclarationConverter.ConvertEnumHeader(ref line, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1);
                                             state.ContextStack.Push(new _g2045(_g2026.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + enumName);
@@ -832,9 +832,9 @@ static class ConversionPasses
                                                     sourceOutput.Append(StringFunctions.NewLine);
                                                 }
 
-                                                _g178._g250(sourceOutput);
+                                                CppConversionHelper.AppendConditionStart(sourceOutput);
                                                 sourceOutput.Append(StringFunctions.NewLine + sourceDefinition);
-                                                _g178._g251(sourceOutput);
+                                                CppConversionHelper.AppendConditionEnd(sourceOutput);
                                             }
 
                                             break;
@@ -877,9 +877,9 @@ static class ConversionPasses
                                                 goto finishLine;
                                             }
 
-                                            _g178._g250(sourceOutput);
+                                            CppConversionHelper.AppendConditionStart(sourceOutput);
                                             sourceOutput.Append(StringFunctions.NewLine + line);
-                                            _g178._g251(sourceOutput);
+                                            CppConversionHelper.AppendConditionEnd(sourceOutput);
                                             goto finishLine;
                                         case _g366.NamespaceStatement:
                                             // Takes the name after the "namespace" keyword.
@@ -1292,11 +1292,11 @@ static class ConversionPasses
 
                                     if (state.CurrentMemberIsIndexer)
                                     {
-                                        _g178._g223(ref line);
+                                        CppConversionHelper.DereferenceThis(ref line);
                                     }
 
-                                    _g178._g233(ref line);
-                                    if (_g178._g234(ref line))
+                                    CppConversionHelper._g233(ref line);
+                                    if (CppConversionHelper.CommentOutBaseDispose(ref line))
                                     {
                                         goto finishLine;
                                     }
@@ -1402,7 +1402,7 @@ static class ConversionPasses
                                     CommonUtilities.ConvertInvokeCalls(ref line);
                                 }
 
-                                _g178._g242(ref line);
+                                CppConversionHelper._g242(ref line);
                                 if (!isSubPass)
                                 {
                                     IncludeFileManager.CollectIncludes(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
@@ -1570,8 +1570,8 @@ static class ConversionPasses
                                 }
 
                                 DeclarationConverter.CheckNamedArguments(line);
-                                _g178._g225(ref line, NativeTypeConversion.ConvertStringMember);
-                                _g178._g226(ref line);
+                                CppConversionHelper._g225(ref line, NativeTypeConversion.ConvertStringMember);
+                                CppConversionHelper._g226(ref line);
                                 if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                 {
                                     DeclarationConverter.ConvertToCliTypeNames(ref line);
@@ -1586,7 +1586,7 @@ static class ConversionPasses
                                     SetStandardIncludeFlags(line, ref needsInclude1, ref needsInclude2, ref needsInclude3, ref needsInclude4, ref needsInclude5, ref needsInclude6, ref needsInclude7, ref needsInclude8, ref needsInclude16);
                                 }
 
-                                _g178._g204(ref line, state.CurrentMemberTargetName);
+                                CppConversionHelper.ConvertBaseReferences(ref line, state.CurrentMemberTargetName);
                                 if (ConversionController.IsNative)
                                 {
                                     NativeTypeConversion.ConvertIndexerCalls(ref line, state.CurrentMemberTargetName);
@@ -1602,7 +1602,7 @@ static class ConversionPasses
 
                                 if (state._g2085)
                                 {
-                                    _g178._g241(ref line);
+                                    CppConversionHelper.QualifySystemTypes(ref line);
                                 }
 
                                 if (ConversionController.IsNative)
@@ -1633,7 +1633,7 @@ static class ConversionPasses
 
                                 }
 
-                                _g178._g249(ref line);
+                                CppConversionHelper._g249(ref line);
                             }
 
                         }
@@ -1648,7 +1648,7 @@ static class ConversionPasses
                 if (line.Trim().Length > 1 && !OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//"))
                 {
                     bool isTypeHeader = lineKind == _g366.ClassHeader || lineKind == _g366.StructureHeader;
-                    _g178._g235(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state.MemberStack.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
+                    CppConversionHelper.WriteAccessLabel(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state.MemberStack.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
                 }
 
                 if (isExtension && ConversionController.IsCLI)
@@ -1665,7 +1665,7 @@ static class ConversionPasses
                 // its final text.
                 if (hasAttribute)
                 {
-                    _g178._g202(state._g2079, line, attributeText, "");
+                    CppConversionHelper.AppendAttribute(state._g2079, line, attributeText, "");
                 }
 
                 // A marker key found in the line is replaced by the stored parts, one per line
@@ -1827,7 +1827,7 @@ static class ConversionPasses
                 else if (returnToMain)
                 {
                     state._g2079 = mainOutput;
-                    _g178._g253(ref savedScopeText, mainOutput);
+                    CppConversionHelper.EndCondition(ref savedScopeText, mainOutput);
                 }
 
             }
@@ -1957,7 +1957,7 @@ static class ConversionPasses
                                 CodeLineHelper.SplitComment(ref line, out trailingComment);
                                 // When the look-ahead check on the next line passes, the next line
                                 // is taken and written first, then marked ignore.
-                                if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Generic, false, true) && lineIndex + 1 < lines.Count && _g178._g222(lines[lineIndex + 1]))
+                                if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Generic, false, true) && lineIndex + 1 < lines.Count && CppConversionHelper.IsAccessLabel(lines[lineIndex + 1]))
                                 {
                                     string nextLine = lines[lineIndex + 1].TrimEnd('\r');
                                     nextLine = StringFunctions.ConvertIndentToTabs(nextLine);
@@ -1965,7 +1965,7 @@ static class ConversionPasses
                                     lines[lineIndex + 1] = "ignore";
                                 }
 
-                                _g178._g214(ref line);
+                                CppConversionHelper.FixFloatLiterals(ref line);
                                 // Numeric literal suffixes: decimal (M) and double (D) are
                                 // dropped, L becomes LL, and UL or LU become ULL. 10L becomes
                                 // 10LL.
@@ -2045,7 +2045,7 @@ static class ConversionPasses
                                 StringFunctions.ReplaceOutsideLiterals(ref line, "%%", "%", true, false, true);
                                 StringFunctions.ReplaceOutsideLiterals(ref line, "% =", "%=", true, false, true);
                                 // Checked once per file. Once set, the flag is not tested again.
-                                if (isCompleteFile && !needsHelperCode && !ConversionController.IsNative && _g178._g239(line))
+                                if (isCompleteFile && !needsHelperCode && !ConversionController.IsNative && CppConversionHelper.ReferencesSystemTypes(line))
                                 {
                                     needsHelperCode = true;
                                 }
@@ -2299,7 +2299,7 @@ static class ConversionPasses
             {
                 if (needsHelperCode)
                 {
-                    _g178._g240(ref code);
+                    CppConversionHelper.AddUsingNamespaceSystem(ref code);
                 }
 
             }
@@ -2314,7 +2314,7 @@ static class ConversionPasses
                 {
                     if (needsHelperCode)
                     {
-                        _g178._g240(ref sourceText);
+                        CppConversionHelper.AddUsingNamespaceSystem(ref sourceText);
                     }
 
                 }
@@ -2399,28 +2399,28 @@ static class ConversionPasses
         if (!state.CurrentMemberIsProcessed)
         {
             state.MarkCurrentMemberProcessed();
-            if (_g178._g199 && DeclarationScope.GetInnermostTypeName().Length > 0)
+            if (CppConversionHelper._g199 && DeclarationScope.GetInnermostTypeName().Length > 0)
             {
                 string indent = StringFunctions.GetLeadingWhitespace(line);
-                if (!_g178._g198)
+                if (!CppConversionHelper._g198)
                 {
-                    string[] destructorParts = { StringFunctions.NewLine, indent, CSharpKeywords.Public, ":", StringFunctions.NewLine, indent, "~", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(true);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                    string[] destructorParts = { StringFunctions.NewLine, indent, CSharpKeywords.Public, ":", StringFunctions.NewLine, indent, "~", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper._g232, "(true);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                     output.Append(string.Concat(destructorParts));
                 }
 
-                if (!_g178._g200)
+                if (!CppConversionHelper._g200)
                 {
                     // Managed output writes a "!Class()" finalizer. Other targets write a Finalize
                     // method with a note.
                     if (ConversionController.IsCLI)
                     {
-                        string[] finalizerParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, " ", CSharpKeywords.Protected, ":", StringFunctions.NewLine, indent, "!", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                        string[] finalizerParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, " ", CSharpKeywords.Protected, ":", StringFunctions.NewLine, indent, "!", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizerParts));
                     }
                     else
                     {
                         ConverterWarningsNotes.AddCommentToExisting(output, _g1074.Finalizer);
-                        string[] finalizeParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, ":", StringFunctions.NewLine, indent, CSharpKeywords.Void, " Finalize()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", _g178._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                        string[] finalizeParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, ":", StringFunctions.NewLine, indent, CSharpKeywords.Void, " Finalize()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizeParts));
                     }
 
@@ -2450,7 +2450,7 @@ static class ConversionPasses
                 // A constructor with no chain gets a generated call inserted as the first body
                 // line. If the body is empty, that line is indented one unit past the closing
                 // brace.
-                if (!hasConstructorChain && _g178._g206)
+                if (!hasConstructorChain && CppConversionHelper._g206)
                 {
                     int openBraceIndex = CodeLineHelper.FindNextCodeLine(lines, lineIndex + 1);
                     if (lines[openBraceIndex].Trim() == "{")
@@ -2471,9 +2471,9 @@ static class ConversionPasses
 
                 }
 
-                if (_g178._g207)
+                if (CppConversionHelper.FieldAssignmentsExist)
                 {
-                    memberInitializer = _g178._g208;
+                    memberInitializer = CppConversionHelper.FieldInitializerList;
                 }
 
             }
@@ -2485,7 +2485,7 @@ static class ConversionPasses
                 {
                     // For native output, field initializers are collected from the constructor
                     // body and added to the initializer list, joined by ", " after " : ".
-                    _g178._g227(ref line, lines, lineIndex + 1, closingIndex, out string fieldInitializers);
+                    CppConversionHelper.BuildMemberInitializerList(ref line, lines, lineIndex + 1, closingIndex, out string fieldInitializers);
                     if (fieldInitializers.Length > 0 && (!callsThisConstructor || !ConverterSettings.PreserveChainedConstructors))
                     {
                         if (initializerList.Length > 0)
@@ -2638,7 +2638,7 @@ static class ConversionPasses
     /// <summary>
     /// Builds the "A&lt;T&gt;::B::" qualifier for an out-of-class definition from the class stack.
     /// Unnamed entries (the root scope) are skipped. With no named class, the default scope name
-    /// from _g178._g247 is used.
+    /// from CppConversionHelper._g247 is used.
     /// </summary>
     private static string GetClassQualifier(MainPassState state)
     {
@@ -2683,7 +2683,7 @@ static class ConversionPasses
 
         if (qualifier.Length == 0)
         {
-            return _g178._g247 + "::";
+            return CppConversionHelper._g247 + "::";
         }
 
         return qualifier;
@@ -2698,7 +2698,7 @@ static class ConversionPasses
         output = sourceOutput;
         line = line.TrimStart();
         bool isStatic = OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "static ");
-        _g178._g201(ref line);
+        CppConversionHelper.RemoveDefinitionModifiers(ref line);
         string qualifier = GetClassQualifier(state);
         // Destructors ("~") and finalizers ("!") are prefixed as a whole.
         if (OrdinalStringExtensions.StartsWithChar(line, '!') || OrdinalStringExtensions.StartsWithChar(line, '~'))
@@ -2723,7 +2723,7 @@ static class ConversionPasses
             }
             else
             {
-                _g178._g216(ref line);
+                CppConversionHelper.QualifyUserTypeDeclaration(ref line);
             }
 
             // Property accessors are qualified by the property name, or by the default name when
@@ -2754,7 +2754,7 @@ static class ConversionPasses
                 StringFunctions.ReplaceUnqualified(ref line, methodName + "(", qualifier + methodName + "(", false, false, true);
                 if (initializerList.Length > 0)
                 {
-                    _g178._g226(ref initializerList);
+                    CppConversionHelper._g226(ref initializerList);
                     line = line + initializerList;
                 }
 
@@ -2777,7 +2777,7 @@ static class ConversionPasses
         // Scope text, class template line and method template prefix go in that order before the
         // definition.
         sourceOutput.Append(StringFunctions.NewLine);
-        _g178._g252(ref savedScopeText, sourceOutput);
+        CppConversionHelper.SwitchCondition(ref savedScopeText, sourceOutput);
         if (currentClass != null && currentClass.ReturnType.Length > 0)
         {
             sourceOutput.Append(StringFunctions.NewLine + currentClass.ReturnType);
@@ -2937,7 +2937,7 @@ static class ConversionPasses
                     // this line.
                     if (topBlock.Owner == _g2026.ClassBlock || topBlock.Owner == _g2026.StructBlock)
                     {
-                        _g178._g243(lines, lineIndex);
+                        CppConversionHelper._g243(lines, lineIndex);
                         return;
                     }
 
@@ -3014,17 +3014,17 @@ static class ConversionPasses
 
                     if (classClosed)
                     {
-                        if (!_g178._g209)
+                        if (!CppConversionHelper.InitializerMethodWritten)
                         {
                             // Pending class text is written once the class closes, with the
                             // qualifier only when splitting.
-                            _g178._g210(line, mainOutput, sourceOutput, separateSource, separateSource ? GetClassQualifier(state) : "", GetNamespaceIndent(state));
+                            CppConversionHelper.WriteInitializerMethod(line, mainOutput, sourceOutput, separateSource, separateSource ? GetClassQualifier(state) : "", GetNamespaceIndent(state));
                         }
 
                         if (ConversionController.IsNative && ConverterSettings.UseNativeSmartPtr && currentClass != null && currentClass.TargetName.Length > 0)
                         {
                             string classQualifier = currentClass.TargetName;
-                            _g178._g249(ref classQualifier);
+                            CppConversionHelper._g249(ref classQualifier);
                             FrameworkConversionMethods.AddProtectedSharedFromThisMethod(StringFunctions.GetLeadingWhitespace(line), output, currentClass.SourceName, classQualifier);
                         }
 
@@ -3033,18 +3033,18 @@ static class ConversionPasses
                         // prevents a second one.
                         if (currentClass != null && !SourceDeclarationRegistry._g2379)
                         {
-                            if (_g178._g206 || _g178._g207)
+                            if (CppConversionHelper._g206 || CppConversionHelper.FieldAssignmentsExist)
                             {
                                 string indent = StringFunctions.GetLeadingWhitespace(line);
                                 output.Append(StringFunctions.NewLine + StringFunctions.NewLine + "public:");
                                 output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + DeclarationScope.GetInnermostTypeName() + "()");
-                                if (_g178._g207)
+                                if (CppConversionHelper.FieldAssignmentsExist)
                                 {
-                                    output.Append(" : " + _g178._g208);
+                                    output.Append(" : " + CppConversionHelper.FieldInitializerList);
                                 }
 
                                 output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + "{");
-                                if (_g178._g206)
+                                if (CppConversionHelper._g206)
                                 {
                                     string[] initializeCallParts = { StringFunctions.NewLine, indent, CommonUtilities.Indentation, CommonUtilities.Indentation, CommonUtilities.InitializeInstanceFieldsMethodName, "();" };
                                     output.Append(string.Concat(initializeCallParts));
@@ -3200,8 +3200,8 @@ static class ConversionPasses
                         if (returnToMain)
                         {
                             output = mainOutput;
-                            _g178._g253(ref savedScopeText, mainOutput);
-                            _g178._g251(sourceOutput);
+                            CppConversionHelper.EndCondition(ref savedScopeText, mainOutput);
+                            CppConversionHelper.AppendConditionEnd(sourceOutput);
                         }
 
                     }
@@ -3294,7 +3294,7 @@ static class ConversionPasses
                     if (state._g2108.TypeName.Length > 0)
                     {
                         CodeLineHelper.SplitAngleTypeParameters(state._g2108.TypeName, out string getterType, out string getterTypeExtra, out string getterTemplateType);
-                        string getterAccess = _g178._g221(line);
+                        string getterAccess = CppConversionHelper.GetAccessSpecifier(line);
                         if (getterAccess.Length == 0)
                         {
                             if (state._g2108.AccessorHasAccess)
@@ -3334,12 +3334,12 @@ static class ConversionPasses
 
                         if (getterTemplateType.Length > 0)
                         {
-                            string getterTypeText = _g178._g224(getterType, getterTemplateType, getterTypeExtra, state._g2108.PointerSymbol);
-                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + getterTypeText + _g178._g219("^") + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
+                            string getterTypeText = CppConversionHelper.BuildArrayTypeName(getterType, getterTemplateType, getterTypeExtra, state._g2108.PointerSymbol);
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + getterTypeText + CppConversionHelper._g219("^") + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
                         }
                         else
                         {
-                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + state._g2108.TypeName.Replace(".", "::") + _g178._g219(state._g2108.PointerSymbol) + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper._g219(state._g2108.PointerSymbol) + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
                         }
 
                         if (state._g2108.IsSealed)
@@ -3384,8 +3384,8 @@ static class ConversionPasses
                         string setterParameters;
                         if (setterTemplateType.Length > 0)
                         {
-                            string setterTypeText = _g178._g224(setterType, setterTemplateType, setterTypeExtra, state._g2108.PointerSymbol);
-                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + setterTypeText + _g178._g219("^") + CSharpKeywords.Value;
+                            string setterTypeText = CppConversionHelper.BuildArrayTypeName(setterType, setterTemplateType, setterTypeExtra, state._g2108.PointerSymbol);
+                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + setterTypeText + CppConversionHelper._g219("^") + CSharpKeywords.Value;
                         }
                         else
                         {
@@ -3393,11 +3393,11 @@ static class ConversionPasses
                             // between const and reference passing for the setter parameter.
                             bool isWideString = state._g2108.TypeName == "std::wstring";
                             bool isStdType = !isWideString && OrdinalStringExtensions.StartsWithOrdinal(state._g2108.TypeName, "std::");
-                            _g178._g245(setterType, isWideString, isStdType, false, true, out bool passAsConst, out bool passAsReference);
-                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + (passAsConst ? "const " : "") + state._g2108.TypeName.Replace(".", "::") + _g178._g219(passAsReference ? "%" : state._g2108.PointerSymbol) + CSharpKeywords.Value;
+                            CppConversionHelper.CheckTypeUsage(setterType, isWideString, isStdType, false, true, out bool passAsConst, out bool passAsReference);
+                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + (passAsConst ? "const " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper._g219(passAsReference ? "%" : state._g2108.PointerSymbol) + CSharpKeywords.Value;
                         }
 
-                        string setterAccess = _g178._g221(line);
+                        string setterAccess = CppConversionHelper.GetAccessSpecifier(line);
                         if (setterAccess.Length == 0)
                         {
                             if (state._g2108.AccessorHasAccess)

@@ -407,7 +407,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            _g178._g193 = solutionParentDirectory;
+            CppConversionHelper._g193 = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.TypesIndexersAndAssemblyBaseClassMembers, false, solutionParentDirectory, relativePath);
         }
@@ -433,7 +433,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            _g178._g193 = solutionParentDirectory;
+            CppConversionHelper._g193 = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.BaseClasses, false, solutionParentDirectory, relativePath);
         }
@@ -459,7 +459,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            _g178._g193 = solutionParentDirectory;
+            CppConversionHelper._g193 = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.Members, false, solutionParentDirectory, relativePath);
         }
@@ -485,7 +485,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            _g178._g193 = solutionParentDirectory;
+            CppConversionHelper._g193 = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.UserBaseClassMembers, false, solutionParentDirectory, relativePath);
         }
@@ -513,7 +513,7 @@ static class ConvertHandler
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            _g178._g193 = solutionParentDirectory;
+            CppConversionHelper._g193 = solutionParentDirectory;
             LibraryTypeTables.VisualBasicTypes._g54(true, currentCodeFileContents, false);
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             string fileContents = ConversionPasses.RunMainPass(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
@@ -551,7 +551,7 @@ static class ConvertHandler
             string fileName = Path.GetFileName(codeFilePathsList2[index]);
       currentCodeFileContents = ConversionPasses.RunFinalPass(currentCodeFileContents, false, false, out bool isInterface, fileName);
 
-            _g178._g240(ref currentCodeFileContents);
+            CppConversionHelper.AddUsingNamespaceSystem(ref currentCodeFileContents);
             if (ConverterSettings.IncludeGuardUsePragmaOnce)
             {
                 currentCodeFileContents = "#pragma once" + StringFunctions.NewLine + StringFunctions.NewLine + currentCodeFileContents;
@@ -559,7 +559,7 @@ static class ConvertHandler
             else
             {
                 string convertedFileName = Path.GetFileName(codeFilePathsList2[index]);
-                currentCodeFileContents = _g178._g213(currentCodeFileContents, convertedFileName);
+                currentCodeFileContents = CppConversionHelper.AddHeaderGuard(currentCodeFileContents, convertedFileName);
             }
 
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], currentCodeFileContents.TrimStart('\n', '\r'), encoding);
@@ -573,7 +573,7 @@ static class ConvertHandler
                 if (currentCppFileContents.Length > 0)
                 {
                     currentCppFileContents = ConversionPasses.RunFinalPass(currentCppFileContents, false, true, out bool isInterface2, fileName);
-                    _g178._g240(ref currentCppFileContents);
+                    CppConversionHelper.AddUsingNamespaceSystem(ref currentCppFileContents);
                 }
                 DorbevoFileIO.WriteFile(filePath, currentCppFileContents, cppEncoding);
                 codeFilePathsList.Add(filePath);
@@ -650,7 +650,7 @@ static class ConvertHandler
     /// <summary>
     /// The folder of a file below folder, with '/' separators and a trailing '/', as the include
     /// paths of the converted files take it (the path written before a header's file name, and
-    /// the root that a file's own includes are made relative to; see _g178.IncludePath):
+    /// the root that a file's own includes are made relative to; see CppConversionHelper.IncludePath):
     /// "C:\Out\Sub\Foo.h" below "C:\Out" gives "Sub/". A file directly in folder, or outside
     /// it, gives "".
     /// </summary>

@@ -330,7 +330,7 @@ using _g2009 = MainPassState;
                     lambdaLines = tokenizedLambdas[token];
 
                     //convert the lambda header ("x =>" or "(a, b) =>") that now ends the line into a "[&] (...)" capture.
-                    _g178._g255(ref line);
+                    CppConversionHelper.ConvertTrailingLambda(ref line);
 
                     // Only the outermost expansion sets the context flag, so only it clears the
                     // flag again. Nested expansions see the flag as already set and leave it
@@ -421,7 +421,7 @@ using _g2009 = MainPassState;
 
                 if (adjustLines)
                 {
-                    _g178._g236(ref currentLine, scope, DeclarationScope.NamespaceDepth, context._g2107);
+                    CppConversionHelper.AdjustIndentation(ref currentLine, scope, DeclarationScope.NamespaceDepth, context._g2107);
                 }
 
                 if (i > 0)

@@ -671,7 +671,7 @@ internal static class FrameworkConversionMethods
 		}
 
 		// A literal field (a C# const) is a static constant of the class, the form that the
-		// out-of-class definition (_g178._g246, literal to const) pairs with.
+		// out-of-class definition (CppConversionHelper.QualifyMemberDefinition, literal to const) pairs with.
 		StringHelper.ReplaceUnqualified(ref line, Keywords.Literal, Keywords.Static + " " + Keywords.Const, true, false, true);
 
 		StringHelper.ReplaceUnqualified(ref line, "safe_cast<", "static_cast<", true, false, true);
@@ -1044,11 +1044,11 @@ internal static class FrameworkConversionMethods
 
 				string pointers = StringHelper.Repeat(pointerCount, "*");
 				string variableName = IdentifierHelper.GetLeadingIdentifier(line.Substring(closeAngleBracketIndex + 1).TrimStart('^', ' '));
-				if (variableName.Length == 0 && StringMethods.StartsWithOrdinal(line.Substring(closeAngleBracketIndex + 1).TrimStart(), _g178._g247 + "::"))
+				if (variableName.Length == 0 && StringMethods.StartsWithOrdinal(line.Substring(closeAngleBracketIndex + 1).TrimStart(), CppConversionHelper._g247 + "::"))
 				{
-					int qualifiedNameIndex = StringMethods.IndexOfOrdinal(line, _g178._g247) + _g178._g247.Length + "::".Length;
+					int qualifiedNameIndex = StringMethods.IndexOfOrdinal(line, CppConversionHelper._g247) + CppConversionHelper._g247.Length + "::".Length;
 					string unqualifiedName = IdentifierHelper.GetLeadingIdentifier(line.Substring(qualifiedNameIndex).TrimStart('^', ' '));
-					variableName = _g178._g247 + "::" + unqualifiedName;
+					variableName = CppConversionHelper._g247 + "::" + unqualifiedName;
 				}
 
 				if (variableName.Length == 0)
@@ -1067,7 +1067,7 @@ internal static class FrameworkConversionMethods
 						|| (charAfterVariableName == '\0' && StringHelper.IndexOfUnqualified(line, Keywords.Property, 0, false, true) > -1))
 					{
 						// methods and properties return the array as a pointer
-						string pointerType = _g178._g219(StringHelper.Repeat(pointerCount + 1, "*"));
+						string pointerType = CppConversionHelper._g219(StringHelper.Repeat(pointerCount + 1, "*"));
 						StringHelper.ReplaceRange(ref line, index, 1 + closeAngleBracketIndex - index, elementType + pointerType);
 						StringHelper.ReplaceOutsideLiterals(ref line, elementType + pointerType + " ", elementType + pointerType, true, false, true);
 					}
@@ -1574,7 +1574,7 @@ internal static class FrameworkConversionMethods
 		bool isConst, isReference;
 		bool isWideString = type == "std::wstring";
 		bool isStdType = !isWideString && StringMethods.StartsWithOrdinal(type, "std::");
-		_g178._g245(type, isWideString, isStdType, false, true, out isConst, out isReference);
+		CppConversionHelper.CheckTypeUsage(type, isWideString, isStdType, false, true, out isConst, out isReference);
 		// Example: a non-reference "Foo^" gives "Foo*".
 		return (isConst ? "const " : "") + type + (isReference ? "&" : isHandle ? "*" : "");
 	}

@@ -184,20 +184,20 @@ internal static class HelperClassRegistry
 				else
 				{
 					if (key == HelperClassType.StringHelper)
-						content = _g178._g213(CPlusTargetHelperClasses.StringHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringHelperClassFileName);
+						content = CppConversionHelper.AddHeaderGuard(CPlusTargetHelperClasses.StringHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringHelperClassFileName);
 					else if (key == HelperClassType.StringBuilderHelper)
-						content = _g178._g213(CPlusTargetHelperClasses.StringBuilderHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringBuilderHelperClassFileName);
+						content = CppConversionHelper.AddHeaderGuard(CPlusTargetHelperClasses.StringBuilderHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.StringBuilderHelperClassFileName);
 					else if (key == HelperClassType.ExceptionHelper)
-						content = _g178._g213(CPlusTargetHelperClasses.ExceptionHelperText + TextUtilities.NewLine, CPlusTargetHelperClasses.ExceptionHelperFileName);
+						content = CppConversionHelper.AddHeaderGuard(CPlusTargetHelperClasses.ExceptionHelperText + TextUtilities.NewLine, CPlusTargetHelperClasses.ExceptionHelperFileName);
 					else if (key == HelperClassType.FileSystem)
 					{
 						if (ConverterSettings.FileSystemLibrary == FileSystemOption.BoostFileSystem)
-							content = _g178._g213(CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
+							content = CppConversionHelper.AddHeaderGuard(CPlusTargetHelperClasses.FileSystemBoostOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
 						else
-							content = _g178._g213(CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
+							content = CppConversionHelper.AddHeaderGuard(CPlusTargetHelperClasses.FileSystemStdOptionHelperClassText(ConverterSettings.UseWStringForNative) + TextUtilities.NewLine, CPlusTargetHelperClasses.FileSystemHelperClassFileName);
 					}
 					else
-						content = _g178._g213(helperClasses[key].Text + TextUtilities.NewLine, helperClasses[key].FileName);
+						content = CppConversionHelper.AddHeaderGuard(helperClasses[key].Text + TextUtilities.NewLine, helperClasses[key].FileName);
 				}
 
 				if (ConverterSettings.UseUnixLineEndings)

@@ -1,5 +1,5 @@
 /// <summary>
-/// A type that _g178 knows by name: a library type (no file) or a type declared in a converted
+/// A type that CppConversionHelper knows by name: a library type (no file) or a type declared in a converted
 /// file, with what is needed to include or forward-declare it and to qualify its name.
 /// </summary>
 internal class KnownTypeRecord

@@ -563,7 +563,7 @@ internal static class SourceDeclarationRegistry
     {
         get
         {
-            return _g178._g237(classDelegates);
+            return CppConversionHelper.GetInitializableFields(classDelegates);
         }
     }
 
@@ -643,7 +643,7 @@ internal static class SourceDeclarationRegistry
                 // TrimStart with an empty character array trims whitespace.
                 if (OrdinalStringExtensions.StartsWithChar(header.TrimStart(new char[] { }), '~') && name == DeclarationScope.GetInnermostTypeName())
                 {
-                    _g178._g195();
+                    CppConversionHelper._g195();
                     return;
                 }
                 if (name == "Dispose")
@@ -654,12 +654,12 @@ internal static class SourceDeclarationRegistry
                     var compactHeader = header.Replace(" ", "");
                     if (OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(bool", 0) > -1 || OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(Boolean", 0) > -1 || OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(System.Boolean", 0) > -1)
                     {
-                        _g178._g197();
+                        CppConversionHelper._g197();
                         return;
                     }
                     if (OrdinalStringExtensions.EndsWithOrdinal(compactHeader, "Dispose()"))
                     {
-                        _g178._g196();
+                        CppConversionHelper._g196();
                     }
                 }
             }
@@ -741,7 +741,7 @@ internal static class SourceDeclarationRegistry
             delegateNames.Add(delegateName, null); //value not needed
         }
         ListRemover.AddToNamespaceMap(DeclarationScope.NamespaceName, delegateName);
-        _g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, delegateName, firstDetail, secondDetail, false);
+        CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, delegateName, firstDetail, secondDetail, false);
     }
 
     internal static void _g2347(ref string header, string interfaceKey, List<string> typeParameterNames)
@@ -909,7 +909,7 @@ internal static class SourceDeclarationRegistry
                 }
             }
         }
-        _g178._g212(DeclarationScope.NamespaceName, DeclarationScope.TypeName, interfaceName, firstDetail, secondDetail, false);
+        CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, interfaceName, firstDetail, secondDetail, false);
         // The first type registered under a qualified name wins. The type cache keeps it under
         // its short name.
         if (cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(qualifiedName) == null)
@@ -1240,7 +1240,7 @@ internal static class SourceDeclarationRegistry
                             }
                             if (method._g1877[k].IsDelegateType)
                             {
-                                string replacement = _g178._g238(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].TypeArguments);
+                                string replacement = CppConversionHelper._g238(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].TypeArguments);
                                 if (replacement != arguments[k])
                                 {
                                     argumentsChanged = true;

@@ -23,7 +23,7 @@ internal static class _g1926
         _g841._g427();
         ListRemover.SetupNamespaceNames();
         ConvertHandler.ClearConversionInProgress();
-        _g178._g192();
+        CppConversionHelper.Reset();
         IncludeFileManager.ClearReferencedTypes();
         HelperClassRegistry.ResetAll();
     }
@@ -253,7 +253,7 @@ internal static class _g1926
                 VariableDeclarationRecord DecVarC = SourceDeclarationRegistry._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
                     blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
                 if (DecVarC != null && DecVarC._g2251)
-                    _g178._g244(SS, false, DecVarC._g2252);
+                    CppConversionHelper._g244(SS, false, DecVarC._g2252);
             }
         }
     }

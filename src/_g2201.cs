@@ -788,7 +788,7 @@ internal class _g2201
             if (liEqualsChar > 0 && line[liEqualsChar + 1] != '=')
             {
                 string setVal = line.Substring(liEqualsChar + 1).TrimStart();
-                string newDictionaryStr = _g178._g238(setVal, className, genericArgs);
+                string newDictionaryStr = CppConversionHelper._g238(setVal, className, genericArgs);
                 if (newDictionaryStr != setVal)
                 {
                     line = line.Substring(0, liEqualsChar + 1) + " " + newDictionaryStr;

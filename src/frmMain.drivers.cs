@@ -71,7 +71,7 @@ namespace cs2cpp
 		/// </summary>
 		private void SaveConvertedCode()
 		{
-			_g178._g228("", InputCode, ResultText, SingleFileOutput);
+			CppConversionHelper._g228("", InputCode, ResultText, SingleFileOutput);
 		}
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace CSharpToCPlusPlus
 	using BlockKind = BlockType;
 	using TypeCategory = BasicType;
 	using Target = Language.ConversionController;
-	using TypeMapper = CS_ToCPPConverter._g178;
+	using TypeMapper = CS_ToCPPConverter.CppConversionHelper;
 	using TypeNames = CSharpSource;
 	using Options = CSToCPlusPlus.ConverterSettings;
 	using NoteKind = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
@@ -64,7 +64,7 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					pointer = TypeMapper._g220(type, false);
+					pointer = TypeMapper.GetHandleSuffix(type, false);
 				}
 
 				// From here the line is rebuilt from scratch: indentation, prefix, type and then
@@ -97,7 +97,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper._g224(type, arraySpec, genericArgs, pointer);
+						line = line + TypeMapper.BuildArrayTypeName(type, arraySpec, genericArgs, pointer);
 					}
 				}
 				else if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer))
@@ -140,7 +140,7 @@ namespace CSharpToCPlusPlus
 					if (initializers[i].Length == 0)
 					{
 						// no initializer value was given for this field
-						if (pointer.Length == 0 && arraySpec.Length == 0 && !hasFixedSize && TypeMapper._g194(type))
+						if (pointer.Length == 0 && arraySpec.Length == 0 && !hasFixedSize && TypeMapper.IsValueTypeName(type))
 						{
 							// Readonly fields are excluded because an in-class default would
 							// conflict with the value set in the constructor. Static fields are
@@ -173,12 +173,12 @@ namespace CSharpToCPlusPlus
 											// AddStaticDefinition then qualifies it with the class
 											// name.
 											staticDefinition = line.TrimStart().TrimEnd(';') + " = " + defaultValue + ";";
-											TypeMapper._g246(ref staticDefinition, names[i], className);
+											TypeMapper.QualifyMemberDefinition(ref staticDefinition, names[i], className);
 										}
 									}
 									else if (registerMembers && !isReadOnly)
 									{
-										TypeMapper._g205(names[i], names[i] + " = " + defaultValue + ";", isReadOnly, originalType, rawGenericArgs, arraySpec);
+										TypeMapper.AddFieldAssignment(names[i], names[i] + " = " + defaultValue + ";", isReadOnly, originalType, rawGenericArgs, arraySpec);
 									}
 								}
 							}
@@ -210,7 +210,7 @@ namespace CSharpToCPlusPlus
 							{
 								// The stored assignment is the name plus the trimmed initializer
 								// text, which still begins with "=", for example "count = 5".
-								TypeMapper._g205(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, originalType, rawGenericArgs, arraySpec);
+								TypeMapper.AddFieldAssignment(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, originalType, rawGenericArgs, arraySpec);
 							}
 						}
 						else if (!registerMembers)
@@ -234,7 +234,7 @@ namespace CSharpToCPlusPlus
 								{
 									string assignment = expression.Substring(equalsIndex);
 									staticDefinition = line.TrimStart().TrimEnd(';') + " " + assignment.Trim();
-									TypeMapper._g246(ref staticDefinition, names[i], className);
+									TypeMapper.QualifyMemberDefinition(ref staticDefinition, names[i], className);
 								}
 							}
 							else
@@ -268,7 +268,7 @@ namespace CSharpToCPlusPlus
 							}
 							if (registerMembers)
 							{
-								TypeMapper._g205(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, "", "", "");
+								TypeMapper.AddFieldAssignment(names[i], names[i] + " " + initializers[i].Trim(), isReadOnly, "", "", "");
 							}
 						}
 						else
@@ -550,7 +550,7 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					pointer = TypeMapper._g220(type, false);
+					pointer = TypeMapper.GetHandleSuffix(type, false);
 				}
 
 				line = StringFunctions.GetLeadingWhitespace(line);
@@ -590,7 +590,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper._g224(type, arraySpec, genericArgs, pointer);
+						line = line + TypeMapper.BuildArrayTypeName(type, arraySpec, genericArgs, pointer);
 					}
 				}
 				else if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer))
@@ -1345,10 +1345,10 @@ namespace CSharpToCPlusPlus
 			{
 				CodeLineHelper.SplitAngleTypeParameters(declaredType, out typeName, out genericArgs, out arraySpec);
 				cppType = TypeNames.GetFrameworkTypeName(typeName).Replace(".", "::");
-				string pointer = TypeMapper._g220(cppType, false);
+				string pointer = TypeMapper.GetHandleSuffix(cppType, false);
 				if (arraySpec.Length > 0)
 				{
-					convertedType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
+					convertedType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
 				}
 				else
 				{
@@ -1851,13 +1851,13 @@ namespace CSharpToCPlusPlus
 					CodeLineHelper.SplitAngleTypeParameters(returnType, out baseType, out genericArgs, out arraySpec);
 					returnsString = arraySpec.Length == 0 && genericArgs.Length == 0 && DataTypeExtension.GetVarType(baseType) == TypeCategory.String;
 					string cppType = TypeNames.GetFrameworkTypeName(baseType);
-					string pointer = TypeMapper._g220(cppType, false);
+					string pointer = TypeMapper.GetHandleSuffix(cppType, false);
 					string typeName;
 					string typeWithPointer;
 					string compactType;
 					if (arraySpec.Length > 0)
 					{
-						string arrayType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer);
+						string arrayType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer);
 						typeName = arrayType;
 						typeWithPointer = arrayType + TypeMapper._g219("^");
 						compactType = arrayType + "^";
@@ -1890,7 +1890,7 @@ namespace CSharpToCPlusPlus
 						}
 						if (isConversionOperator)
 						{
-							string namePointer = TypeMapper._g220(name, false);
+							string namePointer = TypeMapper.GetHandleSuffix(name, false);
 							line = indentation + accessPrefix + Keywords.Operator + " " + name + namePointer + "(" + parameters + ")";
 						}
 						else
@@ -1951,7 +1951,7 @@ namespace CSharpToCPlusPlus
 									indexTypes += ", ";
 								}
 								indexTypes += parameterTypes[i];
-								indexTypes += TypeMapper._g220(parameterTypes[i], false);
+								indexTypes += TypeMapper.GetHandleSuffix(parameterTypes[i], false);
 							}
 							if (constraints.Length > 0)
 							{
@@ -1974,7 +1974,7 @@ namespace CSharpToCPlusPlus
 									indexTypes += ", ";
 								}
 								indexTypes += parameterTypes[i];
-								indexTypes += TypeMapper._g220(parameterTypes[i], false);
+								indexTypes += TypeMapper.GetHandleSuffix(parameterTypes[i], false);
 							}
 							if (constraints.Length > 0)
 							{
@@ -2049,7 +2049,7 @@ namespace CSharpToCPlusPlus
 				CodeLineHelper.SplitAngleTypeParameters(returnType, out baseType, out genericArgs, out arraySpec);
 				returnsString = arraySpec.Length == 0 && genericArgs.Length == 0 && DataTypeExtension.GetVarType(baseType) == TypeCategory.String;
 				string cppType = TypeNames.GetFrameworkTypeName(baseType);
-				string pointer = TypeMapper._g220(cppType, false);
+				string pointer = TypeMapper.GetHandleSuffix(cppType, false);
 				bool isSmartPointer = false;
 				string typeName;
 				string pointerPart;
@@ -2057,7 +2057,7 @@ namespace CSharpToCPlusPlus
 				string arrayType;
 				if (arraySpec.Length > 0)
 				{
-					arrayType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer);
+					arrayType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer);
 					typeName = arrayType;
 					pointerPart = "^";
 					typeWithPointer = arrayType + TypeMapper._g219("^");
@@ -2122,7 +2122,7 @@ namespace CSharpToCPlusPlus
 							bool isStdType = !isWideString && StringExtensions.StartsWithOrdinal(typeName, "std::");
 							bool isConst;
 							bool byReference;
-							TypeMapper._g245(cppType, isWideString, isStdType, false, true, out isConst, out byReference);
+							TypeMapper.CheckTypeUsage(cppType, isWideString, isStdType, false, true, out isConst, out byReference);
 							// A setter that takes its value by reference uses "%" instead of the
 							// type's pointer symbol.
 							string setterPointer = byReference ? "%" : pointerPart;
@@ -2539,14 +2539,14 @@ namespace CSharpToCPlusPlus
 							modifiers = "[" + outAttributeName + "] " + modifiers;
 						}
 					}
-					pointer = TypeMapper._g220(cppType, arraySpec.Length == 0);
+					pointer = TypeMapper.GetHandleSuffix(cppType, arraySpec.Length == 0);
 				}
 				else if (StringFunctions.IndexOfUnqualified(modifiers, Keywords.Ref, 0, false, true) > -1)
 				{
 					isByReference = true;
 					StringFunctions.ReplaceUnqualified(ref modifiers, Keywords.Ref, "", false, false, true);
 					StringFunctions.CollapseSpaces(ref modifiers);
-					pointer = TypeMapper._g220(cppType, arraySpec.Length == 0);
+					pointer = TypeMapper.GetHandleSuffix(cppType, arraySpec.Length == 0);
 				}
 				else
 				{
@@ -2568,7 +2568,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						pointer = TypeMapper._g220(cppType, isByReference);
+						pointer = TypeMapper.GetHandleSuffix(cppType, isByReference);
 					}
 				}
 
@@ -2617,7 +2617,7 @@ namespace CSharpToCPlusPlus
 				string declaration;
 				if (arraySpec.Length > 0)
 				{
-					string arrayType = TypeMapper._g224(cppType, arraySpec, genericArgs, pointer);
+					string arrayType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer);
 					string arrayPointer;
 					if (isByReference && !Target.IsNative)
 					{
@@ -2653,7 +2653,7 @@ namespace CSharpToCPlusPlus
 				{
 					bool isConst;
 					bool byReference;
-					TypeMapper._g245(type, isWideString, isStdByReference, isByReference, false, out isConst, out byReference);
+					TypeMapper.CheckTypeUsage(type, isWideString, isStdByReference, isByReference, false, out isConst, out byReference);
 					declaration = modifierPrefix + (isConst ? "const " : "") + cppType.Replace(".", "::") + genericArgs;
 					if (omitName)
 					{
@@ -2759,7 +2759,7 @@ namespace CSharpToCPlusPlus
 			}
 			else
 			{
-				pointer = TypeMapper._g220(type, false);
+				pointer = TypeMapper.GetHandleSuffix(type, false);
 			}
 
 			string variableType;
@@ -2773,7 +2773,7 @@ namespace CSharpToCPlusPlus
 			}
 			else if (arraySpec.Length > 0)
 			{
-				variableType = TypeMapper._g224(type, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
+				variableType = TypeMapper.BuildArrayTypeName(type, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
 			}
 			else
 			{
@@ -3078,7 +3078,7 @@ namespace CSharpToCPlusPlus
 				if (isArray)
 				{
 					string elementType = IdentifierHelper.GetTrailingIdentifier(typeName);
-					string pointer = TypeMapper._g220(elementType, false);
+					string pointer = TypeMapper.GetHandleSuffix(elementType, false);
 					int bracketsEnd = StringFunctions.FindEndOfBracketChain(line, bracketIndex, Bracket.Square);
 					int braceIndex = StringFunctions.IndexOfOutsideLiterals(line, "{", bracketsEnd, false, true);
 					string dimensions = line.Substring(bracketIndex, 1 + bracketsEnd - bracketIndex);
@@ -3094,7 +3094,7 @@ namespace CSharpToCPlusPlus
 						genericArgs = "";
 					}
 
-					string arrayType = TypeMapper._g224(typeName, dimensions, genericArgs, pointer);
+					string arrayType = TypeMapper.BuildArrayTypeName(typeName, dimensions, genericArgs, pointer);
 					int groups = StringFunctions.CountBracketGroups(dimensions, Bracket.Square);
 					// Only the first bracket group gives the allocation size; the remaining groups
 					// are jagged dimensions.
@@ -3528,7 +3528,7 @@ namespace CSharpToCPlusPlus
 			{
 				StringFunctions.ReplaceUnqualified(ref line, Keywords.Readonly + " ", Keywords.Initonly + " ", false, false, true);
 			}
-			if (TypeMapper._g217(line))
+			if (TypeMapper.ContainsNewBeforeAssignment(line))
 			{
 				StringFunctions.ReplaceUnqualified(ref line, Keywords.New + " ", "", false, false, true);
 			}

@@ -17,9 +17,9 @@ using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 namespace CS_ToCPPConverter
 {
-    static class _g178
+    static class CppConversionHelper
     {
-        internal const string _g179 = "_TRUE_";
+        internal const string TrueSymbol = "_TRUE_";
         internal const string _g180 = "^^";
         internal const string _g181 = "%%";
 
@@ -41,7 +41,7 @@ namespace CS_ToCPPConverter
 
         #region Internal Static Properties
 
-        internal static List<KnownTypeRecord> _g183
+        internal static List<KnownTypeRecord> UserTypes
         {
             get { return _userTypes; }
         }
@@ -60,7 +60,7 @@ namespace CS_ToCPPConverter
 
         #region Constructors
 
-        static _g178()
+        static CppConversionHelper()
         {
             _instanceMemberNames = new Dictionary<string, string>();
             _namespacesToStrip = new Dictionary<string, string>();
@@ -110,7 +110,7 @@ namespace CS_ToCPPConverter
         /// Clears all per-run state. The known types and the instance-member name table stay,
         /// because both are filled once for the process.
         /// </summary>
-        internal static void _g192()
+        internal static void Reset()
         {
             _userTypes.Clear();
             _fieldInitializers.Clear();
@@ -123,7 +123,7 @@ namespace CS_ToCPPConverter
             _storedText = "";
         }
 
-        internal static bool _g194(string typeName)
+        internal static bool IsValueTypeName(string typeName)
         {
             if (DataTypeExtension.IsArithmeticType(typeName))
                 return true;
@@ -180,7 +180,7 @@ namespace CS_ToCPPConverter
         /// Removes modifiers that have no equivalent in the output. "new" is stripped only for C#
         /// and VB input, because in Java it does not appear as a modifier.
         /// </summary>
-        internal static void _g201(ref string line)
+        internal static void RemoveDefinitionModifiers(ref string line)
         {
             StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.Override, "", false, false, true);
             StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.Sealed, "", false, false, true);
@@ -192,7 +192,7 @@ namespace CS_ToCPPConverter
             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " ", "", false, false, true);
         }
 
-        internal static void _g202(StringBuilder output, string line, string attributeText, string attributeTarget)
+        internal static void AppendAttribute(StringBuilder output, string line, string attributeText, string attributeTarget)
         {
             if (ConversionController.IsNative)
             {
@@ -203,13 +203,13 @@ namespace CS_ToCPPConverter
             output.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + attributeText);
         }
 
-        internal static void _g203(string identifier)
+        internal static void WarnIfCppKeyword(string identifier)
         {
             if (_g969._g981(identifier))
                 ConverterWarningsNotes.AddComment(_g1066.ToDo, identifier + " is a keyword in C++. Change the name:");
         }
 
-        internal static void _g204(ref string line, string baseClassName)
+        internal static void ConvertBaseReferences(ref string line, string baseClassName)
         {
             string qualifier;
             if (baseClassName.Length > 0)
@@ -230,7 +230,7 @@ namespace CS_ToCPPConverter
         /// returns after creating the empty list, so the class still counts as having member
         /// initializers.
         /// </summary>
-        internal static void _g205(string fieldName, string declaration, bool useMemberInitializer, string typeName, string typeSuffix, string arraySuffix)
+        internal static void AddFieldAssignment(string fieldName, string declaration, bool useMemberInitializer, string typeName, string typeSuffix, string arraySuffix)
         {
             if (ConverterSettings.AllowInClassInitialization)
                 return;
@@ -313,16 +313,16 @@ namespace CS_ToCPPConverter
             get { return _fieldInitializers.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
 
-        internal static bool _g207
+        internal static bool FieldAssignmentsExist
         {
             get { return _memberInitializers.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
 
         /// <summary>
-        /// Assumes the current class has member initializers (_g207). Otherwise the foreach runs
+        /// Assumes the current class has member initializers (FieldAssignmentsExist). Otherwise the foreach runs
         /// over null.
         /// </summary>
-        internal static string _g208
+        internal static string FieldInitializerList
         {
             get
             {
@@ -339,7 +339,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static bool _g209
+        internal static bool InitializerMethodWritten
         {
             get
             {
@@ -355,7 +355,7 @@ namespace CS_ToCPPConverter
         /// one. When separateFiles is set, the header gets only the declaration and the body goes
         /// to sourceOutput under classPrefix.
         /// </summary>
-        internal static void _g210(string line, StringBuilder headerOutput, StringBuilder sourceOutput, bool separateFiles, string classPrefix, string sourceIndent)
+        internal static void WriteInitializerMethod(string line, StringBuilder headerOutput, StringBuilder sourceOutput, bool separateFiles, string classPrefix, string sourceIndent)
         {
             List<InitializerLine> initializers = CurrentFieldInitializers;
             if (initializers != null && initializers.Count > 0)
@@ -419,12 +419,12 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g211(string qualifiedName, string typeName, bool isValueType)
+        internal static void AddKnownType(string qualifiedName, string typeName, bool isValueType)
         {
             _knownTypes.Add(new KnownTypeRecord(typeName, "", "", qualifiedName, "", isValueType));
         }
 
-        internal static void _g212(string qualifiedName, string namespaceName, string typeName, string fileName, string filePath, bool isValueType)
+        internal static void AddUserType(string qualifiedName, string namespaceName, string typeName, string fileName, string filePath, bool isValueType)
         {
             _userTypes.Add(new KnownTypeRecord(typeName, fileName, filePath, qualifiedName, namespaceName, isValueType));
         }
@@ -433,7 +433,7 @@ namespace CS_ToCPPConverter
         /// Wraps content in an include guard built from the file name up to its first '.', in upper
         /// case, between _g256 prefix and suffix.
         /// </summary>
-        internal static string _g213(string content, string fileName)
+        internal static string AddHeaderGuard(string content, string fileName)
         {
             int dotIndex = OrdinalStringExtensions.IndexOfChar(fileName, '.');
             string baseName;
@@ -457,7 +457,7 @@ namespace CS_ToCPPConverter
         /// which becomes 2.0F. Hex literals, names ending in a digit plus F, and literals preceded
         /// by '_' are skipped.
         /// </summary>
-        internal static void _g214(ref string line)
+        internal static void FixFloatLiterals(ref string line)
         {
             for (int digit = 0; digit <= 9; digit++)
             {
@@ -489,7 +489,7 @@ namespace CS_ToCPPConverter
         /// types when asked, then among user types. A type with no namespace matches only
         /// unqualified use.
         /// </summary>
-        internal static string _g175(string typeName, bool includeKnownTypes, out bool found)
+        internal static string FindTypeNamespace(string typeName, bool includeKnownTypes, out bool found)
         {
             List<KnownTypeRecord>[] typeLists;
 
@@ -554,7 +554,7 @@ namespace CS_ToCPPConverter
         /// Fully qualifies a user type that starts a declaration line. It returns early when the
         /// type is already written the way it would be written from the current namespace.
         /// </summary>
-        internal static void _g216(ref string line)
+        internal static void QualifyUserTypeDeclaration(ref string line)
         {
             if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[0]), CSharpKeywords.Void + " "))
                 return;
@@ -570,7 +570,7 @@ namespace CS_ToCPPConverter
                 return;
 
             bool found;
-            string namespaceName = _g175(typeName, false, out found);
+            string namespaceName = FindTypeNamespace(typeName, false, out found);
 
             if (!found)
                 return;
@@ -596,7 +596,7 @@ namespace CS_ToCPPConverter
         /// <summary>
         /// True when the first whole-word "new" on the line comes before any '=' and any ':'.
         /// </summary>
-        internal static bool _g217(string line)
+        internal static bool ContainsNewBeforeAssignment(string line)
         {
             int newIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.New, 0, false, true);
             if (newIndex > -1)
@@ -633,7 +633,7 @@ namespace CS_ToCPPConverter
         /// references. By value, value types and auto/var get none and everything else gets "^".
         /// Trailing generic arguments are removed before any lookup.
         /// </summary>
-        internal static string _g220(string typeName, bool byReference)
+        internal static string GetHandleSuffix(string typeName, bool byReference)
         {
             if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
             {
@@ -668,7 +668,7 @@ namespace CS_ToCPPConverter
         /// Longer combined modifiers are checked first, so that the plain form does not match and
         /// hide them.
         /// </summary>
-        internal static string _g221(string line)
+        internal static string GetAccessSpecifier(string line)
         {
             string modifier = CSharpKeywords.Public + " " + CSharpKeywords.Protected;
             if (StringFunctions.IndexOfUnqualified(line, modifier, 0, false, true) > -1)
@@ -697,7 +697,7 @@ namespace CS_ToCPPConverter
             return "";
         }
 
-        internal static bool _g222(string line)
+        internal static bool IsAccessLabel(string line)
         {
             if (line.Trim() == CSharpKeywords.Public + ":")
                 return true;
@@ -724,7 +724,7 @@ namespace CS_ToCPPConverter
         /// Puts '*' before every "this" that is not followed by '.' or '-', so that the pointer is
         /// dereferenced when "this" is used as a value.
         /// </summary>
-        internal static void _g223(ref string line)
+        internal static void DereferenceThis(ref string line)
         {
             int thisIndex = -1;
             while ((thisIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This, thisIndex + 1, false, true)) > -1)
@@ -749,7 +749,7 @@ namespace CS_ToCPPConverter
         /// array&lt;array&lt;int, 2&gt;^&gt;: the innermost group is written first, and every level
         /// after the first adds a "^".
         /// </summary>
-        internal static string _g224(string elementType, string arraySpecifier, string genericArguments, string pointerSymbol)
+        internal static string BuildArrayTypeName(string elementType, string arraySpecifier, string genericArguments, string pointerSymbol)
         {
             if (OrdinalStringExtensions.EndsWithChar(elementType, '>'))
             {
@@ -1101,7 +1101,7 @@ namespace CS_ToCPPConverter
         /// in native output only. Each line it uses is replaced by "ignore" so that it is not
         /// emitted twice.
         /// </summary>
-        internal static void _g227(ref string constructorLine, List<string> lines, int startIndex, int endIndex, out string initializerList)
+        internal static void BuildMemberInitializerList(ref string constructorLine, List<string> lines, int startIndex, int endIndex, out string initializerList)
         {
             initializerList = "";
 
@@ -1279,8 +1279,8 @@ namespace CS_ToCPPConverter
             string convertedType = CSharpSource.GetFrameworkTypeName(typeName);
             if (arraySpecifier.Length > 0)
             {
-                string pointerSymbol = _g220(convertedType, false);
-                return _g224(convertedType, arraySpecifier, convertedArguments, pointerSymbol) + "^";
+                string pointerSymbol = GetHandleSuffix(convertedType, false);
+                return BuildArrayTypeName(convertedType, arraySpecifier, convertedArguments, pointerSymbol) + "^";
             }
 
             if (OrdinalStringExtensions.EndsWithChar(convertedType, '^'))
@@ -1293,7 +1293,7 @@ namespace CS_ToCPPConverter
                     return convertedType.Replace(".", "::") + convertedArguments + "^";
             }
             else
-                return convertedType.Replace(".", "::") + _g220(convertedType, false);
+                return convertedType.Replace(".", "::") + GetHandleSuffix(convertedType, false);
         }
 
         /// <summary>
@@ -1301,7 +1301,7 @@ namespace CS_ToCPPConverter
         /// '/'. For example, root C:\a and a file in C:\a\b\c give "b/c/". It returns "" when the
         /// file sits at the root or is not under it.
         /// </summary>
-        internal static string _g172(string filePath, string rootFolder)
+        internal static string GetRelativeFolder(string filePath, string rootFolder)
         {
             string folder = FileHelper.RemoveLastPathPart(filePath);
             if (folder.Length > rootFolder.Length)
@@ -1367,7 +1367,7 @@ namespace CS_ToCPPConverter
         /// A base-class Dispose call is turned into a commented line and a note is added. The
         /// method returns true when that happens.
         /// </summary>
-        internal static bool _g234(ref string line)
+        internal static bool CommentOutBaseDispose(ref string line)
         {
             if (CSharpSource.SourceCodeType == _g1.JavaCode)
             {
@@ -1393,9 +1393,9 @@ namespace CS_ToCPPConverter
             return false;
         }
 
-        internal static void _g235(ref string line, bool isNested, bool suppressFirstLevel, bool suppressSecondLevel, bool skipAccessLabel, int depth, bool keepPreviousAccess, bool forceAccessLabel, StringBuilder output, ref string lastAccess)
+        internal static void WriteAccessLabel(ref string line, bool isNested, bool suppressFirstLevel, bool suppressSecondLevel, bool skipAccessLabel, int depth, bool keepPreviousAccess, bool forceAccessLabel, StringBuilder output, ref string lastAccess)
         {
-            string accessModifier = _g221(line);
+            string accessModifier = GetAccessSpecifier(line);
             if (accessModifier.Length > 0)
             {
                 bool writeLabel;
@@ -1455,7 +1455,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g236(ref string line, string indentPrefix, int indentLevel, int extraLevel)
+        internal static void AdjustIndentation(ref string line, string indentPrefix, int indentLevel, int extraLevel)
         {
             if (indentPrefix.Length > 0)
             {
@@ -1471,7 +1471,7 @@ namespace CS_ToCPPConverter
         /// Returns the names of the current class's members for which _g1872 is false and _g2249 is
         /// true. It returns an empty list when the class has none.
         /// </summary>
-        internal static List<string> _g237(Dictionary<string, List<VariableDeclarationRecord>> membersByClass)
+        internal static List<string> GetInitializableFields(Dictionary<string, List<VariableDeclarationRecord>> membersByClass)
         {
             List<string> names = new List<string>();
 
@@ -1587,7 +1587,7 @@ namespace CS_ToCPPConverter
             return expression;
         }
 
-        internal static bool _g239(string line)
+        internal static bool ReferencesSystemTypes(string line)
         {
             if (StringFunctions.IndexOfUnqualified(line, "DateTime", 0, false, true) > -1)
                 return true;
@@ -1626,7 +1626,7 @@ namespace CS_ToCPPConverter
         /// Managed output needs "using namespace System;". A blank line is added after it unless
         /// the content already begins with other using lines.
         /// </summary>
-        internal static void _g240(ref string content)
+        internal static void AddUsingNamespaceSystem(ref string content)
         {
             if (!ConversionController.IsNative)
             {
@@ -1640,7 +1640,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g241(ref string line)
+        internal static void QualifySystemTypes(ref string line)
         {
             if (ConversionController.IsNative)
                 return;
@@ -1838,7 +1838,7 @@ namespace CS_ToCPPConverter
         /// defaultValue. requiresFirst never becomes true when suppressed is set, and defaultValue
         /// turns it on only when allowDefault is also set.
         /// </summary>
-        internal static void _g245(string typeName, bool forced, bool defaultValue, bool suppressed, bool allowDefault, out bool requiresFirst, out bool requiresSecond)
+        internal static void CheckTypeUsage(string typeName, bool forced, bool defaultValue, bool suppressed, bool allowDefault, out bool requiresFirst, out bool requiresSecond)
         {
             requiresFirst = false;
             bool firstFlag = false;
@@ -1868,7 +1868,7 @@ namespace CS_ToCPPConverter
             requiresSecond = (secondFlag || forced) ? true : defaultValue;
         }
 
-        internal static void _g246(ref string line, string memberName, string className)
+        internal static void QualifyMemberDefinition(ref string line, string memberName, string className)
         {
             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " ", "", false, false, true);
             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Literal + " ", CSharpKeywords.Const + " ", false, false, true);
@@ -1882,7 +1882,7 @@ namespace CS_ToCPPConverter
             else
                 StringFunctions.ReplaceUnqualified(ref line, memberName, _g247 + "::" + memberName);
 
-            string modifier = _g221(line);
+            string modifier = GetAccessSpecifier(line);
 
             if (modifier.Length > 0)
                 StringFunctions.ReplaceUnqualified(ref line, modifier + " ", "", false, false, true);
@@ -1893,7 +1893,7 @@ namespace CS_ToCPPConverter
             get { return "<missing_class_definition>"; }
         }
 
-        internal static void _g248(string namespaceName)
+        internal static void AddNamespaceToStrip(string namespaceName)
         {
             if (ConverterSettings.OmitNamespaces && !_namespacesToStrip.ContainsKey(namespaceName))
                 _namespacesToStrip.Add(namespaceName, null);
@@ -1911,18 +1911,18 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g250(StringBuilder output)
+        internal static void AppendConditionStart(StringBuilder output)
         {
             string condition = PreprocessorConditionTracker.CurrentCondition;
             if (condition.Length > 0)
             {
-                if (StringFunctions.IndexOfUnqualified(condition, _g179, 0, false, true) > -1)
-                    output.Append(StringFunctions.NewLine + "#define " + _g179);
+                if (StringFunctions.IndexOfUnqualified(condition, TrueSymbol, 0, false, true) > -1)
+                    output.Append(StringFunctions.NewLine + "#define " + TrueSymbol);
                 output.Append(StringFunctions.NewLine + "#if " + condition);
             }
         }
 
-        internal static void _g251(StringBuilder output)
+        internal static void AppendConditionEnd(StringBuilder output)
         {
             if (PreprocessorConditionTracker.CurrentCondition.Length > 0)
                 output.Append(StringFunctions.NewLine + "#endif");
@@ -1932,7 +1932,7 @@ namespace CS_ToCPPConverter
         /// Closes any open #if and opens the current condition. _TRUE_ is defined first when the
         /// condition refers to it.
         /// </summary>
-        internal static void _g252(ref string currentCondition, StringBuilder output)
+        internal static void SwitchCondition(ref string currentCondition, StringBuilder output)
         {
             if (currentCondition.Length > 0)
                 output.Append(StringFunctions.NewLine + "#endif");
@@ -1940,7 +1940,7 @@ namespace CS_ToCPPConverter
             currentCondition = PreprocessorConditionTracker.CurrentCondition;
             if (currentCondition.Length > 0)
             {
-                if (StringFunctions.IndexOfUnqualified(currentCondition, _g179, 0, false, true) > -1)
+                if (StringFunctions.IndexOfUnqualified(currentCondition, TrueSymbol, 0, false, true) > -1)
                     output.Append(StringFunctions.NewLine + "#define _TRUE_");
                 output.Append(StringFunctions.NewLine + "#if " + currentCondition);
             }
@@ -1949,7 +1949,7 @@ namespace CS_ToCPPConverter
         /// <summary>
         /// Ends the conditional region. A new #if is opened only when the condition has changed.
         /// </summary>
-        internal static void _g253(ref string currentCondition, StringBuilder output)
+        internal static void EndCondition(ref string currentCondition, StringBuilder output)
         {
             if (currentCondition.Length > 0)
             {
@@ -2127,7 +2127,7 @@ namespace CS_ToCPPConverter
         /// Handles a lambda that ends the line; only the first "=&gt;" is converted and the text
         /// after it is dropped, so the body is expected on later lines.
         /// </summary>
-        internal static bool _g255(ref string line)
+        internal static bool ConvertTrailingLambda(ref string line)
         {
             if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
             {
