@@ -173,7 +173,7 @@ internal static class AssemblyTypeHelper
     private static string _lastLoadName = "";
     private static string[] _gacFolders = new string[] { "GAC_MSIL", "GAC_64", "GAC_32" };
     private static readonly HashSet<string> _objectMemberNames = new HashSet<string> { "GetType", "GetHashCode", "ToString", "ReferenceEquals", "Equals", "MemberwiseClone" };
-    private static Dictionary<Type, _g1797> _typeNameCache = new Dictionary<Type, _g1797>();
+    private static Dictionary<Type, TypeNameParts> _typeNameCache = new Dictionary<Type, TypeNameParts>();
 
     /// <summary>
     /// Records always-used collection types from the .NET Framework.
@@ -617,11 +617,11 @@ internal static class AssemblyTypeHelper
     {
         // Results are cached per Type for the life of the process. Every path below adds to the
         // cache exactly once, so the same type is never added twice.
-        if (_typeNameCache.TryGetValue(type, out _g1797 typeInfo))
+        if (_typeNameCache.TryGetValue(type, out TypeNameParts typeInfo))
         {
-            displayName = typeInfo._g424;
-            genericParameters = typeInfo.Copyright_LorriVik_g425;
-            arraySuffix = typeInfo._g1798;
+            displayName = typeInfo.DisplayName;
+            genericParameters = typeInfo.GenericParameters;
+            arraySuffix = typeInfo.ArraySuffix;
             return;
         }
 
@@ -642,7 +642,7 @@ internal static class AssemblyTypeHelper
             // The '&' that marks by-ref types is trimmed from the display name.
             displayName = StripGenericArity(qualifiedName).TrimEnd('&');
 
-            _typeNameCache.Add(type, new _g1797(displayName, genericParameters, arraySuffix));
+            _typeNameCache.Add(type, new TypeNameParts(displayName, genericParameters, arraySuffix));
         }
         else
         {
@@ -716,7 +716,7 @@ internal static class AssemblyTypeHelper
             else
                 displayName = qualifiedName;
 
-            _typeNameCache.Add(type, new _g1797(displayName, genericParameters, arraySuffix));
+            _typeNameCache.Add(type, new TypeNameParts(displayName, genericParameters, arraySuffix));
         }
     }
 
