@@ -633,7 +633,7 @@ internal static class CodeDetails
                             var delegateName = DeclarationLineParser._g499(self);
                             if (delegateName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                if (DeclarationScope._g1267) { _g1808._g1823(delegateName); }
+                                if (DeclarationScope._g1267) { _g1808.RecordTypeName(delegateName); }
 
                                 DeclarationScope.EnterMethod(self);
                                 SourceDeclarationRegistry._g2346(self, delegateName, typeStack, fileName, sourcePath, delegateNames, delegatesByScope, delegatesByQualifier);
@@ -830,7 +830,7 @@ internal static class CodeDetails
                                 {
                                     if (DeclarationScope._g1267) 
                                     { 
-                                        _g1808._g1823(className);
+                                        _g1808.RecordTypeName(className);
                                     }
                                     var classStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
                                     DeclaredClassRecords.RecordClass(scope, classStartsWithModifier);
@@ -869,11 +869,11 @@ internal static class CodeDetails
                                             derivedClassInfo._g2256 = new BaseTypeEntry(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
                                             if (DeclarationScope._g1267) 
                                             { 
-                                                _g1808._g1823(LHS);
+                                                _g1808.RecordTypeName(LHS);
                                                 if (baseTypes != null)
                                                     foreach (var baseType in baseTypes)
                                                     {
-                                                        _g1808._g1823(baseType.UnqualifiedName);
+                                                        _g1808.RecordTypeName(baseType.UnqualifiedName);
                                                     }
                                             }
                                         }
@@ -907,7 +907,7 @@ internal static class CodeDetails
                                 {
                                     if (DeclarationScope._g1267) 
                                     { 
-                                        _g1808._g1823(structName);
+                                        _g1808.RecordTypeName(structName);
                                     }
                                     CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, structName, fileName, sourcePath, false);
                                     RecordUsedAliases(self, aliases, fileName);
@@ -953,7 +953,7 @@ internal static class CodeDetails
                                 {
                                     if (DeclarationScope._g1267) 
                                     { 
-                                        _g1808._g1823(interfaceName);
+                                        _g1808.RecordTypeName(interfaceName);
                                     }
                                     interfaceKey = "";
                                     SourceDeclarationRegistry._g2349(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, ref interfaceKey);
@@ -1002,7 +1002,7 @@ internal static class CodeDetails
                                                 }
                                                 if (DeclarationScope._g1267) 
                                                 { 
-                                                    _g1808._g1823(baseInterface.UnqualifiedName);
+                                                    _g1808.RecordTypeName(baseInterface.UnqualifiedName);
                                                 }
                                             }
                                         }
@@ -1015,7 +1015,7 @@ internal static class CodeDetails
                             enumName = DeclarationLineParser._g498(self);
                             if (enumName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                if (DeclarationScope._g1267) { _g1808._g1823(enumName); }
+                                if (DeclarationScope._g1267) { _g1808.RecordTypeName(enumName); }
                                 var colonIndex = self.IndexOf(':');
                                 _g1679 enumType;
                                 // Without an explicit base after ':' the enum's underlying type

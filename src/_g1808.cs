@@ -8,7 +8,7 @@ internal static class _g1808
 {
     private static HashSet<string> names = new HashSet<string>();
 
-    internal static void _g1823(string name)
+    internal static void RecordTypeName(string name)
     {
         if (name.Length > 0)
         {
