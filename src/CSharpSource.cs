@@ -113,7 +113,7 @@ static class CSharpSource
 		List<string> unusedItems;
 		bool unusedSecondFlag;
 
-		if (_g1926._g1935(header, false, out unusedText, out firstText, out secondText, out thirdText, out items, out unusedFlag, out unusedItems, out firstFlag, out fourthText, out fifthText, out unusedSecondFlag, out secondFlag))
+		if (ConversionSupport.ParseDeclaration(header, false, out unusedText, out firstText, out secondText, out thirdText, out items, out unusedFlag, out unusedItems, out firstFlag, out fourthText, out fifthText, out unusedSecondFlag, out secondFlag))
 		{
 			// When the header parses, firstItem takes the first item of the parsed list; otherwise
 			// it is empty.

@@ -670,7 +670,7 @@ internal static class CommonUtilities
 						lines[innerIndex] = IgnoreLineMarker;
 					}
 
-					_g1926._g192();
+					ConversionSupport.ResetAll();
 
 					string converted = convert(content);
 

@@ -128,9 +128,9 @@ static class ConversionPasses
             genericTypeParameters.Clear();
             DeclarationScope.Reset();
             PreprocessorConditionTracker.Reset();
-            _g1926._g1928();
-            _g1926._g56();
-            _g1926._g1930();
+            ConversionSupport.ResetFileState();
+            ConversionSupport.ResetTypeState();
+            ConversionSupport.ResetMemberState();
             // The root scope is an unnamed class entry. Code outside any type then still has a
             // class on the stack, which is why several checks below treat "stack count is 1 with a
             // root scope" as top level.
@@ -255,7 +255,7 @@ static class ConversionPasses
                             // Blocks are popped from the block stack and queued in closing order.
                             // Each closed block writes its own closing text, then a '}' only if a
                             // brace was written when it opened.
-                            _g1926._g1936(state.ContextStack, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                            ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
                             while (closedBlocks.Count > 0)
                             {
                                 _g2039 closedBlock = closedBlocks.Dequeue();
@@ -353,7 +353,7 @@ static class ConversionPasses
                             if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '[') && !OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "[&]"))
                             {
                                 ConverterWarningsNotes.OriginalCodeText = line;
-                                _g1926._g1937(ref line, out attributeText);
+                                ConversionSupport.ConvertAttribute(ref line, out attributeText);
                                 // The attribute filled the whole line. It is either emitted alone
                                 // or dropped here, and the line ends without the usual declaration
                                 // handling.
@@ -624,7 +624,7 @@ static class ConversionPasses
                                             ProcessMethodHeader(ref line, state, lines, lineIndex, state._g2079, out templatePrefix, out isExtension, out dropInitializer, separateSource, ref isMethodHeader, ref methodIndent, ref initializerList);
                                             break;
                                         case _g366.ClassHeader:
-                                            _g1926._g56();
+                                            ConversionSupport.ResetTypeState();
                                             CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> classGenericNames, out Dictionary<string, List<string>> classConstraints);
                                             currentAccess = "";
                                             string className = CSharpConverter.GetClassSimpleClassName(line);
@@ -636,7 +636,7 @@ static class ConversionPasses
                                             string classTemplateLine = "";
                                             if (classTemplateParameters.Length > 0)
                                             {
-                                                classTemplateLine = _g1926._g1934(classTemplateParameters);
+                                                classTemplateLine = ConversionSupport.ConvertGenericParameters(classTemplateParameters);
                                                 state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + classTemplateLine);
                                                 // Types with template parameters keep their member
                                                 // definitions in the header, so splitting is
@@ -689,7 +689,7 @@ static class ConversionPasses
 
                                             break;
                                         case _g366.StructureHeader:
-                                            _g1926._g56();
+                                            ConversionSupport.ResetTypeState();
                                             CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> structGenericNames, out Dictionary<string, List<string>> structConstraints);
                                             currentAccess = "";
                                             string structName = CSharpConverter.GetStructSimpleClassName(line);
@@ -699,7 +699,7 @@ static class ConversionPasses
                                             string structTemplateLine = "";
                                             if (structTemplateParameters.Length > 0)
                                             {
-                                                structTemplateLine = _g1926._g1934(structTemplateParameters);
+                                                structTemplateLine = ConversionSupport.ConvertGenericParameters(structTemplateParameters);
                                                 state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + structTemplateLine);
                                                 if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                                                 {
@@ -739,7 +739,7 @@ static class ConversionPasses
                                             DeclarationConverter.ConvertInterfaceHeader(ref line, interfaceName, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1, out string interfaceTemplateParameters, out string interfaceBaseList);
                                             if (interfaceTemplateParameters.Length > 0)
                                             {
-                                                string interfaceTemplateLine = _g1926._g1934(interfaceTemplateParameters);
+                                                string interfaceTemplateLine = ConversionSupport.ConvertGenericParameters(interfaceTemplateParameters);
                                                 state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + interfaceTemplateLine);
                                             }
 
@@ -982,7 +982,7 @@ static class ConversionPasses
                                     else if (_g468._g516(line))
                                     {
                                         state._g2081 = true;
-                                        _g1926._g1932(line, state.ContextStack.Count);
+                                        ConversionSupport.RegisterForLoopVariables(line, state.ContextStack.Count);
                                         _g2045 forBlock = new _g2045(_g2026.ForBlock, StringFunctions.GetLeadingWhitespace(line));
                                         state.ContextStack.Push(forBlock);
                                     }
@@ -1746,7 +1746,7 @@ static class ConversionPasses
                 if (closeBlocks && state.ContextStack.Count > 0)
                 {
                     Queue<_g2039> pendingClosures = new Queue<_g2039>();
-                    _g1926._g1936(state.ContextStack, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
                     while (pendingClosures.Count > 0)
                     {
                         _g2039 pendingClosure = pendingClosures.Dequeue();
@@ -1762,7 +1762,7 @@ static class ConversionPasses
                     // back on, since its template parameters no longer apply.
                     if (closedClass || closedStruct)
                     {
-                        _g1926._g56();
+                        ConversionSupport.ResetTypeState();
                         if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                         {
                             separateSource = splitFiles;
@@ -2347,7 +2347,7 @@ static class ConversionPasses
         state._g2094 = "";
         state._g2085 = false;
         state._g2086 = false;
-        _g1926._g1930();
+        ConversionSupport.ResetMemberState();
         genericTypeParameters.Clear();
         InsertDeferredLines(line, deferredLines, lines, ref insertIndex);
     }
@@ -2990,7 +2990,7 @@ static class ConversionPasses
                     }
 
                     Queue<_g2039> closedBlocks = new Queue<_g2039>();
-                    _g1926._g1936(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
                     if (methodClosed)
                     {
                         ResetMethodState(state, line, deferredLines, lines, ref insertIndex);
@@ -3070,7 +3070,7 @@ static class ConversionPasses
 
                     if (classClosed || structClosed)
                     {
-                        _g1926._g56();
+                        ConversionSupport.ResetTypeState();
                         // The class entry is popped and the enclosing class becomes current again.
                         // Splitting turns back on unless that outer class has template parameters.
                         currentClass = null;

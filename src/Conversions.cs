@@ -67,7 +67,7 @@ internal static class Conversions
 
 		try
 		{
-			_g1926._g192();
+			ConversionSupport.ResetAll();
 
 			string outputCode, outputCodeCpp;
 			// The fifth argument asks for a separate .cpp output unless single-file output is
@@ -265,7 +265,7 @@ internal static class Conversions
 			int startTime = System.Environment.TickCount;
 
 			ConverterWarningsNotes.ResetCounts();
-			_g1926._g192();
+			ConversionSupport.ResetAll();
 
 			HistoryManager.LastTargetFolder = destinationFolder;
 			HistoryManager.LastSourceFolder = sourceFolder;
@@ -604,7 +604,7 @@ internal static class Conversions
 
 				// Conversion state is reset for each tagged block so that nothing carries over
 				// from the surrounding output or from earlier blocks.
-				_g1926._g192();
+				ConversionSupport.ResetAll();
 
 				string convertedCode, convertedCodeCpp;
 				ConversionPasses.ConvertSource(commentedCode, false, "", "", false, out convertedCode, out convertedCodeCpp);

@@ -54,7 +54,7 @@ static class ConvertHandler
         // extraction below assume.
         bool usesNativeCodeProcessor = AssemblyTypeHelper.UsesAssumedFrameworkEnvironment(fileContents);
 
-        _g1926._g192();
+        ConversionSupport.ResetAll();
         ConversionInProgress = true;
         string userFilePath = csprojFilePath + ".user";
         bool userFileExists = File.Exists(userFilePath);
@@ -196,7 +196,7 @@ static class ConvertHandler
     {
         numDotNetLinesConverted = 0;
 
-        _g1926._g192();
+        ConversionSupport.ResetAll();
 
         ConversionSession.Add();
         HistoryManager.LastTargetFolder = outputDirectory;

@@ -15,7 +15,7 @@ static class SampleLoader
 		// below uses.
 		Samples.GetSource(sample, out csharp, AppUI.MainForm.SingleFileOutput);
 		// Messages are cleared first, so only this conversion's messages remain afterwards.
-		_g1926._g192();
+		ConversionSupport.ResetAll();
 		string cp, cpp;
 
 		// The fifth argument asks for separate header and implementation output only when

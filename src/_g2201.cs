@@ -712,7 +712,7 @@ internal class _g2201
         {
             StringFunctions.ReplaceRange(ref line, endIndex, " = ".Length + CSharpKeywords.Nullptr.Length, " = Nullable" + genericArgs + "()");
         }
-        _g1926._g1931(ref line, variableName, ref startIndex, ref endIndex);
+        ConversionSupport.ConvertEqualityOperators(ref line, variableName, ref startIndex, ref endIndex);
         if (endIndex < line.Length)
         {
             char lcCharAfterEndIndex = StringFunctions.NextNonWhitespaceChar(line, endIndex);

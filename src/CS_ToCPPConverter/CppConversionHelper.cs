@@ -1205,7 +1205,7 @@ namespace CS_ToCPPConverter
             {
                 string headerName = FileHelper.GetLastPathPart(fileName);
 
-                _g1926._g192();
+                ConversionSupport.ResetAll();
                 ConversionPasses.ConvertSource(source, false, headerName, "", true, out headerText, out sourceText);
 
                 if (headerText.Length > 0 && OptionsManager.CommentTag.Length > 0)

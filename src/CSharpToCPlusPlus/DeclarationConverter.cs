@@ -50,7 +50,7 @@ namespace CSharpToCPlusPlus
 			string prefix;
 			bool isConst;
 			bool isImplicit;
-			if (_g1926._g1935(line, true, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
+			if (ConversionSupport.ParseDeclaration(line, true, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
 			{
 				string pointer;
 				// Captured before the line is rebuilt, because the rebuilt text is compared
@@ -519,7 +519,7 @@ namespace CSharpToCPlusPlus
 			string prefix;
 			bool isConst;
 			bool isImplicit;
-			if (_g1926._g1935(line, false, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
+			if (ConversionSupport.ParseDeclaration(line, false, out prefix, out originalType, out type, out arraySpec, out names, out isSimple, out initializers, out ignored, out rawGenericArgs, out genericArgs, out isConst, out isImplicit))
 			{
 				bool endsWithSemicolon = StringExtensions.EndsWithChar(line, ';');
 
@@ -1497,7 +1497,7 @@ namespace CSharpToCPlusPlus
 						{
 							line = line.Substring(0, angleStart);
 						}
-						constraints = _g1926._g1933(genericParameters, genericTypeParameters);
+						constraints = ConversionSupport.ConvertGenericParameterList(genericParameters, genericTypeParameters);
 						int whereIndex = StringFunctions.IndexOfUnqualified(line, Keywords.Where, 0, false, true);
 						if (whereIndex > -1)
 						{
@@ -2575,7 +2575,7 @@ namespace CSharpToCPlusPlus
 				if (StringExtensions.StartsWithChar(modifiers, '['))
 				{
 					string attributes;
-					_g1926._g1937(ref modifiers, out attributes);
+					ConversionSupport.ConvertAttribute(ref modifiers, out attributes);
 					if (Target.IsNative)
 					{
 						ConverterWarningsNotes.AddComment(NoteKind.AttributeForNativeOutput);
@@ -3730,7 +3730,7 @@ namespace CSharpToCPlusPlus
 					string attributes;
 					if (StringExtensions.StartsWithChar(member, '['))
 					{
-						_g1926._g1937(ref member, out attributes);
+						ConversionSupport.ConvertAttribute(ref member, out attributes);
 					}
 					else
 					{

@@ -187,7 +187,7 @@ namespace Language
                 try
                 {
                     _g967.Add();
-                    _g1926._g192();
+                    ConversionSupport.ResetAll();
                     string converted_header_code, other_code;
                     // The last flag is the inverse of single-file mode, so header and source code
                     // are split only in separate-file mode.

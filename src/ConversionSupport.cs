@@ -13,9 +13,9 @@ using _g1066 = CommentKind;
 using _g2039 = OutputLine;
 using _g2045 = ConversionContext;
 
-internal static class _g1926
+internal static class ConversionSupport
 {
-    internal static void _g192()
+    internal static void ResetAll()
     {
         SourceDeclarationRegistry._g427();
         CodeDetails.Clear();
@@ -28,14 +28,14 @@ internal static class _g1926
         HelperClassRegistry.ResetAll();
     }
 
-    internal static void _g1928()
+    internal static void ResetFileState()
     {
         ListRemover.ClearLocalNames();
         IncludeFileManager.ClearFileIncludes();
         HelperClassRegistry.ResetCurrentFile();
     }
 
-    internal static void _g56()
+    internal static void ResetTypeState()
     {
         LibraryTypeTables.VisualBasicTypes._g56();
         LibraryTypeTables.CSharpTypes._g56();
@@ -44,7 +44,7 @@ internal static class _g1926
         cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
     }
 
-    internal static void _g1930()
+    internal static void ResetMemberState()
     {
         SourceDeclarationRegistry._g2324();
         CommonUtilities.ResetTempVarCounter();
@@ -55,7 +55,7 @@ internal static class _g1926
     /// <summary>
     /// Rewrites equality and inequality operators as '.Equals()' calls to allow a straightforward translation to C++.
     /// </summary>
-    internal static void _g1931(ref string codeString, string codeStringWithoutAllRemovables, ref int pos, ref int endPos)
+    internal static void ConvertEqualityOperators(ref string codeString, string codeStringWithoutAllRemovables, ref int pos, ref int endPos)
     {
         // Quick exit when neither operator occurs, so neither pass below does any work. The "=="
         // pass runs before the "!=" pass, and each pass sees the text the previous one produced.
@@ -221,7 +221,7 @@ internal static class _g1926
     /// Registers the variables declared in the first clause of a 'for' header, such as "int i = 0,
     /// j = 1", so that later lines of the loop can resolve their types.
     /// </summary>
-    internal static void _g1932(string codeString, int blockNestLevel)
+    internal static void RegisterForLoopVariables(string codeString, int blockNestLevel)
     {
         int startOfForParentheses = StringFunctions.IndexOfOutsideLiterals(codeString, '(', 0);
         if (startOfForParentheses == -1)
@@ -276,7 +276,7 @@ internal static class _g1926
     /// Returns a string with generic parameters translated to C++.
     /// The generic parameter names are added to @GenericParameterNames.
     /// </summary>
-    internal static string _g1933(string chunk, List<string> GenericParameterNames)
+    internal static string ConvertGenericParameterList(string chunk, List<string> GenericParameterNames)
     {
         // The chunk is expected to begin with '<'. The parameter list is taken from index 1 up to
         // the matching '>', and without a match the chunk is returned unchanged.
@@ -312,7 +312,7 @@ internal static class _g1926
     /// <summary>
     /// Returns a string with generic parameters translated to C++. No names are grabbed.
     /// </summary>
-    internal static string _g1934(string chunk)
+    internal static string ConvertGenericParameters(string chunk)
     {
         int GenericsEnd = StringFunctions.FindGenericClose(chunk, 0);
         if (GenericsEnd == -1)
@@ -357,7 +357,7 @@ internal static class _g1926
     /// Example: "int i = 0" will fill "type" with "int", "name" with "i" and "initializer" with "0".
     /// It will also return true.
     /// </summary>
-    internal static bool _g1935(string strLine, bool disregardExplicitAccessModifier, out string accessString, out string variableType, out string originalVariableType,
+    internal static bool ParseDeclaration(string strLine, bool disregardExplicitAccessModifier, out string accessString, out string variableType, out string originalVariableType,
         out string arraySpecifier, out List<string> variableNames, out bool hasInitializers, out List<string> initializers,
         out bool isGenericType, out string variableTypeParameters, out string originalVariableTypeParameters, out bool hasKeywordModifier, out bool impliedTyping)
     {
@@ -589,7 +589,7 @@ internal static class _g1926
         return true;
     }
 
-    internal static void _g1936(Stack<_g2045> blocks, List<string> declarationLines, int declarationLineIndex, bool recurse, Queue<_g2039> blockEnds, out bool isClassOrStruct,
+    internal static void CloseBlocks(Stack<_g2045> blocks, List<string> declarationLines, int declarationLineIndex, bool recurse, Queue<_g2039> blockEnds, out bool isClassOrStruct,
         out bool isStruct, out bool isMethodOrProperty, out bool isEnum, out bool isInterface, out bool isNamespace, out bool isExplicitEvent, ref bool enumIsDone, ref bool interfaceIsDone, ref bool propertyIsDone,
         out bool hasAccessSpecifier)
     {
@@ -760,7 +760,7 @@ internal static class _g1926
     /// <summary>
     /// Converts a C# attribute to a C++ attribute.
     /// </summary>
-    internal static void _g1937(ref string attribute, out string originalAttribute)
+    internal static void ConvertAttribute(ref string attribute, out string originalAttribute)
     {
         _g468._g476(ref attribute, out originalAttribute);
         // Ordinary replacements.
