@@ -566,7 +566,7 @@ internal static class CommonUtilities
 		return true;
 	}
 
-	internal static string ConvertTaggedCommentBlocks(string text, string tagName, _g2075 convert)
+	internal static string ConvertTaggedCommentBlocks(string text, string tagName, SourceConverter convert)
 	{
 		// With no tag name there is nothing to find, so the text is returned unchanged.
 		if (tagName.Length == 0)

@@ -602,7 +602,7 @@ static class ConvertHandler
                 Encoding encoding;
                 DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
-                currentCodeFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCodeFileContents, OptionsManager.CommentTag, new _g2075(ConversionPasses.ConvertToHeader));
+                currentCodeFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCodeFileContents, OptionsManager.CommentTag, new SourceConverter(ConversionPasses.ConvertToHeader));
 
                 DorbevoFileIO.WriteFile(codeFilePathsList2[index], currentCodeFileContents.TrimStart('\n', '\r'), encoding);
 
@@ -613,7 +613,7 @@ static class ConvertHandler
 
                     if (currentCppFileContents.Length > 0)
                     {
-                        currentCppFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCppFileContents, OptionsManager.CommentTag, new _g2075(ConversionPasses.ConvertToHeader));
+                        currentCppFileContents = CommonUtilities.ConvertTaggedCommentBlocks(currentCppFileContents, OptionsManager.CommentTag, new SourceConverter(ConversionPasses.ConvertToHeader));
                     }
 
                     DorbevoFileIO.WriteFile(filePath, currentCppFileContents, cppEncoding);
