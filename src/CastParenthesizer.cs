@@ -128,10 +128,10 @@ internal static class CastParenthesizer
 
             string simpleName = CodeLineHelper.GetUnqualifiedName(typeName);
 
-            _g2201 converter = new _g2201(simpleName, genericArguments, typeSuffix, false, typeName, false, false, false, -1, -1, false);
+            VariableTypeInfo converter = new VariableTypeInfo(simpleName, genericArguments, typeSuffix, false, typeName, false, false, false, -1, -1, false);
             int unusedIndex = -1;
 
-            converter._g2241(ref line, "", ref index, ref afterIndex, "", null, ref unusedIndex, null);
+            converter.ConvertAccess(ref line, "", ref index, ref afterIndex, "", null, ref unusedIndex, null);
         }
     }
 }

@@ -1200,13 +1200,13 @@ internal static class CodeLineHelper {
 
     // Extracts the type parameter, at the parameter's index, of the type arguments passed to an invoked method in the expression
     // (e.g. <T, TKey, TValue> in "Create<T, TKey, TValue>(x)") and splits it into its name, type parameters and suffix.
-    internal static bool GetInvokedTypeParameterParts(string expression, _g2201 parameter, out string name, out string typeParameters,
+    internal static bool GetInvokedTypeParameterParts(string expression, VariableTypeInfo parameter, out string name, out string typeParameters,
         out string suffix) {
         name = "";
         typeParameters = "";
         suffix = "";
         // A parameter index of -1 means that it isn't positional.
-        if (parameter._g1884 == -1) {
+        if (parameter.MethodTypeParameterIndex == -1) {
             return false;
         }
         string typeArguments = "";
@@ -1223,7 +1223,7 @@ internal static class CodeLineHelper {
             }
         }
         if (typeArguments.Length > 0) {
-            string typeParameter = GetTypeParameterAt(typeArguments, parameter._g1884);
+            string typeParameter = GetTypeParameterAt(typeArguments, parameter.MethodTypeParameterIndex);
             if (typeParameter.Length > 0) {
                 SplitAngleTypeParameters(typeParameter, out name, out typeParameters, out suffix);
                 return true;

@@ -1479,13 +1479,13 @@ internal static class CommonUtilities
 			{
 				string convertedTypeName = CSharpSource.GetFrameworkTypeName(typeName);
 
-				_g2201 creation = new _g2201(convertedTypeName, genericArguments, "", false, typeName, false, false, false, -1, -1, false);
+				VariableTypeInfo creation = new VariableTypeInfo(convertedTypeName, genericArguments, "", false, typeName, false, false, false, -1, -1, false);
 
 				int afterArgumentsIndex = argumentsRightBracketIndex + 1;
 
 				int unusedIndex = -1;
 
-				creation._g2241(ref line, "", ref expressionStartIndex, ref afterArgumentsIndex, "", null, ref unusedIndex, null);
+				creation.ConvertAccess(ref line, "", ref expressionStartIndex, ref afterArgumentsIndex, "", null, ref unusedIndex, null);
 			}
 		}
 	}

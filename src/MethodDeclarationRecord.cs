@@ -34,7 +34,7 @@ internal class MethodDeclarationRecord
         // An empty dataType leaves _g2291 null, so callers must check it before use.
         if (dataType.Length > 0)
         {
-            this._g2291 = new _g2201(dataType, genericArgs, arraySuffix, false, originalDataType, false, false, false, DeclarationScope.GetTypeParameterIndex(dataType), scopeIndex, isDotNetType);
+            this._g2291 = new VariableTypeInfo(dataType, genericArgs, arraySuffix, false, originalDataType, false, false, false, DeclarationScope.GetTypeParameterIndex(dataType), scopeIndex, isDotNetType);
         }
         else
         {
@@ -63,7 +63,7 @@ internal class MethodDeclarationRecord
     internal int _g2288 = -1;
     internal List<MethodParameter> _g1877 = null;
     internal MethodCallShape _g2290 = null;
-    internal _g2201 _g2291 = null;
+    internal VariableTypeInfo _g2291 = null;
 
     /// <summary>
     /// Shallow copy: the parameter list, _g2290 and _g2291 are shared with the original.
@@ -207,7 +207,7 @@ internal class MethodDeclarationRecord
     /// The return type, null for a method without one; returned by reference so an inherited copy
     /// can have a type parameter replaced by its argument in place.
     /// </summary>
-    internal ref _g2201 ReturnType
+    internal ref VariableTypeInfo ReturnType
     {
         get { return ref this._g2291; }
     }

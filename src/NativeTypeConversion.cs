@@ -2887,10 +2887,10 @@ internal static class NativeTypeConversion
 			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
 			if (closeParenIndex > -1)
 			{
-				_g2201 lineConverter = new _g2201(CSharpSource.GetFrameworkTypeName(typeName), "", "", false, typeName, false, false, false, -1, -1, false);
+				VariableTypeInfo lineConverter = new VariableTypeInfo(CSharpSource.GetFrameworkTypeName(typeName), "", "", false, typeName, false, false, false, -1, -1, false);
 				int unusedIndex = -1;
 				int afterCallIndex = closeParenIndex + 1;
-				lineConverter._g2241(ref s, "", ref sourceListStart, ref afterCallIndex, "", null, ref unusedIndex, null);
+				lineConverter.ConvertAccess(ref s, "", ref sourceListStart, ref afterCallIndex, "", null, ref unusedIndex, null);
 			}
 		}
 	}

@@ -1174,7 +1174,7 @@ internal static class SourceDeclarationRegistry
             if (method._g2291 != null)
             {
                 var previousStart = start;
-                method._g2291._g2241(ref code, qualifier, ref start, ref end, callContext, lines, ref lineIndex, output);
+                method._g2291.ConvertAccess(ref code, qualifier, ref start, ref end, callContext, lines, ref lineIndex, output);
                 // The rewrite may insert or remove text in front of the match. Shifting position
                 // by the same amount keeps the next search aligned. For example, if start moves
                 // from 10 to 14, position also grows by 4.
@@ -1439,7 +1439,7 @@ internal static class SourceDeclarationRegistry
         while ((position = ConvSymbols.IndexOfReferenceNL(code, declaration._g760, scope, position, declaration._g1872, declaration._g1793, declaration._g1874, declaration._g2256, out qualifier, className, out start, out end, false, strictMatch, _g999.UserCode)) > -1)
         {
             var previousStart = start;
-            declaration._g2258._g2241(ref code, qualifier, ref start, ref end, "", lines, ref lineIndex, output);
+            declaration._g2258.ConvertAccess(ref code, qualifier, ref start, ref end, "", lines, ref lineIndex, output);
             // Same shift as in ReplaceMethodCalls: position follows any text inserted or removed
             // before the match, so the _g1385 test below reads from the rewritten position.
             position += start - previousStart;

@@ -27,7 +27,7 @@ internal class VariableDeclarationRecord
         this._g2253 = position;
         this._g2254 = isStaticContext;
         this._g2255 = isInstanceContext;
-        this._g2258 = new _g2201(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, DeclarationScope.GetTypeParameterIndex(dataType), -1, isDotNetType);
+        this._g2258 = new VariableTypeInfo(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, DeclarationScope.GetTypeParameterIndex(dataType), -1, isDotNetType);
         // For types with the IsNullable flag, a method record is built from what _g423._g431 returns,
         // but only when that lookup finds something.
         if (this._g2258._g2211)
@@ -55,7 +55,7 @@ internal class VariableDeclarationRecord
     internal bool _g2255 = false;
     internal string _g2256 = "";
     internal MethodDeclarationRecord _g2257 = null;
-    internal _g2201 _g2258 = null;
+    internal VariableTypeInfo _g2258 = null;
 
     /// <summary>
     /// Shallow copy: the method record and the type object are shared with the original.
@@ -161,7 +161,7 @@ internal class VariableDeclarationRecord
     /// The variable's type; returned by reference so an inherited copy can have a type parameter
     /// replaced by its argument in place.
     /// </summary>
-    internal ref _g2201 VariableType
+    internal ref VariableTypeInfo VariableType
     {
         get { return ref this._g2258; }
     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// A named entry with a parameter list. It also keeps a set of strings and a map of keyed _g2228
+/// A named entry with a parameter list. It also keeps a set of strings and a map of keyed ContainerKind
 /// records, and a duplicate key keeps the first record.
 /// </summary>
 internal class _g2234 : IDeclaredType

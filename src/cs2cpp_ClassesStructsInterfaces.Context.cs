@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ClassEntry = ElvaLin_g2255;
 using BaseTypeReference = BaseTypeEntry;
 using ClassType = TypeKind;
-using TypeInfo = _g2201;
+using TypeInfo = VariableTypeInfo;
 
 /// <summary>
 /// What the type cache reads from the rest of the converter, under the names its code uses: the
@@ -445,9 +445,9 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 				arraySuffix = rankEnd > -1 ? type.ArraySuffix.Substring(rankEnd + 1) : "";
 				return true;
 			}
-			// As the member walk of the type record (_g2201) steps in: a dictionary to its value type
-			// (_g2237), another indexed collection to its element type (ElementType).
-			TypeInfo element = type._g2237 ?? type.ElementType;
+			// As the member walk of the type record (VariableTypeInfo) steps in: a dictionary to its value type
+			// (DictionaryValueType), another indexed collection to its element type (ElementType).
+			TypeInfo element = type.DictionaryValueType ?? type.ElementType;
 			if (element != null)
 			{
 				typeName = converted ? element.ConvertedTypeName : element.TypeName;

@@ -12,13 +12,13 @@ using _g1721 = BasicType;
 using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 using _g1020 = MemberReplacement;
 
-internal class _g2201
+internal class VariableTypeInfo
 {
     internal string _g784 = "";
     internal string _g2203 = "";
     internal string _g770 = "";
     internal string _g2205 = "";
-    internal List<_g1020> _g2066 = null;
+    internal List<_g1020> Replacements = null;
     internal bool _g2207 = false;
     internal string _g1784 = "";
     internal bool _g2209 = false;
@@ -40,25 +40,25 @@ internal class _g2201
     internal bool _g2225 = false;
     internal bool _g2226 = false;
     internal bool _g2227 = false;
-    internal _g1175 _g2228 = _g1175.OtherType;
+    internal _g1175 ContainerKind = _g1175.OtherType;
     internal string _g2229 = "";
-    internal int _g766 = -1;
-    internal int _g1884 = -1;
-    internal List<_g759> _g2233 = new List<_g759>();
+    internal int TypeParameterIndex = -1;
+    internal int MethodTypeParameterIndex = -1;
+    internal List<_g759> Indexers = new List<_g759>();
     internal bool _g2232 = false;
-    internal _g2201 _g2234 = null;
-    internal bool _g2235 = false;
-    internal bool _g2236 = false;
-    internal _g2201 _g2237 = null;
+    internal VariableTypeInfo _g2234 = null;
+    internal bool IsDotNetType = false;
+    internal bool IsDictionary = false;
+    internal VariableTypeInfo DictionaryValueType = null;
     private static bool mbIsSelfReferencingKeyValueType = false;
 
-    internal _g2201() {}
+    internal VariableTypeInfo() {}
 
     /// <summary>
     /// typeIndex and scopeIndex are -1 when unknown, and a -1 typeIndex also controls whether the
     /// type name is passed to _g326._g329 further down.
     /// </summary>
-    internal _g2201(string dataType, string genericArgs, string arraySuffix, bool isArrayPointer, string originalDataType, bool isEnumerator, bool isKeyCollection, bool isValueCollection, int typeIndex, int scopeIndex, bool isDotNetType)
+    internal VariableTypeInfo(string dataType, string genericArgs, string arraySuffix, bool isArrayPointer, string originalDataType, bool isEnumerator, bool isKeyCollection, bool isValueCollection, int typeIndex, int scopeIndex, bool isDotNetType)
     {
         bool lbIsKnownDotNetObject = false;
         string lsType = "";
@@ -90,32 +90,32 @@ internal class _g2201
             this._g770 = genericArgs;
             DeclarationConverter.ConvertToCliTypeNames(ref this._g770);
         }
-        this._g2235 = isDotNetType;
+        this.IsDotNetType = isDotNetType;
         if (DeclarationScope.IsAcquiringCodeDetails)
         {
-            this._g2066 = MemberReplacements.Find(this._g2203, genericArgs);
+            this.Replacements = MemberReplacements.Find(this._g2203, genericArgs);
         }
         else
         {
             List<string> lstIndirectContainerTypeNames = TypeReplacementDictionary.FindCSharpKeysByValue(this._g2203, this._g770);
             if (lstIndirectContainerTypeNames.Count > 0)
             {
-                this._g2066 = new List<_g1020>();
+                this.Replacements = new List<_g1020>();
 
                 foreach (string lsIndirectContainerType in lstIndirectContainerTypeNames)
                 {
                     // Find gives null for a type without replacement rules; such a type adds none.
                     List<_g1020> lstContainerTypeData = MemberReplacements.Find(lsIndirectContainerType, genericArgs) ?? new List<_g1020>();
-                    this._g2066.AddRange(lstContainerTypeData);
+                    this.Replacements.AddRange(lstContainerTypeData);
                 }
             }
             else
             {
-                this._g2066 = MemberReplacements.Find(this._g2203, genericArgs);
+                this.Replacements = MemberReplacements.Find(this._g2203, genericArgs);
             }
         }
-        this._g766 = typeIndex;
-        this._g1884 = scopeIndex;
+        this.TypeParameterIndex = typeIndex;
+        this.MethodTypeParameterIndex = scopeIndex;
         if (arraySuffix.Length > 0)
         {
             // When both settings are on, an array becomes a vector: one '[' gives "<T>", and three
@@ -153,7 +153,7 @@ internal class _g2201
         this._g2209 = isArrayPointer;
         bool lbIsANetDictionary = false;
         string lsDictionaryName;
-        if (_g2235)
+        if (IsDotNetType)
         {
             lsDictionaryName = this._g784;
             lbIsANetDictionary = true;
@@ -191,7 +191,7 @@ internal class _g2201
                         this._g2232 = true;
                         foreach (_g759 loKeyValueDataType in lstDictionaryKeyValueDataTypes)
                         {
-                            this._g2233.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
+                            this.Indexers.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
                         }
                     }
                 }
@@ -216,13 +216,13 @@ internal class _g2201
                 this._g2232 = true;
                 foreach (_g759 loKeyValueDataType in lstKeyValueDataTypes)
                 {
-                    this._g2233.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
+                    this.Indexers.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
                 }
             }
         }
         // This call is skipped for .NET names, for types with a known index and for names that
         // ConversionPasses.IsGenericTypeParameter accepts.
-        if(!lbIsANetDictionary && this._g766 == -1 && !ConversionPasses.IsGenericTypeParameter(this._g784))
+        if(!lbIsANetDictionary && this.TypeParameterIndex == -1 && !ConversionPasses.IsGenericTypeParameter(this._g784))
         {
             IncludeFileManager.AddReferencedType(this._g784);
         }
@@ -237,24 +237,24 @@ internal class _g2201
             {
                 if (dataType == "std::vector")
                 {
-                    this._g2228 = _g1175.GenericList;
+                    this.ContainerKind = _g1175.GenericList;
                 }
                 else if (isKeyCollection)
                 {
-                    this._g2228 = _g1175.DictionaryKeyCollectionType;
+                    this.ContainerKind = _g1175.DictionaryKeyCollectionType;
                 }
                 else if (isValueCollection)
                 {
-                    this._g2228 = _g1175.DictionaryValueCollectionType;
+                    this.ContainerKind = _g1175.DictionaryValueCollectionType;
                 }
                 else if (isEnumerator && dataType == "KeyValuePair")
                 {
                     //Dictionary enumerator.
-                    this._g2228 = _g1175.DictionaryType;
+                    this.ContainerKind = _g1175.DictionaryType;
                 }
                 else if (OrdinalStringExtensions.StartsWithOrdinal(dataType, "std::map") || OrdinalStringExtensions.StartsWithOrdinal(dataType, "std::unordered_map"))
                 {
-                    this._g2228 = _g1175.DictionaryType;
+                    this.ContainerKind = _g1175.DictionaryType;
                 }
             }
             string lsDataType;
@@ -313,9 +313,9 @@ internal class _g2201
         }
         if (this._g770.Length > 0)
         {
-            _g2240();
+            ResolveDictionaryValueType();
 
-            if (this._g2236)
+            if (this.IsDictionary)
             {
                 this._g2232 = true;
             }
@@ -323,45 +323,45 @@ internal class _g2201
         else if (this._g2232 && !mbIsSelfReferencingKeyValueType)
         {
             string lsFirstKeyValueDataType, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix;
-            CodeLineHelper.SplitAngleTypeParameters(this._g2233[0]._g765, out lsFirstKeyValueDataType, out lsFirstKeyValueDataTypeKeyName, out lsFirstKeyValueDataTypeKeyIteratorMethodSuffix);
+            CodeLineHelper.SplitAngleTypeParameters(this.Indexers[0]._g765, out lsFirstKeyValueDataType, out lsFirstKeyValueDataTypeKeyName, out lsFirstKeyValueDataTypeKeyIteratorMethodSuffix);
             string lsContainerName = CodeLineHelper.GetUnqualifiedName(this._g784);
             string lsFirstKeyValueDataTypeNormalised = CSharpSource.GetFrameworkTypeName(lsFirstKeyValueDataType);
             mbIsSelfReferencingKeyValueType = lsFirstKeyValueDataTypeNormalised == lsContainerName || OrdinalStringExtensions.EndsWithOrdinal(lsFirstKeyValueDataTypeNormalised, '.' + lsContainerName);
-            this._g2234 = new _g2201(lsFirstKeyValueDataTypeNormalised, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix, false, lsFirstKeyValueDataType, false, false, false, -1, -1, this._g2235);
+            this._g2234 = new VariableTypeInfo(lsFirstKeyValueDataTypeNormalised, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix, false, lsFirstKeyValueDataType, false, false, false, -1, -1, this.IsDotNetType);
             mbIsSelfReferencingKeyValueType = false;
         }
     }
 
     /// <summary>
-    /// Clears _g2236 and returns early for iterator generic arguments or an empty container name,
-    /// so _g2237 stays null in those cases.
+    /// Clears IsDictionary and returns early for iterator generic arguments or an empty container name,
+    /// so DictionaryValueType stays null in those cases.
     /// </summary>
-    internal void _g2240()
+    internal void ResolveDictionaryValueType()
     {
-        this._g2236 = AssemblyTypeHelper.IsDictionaryTypeName(this._g2203);
-        if (this._g2236)
+        this.IsDictionary = AssemblyTypeHelper.IsDictionaryTypeName(this._g2203);
+        if (this.IsDictionary)
         {
             if (OrdinalStringExtensions.EndsWithOrdinal(this._g770, "::iterator") || OrdinalStringExtensions.EndsWithOrdinal(this._g770, "::const_iterator"))
             {
-                this._g2236 = false;
+                this.IsDictionary = false;
                 return;
             }
             string lsContainerTypeName = CodeLineHelper.GetLastTypeParameter(this._g2205);
             if (lsContainerTypeName.Length == 0)
             {
-                this._g2236 = false;
+                this.IsDictionary = false;
                 return;
             }
             string lsIndirectContainerType, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix;
             CodeLineHelper.SplitAngleTypeParameters(lsContainerTypeName, out lsIndirectContainerType, out lsIndirectContainerTypeKeyName, out lsIndirectContainerIteratorMethodSuffix);
             string lsIndirectContainerTypeNormalised = CSharpSource.GetFrameworkTypeName(lsIndirectContainerType);
-            this._g2237 = new _g2201(lsIndirectContainerTypeNormalised, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix, false, lsIndirectContainerType, false, false, false, -1, -1, this._g2235);
+            this.DictionaryValueType = new VariableTypeInfo(lsIndirectContainerTypeNormalised, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix, false, lsIndirectContainerType, false, false, false, -1, -1, this.IsDotNetType);
             // An inner vector that came from converting an array is marked as a converted array
-            // instead of a plain vector, so that it uses the array rewriter in _g2241.
-            if (ConverterSettings.ConvertArraysToVectors && ConversionController.IsNative && this._g2237._g2220 && this._g2221 && lsIndirectContainerTypeKeyName.Length > 0)
+            // instead of a plain vector, so that it uses the array rewriter in ConvertAccess.
+            if (ConverterSettings.ConvertArraysToVectors && ConversionController.IsNative && this.DictionaryValueType._g2220 && this._g2221 && lsIndirectContainerTypeKeyName.Length > 0)
             {
-                this._g2237._g2220 = false;
-                this._g2237._g2221 = true;
+                this.DictionaryValueType._g2220 = false;
+                this.DictionaryValueType._g2221 = true;
             }
         }
     }
@@ -371,7 +371,7 @@ internal class _g2201
     /// Rewrites one access to a variable of this type in place. startIndex and endIndex bound the
     /// name in line, and they may be moved when text is inserted or replaced.
     /// </summary>
-    internal void _g2241
+    internal void ConvertAccess
     (
         ref string line,
         string qualifier,
@@ -388,12 +388,12 @@ internal class _g2201
         string lsContainerLib_GenericParamArg = this._g1784;
         // If _g1800._g1853 resolves the qualifier to a different class, a temporary type object is
         // built for that class and used instead of this one.
-        bool lbConstructorBlockSelect = CommonUtilities.TryGetSignatureParts(true, contextName, "", this._g1884, qualifier, this._g766, ref lsClassName, ref lsClassName_GenericArg, ref lsContainerLib_GenericParamArg);
-        _g2201 io;
+        bool lbConstructorBlockSelect = CommonUtilities.TryGetSignatureParts(true, contextName, "", this.MethodTypeParameterIndex, qualifier, this.TypeParameterIndex, ref lsClassName, ref lsClassName_GenericArg, ref lsContainerLib_GenericParamArg);
+        VariableTypeInfo io;
         if (lbConstructorBlockSelect)
         {
             string lsReferenceClassQualifiedName = CSharpSource.GetFrameworkTypeName(lsClassName);
-            io = new _g2201(lsReferenceClassQualifiedName, lsClassName_GenericArg, lsContainerLib_GenericParamArg, false, lsClassName, false, false, false, -1, -1, false);
+            io = new VariableTypeInfo(lsReferenceClassQualifiedName, lsClassName_GenericArg, lsContainerLib_GenericParamArg, false, lsClassName, false, false, false, -1, -1, false);
         }
         else
         {
@@ -416,7 +416,7 @@ internal class _g2201
             if (_g468._g535(line, startIndex, endIndex, out liVariableAccessRVariableDefinitionArrayStart, out liVariableAccessRVariableDefinitionArrayEnd))
             {
                 liCharsUntilArrayStart = liVariableAccessRVariableDefinitionArrayEnd + 1;
-                _g2241(ref line, "", ref liVariableAccessRVariableDefinitionArrayStart, ref liCharsUntilArrayStart, contextName, lines, ref lineIndex, output);
+                ConvertAccess(ref line, "", ref liVariableAccessRVariableDefinitionArrayStart, ref liCharsUntilArrayStart, contextName, lines, ref lineIndex, output);
                 if (OrdinalStringExtensions.IndexOfOrdinal(line, objectAndClassVariableName, startIndex) != startIndex)
                 {
                     return;
@@ -427,19 +427,19 @@ internal class _g2201
             // The first pass handles the variable itself. Each later pass moves into the inner
             // container or key-value type, but only when an index in brackets follows, so
             // "d[k][j]" goes two levels deep.
-            while (lbComplexVariableAccess || (io._g2236 || io._g2234 != null))
+            while (lbComplexVariableAccess || (io.IsDictionary || io._g2234 != null))
             {
                 if (lbComplexVariableAccess)
                 {
                     lbComplexVariableAccess = false;
                 }
-                else if (io._g2236)
+                else if (io.IsDictionary)
                 {
-                    if (io._g2237 == null)
+                    if (io.DictionaryValueType == null)
                     {
                         break;//while
                     }
-                    io = io._g2237;
+                    io = io.DictionaryValueType;
                     //Container(s) of the current container.
                     if (endIndex >= line.Length || StringFunctions.NextNonWhitespaceChar(line, endIndex) != '[')
                     {
@@ -554,7 +554,7 @@ internal class _g2201
                 }
                 // A container rewrite by _g1040._g1054 finishes the whole access. A negative
                 // lineIndex skips that step.
-                if (io._g2066 != null && lineIndex > -1 && MemberReplacements.ReplaceInstanceUsage(ref line, io._g2066, objectAndClassVariableName, ref startIndex, ref endIndex, lines, ref lineIndex, output))
+                if (io.Replacements != null && lineIndex > -1 && MemberReplacements.ReplaceInstanceUsage(ref line, io.Replacements, objectAndClassVariableName, ref startIndex, ref endIndex, lines, ref lineIndex, output))
                 {
                     return;
                 }
@@ -618,7 +618,7 @@ internal class _g2201
                     }
                     else if (io._g2226)
                     {
-                        NativeTypeConversion.ConvertEnumeratorMember(ref line, objectAndClassVariableName, io._g2228, ref io._g2229, ref startIndex, ref endIndex, io._g2227);
+                        NativeTypeConversion.ConvertEnumeratorMember(ref line, objectAndClassVariableName, io.ContainerKind, ref io._g2229, ref startIndex, ref endIndex, io._g2227);
                     }
                     else if (io._g2215)
                     {
@@ -853,18 +853,18 @@ internal class _g2201
         get { return this._g2232; }
     }
 
-    internal _g2201 ElementType
+    internal VariableTypeInfo ElementType
     {
         get { return this._g2234; }
     }
 
     /// <summary>
     /// Where the type is a generic parameter: its position among the class's own type parameters
-    /// (_g766) and among the method's (_g1884), -1 for neither.
+    /// (TypeParameterIndex) and among the method's (MethodTypeParameterIndex), -1 for neither.
     /// </summary>
     internal GenericConstraintsVerifier GenericFlags
     {
-        get { return new GenericConstraintsVerifier(this._g766, -1, this._g1884, -1); }
+        get { return new GenericConstraintsVerifier(this.TypeParameterIndex, -1, this.MethodTypeParameterIndex, -1); }
     }
 
 }
