@@ -1983,7 +1983,7 @@ internal static class DeclarationLineParser
 			}
 		}
         string checktypename = _g523(methodName, parameterCount, parameterTypes, returnType);
-		Dictionary<string, _g2228> methods = sequence._g2237;
+		Dictionary<string, InterfaceMemberSignature> methods = sequence._g2237;
 		string properResidenceKey = "";
 		if (methods.ContainsKey(checktypename))
 		{
@@ -1993,7 +1993,7 @@ internal static class DeclarationLineParser
         {
             foreach (string key in methods.Keys)
             {
-                if (methods[key].ElvaLin_g670 == parameterCount && methods[key]._g2229 == methodName)
+                if (methods[key].ParameterCount == parameterCount && methods[key].MemberName == methodName)
                 {
                     string candidate = key;
                     for (int index = 0; index < rebuilt4renamer.Count; index++)

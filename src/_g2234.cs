@@ -13,7 +13,7 @@ internal class _g2234 : IDeclaredType
     internal List<BaseInterfaceReference> ElvaLin_g2235;
 
     internal HashSet<String> _g2236 = new HashSet<String>();
-    internal Dictionary<String, _g2228> _g2237 = new Dictionary<String, _g2228>();
+    internal Dictionary<String, InterfaceMemberSignature> _g2237 = new Dictionary<String, InterfaceMemberSignature>();
 
     internal _g2234(String name, String fullName, List<BaseInterfaceReference> parameters, int typeParameterCount)
     {
@@ -39,7 +39,7 @@ internal class _g2234 : IDeclaredType
         String key = DeclarationLineParser._g523(typeName, count, arguments, text);
         if (!_g2237.ContainsKey(key))
         {
-            _g2237.Add(key, new _g2228(typeName, text, count));
+            _g2237.Add(key, new InterfaceMemberSignature(typeName, text, count));
         }
     }
 
