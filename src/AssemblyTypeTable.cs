@@ -7,7 +7,7 @@ using System.Reflection;
 /// AssemblyTypeHelper.ReferencedAssemblyTypes holds the types of the assemblies a converted
 /// project references (each added by LoadAssemblyFile); the core table (CoreAssemblyTypeTable) holds the framework types.
 /// Types are found by qualified name, or by short name through the namespaces the converted
-/// source imports. Interfaces also get a shape record (_g2234: base interfaces, events and
+/// source imports. Interfaces also get a shape record (InterfaceShape: base interfaces, events and
 /// method/property signatures) for the interface searches of DeclarationLineParser.
 /// </summary>
 internal class AssemblyTypeTable
@@ -20,7 +20,7 @@ internal class AssemblyTypeTable
     /// <summary>
     /// Interface shapes keyed by short name, built when a name is first asked for.
     /// </summary>
-    private Dictionary<string, List<_g2234>> interfaceShapes = new Dictionary<string, List<_g2234>>();
+    private Dictionary<string, List<InterfaceShape>> interfaceShapes = new Dictionary<string, List<InterfaceShape>>();
 
     private HashSet<string> shapedNames = new HashSet<string>();
 
@@ -384,7 +384,7 @@ internal class AssemblyTypeTable
     /// <summary>
     /// The shape table with every interface of the table that has the short name of typeName.
     /// </summary>
-    private Dictionary<string, List<_g2234>> GetInterfaceShapes(string typeName)
+    private Dictionary<string, List<InterfaceShape>> GetInterfaceShapes(string typeName)
     {
         if (!loaded)
         {
@@ -440,10 +440,10 @@ internal class AssemblyTypeTable
             baseInterfaces.Add(new BaseInterfaceReference(baseName, GenericsHelper.GetTypeArgumentsText(baseArguments), GenericsHelper.CountTypeArguments(baseArguments)));
         }
 
-        _g2234 shape = new _g2234(key, fullName, baseInterfaces, typeGenerics.Length);
+        InterfaceShape shape = new InterfaceShape(key, fullName, baseInterfaces, typeGenerics.Length);
 
         foreach (EventInfo eventInfo in type.GetEvents())
-            shape._g2238(eventInfo.Name);
+            shape.AddEvent(eventInfo.Name);
 
         foreach (MethodInfo method in type.GetMethods())
         {
@@ -473,17 +473,17 @@ internal class AssemblyTypeTable
                 parameterTypes.Add(DeclarationLineParser._g518(parameterType, parameterArguments, parameterSuffix, isGeneric, parameterIndex, argumentIndex));
             }
 
-            shape._g2239(method.Name, parameters.Length, parameterTypes, GetShapeTypeName(method.ReturnType));
+            shape.AddMemberSignature(method.Name, parameters.Length, parameterTypes, GetShapeTypeName(method.ReturnType));
         }
 
         foreach (PropertyInfo property in type.GetProperties())
-            shape._g2239(property.Name, 0, null, GetShapeTypeName(property.PropertyType));
+            shape.AddMemberSignature(property.Name, 0, null, GetShapeTypeName(property.PropertyType));
 
-        List<_g2234> shapes;
+        List<InterfaceShape> shapes;
 
         if (!interfaceShapes.TryGetValue(key, out shapes))
         {
-            shapes = new List<_g2234>();
+            shapes = new List<InterfaceShape>();
             interfaceShapes.Add(key, shapes);
         }
 

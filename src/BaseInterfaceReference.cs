@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Holds a name, text and count, and is used as a parameter entry in _g2234.
+/// Holds a name, text and count, and is used as a parameter entry in InterfaceShape.
 /// </summary>
 internal class BaseInterfaceReference
 {

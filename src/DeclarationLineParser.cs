@@ -1876,14 +1876,14 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Finds the type with this full name and type parameter count, keyed by the simple name.
     /// </summary>
-    internal static _g2234 _g519(string typeName, int typeParameterCount, Dictionary<string, List<_g2234>> types)
+    internal static InterfaceShape _g519(string typeName, int typeParameterCount, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
-            foreach (_g2234 target in types[typename])
+            foreach (InterfaceShape target in types[typename])
             {
-                if (target._g1496 == typeParameterCount && target.ElvaLin_g1495 == typeName)
+                if (target.TypeParameterCount == typeParameterCount && target.FullName == typeName)
                 {
                     return target;
                 }
@@ -1892,24 +1892,24 @@ internal static class DeclarationLineParser
         return null;
 	}
 
-    internal static _g2234 ElvaLin_g520(string typeName, int typeParameterCount, Dictionary<string, List<_g2234>> types)
+    internal static InterfaceShape ElvaLin_g520(string typeName, int typeParameterCount, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
-            return SyntaxIdentification.FindType<_g2234>(typeName, typeParameterCount, types[typename]);
+            return SyntaxIdentification.FindType<InterfaceShape>(typeName, typeParameterCount, types[typename]);
         }
         return null;
 	}
 
-    internal static bool _g521(string typeName, Dictionary<string, List<_g2234>> types)
+    internal static bool _g521(string typeName, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
-            foreach (_g2234 target in types[typename])
+            foreach (InterfaceShape target in types[typename])
             {
-                if (target.ElvaLin_g1495 == typeName || SyntaxIdentification.TypeNamesMatch(typeName, target.ElvaLin_g1495))
+                if (target.FullName == typeName || SyntaxIdentification.TypeNamesMatch(typeName, target.FullName))
                 {
                     return true;
                 }
@@ -1918,14 +1918,14 @@ internal static class DeclarationLineParser
         return false;
     }
 
-    internal static bool _g522(string typeName, Dictionary<string, List<_g2234>> types)
+    internal static bool _g522(string typeName, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
         {
-            foreach (_g2234 target in types[typename])
+            foreach (InterfaceShape target in types[typename])
             {
-                if (target.ElvaLin_g1495 == typeName)
+                if (target.FullName == typeName)
                 {
                     return true;
                 }
@@ -1958,9 +1958,9 @@ internal static class DeclarationLineParser
 	/// through _g2267 and the two _g695 sources. The resolved base type gets the caller's type
 	/// arguments put in.
 	/// </summary>
-	internal static bool _g79(bool searchProgramTypes, string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf, Dictionary<string, List<_g2234>> types)
+	internal static bool _g79(bool searchProgramTypes, string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf, Dictionary<string, List<InterfaceShape>> types)
     {
-        _g2234 sequence = ElvaLin_g520(typeName, typeParameterCount, types);
+        InterfaceShape sequence = ElvaLin_g520(typeName, typeParameterCount, types);
         if (sequence == null)
         {
             declaringType = "";
@@ -1983,7 +1983,7 @@ internal static class DeclarationLineParser
 			}
 		}
         string checktypename = _g523(methodName, parameterCount, parameterTypes, returnType);
-		Dictionary<string, InterfaceMemberSignature> methods = sequence._g2237;
+		Dictionary<string, InterfaceMemberSignature> methods = sequence.MemberSignatures;
 		string properResidenceKey = "";
 		if (methods.ContainsKey(checktypename))
 		{
@@ -2017,12 +2017,12 @@ internal static class DeclarationLineParser
 
 		if (properResidenceKey.Length > 0 && methods.ContainsKey(properResidenceKey))
 		{
-			declaringType = sequence.ElvaLin_g1495;
+			declaringType = sequence.FullName;
 			resolvedBaseType = "";
 			return true;
 		}
 
-		foreach (BaseInterfaceReference value in sequence.ElvaLin_g2235)
+		foreach (BaseInterfaceReference value in sequence.BaseInterfaces)
         {
             // With skipSelf set, a base entry equal to the type itself is skipped, so a self
             // reference is not searched again.
@@ -2111,20 +2111,20 @@ internal static class DeclarationLineParser
     /// Same search as FindMethodDeclaringType for a member by name only, looking in the type's member set and then in
     /// its base types.
     /// </summary>
-    internal static bool ElvaLin_g80(bool searchProgramTypes, string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf, Dictionary<string, List<_g2234>> types)
+    internal static bool ElvaLin_g80(bool searchProgramTypes, string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf, Dictionary<string, List<InterfaceShape>> types)
     {
-        _g2234 sequence = ElvaLin_g520(typeName, typeParameterCount, types);
+        InterfaceShape sequence = ElvaLin_g520(typeName, typeParameterCount, types);
         if (sequence == null)
         {
             declaringType = "";
             return false;
         }
-        if (sequence._g2236.Contains(memberName))
+        if (sequence.EventNames.Contains(memberName))
         {
-            declaringType = sequence.ElvaLin_g1495;
+            declaringType = sequence.FullName;
             return true;
         }
-        foreach (BaseInterfaceReference value in sequence.ElvaLin_g2235)
+        foreach (BaseInterfaceReference value in sequence.BaseInterfaces)
         {
             if (skipSelf && (typeName == value.Name && typeParameterCount == value.TypeArgumentCount))
             {

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Holds a type name, text and a count, and is stored by _g2234._g2239 under a composite key.
+/// Holds a type name, text and a count, and is stored by InterfaceShape.AddMemberSignature under a composite key.
 /// </summary>
 internal class InterfaceMemberSignature
 {
