@@ -14,8 +14,8 @@ internal class ArgumentTypeConverter
     internal bool IsNullable;
     internal bool IsIntegral;
     internal bool IsKnownType;
-    internal _g2261 DelegateDefinition;
-    internal _g2261 AssemblyType;
+    internal DelegateDefinition DelegateDefinition;
+    internal DelegateDefinition AssemblyType;
 
     internal ArgumentTypeConverter(String typeName, String typeArguments, String baseTypeName)
     {
@@ -62,11 +62,11 @@ internal class ArgumentTypeConverter
         // type name and its argument count.
         if (DelegateDefinition != null)
         {
-            FullName = DelegateDefinition.ElvaLin_g1495;
+            FullName = DelegateDefinition.FullName;
         }
         else if (AssemblyType != null)
         {
-            FullName = AssemblyType.ElvaLin_g1495;
+            FullName = AssemblyType.FullName;
         }
         else
         {

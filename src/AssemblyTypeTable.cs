@@ -24,7 +24,7 @@ internal class AssemblyTypeTable
 
     private HashSet<string> shapedNames = new HashSet<string>();
 
-    private Dictionary<Type, _g2261> delegates = new Dictionary<Type, _g2261>();
+    private Dictionary<Type, DelegateDefinition> delegates = new Dictionary<Type, DelegateDefinition>();
 
     private Dictionary<string, List<_g2308>> eventMembers = new Dictionary<string, List<_g2308>>(); // events
 
@@ -57,14 +57,14 @@ internal class AssemblyTypeTable
     /// The delegate type of the table with the name and type-argument count, as the record of its
     /// Invoke signature; null when the table has no such delegate.
     /// </summary>
-    internal _g2261 GetDelegate(string typeName, int typeArgumentCount)
+    internal DelegateDefinition GetDelegate(string typeName, int typeArgumentCount)
     {
         Type type = FindType(typeName, typeArgumentCount);
 
         if (type == null)
             return null;
 
-        _g2261 result;
+        DelegateDefinition result;
 
         if (delegates.TryGetValue(type, out result))
             return result;
@@ -120,9 +120,9 @@ internal class AssemblyTypeTable
                 parameterList.Add(new MethodParameter(parameter.Name, parameterType, parameterSuffix, parameterArguments, new GenericConstraintsVerifier(-1, -1, -1, -1), "", false));
             }
 
-            result = new _g2261(fullName, genericArguments.Length, returnType, parameters.Length, requiredCount, parameterList, typeParameters);
+            result = new DelegateDefinition(fullName, genericArguments.Length, returnType, parameters.Length, requiredCount, parameterList, typeParameters);
             // A library type has no enclosing scope of the converted source.
-            result.ElvaLin_g1495 = fullName;
+            result.FullName = fullName;
             delegates[type] = result;
             return result;
         }

@@ -28,9 +28,9 @@ internal static class CodeDetails
 
     private static HashSet<string> flagsEnumNames = new HashSet<string>();
 
-    private static Dictionary<DelegateTypeKey, _g2261> delegatesByQualifier = new Dictionary<DelegateTypeKey, _g2261>();
+    private static Dictionary<DelegateTypeKey, DelegateDefinition> delegatesByQualifier = new Dictionary<DelegateTypeKey, DelegateDefinition>();
 
-    private static Dictionary<string, Dictionary<DelegateTypeKey, _g2261>> delegatesByScope = new Dictionary<string, Dictionary<DelegateTypeKey, _g2261>>();
+    private static Dictionary<string, Dictionary<DelegateTypeKey, DelegateDefinition>> delegatesByScope = new Dictionary<string, Dictionary<DelegateTypeKey, DelegateDefinition>>();
 
     /// <summary>
     /// The names of all delegate types declared in the source; only the keys are used.
@@ -99,14 +99,14 @@ internal static class CodeDetails
     /// Delegates declared in the current scope are searched before those declared outside any
     /// class scope.
     /// </summary>
-    private static _g2261 FindDelegate(string name, int index)
+    private static DelegateDefinition FindDelegate(string name, int index)
     {
         if (delegatesByScope.Count > 0)
         {
             var scope = DeclarationScope.QualifiedTypeName;
             if (delegatesByScope.ContainsKey(scope))
             {
-                var found = SyntaxIdentification.FindType<_g2261>(name, index, new List<_g2261>(delegatesByScope[scope].Values));
+                var found = SyntaxIdentification.FindType<DelegateDefinition>(name, index, new List<DelegateDefinition>(delegatesByScope[scope].Values));
                
                 if (found != null)
                 {
@@ -118,7 +118,7 @@ internal static class CodeDetails
 
         if (delegatesByQualifier.Count > 0)
         {
-            var found = SyntaxIdentification.FindType<_g2261>(name, index, new List<_g2261>(delegatesByQualifier.Values));
+            var found = SyntaxIdentification.FindType<DelegateDefinition>(name, index, new List<DelegateDefinition>(delegatesByQualifier.Values));
             
             if (found != null)
             {
@@ -140,7 +140,7 @@ internal static class CodeDetails
         var found = FindDelegate(name, index);
         if (found != null)
         {
-            delegateValue = found.ElvaLin_g1495;
+            delegateValue = found.FullName;
             return true;
         }
 
@@ -148,7 +148,7 @@ internal static class CodeDetails
         return false;
     }
 
-    internal static _g2261 GetDelegate(string name, int index)
+    internal static DelegateDefinition GetDelegate(string name, int index)
     {
         return FindDelegate(name, index);
     }
@@ -158,7 +158,7 @@ internal static class CodeDetails
         var found = FindDelegate(name, index);
         if (found != null)
         {
-            return found._g2263;
+            return found.ReturnType;
         }
 
         return "";

@@ -679,7 +679,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2346(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, _g2261>> classDelegateTypes, Dictionary<_g1777, _g2261> globalDelegateTypes)
+    internal static void _g2346(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, DelegateDefinition>> classDelegateTypes, Dictionary<_g1777, DelegateDefinition> globalDelegateTypes)
     {
         var keywordIndex = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Delegate, 0, false, true);
         string returnType = StringFunctions.FirstQualifiedIdentifier(header.Substring(keywordIndex + CSharpKeywords.Delegate.Length));
@@ -699,7 +699,7 @@ internal static class SourceDeclarationRegistry
         {
             typeParameterCount = 0;
         }
-        var delegateType = new _g2261(delegateName, typeParameterCount, returnType, parameterCount, requiredCount, parameters, typeParameters);
+        var delegateType = new DelegateDefinition(delegateName, typeParameterCount, returnType, parameterCount, requiredCount, parameters, typeParameters);
         // A delegate type counts as class-level when its modifier is _g2121._g2171, or when it is
         // inside a scope and the _g367._g393 test fails. Otherwise it is global.
         if (ConvertCSharpToCPlusPlus.CSharpConverter.GetVisibilityIfExists(header) == CSharpKeywords.Private || (scopeStack.Count > 0 && !(ConvertCSharpToCPlusPlus.CSharpConverter.HasAccessModifier(header))))
@@ -707,7 +707,7 @@ internal static class SourceDeclarationRegistry
             var classKey = DeclarationScope.QualifiedTypeName;
             if (!(classDelegateTypes.ContainsKey(classKey)))
             {
-                classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<_g1777, _g2261>());
+                classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<_g1777, DelegateDefinition>());
             }
             // The key pairs the name with the type-parameter count, so Handler and Handler<T> are
             // kept apart. For an exact duplicate, the first declaration wins.

@@ -32,10 +32,10 @@ internal class VariableDeclarationRecord
         // but only when that lookup finds something.
         if (this._g2258._g2211)
         {
-            _g2261 loMethodInfo = CodeDetails.GetDelegate(dataType, CodeLineHelper.CountTypeParameters(genericArgs));
+            DelegateDefinition loMethodInfo = CodeDetails.GetDelegate(dataType, CodeLineHelper.CountTypeParameters(genericArgs));
             if (loMethodInfo != null)
             {
-                this._g2257 = new MethodDeclarationRecord(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo._g1007, false, false, false, false, false, loMethodInfo.ElvaLin_g670, loMethodInfo.ElvaLin_g670, loMethodInfo._g1491, isDotNetType, originalDataType, -1);
+                this._g2257 = new MethodDeclarationRecord(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo.ReturnsValue, false, false, false, false, false, loMethodInfo.ParameterCount, loMethodInfo.ParameterCount, loMethodInfo.Parameters, isDotNetType, originalDataType, -1);
             }
         }
     }
