@@ -26,7 +26,7 @@ internal class AssemblyTypeTable
 
     private Dictionary<Type, DelegateDefinition> delegates = new Dictionary<Type, DelegateDefinition>();
 
-    private Dictionary<string, List<_g2308>> eventMembers = new Dictionary<string, List<_g2308>>(); // events
+    private Dictionary<string, List<DeclaredEvent>> eventMembers = new Dictionary<string, List<DeclaredEvent>>(); // events
 
     private bool loaded = false;
 
@@ -165,7 +165,7 @@ internal class AssemblyTypeTable
     /// </summary>
     internal bool ConvertEventHandlerAssignment(ref string code, bool option, List<string> lines, int lineIndex, string context, string eventName, int position)
     {
-        List<_g2308> candidates;
+        List<DeclaredEvent> candidates;
         if (this.eventMembers.TryGetValue(eventName, out candidates))
         {
             foreach (var func in candidates)
@@ -173,10 +173,10 @@ internal class AssemblyTypeTable
                 int start;
                 int end;
                 string matchedText;
-                var matched = ConvSymbols.IndexOfReferenceNL(code, eventName, VariableScope.Global, position, false, func._g2058, false, "", out matchedText, context, out start, out end, false, option, (this is CoreAssemblyTypeTable ? CodeOrigin.SystemAssemblyCode : CodeOrigin.CustomAssemblyCode)) > -1;
+                var matched = ConvSymbols.IndexOfReferenceNL(code, eventName, VariableScope.Global, position, false, func.DeclaringTypeName, false, "", out matchedText, context, out start, out end, false, option, (this is CoreAssemblyTypeTable ? CodeOrigin.SystemAssemblyCode : CodeOrigin.CustomAssemblyCode)) > -1;
                 if (matched)
                 {
-                    CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, eventName, matchedText, lines, lineIndex, end, func._g2312, func._g2313);
+                    CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, eventName, matchedText, lines, lineIndex, end, func.DelegateTypeName, func.DelegateTypeArguments);
                     return true;
                 }
             }
@@ -296,12 +296,12 @@ internal class AssemblyTypeTable
                         string handlerTypeArguments;
                         string handlerTypeSuffix;
                         AssemblyTypeHelper.GetTypeNames(eventInfo.EventHandlerType, out handlerTypeName, out handlerTypeArguments, out handlerTypeSuffix);
-                        _g2308 eventMember = new _g2308(eventInfo.Name, fullName, false, handlerTypeName, handlerTypeArguments, false, false);
-                        List<_g2308> sameEvent;
+                        DeclaredEvent eventMember = new DeclaredEvent(eventInfo.Name, fullName, false, handlerTypeName, handlerTypeArguments, false, false);
+                        List<DeclaredEvent> sameEvent;
 
                         if (!eventMembers.TryGetValue(eventInfo.Name, out sameEvent))
                         {
-                            sameEvent = new List<_g2308>();
+                            sameEvent = new List<DeclaredEvent>();
                             eventMembers.Add(eventInfo.Name, sameEvent);
                         }
 

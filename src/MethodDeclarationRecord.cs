@@ -169,7 +169,7 @@ internal class MethodDeclarationRecord
     }
 
     /// <summary>
-    /// Events are kept in the registry's event table (_g2308), never among the methods.
+    /// Events are kept in the registry's event table (DeclaredEvent), never among the methods.
     /// </summary>
     internal bool IsEvent
     {

@@ -378,10 +378,10 @@ internal static class SourceDeclarationRegistry
     internal static void _g2326(string name, string className, bool isStatic, string firstReplacement, string secondReplacement, bool isPrivate, bool isProtected)
     {
         var classKey = DeclarationScope.QualifiedTypeName;
-        _g2308 entry = new _g2308(name, className, isStatic, firstReplacement, secondReplacement, isPrivate, isProtected);
+        DeclaredEvent entry = new DeclaredEvent(name, className, isStatic, firstReplacement, secondReplacement, isPrivate, isProtected);
         if (!(classMemberReplacements.ContainsKey(classKey)))
         {
-            classMemberReplacements.Add(classKey, new System.Collections.Generic.List<_g2308>());
+            classMemberReplacements.Add(classKey, new System.Collections.Generic.List<DeclaredEvent>());
         }
         classMemberReplacements[classKey].Add(entry);
         // Only private entries stay out of the global list. Protected ones are added to it, so a
@@ -413,7 +413,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    private static void ReplaceMemberEntry(ref string code, _g366 lineKind, _g2308 entry, _g1775 scope, List<string> lines, int lineIndex, string className)
+    private static void ReplaceMemberEntry(ref string code, _g366 lineKind, DeclaredEvent entry, _g1775 scope, List<string> lines, int lineIndex, string className)
     {
         string qualifier;
         int end;
@@ -421,9 +421,9 @@ internal static class SourceDeclarationRegistry
         int start;
         // The position found is fed back, so each search resumes from the previous match. The loop
         // ends at the first match the replacement helper accepts.
-        while ((position = ConvSymbols.IndexOfReferenceNL(code, entry._g760, scope, position, entry._g1872, entry._g1793, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, entry.Name, scope, position, entry.IsStatic, entry._g1793, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
         {
-            if (CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, entry._g760, qualifier, lines, lineIndex, end, entry._g2312, entry._g2313))
+            if (CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, entry.Name, qualifier, lines, lineIndex, end, entry.DelegateTypeName, entry.DelegateTypeArguments))
             {
                 return;
             }
@@ -577,7 +577,7 @@ internal static class SourceDeclarationRegistry
             k < entries.Count;
             k++)
             {
-                if (entries[k]._g760 == name)
+                if (entries[k].Name == name)
                 {
                     return true;
                 }
@@ -973,7 +973,7 @@ internal static class SourceDeclarationRegistry
             k < methods.Count;
             k++)
             {
-                // This pass and _g2352 split the enclosing class's members on _g1872, and both
+                // This pass and _g2352 split the enclosing class's members on IsStatic, and both
                 // leave out IsOverride members. This one uses Global scope.
                 if (methods[k]._g2254 || methods[k]._g2255)
                 {
@@ -1029,7 +1029,7 @@ internal static class SourceDeclarationRegistry
         _g1775 scope = _g1775.Global;
         // The constructor-chaining form (the _g2121._g2184 keyword followed by "(") is only
         // handled when the class name itself does not appear in the code. Candidates must be
-        // registered under the class name and have _g2058 equal to it. Since only public members
+        // registered under the class name and have DeclaringTypeName equal to it. Since only public members
         // reach the lookup, a chained call to a private or protected constructor is not rewritten
         // here.
         if (className.Length > 0 && StringFunctions.IndexOfUnqualified(code, CSharpKeywords.This + "(", 0, false, true) > -1 && StringFunctions.IndexOfOutsideLiterals(code, className, 0, false, true) == -1)
@@ -1321,7 +1321,7 @@ internal static class SourceDeclarationRegistry
             k < declarations.Count;
             k++)
             {
-                // Same split as for methods: here the enclosing class's _g1872-clear declarations
+                // Same split as for methods: here the enclosing class's IsStatic-clear declarations
                 // are rewritten with Global scope. _g2357 handles the rest at class level.
                 if (declarations[k]._g2254 || declarations[k]._g2255)
                 {
@@ -1757,8 +1757,8 @@ internal static class SourceDeclarationRegistry
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MethodDeclarationRecord>> classMethods = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MethodDeclarationRecord>>();
     private static MultiListDictionary<MethodDeclarationRecord> methodLookup = new MultiListDictionary<MethodDeclarationRecord>();
     private static MultiListDictionary<MethodDeclarationRecord> extensionMethodLookup = new MultiListDictionary<MethodDeclarationRecord>();
-    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>> classMemberReplacements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<_g2308>>();
-    private static System.Collections.Generic.List<_g2308> globalMemberReplacements = new System.Collections.Generic.List<_g2308>();
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<DeclaredEvent>> classMemberReplacements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<DeclaredEvent>>();
+    private static System.Collections.Generic.List<DeclaredEvent> globalMemberReplacements = new System.Collections.Generic.List<DeclaredEvent>();
     private static System.Collections.Generic.Dictionary<string, _g1985> interfaces = new System.Collections.Generic.Dictionary<string, _g1985>();
     /// <summary>
     /// Used as a set: the values are always null, only the keys matter.

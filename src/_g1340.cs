@@ -13,7 +13,7 @@ internal class TypeRegistry
     }
 
     /// <summary>
-    /// Entries are grouped by _g760; several entries may share it and are later tried in the order
+    /// Entries are grouped by Name; several entries may share it and are later tried in the order
     /// added.
     /// </summary>
     internal void AddEntry(LibraryMemberEntry entry)
@@ -41,7 +41,7 @@ internal class TypeRegistry
     }
 
     /// <summary>
-    /// The first entry for a given _g760 in a namespace wins; later ones are silently dropped.
+    /// The first entry for a given Name in a namespace wins; later ones are silently dropped.
     /// </summary>
     private static void AddToNamespace(Dictionary<string, Dictionary<string, LibraryMemberEntry>> entries, string namespaceName, LibraryMemberEntry entry)
     {

@@ -1468,7 +1468,7 @@ namespace CS_ToCPPConverter
         }
 
         /// <summary>
-        /// Returns the names of the current class's members for which _g1872 is false and _g2249 is
+        /// Returns the names of the current class's members for which IsStatic is false and _g2249 is
         /// true. It returns an empty list when the class has none.
         /// </summary>
         internal static List<string> GetInitializableFields(Dictionary<string, List<VariableDeclarationRecord>> membersByClass)

@@ -1,30 +1,30 @@
 /// <summary>
 /// An event declared in a class, kept by the declarations registry (SourceDeclarationRegistry._g2326) so that later
-/// lines can rewrite its uses: _g760 is the event name, _g2058 the declaring class, _g1793 the
-/// class key current at registration, _g1872 whether the event is static, and _g2312/_g2313 the
+/// lines can rewrite its uses: Name is the event name, DeclaringTypeName the declaring class, _g1793 the
+/// class key current at registration, IsStatic whether the event is static, and DelegateTypeName/DelegateTypeArguments the
 /// delegate type of the event and its type arguments, which a handler attached with "+=" or
 /// removed with "-=" is wrapped in.
 /// </summary>
-internal class _g2308
+internal class DeclaredEvent
 {
-    internal _g2308(string name, string ownerName, bool isStatic, string delegateType, string delegateTypeArguments, bool isPrivate, bool isProtected)
+    internal DeclaredEvent(string name, string ownerName, bool isStatic, string delegateType, string delegateTypeArguments, bool isPrivate, bool isProtected)
     {
-        this._g760 = name;
-        this._g2058 = ownerName;
+        this.Name = name;
+        this.DeclaringTypeName = ownerName;
         this._g1793 = DeclarationScope.QualifiedTypeName;
-        this._g1872 = isStatic;
-        this._g2312 = delegateType;
-        this._g2313 = delegateTypeArguments;
+        this.IsStatic = isStatic;
+        this.DelegateTypeName = delegateType;
+        this.DelegateTypeArguments = delegateTypeArguments;
         this.IsPrivate = isPrivate;
         this.IsProtected = isProtected;
     }
 
-    internal string _g760;
-    internal string _g2058;
+    internal string Name;
+    internal string DeclaringTypeName;
     internal string _g1793;
-    internal bool _g1872;
-    internal string _g2312;
-    internal string _g2313;
+    internal bool IsStatic;
+    internal string DelegateTypeName;
+    internal string DelegateTypeArguments;
     internal bool IsPrivate;
     internal bool IsProtected;
 
@@ -41,8 +41,8 @@ internal class _g2308
     /// <summary>
     /// Shallow copy, for an event inherited by a derived class.
     /// </summary>
-    internal _g2308 Copy
+    internal DeclaredEvent Copy
     {
-        get { return (_g2308)this.MemberwiseClone(); }
+        get { return (DeclaredEvent)this.MemberwiseClone(); }
     }
 }
