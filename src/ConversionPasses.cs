@@ -2081,7 +2081,7 @@ static class ConversionPasses
 
                     if (ConverterSettings.PreserveVerbatimStringLiterals)
                     {
-                        _g353._g358(ref line);
+                        _g353.ConvertMarkedVerbatimStrings(ref line);
                     }
 
                     // This step can skip the line and can move lineIndex, which is passed by ref.

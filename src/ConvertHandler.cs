@@ -360,7 +360,7 @@ static class ConvertHandler
 
         bool conversionOccurredForCurrentFile;
         bool fileReadyForConversion;
-        _g353._g359(currentCodeFileContents, codeFilePathsList2[index], typeNameParameters, currentEncoding, out conversionOccurredForCurrentFile, out fileReadyForConversion);
+        _g353.ExtractPartialTypes(currentCodeFileContents, codeFilePathsList2[index], typeNameParameters, currentEncoding, out conversionOccurredForCurrentFile, out fileReadyForConversion);
 
         if (conversionOccurredForCurrentFile)
         {
@@ -683,7 +683,7 @@ static class ConvertHandler
     }
 
     /// <summary>
-    /// Writes each partial type that _g353._g359 gathered from the files (all its parts in one
+    /// Writes each partial type that _g353.ExtractPartialTypes gathered from the files (all its parts in one
     /// declaration) to a file of its own beside the file its first part came from, and adds the
     /// new files to codeFilePaths so the later passes convert them. The file is named after the
     /// type, e.g. "Ns.Form1" gives "Form1.h" (with the file suffix setting); a name already taken

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// One partial class, struct or interface gathered by _g353._g359 from the files of a folder: the
+/// One partial class, struct or interface gathered by _g353.ExtractPartialTypes from the files of a folder: the
 /// declaration of its first part, the using lines and other header lines of the files it came
 /// from, and the body lines of every part, in the order the parts were read.
 /// </summary>

@@ -1,5 +1,5 @@
 /// <summary>
-/// Counts the braces opened and not yet closed inside one namespace while _g353._g359 reads a
+/// Counts the braces opened and not yet closed inside one namespace while _g353.ExtractPartialTypes reads a
 /// file; the namespace ends when the count comes back to 0.
 /// </summary>
 internal class NamespaceBraceCounter

@@ -263,7 +263,7 @@ internal static class _g353
 						}
 
 						bool incomplete;int splitPos;int openBracePos;
-						_g356(ref line, nextLine, indentStack, insideBlock, out incomplete, out splitPos, out openBracePos);
+						FindLineSplit(ref line, nextLine, indentStack, insideBlock, out incomplete, out splitPos, out openBracePos);
 
 						// When a brace block stays open and _g468._g473 consumes it, the line is
 						// not written here. Its comment is kept for the line that is written
@@ -424,7 +424,7 @@ internal static class _g353
 
 							CodeLineHelper.RemoveSpaceBeforeParenthesis(ref line);
 
-							// insideBlock stays set until a line that is only "}" or "};". _g356
+							// insideBlock stays set until a line that is only "}" or "};". FindLineSplit
 							// uses it to avoid splitting lines inside that block.
 							if (insideBlock)
 							{
@@ -458,7 +458,7 @@ internal static class _g353
 
 							if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] { }), "#if"))
 							{
-								_g468._g510(lines, index, _g356);
+								_g468._g510(lines, index, FindLineSplit);
 							}
 
 							DeclarationConverter.ConvertPreprocessorLine(ref line);
@@ -636,7 +636,7 @@ internal static class _g353
 	/// means the statement continues on a later line; openBracePos marks an unclosed brace that
 	/// opened an initializer.
 	/// </summary>
-	internal static void _g356(ref string line, string nextLine, Stack<string> indentStack, bool insideBlock, out bool incomplete, out int splitPos, out int openBracePos)
+	internal static void FindLineSplit(ref string line, string nextLine, Stack<string> indentStack, bool insideBlock, out bool incomplete, out int splitPos, out int openBracePos)
 	{
 		incomplete = false;
 		splitPos = -1;
@@ -1076,7 +1076,7 @@ internal static class _g353
 			incomplete = true;
 	}
 
-	internal static bool _g357(string line)
+	internal static bool ContainsVerbatimMarker(string line)
 	{
 		return OrdinalStringExtensions.IndexOfOrdinal(line, VerbatimMarker) > -1;
 	}
@@ -1190,7 +1190,7 @@ internal static class _g353
 			line = line.Replace(VerbatimNewLine, "\\r\\n");
 	}
 
-	internal static void _g358(ref string line)
+	internal static void ConvertMarkedVerbatimStrings(ref string line)
 	{
 		int start = -1;
 
@@ -1262,7 +1262,7 @@ internal static class _g353
 	/// into types. The key is namespace.name, plus " - generic" and a count when there are several
 	/// type parameters.
 	/// </summary>
-	internal static void _g359(string source, string filePath, Dictionary<string, MergedPartialType> types, Encoding encoding, out bool typesFound, out bool fileDeleted)
+	internal static void ExtractPartialTypes(string source, string filePath, Dictionary<string, MergedPartialType> types, Encoding encoding, out bool typesFound, out bool fileDeleted)
 	{
 		typesFound = false;
 		fileDeleted = false;

@@ -2296,7 +2296,7 @@ namespace CS_ToCPPConverter
         /// </summary>
         private static bool WrapStringLiteralForConcatenation(ref string line, ref int startIndex, ref int endIndex)
         {
-            if (_g353._g357(line))
+            if (_g353.ContainsVerbatimMarker(line))
                 return false;
 
             if (ConversionController.IsNative)
