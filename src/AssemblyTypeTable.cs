@@ -422,7 +422,7 @@ internal class AssemblyTypeTable
 
     /// <summary>
     /// Records an interface: its base interfaces (name, type-argument text, count), its events by
-    /// name, and its methods and properties by signature key (DeclarationLineParser._g523).
+    /// name, and its methods and properties by signature key (DeclarationLineParser.FindEndIf).
     /// </summary>
     private void AddInterfaceShape(string key, Type type)
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Block helpers of CodeHelper that the control-statement tests of _g468 do not cover: adding the
+/// Block helpers of CodeHelper that the control-statement tests of BlockLineHelper do not cover: adding the
 /// braces of a single-statement body, and telling a while loop from the end of a do-while loop.
 /// </summary>
 internal static class BlockUtil
@@ -20,7 +20,7 @@ internal static class BlockUtil
 			return;
 
 		bool singleStatement;
-		int bodyEnd = _g468._g490(lines, index, out singleStatement);
+		int bodyEnd = BlockLineHelper.FindStatementEnd(lines, index, out singleStatement);
 		if (!singleStatement)
 			return;
 
@@ -43,14 +43,14 @@ internal static class BlockUtil
 
 		if (blocks == null || (blocks.Count > 0 && blocks.Peek().Owner == BlockType.DoWhileBlock))
 		{
-			if (_g468._g515(line) || (_g468._g514(line) && OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), ';')))
+			if (BlockLineHelper.IsDoWhileEnd(line) || (BlockLineHelper.IsWhileStatement(line) && OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), ';')))
 			{
 				isDoWhileEnd = true;
 				return true;
 			}
 		}
 
-		if (_g468._g514(line))
+		if (BlockLineHelper.IsWhileStatement(line))
 		{
 			isWhile = true;
 			return true;

@@ -399,7 +399,7 @@ internal static class CodeDetails
                     {
                         isEnumFlags = isEnumFlags || StringFunctions.IndexOfUnqualified(clean, "Flags", 0, false, true, false) > -1 ||
                                       StringFunctions.IndexOfUnqualified(clean, "FlagsAttribute", 0, false, true, false) > -1;
-                        _g468._g476(ref self);
+                        BlockLineHelper.ClearArrayBrackets(ref self);
                         clean = self.Trim();
 
                         // A line that held nothing but an attribute is finished once the attribute
@@ -423,7 +423,7 @@ internal static class CodeDetails
                         if (namespaceStack.Count > 0) { namespaceStack.Peek().OpenBraces++; }
                         continue;
                     }
-                    else if (_g468._g481(clean))
+                    else if (BlockLineHelper.IsClosingCurlyBracketLine(clean))
                     {
                         // Any closing brace ends enum mode, since enum members never contain
                         // nested braces.
@@ -501,7 +501,7 @@ internal static class CodeDetails
                                 if (OrdinalStringExtensions.StartsWithChar(enumMember, '['))
                                 {
                                     string attribute;
-                                    _g468._g476(ref enumMember, out attribute);
+                                    BlockLineHelper.ClearArrayBrackets(ref enumMember, out attribute);
                                 }
 
                                 string qualifiedEnumName;
@@ -580,7 +580,7 @@ internal static class CodeDetails
                     }
                     else
                     {
-                        isMultiLineStatement = _g468._g479(self, lines, index);
+                        isMultiLineStatement = BlockLineHelper.HasOpenCurlyBracket(self, lines, index);
 
                         isExpressionBodied = isMultiLineStatement && OrdinalStringExtensions.EndsWithOrdinal(self, "=>");
 
@@ -650,7 +650,7 @@ internal static class CodeDetails
                                 {
                                     if (isMultiLineStatement)
                                     {
-                                        _g468._g474(ref self, lines, index);
+                                        BlockLineHelper.RemoveLeadingComments(ref self, lines, index);
                                     }
                                     else
                                     {

@@ -3020,7 +3020,7 @@ internal static class CodeHelper
 	internal static void AppendElseBlock(StringBuilder builder, List<string> lines, int index, string indent)
 	{
 		BlockUtil.EnsureBraces(lines, index);
-		int close = _g468._g482(lines, index);
+		int close = BlockLineHelper.FindBlockEnd(lines, index);
 		if (close == -1)
 			return;
 
@@ -3039,7 +3039,7 @@ internal static class CodeHelper
 	private static void SplitInteriorElseIf(List<string> lines, int index, string indent)
 	{
 		BlockUtil.EnsureBraces(lines, index);
-		int close = _g468._g482(lines, index);
+		int close = BlockLineHelper.FindBlockEnd(lines, index);
 		if (close == -1)
 			return;
 
@@ -3104,14 +3104,14 @@ internal static class CodeHelper
 		else if (kind == BlockKind.WhileBlock && statement.Length > 0 && lines != null)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = _g468._g490(lines, index, out bool _);
+			int bodyEnd = BlockLineHelper.FindStatementEnd(lines, index, out bool _);
 			if (bodyEnd > -1)
 				lines.Insert(bodyEnd, indent + CommonUtilities.Indentation + statement);
 		}
 		else if (kind == BlockKind.ForBlock && statement.Length > 0 && lines != null)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = _g468._g490(lines, index, out bool _);
+			int bodyEnd = BlockLineHelper.FindStatementEnd(lines, index, out bool _);
 			if (bodyEnd > -1)
 				lines.Insert(bodyEnd, indent + CommonUtilities.Indentation + statement);
 		}
@@ -3162,7 +3162,7 @@ internal static class CodeHelper
 		else if (kind == BlockKind.WhileBlock)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = _g468._g490(lines, index, out bool _);
+			int bodyEnd = BlockLineHelper.FindStatementEnd(lines, index, out bool _);
 			if (bodyEnd > -1)
 			{
 				LineUtil.RemoveLeadingSpaces(ref statement, CommonUtilities.Indentation.Length);
@@ -3172,7 +3172,7 @@ internal static class CodeHelper
 		else if (kind == BlockKind.ForBlock)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int bodyEnd = _g468._g490(lines, index, out bool _);
+			int bodyEnd = BlockLineHelper.FindStatementEnd(lines, index, out bool _);
 			if (bodyEnd > -1)
 			{
 				LineUtil.RemoveLeadingSpaces(ref statement, CommonUtilities.Indentation.Length);
@@ -3182,7 +3182,7 @@ internal static class CodeHelper
 		else if (kind == BlockKind.IfBlock || kind == BlockKind.ElseIfBlock)
 		{
 			BlockUtil.EnsureBraces(lines, index);
-			int blockEnd = _g468._g482(lines, index);
+			int blockEnd = BlockLineHelper.FindBlockEnd(lines, index);
 
 			if (blockEnd > -1)
 			{
@@ -3194,9 +3194,9 @@ internal static class CodeHelper
 					string comment;
 					SplitLineComment(ref code, out comment);
 
-					if (_g468._g512(code))
+					if (BlockLineHelper.IsIfStatement(code))
 					{
-						int innerEnd = _g468._g482(lines, j);
+						int innerEnd = BlockLineHelper.FindBlockEnd(lines, j);
 						if (innerEnd <= -1)
 							break;
 						// A nested if is skipped as a whole, so only else branches of this if are
@@ -3205,7 +3205,7 @@ internal static class CodeHelper
 					}
 					else
 					{
-						if (handleElse && _g468._g513(code)) // Else if
+						if (handleElse && BlockLineHelper.IsElseIfStatement(code)) // Else if
 						{
 							SplitInteriorElseIf(lines, j, LineUtil.GetLeadingWhitespace(lines[j]));
 							// After SplitInteriorElseIf, j + 2 is the line just inside the new

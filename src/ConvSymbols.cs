@@ -384,7 +384,7 @@ internal static class ConvSymbols
         {
             // Strict checking: a preceding symbol rejected by PrecSymbolCheck, or a position
             // inside an open angle bracket after '<' or ',', marks a generic type argument.
-            if (pos > 1 && _g468._g511(text, refstr, pos) == true)
+            if (pos > 1 && BlockLineHelper.IsCastOperand(text, refstr, pos) == true)
                 return true;
             if (pos + refstr.Length < text.Length)
             {

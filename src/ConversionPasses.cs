@@ -304,7 +304,7 @@ static class ConversionPasses
                             {
                                 if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
                                 {
-                                    isLambdaField = _g468._g479(line, lines, lineIndex);
+                                    isLambdaField = BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex);
                                 }
                                 else if (line.Contains("=> {") || line.Contains("=>{"))
                                 {
@@ -345,7 +345,7 @@ static class ConversionPasses
                             // Runs only at class level, outside method bodies.
                             if (!state._g2081)
                             {
-                                _g468._g518(ref line, out bool _);
+                                BlockLineHelper.RemoveSemicolonAfterClosingBrace(ref line, out bool _);
                             }
 
                             // A leading '[' starts an attribute, except "[&]", which is a C++
@@ -534,7 +534,7 @@ static class ConversionPasses
                                 }
                                 else
                                 {
-                                    bool hasBody = _g468._g479(line, lines, lineIndex);
+                                    bool hasBody = BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex);
                                     // While a field lambda is open, its lines are declarations or
                                     // event declarations, and they switch the state to body mode.
                                     if (state._g2109)
@@ -778,7 +778,7 @@ static class ConversionPasses
                                             if (ConversionController.IsNative)
                                             {
                                                 ConverterWarningsNotes.AddComment(_g1074.NoEvents);
-                                                _g468._g474(ref line, lines, lineIndex);
+                                                BlockLineHelper.RemoveLeadingComments(ref line, lines, lineIndex);
                                                 goto finishLine;
                                             }
 
@@ -919,7 +919,7 @@ static class ConversionPasses
 
                                                 }
 
-                                                if (_g468._g485(lines, "{", lineIndex, true, false, out int bracePosition, "", false))
+                                                if (BlockLineHelper.FindLineInBlock(lines, "{", lineIndex, true, false, out int bracePosition, "", false))
                                                 {
                                                     lines[bracePosition] = "ignore";
                                                 }
@@ -969,17 +969,17 @@ static class ConversionPasses
                                         isDeclaration = true;
                                         DeclarationConverter.ConvertLocalDeclaration(ref line, state.CurrentMemberSourceName, state.ContextStack.Count, lines, lineIndex);
                                     }
-                                    else if (_g468._g512(line))
+                                    else if (BlockLineHelper.IsIfStatement(line))
                                     {
                                         state._g2081 = true;
                                         state.ContextStack.Push(new _g2045(_g2026.IfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
-                                    else if (_g468._g513(line))
+                                    else if (BlockLineHelper.IsElseIfStatement(line))
                                     {
                                         state._g2081 = true;
                                         state.ContextStack.Push(new _g2045(_g2026.ElseIfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
-                                    else if (_g468._g516(line))
+                                    else if (BlockLineHelper.IsForStatement(line))
                                     {
                                         state._g2081 = true;
                                         ConversionSupport.RegisterForLoopVariables(line, state.ContextStack.Count);
@@ -998,7 +998,7 @@ static class ConversionPasses
                                         _g2045 foreachBlock = new _g2045(_g2026.ForEachBlock, StringFunctions.GetLeadingWhitespace(line));
                                         state.ContextStack.Push(foreachBlock);
                                     }
-                                    else if (_g468._g514(line))
+                                    else if (BlockLineHelper.IsWhileStatement(line))
                                     {
                                         state._g2081 = true;
                                         // A while ending in ';' is the tail of a do block. It
@@ -1033,7 +1033,7 @@ static class ConversionPasses
                                         }
 
                                     }
-                                    else if (_g468._g515(line))
+                                    else if (BlockLineHelper.IsDoWhileEnd(line))
                                     {
                                         // The line after a do-while closes it the same way.
                                         state._g2081 = true;
@@ -1115,7 +1115,7 @@ static class ConversionPasses
                                             int caseBraceIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
                                             if (caseBraceIndex > -1 && lines[caseBraceIndex].Trim() == "{")
                                             {
-                                                int caseClosingIndex = _g468._g482(lines, caseBraceIndex);
+                                                int caseClosingIndex = BlockLineHelper.FindBlockEnd(lines, caseBraceIndex);
                                                 if (caseClosingIndex > -1)
                                                 {
                                                     lines[caseBraceIndex] = "ignore";
@@ -1149,7 +1149,7 @@ static class ConversionPasses
                                                 switchBlock.IsNested = true;
                                                 ConverterWarningsNotes.AddComment(_g1074.SwitchOnString);
                                                 line = CodeLineHelper.CommentOut(ConverterWarningsNotes.OriginalCodeText);
-                                                if (_g468._g485(lines, "{", lineIndex + 1, true, false, out int switchBraceIndex, "", false))
+                                                if (BlockLineHelper.FindLineInBlock(lines, "{", lineIndex + 1, true, false, out int switchBraceIndex, "", false))
                                                 {
                                                     lines[switchBraceIndex] = "ignore";
                                                     switchBlock.State = _g467.WaitingForClosingBrace;
@@ -1196,7 +1196,7 @@ static class ConversionPasses
                                             // block and written when the block closes.
                                             if (ConversionController.IsCLI)
                                             {
-                                                bool lockHasBody = _g468._g479(line, lines, lineIndex);
+                                                bool lockHasBody = BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex);
                                                 string lockStart;
                                                 string lockEnd;
                                                 DeclarationConverter.ConvertLockBlock(line, lockHasBody, out lockStart, out lockEnd);
@@ -1217,7 +1217,7 @@ static class ConversionPasses
                                         else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Using, false, true))
                                         {
                                             state._g2081 = true;
-                                            bool usingHasBody = _g468._g479(line, lines, lineIndex);
+                                            bool usingHasBody = BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex);
                                             // A using on a null resource has no effect. The line
                                             // and its body braces are dropped, but the body
                                             // statements are kept.
@@ -1226,7 +1226,7 @@ static class ConversionPasses
                                                 if (usingHasBody)
                                                 {
                                                     int usingBraceIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
-                                                    int usingClosingIndex = _g468._g482(lines, usingBraceIndex);
+                                                    int usingClosingIndex = BlockLineHelper.FindBlockEnd(lines, usingBraceIndex);
                                                     if (usingClosingIndex > -1)
                                                     {
                                                         lines[usingBraceIndex] = "ignore";
@@ -1941,8 +1941,8 @@ static class ConversionPasses
                                 continuesLine = false;
                             }
 
-                            _g468._g526(ref line, out trailingText, out skipConversion, out continuesLine);
-                            if (!skipConversion && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "//") && _g468._g517(lines, line, lineIndex))
+                            BlockLineHelper.ProcessPreserveMarkers(ref line, out trailingText, out skipConversion, out continuesLine);
+                            if (!skipConversion && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "//") && BlockLineHelper.InsertAfterOpeningBracket(lines, line, lineIndex))
                             {
                                 continue;
                             }
@@ -2061,7 +2061,7 @@ static class ConversionPasses
                             }
 
                             Formatting.AdjustBlockIndent(ref line, lines, lineIndex, false);
-                            _g468._g529(ref line);
+                            BlockLineHelper.RemoveCopyWithoutConversionMarker(ref line);
                             line = StringFunctions.ConvertIndentToTabs(line);
                             Formatting.ApplySpacing(ref line);
                         }
@@ -2480,7 +2480,7 @@ static class ConversionPasses
 
             if (currentClass != null && !state._g2083 && ConversionController.IsNative)
             {
-                int closingIndex = _g468._g482(lines, lineIndex);
+                int closingIndex = BlockLineHelper.FindBlockEnd(lines, lineIndex);
                 if (closingIndex > -1)
                 {
                     // For native output, field initializers are collected from the constructor

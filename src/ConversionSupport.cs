@@ -241,7 +241,7 @@ internal static class ConversionSupport
         foreach (string s1 in StringFunctions.SplitOutsideNesting(forVariableParts, ','))
         {
             string SS, II;
-            _g468._g503(s1, out SS, out II); // E.g. int i = 0
+            BlockLineHelper.SplitDeclaration(s1, out SS, out II); // E.g. int i = 0
             // Only clauses with a type part are registered. A clause that merely assigns an
             // existing variable, or whose name the check in this condition rejects, is skipped.
             if (II.Length > 0 && !SourceDeclarationRegistry._g1601(SS))
@@ -762,7 +762,7 @@ internal static class ConversionSupport
     /// </summary>
     internal static void ConvertAttribute(ref string attribute, out string originalAttribute)
     {
-        _g468._g476(ref attribute, out originalAttribute);
+        BlockLineHelper.ClearArrayBrackets(ref attribute, out originalAttribute);
         // Ordinary replacements.
         DeclarationConverter.ConvertIsOperator(ref originalAttribute);
         DeclarationConverter.ConvertTypeOf(ref originalAttribute);

@@ -69,8 +69,8 @@ internal static class DeclarationLineParser
                     // Removes the access modifier from the line before it is classified.
                     CodeLineHelper.SplitComment(ref line, out access);
                     // The block lines and current index decide whether this line opens a block; an
-                    // empty class name turns off constructor matching in _g482.
-                    ElvaLin_g470 symbol = _g474(line, _g468._g479(line, listLines, i), "");
+                    // empty class name turns off constructor matching in FindBlockEnd.
+                    ElvaLin_g470 symbol = _g474(line, BlockLineHelper.HasOpenCurlyBracket(line, listLines, i), "");
                     if (symbol == ElvaLin_g470.FieldDeclaration)
                     {
                         // A field declaration that holds any of these keywords makes the block
@@ -149,7 +149,7 @@ internal static class DeclarationLineParser
             {
                 return ElvaLin_g470.NamespaceStatement;
             }
-            // Method headers are tested after every type keyword, because _g482 returns true for
+            // Method headers are tested after every type keyword, because FindBlockEnd returns true for
             // most lines that hold a space.
             if (_g482(line, className))
             {
@@ -680,7 +680,7 @@ internal static class DeclarationLineParser
 	}
 
     /// <summary>
-    /// True when the line holds any of the four access modifier keywords; _g473 rejects such lines.
+    /// True when the line holds any of the four access modifier keywords; CombineLinesUntilClosingBrace rejects such lines.
     /// </summary>
     internal static bool _g491(string line)
     {
@@ -1296,7 +1296,7 @@ internal static class DeclarationLineParser
                     {
                         // Attributes at the front of a parameter are removed first, so an '='
                         // inside them is not read as a default.
-                        _g468._g476(ref splitlist[i]);
+                        BlockLineHelper.ClearArrayBrackets(ref splitlist[i]);
                     }
 
                     if (splitlist[i].IndexOf('=') == -1)
@@ -1314,7 +1314,7 @@ internal static class DeclarationLineParser
     /// </summary>
     internal static void _g507(List<string> lines, int index, out bool hasGetter, out bool hasSetter, out int getterIndex, out int setterIndex)
 	{
-        if (_g468._g485(lines, CSharpKeywords.Get, index + 1, false, false, out getterIndex, "", false))
+        if (BlockLineHelper.FindLineInBlock(lines, CSharpKeywords.Get, index + 1, false, false, out getterIndex, "", false))
         {
             hasGetter = true;
         }
@@ -1322,7 +1322,7 @@ internal static class DeclarationLineParser
         {
             hasGetter = false;
         }
-        if (_g468._g485(lines, CSharpKeywords.Set, index + 1, false, false, out setterIndex, "", false))
+        if (BlockLineHelper.FindLineInBlock(lines, CSharpKeywords.Set, index + 1, false, false, out setterIndex, "", false))
         {
             hasSetter = true;
         }
@@ -1585,7 +1585,7 @@ internal static class DeclarationLineParser
 	}
 
     /// <summary>
-    /// Same as _g513 but a switch also counts, since a break may belong to either.
+    /// Same as IsElseIfStatement but a switch also counts, since a break may belong to either.
     /// </summary>
     internal static ElvaLin_g1980 _g514(Stack<ElvaLin_g1980> blocks)
     {
@@ -1820,7 +1820,7 @@ internal static class DeclarationLineParser
         }
         else
         {
-            string holders = _g468._g504(typed);
+            string holders = BlockLineHelper.SimplifyTypeName(typed);
             int indexofbracket = holders.IndexOf('[');
             if (indexofbracket > -1)
             {

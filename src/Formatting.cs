@@ -148,7 +148,7 @@ internal static class Formatting {
 
 			// Both the opening brace line and the matching closing line are reindented together so
 			// the block keeps its shape.
-			int endOfScopePos = _g468._g482(lines, startPos);
+			int endOfScopePos = BlockLineHelper.FindBlockEnd(lines, startPos);
 			if (endOfScopePos > -1) {
 				string endOfScopePadText = StringFunctions.GetLeadingWhitespace(lines[endOfScopePos]);
 				if (IndentBraces) {

@@ -48,7 +48,7 @@ internal static class FrameworkConversionMethods
 	internal static void AddStaticConstructorClass(string line, List<string> staticConstructors, int index, string projectName)
 	{
 		List<string> clonedStaticConstructors = new List<string>();
-		_g468._g493(staticConstructors, index, clonedStaticConstructors);
+		BlockLineHelper.MoveInnerBlockLines(staticConstructors, index, clonedStaticConstructors);
 		List<string> newCode = new List<string>();
 
 		string indent = StringHelper.GetLeadingWhitespace(line);

@@ -1421,7 +1421,7 @@ internal static class NativeTypeConversion
 		bool hasGetter = false;
 		int getLineIndex;
 
-		if (_g468._g485(sourceCode, " get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false) || _g468._g485(sourceCode, "^get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false))
+		if (BlockLineHelper.FindLineInBlock(sourceCode, " get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false) || BlockLineHelper.FindLineInBlock(sourceCode, "^get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false))
 		{
 			hasGetter = true;
 			string tempString;
@@ -1486,8 +1486,8 @@ internal static class NativeTypeConversion
 			if (!OrdinalStringExtensions.EndsWithChar(tempString, ';'))
 			{
 				int bodyOpenIndex;
-				_g468._g485(sourceCode, "{", getLineIndex + 1, true, false, out bodyOpenIndex, "", false);
-				for (int bodyCloseIndex = _g468._g482(sourceCode, bodyOpenIndex), k = bodyOpenIndex; k <= bodyCloseIndex; k++)
+				BlockLineHelper.FindLineInBlock(sourceCode, "{", getLineIndex + 1, true, false, out bodyOpenIndex, "", false);
+				for (int bodyCloseIndex = BlockLineHelper.FindBlockEnd(sourceCode, bodyOpenIndex), k = bodyOpenIndex; k <= bodyCloseIndex; k++)
 				{
 					string tempText = sourceCode[k];
 					StringFunctions.RemoveLeadingSpaces(ref tempText, indentingVar);
@@ -1498,7 +1498,7 @@ internal static class NativeTypeConversion
 
 		bool hasSetter = false;
 		int setLineIndex;
-		if (_g468._g485(sourceCode, "void set(", sourceCodeIndex + 1, false, false, out setLineIndex, "", false))
+		if (BlockLineHelper.FindLineInBlock(sourceCode, "void set(", sourceCodeIndex + 1, false, false, out setLineIndex, "", false))
 		{
 			hasSetter = true;
 			string tempString;
@@ -1540,8 +1540,8 @@ internal static class NativeTypeConversion
 			if (!OrdinalStringExtensions.EndsWithChar(tempString, ';'))
 			{
 				int bodyOpenIndex;
-				_g468._g485(sourceCode, "{", setLineIndex + 1, true, false, out bodyOpenIndex, "", false);
-				for (int bodyCloseIndex = _g468._g482(sourceCode, bodyOpenIndex), k = bodyOpenIndex; k <= bodyCloseIndex; k++)
+				BlockLineHelper.FindLineInBlock(sourceCode, "{", setLineIndex + 1, true, false, out bodyOpenIndex, "", false);
+				for (int bodyCloseIndex = BlockLineHelper.FindBlockEnd(sourceCode, bodyOpenIndex), k = bodyOpenIndex; k <= bodyCloseIndex; k++)
 				{
 					string tempText = sourceCode[k];
 					StringFunctions.RemoveLeadingSpaces(ref tempText, indentingVar);
@@ -1561,9 +1561,9 @@ internal static class NativeTypeConversion
 		int openBraceIndex;
 		// The property's own braces are marked "ignore", because its accessors now stand alone as
 		// members.
-		if (_g468._g485(sourceCode, "{", sourceCodeIndex + 1, false, false, out openBraceIndex, "", true))
+		if (BlockLineHelper.FindLineInBlock(sourceCode, "{", sourceCodeIndex + 1, false, false, out openBraceIndex, "", true))
 		{
-			int closeBraceIndex = _g468._g482(sourceCode, openBraceIndex);
+			int closeBraceIndex = BlockLineHelper.FindBlockEnd(sourceCode, openBraceIndex);
 			if (closeBraceIndex > -1)
 			{
 				sourceCode[openBraceIndex] = "ignore";
@@ -1579,7 +1579,7 @@ internal static class NativeTypeConversion
 		{
 			string typeName = StringFunctions.LastQualifiedIdentifier(s.Substring(0, getIndex));
 			int setterLineIndex;
-			_g468._g485(sourceCode, typeName + "::default::set(", sourceCodeIndex + 1, false, false, out setterLineIndex, "", true);
+			BlockLineHelper.FindLineInBlock(sourceCode, typeName + "::default::set(", sourceCodeIndex + 1, false, false, out setterLineIndex, "", true);
 			// When a setter exists, the getter returns a reference, so that operator[] can also be
 			// assigned through.
 			if (setterLineIndex > -1)
@@ -1602,7 +1602,7 @@ internal static class NativeTypeConversion
 			// A separate indexer setter cannot be expressed, since a single operator[] serves both
 			// uses. The setter is commented out and a warning is raised.
 			ConverterWarningsNotes.AddComment(_g1074.CannotSpecifySeparateIndexerSetLogic);
-			_g468._g474(ref s, sourceCode, sourceCodeIndex);
+			BlockLineHelper.RemoveLeadingComments(ref s, sourceCode, sourceCodeIndex);
 			return;
 		}
 
@@ -1649,7 +1649,7 @@ internal static class NativeTypeConversion
 		string parameters = "";
 		bool isDeclarationOnly = false;
 		int getLineIndex;
-		if (_g468._g485(sourceCode, " get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false) || _g468._g485(sourceCode, "^get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false))
+		if (BlockLineHelper.FindLineInBlock(sourceCode, " get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false) || BlockLineHelper.FindLineInBlock(sourceCode, "^get(", sourceCodeIndex + 1, false, false, out getLineIndex, "", false))
 		{
 			string getLine = sourceCode[getLineIndex].Trim();
 			int keywordIndex = OrdinalStringExtensions.IndexOfOrdinal(getLine, "get(");
@@ -1669,8 +1669,8 @@ internal static class NativeTypeConversion
 			else
 			{
 				int bodyOpenIndex;
-				_g468._g485(sourceCode, "{", getLineIndex + 1, true, false, out bodyOpenIndex, "", false);
-				int bodyCloseIndex = _g468._g482(sourceCode, bodyOpenIndex);
+				BlockLineHelper.FindLineInBlock(sourceCode, "{", getLineIndex + 1, true, false, out bodyOpenIndex, "", false);
+				int bodyCloseIndex = BlockLineHelper.FindBlockEnd(sourceCode, bodyOpenIndex);
 				sourceCode[bodyOpenIndex] = "ignore";
 				sourceCode[bodyCloseIndex] = "ignore";
 				for (int k = bodyOpenIndex + 1; k < bodyCloseIndex; k++)
@@ -1687,7 +1687,7 @@ internal static class NativeTypeConversion
 		}
 
 		int setLineIndex;
-		if (_g468._g485(sourceCode, "void set(", sourceCodeIndex + 1, false, false, out setLineIndex, "", false))
+		if (BlockLineHelper.FindLineInBlock(sourceCode, "void set(", sourceCodeIndex + 1, false, false, out setLineIndex, "", false))
 		{
 			hasSetter = true;
 			string setLine = sourceCode[setLineIndex].TrimEnd(new char[0]);
@@ -1698,7 +1698,7 @@ internal static class NativeTypeConversion
 			}
 			else
 			{
-				_g468._g474(ref setLine, sourceCode, setLineIndex);
+				BlockLineHelper.RemoveLeadingComments(ref setLine, sourceCode, setLineIndex);
 				sourceCode[setLineIndex] = CodeLineHelper.CommentOut(StringFunctions.GetLeadingWhitespace(sourceCode[setLineIndex]) + CSharpKeywords.Set);
 				ConverterWarningsNotes.AddComment(_g1074.CannotSpecifySeparateIndexerSetLogic);
 			}
@@ -1724,9 +1724,9 @@ internal static class NativeTypeConversion
 		{
 			s = s + ";";
 			int openBraceIndex;
-			if (_g468._g485(sourceCode, "{", sourceCodeIndex + 1, false, false, out openBraceIndex, "", true))
+			if (BlockLineHelper.FindLineInBlock(sourceCode, "{", sourceCodeIndex + 1, false, false, out openBraceIndex, "", true))
 			{
-				int closeBraceIndex = _g468._g482(sourceCode, openBraceIndex);
+				int closeBraceIndex = BlockLineHelper.FindBlockEnd(sourceCode, openBraceIndex);
 				if (closeBraceIndex > -1)
 				{
 					sourceCode[openBraceIndex] = "ignore";

@@ -349,7 +349,7 @@ internal static class SourceDeclarationRegistry
 
     internal static void _g521(int value)
     {
-        _g468._g521(value, localDelegates);
+        BlockLineHelper.RemoveVariablesFromLocation(value, localDelegates);
     }
 
     internal static void _g2324()

@@ -6,7 +6,7 @@ using CodeText = StringFunctions;
 using TextSearch = OrdinalStringExtensions;
 using Keywords = CSharpKeywords;
 using LineParsing = CodeLineHelper;
-using ControlStatements = _g468;
+using ControlStatements = BlockLineHelper;
 using ConversionMessage = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 using ParseState = MainPassState;
 using LocalVariable = VariableDeclarationRecord;
@@ -20,7 +20,7 @@ internal static class StatementConversion
     /// </summary>
     internal static bool SplitChainedPropertyAssignment(ref string line, List<string> lines, int lineIndex, ref int insertIndex, bool skip)
     {
-        if (!skip && line.Contains("=") && !ControlStatements._g479(line, lines, lineIndex))
+        if (!skip && line.Contains("=") && !ControlStatements.HasOpenCurlyBracket(line, lines, lineIndex))
         {
             int lastEquals = CodeText.LastIndexOfOutsideLiterals(line, '=', line.Length - 1);
             if (lastEquals > -1 && !CodeText.IsInsideBrackets(line, lastEquals, BracketType.Curly))
@@ -305,11 +305,11 @@ internal static class StatementConversion
         while (delegatePos < line.Length + 1 && (delegatePos = CodeText.IndexOfOutsideLiterals(line, Keywords.Delegate, delegatePos + 1, false, true)) > -1)
         {
             int openBraceLine;
-            if (!ControlStatements._g479(line, lines, lineIndex, out openBraceLine))
+            if (!ControlStatements.HasOpenCurlyBracket(line, lines, lineIndex, out openBraceLine))
             {
                 continue;
             }
-            int closeBraceLine = ControlStatements._g482(lines, openBraceLine);
+            int closeBraceLine = ControlStatements.FindBlockEnd(lines, openBraceLine);
             if (closeBraceLine <= -1)
             {
                 continue;
@@ -402,7 +402,7 @@ internal static class StatementConversion
             {
                 // With no known delegate type, a return with a value inside the body leads to an
                 // object return type and a message that the type was guessed.
-                if (ControlStatements._g485(lines, Keywords.Return, openBraceLine, false, true, out returnLine, "", false) && lines[returnLine].Trim() != Keywords.Return)
+                if (ControlStatements.FindLineInBlock(lines, Keywords.Return, openBraceLine, false, true, out returnLine, "", false) && lines[returnLine].Trim() != Keywords.Return)
                 {
                     returnType = Keywords.Object;
                     returnTypeGuessed = true;
@@ -727,9 +727,9 @@ internal static class StatementConversion
             return;
         }
 
-        bool isIf = ControlStatements._g512(line);
-        bool isElseIf = !isIf && ControlStatements._g513(line);
-        bool isWhile = !isIf && !isElseIf && ControlStatements._g514(line);
+        bool isIf = ControlStatements.IsIfStatement(line);
+        bool isElseIf = !isIf && ControlStatements.IsElseIfStatement(line);
+        bool isWhile = !isIf && !isElseIf && ControlStatements.IsWhileStatement(line);
         // Only if, else if and while conditions have a place to put the setter call. In other
         // control statements the operator is left in place and a message is logged.
         if (inControlStatement && !isIf && !isElseIf && !isWhile)
@@ -753,14 +753,14 @@ internal static class StatementConversion
 
         if (isElseIf)
         {
-            ControlStatements._g519(pendingLines, lines, insertIndex, CodeText.SavedText, new LastLineOfIfElseSequenceDelegate(ControlStatements._g489));
+            ControlStatements._g519(pendingLines, lines, insertIndex, CodeText.SavedText, new LastLineOfIfElseSequenceDelegate(ControlStatements.FindIfElseChainEnd));
         }
 
         bool needsBraces = false;
         int loopEnd = -1;
         if (isWhile)
         {
-            loopEnd = ControlStatements._g490(lines, insertIndex, out needsBraces);
+            loopEnd = ControlStatements.FindStatementEnd(lines, insertIndex, out needsBraces);
         }
 
         // Postfix means the condition must see the old value. The condition is therefore saved in
@@ -824,7 +824,7 @@ internal static class StatementConversion
                 if (breakPos > -1)
                 {
                     string lastStatement = line.Substring(breakPos + CodeText.NewLine.Length).TrimStart();
-                    if (ControlStatements._g512(lastStatement) || ControlStatements._g513(lastStatement) || ControlStatements._g514(lastStatement))
+                    if (ControlStatements.IsIfStatement(lastStatement) || ControlStatements.IsElseIfStatement(lastStatement) || ControlStatements.IsWhileStatement(lastStatement))
                     {
                         if (!TextSearch.EndsWithChar(setterCall, ';'))
                         {

@@ -43,7 +43,7 @@ internal static class StatementConversions
 	}
 	internal static bool MoveAssignmentOutOfCondition(ref string line, List<string> lines, int lineIndex, ref int insertIndex, bool skip)
 	{
-		if (!skip && line.Contains("=") && !_g468._g479(line, lines, lineIndex))
+		if (!skip && line.Contains("=") && !BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex))
 		{
 			// there may be an assignment within an if statement.
 			int lastEquals = CodeText.LastIndexOfOutsideLiterals(line, '=', line.Length - 1);

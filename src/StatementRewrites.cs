@@ -39,7 +39,7 @@ internal static class StatementRewrites
 
 	internal static void ConvertBlockComments(List<string> lines)
 	{
-		_g468._g471(lines);
+		BlockLineHelper.SplitCodeAfterBlockComments(lines);
 
 		bool isDocumentationComment = false;
 		bool isSalvageComment = false;
@@ -271,7 +271,7 @@ internal static class StatementRewrites
 	internal static void ConvertGotoCase(List<string> lines, int startLine, ref int caseLabelCount)
 	{
 		List<string> gotoLines = new List<string>();
-		_g468._g483(lines, CSharpKeywords.Goto, startLine + 1, false, true, gotoLines);
+		BlockLineHelper.FindLinesInBlock(lines, CSharpKeywords.Goto, startLine + 1, false, true, gotoLines);
 		for (int index = 0; index < gotoLines.Count; index++)
 		{
 			string gotoLineOfCode = gotoLines[index];
@@ -285,7 +285,7 @@ internal static class StatementRewrites
 				// for as "case 3:".
 				string newTargetName = gotoLineOfCode.Trim().Substring(CSharpKeywords.Goto.Length).Trim().TrimEnd(';');
 				int labelLineIndex;
-				if (_g468._g485(lines, newTargetName + ":", startLine + 1, true, false, out labelLineIndex, "", false))
+				if (BlockLineHelper.FindLineInBlock(lines, newTargetName + ":", startLine + 1, true, false, out labelLineIndex, "", false))
 				{
 					string newLabel;
 					if (OrdinalStringExtensions.StartsWithOrdinal(lines[labelLineIndex + 1].Trim(), "CaseLabel"))
@@ -302,7 +302,7 @@ internal static class StatementRewrites
 					}
 
 					int gotoLineIndex;
-					if (_g468._g485(lines, gotoLineOfCode.Trim(), startLine + 1, true, false, out gotoLineIndex, "", false))
+					if (BlockLineHelper.FindLineInBlock(lines, gotoLineOfCode.Trim(), startLine + 1, true, false, out gotoLineIndex, "", false))
 					{
 						lines[gotoLineIndex] = StringFunctions.GetLeadingWhitespace(gotoLineOfCode) + CSharpKeywords.Goto + " " + newLabel + ";";
 						if (assignment.Length > 0)
@@ -315,7 +315,7 @@ internal static class StatementRewrites
 			else if (gotoLineOfCode.Trim() == CSharpKeywords.Goto + " " + CSharpKeywords.Default + ";")
 			{
 				int labelLineIndex;
-				if (_g468._g485(lines, CSharpKeywords.Default + ":", startLine + 1, true, false, out labelLineIndex, "", false))
+				if (BlockLineHelper.FindLineInBlock(lines, CSharpKeywords.Default + ":", startLine + 1, true, false, out labelLineIndex, "", false))
 				{
 					string newLabel;
 					if (OrdinalStringExtensions.StartsWithOrdinal(lines[labelLineIndex + 1].Trim(), "CaseLabel"))
@@ -330,7 +330,7 @@ internal static class StatementRewrites
 					}
 
 					int gotoLineIndex;
-					if (_g468._g485(lines, gotoLineOfCode.Trim(), startLine + 1, true, false, out gotoLineIndex, "", false))
+					if (BlockLineHelper.FindLineInBlock(lines, gotoLineOfCode.Trim(), startLine + 1, true, false, out gotoLineIndex, "", false))
 					{
 						lines[gotoLineIndex] = StringFunctions.GetLeadingWhitespace(gotoLineOfCode) + CSharpKeywords.Goto + " " + newLabel + ";";
 						if (assignment.Length > 0)
@@ -434,9 +434,9 @@ internal static class StatementRewrites
 					// so the call is evaluated once in the rewritten conditional.
 					if (OrdinalStringExtensions.EndsWithChar(variableIsNull, ')') && declarations != null)
 					{
-						bool isFirstForm = _g468._g512(code);
-						bool isIfElseSequenceForm = !isFirstForm && _g468._g513(code);
-						bool isInsertBeforeForm = !isFirstForm && !isIfElseSequenceForm && _g468._g514(code);
+						bool isFirstForm = BlockLineHelper.IsIfStatement(code);
+						bool isIfElseSequenceForm = !isFirstForm && BlockLineHelper.IsElseIfStatement(code);
+						bool isInsertBeforeForm = !isFirstForm && !isIfElseSequenceForm && BlockLineHelper.IsWhileStatement(code);
 						if (isFirstForm || isIfElseSequenceForm || isInsertBeforeForm || !CSharpConverter.IsControlStatement(code))
 						{
 							string variableIsNullReturnType = SourceDeclarationRegistry._g1633(variableIsNull);
@@ -449,7 +449,7 @@ internal static class StatementRewrites
 								{
 									if (isInsertBeforeForm)
 									{
-										int insertionIndex = _g468._g490(lines, lineIndex, out bool hasBrace);
+										int insertionIndex = BlockLineHelper.FindStatementEnd(lines, lineIndex, out bool hasBrace);
 										if (insertionIndex > - 1)
 										{
 											string storage = StringFunctions.SavedText + CommonUtilities.Indentation + uniqueVariableHolder + " = " + variableIsNull + ";";
@@ -470,7 +470,7 @@ internal static class StatementRewrites
 									}
 									else if (isIfElseSequenceForm)
 									{
-										_g468._g519(declarations, lines, lineIndex, indentation, _g468._g489);
+										BlockLineHelper._g519(declarations, lines, lineIndex, indentation, BlockLineHelper.FindIfElseChainEnd);
 										StringFunctions.ReplaceUnqualified(ref code, CSharpKeywords.ElseIf, CSharpKeywords.If, false, false, true);
 										code = CommonUtilities.Indentation + code;
 									}

@@ -413,7 +413,7 @@ internal class VariableTypeInfo
             int liVariableAccessRVariableDefinitionArrayStart, liVariableAccessRVariableDefinitionArrayEnd, liCharsUntilArrayStart;
             // Any array index inside the access is rewritten first by a recursive call. If that
             // changes the text at startIndex, the span is no longer valid and the method stops.
-            if (_g468._g535(line, startIndex, endIndex, out liVariableAccessRVariableDefinitionArrayStart, out liVariableAccessRVariableDefinitionArrayEnd))
+            if (BlockLineHelper.IsParenthesizedAssignment(line, startIndex, endIndex, out liVariableAccessRVariableDefinitionArrayStart, out liVariableAccessRVariableDefinitionArrayEnd))
             {
                 liCharsUntilArrayStart = liVariableAccessRVariableDefinitionArrayEnd + 1;
                 ConvertAccess(ref line, "", ref liVariableAccessRVariableDefinitionArrayStart, ref liCharsUntilArrayStart, contextName, lines, ref lineIndex, output);

@@ -62,7 +62,7 @@ internal static class _g353
 		if (checkLines && !forceConversion && !_g20._g38(lines))
 			return "";
 
-		_g468._g472(lines);
+		BlockLineHelper.ApplyPreConversionReplacements(lines);
 
 		StatementRewrites.ConvertBlockComments(lines);
 
@@ -265,10 +265,10 @@ internal static class _g353
 						bool incomplete;int splitPos;int openBracePos;
 						FindLineSplit(ref line, nextLine, indentStack, insideBlock, out incomplete, out splitPos, out openBracePos);
 
-						// When a brace block stays open and _g468._g473 consumes it, the line is
+						// When a brace block stays open and BlockLineHelper.CombineLinesUntilClosingBrace consumes it, the line is
 						// not written here. Its comment is kept for the line that is written
 						// later.
-						if (incomplete && openBracePos > -1 && _g468._g473(line, lines, ref index, openBracePos))
+						if (incomplete && openBracePos > -1 && BlockLineHelper.CombineLinesUntilClosingBrace(line, lines, ref index, openBracePos))
 						{
 							if (comment.Length > 0)
 							{
@@ -378,7 +378,7 @@ internal static class _g353
 								if (incomplete)
 								{
 									// If directive lines sit between this incomplete line and the
-									// next code, an #if is handed to _g468._g522, and #elif, #else
+									// next code, an #if is handed to BlockLineHelper.InsertIntoConditionalBranches, and #elif, #else
 									// or #endif force the line out as it is instead of joining.
 									if (nextIndex > index + 1)
 									{
@@ -390,7 +390,7 @@ internal static class _g353
 										{
 											if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#if"))
 											{
-												_g468._g522(lines, line, directiveIndex);
+												BlockLineHelper.InsertIntoConditionalBranches(lines, line, directiveIndex);
 												continue;
 											}
 											else if (OrdinalStringExtensions.StartsWithOrdinal(directive, "#elif") || OrdinalStringExtensions.StartsWithOrdinal(directive, "#else") || OrdinalStringExtensions.StartsWithOrdinal(directive, "#endif"))
@@ -431,7 +431,7 @@ internal static class _g353
 								if (line.Trim() == "}" || line.Trim() == "};")
 									insideBlock = false;
 							}
-							else if (CSharpConverter.IsEnumDeclaration(line) && _g468._g479(line, lines, index))
+							else if (CSharpConverter.IsEnumDeclaration(line) && BlockLineHelper.HasOpenCurlyBracket(line, lines, index))
 								insideBlock = true;
 
 							ConverterWarningsNotes.OriginalCodeText = line;
@@ -446,19 +446,19 @@ internal static class _g353
 
 							bool handled;
 
-							_g468._g527(line, lines, index, out handled);
+							BlockLineHelper.ProcessOmittedSymbols(line, lines, index, out handled);
 
 							if (handled)
 								continue;
 
-							_g468._g528(line, lines, index, out handled);
+							BlockLineHelper.ProcessCopyWithoutConversionSymbols(line, lines, index, out handled);
 
 							if (handled)
 								continue;
 
 							if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(new char[] { }), "#if"))
 							{
-								_g468._g510(lines, index, FindLineSplit);
+								BlockLineHelper.SpreadContinuationIntoBranches(lines, index, FindLineSplit);
 							}
 
 							DeclarationConverter.ConvertPreprocessorLine(ref line);
@@ -470,7 +470,7 @@ internal static class _g353
 						{
 							EscapeKeywords(ref line);
 
-							_g468._g532(ref line, lines, ref insertIndex);
+							BlockLineHelper.NormalizeSpacing(ref line, lines, ref insertIndex);
 
 							DeclarationConverter.ConvertMiscellaneous(ref line);
 							
@@ -586,7 +586,7 @@ internal static class _g353
 					if (StringFunctions.StartsWithText(line.TrimStart(new char[] {}), CSharpKeywords.Return + " ", false, !(CSharpSource.TargetCodeType == _g1.VBCode)) || !CodeLineHelper.IsVariableName(line.Substring(0, question).Trim().Replace(" ", "")))
 					{
 						int after;
-						_g468._g497(line, question, out after);
+						BlockLineHelper.FindExpressionStart(line, question, out after);
 
 						if (!StringFunctions.StartsWithText(line.Substring(after).TrimStart(new char[] {}), CSharpKeywords.New + " ", false, !(CSharpSource.TargetCodeType == _g1.VBCode)))
 							continue;
@@ -1304,7 +1304,7 @@ internal static class _g353
 					if (braceCounters.Count > 0)
 						++braceCounters.Peek().OpenBraces;
 				}
-				else if (_g468._g481(line.Trim()))
+				else if (BlockLineHelper.IsClosingCurlyBracketLine(line.Trim()))
 				{
 					if (namespaces.Count > 0)
 					{
@@ -1326,7 +1326,7 @@ internal static class _g353
 				}
 				else
 				{
-					bool isDeclaration = _g468._g479(line, lines, index);
+					bool isDeclaration = BlockLineHelper.HasOpenCurlyBracket(line, lines, index);
 
 					if (isDeclaration)
 					{
@@ -1406,9 +1406,9 @@ internal static class _g353
 										}
 									}
 
-									int typeEnd = _g468._g482(lines, index + 1);
+									int typeEnd = BlockLineHelper.FindBlockEnd(lines, index + 1);
 									List<string> typeLines = new List<string>();
-									_g468._g493(lines, index, typeLines);
+									BlockLineHelper.MoveInnerBlockLines(lines, index, typeLines);
 
 									if (types.ContainsKey(key))
 										types[key]._g781(header, genericParameters, constraints, headerLines, "", baseTypes, typeLines);

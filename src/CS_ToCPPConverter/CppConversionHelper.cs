@@ -1742,7 +1742,7 @@ namespace CS_ToCPPConverter
                 CodeLineHelper.SplitComment(ref trimmed, out comment);
                 if (trimmed == "{")
                     braceDepth++;
-                else if (_g468._g481(trimmed))
+                else if (BlockLineHelper.IsClosingCurlyBracketLine(trimmed))
                 {
                     braceDepth--;
                     // Reaching the closing brace that matches the class's opening brace ends the
@@ -1753,13 +1753,13 @@ namespace CS_ToCPPConverter
                 else
                 {
                     int blockStart;
-                    if (_g468._g479(trimmed, lines, index, out blockStart))
+                    if (BlockLineHelper.HasOpenCurlyBracket(trimmed, lines, index, out blockStart))
                     {
                         bool isTypeDeclaration = CSharpConverter.IsClassDeclaration(trimmed) || CSharpConverter.IsStructureDeclaration(trimmed) || CSharpConverter.IsEnumDeclaration(trimmed) || CSharpConverter.IsInterfaceDeclaration(trimmed);
 
                         if (isTypeDeclaration)
                         {
-                            int blockEnd = _g468._g482(lines, blockStart);
+                            int blockEnd = BlockLineHelper.FindBlockEnd(lines, blockStart);
 
                             if (blockEnd == -1)
                                 return;
@@ -1810,7 +1810,7 @@ namespace CS_ToCPPConverter
                         {
                             foundOtherMember = true;
 
-                            int memberEnd = _g468._g482(lines, blockStart);
+                            int memberEnd = BlockLineHelper.FindBlockEnd(lines, blockStart);
                             if (memberEnd > -1)
                                 index = memberEnd;
                         }

@@ -1624,7 +1624,7 @@ namespace CSharpToCPlusPlus
 									int braceLine;
 									// A call to Dispose(false) is added right after the opening
 									// brace, unless the body already contains one.
-									if (TypeMapper._g199 && !_g468._g485(lines, "this.Dispose(false);", lineIndex, true, false, out disposeLine, "", false) && _g468._g485(lines, "{", lineIndex, true, false, out braceLine, "", false))
+									if (TypeMapper._g199 && !BlockLineHelper.FindLineInBlock(lines, "this.Dispose(false);", lineIndex, true, false, out disposeLine, "", false) && BlockLineHelper.FindLineInBlock(lines, "{", lineIndex, true, false, out braceLine, "", false))
 									{
 										lines.Insert(braceLine + 1, StringFunctions.GetLeadingWhitespace(line) + CommonUtilities.Indentation + Keywords.This + "->" + TypeMapper._g232 + "(false);");
 									}
@@ -1760,7 +1760,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						returnType = _g468._g504(modifiers);
+						returnType = BlockLineHelper.SimplifyTypeName(modifiers);
 						accessPart = modifiers.Substring(0, modifiers.Length - returnType.Length).Trim();
 						ConvertGenericArguments(ref returnType);
 						if (name == Keywords.True)
@@ -1780,7 +1780,7 @@ namespace CSharpToCPlusPlus
 				}
 				else
 				{
-					returnType = _g468._g504(modifiers);
+					returnType = BlockLineHelper.SimplifyTypeName(modifiers);
 					returnTypeIsGeneric = returnType.Contains("<");
 					accessPart = modifiers.Substring(0, modifiers.Length - returnType.Length).Trim();
 					ConvertGenericArguments(ref returnType);
@@ -2033,7 +2033,7 @@ namespace CSharpToCPlusPlus
 				}
 				name = IdentifierHelper.GetTrailingQualifiedIdentifier(line);
 				string declaration = line.Substring(0, line.Length - name.Length).Trim();
-				returnType = _g468._g504(declaration);
+				returnType = BlockLineHelper.SimplifyTypeName(declaration);
 				returnTypeIsGeneric = returnType.Contains("<");
 				string accessPart = declaration.Substring(0, declaration.Length - returnType.Length).Trim();
 				ConvertGenericArguments(ref returnType);
@@ -3779,7 +3779,7 @@ namespace CSharpToCPlusPlus
 		internal static bool ConvertAnonymousMethodHeader(ref string line, List<string> lines, int lineIndex)
 		{
 			int index = StringFunctions.IndexOfUnqualified(line, Keywords.Delegate, 0, false, true);
-			if (index > -1 && _g468._g479(line, lines, lineIndex))
+			if (index > -1 && BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex))
 			{
 				int afterKeyword = index + Keywords.Delegate.Length;
 				if (afterKeyword < line.Length && StringFunctions.NextNonWhitespaceChar(line, afterKeyword) == '(')

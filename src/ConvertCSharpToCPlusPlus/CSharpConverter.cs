@@ -310,7 +310,7 @@ namespace ConvertCSharpToCPlusPlus
 
                             CodeLineHelper.SplitComment(ref trimmedHeaderLine, out comment);
 
-                            DeclarationType headerLineType = CSharpConverter.GetDeclarationType(trimmedHeaderLine, _g468._g479(trimmedHeaderLine, lines, headerLineIndex), "");
+                            DeclarationType headerLineType = CSharpConverter.GetDeclarationType(trimmedHeaderLine, BlockLineHelper.HasOpenCurlyBracket(trimmedHeaderLine, lines, headerLineIndex), "");
 
                             if (headerLineType == DeclarationType.FileLevelDeclaration)
                             {
@@ -1398,7 +1398,7 @@ namespace ConvertCSharpToCPlusPlus
                         // '=' inside them is handled before the named-argument test.
                         if (split[i].Trim().StartsWithChar('['))
                         {
-                            _g468._g476(ref split[i]);
+                            BlockLineHelper.ClearArrayBrackets(ref split[i]);
                         }
 
                         // An argument with no '=' is counted as positional. One with '=' is
@@ -1416,7 +1416,7 @@ namespace ConvertCSharpToCPlusPlus
         {
             // Each accessor is searched for from the line after lineIndex. The index is only
             // meaningful when the matching flag is true.
-            if (_g468._g485(lines, CSharpKeywords.Get, lineIndex + 1, false, false, out getterLineIndex, "", false))
+            if (BlockLineHelper.FindLineInBlock(lines, CSharpKeywords.Get, lineIndex + 1, false, false, out getterLineIndex, "", false))
             {
                 hasGetter = true;
             }
@@ -1425,7 +1425,7 @@ namespace ConvertCSharpToCPlusPlus
                 hasGetter = false;
             }
 
-            if (_g468._g485(lines, CSharpKeywords.Set, lineIndex + 1, false, false, out setterLineIndex, "", false))
+            if (BlockLineHelper.FindLineInBlock(lines, CSharpKeywords.Set, lineIndex + 1, false, false, out setterLineIndex, "", false))
             {
                 hasSetter = true;
             }
@@ -1992,7 +1992,7 @@ namespace ConvertCSharpToCPlusPlus
                     return;
                 }
 
-                string nameModifierList = _g468._g504(modifiedName);
+                string nameModifierList = BlockLineHelper.SimplifyTypeName(modifiedName);
 
                 // Brackets after the type become identifier modifiers. For example, "int[]" gives
                 // type "int" and modifiers "[]".

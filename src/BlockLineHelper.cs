@@ -10,15 +10,15 @@ using _g1 = CodeLanguage;
 /// is exactly "{", ends with "{", or starts with "}". Lines replaced by "ignore" stay in the list
 /// so indexes held by callers remain valid.
 /// </summary>
-internal static class _g468
+internal static class BlockLineHelper
 {
 	private const string CommentPrefix = "//";
-	internal const string _g469 = "temp_closing_brace";
+	internal const string TempClosingBrace = "temp_closing_brace";
 	private const string CopyWithoutConversionMarker = "DorbevoCopyWithoutConversion";
-	internal const string _g470 = "//Dorbevo continue code after comment";
-	internal const string _g525 = "//Dorbevo multiline preserve";
+	internal const string ContinueCodeAfterComment = "//Dorbevo continue code after comment";
+	internal const string MultilinePreserve = "//Dorbevo multiline preserve";
 
-	internal static void _g471(List<string> lines)
+	internal static void SplitCodeAfterBlockComments(List<string> lines)
 	{
 		int i = -1;
 		// The index is advanced at the top of the loop, so an inserted line is visited on the next
@@ -36,7 +36,7 @@ internal static class _g468
 				}
 				else
 				{
-					lines[i] = lines[i].Substring(0, commentEnd) + _g470 + "*/";
+					lines[i] = lines[i].Substring(0, commentEnd) + ContinueCodeAfterComment + "*/";
 				}
 			}
 		}
@@ -45,7 +45,7 @@ internal static class _g468
 	/// Rewrites each non-empty line in place when the helper reports a change. Empty lines are
 	/// skipped without calling it.
 	/// </summary>
-	internal static void _g472(List<string> lines)
+	internal static void ApplyPreConversionReplacements(List<string> lines)
 	{
 		int lineIndex = -1;
 		while (lineIndex < lines.Count - 1)
@@ -63,7 +63,7 @@ internal static class _g468
 	/// openBraceIndex. The absorbed lines become "ignore" and the joined text replaces the line at
 	/// lineIndex. It returns false if a preprocessor line is met first or no balance is found.
 	/// </summary>
-	internal static bool _g473(string line, List<string> lines, ref int lineIndex, int openBraceIndex)
+	internal static bool CombineLinesUntilClosingBrace(string line, List<string> lines, ref int lineIndex, int openBraceIndex)
 	{
 		System.Text.StringBuilder joined = new System.Text.StringBuilder(line);
 		for (int i = lineIndex + 1; i < lines.Count; i++)
@@ -116,7 +116,7 @@ internal static class _g468
 	/// follows, either a braced block up to its matching close or a single statement when no brace
 	/// opens first. It stops at that point.
 	/// </summary>
-	internal static void _g474(ref string line, List<string> lines, int lineIndex)
+	internal static void RemoveLeadingComments(ref string line, List<string> lines, int lineIndex)
 	{
 		int depth = 0;
 		line = CodeLineHelper.CommentOut(line);
@@ -132,7 +132,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					depth--;
 					if (depth == 0)
@@ -154,7 +154,7 @@ internal static class _g468
 	/// Same walk as the overload above, but it starts at startIndex itself and leaves any header
 	/// line alone.
 	/// </summary>
-	internal static void _g474(List<string> lines, int startIndex)
+	internal static void RemoveLeadingComments(List<string> lines, int startIndex)
 	{
 		int depth = 0;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -169,7 +169,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					depth--;
 					if (depth == 0)
@@ -191,7 +191,7 @@ internal static class _g468
 	/// Removes the first bracket group and the whitespace after it; "int[] x" becomes "int x". A
 	/// '[' is assumed to be present.
 	/// </summary>
-	internal static void _g476(ref string line)
+	internal static void ClearArrayBrackets(ref string line)
 	{
 		int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
 		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
@@ -201,7 +201,7 @@ internal static class _g468
 	/// As above, and also returns the dimension text with nested groups flattened. "[][]" yields
 	/// "," and "[3][4]" yields "3, 4". One trailing comma is then dropped.
 	/// </summary>
-	internal static void _g476(ref string line, out string dimensions)
+	internal static void ClearArrayBrackets(ref string line, out string dimensions)
 	{
 		int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
 		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
@@ -223,7 +223,7 @@ internal static class _g468
 	/// directly, as in "a[1][2]", it steps forward through at most additionalBrackets more of them.
 	/// It returns -1 if any group does not close.
 	/// </summary>
-	internal static int _g478(string text, int openIndex, int additionalBrackets)
+	internal static int FindArrayBracketEnd(string text, int openIndex, int additionalBrackets)
 	{
 		//returns index of last "]" including "]]"
 		if (openIndex == -1)
@@ -274,7 +274,7 @@ internal static class _g468
 	/// Tells whether the statement's block opens on the next code line. A line ending in ';' never
 	/// has a block.
 	/// </summary>
-	internal static bool _g479(string line, List<string> lines, int lineIndex, out int braceLineIndex)
+	internal static bool HasOpenCurlyBracket(string line, List<string> lines, int lineIndex, out int braceLineIndex)
 	{
 		if (OrdinalStringExtensions.EndsWithChar(line, ';'))
 		{
@@ -294,7 +294,7 @@ internal static class _g468
 	/// <summary>
 	/// Unlike the overload above, this one also returns true when the line itself ends with '{'.
 	/// </summary>
-	internal static bool _g479(string line, List<string> lines, int lineIndex)
+	internal static bool HasOpenCurlyBracket(string line, List<string> lines, int lineIndex)
 	{
 		if (OrdinalStringExtensions.EndsWithChar(line, ';'))
 		{
@@ -312,7 +312,7 @@ internal static class _g468
 		}
 		return false;
 	}
-	internal static bool _g481(string trimmedLine)
+	internal static bool IsClosingCurlyBracketLine(string trimmedLine)
 	{
 		return OrdinalStringExtensions.StartsWithChar(trimmedLine, '}');
 	}
@@ -321,7 +321,7 @@ internal static class _g468
 	/// at depth 0 or 1 is accepted, so a stray close brace before any opener also ends the search.
 	/// It returns -1 when nothing closes.
 	/// </summary>
-	internal static int _g482(List<string> lines, int startIndex)
+	internal static int FindBlockEnd(List<string> lines, int startIndex)
 	{
 		int depth = 0;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -336,7 +336,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					// "<= 1" rather than "== 1" means a '}' met before any '{' is taken as the
 					// end.
@@ -355,7 +355,7 @@ internal static class _g468
 	/// closes it. With matchWhole the trimmed line must equal the text; with matchStart it must
 	/// begin with it; otherwise it must contain it.
 	/// </summary>
-	internal static void _g483(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, List<string> results)
+	internal static void FindLinesInBlock(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, List<string> results)
 	{
 		int depth = 0;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -372,7 +372,7 @@ internal static class _g468
 					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
-						_g476(ref trimmed);
+						ClearArrayBrackets(ref trimmed);
 					}
 				}
 
@@ -380,7 +380,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					if (depth <= 1)
 					{
@@ -411,10 +411,10 @@ internal static class _g468
 		}
 	}
 	/// <summary>
-	/// Index-returning twin of _g483. Depth starts at 1 because startIndex is expected to be inside
+	/// Index-returning twin of FindLinesInBlock. Depth starts at 1 because startIndex is expected to be inside
 	/// the block already, so a '}' at that level ends the search.
 	/// </summary>
-	internal static void _g484(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, List<int> results)
+	internal static void FindLineIndexesInBlock(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, List<int> results)
 	{
 		int depth = 1;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -429,14 +429,14 @@ internal static class _g468
 					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
-						_g476(ref trimmed);
+						ClearArrayBrackets(ref trimmed);
 					}
 				}
 				if (trimmed == "{" || OrdinalStringExtensions.EndsWithChar(trimmed, '{'))
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					if (depth == 1)
 					{
@@ -467,11 +467,11 @@ internal static class _g468
 	}
 	/// <summary>
 	/// Finds the first line in the block that matches, optionally rejecting lines that start with
-	/// excludedStart. Unlike _g483, the match is tested before the brace is counted, so a matching
+	/// excludedStart. Unlike FindLinesInBlock, the match is tested before the brace is counted, so a matching
 	/// closing-brace line is still found. ignoreScope turns off the block limit and scans to the
 	/// end of the list.
 	/// </summary>
-	internal static bool _g485(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, out int foundIndex, string excludedStart, bool ignoreScope)
+	internal static bool FindLineInBlock(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, out int foundIndex, string excludedStart, bool ignoreScope)
 	{
 		int depth = 0;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -486,7 +486,7 @@ internal static class _g468
 					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
-						_g476(ref trimmed);
+						ClearArrayBrackets(ref trimmed);
 					}
 				}
 				if (matchWhole)
@@ -527,7 +527,7 @@ internal static class _g468
 					{
 						depth++;
 					}
-					else if (_g481(trimmed))
+					else if (IsClosingCurlyBracketLine(trimmed))
 					{
 						if (depth <= 1)
 						{
@@ -547,7 +547,7 @@ internal static class _g468
 	/// Matches any of several texts. Dimensions are stripped even when a search text starts with
 	/// '['.
 	/// </summary>
-	internal static bool _g485(List<string> lines, string[] searchTexts, int startIndex, bool matchWhole, bool matchStart, out int foundIndex)
+	internal static bool FindLineInBlock(List<string> lines, string[] searchTexts, int startIndex, bool matchWhole, bool matchStart, out int foundIndex)
 	{
 		int depth = 0;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -562,7 +562,7 @@ internal static class _g468
 					if (OrdinalStringExtensions.StartsWithChar(trimmed, '['))
 					{
 						//remove dimensions
-						_g476(ref trimmed);
+						ClearArrayBrackets(ref trimmed);
 					}
 				}
 				if (matchWhole)
@@ -604,7 +604,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					if (depth <= 1)
 					{
@@ -619,11 +619,11 @@ internal static class _g468
 		return false;
 	}
 	/// <summary>
-	/// Like _g485, but spaces are removed from the line before comparing, so the search texts
+	/// Like FindLineInBlock, but spaces are removed from the line before comparing, so the search texts
 	/// should be written without spaces. Prefix and contains tests pass true for the third flag
-	/// where _g485 passes false.
+	/// where FindLineInBlock passes false.
 	/// </summary>
-	internal static bool _g487(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, out int foundIndex, string excludedStart)
+	internal static bool FindLineInBlockIgnoringSpaces(List<string> lines, string searchText, int startIndex, bool matchWhole, bool matchStart, out int foundIndex, string excludedStart)
 	{
 		int depth = 0;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -638,7 +638,7 @@ internal static class _g468
 					if (OrdinalStringExtensions.StartsWithChar(trimmed, '[') && !OrdinalStringExtensions.StartsWithChar(searchText, '['))
 					{
 						//remove dimensions
-						_g476(ref trimmed);
+						ClearArrayBrackets(ref trimmed);
 					}
 				}
 				if (matchWhole)
@@ -677,7 +677,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					if (depth <= 1)
 					{
@@ -692,9 +692,9 @@ internal static class _g468
 		return false;
 	}
 	/// <summary>
-	/// Multi-text form of _g487, with the same ignoreScope switch as _g485.
+	/// Multi-text form of FindLineInBlockIgnoringSpaces, with the same ignoreScope switch as FindLineInBlock.
 	/// </summary>
-	internal static bool _g487(List<string> lines, string[] searchTexts, int startIndex, bool matchWhole, bool matchStart, out int foundIndex, bool ignoreScope)
+	internal static bool FindLineInBlockIgnoringSpaces(List<string> lines, string[] searchTexts, int startIndex, bool matchWhole, bool matchStart, out int foundIndex, bool ignoreScope)
 	{
 		int depth = 0;
 		for (int i = startIndex; i < lines.Count; i++)
@@ -709,7 +709,7 @@ internal static class _g468
 					if (OrdinalStringExtensions.StartsWithChar(trimmed, '['))
 					{
 						//remove dimensions
-						_g476(ref trimmed);
+						ClearArrayBrackets(ref trimmed);
 					}
 				}
 				if (matchWhole)
@@ -752,7 +752,7 @@ internal static class _g468
 					{
 						depth++;
 					}
-					else if (_g481(trimmed))
+					else if (IsClosingCurlyBracketLine(trimmed))
 					{
 						if (depth <= 1)
 						{
@@ -773,7 +773,7 @@ internal static class _g468
 	/// starts a new body, and an "else" line expects a final body. Any other line ends the chain at
 	/// the previous code line.
 	/// </summary>
-	internal static int _g489(List<string> lines, int ifLineIndex)
+	internal static int FindIfElseChainEnd(List<string> lines, int ifLineIndex)
 	{
 		int depth = 0;
 		bool expectBody = true;
@@ -814,7 +814,7 @@ internal static class _g468
 					{
 						depth++;
 					}
-					else if (_g481(trimmed))
+					else if (IsClosingCurlyBracketLine(trimmed))
 					{
 						depth--;
 						if (depth == 0)
@@ -852,7 +852,7 @@ internal static class _g468
 	/// Returns the end line of the block or statement that follows startIndex. singleStatement is
 	/// set when the first code line is neither a brace nor a closing brace.
 	/// </summary>
-	internal static int _g490(List<string> lines, int startIndex, out bool singleStatement)
+	internal static int FindStatementEnd(List<string> lines, int startIndex, out bool singleStatement)
 	{
 		singleStatement = false;
 		int depth = 0;
@@ -869,7 +869,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					depth--;
 					if (depth == 0)
@@ -894,7 +894,7 @@ internal static class _g468
 	/// <summary>
 	/// Marks the header line (through ref) and the following block or single statement as "ignore".
 	/// </summary>
-	internal static void _g491(ref string line, List<string> lines, int startIndex)
+	internal static void IgnoreBlock(ref string line, List<string> lines, int startIndex)
 	{
 		int depth = 0;
 		line = "ignore";
@@ -910,7 +910,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					depth--;
 					if (depth == 0)
@@ -934,10 +934,10 @@ internal static class _g468
 		}
 	}
 	/// <summary>
-	/// Same as _g491, but records each line it blanks in removedLines, in order and starting with
+	/// Same as IgnoreBlock, but records each line it blanks in removedLines, in order and starting with
 	/// the header.
 	/// </summary>
-	internal static void _g492(ref string line, List<string> lines, int startIndex, List<string> removedLines)
+	internal static void MoveBlockLines(ref string line, List<string> lines, int startIndex, List<string> removedLines)
 	{
 		int depth = 0;
 		removedLines.Add(line);
@@ -954,7 +954,7 @@ internal static class _g468
 				{
 					depth++;
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					depth--;
 					if (depth == 0)
@@ -978,17 +978,17 @@ internal static class _g468
 			}
 		}
 	}
-	internal static void _g493(List<string> lines, int startIndex, List<string> removedLines)
+	internal static void MoveInnerBlockLines(List<string> lines, int startIndex, List<string> removedLines)
 	{
 		int closingLineIndex;
-		_g493(lines, startIndex, removedLines, out closingLineIndex);
+		MoveInnerBlockLines(lines, startIndex, removedLines, out closingLineIndex);
 	}
 	/// <summary>
 	/// Removes the braced block after startIndex. The outer braces are dropped without being
 	/// recorded. Inner lines go into removedLines for reuse, and closingLineIndex receives the
 	/// closing line, or -1 if the block never closes.
 	/// </summary>
-	internal static void _g493(List<string> lines, int startIndex, List<string> removedLines, out int closingLineIndex)
+	internal static void MoveInnerBlockLines(List<string> lines, int startIndex, List<string> removedLines, out int closingLineIndex)
 	{
 		//
 		// This also keeps a list of the code removed, in order to re-use it later { code }
@@ -1014,7 +1014,7 @@ internal static class _g468
 						continue;
 					}
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					depth--;
 					if (depth == 0)
@@ -1052,7 +1052,7 @@ internal static class _g468
 	/// lines that start with a brace, so "} else {" counts as a closing brace. It returns -1 when
 	/// nothing balances.
 	/// </summary>
-	internal static int _g496(List<string> lines, int closingLineIndex)
+	internal static int FindBlockStart(List<string> lines, int closingLineIndex)
 	{
 		int i = closingLineIndex - 1;
 		bool found = false;
@@ -1087,7 +1087,7 @@ internal static class _g468
 	/// space. When no delimiter is found, it falls back to known leading keywords and finally to
 	/// the first non-space column.
 	/// </summary>
-	internal static void _g497(string line, int position, out int start)
+	internal static void FindExpressionStart(string line, int position, out int start)
 	{
 		start = -1;
 		int index = position;
@@ -1218,12 +1218,12 @@ internal static class _g468
 		start = line.Length - line.TrimStart().Length;
 	}
 	/// <summary>
-	/// Mirror of _g497: finds the last index of the operand that starts after position. Paired
+	/// Mirror of FindExpressionStart: finds the last index of the operand that starts after position. Paired
 	/// brackets, string literals and (in C#) brace initializers are skipped whole. The scan stops
 	/// before the next ',', ':', ')' , ']' or '}'. Without a delimiter the operand runs to the end
 	/// of the line, minus a trailing VB " Then".
 	/// </summary>
-	internal static void _g498(string line, int position, out int end)
+	internal static void FindExpressionEnd(string line, int position, out int end)
 	{
 		end = -1;
 		int index = position;
@@ -1277,7 +1277,7 @@ internal static class _g468
 	/// Maps a four-hex-digit control code to the letter used after a backslash escape. It returns
 	/// '\0' for anything else, and callers must treat that as no escape.
 	/// </summary>
-	internal static char _g499(string hexCode)
+	internal static char ConvertEscapeChar(string hexCode)
 	{
 		switch (hexCode.ToUpper())
 		{
@@ -1301,7 +1301,7 @@ internal static class _g468
 	/// Splits a for header into its three clauses. All three outputs stay empty when there is no
 	/// '(' or the header does not have exactly three ';'-separated parts.
 	/// </summary>
-	internal static void _g500(string line, out string initializer, out string condition, out string iterator)
+	internal static void SplitForHeader(string line, out string initializer, out string condition, out string iterator)
 	{
 		initializer = "";
 		condition = "";
@@ -1327,11 +1327,11 @@ internal static class _g468
 	/// <summary>
 	/// Short form: parses the assignment without treating a call as an assignment.
 	/// </summary>
-	internal static void _g501(string statement, bool findDataType, out string variable, out string dataType, out string value)
+	internal static void SplitAssignment(string statement, bool findDataType, out string variable, out string dataType, out string value)
 	{
 		bool isPointer;
 		bool isCall;
-		_g501(statement, findDataType, false, out variable, out dataType, out value, out isPointer, out isCall);
+		SplitAssignment(statement, findDataType, false, out variable, out dataType, out value, out isPointer, out isCall);
 	}
 	/// <summary>
 	/// Splits a statement into target, optional declared type and value. Increments and decrements
@@ -1340,7 +1340,7 @@ internal static class _g468
 	/// and the whole text as value. Only the first '=' is used, so "a = b == c" gives the value "b
 	/// == c".
 	/// </summary>
-	internal static void _g501(string statement, bool findDataType, bool allowCall, out string variable, out string dataType, out string value, out bool isPointer, out bool isCall)
+	internal static void SplitAssignment(string statement, bool findDataType, bool allowCall, out string variable, out string dataType, out string value, out bool isPointer, out bool isCall)
 	{
 		isPointer = false;
 		dataType = "";
@@ -1470,7 +1470,7 @@ internal static class _g468
 	/// Returns the declared type and name to the left of the first '='. When there is no '=', both
 	/// are empty.
 	/// </summary>
-	internal static void _g503(string statement, out string variable, out string dataType)
+	internal static void SplitDeclaration(string statement, out string variable, out string dataType)
 	{
 		int equalsIndex = OrdinalStringExtensions.IndexOfChar(statement, '=');
 
@@ -1501,7 +1501,7 @@ internal static class _g468
 	/// type-argument list as written. For "List&lt;int&gt; [2]", the brackets are kept together
 	/// with the angle-bracket part. Assumes a non-empty expression.
 	/// </summary>
-	internal static string _g504(string expression)
+	internal static string SimplifyTypeName(string expression)
 	{
 		expression = expression.TrimEnd(new char[] { ' ' });
 		if (expression[expression.Length - 1] == ']')
@@ -1532,7 +1532,7 @@ internal static class _g468
 	/// Removes only the braces of the block after startIndex: the header and the outer '{' and '}'
 	/// become "ignore", and the body stays. A header without a block blanks only the header.
 	/// </summary>
-	internal static void _g505(ref string line, List<string> lines, int startIndex)
+	internal static void RemoveBlockBraces(ref string line, List<string> lines, int startIndex)
 	{
 		int depth = 0;
 		line = "ignore";
@@ -1552,7 +1552,7 @@ internal static class _g468
 						lines[i] = "ignore";
 					}
 				}
-				else if (_g481(trimmed))
+				else if (IsClosingCurlyBracketLine(trimmed))
 				{
 					depth--;
 					if (depth == 0)
@@ -1573,7 +1573,7 @@ internal static class _g468
 	/// array brackets are taken into the token first. It returns the index of nextToken, or -1, and
 	/// fullToken covers the consumed text, e.g. "new Foo()".
 	/// </summary>
-	internal static int _g506(string line, int index, string token, string nextToken, bool isCall, bool isArray, out string fullToken)
+	internal static int FindTokenAfter(string line, int index, string token, string nextToken, bool isCall, bool isArray, out string fullToken)
 	{
 		fullToken = token;
 
@@ -1645,7 +1645,7 @@ internal static class _g468
 	/// continuation is copied into every branch. An #else with the code is added when the chain has
 	/// none. The continuation lines become "ignore". It returns whether any joining happened.
 	/// </summary>
-	internal static bool _g510(List<string> lines, int startIndex, StabilizeLineMethod stabilizeLine)
+	internal static bool SpreadContinuationIntoBranches(List<string> lines, int startIndex, StabilizeLineMethod stabilizeLine)
 	{
 		List<DirectiveLine> directives = new List<DirectiveLine>();
 		List<int> joinedLineIndexes = new List<int>();
@@ -1803,7 +1803,7 @@ internal static class _g468
 	/// digit or '(' where the '(' is not a call; a C# "as T?" form; or the argument of a
 	/// *_cast&lt;&gt; template.
 	/// </summary>
-	internal static bool _g511(string line, string typeName, int index)
+	internal static bool IsCastOperand(string line, string typeName, int index)
 	{
 		//are we an intentional cast?
 		if (index + typeName.Length < line.Length)
@@ -1849,23 +1849,23 @@ internal static class _g468
 	/// The predicates below assume a non-empty line. The if and for forms also require that the
 	/// line end with ')'.
 	/// </summary>
-	internal static bool _g512(string line)
+	internal static bool IsIfStatement(string line)
 	{
 		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && line[line.Length - 1] == ')' && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "if (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "if("));
 	}
-	internal static bool _g513(string line)
+	internal static bool IsElseIfStatement(string line)
 	{
 		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && line[line.Length - 1] == ')' && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "else if (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "else if("));
 	}
-	internal static bool _g514(string line)
+	internal static bool IsWhileStatement(string line)
 	{
 		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "while (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "while("));
 	}
-	internal static bool _g515(string line)
+	internal static bool IsDoWhileEnd(string line)
 	{
 		return OrdinalStringExtensions.IndexOfChar(line, '}') > -1 && OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "}while") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "} while"));
 	}
-	internal static bool _g516(string line)
+	internal static bool IsForStatement(string line)
 	{
 		return OrdinalStringExtensions.IndexOfChar(line, '(') > -1 && line[line.Length - 1] == ')' && (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "for (") || OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "for("));
 	}
@@ -1873,7 +1873,7 @@ internal static class _g468
 	/// Inserts newLine just inside a block whose '{' is on the line after lineIndex, but only when
 	/// the previous line is neither a finished statement nor a comment.
 	/// </summary>
-	internal static bool _g517(List<string> lines, string newLine, int lineIndex)
+	internal static bool InsertAfterOpeningBracket(List<string> lines, string newLine, int lineIndex)
 	{
 		//exclude when the previous line ends with ';' or is a comment
 		if (lineIndex > 0)
@@ -1899,7 +1899,7 @@ internal static class _g468
 	/// Drops the ';' after a closing brace when the brace closes a block opened on an earlier line,
 	/// or stands alone as "};".
 	/// </summary>
-	internal static void _g518(ref string line, out bool removedSemicolon)
+	internal static void RemoveSemicolonAfterClosingBrace(ref string line, out bool removedSemicolon)
 	{
 		removedSemicolon = false;
 		if (OrdinalStringExtensions.EndsWithOrdinal(line.TrimEnd(), "};"))
@@ -1931,7 +1931,7 @@ internal static class _g468
 		{
 			lines[i] = CommonUtilities.Indentation + lines[i];
 		}
-		lines.Insert(lastIndex + 1, indent + CSharpSource.DefaultCommentPrefix + _g469);
+		lines.Insert(lastIndex + 1, indent + CSharpSource.DefaultCommentPrefix + TempClosingBrace);
 	}
 	/// <summary>
 	/// Looks past the two-character operator at index and reports whether the next non-space
@@ -1961,7 +1961,7 @@ internal static class _g468
 	/// Discards entries positioned at or after lineIndex. The loop runs backwards so removal does
 	/// not skip elements.
 	/// </summary>
-	internal static void _g521(int lineIndex, List<VariableDeclarationRecord> items)
+	internal static void RemoveVariablesFromLocation(int lineIndex, List<VariableDeclarationRecord> items)
 	{
 		for (int i = items.Count - 1; i >= 0; i--)
 		{
@@ -1976,7 +1976,7 @@ internal static class _g468
 	/// onto the first code line of a branch, or placed before the next directive when the branch is
 	/// empty. If the chain has no #else, one holding newLine is added before #endif.
 	/// </summary>
-	internal static void _g522(List<string> lines, string newLine, int startIndex)
+	internal static void InsertIntoConditionalBranches(List<string> lines, string newLine, int startIndex)
 	{
 		int depth = 0;
 		bool pending = false;
@@ -2039,7 +2039,7 @@ internal static class _g468
 	/// Returns the #endif that matches the #if at ifLineIndex, counting nested #if lines. Spaces
 	/// are removed first so "# endif" matches. It returns -1 when unbalanced.
 	/// </summary>
-	internal static int _g523(List<string> lines, int ifLineIndex)
+	internal static int FindEndIf(List<string> lines, int ifLineIndex)
 	{
 		int depth = 1;
 		for (int i = ifLineIndex + 1; i < lines.Count; i++)
@@ -2069,7 +2069,7 @@ internal static class _g468
 		int openIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
 		if (openIndex > -1 && OrdinalStringExtensions.IndexOfChar(lines[openIndex], '{') > -1 && OrdinalStringExtensions.StartsWithChar(lines[openIndex].TrimStart(), '{'))
 		{
-			int closeIndex = _g482(lines, openIndex);
+			int closeIndex = FindBlockEnd(lines, openIndex);
 			if (closeIndex > -1)
 			{
 				int nextIndex = CodeLineHelper.FindNextStatementLine(lines, closeIndex + 1, true);
@@ -2091,35 +2091,35 @@ internal static class _g468
 	/// marker later in a line splits off the rest as preservedComment. The continue-code marker set
 	/// by DeclarationLineParser is stripped and reported through continuesCode.
 	/// </summary>
-	internal static void _g526(ref string line, out string preservedComment, out bool isPreservedLine, out bool continuesCode)
+	internal static void ProcessPreserveMarkers(ref string line, out string preservedComment, out bool isPreservedLine, out bool continuesCode)
 	{
 		preservedComment = "";
 		isPreservedLine = false;
 		continuesCode = false;
 		if (line.Trim().Length > 1)
 		{
-			if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), _g525))
+			if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), MultilinePreserve))
 			{
 				line = StringFunctions.ConvertIndentToTabs(line);
-				line = StringFunctions.GetLeadingWhitespace(line) + line.TrimStart().Substring(_g525.Length);
+				line = StringFunctions.GetLeadingWhitespace(line) + line.TrimStart().Substring(MultilinePreserve.Length);
 				isPreservedLine = true;
 			}
 			else
 			{
-				int markerIndex = OrdinalStringExtensions.IndexOfOrdinal(line, _g525);
+				int markerIndex = OrdinalStringExtensions.IndexOfOrdinal(line, MultilinePreserve);
 				if (markerIndex > -1)
 				{
 					//cut off multi-line preserve comments
-					preservedComment = line.Substring(markerIndex).Substring(_g525.Length);
+					preservedComment = line.Substring(markerIndex).Substring(MultilinePreserve.Length);
 					line = line.Substring(0, markerIndex).TrimEnd();
 				}
 			}
-			StringFunctions.ReplaceOutsideLiterals(ref line, _g525.TrimStart(new char[] { '/' }), "", true, false, true);
+			StringFunctions.ReplaceOutsideLiterals(ref line, MultilinePreserve.TrimStart(new char[] { '/' }), "", true, false, true);
 
-			if (line.Contains(_g470))
+			if (line.Contains(ContinueCodeAfterComment))
 			{
 				continuesCode = true;
-				line = line.Replace(_g470, "");
+				line = line.Replace(ContinueCodeAfterComment, "");
 			}
 		}
 	}
@@ -2127,7 +2127,7 @@ internal static class _g468
 	/// For an #if or #elif naming configured symbols, keeps the chosen branch and blanks the
 	/// others. Symbols come from a ';'-separated list, and an empty list does nothing.
 	/// </summary>
-	internal static void _g527(string line, List<string> lines, int lineIndex, out bool isDefined)
+	internal static void ProcessOmittedSymbols(string line, List<string> lines, int lineIndex, out bool isDefined)
 	{
 		isDefined = false;
 		if (OptionsManager.OmitFromUpgradeString.Length == 0)
@@ -2157,14 +2157,14 @@ internal static class _g468
 		isDefined = anyDefined && allDefined;
 		if (anyDefined)
 		{
-			_g530(isElif, lines, lineIndex, isDefined);
+			IgnoreConditionalBlock(isElif, lines, lineIndex, isDefined);
 		}
 	}
 	/// <summary>
-	/// Same test as _g527, but the branches not taken are preserved as copy-without-conversion
+	/// Same test as ProcessOmittedSymbols, but the branches not taken are preserved as copy-without-conversion
 	/// comments instead of removed. An #elif never counts as defined here.
 	/// </summary>
-	internal static void _g528(string line, List<string> lines, int lineIndex, out bool isDefined)
+	internal static void ProcessCopyWithoutConversionSymbols(string line, List<string> lines, int lineIndex, out bool isDefined)
 	{
 		isDefined = false;
 		if (OptionsManager.CopyUnconvertedPathsString.Length == 0)
@@ -2194,7 +2194,7 @@ internal static class _g468
 		isDefined = !isElif && anyDefined && allDefined;
 		if (anyDefined)
 		{
-			_g531(isElif, lines, lineIndex, isDefined);
+			MarkConditionalBlockForCopy(isElif, lines, lineIndex, isDefined);
 		}
 	}
 	private static readonly System.Collections.Generic.List<char> Digits = new System.Collections.Generic.List<char> { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
@@ -2250,7 +2250,7 @@ internal static class _g468
 		}
 		return;
 	}
-	internal static void _g529(ref string line)
+	internal static void RemoveCopyWithoutConversionMarker(ref string line)
 	{
 		if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CommentPrefix + CopyWithoutConversionMarker))
 		{
@@ -2262,9 +2262,9 @@ internal static class _g468
 	/// #elif is turned into #if, or the #else and #endif are removed so the remaining branch stays
 	/// as plain code.
 	/// </summary>
-	internal static void _g530(bool isElif, List<string> lines, int ifLineIndex, bool isDefined)
+	internal static void IgnoreConditionalBlock(bool isElif, List<string> lines, int ifLineIndex, bool isDefined)
 	{
-		int endIfIndex = _g523(lines, ifLineIndex);
+		int endIfIndex = FindEndIf(lines, ifLineIndex);
 		if (endIfIndex == -1)
 		{
 			return;
@@ -2323,12 +2323,12 @@ internal static class _g468
 		}
 	}
 	/// <summary>
-	/// Like _g530, but the first branch is kept as copy-without-conversion comment lines instead of
+	/// Like IgnoreConditionalBlock, but the first branch is kept as copy-without-conversion comment lines instead of
 	/// "ignore".
 	/// </summary>
-	internal static void _g531(bool isElif, List<string> lines, int ifLineIndex, bool isDefined)
+	internal static void MarkConditionalBlockForCopy(bool isElif, List<string> lines, int ifLineIndex, bool isDefined)
 	{
-		int endIfIndex = _g523(lines, ifLineIndex);
+		int endIfIndex = FindEndIf(lines, ifLineIndex);
 		if (endIfIndex == -1)
 		{
 			return;
@@ -2392,7 +2392,7 @@ internal static class _g468
 	/// joined before the bracket rules run, and the "++=" fix runs after "+ =" is joined. "x = x +=
 	/// 1" is reduced to "x += 1".
 	/// </summary>
-	internal static void _g532(ref string line, List<string> lines, ref int lineIndex)
+	internal static void NormalizeSpacing(ref string line, List<string> lines, ref int lineIndex)
 	{
 		if (OrdinalStringExtensions.IndexOfChar(line, '=') > -1)
 		{
@@ -2533,7 +2533,7 @@ internal static class _g468
 	/// <summary> Search for multiple template instances - i.e. "&lt;int,float&gt;" should give list "int", "float" </summary>
 	/// <param name="expression"></param>
 	/// <returns>null if expression does not begin with "&lt;"</returns>
-	internal static System.Collections.Generic.List<string> _g533(string expression)
+	internal static System.Collections.Generic.List<string> SplitTemplateArguments(string expression)
 	{
 		if (expression.Length == 0 || expression[0] != '<')
 		{
@@ -2553,7 +2553,7 @@ internal static class _g468
 	/// <summary> 
 	/// Normalizes a negated test: '!test == 0' becomes 'test > 0'.
 	/// </summary>
-	internal static void _g534(ref string line, ref int start, ref int end)
+	internal static void OptimizeZeroComparison(ref string line, ref int start, ref int end)
 	{
 		if (start > 0 && StringFunctions.PreviousNonWhitespaceChar(line, start - 1) == '!')
 		{
@@ -2581,7 +2581,7 @@ internal static class _g468
 	/// <param name="openIndex"></param>
 	/// <param name="closeIndex"></param>
 	/// <returns></returns>
-	internal static bool _g535(string line, int start, int end, out int openIndex, out int closeIndex)
+	internal static bool IsParenthesizedAssignment(string line, int start, int end, out int openIndex, out int closeIndex)
 	{
 		// Matches "(x = ...)" where '=' follows the operand directly and is not "==". A for header
 		// is excluded by checking the leading keyword.
@@ -2602,7 +2602,7 @@ internal static class _g468
 		return false;
 	}
 	/// <summary>
-	/// A directive line inside the chain walked by _g510, and whether the code before it continues
+	/// A directive line inside the chain walked by SpreadContinuationIntoBranches, and whether the code before it continues
 	/// past it.
 	/// </summary>
 	private class DirectiveLine
