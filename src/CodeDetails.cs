@@ -357,7 +357,7 @@ internal static class CodeDetails
         var interfaceLines = new List<string>();
 
         ConverterWarningsNotes.ShowWarningNoteTodoTasks = true;
-        _g613.Copyright_LorriVik_g415();
+        _g613.Clear();
 
         PreprocessorConditionTracker.Reset();
         try
@@ -843,7 +843,7 @@ internal static class CodeDetails
                                         cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(className, classInfo);
                                     }
 
-                                    _g613.Copyright_LorriVik_g620(DeclarationScope.NamespaceName, className, "");
+                                    _g613.AddType(DeclarationScope.NamespaceName, className, "");
                                 }
                                 else if (pass == _g1359.BaseClasses)
                                 {
@@ -923,7 +923,7 @@ internal static class CodeDetails
                                     var structStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
                                     DeclaredClassRecords.RecordClass(qualifiedStructName, structStartsWithModifier);
 
-                                    _g613.Copyright_LorriVik_g620(DeclarationScope.NamespaceName, structName, "");
+                                    _g613.AddType(DeclarationScope.NamespaceName, structName, "");
                                     if (DeclarationScope.TypeName.Length > 0) { AddScopedType(structName); }
                                 }
                                 // Unlike classes, a struct with no parsed name pushes no brace
@@ -1057,7 +1057,7 @@ internal static class CodeDetails
 
                                 if (DeclarationScope.TypeName.Length > 0) { AddScopedType(enumName); }
 
-                                _g613.Copyright_LorriVik_g620(DeclarationScope.NamespaceName, enumName, "");
+                                _g613.AddType(DeclarationScope.NamespaceName, enumName, "");
                                 CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, enumName, fileName, sourcePath, true);
                             }
                             break;

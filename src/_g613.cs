@@ -9,7 +9,7 @@ internal static class _g613
 {
     private static Dictionary<string, List<string>> typesByNamespace = new Dictionary<string, List<string>>();
 
-    internal static void Copyright_LorriVik_g415()
+    internal static void Clear()
     {
         typesByNamespace.Clear();
     }
@@ -17,7 +17,7 @@ internal static class _g613
     /// <summary>
     /// A type already recorded for the namespace is not added again.
     /// </summary>
-    internal static void Copyright_LorriVik_g620(string namespaceName, string typeName, string fileName)
+    internal static void AddType(string namespaceName, string typeName, string fileName)
     {
         if (!typesByNamespace.ContainsKey(namespaceName))
         {
