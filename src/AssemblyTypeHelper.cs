@@ -742,26 +742,26 @@ internal static class AssemblyTypeHelper
     }
     #region WriteTypeFiles
 
-    internal static void WriteTypeFiles(Dictionary<string, _g677> types, List<string> writtenPaths)
+    internal static void WriteTypeFiles(Dictionary<string, TypeFileEntry> types, List<string> writtenPaths)
     {
         foreach (string typeName in types.Keys)
         {
             // The namespace count is captured before the stack is emptied by Pop below. It is
             // needed later to close the same number of namespaces.
-            int numberOfNamespaces = types[typeName]._g686.Count;
+            int numberOfNamespaces = types[typeName].Namespaces.Count;
 
             StringBuilder stringBuilder = new StringBuilder();
 
-            foreach (string usingDirective in types[typeName]._g681)
+            foreach (string usingDirective in types[typeName].UsingDirectives)
                 stringBuilder.Append(StringFunctions.NewLine + usingDirective);
 
             int i = 0;
 
             // Popping empties the namespace stack of this type, so calling this again on the same
             // dictionary writes no namespaces.
-            while (types[typeName]._g686.Count > 0)
+            while (types[typeName].Namespaces.Count > 0)
             {
-                string namespaceName = types[typeName]._g686.Pop();
+                string namespaceName = types[typeName].Namespaces.Pop();
 
                 i++;
 
@@ -783,56 +783,56 @@ internal static class AssemblyTypeHelper
                 }
             }
 
-            if (types[typeName]._g682.Count > 0)
+            if (types[typeName].OuterTypes.Count > 0)
             {
-                foreach (string outerType in types[typeName]._g682)
+                foreach (string outerType in types[typeName].OuterTypes)
                     stringBuilder.Append(StringFunctions.NewLine + outerType);
             }
 
-            stringBuilder.Append(StringFunctions.NewLine + types[typeName]._g678);
-            stringBuilder.Append(types[typeName]._g679);
+            stringBuilder.Append(StringFunctions.NewLine + types[typeName].DeclarationLine);
+            stringBuilder.Append(types[typeName].DeclarationSuffix);
 
             // The body of the type is indented to match its declaration line.
-            string typeIndent = StringFunctions.GetLeadingWhitespace(types[typeName]._g678);
+            string typeIndent = StringFunctions.GetLeadingWhitespace(types[typeName].DeclarationLine);
 
             if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
             {
-                if (types[typeName]._g684.Count > 0)
+                if (types[typeName].Interfaces.Count > 0)
                 {
                     stringBuilder.Append(": ");
 
-                    for (i = 0; i < types[typeName]._g684.Count; i++)
+                    for (i = 0; i < types[typeName].Interfaces.Count; i++)
                     {
                         if (i > 0)
                             stringBuilder.Append(", ");
 
-                        stringBuilder.Append(types[typeName]._g684[i]);
+                        stringBuilder.Append(types[typeName].Interfaces[i]);
                     }
                 }
 
-                stringBuilder.Append(types[typeName].Copyright_LorriVik_g680);
+                stringBuilder.Append(types[typeName].InterfacesSuffix);
                 stringBuilder.Append(StringFunctions.NewLine + typeIndent + "{");
             }
             else if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
             {
-                if (types[typeName]._g683.Length > 0)
-                    stringBuilder.Append(StringFunctions.NewLine + typeIndent + CommonUtilities.Indentation + "Inherits " + types[typeName]._g683);
+                if (types[typeName].BaseType.Length > 0)
+                    stringBuilder.Append(StringFunctions.NewLine + typeIndent + CommonUtilities.Indentation + "Inherits " + types[typeName].BaseType);
 
-                if (types[typeName]._g684.Count > 0)
+                if (types[typeName].Interfaces.Count > 0)
                 {
                     stringBuilder.Append(StringFunctions.NewLine + typeIndent + CommonUtilities.Indentation + "Implements ");
 
-                    for (i = 0; i < types[typeName]._g684.Count; i++)
+                    for (i = 0; i < types[typeName].Interfaces.Count; i++)
                     {
                         if (i > 0)
                             stringBuilder.Append(", ");
 
-                        stringBuilder.Append(types[typeName]._g684[i]);
+                        stringBuilder.Append(types[typeName].Interfaces[i]);
                     }
                 }
             }
 
-            foreach (string member in types[typeName].Copyright_LorriVik_g685)
+            foreach (string member in types[typeName].Members)
                 stringBuilder.Append(StringFunctions.NewLine + member);
 
             if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
@@ -841,7 +841,7 @@ internal static class AssemblyTypeHelper
             {
                 string type;
 
-                switch (types[typeName]._g687)
+                switch (types[typeName].Kind)
                 {
                     case _g1538.ClassType:
                         type = "Class";
@@ -885,7 +885,7 @@ internal static class AssemblyTypeHelper
             else
                 extension = "";
 
-            string newPath = types[typeName]._g688 + Path.DirectorySeparatorChar + typeName + "." + extension;
+            string newPath = types[typeName].OutputFolder + Path.DirectorySeparatorChar + typeName + "." + extension;
 
             int tmpInt = 1;
 
@@ -895,12 +895,12 @@ internal static class AssemblyTypeHelper
             {
                 tmpInt++;
 
-                newPath = types[typeName]._g688 + Path.DirectorySeparatorChar + typeName + " - " + tmpInt.ToString() + "." + extension;
+                newPath = types[typeName].OutputFolder + Path.DirectorySeparatorChar + typeName + " - " + tmpInt.ToString() + "." + extension;
             }
 
             writtenPaths.Add(newPath);
 
-            FileHelper.WriteFile(newPath, stringBuilder.ToString(), types[typeName]._g689);
+            FileHelper.WriteFile(newPath, stringBuilder.ToString(), types[typeName].FileEncoding);
         }
     }
 

@@ -5,7 +5,7 @@ using CSToCPlusPlus;
 namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 {
 	/// <summary>
-	/// Options panel for enum value renaming; the constructor shows the stored settings and _g683
+	/// Options panel for enum value renaming; the constructor shows the stored settings and BaseType
 	/// writes the three check boxes back.
 	/// </summary>
 	internal class _g681 : System.Windows.Forms.UserControl
