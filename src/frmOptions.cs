@@ -968,7 +968,7 @@ internal class frmOptions : Form
 		this.ctlNativeStringConversion1._g689();
 		this.ctlNativeStringLiterals1._g692();
 		this.ctlCPlusTargetSmartPointers1.OptimizeGrid();
-		this.ctlNativePropertyOptions1._g686();
+		this.ctlNativePropertyOptions1.SaveSettings();
 		this.ctlNativeEnumValueRenaming1._g683();
 
 		ConverterSettings.UseBoostForeach = this.chkBoostForEach.Checked;

@@ -166,7 +166,7 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 		/// checked, the stored naming setting keeps its earlier value while the three flags below
 		/// are still overwritten.
 		/// </summary>
-		public void _g686()
+		public void SaveSettings()
 		{
 			if (optGetSetLowerCase.Checked)
 			{
