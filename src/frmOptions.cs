@@ -966,7 +966,7 @@ internal class frmOptions : Form
 
 		//Native Output tab
 		this.ctlNativeStringConversion1._g689();
-		this.ctlNativeStringLiterals1._g692();
+		this.ctlNativeStringLiterals1.SaveSettings();
 		this.ctlCPlusTargetSmartPointers1.OptimizeGrid();
 		this.ctlNativePropertyOptions1.SaveSettings();
 		this.ctlNativeEnumValueRenaming1._g683();

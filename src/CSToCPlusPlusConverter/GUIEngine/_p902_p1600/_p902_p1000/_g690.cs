@@ -132,7 +132,7 @@ namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
 		/// Tested in the same order as the constructor cases; if nothing is checked, the stored
 		/// macro setting is left as it was.
 		/// </summary>
-		public void _g692()
+		public void SaveSettings()
 		{
 			if (optNone.Checked)
 			{
