@@ -936,11 +936,11 @@ internal class frmOptions : Form
 
 		// Returning here leaves the dialog open, but the string replacements grid above has
 		// already been saved.
-		if (! this.ctlRenamingToken1._g705())
+		if (! this.ctlRenamingToken1.ValidateToken())
 		{
 			return;
 		}
-		this.ctlRenamingToken1._g706();
+		this.ctlRenamingToken1.SaveSettings();
 
 		//saves options for code formatting options
 		this.ctlIndentation1.SaveSettings();

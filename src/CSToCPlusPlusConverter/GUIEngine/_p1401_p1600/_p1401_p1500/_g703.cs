@@ -115,10 +115,10 @@ namespace CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500
 	#region Methods
 
 		/// <summary>
-		/// Call before _g706: returns false, shows a message and focuses the box when the trimmed
+		/// Call before SaveSettings: returns false, shows a message and focuses the box when the trimmed
 		/// token is empty or fails _g1694.
 		/// </summary>
-		public bool _g705()
+		public bool ValidateToken()
 		{
 			// The empty-length test comes first, so _g1694 is never given an empty string.
 			if (txtRenamingToken.Text.Trim().Length == 0 || ! CodeLineHelper.IsVariableName(txtRenamingToken.Text.Trim()))
@@ -137,7 +137,7 @@ namespace CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500
 		/// <summary>
 		/// Stores the trimmed token, so leading and trailing spaces are never saved.
 		/// </summary>
-		public void _g706()
+		public void SaveSettings()
 		{
 			OptionsManager.myRenamingToken = txtRenamingToken.Text.Trim();
 			OptionsManager.RenameUsingSuffix = optRenamingSuffix.Checked;
