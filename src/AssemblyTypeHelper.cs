@@ -9,7 +9,7 @@ using _g121 = BracketType;
 using _g1679 = PrimitiveTypeCode;
 using _g1538 = TypeKind;
 using _g1796 = VariableScope;
-using _g668 = _g759;
+using _g668 = IndexerInfo;
 using _g2248 = MethodDeclarationRecord;
 using _g1013 = CodeOrigin;
 using Language;
@@ -1199,19 +1199,19 @@ internal static class AssemblyTypeHelper
         {
             foreach (_g668 info in member)
             {
-                string varName = info._g765;
+                string varName = info.TypeName;
 
                 // A non-negative index means the variable name is taken from that position of the
                 // call's argument list, when the list is long enough.
-                if (info._g766 > -1 && argumentList.Length > 0)
+                if (info.TypeArgumentPosition > -1 && argumentList.Length > 0)
                 {
                     List<string> pieces = GenericsHelper.GetTypeArgumentsFromAngle(argumentList);
 
-                    if (pieces.Count > info._g766)
-                        varName = pieces[info._g766];
+                    if (pieces.Count > info.TypeArgumentPosition)
+                        varName = pieces[info.TypeArgumentPosition];
                 }
 
-                IndexerRecorder.RecordIndexer(info._g761, info._g762, info._g760, varName, info._g763);
+                IndexerRecorder.RecordIndexer(info.MinArgumentCount, info.MaxArgumentCount, info.Name, varName, info.HasParamArray);
             }
         }
     }

@@ -218,11 +218,11 @@ static class CSharpSource
 	/// Lookups are tried in a fixed order and the first non-null member list wins; null means no
 	/// lookup knows the type.
 	/// </summary>
-	public static List<_g759> GetClassMembers(string typeName)
+	public static List<IndexerInfo> GetClassMembers(string typeName)
 	{
 		string shortName = CodeLineHelper.GetUnqualifiedName(typeName);
 
-		List<_g759> members = _g841._g67(typeName, shortName);
+		List<IndexerInfo> members = _g841._g67(typeName, shortName);
 
 		if (members != null)
 		{ return members; }

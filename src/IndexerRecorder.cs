@@ -18,7 +18,7 @@ internal static class IndexerRecorder
         {
             return;
         }
-        _g759 indexer = new _g759(name, Math.Min(parameterCount, requiredParameterCount), Math.Max(parameterCount, requiredParameterCount), typeText, -1, flag);
+        IndexerInfo indexer = new IndexerInfo(name, Math.Min(parameterCount, requiredParameterCount), Math.Max(parameterCount, requiredParameterCount), typeText, -1, flag);
         _g841.AddIndexer(DeclarationScope.QualifiedTypeName, DeclarationScope.GetInnermostTypeName(), indexer);
     }
 }

@@ -47,7 +47,7 @@ internal static class LibraryTypeTables
         /// </summary>
         private static readonly Dictionary<string, string> importedAliases = new Dictionary<string, string>();
         private readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
-        private readonly Dictionary<Type, List<_g759>> indexersByType = new Dictionary<Type, List<_g759>>();
+        private readonly Dictionary<Type, List<IndexerInfo>> indexersByType = new Dictionary<Type, List<IndexerInfo>>();
 
         internal LibraryTypeTable()
         {
@@ -148,9 +148,9 @@ internal static class LibraryTypeTables
         /// <summary>
         /// The indexers of the type, or null when the type is unknown or has none.
         /// </summary>
-        internal List<_g759> _g67(string typeName, string shortName)
+        internal List<IndexerInfo> _g67(string typeName, string shortName)
         {
-            List<_g759> indexers = _g68(typeName);
+            List<IndexerInfo> indexers = _g68(typeName);
             if (indexers == null && shortName != null && shortName.Length > 0)
             {
                 indexers = _g68(shortName);
@@ -161,17 +161,17 @@ internal static class LibraryTypeTables
         /// <summary>
         /// The indexers of the type, or null when the type is unknown or has none.
         /// </summary>
-        internal List<_g759> _g68(string typeName)
+        internal List<IndexerInfo> _g68(string typeName)
         {
             Type type = FindType(typeName);
             if (type == null)
             {
                 return null;
             }
-            List<_g759> indexers;
+            List<IndexerInfo> indexers;
             if (!indexersByType.TryGetValue(type, out indexers))
             {
-                indexers = new List<_g759>();
+                indexers = new List<IndexerInfo>();
                 foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
                 {
                     ParameterInfo[] indexParameters = property.GetIndexParameters();
@@ -181,7 +181,7 @@ internal static class LibraryTypeTables
                     }
                     bool hasParamArray = indexParameters[indexParameters.Length - 1].IsDefined(typeof(ParamArrayAttribute), false);
                     int genericPosition = property.PropertyType.IsGenericParameter ? property.PropertyType.GenericParameterPosition : -1;
-                    indexers.Add(new _g759(property.Name, indexParameters.Length, indexParameters.Length, GetTypeName(property.PropertyType), genericPosition, hasParamArray));
+                    indexers.Add(new IndexerInfo(property.Name, indexParameters.Length, indexParameters.Length, GetTypeName(property.PropertyType), genericPosition, hasParamArray));
                 }
                 indexersByType.Add(type, indexers);
             }

@@ -44,7 +44,7 @@ internal class VariableTypeInfo
     internal string _g2229 = "";
     internal int TypeParameterIndex = -1;
     internal int MethodTypeParameterIndex = -1;
-    internal List<_g759> Indexers = new List<_g759>();
+    internal List<IndexerInfo> Indexers = new List<IndexerInfo>();
     internal bool _g2232 = false;
     internal VariableTypeInfo _g2234 = null;
     internal bool IsDotNetType = false;
@@ -185,13 +185,13 @@ internal class VariableTypeInfo
                 }
                 else
                 {
-                    List<_g759> lstDictionaryKeyValueDataTypes = LibraryTypeTables.VisualBasicTypes._g68(lsDictionaryName);
+                    List<IndexerInfo> lstDictionaryKeyValueDataTypes = LibraryTypeTables.VisualBasicTypes._g68(lsDictionaryName);
                     if (lstDictionaryKeyValueDataTypes != null && lstDictionaryKeyValueDataTypes.Count > 0)
                     {
                         this._g2232 = true;
-                        foreach (_g759 loKeyValueDataType in lstDictionaryKeyValueDataTypes)
+                        foreach (IndexerInfo loKeyValueDataType in lstDictionaryKeyValueDataTypes)
                         {
-                            this.Indexers.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
+                            this.Indexers.Add(new IndexerInfo(loKeyValueDataType.Name, loKeyValueDataType.MinArgumentCount, loKeyValueDataType.MaxArgumentCount, loKeyValueDataType.TypeName, loKeyValueDataType.TypeArgumentPosition, loKeyValueDataType.HasParamArray));
                         }
                     }
                 }
@@ -210,13 +210,13 @@ internal class VariableTypeInfo
             this._g2212 = !this._g2214 && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
             this._g2211 = !this._g2214 && CSharpSource.IsGenericType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));
             this._g2213 = DataTypeExtension.IsNullableNotation(this._g2203);
-            List<_g759> lstKeyValueDataTypes = CSharpSource.GetClassMembers(this._g2203);
+            List<IndexerInfo> lstKeyValueDataTypes = CSharpSource.GetClassMembers(this._g2203);
             if (lstKeyValueDataTypes != null && lstKeyValueDataTypes.Count > 0)
             {
                 this._g2232 = true;
-                foreach (_g759 loKeyValueDataType in lstKeyValueDataTypes)
+                foreach (IndexerInfo loKeyValueDataType in lstKeyValueDataTypes)
                 {
-                    this.Indexers.Add(new _g759(loKeyValueDataType._g760, loKeyValueDataType._g761, loKeyValueDataType._g762, loKeyValueDataType._g765, loKeyValueDataType._g766, loKeyValueDataType._g763));
+                    this.Indexers.Add(new IndexerInfo(loKeyValueDataType.Name, loKeyValueDataType.MinArgumentCount, loKeyValueDataType.MaxArgumentCount, loKeyValueDataType.TypeName, loKeyValueDataType.TypeArgumentPosition, loKeyValueDataType.HasParamArray));
                 }
             }
         }
@@ -323,7 +323,7 @@ internal class VariableTypeInfo
         else if (this._g2232 && !mbIsSelfReferencingKeyValueType)
         {
             string lsFirstKeyValueDataType, lsFirstKeyValueDataTypeKeyName, lsFirstKeyValueDataTypeKeyIteratorMethodSuffix;
-            CodeLineHelper.SplitAngleTypeParameters(this.Indexers[0]._g765, out lsFirstKeyValueDataType, out lsFirstKeyValueDataTypeKeyName, out lsFirstKeyValueDataTypeKeyIteratorMethodSuffix);
+            CodeLineHelper.SplitAngleTypeParameters(this.Indexers[0].TypeName, out lsFirstKeyValueDataType, out lsFirstKeyValueDataTypeKeyName, out lsFirstKeyValueDataTypeKeyIteratorMethodSuffix);
             string lsContainerName = CodeLineHelper.GetUnqualifiedName(this._g784);
             string lsFirstKeyValueDataTypeNormalised = CSharpSource.GetFrameworkTypeName(lsFirstKeyValueDataType);
             mbIsSelfReferencingKeyValueType = lsFirstKeyValueDataTypeNormalised == lsContainerName || OrdinalStringExtensions.EndsWithOrdinal(lsFirstKeyValueDataTypeNormalised, '.' + lsContainerName);

@@ -211,7 +211,7 @@ internal class TypeRegistry
 
             if (!indexersByType.ContainsKey(typeName))
             {
-                indexersByType.Add(typeName, new List<_g759>());
+                indexersByType.Add(typeName, new List<IndexerInfo>());
                 if (!indexedTypesByNamespace.ContainsKey(namespaceName))
                     indexedTypesByNamespace.Add(namespaceName, new List<string>());
                 indexedTypesByNamespace[namespaceName].Add(typeName);
@@ -219,7 +219,7 @@ internal class TypeRegistry
 
             // -1 marks a property type that is not a generic parameter.
             int genericPosition = property.PropertyType.IsGenericParameter ? property.PropertyType.GenericParameterPosition : -1;
-            indexersByType[typeName].Add(new _g759(property.Name, indexParameters.Length, indexParameters.Length, propertyTypeName, genericPosition, hasParamArray));
+            indexersByType[typeName].Add(new IndexerInfo(property.Name, indexParameters.Length, indexParameters.Length, propertyTypeName, genericPosition, hasParamArray));
 
             // Without includeAll, scanning stops once as many indexers are stored as the type has
             // default members; the count covers indexers already stored under this type name.
@@ -237,7 +237,7 @@ internal class TypeRegistry
     /// The namespace must be known for indexers; the exact type name is then looked up across all
     /// namespaces before the looser match within this namespace.
     /// </summary>
-    internal List<_g759> GetIndexers(string typeName, string namespaceName)
+    internal List<IndexerInfo> GetIndexers(string typeName, string namespaceName)
     {
         if (indexedTypesByNamespace.ContainsKey(namespaceName))
         {
@@ -252,7 +252,7 @@ internal class TypeRegistry
         return null;
     }
 
-    internal List<_g759> GetIndexers(string typeName)
+    internal List<IndexerInfo> GetIndexers(string typeName)
     {
         if (indexersByType.ContainsKey(typeName))
             return indexersByType[typeName];
@@ -265,11 +265,11 @@ internal class TypeRegistry
     internal string GetFirstIndexerText(string typeName)
     {
         if (indexersByType.ContainsKey(typeName))
-            return indexersByType[typeName][0]._g765;
+            return indexersByType[typeName][0].TypeName;
         return "";
     }
 
-    internal Dictionary<string, List<_g759>> Indexers
+    internal Dictionary<string, List<IndexerInfo>> Indexers
     {
         get
         {
@@ -549,7 +549,7 @@ internal class TypeRegistry
     private MultiDictionary<_g1866> secondaryTypesByNamespace = new MultiDictionary<_g1866>();
     private MultiDictionary typeNames = new MultiDictionary();
     private MultiDictionary otherTypeNames = new MultiDictionary();
-    private Dictionary<string, List<_g759>> indexersByType = new Dictionary<string, List<_g759>>();
+    private Dictionary<string, List<IndexerInfo>> indexersByType = new Dictionary<string, List<IndexerInfo>>();
     private Dictionary<string, List<string>> indexedTypesByNamespace = new Dictionary<string, List<string>>();
     private Dictionary<string, List<LibraryMemberEntry>> entriesByName = new Dictionary<string, List<LibraryMemberEntry>>();
     private Dictionary<string, Dictionary<string, LibraryMemberEntry>> typeEntries = new Dictionary<string, Dictionary<string, LibraryMemberEntry>>();

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 internal static class _g841
 {
-    private static readonly Dictionary<string, List<_g759>> indexersByType = new Dictionary<string, List<_g759>>();
+    private static readonly Dictionary<string, List<IndexerInfo>> indexersByType = new Dictionary<string, List<IndexerInfo>>();
 
     /// <summary>
     /// Forgets every type of the table.
@@ -21,7 +21,7 @@ internal static class _g841
     /// <summary>
     /// Files an indexer under the type's qualified name and its short name.
     /// </summary>
-    internal static void AddIndexer(string typeName, string shortName, _g759 indexer)
+    internal static void AddIndexer(string typeName, string shortName, IndexerInfo indexer)
     {
         foreach (string key in new string[] { typeName, shortName })
         {
@@ -29,10 +29,10 @@ internal static class _g841
             {
                 continue;
             }
-            List<_g759> indexers;
+            List<IndexerInfo> indexers;
             if (!indexersByType.TryGetValue(key, out indexers))
             {
-                indexers = new List<_g759>();
+                indexers = new List<IndexerInfo>();
                 indexersByType.Add(key, indexers);
             }
             if (!indexers.Contains(indexer))
@@ -53,9 +53,9 @@ internal static class _g841
     /// <summary>
     /// The indexers of the type, or null when the table does not hold it.
     /// </summary>
-    internal static List<_g759> _g67(string typeName, string shortName)
+    internal static List<IndexerInfo> _g67(string typeName, string shortName)
     {
-        List<_g759> indexers;
+        List<IndexerInfo> indexers;
         if (typeName != null && indexersByType.TryGetValue(typeName, out indexers))
         {
             return indexers;
