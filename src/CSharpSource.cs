@@ -199,7 +199,7 @@ static class CSharpSource
 		CodeLineHelper.RemoveGenericArguments(ref typeName);
 		string shortName = CodeLineHelper.GetUnqualifiedName(typeName);
 
-		if (_g841._g66(typeName, shortName))
+		if (UserTypeIndexers.ContainsType(typeName, shortName))
 		{
 			return true;
 		}
@@ -222,7 +222,7 @@ static class CSharpSource
 	{
 		string shortName = CodeLineHelper.GetUnqualifiedName(typeName);
 
-		List<IndexerInfo> members = _g841._g67(typeName, shortName);
+		List<IndexerInfo> members = UserTypeIndexers.GetIndexers(typeName, shortName);
 
 		if (members != null)
 		{ return members; }

@@ -20,7 +20,7 @@ internal static class ConversionSupport
         SourceDeclarationRegistry._g427();
         CodeDetails.Clear();
         cs2cpp_ClassesStructsInterfaces.ClearClassEntryCache();
-        _g841._g427();
+        UserTypeIndexers.Clear();
         ListRemover.SetupNamespaceNames();
         ConvertHandler.ClearConversionInProgress();
         CppConversionHelper.Reset();

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Records the indexers ("this[...]" members) of the types declared in the source: CodeDetails
 /// records each public or protected indexer a type declares, and AssemblyTypeHelper the indexers
-/// a type takes over from its base class. Each is filed in the user type table (_g841) under the
+/// a type takes over from its base class. Each is filed in the user type table (UserTypeIndexers) under the
 /// type being read, so a variable of that type knows its element type.
 /// </summary>
 internal static class IndexerRecorder
@@ -19,6 +19,6 @@ internal static class IndexerRecorder
             return;
         }
         IndexerInfo indexer = new IndexerInfo(name, Math.Min(parameterCount, requiredParameterCount), Math.Max(parameterCount, requiredParameterCount), typeText, -1, flag);
-        _g841.AddIndexer(DeclarationScope.QualifiedTypeName, DeclarationScope.GetInnermostTypeName(), indexer);
+        UserTypeIndexers.AddIndexer(DeclarationScope.QualifiedTypeName, DeclarationScope.GetInnermostTypeName(), indexer);
     }
 }

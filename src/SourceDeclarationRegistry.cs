@@ -16,7 +16,7 @@ using _g2294 = ElvaLin_g2255;
 
 /// <summary>
 /// A static registry of the declarations found in the translated source, used to rewrite their
-/// uses. Its state persists across calls until _g427 or _g2324 clears it.
+/// uses. Its state persists across calls until Clear or _g2324 clears it.
 /// </summary>
 internal static class SourceDeclarationRegistry
 {
@@ -1745,7 +1745,7 @@ internal static class SourceDeclarationRegistry
 
     /// <summary>
     /// Local delegates for the method being processed. This list is cleared by _g2324, not by
-    /// _g427.
+    /// Clear.
     /// </summary>
     private static System.Collections.Generic.List<VariableDeclarationRecord> localDelegates = new System.Collections.Generic.List<VariableDeclarationRecord>();
     /// <summary>

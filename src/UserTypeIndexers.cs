@@ -6,14 +6,14 @@ using System.Collections.Generic;
 /// source is read. A type without indexers is not in the table, and its lookups fall through to
 /// the library tables.
 /// </summary>
-internal static class _g841
+internal static class UserTypeIndexers
 {
     private static readonly Dictionary<string, List<IndexerInfo>> indexersByType = new Dictionary<string, List<IndexerInfo>>();
 
     /// <summary>
     /// Forgets every type of the table.
     /// </summary>
-    internal static void _g427()
+    internal static void Clear()
     {
         indexersByType.Clear();
     }
@@ -45,7 +45,7 @@ internal static class _g841
     /// <summary>
     /// True when the type (by full or short name) is in the table.
     /// </summary>
-    internal static bool _g66(string typeName, string shortName)
+    internal static bool ContainsType(string typeName, string shortName)
     {
         return (typeName != null && indexersByType.ContainsKey(typeName)) || (shortName != null && indexersByType.ContainsKey(shortName));
     }
@@ -53,7 +53,7 @@ internal static class _g841
     /// <summary>
     /// The indexers of the type, or null when the table does not hold it.
     /// </summary>
-    internal static List<IndexerInfo> _g67(string typeName, string shortName)
+    internal static List<IndexerInfo> GetIndexers(string typeName, string shortName)
     {
         List<IndexerInfo> indexers;
         if (typeName != null && indexersByType.TryGetValue(typeName, out indexers))
