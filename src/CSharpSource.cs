@@ -30,7 +30,7 @@ static class CSharpSource
 	{
 		get
 		{
-			return new IsLanguageKeywordFunction(_g969._g981);
+			return new IsLanguageKeywordFunction(CppReservedWords.IsReserved);
 		}
 	}
 

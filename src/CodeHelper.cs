@@ -1754,7 +1754,7 @@ internal static class CodeHelper
 						s = LineUtil.GetTrailingNumber(line.Substring(0, i + 1));
 					else if (previousChar != '.' && previousChar != 0 && previousChar != '[' && previousChar != ':' && previousChar != '-' && !(previousChar == '<' && (s == "safe_cast" || s == "static_cast" || s == "dynamic_cast")))
 					{
-						if (CSharpSource.IsKeywordFunction(s) && s != KeywordText.False && s != KeywordText.True && _g969._g983(s))
+						if (CSharpSource.IsKeywordFunction(s) && s != KeywordText.False && s != KeywordText.True && CppReservedWords.IsNonTypeWord(s))
 						{
 							lastIndex = i + 2;
 							break;

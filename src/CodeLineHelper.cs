@@ -1371,7 +1371,7 @@ internal static class CodeLineHelper {
                     if (Char.IsDigit(ch) && word.Length > 0 && Char.IsDigit(word[0])) {
                         word = StringFunctions.GetTrailingNumber(text.Substring(0, position + 1));
                     } else if (!ignoreTypeNames && CSharpSource.IsKeywordFunction(word) && word != CSharpKeywords.ThisAccess && word != CSharpKeywords.BaseAccess &&
-                            !_g969._g983(word) && previous != '.' && previous != '\0' && previous != '[' &&
+                            !CppReservedWords.IsNonTypeWord(word) && previous != '.' && previous != '\0' && previous != '[' &&
                             previous != ':' && previous != '-') { // Variable definition (e.g. byte b, Vector2<float> v).
                         // A type name before the operand ends it, so "int x = 9" yields "x ".
                         // start is set after the type name and the space that follows it.

@@ -1185,7 +1185,7 @@ internal static class CommonUtilities
 
 						// A word before the brackets that fails this lookup makes the brackets a
 						// call, so there is no cast.
-						if (!_g969._g981(previousWord))
+						if (!CppReservedWords.IsReserved(previousWord))
 						{
 							return false;
 						}
@@ -1284,7 +1284,7 @@ internal static class CommonUtilities
 			{
 				return false;
 			}
-			else if (_g969._g981(firstWord) && firstWord != "new" && firstWord != "null" && firstWord != "base" && firstWord != "this")
+			else if (CppReservedWords.IsReserved(firstWord) && firstWord != "new" && firstWord != "null" && firstWord != "base" && firstWord != "this")
 			{
 				return false;
 			}

@@ -354,7 +354,7 @@ internal static class ConvSymbols
 
         // A declaration modifier right before the name marks a declaration, not a reference; the
         // two switches cover C#/Java and C++/CLI modifier words.
-        if (beg_strnodot.Length > 0 && _g969._g981(beg_strnodot))
+        if (beg_strnodot.Length > 0 && CppReservedWords.IsReserved(beg_strnodot))
         {
             switch (beg_strnodot)
             {

@@ -458,7 +458,7 @@ static class ConversionPasses
                                         string memberName = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
                                         // A member named like a reserved word is renamed, except
                                         // for the indexer name "this".
-                                        if (_g969._g981(memberName) && memberName != "this")
+                                        if (CppReservedWords.IsReserved(memberName) && memberName != "this")
                                         {
                                             StringFunctions.ReplaceUnqualified(ref line, memberName, OptionsManager.RenameWithMyConvention(memberName), false, false, true);
                                         }
@@ -1980,7 +1980,7 @@ static class ConversionPasses
                                     StringFunctions.ReplaceOutsideLiterals(ref line, CSharpKeywords.Out + " ", "", true, false, true);
                                 }
 
-                                _g969._g988(ref line);
+                                CppReservedWords.RemoveVerbatimPrefixes(ref line);
                                 if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "yield "))
                                 {
                                     ConverterWarningsNotes.AddComment(_g1074.YieldKeyword);

@@ -97,7 +97,7 @@ using _g2009 = MainPassState;
                         StringFunctions.ReplaceRange(ref line, openIndex, 1 + closeIndex - openIndex, token);
 
                         //Convert the code for next level.
-                        _g969._g988(ref body);
+                        CppReservedWords.RemoveVerbatimPrefixes(ref body);
                         body = _g353._g355(body, out conversionResult, true, false, false, "");
 
                         List<string> bodyLines = new List<string>();

@@ -118,7 +118,7 @@ internal static class FrameworkConversionMethods
 			return true;
 		if (s == "bool" || s == "wchar_t")
 			return true;
-		if (_g969._g981(s))
+		if (CppReservedWords.IsReserved(s))
 			return true;
 
 		return false;

@@ -32,13 +32,13 @@ internal static class _g353
 	private const string VerbatimLineJoin = "\" + \"" + VerbatimNewLine + "\" + \"";
 
 	/// <summary>
-	/// Builds the escape set from keys of _g969._g986 that are absent from _g969._g987. Only the
+	/// Builds the escape set from keys of CppReservedWords.Words that are absent from CppReservedWords.CSharpKeywordWords. Only the
 	/// keys are used; the values stay null.
 	/// </summary>
 	static _g353()
 	{
-		foreach (string value in _g969._g986.Keys)
-			if (!_g969._g987.ContainsKey(value))
+		foreach (string value in CppReservedWords.Words.Keys)
+			if (!CppReservedWords.CSharpKeywordWords.ContainsKey(value))
 				EscapableKeywords.Add(value, null);
 	}
 

@@ -301,7 +301,7 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 			DorbevoSettings.SetOptionValue(CONVERTED_FONT_SIZE, newFont.Size.ToString());
 			if (this.txtConverted.Text.Length > 0)
 			{
-				CommonUtilities.HighlightSyntax(this.txtConverted, this.txtConverted.Text, _g969._g986, null, "//", true);
+				CommonUtilities.HighlightSyntax(this.txtConverted, this.txtConverted.Text, CppReservedWords.Words, null, "//", true);
 			}
 		}
 	}
@@ -335,7 +335,7 @@ internal class frmNonSyncCompare : System.Windows.Forms.Form
 		{
 			string fileText;
 			FileHelper.ReadFile(this.ConvertedCode[this.cboConvertedFiles.SelectedIndex], out fileText);
-			CommonUtilities.HighlightSyntax(this.txtConverted, fileText, _g969._g986, null, "//", true);
+			CommonUtilities.HighlightSyntax(this.txtConverted, fileText, CppReservedWords.Words, null, "//", true);
 			this.mnuTargetFind.Enabled = true;
 			this.mnuTargetFindAgain.Enabled = !string.IsNullOrEmpty(this._strTargetFindText);
 		}

@@ -281,7 +281,7 @@ public class ScreensTests : IDisposable
 					converted = ScreensDialogDriver.Find(compare, "txtConverted").Text;
 					compare.Close();
 				});
-				new frmCompare(main, new List<string> { source }, new List<string> { header }, CSharpToCFinal.KeywordsNonSymbols, _g969._g986, "//", "//", null, null, true, true).Dispose();
+				new frmCompare(main, new List<string> { source }, new List<string> { header }, CSharpToCFinal.KeywordsNonSymbols, CppReservedWords.Words, "//", "//", null, null, true, true).Dispose();
 				driver.AssertDone();
 			}
 			Assert.StartsWith("class Square", original);

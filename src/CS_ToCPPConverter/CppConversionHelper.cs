@@ -205,7 +205,7 @@ namespace CS_ToCPPConverter
 
         internal static void WarnIfCppKeyword(string identifier)
         {
-            if (_g969._g981(identifier))
+            if (CppReservedWords.IsReserved(identifier))
                 ConverterWarningsNotes.AddComment(_g1066.ToDo, identifier + " is a keyword in C++. Change the name:");
         }
 

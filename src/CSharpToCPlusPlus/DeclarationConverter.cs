@@ -2425,7 +2425,7 @@ namespace CSharpToCPlusPlus
 			}
 
 			// A method whose name is a reserved word is escaped where it is followed by "(".
-			if (!isConstructor && !isOperator && _g969._g981(name))
+			if (!isConstructor && !isOperator && CppReservedWords.IsReserved(name))
 			{
 				StringFunctions.ReplaceUnqualified(ref line, name + "(", OptionsManager.RenameWithMyConvention(name) + "(", false, false, true);
 			}
@@ -2700,7 +2700,7 @@ namespace CSharpToCPlusPlus
 				}
 				// A declaration-only member notes each parameter named like a reserved word of the
 				// target: it came escaped with '@' and is renamed.
-				if (isDeclarationOnly && StringExtensions.StartsWithChar(name, '@') && _g969._g981(name.Substring(1)))
+				if (isDeclarationOnly && StringExtensions.StartsWithChar(name, '@') && CppReservedWords.IsReserved(name.Substring(1)))
 				{
 					ConverterWarningsNotes.AddComment(CommentKind.Note, "The parameter " + name.Substring(1) + " was renamed since it is a keyword");
 				}

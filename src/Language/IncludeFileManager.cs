@@ -55,7 +55,7 @@ namespace Language
                         if (!referenced_types_by_file.ContainsKey(CppConversionHelper._g193)
                             || !referenced_types_by_file[CppConversionHelper._g193].ContainsKey(name_to_look_for))
                         {
-                            if (!_g969._g981(name_to_look_for)
+                            if (!CppReservedWords.IsReserved(name_to_look_for)
                                 && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
                                 && type_name != "var"
                                 && !LibraryTypeTables.VisualBasicTypes._g126(type_name.Replace("::", ".")))
@@ -90,7 +90,7 @@ namespace Language
                         && referenced_types_by_file[CppConversionHelper._g193].ContainsKey(name_to_look_for))
                         referenced_types_by_file[CppConversionHelper._g193].Remove(name_to_look_for);
                     if (!included_types.ContainsKey(name_to_look_for)
-                        && !_g969._g981(name_to_look_for)
+                        && !CppReservedWords.IsReserved(name_to_look_for)
                         && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
                         && !LibraryTypeTables.VisualBasicTypes._g126(type_name.Replace("::", ".")))
                         included_types.Add(name_to_look_for, null);
