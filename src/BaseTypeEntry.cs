@@ -73,7 +73,7 @@ internal class BaseTypeEntry
     {
         get
         {
-            ElvaLin_g2255 entry = cs2cpp_ClassesStructsInterfaces.CachedClassEntry(WrittenName, TypeArgumentCount);
+            ClassCacheEntry entry = cs2cpp_ClassesStructsInterfaces.CachedClassEntry(WrittenName, TypeArgumentCount);
             return entry != null && entry.IsStruct;
         }
     }

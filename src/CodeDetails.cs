@@ -5,7 +5,7 @@ using _g121 = BracketType;
 using _g1538 = TypeKind;
 using _g1679 = PrimitiveTypeCode;
 using Copyright_LorriVik_g470 = LineType;
-using Copyright_LorriVik_g2255 = ElvaLin_g2255;
+using Copyright_LorriVik_g2255 = ClassCacheEntry;
 using ConversionController = Language.ConversionController;
 using ConverterSettings = CSToCPlusPlus.ConverterSettings;
 using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
@@ -252,7 +252,7 @@ internal static class CodeDetails
         }
 
         Copyright_LorriVik_g2255 typeInfo;
-        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo._g2258 == _g1538.StructType;
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo.Kind == _g1538.StructType;
     }
 
     internal static bool IsEnum(string name)
@@ -263,7 +263,7 @@ internal static class CodeDetails
         }
 
         Copyright_LorriVik_g2255 typeInfo;
-        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo._g2258 == _g1538.EnumType;
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo.Kind == _g1538.EnumType;
     }
 
     /// <summary>
@@ -718,9 +718,9 @@ internal static class CodeDetails
                                                             var extendedType = self.Substring(typeStart, parameterEnd - typeStart).Trim();
                                                             if (!IdentifierHelper.IsIdentifier(extendedType))
                                                             {
-                                                                if (currentType.ElvaLin_g2185 == null)
-                                                                    currentType.ElvaLin_g2185 = new List<string>();
-                                                                currentType.ElvaLin_g2185.Add(extendedType);
+                                                                if (currentType.ExtendedTypes == null)
+                                                                    currentType.ExtendedTypes = new List<string>();
+                                                                currentType.ExtendedTypes.Add(extendedType);
                                                             }
                                                         }
                                                     }
@@ -817,7 +817,7 @@ internal static class CodeDetails
                                     else if (pass == _g1359.BaseClasses && LHS.Length > 0)
                                     {
                                         var baseClassInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
-                                        if (baseClassInfo != null && baseClassInfo._g2258 == _g1538.ClassType)
+                                        if (baseClassInfo != null && baseClassInfo.Kind == _g1538.ClassType)
                                         {
                                             AssemblyTypeHelper.RegisterMemberVariables(LHS, RHS);
                                             DeclaredClassRecords.RecordBaseClass(DeclarationScope.QualifiedTypeName, LHS);
@@ -850,7 +850,7 @@ internal static class CodeDetails
                                     var derivedClassInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                     if (derivedClassInfo != null)
                                     {
-                                        derivedClassInfo._g2257 = baseTypes;
+                                        derivedClassInfo.BaseInterfaces = baseTypes;
 
                                         if (LHS.Length > 0)
                                         {
@@ -866,7 +866,7 @@ internal static class CodeDetails
                                             {
                                                 RHSFullyQualified = SyntaxIdentification.GetQualifiedTypeName(LHS, 0);
                                             }
-                                            derivedClassInfo._g2256 = new BaseTypeEntry(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
+                                            derivedClassInfo.BaseClassReference = new BaseTypeEntry(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
                                             if (DeclarationScope._g1267) 
                                             { 
                                                 _g1808.RecordTypeName(LHS);
@@ -998,7 +998,7 @@ internal static class CodeDetails
                                                 var interfaceInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                                 if (interfaceInfo != null)
                                                 {
-                                                    interfaceInfo._g2257.Add(baseInterfaceCopy);
+                                                    interfaceInfo.BaseInterfaces.Add(baseInterfaceCopy);
                                                 }
                                                 if (DeclarationScope._g1267) 
                                                 { 
@@ -1218,7 +1218,7 @@ internal static class CodeDetails
         var typeInfo = cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(name);
         if (typeInfo != null)
         {
-            return typeInfo.ElvaLin_g2185;
+            return typeInfo.ExtendedTypes;
         }
         return null;
     }

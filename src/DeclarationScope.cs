@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using _g1 = CodeLanguage;
 using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
-using _g2294 = ElvaLin_g2255;
+using _g2294 = ClassCacheEntry;
 
 internal static class DeclarationScope
 {
@@ -342,7 +342,7 @@ internal static class DeclarationScope
                     if (typeInfo != null)
                     {
                         _typeScopes.Peek().BaseTypes.Add(qualifiedName);
-                        cs2cpp_ClassesStructsInterfaces.AddInterfaceNames(typeInfo._g2257, _typeScopes.Peek().BaseTypes);
+                        cs2cpp_ClassesStructsInterfaces.AddInterfaceNames(typeInfo.BaseInterfaces, _typeScopes.Peek().BaseTypes);
                     }
                     else
                     {

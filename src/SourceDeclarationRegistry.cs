@@ -12,7 +12,7 @@ using _g462 = CodeDetails.TypeBraceInfo;
 using _g1777 = DelegateTypeKey;
 using _g1981 = InheritedInterface;
 using _g1985 = KnownInterfaceList;
-using _g2294 = ElvaLin_g2255;
+using _g2294 = ClassCacheEntry;
 
 /// <summary>
 /// A static registry of the declarations found in the translated source, used to rewrite their

@@ -11,7 +11,7 @@ using StringParser = StringFunctions;
 using NumericConverter = Dorbevo.NumericConverter;
 using ConversionController = Language.ConversionController;
 using ConverterSettings = CSToCPlusPlus.ConverterSettings;
-using TypeEntry = ElvaLin_g2255;
+using TypeEntry = ClassCacheEntry;
 using ParameterDescriptor = MethodParameter;
 using PrimitiveTypeInfo = ArgumentTypeConverter;
 
@@ -2996,7 +2996,7 @@ internal static partial class SyntaxIdentification
 		bool found = cs2cpp_ClassesStructsInterfaces.ClassEntryExists(typeName, typeParameterCount, out typeEntry);
 		if (found)
 		{
-			return typeEntry.ElvaLin_g1495;
+			return typeEntry.FullName;
 		}
 		string qualifiedName = GetLibraryTypeName(LibraryTypeTables.CSharpTypes, typeName);
 		if (qualifiedName.Length > 0)

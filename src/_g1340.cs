@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using _g2294 = ElvaLin_g2255;
+using _g2294 = ClassCacheEntry;
 using _g1776 = MemberCategory;
 using _g1866 = RegisteredType;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ClassEntry = ElvaLin_g2255;
+using ClassEntry = ClassCacheEntry;
 using BaseTypeReference = BaseTypeEntry;
 using MemberVariableEntry = VariableDeclarationRecord;
 using MemberMethodEntry = MethodDeclarationRecord;

@@ -5,34 +5,34 @@ using _g1538 = TypeKind;
 /// <summary>
 /// A container name and full name with an optional list of type parameters.
 /// </summary>
-internal class ElvaLin_g2255 : IDeclaredType
+internal class ClassCacheEntry : IDeclaredType
 {
-    internal String _g1989;
-    internal String ElvaLin_g1495;
-    internal List<BaseTypeEntry> _g2257 = new List<BaseTypeEntry>();
-    internal BaseTypeEntry _g2256;
-    internal _g1538 _g2258;
-    internal List<String> _g2259;
-    internal bool ElvaLin_g2260;
-    internal int _g1496;
-    internal List<String> ElvaLin_g2185;
+    internal String SimpleName;
+    internal String FullName;
+    internal List<BaseTypeEntry> BaseInterfaces = new List<BaseTypeEntry>();
+    internal BaseTypeEntry BaseClassReference;
+    internal _g1538 Kind;
+    internal List<String> TypeParameters;
+    internal bool HasTypeParameters;
+    internal int TypeParamCount;
+    internal List<String> ExtendedTypes;
 
-    internal ElvaLin_g2255(String container, String fullName, _g1538 node, List<String> typeParameters)
+    internal ClassCacheEntry(String container, String fullName, _g1538 node, List<String> typeParameters)
     {
-        _g1989 = container;
-        ElvaLin_g1495 = fullName;
-        _g2258 = node;
-        _g2259 = typeParameters;
+        SimpleName = container;
+        FullName = fullName;
+        Kind = node;
+        TypeParameters = typeParameters;
         // A null list and an empty list are treated the same, both giving a type parameter count
         // of 0.
-        ElvaLin_g2260 = _g2259 != null && _g2259.Count > 0;
-        if (ElvaLin_g2260)
+        HasTypeParameters = TypeParameters != null && TypeParameters.Count > 0;
+        if (HasTypeParameters)
         {
-            _g1496 = _g2259.Count;
+            TypeParamCount = TypeParameters.Count;
         }
         else
         {
-            _g1496 = 0;
+            TypeParamCount = 0;
         }
     }
 
@@ -40,7 +40,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return _g1496;
+            return TypeParamCount;
         }
     }
 
@@ -48,20 +48,20 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return ElvaLin_g1495;
+            return FullName;
         }
     }
 
     /// <summary>
     /// The entry as the type cache (cs2cpp_ClassesStructsInterfaces) reads it: the simple and the
     /// fully qualified name, the kind, the number and names of its type parameters, its base class
-    /// (_g2256) and its interfaces (_g2257).
+    /// (BaseClassReference) and its interfaces (BaseInterfaces).
     /// </summary>
     internal String SimpleClassName
     {
         get
         {
-            return _g1989;
+            return SimpleName;
         }
     }
 
@@ -69,7 +69,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return ElvaLin_g1495;
+            return FullName;
         }
     }
 
@@ -77,7 +77,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return _g2258;
+            return Kind;
         }
     }
 
@@ -85,7 +85,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return _g2258 == _g1538.StructType;
+            return Kind == _g1538.StructType;
         }
     }
 
@@ -93,7 +93,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return _g1496;
+            return TypeParamCount;
         }
     }
 
@@ -101,7 +101,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return _g2259;
+            return TypeParameters;
         }
     }
 
@@ -109,7 +109,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return _g2256;
+            return BaseClassReference;
         }
     }
 
@@ -117,7 +117,7 @@ internal class ElvaLin_g2255 : IDeclaredType
     {
         get
         {
-            return _g2257;
+            return BaseInterfaces;
         }
     }
 }
