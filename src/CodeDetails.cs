@@ -356,7 +356,7 @@ internal static class CodeDetails
         var interfaceKey = "";
         var interfaceLines = new List<string>();
 
-        ConverterWarningsNotes.ShowWarningNoteTodoTasks = true;
+        ConverterWarningsNotes.SuppressWarningNoteTodoTasks = true;
         _g613.Clear();
 
         PreprocessorConditionTracker.Reset();
@@ -1146,7 +1146,7 @@ internal static class CodeDetails
         {
             // Always reset the shared flags and log elapsed time, even when the loop returns early
             // or throws.
-            ConverterWarningsNotes.ShowWarningNoteTodoTasks = false;
+            ConverterWarningsNotes.SuppressWarningNoteTodoTasks = false;
             DeclarationScope.IsAcquiringCodeDetails = false;
 
             // Snippets with no file name are logged under "snippet".

@@ -66,7 +66,7 @@ internal static class ConverterWarningsNotes
 		}
 	}
 
-	internal static bool ShowWarningNoteTodoTasks
+	internal static bool SuppressWarningNoteTodoTasks
 	{
 		set
 		{

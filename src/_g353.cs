@@ -499,7 +499,7 @@ internal static class _g353
 			}
 			catch
 			{
-				ConverterWarningsNotes.ShowWarningNoteTodoTasks = false;
+				ConverterWarningsNotes.SuppressWarningNoteTodoTasks = false;
 				ConverterWarningsNotes.AddCommentToExisting(output, _g1066.ToDo, "The following line could not be converted:");
 				output.Append(StringFunctions.NewLine + ConverterWarningsNotes.OriginalCodeText);
 			}
