@@ -71,8 +71,8 @@ internal static class StatementRewrites
 
 			// The index returned by this call moves i past the inserted lines before the
 			// rewritten text is stored, so the text goes to the line it now belongs to.
-			ConverterWarningsNotes.AddCurrentLinesToExistingList(lines, i, out int modifier);
-			i = modifier;
+			ConverterWarningsNotes.AddCurrentLinesToExistingList(lines, i, out int nextIndex);
+			i = nextIndex;
 
 			// The rewrite is written back even when no comment was found, which strips the
 			// trailing '\r'.
