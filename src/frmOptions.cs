@@ -1,12 +1,12 @@
 using System;
 using System.Windows.Forms;
 using CSToCPlusPlus;
-using ctlRenamingToken = CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500._g703;
-using ctlHeaderFileGuards = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p1001_p1150._g700;
-using ctlNativeEnumValueRenaming = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g681;
-using ctlNativePropertyOptions = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g684;
-using ctlNativeStringConversion = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g687;
-using ctlNativeStringLiterals = CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000._g690;
+using ctlRenamingToken = CSToCPlusPlusConverter.GUIEngine.ctlRenamingToken;
+using ctlHeaderFileGuards = CSToCPlusPlusConverter.GUIEngine.ctlHeaderFileGuards;
+using ctlNativeEnumValueRenaming = CSToCPlusPlusConverter.GUIEngine.ctlNativeEnumValueRenaming;
+using ctlNativePropertyOptions = CSToCPlusPlusConverter.GUIEngine.ctlNativePropertyOptions;
+using ctlNativeStringConversion = CSToCPlusPlusConverter.GUIEngine.ctlNativeStringConversion;
+using ctlNativeStringLiterals = CSToCPlusPlusConverter.GUIEngine.ctlNativeStringLiterals;
 
 internal class frmOptions : Form
 {

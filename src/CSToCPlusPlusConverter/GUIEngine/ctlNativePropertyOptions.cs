@@ -1,17 +1,17 @@
 using Microsoft.VisualBasic;
 using CSToCPlusPlus;
 
-namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
+namespace CSToCPlusPlusConverter.GUIEngine
 {
 	/// <summary>
 	/// Options panel for native property naming and the related property flags.
 	/// </summary>
-	internal class _g684 : System.Windows.Forms.UserControl
+	internal class ctlNativePropertyOptions : System.Windows.Forms.UserControl
 	{
 
 	#region Constructors
 
-		public _g684()
+		public ctlNativePropertyOptions()
 		{
 
 			// This call is required by the Windows.Forms Designer.

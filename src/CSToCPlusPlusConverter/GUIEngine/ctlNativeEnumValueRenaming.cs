@@ -2,18 +2,18 @@ using Microsoft.VisualBasic;
 using System;
 using CSToCPlusPlus;
 
-namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
+namespace CSToCPlusPlusConverter.GUIEngine
 {
 	/// <summary>
 	/// Options panel for enum value renaming; the constructor shows the stored settings and BaseType
 	/// writes the three check boxes back.
 	/// </summary>
-	internal class _g681 : System.Windows.Forms.UserControl
+	internal class ctlNativeEnumValueRenaming : System.Windows.Forms.UserControl
 	{
 
 	#region Constructors
 
-		public _g681()
+		public ctlNativeEnumValueRenaming()
 		{
 
 			// This call is required by the Windows.Forms Designer.

@@ -2,17 +2,17 @@ using Microsoft.VisualBasic;
 using System;
 using CSToCPlusPlus;
 
-namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
+namespace CSToCPlusPlusConverter.GUIEngine
 {
 	/// <summary>
 	/// Options panel for the string literal macro choice.
 	/// </summary>
-	internal class _g690 : System.Windows.Forms.UserControl
+	internal class ctlNativeStringLiterals : System.Windows.Forms.UserControl
 	{
 
 	#region Constructors
 
-		public _g690()
+		public ctlNativeStringLiterals()
 		{
 
 			// This call is required by the Windows.Forms Designer.

@@ -1,17 +1,17 @@
 using Microsoft.VisualBasic;
 using System;
 
-namespace CSToCPlusPlusConverter.GUIEngine._p1401_p1600._p1401_p1500
+namespace CSToCPlusPlusConverter.GUIEngine
 {
 	/// <summary>
 	/// Options panel for the renaming token text and whether it is placed as a prefix or a suffix.
 	/// </summary>
-	internal class _g703 : System.Windows.Forms.UserControl
+	internal class ctlRenamingToken : System.Windows.Forms.UserControl
 	{
 
 	#region Constructors
 
-		public _g703()
+		public ctlRenamingToken()
 		{
 
 			// This call is required by the Windows.Forms Designer.

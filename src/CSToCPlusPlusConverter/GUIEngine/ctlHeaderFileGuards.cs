@@ -2,18 +2,18 @@ using Microsoft.VisualBasic;
 using System;
 using CSToCPlusPlus;
 
-namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p1001_p1150
+namespace CSToCPlusPlusConverter.GUIEngine
 {
 	/// <summary>
 	/// Options panel for header guard style, with prefix and suffix used only for the #ifndef
 	/// style.
 	/// </summary>
-	internal class _g700 : System.Windows.Forms.UserControl
+	internal class ctlHeaderFileGuards : System.Windows.Forms.UserControl
 	{
 
 	#region Constructors
 
-		public _g700()
+		public ctlHeaderFileGuards()
 		{
 
 			// This call is required by the Windows.Forms Designer.

@@ -2,17 +2,17 @@ using Microsoft.VisualBasic;
 using System;
 using CSToCPlusPlus;
 
-namespace CSToCPlusPlusConverter.GUIEngine._p902_p1600._p902_p1000
+namespace CSToCPlusPlusConverter.GUIEngine
 {
 	/// <summary>
 	/// Options panel that chooses the native string type from two stored flags.
 	/// </summary>
-	internal class _g687 : System.Windows.Forms.UserControl
+	internal class ctlNativeStringConversion : System.Windows.Forms.UserControl
 	{
 
 	#region Constructors
 
-		public _g687()
+		public ctlNativeStringConversion()
 		{
 
 			// This call is required by the Windows.Forms Designer.
