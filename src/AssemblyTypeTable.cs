@@ -137,7 +137,7 @@ internal class AssemblyTypeTable
     /// </summary>
     internal bool IsInterface(string typeName)
     {
-        return DeclarationLineParser._g521(typeName, GetInterfaceShapes(typeName));
+        return DeclarationLineParser.ContainsInterfaceShape(typeName, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
@@ -146,7 +146,7 @@ internal class AssemblyTypeTable
     /// </summary>
     internal bool FindMethodDeclaringType(string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf)
     {
-        return DeclarationLineParser._g79(false, typeName, typeArguments, typeParameterCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, skipSelf, GetInterfaceShapes(typeName));
+        return DeclarationLineParser.FindMethodDeclaringType(false, typeName, typeArguments, typeParameterCount, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, skipSelf, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ internal class AssemblyTypeTable
     /// </summary>
     internal bool FindEventDeclaringType(string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf)
     {
-        return DeclarationLineParser.ElvaLin_g80(false, typeName, memberName, typeParameterCount, out declaringType, skipSelf, GetInterfaceShapes(typeName));
+        return DeclarationLineParser.FindEventDeclaringType(false, typeName, memberName, typeParameterCount, out declaringType, skipSelf, GetInterfaceShapes(typeName));
     }
 
     /// <summary>
@@ -470,7 +470,7 @@ internal class AssemblyTypeTable
                 if (parameterTypes == null)
                     parameterTypes = new List<string>();
 
-                parameterTypes.Add(DeclarationLineParser._g518(parameterType, parameterArguments, parameterSuffix, isGeneric, parameterIndex, argumentIndex));
+                parameterTypes.Add(DeclarationLineParser.GetParameterTypeKey(parameterType, parameterArguments, parameterSuffix, isGeneric, parameterIndex, argumentIndex));
             }
 
             shape.AddMemberSignature(method.Name, parameters.Length, parameterTypes, GetShapeTypeName(method.ReturnType));

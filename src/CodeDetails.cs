@@ -531,7 +531,7 @@ internal static class CodeDetails
                     // the rest of the loop is skipped.
                     if (inInterface)
                     {
-                        if (DeclarationLineParser.ElvaLin_g480(self))
+                        if (DeclarationLineParser.IsEventDeclaration(self))
                         {
                             isEventDeclaration = true;
                             if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
@@ -545,7 +545,7 @@ internal static class CodeDetails
                             isMethodHeader = true;
                             if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                if (!DeclarationLineParser._g484(self) && !DeclarationLineParser._g483(self))
+                                if (!DeclarationLineParser.IsRefReturnMember(self) && !DeclarationLineParser._g483(self))
                                 {
                                     DeclarationScope.EnterMethod(self);
                                     SourceDeclarationRegistry._g2347(ref self, interfaceKey, interfaceLines);
@@ -589,13 +589,13 @@ internal static class CodeDetails
                         // depth restarts at zero for the braces that follow.
                         if (isExpressionBodied)
                         {
-                            kind = DeclarationLineParser.ElvaLin_g480(self) ? Copyright_LorriVik_g470.EventDeclaration : Copyright_LorriVik_g470.FieldDeclaration;
+                            kind = DeclarationLineParser.IsEventDeclaration(self) ? Copyright_LorriVik_g470.EventDeclaration : Copyright_LorriVik_g470.FieldDeclaration;
                             inMethod = true;
                             Curly = 0;
                         }
                         else
                         {
-                            kind = DeclarationLineParser._g474(self, isMultiLineStatement, DeclarationScope.GetInnermostTypeName());
+                            kind = DeclarationLineParser.GetLineType(self, isMultiLineStatement, DeclarationScope.GetInnermostTypeName());
 
                             if (kind == Copyright_LorriVik_g470.ShortHandProperty && ConversionController.IsNative)
                             {
@@ -630,7 +630,7 @@ internal static class CodeDetails
                             }
                             break;
                         case Copyright_LorriVik_g470.DelegateDeclaration:
-                            var delegateName = DeclarationLineParser._g499(self);
+                            var delegateName = DeclarationLineParser.GetMethodName(self);
                             if (delegateName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 if (DeclarationScope._g1267) { _g1808.RecordTypeName(delegateName); }
@@ -644,7 +644,7 @@ internal static class CodeDetails
                         case Copyright_LorriVik_g470.MethodHeader:
                             // Headers for which these checks hold are normalised but never enter
                             // method mode and record nothing.
-                            if (DeclarationLineParser._g483(self) || DeclarationLineParser._g484(self))
+                            if (DeclarationLineParser._g483(self) || DeclarationLineParser.IsRefReturnMember(self))
                             {
                                 if (kind == Copyright_LorriVik_g470.MethodHeader)
                                 {
@@ -672,9 +672,9 @@ internal static class CodeDetails
 
                                 if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    var returnDataTypeExpression = DeclarationLineParser._g512(self);
+                                    var returnDataTypeExpression = DeclarationLineParser.GetMemberName(self);
 
-                                    if (!DeclarationLineParser._g492(self) && DeclarationLineParser._g487(self))
+                                    if (!DeclarationLineParser.IsPrivateOrUnspecified(self) && DeclarationLineParser.IsIndexer(self))
                                     {
                                         var closingBracket = self.LastIndexOf(']');
                                         if (closingBracket > -1)
@@ -683,8 +683,8 @@ internal static class CodeDetails
                                             if (openingBracket > -1)
                                             {
                                                 int attribute_start_index, attribute_end_index;
-                                                DeclarationLineParser._g506(self, true, out attribute_start_index, out attribute_end_index);
-                                                string attributeString = DeclarationLineParser._g509(self);
+                                                DeclarationLineParser.CountParameters(self, true, out attribute_start_index, out attribute_end_index);
+                                                string attributeString = DeclarationLineParser.GetDeclaredType(self);
                                                 IndexerRecorder.RecordIndexer(attribute_start_index, attribute_end_index, returnDataTypeExpression, attributeString, false);
                                             }
                                         }
@@ -699,12 +699,12 @@ internal static class CodeDetails
                                         var isConstructor = returnDataTypeExpression == DeclarationScope.GetInnermostTypeName();
                                         if (!isConstructor)
                                         {
-                                            if (ConversionController.IsNative && DeclarationLineParser._g489(self))
+                                            if (ConversionController.IsNative && DeclarationLineParser.IsOperator(self))
                                             {
                                                 var currentType = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                                 if (currentType != null)
                                                 {
-                                                    var parameterEnd = DeclarationLineParser._g504(self);
+                                                    var parameterEnd = DeclarationLineParser.FindParameterListOpenParen(self);
                                                     if (parameterEnd > -1)
                                                     {
                                                         var keywordIndex = StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Operator, 0, false, true, false);
@@ -729,9 +729,9 @@ internal static class CodeDetails
 
                                             var startsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
 
-                                            var attributeString2 = DeclarationLineParser._g509(self);
+                                            var attributeString2 = DeclarationLineParser.GetDeclaredType(self);
                                             int attribute_start_index2, attribute_end_index2;
-                                            DeclarationLineParser._g506(self, false, out attribute_start_index2, out attribute_end_index2);
+                                            DeclarationLineParser.CountParameters(self, false, out attribute_start_index2, out attribute_end_index2);
                                             DeclaredClassRecords.RecordStaticMethod(returnDataTypeExpression, DeclarationScope.QualifiedTypeName, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
                                         }
                                     }
@@ -746,7 +746,7 @@ internal static class CodeDetails
                             }
                             break;
                         case Copyright_LorriVik_g470.ClassHeader:
-                            var className = DeclarationLineParser.ElvaLin_g495(self);
+                            var className = DeclarationLineParser.GetClassName(self);
                             List<string> classGenericParameters; Dictionary<string, List<string>> classGenericConstraints;
                             CSharpConverter.GetGenericParametersAndConstraints(self, out classGenericParameters, out classGenericConstraints);
                             if (className.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
@@ -770,7 +770,7 @@ internal static class CodeDetails
                             string LHS, RHS;
                             List<BaseTypeEntry> baseTypes;
                             List<string> typeArguments, interfaceNames;
-                            DeclarationLineParser._g516(self, _g1538.ClassType, out LHS, out baseTypes, out RHS, out typeArguments, out interfaceNames);
+                            DeclarationLineParser.ParseBaseList(self, _g1538.ClassType, out LHS, out baseTypes, out RHS, out typeArguments, out interfaceNames);
                             if (className.Length > 0)
                             {
                                 if (interfaceNames != null)
@@ -898,7 +898,7 @@ internal static class CodeDetails
                             break;
 
                         case Copyright_LorriVik_g470.StructureHeader:
-                            var structName = DeclarationLineParser._g496(self);
+                            var structName = DeclarationLineParser.GetStructName(self);
                             if (structName.Length > 0)
                             {
                                 List<string> structGenericParameters; Dictionary<string, List<string>> structGenericConstraints;
@@ -941,7 +941,7 @@ internal static class CodeDetails
                             inInterface = true;
 
                             bool interfaceFlag;
-                            interfaceName = DeclarationLineParser._g497(self, out interfaceFlag, interfaceLines);
+                            interfaceName = DeclarationLineParser.GetInterfaceName(self, out interfaceFlag, interfaceLines);
                             if (interfaceName.Length > 0)
                             {
                                 var interfaceScope = DeclarationScope.QualifiedTypeName;
@@ -967,7 +967,7 @@ internal static class CodeDetails
                                     string interfaceBaseName, interfaceBaseExpression;
                                     List<BaseTypeEntry> interfaceBaseTypes;
                                     List<string> interfaceTypeArguments, interfaceInterfaces;
-                                    DeclarationLineParser._g516(self, _g1538.InterfaceType, out interfaceBaseName, out interfaceBaseTypes, out interfaceBaseExpression, out interfaceTypeArguments, out interfaceInterfaces);
+                                    DeclarationLineParser.ParseBaseList(self, _g1538.InterfaceType, out interfaceBaseName, out interfaceBaseTypes, out interfaceBaseExpression, out interfaceTypeArguments, out interfaceInterfaces);
                                     if (interfaceBaseTypes != null)
                                     {
                                         foreach (var baseInterface in interfaceBaseTypes)
@@ -1012,7 +1012,7 @@ internal static class CodeDetails
                             break;
                         case Copyright_LorriVik_g470.EnumHeader:
                             inEnum = true;
-                            enumName = DeclarationLineParser._g498(self);
+                            enumName = DeclarationLineParser.GetEnumName(self);
                             if (enumName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 if (DeclarationScope._g1267) { _g1808.RecordTypeName(enumName); }
@@ -1032,8 +1032,8 @@ internal static class CodeDetails
                                 // Enums with the listed modifier, or declared inside a type
                                 // without the second condition, are stored per scope as nested;
                                 // others are stored by fully qualified name.
-                                if (DeclarationLineParser.ElvaLin_g490(self) == CSharpKeywords.Private
-                                    || (typeStack.Count > 0 && !DeclarationLineParser._g491(self)))
+                                if (DeclarationLineParser.GetAccessModifier(self) == CSharpKeywords.Private
+                                    || (typeStack.Count > 0 && !DeclarationLineParser.HasAccessModifier(self)))
                                 {
                                     AddNestedEnum(enumName, enumType, isEnumFlags);
                                 }
@@ -1073,10 +1073,10 @@ internal static class CodeDetails
                             if (pass == _g1359.Members)
                             {
                                 string eventName, eventType;
-                                DeclarationLineParser._g527(self, out eventName, out eventType);
+                                DeclarationLineParser.ParseEventDeclaration(self, out eventName, out eventType);
                                 if (eventName.Length > 0)
                                 {
-                                    var eventModifier = DeclarationLineParser.ElvaLin_g490(self);
+                                    var eventModifier = DeclarationLineParser.GetAccessModifier(self);
                                     // The registry keeps the event's delegate type and its type
                                     // arguments apart.
                                     string eventTypeName, eventTypeArguments;
@@ -1100,7 +1100,7 @@ internal static class CodeDetails
                             DeclarationConverter.ConvertUsingDirective(ref self, imports, aliases, out usingText1, out usingFlag1);
                             break;
                         case Copyright_LorriVik_g470.NamespaceStatement:
-                            var namespaceName = DeclarationLineParser._g511(self);
+                            var namespaceName = DeclarationLineParser.GetNamespaceName(self);
                             DeclarationScope.EnterNamespace(namespaceName);
                             namespaceStack.Push(new NamespaceBraceInfo());
                             break;

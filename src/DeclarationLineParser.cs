@@ -13,7 +13,7 @@ internal static class DeclarationLineParser
 {
 	#region Fields
 
-    internal const string _g472 = "AnonymousMethod";
+    internal const string AnonymousMethodMarker = "AnonymousMethod";
 
 	#endregion
 
@@ -23,7 +23,7 @@ internal static class DeclarationLineParser
     /// Scans every line of a block and returns false as soon as one line has a construct this phase
     /// rejects. Returns true when a line passes on its own or when all lines are checked.
     /// </summary>
-    internal static bool _g473(string block, string directive)
+    internal static bool IsStatementBlock(string block, string directive)
 	{
         List<string> listLines = new List<string>();
         listLines.AddRange(StringFunctions.SplitLines(block));
@@ -53,14 +53,14 @@ internal static class DeclarationLineParser
                 // Comment lines are skipped; every other line must pass the checks below.
                 if (!OrdinalStringExtensions.StartsWithOrdinal(line, "//"))
                 {
-                    if (_g491(line))
+                    if (HasAccessModifier(line))
                     {
                         return false;
                     }
 
                     // The first control statement ends the scan with success, so lines after it
                     // are never checked.
-                    if (_g501(line))
+                    if (IsControlStatement(line))
                     {
                         return true;
                     }
@@ -70,7 +70,7 @@ internal static class DeclarationLineParser
                     CodeLineHelper.SplitComment(ref line, out access);
                     // The block lines and current index decide whether this line opens a block; an
                     // empty class name turns off constructor matching in FindBlockEnd.
-                    ElvaLin_g470 symbol = _g474(line, BlockLineHelper.HasOpenCurlyBracket(line, listLines, i), "");
+                    ElvaLin_g470 symbol = GetLineType(line, BlockLineHelper.HasOpenCurlyBracket(line, listLines, i), "");
                     if (symbol == ElvaLin_g470.FieldDeclaration)
                     {
                         // A field declaration that holds any of these keywords makes the block
@@ -113,7 +113,7 @@ internal static class DeclarationLineParser
     /// otherwise only the one-line member kinds are. The tests run in order and the first match
     /// wins, so moving a test changes the result for lines that match more than one.
     /// </summary>
-    internal static ElvaLin_g470 _g474(string line, bool opensBlock, string className)
+    internal static ElvaLin_g470 GetLineType(string line, bool opensBlock, string className)
 	{
         // The line is normalised in place before any keyword search, and every later index depends
         // on it.
@@ -122,26 +122,26 @@ internal static class DeclarationLineParser
         if (opensBlock)
         {
             //Class, Struct, Interface, Namespace
-            if (_g476(line))
+            if (IsClassHeader(line))
             {
                 return ElvaLin_g470.ClassHeader;
             }
 
-            if (_g477(line))
+            if (IsStructHeader(line))
             {
                 return ElvaLin_g470.StructureHeader;
             }
-            if (_g478(line))
+            if (IsInterfaceHeader(line))
             {
                 return ElvaLin_g470.InterfaceHeader;
             }
             // Events are tested before enums and namespaces, so a line with the event keyword is
             // an event header even when other keywords follow.
-            if ((ElvaLin_g480(line)))
+            if ((IsEventDeclaration(line)))
             {
                 return ElvaLin_g470.ExplicitEventHeader;
             }
-            if (_g479(line))
+            if (IsEnumHeader(line))
             {
                 return ElvaLin_g470.EnumHeader;
             }
@@ -151,7 +151,7 @@ internal static class DeclarationLineParser
             }
             // Method headers are tested after every type keyword, because FindBlockEnd returns true for
             // most lines that hold a space.
-            if (_g482(line, className))
+            if (IsMethodHeader(line, className))
             {
                 return ElvaLin_g470.MethodHeader;
             }
@@ -165,7 +165,7 @@ internal static class DeclarationLineParser
         {
             // Events are tested first, so an event line with '=' or '(' never reaches the field
             // checks below.
-            if ((ElvaLin_g480(line)))
+            if ((IsEventDeclaration(line)))
             {
                 return ElvaLin_g470.EventDeclaration;
             }
@@ -185,7 +185,7 @@ internal static class DeclarationLineParser
             {
                 return ElvaLin_g470.APIDeclaration;
             }
-            else if (_g481(line))
+            else if (IsDelegateDeclaration(line))
             {
                 return ElvaLin_g470.DelegateDeclaration;
             }
@@ -258,7 +258,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// True only for the four type header kinds; namespace and method headers count as false.
     /// </summary>
-    internal static bool ElvaLin_g475(ElvaLin_g470 symbol)
+    internal static bool IsTypeHeader(ElvaLin_g470 symbol)
     {
         switch (symbol)
         {
@@ -277,7 +277,7 @@ internal static class DeclarationLineParser
     /// Finds the class keyword as a whole word, but rejects it after ':', so a line like "where T :
     /// class" is not a class header.
     /// </summary>
-    internal static bool _g476(string line)
+    internal static bool IsClassHeader(string line)
 	{
         int indexEqualsClassKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class, 0, false, true, false);
         if (indexEqualsClassKeyword > -1)
@@ -293,7 +293,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Same check as for classes: "where T : struct" is not a struct header.
     /// </summary>
-    internal static bool _g477(string line)
+    internal static bool IsStructHeader(string line)
 	{
         int indexEqualsStructKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct, 0, false, true, false);
         if (indexEqualsStructKeyword > -1)
@@ -310,7 +310,7 @@ internal static class DeclarationLineParser
     /// Unlike class and struct there is no ':' check, so any line with the interface keyword
     /// matches.
     /// </summary>
-    internal static bool _g478(string line)
+    internal static bool IsInterfaceHeader(string line)
     {
         int indexEqualsInterfaceKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface, 0, false, true, false);
         if (indexEqualsInterfaceKeyword > -1)
@@ -320,7 +320,7 @@ internal static class DeclarationLineParser
         return false;
     }
 
-    internal static bool _g479(string line)
+    internal static bool IsEnumHeader(string line)
 	{
         int indexEqualsEnumKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Enum, 0, false, true, false);
         if (indexEqualsEnumKeyword > -1)
@@ -333,7 +333,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Any whole word match of the event keyword counts, wherever it is in the line.
     /// </summary>
-    internal static bool ElvaLin_g480(string line)
+    internal static bool IsEventDeclaration(string line)
     {
         int indexEqualsEventKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Event, 0, false, true, false);
         if (indexEqualsEventKeyword > -1)
@@ -343,7 +343,7 @@ internal static class DeclarationLineParser
         return false;
     }
 
-    internal static bool _g481(string line)
+    internal static bool IsDelegateDeclaration(string line)
 	{
         int indexEqualsDelegateKeyword = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Delegate, 0, false, true, false);
         if (indexEqualsDelegateKeyword > -1)
@@ -406,7 +406,7 @@ internal static class DeclarationLineParser
     /// Tells whether a block opening line is a method header. A parenthesis with no space before it
     /// means a constructor, destructor or plain call, so the class name decides.
     /// </summary>
-    internal static bool _g482(string line, string className)
+    internal static bool IsMethodHeader(string line, string className)
 	{
         int indexLeftParen = StringFunctions.IndexOfOutsideLiterals(line, '(', 0, false);
 
@@ -443,7 +443,7 @@ internal static class DeclarationLineParser
                     {
                         return true;
                     }
-                    else if (_g501(line))
+                    else if (IsControlStatement(line))
                     {
                         return false;
                     }
@@ -516,7 +516,7 @@ internal static class DeclarationLineParser
     /// Looks for the _g2139 keyword only before the first '(', so the same keyword inside the
     /// parameter list does not count.
     /// </summary>
-    internal static bool _g484(string line)
+    internal static bool IsRefReturnMember(string line)
     {
         int indexLeftParen = line.IndexOf('(');
         if (indexLeftParen > -1)
@@ -543,7 +543,7 @@ internal static class DeclarationLineParser
     /// Removes the _g2139 keyword (and _g2138 after it when present) from a local or return, and
     /// records one RefReturnLocalOrMethodCall note each time.
     /// </summary>
-    internal static void ElvaLin_g485(ref string line)
+    internal static void RemoveRefKeywords(ref string line)
     {
         // The two keyword form is tested first; in the reverse order the single keyword test would
         // match it and leave _g2138 on the line.
@@ -582,7 +582,7 @@ internal static class DeclarationLineParser
     /// A throw keyword with any text before it is a throw expression; a statement that starts with
     /// throw is left alone.
     /// </summary>
-    internal static void _g486(string line)
+    internal static void ReportThrowExpression(string line)
     {
         // Throw expression statement is not usable in C++
         int indexThrowExpression = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Throw, 0, false, true, false);
@@ -599,7 +599,7 @@ internal static class DeclarationLineParser
     /// An indexer is found by the _g2147 keyword written directly before '['; a space between them
     /// is not matched.
     /// </summary>
-    internal static bool _g487(string line)
+    internal static bool IsIndexer(string line)
     {
         bool isIndexer = (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "[", 0, false, true, false) > -1);
         return isIndexer;
@@ -608,7 +608,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// True when the line does not contain the _g2157 keyword.
     /// </summary>
-    internal static bool _g488(string line)
+    internal static bool IsNotVoid(string line)
     {
         return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Void, 0, false, true, false) == -1;
     }
@@ -637,7 +637,7 @@ internal static class DeclarationLineParser
         return false;
 	}
 
-    internal static bool _g489(string line)
+    internal static bool IsOperator(string line)
 	{
         // look for an expression-bodied member
         return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Operator, 0, false, true, false) > -1;
@@ -650,7 +650,7 @@ internal static class DeclarationLineParser
     /// word parts except the last one: "_g2134 _g2136" is never returned, because the plain _g2134
     /// test above always matches it first.
     /// </summary>
-    internal static string ElvaLin_g490(string line)
+    internal static string GetAccessModifier(string line)
     {
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true, false) > -1)
         {
@@ -682,7 +682,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// True when the line holds any of the four access modifier keywords; CombineLinesUntilClosingBrace rejects such lines.
     /// </summary>
-    internal static bool _g491(string line)
+    internal static bool HasAccessModifier(string line)
     {
         return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true, false) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected, 0, false, true, false) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Internal, 0, false, true, false) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private, 0, false, true, false) > -1;
     }
@@ -690,9 +690,9 @@ internal static class DeclarationLineParser
     /// <summary>
     /// True when there is no access modifier or the modifier is _g2134.
     /// </summary>
-    internal static bool _g492(string line)
+    internal static bool IsPrivateOrUnspecified(string line)
     {
-        string symbol = ElvaLin_g490(line);
+        string symbol = GetAccessModifier(line);
         if (symbol.Length == 0)
         {
             return true;
@@ -709,7 +709,7 @@ internal static class DeclarationLineParser
     /// Finds the first ':' that starts a base list. A colon is skipped when the name before it is
     /// qualified or when the word before that name is _g2158, as in a constraint clause.
     /// </summary>
-    internal static int _g493(string line)
+    internal static int FindBaseListColon(string line)
     {
         int indexcolon = -1;
         while ((indexcolon = StringFunctions.IndexOfOutsideLiterals(line, ':', indexcolon + 1, false)) > -1)
@@ -730,7 +730,7 @@ internal static class DeclarationLineParser
     /// Gives the last name before the first '=', or before a trailing ';' when there is no '='; for
     /// "int x = 5;" that is x.
     /// </summary>
-    internal static string _g494(string line)
+    internal static string GetVariableName(string line)
     {
         int indexEqualAssignmentOperator = StringFunctions.IndexOfOutsideLiterals(line, '=', 0, false);
         if (indexEqualAssignmentOperator > -1)
@@ -744,7 +744,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Returns the name after the class keyword plus a space; a generic suffix is left to _g974.
     /// </summary>
-    internal static string ElvaLin_g495(string line)
+    internal static string GetClassName(string line)
 	{
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Class + " ", 0, false, true, false) > -1)
         {
@@ -754,7 +754,7 @@ internal static class DeclarationLineParser
         return "";
 	}
 
-    internal static string _g496(string line)
+    internal static string GetStructName(string line)
 	{
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Struct + " ", 0, false, true, false) > -1)
         {
@@ -764,7 +764,7 @@ internal static class DeclarationLineParser
         return "";
 	}
 
-    internal static string _g497(string line)
+    internal static string GetInterfaceName(string line)
     {
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) > -1)
         {
@@ -777,7 +777,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Also reports whether '&lt;' follows the name right away, without a space.
     /// </summary>
-    internal static string _g497(string line, out bool isGeneric)
+    internal static string GetInterfaceName(string line, out bool isGeneric)
     {
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) > -1)
         {
@@ -801,7 +801,7 @@ internal static class DeclarationLineParser
     /// Same as above, and adds each trimmed type parameter to the caller's list; the list is not
     /// cleared first.
     /// </summary>
-    internal static string _g497(string line, out bool isGeneric, List<string> typeParameters)
+    internal static string GetInterfaceName(string line, out bool isGeneric, List<string> typeParameters)
     {
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Interface + " ", 0, false, true, false) > -1)
         {
@@ -836,7 +836,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Gives the last name before the first top level ':', or of the whole line when there is none.
     /// </summary>
-    internal static string _g498(string line)
+    internal static string GetEnumName(string line)
 	{
         int indexColon = StringFunctions.IndexOfOutsideLiterals(line, ':', 0, false);
         if (indexColon > -1)
@@ -853,7 +853,7 @@ internal static class DeclarationLineParser
     /// Gives the method name before the last parenthesised list, skipping a generic argument list
     /// such as "Foo&lt;T&gt;(x)" to give Foo.
     /// </summary>
-    internal static string _g499(string line)
+    internal static string GetMethodName(string line)
     {
         int indexOfLastRightParen = line.LastIndexOf(')');
         if (indexOfLastRightParen == -1)
@@ -880,7 +880,7 @@ internal static class DeclarationLineParser
     /// Returns the generic argument list before the last parameter list, '&lt;' and '&gt;'
     /// included; "Foo&lt;T,U&gt;(x)" gives "&lt;T,U&gt;". Returns "" when there is none.
     /// </summary>
-    internal static string ElvaLin_g500(string line)
+    internal static string GetMethodTypeParameters(string line)
 	{
         //find final right paren then backtrack through to find final left paren
         int indexOfLastRightParen = line.LastIndexOf(')');
@@ -906,7 +906,7 @@ internal static class DeclarationLineParser
     /// True when the line starts a control statement or a block accessor; these lines are not
     /// classified as declarations.
     /// </summary>
-    internal static bool _g501(string line)
+    internal static bool IsControlStatement(string line)
 	{
         // need to test if potential method call is actually a control statement
         // example: if ( something )
@@ -959,7 +959,7 @@ internal static class DeclarationLineParser
     /// Decides whether a "+=" line subscribes an event handler, not adding numbers. A subscription
     /// through the _g2163 keyword is checked first, then a plain "+=".
     /// </summary>
-    internal static bool _g502(string line, bool assumeHandler)
+    internal static bool IsEventSubscription(string line, bool assumeHandler)
 	{
         if (StringFunctions.IndexOfOutsideLiterals(line, "+=", 0, false, true, false) == -1)
         {
@@ -1079,7 +1079,7 @@ internal static class DeclarationLineParser
                 {
                     return true;
                 }
-                if (OrdinalStringExtensions.StartsWithOrdinal(assigned, _g472))
+                if (OrdinalStringExtensions.StartsWithOrdinal(assigned, AnonymousMethodMarker))
                 {
                     return true;
                 }
@@ -1098,9 +1098,9 @@ internal static class DeclarationLineParser
 	}
 
     /// <summary>
-    /// Same as _g502 for "-=", with no assumeHandler option and no name pattern check.
+    /// Same as IsEventSubscription for "-=", with no assumeHandler option and no name pattern check.
     /// </summary>
-    internal static bool _g503(string line)
+    internal static bool IsEventUnsubscription(string line)
     {
         if (StringFunctions.IndexOfOutsideLiterals(line, "-=", 0, false, true, false) == -1)
         {
@@ -1130,7 +1130,7 @@ internal static class DeclarationLineParser
             if (indexlparen > -1)
             {
                 // The contents come from the open parenthesis alone, not from a closing index as
-                // in _g502.
+                // in IsEventSubscription.
                 string contains = StringFunctions.GetBracketContents(line, indexlparen, _g121.Round).Trim();
                 if (contains.Length > 0)
                 {
@@ -1183,7 +1183,7 @@ internal static class DeclarationLineParser
                     return false;
                 }
                 string assigned = line.Substring(indexMinusPure + 2).Trim();
-                if (OrdinalStringExtensions.StartsWithOrdinal(assigned, _g472))
+                if (OrdinalStringExtensions.StartsWithOrdinal(assigned, AnonymousMethodMarker))
                 {
                     return true;
                 }
@@ -1205,7 +1205,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Gives the index of the first top level '(' that is not inside curly braces, or -1.
     /// </summary>
-    internal static int _g504(string line)
+    internal static int FindParameterListOpenParen(string line)
     {
         if (IsShortHandProperty(line))
         {
@@ -1230,9 +1230,9 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Gives the trimmed text between the first top level parentheses, or "" when one is missing.
     /// </summary>
-    internal static string ElvaLin_g505(string line)
+    internal static string GetParameterList(string line)
     {
-        int indexleftNameParen = _g504(line);
+        int indexleftNameParen = FindParameterListOpenParen(line);
         if (indexleftNameParen > -1)
         {
             int indexrightNameParen = StringFunctions.FindClosingBracket(line, indexleftNameParen, _g121.Round);
@@ -1248,7 +1248,7 @@ internal static class DeclarationLineParser
     /// Counts the parameters of a method, or of an indexer between "this[" and "]". A parameter
     /// with '=' has a default value and is not required.
     /// </summary>
-    internal static void _g506(string line, bool isIndexer, out int parameterCount, out int requiredParameterCount)
+    internal static void CountParameters(string line, bool isIndexer, out int parameterCount, out int requiredParameterCount)
     {
         parameterCount = 0;
         requiredParameterCount = 0;
@@ -1312,7 +1312,7 @@ internal static class DeclarationLineParser
     /// Looks for get and set accessors from the line after index on; each found index is given
     /// through the out values.
     /// </summary>
-    internal static void _g507(List<string> lines, int index, out bool hasGetter, out bool hasSetter, out int getterIndex, out int setterIndex)
+    internal static void FindAccessorLines(List<string> lines, int index, out bool hasGetter, out bool hasSetter, out int getterIndex, out int setterIndex)
 	{
         if (BlockLineHelper.FindLineInBlock(lines, CSharpKeywords.Get, index + 1, false, false, out getterIndex, "", false))
         {
@@ -1336,7 +1336,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Any "=&gt;" marks a lambda; the note recorded depends on _g378.
     /// </summary>
-    internal static bool _g508(string line)
+    internal static bool ReportLambda(string line)
 	{
         if (StringFunctions.IndexOfOutsideLiterals(line, "=>", 0, false, true, false) > -1)
         {
@@ -1357,7 +1357,7 @@ internal static class DeclarationLineParser
     /// Gives the type of a member declaration after its modifiers, with generic and array suffixes.
     /// Returns "" for a _g2157 line, a destructor or a method.
     /// </summary>
-    internal static string _g509(string line)
+    internal static string GetDeclaredType(string line)
     {
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Void, 0, false, true, false) > -1)
         {
@@ -1447,7 +1447,7 @@ internal static class DeclarationLineParser
     /// Both values come from the trimmed line: no "get;" sets hasNoGetter and stops; "get;" without
     /// "set;" sets isReadOnly.
     /// </summary>
-    internal static void ElvaLin_g510(string line, out bool isReadOnly, out bool hasNoGetter)
+    internal static void GetAutoPropertyAccessorInfo(string line, out bool isReadOnly, out bool hasNoGetter)
     {
         isReadOnly = false;
         hasNoGetter = false;
@@ -1467,22 +1467,22 @@ internal static class DeclarationLineParser
     /// Gives the namespace name by dropping the keyword length from the trimmed line; the line must
     /// start with the keyword.
     /// </summary>
-    internal static string _g511(string line)
+    internal static string GetNamespaceName(string line)
     {
         return line.Trim().Substring(CSharpKeywords.Namespace.Length).Trim();
     }
 
-    internal static string _g512(string line)
+    internal static string GetMemberName(string line)
     {
         bool isQualified;
         string qualifier;
-        return _g512(line, out isQualified, out qualifier);
+        return GetMemberName(line, out isQualified, out qualifier);
     }
 
-    internal static string _g512(string line, out bool isQualified)
+    internal static string GetMemberName(string line, out bool isQualified)
     {
         string qualifier;
-        return _g512(line, out isQualified, out qualifier);
+        return GetMemberName(line, out isQualified, out qualifier);
 	}
 
     /// <summary>
@@ -1490,7 +1490,7 @@ internal static class DeclarationLineParser
     /// order of tests matters: a parameter list before any brace wins, then a closing brace, then a
     /// shorthand property, then an indexer.
     /// </summary>
-    internal static string _g512(string line, out bool isQualified, out string qualifier)
+    internal static string GetMemberName(string line, out bool isQualified, out string qualifier)
     {
         isQualified = false;
         qualifier = "";
@@ -1564,7 +1564,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Searches the stack from top down and gives the innermost loop block, or null.
     /// </summary>
-    internal static ElvaLin_g1980 _g513(Stack<ElvaLin_g1980> blocks)
+    internal static ElvaLin_g1980 FindEnclosingLoop(Stack<ElvaLin_g1980> blocks)
     {
         if ((blocks != null) && (blocks.Count > 0))
         {
@@ -1587,7 +1587,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Same as IsElseIfStatement but a switch also counts, since a break may belong to either.
     /// </summary>
-    internal static ElvaLin_g1980 _g514(Stack<ElvaLin_g1980> blocks)
+    internal static ElvaLin_g1980 FindEnclosingBreakableBlock(Stack<ElvaLin_g1980> blocks)
     {
         if ((blocks != null) && (blocks.Count > 0))
         {
@@ -1612,13 +1612,13 @@ internal static class DeclarationLineParser
     /// Splits a type header into name, type parameters, base list and constraints. With no base
     /// list colon, name stays the whole line unless a '&lt;' list is found.
     /// </summary>
-    internal static void ElvaLin_g515(string line, out string name, out string typeParameters, out string baseList, out string constraints)
+    internal static void SplitTypeHeader(string line, out string name, out string typeParameters, out string baseList, out string constraints)
 	{
         name = line;
         typeParameters = "";
         baseList = "";
         constraints = "";
-        int indexcolon = _g493(line);
+        int indexcolon = FindBaseListColon(line);
         if (indexcolon > -1)
         {
             int indexcolonbase = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Where, indexcolon, false, true, false);
@@ -1675,7 +1675,7 @@ internal static class DeclarationLineParser
     /// Reads the base list of a header. For a class the first entry is the base class unless IsInterface
     /// says it is an interface; every other entry goes to the interface lists.
     /// </summary>
-    internal static void _g516(string line, _g1538 context, out string baseClass, out List<BaseTypeEntry> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
+    internal static void ParseBaseList(string line, _g1538 context, out string baseClass, out List<BaseTypeEntry> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
 	{
         baseClass = "";
         interfaces = null;
@@ -1683,7 +1683,7 @@ internal static class DeclarationLineParser
         baseClassTypeArguments = null;
         interfaceTexts = null;
         string name, typeParameters, baseList, constraints;
-        ElvaLin_g515(line, out name, out typeParameters, out baseList, out constraints);
+        SplitTypeHeader(line, out name, out typeParameters, out baseList, out constraints);
         if (baseList.Length > 0)
         {
             interfaces = new List<BaseTypeEntry>();
@@ -1711,7 +1711,7 @@ internal static class DeclarationLineParser
                         }
                     }
 
-                    if (!_g76(parameterstrip))
+                    if (!IsInterface(parameterstrip))
                     {
                         string validSmaller = trimparameter;
                         baseClassSuffix = aftersmallerannotations;
@@ -1744,7 +1744,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Splits one parameter into its parts; a default value keeps its leading '=', as in " = 5".
     /// </summary>
-    internal static void _g517(string parameter, out string name, out string typeArguments, out string typeName, out string arraySuffix, out string modifier, out bool isVoidPointer, out string defaultValue, out bool isArgList)
+    internal static void ParseParameter(string parameter, out string name, out string typeArguments, out string typeName, out string arraySuffix, out string modifier, out bool isVoidPointer, out string defaultValue, out bool isArgList)
 	{
         int indexequals = parameter.IndexOf('=');
         // An '=' inside parentheses belongs to an expression, not to a default value.
@@ -1851,7 +1851,7 @@ internal static class DeclarationLineParser
     /// Builds a key for a parameter type. Generic parameters become "T" plus their index, as in T0;
     /// other types get '`' when they have type arguments, as in "List`".
     /// </summary>
-    internal static string _g518(string typeName, string typeArguments, string suffix, bool isGenericParameter, int typeParameterIndex, int methodTypeParameterIndex)
+    internal static string GetParameterTypeKey(string typeName, string typeArguments, string suffix, bool isGenericParameter, int typeParameterIndex, int methodTypeParameterIndex)
 	{
         if (isGenericParameter)
         {
@@ -1876,7 +1876,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Finds the type with this full name and type parameter count, keyed by the simple name.
     /// </summary>
-    internal static InterfaceShape _g519(string typeName, int typeParameterCount, Dictionary<string, List<InterfaceShape>> types)
+    internal static InterfaceShape FindInterfaceShapeExact(string typeName, int typeParameterCount, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
@@ -1892,7 +1892,7 @@ internal static class DeclarationLineParser
         return null;
 	}
 
-    internal static InterfaceShape ElvaLin_g520(string typeName, int typeParameterCount, Dictionary<string, List<InterfaceShape>> types)
+    internal static InterfaceShape FindInterfaceShape(string typeName, int typeParameterCount, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
@@ -1902,7 +1902,7 @@ internal static class DeclarationLineParser
         return null;
 	}
 
-    internal static bool _g521(string typeName, Dictionary<string, List<InterfaceShape>> types)
+    internal static bool ContainsInterfaceShape(string typeName, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
@@ -1918,7 +1918,7 @@ internal static class DeclarationLineParser
         return false;
     }
 
-    internal static bool _g522(string typeName, Dictionary<string, List<InterfaceShape>> types)
+    internal static bool ContainsInterfaceShapeExact(string typeName, Dictionary<string, List<InterfaceShape>> types)
     {
         string typename = CodeLineHelper.GetUnqualifiedName(typeName);
         if (types.ContainsKey(typename))
@@ -1938,7 +1938,7 @@ internal static class DeclarationLineParser
     /// Builds a method key from name, count, parameter types and return type: "Add", 2, [int, int],
     /// void gives "Add.2.int.int.void".
     /// </summary>
-    internal static string _g523(string methodName, int parameterCount, List<string> parameterTypes, string returnType)
+    internal static string BuildMemberKey(string methodName, int parameterCount, List<string> parameterTypes, string returnType)
     {
         string hash = methodName + "." + parameterCount.ToString();
         if (parameterTypes != null)
@@ -1958,9 +1958,9 @@ internal static class DeclarationLineParser
 	/// through _g2267 and the two _g695 sources. The resolved base type gets the caller's type
 	/// arguments put in.
 	/// </summary>
-	internal static bool _g79(bool searchProgramTypes, string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf, Dictionary<string, List<InterfaceShape>> types)
+	internal static bool FindMethodDeclaringType(bool searchProgramTypes, string typeName, string typeArguments, int typeParameterCount, string methodName, int parameterCount, List<string> parameterTypes, string returnType, out string declaringType, out string resolvedBaseType, bool skipSelf, Dictionary<string, List<InterfaceShape>> types)
     {
-        InterfaceShape sequence = ElvaLin_g520(typeName, typeParameterCount, types);
+        InterfaceShape sequence = FindInterfaceShape(typeName, typeParameterCount, types);
         if (sequence == null)
         {
             declaringType = "";
@@ -1982,7 +1982,7 @@ internal static class DeclarationLineParser
                 rebuilt4renamer.Add(SyntaxIdentification.GetClrTypeName(small) + (((near.Length > 0) ? "`" : "")));
 			}
 		}
-        string checktypename = _g523(methodName, parameterCount, parameterTypes, returnType);
+        string checktypename = BuildMemberKey(methodName, parameterCount, parameterTypes, returnType);
 		Dictionary<string, InterfaceMemberSignature> methods = sequence.MemberSignatures;
 		string properResidenceKey = "";
 		if (methods.ContainsKey(checktypename))
@@ -2111,9 +2111,9 @@ internal static class DeclarationLineParser
     /// Same search as FindMethodDeclaringType for a member by name only, looking in the type's member set and then in
     /// its base types.
     /// </summary>
-    internal static bool ElvaLin_g80(bool searchProgramTypes, string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf, Dictionary<string, List<InterfaceShape>> types)
+    internal static bool FindEventDeclaringType(bool searchProgramTypes, string typeName, string memberName, int typeParameterCount, out string declaringType, bool skipSelf, Dictionary<string, List<InterfaceShape>> types)
     {
-        InterfaceShape sequence = ElvaLin_g520(typeName, typeParameterCount, types);
+        InterfaceShape sequence = FindInterfaceShape(typeName, typeParameterCount, types);
         if (sequence == null)
         {
             declaringType = "";
@@ -2147,7 +2147,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// True when "await" is followed at once by a name character, or by '(' and then "new ".
     /// </summary>
-    internal static bool _g524(string line, int indexAwait)
+    internal static bool IsAwaitExpression(string line, int indexAwait)
     {
         int afterAwait = indexAwait + "await".Length;
         if (afterAwait < line.Length)
@@ -2173,7 +2173,7 @@ internal static class DeclarationLineParser
     /// Gives the trimmed text from after startIndex up to the CurrentMemberParameters keyword; when that keyword is
     /// missing, endIndex is -1 and Substring throws.
     /// </summary>
-    internal static string ElvaLin_g525(string line, int startIndex, out int endIndex)
+    internal static string GetTextUpToInKeyword(string line, int startIndex, out int endIndex)
     {
         endIndex = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.In, startIndex, false, true, false);
         int start = startIndex + 1;
@@ -2183,7 +2183,7 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Any whole word "unsafe" records the CSharpUnsafeCode note.
     /// </summary>
-    internal static bool _g526(string line)
+    internal static bool ReportUnsafeCode(string line)
     {
         if (StringFunctions.IndexOfUnqualified(line, "unsafe", 0, false, true, false) > -1)
         {
@@ -2197,9 +2197,9 @@ internal static class DeclarationLineParser
     /// The event type is the text between the event keyword and the name; both stay "" when no name
     /// is found.
     /// </summary>
-    internal static void _g527(string line, out string eventName, out string eventType)
+    internal static void ParseEventDeclaration(string line, out string eventName, out string eventType)
     {
-        eventName = _g494(line);
+        eventName = GetVariableName(line);
         eventType = "";
         if (eventName.Length > 0)
         {
@@ -2217,7 +2217,7 @@ internal static class DeclarationLineParser
     /// Tells whether a type is an interface, asking the known type sources in order and then using
     /// the naming rule.
     /// </summary>
-    internal static bool _g76(string typeName)
+    internal static bool IsInterface(string typeName)
     {
         if (SourceDeclarationRegistry._g88(typeName))
         {
@@ -2252,7 +2252,7 @@ internal static class DeclarationLineParser
     /// Handles a deconstruction line. "(var a, var b) = x" and "var (a, b) = x" become "auto [a, b]
     /// = x"; other forms only record a note but still give true.
     /// </summary>
-    internal static bool _g528(string line, out string converted)
+    internal static bool ConvertDeconstruction(string line, out string converted)
     {
         converted = "";
         if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '('))

@@ -195,7 +195,7 @@ using _g2009 = MainPassState;
                                     }
 
                                     //store the rest of the statement
-                                    if (!DeclarationLineParser._g501(line) && !OrdinalStringExtensions.EndsWithChar(line, ';'))
+                                    if (!DeclarationLineParser.IsControlStatement(line) && !OrdinalStringExtensions.EndsWithChar(line, ';'))
                                     {
                                         // The j--, j++ pair leaves j at i + 1 on every pass.
                                         // RemoveAt(j) moves the following line into slot j, so

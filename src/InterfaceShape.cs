@@ -36,7 +36,7 @@ internal class InterfaceShape : IDeclaredType
     {
         // The key combines the name, count, arguments and text, so entries that differ only in
         // text are stored separately.
-        String key = DeclarationLineParser._g523(typeName, count, arguments, text);
+        String key = DeclarationLineParser.BuildMemberKey(typeName, count, arguments, text);
         if (!MemberSignatures.ContainsKey(key))
         {
             MemberSignatures.Add(key, new InterfaceMemberSignature(typeName, text, count));
