@@ -125,7 +125,7 @@ internal class ArgumentTypeConverter
             String converted;
             if (DelegateDefinition != null)
             {
-                converted = CppConversionHelper._g238(
+                converted = CppConversionHelper.ConvertDelegateCreation(
                     code,
                     FullName,
                     TypeArguments
@@ -133,7 +133,7 @@ internal class ArgumentTypeConverter
             }
             else if (AssemblyType != null)
             {
-                converted = CppConversionHelper._g238(
+                converted = CppConversionHelper.ConvertDelegateCreation(
                     code,
                     FullName,
                     TypeArguments);
@@ -141,8 +141,8 @@ internal class ArgumentTypeConverter
             else
             {
                 // With no definition found the delegate is converted the same way: the
-                // conversion (CppConversionHelper._g238) needs only the delegate type and its type arguments.
-                converted = CppConversionHelper._g238(
+                // conversion (CppConversionHelper.ConvertDelegateCreation) needs only the delegate type and its type arguments.
+                converted = CppConversionHelper.ConvertDelegateCreation(
                     code,
                     FullName,
                     TypeArguments);

@@ -413,7 +413,7 @@ static class CSharpSource
 			{
 				converted += ", ";
 			}
-			converted += CppConversionHelper._g229(arguments[i]);
+			converted += CppConversionHelper.ConvertTypeReference(arguments[i]);
 		}
 
 		return '<' + converted + '>';

@@ -318,7 +318,7 @@ static class ConversionPasses
                             {
                                 if (!DeclarationConverter.ConvertAnonymousMethodHeader(ref line, lines, lineIndex) && !CppConversionHelper.ConvertTrailingLambda(ref line))
                                 {
-                                    CppConversionHelper._g254(ref line, lines, ref insertIndex, ref splitCounter, splitParts, splitIndents);
+                                    CppConversionHelper.ConvertInlineLambdas(ref line, lines, ref insertIndex, ref splitCounter, splitParts, splitIndents);
                                 }
 
                             }
@@ -1295,7 +1295,7 @@ static class ConversionPasses
                                         CppConversionHelper.DereferenceThis(ref line);
                                     }
 
-                                    CppConversionHelper._g233(ref line);
+                                    CppConversionHelper.RenameDisposeCalls(ref line);
                                     if (CppConversionHelper.CommentOutBaseDispose(ref line))
                                     {
                                         goto finishLine;
@@ -1402,7 +1402,7 @@ static class ConversionPasses
                                     CommonUtilities.ConvertInvokeCalls(ref line);
                                 }
 
-                                CppConversionHelper._g242(ref line);
+                                CppConversionHelper.ParenthesizeNewExpressions(ref line);
                                 if (!isSubPass)
                                 {
                                     IncludeFileManager.CollectIncludes(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
@@ -1570,8 +1570,8 @@ static class ConversionPasses
                                 }
 
                                 DeclarationConverter.CheckNamedArguments(line);
-                                CppConversionHelper._g225(ref line, NativeTypeConversion.ConvertStringMember);
-                                CppConversionHelper._g226(ref line);
+                                CppConversionHelper.ConvertStringLiterals(ref line, NativeTypeConversion.ConvertStringMember);
+                                CppConversionHelper.ConvertMemberAccessOperators(ref line);
                                 if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                 {
                                     DeclarationConverter.ConvertToCliTypeNames(ref line);
@@ -1633,7 +1633,7 @@ static class ConversionPasses
 
                                 }
 
-                                CppConversionHelper._g249(ref line);
+                                CppConversionHelper.StripNamespaces(ref line);
                             }
 
                         }
@@ -2399,28 +2399,28 @@ static class ConversionPasses
         if (!state.CurrentMemberIsProcessed)
         {
             state.MarkCurrentMemberProcessed();
-            if (CppConversionHelper._g199 && DeclarationScope.GetInnermostTypeName().Length > 0)
+            if (CppConversionHelper.HasDisposeBoolMethod && DeclarationScope.GetInnermostTypeName().Length > 0)
             {
                 string indent = StringFunctions.GetLeadingWhitespace(line);
-                if (!CppConversionHelper._g198)
+                if (!CppConversionHelper.HasDisposeMethod)
                 {
-                    string[] destructorParts = { StringFunctions.NewLine, indent, CSharpKeywords.Public, ":", StringFunctions.NewLine, indent, "~", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper._g232, "(true);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                    string[] destructorParts = { StringFunctions.NewLine, indent, CSharpKeywords.Public, ":", StringFunctions.NewLine, indent, "~", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper.DisposeMethodName, "(true);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                     output.Append(string.Concat(destructorParts));
                 }
 
-                if (!CppConversionHelper._g200)
+                if (!CppConversionHelper.HasDestructor)
                 {
                     // Managed output writes a "!Class()" finalizer. Other targets write a Finalize
                     // method with a note.
                     if (ConversionController.IsCLI)
                     {
-                        string[] finalizerParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, " ", CSharpKeywords.Protected, ":", StringFunctions.NewLine, indent, "!", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                        string[] finalizerParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, " ", CSharpKeywords.Protected, ":", StringFunctions.NewLine, indent, "!", DeclarationScope.GetInnermostTypeName(), "()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper.DisposeMethodName, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizerParts));
                     }
                     else
                     {
                         ConverterWarningsNotes.AddCommentToExisting(output, _g1074.Finalizer);
-                        string[] finalizeParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, ":", StringFunctions.NewLine, indent, CSharpKeywords.Void, " Finalize()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper._g232, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
+                        string[] finalizeParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, ":", StringFunctions.NewLine, indent, CSharpKeywords.Void, " Finalize()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper.DisposeMethodName, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizeParts));
                     }
 
@@ -2450,7 +2450,7 @@ static class ConversionPasses
                 // A constructor with no chain gets a generated call inserted as the first body
                 // line. If the body is empty, that line is indented one unit past the closing
                 // brace.
-                if (!hasConstructorChain && CppConversionHelper._g206)
+                if (!hasConstructorChain && CppConversionHelper.FieldInitializersExist)
                 {
                     int openBraceIndex = CodeLineHelper.FindNextCodeLine(lines, lineIndex + 1);
                     if (lines[openBraceIndex].Trim() == "{")
@@ -2638,7 +2638,7 @@ static class ConversionPasses
     /// <summary>
     /// Builds the "A&lt;T&gt;::B::" qualifier for an out-of-class definition from the class stack.
     /// Unnamed entries (the root scope) are skipped. With no named class, the default scope name
-    /// from CppConversionHelper._g247 is used.
+    /// from CppConversionHelper.MissingClassName is used.
     /// </summary>
     private static string GetClassQualifier(MainPassState state)
     {
@@ -2683,7 +2683,7 @@ static class ConversionPasses
 
         if (qualifier.Length == 0)
         {
-            return CppConversionHelper._g247 + "::";
+            return CppConversionHelper.MissingClassName + "::";
         }
 
         return qualifier;
@@ -2754,7 +2754,7 @@ static class ConversionPasses
                 StringFunctions.ReplaceUnqualified(ref line, methodName + "(", qualifier + methodName + "(", false, false, true);
                 if (initializerList.Length > 0)
                 {
-                    CppConversionHelper._g226(ref initializerList);
+                    CppConversionHelper.ConvertMemberAccessOperators(ref initializerList);
                     line = line + initializerList;
                 }
 
@@ -2937,7 +2937,7 @@ static class ConversionPasses
                     // this line.
                     if (topBlock.Owner == _g2026.ClassBlock || topBlock.Owner == _g2026.StructBlock)
                     {
-                        CppConversionHelper._g243(lines, lineIndex);
+                        CppConversionHelper.MoveNestedTypesToClassStart(lines, lineIndex);
                         return;
                     }
 
@@ -3024,7 +3024,7 @@ static class ConversionPasses
                         if (ConversionController.IsNative && ConverterSettings.UseNativeSmartPtr && currentClass != null && currentClass.TargetName.Length > 0)
                         {
                             string classQualifier = currentClass.TargetName;
-                            CppConversionHelper._g249(ref classQualifier);
+                            CppConversionHelper.StripNamespaces(ref classQualifier);
                             FrameworkConversionMethods.AddProtectedSharedFromThisMethod(StringFunctions.GetLeadingWhitespace(line), output, currentClass.SourceName, classQualifier);
                         }
 
@@ -3033,7 +3033,7 @@ static class ConversionPasses
                         // prevents a second one.
                         if (currentClass != null && !SourceDeclarationRegistry._g2379)
                         {
-                            if (CppConversionHelper._g206 || CppConversionHelper.FieldAssignmentsExist)
+                            if (CppConversionHelper.FieldInitializersExist || CppConversionHelper.FieldAssignmentsExist)
                             {
                                 string indent = StringFunctions.GetLeadingWhitespace(line);
                                 output.Append(StringFunctions.NewLine + StringFunctions.NewLine + "public:");
@@ -3044,7 +3044,7 @@ static class ConversionPasses
                                 }
 
                                 output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + "{");
-                                if (CppConversionHelper._g206)
+                                if (CppConversionHelper.FieldInitializersExist)
                                 {
                                     string[] initializeCallParts = { StringFunctions.NewLine, indent, CommonUtilities.Indentation, CommonUtilities.Indentation, CommonUtilities.InitializeInstanceFieldsMethodName, "();" };
                                     output.Append(string.Concat(initializeCallParts));
@@ -3335,11 +3335,11 @@ static class ConversionPasses
                         if (getterTemplateType.Length > 0)
                         {
                             string getterTypeText = CppConversionHelper.BuildArrayTypeName(getterType, getterTemplateType, getterTypeExtra, state._g2108.PointerSymbol);
-                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + getterTypeText + CppConversionHelper._g219("^") + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + getterTypeText + CppConversionHelper.AttachPointerSymbol("^") + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
                         }
                         else
                         {
-                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper._g219(state._g2108.PointerSymbol) + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper.AttachPointerSymbol(state._g2108.PointerSymbol) + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
                         }
 
                         if (state._g2108.IsSealed)
@@ -3385,7 +3385,7 @@ static class ConversionPasses
                         if (setterTemplateType.Length > 0)
                         {
                             string setterTypeText = CppConversionHelper.BuildArrayTypeName(setterType, setterTemplateType, setterTypeExtra, state._g2108.PointerSymbol);
-                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + setterTypeText + CppConversionHelper._g219("^") + CSharpKeywords.Value;
+                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + setterTypeText + CppConversionHelper.AttachPointerSymbol("^") + CSharpKeywords.Value;
                         }
                         else
                         {
@@ -3394,7 +3394,7 @@ static class ConversionPasses
                             bool isWideString = state._g2108.TypeName == "std::wstring";
                             bool isStdType = !isWideString && OrdinalStringExtensions.StartsWithOrdinal(state._g2108.TypeName, "std::");
                             CppConversionHelper.CheckTypeUsage(setterType, isWideString, isStdType, false, true, out bool passAsConst, out bool passAsReference);
-                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + (passAsConst ? "const " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper._g219(passAsReference ? "%" : state._g2108.PointerSymbol) + CSharpKeywords.Value;
+                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + (passAsConst ? "const " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper.AttachPointerSymbol(passAsReference ? "%" : state._g2108.PointerSymbol) + CSharpKeywords.Value;
                         }
 
                         string setterAccess = CppConversionHelper.GetAccessSpecifier(line);

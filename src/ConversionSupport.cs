@@ -253,7 +253,7 @@ internal static class ConversionSupport
                 VariableDeclarationRecord DecVarC = SourceDeclarationRegistry._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
                     blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
                 if (DecVarC != null && DecVarC._g2251)
-                    CppConversionHelper._g244(SS, false, DecVarC._g2252);
+                    CppConversionHelper.AddRenameNote(SS, false, DecVarC._g2252);
             }
         }
     }

@@ -407,7 +407,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper._g193 = solutionParentDirectory;
+            CppConversionHelper.CurrentFileName = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.TypesIndexersAndAssemblyBaseClassMembers, false, solutionParentDirectory, relativePath);
         }
@@ -433,7 +433,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper._g193 = solutionParentDirectory;
+            CppConversionHelper.CurrentFileName = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.BaseClasses, false, solutionParentDirectory, relativePath);
         }
@@ -459,7 +459,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper._g193 = solutionParentDirectory;
+            CppConversionHelper.CurrentFileName = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.Members, false, solutionParentDirectory, relativePath);
         }
@@ -485,7 +485,7 @@ static class ConvertHandler
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper._g193 = solutionParentDirectory;
+            CppConversionHelper.CurrentFileName = solutionParentDirectory;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.UserBaseClassMembers, false, solutionParentDirectory, relativePath);
         }
@@ -513,7 +513,7 @@ static class ConvertHandler
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper._g193 = solutionParentDirectory;
+            CppConversionHelper.CurrentFileName = solutionParentDirectory;
             LibraryTypeTables.VisualBasicTypes._g54(true, currentCodeFileContents, false);
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             string fileContents = ConversionPasses.RunMainPass(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);

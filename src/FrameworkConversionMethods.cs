@@ -1044,11 +1044,11 @@ internal static class FrameworkConversionMethods
 
 				string pointers = StringHelper.Repeat(pointerCount, "*");
 				string variableName = IdentifierHelper.GetLeadingIdentifier(line.Substring(closeAngleBracketIndex + 1).TrimStart('^', ' '));
-				if (variableName.Length == 0 && StringMethods.StartsWithOrdinal(line.Substring(closeAngleBracketIndex + 1).TrimStart(), CppConversionHelper._g247 + "::"))
+				if (variableName.Length == 0 && StringMethods.StartsWithOrdinal(line.Substring(closeAngleBracketIndex + 1).TrimStart(), CppConversionHelper.MissingClassName + "::"))
 				{
-					int qualifiedNameIndex = StringMethods.IndexOfOrdinal(line, CppConversionHelper._g247) + CppConversionHelper._g247.Length + "::".Length;
+					int qualifiedNameIndex = StringMethods.IndexOfOrdinal(line, CppConversionHelper.MissingClassName) + CppConversionHelper.MissingClassName.Length + "::".Length;
 					string unqualifiedName = IdentifierHelper.GetLeadingIdentifier(line.Substring(qualifiedNameIndex).TrimStart('^', ' '));
-					variableName = CppConversionHelper._g247 + "::" + unqualifiedName;
+					variableName = CppConversionHelper.MissingClassName + "::" + unqualifiedName;
 				}
 
 				if (variableName.Length == 0)
@@ -1067,7 +1067,7 @@ internal static class FrameworkConversionMethods
 						|| (charAfterVariableName == '\0' && StringHelper.IndexOfUnqualified(line, Keywords.Property, 0, false, true) > -1))
 					{
 						// methods and properties return the array as a pointer
-						string pointerType = CppConversionHelper._g219(StringHelper.Repeat(pointerCount + 1, "*"));
+						string pointerType = CppConversionHelper.AttachPointerSymbol(StringHelper.Repeat(pointerCount + 1, "*"));
 						StringHelper.ReplaceRange(ref line, index, 1 + closeAngleBracketIndex - index, elementType + pointerType);
 						StringHelper.ReplaceOutsideLiterals(ref line, elementType + pointerType + " ", elementType + pointerType, true, false, true);
 					}

@@ -1276,7 +1276,7 @@ internal static class NativeTypeConversion
 								s = s.Remove(spaceIndex - 1, 1);
 							}
 						}
-						StringFunctions.ReplaceRange(ref s, spaceIndex, 1, CppConversionHelper._g219("&"));
+						StringFunctions.ReplaceRange(ref s, spaceIndex, 1, CppConversionHelper.AttachPointerSymbol("&"));
 						s = StringFunctions.GetLeadingWhitespace(s) + "const " + s.Trim();
 					}
 				}
@@ -1322,7 +1322,7 @@ internal static class NativeTypeConversion
 									s = s.Remove(spaceIndex - 1, 1);
 								}
 							}
-							StringFunctions.ReplaceRange(ref s, spaceIndex, 1, CppConversionHelper._g219("&"));
+							StringFunctions.ReplaceRange(ref s, spaceIndex, 1, CppConversionHelper.AttachPointerSymbol("&"));
 							s = s.Insert(openParenIndex + 1, "const ");
 						}
 					}
@@ -1358,7 +1358,7 @@ internal static class NativeTypeConversion
 					targetCppIndex += 1;
 					if (UseConstReference(s))
 					{
-						sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " const " + potentialPointerTypeName + CppConversionHelper._g219("&") + FrameworkConversionMethods.GetterPrefix + tempName + "()" + (ConverterSettings.MakeGetterMethodsConst ? " const" : "") + " = 0;");
+						sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " const " + potentialPointerTypeName + CppConversionHelper.AttachPointerSymbol("&") + FrameworkConversionMethods.GetterPrefix + tempName + "()" + (ConverterSettings.MakeGetterMethodsConst ? " const" : "") + " = 0;");
 					}
 					else
 					{
@@ -1374,7 +1374,7 @@ internal static class NativeTypeConversion
 					{
 						if (ConverterSettings.KeepPureVirtualParameterNames)
 						{
-							sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " " + CSharpKeywords.Void + " " + FrameworkConversionMethods.SetterPrefix + tempName + "(const " + potentialPointerTypeName + CppConversionHelper._g219("&") + CSharpKeywords.Value + ") = 0;");
+							sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " " + CSharpKeywords.Void + " " + FrameworkConversionMethods.SetterPrefix + tempName + "(const " + potentialPointerTypeName + CppConversionHelper.AttachPointerSymbol("&") + CSharpKeywords.Value + ") = 0;");
 						}
 						else
 						{
@@ -1389,7 +1389,7 @@ internal static class NativeTypeConversion
 						CppConversionHelper.CheckTypeUsage(tempTypeName, isWideString, isString, false, true, out usePointer, out useReference);
 						if (ConverterSettings.KeepPureVirtualParameterNames)
 						{
-							sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " " + CSharpKeywords.Void + " " + FrameworkConversionMethods.SetterPrefix + tempName + "(" + (usePointer ? "const " : "") + (useReference ? potentialPointerTypeName + CppConversionHelper._g219("&") : tempTypeName) + CSharpKeywords.Value + ") = 0;");
+							sourceCode.Insert(targetCppIndex, StringFunctions.GetLeadingWhitespace(s) + CSharpKeywords.Virtual + " " + CSharpKeywords.Void + " " + FrameworkConversionMethods.SetterPrefix + tempName + "(" + (usePointer ? "const " : "") + (useReference ? potentialPointerTypeName + CppConversionHelper.AttachPointerSymbol("&") : tempTypeName) + CSharpKeywords.Value + ") = 0;");
 						}
 						else
 						{
@@ -1441,7 +1441,7 @@ internal static class NativeTypeConversion
 			if (UseConstReference(s))
 			{
 				tempString = StringFunctions.GetLeadingWhitespace(tempString) + "const " + tempString.TrimStart(new char[0]);
-				StringFunctions.ReplaceUnqualified(ref tempString, type, indirectionType + CppConversionHelper._g219("&"), false, false, true);
+				StringFunctions.ReplaceUnqualified(ref tempString, type, indirectionType + CppConversionHelper.AttachPointerSymbol("&"), false, false, true);
 				tempString = tempString.Replace(" & ", " &");
 			}
 
@@ -1513,7 +1513,7 @@ internal static class NativeTypeConversion
 
 			if (UseConstReference(s) && StringFunctions.IndexOfUnqualified(tempString, "const ", 0) == -1)
 			{
-				StringFunctions.ReplaceUnqualified(ref tempString, type, "const " + indirectionType + CppConversionHelper._g219("&"), false, false, true);
+				StringFunctions.ReplaceUnqualified(ref tempString, type, "const " + indirectionType + CppConversionHelper.AttachPointerSymbol("&"), false, false, true);
 				tempString = tempString.Replace(" & ", " &");
 			}
 
@@ -1589,7 +1589,7 @@ internal static class NativeTypeConversion
 				{ //return a reference from the get function
 					StringFunctions.ReplaceOutsideLiterals(ref s, returnTypeName + "^ ", returnTypeName + " ", false, false, true);
 					StringFunctions.ReplaceOutsideLiterals(ref s, returnTypeName + " ^", returnTypeName + " ", false, false, true);
-					StringFunctions.ReplaceOutsideLiterals(ref s, returnTypeName + " ", returnTypeName + CppConversionHelper._g219("&"), false, false, true);
+					StringFunctions.ReplaceOutsideLiterals(ref s, returnTypeName + " ", returnTypeName + CppConversionHelper.AttachPointerSymbol("&"), false, false, true);
 				}
 			}
 			StringFunctions.ReplaceOutsideLiterals(ref s, "::default::get(", "::operator [](", false, false, true);
@@ -1639,7 +1639,7 @@ internal static class NativeTypeConversion
 			string indexParameters = StringFunctions.GetBracketContents(s, openSquareIndex, _g1381.Square).Trim();
 			// A single-line indexer becomes a pure virtual operator[]. It returns a reference only
 			// when a setter is present.
-			s = declaredType + (isSetDefined ? CppConversionHelper._g219("&") : " ") + "operator [](" + indexParameters + ") = 0;";
+			s = declaredType + (isSetDefined ? CppConversionHelper.AttachPointerSymbol("&") : " ") + "operator [](" + indexParameters + ") = 0;";
 			return;
 		}
 
@@ -1709,11 +1709,11 @@ internal static class NativeTypeConversion
 		string separator;
 		if (hasSetter)
 		{
-			separator = CppConversionHelper._g219("&");
+			separator = CppConversionHelper.AttachPointerSymbol("&");
 		}
 		else if (isHandle)
 		{
-			separator = CppConversionHelper._g219("*");
+			separator = CppConversionHelper.AttachPointerSymbol("*");
 		}
 		else
 		{

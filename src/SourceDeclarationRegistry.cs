@@ -643,7 +643,7 @@ internal static class SourceDeclarationRegistry
                 // TrimStart with an empty character array trims whitespace.
                 if (OrdinalStringExtensions.StartsWithChar(header.TrimStart(new char[] { }), '~') && name == DeclarationScope.GetInnermostTypeName())
                 {
-                    CppConversionHelper._g195();
+                    CppConversionHelper.RecordDestructor();
                     return;
                 }
                 if (name == "Dispose")
@@ -654,12 +654,12 @@ internal static class SourceDeclarationRegistry
                     var compactHeader = header.Replace(" ", "");
                     if (OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(bool", 0) > -1 || OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(Boolean", 0) > -1 || OrdinalStringExtensions.IndexOfOrdinal(compactHeader, "Dispose(System.Boolean", 0) > -1)
                     {
-                        CppConversionHelper._g197();
+                        CppConversionHelper.RecordDisposeBoolMethod();
                         return;
                     }
                     if (OrdinalStringExtensions.EndsWithOrdinal(compactHeader, "Dispose()"))
                     {
-                        CppConversionHelper._g196();
+                        CppConversionHelper.RecordDisposeMethod();
                     }
                 }
             }
@@ -1240,7 +1240,7 @@ internal static class SourceDeclarationRegistry
                             }
                             if (method._g1877[k].IsDelegateType)
                             {
-                                string replacement = CppConversionHelper._g238(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].TypeArguments);
+                                string replacement = CppConversionHelper.ConvertDelegateCreation(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].TypeArguments);
                                 if (replacement != arguments[k])
                                 {
                                     argumentsChanged = true;

@@ -788,7 +788,7 @@ internal class VariableTypeInfo
             if (liEqualsChar > 0 && line[liEqualsChar + 1] != '=')
             {
                 string setVal = line.Substring(liEqualsChar + 1).TrimStart();
-                string newDictionaryStr = CppConversionHelper._g238(setVal, className, genericArgs);
+                string newDictionaryStr = CppConversionHelper.ConvertDelegateCreation(setVal, className, genericArgs);
                 if (newDictionaryStr != setVal)
                 {
                     line = line.Substring(0, liEqualsChar + 1) + " " + newDictionaryStr;

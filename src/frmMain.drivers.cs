@@ -71,7 +71,7 @@ namespace cs2cpp
 		/// </summary>
 		private void SaveConvertedCode()
 		{
-			CppConversionHelper._g228("", InputCode, ResultText, SingleFileOutput);
+			CppConversionHelper.SaveResults("", InputCode, ResultText, SingleFileOutput);
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The conversions of the main window on files the tests write to a temporary folder, each
 /// through the driver the window calls: a file converted in the snippet boxes and saved as a .h
-/// and .cpp pair (CppConversionHelper._g228), a folder with a subfolder (Conversions.ConvertSourceFolder), a
+/// and .cpp pair (CppConversionHelper.SaveResults), a folder with a subfolder (Conversions.ConvertSourceFolder), a
 /// project with an extra file that is copied (Conversions.ConvertProject through ConvertHandler),
 /// a project group of two projects (Conversions.ConvertProjectGroup), and the refusals: a missing
 /// source folder and project, and a folder over the Free Edition's 1,000-line limit. The window is
@@ -105,7 +105,7 @@ public class DriversTests : IDisposable
 		ConversionController.ConvertCode(false);
 		Assert.Contains("Counter", main.ResultText);
 
-		CppConversionHelper._g228(header, main.InputCode, main.ResultText, main.SingleFileOutput);
+		CppConversionHelper.SaveResults(header, main.InputCode, main.ResultText, main.SingleFileOutput);
 
 		string implementation = Path.Combine(folder, "out", "Counter.cpp");
 		Assert.True(File.Exists(header));
@@ -116,7 +116,7 @@ public class DriversTests : IDisposable
 		Assert.Contains("Counter::Next", File.ReadAllText(implementation));
 
 		// Saving again keeps the earlier files as .bak files.
-		CppConversionHelper._g228(header, main.InputCode, main.ResultText, main.SingleFileOutput);
+		CppConversionHelper.SaveResults(header, main.InputCode, main.ResultText, main.SingleFileOutput);
 		Assert.True(File.Exists(header + ".bak"));
 		Assert.True(File.Exists(implementation + ".bak"));
 
@@ -125,7 +125,7 @@ public class DriversTests : IDisposable
 		CSToCPlusPlus.ConverterSettings.AllowInClassInitialization = false;
 		main.InputCode = "public class Tally\n{\n\tprivate int start = 5;\n}\n";
 		ConversionController.ConvertCode(false);
-		CppConversionHelper._g228(Path.Combine(folder, "out", "Tally.h"), main.InputCode, main.ResultText, main.SingleFileOutput);
+		CppConversionHelper.SaveResults(Path.Combine(folder, "out", "Tally.h"), main.InputCode, main.ResultText, main.SingleFileOutput);
 		Assert.Contains("void Tally::InitializeInstanceFields()", File.ReadAllText(Path.Combine(folder, "out", "Tally.cpp")));
 	}
 

@@ -50,7 +50,7 @@ namespace CS_ToCPPConverter
 
         #region Internal Properties
 
-        internal static string _g193
+        internal static string CurrentFileName
         {
             get { return _storedText; }
             set { _storedText = value; }
@@ -140,38 +140,38 @@ namespace CS_ToCPPConverter
             return false;
         }
 
-        internal static void _g195()
+        internal static void RecordDestructor()
         {
             var currentClass = DeclarationScope.QualifiedTypeName;
             if (!_markedClasses.ContainsKey(currentClass))
                 _markedClasses.Add(currentClass, true);
         }
 
-        internal static void _g196()
+        internal static void RecordDisposeMethod()
         {
             var currentClass = DeclarationScope.QualifiedTypeName;
             if (!_flaggedClasses.ContainsKey(currentClass))
                 _flaggedClasses.Add(currentClass, true);
         }
 
-        internal static void _g197()
+        internal static void RecordDisposeBoolMethod()
         {
             var currentClass = DeclarationScope.QualifiedTypeName;
             if (!_disposingClasses.ContainsKey(currentClass))
                 _disposingClasses.Add(currentClass, true);
         }
 
-        internal static bool _g198
+        internal static bool HasDisposeMethod
         {
             get { return (_flaggedClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
         }
 
-        internal static bool _g199
+        internal static bool HasDisposeBoolMethod
         {
             get { return (_disposingClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
         }
 
-        internal static bool _g200
+        internal static bool HasDestructor
         {
             get { return (_markedClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
         }
@@ -308,7 +308,7 @@ namespace CS_ToCPPConverter
             _fieldInitializers[currentClass].Add(new InitializerLine(declaration));
         }
 
-        internal static bool _g206
+        internal static bool FieldInitializersExist
         {
             get { return _fieldInitializers.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
@@ -615,12 +615,12 @@ namespace CS_ToCPPConverter
             return false;
         }
 
-        internal static string _g218
+        internal static string NullPointer
         {
             get { return "nullptr"; }
         }
 
-        internal static string _g219(string pointerSymbol)
+        internal static string AttachPointerSymbol(string pointerSymbol)
         {
             if (ConverterSettings.PointerCharAfterType)
                 return pointerSymbol + " ";
@@ -810,7 +810,7 @@ namespace CS_ToCPPConverter
             return prefix + elementType.Replace(".", "::") + genericArguments + pointerSymbol + suffix;
         }
 
-        internal static void _g225(ref string line, ConvertStringReferences convertReferences)
+        internal static void ConvertStringLiterals(ref string line, ConvertStringReferences convertReferences)
         {
             int quoteIndex = -1;
 
@@ -861,7 +861,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g226(ref string line)
+        internal static void ConvertMemberAccessOperators(ref string line)
         {
             int dotIndex = -1;
 
@@ -1137,7 +1137,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g228(string fileName, string source, string results, bool singleFile)
+        internal static void SaveResults(string fileName, string source, string results, bool singleFile)
         {
             bool writeHeaderAndSource = !singleFile;
 
@@ -1251,7 +1251,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static string _g229(string typeText)
+        internal static string ConvertTypeReference(string typeText)
         {
             typeText = typeText.Trim();
 
@@ -1312,7 +1312,7 @@ namespace CS_ToCPPConverter
             return "";
         }
 
-        internal static string _g232
+        internal static string DisposeMethodName
         {
             get 
             {
@@ -1326,7 +1326,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g233(ref string line)
+        internal static void RenameDisposeCalls(ref string line)
         {
             bool isDisposeCall = false;
 
@@ -1348,18 +1348,18 @@ namespace CS_ToCPPConverter
                     isDisposeCall = true;
             }
             
-            // A Dispose(bool) call is renamed only in classes flagged by _g197.
-            if (isDisposeCall && _g199)
+            // A Dispose(bool) call is renamed only in classes flagged by RecordDisposeBoolMethod.
+            if (isDisposeCall && HasDisposeBoolMethod)
             {
                 if (CSharpSource.SourceCodeType == _g1.JavaCode)
                 {
-                    StringFunctions.ReplaceUnqualified(ref line, "dispose", _g232);
-                    StringFunctions.ReplaceUnqualified(ref line, "this.dispose", "this->" + _g232);
+                    StringFunctions.ReplaceUnqualified(ref line, "dispose", DisposeMethodName);
+                    StringFunctions.ReplaceUnqualified(ref line, "this.dispose", "this->" + DisposeMethodName);
                     return;
                 }
 
-                StringFunctions.ReplaceUnqualified(ref line, "Dispose", _g232);
-                StringFunctions.ReplaceUnqualified(ref line, "this.Dispose", "this->" + _g232);
+                StringFunctions.ReplaceUnqualified(ref line, "Dispose", DisposeMethodName);
+                StringFunctions.ReplaceUnqualified(ref line, "this.Dispose", "this->" + DisposeMethodName);
             }
         }
 
@@ -1493,7 +1493,7 @@ namespace CS_ToCPPConverter
             return names;
         }
 
-        internal static string _g238(string expression, string delegateType, string genericArguments)
+        internal static string ConvertDelegateCreation(string expression, string delegateType, string genericArguments)
         {
             genericArguments = CSharpSource.ConvertTypeArguments(genericArguments);
 
@@ -1661,7 +1661,7 @@ namespace CS_ToCPPConverter
             StringFunctions.ReplaceUnqualified(ref line, "UInt16", "System::UInt16", true);
         }
 
-        internal static void _g242(ref string line)
+        internal static void ParenthesizeNewExpressions(ref string line)
         {
             int newIndex = -1;
 
@@ -1720,7 +1720,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g243(List<string> lines, int classIndex)
+        internal static void MoveNestedTypesToClassStart(List<string> lines, int classIndex)
         {
             // Hoisting runs only when the matching option is on.
             if (!ConverterSettings.MoveNestedTypesToBeginningOfClass)
@@ -1821,7 +1821,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static void _g244(string name, bool isParameter, RenameReason renameReason)
+        internal static void AddRenameNote(string name, bool isParameter, RenameReason renameReason)
         {
             RenameReason reason = renameReason;
             if (reason != RenameReason.SameNameAsUserType)
@@ -1880,7 +1880,7 @@ namespace CS_ToCPPConverter
                 StringFunctions.ReplaceUnqualified(ref line, memberName, qualifiedClass.Replace(".", "::") + "::" + memberName);
             }
             else
-                StringFunctions.ReplaceUnqualified(ref line, memberName, _g247 + "::" + memberName);
+                StringFunctions.ReplaceUnqualified(ref line, memberName, MissingClassName + "::" + memberName);
 
             string modifier = GetAccessSpecifier(line);
 
@@ -1888,7 +1888,7 @@ namespace CS_ToCPPConverter
                 StringFunctions.ReplaceUnqualified(ref line, modifier + " ", "", false, false, true);
         }
 
-        internal static string _g247
+        internal static string MissingClassName
         {
             get { return "<missing_class_definition>"; }
         }
@@ -1899,7 +1899,7 @@ namespace CS_ToCPPConverter
                 _namespacesToStrip.Add(namespaceName, null);
         }
 
-        internal static void _g249(ref string line)
+        internal static void StripNamespaces(ref string line)
         {
             if (!ConverterSettings.OmitNamespaces)
                 return;
@@ -1966,7 +1966,7 @@ namespace CS_ToCPPConverter
             }
         }
 
-        internal static bool _g254(ref string line, List<string> lines, ref int lineIndex, ref int lambdaCount, Dictionary<string, string[]> lambdaBodies, Dictionary<string, string> lambdaIndents)
+        internal static bool ConvertInlineLambdas(ref string line, List<string> lines, ref int lineIndex, ref int lambdaCount, Dictionary<string, string[]> lambdaBodies, Dictionary<string, string> lambdaIndents)
         {
             // A line ending in "=>" has its body on the following lines, and this method does not
             // handle that form.
@@ -2106,15 +2106,15 @@ namespace CS_ToCPPConverter
                 else
                 {
                     // A single parameter with no parentheses takes the type from _g2165 plus a
-                    // handle symbol, placed according to _g219.
+                    // handle symbol, placed according to AttachPointerSymbol.
                     string parameterName = StringFunctions.LastQualifiedIdentifier(line.Substring(0, arrowIndex));
                     int parameterIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, parameterName, arrowIndex);
 
                     if (hasBlockBody)
-                        StringFunctions.ReplaceRange(ref line, parameterIndex, 1 + arrowIndex + "=>".Length - parameterIndex, "[&] (" + StringFunctions.CapitalizeFirst(CSharpKeywords.Object) + _g219("^") + parameterName + ")");
+                        StringFunctions.ReplaceRange(ref line, parameterIndex, 1 + arrowIndex + "=>".Length - parameterIndex, "[&] (" + StringFunctions.CapitalizeFirst(CSharpKeywords.Object) + AttachPointerSymbol("^") + parameterName + ")");
                     else
                     {
-                        line = line.Substring(0, parameterIndex) + "[&] (" + StringFunctions.CapitalizeFirst(CSharpKeywords.Object) + _g219("^") + parameterName + ")";
+                        line = line.Substring(0, parameterIndex) + "[&] (" + StringFunctions.CapitalizeFirst(CSharpKeywords.Object) + AttachPointerSymbol("^") + parameterName + ")";
                         return true;
                     }
                 }
@@ -2157,7 +2157,7 @@ namespace CS_ToCPPConverter
                 {
                     string parameterName = StringFunctions.LastQualifiedIdentifier(line.Substring(0, arrowIndex));
                     int parameterIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, parameterName, arrowIndex);
-                    line = line.Substring(0, parameterIndex) + "[&] (" + CSharpKeywords.Object + _g219("^") + parameterName + ")";
+                    line = line.Substring(0, parameterIndex) + "[&] (" + CSharpKeywords.Object + AttachPointerSymbol("^") + parameterName + ")";
                     return true;
                 }
             }

@@ -123,7 +123,7 @@ namespace CSharpToCPlusPlus
 					}
 					else if (arraySpec.Length > 0 && !isPointer)
 					{
-						line = line + TypeMapper._g219("^") + names[i];
+						line = line + TypeMapper.AttachPointerSymbol("^") + names[i];
 					}
 					else if (isSmartPointer)
 					{
@@ -131,7 +131,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper._g219(pointer) + names[i];
+						line = line + TypeMapper.AttachPointerSymbol(pointer) + names[i];
 					}
 
 					// Checked against the rebuilt line, so initonly must already have replaced
@@ -253,7 +253,7 @@ namespace CSharpToCPlusPlus
 					{
 						// Spaces are removed so that "= 0 ;" and "=0" compare as equal.
 						string compactInitializer = initializers[i].Trim().Replace(" ", "").TrimEnd(';');
-						if (compactInitializer == "=" + TypeMapper._g218 ||
+						if (compactInitializer == "=" + TypeMapper.NullPointer ||
 						    compactInitializer == "=0" ||
 						    compactInitializer == "=false")
 						{
@@ -334,7 +334,7 @@ namespace CSharpToCPlusPlus
 						SymbolInfo symbol = SourceDeclarationRegistry._g1606(names[i]);
 						if (symbol != null && symbol._g2251)
 						{
-							TypeMapper._g244(names[i], false, symbol._g2252);
+							TypeMapper.AddRenameNote(names[i], false, symbol._g2252);
 						}
 					}
 				}
@@ -611,7 +611,7 @@ namespace CSharpToCPlusPlus
 					}
 					else if (arraySpec.Length > 0 && !isPointer && !useAuto)
 					{
-						line = line + TypeMapper._g219("^") + names[i];
+						line = line + TypeMapper.AttachPointerSymbol("^") + names[i];
 					}
 					else if (isConst && pointer.Length > 0)
 					{
@@ -624,7 +624,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						line = line + TypeMapper._g219(pointer) + names[i];
+						line = line + TypeMapper.AttachPointerSymbol(pointer) + names[i];
 					}
 
 					if (initializers[i].Length > 0)
@@ -640,7 +640,7 @@ namespace CSharpToCPlusPlus
 					SymbolInfo symbol = SourceDeclarationRegistry._g2322(names[i], false, false, className, type, false, depth, isConst, false, false, rawGenericArgs, arraySpec, false, false, false, isPointer, false, false, originalType);
 					if (symbol != null && symbol._g2251)
 					{
-						TypeMapper._g244(names[i], false, symbol._g2252);
+						TypeMapper.AddRenameNote(names[i], false, symbol._g2252);
 					}
 				}
 				if (endsWithSemicolon && !StringExtensions.EndsWithChar(line, ';'))
@@ -1348,11 +1348,11 @@ namespace CSharpToCPlusPlus
 				string pointer = TypeMapper.GetHandleSuffix(cppType, false);
 				if (arraySpec.Length > 0)
 				{
-					convertedType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
+					convertedType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer) + TypeMapper.AttachPointerSymbol("^");
 				}
 				else
 				{
-					convertedType = cppType + genericArgs + TypeMapper._g219(pointer);
+					convertedType = cppType + genericArgs + TypeMapper.AttachPointerSymbol(pointer);
 				}
 				StringFunctions.ReplaceUnqualified(ref line, declaredType + " ", convertedType, false, false, true);
 				ConvertGenericArguments(ref line);
@@ -1559,7 +1559,7 @@ namespace CSharpToCPlusPlus
 				// collide with the destructor.
 				if (StringExtensions.IndexOfOrdinal(compact, "Dispose(bool", 0) > -1 || StringExtensions.IndexOfOrdinal(compact, "Dispose(Boolean", 0) > -1 || StringExtensions.IndexOfOrdinal(compact, "Dispose(System.Boolean", 0) > -1)
 				{
-					StringFunctions.ReplaceUnqualified(ref line, "Dispose", TypeMapper._g232, false, false, true);
+					StringFunctions.ReplaceUnqualified(ref line, "Dispose", TypeMapper.DisposeMethodName, false, false, true);
 					StringFunctions.ReplaceUnqualified(ref line, Keywords.Public, Keywords.Private, false, false, true);
 					StringFunctions.ReplaceUnqualified(ref line, Keywords.Protected + " " + Keywords.Internal, Keywords.Private, false, false, true);
 					StringFunctions.ReplaceUnqualified(ref line, Keywords.Protected, Keywords.Private, false, false, true);
@@ -1624,9 +1624,9 @@ namespace CSharpToCPlusPlus
 									int braceLine;
 									// A call to Dispose(false) is added right after the opening
 									// brace, unless the body already contains one.
-									if (TypeMapper._g199 && !BlockLineHelper.FindLineInBlock(lines, "this.Dispose(false);", lineIndex, true, false, out disposeLine, "", false) && BlockLineHelper.FindLineInBlock(lines, "{", lineIndex, true, false, out braceLine, "", false))
+									if (TypeMapper.HasDisposeBoolMethod && !BlockLineHelper.FindLineInBlock(lines, "this.Dispose(false);", lineIndex, true, false, out disposeLine, "", false) && BlockLineHelper.FindLineInBlock(lines, "{", lineIndex, true, false, out braceLine, "", false))
 									{
-										lines.Insert(braceLine + 1, StringFunctions.GetLeadingWhitespace(line) + CommonUtilities.Indentation + Keywords.This + "->" + TypeMapper._g232 + "(false);");
+										lines.Insert(braceLine + 1, StringFunctions.GetLeadingWhitespace(line) + CommonUtilities.Indentation + Keywords.This + "->" + TypeMapper.DisposeMethodName + "(false);");
 									}
 									blockKind = BlockKind.MethodBlock;
 									return;
@@ -1859,7 +1859,7 @@ namespace CSharpToCPlusPlus
 					{
 						string arrayType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer);
 						typeName = arrayType;
-						typeWithPointer = arrayType + TypeMapper._g219("^");
+						typeWithPointer = arrayType + TypeMapper.AttachPointerSymbol("^");
 						compactType = arrayType + "^";
 					}
 					else
@@ -1876,7 +1876,7 @@ namespace CSharpToCPlusPlus
 						else
 						{
 							typeName = fullType.Replace(".", "::");
-							typeWithPointer = fullType.Replace(".", "::") + TypeMapper._g219(pointer);
+							typeWithPointer = fullType.Replace(".", "::") + TypeMapper.AttachPointerSymbol(pointer);
 							compactType = fullType.Replace(".", "::") + pointer;
 						}
 					}
@@ -2060,7 +2060,7 @@ namespace CSharpToCPlusPlus
 					arrayType = TypeMapper.BuildArrayTypeName(cppType, arraySpec, genericArgs, pointer);
 					typeName = arrayType;
 					pointerPart = "^";
-					typeWithPointer = arrayType + TypeMapper._g219("^");
+					typeWithPointer = arrayType + TypeMapper.AttachPointerSymbol("^");
 				}
 				else
 				{
@@ -2077,7 +2077,7 @@ namespace CSharpToCPlusPlus
 					{
 						typeName = fullType.Replace(".", "::");
 						pointerPart = pointer;
-						typeWithPointer = fullType.Replace(".", "::") + TypeMapper._g219(pointer);
+						typeWithPointer = fullType.Replace(".", "::") + TypeMapper.AttachPointerSymbol(pointer);
 					}
 				}
 
@@ -2105,7 +2105,7 @@ namespace CSharpToCPlusPlus
 						{
 							if (Options.KeepPureVirtualParameterNames)
 							{
-								setter = Keywords.Void + " " + Keywords.Set + "(" + arrayType + TypeMapper._g219("^") + Keywords.Value + ")" + abstractSuffix + ";";
+								setter = Keywords.Void + " " + Keywords.Set + "(" + arrayType + TypeMapper.AttachPointerSymbol("^") + Keywords.Value + ")" + abstractSuffix + ";";
 							}
 							else
 							{
@@ -2128,7 +2128,7 @@ namespace CSharpToCPlusPlus
 							string setterPointer = byReference ? "%" : pointerPart;
 							if (Options.KeepPureVirtualParameterNames)
 							{
-								setter = Keywords.Void + " " + Keywords.Set + "(" + (isConst ? "const " : "") + typeName.Replace(".", "::") + TypeMapper._g219(setterPointer) + Keywords.Value + ")" + abstractSuffix + ";";
+								setter = Keywords.Void + " " + Keywords.Set + "(" + (isConst ? "const " : "") + typeName.Replace(".", "::") + TypeMapper.AttachPointerSymbol(setterPointer) + Keywords.Value + ")" + abstractSuffix + ";";
 							}
 							else
 							{
@@ -2633,7 +2633,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						declaration = modifierPrefix + arrayType + TypeMapper._g219(arrayPointer) + name;
+						declaration = modifierPrefix + arrayType + TypeMapper.AttachPointerSymbol(arrayPointer) + name;
 					}
 				}
 				else if (Options.IsNativeSmartPointerTypeOrDeclaration(pointer, cppType))
@@ -2647,7 +2647,7 @@ namespace CSharpToCPlusPlus
 						declaration = "const ";
 					}
 					declaration += Options.NativeSmartPtrVariable;
-					declaration = declaration + "<" + cppType + genericArgs + ">" + TypeMapper._g219("%") + name;
+					declaration = declaration + "<" + cppType + genericArgs + ">" + TypeMapper.AttachPointerSymbol("%") + name;
 				}
 				else
 				{
@@ -2661,7 +2661,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						declaration += byReference ? TypeMapper._g219("%") : TypeMapper._g219(pointer);
+						declaration += byReference ? TypeMapper.AttachPointerSymbol("%") : TypeMapper.AttachPointerSymbol(pointer);
 						declaration += name;
 					}
 				}
@@ -2695,7 +2695,7 @@ namespace CSharpToCPlusPlus
 					SymbolInfo symbol = SourceDeclarationRegistry._g2322(name, false, false, className, cppType, true, 0, false, false, false, originalGenericArgs, arraySpec, false, false, false, false, false, false, type);
 					if (symbol != null && symbol._g2251)
 					{
-						TypeMapper._g244(name, true, symbol._g2252);
+						TypeMapper.AddRenameNote(name, true, symbol._g2252);
 					}
 				}
 				// A declaration-only member notes each parameter named like a reserved word of the
@@ -2769,15 +2769,15 @@ namespace CSharpToCPlusPlus
 			}
 			else if (Target.IsNative)
 			{
-				variableType = type + genericArgs + arraySpec + TypeMapper._g219(pointer);
+				variableType = type + genericArgs + arraySpec + TypeMapper.AttachPointerSymbol(pointer);
 			}
 			else if (arraySpec.Length > 0)
 			{
-				variableType = TypeMapper.BuildArrayTypeName(type, arraySpec, genericArgs, pointer) + TypeMapper._g219("^");
+				variableType = TypeMapper.BuildArrayTypeName(type, arraySpec, genericArgs, pointer) + TypeMapper.AttachPointerSymbol("^");
 			}
 			else
 			{
-				variableType = type + genericArgs + TypeMapper._g219(pointer);
+				variableType = type + genericArgs + TypeMapper.AttachPointerSymbol(pointer);
 			}
 
 			if (Target.IsNative && !Options.UseBoostForeach)
@@ -2846,7 +2846,7 @@ namespace CSharpToCPlusPlus
 				SymbolInfo iteratorSymbol = SourceDeclarationRegistry._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, "", arraySpec, true, iteratesKeys, iteratesValues, false, false, false, originalType);
 				if (iteratorSymbol != null && iteratorSymbol._g2251)
 				{
-					TypeMapper._g244(variable, false, iteratorSymbol._g2252);
+					TypeMapper.AddRenameNote(variable, false, iteratorSymbol._g2252);
 				}
 				return;
 			}
@@ -2856,7 +2856,7 @@ namespace CSharpToCPlusPlus
 				SymbolInfo symbol = SourceDeclarationRegistry._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, rawGenericArgs, arraySpec, false, false, false, false, false, false, originalType);
 				if (symbol != null && symbol._g2251)
 				{
-					TypeMapper._g244(variable, false, symbol._g2252);
+					TypeMapper.AddRenameNote(variable, false, symbol._g2252);
 				}
 			}
 
@@ -3016,7 +3016,7 @@ namespace CSharpToCPlusPlus
 						string typeName = CodeLineHelper.GetRightOperand(line, index + Keywords.Is.Length).Trim();
 						if (operand.Length > 0 && typeName.Length > 0)
 						{
-							string cppType = TypeMapper._g229(typeName);
+							string cppType = TypeMapper.ConvertTypeReference(typeName);
 							string cast = "dynamic_cast";
 							if (!Target.IsNative)
 							{
@@ -3027,7 +3027,7 @@ namespace CSharpToCPlusPlus
 								}
 							}
 
-							StringFunctions.ReplaceOutsideLiterals(ref line, operand + " " + Keywords.Is + " " + typeName, cast + "<" + cppType + ">(" + operand + ") != " + TypeMapper._g218, false, false, true);
+							StringFunctions.ReplaceOutsideLiterals(ref line, operand + " " + Keywords.Is + " " + typeName, cast + "<" + cppType + ">(" + operand + ") != " + TypeMapper.NullPointer, false, false, true);
 						}
 					}
 				}
@@ -3049,7 +3049,7 @@ namespace CSharpToCPlusPlus
 					if (close > -1)
 					{
 						string typeName = line.Substring(open + 1, close - open - 1).Trim();
-						string cppType = TypeMapper._g229(typeName).TrimEnd('^');
+						string cppType = TypeMapper.ConvertTypeReference(typeName).TrimEnd('^');
 						StringFunctions.ReplaceRange(ref line, index, 1 + close - index, cppType + "::" + Keywords.Typeid);
 					}
 				}
@@ -3249,7 +3249,7 @@ namespace CSharpToCPlusPlus
 			StringFunctions.ReplaceOutsideLiterals(ref line, "^", " ^^ ", true, false, true);
 			StringFunctions.ReplaceOutsideLiterals(ref line, "%", " %% ", true, false, true);
 			StringFunctions.CollapseSpaces(ref line);
-			StringFunctions.ReplaceUnqualified(ref line, Keywords.Null, TypeMapper._g218, true, false, true);
+			StringFunctions.ReplaceUnqualified(ref line, Keywords.Null, TypeMapper.NullPointer, true, false, true);
 			StringFunctions.ReplaceUnqualified(ref line, "global::", "", true, false, true);
 			StringFunctions.ReplaceUnqualified(ref line, "global ::", "", true, false, true);
 			if (StringExtensions.IndexOfChar(line, '(') > -1)
@@ -3319,7 +3319,7 @@ namespace CSharpToCPlusPlus
 					string variableType;
 					if (arraySpec.Length == 0 && StringExtensions.StartsWithOrdinal(cppType, "std::"))
 					{
-						variableType = cppType + genericArgs + TypeMapper._g219("%");
+						variableType = cppType + genericArgs + TypeMapper.AttachPointerSymbol("%");
 					}
 					else if (Target.IsNative)
 					{
@@ -3327,7 +3327,7 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						variableType = cppType + genericArgs + arraySpec + TypeMapper._g219("^");
+						variableType = cppType + genericArgs + arraySpec + TypeMapper.AttachPointerSymbol("^");
 					}
 					string replacement = variableType + "e" + exceptionCounter.ToString();
 					StringFunctions.ReplaceRange(ref line, parenIndex + 1, declaration.Length, replacement);
@@ -3343,7 +3343,7 @@ namespace CSharpToCPlusPlus
 					string variableType;
 					if (arraySpec.Length == 0 && StringExtensions.StartsWithOrdinal(cppType, "std::"))
 					{
-						variableType = cppType + genericArgs + TypeMapper._g219("%");
+						variableType = cppType + genericArgs + TypeMapper.AttachPointerSymbol("%");
 					}
 					else if (Target.IsNative)
 					{
@@ -3351,14 +3351,14 @@ namespace CSharpToCPlusPlus
 					}
 					else
 					{
-						variableType = cppType + genericArgs + arraySpec + TypeMapper._g219("^");
+						variableType = cppType + genericArgs + arraySpec + TypeMapper.AttachPointerSymbol("^");
 					}
 					string variable = declaration.Substring(spaceIndex + 1);
 					StringFunctions.ReplaceOutsideLiterals(ref line, typeText + " " + variable, variableType + variable, false, false, true);
 					SymbolInfo symbol = SourceDeclarationRegistry._g2322(variable, false, false, "", cppType, false, depth + 1, false, false, false, genericArgs, arraySpec, false, false, false, false, false, false, baseType);
 					if (symbol != null && symbol._g2251)
 					{
-						TypeMapper._g244(variable, false, symbol._g2252);
+						TypeMapper.AddRenameNote(variable, false, symbol._g2252);
 					}
 				}
 			}
@@ -3564,7 +3564,7 @@ namespace CSharpToCPlusPlus
 					{
 						operand = operand.Substring(1, operand.Length - 2);
 					}
-					string cppType = TypeMapper._g229(castType);
+					string cppType = TypeMapper.ConvertTypeReference(castType);
 					string typeArgument = "<" + cppType + ">";
 					string cast = "safe_cast" + typeArgument + "(" + operand + ")";
 					StringFunctions.ReplaceRange(ref line, index, 1 + operandEnd - index, cast);
@@ -3624,7 +3624,7 @@ namespace CSharpToCPlusPlus
 				{
 					typeName += "?";
 				}
-				string cppType = TypeMapper._g229(typeName);
+				string cppType = TypeMapper.ConvertTypeReference(typeName);
 				string cast = "dynamic_cast";
 				if (!Target.IsNative)
 				{
@@ -3746,7 +3746,7 @@ namespace CSharpToCPlusPlus
 					if (equalsIndex > -1)
 					{
 						ConvertCasts(ref member);
-						TypeMapper._g226(ref member);
+						TypeMapper.ConvertMemberAccessOperators(ref member);
 						ConvertToCliTypeNames(ref member);
 					}
 					if (attributes.Length > 0)
@@ -3940,7 +3940,7 @@ namespace CSharpToCPlusPlus
 				string handler = line.Substring(plusIndex + "+=".Length).Trim().TrimEnd(';');
 				if (IdentifierHelper.IsIdentifier(handler))
 				{
-					string converted = TypeMapper._g238(handler, className, namespaceName);
+					string converted = TypeMapper.ConvertDelegateCreation(handler, className, namespaceName);
 					if (converted != handler)
 					{
 						line = line.Substring(0, plusIndex) + assignOperator + " " + converted + ";";

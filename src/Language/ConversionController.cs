@@ -99,7 +99,7 @@ namespace Language
                     ConvertCode(false);
                     // Output is written from the panel after ConvertCode has filled it; with no
                     // message shown, empty input leaves nothing new to write.
-                    CppConversionHelper._g228(cpp_destination_file, code_panel.InputCode, code_panel.ResultText, options.OutputHeaderFilesOnly);
+                    CppConversionHelper.SaveResults(cpp_destination_file, code_panel.InputCode, code_panel.ResultText, options.OutputHeaderFilesOnly);
                 }
             }
             else if (args.Length == 1 || (cx_project_group_file_passed && args.Length == 2))

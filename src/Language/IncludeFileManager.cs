@@ -52,17 +52,17 @@ namespace Language
                     if (!included_types.ContainsKey(name_to_look_for))
                     {
                         // Duplicates are skipped because Dictionary.Add throws on an existing key.
-                        if (!referenced_types_by_file.ContainsKey(CppConversionHelper._g193)
-                            || !referenced_types_by_file[CppConversionHelper._g193].ContainsKey(name_to_look_for))
+                        if (!referenced_types_by_file.ContainsKey(CppConversionHelper.CurrentFileName)
+                            || !referenced_types_by_file[CppConversionHelper.CurrentFileName].ContainsKey(name_to_look_for))
                         {
                             if (!CppReservedWords.IsReserved(name_to_look_for)
                                 && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
                                 && type_name != "var"
                                 && !LibraryTypeTables.VisualBasicTypes._g126(type_name.Replace("::", ".")))
                             {
-                                if (!referenced_types_by_file.ContainsKey(CppConversionHelper._g193))
-                                    referenced_types_by_file.Add(CppConversionHelper._g193, new Dictionary<string, string>());
-                                referenced_types_by_file[CppConversionHelper._g193].Add(name_to_look_for, null);
+                                if (!referenced_types_by_file.ContainsKey(CppConversionHelper.CurrentFileName))
+                                    referenced_types_by_file.Add(CppConversionHelper.CurrentFileName, new Dictionary<string, string>());
+                                referenced_types_by_file[CppConversionHelper.CurrentFileName].Add(name_to_look_for, null);
                             }
                         }
                     }
@@ -86,9 +86,9 @@ namespace Language
                 string name_to_look_for = CodeLineHelper.GetUnqualifiedName(type_name);
                 if (name_to_look_for.Length > 0)
                 {
-                    if (referenced_types_by_file.ContainsKey(CppConversionHelper._g193)
-                        && referenced_types_by_file[CppConversionHelper._g193].ContainsKey(name_to_look_for))
-                        referenced_types_by_file[CppConversionHelper._g193].Remove(name_to_look_for);
+                    if (referenced_types_by_file.ContainsKey(CppConversionHelper.CurrentFileName)
+                        && referenced_types_by_file[CppConversionHelper.CurrentFileName].ContainsKey(name_to_look_for))
+                        referenced_types_by_file[CppConversionHelper.CurrentFileName].Remove(name_to_look_for);
                     if (!included_types.ContainsKey(name_to_look_for)
                         && !CppReservedWords.IsReserved(name_to_look_for)
                         && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
@@ -328,8 +328,8 @@ namespace Language
                     // In the .h file, declare any referenced types that was
                     // not defined in the .h file that may have been referenced in the .cs
                     // class derivations.
-                    if (referenced_types_by_file.ContainsKey(CppConversionHelper._g193))
-                        foreach (string include in referenced_types_by_file[CppConversionHelper._g193].Keys)
+                    if (referenced_types_by_file.ContainsKey(CppConversionHelper.CurrentFileName))
+                        foreach (string include in referenced_types_by_file[CppConversionHelper.CurrentFileName].Keys)
                             result += "#include \"" + include + ".h\"" + StringFunctions.NewLine;
 	        }
 
@@ -445,8 +445,8 @@ namespace Language
                 }
             }
             if (ConverterSettings.AddIncludesForAddedTypes)
-                if (referenced_types_by_file.ContainsKey(CppConversionHelper._g193))
-                    foreach (string include in referenced_types_by_file[CppConversionHelper._g193].Keys)
+                if (referenced_types_by_file.ContainsKey(CppConversionHelper.CurrentFileName))
+                    foreach (string include in referenced_types_by_file[CppConversionHelper.CurrentFileName].Keys)
                         result += "#include \"" + include + ".h\"" + StringFunctions.NewLine;
             if (result.Length > 0)
                 result += StringFunctions.NewLine;
@@ -466,8 +466,8 @@ namespace Language
                     foreach (string forward_declaration_line in forward_declaration_list)
                         result += forward_declaration_line + StringFunctions.NewLine;
                 if (ConverterSettings.AddIncludesForAddedTypes)
-                    if (referenced_types_by_file.ContainsKey(CppConversionHelper._g193))
-                        foreach (string include in referenced_types_by_file[CppConversionHelper._g193].Keys)
+                    if (referenced_types_by_file.ContainsKey(CppConversionHelper.CurrentFileName))
+                        foreach (string include in referenced_types_by_file[CppConversionHelper.CurrentFileName].Keys)
                             result += "class " + include + ";" + StringFunctions.NewLine;
                 if (result.Length > 0)
                     result += StringFunctions.NewLine;
