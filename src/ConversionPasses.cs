@@ -94,11 +94,11 @@ static class ConversionPasses
         int lineIndex = -1;
         StringBuilder mainOutput = new StringBuilder();
         StringBuilder sourceOutput = new StringBuilder();
-        // state._g2079 is the builder that receives output right now. Every append below goes
+        // state.CurrentOutput is the builder that receives output right now. Every append below goes
         // through it, so pointing it at sourceOutput moves method bodies into the source text.
         MainPassState state = new MainPassState();
         Stack<MainPassState> stateStack = new Stack<MainPassState>();
-        state._g2079 = mainOutput;
+        state.CurrentOutput = mainOutput;
         string savedScopeText = "";
         string currentAccess = "";
         string trailingComment = "";
@@ -119,7 +119,7 @@ static class ConversionPasses
         // consumed lines are overwritten with the "ignore" marker.
         lines.AddRange(StringFunctions.SplitLines(source));
         string initializerList = "";
-        state._g2081 = startInBody;
+        state.InBody = startInBody;
         // Only a top-level pass resets the static class, scope and block tracking. A sub-pass
         // inherits whatever scope the outer pass has set up.
         if (!isSubPass)
@@ -194,16 +194,16 @@ static class ConversionPasses
                 {
                     // Each extra level of a dotted namespace opened as nested namespaces adds one
                     // indent, so the body lines stay aligned with the braces written for them.
-                    if (state._g2107 > 0)
+                    if (state.ExtraNamespaceDepth > 0)
                     {
-                        line = StringFunctions.GetIndent(state._g2107) + line;
+                        line = StringFunctions.GetIndent(state.ExtraNamespaceDepth) + line;
                     }
 
                     // In split mode a body line headed for the source text is re-indented by
                     // method depth and namespace depth before it is converted.
-                    if (separateSource && state._g2079 == sourceOutput)
+                    if (separateSource && state.CurrentOutput == sourceOutput)
                     {
-                        CppConversionHelper.AdjustIndentation(ref line, methodIndent, DeclarationScope.NamespaceDepth, state._g2107);
+                        CppConversionHelper.AdjustIndentation(ref line, methodIndent, DeclarationScope.NamespaceDepth, state.ExtraNamespaceDepth);
                     }
 
                 }
@@ -242,10 +242,10 @@ static class ConversionPasses
                         // A single-statement body whose close was put off because it sat inside an
                         // #if/#else/#elif region (see the check further down) is closed now, after
                         // the directive line has been handled.
-                        if (state._g2080)
+                        if (state.CloseBlocksAfterDirective)
                         {
                             closeBlocks = true;
-                            state._g2080 = false;
+                            state.CloseBlocksAfterDirective = false;
                         }
 
                         StatementConversion.TrackPreprocessorState(line.TrimStart(), lines, lineIndex, stateStack, ref state);
@@ -255,14 +255,14 @@ static class ConversionPasses
                             // Blocks are popped from the block stack and queued in closing order.
                             // Each closed block writes its own closing text, then a '}' only if a
                             // brace was written when it opened.
-                            ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                            ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
                             while (closedBlocks.Count > 0)
                             {
                                 _g2039 closedBlock = closedBlocks.Dequeue();
-                                closedBlock.AppendTo(state._g2079);
+                                closedBlock.AppendTo(state.CurrentOutput);
                                 if (closedBlock.IsHandled)
                                 {
-                                    state._g2079.Append(StringFunctions.NewLine + closedBlock.Identifier + "}");
+                                    state.CurrentOutput.Append(StringFunctions.NewLine + closedBlock.Identifier + "}");
                                 }
 
                             }
@@ -277,7 +277,7 @@ static class ConversionPasses
                         // but a block is still pushed so its body and braces stay balanced.
                         if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim().Replace(" ", ""), CSharpKeywords.Fixed + "("))
                         {
-                            state._g2081 = true;
+                            state.InBody = true;
                             state.ContextStack.Push(new _g2045(_g2026.FixedBlock, StringFunctions.GetLeadingWhitespace(line)));
                             line = CodeLineHelper.CommentOut(line);
                             ConverterWarningsNotes.AddComment(_g1074.NoFixedBlockEquivalent);
@@ -300,7 +300,7 @@ static class ConversionPasses
                             bool isLambdaField = false;
                             // Lambda-valued field detection only applies outside a body. Inside a
                             // method, "=>" is an ordinary lambda.
-                            if (!state._g2109 && !state._g2081)
+                            if (!state.InFieldLambda && !state.InBody)
                             {
                                 if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
                                 {
@@ -326,7 +326,7 @@ static class ConversionPasses
                             {
                                 StatementRewrites.ConvertLambdaArrow(ref line);
                                 DeclarationConverter.ConvertLambdas(ref line, lines, ref insertIndex);
-                                if (StatementConversion.ConvertAnonymousMethods(ref line, lines, lineIndex, deferredLines, state._g2083, state.CurrentMemberSourceName))
+                                if (StatementConversion.ConvertAnonymousMethods(ref line, lines, lineIndex, deferredLines, state.MethodIsStatic, state.CurrentMemberSourceName))
                                 {
                                     handledByCli = true;
                                 }
@@ -338,12 +338,12 @@ static class ConversionPasses
                             // class-level declarations.
                             if (isLambdaField && !handledByCli)
                             {
-                                state._g2109 = true;
+                                state.InFieldLambda = true;
                                 state.ContextStack.Push(new _g2045(_g2026.FieldLambdaBlock, _g467.HeaderState, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
                             // Runs only at class level, outside method bodies.
-                            if (!state._g2081)
+                            if (!state.InBody)
                             {
                                 BlockLineHelper.RemoveSemicolonAfterClosingBrace(ref line, out bool _);
                             }
@@ -419,7 +419,7 @@ static class ConversionPasses
                             // Braces, else/try/catch/finally, accessors and similar block keywords
                             // are handled here. When skipLine comes back true, the helper has
                             // already written everything for this line.
-                            ProcessBlockLine(ref line, state, out bool isBlockLine, out bool skipLine, isSubPass, ref state._g2079, mainOutput, sourceOutput, lines, lineIndex, ref insertIndex, deferredLines, ref trailingComment, ref closeBlocks, ref separateSource, splitFiles, ref isGetter, ref isSetter, ref isMethodHeader, ref methodIndent, ref returnToMain, ref currentAccess, ref savedScopeText);
+                            ProcessBlockLine(ref line, state, out bool isBlockLine, out bool skipLine, isSubPass, ref state.CurrentOutput, mainOutput, sourceOutput, lines, lineIndex, ref insertIndex, deferredLines, ref trailingComment, ref closeBlocks, ref separateSource, splitFiles, ref isGetter, ref isSetter, ref isMethodHeader, ref methodIndent, ref returnToMain, ref currentAccess, ref savedScopeText);
                             if (skipLine)
                             {
                                 continue;
@@ -429,16 +429,16 @@ static class ConversionPasses
                             {
                                 // Inside an enum, members go through a separate writer, which may
                                 // take over the line completely.
-                                if (state._g2087)
+                                if (state.InEnum)
                                 {
-                                    DeclarationConverter.ConvertEnumMembers(line, state._g2088, state._g2089, ref trailingComment, ref hasAttribute, ref attributeText, state._g2079, out bool enumHandled);
+                                    DeclarationConverter.ConvertEnumMembers(line, state.EnumName, state.EnumMemberNames, ref trailingComment, ref hasAttribute, ref attributeText, state.CurrentOutput, out bool enumHandled);
                                     if (enumHandled)
                                     {
                                         continue;
                                     }
 
                                 }
-                                else if (state._g2090)
+                                else if (state.InInterface)
                                 {
                                     line = line.TrimEnd();
                                     if (CSharpConverter.IsEventDeclaration(line))
@@ -454,7 +454,7 @@ static class ConversionPasses
                                     }
                                     else
                                     {
-                                        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, false, false, out bool _, out bool _, out string _);
                                         string memberName = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
                                         // A member named like a reserved word is renamed, except
                                         // for the indexer name "this".
@@ -481,7 +481,7 @@ static class ConversionPasses
 
                                     if (!isSubPass)
                                     {
-                                        IncludeFileManager.CollectIncludes(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
+                                        IncludeFileManager.CollectIncludes(line, fileName, separateSource, state.CurrentOutput == sourceOutput, addRootScope, declaredTypes);
                                     }
 
                                     goto finishLine;
@@ -496,7 +496,7 @@ static class ConversionPasses
                                     if (topBlock.State == _g467.Nothing && topBlock.Owner != _g2026.FieldLambdaBlock)
                                     {
                                         topBlock.State = _g467.WaitingForStatement;
-                                        state._g2079.Append(StringFunctions.NewLine + topBlock.Identifier + "{");
+                                        state.CurrentOutput.Append(StringFunctions.NewLine + topBlock.Identifier + "{");
                                         topBlock.IsHandled = true;
                                     }
 
@@ -515,7 +515,7 @@ static class ConversionPasses
                                         {
                                             if (OrdinalStringExtensions.StartsWithOrdinal(lines[lineIndex - 2].Trim(), "#if") || OrdinalStringExtensions.StartsWithOrdinal(lines[lineIndex - 2].Trim(), "#else") || OrdinalStringExtensions.StartsWithOrdinal(lines[lineIndex - 2].Trim(), "#elif"))
                                             {
-                                                state._g2080 = true;
+                                                state.CloseBlocksAfterDirective = true;
                                                 closeBlocks = false;
                                             }
 
@@ -528,7 +528,7 @@ static class ConversionPasses
                                 line = line.TrimEnd();
                                 // Inside a body, and on blank lines, no declaration classification
                                 // is tried, because everything there is a statement.
-                                if (state._g2081 || line.Trim().Length == 0)
+                                if (state.InBody || line.Trim().Length == 0)
                                 {
                                     lineKind = _g366.Other;
                                 }
@@ -537,7 +537,7 @@ static class ConversionPasses
                                     bool hasBody = BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex);
                                     // While a field lambda is open, its lines are declarations or
                                     // event declarations, and they switch the state to body mode.
-                                    if (state._g2109)
+                                    if (state.InFieldLambda)
                                     {
                                         if (CSharpConverter.IsEventDeclaration(line))
                                         {
@@ -548,7 +548,7 @@ static class ConversionPasses
                                             lineKind = _g366.FileLevelDeclaration;
                                         }
 
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                     }
                                     else
                                     {
@@ -561,13 +561,13 @@ static class ConversionPasses
                                             ConverterWarningsNotes.AddComment(_g1074.PartialMethods);
                                             break;
                                         case _g366.AbstractMethodHeader:
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, true, false, false, state.CurrentMemberTargetName, state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, false, false, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, true, false, false, state.CurrentMemberTargetName, state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, false, false, out bool _, out bool _, out string _);
                                             break;
                                         case _g366.ShortHandProperty:
                                             // For native output the property is rewritten as
                                             // several inserted lines. The original is dropped and
                                             // those lines are converted later in the loop.
-                                            ProcessAutoProperty(ref line, state, state._g2079, lines, lineIndex, ref insertIndex, ref templatePrefix, ref dropInitializer, out bool propertyExpanded);
+                                            ProcessAutoProperty(ref line, state, state.CurrentOutput, lines, lineIndex, ref insertIndex, ref templatePrefix, ref dropInitializer, out bool propertyExpanded);
                                             if (propertyExpanded)
                                             {
                                                 continue;
@@ -579,7 +579,7 @@ static class ConversionPasses
                                             // function was declared static. The two replacements
                                             // that follow merge either order of the static and
                                             // extern keywords into one keyword.
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
                                             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " " + CSharpKeywords.Extern, CSharpKeywords.Static, false, false, true);
                                             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Extern + " " + CSharpKeywords.Static, CSharpKeywords.Static, false, false, true);
                                             line += ";";
@@ -589,8 +589,8 @@ static class ConversionPasses
                                                 // declarations, with a note written first and the
                                                 // attribute kept as a comment.
                                                 line = StringFunctions.GetLeadingWhitespace(line) + "__declspec(dllimport) " + line.TrimStart();
-                                                ConverterWarningsNotes.AddCommentToExisting(state._g2079, _g1074.DllImportConversion);
-                                                state._g2079.Append(StringFunctions.NewLine + CodeLineHelper.CommentOut(attributeText.TrimStart()));
+                                                ConverterWarningsNotes.AddCommentToExisting(state.CurrentOutput, _g1074.DllImportConversion);
+                                                state.CurrentOutput.Append(StringFunctions.NewLine + CodeLineHelper.CommentOut(attributeText.TrimStart()));
                                                 hasAttribute = false;
                                                 attributeText = "";
                                             }
@@ -602,7 +602,7 @@ static class ConversionPasses
                                             // enclosing scope, for example "Outer.Handler", for
                                             // the declaration summary passed to _g326._g331.
                                             declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + delegateName);
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, false, false, "", state._g2079, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, true, out dropInitializer, out state._g2094, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, false, false, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, true, out dropInitializer, out state.ImplicitOperandName, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
                                             line += ";";
                                             if (ConversionController.IsNative)
                                             {
@@ -621,7 +621,7 @@ static class ConversionPasses
 
                                             break;
                                         case _g366.MethodHeader:
-                                            ProcessMethodHeader(ref line, state, lines, lineIndex, state._g2079, out templatePrefix, out isExtension, out dropInitializer, separateSource, ref isMethodHeader, ref methodIndent, ref initializerList);
+                                            ProcessMethodHeader(ref line, state, lines, lineIndex, state.CurrentOutput, out templatePrefix, out isExtension, out dropInitializer, separateSource, ref isMethodHeader, ref methodIndent, ref initializerList);
                                             break;
                                         case _g366.ClassHeader:
                                             ConversionSupport.ResetTypeState();
@@ -637,7 +637,7 @@ static class ConversionPasses
                                             if (classTemplateParameters.Length > 0)
                                             {
                                                 classTemplateLine = ConversionSupport.ConvertGenericParameters(classTemplateParameters);
-                                                state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + classTemplateLine);
+                                                state.CurrentOutput.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + classTemplateLine);
                                                 // Types with template parameters keep their member
                                                 // definitions in the header, so splitting is
                                                 // switched off until this type closes.
@@ -700,7 +700,7 @@ static class ConversionPasses
                                             if (structTemplateParameters.Length > 0)
                                             {
                                                 structTemplateLine = ConversionSupport.ConvertGenericParameters(structTemplateParameters);
-                                                state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + structTemplateLine);
+                                                state.CurrentOutput.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + structTemplateLine);
                                                 if (ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile)
                                                 {
                                                     separateSource = false;
@@ -732,7 +732,7 @@ static class ConversionPasses
 
                                             // Every line until the interface closes takes the
                                             // interface member path above.
-                                            state._g2090 = true;
+                                            state.InInterface = true;
                                             string interfaceName = CSharpConverter.GetInterfaceSimpleClassName(line);
                                             CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> interfaceGenericNames, out Dictionary<string, List<string>> interfaceConstraints);
                                             CppConversionHelper.WarnIfCppKeyword(interfaceName);
@@ -740,7 +740,7 @@ static class ConversionPasses
                                             if (interfaceTemplateParameters.Length > 0)
                                             {
                                                 string interfaceTemplateLine = ConversionSupport.ConvertGenericParameters(interfaceTemplateParameters);
-                                                state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + interfaceTemplateLine);
+                                                state.CurrentOutput.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + interfaceTemplateLine);
                                             }
 
                                             state.ContextStack.Push(new _g2045(_g2026.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
@@ -754,11 +754,11 @@ static class ConversionPasses
 
                                             break;
                                         case _g366.EnumHeader:
-                                            state._g2087 = true;
+                                            state.InEnum = true;
                                             string enumName = CSharpConverter.GetNameBeforeColon(line);
-                                            state._g2088 = enumName;
-                                            state._g2089.Clear();
-                                            CppConversionHelper.WarnIfCppKeyword(state._g2088);
+                                            state.EnumName = enumName;
+                                            state.EnumMemberNames.Clear();
+                                            CppConversionHelper.WarnIfCppKeyword(state.EnumName);
                                             DeclarationConverter.ConvertEnumHeader(ref line, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1);
                                             state.ContextStack.Push(new _g2045(_g2026.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + enumName);
@@ -785,11 +785,11 @@ static class ConversionPasses
                                             // These counters reset for each explicit event, as
                                             // they do for each method, because they number
                                             // generated names inside one body.
-                                            state._g2104 = 0;
-                                            state._g2105 = 0;
-                                            DeclarationConverter.ConvertEventDeclaration(ref line, state.CurrentMemberParameters, false, state.CurrentMemberSourceName, true, out state._g2101, out state._g2096, out state._g2098, out state._g2097, out state._g2099, out state._g2100, out state._g2102, out state._g2103);
-                                            state._g2081 = true;
-                                            state._g2095 = true;
+                                            state.CatchVariableCount = 0;
+                                            state.CaseLabelCount = 0;
+                                            DeclarationConverter.ConvertEventDeclaration(ref line, state.CurrentMemberParameters, false, state.CurrentMemberSourceName, true, out state.EventName, out state.EventConvertedType, out state.EventTypeName, out state.EventCppType, out state.EventTypeArguments, out state.EventArraySuffix, out state.EventExplicitInterface, out state.EventImplementsBaseMember);
+                                            state.InBody = true;
+                                            state.InExplicitEvent = true;
                                             state.ContextStack.Push(new _g2045(_g2026.ExplicitEventBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             break;
                                         case _g366.FileLevelDeclaration:
@@ -821,7 +821,7 @@ static class ConversionPasses
                                                 NativeTypeConversion.ConvertNumericPropertyReferences(ref line, ref needsInclude14);
                                             }
 
-                                            DeclarationConverter.ConvertFieldDeclaration(ref line, state.CurrentMemberSourceName, false, separateSource, state._g2109, out string sourceDefinition);
+                                            DeclarationConverter.ConvertFieldDeclaration(ref line, state.CurrentMemberSourceName, false, separateSource, state.InFieldLambda, out string sourceDefinition);
                                             // In split mode a static field definition also goes to
                                             // the source text, set apart by a blank line when the
                                             // text so far does not end with ';'.
@@ -884,8 +884,8 @@ static class ConversionPasses
                                         case _g366.NamespaceStatement:
                                             // Takes the name after the "namespace" keyword.
                                             // "namespace A.B" gives "A.B".
-                                            state._g2106 = line.Trim().Substring("namespace".Length).Trim();
-                                            DeclarationScope.EnterNamespace(state._g2106);
+                                            state.CurrentNamespace = line.Trim().Substring("namespace".Length).Trim();
+                                            DeclarationScope.EnterNamespace(state.CurrentNamespace);
                                             state.ContextStack.Push(new _g2045(_g2026.NamespaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             if (ConverterSettings.OmitNamespaces)
                                             {
@@ -897,10 +897,10 @@ static class ConversionPasses
                                             // one more level, and adds 2 to the extra depth. The
                                             // original '{' is marked ignore because the braces
                                             // have already been written.
-                                            if (OrdinalStringExtensions.IndexOfOrdinal(state._g2106, ".") > -1)
+                                            if (OrdinalStringExtensions.IndexOfOrdinal(state.CurrentNamespace, ".") > -1)
                                             {
-                                                string[] namespaceParts = state._g2106.Split('.');
-                                                state._g2107 += namespaceParts.Length - 1;
+                                                string[] namespaceParts = state.CurrentNamespace.Split('.');
+                                                state.ExtraNamespaceDepth += namespaceParts.Length - 1;
                                                 for (int partIndex = 0; partIndex < namespaceParts.Length; partIndex++)
                                                 {
                                                     string partIndent = "";
@@ -911,7 +911,7 @@ static class ConversionPasses
 
                                                     string[] namespaceLineParts = { partIndent, StringFunctions.GetLeadingWhitespace(line), "namespace ", namespaceParts[partIndex].Trim(), StringFunctions.NewLine, partIndent, StringFunctions.GetLeadingWhitespace(line), "{" };
                                                     string namespaceLine = string.Concat(namespaceLineParts);
-                                                    state._g2079.Append(StringFunctions.NewLine + namespaceLine);
+                                                    state.CurrentOutput.Append(StringFunctions.NewLine + namespaceLine);
                                                     if (separateSource)
                                                     {
                                                         sourceOutput.Append(StringFunctions.NewLine + namespaceLine);
@@ -964,31 +964,31 @@ static class ConversionPasses
                                     // In a body, a line that looks like a local declaration takes
                                     // the declaration path, and the block depth is passed for
                                     // naming.
-                                    if (state._g2081 && CodeLineHelper.IsDeclaration(line))
+                                    if (state.InBody && CodeLineHelper.IsDeclaration(line))
                                     {
                                         isDeclaration = true;
                                         DeclarationConverter.ConvertLocalDeclaration(ref line, state.CurrentMemberSourceName, state.ContextStack.Count, lines, lineIndex);
                                     }
                                     else if (BlockLineHelper.IsIfStatement(line))
                                     {
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                         state.ContextStack.Push(new _g2045(_g2026.IfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (BlockLineHelper.IsElseIfStatement(line))
                                     {
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                         state.ContextStack.Push(new _g2045(_g2026.ElseIfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (BlockLineHelper.IsForStatement(line))
                                     {
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                         ConversionSupport.RegisterForLoopVariables(line, state.ContextStack.Count);
                                         _g2045 forBlock = new _g2045(_g2026.ForBlock, StringFunctions.GetLeadingWhitespace(line));
                                         state.ContextStack.Push(forBlock);
                                     }
                                     else if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + " (") || OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + "("))
                                     {
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                         DeclarationConverter.ConvertForeach(ref line, state.ContextStack.Count, lines, ref insertIndex, out string foreachLine);
                                         if (ConversionController.IsNative && foreachLine.Length > 0)
                                         {
@@ -1000,7 +1000,7 @@ static class ConversionPasses
                                     }
                                     else if (BlockLineHelper.IsWhileStatement(line))
                                     {
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                         // A while ending in ';' is the tail of a do block. It
                                         // closes the implicit brace in front of it ("} while ...")
                                         // and then the do block.
@@ -1036,7 +1036,7 @@ static class ConversionPasses
                                     else if (BlockLineHelper.IsDoWhileEnd(line))
                                     {
                                         // The line after a do-while closes it the same way.
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                         if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.DoWhileBlock)
                                         {
                                             closeBlocks = true;
@@ -1045,7 +1045,7 @@ static class ConversionPasses
                                     }
                                     else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Catch, false, true))
                                     {
-                                        DeclarationConverter.ConvertCatchClause(ref line, ref state._g2104, state.ContextStack.Count);
+                                        DeclarationConverter.ConvertCatchClause(ref line, ref state.CatchVariableCount, state.ContextStack.Count);
                                         state.ContextStack.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Case, false, true))
@@ -1054,7 +1054,7 @@ static class ConversionPasses
                                         // if/else-if branch. The first branch uses the first
                                         // keyword, and later branches close the previous branch's
                                         // brace first.
-                                        state._g2081 = true;
+                                        state.InBody = true;
                                         if (state.ContextStack.Peek().HasHeader)
                                         {
                                             ConverterWarningsNotes.AddOriginalLine();
@@ -1067,7 +1067,7 @@ static class ConversionPasses
                                             }
                                             else
                                             {
-                                                state._g2079.Append(StringFunctions.NewLine + caseSwitch.Identifier + "}");
+                                                state.CurrentOutput.Append(StringFunctions.NewLine + caseSwitch.Identifier + "}");
                                                 caseKeyword = CSharpKeywords.ElseIf;
                                             }
 
@@ -1131,7 +1131,7 @@ static class ConversionPasses
                                     {
                                         if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Switch, false, true))
                                         {
-                                            state._g2081 = true;
+                                            state.InBody = true;
                                             _g2045 switchBlock = new _g2045(_g2026.SwitchBlock, StringFunctions.GetLeadingWhitespace(line));
                                             state.ContextStack.Push(switchBlock);
                                             int switchParen = OrdinalStringExtensions.IndexOfChar(line, '(');
@@ -1159,7 +1159,7 @@ static class ConversionPasses
 
                                             // Runs for every switch, whether or not it is
                                             // converted.
-                                            StatementRewrites.ConvertGotoCase(lines, lineIndex, ref state._g2105);
+                                            StatementRewrites.ConvertGotoCase(lines, lineIndex, ref state.CaseLabelCount);
                                             if (switchBlock.HasHeader)
                                             {
                                                 goto finishLine;
@@ -1168,7 +1168,7 @@ static class ConversionPasses
                                         }
                                         else if (line.Trim().Replace(" ", "") == CSharpKeywords.Default + ":")
                                         {
-                                            state._g2081 = true;
+                                            state.InBody = true;
                                             // "default:" in a converted switch is an else branch.
                                             // If it is the first label there is no earlier branch
                                             // to close, so only a brace is written.
@@ -1181,7 +1181,7 @@ static class ConversionPasses
                                                     goto finishLine;
                                                 }
 
-                                                state._g2079.Append(StringFunctions.NewLine + defaultSwitch.Identifier + "}");
+                                                state.CurrentOutput.Append(StringFunctions.NewLine + defaultSwitch.Identifier + "}");
                                                 line = defaultSwitch.Identifier + CSharpKeywords.Else;
                                                 reopenBrace = true;
                                             }
@@ -1189,7 +1189,7 @@ static class ConversionPasses
                                         }
                                         else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Lock, false, true))
                                         {
-                                            state._g2081 = true;
+                                            state.InBody = true;
                                             _g2045 lockBlock = new _g2045(_g2026.LockBlock, StringFunctions.GetLeadingWhitespace(line));
                                             // For this output kind a lock becomes start and end
                                             // code around the body. The end code is stored on the
@@ -1202,10 +1202,10 @@ static class ConversionPasses
                                                 DeclarationConverter.ConvertLockBlock(line, lockHasBody, out lockStart, out lockEnd);
                                                 lockBlock.Prefix = lockEnd;
                                                 state.ContextStack.Push(lockBlock);
-                                                ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
+                                                ConverterWarningsNotes.ConvertCurrentLinesToString(state.CurrentOutput);
                                                 if (lockStart.Length > 0)
                                                 {
-                                                    state._g2079.Append(lockStart);
+                                                    state.CurrentOutput.Append(lockStart);
                                                 }
 
                                                 continue;
@@ -1216,7 +1216,7 @@ static class ConversionPasses
                                         }
                                         else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Using, false, true))
                                         {
-                                            state._g2081 = true;
+                                            state.InBody = true;
                                             bool usingHasBody = BlockLineHelper.HasOpenCurlyBracket(line, lines, lineIndex);
                                             // A using on a null resource has no effect. The line
                                             // and its body braces are dropped, but the body
@@ -1246,10 +1246,10 @@ static class ConversionPasses
                                             _g2045 usingBlock = new _g2045(_g2026.UsingBlock, StringFunctions.GetLeadingWhitespace(line));
                                             usingBlock.Prefix = usingEnd;
                                             state.ContextStack.Push(usingBlock);
-                                            ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
+                                            ConverterWarningsNotes.ConvertCurrentLinesToString(state.CurrentOutput);
                                             if (usingStart.Length > 0)
                                             {
-                                                state._g2079.Append(usingStart);
+                                                state.CurrentOutput.Append(usingStart);
                                             }
 
                                             continue;
@@ -1271,19 +1271,19 @@ static class ConversionPasses
 
                                     if (ConversionController.IsNative)
                                     {
-                                        NativeTypeConversion.ConvertConsoleMethods(ref line, ref needsInclude10, ref needsInclude11, isDeclaration, state._g2079);
+                                        NativeTypeConversion.ConvertConsoleMethods(ref line, ref needsInclude10, ref needsInclude11, isDeclaration, state.CurrentOutput);
                                         NativeTypeConversion.ConvertMathMethods(ref line, ref needsInclude12, ref needsInclude13);
                                         NativeTypeConversion.ConvertNumericPropertyReferences(ref line, ref needsInclude14);
                                         NativeTypeConversion.ConvertThreadSleep(ref line);
                                         NativeTypeConversion.ConvertStringAndCharMethods(ref line, ref needsInclude15);
-                                        if (state._g2093 && state._g2094.Length > 0)
+                                        if (state.InOperator && state.ImplicitOperandName.Length > 0)
                                         {
-                                            StringFunctions.ReplaceUnqualified(ref line, state._g2094, CSharpKeywords.This, true, false, true);
+                                            StringFunctions.ReplaceUnqualified(ref line, state.ImplicitOperandName, CSharpKeywords.This, true, false, true);
                                         }
 
                                         // A string-typed return or assignment of the null keyword
                                         // becomes an empty string literal for native output.
-                                        if (state._g2084 && line.Trim() == CSharpKeywords.Return + " " + CSharpKeywords.Nullptr + ";")
+                                        if (state.MethodReturnsString && line.Trim() == CSharpKeywords.Return + " " + CSharpKeywords.Nullptr + ";")
                                         {
                                             line = StringFunctions.GetLeadingWhitespace(line) + CSharpKeywords.Return + " \"\";";
                                         }
@@ -1318,9 +1318,9 @@ static class ConversionPasses
                                     // Rewrites the argument list of the matched call form. A lone
                                     // argument becomes a pointer to a scope-qualified member
                                     // ("&Scope::M"). It is prefixed with this when static
-                                    // (state._g2083) is false. With two arguments, the second
+                                    // (state.MethodIsStatic) is false. With two arguments, the second
                                     // becomes "&…".
-                                    if (CSharpConverter.IsAddEventLine(line, state._g2085) || CSharpConverter.IsRemoveEventLine(line))
+                                    if (CSharpConverter.IsAddEventLine(line, state.InInitializeComponent) || CSharpConverter.IsRemoveEventLine(line))
                                     {
                                         int closeParen = OrdinalStringExtensions.LastIndexOfOrdinal(line, ")");
                                         if (closeParen > -1)
@@ -1358,7 +1358,7 @@ static class ConversionPasses
 
                                                         }
 
-                                                        if (state._g2083)
+                                                        if (state.MethodIsStatic)
                                                         {
                                                             newArguments = "&" + argumentParts[0].Trim();
                                                         }
@@ -1405,7 +1405,7 @@ static class ConversionPasses
                                 CppConversionHelper.ParenthesizeNewExpressions(ref line);
                                 if (!isSubPass)
                                 {
-                                    IncludeFileManager.CollectIncludes(line, fileName, separateSource, state._g2079 == sourceOutput, addRootScope, declaredTypes);
+                                    IncludeFileManager.CollectIncludes(line, fileName, separateSource, state.CurrentOutput == sourceOutput, addRootScope, declaredTypes);
                                 }
 
                                 if (lineKind == _g366.Other)
@@ -1493,25 +1493,25 @@ static class ConversionPasses
                                     // Each of these rewrites may take over the line and empty it,
                                     // for example after inserting replacement lines. An empty
                                     // result ends processing for this line.
-                                    SourceDeclarationRegistry._g2355(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2355(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    SourceDeclarationRegistry._g2357(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2357(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    SourceDeclarationRegistry._g2356(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2356(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    SourceDeclarationRegistry._g2359(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                    SourceDeclarationRegistry._g2359(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
@@ -1526,7 +1526,7 @@ static class ConversionPasses
                                     case _g366.MethodHeader:
                                         // This rewrite also sees the untouched line saved in
                                         // _g1075._g1106 and can consume the line.
-                                        SourceDeclarationRegistry._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state._g2082, lines, ref insertIndex, state._g2079);
+                                        SourceDeclarationRegistry._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                         if (line.Length == 0)
                                         {
                                             continue;
@@ -1554,17 +1554,17 @@ static class ConversionPasses
                                         currentClassQualifier = "";
                                     }
 
-                                    SourceDeclarationRegistry._g2350(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    SourceDeclarationRegistry._g2352(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    SourceDeclarationRegistry._g2351(ref line, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    SourceDeclarationRegistry._g2353(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state._g2082, state._g2092, lines, ref insertIndex, state._g2079);
-                                    StatementRewrites.ConvertCoalesceOperator(ref line, state._g2079, CSharpSource.IsFrameworkType, lines, lineIndex);
+                                    SourceDeclarationRegistry._g2350(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry._g2352(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry._g2351(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry._g2353(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    StatementRewrites.ConvertCoalesceOperator(ref line, state.CurrentOutput, CSharpSource.IsFrameworkType, lines, lineIndex);
                                     DeclarationConverter.ConvertCollectionInitializers(ref line);
                                     StatementConversion.AddImplicitArrayType(ref line);
                                     if (ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences && ConversionController.IsNative && !ConverterSettings.ConvertDeclspecProperties)
                                     {
-                                        LibraryTypeTables.CSharpTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state._g2079);
-                                        LibraryTypeTables.VisualBasicTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state._g2079);
+                                        LibraryTypeTables.CSharpTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state.CurrentOutput);
+                                        LibraryTypeTables.VisualBasicTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state.CurrentOutput);
                                     }
 
                                 }
@@ -1575,7 +1575,7 @@ static class ConversionPasses
                                 if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                 {
                                     DeclarationConverter.ConvertToCliTypeNames(ref line);
-                                    DeclarationConverter.ConvertNewExpressions(ref line, state._g2085);
+                                    DeclarationConverter.ConvertNewExpressions(ref line, state.InInitializeComponent);
                                 }
 
                                 if (ConversionController.IsNative)
@@ -1600,7 +1600,7 @@ static class ConversionPasses
                                     cs2cpp_ClassesStructsInterfaces.QualifyWithNamespaceNameReplacement(ref line, typeAliases);
                                 }
 
-                                if (state._g2085)
+                                if (state.InInitializeComponent)
                                 {
                                     CppConversionHelper.QualifySystemTypes(ref line);
                                 }
@@ -1609,7 +1609,7 @@ static class ConversionPasses
                                 {
                                     if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
                                     {
-                                        FrameworkConversionMethods.ReplaceThisWithSharedThisPointer(ref line, state._g2086);
+                                        FrameworkConversionMethods.ReplaceThisWithSharedThisPointer(ref line, state.InConstructor);
                                         NativeTypeConversion.ConvertParseMethods(ref line);
                                         NativeTypeConversion.ConvertConvertClassMethods(ref line);
                                         NativeTypeConversion.ConvertToStringCalls(ref line);
@@ -1648,24 +1648,24 @@ static class ConversionPasses
                 if (line.Trim().Length > 1 && !OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//"))
                 {
                     bool isTypeHeader = lineKind == _g366.ClassHeader || lineKind == _g366.StructureHeader;
-                    CppConversionHelper.WriteAccessLabel(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state.MemberStack.Count, isSetter || isGetter, state._g2095, state._g2079, ref currentAccess);
+                    CppConversionHelper.WriteAccessLabel(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state.MemberStack.Count, isSetter || isGetter, state.InExplicitEvent, state.CurrentOutput, ref currentAccess);
                 }
 
                 if (isExtension && ConversionController.IsCLI)
                 {
-                    state._g2079.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + "[System::Runtime::CompilerServices::Extension]");
+                    state.CurrentOutput.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + "[System::Runtime::CompilerServices::Extension]");
                 }
 
                 if (!isSubPass)
                 {
-                    ConverterWarningsNotes.ConvertCurrentLinesToString(state._g2079);
+                    ConverterWarningsNotes.ConvertCurrentLinesToString(state.CurrentOutput);
                 }
 
                 // A held attribute is written next to the declaration now that the declaration has
                 // its final text.
                 if (hasAttribute)
                 {
-                    CppConversionHelper.AppendAttribute(state._g2079, line, attributeText, "");
+                    CppConversionHelper.AppendAttribute(state.CurrentOutput, line, attributeText, "");
                 }
 
                 // A marker key found in the line is replaced by the stored parts, one per line
@@ -1704,13 +1704,13 @@ static class ConversionPasses
 
                 // The first line of a builder gets no leading line break, so the output never
                 // starts with an empty line.
-                if (state._g2079.Length == 0)
+                if (state.CurrentOutput.Length == 0)
                 {
-                    state._g2079.Append(line);
+                    state.CurrentOutput.Append(line);
                 }
                 else
                 {
-                    state._g2079.Append(StringFunctions.NewLine + line);
+                    state.CurrentOutput.Append(StringFunctions.NewLine + line);
                 }
 
                 // In split mode a method header in the header text becomes a prototype. The header
@@ -1720,14 +1720,14 @@ static class ConversionPasses
                 {
                     if (isMethodHeader && !isSubPass)
                     {
-                        state._g2079.Append(";");
+                        state.CurrentOutput.Append(";");
                     }
 
                 }
 
                 if (trailingComment.Length > 0)
                 {
-                    state._g2079.Append(" //" + trailingComment);
+                    state.CurrentOutput.Append(" //" + trailingComment);
                     trailingComment = "";
                 }
 
@@ -1737,7 +1737,7 @@ static class ConversionPasses
                 {
                     if (state.ContextStack.Count > 0)
                     {
-                        state._g2079.Append(StringFunctions.NewLine + state.ContextStack.Peek().Identifier + "{");
+                        state.CurrentOutput.Append(StringFunctions.NewLine + state.ContextStack.Peek().Identifier + "{");
                     }
 
                     reopenBrace = false;
@@ -1746,14 +1746,14 @@ static class ConversionPasses
                 if (closeBlocks && state.ContextStack.Count > 0)
                 {
                     Queue<_g2039> pendingClosures = new Queue<_g2039>();
-                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
                     while (pendingClosures.Count > 0)
                     {
                         _g2039 pendingClosure = pendingClosures.Dequeue();
-                        pendingClosure.AppendTo(state._g2079);
+                        pendingClosure.AppendTo(state.CurrentOutput);
                         if (pendingClosure.IsHandled)
                         {
-                            state._g2079.Append(StringFunctions.NewLine + pendingClosure.Identifier + "}");
+                            state.CurrentOutput.Append(StringFunctions.NewLine + pendingClosure.Identifier + "}");
                         }
 
                     }
@@ -1771,8 +1771,8 @@ static class ConversionPasses
                     }
                     else if (closedEnum)
                     {
-                        state._g2088 = "";
-                        state._g2089.Clear();
+                        state.EnumName = "";
+                        state.EnumMemberNames.Clear();
                     }
 
                 }
@@ -1804,7 +1804,7 @@ static class ConversionPasses
                     if (onlyIgnoredLeft)
                     {
                         InsertDeferredLines(line, deferredLines, lines, ref insertIndex);
-                        state._g2081 = false;
+                        state.InBody = false;
                     }
 
                 }
@@ -1812,7 +1812,7 @@ static class ConversionPasses
             }
             catch (Exception error)
             {
-                ConverterWarningsNotes.LogCurrentErrorAndSetTag(state._g2079, isSubPass, error);
+                ConverterWarningsNotes.LogCurrentErrorAndSetTag(state.CurrentOutput, isSubPass, error);
             }
 
             // Runs after the line is written, outside the try. A continue inside the try skips it.
@@ -1822,11 +1822,11 @@ static class ConversionPasses
                 {
                     // Writes the source-file definition header for the method just seen and
                     // switches output to the source text for its body.
-                    WriteMethodDefinitionHeader(ref line, state, ref state._g2079, sourceOutput, initializerList, dropInitializer, templatePrefix, ref savedScopeText);
+                    WriteMethodDefinitionHeader(ref line, state, ref state.CurrentOutput, sourceOutput, initializerList, dropInitializer, templatePrefix, ref savedScopeText);
                 }
                 else if (returnToMain)
                 {
-                    state._g2079 = mainOutput;
+                    state.CurrentOutput = mainOutput;
                     CppConversionHelper.EndCondition(ref savedScopeText, mainOutput);
                 }
 
@@ -2336,17 +2336,17 @@ static class ConversionPasses
     /// </summary>
     private static void ResetMethodState(MainPassState state, string line, List<List<string>> deferredLines, List<string> lines, ref int insertIndex)
     {
-        state._g2081 = false;
-        state._g2082 = "";
-        state._g2083 = false;
-        state._g2084 = false;
-        state._g2091 = false;
-        state._g2092 = false;
-        state._g2108.AccessorHasAccess = false;
-        state._g2093 = false;
-        state._g2094 = "";
-        state._g2085 = false;
-        state._g2086 = false;
+        state.InBody = false;
+        state.CurrentMethodName = "";
+        state.MethodIsStatic = false;
+        state.MethodReturnsString = false;
+        state.InProperty = false;
+        state.InGetter = false;
+        state.CurrentHeader.AccessorHasAccess = false;
+        state.InOperator = false;
+        state.ImplicitOperandName = "";
+        state.InInitializeComponent = false;
+        state.InConstructor = false;
         ConversionSupport.ResetMemberState();
         genericTypeParameters.Clear();
         InsertDeferredLines(line, deferredLines, lines, ref insertIndex);
@@ -2383,17 +2383,17 @@ static class ConversionPasses
     /// </summary>
     private static void ProcessMethodHeader(ref string line, MainPassState state, List<string> lines, int lineIndex, StringBuilder output, out string templatePrefix, out bool isExtension, out bool dropInitializer, bool separateSource, ref bool isMethodHeader, ref string methodIndent, ref string initializerList)
     {
-        state._g2081 = true;
+        state.InBody = true;
         // Static is recorded for the body. It changes how member pointers and this are generated
         // later.
-        state._g2083 = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1;
+        state.MethodIsStatic = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1;
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Partial, 0, false, true) > -1)
         {
             ConverterWarningsNotes.AddComment(_g1074.PartialMethods);
         }
 
-        state._g2104 = 0;
-        state._g2105 = 0;
+        state.CatchVariableCount = 0;
+        state.CaseLabelCount = 0;
         // The destructor and finalizer bodies are written once per class, before the first member
         // header. Both call the dispose method with true or false.
         if (!state.CurrentMemberIsProcessed)
@@ -2433,19 +2433,19 @@ static class ConversionPasses
         // A constructor that chains to this(...) does not also get field initializers when the
         // _g256._g276 option is on, because the chained constructor already sets them.
         bool callsThisConstructor = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "(", 0, false, true) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + " (", 0, false, true) > -1;
-        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 blockKind, state.CurrentMemberSourceName, false, false, false, state.CurrentMemberTargetName, output, out state._g2108, true, genericTypeParameters, state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state._g2094, state._g2083, state.CurrentMemberIsStatic, out state._g2084, out bool hasConstructorChain, out string baseInitializer);
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 blockKind, state.CurrentMemberSourceName, false, false, false, state.CurrentMemberTargetName, output, out state.CurrentHeader, true, genericTypeParameters, state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, state.MethodIsStatic, state.CurrentMemberIsStatic, out state.MethodReturnsString, out bool hasConstructorChain, out string baseInitializer);
         if (baseInitializer.Length > 0)
         {
             initializerList = " : " + baseInitializer;
         }
 
         string memberInitializer = "";
-        state._g2082 = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
+        state.CurrentMethodName = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
         // A method whose name equals the class name is a constructor.
-        state._g2086 = state._g2082 == state.CurrentMemberSourceName;
-        if (state._g2086)
+        state.InConstructor = state.CurrentMethodName == state.CurrentMemberSourceName;
+        if (state.InConstructor)
         {
-            if (!state._g2083)
+            if (!state.MethodIsStatic)
             {
                 // A constructor with no chain gets a generated call inserted as the first body
                 // line. If the body is empty, that line is indented one unit past the closing
@@ -2478,7 +2478,7 @@ static class ConversionPasses
 
             }
 
-            if (currentClass != null && !state._g2083 && ConversionController.IsNative)
+            if (currentClass != null && !state.MethodIsStatic && ConversionController.IsNative)
             {
                 int closingIndex = BlockLineHelper.FindBlockEnd(lines, lineIndex);
                 if (closingIndex > -1)
@@ -2504,14 +2504,14 @@ static class ConversionPasses
             }
 
         }
-        else if (state._g2082 == "InitializeComponent")
+        else if (state.CurrentMethodName == "InitializeComponent")
         {
-            state._g2085 = true;
+            state.InInitializeComponent = true;
         }
 
         if (blockKind == _g2026.OperatorBlock)
         {
-            state._g2093 = true;
+            state.InOperator = true;
             if (ConversionController.IsNative)
             {
                 // Native operators lose the static keyword.
@@ -2528,7 +2528,7 @@ static class ConversionPasses
 
         if (blockKind == _g2026.PropertyBlock)
         {
-            state._g2091 = true;
+            state.InProperty = true;
         }
 
         if (memberInitializer.Length > 0)
@@ -2558,10 +2558,10 @@ static class ConversionPasses
         state.ContextStack.Push(new _g2045(blockKind, StringFunctions.GetLeadingWhitespace(line)));
         // For non-constructors the member name is found in the untouched line. Its start position
         // is passed on together with the current class, so currentClass must be set here.
-        if (!state._g2086)
+        if (!state.InConstructor)
         {
             CSharpConverter.GetMethodCallFormatInfo(ConverterWarningsNotes.OriginalCodeText, CSharpConverter.IsIndexerDeclaration(ConverterWarningsNotes.OriginalCodeText), out int nameStart, out int nameEnd);
-            TypeReplacementDictionary.ReplaceMatchingKeys(ref line, ref state._g2082, nameStart, currentClass.Items);
+            TypeReplacementDictionary.ReplaceMatchingKeys(ref line, ref state.CurrentMethodName, nameStart, currentClass.Items);
         }
 
     }
@@ -2629,7 +2629,7 @@ static class ConversionPasses
             return;
         }
 
-        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, true, false, state.CurrentMemberTargetName, output, out state._g2108, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out bool _, false, out dropInitializer, out state._g2094, StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1, state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, true, false, state.CurrentMemberTargetName, output, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out bool _, false, out dropInitializer, out state.ImplicitOperandName, StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1, state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
         int openBrace = OrdinalStringExtensions.IndexOfOrdinal(line, "{");
         line = line.Substring(0, openBrace).TrimEnd() + ";";
 
@@ -2729,21 +2729,21 @@ static class ConversionPasses
             // Property accessors are qualified by the property name, or by the default name when
             // the property has index parameters. Explicit event accessors are qualified by the
             // event name.
-            if (state._g2091)
+            if (state.InProperty)
             {
-                if (state._g2108.IndexerParameters.Length > 0)
+                if (state.CurrentHeader.IndexerParameters.Length > 0)
                 {
                     qualifier = qualifier + CSharpKeywords.Default + "::";
                 }
                 else
                 {
-                    qualifier = qualifier + state._g2108.Name + "::";
+                    qualifier = qualifier + state.CurrentHeader.Name + "::";
                 }
 
             }
-            else if (state._g2095)
+            else if (state.InExplicitEvent)
             {
-                qualifier = qualifier + state._g2101 + "::";
+                qualifier = qualifier + state.EventName + "::";
             }
 
             int parenIndex = OrdinalStringExtensions.IndexOfChar(line, '(');
@@ -2760,7 +2760,7 @@ static class ConversionPasses
 
                 // Default arguments and pure/override initialisers belong only on the declaration,
                 // so everything from the '=' on is cut.
-                if (dropInitializer || state._g2108.ExplicitInterface.Length > 0 || state._g2102.Length > 0)
+                if (dropInitializer || state.CurrentHeader.ExplicitInterface.Length > 0 || state.EventExplicitInterface.Length > 0)
                 {
                     int equalsIndex = OrdinalStringExtensions.LastIndexOfOrdinal(line, "=");
                     if (equalsIndex > -1)
@@ -2811,7 +2811,7 @@ static class ConversionPasses
             return "";
         }
 
-        return StringFunctions.GetIndent(DeclarationScope.NamespaceDepth + state._g2107);
+        return StringFunctions.GetIndent(DeclarationScope.NamespaceDepth + state.ExtraNamespaceDepth);
     }
 
     /// <summary>
@@ -2839,7 +2839,7 @@ static class ConversionPasses
         string enumLine;
         // Inside an enum only bare braces are structural. A trailing ';' after the brace is
         // ignored.
-        if (state._g2087)
+        if (state.InEnum)
         {
             enumLine = line.TrimEnd(';', ' ').Trim();
             endsStatement = false;
@@ -2963,7 +2963,7 @@ static class ConversionPasses
 
                     // The field-lambda mode ends only when the outermost lambda block closes, that
                     // is, when just one such block is left on the stack.
-                    if (state._g2109 && state.ContextStack.Peek().Owner == _g2026.FieldLambdaBlock)
+                    if (state.InFieldLambda && state.ContextStack.Peek().Owner == _g2026.FieldLambdaBlock)
                     {
                         int lambdaBlockCount = 0;
                         foreach (_g2045 block in state.ContextStack)
@@ -2977,8 +2977,8 @@ static class ConversionPasses
 
                         if (lambdaBlockCount == 1)
                         {
-                            state._g2109 = false;
-                            state._g2081 = false;
+                            state.InFieldLambda = false;
+                            state.InBody = false;
                         }
 
                     }
@@ -2990,13 +2990,13 @@ static class ConversionPasses
                     }
 
                     Queue<_g2039> closedBlocks = new Queue<_g2039>();
-                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state._g2087, ref state._g2090, ref state._g2091, out returnToMain);
+                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
                     if (methodClosed)
                     {
                         ResetMethodState(state, line, deferredLines, lines, ref insertIndex);
                         if (clearMethodScope)
                         {
-                            state._g2112();
+                            state.ClearExplicitEventState();
                         }
 
                     }
@@ -3006,8 +3006,8 @@ static class ConversionPasses
                         line = line + ";";
                         if (enumClosed)
                         {
-                            state._g2088 = "";
-                            state._g2089.Clear();
+                            state.EnumName = "";
+                            state.EnumMemberNames.Clear();
                         }
 
                     }
@@ -3103,7 +3103,7 @@ static class ConversionPasses
                     {
                         if (!ConverterSettings.OmitNamespaces)
                         {
-                            if (state._g2107 > 0)
+                            if (state.ExtraNamespaceDepth > 0)
                             {
                                 // A dotted namespace closes with one extra '}' per dot, from the
                                 // deepest level outward. With two dots, the braces are indented
@@ -3127,10 +3127,10 @@ static class ConversionPasses
 
                                 }
 
-                                state._g2107 = state._g2107 - nestedCount;
-                                if (state._g2107 < 0)
+                                state.ExtraNamespaceDepth = state.ExtraNamespaceDepth - nestedCount;
+                                if (state.ExtraNamespaceDepth < 0)
                                 {
-                                    state._g2107 = 0;
+                                    state.ExtraNamespaceDepth = 0;
                                 }
 
                             }
@@ -3145,11 +3145,11 @@ static class ConversionPasses
                         DeclarationScope.ExitNamespace();
                         if (DeclarationScope.NamespaceDepth > 0)
                         {
-                            state._g2106 = DeclarationScope.GetInnermostNamespace();
+                            state.CurrentNamespace = DeclarationScope.GetInnermostNamespace();
                         }
                         else
                         {
-                            state._g2106 = "";
+                            state.CurrentNamespace = "";
                         }
 
                         if (ConverterSettings.OmitNamespaces)
@@ -3222,7 +3222,7 @@ static class ConversionPasses
                     if (pendingBlock.State == _g467.Nothing)
                     {
                         pendingBlock.State = _g467.WaitingForStatement;
-                        state._g2079.Append(StringFunctions.NewLine + pendingBlock.Identifier + "{");
+                        state.CurrentOutput.Append(StringFunctions.NewLine + pendingBlock.Identifier + "{");
                         pendingBlock.IsHandled = true;
                     }
 
@@ -3266,7 +3266,7 @@ static class ConversionPasses
                 }
                 else if (isTry)
                 {
-                    state._g2081 = true;
+                    state.InBody = true;
                     state.ContextStack.Push(new _g2045(_g2026.TryBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
@@ -3285,19 +3285,19 @@ static class ConversionPasses
 
                 if (isGetter)
                 {
-                    state._g2081 = true;
-                    state._g2092 = true;
+                    state.InBody = true;
+                    state.InGetter = true;
                     state.ContextStack.Push(new _g2045(_g2026.GetBlock, StringFunctions.GetLeadingWhitespace(line)));
                     // A getter becomes a get method with the property type, access, virtual, and
                     // the override or abstract keywords. The access falls back to the current
                     // access only after an earlier accessor had an explicit one.
-                    if (state._g2108.TypeName.Length > 0)
+                    if (state.CurrentHeader.TypeName.Length > 0)
                     {
-                        CodeLineHelper.SplitAngleTypeParameters(state._g2108.TypeName, out string getterType, out string getterTypeExtra, out string getterTemplateType);
+                        CodeLineHelper.SplitAngleTypeParameters(state.CurrentHeader.TypeName, out string getterType, out string getterTypeExtra, out string getterTemplateType);
                         string getterAccess = CppConversionHelper.GetAccessSpecifier(line);
                         if (getterAccess.Length == 0)
                         {
-                            if (state._g2108.AccessorHasAccess)
+                            if (state.CurrentHeader.AccessorHasAccess)
                             {
                                 getterAccess = currentAccess;
                             }
@@ -3305,11 +3305,11 @@ static class ConversionPasses
                         }
                         else
                         {
-                            state._g2108.AccessorHasAccess = true;
+                            state.CurrentHeader.AccessorHasAccess = true;
                         }
 
                         bool getterIsVirtual;
-                        if (state._g2083)
+                        if (state.MethodIsStatic)
                         {
                             getterIsVirtual = false;
                         }
@@ -3317,56 +3317,56 @@ static class ConversionPasses
                         {
                             // For native output, virtual is left out for static or override
                             // properties unless option _g256._g272 is on.
-                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state.CurrentMemberIsStatic))
+                            if (!ConverterSettings.UseOverrideAndFinal && (state.CurrentHeader.IsSealed || state.CurrentMemberIsStatic))
                             {
                                 getterIsVirtual = false;
                             }
                             else
                             {
-                                getterIsVirtual = state._g2108.IsVirtual || state._g2108.IsOverride;
+                                getterIsVirtual = state.CurrentHeader.IsVirtual || state.CurrentHeader.IsOverride;
                             }
 
                         }
                         else
                         {
-                            getterIsVirtual = state._g2108.IsSealed || state._g2108.IsVirtual || state._g2108.IsOverride;
+                            getterIsVirtual = state.CurrentHeader.IsSealed || state.CurrentHeader.IsVirtual || state.CurrentHeader.IsOverride;
                         }
 
                         if (getterTemplateType.Length > 0)
                         {
-                            string getterTypeText = CppConversionHelper.BuildArrayTypeName(getterType, getterTemplateType, getterTypeExtra, state._g2108.PointerSymbol);
-                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + getterTypeText + CppConversionHelper.AttachPointerSymbol("^") + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
+                            string getterTypeText = CppConversionHelper.BuildArrayTypeName(getterType, getterTemplateType, getterTypeExtra, state.CurrentHeader.PointerSymbol);
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + getterTypeText + CppConversionHelper.AttachPointerSymbol("^") + CSharpKeywords.Get + "(" + state.CurrentHeader.IndexerParameters + ")";
                         }
                         else
                         {
-                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper.AttachPointerSymbol(state._g2108.PointerSymbol) + CSharpKeywords.Get + "(" + state._g2108.IndexerParameters + ")";
+                            line = StringFunctions.GetLeadingWhitespace(line) + (getterAccess.Length == 0 ? "" : getterAccess + " ") + (getterIsVirtual ? CSharpKeywords.Virtual + " " : "") + state.CurrentHeader.TypeName.Replace(".", "::") + CppConversionHelper.AttachPointerSymbol(state.CurrentHeader.PointerSymbol) + CSharpKeywords.Get + "(" + state.CurrentHeader.IndexerParameters + ")";
                         }
 
-                        if (state._g2108.IsSealed)
+                        if (state.CurrentHeader.IsSealed)
                         {
                             line = line + " " + CSharpKeywords.Sealed;
                         }
 
-                        if (state._g2108.IsOverride)
+                        if (state.CurrentHeader.IsOverride)
                         {
                             line = line + " " + CSharpKeywords.Override;
                         }
 
-                        if (ConversionController.IsCLI && state._g2108.IsNew)
+                        if (ConversionController.IsCLI && state.CurrentHeader.IsNew)
                         {
                             line = line + " " + CSharpKeywords.New;
                         }
 
                         // An explicit interface implementation binds the accessor to the
                         // interface's get method, and no body follows.
-                        if (state._g2108.ExplicitInterface.Length > 0)
+                        if (state.CurrentHeader.ExplicitInterface.Length > 0)
                         {
-                            if (!state._g2108.IsSealed)
+                            if (!state.CurrentHeader.IsSealed)
                             {
                                 line = line + " " + CSharpKeywords.Sealed;
                             }
 
-                            line = line + " = " + state._g2108.ExplicitInterface + "::" + CSharpKeywords.Get;
+                            line = line + " = " + state.CurrentHeader.ExplicitInterface + "::" + CSharpKeywords.Get;
                             return;
                         }
 
@@ -3375,32 +3375,32 @@ static class ConversionPasses
                 }
                 else if (isSetter)
                 {
-                    state._g2081 = true;
-                    state._g2092 = false;
+                    state.InBody = true;
+                    state.InGetter = false;
                     state.ContextStack.Push(new _g2045(_g2026.SetBlock, StringFunctions.GetLeadingWhitespace(line)));
-                    if (state._g2108.TypeName.Length > 0)
+                    if (state.CurrentHeader.TypeName.Length > 0)
                     {
-                        CodeLineHelper.SplitAngleTypeParameters(state._g2108.TypeName, out string setterType, out string setterTypeExtra, out string setterTemplateType);
+                        CodeLineHelper.SplitAngleTypeParameters(state.CurrentHeader.TypeName, out string setterType, out string setterTypeExtra, out string setterTemplateType);
                         string setterParameters;
                         if (setterTemplateType.Length > 0)
                         {
-                            string setterTypeText = CppConversionHelper.BuildArrayTypeName(setterType, setterTemplateType, setterTypeExtra, state._g2108.PointerSymbol);
-                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + setterTypeText + CppConversionHelper.AttachPointerSymbol("^") + CSharpKeywords.Value;
+                            string setterTypeText = CppConversionHelper.BuildArrayTypeName(setterType, setterTemplateType, setterTypeExtra, state.CurrentHeader.PointerSymbol);
+                            setterParameters = (state.CurrentHeader.IndexerParameters.Length == 0 ? "" : state.CurrentHeader.IndexerParameters + ", ") + setterTypeText + CppConversionHelper.AttachPointerSymbol("^") + CSharpKeywords.Value;
                         }
                         else
                         {
                             // std::wstring is treated apart from other std types when choosing
                             // between const and reference passing for the setter parameter.
-                            bool isWideString = state._g2108.TypeName == "std::wstring";
-                            bool isStdType = !isWideString && OrdinalStringExtensions.StartsWithOrdinal(state._g2108.TypeName, "std::");
+                            bool isWideString = state.CurrentHeader.TypeName == "std::wstring";
+                            bool isStdType = !isWideString && OrdinalStringExtensions.StartsWithOrdinal(state.CurrentHeader.TypeName, "std::");
                             CppConversionHelper.CheckTypeUsage(setterType, isWideString, isStdType, false, true, out bool passAsConst, out bool passAsReference);
-                            setterParameters = (state._g2108.IndexerParameters.Length == 0 ? "" : state._g2108.IndexerParameters + ", ") + (passAsConst ? "const " : "") + state._g2108.TypeName.Replace(".", "::") + CppConversionHelper.AttachPointerSymbol(passAsReference ? "%" : state._g2108.PointerSymbol) + CSharpKeywords.Value;
+                            setterParameters = (state.CurrentHeader.IndexerParameters.Length == 0 ? "" : state.CurrentHeader.IndexerParameters + ", ") + (passAsConst ? "const " : "") + state.CurrentHeader.TypeName.Replace(".", "::") + CppConversionHelper.AttachPointerSymbol(passAsReference ? "%" : state.CurrentHeader.PointerSymbol) + CSharpKeywords.Value;
                         }
 
                         string setterAccess = CppConversionHelper.GetAccessSpecifier(line);
                         if (setterAccess.Length == 0)
                         {
-                            if (state._g2108.AccessorHasAccess)
+                            if (state.CurrentHeader.AccessorHasAccess)
                             {
                                 setterAccess = currentAccess;
                             }
@@ -3408,55 +3408,55 @@ static class ConversionPasses
                         }
                         else
                         {
-                            state._g2108.AccessorHasAccess = true;
+                            state.CurrentHeader.AccessorHasAccess = true;
                         }
 
                         bool setterIsVirtual;
-                        if (state._g2083)
+                        if (state.MethodIsStatic)
                         {
                             setterIsVirtual = false;
                         }
                         else if (ConversionController.IsNative)
                         {
-                            if (!ConverterSettings.UseOverrideAndFinal && (state._g2108.IsSealed || state.CurrentMemberIsStatic))
+                            if (!ConverterSettings.UseOverrideAndFinal && (state.CurrentHeader.IsSealed || state.CurrentMemberIsStatic))
                             {
                                 setterIsVirtual = false;
                             }
                             else
                             {
-                                setterIsVirtual = state._g2108.IsVirtual || state._g2108.IsOverride;
+                                setterIsVirtual = state.CurrentHeader.IsVirtual || state.CurrentHeader.IsOverride;
                             }
 
                         }
                         else
                         {
-                            setterIsVirtual = state._g2108.IsSealed || state._g2108.IsVirtual || state._g2108.IsOverride;
+                            setterIsVirtual = state.CurrentHeader.IsSealed || state.CurrentHeader.IsVirtual || state.CurrentHeader.IsOverride;
                         }
 
                         line = StringFunctions.GetLeadingWhitespace(line) + (setterAccess.Length == 0 ? "" : setterAccess + " ") + (setterIsVirtual ? CSharpKeywords.Virtual + " " : "") + CSharpKeywords.Void + " " + CSharpKeywords.Set + "(" + setterParameters + ")";
-                        if (state._g2108.IsSealed)
+                        if (state.CurrentHeader.IsSealed)
                         {
                             line = line + " " + CSharpKeywords.Sealed;
                         }
 
-                        if (state._g2108.IsOverride)
+                        if (state.CurrentHeader.IsOverride)
                         {
                             line = line + " " + CSharpKeywords.Override;
                         }
 
-                        if (ConversionController.IsCLI && state._g2108.IsNew)
+                        if (ConversionController.IsCLI && state.CurrentHeader.IsNew)
                         {
                             line = line + " " + CSharpKeywords.New;
                         }
 
-                        if (state._g2108.ExplicitInterface.Length > 0)
+                        if (state.CurrentHeader.ExplicitInterface.Length > 0)
                         {
-                            if (!state._g2108.IsSealed)
+                            if (!state.CurrentHeader.IsSealed)
                             {
                                 line = line + " " + CSharpKeywords.Sealed;
                             }
 
-                            line = line + " = " + state._g2108.ExplicitInterface + "::" + CSharpKeywords.Set;
+                            line = line + " = " + state.CurrentHeader.ExplicitInterface + "::" + CSharpKeywords.Set;
                         }
 
                         // The setter's value parameter is registered with its type, so later lines
@@ -3470,39 +3470,39 @@ static class ConversionPasses
                 {
                     if (isDo)
                     {
-                        state._g2081 = true;
+                        state.InBody = true;
                         state.ContextStack.Push(new _g2045(_g2026.DoWhileBlock, StringFunctions.GetLeadingWhitespace(line)));
                         return;
                     }
                     else if (isChecked)
                     {
-                        state._g2081 = true;
+                        state.InBody = true;
                         state.ContextStack.Push(new _g2045(_g2026.CheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnchecked)
                     {
-                        state._g2081 = true;
+                        state.InBody = true;
                         state.ContextStack.Push(new _g2045(_g2026.UncheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnsafe)
                     {
-                        state._g2081 = true;
+                        state.InBody = true;
                         state.ContextStack.Push(new _g2045(_g2026.UnsafeBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isAddAccessor || isRemoveAccessor)
                     {
-                        state._g2081 = true;
+                        state.InBody = true;
                         // Event accessors become add and remove methods taking the handler. With
                         // an explicit interface name they bind to that interface's method.
-                        if (state._g2097.Length > 0)
+                        if (state.EventCppType.Length > 0)
                         {
-                            SourceDeclarationRegistry._g2322(CSharpKeywords.Value, false, false, "", state._g2097, true, 0, false, false, false, state._g2099, state._g2100, false, false, false, false, false, false, state._g2098);
+                            SourceDeclarationRegistry._g2322(CSharpKeywords.Value, false, false, "", state.EventCppType, true, 0, false, false, false, state.EventTypeArguments, state.EventArraySuffix, false, false, false, false, false, false, state.EventTypeName);
                             string accessorName = "";
                             if (isAddAccessor)
                             {
@@ -3515,7 +3515,7 @@ static class ConversionPasses
                                 state.ContextStack.Push(new _g2045(_g2026.EventRemoveHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
-                            line = StringFunctions.GetLeadingWhitespace(line) + (state._g2103 ? CSharpKeywords.Virtual + " " : "") + CSharpKeywords.Void + " " + accessorName + "(" + state._g2096 + CSharpKeywords.Value + ")" + (state._g2102.Length > 0 ? " " + CSharpKeywords.Sealed + " = " + state._g2102 + "::" + accessorName : "");
+                            line = StringFunctions.GetLeadingWhitespace(line) + (state.EventImplementsBaseMember ? CSharpKeywords.Virtual + " " : "") + CSharpKeywords.Void + " " + accessorName + "(" + state.EventConvertedType + CSharpKeywords.Value + ")" + (state.EventExplicitInterface.Length > 0 ? " " + CSharpKeywords.Sealed + " = " + state.EventExplicitInterface + "::" + accessorName : "");
                         }
 
                     }

@@ -11,8 +11,8 @@ using System.Collections;
 using System.Collections.Generic;
 using CS_ToCPPConverter;
 using _g121 = BracketType;
-// The context handed in is the main pass's state (ConversionPasses.RunMainPass keeps it in MainPassState): _g2081 is its
-// inside-a-body flag and _g2107 its extra indent level.
+// The context handed in is the main pass's state (ConversionPasses.RunMainPass keeps it in MainPassState): InBody is its
+// inside-a-body flag and ExtraNamespaceDepth its extra indent level.
 using _g2009 = MainPassState;
 
     internal static class LambdaTokenizer
@@ -336,13 +336,13 @@ using _g2009 = MainPassState;
                     // flag again. Nested expansions see the flag as already set and leave it
                     // alone.
                     bool ownsFlag;
-                    if (context._g2081)
+                    if (context.InBody)
                     {
                         ownsFlag = false;
                     }
                     else
                     {
-                        context._g2081 = true;
+                        context.InBody = true;
                         ownsFlag = true;
                     }
 
@@ -359,7 +359,7 @@ using _g2009 = MainPassState;
                     //reset back to original value.
                     if (ownsFlag)
                     {
-                        context._g2081 = false;
+                        context.InBody = false;
                     }
 
                     if (lambdaStack == null)
@@ -421,7 +421,7 @@ using _g2009 = MainPassState;
 
                 if (adjustLines)
                 {
-                    CppConversionHelper.AdjustIndentation(ref currentLine, scope, DeclarationScope.NamespaceDepth, context._g2107);
+                    CppConversionHelper.AdjustIndentation(ref currentLine, scope, DeclarationScope.NamespaceDepth, context.ExtraNamespaceDepth);
                 }
 
                 if (i > 0)
@@ -441,7 +441,7 @@ using _g2009 = MainPassState;
             string unusedOutput;
             // The context flag goes to the nested conversion, so lambdas inside this body see that
             // they are nested.
-            combined = ConversionPasses.RunMainPass(combined, true, true, context._g2081, false, out unusedOutput, "", "").TrimEnd();
+            combined = ConversionPasses.RunMainPass(combined, true, true, context.InBody, false, out unusedOutput, "", "").TrimEnd();
 
             //break all the lines up.
             lines.Clear();

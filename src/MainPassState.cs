@@ -8,37 +8,37 @@ internal class MainPassState
 {
     internal Stack<_g2057> MemberStack = new Stack<_g2057>();
     internal Stack<_g2045> ContextStack = new Stack<_g2045>();
-    internal StringBuilder _g2079 = null;
-    internal bool _g2080 = false;
-    internal bool _g2081 = false;
-    internal string _g2082 = "";
-    internal bool _g2083 = false;
-    internal bool _g2084 = false;
-    internal bool _g2085 = false;
-    internal bool _g2086 = false;
-    internal bool _g2087 = false;
-    internal string _g2088 = "";
-    internal List<string> _g2089 = new List<string>();
-    internal bool _g2090 = false;
-    internal bool _g2091 = false;
-    internal bool _g2092 = false;
-    internal bool _g2093 = false;
-    internal string _g2094 = "";
-    internal bool _g2095 = false;
-    internal string _g2096 = "";
-    internal string _g2097 = "";
-    internal string _g2098 = "";
-    internal string _g2099 = "";
-    internal string _g2100 = "";
-    internal string _g2101 = "";
-    internal string _g2102 = "";
-    internal bool _g2103 = false;
-    internal int _g2104 = 0;
-    internal int _g2105 = 0;
-    internal string _g2106 = "";
-    internal int _g2107 = 0;
-    internal _g2027 _g2108 = new _g2027();
-    internal bool _g2109 = false;
+    internal StringBuilder CurrentOutput = null;
+    internal bool CloseBlocksAfterDirective = false;
+    internal bool InBody = false;
+    internal string CurrentMethodName = "";
+    internal bool MethodIsStatic = false;
+    internal bool MethodReturnsString = false;
+    internal bool InInitializeComponent = false;
+    internal bool InConstructor = false;
+    internal bool InEnum = false;
+    internal string EnumName = "";
+    internal List<string> EnumMemberNames = new List<string>();
+    internal bool InInterface = false;
+    internal bool InProperty = false;
+    internal bool InGetter = false;
+    internal bool InOperator = false;
+    internal string ImplicitOperandName = "";
+    internal bool InExplicitEvent = false;
+    internal string EventConvertedType = "";
+    internal string EventCppType = "";
+    internal string EventTypeName = "";
+    internal string EventTypeArguments = "";
+    internal string EventArraySuffix = "";
+    internal string EventName = "";
+    internal string EventExplicitInterface = "";
+    internal bool EventImplementsBaseMember = false;
+    internal int CatchVariableCount = 0;
+    internal int CaseLabelCount = 0;
+    internal string CurrentNamespace = "";
+    internal int ExtraNamespaceDepth = 0;
+    internal _g2027 CurrentHeader = new _g2027();
+    internal bool InFieldLambda = false;
 
     internal MainPassState Copy
     {
@@ -65,56 +65,56 @@ internal class MainPassState
                     loClone.ContextStack.Push(loArray2[liIndex].Copy);
                 }
             }
-            loClone._g2108 = this._g2108.Copy;
-            loClone._g2079 = this._g2079;
-            loClone._g2080 = this._g2080;
-            loClone._g2081 = this._g2081;
-            loClone._g2082 = this._g2082;
-            loClone._g2083 = this._g2083;
-            loClone._g2084 = this._g2084;
-            loClone._g2085 = this._g2085;
-            loClone._g2086 = this._g2086;
-            loClone._g2087 = this._g2087;
-            loClone._g2088 = this._g2088;
-            loClone._g2089 = this._g2089;
-            loClone._g2090 = this._g2090;
-            loClone._g2091 = this._g2091;
-            loClone._g2092 = this._g2092;
-            loClone._g2093 = this._g2093;
-            loClone._g2094 = this._g2094;
-            loClone._g2095 = this._g2095;
-            loClone._g2096 = this._g2096;
-            loClone._g2097 = this._g2097;
-            loClone._g2098 = this._g2098;
-            loClone._g2099 = this._g2099;
-            loClone._g2100 = this._g2100;
-            loClone._g2101 = this._g2101;
-            loClone._g2102 = this._g2102;
-            loClone._g2103 = this._g2103;
-            loClone._g2104 = this._g2104;
-            loClone._g2105 = this._g2105;
-            loClone._g2106 = this._g2106;
-            loClone._g2107 = this._g2107;
-            loClone._g2109 = this._g2109;
+            loClone.CurrentHeader = this.CurrentHeader.Copy;
+            loClone.CurrentOutput = this.CurrentOutput;
+            loClone.CloseBlocksAfterDirective = this.CloseBlocksAfterDirective;
+            loClone.InBody = this.InBody;
+            loClone.CurrentMethodName = this.CurrentMethodName;
+            loClone.MethodIsStatic = this.MethodIsStatic;
+            loClone.MethodReturnsString = this.MethodReturnsString;
+            loClone.InInitializeComponent = this.InInitializeComponent;
+            loClone.InConstructor = this.InConstructor;
+            loClone.InEnum = this.InEnum;
+            loClone.EnumName = this.EnumName;
+            loClone.EnumMemberNames = this.EnumMemberNames;
+            loClone.InInterface = this.InInterface;
+            loClone.InProperty = this.InProperty;
+            loClone.InGetter = this.InGetter;
+            loClone.InOperator = this.InOperator;
+            loClone.ImplicitOperandName = this.ImplicitOperandName;
+            loClone.InExplicitEvent = this.InExplicitEvent;
+            loClone.EventConvertedType = this.EventConvertedType;
+            loClone.EventCppType = this.EventCppType;
+            loClone.EventTypeName = this.EventTypeName;
+            loClone.EventTypeArguments = this.EventTypeArguments;
+            loClone.EventArraySuffix = this.EventArraySuffix;
+            loClone.EventName = this.EventName;
+            loClone.EventExplicitInterface = this.EventExplicitInterface;
+            loClone.EventImplementsBaseMember = this.EventImplementsBaseMember;
+            loClone.CatchVariableCount = this.CatchVariableCount;
+            loClone.CaseLabelCount = this.CaseLabelCount;
+            loClone.CurrentNamespace = this.CurrentNamespace;
+            loClone.ExtraNamespaceDepth = this.ExtraNamespaceDepth;
+            loClone.InFieldLambda = this.InFieldLambda;
             return loClone;
         }
     }
 
     /// <summary>
-    /// Clears only the fields from _g2095 to _g2103; the stacks, the list and the other flags stay
+    /// Clears only the fields from InExplicitEvent to EventImplementsBaseMember; the stacks, the list and the other flags stay
     /// as they are.
     /// </summary>
-    internal void _g2112()
+    internal void ClearExplicitEventState()
     {
-        this._g2095 = false;
-        this._g2096 = "";
-        this._g2097 = "";
-        this._g2098 = "";
-        this._g2099 = "";
-        this._g2100 = "";
-        this._g2101 = "";
-        this._g2102 = "";
-        this._g2103 = false;
+        this.InExplicitEvent = false;
+        this.EventConvertedType = "";
+        this.EventCppType = "";
+        this.EventTypeName = "";
+        this.EventTypeArguments = "";
+        this.EventArraySuffix = "";
+        this.EventName = "";
+        this.EventExplicitInterface = "";
+        this.EventImplementsBaseMember = false;
     }
 
     internal string CurrentMemberSourceName
