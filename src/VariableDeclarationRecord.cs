@@ -30,7 +30,7 @@ internal class VariableDeclarationRecord
         this._g2258 = new VariableTypeInfo(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, DeclarationScope.GetTypeParameterIndex(dataType), -1, isDotNetType);
         // For types with the IsNullable flag, a method record is built from what _g423._g431 returns,
         // but only when that lookup finds something.
-        if (this._g2258._g2211)
+        if (this._g2258.IsDelegate)
         {
             DelegateDefinition loMethodInfo = CodeDetails.GetDelegate(dataType, CodeLineHelper.CountTypeParameters(genericArgs));
             if (loMethodInfo != null)

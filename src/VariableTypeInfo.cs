@@ -21,27 +21,27 @@ internal class VariableTypeInfo
     internal List<_g1020> Replacements = null;
     internal bool _g2207 = false;
     internal string _g1784 = "";
-    internal bool _g2209 = false;
-    internal int _g2210 = 0;
-    internal bool _g2211 = false;
-    internal bool _g2212 = false;
+    internal bool IsArrayPointer = false;
+    internal int ArrayBracketGroupCount = 0;
+    internal bool IsDelegate = false;
+    internal bool IsReferenceType = false;
     internal bool _g2213 = false;
-    internal bool _g2214 = false;
-    internal bool _g2215 = false;
+    internal bool IsEnum = false;
+    internal bool IsComplex = false;
     internal bool _g2216 = false;
-    internal bool _g2217 = false;
-    internal bool _g2218 = false;
-    internal bool _g2219 = false;
-    internal bool _g2220 = false;
-    internal bool _g2221 = false;
-    internal bool _g2222 = false;
-    internal bool _g2223 = false;
-    internal bool _g2224 = false;
-    internal bool _g2225 = false;
-    internal bool _g2226 = false;
-    internal bool _g2227 = false;
+    internal bool IsWideString = false;
+    internal bool IsException = false;
+    internal bool IsMap = false;
+    internal bool IsVector = false;
+    internal bool IsConvertedArray = false;
+    internal bool IsLinkedList = false;
+    internal bool IsQueue = false;
+    internal bool IsStack = false;
+    internal bool IsSet = false;
+    internal bool IsIterator = false;
+    internal bool IsEnumerator = false;
     internal _g1175 ContainerKind = _g1175.OtherType;
-    internal string _g2229 = "";
+    internal string IteratedContainerName = "";
     internal int TypeParameterIndex = -1;
     internal int MethodTypeParameterIndex = -1;
     internal List<IndexerInfo> Indexers = new List<IndexerInfo>();
@@ -124,7 +124,7 @@ internal class VariableTypeInfo
             if(ConverterSettings.ConvertArraysToVectors && ConversionController.IsNative)
             {
                 int liArrayCount = StringFunctions.CountOccurrences(arraySuffix, '[', false);
-                this._g2221 = true;
+                this.IsConvertedArray = true;
                 if (liArrayCount == 1)
                 {
                     this._g770 = '<' + this._g784 + '>';
@@ -147,10 +147,10 @@ internal class VariableTypeInfo
             {
                 this._g2207 = true;
                 this._g1784 = arraySuffix;
-                this._g2210 = StringFunctions.CountBracketGroups(arraySuffix, _g1381.Square);
+                this.ArrayBracketGroupCount = StringFunctions.CountBracketGroups(arraySuffix, _g1381.Square);
             }
         }
-        this._g2209 = isArrayPointer;
+        this.IsArrayPointer = isArrayPointer;
         bool lbIsANetDictionary = false;
         string lsDictionaryName;
         if (IsDotNetType)
@@ -170,18 +170,18 @@ internal class VariableTypeInfo
         if (lbIsANetDictionary)
         {
             this._g2213 = lsDictionaryName == "System.Nullable";
-            this._g2214 = LibraryTypeTables.VisualBasicTypes._g78(lsDictionaryName);
+            this.IsEnum = LibraryTypeTables.VisualBasicTypes._g78(lsDictionaryName);
             // An enum type never gets the IsIntegral flag set.
-            if (this._g2214)
+            if (this.IsEnum)
             {
-                this._g2212 = false;
+                this.IsReferenceType = false;
             }
             else
             {
-                this._g2212 = !DataTypeExtension.IsNumType(lsDictionaryName) && !LibraryTypeTables.VisualBasicTypes._g81(lsDictionaryName);
+                this.IsReferenceType = !DataTypeExtension.IsNumType(lsDictionaryName) && !LibraryTypeTables.VisualBasicTypes._g81(lsDictionaryName);
                 if (LibraryTypeTables.VisualBasicTypes._g83(lsDictionaryName))
                 {
-                    this._g2211 = true;
+                    this.IsDelegate = true;
                 }
                 else
                 {
@@ -201,14 +201,14 @@ internal class VariableTypeInfo
         {
             if(lbIsKnownDotNetObject)
             {
-                this._g2214 = leKnownDotNetObject == _g1572.EnumType;
+                this.IsEnum = leKnownDotNetObject == _g1572.EnumType;
             }
             else
             {
-                this._g2214 = CSharpSource.IsValueType(this._g2203) && !DataTypeExtension.IsNullableNotation(this._g2203);
+                this.IsEnum = CSharpSource.IsValueType(this._g2203) && !DataTypeExtension.IsNullableNotation(this._g2203);
             }
-            this._g2212 = !this._g2214 && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
-            this._g2211 = !this._g2214 && CSharpSource.IsGenericType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));
+            this.IsReferenceType = !this.IsEnum && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
+            this.IsDelegate = !this.IsEnum && CSharpSource.IsGenericType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));
             this._g2213 = DataTypeExtension.IsNullableNotation(this._g2203);
             List<IndexerInfo> lstKeyValueDataTypes = CSharpSource.GetClassMembers(this._g2203);
             if (lstKeyValueDataTypes != null && lstKeyValueDataTypes.Count > 0)
@@ -227,13 +227,13 @@ internal class VariableTypeInfo
             IncludeFileManager.AddReferencedType(this._g784);
         }
 
-        this._g2227 = isEnumerator;
+        this.IsEnumerator = isEnumerator;
         if (ConversionController.IsNative)
         {
             // Iterator types are found by the isEnumerator argument or by an iterator or
             // Enumerator suffix on the type or on its generic arguments.
-            this._g2226 = isEnumerator || OrdinalStringExtensions.EndsWithOrdinal(dataType, "::const_iterator") || OrdinalStringExtensions.EndsWithOrdinal(genericArgs, "::const_iterator") || OrdinalStringExtensions.EndsWithOrdinal(genericArgs, ".Enumerator");
-            if(this._g2226)
+            this.IsIterator = isEnumerator || OrdinalStringExtensions.EndsWithOrdinal(dataType, "::const_iterator") || OrdinalStringExtensions.EndsWithOrdinal(genericArgs, "::const_iterator") || OrdinalStringExtensions.EndsWithOrdinal(genericArgs, ".Enumerator");
+            if(this.IsIterator)
             {
                 if (dataType == "std::vector")
                 {
@@ -258,7 +258,7 @@ internal class VariableTypeInfo
                 }
             }
             string lsDataType;
-            if(!this._g2226)
+            if(!this.IsIterator)
             {
                 // When _g423._g457 returns a name, the normalised form of that name is used in the
                 // switch; otherwise the raw dataType is used.
@@ -273,35 +273,35 @@ internal class VariableTypeInfo
                 }
                 switch(lsDataType)
                 {
-                    // A wide string sets both the string flag and the _g2217 flag.
+                    // A wide string sets both the string flag and the IsWideString flag.
                     case "std::wstring":
-                        this._g2217 = true;
+                        this.IsWideString = true;
                         this._g2216 = true;
                         break;
                     case "std::exception":
-                        this._g2218 = true;
+                        this.IsException = true;
                         break;
                     case "std::map":
                     case "std::unordered_map":
-                        this._g2219 = true;
+                        this.IsMap = true;
                         break;
                     case "std::vector":
-                        this._g2220 = true;
+                        this.IsVector = true;
                         break;
                     case "std::list":
-                        this._g2222 = true;
+                        this.IsLinkedList = true;
                         break;
                     case "std::queue":
-                        this._g2223 = true;
+                        this.IsQueue = true;
                         break;
                     case "std::stack":
-                        this._g2224 = true;
+                        this.IsStack = true;
                         break;
                     case "std::set":
-                        this._g2225 = true;
+                        this.IsSet = true;
                         break;
                     case "std::complex":
-                        this._g2215 = true;
+                        this.IsComplex = true;
                         break;
                 }
             }
@@ -358,10 +358,10 @@ internal class VariableTypeInfo
             this.DictionaryValueType = new VariableTypeInfo(lsIndirectContainerTypeNormalised, lsIndirectContainerTypeKeyName, lsIndirectContainerIteratorMethodSuffix, false, lsIndirectContainerType, false, false, false, -1, -1, this.IsDotNetType);
             // An inner vector that came from converting an array is marked as a converted array
             // instead of a plain vector, so that it uses the array rewriter in ConvertAccess.
-            if (ConverterSettings.ConvertArraysToVectors && ConversionController.IsNative && this.DictionaryValueType._g2220 && this._g2221 && lsIndirectContainerTypeKeyName.Length > 0)
+            if (ConverterSettings.ConvertArraysToVectors && ConversionController.IsNative && this.DictionaryValueType.IsVector && this.IsConvertedArray && lsIndirectContainerTypeKeyName.Length > 0)
             {
-                this.DictionaryValueType._g2220 = false;
-                this.DictionaryValueType._g2221 = true;
+                this.DictionaryValueType.IsVector = false;
+                this.DictionaryValueType.IsConvertedArray = true;
             }
         }
     }
@@ -490,10 +490,10 @@ internal class VariableTypeInfo
                             break;//while
                         }
                         int liArrayDimensions;
-                        int liArrayAccessorEndIndex = CodeLineHelper.FindClosingBrackets(line, liArrayAccessorStartIndex, _g1381.Square, io._g2210, out liArrayDimensions);
+                        int liArrayAccessorEndIndex = CodeLineHelper.FindClosingBrackets(line, liArrayAccessorStartIndex, _g1381.Square, io.ArrayBracketGroupCount, out liArrayDimensions);
                         // The loop stops unless the number of indices matches the rank of the
                         // array exactly.
-                        if (liArrayAccessorEndIndex <= -1 || liArrayDimensions != io._g2210)
+                        if (liArrayAccessorEndIndex <= -1 || liArrayDimensions != io.ArrayBracketGroupCount)
                         {
                             break;//while
                         }
@@ -506,7 +506,7 @@ internal class VariableTypeInfo
                         {
                             break;//while
                         }
-                        if (io._g2209)
+                        if (io.IsArrayPointer)
                         {
                             string lsObjectDeclarationAssignmentStatementCheck = line.Trim().Replace(" ", "");
                             // Assigning nullptr to an array pointer becomes "delete[] name;",
@@ -558,7 +558,7 @@ internal class VariableTypeInfo
                 {
                     return;
                 }
-                if (io._g2211)
+                if (io.IsDelegate)
                 {
                     //Dictionary.
                     HandleDictionaryAssignment(ref line, objectAndClassVariableName, io._g784, io._g770, startIndex, endIndex);
@@ -570,62 +570,62 @@ internal class VariableTypeInfo
                     HandleNullableType(ref line, objectAndClassVariableName, io._g770, ref startIndex, ref endIndex);
                 }
 
-                if (io._g2214)
+                if (io.IsEnum)
                 {
                     HandleEnumType(ref line, io._g784, ref startIndex, ref endIndex);
                 }
 
                 // Only one container rewriter runs, taken in this order. A vector that came from
-                // an array is caught by the _g2221 branch, which comes before the plain vector
+                // an array is caught by the IsConvertedArray branch, which comes before the plain vector
                 // branch.
                 if (ConversionController.IsNative)
                 {
-                    if (io._g2217)
+                    if (io.IsWideString)
                     {
                         NativeTypeConversion.ConvertStringMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2218)
+                    else if (io.IsException)
                     {
                         NativeTypeConversion.ConvertExceptionMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2219)
+                    else if (io.IsMap)
                     {
                         NativeTypeConversion.ConvertDictionaryMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2221)
+                    else if (io.IsConvertedArray)
                     {
                         NativeTypeConversion.ConvertArrayMember(ref line, objectAndClassVariableName, startIndex, endIndex);
                     }
-                    else if (io._g2220 && !(io._g2221))
+                    else if (io.IsVector && !(io.IsConvertedArray))
                     {
                         NativeTypeConversion.ConvertListMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2222)
+                    else if (io.IsLinkedList)
                     {
                         NativeTypeConversion.ConvertLinkedListMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2223)
+                    else if (io.IsQueue)
                     {
                         NativeTypeConversion.ConvertQueueMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2224)
+                    else if (io.IsStack)
                     {
                         NativeTypeConversion.ConvertStackMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2225)
+                    else if (io.IsSet)
                     {
                         NativeTypeConversion.ConvertSetMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
-                    else if (io._g2226)
+                    else if (io.IsIterator)
                     {
-                        NativeTypeConversion.ConvertEnumeratorMember(ref line, objectAndClassVariableName, io.ContainerKind, ref io._g2229, ref startIndex, ref endIndex, io._g2227);
+                        NativeTypeConversion.ConvertEnumeratorMember(ref line, objectAndClassVariableName, io.ContainerKind, ref io.IteratedContainerName, ref startIndex, ref endIndex, io.IsEnumerator);
                     }
-                    else if (io._g2215)
+                    else if (io.IsComplex)
                     {
                         NativeTypeConversion.ConvertComplexMember(ref line, objectAndClassVariableName, ref startIndex, ref endIndex);
                     }
 
-                    if (io._g2212)
+                    if (io.IsReferenceType)
                     {
                         string lsObjectDeclarationAssignmentStatementCheck = line.Trim().Replace(" ", "");
                         // Assigning nullptr to an object resets the smart pointer under either
