@@ -1916,7 +1916,7 @@ internal static class BlockLineHelper
 	/// sequence from lineIndex with a marker, and inserts a commented closing-brace marker after
 	/// the sequence. If the sequence end is -1, only the else and brace are written.
 	/// </summary>
-	internal static void _g519(System.Text.StringBuilder output, List<string> lines, int lineIndex, string indent, LastLineOfIfElseSequenceDelegate lastLineOfSequence)
+	internal static void AppendElseBlock(System.Text.StringBuilder output, List<string> lines, int lineIndex, string indent, LastLineOfIfElseSequenceDelegate lastLineOfSequence)
 	{
 		output.Append(StringFunctions.NewLine + indent + CSharpKeywords.Else);
 		output.Append(StringFunctions.NewLine + indent + "{");
@@ -1938,7 +1938,7 @@ internal static class BlockLineHelper
 	/// character starts an identifier. A line ending there counts as "other". An operator followed
 	/// only by spaces makes [0] throw.
 	/// </summary>
-	internal static void _g520(string line, int index, out bool nextIsIdentifier, out bool nextIsOther)
+	internal static void ClassifyCharAfterOperator(string line, int index, out bool nextIsIdentifier, out bool nextIsOther)
 	{
 		if (index + 2 >= line.Length)
 		{
@@ -2064,7 +2064,7 @@ internal static class BlockLineHelper
 	/// Drops the line at lineIndex, and its braces when the block is not followed by else. The
 	/// block body is re-indented to the header's indentation.
 	/// </summary>
-	internal static void _g524(List<string> lines, int lineIndex)
+	internal static void RemoveBlockHeader(List<string> lines, int lineIndex)
 	{
 		int openIndex = CodeLineHelper.FindNextStatementLine(lines, lineIndex + 1, true);
 		if (openIndex > -1 && OrdinalStringExtensions.IndexOfChar(lines[openIndex], '{') > -1 && OrdinalStringExtensions.StartsWithChar(lines[openIndex].TrimStart(), '{'))

@@ -753,7 +753,7 @@ internal static class StatementConversion
 
         if (isElseIf)
         {
-            ControlStatements._g519(pendingLines, lines, insertIndex, CodeText.SavedText, new LastLineOfIfElseSequenceDelegate(ControlStatements.FindIfElseChainEnd));
+            ControlStatements.AppendElseBlock(pendingLines, lines, insertIndex, CodeText.SavedText, new LastLineOfIfElseSequenceDelegate(ControlStatements.FindIfElseChainEnd));
         }
 
         bool needsBraces = false;

@@ -470,7 +470,7 @@ internal static class StatementRewrites
 									}
 									else if (isIfElseSequenceForm)
 									{
-										BlockLineHelper._g519(declarations, lines, lineIndex, indentation, BlockLineHelper.FindIfElseChainEnd);
+										BlockLineHelper.AppendElseBlock(declarations, lines, lineIndex, indentation, BlockLineHelper.FindIfElseChainEnd);
 										StringFunctions.ReplaceUnqualified(ref code, CSharpKeywords.ElseIf, CSharpKeywords.If, false, false, true);
 										code = CommonUtilities.Indentation + code;
 									}
