@@ -981,7 +981,7 @@ internal class frmOptions : Form
 		this.ctlMessageActivation1.OptimizeGrid();
 
 		// Misc Tab
-		this.ctlHeaderFileGuards1._g702();
+		this.ctlHeaderFileGuards1.SaveSettings();
 		ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile = this.chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked;
 		ConverterSettings.UseForwardClassDeclarations = this.chkUseForwardClassDeclarations.Checked;
 		ConverterSettings.AddIncludesForAddedTypes = this.chkAddIncludeStatementsForMissingTypes.Checked;

@@ -150,7 +150,7 @@ namespace CSToCPlusPlusConverter.GUIEngine
 
 	#region Event Handlers
 
-		public void _g702()
+		public void SaveSettings()
 		{
 			ConverterSettings.IncludeGuardUsePragmaOnce = optPragmaOnce.Checked;
 			if (!ConverterSettings.IncludeGuardUsePragmaOnce)
