@@ -969,7 +969,7 @@ internal class frmOptions : Form
 		this.ctlNativeStringLiterals1.SaveSettings();
 		this.ctlCPlusTargetSmartPointers1.OptimizeGrid();
 		this.ctlNativePropertyOptions1.SaveSettings();
-		this.ctlNativeEnumValueRenaming1._g683();
+		this.ctlNativeEnumValueRenaming1.SaveSettings();
 
 		ConverterSettings.UseBoostForeach = this.chkBoostForEach.Checked;
 		ConverterSettings.ConvertArraysToVectors = this.chkConvertArraysToVectors.Checked;

@@ -128,7 +128,7 @@ namespace CSToCPlusPlusConverter.GUIEngine
 		/// Copies each check box straight into its stored setting, so every setting is overwritten
 		/// on each call, even when unchanged.
 		/// </summary>
-		public void _g683()
+		public void SaveSettings()
 		{
 			ConverterSettings.NativeEnumValuesAllCapitals = chkAllCapitalLetters.Checked;
 			ConverterSettings.NativeEnumValueUnderscroresKey = chkUnderscores.Checked;
