@@ -965,7 +965,7 @@ internal class frmOptions : Form
 		ConverterSettings.UseUnorderedMapForDictionary = this.chkConvertDictionaryToUnorderedMap.Checked;
 
 		//Native Output tab
-		this.ctlNativeStringConversion1._g689();
+		this.ctlNativeStringConversion1.SaveSettings();
 		this.ctlNativeStringLiterals1.SaveSettings();
 		this.ctlCPlusTargetSmartPointers1.OptimizeGrid();
 		this.ctlNativePropertyOptions1.SaveSettings();

@@ -119,7 +119,7 @@ namespace CSToCPlusPlusConverter.GUIEngine
 		/// Wide characters has no flag of its own and is stored as both flags false; only one radio
 		/// button can be checked, so at most one flag is ever true.
 		/// </summary>
-		public void _g689()
+		public void SaveSettings()
 		{
 			ConverterSettings.UseCStringForNative = optCString.Checked;
 			ConverterSettings.UseStdStringForNative = optNarrowCharacters.Checked;
