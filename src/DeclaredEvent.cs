@@ -1,6 +1,6 @@
 /// <summary>
 /// An event declared in a class, kept by the declarations registry (SourceDeclarationRegistry._g2326) so that later
-/// lines can rewrite its uses: Name is the event name, DeclaringTypeName the declaring class, _g1793 the
+/// lines can rewrite its uses: Name is the event name, DeclaringTypeName the declaring class, containingTypeName the
 /// class key current at registration, IsStatic whether the event is static, and DelegateTypeName/DelegateTypeArguments the
 /// delegate type of the event and its type arguments, which a handler attached with "+=" or
 /// removed with "-=" is wrapped in.
@@ -11,7 +11,7 @@ internal class DeclaredEvent
     {
         this.Name = name;
         this.DeclaringTypeName = ownerName;
-        this._g1793 = DeclarationScope.QualifiedTypeName;
+        this.containingTypeName = DeclarationScope.QualifiedTypeName;
         this.IsStatic = isStatic;
         this.DelegateTypeName = delegateType;
         this.DelegateTypeArguments = delegateTypeArguments;
@@ -21,7 +21,7 @@ internal class DeclaredEvent
 
     internal string Name;
     internal string DeclaringTypeName;
-    internal string _g1793;
+    internal string containingTypeName;
     internal bool IsStatic;
     internal string DelegateTypeName;
     internal string DelegateTypeArguments;
@@ -34,8 +34,8 @@ internal class DeclaredEvent
     /// </summary>
     internal string ContainingTypeName
     {
-        get { return this._g1793; }
-        set { this._g1793 = value; }
+        get { return this.containingTypeName; }
+        set { this.containingTypeName = value; }
     }
 
     /// <summary>

@@ -233,7 +233,7 @@ internal static class SourceDeclarationRegistry
             remainingParameters.AddRange(parameters);
             remainingParameters.RemoveAt(0);
             var extensionMethod = new MethodDeclarationRecord(name, parameters[0].TypeName, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
-            // The declaring class name moves to _g2280 before _g1793 is overwritten with the
+            // The declaring class name moves to _g2280 before containingTypeName is overwritten with the
             // extended type. Swapping these two lines would lose the declaring class.
             extensionMethod._g2280 = extensionMethod._g1793;
             extensionMethod._g1793 = parameters[0].TypeName;
@@ -421,7 +421,7 @@ internal static class SourceDeclarationRegistry
         int start;
         // The position found is fed back, so each search resumes from the previous match. The loop
         // ends at the first match the replacement helper accepts.
-        while ((position = ConvSymbols.IndexOfReferenceNL(code, entry.Name, scope, position, entry.IsStatic, entry._g1793, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, entry.Name, scope, position, entry.IsStatic, entry.containingTypeName, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
         {
             if (CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, entry.Name, qualifier, lines, lineIndex, end, entry.DelegateTypeName, entry.DelegateTypeArguments))
             {
@@ -1066,7 +1066,7 @@ internal static class SourceDeclarationRegistry
         int memberAccessIndex = -1;
         // Each distinct name after _g2121._g2162 is processed once. ReplaceMethodCalls already
         // rewrites every occurrence, so later repeats are skipped. Only IsOverride candidates whose
-        // _g1793 matches the name are used.
+        // containingTypeName matches the name are used.
         while ((memberAccessIndex = StringFunctions.IndexOfUnqualified(code, CSharpKeywords.New, memberAccessIndex + 1, false, true)) > -1)
         {
             var memberStart = memberAccessIndex + CSharpKeywords.New.Length;
