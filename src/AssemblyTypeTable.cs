@@ -211,8 +211,8 @@ internal class AssemblyTypeTable
 
             LibraryMemberEntry member = NewMember(MemberCategory.Methods, method.Name, !method.IsPublic, method.IsStatic, fullName, type, method.ReturnType == typeof(void) ? null : method.ReturnType);
             ParameterInfo[] parameters = method.GetParameters();
-            member._g1876 = parameters.Length;
-            member._g1877 = GetParameters(parameters, typeGenerics, method.GetGenericArguments());
+            member.ParameterCount = parameters.Length;
+            member.Parameters = GetParameters(parameters, typeGenerics, method.GetGenericArguments());
             SourceDeclarationRegistry._g2371(member, className, true);
         }
 
@@ -512,20 +512,20 @@ internal class AssemblyTypeTable
     {
         LibraryMemberEntry member = new LibraryMemberEntry();
         member.Category = kind;
-        member._g760 = name;
+        member.Name = name;
         member.IsNonPublic = isNonPublic;
-        member._g1872 = isStatic;
+        member.IsStatic = isStatic;
         member.DeclaringTypeName = declaringTypeName;
         member.DeclaringType = declaringType;
 
         if (memberType != null)
         {
-            AssemblyTypeHelper.GetTypeNames(memberType, out member._g1878, out member._g1879, out member._g1880);
+            AssemblyTypeHelper.GetTypeNames(memberType, out member.TypeName, out member.TypeArguments, out member.ArraySuffix);
 
             // Only a type parameter of the declaring type can take the derived class's type
             // argument.
             if (memberType.IsGenericParameter && memberType.DeclaringMethod == null)
-                member._g766 = memberType.GenericParameterPosition;
+                member.TypeArgumentPosition = memberType.GenericParameterPosition;
         }
 
         return member;

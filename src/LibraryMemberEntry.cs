@@ -11,12 +11,12 @@ using System.Collections.Generic;
 internal class LibraryMemberEntry
 {
     internal MemberCategory Category = MemberCategory.None;
-    internal string _g760 = "";
+    internal string Name = "";
     /// <summary>
     /// True for a member that is not public.
     /// </summary>
     internal bool IsNonPublic = false;
-    internal bool _g1872 = false;
+    internal bool IsStatic = false;
     /// <summary>
     /// The name of the declaring type.
     /// </summary>
@@ -25,17 +25,17 @@ internal class LibraryMemberEntry
     /// True for a property with a setter.
     /// </summary>
     internal bool HasSetter = false;
-    internal int _g1876 = 0;
-    internal List<MethodParameter> _g1877 = null;
-    internal string _g1878 = "";
-    internal string _g1879 = "";
-    internal string _g1880 = "";
+    internal int ParameterCount = 0;
+    internal List<MethodParameter> Parameters = null;
+    internal string TypeName = "";
+    internal string TypeArguments = "";
+    internal string ArraySuffix = "";
     /// <summary>
     /// Whether the entry may be used for an alternate (looser) match, and its alternate text.
     /// </summary>
-    internal bool _g1881 = false;
-    internal string _g1882 = "";
-    internal int _g766 = -1;
+    internal bool AllowsAlternateMatch = false;
+    internal string AlternateText = "";
+    internal int TypeArgumentPosition = -1;
     /// <summary>
     /// The declaring type itself.
     /// </summary>

@@ -1533,16 +1533,16 @@ internal static class SourceDeclarationRegistry
     internal static void _g2371(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         // Both an empty return type and "System.Void" count as no return type.
-        var hasReturnType = member._g1878.Length > 0 && member._g1878 != "System.Void";
+        var hasReturnType = member.TypeName.Length > 0 && member.TypeName != "System.Void";
         string baseType, genericPart, typeSuffix;
         if (hasReturnType)
         {
             // A member typed by a type parameter uses its specialized type when one is known. In
             // that case the original type is never kept. Without a specialized type, the raw name
             // is used with no generic part or suffix.
-            if (member._g766 > -1)
+            if (member.TypeArgumentPosition > -1)
             {
-                var specializedType = DeclarationScope.GetBaseTypeArgument(member._g766);
+                var specializedType = DeclarationScope.GetBaseTypeArgument(member.TypeArgumentPosition);
                 if (specializedType.Length > 0)
                 {
                     string typeText = specializedType;
@@ -1551,16 +1551,16 @@ internal static class SourceDeclarationRegistry
                 }
                 else
                 {
-                    baseType = member._g1878;
+                    baseType = member.TypeName;
                     genericPart = "";
                     typeSuffix = "";
                 }
             }
             else
             {
-                baseType = member._g1878;
-                genericPart = member._g1879;
-                typeSuffix = member._g1880;
+                baseType = member.TypeName;
+                genericPart = member.TypeArguments;
+                typeSuffix = member.ArraySuffix;
             }
         }
         else
@@ -1571,7 +1571,7 @@ internal static class SourceDeclarationRegistry
         }
 
         // The one IsNonPublic flag supplies both the private and the protected argument.
-        MethodDeclarationRecord method = new MethodDeclarationRecord(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, hasReturnType, false, false, member._g1872, false, false, member._g1876, member._g1876, member._g1877, keepOriginalType, baseType, -1);
+        MethodDeclarationRecord method = new MethodDeclarationRecord(member.Name, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, hasReturnType, false, false, member.IsStatic, false, false, member.ParameterCount, member.ParameterCount, member.Parameters, keepOriginalType, baseType, -1);
         var classKey = DeclarationScope.QualifiedTypeName;
         if (!(classMethods.ContainsKey(classKey)))
         {
@@ -1582,16 +1582,16 @@ internal static class SourceDeclarationRegistry
         // name.
         if (!(method._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
         {
-            methodLookup.Add(method, member._g760);
+            methodLookup.Add(method, member.Name);
         }
     }
 
     internal static void _g2372(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         string baseType, genericPart, typeSuffix;
-        if (member._g766 > -1)
+        if (member.TypeArgumentPosition > -1)
         {
-            var specializedType = DeclarationScope.GetBaseTypeArgument(member._g766);
+            var specializedType = DeclarationScope.GetBaseTypeArgument(member.TypeArgumentPosition);
             if (specializedType.Length > 0)
             {
                 string typeText = specializedType;
@@ -1600,20 +1600,20 @@ internal static class SourceDeclarationRegistry
             }
             else
             {
-                baseType = member._g1878;
+                baseType = member.TypeName;
                 genericPart = "";
                 typeSuffix = "";
             }
         }
         else
         {
-            baseType = member._g1878;
-            genericPart = member._g1879;
-            typeSuffix = member._g1880;
+            baseType = member.TypeName;
+            genericPart = member.TypeArguments;
+            typeSuffix = member.ArraySuffix;
         }
 
         // Properties are recorded with no parameters: the counts are 0 and the list is null.
-        MethodDeclarationRecord property = new MethodDeclarationRecord(member._g760, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, false, true, member.HasSetter, member._g1872, false, false, 0, 0, null, keepOriginalType, baseType, -1);
+        MethodDeclarationRecord property = new MethodDeclarationRecord(member.Name, className, member.IsNonPublic, member.IsNonPublic, baseType, genericPart, typeSuffix, false, true, member.HasSetter, member.IsStatic, false, false, 0, 0, null, keepOriginalType, baseType, -1);
         var classKey = DeclarationScope.QualifiedTypeName;
         if (!(classMethods.ContainsKey(classKey)))
         {
@@ -1622,16 +1622,16 @@ internal static class SourceDeclarationRegistry
         classMethods[classKey].Add(property);
         if (!(property._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
         {
-            methodLookup.Add(property, member._g760);
+            methodLookup.Add(property, member.Name);
         }
     }
 
     internal static void _g2373(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         string baseType, genericPart, typeSuffix;
-        if (member._g766 > -1)
+        if (member.TypeArgumentPosition > -1)
         {
-            var specializedType = DeclarationScope.GetBaseTypeArgument(member._g766);
+            var specializedType = DeclarationScope.GetBaseTypeArgument(member.TypeArgumentPosition);
             if (specializedType.Length > 0)
             {
                 string typeText = specializedType;
@@ -1640,21 +1640,21 @@ internal static class SourceDeclarationRegistry
             }
             else
             {
-                baseType = member._g1878;
+                baseType = member.TypeName;
                 genericPart = "";
                 typeSuffix = "";
             }
         }
         else
         {
-            baseType = member._g1878;
-            genericPart = member._g1879;
-            typeSuffix = member._g1880;
+            baseType = member.TypeName;
+            genericPart = member.TypeArguments;
+            typeSuffix = member.ArraySuffix;
         }
         string convertedType = CSharpSource.GetFrameworkTypeName(baseType);
         // This is registered as a class-level delegate that is never private. IsNonPublic goes in as
         // the protected flag, which keeps the entry out of the public delegate lookup.
-        _g2322(member._g760, true, false, className, convertedType, false, 0, false, member._g1872, false, genericPart, typeSuffix, false, false, false, false, member.IsNonPublic, keepOriginalType, baseType);
+        _g2322(member.Name, true, false, className, convertedType, false, 0, false, member.IsStatic, false, genericPart, typeSuffix, false, false, false, false, member.IsNonPublic, keepOriginalType, baseType);
     }
 
     internal static void _g1206(ref string code)

@@ -18,9 +18,9 @@ internal class TypeRegistry
     /// </summary>
     internal void AddEntry(LibraryMemberEntry entry)
     {
-        if (!entriesByName.ContainsKey(entry._g760))
-            entriesByName.Add(entry._g760, new List<LibraryMemberEntry>());
-        entriesByName[entry._g760].Add(entry);
+        if (!entriesByName.ContainsKey(entry.Name))
+            entriesByName.Add(entry.Name, new List<LibraryMemberEntry>());
+        entriesByName[entry.Name].Add(entry);
     }
 
     internal void AddTypeEntry(string namespaceName, LibraryMemberEntry entry)
@@ -47,8 +47,8 @@ internal class TypeRegistry
     {
         if (!entries.ContainsKey(namespaceName))
             entries.Add(namespaceName, new Dictionary<string, LibraryMemberEntry>());
-        if (!entries[namespaceName].ContainsKey(entry._g760))
-            entries[namespaceName].Add(entry._g760, entry);
+        if (!entries[namespaceName].ContainsKey(entry.Name))
+            entries[namespaceName].Add(entry.Name, entry);
     }
 
     /// <summary>
@@ -398,11 +398,11 @@ internal class TypeRegistry
                 if (TryGetAlternateParts(entry, out leftPart, out middlePart, out rightPart))
                     return leftPart;
             }
-            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && CodeLineHelper.GetTypeParameterParts(qualifier, entry._g766, out leftPart, out middlePart, out rightPart))
+            else if (entry.TypeArgumentPosition > -1 && !string.IsNullOrEmpty(qualifierType) && CodeLineHelper.GetTypeParameterParts(qualifier, entry.TypeArgumentPosition, out leftPart, out middlePart, out rightPart))
             {
                 return leftPart;
             }
-            return entry._g1878;
+            return entry.TypeName;
         }
         return "";
     }
@@ -432,16 +432,16 @@ internal class TypeRegistry
                     return true;
                 }
             }
-            else if (entry._g766 > -1 && !string.IsNullOrEmpty(qualifierType) && CodeLineHelper.GetTypeParameterParts(qualifier, entry._g766, out left, out middle, out right))
+            else if (entry.TypeArgumentPosition > -1 && !string.IsNullOrEmpty(qualifierType) && CodeLineHelper.GetTypeParameterParts(qualifier, entry.TypeArgumentPosition, out left, out middle, out right))
             {
                 leftPart = left;
                 middlePart = middle;
                 rightPart = right;
                 return true;
             }
-            leftPart = entry._g1878;
-            middlePart = entry._g1879;
-            rightPart = entry._g1880;
+            leftPart = entry.TypeName;
+            middlePart = entry.TypeArguments;
+            rightPart = entry.ArraySuffix;
             return true;
         }
         return false;
@@ -479,13 +479,13 @@ internal class TypeRegistry
                 continue;
 
             bool alternate;
-            if (!ConvSymbols.NgRuleAllowsMemberCheck(expression, candidate.Category, memberName, candidate._g1876, candidate._g1876, true, out alternate))
+            if (!ConvSymbols.NgRuleAllowsMemberCheck(expression, candidate.Category, memberName, candidate.ParameterCount, candidate.ParameterCount, true, out alternate))
                 continue;
             // An alternate match is usable only if the entry allows it or has alternate text.
-            if (alternate && !candidate._g1881 && candidate._g1882.Length == 0)
+            if (alternate && !candidate.AllowsAlternateMatch && candidate.AlternateText.Length == 0)
                 continue;
 
-            if (candidate._g1872)
+            if (candidate.IsStatic)
             {
                 if (NameMatching.CompareNames(qualifier, candidate.DeclaringTypeName))
                 {
@@ -518,9 +518,9 @@ internal class TypeRegistry
         leftPart = "";
         middlePart = "";
         rightPart = "";
-        string replacement = entry._g1878;
-        string suffix = entry._g1880;
-        string template = entry._g1879;
+        string replacement = entry.TypeName;
+        string suffix = entry.ArraySuffix;
+        string template = entry.TypeArguments;
 
         if (suffix.Length > 0)
         {
@@ -537,9 +537,9 @@ internal class TypeRegistry
                 return true;
             }
         }
-        else if (entry._g1882.Length > 0)
+        else if (entry.AlternateText.Length > 0)
         {
-            leftPart = entry._g1882;
+            leftPart = entry.AlternateText;
             return true;
         }
         return false;
