@@ -133,7 +133,7 @@ static class CSharpSource
 		// "::" is turned into "." so C++-style qualified names match the dotted names the lookups
 		// use.
 		typeName = typeName.Replace("::", ".");
-		return CodeDetails.IsEnum(typeName) || LibraryTypeTables.VisualBasicTypes._g77(typeName) || LibraryTypeTables.CSharpTypes._g77(typeName);
+		return CodeDetails.IsEnum(typeName) || LibraryTypeTables.VisualBasicTypes.IsValueType(typeName) || LibraryTypeTables.CSharpTypes.IsValueType(typeName);
 	}
 
 	public static bool IsFrameworkType(string typeName)
@@ -167,12 +167,12 @@ static class CSharpSource
 			return false;
 		}
 
-		if (LibraryTypeTables.CSharpTypes._g77(typeName) || LibraryTypeTables.CSharpTypes._g80(typeName))
+		if (LibraryTypeTables.CSharpTypes.IsValueType(typeName) || LibraryTypeTables.CSharpTypes._g80(typeName))
 		{
 			return true;
 		}
 
-		if (LibraryTypeTables.VisualBasicTypes._g77(typeName) || LibraryTypeTables.VisualBasicTypes._g80(typeName))
+		if (LibraryTypeTables.VisualBasicTypes.IsValueType(typeName) || LibraryTypeTables.VisualBasicTypes._g80(typeName))
 		{
 			return true;
 		}
@@ -203,11 +203,11 @@ static class CSharpSource
 		{
 			return true;
 		}
-		if (LibraryTypeTables.VisualBasicTypes._g66(typeName, shortName))
+		if (LibraryTypeTables.VisualBasicTypes.ContainsType(typeName, shortName))
 		{
 			return true;
 		}
-		if (LibraryTypeTables.CSharpTypes._g66(typeName, shortName))
+		if (LibraryTypeTables.CSharpTypes.ContainsType(typeName, shortName))
 		{
 			return true;
 		}
@@ -227,12 +227,12 @@ static class CSharpSource
 		if (members != null)
 		{ return members; }
 
-		members = LibraryTypeTables.VisualBasicTypes._g67(typeName, shortName);
+		members = LibraryTypeTables.VisualBasicTypes.FindIndexers(typeName, shortName);
 
 		if (members != null)
 		{ return members; }
 
-		members = LibraryTypeTables.CSharpTypes._g67(typeName, shortName);
+		members = LibraryTypeTables.CSharpTypes.FindIndexers(typeName, shortName);
 
 		if (members != null)
 		{ return members; }
@@ -246,11 +246,11 @@ static class CSharpSource
 		{
 			return true;
 		}
-		else if (LibraryTypeTables.CSharpTypes._g83(typeName))
+		else if (LibraryTypeTables.CSharpTypes.IsDelegateType(typeName))
 		{
 			return true;
 		}
-		else if (LibraryTypeTables.VisualBasicTypes._g83(typeName))
+		else if (LibraryTypeTables.VisualBasicTypes.IsDelegateType(typeName))
 		{
 			return true;
 		}
@@ -264,11 +264,11 @@ static class CSharpSource
 		{
 			return true;
 		}
-		else if (LibraryTypeTables.CSharpTypes._g83(typeName, out fullName))
+		else if (LibraryTypeTables.CSharpTypes.IsDelegateType(typeName, out fullName))
 		{
 			return true;
 		}
-		else if (LibraryTypeTables.VisualBasicTypes._g83(typeName, out fullName))
+		else if (LibraryTypeTables.VisualBasicTypes.IsDelegateType(typeName, out fullName))
 		{
 			return true;
 		}
@@ -282,12 +282,12 @@ static class CSharpSource
 			return true;
 		}
 
-		if (LibraryTypeTables.CSharpTypes._g88(typeName))
+		if (LibraryTypeTables.CSharpTypes.IsInterface(typeName))
 		{
 			return true;
 		}
 
-		if (LibraryTypeTables.VisualBasicTypes._g88(typeName))
+		if (LibraryTypeTables.VisualBasicTypes.IsInterface(typeName))
 		{
 			return true;
 		}
@@ -433,7 +433,7 @@ static class CSharpSource
 
 		else
 		{
-			isFrameworkType = LibraryTypeTables.CSharpTypes._g99(typeName, out frameworkQualified) || LibraryTypeTables.VisualBasicTypes._g99(typeName, out frameworkQualified);
+			isFrameworkType = LibraryTypeTables.CSharpTypes.IsLibraryType(typeName, out frameworkQualified) || LibraryTypeTables.VisualBasicTypes.IsLibraryType(typeName, out frameworkQualified);
 		}
 
 		// True when either lookup reports the name as qualified; the framework result is checked
@@ -450,7 +450,7 @@ static class CSharpSource
 
 	public static bool IsStaticClass(string typeName)
 	{
-		return LibraryTypeTables.VisualBasicTypes._g126(typeName) || LibraryTypeTables.CSharpTypes._g126(typeName);
+		return LibraryTypeTables.VisualBasicTypes.IsStaticClass(typeName) || LibraryTypeTables.CSharpTypes.IsStaticClass(typeName);
 	}
 
 	public static bool IsStructure(string typeName)
@@ -460,17 +460,17 @@ static class CSharpSource
 
 	public static bool IsDelegate(string typeName)
 	{
-		return LibraryTypeTables.VisualBasicTypes._g98(typeName) || LibraryTypeTables.CSharpTypes._g98(typeName);
+		return LibraryTypeTables.VisualBasicTypes.IsDelegate(typeName) || LibraryTypeTables.CSharpTypes.IsDelegate(typeName);
 	}
 
 	public static bool IsAbstractClass(string typeName)
 	{
-		return LibraryTypeTables.VisualBasicTypes._g95(typeName) || LibraryTypeTables.CSharpTypes._g95(typeName);
+		return LibraryTypeTables.VisualBasicTypes.IsAbstractClass(typeName) || LibraryTypeTables.CSharpTypes.IsAbstractClass(typeName);
 	}
 
 	public static bool IsSealedClass(string typeName)
 	{
-		return LibraryTypeTables.VisualBasicTypes._g96(typeName) || LibraryTypeTables.CSharpTypes._g96(typeName);
+		return LibraryTypeTables.VisualBasicTypes.IsSealedClass(typeName) || LibraryTypeTables.CSharpTypes.IsSealedClass(typeName);
 	}
 
 	/// <summary>

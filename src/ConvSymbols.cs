@@ -553,7 +553,7 @@ internal static class ConvSymbols
                 }
             }
             // An unqualified operator keyword at class level is excluded while stopIfParam is on.
-            if (!dotted_ns && sctype == ScopeType.ClassLevel && (LibraryTypeTables.CSharpTypes._g66(refstr, "") || LibraryTypeTables.VisualBasicTypes._g66(refstr, "")))
+            if (!dotted_ns && sctype == ScopeType.ClassLevel && (LibraryTypeTables.CSharpTypes.ContainsType(refstr, "") || LibraryTypeTables.VisualBasicTypes.ContainsType(refstr, "")))
                 return true;
         }
 
@@ -583,9 +583,9 @@ internal static class ConvSymbols
                     }
                     else
                     {
-                        if ((LibraryTypeTables.CSharpTypes._g66(refstr, "") || LibraryTypeTables.VisualBasicTypes._g66(refstr, "")))
+                        if ((LibraryTypeTables.CSharpTypes.ContainsType(refstr, "") || LibraryTypeTables.VisualBasicTypes.ContainsType(refstr, "")))
                             return true;
-                        if (LibraryTypeTables.VisualBasicTypes._g83(refstr))
+                        if (LibraryTypeTables.VisualBasicTypes.IsDelegateType(refstr))
                             return true;
                     }
                 }

@@ -1410,8 +1410,8 @@ static class ConversionPasses
 
                                 if (lineKind == _g366.Other)
                                 {
-                                    LibraryTypeTables.CSharpTypes._g69(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
-                                    LibraryTypeTables.VisualBasicTypes._g69(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
+                                    LibraryTypeTables.CSharpTypes.ConvertEventHandlerAssignments(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
+                                    LibraryTypeTables.VisualBasicTypes.ConvertEventHandlerAssignments(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
                                     SourceDeclarationRegistry._g2327(ref line, lineKind, lines, lineIndex, state.CurrentMemberSourceName);
                                     // A converter can consume the line by returning "ignore". If
                                     // it was the condition of a just-opened if, that block is
@@ -1563,8 +1563,8 @@ static class ConversionPasses
                                     StatementConversion.AddImplicitArrayType(ref line);
                                     if (ConverterSettings.AdjustSyntaxOfAssemblyPropertyReferences && ConversionController.IsNative && !ConverterSettings.ConvertDeclspecProperties)
                                     {
-                                        LibraryTypeTables.CSharpTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state.CurrentOutput);
-                                        LibraryTypeTables.VisualBasicTypes._g116(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state.CurrentOutput);
+                                        LibraryTypeTables.CSharpTypes.ConvertPropertyAccesses(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state.CurrentOutput);
+                                        LibraryTypeTables.VisualBasicTypes.ConvertPropertyAccesses(ref line, isDeclaration, state.CurrentMemberSourceName, lines, ref insertIndex, state.CurrentOutput);
                                     }
 
                                 }
@@ -2263,7 +2263,7 @@ static class ConversionPasses
     /// </summary>
     internal static void ConvertSource(string source, bool unusedFlag, string fileName, string headerName, bool splitFiles, out string code, out string sourceText)
     {
-        LibraryTypeTables.VisualBasicTypes._g54(true, source, false);
+        LibraryTypeTables.VisualBasicTypes.ReadSourceImports(true, source, false);
         // The comment marker is set before and after preprocessing, because preprocessing may
         // change it.
         CSharpSource.DefaultCommentPrefix = "//";

@@ -514,7 +514,7 @@ static class ConvertHandler
 
             string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
             CppConversionHelper.CurrentFileName = solutionParentDirectory;
-            LibraryTypeTables.VisualBasicTypes._g54(true, currentCodeFileContents, false);
+            LibraryTypeTables.VisualBasicTypes.ReadSourceImports(true, currentCodeFileContents, false);
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
             string fileContents = ConversionPasses.RunMainPass(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], fileContents, encoding);

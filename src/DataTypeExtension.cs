@@ -2472,13 +2472,13 @@ internal static class DataTypeExtension
             return mappedName;
         }
 
-        LibraryTypeTables.VisualBasicTypes._g99(typeName, out mappedName);
+        LibraryTypeTables.VisualBasicTypes.IsLibraryType(typeName, out mappedName);
         if (mappedName.Length > 0)
         {
             return mappedName;
         }
 
-        LibraryTypeTables.CSharpTypes._g99(typeName, out mappedName);
+        LibraryTypeTables.CSharpTypes.IsLibraryType(typeName, out mappedName);
         if (mappedName.Length > 0)
         {
             return mappedName;

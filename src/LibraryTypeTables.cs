@@ -57,7 +57,7 @@ internal static class LibraryTypeTables
         /// Prepares both tables for a new source: when reset is true the namespaces of the previous
         /// source are dropped, then the namespaces of the source's using directives are added.
         /// </summary>
-        internal void _g54(bool reset, string source, bool unused)
+        internal void ReadSourceImports(bool reset, string source, bool unused)
         {
             if (reset)
             {
@@ -140,7 +140,7 @@ internal static class LibraryTypeTables
         /// <summary>
         /// True when the type (by full or short name) is in this table.
         /// </summary>
-        internal bool _g66(string typeName, string shortName)
+        internal bool ContainsType(string typeName, string shortName)
         {
             return FindType(typeName) != null || (shortName != null && shortName.Length > 0 && FindType(shortName) != null);
         }
@@ -148,12 +148,12 @@ internal static class LibraryTypeTables
         /// <summary>
         /// The indexers of the type, or null when the type is unknown or has none.
         /// </summary>
-        internal List<IndexerInfo> _g67(string typeName, string shortName)
+        internal List<IndexerInfo> FindIndexers(string typeName, string shortName)
         {
-            List<IndexerInfo> indexers = _g68(typeName);
+            List<IndexerInfo> indexers = GetIndexers(typeName);
             if (indexers == null && shortName != null && shortName.Length > 0)
             {
-                indexers = _g68(shortName);
+                indexers = GetIndexers(shortName);
             }
             return indexers;
         }
@@ -161,7 +161,7 @@ internal static class LibraryTypeTables
         /// <summary>
         /// The indexers of the type, or null when the type is unknown or has none.
         /// </summary>
-        internal List<IndexerInfo> _g68(string typeName)
+        internal List<IndexerInfo> GetIndexers(string typeName)
         {
             Type type = FindType(typeName);
             if (type == null)
@@ -193,7 +193,7 @@ internal static class LibraryTypeTables
         /// ("timer.Elapsed += OnElapsed;") through the catalogues of the framework and referenced
         /// types (AssemblyTypeTable.ConvertEventHandlerAssignment). Native C++ has no .NET events, so there the line is left as it is.
         /// </summary>
-        internal void _g69(ref string line, bool isDeclaration, List<string> lines, int lineIndex, string className)
+        internal void ConvertEventHandlerAssignments(ref string line, bool isDeclaration, List<string> lines, int lineIndex, string className)
         {
             if (Language.ConversionController.IsNative)
             {
@@ -213,7 +213,7 @@ internal static class LibraryTypeTables
         /// <summary>
         /// True for a value type (structure or enum) of this table.
         /// </summary>
-        internal bool _g77(string typeName)
+        internal bool IsValueType(string typeName)
         {
             Type type = FindType(typeName, true);
             return type != null && type.IsValueType;
@@ -222,14 +222,14 @@ internal static class LibraryTypeTables
         /// <summary>
         /// True for an enum of this table.
         /// </summary>
-        internal bool _g78(string typeName)
+        internal bool IsEnum(string typeName)
         {
             Type type = FindType(typeName);
             return type != null && type.IsEnum;
         }
 
         /// <summary>
-        /// True for a structure (a value type that is no enum) of this table: with _g77 it tells
+        /// True for a structure (a value type that is no enum) of this table: with IsValueType it tells
         /// the library types that live on the stack (CSharpSource.IsFrameworkType).
         /// </summary>
         internal bool _g80(string typeName)
@@ -241,28 +241,28 @@ internal static class LibraryTypeTables
         /// <summary>
         /// True for a structure (a value type that is no enum) of this table.
         /// </summary>
-        internal bool _g81(string typeName)
+        internal bool IsStructure(string typeName)
         {
             Type type = FindType(typeName, true);
             return type != null && type.IsValueType && !type.IsEnum;
         }
 
-        internal bool _g83(string typeName)
+        internal bool IsDelegateType(string typeName)
         {
             string fullName;
-            return _g83(typeName, out fullName);
+            return IsDelegateType(typeName, out fullName);
         }
 
         /// <summary>
-        /// True for a delegate type of this table (as _g98), the library half of
+        /// True for a delegate type of this table (as IsDelegate), the library half of
         /// CSharpSource.IsGenericType after the source's own delegates; fullName is its
         /// namespace-qualified name without type arguments.
         /// </summary>
-        internal bool _g83(string typeName, out string fullName)
+        internal bool IsDelegateType(string typeName, out string fullName)
         {
             fullName = "";
             Type type = FindType(typeName);
-            if (type == null || !_g98(typeName))
+            if (type == null || !IsDelegate(typeName))
             {
                 return false;
             }
@@ -270,19 +270,19 @@ internal static class LibraryTypeTables
             return true;
         }
 
-        internal bool _g88(string typeName)
+        internal bool IsInterface(string typeName)
         {
             Type type = FindType(typeName);
             return type != null && type.IsInterface;
         }
 
-        internal bool _g95(string typeName)
+        internal bool IsAbstractClass(string typeName)
         {
             Type type = FindType(typeName);
             return type != null && type.IsClass && type.IsAbstract && !type.IsSealed;
         }
 
-        internal bool _g96(string typeName)
+        internal bool IsSealedClass(string typeName)
         {
             Type type = FindType(typeName);
             return type != null && type.IsClass && type.IsSealed && !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type);
@@ -290,10 +290,10 @@ internal static class LibraryTypeTables
 
         internal bool _g97(string typeName)
         {
-            return _g81(typeName);
+            return IsStructure(typeName);
         }
 
-        internal bool _g98(string typeName)
+        internal bool IsDelegate(string typeName)
         {
             Type type = FindType(typeName);
             return type != null && typeof(Delegate).IsAssignableFrom(type) && type != typeof(Delegate) && type != typeof(MulticastDelegate);
@@ -302,7 +302,7 @@ internal static class LibraryTypeTables
         /// <summary>
         /// True when the type is in this table; qualifiedName is its namespace-qualified name.
         /// </summary>
-        internal bool _g99(string typeName, out string qualifiedName)
+        internal bool IsLibraryType(string typeName, out string qualifiedName)
         {
             qualifiedName = "";
             Type type = FindType(typeName);
@@ -318,10 +318,10 @@ internal static class LibraryTypeTables
         /// True when the type is in this table; isQualified tells whether the name was given
         /// namespace-qualified (as its full name).
         /// </summary>
-        internal bool _g99(string typeName, out bool isQualified)
+        internal bool IsLibraryType(string typeName, out bool isQualified)
         {
             string qualifiedName;
-            bool found = _g99(typeName, out qualifiedName);
+            bool found = IsLibraryType(typeName, out qualifiedName);
             string name = found ? typeName.Trim().Replace("::", ".") : "";
             int angleIndex = name.IndexOf('<');
             if (angleIndex > -1)
@@ -347,7 +347,7 @@ internal static class LibraryTypeTables
         /// declares it (else ""). Library types never list themselves as a base, so
         /// ignoreCurrentTypeName has nothing to skip here.
         /// </summary>
-        internal bool _g91(string typeName, string typeArguments, string memberName, int parameterCount, List<string> parameterSignatures, string returnSignature, out string foundType, out string foundTypeArguments, bool ignoreCurrentTypeName)
+        internal bool HasMethod(string typeName, string typeArguments, string memberName, int parameterCount, List<string> parameterSignatures, string returnSignature, out string foundType, out string foundTypeArguments, bool ignoreCurrentTypeName)
         {
             foundType = "";
             foundTypeArguments = "";
@@ -397,7 +397,7 @@ internal static class LibraryTypeTables
         /// property, field or event of this name; foundType is the qualified name of the type
         /// that declares it.
         /// </summary>
-        internal bool _g92(string typeName, string memberName, out string foundType, bool ignoreCurrentTypeName)
+        internal bool HasPropertyFieldOrEvent(string typeName, string memberName, out string foundType, bool ignoreCurrentTypeName)
         {
             foundType = "";
             Type type = FindType(typeName);
@@ -498,7 +498,7 @@ internal static class LibraryTypeTables
         /// setter call when the property has a public setter (an assignment to a read-only
         /// property is left as it is), and ++/-- on a property is expanded first.
         /// </summary>
-        internal void _g116(ref string line, bool isDeclaration, string className, List<string> lines, ref int insertIndex, StringBuilder output)
+        internal void ConvertPropertyAccesses(ref string line, bool isDeclaration, string className, List<string> lines, ref int insertIndex, StringBuilder output)
         {
             int dotIndex = -1;
             while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(line, '.', dotIndex + 1)) > -1)
@@ -563,7 +563,7 @@ internal static class LibraryTypeTables
         /// <summary>
         /// True for a static class of this table.
         /// </summary>
-        internal bool _g126(string typeName)
+        internal bool IsStaticClass(string typeName)
         {
             Type type = FindType(typeName);
             return type != null && type.IsClass && type.IsAbstract && type.IsSealed;

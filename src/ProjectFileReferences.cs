@@ -754,7 +754,7 @@ internal static class ProjectFileReferences
         {
             // The locator cache is reset even if resolution throws, so later runs start without
             // stale entries.
-            LibraryTypeTables.VisualBasicTypes._g54(false, "", false);
+            LibraryTypeTables.VisualBasicTypes.ReadSourceImports(false, "", false);
         }
     }
 
@@ -1273,7 +1273,7 @@ internal static class ProjectFileReferences
         finally
         {
             // The locator cache is reset even when resolution throws or returns early.
-            LibraryTypeTables.VisualBasicTypes._g54(false, "", false);
+            LibraryTypeTables.VisualBasicTypes.ReadSourceImports(false, "", false);
         }
     }
 

@@ -559,7 +559,7 @@ internal static class StatementRewrites
 						}
 						string qualifiedName = namespaceName + "." + typeName;
 						string libraryTypeName;
-						if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(qualifiedName) || LibraryTypeTables.CSharpTypes._g99(qualifiedName, out libraryTypeName) || LibraryTypeTables.VisualBasicTypes._g99(qualifiedName, out libraryTypeName))
+						if (cs2cpp_ClassesStructsInterfaces.ClassEntryExists(qualifiedName) || LibraryTypeTables.CSharpTypes.IsLibraryType(qualifiedName, out libraryTypeName) || LibraryTypeTables.VisualBasicTypes.IsLibraryType(qualifiedName, out libraryTypeName))
 						{
 							return;
 						}

@@ -215,7 +215,7 @@ internal static partial class SyntaxIdentification
 	private static string GetLibraryTypeName(LibraryTypeTables.LibraryTypeTable table, string typeName)
 	{
 		string qualifiedName;
-		if (table._g99(typeName, out qualifiedName))
+		if (table.IsLibraryType(typeName, out qualifiedName))
 		{
 			return qualifiedName;
 		}

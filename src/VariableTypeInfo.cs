@@ -170,7 +170,7 @@ internal class VariableTypeInfo
         if (lbIsANetDictionary)
         {
             this._g2213 = lsDictionaryName == "System.Nullable";
-            this.IsEnum = LibraryTypeTables.VisualBasicTypes._g78(lsDictionaryName);
+            this.IsEnum = LibraryTypeTables.VisualBasicTypes.IsEnum(lsDictionaryName);
             // An enum type never gets the IsIntegral flag set.
             if (this.IsEnum)
             {
@@ -178,14 +178,14 @@ internal class VariableTypeInfo
             }
             else
             {
-                this.IsReferenceType = !DataTypeExtension.IsNumType(lsDictionaryName) && !LibraryTypeTables.VisualBasicTypes._g81(lsDictionaryName);
-                if (LibraryTypeTables.VisualBasicTypes._g83(lsDictionaryName))
+                this.IsReferenceType = !DataTypeExtension.IsNumType(lsDictionaryName) && !LibraryTypeTables.VisualBasicTypes.IsStructure(lsDictionaryName);
+                if (LibraryTypeTables.VisualBasicTypes.IsDelegateType(lsDictionaryName))
                 {
                     this.IsDelegate = true;
                 }
                 else
                 {
-                    List<IndexerInfo> lstDictionaryKeyValueDataTypes = LibraryTypeTables.VisualBasicTypes._g68(lsDictionaryName);
+                    List<IndexerInfo> lstDictionaryKeyValueDataTypes = LibraryTypeTables.VisualBasicTypes.GetIndexers(lsDictionaryName);
                     if (lstDictionaryKeyValueDataTypes != null && lstDictionaryKeyValueDataTypes.Count > 0)
                     {
                         this._g2232 = true;

@@ -553,7 +553,7 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 		internal KnownTypeEntry Find(string typeName, int typeParameterCount)
 		{
 			string qualifiedName;
-			if (!LibraryTypeTables.VisualBasicTypes._g99(typeName, out qualifiedName) || LibraryTypeTables.VisualBasicTypes._g88(typeName) != mHoldsInterfaces)
+			if (!LibraryTypeTables.VisualBasicTypes.IsLibraryType(typeName, out qualifiedName) || LibraryTypeTables.VisualBasicTypes.IsInterface(typeName) != mHoldsInterfaces)
 			{
 				return null;
 			}

@@ -1407,16 +1407,16 @@ namespace CSharpToCPlusPlus
 						hasBaseMember = true;
 						break;
 					}
-					if (LibraryTypeTables.CSharpTypes._g88(baseName))
+					if (LibraryTypeTables.CSharpTypes.IsInterface(baseName))
 					{
-						if (!LibraryTypeTables.CSharpTypes._g92(baseName, name, out memberType, false))
+						if (!LibraryTypeTables.CSharpTypes.HasPropertyFieldOrEvent(baseName, name, out memberType, false))
 						{
 							continue;
 						}
 						hasBaseMember = true;
 						break;
 					}
-					if (LibraryTypeTables.VisualBasicTypes._g88(baseName) && LibraryTypeTables.VisualBasicTypes._g92(baseName, name, out memberType, false))
+					if (LibraryTypeTables.VisualBasicTypes.IsInterface(baseName) && LibraryTypeTables.VisualBasicTypes.HasPropertyFieldOrEvent(baseName, name, out memberType, false))
 					{
 						hasBaseMember = true;
 						break;
@@ -2321,16 +2321,16 @@ namespace CSharpToCPlusPlus
 						implementsBaseMember = true;
 						break;
 					}
-					if (LibraryTypeTables.CSharpTypes._g88(baseName))
+					if (LibraryTypeTables.CSharpTypes.IsInterface(baseName))
 					{
-						if (!LibraryTypeTables.CSharpTypes._g91(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
+						if (!LibraryTypeTables.CSharpTypes.HasMethod(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
 						{
 							continue;
 						}
 						implementsBaseMember = true;
 						break;
 					}
-					if (LibraryTypeTables.VisualBasicTypes._g88(baseName) && LibraryTypeTables.VisualBasicTypes._g91(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
+					if (LibraryTypeTables.VisualBasicTypes.IsInterface(baseName) && LibraryTypeTables.VisualBasicTypes.HasMethod(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
 					{
 						implementsBaseMember = true;
 						break;

@@ -200,7 +200,7 @@ namespace ConvertCSharpToCPlusPlus
                                 return true;
                             }
 
-                            if ((LibraryTypeTables.CSharpTypes._g91(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true) || LibraryTypeTables.VisualBasicTypes._g91(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true)))
+                            if ((LibraryTypeTables.CSharpTypes.HasMethod(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true) || LibraryTypeTables.VisualBasicTypes.HasMethod(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true)))
                             {
                                 interfaceOrClassGenericTypes = baseInterface.GenericTypes;
                                 return true;
@@ -248,7 +248,7 @@ namespace ConvertCSharpToCPlusPlus
                                 return true;
                             }
 
-                            if ((LibraryTypeTables.CSharpTypes._g92(baseInterface.FullName, variableName, out interfaceOrClassName, true) || LibraryTypeTables.VisualBasicTypes._g92(baseInterface.FullName, variableName, out interfaceOrClassName, true)))
+                            if ((LibraryTypeTables.CSharpTypes.HasPropertyFieldOrEvent(baseInterface.FullName, variableName, out interfaceOrClassName, true) || LibraryTypeTables.VisualBasicTypes.HasPropertyFieldOrEvent(baseInterface.FullName, variableName, out interfaceOrClassName, true)))
                             {
                                 return true;
                             }

@@ -58,7 +58,7 @@ namespace Language
                             if (!CppReservedWords.IsReserved(name_to_look_for)
                                 && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
                                 && type_name != "var"
-                                && !LibraryTypeTables.VisualBasicTypes._g126(type_name.Replace("::", ".")))
+                                && !LibraryTypeTables.VisualBasicTypes.IsStaticClass(type_name.Replace("::", ".")))
                             {
                                 if (!referenced_types_by_file.ContainsKey(CppConversionHelper.CurrentFileName))
                                     referenced_types_by_file.Add(CppConversionHelper.CurrentFileName, new Dictionary<string, string>());
@@ -92,7 +92,7 @@ namespace Language
                     if (!included_types.ContainsKey(name_to_look_for)
                         && !CppReservedWords.IsReserved(name_to_look_for)
                         && DataTypeExtension.GetSystemTypeName(type_name).Length == 0
-                        && !LibraryTypeTables.VisualBasicTypes._g126(type_name.Replace("::", ".")))
+                        && !LibraryTypeTables.VisualBasicTypes.IsStaticClass(type_name.Replace("::", ".")))
                         included_types.Add(name_to_look_for, null);
                 }
             }
