@@ -33,14 +33,14 @@ internal class MergedPartialType
         Namespace = NameMatching.JoinStack(namespaces);
         Directory = directory;
         FileEncoding = encoding;
-        _g781(header, genericParameters, constraints, headerLines, leadingComments, baseTypes, bodyLines);
+        AddPart(header, genericParameters, constraints, headerLines, leadingComments, baseTypes, bodyLines);
     }
 
     /// <summary>
     /// Adds a further part of the type: header lines and base types not yet held, the constraints
     /// when none are held yet, and the part's body lines after those already held.
     /// </summary>
-    internal void _g781(string header, string genericParameters, string constraints, List<string> headerLines, string leadingComments, string baseTypes, List<string> bodyLines)
+    internal void AddPart(string header, string genericParameters, string constraints, List<string> headerLines, string leadingComments, string baseTypes, List<string> bodyLines)
     {
         if (Constraints.Length == 0 && constraints != null)
         {

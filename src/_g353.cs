@@ -1411,7 +1411,7 @@ internal static class _g353
 									BlockLineHelper.MoveInnerBlockLines(lines, index, typeLines);
 
 									if (types.ContainsKey(key))
-										types[key]._g781(header, genericParameters, constraints, headerLines, "", baseTypes, typeLines);
+										types[key].AddPart(header, genericParameters, constraints, headerLines, "", baseTypes, typeLines);
 									else
 									{
 										string directory = Path.GetDirectoryName(filePath);
