@@ -1270,7 +1270,7 @@ internal static class AssemblyTypeHelper
 
                     // Only the first matching overload among the candidates is rewritten at this
                     // position.
-                    while ((pIdx = ConvSymbols.IndexOfReference(code, member._g760, _g1796.Global, pIdx, false, member._g1793, member._g1874, member._g2256, member._g993, out string paramsList, out string valuesList, context, out int insStart, out int endIdx, member._g2290, false, option, _g1013.UserCode)) > -1)
+                    while ((pIdx = ConvSymbols.IndexOfReference(code, member.name, _g1796.Global, pIdx, false, member.containingTypeName, member.IsDeclaringTypeGeneric, member.inheritedFrom, member.isProperty, out string paramsList, out string valuesList, context, out int insStart, out int endIdx, member.CallShape, false, option, _g1013.UserCode)) > -1)
                     {
                         done = true;
 
@@ -1291,7 +1291,7 @@ internal static class AssemblyTypeHelper
                                 code = code.Insert(parenIdx + 1, paramsList);
                             }
 
-                            StringFunctions.ReplaceRange(ref code, insStart, paramsList.Length, member._g2280);
+                            StringFunctions.ReplaceRange(ref code, insStart, paramsList.Length, member.ExtensionClassName);
                         }
 
                         break;

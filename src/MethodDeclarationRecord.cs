@@ -6,93 +6,93 @@ internal class MethodDeclarationRecord
 
     internal MethodDeclarationRecord(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<MethodParameter> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
     {
-        this._g760 = name;
-        this._g2058 = ownerName;
+        this.name = name;
+        this.simpleClassName = ownerName;
         // The two context values from DeclarationScope are recorded only when there is an owner name.
-        if (this._g2058.Length > 0)
+        if (this.simpleClassName.Length > 0)
         {
-            this._g2245 = DeclarationScope.NamespaceName;
-            this._g1793 = DeclarationScope.QualifiedTypeName;
+            this.namespaceName = DeclarationScope.NamespaceName;
+            this.containingTypeName = DeclarationScope.QualifiedTypeName;
         }
         else
         {
-            this._g2245 = "";
-            this._g1793 = "";
+            this.namespaceName = "";
+            this.containingTypeName = "";
         }
-        this._g1874 = DeclarationScope.HasTypeParameters;
-        this._g2254 = isStaticContext;
-        this._g2255 = isInstanceContext;
-        this._g1872 = isConst;
-        this._g991 = returnsValue;
-        this._g992 = isOverride;
-        this._g993 = isConstMethod;
-        this._g2285 = isVirtual;
-        this._g2286 = isAbstract;
-        this._g995 = parameterCount;
-        this._g2288 = defaultParameterStart;
-        this._g1877 = parameters;
-        // An empty dataType leaves _g2291 null, so callers must check it before use.
+        this.IsDeclaringTypeGeneric = DeclarationScope.HasTypeParameters;
+        this.isPrivate = isStaticContext;
+        this.isProtected = isInstanceContext;
+        this.isStatic = isConst;
+        this.ReturnsValue = returnsValue;
+        this.isConstructor = isOverride;
+        this.isProperty = isConstMethod;
+        this.HasSetter = isVirtual;
+        this.IsExplicitImplementation = isAbstract;
+        this.parameterCount = parameterCount;
+        this.requiredParameterCount = defaultParameterStart;
+        this.Parameters = parameters;
+        // An empty dataType leaves returnType null, so callers must check it before use.
         if (dataType.Length > 0)
         {
-            this._g2291 = new VariableTypeInfo(dataType, genericArgs, arraySuffix, false, originalDataType, false, false, false, DeclarationScope.GetTypeParameterIndex(dataType), scopeIndex, isDotNetType);
+            this.returnType = new VariableTypeInfo(dataType, genericArgs, arraySuffix, false, originalDataType, false, false, false, DeclarationScope.GetTypeParameterIndex(dataType), scopeIndex, isDotNetType);
         }
         else
         {
-            this._g2291 = null;
+            this.returnType = null;
         }
         // The fourth argument is true whenever there is at least one parameter.
-        this._g2290 = new MethodCallShape(this._g991, this._g992, this._g993, (this._g995 > 0), this._g995, this._g2288);
+        this.CallShape = new MethodCallShape(this.ReturnsValue, this.isConstructor, this.isProperty, (this.parameterCount > 0), this.parameterCount, this.requiredParameterCount);
     }
 
-    internal string _g760;
-    internal string _g2058;
-    internal string _g2245;
-    internal string _g1793;
-    internal bool _g1874;
-    internal bool _g2254;
-    internal bool _g2255;
-    internal string _g2256 = "";
-    internal string _g2280 = "";
-    internal bool _g1872;
-    internal bool _g991;
-    internal bool _g992;
-    internal bool _g993;
-    internal bool _g2285 = false;
-    internal bool _g2286 = false;
-    internal int _g995 = 0;
-    internal int _g2288 = -1;
-    internal List<MethodParameter> _g1877 = null;
-    internal MethodCallShape _g2290 = null;
-    internal VariableTypeInfo _g2291 = null;
+    internal string name;
+    internal string simpleClassName;
+    internal string namespaceName;
+    internal string containingTypeName;
+    internal bool IsDeclaringTypeGeneric;
+    internal bool isPrivate;
+    internal bool isProtected;
+    internal string inheritedFrom = "";
+    internal string ExtensionClassName = "";
+    internal bool isStatic;
+    internal bool ReturnsValue;
+    internal bool isConstructor;
+    internal bool isProperty;
+    internal bool HasSetter = false;
+    internal bool IsExplicitImplementation = false;
+    internal int parameterCount = 0;
+    internal int requiredParameterCount = -1;
+    internal List<MethodParameter> Parameters = null;
+    internal MethodCallShape CallShape = null;
+    internal VariableTypeInfo returnType = null;
 
     /// <summary>
-    /// Shallow copy: the parameter list, _g2290 and _g2291 are shared with the original.
+    /// Shallow copy: the parameter list, CallShape and returnType are shared with the original.
     /// </summary>
-    internal MethodDeclarationRecord _g1034
+    internal MethodDeclarationRecord ShallowCopy
     {
         get
         {
             MethodDeclarationRecord loClone = new MethodDeclarationRecord();
-            loClone._g760 = this._g760;
-            loClone._g2058 = this._g2058;
-            loClone._g2245 = this._g2245;
-            loClone._g1793 = this._g1793;
-            loClone._g1874 = this._g1874;
-            loClone._g2254 = this._g2254;
-            loClone._g2255 = this._g2255;
-            loClone._g2256 = this._g2256;
-            loClone._g2280 = this._g2280;
-            loClone._g1872 = this._g1872;
-            loClone._g991 = this._g991;
-            loClone._g992 = this._g992;
-            loClone._g993 = this._g993;
-            loClone._g2285 = this._g2285;
-            loClone._g2286 = this._g2286;
-            loClone._g995 = this._g995;
-            loClone._g2288 = this._g2288;
-            loClone._g1877 = this._g1877;
-            loClone._g2290 = this._g2290;
-            loClone._g2291 = this._g2291;
+            loClone.name = this.name;
+            loClone.simpleClassName = this.simpleClassName;
+            loClone.namespaceName = this.namespaceName;
+            loClone.containingTypeName = this.containingTypeName;
+            loClone.IsDeclaringTypeGeneric = this.IsDeclaringTypeGeneric;
+            loClone.isPrivate = this.isPrivate;
+            loClone.isProtected = this.isProtected;
+            loClone.inheritedFrom = this.inheritedFrom;
+            loClone.ExtensionClassName = this.ExtensionClassName;
+            loClone.isStatic = this.isStatic;
+            loClone.ReturnsValue = this.ReturnsValue;
+            loClone.isConstructor = this.isConstructor;
+            loClone.isProperty = this.isProperty;
+            loClone.HasSetter = this.HasSetter;
+            loClone.IsExplicitImplementation = this.IsExplicitImplementation;
+            loClone.parameterCount = this.parameterCount;
+            loClone.requiredParameterCount = this.requiredParameterCount;
+            loClone.Parameters = this.Parameters;
+            loClone.CallShape = this.CallShape;
+            loClone.returnType = this.returnType;
             return loClone;
         }
     }
@@ -104,20 +104,20 @@ internal class MethodDeclarationRecord
     /// </summary>
     internal string SimpleClassName
     {
-        get { return this._g2058; }
-        set { this._g2058 = value; }
+        get { return this.simpleClassName; }
+        set { this.simpleClassName = value; }
     }
 
     internal string NamespaceName
     {
-        get { return this._g2245; }
-        set { this._g2245 = value; }
+        get { return this.namespaceName; }
+        set { this.namespaceName = value; }
     }
 
     internal string ContainingTypeName
     {
-        get { return this._g1793; }
-        set { this._g1793 = value; }
+        get { return this.containingTypeName; }
+        set { this.containingTypeName = value; }
     }
 
     /// <summary>
@@ -126,38 +126,38 @@ internal class MethodDeclarationRecord
     /// </summary>
     internal string InheritedFrom
     {
-        get { return this._g2256; }
-        set { this._g2256 = value; }
+        get { return this.inheritedFrom; }
+        set { this.inheritedFrom = value; }
     }
 
     internal string Name
     {
-        get { return this._g760; }
+        get { return this.name; }
     }
 
     internal bool IsStatic
     {
-        get { return this._g1872; }
+        get { return this.isStatic; }
     }
 
     internal bool IsPrivate
     {
-        get { return this._g2254; }
+        get { return this.isPrivate; }
     }
 
     internal bool IsProtected
     {
-        get { return this._g2255; }
+        get { return this.isProtected; }
     }
 
     internal bool IsConstructor
     {
-        get { return this._g992; }
+        get { return this.isConstructor; }
     }
 
     internal bool IsProperty
     {
-        get { return this._g993; }
+        get { return this.isProperty; }
     }
 
     /// <summary>
@@ -165,7 +165,7 @@ internal class MethodDeclarationRecord
     /// </summary>
     internal bool IsReadOnly
     {
-        get { return this._g993 && !this._g2285; }
+        get { return this.isProperty && !this.HasSetter; }
     }
 
     /// <summary>
@@ -178,7 +178,7 @@ internal class MethodDeclarationRecord
 
     internal int ParameterCount
     {
-        get { return this._g995; }
+        get { return this.parameterCount; }
     }
 
     /// <summary>
@@ -186,7 +186,7 @@ internal class MethodDeclarationRecord
     /// </summary>
     internal int RequiredParameterCount
     {
-        get { return this._g2288; }
+        get { return this.requiredParameterCount; }
     }
 
     /// <summary>
@@ -209,7 +209,7 @@ internal class MethodDeclarationRecord
     /// </summary>
     internal ref VariableTypeInfo ReturnType
     {
-        get { return ref this._g2291; }
+        get { return ref this.returnType; }
     }
 
     /// <summary>
@@ -219,6 +219,6 @@ internal class MethodDeclarationRecord
 
     internal MethodDeclarationRecord Copy
     {
-        get { return this._g1034; }
+        get { return this.ShallowCopy; }
     }
 }

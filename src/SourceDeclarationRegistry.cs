@@ -233,12 +233,12 @@ internal static class SourceDeclarationRegistry
             remainingParameters.AddRange(parameters);
             remainingParameters.RemoveAt(0);
             var extensionMethod = new MethodDeclarationRecord(name, parameters[0].TypeName, isPrivate, isProtected, convertedReturnType, returnGenericPart, returnSuffix, isMethod, isProperty, hasSetter, false, isGenericMethod, false, parameterCount - 1, requiredCount - 1, remainingParameters, false, returnBaseType, returnTypeParameterIndex);
-            // The declaring class name moves to _g2280 before containingTypeName is overwritten with the
+            // The declaring class name moves to ExtensionClassName before containingTypeName is overwritten with the
             // extended type. Swapping these two lines would lose the declaring class.
-            extensionMethod._g2280 = extensionMethod._g1793;
-            extensionMethod._g1793 = parameters[0].TypeName;
-            extensionMethod._g2290.ExtendedType = parameters[0].ArraySuffix;
-            extensionMethod._g1874 = parameters[0].TypeArguments.Length > 0;
+            extensionMethod.ExtensionClassName = extensionMethod.containingTypeName;
+            extensionMethod.containingTypeName = parameters[0].TypeName;
+            extensionMethod.CallShape.ExtendedType = parameters[0].ArraySuffix;
+            extensionMethod.IsDeclaringTypeGeneric = parameters[0].TypeArguments.Length > 0;
             // With the _g307._g319 setting on, the extension copy goes into the general method
             // lookup and the method returns at once. The static method itself is then kept neither
             // in the per-class list nor in the name lookup.
@@ -525,7 +525,7 @@ internal static class SourceDeclarationRegistry
                 k < methods.Count;
                 k++)
                 {
-                    if (methods[k]._g760 == name && methods[k]._g993)
+                    if (methods[k].name == name && methods[k].isProperty)
                     {
                         return true;
                     }
@@ -545,7 +545,7 @@ internal static class SourceDeclarationRegistry
             k < methods.Count;
             k++)
             {
-                if (methods[k]._g760 == methodName && !(methods[k]._g2286))
+                if (methods[k].name == methodName && !(methods[k].IsExplicitImplementation))
                 {
                     return true;
                 }
@@ -940,9 +940,9 @@ internal static class SourceDeclarationRegistry
         k++)
         {
             // The cheap text search filters out members before the full call scan.
-            if (StringFunctions.IndexOfOutsideLiterals(code, methods[k]._g760, 0, false, true) != -1)
+            if (StringFunctions.IndexOfOutsideLiterals(code, methods[k].name, 0, false, true) != -1)
             {
-                ReplaceMethodCalls(ref code, methods[k], methods[k]._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                ReplaceMethodCalls(ref code, methods[k], methods[k].name, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
             }
         }
     }
@@ -975,13 +975,13 @@ internal static class SourceDeclarationRegistry
             {
                 // This pass and _g2352 split the enclosing class's members on IsStatic, and both
                 // leave out IsOverride members. This one uses Global scope.
-                if (methods[k]._g2254 || methods[k]._g2255)
+                if (methods[k].isPrivate || methods[k].isProtected)
                 {
-                    if (!(methods[k]._g1872) && !(methods[k]._g992))
+                    if (!(methods[k].isStatic) && !(methods[k].isConstructor))
                     {
-                        if (StringFunctions.IndexOfOutsideLiterals(code, methods[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, methods[k].name, 0, false, true) != -1)
                         {
-                            ReplaceMethodCalls(ref code, methods[k], methods[k]._g760, _g1775.Global, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                            ReplaceMethodCalls(ref code, methods[k], methods[k].name, _g1775.Global, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                         }
                     }
                 }
@@ -1007,11 +1007,11 @@ internal static class SourceDeclarationRegistry
                 k < outerMethods.Count;
                 k++)
                 {
-                    if (outerMethods[k]._g1872 && !(outerMethods[k]._g992))
+                    if (outerMethods[k].isStatic && !(outerMethods[k].isConstructor))
                     {
-                        if (StringFunctions.IndexOfOutsideLiterals(code, outerMethods[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, outerMethods[k].name, 0, false, true) != -1)
                         {
-                            ReplaceMethodCalls(ref code, outerMethods[k], outerMethods[k]._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                            ReplaceMethodCalls(ref code, outerMethods[k], outerMethods[k].name, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                         }
                     }
                 }
@@ -1039,7 +1039,7 @@ internal static class SourceDeclarationRegistry
             {
                 foreach (MethodDeclarationRecord candidate in candidates)
                 {
-                    if (candidate._g2058 == className)
+                    if (candidate.simpleClassName == className)
                     {
                         ReplaceMethodCalls(ref code, candidate, CSharpKeywords.This, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                     }
@@ -1055,7 +1055,7 @@ internal static class SourceDeclarationRegistry
             {
                 foreach (MethodDeclarationRecord candidate in candidates)
                 {
-                    if (candidate._g2058 == baseClassName)
+                    if (candidate.simpleClassName == baseClassName)
                     {
                         ReplaceMethodCalls(ref code, candidate, CSharpKeywords.Base, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                     }
@@ -1092,11 +1092,11 @@ internal static class SourceDeclarationRegistry
                 {
                     foreach (MethodDeclarationRecord candidate in candidates)
                     {
-                        if (candidate._g992)
+                        if (candidate.isConstructor)
                         {
-                            if (NameMatching.CompareNames(memberName, candidate._g1793))
+                            if (NameMatching.CompareNames(memberName, candidate.containingTypeName))
                             {
-                                ReplaceMethodCalls(ref code, candidate, candidate._g760, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                                ReplaceMethodCalls(ref code, candidate, candidate.name, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                             }
                         }
                     }
@@ -1139,9 +1139,9 @@ internal static class SourceDeclarationRegistry
             {
                 foreach (MethodDeclarationRecord candidate in candidates)
                 {
-                    if (!(candidate._g992))
+                    if (!(candidate.isConstructor))
                     {
-                        ReplaceMethodCalls(ref code, candidate, candidate._g760, scope, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                        ReplaceMethodCalls(ref code, candidate, candidate.name, scope, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                     }
                 }
             }
@@ -1159,7 +1159,7 @@ internal static class SourceDeclarationRegistry
     }
 
     /// <summary>
-    /// Rewrites every match of callName in code for one method. The _g2291 rewrite runs first, then
+    /// Rewrites every match of callName in code for one method. The returnType rewrite runs first, then
     /// constructor handling, then argument conversion for the same occurrence.
     /// </summary>
     private static void ReplaceMethodCalls(ref string code, MethodDeclarationRecord method, string callName, _g1775 scope, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
@@ -1169,18 +1169,18 @@ internal static class SourceDeclarationRegistry
         int start;
         int end;
         string callContext;
-        while ((position = ConvSymbols.IndexOfReference(code, callName, scope, position, method._g1872, method._g1793, method._g1874, method._g2256, method._g993, out qualifier, out callContext, className, out start, out end, method._g2290, false, strictMatch, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReference(code, callName, scope, position, method.isStatic, method.containingTypeName, method.IsDeclaringTypeGeneric, method.inheritedFrom, method.isProperty, out qualifier, out callContext, className, out start, out end, method.CallShape, false, strictMatch, _g999.UserCode)) > -1)
         {
-            if (method._g2291 != null)
+            if (method.returnType != null)
             {
                 var previousStart = start;
-                method._g2291.ConvertAccess(ref code, qualifier, ref start, ref end, callContext, lines, ref lineIndex, output);
+                method.returnType.ConvertAccess(ref code, qualifier, ref start, ref end, callContext, lines, ref lineIndex, output);
                 // The rewrite may insert or remove text in front of the match. Shifting position
                 // by the same amount keeps the next search aligned. For example, if start moves
                 // from 10 to 14, position also grows by 4.
                 position += start - previousStart;
             }
-            if (method._g993 && Language.ConversionController.IsNative && !(CSToCPlusPlus.ConverterSettings.ConvertDeclspecProperties))
+            if (method.isProperty && Language.ConversionController.IsNative && !(CSToCPlusPlus.ConverterSettings.ConvertDeclspecProperties))
             {
                 // Inside a constructor, an unqualified call whose name is the current method's
                 // name is left as it is. The continue also skips the argument rewriting below for
@@ -1190,9 +1190,9 @@ internal static class SourceDeclarationRegistry
                     continue;
                 }
                 StatementConversion.ConvertPropertyIncrement(ref code, callName, ref position, ref start, qualifier, lines, ref lineIndex, output, ConvertCSharpToCPlusPlus.CSharpConverter.IsControlStatement(code));
-                Functions.ReplacePropertyAtPosition(ref code, callName, position, true, method._g2285, ref end);
+                Functions.ReplacePropertyAtPosition(ref code, callName, position, true, method.HasSetter, ref end);
             }
-            if (method._g1877 != null)
+            if (method.Parameters != null)
             {
                 var openParen = CodeLineHelper.GetArgumentListIndex(code, position, callName, out callContext);
                 if (openParen == -1)
@@ -1207,7 +1207,7 @@ internal static class SourceDeclarationRegistry
                     // required count up to the total. For a method with 3 parameters of which 1 is
                     // required, calls with 1 to 3 arguments qualify. Calls with any other count
                     // are left untouched.
-                    if (arguments.Length >= method._g2288 && arguments.Length <= method._g995)
+                    if (arguments.Length >= method.requiredParameterCount && arguments.Length <= method.parameterCount)
                     {
                         var newArguments = "";
                         var argumentsChanged = false;
@@ -1220,16 +1220,16 @@ internal static class SourceDeclarationRegistry
                                 newArguments += ", ";
                             }
                             arguments[k] = arguments[k].Trim();
-                            var parameterType = method._g1877[k].TypeName;
-                            var parameterSuffix = method._g1877[k].TypeArguments;
-                            var parameterGenericPart = method._g1877[k].ArraySuffix;
+                            var parameterType = method.Parameters[k].TypeName;
+                            var parameterSuffix = method.Parameters[k].TypeArguments;
+                            var parameterGenericPart = method.Parameters[k].ArraySuffix;
 
-                            CommonUtilities.TryGetSignatureParts(false, callContext, arguments[k], method._g1877[k].GenericFlags.MethodTypeParameterIndex, qualifier, method._g1877[k].GenericFlags.TypeParameterIndex, ref parameterType, ref parameterSuffix, ref parameterGenericPart);
+                            CommonUtilities.TryGetSignatureParts(false, callContext, arguments[k], method.Parameters[k].GenericFlags.MethodTypeParameterIndex, qualifier, method.Parameters[k].GenericFlags.TypeParameterIndex, ref parameterType, ref parameterSuffix, ref parameterGenericPart);
 
                             // An argument for a string parameter is never copied into the new
                             // list. The only exception is that, with _g307._g317 on, an argument
                             // equal to _g2121._g2164 becomes an empty string literal.
-                            if (method._g1877[k].IsStringType)
+                            if (method.Parameters[k].IsStringType)
                             {
                                 if (Language.ConversionController.IsNative && arguments[k] == CSharpKeywords.Nullptr)
                                 {
@@ -1238,9 +1238,9 @@ internal static class SourceDeclarationRegistry
                                 }
                                 continue;
                             }
-                            if (method._g1877[k].IsDelegateType)
+                            if (method.Parameters[k].IsDelegateType)
                             {
-                                string replacement = CppConversionHelper.ConvertDelegateCreation(arguments[k], method._g1877[k].DelegateTypeName, method._g1877[k].TypeArguments);
+                                string replacement = CppConversionHelper.ConvertDelegateCreation(arguments[k], method.Parameters[k].DelegateTypeName, method.Parameters[k].TypeArguments);
                                 if (replacement != arguments[k])
                                 {
                                     argumentsChanged = true;
@@ -1578,9 +1578,9 @@ internal static class SourceDeclarationRegistry
             classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
         }
         classMethods[classKey].Add(method);
-        // Members with _g2255 set, or whose DeclaringTypeName passes _g791._g833, stay out of the lookup by
+        // Members with isProtected set, or whose DeclaringTypeName passes _g791._g833, stay out of the lookup by
         // name.
-        if (!(method._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
+        if (!(method.isProtected || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
         {
             methodLookup.Add(method, member.Name);
         }
@@ -1620,7 +1620,7 @@ internal static class SourceDeclarationRegistry
             classMethods.Add(classKey, new System.Collections.Generic.List<MethodDeclarationRecord>());
         }
         classMethods[classKey].Add(property);
-        if (!(property._g2255 || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
+        if (!(property.isProtected || AssemblyTypeHelper.ImplementsGenericEnumerable(member.DeclaringType)))
         {
             methodLookup.Add(property, member.Name);
         }
