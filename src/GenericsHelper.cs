@@ -175,7 +175,7 @@ internal static class GenericsHelper
 									// With both settings on and a declared suffix on the
 									// parameter, the bare inner argument is used instead of
 									// wrapping it in the argument's own generic name.
-									if (CSToCPlusPlus.ConverterSettings.ConvertArraysToVectors && Language.ConversionController.IsNative && parameters[i]._g669.Length > 0)
+									if (CSToCPlusPlus.ConverterSettings.ConvertArraysToVectors && Language.ConversionController.IsNative && parameters[i].Name.Length > 0)
 									{
 										typeArgument = innerArgument;
 									}
@@ -191,7 +191,7 @@ internal static class GenericsHelper
 								// A suffix from the argument is appended only when the parameter
 								// declares none, so a T* parameter given Foo* does not yield
 								// Foo**.
-								if (parameters[i]._g669.Length == 0)
+								if (parameters[i].Name.Length == 0)
 								{
 									typeArgument += suffix;
 								}

@@ -10,7 +10,7 @@ using _g912 = GenericConstraintsVerifier;
 internal class MethodParameter
 {
     internal String TypeName;
-    internal String _g2241;
+    internal String DefaultValue;
     internal bool HasTypeArguments;
     internal bool HasArraySuffix;
     internal bool IsParamArray;
@@ -26,18 +26,18 @@ internal class MethodParameter
         }
     }
 
-    internal String _g669 = "";
+    internal String Name = "";
     internal String TypeArguments = "";
     internal String ArraySuffix = "";
-    internal HashSet<_g1679> _g2242 = new HashSet<_g1679>();
+    internal HashSet<_g1679> OverloadTypeCodes = new HashSet<_g1679>();
 
     internal MethodParameter(String suffix, String originalName, String baseTypeName, String typeArguments, _g912 typeInfo, String nonPointerName, bool flag)
     {
-        _g669 = suffix;
+        Name = suffix;
         TypeName = originalName;
         ArraySuffix = baseTypeName;
         TypeArguments = typeArguments;
-        _g2241 = nonPointerName;
+        DefaultValue = nonPointerName;
         HasTypeArguments = typeArguments.Length > 0;
         HasArraySuffix = baseTypeName.Length > 0;
         IsParamArray = flag;
@@ -108,7 +108,7 @@ internal class MethodParameter
     /// True for either _g912 flag, or when the cached resolution found a definition, took the first
     /// mode or is a plain string.
     /// </summary>
-    internal bool _g2247
+    internal bool IsConvertible
     {
         get
         {

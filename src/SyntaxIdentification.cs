@@ -2629,7 +2629,7 @@ internal static partial class SyntaxIdentification
 			// type.
 			if (allowsWidening && IsIntegralType(argumentTypeCode))
 			{
-				return IsBestIntegralMatch(argumentTypeCode, parameterTypeCode, parameter._g2242);
+				return IsBestIntegralMatch(argumentTypeCode, parameterTypeCode, parameter.OverloadTypeCodes);
 			}
 		}
 		else if (argumentTypeCode == PrimitiveTypeCode.None && parameterTypeCode == PrimitiveTypeCode.None && CodeLineHelper.GetUnqualifiedName(typeName) == CodeLineHelper.GetUnqualifiedName(parameterTypeName))
