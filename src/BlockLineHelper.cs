@@ -1965,7 +1965,7 @@ internal static class BlockLineHelper
 	{
 		for (int i = items.Count - 1; i >= 0; i--)
 		{
-			if (items[i]._g2253 >= lineIndex)
+			if (items[i].NestingLevel >= lineIndex)
 			{
 				items.RemoveAt(i);
 			}

@@ -293,7 +293,7 @@ internal static class CodeDetails
     {
         for (var index = 0; index < identifiers.Count; index++)
         {
-            if (StringFunctions.IndexOfUnqualified(line, identifiers[index]._g760, 0, false, true, false) > -1) { return true; }
+            if (StringFunctions.IndexOfUnqualified(line, identifiers[index].name, 0, false, true, false) > -1) { return true; }
         }
 
         return false;
@@ -307,7 +307,7 @@ internal static class CodeDetails
     {
         for (var index = 0; index < identifiers.Count; index++)
         {
-            if (StringFunctions.IndexOfUnqualified(line, identifiers[index]._g760, 0, false, true, false) > -1 && !found.Contains(identifiers[index]) ) { found.Add(identifiers[index]); }
+            if (StringFunctions.IndexOfUnqualified(line, identifiers[index].name, 0, false, true, false) > -1 && !found.Contains(identifiers[index]) ) { found.Add(identifiers[index]); }
         }
     }
 
@@ -318,15 +318,15 @@ internal static class CodeDetails
     /// </summary>
     internal static string ResolveMemberName(string text, VariableDeclarationRecord member, string className, string unused)
     {
-        if (member._g2251)
+        if (member.hasConvertedName)
         {
-            if (member._g760 == className && StringFunctions.IndexOfWord(text, className, 0, false, true) == -1 && member._g2058 == className)
+            if (member.name == className && StringFunctions.IndexOfWord(text, className, 0, false, true) == -1 && member.simpleClassName == className)
             {
                 return CSharpKeywords.This;
             }
-            return member._g760;
+            return member.name;
         }
-        return member._g760;
+        return member.name;
     }
 
     internal static void AcquireCodeDetailsPass(List<string> lines, _g1359 pass, bool insideMethod, string fileName, string sourcePath)

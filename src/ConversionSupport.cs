@@ -252,8 +252,8 @@ internal static class ConversionSupport
                 // its scope is the loop body rather than the enclosing block.
                 VariableDeclarationRecord DecVarC = SourceDeclarationRegistry._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
                     blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
-                if (DecVarC != null && DecVarC._g2251)
-                    CppConversionHelper.AddRenameNote(SS, false, DecVarC._g2252);
+                if (DecVarC != null && DecVarC.hasConvertedName)
+                    CppConversionHelper.AddRenameNote(SS, false, DecVarC.nameConversion);
             }
         }
     }

@@ -1290,7 +1290,7 @@ internal static class SourceDeclarationRegistry
         k < declarations.Count;
         k++)
         {
-            if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k]._g760, 0, false, true) != -1)
+            if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k].name, 0, false, true) != -1)
             {
                 ReplaceDelegateCalls(ref code, declarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
             }
@@ -1323,11 +1323,11 @@ internal static class SourceDeclarationRegistry
             {
                 // Same split as for methods: here the enclosing class's IsStatic-clear declarations
                 // are rewritten with Global scope. _g2357 handles the rest at class level.
-                if (declarations[k]._g2254 || declarations[k]._g2255)
+                if (declarations[k].isPrivate || declarations[k].isProtected)
                 {
-                    if (!(declarations[k]._g1872))
+                    if (!(declarations[k].isStatic))
                     {
-                        if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k].name, 0, false, true) != -1)
                         {
                             ReplaceDelegateCalls(ref code, declarations[k], _g1775.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                         }
@@ -1351,9 +1351,9 @@ internal static class SourceDeclarationRegistry
                 k < outerDeclarations.Count;
                 k++)
                 {
-                    if (outerDeclarations[k]._g1872)
+                    if (outerDeclarations[k].isStatic)
                     {
-                        if (StringFunctions.IndexOfOutsideLiterals(code, outerDeclarations[k]._g760, 0, false, true) != -1)
+                        if (StringFunctions.IndexOfOutsideLiterals(code, outerDeclarations[k].name, 0, false, true) != -1)
                         {
                             ReplaceDelegateCalls(ref code, outerDeclarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                         }
@@ -1369,7 +1369,7 @@ internal static class SourceDeclarationRegistry
         k < localDelegates.Count;
         k++)
         {
-            string name = localDelegates[k]._g760;
+            string name = localDelegates[k].name;
             // A local delegate is only rewritten when its name appears both in the code and in the
             // given local declarations text.
             if (StringFunctions.IndexOfUnqualified(code, name, 0, false, true) != -1 && OrdinalStringExtensions.IndexOfOrdinal(localDeclarations, name) != -1)
@@ -1436,29 +1436,29 @@ internal static class SourceDeclarationRegistry
         string qualifier;
         int start;
         int end;
-        while ((position = ConvSymbols.IndexOfReferenceNL(code, declaration._g760, scope, position, declaration._g1872, declaration._g1793, declaration._g1874, declaration._g2256, out qualifier, className, out start, out end, false, strictMatch, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, declaration.name, scope, position, declaration.isStatic, declaration.containingTypeName, declaration.IsDeclaringTypeGeneric, declaration.inheritedFrom, out qualifier, className, out start, out end, false, strictMatch, _g999.UserCode)) > -1)
         {
             var previousStart = start;
-            declaration._g2258.ConvertAccess(ref code, qualifier, ref start, ref end, "", lines, ref lineIndex, output);
+            declaration.variableType.ConvertAccess(ref code, qualifier, ref start, ref end, "", lines, ref lineIndex, output);
             // Same shift as in ReplaceMethodCalls: position follows any text inserted or removed
             // before the match, so the _g1385 test below reads from the rewritten position.
             position += start - previousStart;
-            if (declaration._g2251)
+            if (declaration.hasConvertedName)
             {
-                // For _g2251 declarations, the name at the match is swapped for the _g150._g157
+                // For hasConvertedName declarations, the name at the match is swapped for the _g150._g157
                 // form of itself. The length used is that of the name, so only the name is
                 // replaced.
-                if (OrdinalStringExtensions.StartsWithOrdinal(code.Substring(position), declaration._g760))
+                if (OrdinalStringExtensions.StartsWithOrdinal(code.Substring(position), declaration.name))
                 {
-                    StringFunctions.ReplaceRange(ref code, position, declaration._g760.Length, OptionsManager.RenameWithMyConvention(declaration._g760));
+                    StringFunctions.ReplaceRange(ref code, position, declaration.name.Length, OptionsManager.RenameWithMyConvention(declaration.name));
                 }
             }
         }
-        if (declaration._g2257 != null)
+        if (declaration.DelegateSignature != null)
         {
             int invokeLineIndex = -1;
-            ReplaceMethodCalls(ref code, declaration._g2257, declaration._g760 + ".Invoke", scope, className, strictMatch, currentMethodName, false, null, ref invokeLineIndex, null);
-            ReplaceMethodCalls(ref code, declaration._g2257, declaration._g760, scope, className, strictMatch, currentMethodName, false, null, ref invokeLineIndex, null);
+            ReplaceMethodCalls(ref code, declaration.DelegateSignature, declaration.name + ".Invoke", scope, className, strictMatch, currentMethodName, false, null, ref invokeLineIndex, null);
+            ReplaceMethodCalls(ref code, declaration.DelegateSignature, declaration.name, scope, className, strictMatch, currentMethodName, false, null, ref invokeLineIndex, null);
         }
     }
 

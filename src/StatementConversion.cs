@@ -458,7 +458,7 @@ internal static class StatementConversion
                         {
                             signature += ", ";
                         }
-                        signature = signature + local._g2256 + local._g2258._g2203 + local._g2258._g1784.Replace("(", "[").Replace(")", "]") + " " + local._g760;
+                        signature = signature + local.inheritedFrom + local.variableType._g2203 + local.variableType._g1784.Replace("(", "[").Replace(")", "]") + " " + local.name;
                     }
                 }
                 signature += ")";

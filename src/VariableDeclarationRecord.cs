@@ -4,83 +4,83 @@ internal class VariableDeclarationRecord
 
     internal VariableDeclarationRecord(string name, string ownerName, string dataType, bool isReadOnly, RenameReason passingMode, int position, bool hasDefaultValue, bool isConst, bool isParamArray, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isStaticContext, bool isInstanceContext, bool isDotNetType, string originalDataType)
     {
-        this._g760 = name;
-        this._g2058 = ownerName;
-        if (this._g2058.Length > 0)
+        this.name = name;
+        this.simpleClassName = ownerName;
+        if (this.simpleClassName.Length > 0)
         {
             // The two context values from DeclarationScope are stored only for parameters that have an
             // owner; others get empty strings.
-            this._g2245 = DeclarationScope.NamespaceName;
-            this._g1793 = DeclarationScope.QualifiedTypeName;
+            this.namespaceName = DeclarationScope.NamespaceName;
+            this.containingTypeName = DeclarationScope.QualifiedTypeName;
         }
         else
         {
-            this._g2245 = "";
-            this._g1793 = "";
+            this.namespaceName = "";
+            this.containingTypeName = "";
         }
-        this._g1874 = DeclarationScope.HasTypeParameters;
-        this._g1872 = isConst;
-        this._g2249 = isParamArray;
-        this._g2250 = hasDefaultValue;
-        this._g2251 = isReadOnly;
-        this._g2252 = passingMode;
-        this._g2253 = position;
-        this._g2254 = isStaticContext;
-        this._g2255 = isInstanceContext;
-        this._g2258 = new VariableTypeInfo(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, DeclarationScope.GetTypeParameterIndex(dataType), -1, isDotNetType);
+        this.IsDeclaringTypeGeneric = DeclarationScope.HasTypeParameters;
+        this.isStatic = isConst;
+        this.IsReadOnly = isParamArray;
+        this.isConstant = hasDefaultValue;
+        this.hasConvertedName = isReadOnly;
+        this.nameConversion = passingMode;
+        this.NestingLevel = position;
+        this.isPrivate = isStaticContext;
+        this.isProtected = isInstanceContext;
+        this.variableType = new VariableTypeInfo(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, DeclarationScope.GetTypeParameterIndex(dataType), -1, isDotNetType);
         // For types with the IsNullable flag, a method record is built from what _g423._g431 returns,
         // but only when that lookup finds something.
-        if (this._g2258.IsDelegate)
+        if (this.variableType.IsDelegate)
         {
             DelegateDefinition loMethodInfo = CodeDetails.GetDelegate(dataType, CodeLineHelper.CountTypeParameters(genericArgs));
             if (loMethodInfo != null)
             {
-                this._g2257 = new MethodDeclarationRecord(this._g760, this._g2058, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo.ReturnsValue, false, false, false, false, false, loMethodInfo.ParameterCount, loMethodInfo.ParameterCount, loMethodInfo.Parameters, isDotNetType, originalDataType, -1);
+                this.DelegateSignature = new MethodDeclarationRecord(this.name, this.simpleClassName, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo.ReturnsValue, false, false, false, false, false, loMethodInfo.ParameterCount, loMethodInfo.ParameterCount, loMethodInfo.Parameters, isDotNetType, originalDataType, -1);
             }
         }
     }
 
-    internal string _g760;
-    internal string _g2058;
-    internal string _g2245;
-    internal string _g1793;
-    internal bool _g1874;
-    internal bool _g1872 = false;
-    internal bool _g2249 = false;
-    internal bool _g2250 = false;
-    internal bool _g2251 = false;
-    internal RenameReason _g2252;
-    internal int _g2253 = 0;
-    internal bool _g2254 = false;
-    internal bool _g2255 = false;
-    internal string _g2256 = "";
-    internal MethodDeclarationRecord _g2257 = null;
-    internal VariableTypeInfo _g2258 = null;
+    internal string name;
+    internal string simpleClassName;
+    internal string namespaceName;
+    internal string containingTypeName;
+    internal bool IsDeclaringTypeGeneric;
+    internal bool isStatic = false;
+    internal bool IsReadOnly = false;
+    internal bool isConstant = false;
+    internal bool hasConvertedName = false;
+    internal RenameReason nameConversion;
+    internal int NestingLevel = 0;
+    internal bool isPrivate = false;
+    internal bool isProtected = false;
+    internal string inheritedFrom = "";
+    internal MethodDeclarationRecord DelegateSignature = null;
+    internal VariableTypeInfo variableType = null;
 
     /// <summary>
     /// Shallow copy: the method record and the type object are shared with the original.
     /// </summary>
-    internal VariableDeclarationRecord _g1034
+    internal VariableDeclarationRecord ShallowCopy
     {
         get
         {
             VariableDeclarationRecord loClone = new VariableDeclarationRecord();
-            loClone._g760 = this._g760;
-            loClone._g2058 = this._g2058;
-            loClone._g2245 = this._g2245;
-            loClone._g1793 = this._g1793;
-            loClone._g1874 = this._g1874;
-            loClone._g1872 = this._g1872;
-            loClone._g2249 = this._g2249;
-            loClone._g2250 = this._g2250;
-            loClone._g2251 = this._g2251;
-            loClone._g2252 = this._g2252;
-            loClone._g2253 = this._g2253;
-            loClone._g2254 = this._g2254;
-            loClone._g2255 = this._g2255;
-            loClone._g2256 = this._g2256;
-            loClone._g2257 = this._g2257;
-            loClone._g2258 = this._g2258;
+            loClone.name = this.name;
+            loClone.simpleClassName = this.simpleClassName;
+            loClone.namespaceName = this.namespaceName;
+            loClone.containingTypeName = this.containingTypeName;
+            loClone.IsDeclaringTypeGeneric = this.IsDeclaringTypeGeneric;
+            loClone.isStatic = this.isStatic;
+            loClone.IsReadOnly = this.IsReadOnly;
+            loClone.isConstant = this.isConstant;
+            loClone.hasConvertedName = this.hasConvertedName;
+            loClone.nameConversion = this.nameConversion;
+            loClone.NestingLevel = this.NestingLevel;
+            loClone.isPrivate = this.isPrivate;
+            loClone.isProtected = this.isProtected;
+            loClone.inheritedFrom = this.inheritedFrom;
+            loClone.DelegateSignature = this.DelegateSignature;
+            loClone.variableType = this.variableType;
             return loClone;
         }
     }
@@ -92,20 +92,20 @@ internal class VariableDeclarationRecord
     /// </summary>
     internal string SimpleClassName
     {
-        get { return this._g2058; }
-        set { this._g2058 = value; }
+        get { return this.simpleClassName; }
+        set { this.simpleClassName = value; }
     }
 
     internal string NamespaceName
     {
-        get { return this._g2245; }
-        set { this._g2245 = value; }
+        get { return this.namespaceName; }
+        set { this.namespaceName = value; }
     }
 
     internal string ContainingTypeName
     {
-        get { return this._g1793; }
-        set { this._g1793 = value; }
+        get { return this.containingTypeName; }
+        set { this.containingTypeName = value; }
     }
 
     /// <summary>
@@ -114,33 +114,33 @@ internal class VariableDeclarationRecord
     /// </summary>
     internal string InheritedFrom
     {
-        get { return this._g2256; }
-        set { this._g2256 = value; }
+        get { return this.inheritedFrom; }
+        set { this.inheritedFrom = value; }
     }
 
     internal string Name
     {
-        get { return this._g760; }
+        get { return this.name; }
     }
 
     internal bool IsStatic
     {
-        get { return this._g1872; }
+        get { return this.isStatic; }
     }
 
     internal bool IsConstant
     {
-        get { return this._g2250; }
+        get { return this.isConstant; }
     }
 
     internal bool IsPrivate
     {
-        get { return this._g2254; }
+        get { return this.isPrivate; }
     }
 
     internal bool IsProtected
     {
-        get { return this._g2255; }
+        get { return this.isProtected; }
     }
 
     /// <summary>
@@ -149,12 +149,12 @@ internal class VariableDeclarationRecord
     /// </summary>
     internal bool HasConvertedName
     {
-        get { return this._g2251; }
+        get { return this.hasConvertedName; }
     }
 
     internal RenameReason NameConversion
     {
-        get { return this._g2252; }
+        get { return this.nameConversion; }
     }
 
     /// <summary>
@@ -163,7 +163,7 @@ internal class VariableDeclarationRecord
     /// </summary>
     internal ref VariableTypeInfo VariableType
     {
-        get { return ref this._g2258; }
+        get { return ref this.variableType; }
     }
 
     /// <summary>
@@ -173,6 +173,6 @@ internal class VariableDeclarationRecord
 
     internal VariableDeclarationRecord Copy
     {
-        get { return this._g1034; }
+        get { return this.ShallowCopy; }
     }
 }

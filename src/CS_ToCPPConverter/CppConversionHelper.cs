@@ -1468,7 +1468,7 @@ namespace CS_ToCPPConverter
         }
 
         /// <summary>
-        /// Returns the names of the current class's members for which IsStatic is false and _g2249 is
+        /// Returns the names of the current class's members for which IsStatic is false and IsReadOnly is
         /// true. It returns an empty list when the class has none.
         /// </summary>
         internal static List<string> GetInitializableFields(Dictionary<string, List<VariableDeclarationRecord>> membersByClass)
@@ -1484,8 +1484,8 @@ namespace CS_ToCPPConverter
                     List<VariableDeclarationRecord> members = membersByClass[currentClass];
                     for (int index = 0; index < members.Count; index++)
                     {
-                        if (!members[index]._g1872 && members[index]._g2249)
-                            names.Add(members[index]._g760);
+                        if (!members[index].isStatic && members[index].IsReadOnly)
+                            names.Add(members[index].name);
                     }
                 }
             }

@@ -332,9 +332,9 @@ namespace CSharpToCPlusPlus
 						// When symbols are not being registered, the lookup is used only to report
 						// a name clash.
 						SymbolInfo symbol = SourceDeclarationRegistry._g1606(names[i]);
-						if (symbol != null && symbol._g2251)
+						if (symbol != null && symbol.hasConvertedName)
 						{
-							TypeMapper.AddRenameNote(names[i], false, symbol._g2252);
+							TypeMapper.AddRenameNote(names[i], false, symbol.nameConversion);
 						}
 					}
 				}
@@ -638,9 +638,9 @@ namespace CSharpToCPlusPlus
 					}
 
 					SymbolInfo symbol = SourceDeclarationRegistry._g2322(names[i], false, false, className, type, false, depth, isConst, false, false, rawGenericArgs, arraySpec, false, false, false, isPointer, false, false, originalType);
-					if (symbol != null && symbol._g2251)
+					if (symbol != null && symbol.hasConvertedName)
 					{
-						TypeMapper.AddRenameNote(names[i], false, symbol._g2252);
+						TypeMapper.AddRenameNote(names[i], false, symbol.nameConversion);
 					}
 				}
 				if (endsWithSemicolon && !StringExtensions.EndsWithChar(line, ';'))
@@ -2693,9 +2693,9 @@ namespace CSharpToCPlusPlus
 				if (registerParameters)
 				{
 					SymbolInfo symbol = SourceDeclarationRegistry._g2322(name, false, false, className, cppType, true, 0, false, false, false, originalGenericArgs, arraySpec, false, false, false, false, false, false, type);
-					if (symbol != null && symbol._g2251)
+					if (symbol != null && symbol.hasConvertedName)
 					{
-						TypeMapper.AddRenameNote(name, true, symbol._g2252);
+						TypeMapper.AddRenameNote(name, true, symbol.nameConversion);
 					}
 				}
 				// A declaration-only member notes each parameter named like a reserved word of the
@@ -2844,9 +2844,9 @@ namespace CSharpToCPlusPlus
 				// (std::map<K,V>::const_iterator x = m.begin(); ...)".
 				line = StringFunctions.GetLeadingWhitespace(line) + Keywords.For + " (" + iteratorType + " " + variable + " = " + collection + ".begin(); " + variable + " != " + collection + ".end(); ++" + variable + ")";
 				SymbolInfo iteratorSymbol = SourceDeclarationRegistry._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, "", arraySpec, true, iteratesKeys, iteratesValues, false, false, false, originalType);
-				if (iteratorSymbol != null && iteratorSymbol._g2251)
+				if (iteratorSymbol != null && iteratorSymbol.hasConvertedName)
 				{
-					TypeMapper.AddRenameNote(variable, false, iteratorSymbol._g2252);
+					TypeMapper.AddRenameNote(variable, false, iteratorSymbol.nameConversion);
 				}
 				return;
 			}
@@ -2854,9 +2854,9 @@ namespace CSharpToCPlusPlus
 			if (!SourceDeclarationRegistry._g1601(variable))
 			{
 				SymbolInfo symbol = SourceDeclarationRegistry._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, rawGenericArgs, arraySpec, false, false, false, false, false, false, originalType);
-				if (symbol != null && symbol._g2251)
+				if (symbol != null && symbol.hasConvertedName)
 				{
-					TypeMapper.AddRenameNote(variable, false, symbol._g2252);
+					TypeMapper.AddRenameNote(variable, false, symbol.nameConversion);
 				}
 			}
 
@@ -3356,9 +3356,9 @@ namespace CSharpToCPlusPlus
 					string variable = declaration.Substring(spaceIndex + 1);
 					StringFunctions.ReplaceOutsideLiterals(ref line, typeText + " " + variable, variableType + variable, false, false, true);
 					SymbolInfo symbol = SourceDeclarationRegistry._g2322(variable, false, false, "", cppType, false, depth + 1, false, false, false, genericArgs, arraySpec, false, false, false, false, false, false, baseType);
-					if (symbol != null && symbol._g2251)
+					if (symbol != null && symbol.hasConvertedName)
 					{
-						TypeMapper.AddRenameNote(variable, false, symbol._g2252);
+						TypeMapper.AddRenameNote(variable, false, symbol.nameConversion);
 					}
 				}
 			}
