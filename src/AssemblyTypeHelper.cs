@@ -1380,7 +1380,7 @@ internal static class AssemblyTypeHelper
 
                 // Only single-argument nameof calls are rewritten, and only when nameof is not
                 // itself a declared name.
-                if (objExpression.Length > 0 && StringFunctions.SplitOutsideNesting(objExpression, ',').Length == 1 && !SourceDeclarationRegistry._g1650("nameof"))
+                if (objExpression.Length > 0 && StringFunctions.SplitOutsideNesting(objExpression, ',').Length == 1 && !SourceDeclarationRegistry.IsMethod("nameof"))
                 {
                     string propertyOrVar = CodeLineHelper.GetUnqualifiedName(objExpression);
 

@@ -160,7 +160,7 @@ internal class AssemblyTypeTable
 
     /// <summary>
     /// Rewrites the handler attached to (+=) or removed from (-=) an event of a type of the table
-    /// on a variable of that type, as the source's own events are rewritten (SourceDeclarationRegistry._g2327): a
+    /// on a variable of that type, as the source's own events are rewritten (SourceDeclarationRegistry.ConvertEventUsages): a
     /// method name becomes a new delegate of the event's handler type.
     /// </summary>
     internal bool ConvertEventHandlerAssignment(ref string code, bool option, List<string> lines, int lineIndex, string context, string eventName, int position)
@@ -213,7 +213,7 @@ internal class AssemblyTypeTable
             ParameterInfo[] parameters = method.GetParameters();
             member.ParameterCount = parameters.Length;
             member.Parameters = GetParameters(parameters, typeGenerics, method.GetGenericArguments());
-            SourceDeclarationRegistry._g2371(member, className, true);
+            SourceDeclarationRegistry.AddLibraryMethod(member, className, true);
         }
 
         foreach (PropertyInfo property in type.GetProperties(AssemblyTypeHelper.AllMembersFlags))
@@ -225,7 +225,7 @@ internal class AssemblyTypeTable
 
             LibraryMemberEntry member = NewMember(MemberCategory.Properties, property.Name, !accessor.IsPublic, accessor.IsStatic, fullName, type, property.PropertyType);
             member.HasSetter = property.CanWrite;
-            SourceDeclarationRegistry._g2372(member, className, true);
+            SourceDeclarationRegistry.AddLibraryProperty(member, className, true);
         }
 
         foreach (FieldInfo field in type.GetFields(AssemblyTypeHelper.AllMembersFlags))
@@ -234,7 +234,7 @@ internal class AssemblyTypeTable
                 continue;
 
             LibraryMemberEntry member = NewMember(MemberCategory.Fields, field.Name, !field.IsPublic, field.IsStatic, fullName, type, field.FieldType);
-            SourceDeclarationRegistry._g2373(member, className, true);
+            SourceDeclarationRegistry.AddLibraryField(member, className, true);
         }
     }
 

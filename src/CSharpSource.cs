@@ -277,7 +277,7 @@ static class CSharpSource
 
 	public static bool IsInterface(string typeName)
 	{
-		if (SourceDeclarationRegistry._g88(typeName))
+		if (SourceDeclarationRegistry.IsInterface(typeName))
 		{
 			return true;
 		}
@@ -373,7 +373,7 @@ static class CSharpSource
 		}
 		if (result.Length == 0)
 		{
-			if (SourceDeclarationRegistry._g1607(typeName))
+			if (SourceDeclarationRegistry.IsClassMethod(typeName))
 			{
 				bool found;
 				var moduleName = CppConversionHelper.FindTypeNamespace(typeName, true, out found);
@@ -422,7 +422,7 @@ static class CSharpSource
 	public static bool IsSpecialType(string typeName, out bool isQualified)
 	{
 		bool knownQualified;
-		Boolean isKnown = SourceDeclarationRegistry._g99(typeName, out knownQualified);
+		Boolean isKnown = SourceDeclarationRegistry.IsPropertyWithMatchingArguments(typeName, out knownQualified);
 
 		bool frameworkQualified, isFrameworkType;
 		if (isKnown)

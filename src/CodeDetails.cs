@@ -351,7 +351,7 @@ internal static class CodeDetails
         var interfaceCurly = 0;
         var interfaceName = "";
         var fullyQualifiedInterfaceName = "";
-        // The key under which the registry (SourceDeclarationRegistry._g2349) recorded the current interface, or ""
+        // The key under which the registry (SourceDeclarationRegistry.AddInterface) recorded the current interface, or ""
         // when it recorded none.
         var interfaceKey = "";
         var interfaceLines = new List<string>();
@@ -536,7 +536,7 @@ internal static class CodeDetails
                             isEventDeclaration = true;
                             if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
                             {
-                                SourceDeclarationRegistry._g2348(self, interfaceKey);
+                                SourceDeclarationRegistry.AddInterfaceMember(self, interfaceKey);
                                 continue;
                             }
                         }
@@ -548,7 +548,7 @@ internal static class CodeDetails
                                 if (!DeclarationLineParser.IsRefReturnMember(self) && !DeclarationLineParser._g483(self))
                                 {
                                     DeclarationScope.EnterMethod(self);
-                                    SourceDeclarationRegistry._g2347(ref self, interfaceKey, interfaceLines);
+                                    SourceDeclarationRegistry.AddInterfaceMethod(ref self, interfaceKey, interfaceLines);
                                     DeclarationScope.ExitMethod();
                                 }
                                 continue;
@@ -626,7 +626,7 @@ internal static class CodeDetails
                         case Copyright_LorriVik_g470.ShortHandProperty:
                             if (pass == _g1359.Members)
                             {
-                                SourceDeclarationRegistry._g2345(self, lines, index);
+                                SourceDeclarationRegistry.AddShortHandPropertyDeclaration(self, lines, index);
                             }
                             break;
                         case Copyright_LorriVik_g470.DelegateDeclaration:
@@ -636,7 +636,7 @@ internal static class CodeDetails
                                 if (DeclarationScope._g1267) { _g1808.RecordTypeName(delegateName); }
 
                                 DeclarationScope.EnterMethod(self);
-                                SourceDeclarationRegistry._g2346(self, delegateName, typeStack, fileName, sourcePath, delegateNames, delegatesByScope, delegatesByQualifier);
+                                SourceDeclarationRegistry.AddDelegate(self, delegateName, typeStack, fileName, sourcePath, delegateNames, delegatesByScope, delegatesByQualifier);
                                 DeclarationScope.ExitMethod();
                             }
                             break;
@@ -739,7 +739,7 @@ internal static class CodeDetails
                                 else if (pass == _g1359.Members)
                                 {
                                     RecordUsedAliases(self, aliases, fileName);
-                                    SourceDeclarationRegistry._g2344(self, inInterface, interfaceName, lines, index, (APIDeclarationType)kind);
+                                    SourceDeclarationRegistry.AddMethodDeclaration(self, inInterface, interfaceName, lines, index, (APIDeclarationType)kind);
                                 }
 
                                 DeclarationScope.ExitMethod();
@@ -796,7 +796,7 @@ internal static class CodeDetails
                                     {
                                         try
                                         {
-                                            SourceDeclarationRegistry._g1662(LHS, baseQualifier, RHS);
+                                            SourceDeclarationRegistry.InheritMembersFromBaseClass(LHS, baseQualifier, RHS);
                                         }
                                         catch
                                         { 
@@ -886,11 +886,11 @@ internal static class CodeDetails
                                     // have no instance.
                                     if (!isStaticClass)
                                     {
-                                        SourceDeclarationRegistry._g2322("this", true, true, className, className, false, 0, false, false, false, "", "", false, false, false, false, false, false, className);
+                                        SourceDeclarationRegistry.AddVariable("this", true, true, className, className, false, 0, false, false, false, "", "", false, false, false, false, false, false, className);
                                         if (LHS.Length > 0)
                                         {
                                             var baseTypeName = CSharpSource.GetFrameworkTypeName(LHS);
-                                            SourceDeclarationRegistry._g2322("base", true, true, className, baseTypeName, false, 0, false, false, false, "", "", false, false, false, false, false, false, LHS);
+                                            SourceDeclarationRegistry.AddVariable("base", true, true, className, baseTypeName, false, 0, false, false, false, "", "", false, false, false, false, false, false, LHS);
                                         }
                                     }
                                 }
@@ -932,7 +932,7 @@ internal static class CodeDetails
                                 DeclarationScope.EnterType(structName, structGenericParameters, structGenericConstraints);
                                 if (pass == _g1359.Members)
                                 {
-                                    SourceDeclarationRegistry._g2322("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
+                                    SourceDeclarationRegistry.AddVariable("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
                                 }
                             }
 
@@ -956,7 +956,7 @@ internal static class CodeDetails
                                         _g1808.RecordTypeName(interfaceName);
                                     }
                                     interfaceKey = "";
-                                    SourceDeclarationRegistry._g2349(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, ref interfaceKey);
+                                    SourceDeclarationRegistry.AddInterface(self, interfaceName, fullyQualifiedInterfaceName, interfaceFlag, typeStack, fileName, sourcePath, ref interfaceKey);
                                     RecordUsedAliases(self, aliases, fileName);
                                     if (DeclarationScope.TypeName.Length > 0) { AddScopedType(interfaceName); }
                                 }
@@ -1081,7 +1081,7 @@ internal static class CodeDetails
                                     // arguments apart.
                                     string eventTypeName, eventTypeArguments;
                                     GenericsHelper.SplitGenericType(eventType, out eventTypeName, out eventTypeArguments);
-                                    SourceDeclarationRegistry._g2326(eventName, DeclarationScope.QualifiedTypeName, StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1, eventTypeName, eventTypeArguments, eventModifier == CSharpKeywords.Private || eventModifier.Length == 0, eventModifier == CSharpKeywords.Protected);
+                                    SourceDeclarationRegistry.AddEvent(eventName, DeclarationScope.QualifiedTypeName, StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1, eventTypeName, eventTypeArguments, eventModifier == CSharpKeywords.Private || eventModifier.Length == 0, eventModifier == CSharpKeywords.Protected);
                                 }
                             }
 

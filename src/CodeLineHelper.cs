@@ -477,7 +477,7 @@ internal static class CodeLineHelper {
             return false;
         }
         // An empty result means that there is no type parameter at this index.
-        string typeParameter = SourceDeclarationRegistry._g1634(expression, index);
+        string typeParameter = SourceDeclarationRegistry.GetMemberTypeArgument(expression, index);
         if (typeParameter.Length == 0) {
             return false;
         }

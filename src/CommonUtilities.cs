@@ -154,7 +154,7 @@ internal static class CommonUtilities
 			string name;
 			// Numbers are skipped until the check call returns false, so a name it reports as
 			// taken is never handed out.
-			while (SourceDeclarationRegistry._g1601(name = TempVarName + (tempVarCounter > 1 ? tempVarCounter.ToString() : "")))
+			while (SourceDeclarationRegistry.IsLocalVariable(name = TempVarName + (tempVarCounter > 1 ? tempVarCounter.ToString() : "")))
 			{
 				tempVarCounter++;
 			}
@@ -1533,11 +1533,11 @@ internal static class CommonUtilities
 		{
 			if (useAlternateLookup)
 			{
-				signature = SourceDeclarationRegistry._g1636(typeDeclaration, typeIndex);
+				signature = SourceDeclarationRegistry.GetConvertedMemberTypeArgument(typeDeclaration, typeIndex);
 			}
 			else
 			{
-				signature = SourceDeclarationRegistry._g1634(typeDeclaration, typeIndex);
+				signature = SourceDeclarationRegistry.GetMemberTypeArgument(typeDeclaration, typeIndex);
 			}
 		}
 		else

@@ -407,7 +407,7 @@ internal static class ConvSymbols
                     if (text[pos + refstr.Length] == ' ')
                     {
                         check_prepart = CodeLineHelper.GetRightOperand(text, pos + refstr.Length - 1).Trim();
-                        if (check_prepart.Length > 0 && !CodeLineHelper.ContainsOperator(check_prepart) && SourceDeclarationRegistry._g1620(check_prepart))
+                        if (check_prepart.Length > 0 && !CodeLineHelper.ContainsOperator(check_prepart) && SourceDeclarationRegistry.IsVariable(check_prepart))
                             return true;
                     }
                     else if (text[pos + refstr.Length] == '.')
@@ -416,7 +416,7 @@ internal static class ConvSymbols
                         if (check_part.Length > 0 && pos + check_part.Length < text.Length && text[pos + check_part.Length] == ' ')
                         {
                             check_prepart = CodeLineHelper.GetRightOperand(text, pos + check_part.Length - 1).Trim();
-                            if (check_prepart.Length > 0 && !CodeLineHelper.ContainsOperator(check_prepart) && SourceDeclarationRegistry._g1620(check_prepart))
+                            if (check_prepart.Length > 0 && !CodeLineHelper.ContainsOperator(check_prepart) && SourceDeclarationRegistry.IsVariable(check_prepart))
                                 return true;
                         }
                     }
@@ -578,7 +578,7 @@ internal static class ConvSymbols
                         return true;
                     if (dotted_ns)
                     {
-                        if (SourceDeclarationRegistry._g1620(ns + "." + refstr) == true)
+                        if (SourceDeclarationRegistry.IsVariable(ns + "." + refstr) == true)
                             return true;
                     }
                     else
@@ -869,7 +869,7 @@ internal static class ConvSymbols
                 }
                 if (selstr == CSharpKeywords.This || selstr == CSharpKeywords.Base)
                     return false;
-                if (SourceDeclarationRegistry._g1641(selstr, out vartype, out typeargs, out varsuffix))
+                if (SourceDeclarationRegistry.GetVariableType(selstr, out vartype, out typeargs, out varsuffix))
                 {
                     // A variable typed as object may hold any class.
                     if (NameMatching.CompareNames(vartype, CSharpKeywords.Object) || NameMatching.CompareNames(vartype, "System.Object"))
@@ -900,7 +900,7 @@ internal static class ConvSymbols
                     }
                 }
             }
-            SourceDeclarationRegistry._g1641(selstr, out vartype, out typeargs, out varsuffix);
+            SourceDeclarationRegistry.GetVariableType(selstr, out vartype, out typeargs, out varsuffix);
             if (vartype.Length > 0)
             {
                 // An array qualifier matches only members of System.Array, unless the member is

@@ -957,7 +957,7 @@ static class ConversionPasses
                                 {
                                     if (!ConversionController.IsCLI)
                                     {
-                                        SourceDeclarationRegistry._g839(ref line, DeclarationScope.GetInnermostTypeName(), isDeclaration);
+                                        SourceDeclarationRegistry.ConvertExtensionMethodCalls(ref line, DeclarationScope.GetInnermostTypeName(), isDeclaration);
                                     }
 
                                     StatementConversion.RemoveCheckedKeywords(ref line, out bool _);
@@ -1308,7 +1308,7 @@ static class ConversionPasses
                                     if (equalsIndex > -1)
                                     {
                                         string assignTarget = line.Substring(0, equalsIndex).Trim();
-                                        if (CodeLineHelper.IsVariableName(assignTarget) && SourceDeclarationRegistry._g2342(assignTarget))
+                                        if (CodeLineHelper.IsVariableName(assignTarget) && SourceDeclarationRegistry.IsClassEvent(assignTarget))
                                         {
                                             line = line.Insert(equalsIndex, "+");
                                         }
@@ -1412,7 +1412,7 @@ static class ConversionPasses
                                 {
                                     LibraryTypeTables.CSharpTypes.ConvertEventHandlerAssignments(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
                                     LibraryTypeTables.VisualBasicTypes.ConvertEventHandlerAssignments(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
-                                    SourceDeclarationRegistry._g2327(ref line, lineKind, lines, lineIndex, state.CurrentMemberSourceName);
+                                    SourceDeclarationRegistry.ConvertEventUsages(ref line, lineKind, lines, lineIndex, state.CurrentMemberSourceName);
                                     // A converter can consume the line by returning "ignore". If
                                     // it was the condition of a just-opened if, that block is
                                     // popped too, so its body is not closed twice.
@@ -1493,25 +1493,25 @@ static class ConversionPasses
                                     // Each of these rewrites may take over the line and empty it,
                                     // for example after inserting replacement lines. An empty
                                     // result ends processing for this line.
-                                    SourceDeclarationRegistry._g2355(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertClassFieldUsages(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    SourceDeclarationRegistry._g2357(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertOuterClassStaticFieldUsages(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    SourceDeclarationRegistry._g2356(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertOuterClassFieldUsages(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
                                     }
 
-                                    SourceDeclarationRegistry._g2359(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertGlobalFieldUsages(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                     if (line.Length == 0)
                                     {
                                         continue;
@@ -1526,7 +1526,7 @@ static class ConversionPasses
                                     case _g366.MethodHeader:
                                         // This rewrite also sees the untouched line saved in
                                         // _g1075._g1106 and can consume the line.
-                                        SourceDeclarationRegistry._g2358(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
+                                        SourceDeclarationRegistry.ConvertLocalVariableUsages(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
                                         if (line.Length == 0)
                                         {
                                             continue;
@@ -1540,7 +1540,7 @@ static class ConversionPasses
                                     if (ConversionController.IsNative)
                                     {
                                         AssemblyTypeHelper.ConvertMarshalSizeOf(ref line);
-                                        SourceDeclarationRegistry._g1206(ref line);
+                                        SourceDeclarationRegistry.ConvertEnumMemberReferences(ref line);
                                         StatementConversion.SplitChainedPropertyAssignment(ref line, lines, lineIndex, ref insertIndex, isDeclaration);
                                     }
 
@@ -1554,10 +1554,10 @@ static class ConversionPasses
                                         currentClassQualifier = "";
                                     }
 
-                                    SourceDeclarationRegistry._g2350(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
-                                    SourceDeclarationRegistry._g2352(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
-                                    SourceDeclarationRegistry._g2351(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
-                                    SourceDeclarationRegistry._g2353(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertClassMethodCalls(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertOuterClassStaticMethodCalls(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertOuterClassMethodCalls(ref line, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
+                                    SourceDeclarationRegistry.ConvertGlobalMethodCalls(ref line, currentClassQualifier, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, state.InGetter, lines, ref insertIndex, state.CurrentOutput);
                                     StatementRewrites.ConvertCoalesceOperator(ref line, state.CurrentOutput, CSharpSource.IsFrameworkType, lines, lineIndex);
                                     DeclarationConverter.ConvertCollectionInitializers(ref line);
                                     StatementConversion.AddImplicitArrayType(ref line);
@@ -3029,9 +3029,9 @@ static class ConversionPasses
                         }
 
                         // A default constructor is generated once if a required call or
-                        // initializer was never placed by an explicit constructor. SourceDeclarationRegistry._g2379
+                        // initializer was never placed by an explicit constructor. SourceDeclarationRegistry.HasInstanceConstructor
                         // prevents a second one.
-                        if (currentClass != null && !SourceDeclarationRegistry._g2379)
+                        if (currentClass != null && !SourceDeclarationRegistry.HasInstanceConstructor)
                         {
                             if (CppConversionHelper.FieldInitializersExist || CppConversionHelper.FieldAssignmentsExist)
                             {
@@ -3051,7 +3051,7 @@ static class ConversionPasses
                                 }
 
                                 output.Append(StringFunctions.NewLine + indent + CommonUtilities.Indentation + "}");
-                                SourceDeclarationRegistry._g2379 = true;
+                                SourceDeclarationRegistry.HasInstanceConstructor = true;
                             }
 
                         }
@@ -3194,7 +3194,7 @@ static class ConversionPasses
 
                     }
 
-                    SourceDeclarationRegistry._g521(state.ContextStack.Count + 1);
+                    SourceDeclarationRegistry.RemoveLocalVariablesOutOfScope(state.ContextStack.Count + 1);
                     if (separateSource && !isSubPass)
                     {
                         if (returnToMain)
@@ -3211,7 +3211,7 @@ static class ConversionPasses
                     return;
                 }
 
-                SourceDeclarationRegistry._g521(state.ContextStack.Count + 1);
+                SourceDeclarationRegistry.RemoveLocalVariablesOutOfScope(state.ContextStack.Count + 1);
                 return;
             }
             else
@@ -3461,7 +3461,7 @@ static class ConversionPasses
 
                         // The setter's value parameter is registered with its type, so later lines
                         // in the body treat it correctly.
-                        SourceDeclarationRegistry._g2322(CSharpKeywords.Value, false, false, currentClass.SourceName, setterType, false, state.ContextStack.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
+                        SourceDeclarationRegistry.AddVariable(CSharpKeywords.Value, false, false, currentClass.SourceName, setterType, false, state.ContextStack.Count, false, false, false, setterTypeExtra, setterTemplateType, false, false, false, false, false, false, setterType);
                         return;
                     }
 
@@ -3502,7 +3502,7 @@ static class ConversionPasses
                         // an explicit interface name they bind to that interface's method.
                         if (state.EventCppType.Length > 0)
                         {
-                            SourceDeclarationRegistry._g2322(CSharpKeywords.Value, false, false, "", state.EventCppType, true, 0, false, false, false, state.EventTypeArguments, state.EventArraySuffix, false, false, false, false, false, false, state.EventTypeName);
+                            SourceDeclarationRegistry.AddVariable(CSharpKeywords.Value, false, false, "", state.EventCppType, true, 0, false, false, false, state.EventTypeArguments, state.EventArraySuffix, false, false, false, false, false, false, state.EventTypeName);
                             string accessorName = "";
                             if (isAddAccessor)
                             {

@@ -17,7 +17,7 @@ internal static class ConversionSupport
 {
     internal static void ResetAll()
     {
-        SourceDeclarationRegistry._g427();
+        SourceDeclarationRegistry.Clear();
         CodeDetails.Clear();
         cs2cpp_ClassesStructsInterfaces.ClearClassEntryCache();
         UserTypeIndexers.Clear();
@@ -46,7 +46,7 @@ internal static class ConversionSupport
 
     internal static void ResetMemberState()
     {
-        SourceDeclarationRegistry._g2324();
+        SourceDeclarationRegistry.ClearLocalVariables();
         CommonUtilities.ResetTempVarCounter();
         LibraryTypeTables.ClearLookups();
         cs2cpp_ClassesStructsInterfaces.ClearMemberSearchCaches();
@@ -244,13 +244,13 @@ internal static class ConversionSupport
             BlockLineHelper.SplitDeclaration(s1, out SS, out II); // E.g. int i = 0
             // Only clauses with a type part are registered. A clause that merely assigns an
             // existing variable, or whose name the check in this condition rejects, is skipped.
-            if (II.Length > 0 && !SourceDeclarationRegistry._g1601(SS))
+            if (II.Length > 0 && !SourceDeclarationRegistry.IsLocalVariable(SS))
             {
                 string typeName, typeParameters, arrayPart;
                 CodeLineHelper.SplitAngleTypeParameters(II, out typeName, out typeParameters, out arrayPart);
                 // The variable is registered one nesting level deeper than the 'for' line, because
                 // its scope is the loop body rather than the enclosing block.
-                VariableDeclarationRecord DecVarC = SourceDeclarationRegistry._g2322(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
+                VariableDeclarationRecord DecVarC = SourceDeclarationRegistry.AddVariable(SS, false, false, "", CSharpSource.GetFrameworkTypeName(typeName), false, 
                     blockNestLevel + 1, false, false, false, typeParameters, arrayPart, false, false, false, false, false, false, typeName);
                 if (DecVarC != null && DecVarC.hasConvertedName)
                     CppConversionHelper.AddRenameNote(SS, false, DecVarC.nameConversion);

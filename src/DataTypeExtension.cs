@@ -2095,12 +2095,12 @@ internal static class DataTypeExtension
 
         // Known framework members and then the converter's variables are tried last; these results
         // are not cached here.
-        if (SourceDeclarationRegistry._g1638(expr, out typeName, out templatePart, out arrayPart) == true)
+        if (SourceDeclarationRegistry.GetMethodReturnType(expr, out typeName, out templatePart, out arrayPart) == true)
         {
             return true;
         }
 
-        if (checkVariables && SourceDeclarationRegistry._g1641(expr, out typeName, out templatePart, out arrayPart) == true)
+        if (checkVariables && SourceDeclarationRegistry.GetVariableType(expr, out typeName, out templatePart, out arrayPart) == true)
         {
             return true;
         }

@@ -1046,7 +1046,7 @@ internal static class DeclarationLineParser
                         //this type of syntax should only be used with events
                         return true;
                     }
-                    if (SourceDeclarationRegistry._g1650(contains))
+                    if (SourceDeclarationRegistry.IsMethod(contains))
                     {
                         return true;
                     }
@@ -1087,7 +1087,7 @@ internal static class DeclarationLineParser
                 if (localvartypeext.Length > 0)
                 {
                     // a name was detected at the front.
-                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry._g1650(localvartypeext) && !SourceDeclarationRegistry._g1651(localvartypeext))
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry.IsMethod(localvartypeext) && !SourceDeclarationRegistry.IsPropertyByName(localvartypeext))
                     {
                         return true;
 					}
@@ -1161,7 +1161,7 @@ internal static class DeclarationLineParser
                         return true;
                     }
 
-                    if (SourceDeclarationRegistry._g1650(contains))
+                    if (SourceDeclarationRegistry.IsMethod(contains))
                     {
                         return true;
                     }
@@ -1191,7 +1191,7 @@ internal static class DeclarationLineParser
                 if (localvartypeext.Length > 0)
                 {
                     // a name was detected at the front.
-                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry._g1650(localvartypeext) && !SourceDeclarationRegistry._g1651(localvartypeext))
+                    if (localvartypeext == assigned.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry.IsMethod(localvartypeext) && !SourceDeclarationRegistry.IsPropertyByName(localvartypeext))
                     {
                         return true;
                     }
@@ -2058,7 +2058,7 @@ internal static class DeclarationLineParser
             {
                 guaranteed_metatypes = typeArguments;
 			}
-            if (searchProgramTypes && SourceDeclarationRegistry._g91(value.Name + (value.TypeArgumentCount > 0 ? "`" : ""), guaranteed_metatypes, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
+            if (searchProgramTypes && SourceDeclarationRegistry.FindInterfaceMethod(value.Name + (value.TypeArgumentCount > 0 ? "`" : ""), guaranteed_metatypes, methodName, parameterCount, parameterTypes, returnType, out declaringType, out resolvedBaseType, true))
             {
                 resolvedBaseType = value.TypeArguments;
                 if (typeArguments.Length > 0 && resolvedBaseType.Length > 0)
@@ -2130,7 +2130,7 @@ internal static class DeclarationLineParser
             {
                 continue;
             }
-            if (searchProgramTypes && SourceDeclarationRegistry._g92(value.Name + (typeParameterCount > 0 ? "`" : ""), memberName, out declaringType, true))
+            if (searchProgramTypes && SourceDeclarationRegistry.FindInterfaceMember(value.Name + (typeParameterCount > 0 ? "`" : ""), memberName, out declaringType, true))
             {
                 return true;
             }
@@ -2219,7 +2219,7 @@ internal static class DeclarationLineParser
     /// </summary>
     internal static bool IsInterface(string typeName)
     {
-        if (SourceDeclarationRegistry._g88(typeName))
+        if (SourceDeclarationRegistry.IsInterface(typeName))
         {
             return true;
         }

@@ -338,7 +338,7 @@ internal static class DeclarationScope
                     string qualifiedName;
 
                     // Resolution is relative to the qualified parent type name.
-                    _g2294 typeInfo = SourceDeclarationRegistry._g453(baseName, out qualifiedName, QualifiedParentTypeName, ListRemover.RemovableNames);
+                    _g2294 typeInfo = SourceDeclarationRegistry.FindClassEntry(baseName, out qualifiedName, QualifiedParentTypeName, ListRemover.RemovableNames);
                     if (typeInfo != null)
                     {
                         _typeScopes.Peek().BaseTypes.Add(qualifiedName);

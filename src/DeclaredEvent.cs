@@ -1,5 +1,5 @@
 /// <summary>
-/// An event declared in a class, kept by the declarations registry (SourceDeclarationRegistry._g2326) so that later
+/// An event declared in a class, kept by the declarations registry (SourceDeclarationRegistry.AddEvent) so that later
 /// lines can rewrite its uses: Name is the event name, DeclaringTypeName the declaring class, containingTypeName the
 /// class key current at registration, IsStatic whether the event is static, and DelegateTypeName/DelegateTypeArguments the
 /// delegate type of the event and its type arguments, which a handler attached with "+=" or

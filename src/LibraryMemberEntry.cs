@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One member of a library (assembly) type as the declarations registry takes it over into a
-/// class that derives from the type (SourceDeclarationRegistry._g2371 to _g2373) and as the type registry
+/// class that derives from the type (SourceDeclarationRegistry.AddLibraryMethod to AddLibraryField) and as the type registry
 /// (TypeRegistry) looks it up: its kind, name, access and static flags, the declaring type, its
 /// parameters and its type (name, type arguments and array suffix), the position of that type
 /// among the type's generic parameters (-1 for none), and the alternate text TypeRegistry may use.

@@ -515,7 +515,7 @@ internal static class LibraryTypeTables
                 }
                 string qualifier = CodeHelper.GetQualifierBefore(line, position);
                 string typeName, typeArguments, arraySuffix;
-                if (qualifier.Length == 0 || !SourceDeclarationRegistry._g1641(qualifier, out typeName, out typeArguments, out arraySuffix) || arraySuffix.Length > 0)
+                if (qualifier.Length == 0 || !SourceDeclarationRegistry.GetVariableType(qualifier, out typeName, out typeArguments, out arraySuffix) || arraySuffix.Length > 0)
                 {
                     continue;
                 }

@@ -295,7 +295,7 @@ internal static class NameMatching
 
 				// Check for a leading class name match for static calls action.
 
-				if (SourceDeclarationRegistry._g454(leadingName, typeName)) {
+				if (SourceDeclarationRegistry.IsSameOrDerivedType(leadingName, typeName)) {
 					return false;
 				}
 
@@ -312,7 +312,7 @@ internal static class NameMatching
 				return false;
 			}
 
-			if (SourceDeclarationRegistry._g454(name, comparedName)) {
+			if (SourceDeclarationRegistry.IsSameOrDerivedType(name, comparedName)) {
 				return false;
 			}
 

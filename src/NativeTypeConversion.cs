@@ -2124,7 +2124,7 @@ internal static class NativeTypeConversion
 		// type.
 		foreach (string typeName in nativeTypes.Keys)
 		{
-			if (!SourceDeclarationRegistry._g1620(typeName))
+			if (!SourceDeclarationRegistry.IsVariable(typeName))
 			{
 				int typeIndex = -1;
 				while ((typeIndex = StringFunctions.IndexOfUnqualified(s, typeName, typeIndex + 1)) > -1)

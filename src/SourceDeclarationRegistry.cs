@@ -16,31 +16,31 @@ using _g2294 = ClassCacheEntry;
 
 /// <summary>
 /// A static registry of the declarations found in the translated source, used to rewrite their
-/// uses. Its state persists across calls until Clear or _g2324 clears it.
+/// uses. Its state persists across calls until Clear or ClearLocalVariables clears it.
 /// </summary>
 internal static class SourceDeclarationRegistry
 {
-    internal static bool _g1601(string name)
+    internal static bool IsLocalVariable(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.IsLocalVariable(name, localDelegates);
     }
 
-    internal static bool _g1620(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix, out bool isClassLevel)
+    internal static bool IsVariable(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix, out bool isClassLevel)
     {
         return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localDelegates, classDelegates, delegateLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix, out isClassLevel);
     }
 
-    internal static bool _g1627(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix)
+    internal static bool GetMethodInfo(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix)
     {
         return cs2cpp_ClassesStructsInterfaces.GetMethodInfo(text, classMethods, methodLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix);
     }
 
-    internal static VariableDeclarationRecord _g2322(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int arity, bool isGeneric, bool isStatic, bool isPointer, string genericPart, string typeSuffix, bool isRef, bool isOut, bool isParams, bool isOptional, bool isProtected, bool keepOriginalType, string originalType)
+    internal static VariableDeclarationRecord AddVariable(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int arity, bool isGeneric, bool isStatic, bool isPointer, string genericPart, string typeSuffix, bool isRef, bool isOut, bool isParams, bool isOptional, bool isProtected, bool keepOriginalType, string originalType)
     {
         // Only local declarations are checked against the local list. A local name already present
         // is not added again and the caller receives null. Class-level names can be added more
         // than once per class.
-        if (!(isClassLevel) && _g1601(name))
+        if (!(isClassLevel) && IsLocalVariable(name))
         {
             return null;
         }
@@ -53,7 +53,7 @@ internal static class SourceDeclarationRegistry
 
         bool sameNameAsType = false;
         RenameReason nameConflict = RenameReason.NotApplicable;
-        if (_g455(name))
+        if (ClassEntryExists(name))
         {
             sameNameAsType = true;
             nameConflict = RenameReason.SameNameAsUserType;
@@ -71,7 +71,7 @@ internal static class SourceDeclarationRegistry
 
             classDelegates[classKey].Add(declaration);
             // Private and protected class-level declarations stay only in their class list. They
-            // never reach the lookup by name, so _g2359 cannot find them from another class.
+            // never reach the lookup by name, so ConvertGlobalFieldUsages cannot find them from another class.
             if (!(isPrivate || isProtected))
             {
                 delegateLookup.Add(declaration, name);
@@ -102,7 +102,7 @@ internal static class SourceDeclarationRegistry
                         string itemBaseType, itemGenericPart, itemSuffix;
                         CodeLineHelper.SplitAngleTypeParameters(itemType, out itemBaseType, out itemGenericPart, out itemSuffix);
 
-                        _g2322(name + "DorbevoEnumeratorListItem", isClassLevel, isPrivate, className, itemBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, itemGenericPart, itemSuffix, false, false, false, false, isProtected, keepOriginalType, itemBaseType);
+                        AddVariable(name + "DorbevoEnumeratorListItem", isClassLevel, isPrivate, className, itemBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, itemGenericPart, itemSuffix, false, false, false, false, isProtected, keepOriginalType, itemBaseType);
                     }
                     else
                         if (typeArguments.Length == 2)
@@ -110,13 +110,13 @@ internal static class SourceDeclarationRegistry
                         string keyType = typeArguments[0].Trim();
                         string keyBaseType, keyGenericPart, keySuffix;
                         CodeLineHelper.SplitAngleTypeParameters(keyType, out keyBaseType, out keyGenericPart, out keySuffix);
-                        _g2322(name + "DorbevoEnumeratorKey", isClassLevel, isPrivate, className, keyBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, keyGenericPart, keySuffix, false, false, false, false, isProtected, keepOriginalType, keyBaseType);
+                        AddVariable(name + "DorbevoEnumeratorKey", isClassLevel, isPrivate, className, keyBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, keyGenericPart, keySuffix, false, false, false, false, isProtected, keepOriginalType, keyBaseType);
                         string valueType = typeArguments[1].Trim();
 
                         string valueBaseType, valueGenericPart, valueSuffix;
                         CodeLineHelper.SplitAngleTypeParameters(valueType, out valueBaseType, out valueGenericPart, out valueSuffix);
 
-                        _g2322(name + "DorbevoEnumeratorValue", isClassLevel, isPrivate, className, valueBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, valueGenericPart, valueSuffix, false, false, false, false, isProtected, keepOriginalType, valueBaseType);
+                        AddVariable(name + "DorbevoEnumeratorValue", isClassLevel, isPrivate, className, valueBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, valueGenericPart, valueSuffix, false, false, false, false, isProtected, keepOriginalType, valueBaseType);
                     }
                 }
             }
@@ -266,7 +266,7 @@ internal static class SourceDeclarationRegistry
         }
         // Every method goes into its class list, except on the extension paths above. Only members
         // that are neither private nor protected go into the name lookup. So lookups by name from
-        // other classes (_g2353) never see private or protected members, constructors included.
+        // other classes (ConvertGlobalMethodCalls) never see private or protected members, constructors included.
         if (!(isPrivate || isProtected))
         {
             methodLookup.Add(method, name);
@@ -347,21 +347,21 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g521(int value)
+    internal static void RemoveLocalVariablesOutOfScope(int value)
     {
         BlockLineHelper.RemoveVariablesFromLocation(value, localDelegates);
     }
 
-    internal static void _g2324()
+    internal static void ClearLocalVariables()
     {
         localDelegates.Clear();
     }
 
     /// <summary>
-    /// Clears the whole-run registries. The local delegate list is not cleared here. _g2324 clears
+    /// Clears the whole-run registries. The local delegate list is not cleared here. ClearLocalVariables clears
     /// it separately.
     /// </summary>
-    internal static void _g427()
+    internal static void Clear()
     {
         globalMemberReplacements.Clear();
         classMemberReplacements.Clear();
@@ -375,7 +375,7 @@ internal static class SourceDeclarationRegistry
         declaredNames.Clear();
     }
 
-    internal static void _g2326(string name, string className, bool isStatic, string firstReplacement, string secondReplacement, bool isPrivate, bool isProtected)
+    internal static void AddEvent(string name, string className, bool isStatic, string firstReplacement, string secondReplacement, bool isPrivate, bool isProtected)
     {
         var classKey = DeclarationScope.QualifiedTypeName;
         DeclaredEvent entry = new DeclaredEvent(name, className, isStatic, firstReplacement, secondReplacement, isPrivate, isProtected);
@@ -393,7 +393,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2327(ref string code, _g366 lineKind, List<string> lines, int lineIndex, string className)
+    internal static void ConvertEventUsages(ref string code, _g366 lineKind, List<string> lines, int lineIndex, string className)
     {
         var classKey = DeclarationScope.QualifiedTypeName;
         if (classMemberReplacements.ContainsKey(classKey))
@@ -430,7 +430,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static bool _g88(string name)
+    internal static bool IsInterface(string name)
     {
         if (interfaces.ContainsKey(name))
         {
@@ -446,12 +446,12 @@ internal static class SourceDeclarationRegistry
         return false;
     }
 
-    internal static bool _g91(string name, string memberName, string methodName, int position, List<string> lines, string className, out string interfaceName, out string signature, bool flag)
+    internal static bool FindInterfaceMethod(string name, string memberName, string methodName, int position, List<string> lines, string className, out string interfaceName, out string signature, bool flag)
     {
         return ConvertCSharpToCPlusPlus.CSharpConverter.InterfaceOrClassVariableIsListed(true, name, memberName, methodName, position, lines, className, out interfaceName, out signature, flag, GetMatchingInterfaceKeys, interfaces);
     }
 
-    internal static bool _g92(string name, string memberName, out string interfaceName, bool flag)
+    internal static bool FindInterfaceMember(string name, string memberName, out string interfaceName, bool flag)
     {
         return ConvertCSharpToCPlusPlus.CSharpConverter.TypeIsListed(true, name, memberName, out interfaceName, flag, GetMatchingInterfaceKeys, interfaces);
     }
@@ -478,42 +478,42 @@ internal static class SourceDeclarationRegistry
         return matches;
     }
 
-    internal static bool _g1650(string name)
+    internal static bool IsMethod(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.IsMethod(name, classMethods, methodLookup.Items);
     }
 
-    internal static bool _g1651(string name)
+    internal static bool IsPropertyByName(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.IsPropertyByName(name, classMethods, methodLookup.Items);
     }
 
-    internal static bool _g1652(string name)
+    internal static bool IsStaticMethod(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.IsStaticMethod(name, classMethods, methodLookup.Items);
     }
 
-    internal static bool _g1607(string name)
+    internal static bool IsClassMethod(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.IsClassMethod(name, classMethods);
     }
 
-    internal static bool _g99(string text)
+    internal static bool IsPropertyWithMatchingArguments(string text)
     {
         return cs2cpp_ClassesStructsInterfaces.IsPropertyWithMatchingArguments(text, classMethods, methodLookup.Items);
     }
 
-    internal static bool _g99(string text, out bool result)
+    internal static bool IsPropertyWithMatchingArguments(string text, out bool result)
     {
         return cs2cpp_ClassesStructsInterfaces.IsPropertyWithMatchingArguments(text, classMethods, methodLookup.Items, out result);
     }
 
-    internal static bool _g1622(string text)
+    internal static bool VariableTypeIsString(string text)
     {
         return cs2cpp_ClassesStructsInterfaces.VariableTypeIsString(text, localDelegates, classDelegates, delegateLookup.Items);
     }
 
-    internal static bool _g1609(string name)
+    internal static bool IsClassProperty(string name)
     {
         if (CodeLineHelper.IsVariableName(name))
         {
@@ -535,7 +535,7 @@ internal static class SourceDeclarationRegistry
         return false;
     }
 
-    internal static bool _g2339(string methodName)
+    internal static bool HasNonExplicitMember(string methodName)
     {
         var classKey = DeclarationScope.QualifiedTypeName;
         if (classMethods.ContainsKey(classKey))
@@ -554,12 +554,12 @@ internal static class SourceDeclarationRegistry
         return false;
     }
 
-    internal static bool _g1604(string name, out bool isStatic)
+    internal static bool IsClassVariable(string name, out bool isStatic)
     {
         return cs2cpp_ClassesStructsInterfaces.IsClassVariable(name, out isStatic, classDelegates);
     }
 
-    internal static System.Collections.Generic.List<string> _g237
+    internal static System.Collections.Generic.List<string> InitializableFieldNames
     {
         get
         {
@@ -567,7 +567,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static bool _g2342(string name)
+    internal static bool IsClassEvent(string name)
     {
         var classKey = DeclarationScope.QualifiedTypeName;
         if (classMemberReplacements.ContainsKey(classKey))
@@ -586,21 +586,21 @@ internal static class SourceDeclarationRegistry
         return false;
     }
 
-    internal static void _g1662(string baseClassName, string excludedClassName, string baseTypeArguments)
+    internal static void InheritMembersFromBaseClass(string baseClassName, string excludedClassName, string baseTypeArguments)
     {
         cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseClasses(baseClassName, excludedClassName, baseTypeArguments, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
     }
 
     /// <summary>
     /// Copies the members of a base interface into the tables of the interface being read, as
-    /// _g1662 does for base classes.
+    /// InheritMembersFromBaseClass does for base classes.
     /// </summary>
     internal static void InheritMembersFromBaseInterface(string baseInterfaceName, string excludedClassName, string baseTypeArguments)
     {
         cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseInterface(baseInterfaceName, excludedClassName, baseTypeArguments, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
     }
 
-    internal static void _g2344(string header, bool isInterfaceMember, string interfaceName, List<string> lines, int lineIndex, _g366 lineKind)
+    internal static void AddMethodDeclaration(string header, bool isInterfaceMember, string interfaceName, List<string> lines, int lineIndex, _g366 lineKind)
     {
         bool isGenericMethod;
         var name = ConvertCSharpToCPlusPlus.CSharpConverter.GetAccessedMemberName(header, out isGenericMethod, CodeLineHelper.RemoveTypeArguments);
@@ -625,7 +625,7 @@ internal static class SourceDeclarationRegistry
                     var className = DeclarationScope.GetInnermostTypeName();
                     AddMethod(name, isGenericMethod, header, lines, lineIndex, DeclarationScope.GetInnermostNamespace(), className, isStatic, isPrivate, isProtected, lineKind == _g366.AbstractMethodHeader);
                     // Only non-static members named after the class mark it as having an instance
-                    // constructor. _g2379 reads this mark.
+                    // constructor. HasInstanceConstructor reads this mark.
                     if (!(isStatic) && className.Length > 0 && name == className)
                     {
                         var classKey = DeclarationScope.QualifiedTypeName;
@@ -666,7 +666,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2345(string header, List<string> lines, int lineIndex)
+    internal static void AddShortHandPropertyDeclaration(string header, List<string> lines, int lineIndex)
     {
         bool isGenericMethod;
         var name = ConvertCSharpToCPlusPlus.CSharpConverter.GetAccessedMemberName(header, out isGenericMethod, CodeLineHelper.RemoveTypeArguments);
@@ -679,7 +679,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2346(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, DelegateDefinition>> classDelegateTypes, Dictionary<_g1777, DelegateDefinition> globalDelegateTypes)
+    internal static void AddDelegate(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, DelegateDefinition>> classDelegateTypes, Dictionary<_g1777, DelegateDefinition> globalDelegateTypes)
     {
         var keywordIndex = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Delegate, 0, false, true);
         string returnType = StringFunctions.FirstQualifiedIdentifier(header.Substring(keywordIndex + CSharpKeywords.Delegate.Length));
@@ -744,9 +744,9 @@ internal static class SourceDeclarationRegistry
         CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, delegateName, firstDetail, secondDetail, false);
     }
 
-    internal static void _g2347(ref string header, string interfaceKey, List<string> typeParameterNames)
+    internal static void AddInterfaceMethod(ref string header, string interfaceKey, List<string> typeParameterNames)
     {
-        // Members are only recorded for interfaces already registered by _g2349. Others are
+        // Members are only recorded for interfaces already registered by AddInterface. Others are
         // ignored.
         if (interfaces.ContainsKey(interfaceKey))
         {
@@ -831,7 +831,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2348(string header, string interfaceKey)
+    internal static void AddInterfaceMember(string header, string interfaceKey)
     {
         if (interfaces.ContainsKey(interfaceKey))
         {
@@ -840,7 +840,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2349(string header, string interfaceName, string qualifiedName, bool isGeneric, Stack<_g462> scopeStack, string firstDetail, string secondDetail, ref string interfaceKey)
+    internal static void AddInterface(string header, string interfaceName, string qualifiedName, bool isGeneric, Stack<_g462> scopeStack, string firstDetail, string secondDetail, ref string interfaceKey)
     {
         if (!(ConvertCSharpToCPlusPlus.CSharpConverter.GetVisibilityIfExists(header) == CSharpKeywords.Private))
         {
@@ -919,7 +919,7 @@ internal static class SourceDeclarationRegistry
         ListRemover.AddToNamespaceMap(DeclarationScope.NamespaceName, interfaceName);
     }
 
-    internal static void _g2350(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertClassMethodCalls(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         if (classMethods.Count == 0)
         {
@@ -947,7 +947,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2351(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertOuterClassMethodCalls(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         if (classMethods.Count == 0)
         {
@@ -973,7 +973,7 @@ internal static class SourceDeclarationRegistry
             k < methods.Count;
             k++)
             {
-                // This pass and _g2352 split the enclosing class's members on IsStatic, and both
+                // This pass and ConvertOuterClassStaticMethodCalls split the enclosing class's members on IsStatic, and both
                 // leave out IsOverride members. This one uses Global scope.
                 if (methods[k].isPrivate || methods[k].isProtected)
                 {
@@ -989,7 +989,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2352(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertOuterClassStaticMethodCalls(ref string code, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         if (classMethods.Count == 0)
         {
@@ -1019,7 +1019,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2353(ref string code, string baseClassName, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertGlobalMethodCalls(ref string code, string baseClassName, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         // Return before scanning any text when nothing public has been recorded by name.
         if (methodLookup.Count == 0) //if there are no matches no need to go through code at all
@@ -1153,7 +1153,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g839(ref string code, string className, bool isDeclaration)
+    internal static void ConvertExtensionMethodCalls(ref string code, string className, bool isDeclaration)
     {
         AssemblyTypeHelper.InsertExtraArguments(ref code, className, isDeclaration, extensionMethodLookup.Items);
     }
@@ -1270,7 +1270,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2355(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertClassFieldUsages(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         if (classDelegates.Count == 0)
         {
@@ -1297,7 +1297,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2356(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertOuterClassFieldUsages(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         if (classDelegates.Count == 0)
         {
@@ -1322,7 +1322,7 @@ internal static class SourceDeclarationRegistry
             k++)
             {
                 // Same split as for methods: here the enclosing class's IsStatic-clear declarations
-                // are rewritten with Global scope. _g2357 handles the rest at class level.
+                // are rewritten with Global scope. ConvertOuterClassStaticFieldUsages handles the rest at class level.
                 if (declarations[k].isPrivate || declarations[k].isProtected)
                 {
                     if (!(declarations[k].isStatic))
@@ -1337,7 +1337,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2357(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertOuterClassStaticFieldUsages(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         if (DeclarationScope.TypeName.Contains("."))
         {
@@ -1363,7 +1363,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2358(ref string code, string localDeclarations, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertLocalVariableUsages(ref string code, string localDeclarations, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         for (var k = 0;
         k < localDelegates.Count;
@@ -1379,7 +1379,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2359(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    internal static void ConvertGlobalFieldUsages(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         if (delegateLookup.Count == 0) //if there are no matches no need to go through code at all
         {
@@ -1388,7 +1388,7 @@ internal static class SourceDeclarationRegistry
         //static and instance for ids of form: ClassName1.ClassName2...Method
         Dictionary<string, string> seenIdentifiers = null;
         var dotIndex = -1;
-        // This works like the identifier scan in _g2353, but every candidate from the public
+        // This works like the identifier scan in ConvertGlobalMethodCalls, but every candidate from the public
         // delegate lookup is rewritten with Global scope, without any IsOverride filter.
         while ((dotIndex = StringFunctions.IndexOfOutsideLiterals(code, '.', dotIndex + 1)) > -1)
         {
@@ -1462,28 +1462,28 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static string _g2360(string text)
+    internal static string GetMethodReturnTypeName(string text)
     {
         return cs2cpp_ClassesStructsInterfaces.GetMethodReturnTypeName(text, classMethods, methodLookup.Items);
     }
 
-    internal static string _g1633(string text)
+    internal static string GetFullMethodReturnType(string text)
     {
         return cs2cpp_ClassesStructsInterfaces.GetFullMethodReturnType(text, classMethods, methodLookup.Items);
     }
 
-    internal static bool _g1638(string text, out string typeName, out string typeSuffix, out string genericPart)
+    internal static bool GetMethodReturnType(string text, out string typeName, out string typeSuffix, out string genericPart)
     {
         return cs2cpp_ClassesStructsInterfaces.GetMethodReturnType(text, out typeName, out typeSuffix, out genericPart, classMethods, methodLookup.Items);
     }
 
-    internal static bool _g1641(string text, out string typeName, out string typeSuffix, out string genericPart)
+    internal static bool GetVariableType(string text, out string typeName, out string typeSuffix, out string genericPart)
     {
         return cs2cpp_ClassesStructsInterfaces.GetVariableType(text, out typeName, out typeSuffix, out genericPart, localDelegates, classDelegates, delegateLookup.Items);
     }
 
     /// <summary>
-    /// As _g1641 and _g1638, with the type in its converted (C++) form.
+    /// As GetVariableType and GetMethodReturnType, with the type in its converted (C++) form.
     /// </summary>
     internal static bool GetConvertedVariableType(string text, out string typeName, out string typeArguments, out string arraySuffix)
     {
@@ -1495,42 +1495,42 @@ internal static class SourceDeclarationRegistry
         return cs2cpp_ClassesStructsInterfaces.GetConvertedMethodReturnType(text, out typeName, out typeArguments, out arraySuffix, classMethods, methodLookup.Items);
     }
 
-    internal static string _g1634(string text, int typeIndex)
+    internal static string GetMemberTypeArgument(string text, int typeIndex)
     {
         return cs2cpp_ClassesStructsInterfaces.GetMemberTypeArgument(text, localDelegates, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, typeIndex);
     }
 
-    internal static string _g1636(string text, int typeIndex)
+    internal static string GetConvertedMemberTypeArgument(string text, int typeIndex)
     {
         return cs2cpp_ClassesStructsInterfaces.GetConvertedMemberTypeArgument(text, localDelegates, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, typeIndex);
     }
 
-    internal static string _g2366(string text)
+    internal static string GetVariableTypeName(string text)
     {
         return cs2cpp_ClassesStructsInterfaces.GetVariableTypeName(text, localDelegates, classDelegates, delegateLookup.Items);
     }
 
-    internal static VariableDeclarationRecord _g1606(string name)
+    internal static VariableDeclarationRecord FindClassVariable(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.FindClassVariable(name, classDelegates);
     }
 
-    internal static bool _g1620(string text)
+    internal static bool IsVariable(string text)
     {
         return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localDelegates, classDelegates, delegateLookup.Items);
     }
 
-    internal static bool _g439(string code)
+    internal static bool ContainsLocalVariable(string code)
     {
         return CodeDetails.ContainsAnyIdentifier(code, localDelegates);
     }
 
-    internal static void _g440(string code, List<VariableDeclarationRecord> declarations)
+    internal static void AddContainedLocalVariables(string code, List<VariableDeclarationRecord> declarations)
     {
         CodeDetails.AddContainedIdentifiers(code, localDelegates, declarations);
     }
 
-    internal static void _g2371(LibraryMemberEntry member, string className, bool keepOriginalType)
+    internal static void AddLibraryMethod(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         // Both an empty return type and "System.Void" count as no return type.
         var hasReturnType = member.TypeName.Length > 0 && member.TypeName != "System.Void";
@@ -1586,7 +1586,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2372(LibraryMemberEntry member, string className, bool keepOriginalType)
+    internal static void AddLibraryProperty(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         string baseType, genericPart, typeSuffix;
         if (member.TypeArgumentPosition > -1)
@@ -1626,7 +1626,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void _g2373(LibraryMemberEntry member, string className, bool keepOriginalType)
+    internal static void AddLibraryField(LibraryMemberEntry member, string className, bool keepOriginalType)
     {
         string baseType, genericPart, typeSuffix;
         if (member.TypeArgumentPosition > -1)
@@ -1654,10 +1654,10 @@ internal static class SourceDeclarationRegistry
         string convertedType = CSharpSource.GetFrameworkTypeName(baseType);
         // This is registered as a class-level delegate that is never private. IsNonPublic goes in as
         // the protected flag, which keeps the entry out of the public delegate lookup.
-        _g2322(member.Name, true, false, className, convertedType, false, 0, false, member.IsStatic, false, genericPart, typeSuffix, false, false, false, false, member.IsNonPublic, keepOriginalType, baseType);
+        AddVariable(member.Name, true, false, className, convertedType, false, 0, false, member.IsStatic, false, genericPart, typeSuffix, false, false, false, false, member.IsNonPublic, keepOriginalType, baseType);
     }
 
-    internal static void _g1206(ref string code)
+    internal static void ConvertEnumMemberReferences(ref string code)
     {
         string classKey = DeclarationScope.QualifiedTypeName;
         if (CodeDetails.NestedEnumNames.ContainsKey(classKey))
@@ -1668,27 +1668,27 @@ internal static class SourceDeclarationRegistry
         FrameworkConversionMethods.ConvertEnumMemberReferences(ref code, CodeDetails.EnumNames);
     }
 
-    internal static bool _g454(string name, string otherName)
+    internal static bool IsSameOrDerivedType(string name, string otherName)
     {
         return cs2cpp_ClassesStructsInterfaces.IsSameOrDerivedType(name, otherName);
     }
 
-    internal static bool _g455(string name)
+    internal static bool ClassEntryExists(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name);
     }
 
-    internal static bool _g455(string name, out string qualifiedName, out _g1572 typeKind)
+    internal static bool ClassEntryExists(string name, out string qualifiedName, out _g1572 typeKind)
     {
         return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out qualifiedName, out typeKind);
     }
 
-    internal static string _g457(string name)
+    internal static string GetBaseClassName(string name)
     {
         return cs2cpp_ClassesStructsInterfaces.GetBaseClassName(name);
     }
 
-    internal static bool _g2379
+    internal static bool HasInstanceConstructor
     {
         get
         {
@@ -1710,7 +1710,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static _g2294 _g453(string name, out string qualifiedName, string namespaceName, System.Collections.Generic.List<System.Collections.Generic.List<string>> usingGroups)
+    internal static _g2294 FindClassEntry(string name, out string qualifiedName, string namespaceName, System.Collections.Generic.List<System.Collections.Generic.List<string>> usingGroups)
     {
         return cs2cpp_ClassesStructsInterfaces.FindClassEntry(name, out qualifiedName, namespaceName, usingGroups);
     }
@@ -1744,7 +1744,7 @@ internal static class SourceDeclarationRegistry
     }
 
     /// <summary>
-    /// Local delegates for the method being processed. This list is cleared by _g2324, not by
+    /// Local delegates for the method being processed. This list is cleared by ClearLocalVariables, not by
     /// Clear.
     /// </summary>
     private static System.Collections.Generic.List<VariableDeclarationRecord> localDelegates = new System.Collections.Generic.List<VariableDeclarationRecord>();

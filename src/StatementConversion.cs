@@ -52,12 +52,12 @@ internal static class StatementConversion
                                     {
                                         target = middle;
                                     }
-                                    isProperty = SourceDeclarationRegistry._g1651(target) || SourceDeclarationRegistry._g99(target);
+                                    isProperty = SourceDeclarationRegistry.IsPropertyByName(target) || SourceDeclarationRegistry.IsPropertyWithMatchingArguments(target);
                                 }
                                 else
                                 {
                                     bool found;
-                                    isProperty = SourceDeclarationRegistry._g99(middle, out found) && found;
+                                    isProperty = SourceDeclarationRegistry.IsPropertyWithMatchingArguments(middle, out found) && found;
                                 }
                                 if (isProperty)
                                 {
@@ -386,7 +386,7 @@ internal static class StatementConversion
                     returnType = CodeDetails.GetDelegateText(target, LineParsing.CountTypeParameters(genericArguments));
                 }
                 string typeName, typeArguments, arraySuffix;
-                if (returnType.Length == 0 && SourceDeclarationRegistry._g1641(target, out typeName, out typeArguments, out arraySuffix))
+                if (returnType.Length == 0 && SourceDeclarationRegistry.GetVariableType(target, out typeName, out typeArguments, out arraySuffix))
                 {
                     if (typeName.Length > 0 && CodeDetails.IsDelegate(typeName, LineParsing.CountTypeParameters(typeArguments)) || TextSearch.EndsWithOrdinal(typeName, "EventHandler"))
                     {
@@ -434,9 +434,9 @@ internal static class StatementConversion
                 {
                     if (passLocals)
                     {
-                        SourceDeclarationRegistry._g440(bodyLine, locals);
+                        SourceDeclarationRegistry.AddContainedLocalVariables(bodyLine, locals);
                     }
-                    else if (SourceDeclarationRegistry._g439(bodyLine))
+                    else if (SourceDeclarationRegistry.ContainsLocalVariable(bodyLine))
                     {
                         usesLocals = true;
                         break;
@@ -544,7 +544,7 @@ internal static class StatementConversion
     {
         if (baseType == "Form" || TextSearch.EndsWithOrdinal(baseType, ".Form"))
         {
-            if (line.Contains("DialogResult") && !cs2cpp_ClassesStructsInterfaces.ClassEntryExists("DialogResult") && !SourceDeclarationRegistry._g455("DialogResult"))
+            if (line.Contains("DialogResult") && !cs2cpp_ClassesStructsInterfaces.ClassEntryExists("DialogResult") && !SourceDeclarationRegistry.ClassEntryExists("DialogResult"))
             {
                 string qualifier;
                 if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)

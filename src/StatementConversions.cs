@@ -87,14 +87,14 @@ internal static class StatementConversions
 										arrayName = target;
 									}
 
-									isMember = SourceDeclarationRegistry._g1620(arrayName) || SourceDeclarationRegistry._g1651(arrayName);
+									isMember = SourceDeclarationRegistry.IsVariable(arrayName) || SourceDeclarationRegistry.IsPropertyByName(arrayName);
 								}
 								else
 								{
 									StringFunctions.LastIdentifier(target);
 									bool found;
 
-									if (SourceDeclarationRegistry._g99(target, out found))
+									if (SourceDeclarationRegistry.IsPropertyWithMatchingArguments(target, out found))
 									{
 										isMember = found;
 									}
@@ -419,7 +419,7 @@ internal static class StatementConversions
 			{
 				if (!cs2cpp_ClassesStructsInterfaces.ClassEntryExists("DialogResult"))
 				{
-					if (!SourceDeclarationRegistry._g455("DialogResult"))
+					if (!SourceDeclarationRegistry.ClassEntryExists("DialogResult"))
 					{
 						// DialogResult is a NET class:
 						if (CSharpSource.SourceCodeType == CodeTarget.CPlusCode)
@@ -1039,7 +1039,7 @@ internal static class StatementConversions
 					break;
 				}
 
-				string typeName = SourceDeclarationRegistry._g2366(instance);
+				string typeName = SourceDeclarationRegistry.GetVariableTypeName(instance);
 
 				if (typeName.Length == 0)
 				{

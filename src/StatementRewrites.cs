@@ -439,7 +439,7 @@ internal static class StatementRewrites
 						bool isInsertBeforeForm = !isFirstForm && !isIfElseSequenceForm && BlockLineHelper.IsWhileStatement(code);
 						if (isFirstForm || isIfElseSequenceForm || isInsertBeforeForm || !CSharpConverter.IsControlStatement(code))
 						{
-							string variableIsNullReturnType = SourceDeclarationRegistry._g1633(variableIsNull);
+							string variableIsNullReturnType = SourceDeclarationRegistry.GetFullMethodReturnType(variableIsNull);
 							if (variableIsNullReturnType.Length > 0)
 							{
 								string indentation = StringFunctions.GetLeadingWhitespace(code);

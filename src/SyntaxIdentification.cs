@@ -2223,7 +2223,7 @@ internal static partial class SyntaxIdentification
 
 		// Type lookup runs before library member lookup, so a known program member wins over a
 		// library member of the same name.
-		if (SourceDeclarationRegistry._g1638(expressionString, out typeName, out typeArguments, out arraySuffix))
+		if (SourceDeclarationRegistry.GetMethodReturnType(expressionString, out typeName, out typeArguments, out arraySuffix))
 		{
 			if (typeArguments.Length == 0 && arraySuffix.Length == 0)
 			{
@@ -2240,7 +2240,7 @@ internal static partial class SyntaxIdentification
 		// wrong for names that shadow library members.
 		if (allowMemberLookup && expressionString.IndexOf('.') > -1)
 		{
-			if (SourceDeclarationRegistry._g1641(expressionString, out typeName, out typeArguments, out arraySuffix))
+			if (SourceDeclarationRegistry.GetVariableType(expressionString, out typeName, out typeArguments, out arraySuffix))
 			{
 				if (typeArguments.Length == 0 && arraySuffix.Length == 0)
 				{

@@ -69,7 +69,7 @@ internal class VariableTypeInfo
         }
         else
         {
-            lbIsKnownDotNetObject = SourceDeclarationRegistry._g455(dataType, out lsType, out leKnownDotNetObject);
+            lbIsKnownDotNetObject = SourceDeclarationRegistry.ClassEntryExists(dataType, out lsType, out leKnownDotNetObject);
             if (lbIsKnownDotNetObject)
             {
                 //Type is supported in .NET as a known object.
@@ -260,9 +260,9 @@ internal class VariableTypeInfo
             string lsDataType;
             if(!this.IsIterator)
             {
-                // When _g423._g457 returns a name, the normalised form of that name is used in the
+                // When _g423.GetBaseClassName returns a name, the normalised form of that name is used in the
                 // switch; otherwise the raw dataType is used.
-                string lsNonConstPointerDataType = SourceDeclarationRegistry._g457(dataType);
+                string lsNonConstPointerDataType = SourceDeclarationRegistry.GetBaseClassName(dataType);
                 if(lsNonConstPointerDataType.Length > 0)
                 {
                     lsDataType = CSharpSource.GetFrameworkTypeName(lsNonConstPointerDataType);

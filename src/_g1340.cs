@@ -343,9 +343,9 @@ internal class TypeRegistry
     internal bool ApplyToEntries(string typeName, string namespaceName, string text, bool option)
     {
         string matchedTypeName = "";
-        ApplyToMatchingEntries(tertiaryTypeEntries, typeName, namespaceName, ref matchedTypeName, entry => SourceDeclarationRegistry._g2371(entry, text, option));
-        ApplyToMatchingEntries(secondaryTypeEntries, typeName, namespaceName, ref matchedTypeName, entry => SourceDeclarationRegistry._g2372(entry, text, option));
-        ApplyToMatchingEntries(typeEntries, typeName, namespaceName, ref matchedTypeName, entry => SourceDeclarationRegistry._g2373(entry, text, option));
+        ApplyToMatchingEntries(tertiaryTypeEntries, typeName, namespaceName, ref matchedTypeName, entry => SourceDeclarationRegistry.AddLibraryMethod(entry, text, option));
+        ApplyToMatchingEntries(secondaryTypeEntries, typeName, namespaceName, ref matchedTypeName, entry => SourceDeclarationRegistry.AddLibraryProperty(entry, text, option));
+        ApplyToMatchingEntries(typeEntries, typeName, namespaceName, ref matchedTypeName, entry => SourceDeclarationRegistry.AddLibraryField(entry, text, option));
         return matchedTypeName.Length > 0;
     }
 

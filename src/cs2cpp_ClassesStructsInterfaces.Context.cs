@@ -499,22 +499,22 @@ internal static partial class cs2cpp_ClassesStructsInterfaces
 	{
 		internal static string GetVariableTypeName(string expression)
 		{
-			return SourceDeclarationRegistry._g2366(expression);
+			return SourceDeclarationRegistry.GetVariableTypeName(expression);
 		}
 
 		internal static string GetMethodReturnTypeName(string expression)
 		{
-			return SourceDeclarationRegistry._g2360(expression);
+			return SourceDeclarationRegistry.GetMethodReturnTypeName(expression);
 		}
 
 		internal static bool GetVariableType(string expression, out string typeName, out string typeArguments, out string arraySuffix)
 		{
-			return SourceDeclarationRegistry._g1641(expression, out typeName, out typeArguments, out arraySuffix);
+			return SourceDeclarationRegistry.GetVariableType(expression, out typeName, out typeArguments, out arraySuffix);
 		}
 
 		internal static bool GetMethodReturnType(string expression, out string typeName, out string typeArguments, out string arraySuffix)
 		{
-			return SourceDeclarationRegistry._g1638(expression, out typeName, out typeArguments, out arraySuffix);
+			return SourceDeclarationRegistry.GetMethodReturnType(expression, out typeName, out typeArguments, out arraySuffix);
 		}
 
 		internal static bool GetConvertedVariableType(string expression, out string typeName, out string typeArguments, out string arraySuffix)

@@ -951,7 +951,7 @@ namespace CS_ToCPPConverter
 
                                             if (ListRemover.NamespaceMapHasName(qualifier))
                                                 isTypeName = true;
-                                            else if (SourceDeclarationRegistry._g455(qualifier))
+                                            else if (SourceDeclarationRegistry.ClassEntryExists(qualifier))
                                                 isTypeName = true;
                                             else if (CSharpSource.IsStaticClass(qualifier))
                                                 isTypeName = true;
@@ -961,7 +961,7 @@ namespace CS_ToCPPConverter
                                             // Names recognised as types get "::" unless they also
                                             // resolve as a known property or method, which must
                                             // stay instance access.
-                                            if (isTypeName && !SourceDeclarationRegistry._g1620(qualifier) && !SourceDeclarationRegistry._g99(qualifier))
+                                            if (isTypeName && !SourceDeclarationRegistry.IsVariable(qualifier) && !SourceDeclarationRegistry.IsPropertyWithMatchingArguments(qualifier))
                                             {
                                                 StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                                 continue;
@@ -981,7 +981,7 @@ namespace CS_ToCPPConverter
                                         // Known properties are checked first, then known methods.
                                         // For methods the argument list is included so that
                                         // overloads can be told apart.
-                                        if (SourceDeclarationRegistry._g1620(qualifier + "." + memberName, out propertyType, out isReference, out isStatic, out declaredType, out isArray))
+                                        if (SourceDeclarationRegistry.IsVariable(qualifier + "." + memberName, out propertyType, out isReference, out isStatic, out declaredType, out isArray))
                                         {
                                             isKnownMember = true;
                                             memberType = propertyType;
@@ -1007,7 +1007,7 @@ namespace CS_ToCPPConverter
                                             if (callText.Length == 0)
                                                 callText = memberText;
 
-                                            if (SourceDeclarationRegistry._g1627(qualifier + "." + callText, out methodType, out isReference, out isStatic, out declaredType))
+                                            if (SourceDeclarationRegistry.GetMethodInfo(qualifier + "." + callText, out methodType, out isReference, out isStatic, out declaredType))
                                             {
                                                 isKnownMember = true;
                                                 memberType = methodType;
@@ -1043,7 +1043,7 @@ namespace CS_ToCPPConverter
                                                     StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                 else if (isReference)
                                                     StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
-                                                else if (CSharpSource.IsValueType(declaredType) && !SourceDeclarationRegistry._g1620(qualifier) && memberName != "Equals" && memberName != "CompareTo" && memberName != "ToString")
+                                                else if (CSharpSource.IsValueType(declaredType) && !SourceDeclarationRegistry.IsVariable(qualifier) && memberName != "Equals" && memberName != "CompareTo" && memberName != "ToString")
                                                     StringFunctions.ReplaceRange(ref line, dotIndex, 1, "::");
                                             }
                                             else if (!isCall && !isIndexed && ListRemover.NamespaceMapHasName(qualifier + "." + memberName))
@@ -1107,7 +1107,7 @@ namespace CS_ToCPPConverter
 
             if (ConversionController.IsNative)
             {
-                List<string> memberNames = SourceDeclarationRegistry._g237;
+                List<string> memberNames = SourceDeclarationRegistry.InitializableFieldNames;
 
                 foreach (string memberName in memberNames)
                 {
@@ -1531,13 +1531,13 @@ namespace CS_ToCPPConverter
                 else
                     methodName = StringFunctions.FirstQualifiedIdentifier(expression);
 
-                if (methodName.Length > 0 && (OrdinalStringExtensions.StartsWithOrdinal(methodName, "AnonymousMethod") || SourceDeclarationRegistry._g1607(methodName)))
+                if (methodName.Length > 0 && (OrdinalStringExtensions.StartsWithOrdinal(methodName, "AnonymousMethod") || SourceDeclarationRegistry.IsClassMethod(methodName)))
                 {
                     string className = DeclarationScope.GetInnermostTypeName();
                     // Free functions, or code outside a class, use the single-argument delegate
                     // form. Members bind "this" and take the method address qualified by the
                     // class.
-                    if (className.Length == 0 || SourceDeclarationRegistry._g1652(methodName))
+                    if (className.Length == 0 || SourceDeclarationRegistry.IsStaticMethod(methodName))
                         return CSharpKeywords.New + " " + delegateType + genericArguments + "(&" + methodName + ")";
                     else
                     {
@@ -1567,7 +1567,7 @@ namespace CS_ToCPPConverter
                     string target = StringFunctions.FirstQualifiedIdentifier(expression.Substring(addressOfIndex + "addressof".Length));
                     string currentClass = DeclarationScope.GetInnermostTypeName();
 
-                    if (currentClass.Length > 0 && !SourceDeclarationRegistry._g1652(target))
+                    if (currentClass.Length > 0 && !SourceDeclarationRegistry.IsStaticMethod(target))
                     {
                         string qualifiedTarget;
                         if (OrdinalStringExtensions.StartsWithOrdinal(target, CSharpKeywords.This + "."))

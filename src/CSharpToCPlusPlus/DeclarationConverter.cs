@@ -306,7 +306,7 @@ namespace CSharpToCPlusPlus
 								StringFunctions.IndexOfUnqualified(line, Keywords.Internal, 0, false, true) == -1;
 						}
 
-						SourceDeclarationRegistry._g2322(
+						SourceDeclarationRegistry.AddVariable(
 							names[i],
 							true,
 							isPrivate,
@@ -331,7 +331,7 @@ namespace CSharpToCPlusPlus
 					{
 						// When symbols are not being registered, the lookup is used only to report
 						// a name clash.
-						SymbolInfo symbol = SourceDeclarationRegistry._g1606(names[i]);
+						SymbolInfo symbol = SourceDeclarationRegistry.FindClassVariable(names[i]);
 						if (symbol != null && symbol.hasConvertedName)
 						{
 							TypeMapper.AddRenameNote(names[i], false, symbol.nameConversion);
@@ -637,7 +637,7 @@ namespace CSharpToCPlusPlus
 						line = line + ",";
 					}
 
-					SymbolInfo symbol = SourceDeclarationRegistry._g2322(names[i], false, false, className, type, false, depth, isConst, false, false, rawGenericArgs, arraySpec, false, false, false, isPointer, false, false, originalType);
+					SymbolInfo symbol = SourceDeclarationRegistry.AddVariable(names[i], false, false, className, type, false, depth, isConst, false, false, rawGenericArgs, arraySpec, false, false, false, isPointer, false, false, originalType);
 					if (symbol != null && symbol.hasConvertedName)
 					{
 						TypeMapper.AddRenameNote(names[i], false, symbol.nameConversion);
@@ -723,7 +723,7 @@ namespace CSharpToCPlusPlus
 		/// </summary>
 		static void CheckIsType(string target, out bool isType)
 		{
-			isType = StringExtensions.IndexOfChar(target, '<') > -1 || CSharpSource.IsFrameworkType(target) || CSharpSource.IsKnownClass(target) || SourceDeclarationRegistry._g455(target);
+			isType = StringExtensions.IndexOfChar(target, '<') > -1 || CSharpSource.IsFrameworkType(target) || CSharpSource.IsKnownClass(target) || SourceDeclarationRegistry.ClassEntryExists(target);
 		}
 
 		internal static void ConvertUsingBlock(string line, bool addOpeningBrace, out string header, out string footer)
@@ -1398,9 +1398,9 @@ namespace CSharpToCPlusPlus
 					// The project's own symbols are searched before referenced assemblies and then
 					// the framework. A type found but lacking the member moves on to the next
 					// base.
-					if (SourceDeclarationRegistry._g88(baseName))
+					if (SourceDeclarationRegistry.IsInterface(baseName))
 					{
-						if (!SourceDeclarationRegistry._g92(baseName, name, out memberType, false))
+						if (!SourceDeclarationRegistry.FindInterfaceMember(baseName, name, out memberType, false))
 						{
 							continue;
 						}
@@ -2240,7 +2240,7 @@ namespace CSharpToCPlusPlus
 			{
 				implementsBaseMember = true;
 				string memberName = IdentifierHelper.GetTrailingIdentifier(name);
-				if (SourceDeclarationRegistry._g2339(memberName))
+				if (SourceDeclarationRegistry.HasNonExplicitMember(memberName))
 				{
 					// An ambiguous member name is qualified with underscores, for example
 					// "IFoo_Bar".
@@ -2312,9 +2312,9 @@ namespace CSharpToCPlusPlus
 
 					string foundMember = "";
 					string foundType = "";
-					if (SourceDeclarationRegistry._g88(baseName))
+					if (SourceDeclarationRegistry.IsInterface(baseName))
 					{
-						if (!SourceDeclarationRegistry._g91(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
+						if (!SourceDeclarationRegistry.FindInterfaceMethod(baseName, typeArguments, name, parameterCount, parameterTypeNames, returnTypeName, out foundMember, out foundType, false))
 						{
 							continue;
 						}
@@ -2692,7 +2692,7 @@ namespace CSharpToCPlusPlus
 				}
 				if (registerParameters)
 				{
-					SymbolInfo symbol = SourceDeclarationRegistry._g2322(name, false, false, className, cppType, true, 0, false, false, false, originalGenericArgs, arraySpec, false, false, false, false, false, false, type);
+					SymbolInfo symbol = SourceDeclarationRegistry.AddVariable(name, false, false, className, cppType, true, 0, false, false, false, originalGenericArgs, arraySpec, false, false, false, false, false, false, type);
 					if (symbol != null && symbol.hasConvertedName)
 					{
 						TypeMapper.AddRenameNote(name, true, symbol.nameConversion);
@@ -2843,7 +2843,7 @@ namespace CSharpToCPlusPlus
 				// The iterator takes over the loop variable's name, for example "for
 				// (std::map<K,V>::const_iterator x = m.begin(); ...)".
 				line = StringFunctions.GetLeadingWhitespace(line) + Keywords.For + " (" + iteratorType + " " + variable + " = " + collection + ".begin(); " + variable + " != " + collection + ".end(); ++" + variable + ")";
-				SymbolInfo iteratorSymbol = SourceDeclarationRegistry._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, "", arraySpec, true, iteratesKeys, iteratesValues, false, false, false, originalType);
+				SymbolInfo iteratorSymbol = SourceDeclarationRegistry.AddVariable(variable, false, false, "", type, false, depth + 1, false, false, false, "", arraySpec, true, iteratesKeys, iteratesValues, false, false, false, originalType);
 				if (iteratorSymbol != null && iteratorSymbol.hasConvertedName)
 				{
 					TypeMapper.AddRenameNote(variable, false, iteratorSymbol.nameConversion);
@@ -2851,9 +2851,9 @@ namespace CSharpToCPlusPlus
 				return;
 			}
 
-			if (!SourceDeclarationRegistry._g1601(variable))
+			if (!SourceDeclarationRegistry.IsLocalVariable(variable))
 			{
-				SymbolInfo symbol = SourceDeclarationRegistry._g2322(variable, false, false, "", type, false, depth + 1, false, false, false, rawGenericArgs, arraySpec, false, false, false, false, false, false, originalType);
+				SymbolInfo symbol = SourceDeclarationRegistry.AddVariable(variable, false, false, "", type, false, depth + 1, false, false, false, rawGenericArgs, arraySpec, false, false, false, false, false, false, originalType);
 				if (symbol != null && symbol.hasConvertedName)
 				{
 					TypeMapper.AddRenameNote(variable, false, symbol.nameConversion);
@@ -3020,7 +3020,7 @@ namespace CSharpToCPlusPlus
 							string cast = "dynamic_cast";
 							if (!Target.IsNative)
 							{
-								string operandType = SourceDeclarationRegistry._g2366(operand);
+								string operandType = SourceDeclarationRegistry.GetVariableTypeName(operand);
 								if (operandType.Length > 0 && (CodeDetails.IsEnum(operandType) || CSharpSource.IsValueType(operandType)))
 								{
 									cast = "safe_cast";
@@ -3355,7 +3355,7 @@ namespace CSharpToCPlusPlus
 					}
 					string variable = declaration.Substring(spaceIndex + 1);
 					StringFunctions.ReplaceOutsideLiterals(ref line, typeText + " " + variable, variableType + variable, false, false, true);
-					SymbolInfo symbol = SourceDeclarationRegistry._g2322(variable, false, false, "", cppType, false, depth + 1, false, false, false, genericArgs, arraySpec, false, false, false, false, false, false, baseType);
+					SymbolInfo symbol = SourceDeclarationRegistry.AddVariable(variable, false, false, "", cppType, false, depth + 1, false, false, false, genericArgs, arraySpec, false, false, false, false, false, false, baseType);
 					if (symbol != null && symbol.hasConvertedName)
 					{
 						TypeMapper.AddRenameNote(variable, false, symbol.nameConversion);
@@ -3628,7 +3628,7 @@ namespace CSharpToCPlusPlus
 				string cast = "dynamic_cast";
 				if (!Target.IsNative)
 				{
-					string operandType = SourceDeclarationRegistry._g2366(operand);
+					string operandType = SourceDeclarationRegistry.GetVariableTypeName(operand);
 					if (operandType.Length > 0 && (CodeDetails.IsEnum(operandType) || CSharpSource.IsValueType(operandType)))
 					{
 						cast = "safe_cast";

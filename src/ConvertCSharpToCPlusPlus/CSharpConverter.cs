@@ -191,7 +191,7 @@ namespace ConvertCSharpToCPlusPlus
                             // Base types are looked up first in the known-members table, and only
                             // when followDerivationsInClasses is set. The C# parser table is tried
                             // next, then the Visual Basic one. The first hit wins.
-                            if ((followDerivationsInClasses) && SourceDeclarationRegistry._g91(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true))
+                            if ((followDerivationsInClasses) && SourceDeclarationRegistry.FindInterfaceMethod(baseInterface.FullName, derivatedTypeGenericTypes, memberName, parameterTotal, arrayTypes, variableName, out interfaceOrClassName, out interfaceOrClassGenericTypes, true))
                             {
                                 // On a hit in a base, the returned generic types are replaced by
                                 // the arguments written on that base entry, overwriting what the
@@ -243,7 +243,7 @@ namespace ConvertCSharpToCPlusPlus
                         }
                         else
                         {
-                            if ((followDerivationsInClasses) && SourceDeclarationRegistry._g92(baseInterface.FullName, variableName, out interfaceOrClassName, true))
+                            if ((followDerivationsInClasses) && SourceDeclarationRegistry.FindInterfaceMember(baseInterface.FullName, variableName, out interfaceOrClassName, true))
                             {
                                 return true;
                             }
@@ -1117,7 +1117,7 @@ namespace ConvertCSharpToCPlusPlus
                             return true;
                         }
 
-                        if (SourceDeclarationRegistry._g1607(grouped))
+                        if (SourceDeclarationRegistry.IsClassMethod(grouped))
                         {
                             nameToOutput = grouped;
 
@@ -1161,7 +1161,7 @@ namespace ConvertCSharpToCPlusPlus
                         // ' and ')' are dropped. It must be a known method and not also a known
                         // variable, so "x += y" with a numeric y is not taken as an event
                         // subscription.
-                        if (handlerName == handler.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry._g1607(handlerName) && !SourceDeclarationRegistry._g1620(handlerName))
+                        if (handlerName == handler.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry.IsClassMethod(handlerName) && !SourceDeclarationRegistry.IsVariable(handlerName))
                         {
                             nameToOutput = handler;
 
@@ -1252,7 +1252,7 @@ namespace ConvertCSharpToCPlusPlus
                         return true;
                     }
 
-                    if (SourceDeclarationRegistry._g1607(grouped))
+                    if (SourceDeclarationRegistry.IsClassMethod(grouped))
                     {
                         nameToOutput = grouped;
 
@@ -1288,7 +1288,7 @@ namespace ConvertCSharpToCPlusPlus
 
                     if (handlerName.Length > 0)
                     {
-                        if (handlerName == handler.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry._g1607(handlerName) && !SourceDeclarationRegistry._g1620(handlerName))
+                        if (handlerName == handler.TrimEnd(';', ' ', ')') && SourceDeclarationRegistry.IsClassMethod(handlerName) && !SourceDeclarationRegistry.IsVariable(handlerName))
                         {
                             nameToOutput = handler;
 

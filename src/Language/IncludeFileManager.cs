@@ -44,7 +44,7 @@ namespace Language
             {
                 if (CSharpSource.IsFrameworkType(type_name))
                     return;
-                if (SourceDeclarationRegistry._g455(type_name))
+                if (SourceDeclarationRegistry.ClassEntryExists(type_name))
                     return;
                 string name_to_look_for = CodeLineHelper.GetUnqualifiedName(type_name);
                 if (name_to_look_for.Length > 0)
@@ -78,7 +78,7 @@ namespace Language
         {
             if (ConverterSettings.AddIncludesForAddedTypes)
             {
-                if (SourceDeclarationRegistry._g455(type_name))
+                if (SourceDeclarationRegistry.ClassEntryExists(type_name))
                     return;
                 // Names with these prefixes never become includes.
                 if (OrdinalStringExtensions.StartsWithOrdinal(type_name, "DorbevoTemp") || OrdinalStringExtensions.StartsWithOrdinal(type_name, "unknown::") || OrdinalStringExtensions.StartsWithOrdinal(type_name, "std::"))
@@ -195,7 +195,7 @@ namespace Language
                         // A managed target declares its classes as ref classes and its interfaces
                         // as interface classes, and a forward declaration must match that. A
                         // delegate has no forward declaration there, so its header is included.
-                        string class_keyword = ConversionController.IsNative ? "class " : (SourceDeclarationRegistry._g88(type.TypeName) ? "interface class " : "ref class ");
+                        string class_keyword = ConversionController.IsNative ? "class " : (SourceDeclarationRegistry.IsInterface(type.TypeName) ? "interface class " : "ref class ");
                         if (!ConversionController.IsNative && CodeDetails.IsDelegate(type.TypeName, 0))
                             used_by_pointer = false;
                         if (!type.IsValueType)
