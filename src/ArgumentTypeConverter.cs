@@ -2,11 +2,10 @@ using System;
 using CSToCPlusPlus;
 using CS_ToCPPConverter;
 using Language;
-using _g1679 = PrimitiveTypeCode;
 
 internal class ArgumentTypeConverter
 {
-    internal _g1679 PrimitiveType;
+    internal PrimitiveTypeCode PrimitiveType;
     internal String FullName;
     internal String TypeArguments;
     internal String BaseTypeName;
@@ -29,7 +28,7 @@ internal class ArgumentTypeConverter
         {
             IsIntegral = true;
         }
-        else if (PrimitiveType == _g1679.String && BaseTypeName.Length == 0 && TypeArguments.Length == 0)
+        else if (PrimitiveType == PrimitiveTypeCode.String && BaseTypeName.Length == 0 && TypeArguments.Length == 0)
         {
             IsPlainString = true;
         }
@@ -116,7 +115,7 @@ internal class ArgumentTypeConverter
             if (ConversionController.IsNative && code == CSharpKeywords.Nullptr)
             {
                 // The null literal is replaced by the value GetAccessSpecifier produces for the String kind.
-                code = TargetDefaultValue(_g1679.String);
+                code = TargetDefaultValue(PrimitiveTypeCode.String);
                 return true;
             }
         }
@@ -164,18 +163,18 @@ internal class ArgumentTypeConverter
     /// The target text that stands for the empty value of a primitive kind, used where a null
     /// literal meets a native string.
     /// </summary>
-    private static String TargetDefaultValue(_g1679 kind)
+    private static String TargetDefaultValue(PrimitiveTypeCode kind)
     {
         switch (kind)
         {
-            case _g1679.String:
+            case PrimitiveTypeCode.String:
                 return ConverterSettings.UseStdStringForNative || ConverterSettings.UseCStringForNative ? "\"\"" : "L\"\"";
-            case _g1679.Char:
+            case PrimitiveTypeCode.Char:
                 return ConverterSettings.UseStdStringForNative ? "'\\0'" : "L'\\0'";
-            case _g1679.Boolean:
+            case PrimitiveTypeCode.Boolean:
                 return "false";
-            case _g1679.Object:
-            case _g1679.None:
+            case PrimitiveTypeCode.Object:
+            case PrimitiveTypeCode.None:
                 return CSharpKeywords.Nullptr;
             default:
                 return "0";

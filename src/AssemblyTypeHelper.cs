@@ -4,14 +4,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Text;
-using Copyright_LorriVik_g0 = CodeLanguage;
-using _g121 = BracketType;
-using _g1679 = PrimitiveTypeCode;
-using _g1538 = TypeKind;
-using _g1796 = VariableScope;
-using _g668 = IndexerInfo;
-using _g2248 = MethodDeclarationRecord;
-using _g1013 = CodeOrigin;
 using Language;
 
 /// <summary>
@@ -461,7 +453,7 @@ internal static class AssemblyTypeHelper
 
             if (startSquareBracket > -1 && typeName.IndexOf('`') > -1)
             {
-                int endSquareBracket = StringFunctions.FindClosingBracket(typeName, startSquareBracket, _g121.Square);
+                int endSquareBracket = StringFunctions.FindClosingBracket(typeName, startSquareBracket, BracketType.Square);
 
                 // An unbalanced bracket leaves all outputs empty.
                 if (endSquareBracket == -1)
@@ -660,7 +652,7 @@ internal static class AssemblyTypeHelper
                 // So multiple bracket pairs would look this: "Dictionary[Char, Int32[]][]".
                 // This could also be a multidimensional array of type (non-generic): "String[,][]".
 
-                int index = StringFunctions.FindStartOfBracketChain(qualifiedName, qualifiedName.Length - 1, _g121.Square);
+                int index = StringFunctions.FindStartOfBracketChain(qualifiedName, qualifiedName.Length - 1, BracketType.Square);
 
                 if (index > -1)
                 {
@@ -671,7 +663,7 @@ internal static class AssemblyTypeHelper
                     // another '[', the name is treated as non-generic.
                     while (IdentifierHelper.IsLetter(qualifiedName[idx + 1]))
                     {
-                        int bracketIndex = StringFunctions.FindClosingBracket(qualifiedName, idx, _g121.Square);
+                        int bracketIndex = StringFunctions.FindClosingBracket(qualifiedName, idx, BracketType.Square);
 
                         if (bracketIndex > -1)
                         {
@@ -738,7 +730,7 @@ internal static class AssemblyTypeHelper
     /// </summary>
     internal static void RemovePartialModifier(ref string code, string context)
     {
-        StringFunctions.ReplaceUnqualified(ref code, "partial ", "", false, false, CSharpSource.SourceCodeType != Copyright_LorriVik_g0.VBCode);
+        StringFunctions.ReplaceUnqualified(ref code, "partial ", "", false, false, CSharpSource.SourceCodeType != CodeLanguage.VBCode);
     }
     #region WriteTypeFiles
 
@@ -774,7 +766,7 @@ internal static class AssemblyTypeHelper
                 else
                     spaceIndent = StringFunctions.GetIndent(i - 1);
 
-                if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
                     stringBuilder.Append(StringFunctions.NewLine + spaceIndent + StringFunctions.CapitalizeFirst(CSharpKeywords.Namespace) + " " + namespaceName);
                 else
                 {
@@ -795,7 +787,7 @@ internal static class AssemblyTypeHelper
             // The body of the type is indented to match its declaration line.
             string typeIndent = StringFunctions.GetLeadingWhitespace(types[typeName].DeclarationLine);
 
-            if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
             {
                 if (types[typeName].Interfaces.Count > 0)
                 {
@@ -813,7 +805,7 @@ internal static class AssemblyTypeHelper
                 stringBuilder.Append(types[typeName].InterfacesSuffix);
                 stringBuilder.Append(StringFunctions.NewLine + typeIndent + "{");
             }
-            else if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
+            else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
             {
                 if (types[typeName].BaseType.Length > 0)
                     stringBuilder.Append(StringFunctions.NewLine + typeIndent + CommonUtilities.Indentation + "Inherits " + types[typeName].BaseType);
@@ -835,19 +827,19 @@ internal static class AssemblyTypeHelper
             foreach (string member in types[typeName].Members)
                 stringBuilder.Append(StringFunctions.NewLine + member);
 
-            if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
                 stringBuilder.Append(StringFunctions.NewLine + typeIndent + "}");
-            else if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
+            else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
             {
                 string type;
 
                 switch (types[typeName].Kind)
                 {
-                    case _g1538.ClassType:
+                    case TypeKind.ClassType:
                         type = "Class";
                         break;
 
-                    case _g1538.StructType:
+                    case TypeKind.StructType:
                         type = "Structure";
                         break;
 
@@ -870,17 +862,17 @@ internal static class AssemblyTypeHelper
                 else
                     spaceIndent = StringFunctions.GetIndent(numberOfNamespaces - t);
 
-                if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
                     stringBuilder.Append(StringFunctions.NewLine + spaceIndent + "}");
-                else if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.VBCode)
+                else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
                     stringBuilder.Append(StringFunctions.NewLine + spaceIndent + "End Namespace");
             }
 
             string extension;
 
-            if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.JavaCode)
+            if (CSharpSource.TargetCodeType == CodeLanguage.JavaCode)
                 extension = "java";
-            else if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
+            else if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                 extension = "h";
             else
                 extension = "";
@@ -931,9 +923,9 @@ internal static class AssemblyTypeHelper
             // This is the placeholder value used for optional COM parameters.
             if (parameter.DefaultValue.ToString() == "System.Reflection.Missing")
             {
-                if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
+                if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                     return "System::Reflection::Missing.Value";
-                else if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CSharpCode)
+                else if (CSharpSource.TargetCodeType == CodeLanguage.CSharpCode)
                     return "System.Reflection.Missing.Value";
                 else
                     return CSharpKeywords.NullLiteral;
@@ -942,11 +934,11 @@ internal static class AssemblyTypeHelper
             // All enum names need to be prefixed with their type.
             // And true and false are written in lower case.
 
-            if (CSharpSource.TargetCodeType != Copyright_LorriVik_g0.JavaCode && typeName == "System.DateTime")
+            if (CSharpSource.TargetCodeType != CodeLanguage.JavaCode && typeName == "System.DateTime")
             {
-                if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
+                if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                     return "System::DateTime::Parse(\"" + parameter.DefaultValue.ToString() + "\")";
-                else if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CSharpCode)
+                else if (CSharpSource.TargetCodeType == CodeLanguage.CSharpCode)
                     return "System.DateTime.Parse(\"" + parameter.DefaultValue.ToString() + "\")";
                 else
                     return "\"" + parameter.DefaultValue.ToString() + "\"";
@@ -962,7 +954,7 @@ internal static class AssemblyTypeHelper
                     rtnStr = "false";
                 else if (parameter.ParameterType.BaseType != null && parameter.ParameterType.BaseType.FullName == "System.Enum")
                 {
-                    if (CSharpSource.TargetCodeType == Copyright_LorriVik_g0.CPlusCode)
+                    if (CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
                         rtnStr = parameter.ParameterType.FullName.Replace('+', '.') + "::" + rtnStr;
                     else
                         rtnStr = parameter.ParameterType.FullName.Replace('+', '.') + "." + rtnStr;
@@ -1095,7 +1087,7 @@ internal static class AssemblyTypeHelper
         qualifiedTypeName = "";
         typeArguments = "";
 
-        string commaSeparatedStrings = StringFunctions.GetBracketContents(code, startIndex, _g121.Curly).Trim();
+        string commaSeparatedStrings = StringFunctions.GetBracketContents(code, startIndex, BracketType.Curly).Trim();
 
         if (commaSeparatedStrings.Length > 0)
         {
@@ -1193,11 +1185,11 @@ internal static class AssemblyTypeHelper
 
     internal static void RegisterMemberVariables(string memberKey, string argumentList)
     {
-        List<_g668> member = CSharpSource.GetClassMembers(memberKey);
+        List<IndexerInfo> member = CSharpSource.GetClassMembers(memberKey);
 
         if (member != null)
         {
-            foreach (_g668 info in member)
+            foreach (IndexerInfo info in member)
             {
                 string varName = info.TypeName;
 
@@ -1236,7 +1228,7 @@ internal static class AssemblyTypeHelper
         }
     }
 
-    internal static void InsertExtraArguments(ref string code, string context, bool option, Dictionary<string, List<_g2248>> membersByName)
+    internal static void InsertExtraArguments(ref string code, string context, bool option, Dictionary<string, List<MethodDeclarationRecord>> membersByName)
     {
         if (membersByName.Count == 0)
             return;
@@ -1258,7 +1250,7 @@ internal static class AssemblyTypeHelper
             if (qualifiedMemberName.Length == 0)
                 continue;
 
-            if (membersByName.TryGetValue(qualifiedMemberName, out List<_g2248> memInfos))
+            if (membersByName.TryGetValue(qualifiedMemberName, out List<MethodDeclarationRecord> memInfos))
             {
                 bool done = false;
 
@@ -1270,7 +1262,7 @@ internal static class AssemblyTypeHelper
 
                     // Only the first matching overload among the candidates is rewritten at this
                     // position.
-                    while ((pIdx = ConvSymbols.IndexOfReference(code, member.name, _g1796.Global, pIdx, false, member.containingTypeName, member.IsDeclaringTypeGeneric, member.inheritedFrom, member.isProperty, out string paramsList, out string valuesList, context, out int insStart, out int endIdx, member.CallShape, false, option, _g1013.UserCode)) > -1)
+                    while ((pIdx = ConvSymbols.IndexOfReference(code, member.name, VariableScope.Global, pIdx, false, member.containingTypeName, member.IsDeclaringTypeGeneric, member.inheritedFrom, member.isProperty, out string paramsList, out string valuesList, context, out int insStart, out int endIdx, member.CallShape, false, option, CodeOrigin.UserCode)) > -1)
                     {
                         done = true;
 
@@ -1278,7 +1270,7 @@ internal static class AssemblyTypeHelper
 
                         if (parenIdx > -1)
                         {
-                            string argsStr = StringFunctions.GetBracketContents(code, parenIdx, _g121.Round).Trim();
+                            string argsStr = StringFunctions.GetBracketContents(code, parenIdx, BracketType.Round).Trim();
 
                             if (argsStr.Length > 0)
                             {
@@ -1326,19 +1318,19 @@ internal static class AssemblyTypeHelper
         while ((start = StringFunctions.IndexOfUnqualified(code, "System.Runtime.InteropServices.Marshal.SizeOf(", start + 1, false, true, false)) > -1)
         {
             int idx = code.IndexOf('(', start);
-            int end = StringFunctions.FindClosingBracket(code, idx, _g121.Round);
+            int end = StringFunctions.FindClosingBracket(code, idx, BracketType.Round);
 
             if (end > -1)
             {
                 string typeOrVarStr = StringFunctions.GetBracketContents(code, idx, end).Trim();
 
-                _g1679 type = _g1679.None;
+                PrimitiveTypeCode type = PrimitiveTypeCode.None;
 
-                _g1679 tmpType = SyntaxIdentification.GetPrimitiveTypeCode(typeOrVarStr);
+                PrimitiveTypeCode tmpType = SyntaxIdentification.GetPrimitiveTypeCode(typeOrVarStr);
 
                 // The argument is first treated as a type name. If that fails, it is treated as a
                 // variable, and the variable's declared type is looked up.
-                if (tmpType != _g1679.None)
+                if (tmpType != PrimitiveTypeCode.None)
                     type = tmpType;
                 else
                 {
@@ -1346,9 +1338,9 @@ internal static class AssemblyTypeHelper
 
                     if (varType.Length > 0)
                     {
-                        _g1679 tmpType2 = SyntaxIdentification.GetPrimitiveTypeCode(varType);
+                        PrimitiveTypeCode tmpType2 = SyntaxIdentification.GetPrimitiveTypeCode(varType);
 
-                        if (tmpType2 != _g1679.None)
+                        if (tmpType2 != PrimitiveTypeCode.None)
                             type = tmpType2;
                     }
                 }
@@ -1356,7 +1348,7 @@ internal static class AssemblyTypeHelper
                 // Only unmanaged types can be used with sizeof (see
                 // https://msdn.microsoft.com/en-us/library/eahchzkf.aspx); decimal is left as a Marshal.SizeOf call.
 
-                if (type != _g1679.None && SyntaxIdentification.IsNumericType(type) && type != _g1679.Decimal || type == _g1679.Char)
+                if (type != PrimitiveTypeCode.None && SyntaxIdentification.IsNumericType(type) && type != PrimitiveTypeCode.Decimal || type == PrimitiveTypeCode.Char)
                     StringFunctions.ReplaceRange(ref code, start, 1 + end - start, "sizeof(" + typeOrVarStr + ")");
             }
         }
@@ -1372,7 +1364,7 @@ internal static class AssemblyTypeHelper
         while ((start = StringFunctions.IndexOfUnqualified(code, "nameof(", start + 1, false, true, false)) > -1)
         {
             int idx = code.IndexOf('(', start);
-            int end = StringFunctions.FindClosingBracket(code, idx, _g121.Round);
+            int end = StringFunctions.FindClosingBracket(code, idx, BracketType.Round);
 
             if (end > -1)
             {
@@ -1489,7 +1481,7 @@ internal static class AssemblyTypeHelper
             // is inserted, so idx stays valid for the insert.
             code = code.Insert(quoteEnd + 1, commaList + ")");
 
-            if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.CSharpCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
                 code = code.Insert(idx, "string.Format(");
             else
                 code = code.Insert(idx, "String.Format(");

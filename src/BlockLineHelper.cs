@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CS_ToCPPConverter;
-using _g1381 = BracketType;
-using _g1 = CodeLanguage;
 
 /// <summary>
 /// Line-list helpers for the converter. Most walkers treat lines that start with the language
@@ -30,7 +28,7 @@ internal static class BlockLineHelper
 			if (commentEnd > -1 && !OrdinalStringExtensions.StartsWithOrdinal(lines[i].TrimStart(), CommentPrefix) && commentEnd < lines[i].TrimEnd().Length - 2 && lines[i][commentEnd + 2] != '/')
 			{
 				lines.Insert(i + 1, lines[i].Substring(commentEnd + 2));
-				if (CSharpSource.TargetCodeType == _g1.VBCode)
+				if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
 				{
 					lines[i] = lines[i].Substring(0, commentEnd + 2);
 				}
@@ -89,9 +87,9 @@ internal static class BlockLineHelper
 					{
 						// A brace is counted only when it has no opening partner within the same
 						// line.
-						if (braceIndex == 0 || StringFunctions.FindOpeningBracket(nextLine, braceIndex, _g1381.Curly) == -1)
+						if (braceIndex == 0 || StringFunctions.FindOpeningBracket(nextLine, braceIndex, BracketType.Curly) == -1)
 						{
-							if (StringFunctions.FindClosingBracket(joined.ToString(), openBraceIndex, _g1381.Curly) > -1)
+							if (StringFunctions.FindClosingBracket(joined.ToString(), openBraceIndex, BracketType.Curly) > -1)
 							{
 								//remove all lines in list until this one, and fix contents
 								for (int j = lineIndex + 1; j <= i; j++)
@@ -194,7 +192,7 @@ internal static class BlockLineHelper
 	internal static void ClearArrayBrackets(ref string line)
 	{
 		int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
-		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
+		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, BracketType.Square);
 		line = line.Substring(0, openIndex) + line.Substring(closeIndex + 1).TrimStart();
 	}
 	/// <summary>
@@ -204,7 +202,7 @@ internal static class BlockLineHelper
 	internal static void ClearArrayBrackets(ref string line, out string dimensions)
 	{
 		int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
-		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
+		int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, BracketType.Square);
 		dimensions = line.Substring(openIndex + 1, closeIndex - openIndex - 1).TrimEnd();
 
 		// convert [][] to [,]
@@ -231,7 +229,7 @@ internal static class BlockLineHelper
 			return -1;
 		}
 		int closeIndex;
-		closeIndex = StringFunctions.FindClosingBracket(text, openIndex, _g1381.Square);
+		closeIndex = StringFunctions.FindClosingBracket(text, openIndex, BracketType.Square);
 		int count = 0;
 		bool searching = true;
 		while (searching)
@@ -250,7 +248,7 @@ internal static class BlockLineHelper
 					}
 					else
 					{
-						closeIndex = StringFunctions.FindClosingBracket(text, closeIndex + 1, _g1381.Square);
+						closeIndex = StringFunctions.FindClosingBracket(text, closeIndex + 1, BracketType.Square);
 						count++;
 						if (count == additionalBrackets)
 						{
@@ -1024,7 +1022,7 @@ internal static class BlockLineHelper
 						// keep a closing brace that is followed by ')' or ',' in C# code,
 						// as in an initializer passed as an argument
 						bool keepLine = false;
-						if (CSharpSource.SourceCodeType == _g1.CSharpCode && trimmed.Length > 1)
+						if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode && trimmed.Length > 1)
 						{
 							if (trimmed[1] == ')' || trimmed[1] == ',')
 							{
@@ -1149,9 +1147,9 @@ internal static class BlockLineHelper
 			{
 				if (c == ')')
 				{
-					int openIndex = StringFunctions.FindOpeningBracket(line, index, _g1381.Round);
+					int openIndex = StringFunctions.FindOpeningBracket(line, index, BracketType.Round);
 					// stop after a Function or Sub declaration
-					if (CSharpSource.TargetCodeType == _g1.VBCode)
+					if (CSharpSource.TargetCodeType == CodeLanguage.VBCode)
 					{
 						string word = StringFunctions.LastIdentifier(line.Substring(0, openIndex));
 						if (word == "Function" || word == "Sub")
@@ -1165,7 +1163,7 @@ internal static class BlockLineHelper
 				}
 				else if (c == ']')
 				{
-					index = StringFunctions.FindOpeningBracket(line, index, _g1381.Square);
+					index = StringFunctions.FindOpeningBracket(line, index, BracketType.Square);
 				}
 				// A group that starts the line has nothing left of it to scan.
 				if (index == 0)
@@ -1235,12 +1233,12 @@ internal static class BlockLineHelper
 
 			if (c == '(')
 			{
-				int closeIndex = StringFunctions.FindClosingBracket(line, index, _g1381.Round);
+				int closeIndex = StringFunctions.FindClosingBracket(line, index, BracketType.Round);
 				index = closeIndex;
 			}
 			else if (c == '[')
 			{
-				index = StringFunctions.FindClosingBracket(line, index, _g1381.Square);
+				index = StringFunctions.FindClosingBracket(line, index, BracketType.Square);
 			}
 			else if (c == '"')
 			{
@@ -1248,9 +1246,9 @@ internal static class BlockLineHelper
 				// one lands on the closing quote.
 				index = (index + StringFunctions.GetFirstToken(line.Substring(index)).Length) - 1;
 			}
-			else if ((c == '{' && CSharpSource.SourceCodeType == _g1.CSharpCode))
+			else if ((c == '{' && CSharpSource.SourceCodeType == CodeLanguage.CSharpCode))
 			{
-				index = StringFunctions.FindClosingBracket(line, index, _g1381.Curly);
+				index = StringFunctions.FindClosingBracket(line, index, BracketType.Curly);
 			}
 			else
 			{
@@ -1265,7 +1263,7 @@ internal static class BlockLineHelper
 		}
 
 		// Exclude the ending Then
-		if (CSharpSource.TargetCodeType == _g1.VBCode && OrdinalStringExtensions.EndsWithOrdinal(line.TrimEnd(), " Then"))
+		if (CSharpSource.TargetCodeType == CodeLanguage.VBCode && OrdinalStringExtensions.EndsWithOrdinal(line.TrimEnd(), " Then"))
 		{
 			end = line.Length - " Then".Length - 1;
 			return;
@@ -1313,7 +1311,7 @@ internal static class BlockLineHelper
 			return;
 		}
 
-		string header = StringFunctions.GetBracketContents(line, openIndex, _g1381.Round);
+		string header = StringFunctions.GetBracketContents(line, openIndex, BracketType.Round);
 		string[] parts = StringFunctions.SplitOutsideNesting(header, ';');
 		if (parts.Length != 3)
 		{
@@ -1384,16 +1382,16 @@ internal static class BlockLineHelper
 		int equalsIndex = OrdinalStringExtensions.IndexOfChar(statement, '=');
 		if (equalsIndex == -1)
 		{
-			if (CSharpSource.SourceCodeType == _g1.CPlusCode)
+			if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode)
 			{
 				if (OrdinalStringExtensions.EndsWithChar(statement, ')'))
 				{
-					int openIndex = StringFunctions.FindOpeningBracket(statement, statement.Length - 1, _g1381.Round);
+					int openIndex = StringFunctions.FindOpeningBracket(statement, statement.Length - 1, BracketType.Round);
 
 					string arguments;
 					if (openIndex > -1)
 					{
-						arguments = StringFunctions.GetBracketContents(statement, openIndex, _g1381.Round).Trim();
+						arguments = StringFunctions.GetBracketContents(statement, openIndex, BracketType.Round).Trim();
 						if (arguments.Length > 0)
 						{
 							//exclude more than one parameter
@@ -1447,7 +1445,7 @@ internal static class BlockLineHelper
 				dataType = dataType.TrimEnd(new char[] { '*', '^', ' ' });
 				variable = left.Substring(spaceIndex + 1).Trim();
 				//is *var = 10;
-				if (CSharpSource.SourceCodeType == _g1.CPlusCode || CSharpSource.SourceCodeType == _g1.CSharpCode)
+				if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode || CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 				{
 					if (OrdinalStringExtensions.StartsWithChar(variable, '*'))
 					{
@@ -1484,7 +1482,7 @@ internal static class BlockLineHelper
 		string left = statement.Substring(0, equalsIndex).Trim();
 		int spaceIndex = OrdinalStringExtensions.LastIndexOfChar(left, ' ');
 		//exclude a space inside angle brackets
-		if (spaceIndex > -1 && !StringFunctions.IsInsideBrackets(left, spaceIndex, _g1381.Angle))
+		if (spaceIndex > -1 && !StringFunctions.IsInsideBrackets(left, spaceIndex, BracketType.Angle))
 		{
 			string type = left.Substring(0, spaceIndex).Trim();
 			dataType = type.TrimEnd(new char[] { '*', '^', ' ' }); //datatype
@@ -1506,7 +1504,7 @@ internal static class BlockLineHelper
 		expression = expression.TrimEnd(new char[] { ' ' });
 		if (expression[expression.Length - 1] == ']')
 		{
-			int openIndex = StringFunctions.FindStartOfBracketChain(expression, expression.Length - 1, _g1381.Square);
+			int openIndex = StringFunctions.FindStartOfBracketChain(expression, expression.Length - 1, BracketType.Square);
 			string separator = "";
 			if (expression[openIndex - 1] == ' ')
 			{
@@ -1516,14 +1514,14 @@ internal static class BlockLineHelper
 			if (OrdinalStringExtensions.EndsWithChar(beforeBrackets.TrimEnd(), '>'))
 			{
 				int closeAngle = OrdinalStringExtensions.LastIndexOfChar(beforeBrackets, '>');
-				int openAngle = StringFunctions.FindOpeningBracket(beforeBrackets, closeAngle, _g1381.Angle);
+				int openAngle = StringFunctions.FindOpeningBracket(beforeBrackets, closeAngle, BracketType.Angle);
 				return StringFunctions.LastQualifiedIdentifier(beforeBrackets.Substring(0, openAngle)) + expression.Substring(openAngle);
 			}
 			return StringFunctions.LastQualifiedIdentifier(beforeBrackets) + separator + expression.Substring(openIndex);
 		}
 		if (expression[expression.Length - 1] == '>')
 		{
-			int openAngle = StringFunctions.FindOpeningBracket(expression, expression.Length - 1, _g1381.Angle);
+			int openAngle = StringFunctions.FindOpeningBracket(expression, expression.Length - 1, BracketType.Angle);
 			return StringFunctions.LastQualifiedIdentifier(expression.Substring(0, openAngle)) + expression.Substring(openAngle);
 		}
 		return StringFunctions.LastQualifiedIdentifier(expression);
@@ -1586,14 +1584,14 @@ internal static class BlockLineHelper
 			if (StringFunctions.NextNonWhitespaceChar(line, index + token.Length) == '(')
 			{
 				int openIndex = OrdinalStringExtensions.IndexOfChar(line, '(', index);
-				closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
+				closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Round);
 
 				if (isArray)
 				{
 					if (StringFunctions.NextNonWhitespaceChar(line, closeIndex + 1) == '[')
 					{
 						int openBracket = OrdinalStringExtensions.IndexOfChar(line, '[', closeIndex + 1);
-						int closeBracket = StringFunctions.FindEndOfBracketChain(line, openBracket, _g1381.Square);
+						int closeBracket = StringFunctions.FindEndOfBracketChain(line, openBracket, BracketType.Square);
 						if (StringFunctions.StartsWithText(StringFunctions.FirstWord(line.Substring(closeBracket + 1)), nextToken, false, true))
 						{
 							fullToken = line.Substring(index, 1 + closeBracket - index);
@@ -1621,7 +1619,7 @@ internal static class BlockLineHelper
 			if (StringFunctions.NextNonWhitespaceChar(line, index + token.Length) == '[')
 			{
 				int openBracket = OrdinalStringExtensions.IndexOfChar(line, '[', index);
-				int closeBracket = StringFunctions.FindEndOfBracketChain(line, openBracket, _g1381.Square);
+				int closeBracket = StringFunctions.FindEndOfBracketChain(line, openBracket, BracketType.Square);
 				if (StringFunctions.StartsWithText(StringFunctions.FirstWord(line.Substring(closeBracket + 1)), nextToken, false, true))
 				{
 					fullToken = line.Substring(index, 1 + closeBracket - index);
@@ -1673,11 +1671,11 @@ internal static class BlockLineHelper
 						{
 							// Attribute lines starting with '[' are not treated as code to
 							// continue, except in VB.
-							if (CSharpSource.TargetCodeType == _g1.VBCode || !OrdinalStringExtensions.StartsWithChar(lines[previousIndex].TrimStart(), '['))
+							if (CSharpSource.TargetCodeType == CodeLanguage.VBCode || !OrdinalStringExtensions.StartsWithChar(lines[previousIndex].TrimStart(), '['))
 							{
 								string previousLine = lines[previousIndex].TrimEnd(new char[] { '\r' });
 								string previousComment;
-								CodeLineHelper.SplitComment(ref previousLine, out previousComment);
+                                CodeLineHelper.SplitComment(ref previousLine, out previousComment);
 								bool done = false;
 								int currentIndex = i - 1;
 								bool joined = false;
@@ -1693,7 +1691,7 @@ internal static class BlockLineHelper
 									string nextLine = lines[nextIndex].Trim();
 									//trim off comments
 									string nextComment;
-									CodeLineHelper.SplitComment(ref nextLine, out nextComment);
+                                    CodeLineHelper.SplitComment(ref nextLine, out nextComment);
 									if (nextLine.Length > 0)
 									{
 										string combined = previousLine + appended;
@@ -1829,7 +1827,7 @@ internal static class BlockLineHelper
 					}
 				}
 			}
-			else if (CSharpSource.SourceCodeType == _g1.CSharpCode && line[index + typeName.Length] == '?' && OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, index), " as "))
+			else if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode && line[index + typeName.Length] == '?' && OrdinalStringExtensions.EndsWithOrdinal(line.Substring(0, index), " as "))
 			{
 				return true;
 			}
@@ -1904,7 +1902,7 @@ internal static class BlockLineHelper
 		removedSemicolon = false;
 		if (OrdinalStringExtensions.EndsWithOrdinal(line.TrimEnd(), "};"))
 		{
-			if (line.Trim().Length == 2 || StringFunctions.FindOpeningBracket(line.Trim(), line.Trim().Length - 2, _g1381.Curly) == -1)
+			if (line.Trim().Length == 2 || StringFunctions.FindOpeningBracket(line.Trim(), line.Trim().Length - 2, BracketType.Curly) == -1)
 			{
 				removedSemicolon = true;
 				line = line.TrimEnd(new char[] { ';' });
@@ -2471,7 +2469,7 @@ internal static class BlockLineHelper
 		}
 
 		//complete decimals as in: 2. & 2.f -> 2.0 & 2.0f
-		if (CSharpSource.SourceCodeType == _g1.CPlusCode || CSharpSource.SourceCodeType == _g1.JavaCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode || CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 		{
 			foreach (char digit in Digits)
 			{
@@ -2488,14 +2486,14 @@ internal static class BlockLineHelper
 					{
 						// line[index + 3] assumes the 'f' suffix is not the last character.
 						char afterSuffix = line[index + 3];
-						if (!Char.IsDigit(afterSuffix) && !StringFunctions.IsIdentifierStartChar(afterSuffix))
+						if (!char.IsDigit(afterSuffix) && !StringFunctions.IsIdentifierStartChar(afterSuffix))
 						{
 							// The '0' goes after the dot and before the suffix: "2.f" becomes
 							// "2.0f" and "2." becomes "2.0".
 							line = line.Insert(index + 2, "0");
 						}
 					}
-					else if (!Char.IsDigit(next) && !StringFunctions.IsIdentifierStartChar(next))
+					else if (!char.IsDigit(next) && !StringFunctions.IsIdentifierStartChar(next))
 					{
 						line = line.Insert(index + 2, "0");
 					}
@@ -2541,7 +2539,7 @@ internal static class BlockLineHelper
 		}
 
 		System.Collections.Generic.List<string> arguments = new System.Collections.Generic.List<string>();
-		string inner = StringFunctions.GetBracketContents(expression, 0, _g1381.Angle).Trim();
+		string inner = StringFunctions.GetBracketContents(expression, 0, BracketType.Angle).Trim();
 		string[] parts = StringFunctions.SplitOutsideNesting(inner, ',');
 		int i;
 		for (i = 0; (i <= (parts.Length - 1)); i++)
@@ -2588,7 +2586,7 @@ internal static class BlockLineHelper
 		if (start > 0 && StringFunctions.PreviousNonWhitespaceChar(line, start - 1) == '(' && end < line.Length && StringFunctions.NextNonWhitespaceChar(line, end) == '=' && !OrdinalStringExtensions.StartsWithOrdinal(line.Substring(end).TrimStart(), "=="))
 		{
 			openIndex = OrdinalStringExtensions.LastIndexOfChar(line, '(', start - 1);
-			closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
+			closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Round);
 			if (closeIndex > -1 && !StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.For, false, true))
 			{
 				return true;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Copyright_LorriVik_g0 = CodeLanguage;
 using TorbeLio = DorbevoSettings;
 
 internal class RectangularArraysHelper
@@ -293,7 +292,7 @@ internal class RectangularVectorsHelper
 		{
 			// In Java mode, levels beyond the second take a double indent because each is wrapped
 			// in an extra "if" block.
-			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode)
+			if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 			{
 				if (dimension == 1 || dimension == 2)
 				{
@@ -340,12 +339,12 @@ internal class RectangularVectorsHelper
 				nextSizeName = "size" + (dimension + 1);
 				// In Java mode, loops for the third level onward are guarded by "size > -1", which
 				// adds an extra brace that the closing loop must also emit.
-				if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && dimension + 1 > 2)
+				if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode && dimension + 1 > 2)
 				{
 					code = code + StringFunctions.NewLine + indentation + CommonUtilities.Indentation + "if (" + nextSizeName + " > -1)";
 					code = code + StringFunctions.NewLine + indentation + CommonUtilities.Indentation + "{";
 				}
-				if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && dimension + 1 > 2)
+				if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode && dimension + 1 > 2)
 				{
 					loopIndentation = indentation + CommonUtilities.Indentation + CommonUtilities.Indentation;
 				}
@@ -362,7 +361,7 @@ internal class RectangularVectorsHelper
 		// shorter.
 		for (level = rank; level > 1; level--)
 		{
-			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode)
+			if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 			{
 				if (level == 2)
 				{
@@ -386,7 +385,7 @@ internal class RectangularVectorsHelper
 					indentation = indentation.Substring(CommonUtilities.Indentation.Length);
 				}
 			}
-			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && level > 2)
+			if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode && level > 2)
 			{
 				closingIndentation = indentation + CommonUtilities.Indentation + CommonUtilities.Indentation;
 			}
@@ -396,7 +395,7 @@ internal class RectangularVectorsHelper
 			}
 			code = code + StringFunctions.NewLine + closingIndentation + "}";
 			// Closes the extra "if" block opened for this level in Java mode.
-			if (CSharpSource.SourceCodeType == Copyright_LorriVik_g0.JavaCode && level > 2)
+			if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode && level > 2)
 			{
 				code = code + StringFunctions.NewLine + indentation + CommonUtilities.Indentation + "}";
 			}

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CS_ToCPPConverter;
-using _g1381 = BracketType;
-using _g1 = CodeLanguage;
 using Language;
 using ConvertCSharpToCPlusPlus;
 using CSharpToCPlusPlus;
@@ -10,19 +8,19 @@ using CSToCPlusPlus;
 
 static class CSharpSource
 {
-	public static _g1 TargetCodeType
+	public static CodeLanguage TargetCodeType
 	{
 		get
 		{
-			return _g1.CPlusCode;
+			return CodeLanguage.CPlusCode;
 		}
 	}
 
-	public static _g1 SourceCodeType
+	public static CodeLanguage SourceCodeType
 	{
 		get
 		{
-			return _g1.CSharpCode;
+			return CodeLanguage.CSharpCode;
 		}
 	}
 
@@ -124,7 +122,7 @@ static class CSharpSource
 			firstItem = "";
 		}
 
-		var close = StringFunctions.FindClosingBracket(line, open, _g1381.Round);
+		var close = StringFunctions.FindClosingBracket(line, open, BracketType.Round);
 		body = line.Substring(arrow + 2, close - (arrow + 2)).Trim();
 	}
 
@@ -404,7 +402,7 @@ static class CSharpSource
 		{
 			return typeArguments;
 		}
-		var arguments = StringFunctions.SplitOutsideNesting(StringFunctions.GetBracketContents(typeArguments, 0, _g1381.Angle).Trim(), ',');
+		var arguments = StringFunctions.SplitOutsideNesting(StringFunctions.GetBracketContents(typeArguments, 0, BracketType.Angle).Trim(), ',');
 		string converted = "";
 
 		for (int i = 0; i < arguments.Length; i++)

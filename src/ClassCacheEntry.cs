@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _g1538 = TypeKind;
 
 /// <summary>
 /// A container name and full name with an optional list of type parameters.
@@ -11,13 +10,13 @@ internal class ClassCacheEntry : IDeclaredType
     internal String FullName;
     internal List<BaseTypeEntry> BaseInterfaces = new List<BaseTypeEntry>();
     internal BaseTypeEntry BaseClassReference;
-    internal _g1538 Kind;
+    internal TypeKind Kind;
     internal List<String> TypeParameters;
     internal bool HasTypeParameters;
     internal int TypeParamCount;
     internal List<String> ExtendedTypes;
 
-    internal ClassCacheEntry(String container, String fullName, _g1538 node, List<String> typeParameters)
+    internal ClassCacheEntry(String container, String fullName, TypeKind node, List<String> typeParameters)
     {
         SimpleName = container;
         FullName = fullName;
@@ -73,7 +72,7 @@ internal class ClassCacheEntry : IDeclaredType
         }
     }
 
-    internal _g1538 ClassType
+    internal TypeKind ClassType
     {
         get
         {
@@ -85,7 +84,7 @@ internal class ClassCacheEntry : IDeclaredType
     {
         get
         {
-            return Kind == _g1538.StructType;
+            return Kind == TypeKind.StructType;
         }
     }
 

@@ -1,11 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _g1359 = LookupCategory;
-using _g121 = BracketType;
-using _g1538 = TypeKind;
-using _g1679 = PrimitiveTypeCode;
-using Copyright_LorriVik_g470 = LineType;
-using Copyright_LorriVik_g2255 = ClassCacheEntry;
 using ConversionController = Language.ConversionController;
 using ConverterSettings = CSToCPlusPlus.ConverterSettings;
 using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
@@ -20,11 +14,11 @@ internal static class CodeDetails
 
     private static HashSet<string> enumNames = new HashSet<string>(); // Holds fully qualified names
 
-    private static Dictionary<string, _g1679> enumTypes = new Dictionary<string, _g1679>();
+    private static Dictionary<string, PrimitiveTypeCode> enumTypes = new Dictionary<string, PrimitiveTypeCode>();
 
     private static Dictionary<string, List<string>> nestedEnumNames = new Dictionary<string, List<string>>();
 
-    private static Dictionary<string, Dictionary<string, _g1679>> nestedEnumTypes = new Dictionary<string, Dictionary<string, _g1679>>();
+    private static Dictionary<string, Dictionary<string, PrimitiveTypeCode>> nestedEnumTypes = new Dictionary<string, Dictionary<string, PrimitiveTypeCode>>();
 
     private static HashSet<string> flagsEnumNames = new HashSet<string>();
 
@@ -168,7 +162,7 @@ internal static class CodeDetails
     /// Adds an enum under its fully qualified name, "Outer.Color" in scope "Outer"; a name already
     /// present keeps its first underlying type and flags state.
     /// </summary>
-    private static void AddEnum(string name, _g1679 type, bool isFlags)
+    private static void AddEnum(string name, PrimitiveTypeCode type, bool isFlags)
     {
         var scope = DeclarationScope.QualifiedTypeName;
         String FullyQualifiedName;
@@ -197,7 +191,7 @@ internal static class CodeDetails
     /// Nested enums are keyed by the current scope; unlike AddEnum, a repeated name is appended to
     /// the name list again while the type map keeps the first entry.
     /// </summary>
-    private static void AddNestedEnum(string name, _g1679 type, bool isFlags)
+    private static void AddNestedEnum(string name, PrimitiveTypeCode type, bool isFlags)
     {
         var scope = DeclarationScope.QualifiedTypeName;
         if (!nestedEnumNames.ContainsKey(scope))
@@ -212,7 +206,7 @@ internal static class CodeDetails
 
         if (!nestedEnumTypes.ContainsKey(scope))
         {
-            nestedEnumTypes.Add(scope, new Dictionary<string, _g1679>());
+            nestedEnumTypes.Add(scope, new Dictionary<string, PrimitiveTypeCode>());
         }
         if (!nestedEnumTypes[scope].ContainsKey(name))
         {
@@ -224,14 +218,14 @@ internal static class CodeDetails
     /// Enums nested in the current scope take precedence over those found by fully qualified
     /// lookup.
     /// </summary>
-    internal static _g1679 GetEnumUnderlyingType(string name)
+    internal static PrimitiveTypeCode GetEnumUnderlyingType(string name)
     {
         if (nestedEnumTypes.Count > 0)
         {
             var scope = DeclarationScope.QualifiedTypeName;
             if (nestedEnumTypes.ContainsKey(scope))
             {
-                foreach (KeyValuePair<string, _g1679> kvp in nestedEnumTypes[scope])
+                foreach (KeyValuePair<string, PrimitiveTypeCode> kvp in nestedEnumTypes[scope])
                 {
                     if (kvp.Key == name)
                     {
@@ -241,7 +235,7 @@ internal static class CodeDetails
             }
         }
 
-        return SyntaxIdentification.FindType<_g1679>(name, enumTypes);
+        return SyntaxIdentification.FindType<PrimitiveTypeCode>(name, enumTypes);
     }
 
     internal static bool IsStruct(string name)
@@ -251,8 +245,8 @@ internal static class CodeDetails
             return false;
         }
 
-        Copyright_LorriVik_g2255 typeInfo;
-        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo.Kind == _g1538.StructType;
+        ClassCacheEntry typeInfo;
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo.Kind == TypeKind.StructType;
     }
 
     internal static bool IsEnum(string name)
@@ -262,8 +256,8 @@ internal static class CodeDetails
             return false;
         }
 
-        Copyright_LorriVik_g2255 typeInfo;
-        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo.Kind == _g1538.EnumType;
+        ClassCacheEntry typeInfo;
+        return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out typeInfo) && typeInfo.Kind == TypeKind.EnumType;
     }
 
     /// <summary>
@@ -329,7 +323,7 @@ internal static class CodeDetails
         return member.name;
     }
 
-    internal static void AcquireCodeDetailsPass(List<string> lines, _g1359 pass, bool insideMethod, string fileName, string sourcePath)
+    internal static void AcquireCodeDetailsPass(List<string> lines, LookupCategory pass, bool insideMethod, string fileName, string sourcePath)
     {
         var startTicks = Environment.TickCount;
         DeclarationScope.Reset();
@@ -487,7 +481,7 @@ internal static class CodeDetails
                     // fields or methods.
                     if (inEnum)
                     {
-                        if (pass == _g1359.Members && enumName.Length > 0 && self.Trim().Length > 0 && self.Trim() != "{")
+                        if (pass == LookupCategory.Members && enumName.Length > 0 && self.Trim().Length > 0 && self.Trim() != "{")
                         {
                             bool insideString;
                             StatementConversions.RemoveCheckedUnchecked(ref self, out insideString);
@@ -534,7 +528,7 @@ internal static class CodeDetails
                         if (DeclarationLineParser.IsEventDeclaration(self))
                         {
                             isEventDeclaration = true;
-                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                            if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 SourceDeclarationRegistry.AddInterfaceMember(self, interfaceKey);
                                 continue;
@@ -543,7 +537,7 @@ internal static class CodeDetails
                         else
                         {
                             isMethodHeader = true;
-                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                            if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 if (!DeclarationLineParser.IsRefReturnMember(self) && !DeclarationLineParser._g483(self))
                                 {
@@ -555,7 +549,7 @@ internal static class CodeDetails
                             }
                         }
 
-                        if (pass == _g1359.Members)
+                        if (pass == LookupCategory.Members)
                         {
                             RecordUsedAliases(self, aliases, fileName);
                         }
@@ -563,20 +557,20 @@ internal static class CodeDetails
 
                     var isExpressionBodied = false;
                     var isMultiLineStatement = false;
-                    Copyright_LorriVik_g470 kind;
+                    LineType kind;
                     // Lines inside a method body are never classified as declarations, so local
                     // variables are not recorded as members.
                     if (inMethod)
                     {
-                        kind = Copyright_LorriVik_g470.Other;
+                        kind = LineType.Other;
                     }
                     else if (isMethodHeader)
                     {
-                        kind = Copyright_LorriVik_g470.MethodHeader;
+                        kind = LineType.MethodHeader;
                     }
                     else if (isEventDeclaration)
                     {
-                        kind = Copyright_LorriVik_g470.EventDeclaration;
+                        kind = LineType.EventDeclaration;
                     }
                     else
                     {
@@ -589,7 +583,7 @@ internal static class CodeDetails
                         // depth restarts at zero for the braces that follow.
                         if (isExpressionBodied)
                         {
-                            kind = DeclarationLineParser.IsEventDeclaration(self) ? Copyright_LorriVik_g470.EventDeclaration : Copyright_LorriVik_g470.FieldDeclaration;
+                            kind = DeclarationLineParser.IsEventDeclaration(self) ? LineType.EventDeclaration : LineType.FieldDeclaration;
                             inMethod = true;
                             Curly = 0;
                         }
@@ -597,7 +591,7 @@ internal static class CodeDetails
                         {
                             kind = DeclarationLineParser.GetLineType(self, isMultiLineStatement, DeclarationScope.GetInnermostTypeName());
 
-                            if (kind == Copyright_LorriVik_g470.ShortHandProperty && ConversionController.IsNative)
+                            if (kind == LineType.ShortHandProperty && ConversionController.IsNative)
                             {
                                 // When a short-hand property has neither a private setter nor a
                                 // private getter it is rewritten in place, which may change the
@@ -607,7 +601,7 @@ internal static class CodeDetails
                                 {
                                     StatementRewrites.ConvertEmptyBodyToDeclaration(ref self, ref kind, null);
                                 }
-                                else if (pass == _g1359.Members)
+                                else if (pass == LookupCategory.Members)
                                 {
                                     // Properties are recorded per scope only when a scope exists;
                                     // at file level nothing is stored.
@@ -623,15 +617,15 @@ internal static class CodeDetails
 
                     switch (kind)
                     {
-                        case Copyright_LorriVik_g470.ShortHandProperty:
-                            if (pass == _g1359.Members)
+                        case LineType.ShortHandProperty:
+                            if (pass == LookupCategory.Members)
                             {
                                 SourceDeclarationRegistry.AddShortHandPropertyDeclaration(self, lines, index);
                             }
                             break;
-                        case Copyright_LorriVik_g470.DelegateDeclaration:
+                        case LineType.DelegateDeclaration:
                             var delegateName = DeclarationLineParser.GetMethodName(self);
-                            if (delegateName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                            if (delegateName.Length > 0 && pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 if (DeclarationScope._g1267) { _g1808.RecordTypeName(delegateName); }
 
@@ -640,13 +634,13 @@ internal static class CodeDetails
                                 DeclarationScope.ExitMethod();
                             }
                             break;
-                        case Copyright_LorriVik_g470.AbstractMethodHeader:
-                        case Copyright_LorriVik_g470.MethodHeader:
+                        case LineType.AbstractMethodHeader:
+                        case LineType.MethodHeader:
                             // Headers for which these checks hold are normalised but never enter
                             // method mode and record nothing.
                             if (DeclarationLineParser._g483(self) || DeclarationLineParser.IsRefReturnMember(self))
                             {
-                                if (kind == Copyright_LorriVik_g470.MethodHeader)
+                                if (kind == LineType.MethodHeader)
                                 {
                                     if (isMultiLineStatement)
                                     {
@@ -664,13 +658,13 @@ internal static class CodeDetails
 
                                 // Interface method headers have no body, so method mode is not
                                 // entered for them.
-                                if (kind == Copyright_LorriVik_g470.MethodHeader && !inInterface)
+                                if (kind == LineType.MethodHeader && !inInterface)
                                 {
                                     inMethod = true;
                                     Curly = 0;
                                 }
 
-                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                                if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
                                     var returnDataTypeExpression = DeclarationLineParser.GetMemberName(self);
 
@@ -679,7 +673,7 @@ internal static class CodeDetails
                                         var closingBracket = self.LastIndexOf(']');
                                         if (closingBracket > -1)
                                         {
-                                            var openingBracket = StringFunctions.FindOpeningBracket(self, closingBracket, _g121.Square);
+                                            var openingBracket = StringFunctions.FindOpeningBracket(self, closingBracket, BracketType.Square);
                                             if (openingBracket > -1)
                                             {
                                                 int attribute_start_index, attribute_end_index;
@@ -736,7 +730,7 @@ internal static class CodeDetails
                                         }
                                     }
                                 }
-                                else if (pass == _g1359.Members)
+                                else if (pass == LookupCategory.Members)
                                 {
                                     RecordUsedAliases(self, aliases, fileName);
                                     SourceDeclarationRegistry.AddMethodDeclaration(self, inInterface, interfaceName, lines, index, (APIDeclarationType)kind);
@@ -745,11 +739,11 @@ internal static class CodeDetails
                                 DeclarationScope.ExitMethod();
                             }
                             break;
-                        case Copyright_LorriVik_g470.ClassHeader:
+                        case LineType.ClassHeader:
                             var className = DeclarationLineParser.GetClassName(self);
                             List<string> classGenericParameters; Dictionary<string, List<string>> classGenericConstraints;
                             CSharpConverter.GetGenericParametersAndConstraints(self, out classGenericParameters, out classGenericConstraints);
-                            if (className.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                            if (className.Length > 0 && pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, className, fileName, sourcePath, false);
                                 RecordUsedAliases(self, aliases, fileName);
@@ -757,7 +751,7 @@ internal static class CodeDetails
 
                             // Only types declared inside an enclosing scope are added to the
                             // scoped list.
-                            if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers && DeclarationScope.TypeName.Length > 0)
+                            if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers && DeclarationScope.TypeName.Length > 0)
                             {
                                 AddScopedType(className);
                             }
@@ -770,7 +764,7 @@ internal static class CodeDetails
                             string LHS, RHS;
                             List<BaseTypeEntry> baseTypes;
                             List<string> typeArguments, interfaceNames;
-                            DeclarationLineParser.ParseBaseList(self, _g1538.ClassType, out LHS, out baseTypes, out RHS, out typeArguments, out interfaceNames);
+                            DeclarationLineParser.ParseBaseList(self, TypeKind.ClassType, out LHS, out baseTypes, out RHS, out typeArguments, out interfaceNames);
                             if (className.Length > 0)
                             {
                                 if (interfaceNames != null)
@@ -792,7 +786,7 @@ internal static class CodeDetails
                                     // Each pass handles the base type differently; failures while
                                     // resolving base members are swallowed so one unresolved base
                                     // does not stop the pass.
-                                    if (pass == _g1359.UserBaseClassMembers)
+                                    if (pass == LookupCategory.UserBaseClassMembers)
                                     {
                                         try
                                         {
@@ -802,7 +796,7 @@ internal static class CodeDetails
                                         { 
                                         }
                                     }
-                                    else if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                                    else if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                                     {
                                         try
                                         {
@@ -814,10 +808,10 @@ internal static class CodeDetails
                                         { 
                                         }
                                     }
-                                    else if (pass == _g1359.BaseClasses && LHS.Length > 0)
+                                    else if (pass == LookupCategory.BaseClasses && LHS.Length > 0)
                                     {
                                         var baseClassInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
-                                        if (baseClassInfo != null && baseClassInfo.Kind == _g1538.ClassType)
+                                        if (baseClassInfo != null && baseClassInfo.Kind == TypeKind.ClassType)
                                         {
                                             AssemblyTypeHelper.RegisterMemberVariables(LHS, RHS);
                                             DeclaredClassRecords.RecordBaseClass(DeclarationScope.QualifiedTypeName, LHS);
@@ -826,10 +820,10 @@ internal static class CodeDetails
                                 }
 
                                 var scope = DeclarationScope.QualifiedTypeName;
-                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                                if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
                                     if (DeclarationScope._g1267) 
-                                    { 
+                                    {
                                         _g1808.RecordTypeName(className);
                                     }
                                     var classStartsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
@@ -839,13 +833,13 @@ internal static class CodeDetails
                                     // scope, so repeated passes do not replace it.
                                     if (classInfo == null)
                                     {
-                                        classInfo = new Copyright_LorriVik_g2255(className, scope, _g1538.ClassType, CSharpConverter.GetGenericParameters(self));
+                                        classInfo = new ClassCacheEntry(className, scope, TypeKind.ClassType, CSharpConverter.GetGenericParameters(self));
                                         cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(className, classInfo);
                                     }
 
                                     _g613.AddType(DeclarationScope.NamespaceName, className, "");
                                 }
-                                else if (pass == _g1359.BaseClasses)
+                                else if (pass == LookupCategory.BaseClasses)
                                 {
                                     var derivedClassInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
                                     if (derivedClassInfo != null)
@@ -868,7 +862,7 @@ internal static class CodeDetails
                                             }
                                             derivedClassInfo.BaseClassReference = new BaseTypeEntry(CodeLineHelper.GetUnqualifiedName(LHS), LHS, RHSFullyQualified, RHS);
                                             if (DeclarationScope._g1267) 
-                                            { 
+                                            {
                                                 _g1808.RecordTypeName(LHS);
                                                 if (baseTypes != null)
                                                     foreach (var baseType in baseTypes)
@@ -879,7 +873,7 @@ internal static class CodeDetails
                                         }
                                     }
                                 }
-                                else if (pass == _g1359.Members)
+                                else if (pass == LookupCategory.Members)
                                 {
                                     var isStaticClass = StringFunctions.IndexOfUnqualified(self, CSharpKeywords.Static, 0, false, true, false) > -1;
                                     // Static classes get no "this" or "base" entries because they
@@ -897,16 +891,16 @@ internal static class CodeDetails
                             }
                             break;
 
-                        case Copyright_LorriVik_g470.StructureHeader:
+                        case LineType.StructureHeader:
                             var structName = DeclarationLineParser.GetStructName(self);
                             if (structName.Length > 0)
                             {
                                 List<string> structGenericParameters; Dictionary<string, List<string>> structGenericConstraints;
                                 CSharpConverter.GetGenericParametersAndConstraints(self, out structGenericParameters, out structGenericConstraints);
-                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                                if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
                                     if (DeclarationScope._g1267) 
-                                    { 
+                                    {
                                         _g1808.RecordTypeName(structName);
                                     }
                                     CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, structName, fileName, sourcePath, false);
@@ -916,7 +910,7 @@ internal static class CodeDetails
                                     var structInfo = cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(qualifiedStructName);
                                     if (structInfo == null)
                                     {
-                                        structInfo = new Copyright_LorriVik_g2255(structName, qualifiedStructName, _g1538.StructType, CSharpConverter.GetGenericParameters(self));
+                                        structInfo = new ClassCacheEntry(structName, qualifiedStructName, TypeKind.StructType, CSharpConverter.GetGenericParameters(self));
                                         cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(structName, structInfo);
                                     }
 
@@ -930,14 +924,14 @@ internal static class CodeDetails
                                 // tracker.
                                 typeStack.Push(new TypeBraceInfo());
                                 DeclarationScope.EnterType(structName, structGenericParameters, structGenericConstraints);
-                                if (pass == _g1359.Members)
+                                if (pass == LookupCategory.Members)
                                 {
                                     SourceDeclarationRegistry.AddVariable("this", true, true, structName, structName, false, 0, false, false, false, "", "", false, false, false, false, false, false, structName);
                                 }
                             }
 
                             break;
-                        case Copyright_LorriVik_g470.InterfaceHeader:
+                        case LineType.InterfaceHeader:
                             inInterface = true;
 
                             bool interfaceFlag;
@@ -949,10 +943,10 @@ internal static class CodeDetails
 
                                 List<string> interfaceGenericParameters; Dictionary<string, List<string>> interfaceGenericConstraints;
                                 CSharpConverter.GetGenericParametersAndConstraints(self, out interfaceGenericParameters, out interfaceGenericConstraints);
-                                if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                                if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
                                     if (DeclarationScope._g1267) 
-                                    { 
+                                    {
                                         _g1808.RecordTypeName(interfaceName);
                                     }
                                     interfaceKey = "";
@@ -962,17 +956,17 @@ internal static class CodeDetails
                                 }
                                 DeclarationScope.EnterType(interfaceName, interfaceGenericParameters, interfaceGenericConstraints);
 
-                                if (pass == _g1359.UserBaseClassMembers || pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers || pass == _g1359.BaseClasses)
+                                if (pass == LookupCategory.UserBaseClassMembers || pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers || pass == LookupCategory.BaseClasses)
                                 {
                                     string interfaceBaseName, interfaceBaseExpression;
                                     List<BaseTypeEntry> interfaceBaseTypes;
                                     List<string> interfaceTypeArguments, interfaceInterfaces;
-                                    DeclarationLineParser.ParseBaseList(self, _g1538.InterfaceType, out interfaceBaseName, out interfaceBaseTypes, out interfaceBaseExpression, out interfaceTypeArguments, out interfaceInterfaces);
+                                    DeclarationLineParser.ParseBaseList(self, TypeKind.InterfaceType, out interfaceBaseName, out interfaceBaseTypes, out interfaceBaseExpression, out interfaceTypeArguments, out interfaceInterfaces);
                                     if (interfaceBaseTypes != null)
                                     {
                                         foreach (var baseInterface in interfaceBaseTypes)
                                         {
-                                            if (pass == _g1359.UserBaseClassMembers)
+                                            if (pass == LookupCategory.UserBaseClassMembers)
                                             {
                                                 try
                                                 {
@@ -982,7 +976,7 @@ internal static class CodeDetails
                                                 {
                                                 }
                                             }
-                                            else if (pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                                            else if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                                             {
                                                 try
                                                 {
@@ -992,7 +986,7 @@ internal static class CodeDetails
                                                 { 
                                                 }
                                             }
-                                            else if (pass == _g1359.BaseClasses)
+                                            else if (pass == LookupCategory.BaseClasses)
                                             {
                                                 var baseInterfaceCopy = new BaseTypeEntry(baseInterface.UnqualifiedName, baseInterface.WrittenName, baseInterface.QualifiedName, baseInterface.TypeArguments);
                                                 var interfaceInfo = cs2cpp_ClassesStructsInterfaces.CurrentClassType;
@@ -1001,7 +995,7 @@ internal static class CodeDetails
                                                     interfaceInfo.BaseInterfaces.Add(baseInterfaceCopy);
                                                 }
                                                 if (DeclarationScope._g1267) 
-                                                { 
+                                                {
                                                     _g1808.RecordTypeName(baseInterface.UnqualifiedName);
                                                 }
                                             }
@@ -1010,14 +1004,14 @@ internal static class CodeDetails
                                 }
                             }
                             break;
-                        case Copyright_LorriVik_g470.EnumHeader:
+                        case LineType.EnumHeader:
                             inEnum = true;
                             enumName = DeclarationLineParser.GetEnumName(self);
-                            if (enumName.Length > 0 && pass == _g1359.TypesIndexersAndAssemblyBaseClassMembers)
+                            if (enumName.Length > 0 && pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                             {
                                 if (DeclarationScope._g1267) { _g1808.RecordTypeName(enumName); }
                                 var colonIndex = self.IndexOf(':');
-                                _g1679 enumType;
+                                PrimitiveTypeCode enumType;
                                 // Without an explicit base after ':' the enum's underlying type
                                 // defaults to int, matching C#.
                                 if (colonIndex > -1)
@@ -1026,7 +1020,7 @@ internal static class CodeDetails
                                 }
                                 else
                                 {
-                                    enumType = _g1679.Int;
+                                    enumType = PrimitiveTypeCode.Int;
                                 }
 
                                 // Enums with the listed modifier, or declared inside a type
@@ -1052,7 +1046,7 @@ internal static class CodeDetails
                                 {
                                     qualified_Type = enumName;
                                 }
-                                var enumInfo = new Copyright_LorriVik_g2255(enumName, qualified_Type, _g1538.EnumType, null);
+                                var enumInfo = new ClassCacheEntry(enumName, qualified_Type, TypeKind.EnumType, null);
                                 cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(enumName, enumInfo);
 
                                 if (DeclarationScope.TypeName.Length > 0) { AddScopedType(enumName); }
@@ -1061,16 +1055,16 @@ internal static class CodeDetails
                                 CS_ToCPPConverter.CppConversionHelper.AddUserType(DeclarationScope.NamespaceName, DeclarationScope.TypeName, enumName, fileName, sourcePath, true);
                             }
                             break;
-                        case Copyright_LorriVik_g470.EventDeclaration:
-                        case Copyright_LorriVik_g470.ExplicitEventHeader:
+                        case LineType.EventDeclaration:
+                        case LineType.ExplicitEventHeader:
                             // An explicit event with accessors has a body, so method mode is
                             // entered to skip its accessor lines.
-                            if (kind == Copyright_LorriVik_g470.ExplicitEventHeader)
+                            if (kind == LineType.ExplicitEventHeader)
                             {
                                 inMethod = true;
                                 Curly = 0;
                             }
-                            if (pass == _g1359.Members)
+                            if (pass == LookupCategory.Members)
                             {
                                 string eventName, eventType;
                                 DeclarationLineParser.ParseEventDeclaration(self, out eventName, out eventType);
@@ -1086,29 +1080,29 @@ internal static class CodeDetails
                             }
 
                             break;
-                        case Copyright_LorriVik_g470.FieldDeclaration:
-                            if (pass == _g1359.Members)
+                        case LineType.FieldDeclaration:
+                            if (pass == LookupCategory.Members)
                             {
                                 RecordUsedAliases(self, aliases, fileName);
                                 string fieldInfo;
                                 DeclarationConverter.ConvertFieldDeclaration(ref self, DeclarationScope.GetInnermostTypeName(), true, false, false, out fieldInfo);
                             }
                             break;
-                        case Copyright_LorriVik_g470.UsingStatement:
+                        case LineType.UsingStatement:
                             bool usingFlag1, usingFlag2;
                             string usingText1, usingText2;
                             DeclarationConverter.ConvertUsingDirective(ref self, imports, aliases, out usingText1, out usingFlag1);
                             break;
-                        case Copyright_LorriVik_g470.NamespaceStatement:
+                        case LineType.NamespaceStatement:
                             var namespaceName = DeclarationLineParser.GetNamespaceName(self);
                             DeclarationScope.EnterNamespace(namespaceName);
                             namespaceStack.Push(new NamespaceBraceInfo());
                             break;
-                        case Copyright_LorriVik_g470.Other:
-                            if (pass == _g1359.Members && ConversionController.IsNative && StringFunctions.StartsWithText(self.TrimStart(), CSharpKeywords.Lock, false, true))
+                        case LineType.Other:
+                            if (pass == LookupCategory.Members && ConversionController.IsNative && StringFunctions.StartsWithText(self.TrimStart(), CSharpKeywords.Lock, false, true))
                             {
                                 var openParen = self.IndexOf('(');
-                                var closeParen = StringFunctions.FindClosingBracket(self, openParen, _g121.Round);
+                                var closeParen = StringFunctions.FindClosingBracket(self, openParen, BracketType.Round);
                                 if (closeParen > -1)
                                 {
                                     var RHS3 = StringFunctions.GetBracketContents(self, openParen, closeParen).Trim();

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _g1381 = BracketType;
-using _g1 = CodeLanguage;
 
 internal static class CodeLineHelper {
     /// <summary>
@@ -103,7 +101,7 @@ internal static class CodeLineHelper {
         // rewritten in turn. The rewritten text holds no ',' inside the brackets, so it isn't
         // split again.
         while ((openIndex = StringFunctions.IndexOfOutsideLiterals(line, '[', openIndex + 1)) > -1) {
-            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Square);
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Square);
             int commaIndex = OrdinalStringExtensions.IndexOfChar(line, ',', openIndex);
             // The comma has to lie inside this bracket pair; a comma after the ']' belongs to
             // something else, as in f(x[0], y).
@@ -155,7 +153,7 @@ internal static class CodeLineHelper {
             if (typeParameters[typeParameters.Length - 1] != '>') { // A conversion operator was used, so don't extract what was in the angle brackets.
                 return "";
             }
-            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Angle).Trim(); // Go from <String> to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, BracketType.Angle).Trim(); // Go from <String> to String.
             if (contents.Length > 0) {
                 string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 // Only one or two parameters are handled; with three or more the method returns
@@ -171,7 +169,7 @@ internal static class CodeLineHelper {
             if (typeParameters[typeParameters.Length - 1] != ')') { // A conversion operator was used, so don't extract what was in the brackets.
                 return "";
             }
-            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Round).Trim(); // Go from (Of String) to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, BracketType.Round).Trim(); // Go from (Of String) to String.
             if (contents.Length > 0) {
                 string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 if (parts.Length == 1) {
@@ -198,7 +196,7 @@ internal static class CodeLineHelper {
             if (typeParameters[typeParameters.Length - 1] != '>') { // A conversion operator was used, so don't extract what was in the angle brackets.
                 return "";
             }
-            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Angle).Trim(); // Go from <String> to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, BracketType.Angle).Trim(); // Go from <String> to String.
             if (contents.Length > 0) {
                 string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 return parts[0].Trim();
@@ -207,7 +205,7 @@ internal static class CodeLineHelper {
             if (typeParameters[typeParameters.Length - 1] != ')') { // A conversion operator was used, so don't extract what was in the brackets.
                 return "";
             }
-            string contents = StringFunctions.GetBracketContents(typeParameters, 0, _g1381.Round).Trim(); // Go from (Of String) to String.
+            string contents = StringFunctions.GetBracketContents(typeParameters, 0, BracketType.Round).Trim(); // Go from (Of String) to String.
             if (contents.Length > 0) {
                 string[] parts = StringFunctions.SplitOutsideNesting(contents, ',');
                 // In the VB form the first part starts with "Of "; if it doesn't, the method
@@ -281,7 +279,7 @@ internal static class CodeLineHelper {
         // The array suffix is removed first, so that the '>' found next belongs to the type
         // arguments: "List<int>[]" gives suffix "[]" and then "List<int>".
         if (typeName.Length > 0 && typeName[typeName.Length - 1] == ']') {
-            int openIndex = StringFunctions.FindStartOfBracketChain(typeName, typeName.Length - 1, _g1381.Square);
+            int openIndex = StringFunctions.FindStartOfBracketChain(typeName, typeName.Length - 1, BracketType.Square);
             if (openIndex > -1) {
                 suffix = typeName.Substring(openIndex);
                 withoutSuffix = typeName.Substring(0, openIndex).TrimEnd();
@@ -294,7 +292,7 @@ internal static class CodeLineHelper {
         int closeIndex = OrdinalStringExtensions.LastIndexOfChar(withoutSuffix, '>');
         // A '>' after '-' is the "->" operator and not the end of type arguments.
         if (closeIndex > 0 && withoutSuffix[closeIndex - 1] != '-') {
-            int openIndex = StringFunctions.FindOpeningBracket(withoutSuffix, closeIndex, _g1381.Angle);
+            int openIndex = StringFunctions.FindOpeningBracket(withoutSuffix, closeIndex, BracketType.Angle);
             if (openIndex > -1) {
                 typeParameters = withoutSuffix.Substring(openIndex);
                 name = withoutSuffix.Substring(0, openIndex).TrimEnd();
@@ -317,13 +315,13 @@ internal static class CodeLineHelper {
         // Only a trailing ')' can close "(Of ...)"; any other ending means there are no type
         // parameters.
         if (typeName.Length > 0 && typeName[typeName.Length - 1] == ')') {
-            int openIndex = StringFunctions.FindStartOfBracketChain(typeName, typeName.Length - 1, _g1381.Round);
+            int openIndex = StringFunctions.FindStartOfBracketChain(typeName, typeName.Length - 1, BracketType.Round);
             if (openIndex > -1) {
                 name = typeName.Substring(0, openIndex).TrimEnd();
                 // For "Dictionary(Of String, int)" the name is "Dictionary" and typeParameters is
                 // "(Of String, int)"; a following "()" array suffix goes into suffix.
                 if (OrdinalStringExtensions.StartsWithOrdinal(typeName.Substring(openIndex), "(Of ")) {
-                    int closeIndex = StringFunctions.FindClosingBracket(typeName, openIndex, _g1381.Round);
+                    int closeIndex = StringFunctions.FindClosingBracket(typeName, openIndex, BracketType.Round);
                     typeParameters = typeName.Substring(openIndex, 1 + closeIndex - openIndex);
                     if (closeIndex < typeName.Length - 1) {
                         suffix = typeName.Substring(closeIndex + 1).TrimStart();
@@ -341,7 +339,7 @@ internal static class CodeLineHelper {
     }
 
     // Finds the closing bracket of up to the specified number of adjacent bracket groups (e.g. "[1][2]").
-    internal static int FindClosingBrackets(string text, int openIndex, _g1381 bracketType, int count, out int groupsFound) {
+    internal static int FindClosingBrackets(string text, int openIndex, BracketType bracketType, int count, out int groupsFound) {
         // groupsFound stays -1 only when openIndex is -1; otherwise it is the number of groups
         // that were matched, from 1 to count.
         groupsFound = -1;
@@ -352,8 +350,8 @@ internal static class CodeLineHelper {
         // following group is matched and the first group's closing bracket is returned.
         char openBracket = '\0';
         switch (bracketType) {
-            case _g1381.Round: openBracket = '('; break;
-            case _g1381.Square: openBracket = '['; break;
+            case BracketType.Round: openBracket = '('; break;
+            case BracketType.Square: openBracket = '['; break;
         }
         int groupStart = openIndex;
         for (int group = 1; group <= count; group++) {
@@ -403,7 +401,7 @@ internal static class CodeLineHelper {
                     // This also covers "} while (", which the exact-match switch above doesn't
                     // catch.
                     if (!OrdinalStringExtensions.EndsWithOrdinal(before, "while")) {
-                        if (CSharpSource.SourceCodeType == _g1.CSharpCode) {
+                        if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode) {
                             switch (before) {
                                 case "using": case "foreach": case "lock": case "fixed": case "yield": case "yield return":
                                     continue;
@@ -416,11 +414,11 @@ internal static class CodeLineHelper {
                                 StringFunctions.EndsWithText(before, " by", false, true)) {
                                 continue;
                             }
-                        } else if (CSharpSource.SourceCodeType == _g1.CPlusCode) {
+                        } else if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode) {
                             if (before == "for each" || OrdinalStringExtensions.EndsWithOrdinal(before, " in")) {
                                 continue;
                             }
-                        } else if (CSharpSource.SourceCodeType == _g1.JavaCode && (before == "try" || StringFunctions.EndsWithText(before, " instanceof", false, true))) {
+                        } else if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode && (before == "try" || StringFunctions.EndsWithText(before, " instanceof", false, true))) {
                             continue;
                         }
                         // The line gets one character shorter, but index already points past the
@@ -436,7 +434,7 @@ internal static class CodeLineHelper {
     // For example, "(int)x" becomes "x".
     internal static string RemoveLeadingCast(string token) {
         if (token.Length > 0 && token[0] == '(') {
-            int closeIndex = StringFunctions.FindClosingBracket(token, 0, _g1381.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(token, 0, BracketType.Round);
             // A '(' group that takes up the whole token, like "(x + y)", is kept; only a group
             // with text after it is removed.
             if (closeIndex > -1 && closeIndex != token.Length - 1 && closeIndex + 1 < token.Length) {
@@ -483,7 +481,7 @@ internal static class CodeLineHelper {
         }
         try {
             // VB uses "(Of T)" and the other languages use "<T>".
-            if (CSharpSource.TargetCodeType == _g1.VBCode) {
+            if (CSharpSource.TargetCodeType == CodeLanguage.VBCode) {
                 SplitOfTypeParameters(typeParameter, out name, out typeParameters, out suffix);
             } else {
                 SplitAngleTypeParameters(typeParameter, out name, out typeParameters, out suffix);
@@ -529,9 +527,9 @@ internal static class CodeLineHelper {
     internal static void SplitBracedList(ref string line, List<string> lines, ref int lineIndex) {
         int openIndex = StringFunctions.IndexOfOutsideLiterals(line, '{', 0);
         if (openIndex > -1) {
-            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Curly);
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Curly);
             if (closeIndex > -1) {
-                string contents = StringFunctions.GetBracketContents(line, openIndex, _g1381.Curly).Trim();
+                string contents = StringFunctions.GetBracketContents(line, openIndex, BracketType.Curly).Trim();
                 string[] items = StringFunctions.SplitOutsideNesting(contents, ',');
                 if (items.Length > 1) {
                     // The list is split only when its first item begins with one of the two
@@ -562,7 +560,7 @@ internal static class CodeLineHelper {
 
     // Finds the closing bracket for the bracket at openIndex in the specified line when it is on one of the following lines.
     // Returns the index of that line and the offset of the bracket within it.
-    internal static bool FindClosingBracketOnLaterLines(string line, List<string> lines, int lineIndex, int openIndex, _g1381 bracketType,
+    internal static bool FindClosingBracketOnLaterLines(string line, List<string> lines, int lineIndex, int openIndex, BracketType bracketType,
         out int closingLine, out int closingOffset) {
         // Lines are joined with no separator, so openIndex still points to the bracket in the
         // first line and every offset is an offset in the joined text.
@@ -598,12 +596,12 @@ internal static class CodeLineHelper {
             }
             // Lines that begin with the comment marker of the current language are skipped.
             if (line.Length != 0 && !OrdinalStringExtensions.StartsWithOrdinal(line, CSharpSource.CommentPrefix)) {
-                if (CSharpSource.SourceCodeType == _g1.CSharpCode || CSharpSource.SourceCodeType == _g1.CPlusCode) {
+                if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode || CSharpSource.SourceCodeType == CodeLanguage.CPlusCode) {
                     if (matchWhole || matchStart) {
                         // Skip a leading attribute.
                         if (OrdinalStringExtensions.StartsWithChar(line, '[') && !OrdinalStringExtensions.StartsWithChar(text, '[')) {
                             int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
-                            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Square);
+                            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Square);
                             if (closeIndex > -1) {
                                 if (closeIndex == line.Length - 1) {
                                     continue;
@@ -623,11 +621,11 @@ internal static class CodeLineHelper {
                 } else if (matchStart) {
                     // In languages other than VB the comparison is case-sensitive, since the last
                     // argument is true only there.
-                    if (StringFunctions.StartsWithText(line, text, false, CSharpSource.SourceCodeType != _g1.VBCode)) {
+                    if (StringFunctions.StartsWithText(line, text, false, CSharpSource.SourceCodeType != CodeLanguage.VBCode)) {
                         foundIndex = index;
                         return true;
                     }
-                } else if (StringFunctions.IndexOfOutsideLiterals(line, text, 0, false, CSharpSource.SourceCodeType != _g1.VBCode) > -1) {
+                } else if (StringFunctions.IndexOfOutsideLiterals(line, text, 0, false, CSharpSource.SourceCodeType != CodeLanguage.VBCode) > -1) {
                     foundIndex = index;
                     return true;
                 }
@@ -678,7 +676,7 @@ internal static class CodeLineHelper {
         else if (StringFunctions.StartsWithText(trimmed, "else", false, true)) isControlStatement = true;
         else if (StringFunctions.StartsWithText(trimmed, "for", false, true)) isControlStatement = true;
         else if (StringFunctions.StartsWithText(trimmed, "while", false, true)) isControlStatement = true;
-        else if (CSharpSource.TargetCodeType == _g1.CSharpCode && StringFunctions.StartsWithText(trimmed, "foreach", false, true)) isControlStatement = true;
+        else if (CSharpSource.TargetCodeType == CodeLanguage.CSharpCode && StringFunctions.StartsWithText(trimmed, "foreach", false, true)) isControlStatement = true;
         else isControlStatement = false;
         if (isControlStatement) {
             int index = FindNextCodeLine(lines, lineIndex + 1);
@@ -727,12 +725,12 @@ internal static class CodeLineHelper {
         // A trailing argument list or type-argument list is removed before the last '.' is looked
         // for; otherwise a '.' inside the arguments would be used.
         if (OrdinalStringExtensions.EndsWithChar(name, ')')) {
-            int openIndex = StringFunctions.FindOpeningBracket(name, name.Length - 1, _g1381.Round);
+            int openIndex = StringFunctions.FindOpeningBracket(name, name.Length - 1, BracketType.Round);
             if (openIndex > -1) {
                 name = name.Substring(0, openIndex).TrimEnd();
             }
         } else if (OrdinalStringExtensions.EndsWithChar(name, '>')) {
-            int openIndex = StringFunctions.FindOpeningBracket(name, name.Length - 1, _g1381.Angle);
+            int openIndex = StringFunctions.FindOpeningBracket(name, name.Length - 1, BracketType.Angle);
             if (openIndex > -1) {
                 name = name.Substring(0, openIndex).TrimEnd();
             }
@@ -785,7 +783,7 @@ internal static class CodeLineHelper {
         // order keeps closeIndex valid, because "(Of " is longer than "<". The result is
         // "List<String>".
         while ((index = StringFunctions.IndexOfOutsideLiterals(result, "(Of ", index + 1, false, true)) > -1) {
-            int closeIndex = StringFunctions.FindClosingBracket(result, index, _g1381.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(result, index, BracketType.Round);
             if (closeIndex > -1) {
                 StringFunctions.ReplaceRange(ref result, closeIndex, 1, ">");
                 StringFunctions.ReplaceRange(ref result, index, "(Of ".Length, "<");
@@ -821,7 +819,7 @@ internal static class CodeLineHelper {
     internal static void SplitComment(ref string line, out string comment) {
         comment = "";
         // In VB a comment can also start with " REM "; this is checked before the usual marker.
-        if (CSharpSource.SourceCodeType == _g1.VBCode && CSharpSource.CommentPrefix == "'") {
+        if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && CSharpSource.CommentPrefix == "'") {
             // Find the start of the comment, but only if it's not in a string.
             int remIndex = -1;
             while ((remIndex = StringFunctions.IndexOfUnqualified(line, " REM ", remIndex + 1, false, false)) > -1) {
@@ -838,7 +836,7 @@ internal static class CodeLineHelper {
             return;
         }
         // In C++ a line that is entirely a comment is left unsplit, and comment stays "".
-        if (CSharpSource.SourceCodeType == _g1.CPlusCode && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpSource.CommentPrefix)) { // The whole line is a comment.
+        if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpSource.CommentPrefix)) { // The whole line is a comment.
             return;
         }
         int commentIndex = -1;
@@ -871,7 +869,7 @@ internal static class CodeLineHelper {
         // depth counts nested #if blocks; only an #else or #elif at depth 0 belongs to the block
         // being checked.
         int depth = 0;
-        if (CSharpSource.TargetCodeType == _g1.VBCode) {
+        if (CSharpSource.TargetCodeType == CodeLanguage.VBCode) {
             for (int index = startIndex; index <= lines.Count - 1; index++) { // Look for #else/#endif/#elif lines.
                 string trimmed = lines[index].Trim();
                 if (OrdinalStringExtensions.StartsWithChar(trimmed, '#')) {
@@ -920,7 +918,7 @@ internal static class CodeLineHelper {
         elseIndex = -1;
         elifIndex = -1;
         int depth = 0;
-        if (CSharpSource.TargetCodeType == _g1.VBCode) {
+        if (CSharpSource.TargetCodeType == CodeLanguage.VBCode) {
             for (int index = startIndex; index <= lines.Count - 1; index++) { // Look for #else/#endif/#elif lines.
                 string trimmed = lines[index].Trim();
                 if (OrdinalStringExtensions.StartsWithChar(trimmed, '#')) {
@@ -1000,7 +998,7 @@ internal static class CodeLineHelper {
                     found = true;
                     break;
                 } else if (skipElseBlocks) {
-                    if (CSharpSource.TargetCodeType == _g1.VBCode) {
+                    if (CSharpSource.TargetCodeType == CodeLanguage.VBCode) {
                         if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#Else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#elif")) {
                             int depth = 0;
                             // The search goes on to the matching #endif, and the outer loop then
@@ -1051,7 +1049,7 @@ internal static class CodeLineHelper {
                     found = true;
                     break;
                 } else if (skipElseBlocks) {
-                    if (CSharpSource.TargetCodeType == _g1.VBCode) {
+                    if (CSharpSource.TargetCodeType == CodeLanguage.VBCode) {
                         if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#Else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#else") || OrdinalStringExtensions.StartsWithOrdinal(trimmed, "#elif")) {
                             int depth = 0;
                             while (index + 1 <= lines.Count - 1) {
@@ -1099,7 +1097,7 @@ internal static class CodeLineHelper {
             if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.CommentPrefix) && lines[index] != "ignore") {
                 // A line that ends a block comment hides where the comment began, so the search
                 // gives up.
-                if (CSharpSource.SourceCodeType != _g1.VBCode && OrdinalStringExtensions.EndsWithOrdinal(trimmed, "*/")) { // We can't know what a prior line is.
+                if (CSharpSource.SourceCodeType != CodeLanguage.VBCode && OrdinalStringExtensions.EndsWithOrdinal(trimmed, "*/")) { // We can't know what a prior line is.
                     return -1;
                 }
                 found = true;
@@ -1119,7 +1117,7 @@ internal static class CodeLineHelper {
         for (; index > -1; index--) {
             string trimmed = lines[index].Trim();
             if (trimmed.Length > 0 && !OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpSource.CommentPrefix) && lines[index] != "ignore") {
-                if (CSharpSource.SourceCodeType != _g1.VBCode && OrdinalStringExtensions.EndsWithOrdinal(trimmed, "*/")) { // We can't know what a prior line is.
+                if (CSharpSource.SourceCodeType != CodeLanguage.VBCode && OrdinalStringExtensions.EndsWithOrdinal(trimmed, "*/")) { // We can't know what a prior line is.
                     return -1;
                 }
                 if (trimmed[0] != '#') { // Found a non-comment line.
@@ -1154,7 +1152,7 @@ internal static class CodeLineHelper {
     internal static bool ParenthesizeBeforeMemberAccess(ref string line, ref int start, ref int openIndex, out int groupStart, out int groupEnd) {
         groupStart = -1;
         groupEnd = -1;
-        int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
+        int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Round);
         // A group at the end of the line can't be followed by a member access.
         if (closeIndex == -1 || closeIndex == line.Length - 1) {
             return false;
@@ -1320,7 +1318,7 @@ internal static class CodeLineHelper {
                 // which is the character being examined.
                 position = OrdinalStringExtensions.LastIndexOfChar(text, ch, position - 1);
                 if (ch == ')') {
-                    position = StringFunctions.FindOpeningBracket(text, position, _g1381.Round);
+                    position = StringFunctions.FindOpeningBracket(text, position, BracketType.Round);
                     if (position == -1) {
                         return "";
                     }
@@ -1328,7 +1326,7 @@ internal static class CodeLineHelper {
                     // test below can tell "T x" from "a.b".
                     previous = '(';
                 } else if (ch == ']') {
-                    position = StringFunctions.FindStartOfBracketChain(text, position, _g1381.Square);
+                    position = StringFunctions.FindStartOfBracketChain(text, position, BracketType.Square);
                     if (position == -1) {
                         return "";
                     }
@@ -1495,7 +1493,7 @@ internal static class CodeLineHelper {
                 position = OrdinalStringExtensions.IndexOfChar(text, ch, position + 1);
                 int closeIndex;
                 if (ch == '(') {
-                    position = StringFunctions.FindClosingBracket(text, position, _g1381.Round);
+                    position = StringFunctions.FindClosingBracket(text, position, BracketType.Round);
                     if (position == -1) {
                         return "";
                     }
@@ -1509,7 +1507,7 @@ internal static class CodeLineHelper {
                         }
                     }
                 } else if (ch == '[') {
-                    position = StringFunctions.FindEndOfBracketChain(text, position, _g1381.Square);
+                    position = StringFunctions.FindEndOfBracketChain(text, position, BracketType.Square);
                     if (position == -1) {
                         return "";
                     }
@@ -1808,7 +1806,7 @@ internal static class CodeLineHelper {
         // Two keyword prefixes and C++ "delete" are excluded.
         if (StringFunctions.StartsWithText(line, CSharpKeywords.Return, false, false) || StringFunctions.StartsWithText(line, CSharpKeywords.Throw, false, false) ||
                 OrdinalStringExtensions.StartsWithOrdinal(line, CSharpKeywords.Break + " ") || OrdinalStringExtensions.StartsWithOrdinal(line, CSharpKeywords.Continue + " ") ||
-                CSharpSource.TargetCodeType == _g1.CPlusCode && StringFunctions.StartsWithText(line.Trim(), "delete ", false, true)) {
+                CSharpSource.TargetCodeType == CodeLanguage.CPlusCode && StringFunctions.StartsWithText(line.Trim(), "delete ", false, true)) {
             return false;
         }
         // Type arguments are removed first, so "List<int> x" is seen as "List x".
@@ -1825,7 +1823,7 @@ internal static class CodeLineHelper {
         // Remove the "= 9;" if it's there.
         int equalsIndex = StringFunctions.IndexOfOutsideLiterals(line, '=', 0);
         // An '=' inside parentheses isn't the initializer.
-        if (equalsIndex > -1 && !StringFunctions.IsInsideBrackets(line, equalsIndex, _g1381.Round)) {
+        if (equalsIndex > -1 && !StringFunctions.IsInsideBrackets(line, equalsIndex, BracketType.Round)) {
             line = line.Substring(0, equalsIndex).TrimEnd();
         }
         // Now determine the first token in the expression.
@@ -1833,7 +1831,7 @@ internal static class CodeLineHelper {
         string arraySuffix;
         // A trailing "[...]" is moved onto the type, so "int x[10]" is checked as "int[10] x".
         if (OrdinalStringExtensions.EndsWithChar(line, ']')) {
-            int suffixIndex = StringFunctions.FindStartOfBracketChain(line, line.Length - 1, _g1381.Square);
+            int suffixIndex = StringFunctions.FindStartOfBracketChain(line, line.Length - 1, BracketType.Square);
             hasArraySuffix = true;
             arraySuffix = line.Substring(suffixIndex).Trim();
             line = line.Substring(0, suffixIndex).TrimEnd();
@@ -1853,7 +1851,7 @@ internal static class CodeLineHelper {
             spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', 0);
         } else if (StringFunctions.NextNonWhitespaceChar(line, firstWord.Length) == '[') {
             int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
-            int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
+            int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, BracketType.Square);
             if (closeIndex > -1) {
                 typeName = line.Substring(0, 1 + closeIndex);
                 spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', closeIndex);
@@ -1931,7 +1929,7 @@ internal static class CodeLineHelper {
             if (line.TrimEnd(';') == GetRightOperand(line, -1)) {
                 return false; // It's just a number followed by a semi-colon, like "380;".
             }
-            if (CSharpSource.TargetCodeType != _g1.VBCode && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Static + " ")) {
+            if (CSharpSource.TargetCodeType != CodeLanguage.VBCode && OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Static + " ")) {
                 line = line.Substring(CSharpKeywords.Static.Length).TrimStart();
             }
             if (StringFunctions.StartsWithText(line, CSharpKeywords.Const, false, true)) {
@@ -1951,7 +1949,7 @@ internal static class CodeLineHelper {
             StringFunctions.ReplaceUnqualified(ref line, "volatile ", "", false, false, true);
             StringFunctions.ReplaceUnqualified(ref line, "extern ", "", false, false, true);
             StringFunctions.ReplaceUnqualified(ref line, "constexpr ", "", false, false, true);
-            if (CSharpSource.TargetCodeType == _g1.VBCode) {
+            if (CSharpSource.TargetCodeType == CodeLanguage.VBCode) {
                 StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " ", "", false, false, true);
             }
             string firstWord = StringFunctions.FirstQualifiedIdentifier(line);
@@ -1962,7 +1960,7 @@ internal static class CodeLineHelper {
             int spaceIndex;
             if (StringFunctions.NextNonWhitespaceChar(line, firstWord.Length) == '[' || OrdinalStringExtensions.StartsWithOrdinal(line.Substring(firstWord.Length).Replace(" ", ""), "^[") || OrdinalStringExtensions.StartsWithOrdinal(line.Substring(firstWord.Length).Replace(" ", ""), "*[")) {
                 int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
-                int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
+                int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, BracketType.Square);
                 if (closeIndex > -1) {
                     char next = StringFunctions.NextNonWhitespaceChar(line, closeIndex + 1);
                     if (!StringFunctions.IsIdentifierStartChar(next)) { // It's an array type, but not a variable.
@@ -2002,7 +2000,7 @@ internal static class CodeLineHelper {
             }
             char afterName = StringFunctions.NextNonWhitespaceChar(variablePart, name.Length);
             // VB has no ';', so there the name may end the line.
-            if (afterName == '=' || CSharpSource.TargetCodeType != _g1.VBCode && afterName == ';' || CSharpSource.TargetCodeType == _g1.VBCode && afterName == '\0' || afterName == ',' ||
+            if (afterName == '=' || CSharpSource.TargetCodeType != CodeLanguage.VBCode && afterName == ';' || CSharpSource.TargetCodeType == CodeLanguage.VBCode && afterName == '\0' || afterName == ',' ||
                     afterName == '(' || afterName == '[') {
                 return true;
             } else {
@@ -2017,7 +2015,7 @@ internal static class CodeLineHelper {
         line = line.Trim();
         if (StringFunctions.StartsWithText(line, "goto", false, true) || StringFunctions.StartsWithText(line, CSharpKeywords.Throw, false, true) ||
                 StringFunctions.StartsWithText(line, CSharpKeywords.Return, false, false) || StringFunctions.StartsWithText(line, "yield", false, true) ||
-                CSharpSource.TargetCodeType == _g1.CPlusCode && StringFunctions.StartsWithText(line, "delete ", false, true)) {
+                CSharpSource.TargetCodeType == CodeLanguage.CPlusCode && StringFunctions.StartsWithText(line, "delete ", false, true)) {
             return false;
         }
         RemoveTypeArguments(ref line);
@@ -2032,7 +2030,7 @@ internal static class CodeLineHelper {
         string firstWord = StringFunctions.FirstQualifiedIdentifier(line);
         if (StringFunctions.NextNonWhitespaceChar(line, firstWord.Length) == '[') {
             int openIndex = OrdinalStringExtensions.IndexOfChar(line, '[');
-            int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, _g1381.Square);
+            int closeIndex = StringFunctions.FindEndOfBracketChain(line, openIndex, BracketType.Square);
             if (closeIndex > -1) {
                 typeName = line.Substring(0, 1 + closeIndex);
                 spaceIndex = StringFunctions.IndexOfOutsideLiterals(line, ' ', closeIndex);
@@ -2082,7 +2080,7 @@ internal static class CodeLineHelper {
                 // A space is added when the type arguments are glued to the following text, so
                 // "Vector<T>x" becomes "Vector x"; in C++ "->" and "::" stay attached.
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') { // Ensures "Vector2<float>::X" works.
-                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != CodeLanguage.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
@@ -2103,7 +2101,7 @@ internal static class CodeLineHelper {
             int closeIndex = StringFunctions.FindGenericClose(line, openIndex);
             if (closeIndex > -1) {
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') { // Ensures "Vector2<float>::X" works.
-                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != CodeLanguage.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
@@ -2120,10 +2118,10 @@ internal static class CodeLineHelper {
         int openIndex = -1;
         // Here "(Of ...)" is removed; the search resumes after the removed text.
         while (openIndex < line.Length - 1 && (openIndex = StringFunctions.IndexOfOutsideLiterals(line, "(Of ", openIndex + 1, false, true)) > -1) {
-            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Round);
             if (closeIndex > -1) {
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') {
-                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != CodeLanguage.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
@@ -2138,10 +2136,10 @@ internal static class CodeLineHelper {
         typeArguments = "";
         int openIndex = StringFunctions.IndexOfOutsideLiterals(line, "(Of ", 0, false, true);
         if (openIndex > -1) {
-            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g1381.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Round);
             if (closeIndex > -1) {
                 if (closeIndex + 1 < line.Length && line[closeIndex + 1] != ' ' && line[closeIndex + 1] != '.') {
-                    if (CSharpSource.SourceCodeType != _g1.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
+                    if (CSharpSource.SourceCodeType != CodeLanguage.CPlusCode || line[closeIndex + 1] != '-' && line[closeIndex + 1] != ':') {
                         line = line.Insert(closeIndex + 1, " ");
                     }
                 }
@@ -2173,7 +2171,7 @@ internal static class CodeLineHelper {
     // Returns True if the expression ends with a call to a setter or to a method that modifies a collection (e.g. Add or Clear).
     internal static bool IsModifyingMethodCall(string expression) {
         if (OrdinalStringExtensions.EndsWithChar(expression, ')')) {
-            int openIndex = StringFunctions.FindOpeningBracket(expression, expression.Length - 1, _g1381.Round);
+            int openIndex = StringFunctions.FindOpeningBracket(expression, expression.Length - 1, BracketType.Round);
             if (openIndex > -1) {
                 // The name just before the final argument list is the method name; any qualifier
                 // before it is dropped.

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
-using _g1777 = CSharpToVBConverter.Entity.Enums.CodeDisplayMode;
-using _g843 = frmFind;
+using CodeDisplayMode = CSharpToVBConverter.Entity.Enums.CodeDisplayMode;
 
 internal static class CodeSearch {
     internal static string SearchTerm { get { return searchTerm; } set { searchTerm = value; } }
@@ -15,13 +14,13 @@ internal static class CodeSearch {
   textBox = target;
   ownerForm = owner;
  }
- internal static void ShowFindDialog(RichTextBox target, _g1777 codeKind, Form owner)
+ internal static void ShowFindDialog(RichTextBox target, CodeDisplayMode codeKind, Form owner)
  {
   SetTarget(target, owner);
   // Whitespace-only text counts as nothing to search, and no dialog opens.
   if (textBox.Text.Trim().Length == 0)
   {
-   if (codeKind == _g1777.OriginalCode)
+   if (codeKind == CodeDisplayMode.OriginalCode)
     AppUI.DisplayMessageBox(owner, "There is no original code to search.");
    else
     AppUI.DisplayMessageBox(owner, "There is no converted code to search.");
@@ -29,13 +28,13 @@ internal static class CodeSearch {
    return;
   }
   string title;
-  if (codeKind == _g1777.OriginalCode)
+  if (codeKind == CodeDisplayMode.OriginalCode)
    title = "Find in Original Code";
   else
    title = "Find in Converted Code";
   // The dialog calls Find for each search, so the last term and options persist across dialogs and
   // FindNext.
-  _g843 dialog = new _g843(title, searchTerm, matchCase, wholeWord, new System.Action<string, bool, bool>(Find));
+  frmFind dialog = new frmFind(title, searchTerm, matchCase, wholeWord, new System.Action<string, bool, bool>(Find));
   dialog.ShowDialog(ownerForm);
   dialog.Dispose();
  }

@@ -6,9 +6,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using CS_ToCPPConverter;
-using _g1381 = BracketType;
-using _g1 = CodeLanguage;
-using _g1721 = BasicType;
 using Language;
 
 internal static class CommonUtilities
@@ -352,7 +349,7 @@ internal static class CommonUtilities
 				}
 			}
 
-			bool isVB = CSharpSource.SourceCodeType == _g1.VBCode;
+			bool isVB = CSharpSource.SourceCodeType == CodeLanguage.VBCode;
 			bool inBlockComment = false;
 			int previousLineEnd = -1;
 
@@ -775,8 +772,8 @@ internal static class CommonUtilities
 		{
 			return true;
 		}
-		else if (CSharpSource.TargetCodeType == _g1.CSharpCode ||
-			CSharpSource.SourceCodeType == _g1.CSharpCode)
+		else if (CSharpSource.TargetCodeType == CodeLanguage.CSharpCode ||
+            CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
 			if (StringFunctions.IsQuotedCharLiteral(value))
 			{
@@ -796,11 +793,11 @@ internal static class CommonUtilities
 		{
 			return true;
 		}
-		else if (CSharpSource.SourceCodeType != _g1.JavaCode && value.IndexOf('.') > -1)
+		else if (CSharpSource.SourceCodeType != CodeLanguage.JavaCode && value.IndexOf('.') > -1)
 		{
 			if (OrdinalStringExtensions.EndsWithOrdinal(value, "Missing.Value") ||
-				OrdinalStringExtensions.EndsWithOrdinal(value, "Type.Missing") ||
-				OrdinalStringExtensions.EndsWithOrdinal(value, "IntPtr.Zero"))
+                OrdinalStringExtensions.EndsWithOrdinal(value, "Type.Missing") ||
+                OrdinalStringExtensions.EndsWithOrdinal(value, "IntPtr.Zero"))
 			{
 				return true;
 			}
@@ -1095,7 +1092,7 @@ internal static class CommonUtilities
 
 		// search the right bracket
 
-		int rightBracketIndex = StringFunctions.FindClosingBracket(line, leftBracketIndex, _g1381.Round);
+		int rightBracketIndex = StringFunctions.FindClosingBracket(line, leftBracketIndex, BracketType.Round);
 
 		if (rightBracketIndex == -1)
 		{
@@ -1151,10 +1148,10 @@ internal static class CommonUtilities
 					break;
 
 				case ')':
-					if (CSharpSource.SourceCodeType == _g1.CSharpCode || CSharpSource.SourceCodeType == _g1.JavaCode)
+					if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode || CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
 					{
 						int previousRightBracketIndex = OrdinalStringExtensions.LastIndexOfChar(line, ')', leftBracketIndex);
-						int previousLeftBracketIndex = StringFunctions.FindOpeningBracket(line, previousRightBracketIndex, _g1381.Round);
+						int previousLeftBracketIndex = StringFunctions.FindOpeningBracket(line, previousRightBracketIndex, BracketType.Round);
 
 						if (previousLeftBracketIndex > -1)
 						{
@@ -1218,7 +1215,7 @@ internal static class CommonUtilities
 		{
 			isCast = true;
 		}
-		else if (CSharpSource.SourceCodeType != _g1.JavaCode && compactType.TrimEnd(new char[] { '*', '&', ' ' }) == baseType)
+		else if (CSharpSource.SourceCodeType != CodeLanguage.JavaCode && compactType.TrimEnd(new char[] { '*', '&', ' ' }) == baseType)
 		{
 			isCast = true;
 
@@ -1229,7 +1226,7 @@ internal static class CommonUtilities
 		else if (OrdinalStringExtensions.StartsWithOrdinal(compactType, baseType + "["))
 		{
 			int squareLeftIndex = OrdinalStringExtensions.IndexOfChar(castType, '[');
-			int squareRightIndex = StringFunctions.FindEndOfBracketChain(castType, squareLeftIndex, _g1381.Square);
+			int squareRightIndex = StringFunctions.FindEndOfBracketChain(castType, squareLeftIndex, BracketType.Square);
 
 			if (squareRightIndex > -1 && squareRightIndex == castType.Length - 1)
 			{
@@ -1307,88 +1304,88 @@ internal static class CommonUtilities
 			case "Convert.ToInt32":
 			case "Int32.Parse":
 			case "int.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Int);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Int);
 
 				break;
 			case "Convert.ToUInt32":
 			case "UInt32.Parse":
 			case "uint.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.UnsignedInt);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.UnsignedInt);
 
 				break;
 			case "Convert.ToInt64":
 			case "Int64.Parse":
 			case "long.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Long);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Long);
 
 				break;
 			case "Convert.ToUInt64":
 			case "UInt64.Parse":
 			case "ulong.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.UnsignedLong);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.UnsignedLong);
 
 				break;
 			case "Convert.ToInt16":
 			case "Int16.Parse":
 			case "short.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Short);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Short);
 
 				break;
 			case "Convert.ToUInt16":
 			case "UInt16.Parse":
 			case "ushort.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.UnsignedShort);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.UnsignedShort);
 
 				break;
 			case "Convert.ToBoolean":
 			case "Boolean.Parse":
 			case "bool.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Boolean);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Boolean);
 
 				break;
 			case "Convert.ToString":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.String);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.String);
 
 				break;
 			case "Convert.ToDouble":
 			case "Double.Parse":
 			case "double.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Double);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Double);
 
 				break;
 			case "Convert.ToSingle":
 			case "Single.Parse":
 			case "float.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Float);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Float);
 
 				break;
 			case "Convert.ToChar":
 			case "Char.Parse":
 			case "char.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Char);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Char);
 
 				break;
 			case "Convert.ToDateTime":
 			case "DateTime.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Date);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Date);
 
 				break;
 			case "Convert.ToByte":
 			case "Byte.Parse":
 			case "byte.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Byte);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Byte);
 
 				break;
 			case "Convert.ToSByte":
 			case "SByte.Parse":
 			case "sbyte.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.SByte);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.SByte);
 
 				break;
 			case "Convert.ToDecimal":
 			case "Decimal.Parse":
 			case "decimal.Parse":
-				replaceString = DataTypeExtension.GetTypeName(_g1721.Decimal);
+				replaceString = DataTypeExtension.GetTypeName(BasicType.Decimal);
 
 				break;
 			// Unknown method names give an empty string, meaning no replacement.

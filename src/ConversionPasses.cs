@@ -9,16 +9,8 @@ using ConvertCSharpToCPlusPlus;
 using Language;
 using LorriVik;
 using Dorbevo;
-using _g1381 = BracketType;
-using _g2026 = BlockType;
-using _g467 = HeaderParseState;
-using _g366 = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
-using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using _g1786 = LookupCategory;
-using _g948 = HelperClass;
-using _g2039 = OutputLine;
-using _g2045 = ConversionContext;
-using _g2057 = ConvertedMember;
+using APIDeclarationType = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
+using CodeCommentWarning = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 using System.Windows.Forms;
 
@@ -26,7 +18,7 @@ using System.Text;
 
 static class ConversionPasses
 {
-    private static _g2057 currentClass;
+    private static ConvertedMember currentClass;
     /// <summary>
     /// Holds the generic parameter names of the method being converted. ResetMethodState clears it
     /// when a method closes, and a top-level pass clears it on entry. default(T) rewriting looks
@@ -136,7 +128,7 @@ static class ConversionPasses
             // root scope" as top level.
             if (addRootScope)
             {
-                currentClass = new _g2057("", "", false, false, new List<string>(), false, "");
+                currentClass = new ConvertedMember("", "", false, false, new List<string>(), false, "");
                 state.MemberStack.Push(currentClass);
                 DeclarationScope.EnterType("", null, null);
             }
@@ -232,7 +224,7 @@ static class ConversionPasses
                 bool isSetter = false;
                 templatePrefix = "";
                 dropInitializer = false;
-                _g366 lineKind = _g366.Other;
+                APIDeclarationType lineKind = APIDeclarationType.Other;
                 // Whole-line comments skip every rewrite and go straight to output.
                 if (!OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//"))
                 {
@@ -251,14 +243,14 @@ static class ConversionPasses
                         StatementConversion.TrackPreprocessorState(line.TrimStart(), lines, lineIndex, stateStack, ref state);
                         if (closeBlocks && state.ContextStack.Count > 0)
                         {
-                            Queue<_g2039> closedBlocks = new Queue<_g2039>();
+                            Queue<OutputLine> closedBlocks = new Queue<OutputLine>();
                             // Blocks are popped from the block stack and queued in closing order.
                             // Each closed block writes its own closing text, then a '}' only if a
                             // brace was written when it opened.
                             ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, closedBlocks, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, out bool _, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
                             while (closedBlocks.Count > 0)
                             {
-                                _g2039 closedBlock = closedBlocks.Dequeue();
+                                OutputLine closedBlock = closedBlocks.Dequeue();
                                 closedBlock.AppendTo(state.CurrentOutput);
                                 if (closedBlock.IsHandled)
                                 {
@@ -278,13 +270,13 @@ static class ConversionPasses
                         if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim().Replace(" ", ""), CSharpKeywords.Fixed + "("))
                         {
                             state.InBody = true;
-                            state.ContextStack.Push(new _g2045(_g2026.FixedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                            state.ContextStack.Push(new ConversionContext(BlockType.FixedBlock, StringFunctions.GetLeadingWhitespace(line)));
                             line = CodeLineHelper.CommentOut(line);
-                            ConverterWarningsNotes.AddComment(_g1074.NoFixedBlockEquivalent);
+                            ConverterWarningsNotes.AddComment(CodeCommentWarning.NoFixedBlockEquivalent);
                         }
                         else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "extern alias"))
                         {
-                            ConverterWarningsNotes.AddComment(_g1074.NoExternAlias);
+                            ConverterWarningsNotes.AddComment(CodeCommentWarning.NoExternAlias);
                         }
                         else
                         {
@@ -339,7 +331,7 @@ static class ConversionPasses
                             if (isLambdaField && !handledByCli)
                             {
                                 state.InFieldLambda = true;
-                                state.ContextStack.Push(new _g2045(_g2026.FieldLambdaBlock, _g467.HeaderState, StringFunctions.GetLeadingWhitespace(line)));
+                                state.ContextStack.Push(new ConversionContext(BlockType.FieldLambdaBlock, HeaderParseState.HeaderState, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
                             // Runs only at class level, outside method bodies.
@@ -365,7 +357,7 @@ static class ConversionPasses
                                     {
                                         if (ConversionController.IsNative)
                                         {
-                                            ConverterWarningsNotes.AddComment(_g1074.AttributeForNativeOutput);
+                                            ConverterWarningsNotes.AddComment(CodeCommentWarning.AttributeForNativeOutput);
                                         }
                                         else
                                         {
@@ -384,7 +376,7 @@ static class ConversionPasses
                                         {
                                             if (ConversionController.IsNative)
                                             {
-                                                ConverterWarningsNotes.AddComment(_g1074.AttributeForNativeOutput);
+                                                ConverterWarningsNotes.AddComment(CodeCommentWarning.AttributeForNativeOutput);
                                             }
                                             else
                                             {
@@ -445,7 +437,7 @@ static class ConversionPasses
                                     {
                                         if (ConversionController.IsNative)
                                         {
-                                            ConverterWarningsNotes.AddComment(_g1074.NoEvents);
+                                            ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEvents);
                                             line = CodeLineHelper.CommentOut(line);
                                             goto finishLine;
                                         }
@@ -454,7 +446,7 @@ static class ConversionPasses
                                     }
                                     else
                                     {
-                                        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 memberKind, "", false, false, true, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, false, false, out bool _, out bool _, out string _);
+                                        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out BlockType memberKind, "", false, false, true, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, false, false, out bool _, out bool _, out string _);
                                         string memberName = CSharpConverter.GetAccessedMemberName(line, CodeLineHelper.RemoveTypeArguments);
                                         // A member named like a reserved word is renamed, except
                                         // for the indexer name "this".
@@ -467,7 +459,7 @@ static class ConversionPasses
                                         {
                                             string[] memberParts = { StringFunctions.GetLeadingWhitespace(line), CSharpKeywords.Public, " ", CSharpKeywords.Virtual, " ", line.TrimStart().TrimEnd(';') };
                                             line = string.Concat(memberParts);
-                                            if (memberKind != _g2026.PropertyBlock)
+                                            if (memberKind != BlockType.PropertyBlock)
                                             {
                                                 line += " = 0;";
                                             }
@@ -492,10 +484,10 @@ static class ConversionPasses
                                 // writes the matching '}'.
                                 if (state.ContextStack.Count > 0 && !isSubPass)
                                 {
-                                    _g2045 topBlock = state.ContextStack.Peek();
-                                    if (topBlock.State == _g467.Nothing && topBlock.Owner != _g2026.FieldLambdaBlock)
+                                    ConversionContext topBlock = state.ContextStack.Peek();
+                                    if (topBlock.State == HeaderParseState.Nothing && topBlock.Owner != BlockType.FieldLambdaBlock)
                                     {
-                                        topBlock.State = _g467.WaitingForStatement;
+                                        topBlock.State = HeaderParseState.WaitingForStatement;
                                         state.CurrentOutput.Append(StringFunctions.NewLine + topBlock.Identifier + "{");
                                         topBlock.IsHandled = true;
                                     }
@@ -503,7 +495,7 @@ static class ConversionPasses
                                     // A statement ending in ';' finishes a one-statement body,
                                     // except for a do block, which stays open until its while
                                     // line.
-                                    if (topBlock.State == _g467.WaitingForStatement && OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), ';') && topBlock.Owner != _g2026.DoWhileBlock)
+                                    if (topBlock.State == HeaderParseState.WaitingForStatement && OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), ';') && topBlock.Owner != BlockType.DoWhileBlock)
                                     {
                                         closeBlocks = true;
                                         // The bounds checks keep the look-ahead and look-behind
@@ -530,7 +522,7 @@ static class ConversionPasses
                                 // is tried, because everything there is a statement.
                                 if (state.InBody || line.Trim().Length == 0)
                                 {
-                                    lineKind = _g366.Other;
+                                    lineKind = APIDeclarationType.Other;
                                 }
                                 else
                                 {
@@ -541,11 +533,11 @@ static class ConversionPasses
                                     {
                                         if (CSharpConverter.IsEventDeclaration(line))
                                         {
-                                            lineKind = _g366.EventDeclaration;
+                                            lineKind = APIDeclarationType.EventDeclaration;
                                         }
                                         else
                                         {
-                                            lineKind = _g366.FileLevelDeclaration;
+                                            lineKind = APIDeclarationType.FileLevelDeclaration;
                                         }
 
                                         state.InBody = true;
@@ -557,13 +549,13 @@ static class ConversionPasses
 
                                     switch (lineKind)
                                     {
-                                        case _g366.PartialMethodDefinition:
-                                            ConverterWarningsNotes.AddComment(_g1074.PartialMethods);
+                                        case APIDeclarationType.PartialMethodDefinition:
+                                            ConverterWarningsNotes.AddComment(CodeCommentWarning.PartialMethods);
                                             break;
-                                        case _g366.AbstractMethodHeader:
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, true, false, false, state.CurrentMemberTargetName, state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, false, false, out bool _, out bool _, out string _);
+                                        case APIDeclarationType.AbstractMethodHeader:
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out BlockType _, state.CurrentMemberSourceName, true, false, false, state.CurrentMemberTargetName, state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, false, false, out bool _, out bool _, out string _);
                                             break;
-                                        case _g366.ShortHandProperty:
+                                        case APIDeclarationType.ShortHandProperty:
                                             // For native output the property is rewritten as
                                             // several inserted lines. The original is dropped and
                                             // those lines are converted later in the loop.
@@ -574,12 +566,12 @@ static class ConversionPasses
                                             }
 
                                             break;
-                                        case _g366.APIDeclaration:
+                                        case APIDeclarationType.APIDeclaration:
                                             // The static check passes through whether the imported
                                             // function was declared static. The two replacements
                                             // that follow merge either order of the static and
                                             // extern keywords into one keyword.
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, "", false, false, false, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out BlockType _, "", false, false, false, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
                                             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Static + " " + CSharpKeywords.Extern, CSharpKeywords.Static, false, false, true);
                                             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Extern + " " + CSharpKeywords.Static, CSharpKeywords.Static, false, false, true);
                                             line += ";";
@@ -589,20 +581,20 @@ static class ConversionPasses
                                                 // declarations, with a note written first and the
                                                 // attribute kept as a comment.
                                                 line = StringFunctions.GetLeadingWhitespace(line) + "__declspec(dllimport) " + line.TrimStart();
-                                                ConverterWarningsNotes.AddCommentToExisting(state.CurrentOutput, _g1074.DllImportConversion);
+                                                ConverterWarningsNotes.AddCommentToExisting(state.CurrentOutput, CodeCommentWarning.DllImportConversion);
                                                 state.CurrentOutput.Append(StringFunctions.NewLine + CodeLineHelper.CommentOut(attributeText.TrimStart()));
                                                 hasAttribute = false;
                                                 attributeText = "";
                                             }
 
                                             break;
-                                        case _g366.DelegateDeclaration:
+                                        case APIDeclarationType.DelegateDeclaration:
                                             string delegateName = CSharpConverter.GetMethodName(line);
                                             // Types declared in this file are recorded with their
                                             // enclosing scope, for example "Outer.Handler", for
                                             // the declaration summary passed to _g326._g331.
                                             declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + delegateName);
-                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, false, false, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, true, out dropInitializer, out state.ImplicitOperandName, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
+                                            DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out BlockType _, state.CurrentMemberSourceName, false, false, false, "", state.CurrentOutput, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out isExtension, true, out dropInitializer, out state.ImplicitOperandName, (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1), state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
                                             line += ";";
                                             if (ConversionController.IsNative)
                                             {
@@ -620,10 +612,10 @@ static class ConversionPasses
                                             }
 
                                             break;
-                                        case _g366.MethodHeader:
+                                        case APIDeclarationType.MethodHeader:
                                             ProcessMethodHeader(ref line, state, lines, lineIndex, state.CurrentOutput, out templatePrefix, out isExtension, out dropInitializer, separateSource, ref isMethodHeader, ref methodIndent, ref initializerList);
                                             break;
-                                        case _g366.ClassHeader:
+                                        case APIDeclarationType.ClassHeader:
                                             ConversionSupport.ResetTypeState();
                                             CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> classGenericNames, out Dictionary<string, List<string>> classConstraints);
                                             currentAccess = "";
@@ -652,8 +644,8 @@ static class ConversionPasses
                                                 separateSource = splitFiles;
                                             }
 
-                                            state.ContextStack.Push(new _g2045(_g2026.ClassBlock, StringFunctions.GetLeadingWhitespace(line)));
-                                            currentClass = new _g2057(className, classBaseName, classFlagA, classFlagB, classGenericParameters, false, classTemplateLine);
+                                            state.ContextStack.Push(new ConversionContext(BlockType.ClassBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            currentClass = new ConvertedMember(className, classBaseName, classFlagA, classFlagB, classGenericParameters, false, classTemplateLine);
                                             state.MemberStack.Push(currentClass);
                                             DeclarationScope.EnterType(className, classGenericNames, classConstraints);
                                             DeclarationScope.CurrentTypeBaseName = classBaseName;
@@ -688,7 +680,7 @@ static class ConversionPasses
                                             }
 
                                             break;
-                                        case _g366.StructureHeader:
+                                        case APIDeclarationType.StructureHeader:
                                             ConversionSupport.ResetTypeState();
                                             CSharpConverter.GetGenericParametersAndConstraints(line, out List<string> structGenericNames, out Dictionary<string, List<string>> structConstraints);
                                             currentAccess = "";
@@ -712,8 +704,8 @@ static class ConversionPasses
                                                 separateSource = splitFiles;
                                             }
 
-                                            state.ContextStack.Push(new _g2045(_g2026.StructBlock, StringFunctions.GetLeadingWhitespace(line)));
-                                            currentClass = new _g2057(structName, "", false, false, structGenericParameters, true, structTemplateLine);
+                                            state.ContextStack.Push(new ConversionContext(BlockType.StructBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            currentClass = new ConvertedMember(structName, "", false, false, structGenericParameters, true, structTemplateLine);
                                             state.MemberStack.Push(currentClass);
                                             DeclarationScope.EnterType(structName, structGenericNames, structConstraints);
                                             declaredTypes.Add(DeclarationScope.QualifiedTypeName);
@@ -724,7 +716,7 @@ static class ConversionPasses
                                             }
 
                                             break;
-                                        case _g366.InterfaceHeader:
+                                        case APIDeclarationType.InterfaceHeader:
                                             if (ConversionController.IsNative)
                                             {
                                                 currentAccess = "";
@@ -743,7 +735,7 @@ static class ConversionPasses
                                                 state.CurrentOutput.Append(StringFunctions.NewLine + StringFunctions.GetLeadingWhitespace(line) + interfaceTemplateLine);
                                             }
 
-                                            state.ContextStack.Push(new _g2045(_g2026.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new ConversionContext(BlockType.InterfaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + interfaceName);
                                             DeclarationScope.EnterType(interfaceName, interfaceGenericNames, interfaceConstraints);
                                             if (interfaceBaseList.Length > 0)
@@ -753,20 +745,20 @@ static class ConversionPasses
                                             }
 
                                             break;
-                                        case _g366.EnumHeader:
+                                        case APIDeclarationType.EnumHeader:
                                             state.InEnum = true;
                                             string enumName = CSharpConverter.GetNameBeforeColon(line);
                                             state.EnumName = enumName;
                                             state.EnumMemberNames.Clear();
                                             CppConversionHelper.WarnIfCppKeyword(state.EnumName);
                                             DeclarationConverter.ConvertEnumHeader(ref line, state.MemberStack.Count == 0 || addRootScope && state.MemberStack.Count == 1);
-                                            state.ContextStack.Push(new _g2045(_g2026.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new ConversionContext(BlockType.EnumBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             declaredTypes.Add((DeclarationScope.QualifiedTypeName.Length > 0 ? DeclarationScope.QualifiedTypeName + "." : "") + enumName);
                                             break;
-                                        case _g366.EventDeclaration:
+                                        case APIDeclarationType.EventDeclaration:
                                             if (ConversionController.IsNative)
                                             {
-                                                ConverterWarningsNotes.AddComment(_g1074.NoEvents);
+                                                ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEvents);
                                                 line = CodeLineHelper.CommentOut(line);
                                                 goto finishLine;
                                             }
@@ -774,10 +766,10 @@ static class ConversionPasses
                                             DeclarationConverter.ConvertEventDeclaration(ref line, state.CurrentMemberParameters, false, state.CurrentMemberSourceName, false);
                                             CSharpConverter.LineIncludesLambdaExpression(line);
                                             break;
-                                        case _g366.ExplicitEventHeader:
+                                        case APIDeclarationType.ExplicitEventHeader:
                                             if (ConversionController.IsNative)
                                             {
-                                                ConverterWarningsNotes.AddComment(_g1074.NoEvents);
+                                                ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEvents);
                                                 BlockLineHelper.RemoveLeadingComments(ref line, lines, lineIndex);
                                                 goto finishLine;
                                             }
@@ -790,9 +782,9 @@ static class ConversionPasses
                                             DeclarationConverter.ConvertEventDeclaration(ref line, state.CurrentMemberParameters, false, state.CurrentMemberSourceName, true, out state.EventName, out state.EventConvertedType, out state.EventTypeName, out state.EventCppType, out state.EventTypeArguments, out state.EventArraySuffix, out state.EventExplicitInterface, out state.EventImplementsBaseMember);
                                             state.InBody = true;
                                             state.InExplicitEvent = true;
-                                            state.ContextStack.Push(new _g2045(_g2026.ExplicitEventBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new ConversionContext(BlockType.ExplicitEventBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             break;
-                                        case _g366.FileLevelDeclaration:
+                                        case APIDeclarationType.FileLevelDeclaration:
                                             // A stray ';' at class level produces no output.
                                             if (line.Trim() == ";")
                                             {
@@ -838,7 +830,7 @@ static class ConversionPasses
                                             }
 
                                             break;
-                                        case _g366.UsingStatement:
+                                        case APIDeclarationType.UsingStatement:
                                             DeclarationConverter.ConvertUsingDirective(ref line, typeAliases, namespaceAliases, out string aliasName, out bool isAlias);
                                             if (ConverterSettings.OmitNamespaces)
                                             {
@@ -881,12 +873,12 @@ static class ConversionPasses
                                             sourceOutput.Append(StringFunctions.NewLine + line);
                                             CppConversionHelper.AppendConditionEnd(sourceOutput);
                                             goto finishLine;
-                                        case _g366.NamespaceStatement:
+                                        case APIDeclarationType.NamespaceStatement:
                                             // Takes the name after the "namespace" keyword.
                                             // "namespace A.B" gives "A.B".
                                             state.CurrentNamespace = line.Trim().Substring("namespace".Length).Trim();
                                             DeclarationScope.EnterNamespace(state.CurrentNamespace);
-                                            state.ContextStack.Push(new _g2045(_g2026.NamespaceBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                            state.ContextStack.Push(new ConversionContext(BlockType.NamespaceBlock, StringFunctions.GetLeadingWhitespace(line)));
                                             if (ConverterSettings.OmitNamespaces)
                                             {
                                                 continue;
@@ -924,7 +916,7 @@ static class ConversionPasses
                                                     lines[bracePosition] = "ignore";
                                                 }
 
-                                                state.ContextStack.Peek().State = _g467.WaitingForClosingBrace;
+                                                state.ContextStack.Peek().State = HeaderParseState.WaitingForClosingBrace;
                                                 continue;
                                             }
 
@@ -953,7 +945,7 @@ static class ConversionPasses
 
                                 }
 
-                                if (lineKind == _g366.Other)
+                                if (lineKind == APIDeclarationType.Other)
                                 {
                                     if (!ConversionController.IsCLI)
                                     {
@@ -972,18 +964,18 @@ static class ConversionPasses
                                     else if (BlockLineHelper.IsIfStatement(line))
                                     {
                                         state.InBody = true;
-                                        state.ContextStack.Push(new _g2045(_g2026.IfBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                        state.ContextStack.Push(new ConversionContext(BlockType.IfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (BlockLineHelper.IsElseIfStatement(line))
                                     {
                                         state.InBody = true;
-                                        state.ContextStack.Push(new _g2045(_g2026.ElseIfBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                        state.ContextStack.Push(new ConversionContext(BlockType.ElseIfBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (BlockLineHelper.IsForStatement(line))
                                     {
                                         state.InBody = true;
                                         ConversionSupport.RegisterForLoopVariables(line, state.ContextStack.Count);
-                                        _g2045 forBlock = new _g2045(_g2026.ForBlock, StringFunctions.GetLeadingWhitespace(line));
+                                        ConversionContext forBlock = new ConversionContext(BlockType.ForBlock, StringFunctions.GetLeadingWhitespace(line));
                                         state.ContextStack.Push(forBlock);
                                     }
                                     else if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + " (") || OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), CSharpKeywords.For + CSharpKeywords.Each + "("))
@@ -995,7 +987,7 @@ static class ConversionPasses
                                             line = foreachLine;
                                         }
 
-                                        _g2045 foreachBlock = new _g2045(_g2026.ForEachBlock, StringFunctions.GetLeadingWhitespace(line));
+                                        ConversionContext foreachBlock = new ConversionContext(BlockType.ForEachBlock, StringFunctions.GetLeadingWhitespace(line));
                                         state.ContextStack.Push(foreachBlock);
                                     }
                                     else if (BlockLineHelper.IsWhileStatement(line))
@@ -1006,7 +998,7 @@ static class ConversionPasses
                                         // and then the do block.
                                         if (OrdinalStringExtensions.EndsWithChar(line, ';'))
                                         {
-                                            if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.DoWhileBlock)
+                                            if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == BlockType.DoWhileBlock)
                                             {
                                                 if (state.ContextStack.Peek().IsHandled)
                                                 {
@@ -1020,7 +1012,7 @@ static class ConversionPasses
                                         }
                                         else
                                         {
-                                            _g2045 whileBlock = new _g2045(_g2026.WhileBlock, StringFunctions.GetLeadingWhitespace(line));
+                                            ConversionContext whileBlock = new ConversionContext(BlockType.WhileBlock, StringFunctions.GetLeadingWhitespace(line));
                                             if (ConversionController.IsNative)
                                             {
                                                 // For native output the while block carries extra
@@ -1037,7 +1029,7 @@ static class ConversionPasses
                                     {
                                         // The line after a do-while closes it the same way.
                                         state.InBody = true;
-                                        if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.DoWhileBlock)
+                                        if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == BlockType.DoWhileBlock)
                                         {
                                             closeBlocks = true;
                                         }
@@ -1046,7 +1038,7 @@ static class ConversionPasses
                                     else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Catch, false, true))
                                     {
                                         DeclarationConverter.ConvertCatchClause(ref line, ref state.CatchVariableCount, state.ContextStack.Count);
-                                        state.ContextStack.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                        state.ContextStack.Push(new ConversionContext(BlockType.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
                                     }
                                     else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Case, false, true))
                                     {
@@ -1058,7 +1050,7 @@ static class ConversionPasses
                                         if (state.ContextStack.Peek().HasHeader)
                                         {
                                             ConverterWarningsNotes.AddOriginalLine();
-                                            _g2045 caseSwitch = state.ContextStack.Peek();
+                                            ConversionContext caseSwitch = state.ContextStack.Peek();
                                             string caseKeyword;
                                             if (caseSwitch.IsNested)
                                             {
@@ -1132,10 +1124,10 @@ static class ConversionPasses
                                         if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Switch, false, true))
                                         {
                                             state.InBody = true;
-                                            _g2045 switchBlock = new _g2045(_g2026.SwitchBlock, StringFunctions.GetLeadingWhitespace(line));
+                                            ConversionContext switchBlock = new ConversionContext(BlockType.SwitchBlock, StringFunctions.GetLeadingWhitespace(line));
                                             state.ContextStack.Push(switchBlock);
                                             int switchParen = OrdinalStringExtensions.IndexOfChar(line, '(');
-                                            string switchExpression = StringFunctions.GetBracketContents(line, switchParen, _g1381.Round);
+                                            string switchExpression = StringFunctions.GetBracketContents(line, switchParen, BracketType.Round);
                                             bool isStringSwitch = DataTypeExtension.IsStringVar(switchExpression);
                                             // A switch turns into an if chain when its expression
                                             // is a string or one of the next two lines is a case
@@ -1147,12 +1139,12 @@ static class ConversionPasses
                                                 switchBlock.HasHeader = true;
                                                 switchBlock.Suffix = switchExpression;
                                                 switchBlock.IsNested = true;
-                                                ConverterWarningsNotes.AddComment(_g1074.SwitchOnString);
+                                                ConverterWarningsNotes.AddComment(CodeCommentWarning.SwitchOnString);
                                                 line = CodeLineHelper.CommentOut(ConverterWarningsNotes.OriginalCodeText);
                                                 if (BlockLineHelper.FindLineInBlock(lines, "{", lineIndex + 1, true, false, out int switchBraceIndex, "", false))
                                                 {
                                                     lines[switchBraceIndex] = "ignore";
-                                                    switchBlock.State = _g467.WaitingForClosingBrace;
+                                                    switchBlock.State = HeaderParseState.WaitingForClosingBrace;
                                                 }
 
                                             }
@@ -1174,7 +1166,7 @@ static class ConversionPasses
                                             // to close, so only a brace is written.
                                             if (state.ContextStack.Peek().HasHeader)
                                             {
-                                                _g2045 defaultSwitch = state.ContextStack.Peek();
+                                                ConversionContext defaultSwitch = state.ContextStack.Peek();
                                                 if (defaultSwitch.IsNested)
                                                 {
                                                     line = defaultSwitch.Identifier + "{";
@@ -1190,7 +1182,7 @@ static class ConversionPasses
                                         else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Lock, false, true))
                                         {
                                             state.InBody = true;
-                                            _g2045 lockBlock = new _g2045(_g2026.LockBlock, StringFunctions.GetLeadingWhitespace(line));
+                                            ConversionContext lockBlock = new ConversionContext(BlockType.LockBlock, StringFunctions.GetLeadingWhitespace(line));
                                             // For this output kind a lock becomes start and end
                                             // code around the body. The end code is stored on the
                                             // block and written when the block closes.
@@ -1212,7 +1204,7 @@ static class ConversionPasses
                                             }
 
                                             state.ContextStack.Push(lockBlock);
-                                            ConverterWarningsNotes.AddComment(_g1074.NoMultithreading);
+                                            ConverterWarningsNotes.AddComment(CodeCommentWarning.NoMultithreading);
                                         }
                                         else if (StringFunctions.StartsWithText(line.Trim(), CSharpKeywords.Using, false, true))
                                         {
@@ -1243,7 +1235,7 @@ static class ConversionPasses
                                             // The using becomes start code here and end code when
                                             // the block closes, as the lock does.
                                             DeclarationConverter.ConvertUsingBlock(line, usingHasBody, out usingStart, out usingEnd);
-                                            _g2045 usingBlock = new _g2045(_g2026.UsingBlock, StringFunctions.GetLeadingWhitespace(line));
+                                            ConversionContext usingBlock = new ConversionContext(BlockType.UsingBlock, StringFunctions.GetLeadingWhitespace(line));
                                             usingBlock.Prefix = usingEnd;
                                             state.ContextStack.Push(usingBlock);
                                             ConverterWarningsNotes.ConvertCurrentLinesToString(state.CurrentOutput);
@@ -1325,7 +1317,7 @@ static class ConversionPasses
                                         int closeParen = OrdinalStringExtensions.LastIndexOfOrdinal(line, ")");
                                         if (closeParen > -1)
                                         {
-                                            int openParen = StringFunctions.FindOpeningBracket(line, closeParen, _g1381.Round);
+                                            int openParen = StringFunctions.FindOpeningBracket(line, closeParen, BracketType.Round);
                                             if (openParen > -1)
                                             {
                                                 // If the first parenthesised group starts with the
@@ -1334,10 +1326,10 @@ static class ConversionPasses
                                                 if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(openParen + 1).TrimStart(), CSharpKeywords.New + " "))
                                                 {
                                                     openParen = OrdinalStringExtensions.IndexOfChar(line, '(', openParen + 1);
-                                                    closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
+                                                    closeParen = StringFunctions.FindClosingBracket(line, openParen, BracketType.Round);
                                                 }
 
-                                                string arguments = StringFunctions.GetBracketContents(line, openParen, _g1381.Round).Trim();
+                                                string arguments = StringFunctions.GetBracketContents(line, openParen, BracketType.Round).Trim();
                                                 if (arguments.Length > 0)
                                                 {
                                                     string[] argumentParts = StringFunctions.SplitOutsideNesting(arguments, ',');
@@ -1408,7 +1400,7 @@ static class ConversionPasses
                                     IncludeFileManager.CollectIncludes(line, fileName, separateSource, state.CurrentOutput == sourceOutput, addRootScope, declaredTypes);
                                 }
 
-                                if (lineKind == _g366.Other)
+                                if (lineKind == APIDeclarationType.Other)
                                 {
                                     LibraryTypeTables.CSharpTypes.ConvertEventHandlerAssignments(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
                                     LibraryTypeTables.VisualBasicTypes.ConvertEventHandlerAssignments(ref line, isDeclaration, lines, lineIndex, state.CurrentMemberSourceName);
@@ -1418,7 +1410,7 @@ static class ConversionPasses
                                     // popped too, so its body is not closed twice.
                                     if (line == "ignore")
                                     {
-                                        if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.IfBlock)
+                                        if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == BlockType.IfBlock)
                                         {
                                             state.ContextStack.Pop();
                                         }
@@ -1434,10 +1426,10 @@ static class ConversionPasses
                                     while ((defaultIndex = StringFunctions.IndexOfUnqualified(line, "default(", defaultIndex + 1, false, true)) > -1)
                                     {
                                         int defaultOpen = OrdinalStringExtensions.IndexOfChar(line, '(', defaultIndex);
-                                        int defaultClose = StringFunctions.FindClosingBracket(line, defaultOpen, _g1381.Round);
+                                        int defaultClose = StringFunctions.FindClosingBracket(line, defaultOpen, BracketType.Round);
                                         if (defaultClose > -1)
                                         {
-                                            string defaultType = StringFunctions.GetBracketContents(line, defaultOpen, _g1381.Round).Trim();
+                                            string defaultType = StringFunctions.GetBracketContents(line, defaultOpen, BracketType.Round).Trim();
                                             if (defaultType.Length > 0)
                                             {
                                                 bool replaced = false;
@@ -1474,7 +1466,7 @@ static class ConversionPasses
 
                                 }
 
-                                if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                if (lineKind == APIDeclarationType.Other || lineKind == APIDeclarationType.FileLevelDeclaration)
                                 {
                                     StatementRewrites.CheckForAwait(ref line, lineKind);
                                     DeclarationConverter.ConvertGenericArguments(ref line);
@@ -1482,7 +1474,7 @@ static class ConversionPasses
                                     DeclarationConverter.ConvertTypeOf(ref line);
                                     if (StringFunctions.IndexOfUnqualified(line, "stackalloc", 0, false, true) > -1)
                                     {
-                                        ConverterWarningsNotes.AddComment(_g1074.StackAllocKeyword);
+                                        ConverterWarningsNotes.AddComment(CodeCommentWarning.StackAllocKeyword);
                                     }
 
                                     DeclarationConverter.ConvertCasts(ref line);
@@ -1521,9 +1513,9 @@ static class ConversionPasses
 
                                 switch (lineKind)
                                 {
-                                    case _g366.Other:
-                                    case _g366.FileLevelDeclaration:
-                                    case _g366.MethodHeader:
+                                    case APIDeclarationType.Other:
+                                    case APIDeclarationType.FileLevelDeclaration:
+                                    case APIDeclarationType.MethodHeader:
                                         // This rewrite also sees the untouched line saved in
                                         // _g1075._g1106 and can consume the line.
                                         SourceDeclarationRegistry.ConvertLocalVariableUsages(ref line, ConverterWarningsNotes.OriginalCodeText, state.CurrentMemberSourceName, isDeclaration, state.CurrentMethodName, lines, ref insertIndex, state.CurrentOutput);
@@ -1535,7 +1527,7 @@ static class ConversionPasses
                                         break;
                                 }
 
-                                if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                if (lineKind == APIDeclarationType.Other || lineKind == APIDeclarationType.FileLevelDeclaration)
                                 {
                                     if (ConversionController.IsNative)
                                     {
@@ -1572,7 +1564,7 @@ static class ConversionPasses
                                 DeclarationConverter.CheckNamedArguments(line);
                                 CppConversionHelper.ConvertStringLiterals(ref line, NativeTypeConversion.ConvertStringMember);
                                 CppConversionHelper.ConvertMemberAccessOperators(ref line);
-                                if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                if (lineKind == APIDeclarationType.Other || lineKind == APIDeclarationType.FileLevelDeclaration)
                                 {
                                     DeclarationConverter.ConvertToCliTypeNames(ref line);
                                     DeclarationConverter.ConvertNewExpressions(ref line, state.InInitializeComponent);
@@ -1607,7 +1599,7 @@ static class ConversionPasses
 
                                 if (ConversionController.IsNative)
                                 {
-                                    if (lineKind == _g366.Other || lineKind == _g366.FileLevelDeclaration)
+                                    if (lineKind == APIDeclarationType.Other || lineKind == APIDeclarationType.FileLevelDeclaration)
                                     {
                                         FrameworkConversionMethods.ReplaceThisWithSharedThisPointer(ref line, state.InConstructor);
                                         NativeTypeConversion.ConvertParseMethods(ref line);
@@ -1647,8 +1639,8 @@ static class ConversionPasses
             finishLine:
                 if (line.Trim().Length > 1 && !OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "//"))
                 {
-                    bool isTypeHeader = lineKind == _g366.ClassHeader || lineKind == _g366.StructureHeader;
-                    CppConversionHelper.WriteAccessLabel(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == _g366.DelegateDeclaration && ConversionController.IsNative, state.MemberStack.Count, isSetter || isGetter, state.InExplicitEvent, state.CurrentOutput, ref currentAccess);
+                    bool isTypeHeader = lineKind == APIDeclarationType.ClassHeader || lineKind == APIDeclarationType.StructureHeader;
+                    CppConversionHelper.WriteAccessLabel(ref line, addRootScope, CSharpConverter.IsDotNetClassDeclaration(lineKind), isTypeHeader, lineKind == APIDeclarationType.DelegateDeclaration && ConversionController.IsNative, state.MemberStack.Count, isSetter || isGetter, state.InExplicitEvent, state.CurrentOutput, ref currentAccess);
                 }
 
                 if (isExtension && ConversionController.IsCLI)
@@ -1745,11 +1737,11 @@ static class ConversionPasses
 
                 if (closeBlocks && state.ContextStack.Count > 0)
                 {
-                    Queue<_g2039> pendingClosures = new Queue<_g2039>();
+                    Queue<OutputLine> pendingClosures = new Queue<OutputLine>();
                     ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, false, pendingClosures, out bool closedClass, out bool closedStruct, out bool _, out bool closedEnum, out bool _, out bool _, out bool _, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
                     while (pendingClosures.Count > 0)
                     {
-                        _g2039 pendingClosure = pendingClosures.Dequeue();
+                        OutputLine pendingClosure = pendingClosures.Dequeue();
                         pendingClosure.AppendTo(state.CurrentOutput);
                         if (pendingClosure.IsHandled)
                         {
@@ -1852,7 +1844,7 @@ static class ConversionPasses
         {
             // Includes are chosen from the flags gathered during the pass. A sub-pass returns its
             // text without them.
-            includeText = IncludeFileManager.GetHeaderIncludes(addRootScope, headerName, needsInclude1, needsInclude2, needsInclude3, needsInclude4, needsInclude5, needsInclude6, needsInclude7, needsInclude8, needsInclude9, needsInclude10, needsInclude11, needsInclude12, needsInclude13, needsInclude14, needsInclude15, usesStdException, usesBoostForeach, needsInclude16, HelperClassRegistry.IsUsedInCurrentFile(_g948.StringHelper), HelperClassRegistry.IsUsedInCurrentFile(_g948.VectorHelper), separateSource);
+            includeText = IncludeFileManager.GetHeaderIncludes(addRootScope, headerName, needsInclude1, needsInclude2, needsInclude3, needsInclude4, needsInclude5, needsInclude6, needsInclude7, needsInclude8, needsInclude9, needsInclude10, needsInclude11, needsInclude12, needsInclude13, needsInclude14, needsInclude15, usesStdException, usesBoostForeach, needsInclude16, HelperClassRegistry.IsUsedInCurrentFile(HelperClass.StringHelper), HelperClassRegistry.IsUsedInCurrentFile(HelperClass.VectorHelper), separateSource);
             if (separateSource)
             {
                 sourcePreamble = IncludeFileManager.GetSourceIncludes(fileName, addRootScope, headerName);
@@ -1983,7 +1975,7 @@ static class ConversionPasses
                                 CppReservedWords.RemoveVerbatimPrefixes(ref line);
                                 if (OrdinalStringExtensions.StartsWithOrdinal(line.Trim(), "yield "))
                                 {
-                                    ConverterWarningsNotes.AddComment(_g1074.YieldKeyword);
+                                    ConverterWarningsNotes.AddComment(CodeCommentWarning.YieldKeyword);
                                 }
 
                                 if (ConversionController.IsNative)
@@ -2280,16 +2272,16 @@ static class ConversionPasses
             // user base class members) is kept on purpose.
             List<string> preparedLines = new List<string>();
             preparedLines.AddRange(StringFunctions.SplitLines(prepared));
-            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.TypesIndexersAndAssemblyBaseClassMembers, hasDefines, fileName, headerName);
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, LookupCategory.TypesIndexersAndAssemblyBaseClassMembers, hasDefines, fileName, headerName);
             preparedLines = new List<string>();
             preparedLines.AddRange(StringFunctions.SplitLines(prepared));
-            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.BaseClasses, hasDefines, fileName, headerName);
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, LookupCategory.BaseClasses, hasDefines, fileName, headerName);
             preparedLines = new List<string>();
             preparedLines.AddRange(StringFunctions.SplitLines(prepared));
-            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.Members, hasDefines, fileName, headerName);
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, LookupCategory.Members, hasDefines, fileName, headerName);
             preparedLines = new List<string>();
             preparedLines.AddRange(StringFunctions.SplitLines(prepared));
-            CodeDetails.AcquireCodeDetailsPass(preparedLines, _g1786.UserBaseClassMembers, hasDefines, fileName, headerName);
+            CodeDetails.AcquireCodeDetailsPass(preparedLines, LookupCategory.UserBaseClassMembers, hasDefines, fileName, headerName);
             prepared = RunMainPass(prepared, true, false, hasDefines, splitFiles, out sourceText, fileName, headerName);
             bool needsHelperCode;
             string finalCode = RunFinalPass(prepared, true, false, out needsHelperCode, fileName);
@@ -2389,7 +2381,7 @@ static class ConversionPasses
         state.MethodIsStatic = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1;
         if (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Partial, 0, false, true) > -1)
         {
-            ConverterWarningsNotes.AddComment(_g1074.PartialMethods);
+            ConverterWarningsNotes.AddComment(CodeCommentWarning.PartialMethods);
         }
 
         state.CatchVariableCount = 0;
@@ -2419,7 +2411,7 @@ static class ConversionPasses
                     }
                     else
                     {
-                        ConverterWarningsNotes.AddCommentToExisting(output, _g1074.Finalizer);
+                        ConverterWarningsNotes.AddCommentToExisting(output, CodeCommentWarning.Finalizer);
                         string[] finalizeParts = { StringFunctions.NewLine, indent, CSharpKeywords.Private, ":", StringFunctions.NewLine, indent, CSharpKeywords.Void, " Finalize()", StringFunctions.NewLine, indent, "{", StringFunctions.NewLine, indent, CommonUtilities.Indentation, CSharpKeywords.This, "->", CppConversionHelper.DisposeMethodName, "(false);", StringFunctions.NewLine, indent, "}", StringFunctions.NewLine };
                         output.Append(string.Concat(finalizeParts));
                     }
@@ -2433,7 +2425,7 @@ static class ConversionPasses
         // A constructor that chains to this(...) does not also get field initializers when the
         // _g256._g276 option is on, because the chained constructor already sets them.
         bool callsThisConstructor = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "(", 0, false, true) > -1 || StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + " (", 0, false, true) > -1;
-        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 blockKind, state.CurrentMemberSourceName, false, false, false, state.CurrentMemberTargetName, output, out state.CurrentHeader, true, genericTypeParameters, state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, state.MethodIsStatic, state.CurrentMemberIsStatic, out state.MethodReturnsString, out bool hasConstructorChain, out string baseInitializer);
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out BlockType blockKind, state.CurrentMemberSourceName, false, false, false, state.CurrentMemberTargetName, output, out state.CurrentHeader, true, genericTypeParameters, state.CurrentMemberParameters, out templatePrefix, out isExtension, false, out dropInitializer, out state.ImplicitOperandName, state.MethodIsStatic, state.CurrentMemberIsStatic, out state.MethodReturnsString, out bool hasConstructorChain, out string baseInitializer);
         if (baseInitializer.Length > 0)
         {
             initializerList = " : " + baseInitializer;
@@ -2509,7 +2501,7 @@ static class ConversionPasses
             state.InInitializeComponent = true;
         }
 
-        if (blockKind == _g2026.OperatorBlock)
+        if (blockKind == BlockType.OperatorBlock)
         {
             state.InOperator = true;
             if (ConversionController.IsNative)
@@ -2520,13 +2512,13 @@ static class ConversionPasses
 
         }
 
-        if (blockKind != _g2026.PropertyBlock)
+        if (blockKind != BlockType.PropertyBlock)
         {
             isMethodHeader = true;
             methodIndent = StringFunctions.GetLeadingWhitespace(line);
         }
 
-        if (blockKind == _g2026.PropertyBlock)
+        if (blockKind == BlockType.PropertyBlock)
         {
             state.InProperty = true;
         }
@@ -2555,7 +2547,7 @@ static class ConversionPasses
             line = line + initializerList;
         }
 
-        state.ContextStack.Push(new _g2045(blockKind, StringFunctions.GetLeadingWhitespace(line)));
+        state.ContextStack.Push(new ConversionContext(blockKind, StringFunctions.GetLeadingWhitespace(line)));
         // For non-constructors the member name is found in the untouched line. Its start position
         // is passed on together with the current class, so currentClass must be set here.
         if (!state.InConstructor)
@@ -2629,7 +2621,7 @@ static class ConversionPasses
             return;
         }
 
-        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out _g2026 _, state.CurrentMemberSourceName, false, true, false, state.CurrentMemberTargetName, output, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out bool _, false, out dropInitializer, out state.ImplicitOperandName, StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1, state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
+        DeclarationConverter.ConvertMethodHeader(ref line, lines, lineIndex, out BlockType _, state.CurrentMemberSourceName, false, true, false, state.CurrentMemberTargetName, output, out state.CurrentHeader, false, new List<string>(), state.CurrentMemberParameters, out templatePrefix, out bool _, false, out dropInitializer, out state.ImplicitOperandName, StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Static, 0, false, true) > -1, state.CurrentMemberIsStatic, out bool _, out bool _, out string _);
         int openBrace = OrdinalStringExtensions.IndexOfOrdinal(line, "{");
         line = line.Substring(0, openBrace).TrimEnd() + ";";
 
@@ -2645,7 +2637,7 @@ static class ConversionPasses
         string qualifier = "";
         if (state.MemberStack != null && state.MemberStack.Count > 0)
         {
-            _g2057[] classes = new _g2057[state.MemberStack.Count];
+            ConvertedMember[] classes = new ConvertedMember[state.MemberStack.Count];
             // CopyTo puts the top of the stack first, so walking backwards goes from the outermost
             // class inward.
             state.MemberStack.CopyTo(classes, 0);
@@ -2705,7 +2697,7 @@ static class ConversionPasses
         {
             line = qualifier + line;
         }
-        else if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == _g2026.OperatorBlock)
+        else if (state.ContextStack.Count > 0 && state.ContextStack.Peek().Owner == BlockType.OperatorBlock)
         {
             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Operator, qualifier + CSharpKeywords.Operator, false, false, true);
         }
@@ -2880,20 +2872,20 @@ static class ConversionPasses
 
             if (isOpenBrace)
             {
-                _g2045 topBlock;
+                ConversionContext topBlock;
                 if (state.ContextStack.Count > 0)
                 {
                     topBlock = state.ContextStack.Peek();
                 }
                 else
                 {
-                    topBlock = new _g2045(_g2026.UnknownBlock, "");
+                    topBlock = new ConversionContext(BlockType.UnknownBlock, "");
                 }
 
                 // The opening brace of a flattened namespace is dropped.
-                if (ConverterSettings.OmitNamespaces && state.ContextStack.Count > 0 && topBlock.Owner == _g2026.NamespaceBlock)
+                if (ConverterSettings.OmitNamespaces && state.ContextStack.Count > 0 && topBlock.Owner == BlockType.NamespaceBlock)
                 {
-                    topBlock.State = _g467.WaitingForClosingBrace;
+                    topBlock.State = HeaderParseState.WaitingForClosingBrace;
                     skipLine = true;
                     return;
                 }
@@ -2902,9 +2894,9 @@ static class ConversionPasses
                 {
                     // Blocks whose header became a comment or start code also drop their own
                     // opening brace, so only the body remains.
-                    if (topBlock.Owner == _g2026.UnsafeBlock || topBlock.Owner == _g2026.FixedBlock || topBlock.Owner == _g2026.CheckedBlock || topBlock.Owner == _g2026.UncheckedBlock)
+                    if (topBlock.Owner == BlockType.UnsafeBlock || topBlock.Owner == BlockType.FixedBlock || topBlock.Owner == BlockType.CheckedBlock || topBlock.Owner == BlockType.UncheckedBlock)
                     {
-                        topBlock.State = _g467.WaitingForClosingBrace;
+                        topBlock.State = HeaderParseState.WaitingForClosingBrace;
                         skipLine = true;
                         return;
                     }
@@ -2914,9 +2906,9 @@ static class ConversionPasses
                 if (state.ContextStack.Count > 0)
                 {
                     // A lock keeps its brace only for native output.
-                    if (topBlock.Owner == _g2026.UsingBlock || topBlock.Owner == _g2026.LockBlock && !ConversionController.IsNative)
+                    if (topBlock.Owner == BlockType.UsingBlock || topBlock.Owner == BlockType.LockBlock && !ConversionController.IsNative)
                     {
-                        topBlock.State = _g467.WaitingForClosingBrace;
+                        topBlock.State = HeaderParseState.WaitingForClosingBrace;
                         skipLine = true;
                         return;
                     }
@@ -2924,18 +2916,18 @@ static class ConversionPasses
                 }
 
                 // A brace with no block waiting for one opens an anonymous scope block.
-                if (state.ContextStack.Count == 0 || topBlock.State != _g467.Nothing)
+                if (state.ContextStack.Count == 0 || topBlock.State != HeaderParseState.Nothing)
                 {
-                    state.ContextStack.Push(new _g2045(_g2026.UnknownBlock, _g467.WaitingForClosingBrace, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new ConversionContext(BlockType.UnknownBlock, HeaderParseState.WaitingForClosingBrace, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
 
-                if (topBlock.State == _g467.Nothing)
+                if (topBlock.State == HeaderParseState.Nothing)
                 {
-                    topBlock.State = _g467.WaitingForClosingBrace;
+                    topBlock.State = HeaderParseState.WaitingForClosingBrace;
                     // The opening brace of a class or struct triggers the member pre-scan from
                     // this line.
-                    if (topBlock.Owner == _g2026.ClassBlock || topBlock.Owner == _g2026.StructBlock)
+                    if (topBlock.Owner == BlockType.ClassBlock || topBlock.Owner == BlockType.StructBlock)
                     {
                         CppConversionHelper.MoveNestedTypesToClassStart(lines, lineIndex);
                         return;
@@ -2963,12 +2955,12 @@ static class ConversionPasses
 
                     // The field-lambda mode ends only when the outermost lambda block closes, that
                     // is, when just one such block is left on the stack.
-                    if (state.InFieldLambda && state.ContextStack.Peek().Owner == _g2026.FieldLambdaBlock)
+                    if (state.InFieldLambda && state.ContextStack.Peek().Owner == BlockType.FieldLambdaBlock)
                     {
                         int lambdaBlockCount = 0;
-                        foreach (_g2045 block in state.ContextStack)
+                        foreach (ConversionContext block in state.ContextStack)
                         {
-                            if (block.Owner == _g2026.FieldLambdaBlock)
+                            if (block.Owner == BlockType.FieldLambdaBlock)
                             {
                                 lambdaBlockCount = lambdaBlockCount + 1;
                             }
@@ -2984,12 +2976,12 @@ static class ConversionPasses
                     }
 
                     // A do block's '}' is left open here. The following while line closes it.
-                    if (state.ContextStack.Peek().Owner == _g2026.DoWhileBlock)
+                    if (state.ContextStack.Peek().Owner == BlockType.DoWhileBlock)
                     {
                         return;
                     }
 
-                    Queue<_g2039> closedBlocks = new Queue<_g2039>();
+                    Queue<OutputLine> closedBlocks = new Queue<OutputLine>();
                     ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
                     if (methodClosed)
                     {
@@ -3168,7 +3160,7 @@ static class ConversionPasses
                     bool isFirst = true;
                     while (closedBlocks.Count > 0)
                     {
-                        _g2039 closedBlock = closedBlocks.Dequeue();
+                        OutputLine closedBlock = closedBlocks.Dequeue();
                         // The first closed block writes this '}' line, together with its comment,
                         // when it owns it. Further blocks close with their own braces.
                         closedBlock.AppendTo(output);
@@ -3218,17 +3210,17 @@ static class ConversionPasses
             {
                 if (state.ContextStack.Count > 0)
                 {
-                    _g2045 pendingBlock = state.ContextStack.Peek();
-                    if (pendingBlock.State == _g467.Nothing)
+                    ConversionContext pendingBlock = state.ContextStack.Peek();
+                    if (pendingBlock.State == HeaderParseState.Nothing)
                     {
-                        pendingBlock.State = _g467.WaitingForStatement;
+                        pendingBlock.State = HeaderParseState.WaitingForStatement;
                         state.CurrentOutput.Append(StringFunctions.NewLine + pendingBlock.Identifier + "{");
                         pendingBlock.IsHandled = true;
                     }
 
                     // A statement that ends a one-statement body closes it after the line is
                     // written.
-                    if (endsStatement && pendingBlock.State == _g467.WaitingForStatement)
+                    if (endsStatement && pendingBlock.State == HeaderParseState.WaitingForStatement)
                     {
                         closeBlocks = true;
                     }
@@ -3237,11 +3229,11 @@ static class ConversionPasses
                     // if/else. The search looks for the nearest real block.
                     if (isBreak)
                     {
-                        _g2045 enclosingBlock = null;
-                        _g2045[] openBlocks = state.ContextStack.ToArray();
+                        ConversionContext enclosingBlock = null;
+                        ConversionContext[] openBlocks = state.ContextStack.ToArray();
                         for (int blockIndex = 0; blockIndex < openBlocks.Length; blockIndex++)
                         {
-                            if (openBlocks[blockIndex].Owner != _g2026.Nothing)
+                            if (openBlocks[blockIndex].Owner != BlockType.Nothing)
                             {
                                 enclosingBlock = openBlocks[blockIndex];
                                 break;
@@ -3261,25 +3253,25 @@ static class ConversionPasses
 
                 if (isElse)
                 {
-                    state.ContextStack.Push(new _g2045(_g2026.ElseBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new ConversionContext(BlockType.ElseBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isTry)
                 {
                     state.InBody = true;
-                    state.ContextStack.Push(new _g2045(_g2026.TryBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new ConversionContext(BlockType.TryBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isCatchAll)
                 {
                     // A bare catch becomes catch (...).
                     line = line + "(...)";
-                    state.ContextStack.Push(new _g2045(_g2026.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new ConversionContext(BlockType.CatchBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
                 else if (isFinally)
                 {
-                    state.ContextStack.Push(new _g2045(_g2026.FinallyBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new ConversionContext(BlockType.FinallyBlock, StringFunctions.GetLeadingWhitespace(line)));
                     return;
                 }
 
@@ -3287,7 +3279,7 @@ static class ConversionPasses
                 {
                     state.InBody = true;
                     state.InGetter = true;
-                    state.ContextStack.Push(new _g2045(_g2026.GetBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new ConversionContext(BlockType.GetBlock, StringFunctions.GetLeadingWhitespace(line)));
                     // A getter becomes a get method with the property type, access, virtual, and
                     // the override or abstract keywords. The access falls back to the current
                     // access only after an earlier accessor had an explicit one.
@@ -3377,7 +3369,7 @@ static class ConversionPasses
                 {
                     state.InBody = true;
                     state.InGetter = false;
-                    state.ContextStack.Push(new _g2045(_g2026.SetBlock, StringFunctions.GetLeadingWhitespace(line)));
+                    state.ContextStack.Push(new ConversionContext(BlockType.SetBlock, StringFunctions.GetLeadingWhitespace(line)));
                     if (state.CurrentHeader.TypeName.Length > 0)
                     {
                         CodeLineHelper.SplitAngleTypeParameters(state.CurrentHeader.TypeName, out string setterType, out string setterTypeExtra, out string setterTemplateType);
@@ -3471,27 +3463,27 @@ static class ConversionPasses
                     if (isDo)
                     {
                         state.InBody = true;
-                        state.ContextStack.Push(new _g2045(_g2026.DoWhileBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new ConversionContext(BlockType.DoWhileBlock, StringFunctions.GetLeadingWhitespace(line)));
                         return;
                     }
                     else if (isChecked)
                     {
                         state.InBody = true;
-                        state.ContextStack.Push(new _g2045(_g2026.CheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new ConversionContext(BlockType.CheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnchecked)
                     {
                         state.InBody = true;
-                        state.ContextStack.Push(new _g2045(_g2026.UncheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new ConversionContext(BlockType.UncheckedBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
                     else if (isUnsafe)
                     {
                         state.InBody = true;
-                        state.ContextStack.Push(new _g2045(_g2026.UnsafeBlock, StringFunctions.GetLeadingWhitespace(line)));
+                        state.ContextStack.Push(new ConversionContext(BlockType.UnsafeBlock, StringFunctions.GetLeadingWhitespace(line)));
                         line = CodeLineHelper.CommentOut(line);
                         return;
                     }
@@ -3507,12 +3499,12 @@ static class ConversionPasses
                             if (isAddAccessor)
                             {
                                 accessorName = CSharpKeywords.Add;
-                                state.ContextStack.Push(new _g2045(_g2026.EventAddHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                state.ContextStack.Push(new ConversionContext(BlockType.EventAddHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
                             }
                             else if (isRemoveAccessor)
                             {
                                 accessorName = CSharpKeywords.Remove;
-                                state.ContextStack.Push(new _g2045(_g2026.EventRemoveHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
+                                state.ContextStack.Push(new ConversionContext(BlockType.EventRemoveHandlerBlock, StringFunctions.GetLeadingWhitespace(line)));
                             }
 
                             line = StringFunctions.GetLeadingWhitespace(line) + (state.EventImplementsBaseMember ? CSharpKeywords.Virtual + " " : "") + CSharpKeywords.Void + " " + accessorName + "(" + state.EventConvertedType + CSharpKeywords.Value + ")" + (state.EventExplicitInterface.Length > 0 ? " " + CSharpKeywords.Sealed + " = " + state.EventExplicitInterface + "::" + accessorName : "");

@@ -5,13 +5,7 @@ using CS_ToCPPConverter;
 using CSharpToCPlusPlus;
 using Language;
 using Dorbevo;
-using _g1381 = BracketType;
-using _g2026 = BlockType;
-using _g467 = HeaderParseState;
-using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using _g1066 = CommentKind;
-using _g2039 = OutputLine;
-using _g2045 = ConversionContext;
+using CodeCommentWarning = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 internal static class ConversionSupport
 {
@@ -228,7 +222,7 @@ internal static class ConversionSupport
             return;
         // Only the text inside the round parentheses is used, so the leading keyword and any body
         // after the closing parenthesis play no part.
-        string codeString2 = StringFunctions.GetBracketContents(codeString, startOfForParentheses, _g1381.Round);
+        string codeString2 = StringFunctions.GetBracketContents(codeString, startOfForParentheses, BracketType.Round);
         string[] forParts = StringFunctions.SplitOutsideNesting(codeString2, ';');
         // A header that does not split into exactly three parts on ';' is not an ordinary 'for'
         // header, and nothing is registered.
@@ -294,7 +288,7 @@ internal static class ConversionSupport
             if (OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "out ") || OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "in "))
             {
                 // C++/CLI doesn't support covariance/contravariance yet.
-                ConverterWarningsNotes.AddComment(_g1074.GenericCovarianceContravariance);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.GenericCovarianceContravariance);
                 int foundSpace = OrdinalStringExtensions.IndexOfChar(ParameterParts[i], ' ');
                 ParameterParts[i] = ParameterParts[i].Substring(foundSpace + 1);
             }
@@ -340,7 +334,7 @@ internal static class ConversionSupport
             if (OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "out ") || OrdinalStringExtensions.StartsWithOrdinal(ParameterParts[i], "in "))
             {
                 // C++/CLI doesn't support covariance/contravariance yet.
-                ConverterWarningsNotes.AddComment(_g1074.GenericCovarianceContravariance);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.GenericCovarianceContravariance);
                 int foundSpace = OrdinalStringExtensions.IndexOfChar(ParameterParts[i], ' ');
                 ParameterParts[i] = ParameterParts[i].Substring(foundSpace + 1);
             }
@@ -432,7 +426,7 @@ internal static class ConversionSupport
                 }
                 else if (IsCheckedOrUnchecked(ss))
                 {
-                    ConverterWarningsNotes.AddComment(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
+                    ConverterWarningsNotes.AddComment(CommentKind.ToDo, "There is no C++ equivalent to '" + ss + "':");
                     ConverterWarningsNotes.AddOriginalLine();
                     strLine = strLine.Substring(ss.Length + 1);
                 }
@@ -458,7 +452,7 @@ internal static class ConversionSupport
                 }
                 else if (IsCheckedOrUnchecked(ss))
                 {
-                    ConverterWarningsNotes.AddComment(_g1066.ToDo, "There is no C++ equivalent to '" + ss + "':");
+                    ConverterWarningsNotes.AddComment(CommentKind.ToDo, "There is no C++ equivalent to '" + ss + "':");
                     ConverterWarningsNotes.AddOriginalLine();
                     strLine = strLine.Substring(ss.Length + 1);
                 }
@@ -511,7 +505,7 @@ internal static class ConversionSupport
         if (OrdinalStringExtensions.StartsWithChar(remainingDeclarationCode.TrimStart(), '['))
         {
             int foundStart = OrdinalStringExtensions.IndexOfChar(remainingDeclarationCode, '[');
-            int foundEnd = StringFunctions.FindEndOfBracketChain(remainingDeclarationCode, foundStart, _g1381.Square);
+            int foundEnd = StringFunctions.FindEndOfBracketChain(remainingDeclarationCode, foundStart, BracketType.Square);
             if (foundEnd > -1)
             {
                 arraySpecifier = remainingDeclarationCode.Substring(foundStart, 1 + foundEnd - foundStart);
@@ -570,7 +564,7 @@ internal static class ConversionSupport
                     SyntaxIdentification.TryGetExpressionType(initializerExpression, true, out tempType, out tempTypeParameters, out tempArraySize);
                     if (tempType.Length == 0)
                     {
-                        ConverterWarningsNotes.AddComment(_g1074.ImplicitTyping);
+                        ConverterWarningsNotes.AddComment(CodeCommentWarning.ImplicitTyping);
                     }
                     else
                     {
@@ -589,7 +583,7 @@ internal static class ConversionSupport
         return true;
     }
 
-    internal static void CloseBlocks(Stack<_g2045> blocks, List<string> declarationLines, int declarationLineIndex, bool recurse, Queue<_g2039> blockEnds, out bool isClassOrStruct,
+    internal static void CloseBlocks(Stack<ConversionContext> blocks, List<string> declarationLines, int declarationLineIndex, bool recurse, Queue<OutputLine> blockEnds, out bool isClassOrStruct,
         out bool isStruct, out bool isMethodOrProperty, out bool isEnum, out bool isInterface, out bool isNamespace, out bool isExplicitEvent, ref bool enumIsDone, ref bool interfaceIsDone, ref bool propertyIsDone,
         out bool hasAccessSpecifier)
     {
@@ -611,11 +605,11 @@ internal static class ConversionSupport
             if (blocks.Count == 0)
                 return;
 
-            else if (First || blocks.Peek().State == _g467.WaitingForStatement && blocks.Peek().Owner != _g2026.DoWhileBlock)
+            else if (First || blocks.Peek().State == HeaderParseState.WaitingForStatement && blocks.Peek().Owner != BlockType.DoWhileBlock)
             {
-                _g2039 DeleteBlockEvent = new _g2039();
+                OutputLine DeleteBlockEvent = new OutputLine();
                 blockEnds.Enqueue(DeleteBlockEvent);
-                _g2045 Block = blocks.Pop();
+                ConversionContext Block = blocks.Pop();
                 bool blockKeepsLineBreaksAtEnd, needsToBeRecursed;
                 AddDeletionEvent(Block, declarationLines, declarationLineIndex, First && recurse, 
                     out blockKeepsLineBreaksAtEnd, out needsToBeRecursed,
@@ -638,7 +632,7 @@ internal static class ConversionSupport
         }
     }
 
-    private static void AddDeletionEvent(_g2045 currentBlock, List<string> declarationLines, int declarationLineIndex, bool recurse,
+    private static void AddDeletionEvent(ConversionContext currentBlock, List<string> declarationLines, int declarationLineIndex, bool recurse,
         out bool blockKeepsLineBreaksAtEnd,
         out bool needsToBeRecursed,
         out bool isClassOrStruct,
@@ -665,14 +659,14 @@ internal static class ConversionSupport
         needsToBeRecursed = true;
         // In the first-level recursion, blocks that are not waiting for a closing brace are left
         // with the default flags, and the loop continues to close them.
-        if (recurse && currentBlock.State != _g467.WaitingForClosingBrace)
+        if (recurse && currentBlock.State != HeaderParseState.WaitingForClosingBrace)
             return;
 
         int PosOfKeyword;
         switch (currentBlock.Owner)
         {
-            case _g2026.IfBlock: // For exceptions only.
-            case _g2026.ElseIfBlock:
+            case BlockType.IfBlock: // For exceptions only.
+            case BlockType.ElseIfBlock:
                 // When the next code line starts with the keyword named here, the enclosing block
                 // continues, so unwinding stops. The try and catch cases below do the same with
                 // their keywords.
@@ -680,8 +674,8 @@ internal static class ConversionSupport
                 if (PosOfKeyword > -1 && StringFunctions.StartsWithText(declarationLines[PosOfKeyword].Trim(), CSharpKeywords.Else, false, true))
                     needsToBeRecursed = false;
                 break;
-            case _g2026.TryBlock: // For exceptions only.
-            case _g2026.CatchBlock:
+            case BlockType.TryBlock: // For exceptions only.
+            case BlockType.CatchBlock:
                 PosOfKeyword = CodeLineHelper.FindNextStatementLine(declarationLines, declarationLineIndex + 1, false);
                 if (PosOfKeyword > -1)
                 {
@@ -690,69 +684,69 @@ internal static class ConversionSupport
                         needsToBeRecursed = false;
                 }
                 break;
-            case _g2026.CheckedBlock:
-                ConverterWarningsNotes.AddComment(_g1074.EndOfCheckedBlock);
+            case BlockType.CheckedBlock:
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.EndOfCheckedBlock);
                 // Blocks that have no C++ equivalent are reported, and they do not keep the line
                 // breaks at their end.
                 blockKeepsLineBreaksAtEnd = false;
                 return;
-            case _g2026.UncheckedBlock:
-                ConverterWarningsNotes.AddComment(_g1074.EndOfUnCheckedBlock);
+            case BlockType.UncheckedBlock:
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.EndOfUnCheckedBlock);
                 blockKeepsLineBreaksAtEnd = false;
                 return;
-            case _g2026.UnsafeBlock:
-                ConverterWarningsNotes.AddComment(_g1074.EndOfUnsafeBlock);
+            case BlockType.UnsafeBlock:
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.EndOfUnsafeBlock);
                 blockKeepsLineBreaksAtEnd = false;
                 return;
-            case _g2026.FixedBlock:
-                ConverterWarningsNotes.AddComment(_g1074.EndOfFixedBlock);
+            case BlockType.FixedBlock:
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.EndOfFixedBlock);
                 blockKeepsLineBreaksAtEnd = false;
                 return;
-            case _g2026.MethodBlock:
-            case _g2026.OperatorBlock:
+            case BlockType.MethodBlock:
+            case BlockType.OperatorBlock:
                 isMethodOrProperty = true;
                 break;
-            case _g2026.ExplicitEventBlock:
+            case BlockType.ExplicitEventBlock:
                 isMethodOrProperty = true;
                 isExplicitEvent = true;
                 break;
-            case _g2026.PropertyBlock:
+            case BlockType.PropertyBlock:
                 isMethodOrProperty = true;
                 propertyIsDone = false;
                 break;
-            case _g2026.EnumBlock:
+            case BlockType.EnumBlock:
                 enumIsDone = false;
                 isEnum = true;
                 break;
-            case _g2026.InterfaceBlock:
+            case BlockType.InterfaceBlock:
                 interfaceIsDone = false;
                 isInterface = true;
                 break;
-            case _g2026.ClassBlock:
+            case BlockType.ClassBlock:
                 isClassOrStruct = true;
                 break;
-            case _g2026.StructBlock:
+            case BlockType.StructBlock:
                 isStruct = true;
                 break;
-            case _g2026.NamespaceBlock:
+            case BlockType.NamespaceBlock:
                 isNamespace = true;
                 break;
-            case _g2026.UnknownBlock:
+            case BlockType.UnknownBlock:
                 break;
         }
         switch (currentBlock.Owner)
         {
-            case _g2026.MethodBlock:
-            case _g2026.OperatorBlock:
-            case _g2026.EventAddHandlerBlock:
-            case _g2026.EventRemoveHandlerBlock:
-            case _g2026.GetBlock:
-            case _g2026.SetBlock:
+            case BlockType.MethodBlock:
+            case BlockType.OperatorBlock:
+            case BlockType.EventAddHandlerBlock:
+            case BlockType.EventRemoveHandlerBlock:
+            case BlockType.GetBlock:
+            case BlockType.SetBlock:
                 hasAccessSpecifier = true;
                 break;
-            case _g2026.PropertyBlock: // Handled above.
+            case BlockType.PropertyBlock: // Handled above.
                 break;
-            case _g2026.ExplicitEventBlock: // Handled above.
+            case BlockType.ExplicitEventBlock: // Handled above.
                 break;
         }
     }

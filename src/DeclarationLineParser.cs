@@ -1,13 +1,7 @@
 using System.Collections.Generic;
-using _g1077 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using _g1963 = BlockType;
-using ElvaLin_g1980 = ConversionContext;
+using CodeCommentWarning = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 using ConversionController = Language.ConversionController;
 using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
-using _g121 = BracketType;
-using _g1538 = TypeKind;
-using _g1679 = PrimitiveTypeCode;
-using ElvaLin_g470 = LineType;
 
 internal static class DeclarationLineParser
 {
@@ -70,8 +64,8 @@ internal static class DeclarationLineParser
                     CodeLineHelper.SplitComment(ref line, out access);
                     // The block lines and current index decide whether this line opens a block; an
                     // empty class name turns off constructor matching in FindBlockEnd.
-                    ElvaLin_g470 symbol = GetLineType(line, BlockLineHelper.HasOpenCurlyBracket(line, listLines, i), "");
-                    if (symbol == ElvaLin_g470.FieldDeclaration)
+                    LineType symbol = GetLineType(line, BlockLineHelper.HasOpenCurlyBracket(line, listLines, i), "");
+                    if (symbol == LineType.FieldDeclaration)
                     {
                         // A field declaration that holds any of these keywords makes the block
                         // fail.
@@ -92,11 +86,11 @@ internal static class DeclarationLineParser
                             return false;
                         }
                     }
-                    else if (symbol == ElvaLin_g470.PreservedMultilineStringFieldInitializer)
+                    else if (symbol == LineType.PreservedMultilineStringFieldInitializer)
                     {
                         return true;
                     }
-                    else if (symbol != ElvaLin_g470.Other)
+                    else if (symbol != LineType.Other)
                     {
                         return false;
                     }
@@ -113,7 +107,7 @@ internal static class DeclarationLineParser
     /// otherwise only the one-line member kinds are. The tests run in order and the first match
     /// wins, so moving a test changes the result for lines that match more than one.
     /// </summary>
-    internal static ElvaLin_g470 GetLineType(string line, bool opensBlock, string className)
+    internal static LineType GetLineType(string line, bool opensBlock, string className)
 	{
         // The line is normalised in place before any keyword search, and every later index depends
         // on it.
@@ -124,41 +118,41 @@ internal static class DeclarationLineParser
             //Class, Struct, Interface, Namespace
             if (IsClassHeader(line))
             {
-                return ElvaLin_g470.ClassHeader;
+                return LineType.ClassHeader;
             }
 
             if (IsStructHeader(line))
             {
-                return ElvaLin_g470.StructureHeader;
+                return LineType.StructureHeader;
             }
             if (IsInterfaceHeader(line))
             {
-                return ElvaLin_g470.InterfaceHeader;
+                return LineType.InterfaceHeader;
             }
             // Events are tested before enums and namespaces, so a line with the event keyword is
             // an event header even when other keywords follow.
             if ((IsEventDeclaration(line)))
             {
-                return ElvaLin_g470.ExplicitEventHeader;
+                return LineType.ExplicitEventHeader;
             }
             if (IsEnumHeader(line))
             {
-                return ElvaLin_g470.EnumHeader;
+                return LineType.EnumHeader;
             }
             if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Namespace + " "))
             {
-                return ElvaLin_g470.NamespaceStatement;
+                return LineType.NamespaceStatement;
             }
             // Method headers are tested after every type keyword, because FindBlockEnd returns true for
             // most lines that hold a space.
             if (IsMethodHeader(line, className))
             {
-                return ElvaLin_g470.MethodHeader;
+                return LineType.MethodHeader;
             }
             // look for expression-bodied property
             if (OrdinalStringExtensions.EndsWithOrdinal(line, "=>"))
             {
-                return ElvaLin_g470.FieldDeclaration;
+                return LineType.FieldDeclaration;
             }
         }
         else
@@ -167,31 +161,31 @@ internal static class DeclarationLineParser
             // checks below.
             if ((IsEventDeclaration(line)))
             {
-                return ElvaLin_g470.EventDeclaration;
+                return LineType.EventDeclaration;
             }
             else if (IsAbstractAccessor(line))
             {
-                return ElvaLin_g470.AbstractMethodHeader;
+                return LineType.AbstractMethodHeader;
             }
             else if (IsPartialMethodDefinition(line))
             {
-                return ElvaLin_g470.PartialMethodDefinition;
+                return LineType.PartialMethodDefinition;
             }
             else if (IsShortHandProperty(line))
             {
-                return ElvaLin_g470.ShortHandProperty;
+                return LineType.ShortHandProperty;
             }
             else if (IsExplicitInterfaceMember(line))
             {
-                return ElvaLin_g470.APIDeclaration;
+                return LineType.APIDeclaration;
             }
             else if (IsDelegateDeclaration(line))
             {
-                return ElvaLin_g470.DelegateDeclaration;
+                return LineType.DelegateDeclaration;
             }
             else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "using "))
             {
-                return ElvaLin_g470.UsingStatement;
+                return LineType.UsingStatement;
             }
             else
             {
@@ -203,7 +197,7 @@ internal static class DeclarationLineParser
                     string beforeEquals = line.Substring(0, indexEquals).Trim();
                     if (IdentifierHelper.GetTrailingQualifiedIdentifier(beforeEquals) == beforeEquals)
                     {
-                        return ElvaLin_g470.Other;
+                        return LineType.Other;
                     }
                 }
 
@@ -217,21 +211,21 @@ internal static class DeclarationLineParser
 
                     if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '"'))
                     {
-                        return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
+                        return LineType.PreservedMultilineStringFieldInitializer;
                     } //these quotes and plus signs come from within a multiline string
                     else if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '+') && !OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "++"))
                     {
-                        return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
+                        return LineType.PreservedMultilineStringFieldInitializer;
                     }
                     else if (OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), '"') || OrdinalStringExtensions.EndsWithChar(line.TrimEnd(), '+'))
                     {
                         if (StringFunctions.IndexOfOutsideLiterals(line, '=', 0, false) == -1)
                         {
-                            return ElvaLin_g470.PreservedMultilineStringFieldInitializer;
+                            return LineType.PreservedMultilineStringFieldInitializer;
                         }
                         else
                         {
-                            return ElvaLin_g470.FieldDeclaration;
+                            return LineType.FieldDeclaration;
                         }
                     }
                     // When what _g972 returns is the whole line without ';', the line is a bare
@@ -239,33 +233,33 @@ internal static class DeclarationLineParser
                     string type = IdentifierHelper.GetTrailingQualifiedIdentifier(line.TrimEnd(';', ' '));
                     if (type == line.Trim().TrimEnd(';', ' '))
                     {
-                        return ElvaLin_g470.Other;
+                        return LineType.Other;
                     }
-                    return ElvaLin_g470.FieldDeclaration;
+                    return LineType.FieldDeclaration;
                 }
                 // The '=' comes before the first '(', so the parenthesis is in the initializer and
                 // the line declares a field.
                 if ((indexEquals > -1) & (indexEquals < indexLeftParen))
                 {
-                    return ElvaLin_g470.FieldDeclaration;
+                    return LineType.FieldDeclaration;
                 }
             }
         }
 
-        return ElvaLin_g470.Other;
+        return LineType.Other;
 	}
 
     /// <summary>
     /// True only for the four type header kinds; namespace and method headers count as false.
     /// </summary>
-    internal static bool IsTypeHeader(ElvaLin_g470 symbol)
+    internal static bool IsTypeHeader(LineType symbol)
     {
         switch (symbol)
         {
-            case ElvaLin_g470.ClassHeader:
-            case ElvaLin_g470.StructureHeader:
-            case ElvaLin_g470.InterfaceHeader:
-            case ElvaLin_g470.EnumHeader:
+            case LineType.ClassHeader:
+            case LineType.StructureHeader:
+            case LineType.InterfaceHeader:
+            case LineType.EnumHeader:
                 return true;
 
             default:
@@ -412,7 +406,7 @@ internal static class DeclarationLineParser
 
         if (indexLeftParen > -1)
         {
-            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, BracketType.Round);
             // No matching ')' on the line means it is not a complete header.
             if (indexRightParen == -1)
             {
@@ -483,7 +477,7 @@ internal static class DeclarationLineParser
         if (indexLeftParen > -1)
         {
             // Normal method call
-            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, BracketType.Round);
             // Needs at least one character after ')', else there is nothing to check.
             if ((indexRightParen > -1) && (indexRightParen + 1 < line.Length))
             {
@@ -554,7 +548,7 @@ internal static class DeclarationLineParser
             // Both spellings, with and without a space after '=', are rewritten to "= ".
             StringFunctions.ReplaceOutsideLiterals(ref line, "= ref ", "= ", false, false, true);
             StringFunctions.ReplaceOutsideLiterals(ref line, "=ref ", "= ", false, false, true);
-            ConverterWarningsNotes.AddComment(_g1077.RefReturnLocalOrMethodCall);
+            ConverterWarningsNotes.AddComment(CodeCommentWarning.RefReturnLocalOrMethodCall);
             return;
 		}
         else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), CSharpKeywords.Ref + " "))
@@ -562,7 +556,7 @@ internal static class DeclarationLineParser
             line = StringFunctions.GetLeadingWhitespace(line) + line.TrimStart().Substring((CSharpKeywords.Ref + " ").Length);
             StringFunctions.ReplaceOutsideLiterals(ref line, "= ref ", "= ", false, false, true);
             StringFunctions.ReplaceOutsideLiterals(ref line, "=ref ", "= ", false, false, true);
-            ConverterWarningsNotes.AddComment(_g1077.RefReturnLocalOrMethodCall);
+            ConverterWarningsNotes.AddComment(CodeCommentWarning.RefReturnLocalOrMethodCall);
             return;
         }
         else
@@ -573,7 +567,7 @@ internal static class DeclarationLineParser
             {
                 // remove the ref keyword from the return
                 StringFunctions.ReplaceRange(ref line, indexofequalsrefreturnlocal, ("= " + CSharpKeywords.Ref + " ").Length, "= ");
-                ConverterWarningsNotes.AddComment(_g1077.RefReturnLocalOrMethodCall);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.RefReturnLocalOrMethodCall);
 			}
 		}
 	}
@@ -590,7 +584,7 @@ internal static class DeclarationLineParser
         {
             if (line.Substring(0, indexThrowExpression).Trim().Length > 0)
             {
-                ConverterWarningsNotes.AddComment(_g1077.ThrowExpression);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.ThrowExpression);
 			}
 		}
 	}
@@ -811,7 +805,7 @@ internal static class DeclarationLineParser
             {
                 isGeneric = true;
                 int leftAngleBracket = line.IndexOf('<', i + sname.Length);
-                string typeParamList = StringFunctions.GetBracketContents(line, leftAngleBracket, _g121.Angle).Trim();
+                string typeParamList = StringFunctions.GetBracketContents(line, leftAngleBracket, BracketType.Angle).Trim();
                 if (typeParamList.Length > 0)
                 {
                     // Splitting is done by _g1448, so commas inside nested angle brackets may be
@@ -860,13 +854,13 @@ internal static class DeclarationLineParser
         {
             return "";
         }
-        int indexOfLastLeftParen = StringFunctions.FindOpeningBracket(line, indexOfLastRightParen, _g121.Round);
+        int indexOfLastLeftParen = StringFunctions.FindOpeningBracket(line, indexOfLastRightParen, BracketType.Round);
 
         // When the character before '(' is '>', the text to scan ends at the matching '<'.
         if (StringFunctions.PreviousNonWhitespaceChar(line, indexOfLastLeftParen - 1) == '>')
         {
             int lastLeftAngleBracket = line.LastIndexOf('>', indexOfLastLeftParen - 1);
-            int firstRightAngleBracket = StringFunctions.FindOpeningBracket(line, lastLeftAngleBracket, _g121.Angle);
+            int firstRightAngleBracket = StringFunctions.FindOpeningBracket(line, lastLeftAngleBracket, BracketType.Angle);
             return IdentifierHelper.GetTrailingQualifiedIdentifier(line.Substring(0, firstRightAngleBracket));
         }
         else
@@ -888,13 +882,13 @@ internal static class DeclarationLineParser
         {
             return "";
         }
-        int indexOfLastLeftParen = StringFunctions.FindOpeningBracket(line, indexOfLastRightParen, _g121.Round);
+        int indexOfLastLeftParen = StringFunctions.FindOpeningBracket(line, indexOfLastRightParen, BracketType.Round);
 
         //Template
         if (StringFunctions.PreviousNonWhitespaceChar(line, indexOfLastLeftParen - 1) == '>')
         {
             int lastLeftAngleBracket = line.LastIndexOf('>', indexOfLastLeftParen - 1);
-            int firstRightAngleBracket = StringFunctions.FindOpeningBracket(line, lastLeftAngleBracket, _g121.Angle);
+            int firstRightAngleBracket = StringFunctions.FindOpeningBracket(line, lastLeftAngleBracket, BracketType.Angle);
             string sname = line.Substring(firstRightAngleBracket, 1 + lastLeftAngleBracket - firstRightAngleBracket);
             return sname;
         }
@@ -991,7 +985,7 @@ internal static class DeclarationLineParser
             if (indexlparen > -1)
             {
                 int typeArgumentCount = 0;
-                int indexrparen = StringFunctions.FindClosingBracket(line, indexlparen, _g121.Round);
+                int indexrparen = StringFunctions.FindClosingBracket(line, indexlparen, BracketType.Round);
                 // An unclosed call is still taken as a subscription.
                 if (indexrparen == -1)
                 {
@@ -1131,7 +1125,7 @@ internal static class DeclarationLineParser
             {
                 // The contents come from the open parenthesis alone, not from a closing index as
                 // in IsEventSubscription.
-                string contains = StringFunctions.GetBracketContents(line, indexlparen, _g121.Round).Trim();
+                string contains = StringFunctions.GetBracketContents(line, indexlparen, BracketType.Round).Trim();
                 if (contains.Length > 0)
                 {
                     string leftof = line.Substring(0, indexMinusPure).Trim();
@@ -1219,7 +1213,7 @@ internal static class DeclarationLineParser
         int indexleftNameParen = -1;
         while ((indexleftNameParen = StringFunctions.IndexOfOutsideLiterals(line, '(', indexleftNameParen + 1, false)) > -1)
         {
-            if (!StringFunctions.IsInsideBrackets(line, indexleftNameParen, _g121.Curly))
+            if (!StringFunctions.IsInsideBrackets(line, indexleftNameParen, BracketType.Curly))
             {
                 break;
             }
@@ -1235,7 +1229,7 @@ internal static class DeclarationLineParser
         int indexleftNameParen = FindParameterListOpenParen(line);
         if (indexleftNameParen > -1)
         {
-            int indexrightNameParen = StringFunctions.FindClosingBracket(line, indexleftNameParen, _g121.Round);
+            int indexrightNameParen = StringFunctions.FindClosingBracket(line, indexleftNameParen, BracketType.Round);
             if (indexrightNameParen > -1)
             {
                 return StringFunctions.GetBracketContents(line, indexleftNameParen, indexrightNameParen).Trim();
@@ -1264,7 +1258,7 @@ internal static class DeclarationLineParser
                 int losquarebracket = indexindexerkeyword + "this".Length;
                 if (losquarebracket > -1)
                 {
-                    parameterList = StringFunctions.GetBracketContents(line, losquarebracket, _g121.Square).Trim();
+                    parameterList = StringFunctions.GetBracketContents(line, losquarebracket, BracketType.Square).Trim();
                 }
             }
         }
@@ -1273,7 +1267,7 @@ internal static class DeclarationLineParser
             int indexlparen = line.IndexOf('(');
             if (indexlparen > -1)
             {
-                parameterList = StringFunctions.GetBracketContents(line, indexlparen, _g121.Round).Trim();
+                parameterList = StringFunctions.GetBracketContents(line, indexlparen, BracketType.Round).Trim();
             }
         }
 
@@ -1342,11 +1336,11 @@ internal static class DeclarationLineParser
         {
             if (ConversionController.IsCLI)
 			{
-                ConverterWarningsNotes.AddComment(_g1077.LambdaExpressionsNotConvertedIfLocalsReferenced);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.LambdaExpressionsNotConvertedIfLocalsReferenced);
             }
             else
             {
-                ConverterWarningsNotes.AddComment(_g1077.LambdaExpressionsCouldNotBeConverted);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.LambdaExpressionsCouldNotBeConverted);
             }
             return true;
 		}
@@ -1411,7 +1405,7 @@ internal static class DeclarationLineParser
         if (CSharpSource.SourceCodeType == 0 && OrdinalStringExtensions.StartsWithOrdinal(line.Substring(removeAmount).TrimStart(), "(Of "))
         {
             int indexOfTypeListLeft = OrdinalStringExtensions.IndexOfOrdinal(line, "(Of ", removeAmount);
-            int indexOfTypeListRight = StringFunctions.FindClosingBracket(line, indexOfTypeListLeft, _g121.Round);
+            int indexOfTypeListRight = StringFunctions.FindClosingBracket(line, indexOfTypeListLeft, BracketType.Round);
             if (indexOfTypeListRight > -1)
             {
                 removeAmount = indexOfTypeListRight + 1;
@@ -1429,7 +1423,7 @@ internal static class DeclarationLineParser
         if (OrdinalStringExtensions.StartsWithChar(line.Substring(removeAmount).TrimStart(), '['))
         {
             int indexOfArrayLeft = line.IndexOf('[', removeAmount);
-            int indexOfArrayRight = StringFunctions.FindEndOfBracketChain(line, indexOfArrayLeft, _g121.Square);
+            int indexOfArrayRight = StringFunctions.FindEndOfBracketChain(line, indexOfArrayLeft, BracketType.Square);
             if (indexOfArrayRight > -1)
             {
                 removeAmount = indexOfArrayRight + 1;
@@ -1516,7 +1510,7 @@ internal static class DeclarationLineParser
         if (OrdinalStringExtensions.EndsWithChar(line, '}'))
         {
             // backtrack to find the opening brace
-            int indexleftbrace = StringFunctions.FindOpeningBracket(line, line.Length - 1, _g121.Curly);
+            int indexleftbrace = StringFunctions.FindOpeningBracket(line, line.Length - 1, BracketType.Curly);
 
             isQualified = false;
 
@@ -1533,7 +1527,7 @@ internal static class DeclarationLineParser
             isQualified = false;
 
             int posleftbrace = line.IndexOf('{');
-            int findendbrace = StringFunctions.FindClosingBracket(line, posleftbrace, _g121.Curly);
+            int findendbrace = StringFunctions.FindClosingBracket(line, posleftbrace, BracketType.Curly);
             if (findendbrace > -1)
             {
                 line = line.Substring(0, posleftbrace).TrimEnd(' ');
@@ -1564,19 +1558,19 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Searches the stack from top down and gives the innermost loop block, or null.
     /// </summary>
-    internal static ElvaLin_g1980 FindEnclosingLoop(Stack<ElvaLin_g1980> blocks)
+    internal static ConversionContext FindEnclosingLoop(Stack<ConversionContext> blocks)
     {
         if ((blocks != null) && (blocks.Count > 0))
         {
-            ElvaLin_g1980[] array = blocks.ToArray();
+            ConversionContext[] array = blocks.ToArray();
             for (int i = 0; i <= array.Length - 1; i++)
             {
                 switch (array[i].Owner)
                 {
-                    case _g1963.DoWhileBlock:
-                    case _g1963.WhileBlock:
-                    case _g1963.ForBlock:
-                    case _g1963.ForEachBlock:
+                    case BlockType.DoWhileBlock:
+                    case BlockType.WhileBlock:
+                    case BlockType.ForBlock:
+                    case BlockType.ForEachBlock:
                         return array[i];
 				}
 			}
@@ -1587,20 +1581,20 @@ internal static class DeclarationLineParser
     /// <summary>
     /// Same as IsElseIfStatement but a switch also counts, since a break may belong to either.
     /// </summary>
-    internal static ElvaLin_g1980 FindEnclosingBreakableBlock(Stack<ElvaLin_g1980> blocks)
+    internal static ConversionContext FindEnclosingBreakableBlock(Stack<ConversionContext> blocks)
     {
         if ((blocks != null) && (blocks.Count > 0))
         {
-            ElvaLin_g1980[] array = blocks.ToArray();
+            ConversionContext[] array = blocks.ToArray();
             for (int i = 0; i <= array.Length - 1; i++)
             {
                 switch (array[i].Owner)
                 {
-                    case _g1963.SwitchBlock:
-                    case _g1963.DoWhileBlock:
-                    case _g1963.WhileBlock:
-                    case _g1963.ForBlock:
-                    case _g1963.ForEachBlock:
+                    case BlockType.SwitchBlock:
+                    case BlockType.DoWhileBlock:
+                    case BlockType.WhileBlock:
+                    case BlockType.ForBlock:
+                    case BlockType.ForEachBlock:
                         return array[i];
                 }
             }
@@ -1635,7 +1629,7 @@ internal static class DeclarationLineParser
             if (StringFunctions.PreviousNonWhitespaceChar(line, indexcolon - 1) == '>')
 			{
                 int indexrightanglebracket = line.LastIndexOf('>', indexcolon);
-                int indexleftanglebracket = StringFunctions.FindOpeningBracket(line, indexrightanglebracket, _g121.Angle);
+                int indexleftanglebracket = StringFunctions.FindOpeningBracket(line, indexrightanglebracket, BracketType.Angle);
                 if (indexleftanglebracket > -1)
                 {
                     typeParameters = line.Substring(indexleftanglebracket, 1 + indexrightanglebracket - indexleftanglebracket);
@@ -1675,7 +1669,7 @@ internal static class DeclarationLineParser
     /// Reads the base list of a header. For a class the first entry is the base class unless IsInterface
     /// says it is an interface; every other entry goes to the interface lists.
     /// </summary>
-    internal static void ParseBaseList(string line, _g1538 context, out string baseClass, out List<BaseTypeEntry> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
+    internal static void ParseBaseList(string line, TypeKind context, out string baseClass, out List<BaseTypeEntry> interfaces, out string baseClassSuffix, out List<string> baseClassTypeArguments, out List<string> interfaceTexts)
 	{
         baseClass = "";
         interfaces = null;
@@ -1694,7 +1688,7 @@ internal static class DeclarationLineParser
             {
                 string trimparameter = parameter.Trim();
                 // the first entry of a class base list may be the base class
-                if (context == _g1538.ClassType && !checkedFirstBase)
+                if (context == TypeKind.ClassType && !checkedFirstBase)
                 {
                     checkedFirstBase = true;
                     string aftersmallerannotations = "";
@@ -1703,7 +1697,7 @@ internal static class DeclarationLineParser
                     // baseClassSuffix.
                     if (OrdinalStringExtensions.EndsWithChar(parameterstrip, '>'))
                     {
-                        int leftanglebr = StringFunctions.FindOpeningBracket(parameterstrip, parameterstrip.Length - 1, _g121.Angle);
+                        int leftanglebr = StringFunctions.FindOpeningBracket(parameterstrip, parameterstrip.Length - 1, BracketType.Angle);
                         if (leftanglebr > -1)
                         {
                             aftersmallerannotations = parameterstrip.Substring(leftanglebr);
@@ -1748,7 +1742,7 @@ internal static class DeclarationLineParser
 	{
         int indexequals = parameter.IndexOf('=');
         // An '=' inside parentheses belongs to an expression, not to a default value.
-        if (indexequals > -1 && !StringFunctions.IsInsideBrackets(parameter, indexequals, _g121.Round))
+        if (indexequals > -1 && !StringFunctions.IsInsideBrackets(parameter, indexequals, BracketType.Round))
         {
             // we still want the assignment - this is for default arguments
             defaultValue = " " + parameter.Substring(indexequals).Trim();
@@ -1837,7 +1831,7 @@ internal static class DeclarationLineParser
             // The CurrentMemberParameters modifier is recorded as InParameter and then handled as _g2139.
             if (modifier == CSharpKeywords.In)
             {
-                ConverterWarningsNotes.AddComment(_g1077.InParameter);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.InParameter);
                 modifier = CSharpKeywords.Ref;
             }
         }
@@ -2187,7 +2181,7 @@ internal static class DeclarationLineParser
     {
         if (StringFunctions.IndexOfUnqualified(line, "unsafe", 0, false, true, false) > -1)
         {
-            ConverterWarningsNotes.AddComment(_g1077.CSharpUnsafeCode);
+            ConverterWarningsNotes.AddComment(CodeCommentWarning.CSharpUnsafeCode);
             return true;
         }
         return false;
@@ -2258,7 +2252,7 @@ internal static class DeclarationLineParser
         if (OrdinalStringExtensions.StartsWithChar(line.TrimStart(), '('))
         {
             int indexLeftParen = line.IndexOf('(');
-            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, BracketType.Round);
             // '=' must come right after ')' and must not begin "=>", which marks a lambda.
             if (indexRightParen > -1 && indexRightParen + 1 < line.Length && StringFunctions.NextNonWhitespaceChar(line, indexRightParen + 1) == '=' && !OrdinalStringExtensions.StartsWithOrdinal(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
             {
@@ -2296,12 +2290,12 @@ internal static class DeclarationLineParser
                         }
                         else
                         {
-                            ConverterWarningsNotes.AddComment(_g1077.DeconstructionDeclarations);
+                            ConverterWarningsNotes.AddComment(CodeCommentWarning.DeconstructionDeclarations);
                         }
                     }
                     else
                     {
-                        ConverterWarningsNotes.AddComment(_g1077.DeconstructionAssignments);
+                        ConverterWarningsNotes.AddComment(CodeCommentWarning.DeconstructionAssignments);
                     }
                     return true;
                 }
@@ -2310,7 +2304,7 @@ internal static class DeclarationLineParser
         else if (OrdinalStringExtensions.StartsWithOrdinal(line.TrimStart(), "var") && StringFunctions.NextNonWhitespaceChar(line.TrimStart(), "var".Length) == '(')
         {
             int indexLeftParen = line.IndexOf('(');
-            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, _g121.Round);
+            int indexRightParen = StringFunctions.FindClosingBracket(line, indexLeftParen, BracketType.Round);
             if (indexRightParen > -1 && indexRightParen + 1 < line.Length && StringFunctions.NextNonWhitespaceChar(line, indexRightParen + 1) == '=' && !OrdinalStringExtensions.StartsWithOrdinal(line.Substring(indexRightParen + 1).TrimStart(), "=>"))
             {
                 int indexEquals = line.IndexOf('=', indexRightParen + 1);

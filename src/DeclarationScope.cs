@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using _g1 = CodeLanguage;
 using CSharpConverter = ConvertCSharpToCPlusPlus.CSharpConverter;
-using _g2294 = ClassCacheEntry;
 
 internal static class DeclarationScope
 {
@@ -338,7 +336,7 @@ internal static class DeclarationScope
                     string qualifiedName;
 
                     // Resolution is relative to the qualified parent type name.
-                    _g2294 typeInfo = SourceDeclarationRegistry.FindClassEntry(baseName, out qualifiedName, QualifiedParentTypeName, ListRemover.RemovableNames);
+                    ClassCacheEntry typeInfo = SourceDeclarationRegistry.FindClassEntry(baseName, out qualifiedName, QualifiedParentTypeName, ListRemover.RemovableNames);
                     if (typeInfo != null)
                     {
                         _typeScopes.Peek().BaseTypes.Add(qualifiedName);
@@ -433,7 +431,7 @@ internal static class DeclarationScope
             }
             // In this mode a new namespace replaces the whole stack instead of nesting, so only
             // one namespace is held.
-            if (CSharpSource.SourceCodeType == _g1.JavaCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
             {
                 _namespaces.Clear();
                 _namespaces.Push(namespaceName);

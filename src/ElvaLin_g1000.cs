@@ -10,10 +10,8 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using CS_ToCPPConverter;
-using _g121 = BracketType;
 // The context handed in is the main pass's state (ConversionPasses.RunMainPass keeps it in MainPassState): InBody is its
 // inside-a-body flag and ExtraNamespaceDepth its extra indent level.
-using _g2009 = MainPassState;
 
     internal static class LambdaTokenizer
     {
@@ -53,7 +51,7 @@ using _g2009 = MainPassState;
 
         }
 
-        internal static void TokenizeLambdas(ref string line, List<string> lines, int lineIndex, _g2009 context)
+        internal static void TokenizeLambdas(ref string line, List<string> lines, int lineIndex, MainPassState context)
         {
 
             int conversionResult;
@@ -79,7 +77,7 @@ using _g2009 = MainPassState;
 
                     int openIndex = line.IndexOf('{', afterArrow);
 
-                    int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, _g121.Curly);
+                    int closeIndex = StringFunctions.FindClosingBracket(line, openIndex, BracketType.Curly);
 
                     if (closeIndex > -1)
                     {
@@ -167,7 +165,7 @@ using _g2009 = MainPassState;
                                 // Matching always starts from the first '{' across all accumulated
                                 // lines, so the body ends only when that brace closes.
                                 openPos = accumulated.IndexOf('{');
-                                closePos = StringFunctions.FindClosingBracket(accumulated, openPos, _g121.Curly);
+                                closePos = StringFunctions.FindClosingBracket(accumulated, openPos, BracketType.Curly);
 
                                 if (closePos > -1)
                                 {
@@ -289,7 +287,7 @@ using _g2009 = MainPassState;
 
         }
 
-        internal static bool ExpandTokens(ref string line, StringBuilder output, _g2009 context, bool adjustLines, string scope)
+        internal static bool ExpandTokens(ref string line, StringBuilder output, MainPassState context, bool adjustLines, string scope)
         {
 
             Stack<List<string>> lambdaStack = null;
@@ -407,7 +405,7 @@ using _g2009 = MainPassState;
 
         }
 
-        internal static void ConvertLambdaBody(List<string> lines, _g2009 context, bool adjustLines, string scope)
+        internal static void ConvertLambdaBody(List<string> lines, MainPassState context, bool adjustLines, string scope)
         {
 
             string combined;

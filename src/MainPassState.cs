@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System.Text;
-using _g2045 = ConversionContext;
-using _g2057 = ConvertedMember;
-using _g2027 = MemberHeader;
 
 internal class MainPassState
 {
-    internal Stack<_g2057> MemberStack = new Stack<_g2057>();
-    internal Stack<_g2045> ContextStack = new Stack<_g2045>();
+    internal Stack<ConvertedMember> MemberStack = new Stack<ConvertedMember>();
+    internal Stack<ConversionContext> ContextStack = new Stack<ConversionContext>();
     internal StringBuilder CurrentOutput = null;
     internal bool CloseBlocksAfterDirective = false;
     internal bool InBody = false;
@@ -37,7 +34,7 @@ internal class MainPassState
     internal int CaseLabelCount = 0;
     internal string CurrentNamespace = "";
     internal int ExtraNamespaceDepth = 0;
-    internal _g2027 CurrentHeader = new _g2027();
+    internal MemberHeader CurrentHeader = new MemberHeader();
     internal bool InFieldLambda = false;
 
     internal MainPassState Copy
@@ -49,7 +46,7 @@ internal class MainPassState
             MainPassState loClone = new MainPassState();
             if (this.MemberStack.Count > 0)
             {
-                _g2057[] loArray1 = this.MemberStack.ToArray();
+                ConvertedMember[] loArray1 = this.MemberStack.ToArray();
                 // ToArray lists a stack from top to bottom, so pushing from the last element back
                 // to the first rebuilds the same order in the clone.
                 for (int liIndex = loArray1.Length - 1;liIndex >= 0;liIndex--)
@@ -59,7 +56,7 @@ internal class MainPassState
             }
             if (this.ContextStack.Count > 0)
             {
-                _g2045[] loArray2 = this.ContextStack.ToArray();
+                ConversionContext[] loArray2 = this.ContextStack.ToArray();
                 for (int liIndex = loArray2.Length - 1;liIndex >= 0;liIndex--)
                 {
                     loClone.ContextStack.Push(loArray2[liIndex].Copy);

@@ -1,7 +1,3 @@
-using _g121 = BracketType;
-using _g1796 = VariableScope;
-using _g1006 = MethodCallShape;
-using _g1013 = CodeOrigin;
 /// <summary>
 /// One user-defined rule that rewrites a source member (property, method or constructor) into a
 /// target call; the flags pick among static, instance, getter/setter and constructor output forms.
@@ -13,7 +9,7 @@ internal class MemberReplacement
     internal bool IsMethod;
     internal bool IsConstructor;
     internal int ParameterCount;
-    internal _g1006 SignatureOptions;
+    internal MethodCallShape SignatureOptions;
     internal string TargetMemberName;
     internal bool TargetIsInstanceMember;
     internal bool HasArgumentPattern;
@@ -47,7 +43,7 @@ internal class MemberReplacement
         {
             // The parameter count is passed as both bounds, so a rule matches calls with exactly
             // that many arguments and no other count.
-            SignatureOptions = new _g1006(true, IsConstructor, false, ParameterCount > 0, ParameterCount, ParameterCount);
+            SignatureOptions = new MethodCallShape(true, IsConstructor, false, ParameterCount > 0, ParameterCount, ParameterCount);
         }
         else
         {
@@ -77,7 +73,7 @@ internal class MemberReplacement
         while ((position = StringFunctions.IndexOfUnqualified(code, CSharpKeywords.NewOperator + " " + typeName + "(", position + 1, false, true, false)) > -1)
         {
             int openIndex = code.IndexOf('(', position);
-            int closeIndex = StringFunctions.FindClosingBracket(code, openIndex, _g121.Round);
+            int closeIndex = StringFunctions.FindClosingBracket(code, openIndex, BracketType.Round);
             // With no matching close paren the call is left as is, and the loop moves on to the
             // next match.
             if (closeIndex > -1)
@@ -105,14 +101,14 @@ internal class MemberReplacement
     /// Runs this static rule over every matching use of typeName in code; methods and properties go
     /// through different search routines.
     /// </summary>
-    internal void ReplaceStaticUsages(ref string code, string typeName, System.Collections.Generic.List<string> lines, int lineIndex, _g1013 scope)
+    internal void ReplaceStaticUsages(ref string code, string typeName, System.Collections.Generic.List<string> lines, int lineIndex, CodeOrigin scope)
     {
         int position = -1;
         int start, end;
         string matchedType, matchedQualifier;
         if (IsMethod)
         {
-            while ((position = ConvSymbols.IndexOfReference(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", false, out matchedType, out matchedQualifier, DeclarationScope.TypeName, out start, out end, SignatureOptions, false, false, scope)) > -1)
+            while ((position = ConvSymbols.IndexOfReference(code, SourceMemberName, VariableScope.Global, position, true, typeName, false, "", false, out matchedType, out matchedQualifier, DeclarationScope.TypeName, out start, out end, SignatureOptions, false, false, scope)) > -1)
             {
                 string matchedText = code.Substring(start, end - start);
                 int originalStart = start;
@@ -123,7 +119,7 @@ internal class MemberReplacement
             }
             return;
         }
-        while ((position = ConvSymbols.IndexOfReferenceNL(code, SourceMemberName, _g1796.Global, position, true, typeName, false, "", out matchedType, DeclarationScope.TypeName, out start, out end, false, false, scope)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, SourceMemberName, VariableScope.Global, position, true, typeName, false, "", out matchedType, DeclarationScope.TypeName, out start, out end, false, false, scope)) > -1)
         {
             string matchedText = code.Substring(start, end - start);
             int originalStart = start;
@@ -169,12 +165,12 @@ internal class MemberReplacement
                 {
                     return;
                 }
-                int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, _g121.Round);
+                int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, BracketType.Round);
                 if (argumentsStart == -1)
                 {
                     return;
                 }
-                string arguments = StringFunctions.GetBracketContents(code, argumentsStart, _g121.Round).Trim();
+                string arguments = StringFunctions.GetBracketContents(code, argumentsStart, BracketType.Round).Trim();
                 // With no arguments there is no receiver to pick, so the call is left unchanged.
                 if (arguments.Length > 0)
                 {
@@ -211,7 +207,7 @@ internal class MemberReplacement
             {
                 if (HasArgumentPattern)
                 {
-                    int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, _g121.Round);
+                    int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, BracketType.Round);
                     if (argumentsStart == -1)
                     {
                         return;
@@ -223,7 +219,7 @@ internal class MemberReplacement
                 {
                     if (TargetIsConstructor)
                     {
-                        int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, _g121.Round);
+                        int argumentsStart = StringFunctions.FindOpeningBracket(code, end - 1, BracketType.Round);
                         if (argumentsStart == -1)
                         {
                             return;
@@ -258,7 +254,7 @@ internal class MemberReplacement
                             int closeIndex = code.LastIndexOf(')');
                             if (closeIndex > -1)
                             {
-                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, _g121.Round);
+                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, BracketType.Round);
                                 if (openIndex > -1)
                                 {
                                     code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
@@ -334,7 +330,7 @@ internal class MemberReplacement
             {
                 argumentsStart = position + 1 + SourceMemberName.Length;
             }
-            string arguments = StringFunctions.GetBracketContents(code, argumentsStart, _g121.Round).Trim();
+            string arguments = StringFunctions.GetBracketContents(code, argumentsStart, BracketType.Round).Trim();
             // An empty list matches only rules with ParameterCount 0; otherwise the split count
             // must equal ParameterCount exactly.
             if (arguments.Length == 0)
@@ -408,7 +404,7 @@ internal class MemberReplacement
                             closeIndex = code.LastIndexOf(')');
                             if (closeIndex > -1)
                             {
-                                openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, _g121.Round);
+                                openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, BracketType.Round);
                                 if (openIndex > -1)
                                 {
                                     code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
@@ -485,7 +481,7 @@ internal class MemberReplacement
                             int closeIndex = code.LastIndexOf(')');
                             if (closeIndex > -1)
                             {
-                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, _g121.Round);
+                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, BracketType.Round);
                                 if (openIndex > -1)
                                 {
                                     code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
@@ -516,7 +512,7 @@ internal class MemberReplacement
     }
     private void RemoveArgumentList(ref string code, int argumentsStart)
     {
-        int closeIndex = StringFunctions.FindClosingBracket(code, argumentsStart, _g121.Round);
+        int closeIndex = StringFunctions.FindClosingBracket(code, argumentsStart, BracketType.Round);
         if (closeIndex > -1)
         {
             // Removes the whole "( ... )" span including both parens; if no close paren is found,
@@ -526,7 +522,7 @@ internal class MemberReplacement
     }
     private void ReplaceArgumentList(ref string code, int argumentsStart, string instanceExpression)
     {
-        int closeIndex = StringFunctions.FindClosingBracket(code, argumentsStart, _g121.Round);
+        int closeIndex = StringFunctions.FindClosingBracket(code, argumentsStart, BracketType.Round);
         if (closeIndex > -1)
         {
             string argumentList = BuildArgumentList(code, argumentsStart, instanceExpression);
@@ -548,7 +544,7 @@ internal class MemberReplacement
         string argumentList = "(";
         if (ArgumentPattern.Length > 0)
         {
-            string arguments = StringFunctions.GetBracketContents(code, argumentsStart, _g121.Round).Trim();
+            string arguments = StringFunctions.GetBracketContents(code, argumentsStart, BracketType.Round).Trim();
             string[] originalArguments;
             if (arguments.Length > 0)
             {

@@ -1,6 +1,4 @@
 using LorriVik;
-using _g1679 = PrimitiveTypeCode;
-using _g1013 = CodeOrigin;
 /// <summary>
 /// Holds all rules keyed by source type name and handles saving them to and loading them from
 /// settings.
@@ -207,9 +205,9 @@ internal static class MemberReplacements
                                     string argument = typeArgumentItems[index].Trim();
                                     if (!(keyArgument == "?") && !(argument == keyArgument))
                                     {
-                                        _g1679 argumentKind = SyntaxIdentification.GetPrimitiveTypeCode(argument);
-                                        _g1679 keyArgumentKind = SyntaxIdentification.GetPrimitiveTypeCode(keyArgument);
-                                        if (argumentKind == default(_g1679) || argumentKind != keyArgumentKind)
+                                        PrimitiveTypeCode argumentKind = SyntaxIdentification.GetPrimitiveTypeCode(argument);
+                                        PrimitiveTypeCode keyArgumentKind = SyntaxIdentification.GetPrimitiveTypeCode(keyArgument);
+                                        if (argumentKind == default(PrimitiveTypeCode) || argumentKind != keyArgumentKind)
                                         {
                                             mismatch = true;
                                             break;
@@ -255,9 +253,9 @@ internal static class MemberReplacements
                                     string argument = baseTypeArgumentItems[index].Trim();
                                     if (!(keyArgument == "?") && !(argument == keyArgument))
                                     {
-                                        _g1679 argumentKind = SyntaxIdentification.GetPrimitiveTypeCode(argument);
-                                        _g1679 keyArgumentKind = SyntaxIdentification.GetPrimitiveTypeCode(keyArgument);
-                                        if (argumentKind == default(_g1679) || argumentKind != keyArgumentKind)
+                                        PrimitiveTypeCode argumentKind = SyntaxIdentification.GetPrimitiveTypeCode(argument);
+                                        PrimitiveTypeCode keyArgumentKind = SyntaxIdentification.GetPrimitiveTypeCode(keyArgument);
+                                        if (argumentKind == default(PrimitiveTypeCode) || argumentKind != keyArgumentKind)
                                         {
                                             baseMismatch = true;
                                             break;
@@ -310,18 +308,18 @@ internal static class MemberReplacements
         {
             return;
         }
-        _g1013 scope;
+        CodeOrigin scope;
         foreach (string typeName in replacementsByType.Keys)
         {
             // The search scope depends on the source language and on whether the key is under
             // "System.".
             if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
             {
-                scope = _g1013.UserCode;
+                scope = CodeOrigin.UserCode;
             }
             else
             {
-                scope = OrdinalStringExtensions.StartsWithOrdinal(typeName, "System.") ? _g1013.SystemAssemblyCode : default(_g1013);
+                scope = OrdinalStringExtensions.StartsWithOrdinal(typeName, "System.") ? CodeOrigin.SystemAssemblyCode : default(CodeOrigin);
             }
             foreach (MemberReplacement replacement in replacementsByType[typeName])
             {

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _g1 = CodeLanguage;
-using _g623 = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer;
+using CoreNativeLayer = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer;
 
 internal class MenuAndToolbarControl : UserControl
 {
@@ -108,24 +107,24 @@ internal class MenuAndToolbarControl : UserControl
 
 		tbConvertSeparator.Visible = false;
 
-		if (CSharpSource.SourceCodeType != _g1.CSharpCode && CSharpSource.SourceCodeType != _g1.Undefined)
+		if (CSharpSource.SourceCodeType != CodeLanguage.CSharpCode && CSharpSource.SourceCodeType != CodeLanguage.Undefined)
 		{
-			mnuConvertProject.Visible = false;
-			mnuTests.Visible = false;
+            mnuConvertProject.Visible = false;
+            mnuTests.Visible = false;
 		}
 		else
 		{
-			mnuConvertProject.Visible = true;
-			mnuTests.Visible = false;
+            mnuConvertProject.Visible = true;
+            mnuTests.Visible = false;
 		}
 
 		mnuAbout.Text = "&About " + Application.ProductName.Replace("&", "&&") + "...";
 
-		if(CSharpSource.SourceCodeType != _g1.CSharpCode && CSharpSource.SourceCodeType != _g1.Undefined || CSharpSource.TargetCodeType == _g1.JavaCode)
+		if(CSharpSource.SourceCodeType != CodeLanguage.CSharpCode && CSharpSource.SourceCodeType != CodeLanguage.Undefined || CSharpSource.TargetCodeType == CodeLanguage.JavaCode)
 		{
-			mnuConversionGroups.Visible = false;
-			mnuConvertGroup.Visible = false;
-			tbGroups.Visible = false;
+            mnuConversionGroups.Visible = false;
+            mnuConvertGroup.Visible = false;
+            tbGroups.Visible = false;
 		}
 
 		cboOutputLanguage.Items.AddRange(new object[] {
@@ -137,7 +136,7 @@ internal class MenuAndToolbarControl : UserControl
 			".h and .cpp files",
 			HeaderFilesOnlyItem});
 
-		outputLanguage = (_g623)Enum.Parse(typeof(_g623), DorbevoSettings.GetOptionValue(OutputLanguageSetting, _g623.Native.ToString()));
+		outputLanguage = (CoreNativeLayer)Enum.Parse(typeof(CoreNativeLayer), DorbevoSettings.GetOptionValue(OutputLanguageSetting, CoreNativeLayer.Native.ToString()));
 		SelectOutputLanguage();
 
 		outputHeaderFilesOnly = Convert.ToBoolean(DorbevoSettings.GetUserValue(OutputHeaderFilesOnlySetting, "false"));
@@ -1056,8 +1055,8 @@ internal class MenuAndToolbarControl : UserControl
 		}
 	}
 
-	private _g623 outputLanguage = _g623.CLI;
-	public _g623 OutputLanguage
+	private CoreNativeLayer outputLanguage = CoreNativeLayer.CLI;
+	public CoreNativeLayer OutputLanguage
 	{
 		get
 		{
@@ -1074,11 +1073,11 @@ internal class MenuAndToolbarControl : UserControl
 		for (int i = 0; i < cboOutputLanguage.Items.Count; i++)
 		{
 			bool flag;
-			if (outputLanguage == _g623.CLI)
+			if (outputLanguage == CoreNativeLayer.CLI)
 			{
 				flag = cboOutputLanguage.Items[i].ToString() == CppCliItem;
 			}
-			else if (outputLanguage == _g623.CX)
+			else if (outputLanguage == CoreNativeLayer.CX)
 			{
 				flag = cboOutputLanguage.Items[i].ToString() == CppCxItem;
 			}
@@ -1585,15 +1584,15 @@ internal class MenuAndToolbarControl : UserControl
 
 		if (cboOutputLanguage.SelectedItem.ToString() == CppCliItem)
 		{
-			outputLanguage = _g623.CLI;
+			outputLanguage = CoreNativeLayer.CLI;
 		}
 		else if (cboOutputLanguage.SelectedItem.ToString() == CppCxItem)
 		{
-			outputLanguage = _g623.CX;
+			outputLanguage = CoreNativeLayer.CX;
 		}
 		else
 		{
-			outputLanguage = _g623.Native;
+			outputLanguage = CoreNativeLayer.Native;
 		}
 		DorbevoSettings.SetOptionValue(OutputLanguageSetting, outputLanguage.ToString());
 
@@ -1689,7 +1688,7 @@ internal class MenuAndToolbarControl : UserControl
 	/// </summary>
 	internal void ReloadOutputChoices()
 	{
-		outputLanguage = (_g623)Enum.Parse(typeof(_g623), DorbevoSettings.GetOptionValue(OutputLanguageSetting, _g623.Native.ToString()));
+		outputLanguage = (CoreNativeLayer)Enum.Parse(typeof(CoreNativeLayer), DorbevoSettings.GetOptionValue(OutputLanguageSetting, CoreNativeLayer.Native.ToString()));
 		SelectOutputLanguage();
 
 		outputHeaderFilesOnly = Convert.ToBoolean(DorbevoSettings.GetUserValue(OutputHeaderFilesOnlySetting, "false"));

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _g1679 = PrimitiveTypeCode;
-using _g912 = GenericConstraintsVerifier;
 
 /// <summary>
 /// One parameter of a method or delegate. The resolved ArgumentTypeConverter is cached and rebuilt by Resolve whenever
@@ -16,7 +14,7 @@ internal class MethodParameter
     internal bool IsParamArray;
     private ArgumentTypeConverter resolvedType;
 
-    internal _g912 GenericFlags;
+    internal GenericConstraintsVerifier GenericFlags;
 
     internal String FrameworkTypeName
     {
@@ -29,9 +27,9 @@ internal class MethodParameter
     internal String Name = "";
     internal String TypeArguments = "";
     internal String ArraySuffix = "";
-    internal HashSet<_g1679> OverloadTypeCodes = new HashSet<_g1679>();
+    internal HashSet<PrimitiveTypeCode> OverloadTypeCodes = new HashSet<PrimitiveTypeCode>();
 
-    internal MethodParameter(String suffix, String originalName, String baseTypeName, String typeArguments, _g912 typeInfo, String nonPointerName, bool flag)
+    internal MethodParameter(String suffix, String originalName, String baseTypeName, String typeArguments, GenericConstraintsVerifier typeInfo, String nonPointerName, bool flag)
     {
         Name = suffix;
         TypeName = originalName;
@@ -52,7 +50,7 @@ internal class MethodParameter
     /// (typeParameterIndex), -1 for neither. The parameter name is not kept.
     /// </summary>
     internal MethodParameter(String typeName, String arraySuffix, String typeArguments, int typeIndex, int typeParameterIndex)
-        : this("", typeName, arraySuffix, typeArguments, new _g912(typeIndex, -1, typeParameterIndex, -1), "", false)
+        : this("", typeName, arraySuffix, typeArguments, new GenericConstraintsVerifier(typeIndex, -1, typeParameterIndex, -1), "", false)
     {
     }
 
@@ -143,7 +141,7 @@ internal class MethodParameter
             MethodParameter copy = (MethodParameter)MemberwiseClone();
             if (GenericFlags != null)
             {
-                copy.GenericFlags = new _g912(GenericFlags.TypeParameterIndex, GenericFlags.TypeArgumentIndex, GenericFlags.MethodTypeParameterIndex, GenericFlags.MethodTypeArgumentIndex);
+                copy.GenericFlags = new GenericConstraintsVerifier(GenericFlags.TypeParameterIndex, GenericFlags.TypeArgumentIndex, GenericFlags.MethodTypeParameterIndex, GenericFlags.MethodTypeArgumentIndex);
             }
             return copy;
         }

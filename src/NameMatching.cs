@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _g1381 = BracketType;
-using _g1721 = BasicType;
-using _g1775 = VariableScope;
-using _g999 = CodeOrigin;
 
 internal static class NameMatching
 {
@@ -94,9 +90,9 @@ internal static class NameMatching
 
 		// Check to see if both have the same macro name.
 
-		_g1721 macro = DataTypeExtension.GetVarType(name);
+		BasicType macro = DataTypeExtension.GetVarType(name);
 
-		if (macro != _g1721.None && DataTypeExtension.GetVarType(comparedName) == macro) {
+		if (macro != BasicType.None && DataTypeExtension.GetVarType(comparedName) == macro) {
 			return true;
 		}
 
@@ -250,14 +246,14 @@ internal static class NameMatching
 
 	// Special Namespace-class name compare that uses refinements to reduce false matches.
 
-	internal static bool IsDistinctName(_g1775 scope, string comparedName, bool hasArguments, string usingNamespaces, bool isQualified, string name, string typeName, _g999 codeSource, string suffix)
+	internal static bool IsDistinctName(VariableScope scope, string comparedName, bool hasArguments, string usingNamespaces, bool isQualified, string name, string typeName, CodeOrigin codeSource, string suffix)
 	{
 		// An empty name is always treated as distinct.
 		if (name.Length == 0) {
 			return true;
 		}
 
-		if (scope == _g1775.ClassLevel) {
+		if (scope == VariableScope.ClassLevel) {
 			// Compare the qualified name against the compared name and each namespace.
 
 			if (isQualified) {
@@ -268,7 +264,7 @@ internal static class NameMatching
 				if (usingNamespaces.Length > 0) {
 					string[] namespaces = StringFunctions.SplitOutsideNesting(usingNamespaces.Trim(';'), ';');
 
-					for (int index = 0;index < namespaces.Length;index++) {
+					for (int index = 0; index < namespaces.Length; index++) {
 						if (CompareNames(name, namespaces[index])) {
 							return false;
 						}
@@ -327,7 +323,7 @@ internal static class NameMatching
 			string arguments;
 			string trailer;
 
-			DataTypeExtension.GetNameAndArrayPart(name, codeSource == _g999.SystemAssemblyCode || codeSource == _g999.CustomAssemblyCode, out baseName, out arguments, out trailer);
+            DataTypeExtension.GetNameAndArrayPart(name, codeSource == CodeOrigin.SystemAssemblyCode || codeSource == CodeOrigin.CustomAssemblyCode, out baseName, out arguments, out trailer);
 
 			if (baseName.Length > 0) {
 				if (trailer.Length > 0 && suffix.Length == 0) {
@@ -360,7 +356,7 @@ internal static class NameMatching
 				return "";
 			}
 
-		} while (StringFunctions.IsInsideBrackets(qualifiedName, position, _g1381.Round) || StringFunctions.IsInsideBrackets(qualifiedName, position, _g1381.Square));
+		} while (StringFunctions.IsInsideBrackets(qualifiedName, position, BracketType.Round) || StringFunctions.IsInsideBrackets(qualifiedName, position, BracketType.Square));
 
 		// A dot at position 0 leaves nothing before it, so the result is empty.
 		if (position > 0) {
@@ -389,7 +385,7 @@ internal static class NameMatching
 		// For a parenthesised prefix, the result is whatever follows the closing bracket, unless
 		// that is nothing or a member access.
 		if (qualifiedName.StartsWithChar('(')) {
-			int closingPosition = StringFunctions.FindClosingBracket(qualifiedName, 0, _g1381.Round);
+			int closingPosition = StringFunctions.FindClosingBracket(qualifiedName, 0, BracketType.Round);
 
 			if (closingPosition == qualifiedName.Length - 1) {
 				// Return the whole name if nothing follows the parentheses.

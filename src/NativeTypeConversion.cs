@@ -1,11 +1,6 @@
 using CSToCPlusPlus;
 using CS_ToCPPConverter;
-using _g1 = CodeLanguage;
-using _g1381 = BracketType;
-using _g1066 = CommentKind;
-using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using _g1175 = CollectionKind;
-using _g948 = HelperClass;
+using CodeCommentWarning = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 internal static class NativeTypeConversion
 {
@@ -47,96 +42,96 @@ internal static class NativeTypeConversion
 		nativeTypes.Add("System.Boolean", "bool");
 		// Dictionary.Add throws on a duplicate key. Each keyword is therefore added at most once,
 		// and never under a spelling that another line already adds.
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("byte", "DorbevoTempunsignedchar");
+            nativeTypes.Add("byte", "DorbevoTempunsignedchar");
 		}
 		nativeTypes.Add("Byte", "DorbevoTempunsignedchar");
 		nativeTypes.Add("System.Byte", "DorbevoTempunsignedchar");
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("char", "wchar_t");
+            nativeTypes.Add("char", "wchar_t");
 		}
 		nativeTypes.Add("System.Char", "wchar_t");
 		nativeTypes.Add("Char", "wchar_t");
 		nativeTypes.Add("Double", "double");
 		nativeTypes.Add("System.Double", "double");
-		if (CSharpSource.SourceCodeType == _g1.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			nativeTypes.Add("Short", "short");
+            nativeTypes.Add("Short", "short");
 		}
 		nativeTypes.Add("Int16", "short");
 		nativeTypes.Add("System.Int16", "short");
-		if (CSharpSource.SourceCodeType == _g1.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			nativeTypes.Add("Integer", "int");
+            nativeTypes.Add("Integer", "int");
 		}
 		nativeTypes.Add("Int32", "int");
 		nativeTypes.Add("System.Int32", "int");
 		// C# "long" and VB "Long" differ only in case, and both map to the same placeholder. Only
 		// one of them is added, because the source language is either C# or VB.
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("long", "DorbevoTemplonglong");
+            nativeTypes.Add("long", "DorbevoTemplonglong");
 		}
-		else if (CSharpSource.SourceCodeType == _g1.VBCode)
+		else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			nativeTypes.Add("Long", "DorbevoTemplonglong");
+            nativeTypes.Add("Long", "DorbevoTemplonglong");
 		}
 		nativeTypes.Add("Int64", "DorbevoTemplonglong");
 		nativeTypes.Add("System.Int64", "DorbevoTemplonglong");
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("object", "Object");
+            nativeTypes.Add("object", "Object");
 		}
 		nativeTypes.Add("Object", "Object");
 		nativeTypes.Add("System.Object", "Object");
-		if (CSharpSource.SourceCodeType == _g1.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			nativeTypes.Add("Date", "DateTime");
+            nativeTypes.Add("Date", "DateTime");
 		}
 		nativeTypes.Add("System.DateTime", "DateTime");
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("sbyte", "DorbevoTempchar");
+            nativeTypes.Add("sbyte", "DorbevoTempchar");
 		}
 		nativeTypes.Add("SByte", "DorbevoTempchar");
 		nativeTypes.Add("System.SByte", "DorbevoTempchar");
 		nativeTypes.Add("Single", "float");
 		nativeTypes.Add("System.Single", "float");
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("string", "std::wstring");
+            nativeTypes.Add("string", "std::wstring");
 		}
 		nativeTypes.Add("String", "std::wstring");
 		nativeTypes.Add("System.String", "std::wstring");
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("uint", "DorbevoTempunsignedint");
+            nativeTypes.Add("uint", "DorbevoTempunsignedint");
 		}
-		else if (CSharpSource.SourceCodeType == _g1.VBCode)
+		else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			nativeTypes.Add("UInteger", "DorbevoTempunsignedint");
+            nativeTypes.Add("UInteger", "DorbevoTempunsignedint");
 		}
 		nativeTypes.Add("UInt32", "DorbevoTempunsignedint");
 		nativeTypes.Add("System.UInt32", "DorbevoTempunsignedint");
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("ulong", "DorbevoTempunsignedlonglong");
+            nativeTypes.Add("ulong", "DorbevoTempunsignedlonglong");
 		}
-		else if (CSharpSource.SourceCodeType == _g1.VBCode)
+		else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			nativeTypes.Add("ULong", "DorbevoTempunsignedlonglong");
+            nativeTypes.Add("ULong", "DorbevoTempunsignedlonglong");
 		}
 		nativeTypes.Add("UInt64", "DorbevoTempunsignedlonglong");
 		nativeTypes.Add("System.UInt64", "DorbevoTempunsignedlonglong");
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
 		{
-			nativeTypes.Add("ushort", "DorbevoTempunsignedshort");
+            nativeTypes.Add("ushort", "DorbevoTempunsignedshort");
 		}
-		else if (CSharpSource.SourceCodeType == _g1.VBCode)
+		else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			nativeTypes.Add("UShort", "DorbevoTempunsignedshort");
+            nativeTypes.Add("UShort", "DorbevoTempunsignedshort");
 		}
 		nativeTypes.Add("UInt16", "DorbevoTempunsignedshort");
 		nativeTypes.Add("System.UInt16", "DorbevoTempunsignedshort");
@@ -195,22 +190,22 @@ internal static class NativeTypeConversion
 	/// </summary>
 	internal static void CapitalizeVBTypeNames(ref string s)
 	{
-		if (CSharpSource.SourceCodeType == _g1.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			StringFunctions.ReplaceUnqualified(ref s, "boolean", "Boolean");
-			StringFunctions.ReplaceUnqualified(ref s, "byte", "Byte");
-			StringFunctions.ReplaceUnqualified(ref s, "char", "Char");
-			StringFunctions.ReplaceUnqualified(ref s, "double", "Double");
-			StringFunctions.ReplaceUnqualified(ref s, "integer", "Integer");
-			StringFunctions.ReplaceUnqualified(ref s, "long", "Long");
-			StringFunctions.ReplaceUnqualified(ref s, "object", "Object");
-			StringFunctions.ReplaceUnqualified(ref s, "sbyte", "SByte");
-			StringFunctions.ReplaceUnqualified(ref s, "short", "Short");
-			StringFunctions.ReplaceUnqualified(ref s, "single", "Single");
-			StringFunctions.ReplaceUnqualified(ref s, "string", "String");
-			StringFunctions.ReplaceUnqualified(ref s, "uinteger", "UInteger");
-			StringFunctions.ReplaceUnqualified(ref s, "ulong", "ULong");
-			StringFunctions.ReplaceUnqualified(ref s, "ushort", "UShort");
+            StringFunctions.ReplaceUnqualified(ref s, "boolean", "Boolean");
+            StringFunctions.ReplaceUnqualified(ref s, "byte", "Byte");
+            StringFunctions.ReplaceUnqualified(ref s, "char", "Char");
+            StringFunctions.ReplaceUnqualified(ref s, "double", "Double");
+            StringFunctions.ReplaceUnqualified(ref s, "integer", "Integer");
+            StringFunctions.ReplaceUnqualified(ref s, "long", "Long");
+            StringFunctions.ReplaceUnqualified(ref s, "object", "Object");
+            StringFunctions.ReplaceUnqualified(ref s, "sbyte", "SByte");
+            StringFunctions.ReplaceUnqualified(ref s, "short", "Short");
+            StringFunctions.ReplaceUnqualified(ref s, "single", "Single");
+            StringFunctions.ReplaceUnqualified(ref s, "string", "String");
+            StringFunctions.ReplaceUnqualified(ref s, "uinteger", "UInteger");
+            StringFunctions.ReplaceUnqualified(ref s, "ulong", "ULong");
+            StringFunctions.ReplaceUnqualified(ref s, "ushort", "UShort");
 		}
 	}
 
@@ -265,10 +260,10 @@ internal static class NativeTypeConversion
 		while ((i = StringFunctions.IndexOfUnqualified(s, "string.Equals(", i + 1)) > 0)
 		{
 			int J = OrdinalStringExtensions.IndexOfChar(s, '(', i);
-			int t = StringFunctions.FindClosingBracket(s, J, _g1381.Round);
+			int t = StringFunctions.FindClosingBracket(s, J, BracketType.Round);
 			if (t > -1)
 			{
-				string x = StringFunctions.GetBracketContents(s, J, _g1381.Round).Trim();
+				string x = StringFunctions.GetBracketContents(s, J, BracketType.Round).Trim();
 				// An empty argument list stops the whole scan instead of skipping ahead, since
 				// there is nothing to compare.
 				if (x.Length == 0)
@@ -320,10 +315,10 @@ internal static class NativeTypeConversion
 		while ((by = StringFunctions.IndexOfOutsideLiterals(s, "string.Compare(", by + 1)) > -1)
 		{
 			int df = OrdinalStringExtensions.IndexOfChar(s, '(', by);
-			string dg = StringFunctions.GetBracketContents(s, df, _g1381.Round).Trim();
+			string dg = StringFunctions.GetBracketContents(s, df, BracketType.Round).Trim();
 			if (dg.Length > 0)
 			{
-				int dh = StringFunctions.FindClosingBracket(s, df, _g1381.Round);
+				int dh = StringFunctions.FindClosingBracket(s, df, BracketType.Round);
 				string[] di = StringFunctions.SplitOutsideNesting(dg, ',');
 				string dj;
 
@@ -368,7 +363,7 @@ internal static class NativeTypeConversion
 				{
 					// Any other arity cannot be expressed in native form, so a warning is emitted
 					// and the text is left as written.
-					ConverterWarningsNotes.AddComment(_g1074.StringCompareNotConverted);
+					ConverterWarningsNotes.AddComment(CodeCommentWarning.StringCompareNotConverted);
 				}
 			}
 		}
@@ -389,10 +384,10 @@ internal static class NativeTypeConversion
 		if (sOffset < s.Length && OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".Add("))
 		{ //For SortedDictionary, Dictionary, SortedSet, HashSet
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 			if (closeParenIndex > -1)
 			{
-				string insertedText = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+				string insertedText = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 				StringFunctions.ReplaceRange(ref s, sOffset, 1 + closeParenIndex - sOffset, ".insert(std::make_pair(" + insertedText + "))");
 				return;
 			}
@@ -400,10 +395,10 @@ internal static class NativeTypeConversion
 		if (sOffset < s.Length && OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".ContainsKey("))
 		{ //For SortedDictionary, Dictionary
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 			if (closeParenIndex > -1)
 			{
-				string key = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+				string key = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 				// A "!" before the object flips the test. !d.ContainsKey(k) is replaced from the
 				// "!" onward with d.find(k) == d.end(), so the object name is repeated.
 				if (sourceListStart - 1 > 0 && StringFunctions.PreviousNonWhitespaceChar(s, sourceListStart - 1) == '!')
@@ -478,7 +473,7 @@ internal static class NativeTypeConversion
 		if (sourceListStart > 0 && OrdinalStringExtensions.EndsWithOrdinal(s.Substring(0, sourceListStart), "Array.Sort("))
 		{
 			int openParenIndex = OrdinalStringExtensions.LastIndexOfChar(s, '(', sourceListStart);
-			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 			if (closeParenIndex > -1)
 			{
 				string arg = StringFunctions.GetBracketContents(s, openParenIndex, closeParenIndex).Trim();
@@ -558,7 +553,7 @@ internal static class NativeTypeConversion
 			// The close paren is the first ')' after the member, not the matching one. An argument
 			// that contains parentheses is cut short here.
 			int closeParenIndex = OrdinalStringExtensions.IndexOfChar(s, ')', sOffset);
-			string arg = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+			string arg = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 			// Only a single argument is accepted. Overloads with a start index or a comparer are
 			// left unconverted.
 			if (arg.Length > 0 && StringFunctions.SplitOutsideNesting(arg, ',').Length == 1)
@@ -581,7 +576,7 @@ internal static class NativeTypeConversion
 		{ //For List and LinkedList
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
 			int closeParenIndex = OrdinalStringExtensions.IndexOfChar(s, ')', sOffset);
-			string arg = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+			string arg = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 
 			if (arg.Length > 0 && StringFunctions.SplitOutsideNesting(arg, ',').Length == 1)
 			{
@@ -595,7 +590,7 @@ internal static class NativeTypeConversion
 		{ //For List
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
 			int closeParenIndex = OrdinalStringExtensions.IndexOfChar(s, ')', sOffset);
-			string arg = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+			string arg = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 			if (arg.Length > 0 && StringFunctions.SplitOutsideNesting(arg, ',').Length == 1)
 			{
 				StringFunctions.ReplaceRange(ref s, sourceListStart, 1 + closeParenIndex - sourceListStart, "std::find_if(" + objName + ".begin(), " + objName + ".end(), " + arg + ") != " + objName + ".end()");
@@ -608,7 +603,7 @@ internal static class NativeTypeConversion
 		{ //For List
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
 			int closeParenIndex = OrdinalStringExtensions.IndexOfChar(s, ')', sOffset);
-			string arg = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+			string arg = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 			if (arg.Length > 0 && StringFunctions.SplitOutsideNesting(arg, ',').Length == 1)
 			{
 				// TrueForAll has no direct STL form. It is expressed as count_if(...) == size(),
@@ -659,7 +654,7 @@ internal static class NativeTypeConversion
 			}
 			// A VB object name may hold parentheses where the C# form has brackets. The pattern is
 			// retried with that spelling.
-			if (CSharpSource.SourceCodeType == _g1.VBCode && Functions.ReplaceMemberName(ref s, sOffset, "RemoveAt(" + objName.Replace("[", "(").Replace("]", ")") + ".Count - 1)", "pop_back()"))
+			if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && Functions.ReplaceMemberName(ref s, sOffset, "RemoveAt(" + objName.Replace("[", "(").Replace("]", ")") + ".Count - 1)", "pop_back()"))
 			{
 				return;
 			}
@@ -761,7 +756,7 @@ internal static class NativeTypeConversion
 	/// MoveNext, or used bare. avoidPointers holds only when both the caller flag and the global
 	/// setting are on.
 	/// </summary>
-	internal static void ConvertEnumeratorMember(ref string s, string objName, _g1175 objectType, ref string enumeratorTypeName, ref int sourceListStart, ref int sOffset, bool fullPointerSetting)
+	internal static void ConvertEnumeratorMember(ref string s, string objName, CollectionKind objectType, ref string enumeratorTypeName, ref int sourceListStart, ref int sOffset, bool fullPointerSetting)
 	{
 		bool avoidPointers = fullPointerSetting && ConverterSettings.ConvertToRangeForLoops;
 
@@ -774,19 +769,19 @@ internal static class NativeTypeConversion
 			{
 				s = s.Remove(sOffset, ".Current".Length);
 
-				if (objectType == _g1175.GenericList)
+				if (objectType == CollectionKind.GenericList)
 				{
 					s = s.Insert(sOffset, "DorbevoEnumeratorListItem");
 				}
-				else if (objectType == _g1175.DictionaryType)
+				else if (objectType == CollectionKind.DictionaryType)
 				{
 					if (StringFunctions.StartsWithText(s.Substring(sOffset), ".Key", false))
 					{
-						StringFunctions.ReplaceRange(ref s, sOffset, ".Key".Length, "DorbevoEnumeratorKey");
+                        StringFunctions.ReplaceRange(ref s, sOffset, ".Key".Length, "DorbevoEnumeratorKey");
 					}
 					else if (StringFunctions.StartsWithText(s.Substring(sOffset), ".Value", false))
 					{
-						StringFunctions.ReplaceRange(ref s, sOffset, ".Value".Length, "DorbevoEnumeratorValue");
+                        StringFunctions.ReplaceRange(ref s, sOffset, ".Value".Length, "DorbevoEnumeratorValue");
 					}
 				}
 			}
@@ -810,48 +805,48 @@ internal static class NativeTypeConversion
 			{
 				s = StringFunctions.GetLeadingWhitespace(s) + objName + "++;";
 			}
-			else if (StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.For, false, CSharpSource.TargetCodeType != _g1.VBCode) && OrdinalStringExtensions.EndsWithOrdinal(s.Replace(" ", ""), objName.Replace(" ", "") + ".MoveNext();)"))
+			else if (StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.For, false, CSharpSource.TargetCodeType != CodeLanguage.VBCode) && OrdinalStringExtensions.EndsWithOrdinal(s.Replace(" ", ""), objName.Replace(" ", "") + ".MoveNext();)"))
 			{ //We can unquestionably replace the "while(enumerator.MoveNext())" code with a for loop that iterates through the whole thing:
-				// In a for header, "e.MoveNext();)" becomes the loop test plus increment. The
-				// header's last semicolon is then removed so the header keeps exactly two
-				// separators.
-				StringFunctions.ReplaceRange(ref s, sourceListStart, objName.Length + ".MoveNext()".Length, objName + " != " + enumeratorTypeName + ".end(); ++" + objName);
+              // In a for header, "e.MoveNext();)" becomes the loop test plus increment. The
+              // header's last semicolon is then removed so the header keeps exactly two
+              // separators.
+                StringFunctions.ReplaceRange(ref s, sourceListStart, objName.Length + ".MoveNext()".Length, objName + " != " + enumeratorTypeName + ".end(); ++" + objName);
 				int lastSemicolonIndex = OrdinalStringExtensions.LastIndexOfChar(s, ';');
 				s = s.Remove(lastSemicolonIndex, 1);
 			}
-			else if (StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.While, false, CSharpSource.TargetCodeType != _g1.VBCode))
+			else if (StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.While, false, CSharpSource.TargetCodeType != CodeLanguage.VBCode))
 			{ //We can unquestionably replace the "do" and "while(enumerator.MoveNext())" code with a for loop that iterates through the whole thing:
-				StringFunctions.ReplaceRange(ref s, sourceListStart, objName.Length + ".MoveNext()".Length, objName + " != " + enumeratorTypeName + ".end()");
+                StringFunctions.ReplaceRange(ref s, sourceListStart, objName.Length + ".MoveNext()".Length, objName + " != " + enumeratorTypeName + ".end()");
 			}
 			else
 			{
-				// Any other use is turned into a post-increment that is compared with end(). The
-				// increment happens before the test.
-				StringFunctions.ReplaceRange(ref s, sourceListStart, objName.Length + ".MoveNext()".Length, objName + "++ != " + enumeratorTypeName + ".end()");
+                // Any other use is turned into a post-increment that is compared with end(). The
+                // increment happens before the test.
+                StringFunctions.ReplaceRange(ref s, sourceListStart, objName.Length + ".MoveNext()".Length, objName + "++ != " + enumeratorTypeName + ".end()");
 			}
 			return;
 		}
 		else
 		{
 			//We don't have to change the line if it is a declaration (like "while" statement)
-			if (!StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.For, false, CSharpSource.TargetCodeType != _g1.VBCode) && !StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.While, false, CSharpSource.TargetCodeType != _g1.VBCode))
+			if (!StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.For, false, CSharpSource.TargetCodeType != CodeLanguage.VBCode) && !StringFunctions.StartsWithText(s.TrimStart(new char[0]), CSharpKeywords.While, false, CSharpSource.TargetCodeType != CodeLanguage.VBCode))
 			{
 
 				// Dictionary Key and Value become ->first and ->second, because the enumerator is
 				// an iterator over pairs.
-				if (objectType == _g1175.DictionaryType && StringFunctions.StartsWithText(s.Substring(sOffset), ".Key", false))
+				if (objectType == CollectionKind.DictionaryType && StringFunctions.StartsWithText(s.Substring(sOffset), ".Key", false))
 				{
-					StringFunctions.ReplaceRange(ref s, sOffset, ".Key".Length, "->first");
+                    StringFunctions.ReplaceRange(ref s, sOffset, ".Key".Length, "->first");
 				}
-				else if (objectType == _g1175.DictionaryType && StringFunctions.StartsWithText(s.Substring(sOffset), ".Value", false))
+				else if (objectType == CollectionKind.DictionaryType && StringFunctions.StartsWithText(s.Substring(sOffset), ".Value", false))
 				{
-					StringFunctions.ReplaceRange(ref s, sOffset, ".Value".Length, "->second");
+                    StringFunctions.ReplaceRange(ref s, sOffset, ".Value".Length, "->second");
 				}
-				else if (objectType == _g1175.DictionaryKeyCollectionType)
+				else if (objectType == CollectionKind.DictionaryKeyCollectionType)
 				{
 					s = s.Insert(sOffset, "->first");
 				}
-				else if (objectType == _g1175.DictionaryValueCollectionType)
+				else if (objectType == CollectionKind.DictionaryValueCollectionType)
 				{
 					s = s.Insert(sOffset, "->second");
 				}
@@ -908,10 +903,10 @@ internal static class NativeTypeConversion
 
 				if (avoidPointers)
 				{
-					// When pointers are avoided, the element is used directly, so -> is turned
-					// back into "."
-					StringFunctions.ReplaceUnqualified(ref s, objName + "->first", objName + ".first");
-					StringFunctions.ReplaceUnqualified(ref s, objName + "->second", objName + ".second");
+                    // When pointers are avoided, the element is used directly, so -> is turned
+                    // back into "."
+                    StringFunctions.ReplaceUnqualified(ref s, objName + "->first", objName + ".first");
+                    StringFunctions.ReplaceUnqualified(ref s, objName + "->second", objName + ".second");
 				}
 			}
 		}
@@ -943,7 +938,7 @@ internal static class NativeTypeConversion
 		while ((bracketIndex = StringFunctions.IndexOfOutsideLiterals(s, "this[", bracketIndex + 1)) > -1)
 		{
 			int openIndex = OrdinalStringExtensions.IndexOfChar(s, '[', bracketIndex);
-			int closeIndex = StringFunctions.FindClosingBracket(s, openIndex, _g1381.Square);
+			int closeIndex = StringFunctions.FindClosingBracket(s, openIndex, BracketType.Square);
 			if (closeIndex == -1)
 			{
 				return;
@@ -959,7 +954,7 @@ internal static class NativeTypeConversion
 			while ((bracketIndex = StringFunctions.IndexOfOutsideLiterals(s, dclTypeName.Replace(".", "::") + "::default[", bracketIndex + 1)) > -1)
 			{
 				int openIndex = OrdinalStringExtensions.IndexOfChar(s, '[', bracketIndex);
-				int closeIndex = StringFunctions.FindClosingBracket(s, openIndex, _g1381.Square);
+				int closeIndex = StringFunctions.FindClosingBracket(s, openIndex, BracketType.Square);
 				if (closeIndex == -1)
 				{
 					return;
@@ -1006,7 +1001,7 @@ internal static class NativeTypeConversion
 			// does not shift the indices still to be visited.
 			while ((closeCurlyBraceIndex = StringFunctions.LastIndexOfOutsideLiterals(s, '}', closeCurlyBraceIndex - 1)) > 0)
 			{
-				int openCurlyBraceIndex = StringFunctions.FindOpeningBracket(s, closeCurlyBraceIndex, _g1381.Curly);
+				int openCurlyBraceIndex = StringFunctions.FindOpeningBracket(s, closeCurlyBraceIndex, BracketType.Curly);
 				if (openCurlyBraceIndex > 0)
 				{
 					char charPrecedingCurlyBrace = StringFunctions.PreviousNonWhitespaceChar(s, openCurlyBraceIndex - 1);
@@ -1016,7 +1011,7 @@ internal static class NativeTypeConversion
 					if (charPrecedingCurlyBrace == ')') //code is (new string[]) {...}
 					{
 						int openParenIndex = OrdinalStringExtensions.LastIndexOfChar(s, ')', openCurlyBraceIndex - 1);
-						int closeParenIndex = StringFunctions.FindOpeningBracket(s, openParenIndex, _g1381.Round);
+						int closeParenIndex = StringFunctions.FindOpeningBracket(s, openParenIndex, BracketType.Round);
 						if (closeParenIndex == -1)
 						{
 							return;
@@ -1030,7 +1025,7 @@ internal static class NativeTypeConversion
 						{
 							continue;
 						}
-						int closeParenIndex = StringFunctions.FindOpeningBracket(s, closeCurlyBraceIndex + 1, _g1381.Round);
+						int closeParenIndex = StringFunctions.FindOpeningBracket(s, closeCurlyBraceIndex + 1, BracketType.Round);
 						if (closeParenIndex == -1)
 						{
 							return;
@@ -1045,7 +1040,7 @@ internal static class NativeTypeConversion
 					if (StringFunctions.PreviousNonWhitespaceChar(s, arrayNewIndex) == '>')
 					{
 						int closeAngleIndex = OrdinalStringExtensions.LastIndexOfChar(s, '>', arrayNewIndex);
-						int openAngleIndex = StringFunctions.FindOpeningBracket(s, closeAngleIndex, _g1381.Angle);
+						int openAngleIndex = StringFunctions.FindOpeningBracket(s, closeAngleIndex, BracketType.Angle);
 						if (openAngleIndex == -1)
 						{
 							return;
@@ -1080,7 +1075,7 @@ internal static class NativeTypeConversion
 			// no preceding character to classify anyway.
 			while ((openCurlyBraceIndex = StringFunctions.IndexOfOutsideLiterals(s, '{', openCurlyBraceIndex + 1)) > 0)
 			{
-				int closeCurlyBraceIndex = StringFunctions.FindClosingBracket(s, openCurlyBraceIndex, _g1381.Curly);
+				int closeCurlyBraceIndex = StringFunctions.FindClosingBracket(s, openCurlyBraceIndex, BracketType.Curly);
 				if (closeCurlyBraceIndex == -1)
 				{
 					return;
@@ -1094,7 +1089,7 @@ internal static class NativeTypeConversion
 				if (charBeforeOpenCurly == '=')
 				{
 					int equalsSignIndex = OrdinalStringExtensions.LastIndexOfChar(s, '=', openCurlyBraceIndex - 1);
-					if (!StringFunctions.IsInsideBrackets(s, equalsSignIndex, _g1381.Round) && OrdinalStringExtensions.StartsWithOrdinal(s.TrimStart(new char[0]), "std::vector<"))
+					if (!StringFunctions.IsInsideBrackets(s, equalsSignIndex, BracketType.Round) && OrdinalStringExtensions.StartsWithOrdinal(s.TrimStart(new char[0]), "std::vector<"))
 					{ //then it is {...}; preceded by std::vector<...> name = (not within parentheses)
 						firstArrayBracketIndex = OrdinalStringExtensions.IndexOfChar(s, '<');
 						secondArrayBracketIndex = StringFunctions.FindGenericClose(s, firstArrayBracketIndex);
@@ -1106,7 +1101,7 @@ internal static class NativeTypeConversion
 				else if (charBeforeOpenCurly == '>')
 				{
 					secondArrayBracketIndex = OrdinalStringExtensions.LastIndexOfChar(s, '>', openCurlyBraceIndex - 1);
-					firstArrayBracketIndex = StringFunctions.FindOpeningBracket(s, secondArrayBracketIndex, _g1381.Angle);
+					firstArrayBracketIndex = StringFunctions.FindOpeningBracket(s, secondArrayBracketIndex, BracketType.Angle);
 					if (firstArrayBracketIndex == -1)
 					{
 						return;
@@ -1121,14 +1116,14 @@ internal static class NativeTypeConversion
 							if (StringFunctions.PreviousNonWhitespaceChar(s, openRoundIndex - 1) == '>')
 							{
 								int closeAngleIndex = OrdinalStringExtensions.LastIndexOfChar(s, '>', openRoundIndex - 1);
-								int openAngleIndex = StringFunctions.FindOpeningBracket(s, closeAngleIndex, _g1381.Angle);
+								int openAngleIndex = StringFunctions.FindOpeningBracket(s, closeAngleIndex, BracketType.Angle);
 								if (openAngleIndex == -1)
 								{
 									return;
 								}
 								if (OrdinalStringExtensions.EndsWithOrdinal(s.Substring(0, openAngleIndex).TrimEnd(new char[0]), "std::vector"))
 								{
-									int closeRoundIndex = StringFunctions.FindClosingBracket(s, openRoundIndex, _g1381.Round);
+									int closeRoundIndex = StringFunctions.FindClosingBracket(s, openRoundIndex, BracketType.Round);
 									if (closeRoundIndex == -1)
 									{
 										return;
@@ -1154,7 +1149,7 @@ internal static class NativeTypeConversion
 						return;
 					}
 					int closeSquareIndex = OrdinalStringExtensions.LastIndexOfChar(s, ']', openCurlyBraceIndex - 1);
-					int openSquareIndex = StringFunctions.FindStartOfBracketChain(s, closeSquareIndex, _g1381.Square);
+					int openSquareIndex = StringFunctions.FindStartOfBracketChain(s, closeSquareIndex, BracketType.Square);
 					if (openSquareIndex == -1)
 					{
 						return;
@@ -1165,7 +1160,7 @@ internal static class NativeTypeConversion
 					if (StringFunctions.PreviousNonWhitespaceChar(s, openSquareIndex - 1) == '>')
 					{
 						closeAngleIndex = OrdinalStringExtensions.LastIndexOfChar(s, '>', openSquareIndex - 1);
-						openAngleIndex = StringFunctions.FindStartOfBracketChain(s, closeAngleIndex, _g1381.Angle);
+						openAngleIndex = StringFunctions.FindStartOfBracketChain(s, closeAngleIndex, BracketType.Angle);
 						if (openAngleIndex == -1)
 						{
 							return;
@@ -1189,11 +1184,11 @@ internal static class NativeTypeConversion
 								if (StringFunctions.PreviousNonWhitespaceChar(s, closeRoundIndex - 1) == '>')
 								{
 									secondArrayBracketIndex = OrdinalStringExtensions.LastIndexOfChar(s, '>', closeRoundIndex - 1);
-									firstArrayBracketIndex = StringFunctions.FindOpeningBracket(s, secondArrayBracketIndex, _g1381.Angle);
+									firstArrayBracketIndex = StringFunctions.FindOpeningBracket(s, secondArrayBracketIndex, BracketType.Angle);
 									if (OrdinalStringExtensions.EndsWithOrdinal(s.Substring(0, firstArrayBracketIndex).TrimEnd(new char[0]), "std::vector"))
 									{ //then it is {...}; preceded by (std::vector<...>)
 										arrayStartIndex = OrdinalStringExtensions.LastIndexOfOrdinal(s, "std::vector", firstArrayBracketIndex);
-										arrayEndIndex = StringFunctions.FindClosingBracket(s, closeRoundIndex, _g1381.Round);
+										arrayEndIndex = StringFunctions.FindClosingBracket(s, closeRoundIndex, BracketType.Round);
 										isArrayCode = true;
 									}
 								}
@@ -1339,7 +1334,7 @@ internal static class NativeTypeConversion
 		bool hasType = StringFunctions.IndexOfUnqualified(s, CSharpKeywords.Static, 0) > -1;
 		if (OrdinalStringExtensions.EndsWithChar(s, '}'))
 		{ //Then it is a single-line property definition, like: std::wstring status {std::wstring get(){...} void set(std::wstring value){...}}
-			int closeIndex = StringFunctions.FindOpeningBracket(s, s.Length - 1, _g1381.Curly);
+			int closeIndex = StringFunctions.FindOpeningBracket(s, s.Length - 1, BracketType.Curly);
 			if (closeIndex > -1)
 			{
 				string tempProperty = s.Substring(0, closeIndex).TrimEnd(new char[0]);
@@ -1601,7 +1596,7 @@ internal static class NativeTypeConversion
 		{
 			// A separate indexer setter cannot be expressed, since a single operator[] serves both
 			// uses. The setter is commented out and a warning is raised.
-			ConverterWarningsNotes.AddComment(_g1074.CannotSpecifySeparateIndexerSetLogic);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.CannotSpecifySeparateIndexerSetLogic);
 			BlockLineHelper.RemoveLeadingComments(ref s, sourceCode, sourceCodeIndex);
 			return;
 		}
@@ -1614,7 +1609,7 @@ internal static class NativeTypeConversion
 
 		int openSquareIndex = OrdinalStringExtensions.IndexOfOrdinal(s, "[");
 
-		if (openSquareIndex == -1 || StringFunctions.IsInsideBrackets(s, openSquareIndex, _g1381.Round) || StringFunctions.IsInsideBrackets(s, openSquareIndex, _g1381.Angle))
+		if (openSquareIndex == -1 || StringFunctions.IsInsideBrackets(s, openSquareIndex, BracketType.Round) || StringFunctions.IsInsideBrackets(s, openSquareIndex, BracketType.Angle))
 		{
 			return;
 		}
@@ -1636,7 +1631,7 @@ internal static class NativeTypeConversion
 			bool isSetDefined = s.Contains("void set(");
 			string declaredType = s.Substring(0, nameIndex).TrimEnd(new char[] { '^', ' ' });
 			StringFunctions.ReplaceOutsideLiterals(ref declaredType, CSharpKeywords.Property + " ", "", false, false, true);
-			string indexParameters = StringFunctions.GetBracketContents(s, openSquareIndex, _g1381.Square).Trim();
+			string indexParameters = StringFunctions.GetBracketContents(s, openSquareIndex, BracketType.Square).Trim();
 			// A single-line indexer becomes a pure virtual operator[]. It returns a reference only
 			// when a setter is present.
 			s = declaredType + (isSetDefined ? CppConversionHelper.AttachPointerSymbol("&") : " ") + "operator [](" + indexParameters + ") = 0;";
@@ -1654,7 +1649,7 @@ internal static class NativeTypeConversion
 			string getLine = sourceCode[getLineIndex].Trim();
 			int keywordIndex = OrdinalStringExtensions.IndexOfOrdinal(getLine, "get(");
 			int parenIndex = keywordIndex + "get".Length;
-			parameters = StringFunctions.GetBracketContents(getLine, parenIndex, _g1381.Round).Trim();
+			parameters = StringFunctions.GetBracketContents(getLine, parenIndex, BracketType.Round).Trim();
 			returnType = getLine.Substring(0, keywordIndex).Trim();
 			if (OrdinalStringExtensions.EndsWithChar(returnType, '^'))
 			{
@@ -1700,7 +1695,7 @@ internal static class NativeTypeConversion
 			{
 				BlockLineHelper.RemoveLeadingComments(ref setLine, sourceCode, setLineIndex);
 				sourceCode[setLineIndex] = CodeLineHelper.CommentOut(StringFunctions.GetLeadingWhitespace(sourceCode[setLineIndex]) + CSharpKeywords.Set);
-				ConverterWarningsNotes.AddComment(_g1074.CannotSpecifySeparateIndexerSetLogic);
+				ConverterWarningsNotes.AddComment(CodeCommentWarning.CannotSpecifySeparateIndexerSetLogic);
 			}
 		}
 
@@ -1867,7 +1862,7 @@ internal static class NativeTypeConversion
 		if (OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".Equals("))
 		{
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 			string arg = StringFunctions.GetBracketContents(s, openParenIndex, closeParenIndex).Trim();
 			if (arg.Length > 0 && StringFunctions.SplitOutsideNesting(arg, ',').Length == 1)
 			{
@@ -1904,7 +1899,7 @@ internal static class NativeTypeConversion
 				if (OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".ToLower()") || OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".ToUpper()"))
 				{
 					int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-					int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+					int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 					if (CodeLineHelper.IsLastOperand(s, closeParenIndex + 1))
 					{
 						string transformFunction = OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".ToLower()") ? "tolower" : "toupper";
@@ -1941,11 +1936,11 @@ internal static class NativeTypeConversion
 			if (methodName.Length > 0)
 			{
 				int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-				int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+				int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 				if (closeParenIndex > -1 && (closeParenIndex == s.Length - 1 || s.Substring(closeParenIndex + 1).Trim(new char[] { ' ', ';' }).Length == 0))
 				{
 					string lead = StringFunctions.GetLeadingWhitespace(s);
-					string args = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+					string args = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 					if (methodName == "Replace")
 					{
 						// The MFC-style string's Replace works in place, so "s = s.Replace(...)"
@@ -1973,9 +1968,9 @@ internal static class NativeTypeConversion
 			}
 		}
 
-		if (CSharpSource.SourceCodeType == _g1.VBCode)
+		if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 		{
-			Functions.ReplaceGetItemWithIndexer(ref s, objName, sourceListStart, "Chars");
+            Functions.ReplaceGetItemWithIndexer(ref s, objName, sourceListStart, "Chars");
 		}
 
 		if (ConverterSettings.UseCStringForNative)
@@ -1992,7 +1987,7 @@ internal static class NativeTypeConversion
 			if (sourceListStart == 0 || s.Substring(0, sourceListStart).Trim().Length == 0 || s.Substring(0, sourceListStart).Trim() == objName + " =")
 			{
 				int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-				int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+				int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 				if (CodeLineHelper.IsLastOperand(s, closeParenIndex + 1))
 				{
 					if (s.Substring(0, sourceListStart).Trim() == objName + " =")
@@ -2009,12 +2004,12 @@ internal static class NativeTypeConversion
 				}
 				else
 				{
-					ConverterWarningsNotes.AddComment(_g1074.NoNativeEquivalentForStringRemoveUnlessAssigningToString);
+					ConverterWarningsNotes.AddComment(CodeCommentWarning.NoNativeEquivalentForStringRemoveUnlessAssigningToString);
 				}
 			}
 			else
 			{
-				ConverterWarningsNotes.AddComment(_g1074.NoNativeEquivalentForStringRemoveUnlessAssigningToString);
+				ConverterWarningsNotes.AddComment(CodeCommentWarning.NoNativeEquivalentForStringRemoveUnlessAssigningToString);
 			}
 		}
 
@@ -2023,7 +2018,7 @@ internal static class NativeTypeConversion
 			if (sourceListStart == 0 || s.Substring(0, sourceListStart).Trim().Length == 0 || s.Substring(0, sourceListStart).Trim() == objName + " =")
 			{
 				int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-				int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+				int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 				if (CodeLineHelper.IsLastOperand(s, closeParenIndex + 1))
 				{
 					if (s.Substring(0, sourceListStart).Trim() == objName + " =")
@@ -2040,18 +2035,18 @@ internal static class NativeTypeConversion
 				}
 				else
 				{
-					ConverterWarningsNotes.AddComment(_g1074.NoNativeEquivalentForStringInsertUnlessAssigningToString);
+					ConverterWarningsNotes.AddComment(CodeCommentWarning.NoNativeEquivalentForStringInsertUnlessAssigningToString);
 				}
 			}
 			else
 			{
-				ConverterWarningsNotes.AddComment(_g1074.NoNativeEquivalentForStringInsertUnlessAssigningToString);
+				ConverterWarningsNotes.AddComment(CodeCommentWarning.NoNativeEquivalentForStringInsertUnlessAssigningToString);
 			}
 		}
 
 		if (ConverterSettings.UseCStringForNative)
 		{
-			if (CSharpSource.SourceCodeType == _g1.VBCode && Functions.ReplaceMemberName(ref s, sOffset, "Length()", "GetLength()"))
+			if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && Functions.ReplaceMemberName(ref s, sOffset, "Length()", "GetLength()"))
 			{
 				return;
 			}
@@ -2062,7 +2057,7 @@ internal static class NativeTypeConversion
 		}
 		else
 		{
-			if (CSharpSource.SourceCodeType == _g1.VBCode && Functions.ReplaceMemberName(ref s, sOffset, "Length()", "length()"))
+			if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && Functions.ReplaceMemberName(ref s, sOffset, "Length()", "length()"))
 			{
 				return;
 			}
@@ -2085,10 +2080,10 @@ internal static class NativeTypeConversion
 		if (sOffset < s.Length && OrdinalStringExtensions.StartsWithOrdinal(s.Substring(sOffset), ".Contains("))
 		{
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
-			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 			if (closeParenIndex > -1)
 			{
-				string arg = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+				string arg = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 				string findName;
 				if (ConverterSettings.UseCStringForNative)
 				{
@@ -2347,8 +2342,8 @@ internal static class NativeTypeConversion
 		{
 			int writeIndex = OrdinalStringExtensions.IndexOfOrdinal(s, "Console.Write");
 			int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', writeIndex);
-			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
-			string argText = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
+			string argText = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 			if (argText.Length == 0)
 			{
 				if (isWriteLine)
@@ -2386,12 +2381,12 @@ internal static class NativeTypeConversion
 					}
 					else
 					{
-						int closeBraceIndex = StringFunctions.FindClosingBracket(format, braceIndex, _g1381.Curly);
+						int closeBraceIndex = StringFunctions.FindClosingBracket(format, braceIndex, BracketType.Curly);
 						if (closeBraceIndex == -1)
 						{
 							return;
 						}
-						string placeholder = StringFunctions.GetBracketContents(format, braceIndex, _g1381.Curly);
+						string placeholder = StringFunctions.GetBracketContents(format, braceIndex, BracketType.Curly);
 						if (placeholder.Length == 0)
 						{
 							return;
@@ -2515,7 +2510,7 @@ internal static class NativeTypeConversion
 											manipulator = "std::fixed";
 											break;
 										default:
-											ConverterWarningsNotes.AddComment(_g1066.ToDo, "The '" + placeholder[j].ToString() + "' format specifier is not converted to native C++:");
+                                            ConverterWarningsNotes.AddComment(CommentKind.ToDo, "The '" + placeholder[j].ToString() + "' format specifier is not converted to native C++:");
 											ConverterWarningsNotes.AddOriginalLine();
 											break;
 									}
@@ -2554,7 +2549,7 @@ internal static class NativeTypeConversion
 						// args.Length > n + 1.
 						if (argIndex == -1 || argIndex >= args.Length - 1)
 						{
-							ConverterWarningsNotes.AddComment(_g1066.ToDo, "The following Console." + (isWriteLine ? "WriteLine" : "Write") + " method could not be converted to native C++:");
+                            ConverterWarningsNotes.AddComment(CommentKind.ToDo, "The following Console." + (isWriteLine ? "WriteLine" : "Write") + " method could not be converted to native C++:");
 							return;
 						}
 						output = output + " << " + args[argIndex + 1].Trim();
@@ -2687,7 +2682,7 @@ internal static class NativeTypeConversion
 						}
 						else
 						{
-							string arg = StringFunctions.GetBracketContents(s, openParenIndex, _g1381.Round).Trim();
+							string arg = StringFunctions.GetBracketContents(s, openParenIndex, BracketType.Round).Trim();
 							if (arg.Length > 0)
 							{
 								string[] args = StringFunctions.SplitOutsideNesting(arg, ',');
@@ -2702,14 +2697,14 @@ internal static class NativeTypeConversion
 										{
 											usesHelper = true;
 											StringFunctions.ReplaceRange(ref s, convertIndex, openParenIndex - convertIndex, CPlusTargetHelperClasses.StringHelperClassName + "::toString");
-											HelperClassRegistry.MarkUsed(_g948.StringHelper);
+                                            HelperClassRegistry.MarkUsed(HelperClass.StringHelper);
 										}
 									}
 									else if (DataTypeExtension.IsStringVar(arg))
 									{
 										usesHelper = true;
 										StringFunctions.ReplaceRange(ref s, convertIndex, openParenIndex - convertIndex, CPlusTargetHelperClasses.StringHelperClassName + "::fromString<" + nativeType + ">");
-										HelperClassRegistry.MarkUsed(_g948.StringHelper);
+                                        HelperClassRegistry.MarkUsed(HelperClass.StringHelper);
 									}
 									if (!usesHelper)
 									{
@@ -2722,7 +2717,7 @@ internal static class NativeTypeConversion
 				}
 				else
 				{
-					ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToConvertClassMethod);
+					ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToConvertClassMethod);
 				}
 			}
 		}
@@ -2765,7 +2760,7 @@ internal static class NativeTypeConversion
 							objectText = objectText.Substring(1, objectText.Length - 2);
 						}
 						StringFunctions.ReplaceRange(ref s, objectIndex, 1 + closeParenIndex - objectIndex, CPlusTargetHelperClasses.StringHelperClassName + "::toString(" + objectText + ")");
-						HelperClassRegistry.MarkUsed(_g948.StringHelper);
+                        HelperClassRegistry.MarkUsed(HelperClass.StringHelper);
 					}
 				}
 			}
@@ -2792,7 +2787,7 @@ internal static class NativeTypeConversion
 		}
 		if (hasUnconvertedToString)
 		{
-			ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToToString);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToToString);
 		}
 	}
 	internal static bool IsSystemUsingDirective(string s)
@@ -2836,33 +2831,33 @@ internal static class NativeTypeConversion
 		}
 		if (StringFunctions.IndexOfOutsideLiterals(s, ".StartsWith(", 0) > -1 || StringFunctions.IndexOfOutsideLiterals(s, "->StartsWith(", 0) > -1)
 		{
-			ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToDotNetStringMethod);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToDotNetStringMethod);
 		}
 		if (StringFunctions.IndexOfOutsideLiterals(s, ".EndsWith(", 0) > -1 || StringFunctions.IndexOfOutsideLiterals(s, "->EndsWith(", 0) > -1)
 		{
-			ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToDotNetStringMethod);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToDotNetStringMethod);
 		}
 		if (StringFunctions.IndexOfOutsideLiterals(s, ".Split(", 0) > -1 || StringFunctions.IndexOfOutsideLiterals(s, "->Split(", 0) > -1)
 		{
-			ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToDotNetStringMethod);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToDotNetStringMethod);
 		}
 		if (StringFunctions.IndexOfOutsideLiterals(s, ".Trim(", 0) > -1 || StringFunctions.IndexOfOutsideLiterals(s, "->Trim(", 0) > -1)
 		{
-			ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToDotNetStringMethod);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToDotNetStringMethod);
 		}
 		if (StringFunctions.IndexOfOutsideLiterals(s, ".TrimStart(", 0) > -1 || StringFunctions.IndexOfOutsideLiterals(s, "->TrimStart(", 0) > -1)
 		{
-			ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToDotNetStringMethod);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToDotNetStringMethod);
 		}
 		if (StringFunctions.IndexOfOutsideLiterals(s, ".TrimEnd(", 0) > -1 || StringFunctions.IndexOfOutsideLiterals(s, "->TrimEnd(", 0) > -1)
 		{
-			ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToDotNetStringMethod);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToDotNetStringMethod);
 		}
 		if (StringFunctions.IndexOfOutsideLiterals(s, ".Replace(", 0) > -1 || StringFunctions.IndexOfOutsideLiterals(s, "->Replace(", 0) > -1)
 		{
 			if (!ConverterSettings.UseCStringForNative)
 			{
-				ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToDotNetStringMethod);
+				ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToDotNetStringMethod);
 			}
 		}
 		StringFunctions.ReplaceUnqualified(ref s, "bool::FalseString", "\"False\"");
@@ -2872,7 +2867,7 @@ internal static class NativeTypeConversion
 		if (OrdinalStringExtensions.StartsWithOrdinal(s.TrimStart(new char[0]), "GC::SuppressFinalize"))
 		{
 			s = CodeLineHelper.CommentOut(s);
-			ConverterWarningsNotes.AddComment(_g1074.NoGarbageCollector);
+			ConverterWarningsNotes.AddComment(CodeCommentWarning.NoGarbageCollector);
 		}
 	}
 	/// <summary>
@@ -2884,7 +2879,7 @@ internal static class NativeTypeConversion
 		int openParenIndex = OrdinalStringExtensions.IndexOfChar(s, '(', sOffset);
 		if (openParenIndex > -1)
 		{
-			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, _g1381.Round);
+			int closeParenIndex = StringFunctions.FindClosingBracket(s, openParenIndex, BracketType.Round);
 			if (closeParenIndex > -1)
 			{
 				VariableTypeInfo lineConverter = new VariableTypeInfo(CSharpSource.GetFrameworkTypeName(typeName), "", "", false, typeName, false, false, false, -1, -1, false);

@@ -3,16 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using CS_ToCPPConverter;
-using _g1381 = BracketType;
-using _g1775 = VariableScope;
-using _g1572 = TypeKind;
-using _g999 = CodeOrigin;
-using _g366 = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
-using _g462 = CodeDetails.TypeBraceInfo;
-using _g1777 = DelegateTypeKey;
-using _g1981 = InheritedInterface;
-using _g1985 = KnownInterfaceList;
-using _g2294 = ClassCacheEntry;
+using APIDeclarationType = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
+using TypeBraceInfo = CodeDetails.TypeBraceInfo;
 
 /// <summary>
 /// A static registry of the declarations found in the translated source, used to rewrite their
@@ -93,7 +85,7 @@ internal static class SourceDeclarationRegistry
             {
                 if (OrdinalStringExtensions.StartsWithChar(genericPart, '<'))
                 {
-                    var typeArgumentsText = StringFunctions.GetBracketContents(genericPart, 0, _g1381.Angle).Trim();
+                    var typeArgumentsText = StringFunctions.GetBracketContents(genericPart, 0, BracketType.Angle).Trim();
                     var typeArguments = StringFunctions.SplitOutsideNesting(typeArgumentsText, ',');
                     // Argument lists with any other count add no companions.
                     if (typeArguments.Length == 1)
@@ -165,7 +157,7 @@ internal static class SourceDeclarationRegistry
                 // false. Otherwise the following lines are scanned, starting at lineIndex.
                 if (accessorsInHeader)
                 {
-                    var blockStart = StringFunctions.FindOpeningBracket(header, header.Length - 1, _g1381.Curly);
+                    var blockStart = StringFunctions.FindOpeningBracket(header, header.Length - 1, BracketType.Curly);
                     if (blockStart > -1)
                     {
                         var accessorBlock = header.Substring(blockStart);
@@ -292,7 +284,7 @@ internal static class SourceDeclarationRegistry
                 // openIndex is set to the '[' itself. For example, in "int this[int i]" "this["
                 // starts at 4, so openIndex is 8.
                 openIndex = thisIndex + "this".Length;
-                parameterList = StringFunctions.GetBracketContents(header, openIndex, _g1381.Square).Trim();
+                parameterList = StringFunctions.GetBracketContents(header, openIndex, BracketType.Square).Trim();
             }
             else
             {
@@ -302,7 +294,7 @@ internal static class SourceDeclarationRegistry
         else
         {
             openIndex = ConvertCSharpToCPlusPlus.CSharpConverter.GetBaseMethodCallNameLParen(header);
-            parameterList = StringFunctions.GetBracketContents(header, openIndex, _g1381.Round).Trim();
+            parameterList = StringFunctions.GetBracketContents(header, openIndex, BracketType.Round).Trim();
         }
         if (openIndex > -1 && parameterList.Length > 0)
         {
@@ -393,7 +385,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void ConvertEventUsages(ref string code, _g366 lineKind, List<string> lines, int lineIndex, string className)
+    internal static void ConvertEventUsages(ref string code, APIDeclarationType lineKind, List<string> lines, int lineIndex, string className)
     {
         var classKey = DeclarationScope.QualifiedTypeName;
         if (classMemberReplacements.ContainsKey(classKey))
@@ -402,18 +394,18 @@ internal static class SourceDeclarationRegistry
             k < classMemberReplacements[classKey].Count;
             k++)
             {
-                ReplaceMemberEntry(ref code, lineKind, classMemberReplacements[classKey][k], _g1775.ClassLevel, lines, lineIndex, className);
+                ReplaceMemberEntry(ref code, lineKind, classMemberReplacements[classKey][k], VariableScope.ClassLevel, lines, lineIndex, className);
             }
         }
         for (var k = 0;
         k < globalMemberReplacements.Count;
         k++)
         {
-            ReplaceMemberEntry(ref code, lineKind, globalMemberReplacements[k], _g1775.Global, lines, lineIndex, className);
+            ReplaceMemberEntry(ref code, lineKind, globalMemberReplacements[k], VariableScope.Global, lines, lineIndex, className);
         }
     }
 
-    private static void ReplaceMemberEntry(ref string code, _g366 lineKind, DeclaredEvent entry, _g1775 scope, List<string> lines, int lineIndex, string className)
+    private static void ReplaceMemberEntry(ref string code, APIDeclarationType lineKind, DeclaredEvent entry, VariableScope scope, List<string> lines, int lineIndex, string className)
     {
         string qualifier;
         int end;
@@ -421,7 +413,7 @@ internal static class SourceDeclarationRegistry
         int start;
         // The position found is fed back, so each search resumes from the previous match. The loop
         // ends at the first match the replacement helper accepts.
-        while ((position = ConvSymbols.IndexOfReferenceNL(code, entry.Name, scope, position, entry.IsStatic, entry.containingTypeName, false, "", out qualifier, className, out start, out end, false, false, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, entry.Name, scope, position, entry.IsStatic, entry.containingTypeName, false, "", out qualifier, className, out start, out end, false, false, CodeOrigin.UserCode)) > -1)
         {
             if (CSharpToCPlusPlus.DeclarationConverter.ConvertEventInvocation(ref code, entry.Name, qualifier, lines, lineIndex, end, entry.DelegateTypeName, entry.DelegateTypeArguments))
             {
@@ -600,7 +592,7 @@ internal static class SourceDeclarationRegistry
         cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseInterface(baseInterfaceName, excludedClassName, baseTypeArguments, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
     }
 
-    internal static void AddMethodDeclaration(string header, bool isInterfaceMember, string interfaceName, List<string> lines, int lineIndex, _g366 lineKind)
+    internal static void AddMethodDeclaration(string header, bool isInterfaceMember, string interfaceName, List<string> lines, int lineIndex, APIDeclarationType lineKind)
     {
         bool isGenericMethod;
         var name = ConvertCSharpToCPlusPlus.CSharpConverter.GetAccessedMemberName(header, out isGenericMethod, CodeLineHelper.RemoveTypeArguments);
@@ -623,7 +615,7 @@ internal static class SourceDeclarationRegistry
                     // name.
                     var isProtected = !(isPrivate) && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Protected, 0, false, true) > -1 && StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Internal, 0, false, true) == -1;
                     var className = DeclarationScope.GetInnermostTypeName();
-                    AddMethod(name, isGenericMethod, header, lines, lineIndex, DeclarationScope.GetInnermostNamespace(), className, isStatic, isPrivate, isProtected, lineKind == _g366.AbstractMethodHeader);
+                    AddMethod(name, isGenericMethod, header, lines, lineIndex, DeclarationScope.GetInnermostNamespace(), className, isStatic, isPrivate, isProtected, lineKind == APIDeclarationType.AbstractMethodHeader);
                     // Only non-static members named after the class mark it as having an instance
                     // constructor. HasInstanceConstructor reads this mark.
                     if (!(isStatic) && className.Length > 0 && name == className)
@@ -638,7 +630,7 @@ internal static class SourceDeclarationRegistry
             }
             // This check runs even when the _g367._g380 test skipped recording. The destructor
             // check runs first and returns.
-            if (lineKind == _g366.MethodHeader)
+            if (lineKind == APIDeclarationType.MethodHeader)
             { //destructor\Dispose
                 // TrimStart with an empty character array trims whitespace.
                 if (OrdinalStringExtensions.StartsWithChar(header.TrimStart(new char[] { }), '~') && name == DeclarationScope.GetInnermostTypeName())
@@ -679,7 +671,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void AddDelegate(string header, string delegateName, Stack<_g462> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<_g1777, DelegateDefinition>> classDelegateTypes, Dictionary<_g1777, DelegateDefinition> globalDelegateTypes)
+    internal static void AddDelegate(string header, string delegateName, Stack<TypeBraceInfo> scopeStack, string firstDetail, string secondDetail, Dictionary<string, string> delegateNames, Dictionary<string, Dictionary<DelegateTypeKey, DelegateDefinition>> classDelegateTypes, Dictionary<DelegateTypeKey, DelegateDefinition> globalDelegateTypes)
     {
         var keywordIndex = StringFunctions.IndexOfUnqualified(header, CSharpKeywords.Delegate, 0, false, true);
         string returnType = StringFunctions.FirstQualifiedIdentifier(header.Substring(keywordIndex + CSharpKeywords.Delegate.Length));
@@ -707,11 +699,11 @@ internal static class SourceDeclarationRegistry
             var classKey = DeclarationScope.QualifiedTypeName;
             if (!(classDelegateTypes.ContainsKey(classKey)))
             {
-                classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<_g1777, DelegateDefinition>());
+                classDelegateTypes.Add(classKey, new System.Collections.Generic.Dictionary<DelegateTypeKey, DelegateDefinition>());
             }
             // The key pairs the name with the type-parameter count, so Handler and Handler<T> are
             // kept apart. For an exact duplicate, the first declaration wins.
-            var key = new _g1777(delegateName, typeParameterCount);
+            var key = new DelegateTypeKey(delegateName, typeParameterCount);
             if (!(classDelegateTypes[classKey].ContainsKey(key))) //make sure exact duplicate declarations aren't added
             {
                 classDelegateTypes[classKey].Add(key, delegateType);
@@ -720,16 +712,16 @@ internal static class SourceDeclarationRegistry
         else
         {
             var classKey = DeclarationScope.QualifiedTypeName;
-            _g1777 key;
+            DelegateTypeKey key;
             // Global keys are prefixed with the class key when there is one. For example, the
             // class key "Outer" and the name "Handler" give "Outer.Handler".
             if (classKey.Length > 0)
             {
-                key = new _g1777(classKey + "." + delegateName, typeParameterCount);
+                key = new DelegateTypeKey(classKey + "." + delegateName, typeParameterCount);
             }
             else
             {
-                key = new _g1777(delegateName, typeParameterCount);
+                key = new DelegateTypeKey(delegateName, typeParameterCount);
             }
             if (!(globalDelegateTypes.ContainsKey(key))) //make sure exact duplicate declarations aren't added
             {
@@ -755,7 +747,7 @@ internal static class SourceDeclarationRegistry
             var openParen = OrdinalStringExtensions.IndexOfChar(header, '(');
             if (openParen > -1)
             {
-                var parameterList = StringFunctions.GetBracketContents(header, openParen, _g1381.Round).Trim();
+                var parameterList = StringFunctions.GetBracketContents(header, openParen, BracketType.Round).Trim();
                 if (parameterList.Length > 0)
                 {
                     var parameterTexts = StringFunctions.SplitOutsideNesting(parameterList, ',');
@@ -840,7 +832,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static void AddInterface(string header, string interfaceName, string qualifiedName, bool isGeneric, Stack<_g462> scopeStack, string firstDetail, string secondDetail, ref string interfaceKey)
+    internal static void AddInterface(string header, string interfaceName, string qualifiedName, bool isGeneric, Stack<TypeBraceInfo> scopeStack, string firstDetail, string secondDetail, ref string interfaceKey)
     {
         if (!(ConvertCSharpToCPlusPlus.CSharpConverter.GetVisibilityIfExists(header) == CSharpKeywords.Private))
         {
@@ -852,7 +844,7 @@ internal static class SourceDeclarationRegistry
                 interfaceKey = qualifiedName + (isGeneric ? "`" : "");
                 if (!(interfaces.ContainsKey(interfaceKey)))
                 {
-                    var baseTypes = new System.Collections.Generic.List<_g1981>();
+                    var baseTypes = new System.Collections.Generic.List<InheritedInterface>();
                     var baseListIndex = ConvertCSharpToCPlusPlus.CSharpConverter.IndexOfColonForInheritanceListInClassDeclaration(header);
                     if (baseListIndex > -1)
                     {
@@ -860,7 +852,7 @@ internal static class SourceDeclarationRegistry
                         if (isGeneric)
                         {
                             var angleIndex = OrdinalStringExtensions.IndexOfChar(header, '<');
-                            ownTypeArguments = StringFunctions.GetBracketContents(header, angleIndex, _g1381.Angle).Trim();
+                            ownTypeArguments = StringFunctions.GetBracketContents(header, angleIndex, BracketType.Angle).Trim();
                         }
                         else
                         {
@@ -878,12 +870,12 @@ internal static class SourceDeclarationRegistry
                             var baseName = baseText;
                             if (OrdinalStringExtensions.EndsWithChar(baseText, '>'))
                             {
-                                var openAngle = StringFunctions.FindOpeningBracket(baseText, baseText.Length - 1, _g1381.Angle);
+                                var openAngle = StringFunctions.FindOpeningBracket(baseText, baseText.Length - 1, BracketType.Angle);
                                 if (openAngle > -1)
                                 {
                                     baseName = baseText.Substring(0, openAngle).TrimEnd(new char[] { });
                                     isGenericBase = true;
-                                    var typeArguments = StringFunctions.GetBracketContents(baseText, openAngle, _g1381.Angle).Trim();
+                                    var typeArguments = StringFunctions.GetBracketContents(baseText, openAngle, BracketType.Angle).Trim();
                                     // A generic interface passing its own type arguments unchanged
                                     // to a base keeps no arguments for that base. For example,
                                     // "interface IFoo<T> : IBar<T>, IBaz<int>" gives IBar` with ""
@@ -901,10 +893,10 @@ internal static class SourceDeclarationRegistry
                                     }
                                 }
                             }
-                            baseTypes.Add(new _g1981(baseName + (isGenericBase ? "`" : ""), baseTypeArguments));
+                            baseTypes.Add(new InheritedInterface(baseName + (isGenericBase ? "`" : ""), baseTypeArguments));
                         }
                     }
-                    var interfaceInfo = new _g1985(interfaceName, baseTypes);
+                    var interfaceInfo = new KnownInterfaceList(interfaceName, baseTypes);
                     interfaces.Add(interfaceKey, interfaceInfo);
                 }
             }
@@ -914,7 +906,7 @@ internal static class SourceDeclarationRegistry
         // its short name.
         if (cs2cpp_ClassesStructsInterfaces.CachedClassEntryExactMatch(qualifiedName) == null)
         {
-            cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(interfaceName, new _g2294(interfaceName, qualifiedName, _g1572.InterfaceType, ConvertCSharpToCPlusPlus.CSharpConverter.GetGenericParameters(header)));
+            cs2cpp_ClassesStructsInterfaces.StoreCachedClassEntry(interfaceName, new ClassCacheEntry(interfaceName, qualifiedName, TypeKind.InterfaceType, ConvertCSharpToCPlusPlus.CSharpConverter.GetGenericParameters(header)));
         }
         ListRemover.AddToNamespaceMap(DeclarationScope.NamespaceName, interfaceName);
     }
@@ -942,7 +934,7 @@ internal static class SourceDeclarationRegistry
             // The cheap text search filters out members before the full call scan.
             if (StringFunctions.IndexOfOutsideLiterals(code, methods[k].name, 0, false, true) != -1)
             {
-                ReplaceMethodCalls(ref code, methods[k], methods[k].name, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                ReplaceMethodCalls(ref code, methods[k], methods[k].name, VariableScope.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
             }
         }
     }
@@ -981,7 +973,7 @@ internal static class SourceDeclarationRegistry
                     {
                         if (StringFunctions.IndexOfOutsideLiterals(code, methods[k].name, 0, false, true) != -1)
                         {
-                            ReplaceMethodCalls(ref code, methods[k], methods[k].name, _g1775.Global, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                            ReplaceMethodCalls(ref code, methods[k], methods[k].name, VariableScope.Global, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                         }
                     }
                 }
@@ -1011,7 +1003,7 @@ internal static class SourceDeclarationRegistry
                     {
                         if (StringFunctions.IndexOfOutsideLiterals(code, outerMethods[k].name, 0, false, true) != -1)
                         {
-                            ReplaceMethodCalls(ref code, outerMethods[k], outerMethods[k].name, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                            ReplaceMethodCalls(ref code, outerMethods[k], outerMethods[k].name, VariableScope.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                         }
                     }
                 }
@@ -1026,7 +1018,7 @@ internal static class SourceDeclarationRegistry
         {
             return;
         }
-        _g1775 scope = _g1775.Global;
+        VariableScope scope = VariableScope.Global;
         // The constructor-chaining form (the _g2121._g2184 keyword followed by "(") is only
         // handled when the class name itself does not appear in the code. Candidates must be
         // registered under the class name and have DeclaringTypeName equal to it. Since only public members
@@ -1041,7 +1033,7 @@ internal static class SourceDeclarationRegistry
                 {
                     if (candidate.simpleClassName == className)
                     {
-                        ReplaceMethodCalls(ref code, candidate, CSharpKeywords.This, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                        ReplaceMethodCalls(ref code, candidate, CSharpKeywords.This, VariableScope.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                     }
                 }
             }
@@ -1057,7 +1049,7 @@ internal static class SourceDeclarationRegistry
                 {
                     if (candidate.simpleClassName == baseClassName)
                     {
-                        ReplaceMethodCalls(ref code, candidate, CSharpKeywords.Base, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                        ReplaceMethodCalls(ref code, candidate, CSharpKeywords.Base, VariableScope.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                     }
                 }
             }
@@ -1096,7 +1088,7 @@ internal static class SourceDeclarationRegistry
                         {
                             if (NameMatching.CompareNames(memberName, candidate.containingTypeName))
                             {
-                                ReplaceMethodCalls(ref code, candidate, candidate.name, _g1775.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
+                                ReplaceMethodCalls(ref code, candidate, candidate.name, VariableScope.ClassLevel, className, strictMatch, currentMethodName, inConstructor, lines, ref lineIndex, output);
                             }
                         }
                     }
@@ -1162,14 +1154,14 @@ internal static class SourceDeclarationRegistry
     /// Rewrites every match of callName in code for one method. The returnType rewrite runs first, then
     /// constructor handling, then argument conversion for the same occurrence.
     /// </summary>
-    private static void ReplaceMethodCalls(ref string code, MethodDeclarationRecord method, string callName, _g1775 scope, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    private static void ReplaceMethodCalls(ref string code, MethodDeclarationRecord method, string callName, VariableScope scope, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         var position = -1;
         string qualifier;
         int start;
         int end;
         string callContext;
-        while ((position = ConvSymbols.IndexOfReference(code, callName, scope, position, method.isStatic, method.containingTypeName, method.IsDeclaringTypeGeneric, method.inheritedFrom, method.isProperty, out qualifier, out callContext, className, out start, out end, method.CallShape, false, strictMatch, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReference(code, callName, scope, position, method.isStatic, method.containingTypeName, method.IsDeclaringTypeGeneric, method.inheritedFrom, method.isProperty, out qualifier, out callContext, className, out start, out end, method.CallShape, false, strictMatch, CodeOrigin.UserCode)) > -1)
         {
             if (method.returnType != null)
             {
@@ -1199,7 +1191,7 @@ internal static class SourceDeclarationRegistry
                 { //invalid call
                     return; //no more calls possible, else infinite loop
                 }
-                var argumentList = StringFunctions.GetBracketContents(code, openParen, _g1381.Round).Trim();
+                var argumentList = StringFunctions.GetBracketContents(code, openParen, BracketType.Round).Trim();
                 if (argumentList.Length > 0)
                 {
                     var arguments = StringFunctions.SplitOutsideNesting(argumentList, ',');
@@ -1258,7 +1250,7 @@ internal static class SourceDeclarationRegistry
                         // inside the arguments does not end the range early.
                         if (argumentsChanged)
                         {
-                            var closeParen = StringFunctions.FindClosingBracket(code, openParen, _g1381.Round);
+                            var closeParen = StringFunctions.FindClosingBracket(code, openParen, BracketType.Round);
                             if (closeParen > -1)
                             {
                                 StringFunctions.ReplaceRange(ref code, openParen + 1, closeParen - openParen - 1, newArguments);
@@ -1292,7 +1284,7 @@ internal static class SourceDeclarationRegistry
         {
             if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k].name, 0, false, true) != -1)
             {
-                ReplaceDelegateCalls(ref code, declarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                ReplaceDelegateCalls(ref code, declarations[k], VariableScope.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
             }
         }
     }
@@ -1329,7 +1321,7 @@ internal static class SourceDeclarationRegistry
                     {
                         if (StringFunctions.IndexOfOutsideLiterals(code, declarations[k].name, 0, false, true) != -1)
                         {
-                            ReplaceDelegateCalls(ref code, declarations[k], _g1775.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                            ReplaceDelegateCalls(ref code, declarations[k], VariableScope.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                         }
                     }
                 }
@@ -1355,7 +1347,7 @@ internal static class SourceDeclarationRegistry
                     {
                         if (StringFunctions.IndexOfOutsideLiterals(code, outerDeclarations[k].name, 0, false, true) != -1)
                         {
-                            ReplaceDelegateCalls(ref code, outerDeclarations[k], _g1775.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                            ReplaceDelegateCalls(ref code, outerDeclarations[k], VariableScope.ClassLevel, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                         }
                     }
                 }
@@ -1374,7 +1366,7 @@ internal static class SourceDeclarationRegistry
             // given local declarations text.
             if (StringFunctions.IndexOfUnqualified(code, name, 0, false, true) != -1 && OrdinalStringExtensions.IndexOfOrdinal(localDeclarations, name) != -1)
             {
-                ReplaceDelegateCalls(ref code, localDelegates[k], _g1775.Local, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                ReplaceDelegateCalls(ref code, localDelegates[k], VariableScope.Local, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
             }
         }
     }
@@ -1420,7 +1412,7 @@ internal static class SourceDeclarationRegistry
             {
                 foreach (VariableDeclarationRecord declaration in candidates)
                 {
-                    ReplaceDelegateCalls(ref code, declaration, _g1775.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                    ReplaceDelegateCalls(ref code, declaration, VariableScope.Global, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
                 }
             }
             dotIndex += identifier.Length - 1;
@@ -1430,13 +1422,13 @@ internal static class SourceDeclarationRegistry
     /// <summary>
     /// Rewrites every use of one delegate declaration, then the calls made through it.
     /// </summary>
-    private static void ReplaceDelegateCalls(ref string code, VariableDeclarationRecord declaration, _g1775 scope, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
+    private static void ReplaceDelegateCalls(ref string code, VariableDeclarationRecord declaration, VariableScope scope, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         var position = -1;
         string qualifier;
         int start;
         int end;
-        while ((position = ConvSymbols.IndexOfReferenceNL(code, declaration.name, scope, position, declaration.isStatic, declaration.containingTypeName, declaration.IsDeclaringTypeGeneric, declaration.inheritedFrom, out qualifier, className, out start, out end, false, strictMatch, _g999.UserCode)) > -1)
+        while ((position = ConvSymbols.IndexOfReferenceNL(code, declaration.name, scope, position, declaration.isStatic, declaration.containingTypeName, declaration.IsDeclaringTypeGeneric, declaration.inheritedFrom, out qualifier, className, out start, out end, false, strictMatch, CodeOrigin.UserCode)) > -1)
         {
             var previousStart = start;
             declaration.variableType.ConvertAccess(ref code, qualifier, ref start, ref end, "", lines, ref lineIndex, output);
@@ -1678,7 +1670,7 @@ internal static class SourceDeclarationRegistry
         return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name);
     }
 
-    internal static bool ClassEntryExists(string name, out string qualifiedName, out _g1572 typeKind)
+    internal static bool ClassEntryExists(string name, out string qualifiedName, out TypeKind typeKind)
     {
         return cs2cpp_ClassesStructsInterfaces.ClassEntryExists(name, out qualifiedName, out typeKind);
     }
@@ -1710,7 +1702,7 @@ internal static class SourceDeclarationRegistry
         }
     }
 
-    internal static _g2294 FindClassEntry(string name, out string qualifiedName, string namespaceName, System.Collections.Generic.List<System.Collections.Generic.List<string>> usingGroups)
+    internal static ClassCacheEntry FindClassEntry(string name, out string qualifiedName, string namespaceName, System.Collections.Generic.List<System.Collections.Generic.List<string>> usingGroups)
     {
         return cs2cpp_ClassesStructsInterfaces.FindClassEntry(name, out qualifiedName, namespaceName, usingGroups);
     }
@@ -1759,7 +1751,7 @@ internal static class SourceDeclarationRegistry
     private static MultiListDictionary<MethodDeclarationRecord> extensionMethodLookup = new MultiListDictionary<MethodDeclarationRecord>();
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<DeclaredEvent>> classMemberReplacements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<DeclaredEvent>>();
     private static System.Collections.Generic.List<DeclaredEvent> globalMemberReplacements = new System.Collections.Generic.List<DeclaredEvent>();
-    private static System.Collections.Generic.Dictionary<string, _g1985> interfaces = new System.Collections.Generic.Dictionary<string, _g1985>();
+    private static System.Collections.Generic.Dictionary<string, KnownInterfaceList> interfaces = new System.Collections.Generic.Dictionary<string, KnownInterfaceList>();
     /// <summary>
     /// Used as a set: the values are always null, only the keys matter.
     /// </summary>

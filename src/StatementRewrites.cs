@@ -9,19 +9,17 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using CS_ToCPPConverter;
 using ConvertCSharpToCPlusPlus;
-using _g1381 = BracketType;
-using _g366 = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
-using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using _g1721 = BasicType;
+using APIDeclarationType = CSharpToVBConverter.Entity.Enums.APIDeclarationType;
+using CodeCommentWarning = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 internal static class StatementRewrites
 {
 	// Reports "await" usage, which has no equivalent in the target language.
-	internal static void CheckForAwait(ref string code, _g366 language)
+	internal static void CheckForAwait(ref string code, APIDeclarationType language)
 	{
 	   // Only plain statement lines (Other) are scanned, as in the rewrites General.CheckForAwait
 	   // and StatementAdjustments.CheckAwaitOperator; declarations are not.
-	   if (language != _g366.Other)
+	   if (language != APIDeclarationType.Other)
 		   return;
 
 		int position = - 1;
@@ -31,7 +29,7 @@ internal static class StatementRewrites
 		{
 			if (CSharpConverter.IsAwaitKeyword(code, position))
 			{
-				ConverterWarningsNotes.AddComment(_g1074.NoEquivalentToAwait);
+				ConverterWarningsNotes.AddComment(CodeCommentWarning.NoEquivalentToAwait);
 				return;
 			}
 		}
@@ -356,7 +354,7 @@ internal static class StatementRewrites
 				// The first ')' in the string is used as the end of the parameter list. Everything
 				// after that list, including the arrow and the body, is replaced.
 				int closingParen = OrdinalStringExtensions.LastIndexOfChar(code, ')');
-				int openingParen = StringFunctions.FindOpeningBracket(code, closingParen, _g1381.Round);
+				int openingParen = StringFunctions.FindOpeningBracket(code, closingParen, BracketType.Round);
 				if (openingParen > - 1)
 				{
 					string line = code.Substring(openingParen, 1 + closingParen - openingParen);
@@ -484,26 +482,26 @@ internal static class StatementRewrites
 					string referenceTypeLastAssigned = DataTypeExtension.GetExprTypeName(variableIsNull, true);
 					// Value types other than string are tested with HasValue. All other types are
 					// compared against the null keyword.
-					if (referenceTypeLastAssigned.Length > 0 && typeIsValueType(referenceTypeLastAssigned) && DataTypeExtension.GetVarType(referenceTypeLastAssigned) != _g1721.String)
+					if (referenceTypeLastAssigned.Length > 0 && typeIsValueType(referenceTypeLastAssigned) && DataTypeExtension.GetVarType(referenceTypeLastAssigned) != BasicType.String)
 					{
 						if (uniqueVariableHolder.Length > 0)
 						{
-							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, uniqueVariableHolder + ".HasValue ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
+                            StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, uniqueVariableHolder + ".HasValue ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
 						}
 						else
 						{
-							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, variableIsNullLastAssigned + ".HasValue ? " + variableIsNull + " : " + ifNotNull, false, false, true);
+                            StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, variableIsNullLastAssigned + ".HasValue ? " + variableIsNull + " : " + ifNotNull, false, false, true);
 						}
 					}
 					else
 					{
 						if (uniqueVariableHolder.Length > 0)
 						{
-							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "(" + uniqueVariableHolder + " != " + CSharpKeywords.NullLiteral + ") ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
+                            StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "(" + uniqueVariableHolder + " != " + CSharpKeywords.NullLiteral + ") ? " + uniqueVariableHolder + " : " + ifNotNull, false, false, true);
 						}
 						else
 						{
-							StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "(" + variableIsNullLastAssigned + " != " + CSharpKeywords.NullLiteral + ") ? " + variableIsNull + " : " + ifNotNull, false, false, true);
+                            StringFunctions.ReplaceOutsideLiterals(ref code, variableIsNull + " ?? " + ifNotNull, "(" + variableIsNullLastAssigned + " != " + CSharpKeywords.NullLiteral + ") ? " + variableIsNull + " : " + ifNotNull, false, false, true);
 						}
 					}
 				}
@@ -514,7 +512,7 @@ internal static class StatementRewrites
 			{
 				// An empty right-hand operand is reported and stops processing of the rest of the
 				// line.
-				ConverterWarningsNotes.AddComment(_g1074.CoalesceOperator);
+				ConverterWarningsNotes.AddComment(CodeCommentWarning.CoalesceOperator);
 				return;
 			}
 		}
@@ -531,7 +529,7 @@ internal static class StatementRewrites
 	{
 		if (OrdinalStringExtensions.EndsWithChar(line, '}'))
 		{
-			int openIndex = StringFunctions.FindOpeningBracket(line, line.Length - 1, _g1381.Curly);
+			int openIndex = StringFunctions.FindOpeningBracket(line, line.Length - 1, BracketType.Curly);
 			if (openIndex > -1)
 			{
 				string typeName = StringFunctions.LastWord(line.Substring(0, openIndex).TrimEnd());

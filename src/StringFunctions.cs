@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using _g1381 = BracketType;
 
 internal static partial class StringFunctions
 {
@@ -357,7 +356,7 @@ internal static partial class StringFunctions
 
         if (OrdinalStringExtensions.EndsWithChar(expression, ')'))
         {
-            int openIndex = FindOpeningBracket(expression, expression.Length - 1, _g1381.Round);
+            int openIndex = FindOpeningBracket(expression, expression.Length - 1, BracketType.Round);
 
             if (openIndex > -1)
             {
@@ -371,7 +370,7 @@ internal static partial class StringFunctions
         }
         else if (OrdinalStringExtensions.EndsWithChar(expression, ']'))
         {
-            int openIndex = FindOpeningBracket(expression, expression.Length - 1, _g1381.Square);
+            int openIndex = FindOpeningBracket(expression, expression.Length - 1, BracketType.Square);
 
             if (openIndex > -1)
             {
@@ -390,7 +389,7 @@ internal static partial class StringFunctions
     [DebuggerStepThrough]
     internal static bool IsFullyParenthesized(string expression)
     {
-        if (expression.Trim().Length > 1 && expression.TrimStart()[0] == '(' && FindClosingBracket(expression.Trim(), 0, _g1381.Round) == expression.Trim().Length - 1)
+        if (expression.Trim().Length > 1 && expression.TrimStart()[0] == '(' && FindClosingBracket(expression.Trim(), 0, BracketType.Round) == expression.Trim().Length - 1)
         {
             return true;
         }
@@ -945,7 +944,7 @@ internal static partial class StringFunctions
             }
             else if (text[position] == '(')
             {
-                position = FindClosingBracket(text, position, _g1381.Round);
+                position = FindClosingBracket(text, position, BracketType.Round);
 
                 if (position == -1)
                 {
@@ -958,7 +957,7 @@ internal static partial class StringFunctions
             }
             else if (text[position] == '[')
             {
-                position = FindClosingBracket(text, position, _g1381.Square);
+                position = FindClosingBracket(text, position, BracketType.Square);
 
                 if (position == -1)
                 {
@@ -971,7 +970,7 @@ internal static partial class StringFunctions
             }
             else if (text[position] == '{')
             {
-                position = FindClosingBracket(text, position, _g1381.Curly);
+                position = FindClosingBracket(text, position, BracketType.Curly);
 
                 if (position == -1)
                 {
@@ -1396,7 +1395,7 @@ internal static partial class StringFunctions
     /// at index 0 is never found. A closeIndex below 1 returns -1 at once.
     /// </summary>
     [DebuggerStepThrough]
-    internal static int FindOpeningBracketSimple(string text, int closeIndex, _g1381 bracketType)
+    internal static int FindOpeningBracketSimple(string text, int closeIndex, BracketType bracketType)
     {
         if (closeIndex < 1)
         {
@@ -1406,7 +1405,7 @@ internal static partial class StringFunctions
         int openCount = 0;
         int closeCount = 0;
 
-        if (bracketType == _g1381.Round)
+        if (bracketType == BracketType.Round)
         {
             for (int i = closeIndex - 1; i > 0; i--)
             {
@@ -1427,7 +1426,7 @@ internal static partial class StringFunctions
                 }
             }
         }
-        else if (bracketType == _g1381.Curly)
+        else if (bracketType == BracketType.Curly)
         {
             for (int i = closeIndex - 1; i > 0; i--)
             {
@@ -1448,7 +1447,7 @@ internal static partial class StringFunctions
                 }
             }
         }
-        else if (bracketType == _g1381.Square)
+        else if (bracketType == BracketType.Square)
         {
             for (int i = closeIndex - 1; i > 0; i--)
             {
@@ -1469,7 +1468,7 @@ internal static partial class StringFunctions
                 }
             }
         }
-        else if (bracketType == _g1381.Angle)
+        else if (bracketType == BracketType.Angle)
         {
             for (int i = closeIndex - 1; i > 0; i--)
             {
@@ -1561,15 +1560,15 @@ internal static partial class StringFunctions
     }
 
     [DebuggerStepThrough]
-    internal static int FindClosingBracket(string text, int openIndex, _g1381 bracketType)
+    internal static int FindClosingBracket(string text, int openIndex, BracketType bracketType)
     {
         switch (bracketType)
         {
-            case _g1381.Curly:
+            case BracketType.Curly:
                 return FindClosingBracket(text, openIndex, '{', '}');
-            case _g1381.Round:
+            case BracketType.Round:
                 return FindClosingBracket(text, openIndex, '(', ')');
-            case _g1381.Square:
+            case BracketType.Square:
                 return FindClosingBracket(text, openIndex, '[', ']');
             default:
                 return -1;
@@ -1583,7 +1582,7 @@ internal static partial class StringFunctions
     /// open bracket closes one level.
     /// </summary>
     [DebuggerStepThrough]
-    internal static int FindOpeningBracket(string text, int closeIndex, _g1381 bracketType)
+    internal static int FindOpeningBracket(string text, int closeIndex, BracketType bracketType)
     {
         bool found = false;
         int depth = 1;
@@ -1595,7 +1594,7 @@ internal static partial class StringFunctions
         {
             switch (bracketType)
             {
-                case _g1381.Round:
+                case BracketType.Round:
                     previousOpen = LastIndexOfOutsideLiterals(text, '(', searchIndex - 1);
 
                     if (previousOpen == -1)
@@ -1606,7 +1605,7 @@ internal static partial class StringFunctions
                     previousClose = LastIndexOfOutsideLiterals(text, ')', searchIndex - 1);
 
                     break;
-                case _g1381.Square:
+                case BracketType.Square:
                     previousOpen = LastIndexOfOutsideLiterals(text, '[', searchIndex - 1);
 
                     if (previousOpen == -1)
@@ -1617,7 +1616,7 @@ internal static partial class StringFunctions
                     previousClose = LastIndexOfOutsideLiterals(text, ']', searchIndex - 1);
 
                     break;
-                case _g1381.Curly:
+                case BracketType.Curly:
                     previousOpen = LastIndexOfOutsideLiterals(text, '{', searchIndex - 1);
 
                     if (previousOpen == -1)
@@ -1628,7 +1627,7 @@ internal static partial class StringFunctions
                     previousClose = LastIndexOfOutsideLiterals(text, '}', searchIndex - 1);
 
                     break;
-                case _g1381.Angle:
+                case BracketType.Angle:
                     previousOpen = LastIndexOfOutsideLiterals(text, '<', searchIndex - 1);
 
                     if (previousOpen == -1)
@@ -2053,7 +2052,7 @@ internal static partial class StringFunctions
     /// enclosing. For angle brackets, only a real generic argument list counts.
     /// </summary>
     [DebuggerStepThrough]
-    internal static bool IsInsideBrackets(string text, int position, _g1381 bracketType)
+    internal static bool IsInsideBrackets(string text, int position, BracketType bracketType)
     {
         if (position < 1)
         {
@@ -2064,12 +2063,12 @@ internal static partial class StringFunctions
 
         switch (bracketType)
         {
-            case _g1381.Round:
+            case BracketType.Round:
                 i = position;
 
                 while (i > 0 && (i = LastIndexOfOutsideLiterals(text, '(', i - 1)) > -1)
                 {
-                    int closeIndex = FindClosingBracket(text, i, _g1381.Round);
+                    int closeIndex = FindClosingBracket(text, i, BracketType.Round);
 
                     if (closeIndex > position || closeIndex == -1)
                     {
@@ -2078,12 +2077,12 @@ internal static partial class StringFunctions
                 }
 
                 break;
-            case _g1381.Square:
+            case BracketType.Square:
                 i = position;
 
                 while (i > 0 && (i = LastIndexOfOutsideLiterals(text, '[', i - 1)) > -1)
                 {
-                    int closeIndex = FindClosingBracket(text, i, _g1381.Square);
+                    int closeIndex = FindClosingBracket(text, i, BracketType.Square);
 
                     if (closeIndex > position || closeIndex == -1)
                     {
@@ -2092,12 +2091,12 @@ internal static partial class StringFunctions
                 }
 
                 break;
-            case _g1381.Curly:
+            case BracketType.Curly:
                 i = position;
 
                 while (i > 0 && (i = LastIndexOfOutsideLiterals(text, '{', i - 1)) > -1)
                 {
-                    int closeIndex = FindClosingBracket(text, i, _g1381.Curly);
+                    int closeIndex = FindClosingBracket(text, i, BracketType.Curly);
 
                     if (closeIndex > position || closeIndex == -1)
                     {
@@ -2106,7 +2105,7 @@ internal static partial class StringFunctions
                 }
 
                 break;
-            case _g1381.Angle:
+            case BracketType.Angle:
                 i = position;
 
                 while (i > 0 && (i = LastIndexOfOutsideLiterals(text, '<', i - 1)) > -1)
@@ -2131,7 +2130,7 @@ internal static partial class StringFunctions
     /// types give 0.
     /// </summary>
     [DebuggerStepThrough]
-    internal static int CountBracketGroups(string expression, _g1381 bracketType)
+    internal static int CountBracketGroups(string expression, BracketType bracketType)
     {
         int count = 0;
         int i = -1;
@@ -2139,10 +2138,10 @@ internal static partial class StringFunctions
 
         switch (bracketType)
         {
-            case _g1381.Round:
+            case BracketType.Round:
                 openChar = '(';
                 break;
-            case _g1381.Square:
+            case BracketType.Square:
                 openChar = '[';
                 break;
             default:
@@ -2170,16 +2169,16 @@ internal static partial class StringFunctions
     /// types give null, not an empty list.
     /// </summary>
     [DebuggerStepThrough]
-    internal static List<string> GetBracketGroups(string expression, _g1381 bracketType)
+    internal static List<string> GetBracketGroups(string expression, BracketType bracketType)
     {
         char openChar;
 
         switch (bracketType)
         {
-            case _g1381.Round:
+            case BracketType.Round:
                 openChar = '(';
                 break;
-            case _g1381.Square:
+            case BracketType.Square:
                 openChar = '[';
                 break;
             default:
@@ -2695,11 +2694,11 @@ internal static partial class StringFunctions
     }
 
     [DebuggerStepThrough]
-    internal static string GetBracketContents(string text, int openIndex, _g1381 bracketType)
+    internal static string GetBracketContents(string text, int openIndex, BracketType bracketType)
     {
         int closeIndex;
 
-        if (bracketType == _g1381.Angle)
+        if (bracketType == BracketType.Angle)
         {
             closeIndex = FindClosingBracket(text, openIndex, '<', '>');
         }
@@ -2816,7 +2815,7 @@ internal static partial class StringFunctions
     /// is unclosed.
     /// </summary>
     [DebuggerStepThrough]
-    internal static int FindEndOfBracketChain(string text, int openIndex, _g1381 bracketType)
+    internal static int FindEndOfBracketChain(string text, int openIndex, BracketType bracketType)
     {
         if (openIndex == -1)
         {
@@ -2828,13 +2827,13 @@ internal static partial class StringFunctions
 
         switch (bracketType)
         {
-            case _g1381.Round:
+            case BracketType.Round:
                 openChar = '(';
                 break;
-            case _g1381.Square:
+            case BracketType.Square:
                 openChar = '[';
                 break;
-            case _g1381.Angle:
+            case BracketType.Angle:
                 openChar = '<';
                 break;
             default:
@@ -2875,7 +2874,7 @@ internal static partial class StringFunctions
     /// the next, with no whitespace between them.
     /// </summary>
     [DebuggerStepThrough]
-    internal static int FindStartOfBracketChain(string text, int closeIndex, _g1381 bracketType)
+    internal static int FindStartOfBracketChain(string text, int closeIndex, BracketType bracketType)
     {
         if (closeIndex == -1)
         {
@@ -2887,13 +2886,13 @@ internal static partial class StringFunctions
 
         switch (bracketType)
         {
-            case _g1381.Round:
+            case BracketType.Round:
                 closeChar = ')';
                 break;
-            case _g1381.Square:
+            case BracketType.Square:
                 closeChar = ']';
                 break;
-            case _g1381.Angle:
+            case BracketType.Angle:
                 closeChar = '>';
                 break;
             default:
@@ -3129,7 +3128,7 @@ internal static partial class StringFunctions
             return -1;
         }
 
-        int openIndex = FindOpeningBracket(line, closeIndex, _g1381.Angle);
+        int openIndex = FindOpeningBracket(line, closeIndex, BracketType.Angle);
 
         if (openIndex == -1)
         {

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using _g0 = CSharpToVBConverter.Entity.Enums.DpiSetting;
-using _g1359 = SingleStringReplacement;
+using DpiSetting = CSharpToVBConverter.Entity.Enums.DpiSetting;
 
 internal static class StringReplacements
 {
@@ -18,7 +17,7 @@ internal static class StringReplacements
 	/// </summary>
 	private const string AtPlaceholder = "DorbevoTempAmpersand";
 
-	internal static List<_g1359> Replacements = new List<_g1359>();
+	internal static List<SingleStringReplacement> Replacements = new List<SingleStringReplacement>();
 
 	static StringReplacements()
 	{
@@ -43,13 +42,13 @@ internal static class StringReplacements
 				// The field order is: replacement, active, timing, match case, whole word,
 				// comments, strings, regex.
 				if (values.Length == 8) {
-					// Current format with the timing value.
+                    // Current format with the timing value.
 
-					Add(new _g1359(findTerm, replacementTerm, Convert.ToBoolean(values[1]), Convert.ToBoolean(values[2]), Convert.ToBoolean(values[3]), Convert.ToBoolean(values[4]), Convert.ToBoolean(values[5]), Convert.ToBoolean(values[6]), Convert.ToBoolean(values[7])));
+                    Add(new SingleStringReplacement(findTerm, replacementTerm, Convert.ToBoolean(values[1]), Convert.ToBoolean(values[2]), Convert.ToBoolean(values[3]), Convert.ToBoolean(values[4]), Convert.ToBoolean(values[5]), Convert.ToBoolean(values[6]), Convert.ToBoolean(values[7])));
 				} else if (values.Length == 7) {
-					// Older format without the timing value.
+                    // Older format without the timing value.
 
-					Add(new _g1359(findTerm, replacementTerm, Convert.ToBoolean(values[1]), true, Convert.ToBoolean(values[2]), Convert.ToBoolean(values[3]), Convert.ToBoolean(values[4]), Convert.ToBoolean(values[5]), Convert.ToBoolean(values[6])));
+                    Add(new SingleStringReplacement(findTerm, replacementTerm, Convert.ToBoolean(values[1]), true, Convert.ToBoolean(values[2]), Convert.ToBoolean(values[3]), Convert.ToBoolean(values[4]), Convert.ToBoolean(values[5]), Convert.ToBoolean(values[6])));
 				}
 			}
 		}
@@ -57,7 +56,7 @@ internal static class StringReplacements
 
 	// Add a list string replacement to the collection.
 
-	internal static void Add(_g1359 replacement)
+	internal static void Add(SingleStringReplacement replacement)
 	{
 		Replacements.Add(replacement);
 	}
@@ -72,7 +71,7 @@ internal static class StringReplacements
 			if (!Replacements[index].AfterConversion) {
 				// Only pre-conversion replacements are run here.
 
-				_g1359 replacement = Replacements[index];
+				SingleStringReplacement replacement = Replacements[index];
 
 				if (replacement.FindThis.Length > 0 && replacement.ActiveItem) {
 					// Code that starts with the marker is left alone unless the rule has the
@@ -115,7 +114,7 @@ internal static class StringReplacements
 			if (Replacements[index].AfterConversion) {
 				// Post-conversion only
 
-				_g1359 replacement = Replacements[index];
+				SingleStringReplacement replacement = Replacements[index];
 
 				if (replacement.FindThis.Length > 0 && replacement.ActiveItem) {
 					if (!code.TrimStart().StartsWithOrdinal(CSharpSource.CommentPrefix) || replacement.MatchWithinComments) {
@@ -170,9 +169,9 @@ internal static class StringReplacements
 		// Find, 3 Replacement, 4 Timing, 5 through 8 flags.
 		grid.EditMode = DataGridViewEditMode.EditOnKeystroke;
 
-		_g0 scale = _g20._g24;
+		DpiSetting scale = _g20._g24;
 
-		if (scale == _g0.DPIRegular) {
+		if (scale == DpiSetting.DPIRegular) {
 			CommonUtilities.AddCheckBoxColumn(grid, "Active", 40);
 			CommonUtilities.AddCheckBoxColumn(grid, "Regex", 40);
 		} else {
@@ -184,7 +183,7 @@ internal static class StringReplacements
 		CommonUtilities.AddTextBoxColumn(grid, "Replacement Term", 150, 200, true);
 		CommonUtilities.AddComboBoxColumn(grid, "Timing", 110, new string[]{PostConversion, PreConversion});
 
-		if (scale == _g0.DPIRegular) {
+		if (scale == DpiSetting.DPIRegular) {
 			CommonUtilities.AddCheckBoxColumn(grid, "Match Case", 70);
 			CommonUtilities.AddCheckBoxColumn(grid, "Match Whole Word", 106);
 			CommonUtilities.AddCheckBoxColumn(grid, "Include Comments", 105);
@@ -211,9 +210,9 @@ internal static class StringReplacements
 
 	internal static void FillGrid(DataGridView grid)
 	{
-		// Add a row for each replacement.
+        // Add a row for each replacement.
 
-		List<_g1359> replacements = Replacements;
+        List<SingleStringReplacement> replacements = Replacements;
 
 		for (int index = 0;index < replacements.Count;index++) {
 			grid.Rows.Add();
@@ -326,7 +325,7 @@ internal static class StringReplacements
 				bool includeComments = ((bool) (grid[7, rowIndex].Value));
 				bool includeStrings = ((bool) (grid[8, rowIndex].Value));
 
-				Add(new _g1359(findTerm.ToString(), replacementTerm.ToString(), isActive, isPostConversion, caseSensitive, matchWholeWord, includeComments, includeStrings, isRegex));
+                Add(new SingleStringReplacement(findTerm.ToString(), replacementTerm.ToString(), isActive, isPostConversion, caseSensitive, matchWholeWord, includeComments, includeStrings, isRegex));
 			}
 		}
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using _g1538 = TypeKind;
 
 /// <summary>
 /// One type to be written to its own file by AssemblyTypeHelper.WriteTypeFiles: its using
@@ -33,7 +32,7 @@ internal class TypeFileEntry
     /// The enclosing namespaces, innermost on top; writing the file empties it.
     /// </summary>
     internal Stack<string> Namespaces = new Stack<string>();
-    internal _g1538 Kind = _g1538.ClassType;
+    internal TypeKind Kind = TypeKind.ClassType;
     /// <summary>
     /// The folder the file is written to.
     /// </summary>

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using LorriVik;
-using _g909 = frmTypeReplacement;
-using _g1039 = MemberReplacement;
-using Copyright_LorriVik_g845 = frmMemberReplacement;
 
 internal static class TypeReplacementsHelper {
  internal static void FillClassList(ListView classList)
@@ -21,12 +18,12 @@ internal static class TypeReplacementsHelper {
    classList.Items.Add(item);
   }
  }
- internal static void AddClass(Form owner, ListView classList, Dictionary<string, List<_g1039>> replacements, Dictionary<string, string> classDetails)
+ internal static void AddClass(Form owner, ListView classList, Dictionary<string, List<MemberReplacement>> replacements, Dictionary<string, string> classDetails)
  {
   bool accepted;
   string className;
   string detail;
-  new _g909(owner, MemberReplacements.TypeNames, out accepted, "", "", out className, out detail);
+  new frmTypeReplacement(owner, MemberReplacements.TypeNames, out accepted, "", "", out className, out detail);
   if (accepted)
   {
    // A repeated name replaces its stored detail, but a second list row is still added.
@@ -39,17 +36,17 @@ internal static class TypeReplacementsHelper {
    classList.Items.Add(item);
    // Existing replacements for a re-added class are kept.
    if (!replacements.ContainsKey(className))
-    replacements.Add(className, new List<_g1039>());
+    replacements.Add(className, new List<MemberReplacement>());
   }
  }
- internal static bool DeleteClass(Form owner, ListView classList, Dictionary<string, List<_g1039>> replacements, Dictionary<string, string> classDetails)
+ internal static bool DeleteClass(Form owner, ListView classList, Dictionary<string, List<MemberReplacement>> replacements, Dictionary<string, string> classDetails)
  {
   if (classList.SelectedItems.Count > 0)
   {
    string className = classList.SelectedItems[0].Text;
    if (replacements.ContainsKey(className))
    {
-    List<_g1039> classReplacements = replacements[className];
+                List<MemberReplacement> classReplacements = replacements[className];
     // Asks for confirmation only when the class still has replacements; declining leaves
     // everything unchanged.
     if (classReplacements.Count > 0 && !AppUI.DisplayContinueOrCancel(owner, "There are replacements specified for this class - are you sure you want to delete it?", true))
@@ -63,7 +60,7 @@ internal static class TypeReplacementsHelper {
   }
   return false;
  }
- internal static bool EditClass(Form owner, ListView classList, Dictionary<string, List<_g1039>> replacements, Dictionary<string, string> classDetails)
+ internal static bool EditClass(Form owner, ListView classList, Dictionary<string, List<MemberReplacement>> replacements, Dictionary<string, string> classDetails)
  {
   if (classList.SelectedItems.Count > 0)
   {
@@ -76,7 +73,7 @@ internal static class TypeReplacementsHelper {
    bool accepted;
    string newClassName;
    string newDetail;
-   new _g909(owner, MemberReplacements.TypeNames, out accepted, oldClassName, oldDetail, out newClassName, out newDetail);
+   new frmTypeReplacement(owner, MemberReplacements.TypeNames, out accepted, oldClassName, oldDetail, out newClassName, out newDetail);
    if (accepted)
    {
     if (classDetails.ContainsKey(oldClassName))
@@ -99,12 +96,12 @@ internal static class TypeReplacementsHelper {
      {
       if (replacements.ContainsKey(oldClassName))
       {
-       List<_g1039> classReplacements = replacements[oldClassName];
+                            List<MemberReplacement> classReplacements = replacements[oldClassName];
        replacements.Add(newClassName, classReplacements);
        replacements.Remove(oldClassName);
       }
       else
-       replacements.Add(newClassName, new List<_g1039>());
+       replacements.Add(newClassName, new List<MemberReplacement>());
      }
      return true;
     }
@@ -112,13 +109,13 @@ internal static class TypeReplacementsHelper {
   }
   return false;
  }
- internal static void AddReplacement(Form owner, ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ internal static void AddReplacement(Form owner, ListView classList, ListView replacementList, Dictionary<string, List<MemberReplacement>> replacements)
  {
   if (classList.SelectedItems.Count > 0)
   {
    string className = classList.SelectedItems[0].Text;
-   Copyright_LorriVik_g845 dialog = new Copyright_LorriVik_g845(true);
-   _g1039 replacement = dialog.DisplayForm(owner, replacements, className);
+   frmMemberReplacement dialog = new frmMemberReplacement(true);
+   MemberReplacement replacement = dialog.DisplayForm(owner, replacements, className);
    if (replacement != null)
    {
     // Assumes the class has a replacements entry, as AddClass and EditClass always create one.
@@ -127,7 +124,7 @@ internal static class TypeReplacementsHelper {
    }
   }
  }
- internal static bool DeleteReplacement(ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ internal static bool DeleteReplacement(ListView classList, ListView replacementList, Dictionary<string, List<MemberReplacement>> replacements)
  {
   if (classList.SelectedItems.Count > 0)
   {
@@ -135,7 +132,7 @@ internal static class TypeReplacementsHelper {
    if (replacements.ContainsKey(className) && replacementList.SelectedItems.Count > 0)
    {
     // Each row's Tag holds its replacement object, so removal is by reference.
-    _g1039 replacement = (_g1039)replacementList.SelectedItems[0].Tag;
+    MemberReplacement replacement = (MemberReplacement)replacementList.SelectedItems[0].Tag;
     if (replacement != null)
     {
      replacements[className].Remove(replacement);
@@ -145,19 +142,19 @@ internal static class TypeReplacementsHelper {
   }
   return false;
  }
- internal static void ShowReplacements(ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ internal static void ShowReplacements(ListView classList, ListView replacementList, Dictionary<string, List<MemberReplacement>> replacements)
  {
   if (classList.SelectedItems.Count > 0)
   {
    string className = classList.SelectedItems[0].Text;
    if (replacements.ContainsKey(className))
    {
-    foreach (_g1039 replacement in replacements[className])
-     AddReplacementItem(replacement, replacementList);
+    foreach (MemberReplacement replacement in replacements[className])
+                    AddReplacementItem(replacement, replacementList);
    }
   }
  }
- private static void AddReplacementItem(_g1039 replacement, ListView replacementList)
+ private static void AddReplacementItem(MemberReplacement replacement, ListView replacementList)
  {
   ListViewItem item = new ListViewItem();
   item.Text = replacement.SourceMemberName;
@@ -182,16 +179,16 @@ internal static class TypeReplacementsHelper {
   item.Tag = replacement;
   replacementList.Items.Add(item);
  }
- internal static bool EditReplacement(Form owner, ListView classList, ListView replacementList, Dictionary<string, List<_g1039>> replacements)
+ internal static bool EditReplacement(Form owner, ListView classList, ListView replacementList, Dictionary<string, List<MemberReplacement>> replacements)
  {
   if (classList.SelectedItems.Count > 0)
   {
    string className = classList.SelectedItems[0].Text;
    // Requires a selected replacement row; none selected throws.
-   _g1039 replacement = (_g1039)replacementList.SelectedItems[0].Tag;
+   MemberReplacement replacement = (MemberReplacement)replacementList.SelectedItems[0].Tag;
    int index = replacements[className].IndexOf(replacement);
 
-   Copyright_LorriVik_g845 dialog = new Copyright_LorriVik_g845(false);
+   frmMemberReplacement dialog = new frmMemberReplacement(false);
    if (dialog.OpenForEdit(owner, ref replacement, replacements, className))
    {
     // The edited object goes back at its old index, so list order is preserved.

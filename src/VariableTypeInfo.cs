@@ -5,12 +5,7 @@ using CS_ToCPPConverter;
 using CSharpToCPlusPlus;
 using Language;
 using LorriVik;
-using _g1381 = BracketType;
-using _g1175 = CollectionKind;
-using _g1572 = TypeKind;
-using _g1721 = BasicType;
-using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using _g1020 = MemberReplacement;
+using CodeCommentWarning = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 internal class VariableTypeInfo
 {
@@ -18,7 +13,7 @@ internal class VariableTypeInfo
     internal string _g2203 = "";
     internal string _g770 = "";
     internal string _g2205 = "";
-    internal List<_g1020> Replacements = null;
+    internal List<MemberReplacement> Replacements = null;
     internal bool _g2207 = false;
     internal string _g1784 = "";
     internal bool IsArrayPointer = false;
@@ -40,7 +35,7 @@ internal class VariableTypeInfo
     internal bool IsSet = false;
     internal bool IsIterator = false;
     internal bool IsEnumerator = false;
-    internal _g1175 ContainerKind = _g1175.OtherType;
+    internal CollectionKind ContainerKind = CollectionKind.OtherType;
     internal string IteratedContainerName = "";
     internal int TypeParameterIndex = -1;
     internal int MethodTypeParameterIndex = -1;
@@ -62,7 +57,7 @@ internal class VariableTypeInfo
     {
         bool lbIsKnownDotNetObject = false;
         string lsType = "";
-        _g1572 leKnownDotNetObject = _g1572.None;
+        TypeKind leKnownDotNetObject = TypeKind.None;
         if (isDotNetType)
         {
             this._g784 = dataType;
@@ -100,12 +95,12 @@ internal class VariableTypeInfo
             List<string> lstIndirectContainerTypeNames = TypeReplacementDictionary.FindCSharpKeysByValue(this._g2203, this._g770);
             if (lstIndirectContainerTypeNames.Count > 0)
             {
-                this.Replacements = new List<_g1020>();
+                this.Replacements = new List<MemberReplacement>();
 
                 foreach (string lsIndirectContainerType in lstIndirectContainerTypeNames)
                 {
                     // Find gives null for a type without replacement rules; such a type adds none.
-                    List<_g1020> lstContainerTypeData = MemberReplacements.Find(lsIndirectContainerType, genericArgs) ?? new List<_g1020>();
+                    List<MemberReplacement> lstContainerTypeData = MemberReplacements.Find(lsIndirectContainerType, genericArgs) ?? new List<MemberReplacement>();
                     this.Replacements.AddRange(lstContainerTypeData);
                 }
             }
@@ -147,7 +142,7 @@ internal class VariableTypeInfo
             {
                 this._g2207 = true;
                 this._g1784 = arraySuffix;
-                this.ArrayBracketGroupCount = StringFunctions.CountBracketGroups(arraySuffix, _g1381.Square);
+                this.ArrayBracketGroupCount = StringFunctions.CountBracketGroups(arraySuffix, BracketType.Square);
             }
         }
         this.IsArrayPointer = isArrayPointer;
@@ -201,13 +196,13 @@ internal class VariableTypeInfo
         {
             if(lbIsKnownDotNetObject)
             {
-                this.IsEnum = leKnownDotNetObject == _g1572.EnumType;
+                this.IsEnum = leKnownDotNetObject == TypeKind.EnumType;
             }
             else
             {
                 this.IsEnum = CSharpSource.IsValueType(this._g2203) && !DataTypeExtension.IsNullableNotation(this._g2203);
             }
-            this.IsReferenceType = !this.IsEnum && !(lbIsKnownDotNetObject && leKnownDotNetObject == _g1572.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
+            this.IsReferenceType = !this.IsEnum && !(lbIsKnownDotNetObject && leKnownDotNetObject == TypeKind.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
             this.IsDelegate = !this.IsEnum && CSharpSource.IsGenericType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));
             this._g2213 = DataTypeExtension.IsNullableNotation(this._g2203);
             List<IndexerInfo> lstKeyValueDataTypes = CSharpSource.GetClassMembers(this._g2203);
@@ -237,24 +232,24 @@ internal class VariableTypeInfo
             {
                 if (dataType == "std::vector")
                 {
-                    this.ContainerKind = _g1175.GenericList;
+                    this.ContainerKind = CollectionKind.GenericList;
                 }
                 else if (isKeyCollection)
                 {
-                    this.ContainerKind = _g1175.DictionaryKeyCollectionType;
+                    this.ContainerKind = CollectionKind.DictionaryKeyCollectionType;
                 }
                 else if (isValueCollection)
                 {
-                    this.ContainerKind = _g1175.DictionaryValueCollectionType;
+                    this.ContainerKind = CollectionKind.DictionaryValueCollectionType;
                 }
                 else if (isEnumerator && dataType == "KeyValuePair")
                 {
                     //Dictionary enumerator.
-                    this.ContainerKind = _g1175.DictionaryType;
+                    this.ContainerKind = CollectionKind.DictionaryType;
                 }
                 else if (OrdinalStringExtensions.StartsWithOrdinal(dataType, "std::map") || OrdinalStringExtensions.StartsWithOrdinal(dataType, "std::unordered_map"))
                 {
-                    this.ContainerKind = _g1175.DictionaryType;
+                    this.ContainerKind = CollectionKind.DictionaryType;
                 }
             }
             string lsDataType;
@@ -309,7 +304,7 @@ internal class VariableTypeInfo
         else
         {
             // Without the C++ setting, only the string flag is set, and never for arrays.
-            this._g2216 = !this._g2207 && DataTypeExtension.GetVarType(originalDataType) == _g1721.String;
+            this._g2216 = !this._g2207 && DataTypeExtension.GetVarType(originalDataType) == BasicType.String;
         }
         if (this._g770.Length > 0)
         {
@@ -446,7 +441,7 @@ internal class VariableTypeInfo
                         break;
                     }
                     int liNameArrayStart = OrdinalStringExtensions.IndexOfChar(line, '[', endIndex);
-                    int liNameArrayEnd = StringFunctions.FindClosingBracket(line, liNameArrayStart, _g1381.Square);
+                    int liNameArrayEnd = StringFunctions.FindClosingBracket(line, liNameArrayStart, BracketType.Square);
                     if (liNameArrayEnd <= -1)
                     {
                         break;//while
@@ -467,7 +462,7 @@ internal class VariableTypeInfo
                     {
                         break;//while
                     }
-                    int liValueArrayEnd = StringFunctions.FindClosingBracket(line, liValueArrayStart, _g1381.Square);
+                    int liValueArrayEnd = StringFunctions.FindClosingBracket(line, liValueArrayStart, BracketType.Square);
                     if (liValueArrayEnd <= -1)
                     {
                         break;//while
@@ -490,7 +485,7 @@ internal class VariableTypeInfo
                             break;//while
                         }
                         int liArrayDimensions;
-                        int liArrayAccessorEndIndex = CodeLineHelper.FindClosingBrackets(line, liArrayAccessorStartIndex, _g1381.Square, io.ArrayBracketGroupCount, out liArrayDimensions);
+                        int liArrayAccessorEndIndex = CodeLineHelper.FindClosingBrackets(line, liArrayAccessorStartIndex, BracketType.Square, io.ArrayBracketGroupCount, out liArrayDimensions);
                         // The loop stops unless the number of indices matches the rank of the
                         // array exactly.
                         if (liArrayAccessorEndIndex <= -1 || liArrayDimensions != io.ArrayBracketGroupCount)
@@ -513,7 +508,7 @@ internal class VariableTypeInfo
                             // keeping the line's leading text from _g1397._g1407.
                             if (lsObjectDeclarationAssignmentStatementCheck == objectAndClassVariableName + "=nullptr;")
                             {
-                                ConverterWarningsNotes.AddComment(_g1074.MemoryAllocationDelete);
+                                ConverterWarningsNotes.AddComment(CodeCommentWarning.MemoryAllocationDelete);
                                 line = StringFunctions.GetLeadingWhitespace(line) + "delete[] " + objectAndClassVariableName + ";";
                                 startIndex = StringFunctions.IndexOfUnqualified(line, objectAndClassVariableName, 0, false, true);
                                 endIndex = startIndex + objectAndClassVariableName.Length;
@@ -541,14 +536,14 @@ internal class VariableTypeInfo
                         // _g1075._g1093 and are not rewritten.
                         if (OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".GetLength") || OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".GetUpperBound"))
                         {
-                            ConverterWarningsNotes.AddComment(_g1074.ArrayUpperBound);
+                            ConverterWarningsNotes.AddComment(CodeCommentWarning.ArrayUpperBound);
                             break;
                         }
                         if (!OrdinalStringExtensions.StartsWithOrdinal(line.Substring(endIndex), ".GetLowerBound"))
                         {
                             break;
                         }
-                        ConverterWarningsNotes.AddComment(_g1074.ArrayLowerBound);
+                        ConverterWarningsNotes.AddComment(CodeCommentWarning.ArrayLowerBound);
                         break;
                     }
                 }
@@ -638,7 +633,7 @@ internal class VariableTypeInfo
                             }
                             else
                             {
-                                ConverterWarningsNotes.AddComment(_g1074.MemoryAllocationDelete);
+                                ConverterWarningsNotes.AddComment(CodeCommentWarning.MemoryAllocationDelete);
                                 line = StringFunctions.GetLeadingWhitespace(line) + "delete " + objectAndClassVariableName + ';';
                                 startIndex = StringFunctions.IndexOfUnqualified(line, objectAndClassVariableName, 0, false, true);
                                 endIndex = startIndex + objectAndClassVariableName.Length;
@@ -721,7 +716,7 @@ internal class VariableTypeInfo
             if (lcCharAfterEndIndex == '|' && (endIndex + 1 >= line.Length || line[endIndex + 1] != '|') || lcCharAfterEndIndex == '&' && (endIndex + 1 >= line.Length || line[endIndex + 1] != '&'))
             {
                 //Bitwise operator on nullable type.
-                ConverterWarningsNotes.AddComment(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
+                ConverterWarningsNotes.AddComment(CodeCommentWarning.UsageOfBitwiseOperatorsOnNullableTypes);
                 return;
             }
             else if (lcCharAfterEndIndex == '=')
@@ -761,7 +756,7 @@ internal class VariableTypeInfo
                     if (lcCharBeforeIndex == '|' && line[liStatementStartIndex - 1] != '|' || lcCharBeforeIndex == '&' && line[liStatementStartIndex - 1] != '&')
                     {
                         //Bitwise operator on nullable type.
-                        ConverterWarningsNotes.AddComment(_g1074.UsageOfBitwiseOperatorsOnNullableTypes);
+                        ConverterWarningsNotes.AddComment(CodeCommentWarning.UsageOfBitwiseOperatorsOnNullableTypes);
                         return;
                     }
                     else if (lcCharBeforeIndex == '=')

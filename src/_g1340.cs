@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using _g2294 = ClassCacheEntry;
-using _g1776 = MemberCategory;
-using _g1866 = RegisteredType;
 
 // Registry of known types, indexers and member conversion entries.
 internal class TypeRegistry
@@ -59,7 +56,7 @@ internal class TypeRegistry
     {
         entryFlag = false;
         bool isAlternate;
-        LibraryMemberEntry entry = FindEntry(expression, _g1776.Properties, qualifier, ref qualifierType, memberName, false, out isAlternate);
+        LibraryMemberEntry entry = FindEntry(expression, MemberCategory.Properties, qualifier, ref qualifierType, memberName, false, out isAlternate);
         if (isAlternate)
             return false;
         if (entry != null)
@@ -78,12 +75,12 @@ internal class TypeRegistry
     internal void AddType(string typeName, string namespaceName, bool secondary)
     {
         if (secondary)
-            secondaryTypesByNamespace.GetOrAdd(new _g1866(), namespaceName, typeName);
+            secondaryTypesByNamespace.GetOrAdd(new RegisteredType(), namespaceName, typeName);
         else
-            typesByNamespace.GetOrAdd(new _g1866(), namespaceName, typeName);
+            typesByNamespace.GetOrAdd(new RegisteredType(), namespaceName, typeName);
     }
 
-    internal _g1866 GetTypeInfo(string typeName, bool secondary)
+    internal RegisteredType GetTypeInfo(string typeName, bool secondary)
     {
         if (secondary)
             return secondaryTypesByNamespace.GetByValue(typeName);
@@ -96,7 +93,7 @@ internal class TypeRegistry
     /// </summary>
     internal string FindTypeName(string typeName, string namespaceName, bool secondary)
     {
-        Dictionary<string, _g1866> types;
+        Dictionary<string, RegisteredType> types;
         if (secondary)
             types = secondaryTypesByNamespace.GetValues(namespaceName);
         else
@@ -133,7 +130,7 @@ internal class TypeRegistry
     internal bool ContainsType(string typeName, string namespaceName, out string matchedName)
     {
         matchedName = "";
-        Dictionary<string, _g1866> types = typesByNamespace.GetValues(namespaceName);
+        Dictionary<string, RegisteredType> types = typesByNamespace.GetValues(namespaceName);
         if (types == null)
             types = secondaryTypesByNamespace.GetValues(namespaceName);
 
@@ -387,7 +384,7 @@ internal class TypeRegistry
             return "";
 
         bool isAlternate;
-        LibraryMemberEntry entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
+        LibraryMemberEntry entry = FindEntry(expression, MemberCategory.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
         if (entry != null)
         {
             string leftPart;
@@ -416,7 +413,7 @@ internal class TypeRegistry
             return false;
 
         bool isAlternate;
-        LibraryMemberEntry entry = FindEntry(expression, _g1776.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
+        LibraryMemberEntry entry = FindEntry(expression, MemberCategory.None, qualifier, ref qualifierType, memberName, preferAlternate, out isAlternate);
         if (entry != null)
         {
             string left;
@@ -451,7 +448,7 @@ internal class TypeRegistry
     /// Candidates come from the exact member name, or from the name with the getter prefix removed;
     /// the first candidate whose qualifier or qualifier type matches wins.
     /// </summary>
-    private LibraryMemberEntry FindEntry(string expression, _g1776 kind, string qualifier, ref string qualifierType, string memberName, bool preferAlternate, out bool isAlternate)
+    private LibraryMemberEntry FindEntry(string expression, MemberCategory kind, string qualifier, ref string qualifierType, string memberName, bool preferAlternate, out bool isAlternate)
     {
         isAlternate = false;
         if (entriesByName == null || entriesByName.Count == 0)
@@ -475,7 +472,7 @@ internal class TypeRegistry
         for (int i = 0; i < candidates.Count; i++)
         {
             LibraryMemberEntry candidate = candidates[i];
-            if (kind != _g1776.None && kind != candidate.Category)
+            if (kind != MemberCategory.None && kind != candidate.Category)
                 continue;
 
             bool alternate;
@@ -545,8 +542,8 @@ internal class TypeRegistry
         return false;
     }
 
-    private MultiDictionary<_g1866> typesByNamespace = new MultiDictionary<_g1866>();
-    private MultiDictionary<_g1866> secondaryTypesByNamespace = new MultiDictionary<_g1866>();
+    private MultiDictionary<RegisteredType> typesByNamespace = new MultiDictionary<RegisteredType>();
+    private MultiDictionary<RegisteredType> secondaryTypesByNamespace = new MultiDictionary<RegisteredType>();
     private MultiDictionary typeNames = new MultiDictionary();
     private MultiDictionary otherTypeNames = new MultiDictionary();
     private Dictionary<string, List<IndexerInfo>> indexersByType = new Dictionary<string, List<IndexerInfo>>();
@@ -559,14 +556,14 @@ internal class TypeRegistry
 
 internal class SourceElement
 {
-    internal _g2294 Kind;
+    internal ClassCacheEntry Kind;
     internal string Name;
     internal string FullName;
     internal string NamespaceName;
     internal string Text;
     internal List<List<string>> Lines;
 
-    internal SourceElement(_g2294 kind, string name, string fullName, string namespaceName, string text, List<List<string>> lines)
+    internal SourceElement(ClassCacheEntry kind, string name, string fullName, string namespaceName, string text, List<List<string>> lines)
     {
         Kind = kind;
         Name = name;

@@ -6,12 +6,8 @@ using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using CS_ToCPPConverter;
-using _g1 = CodeLanguage;
-using _g0 = CSharpToVBConverter.Entity.Enums.DpiSetting;
-using _g967 = WaitCursor;
+using DpiSetting = CSharpToVBConverter.Entity.Enums.DpiSetting;
 using Language;
-using _g938 = frmRegCode;
-using _g944 = frmUpdateAndUpgrade;
 using frmMain = cs2cpp.frmMain;
 
 /// <summary>
@@ -33,7 +29,7 @@ internal static class _g20
 	private const int ExpectedFolderLineLimit = 1000;
 	private static readonly int folderLineLimit;
 	private static readonly bool convertsCSharp;
-	private static _g0 dpiCategory;
+	private static DpiSetting dpiCategory;
 	private static bool consoleMode;
 	private const string NotAvailable = "<not available>";
 	private static string currentVersionText;
@@ -50,7 +46,7 @@ internal static class _g20
 		// A fixed tick count is used as the build time, and it becomes the stored registration
 		// date when a code is first accepted.
 		buildTicks = 635351850885849980L;
-		dpiCategory = _g0.DPIRegular;
+		dpiCategory = DpiSetting.DPIRegular;
 		consoleMode = false;
 		currentVersionText = "";
 		latestVersionText = "";
@@ -107,12 +103,12 @@ internal static class _g20
 		}
 
 		// The flag is true when C# is either the source or the target language of this conversion.
-		if (CSharpSource.SourceCodeType == _g1.CSharpCode && CSharpSource.TargetCodeType == _g1.CPlusCode)
-			convertsCSharp = true;
-		else if (CSharpSource.SourceCodeType == _g1.CPlusCode && CSharpSource.TargetCodeType == _g1.CSharpCode)
-			convertsCSharp = true;
+		if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode && CSharpSource.TargetCodeType == CodeLanguage.CPlusCode)
+            convertsCSharp = true;
+		else if (CSharpSource.SourceCodeType == CodeLanguage.CPlusCode && CSharpSource.TargetCodeType == CodeLanguage.CSharpCode)
+            convertsCSharp = true;
 		else
-			convertsCSharp = false;
+            convertsCSharp = false;
 
 		_g23 ();
 	}
@@ -142,7 +138,7 @@ internal static class _g20
 		}
 	}
 
-	internal static _g0 _g24 { get { return dpiCategory; } }
+	internal static DpiSetting _g24 { get { return dpiCategory; } }
 
 	/// <summary>
 	/// Classifies the horizontal DPI: up to 110 is regular (the common 96 setting), up to 130 is
@@ -154,11 +150,11 @@ internal static class _g20
 		{
 			float dpiX = graphics.DpiX;
 			if (dpiX <= 110)
-				dpiCategory = _g0.DPIRegular;
+				dpiCategory = DpiSetting.DPIRegular;
 			else if (dpiX <= 130)
-				dpiCategory = _g0.DPILarge;
+				dpiCategory = DpiSetting.DPILarge;
 			else
-				dpiCategory = _g0.DPIExtraLarge;
+				dpiCategory = DpiSetting.DPIExtraLarge;
 		}
 	}
 
@@ -225,7 +221,7 @@ internal static class _g20
 
 	private static void FetchLatestVersion ()
 	{
-		_g967.Add ();
+		WaitCursor.Add ();
 		try
 		{
 			string page = "";
@@ -279,7 +275,7 @@ internal static class _g20
 		finally
 		{
 			// Removed in finally so that it matches the Add above even on the early return.
-			_g967.Remove ();
+			WaitCursor.Remove ();
 		}
 	}
 
@@ -425,7 +421,7 @@ internal static class _g20
 			string enteredText;
 			bool entered;
 			// Cancelling the entry dialog ends registration with false.
-			new _g938 (false, out entered, out enteredText).Dispose();
+			new frmRegCode (false, out entered, out enteredText).Dispose();
 			if (entered)
 			{
 				CommonUtilities.SplitQualifiedName (enteredText, out regCode, out regName);
@@ -553,7 +549,7 @@ internal static class _g20
 				return;
 		}
 
-		new _g944 (mainForm, Application.ProductName, _g46, regCode, VendorAddress (updateUrl), VendorAddress (upgradeUrl), automatic).Dispose();
+		new frmUpdateAndUpgrade (mainForm, Application.ProductName, _g46, regCode, VendorAddress(updateUrl), VendorAddress(upgradeUrl), automatic).Dispose();
 	}
 
 	internal static bool _g46

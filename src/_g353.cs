@@ -4,10 +4,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using CS_ToCPPConverter;
-using _g1381 = BracketType;
-using _g1 = CodeLanguage;
-using _g1066 = CommentKind;
-using _g1572 = TypeKind;
 using ConvertCSharpToCPlusPlus;
 using CSharpToCPlusPlus;
 using CSToCPlusPlus;
@@ -500,7 +496,7 @@ internal static class _g353
 			catch
 			{
 				ConverterWarningsNotes.SuppressWarningNoteTodoTasks = false;
-				ConverterWarningsNotes.AddCommentToExisting(output, _g1066.ToDo, "The following line could not be converted:");
+                ConverterWarningsNotes.AddCommentToExisting(output, CommentKind.ToDo, "The following line could not be converted:");
 				output.Append(StringFunctions.NewLine + ConverterWarningsNotes.OriginalCodeText);
 			}
 		}
@@ -568,7 +564,7 @@ internal static class _g353
 				// The colon must sit at the same parenthesis depth as the '?', otherwise it is not
 				// the matching conditional ':'. If no colon matches, the '?' is treated as
 				// nullable.
-				while (StringFunctions.IsInsideBrackets(line, question, _g1381.Round) != StringFunctions.IsInsideBrackets(line, colon, _g1381.Round))
+				while (StringFunctions.IsInsideBrackets(line, question, BracketType.Round) != StringFunctions.IsInsideBrackets(line, colon, BracketType.Round))
 				{
 					colon = StringFunctions.IndexOfOutsideLiterals(line, ":", colon + 1, true, true);
 
@@ -583,12 +579,12 @@ internal static class _g353
 					if (question - 1 > -1 && char.IsWhiteSpace(line[question - 1]))
 						continue;
 
-					if (StringFunctions.StartsWithText(line.TrimStart(new char[] {}), CSharpKeywords.Return + " ", false, !(CSharpSource.TargetCodeType == _g1.VBCode)) || !CodeLineHelper.IsVariableName(line.Substring(0, question).Trim().Replace(" ", "")))
+					if (StringFunctions.StartsWithText(line.TrimStart(new char[] {}), CSharpKeywords.Return + " ", false, !(CSharpSource.TargetCodeType == CodeLanguage.VBCode)) || !CodeLineHelper.IsVariableName(line.Substring(0, question).Trim().Replace(" ", "")))
 					{
 						int after;
-						BlockLineHelper.FindExpressionStart(line, question, out after);
+                        BlockLineHelper.FindExpressionStart(line, question, out after);
 
-						if (!StringFunctions.StartsWithText(line.Substring(after).TrimStart(new char[] {}), CSharpKeywords.New + " ", false, !(CSharpSource.TargetCodeType == _g1.VBCode)))
+						if (!StringFunctions.StartsWithText(line.Substring(after).TrimStart(new char[] {}), CSharpKeywords.New + " ", false, !(CSharpSource.TargetCodeType == CodeLanguage.VBCode)))
 							continue;
 					}
 				}
@@ -701,7 +697,7 @@ internal static class _g353
 
 			if (OrdinalStringExtensions.EndsWithChar(trimmed, ','))
 			{
-				if (!OrdinalStringExtensions.StartsWithChar(trimmed, '[') || !StringFunctions.IsInsideBrackets(trimmed, trimmed.Length - 1, _g1381.Square))
+				if (!OrdinalStringExtensions.StartsWithChar(trimmed, '[') || !StringFunctions.IsInsideBrackets(trimmed, trimmed.Length - 1, BracketType.Square))
 				{
 					return;
 				}
@@ -777,7 +773,7 @@ internal static class _g353
 
 			if (openParen > -1)
 			{
-				int closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
+				int closeParen = StringFunctions.FindClosingBracket(line, openParen, BracketType.Round);
 
 				if (closeParen > -1 && closeParen < line.Length)
 				{
@@ -862,7 +858,7 @@ internal static class _g353
 						if (previous == ']')
 						{
 							int closeBracket = OrdinalStringExtensions.LastIndexOfChar(line, ']', index);
-							int openBracket = StringFunctions.FindOpeningBracket(line, closeBracket, _g1381.Square);
+							int openBracket = StringFunctions.FindOpeningBracket(line, closeBracket, BracketType.Square);
 
 							if (openBracket > -1 && StringFunctions.LastIdentifier(line.Substring(0, openBracket)) == CSharpKeywords.This)
 							{
@@ -890,7 +886,7 @@ internal static class _g353
 
 									if (OrdinalStringExtensions.EndsWithChar(typeName, ')'))
 									{
-										int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Round);
+										int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, BracketType.Round);
 
 										if (open > -1)
 											typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
@@ -898,7 +894,7 @@ internal static class _g353
 
 									if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
 									{
-										int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Angle);
+										int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, BracketType.Angle);
 
 										if (open > -1)
 											typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
@@ -917,7 +913,7 @@ internal static class _g353
 						}
 
 						int openBrace = index;
-						index = StringFunctions.FindClosingBracket(line, index, _g1381.Curly);
+						index = StringFunctions.FindClosingBracket(line, index, BracketType.Curly);
 
 						if (index == -1)
 						{
@@ -928,7 +924,7 @@ internal static class _g353
 					}
 					else if (line[index] == '[')
 					{
-						index = StringFunctions.FindEndOfBracketChain(line, index, _g1381.Square);
+						index = StringFunctions.FindEndOfBracketChain(line, index, BracketType.Square);
 
 						if (index == -1)
 						{
@@ -945,7 +941,7 @@ internal static class _g353
 					{
 						int openParen = index;
 
-						index = StringFunctions.FindClosingBracket(line, index, _g1381.Round);
+						index = StringFunctions.FindClosingBracket(line, index, BracketType.Round);
 
 						if (index == -1)
 						{
@@ -962,7 +958,7 @@ internal static class _g353
 							if (following == '(')
 							{
 								int start = OrdinalStringExtensions.IndexOfChar(line, '(', keyword);
-								int end = StringFunctions.FindClosingBracket(line, start, _g1381.Round);
+								int end = StringFunctions.FindClosingBracket(line, start, BracketType.Round);
 
 								if (end > -1 && StringFunctions.NextNonWhitespaceChar(line, end + 1) == '{')
 								{
@@ -988,7 +984,7 @@ internal static class _g353
 							if (following == '(')
 							{
 								int start = OrdinalStringExtensions.IndexOfChar(line, '(', keyword);
-								int end = StringFunctions.FindClosingBracket(line, start, _g1381.Round);
+								int end = StringFunctions.FindClosingBracket(line, start, BracketType.Round);
 
 								if (end > -1 && StringFunctions.NextNonWhitespaceChar(line, end + 1) == '{')
 								{
@@ -1042,7 +1038,7 @@ internal static class _g353
 
 					if (OrdinalStringExtensions.EndsWithChar(typeName, ')'))
 					{
-						int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Round);
+						int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, BracketType.Round);
 
 						if (open > -1)
 							typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
@@ -1050,7 +1046,7 @@ internal static class _g353
 
 					if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
 					{
-						int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Angle);
+						int open = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, BracketType.Angle);
 
 						if (open > -1)
 							typeName = typeName.Substring(0, open).TrimEnd(new char[] {});
@@ -1362,22 +1358,22 @@ internal static class _g353
 									string namespaceName = NameMatching.JoinStack(namespaces);
 
 									string typeName;
-									_g1572 typeKind;
+									TypeKind typeKind;
 
 									if (isClass)
 									{
 										typeName = CSharpConverter.GetClassSimpleClassName(line);
-										typeKind = _g1572.ClassType;
+										typeKind = TypeKind.ClassType;
 									}
 									else if (isStruct)
 									{
 										typeName = CSharpConverter.GetStructSimpleClassName(line);
-										typeKind = _g1572.StructType;
+										typeKind = TypeKind.StructType;
 									}
 									else
 									{
 										typeName = CSharpConverter.GetInterfaceSimpleClassName(line);
-										typeKind = _g1572.InterfaceType;
+										typeKind = TypeKind.InterfaceType;
 									}
 
 									string header;
@@ -1395,7 +1391,7 @@ internal static class _g353
 
 									if (genericParameters.Length > 0)
 									{
-										string parameters = StringFunctions.GetBracketContents(genericParameters, 0, _g1381.Angle);
+										string parameters = StringFunctions.GetBracketContents(genericParameters, 0, BracketType.Angle);
 										int count = StringFunctions.SplitOutsideNesting(parameters, ',').Length;
 
 										if (count == 1)

@@ -6,13 +6,12 @@ using System.Windows.Forms;
 using System;
 using System.Drawing;
 using System.ComponentModel;
-using _g741 = ctlSplash;
 
 
 class frmSplash : System.Windows.Forms.Form
 {
 	private System.Windows.Forms.PictureBox pictureBox1;
-	private _g741 ctlSplash1;
+	private ctlSplash ctlSplash1;
 
 
 	/// <summary>
@@ -72,7 +71,7 @@ class frmSplash : System.Windows.Forms.Form
 	{
 		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmSplash));
 		this.pictureBox1 = new System.Windows.Forms.PictureBox();
-		this.ctlSplash1 = new _g741();
+		this.ctlSplash1 = new ctlSplash();
 			((System.ComponentModel.ISupportInitialize)pictureBox1).BeginInit();
 		this.SuspendLayout();
 		// 

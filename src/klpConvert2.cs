@@ -2,9 +2,7 @@ using System.Linq;
 using System.Text;
 using System;
 using System.Collections.Generic;
-using _g2026 = BlockType;
-using _g467 = HeaderParseState;
-using _g1020 = LorriVik.BCLTypeNameForFunctionPtr;
+using BCLTypeNameForFunctionPtr = LorriVik.BCLTypeNameForFunctionPtr;
 
 class OutputLine
 {
@@ -26,18 +24,18 @@ class OutputLine
 
 class ConversionContext
 {
-	internal _g2026 Owner;
-	internal _g467 State;
+	internal BlockType Owner;
+	internal HeaderParseState State;
 	internal string Identifier;
 	internal bool HasHeader;
 	internal bool IsNested;
 	internal bool IsHandled;
 
-	internal ConversionContext(_g2026 owner, string identifier)
+	internal ConversionContext(BlockType owner, string identifier)
 	{
 		this.Owner = owner;
 		// Without an explicit state a context starts in HeaderState.
-		this.State = _g467.HeaderState;
+		this.State = HeaderParseState.HeaderState;
 		this.Identifier = identifier;
 	}
 
@@ -45,7 +43,7 @@ class ConversionContext
 	{
 	}
 
-	internal ConversionContext(_g2026 owner, _g467 state, string identifier)
+	internal ConversionContext(BlockType owner, HeaderParseState state, string identifier)
 	{
 		this.Owner = owner;
 		this.State = state;
@@ -129,5 +127,5 @@ class ConvertedMember
 			return copy;
 		}
 	}
-	internal List<_g1020> Items = new List<_g1020>();
+	internal List<BCLTypeNameForFunctionPtr> Items = new List<BCLTypeNameForFunctionPtr>();
 }

@@ -4,16 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using _g1381 = BracketType;
-using _g1 = CodeLanguage;
-using _g1721 = BasicType;
-using _g1066 = CommentKind;
 using Language;
-using _g338 = Language.TypeOverride;
+using TypeOverride = Language.TypeOverride;
 using ConvertCSharpToCPlusPlus;
 using CSharpToCPlusPlus;
 using CSToCPlusPlus;
-using _g1074 = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
+using CodeCommentWarning = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
 
 namespace CS_ToCPPConverter
 {
@@ -185,7 +181,7 @@ namespace CS_ToCPPConverter
             StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.Override, "", false, false, true);
             StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.Sealed, "", false, false, true);
 
-            if (CSharpSource.SourceCodeType != _g1.JavaCode)
+            if (CSharpSource.SourceCodeType != CodeLanguage.JavaCode)
                 StringFunctions.ReplaceUnqualified(ref line, " " + CSharpKeywords.New, "", false, false, true);
 
             StringFunctions.ReplaceUnqualified(ref line, CSharpKeywords.Virtual + " ", "", false, false, true);
@@ -196,7 +192,7 @@ namespace CS_ToCPPConverter
         {
             if (ConversionController.IsNative)
             {
-                ConverterWarningsNotes.AddCommentToExisting(output, _g1074.AttributeForNativeOutput);
+                ConverterWarningsNotes.AddCommentToExisting(output, CodeCommentWarning.AttributeForNativeOutput);
                 return;
             }
 
@@ -206,7 +202,7 @@ namespace CS_ToCPPConverter
         internal static void WarnIfCppKeyword(string identifier)
         {
             if (CppReservedWords.IsReserved(identifier))
-                ConverterWarningsNotes.AddComment(_g1066.ToDo, identifier + " is a keyword in C++. Change the name:");
+                ConverterWarningsNotes.AddComment(CommentKind.ToDo, identifier + " is a keyword in C++. Change the name:");
         }
 
         internal static void ConvertBaseReferences(ref string line, string baseClassName)
@@ -243,7 +239,7 @@ namespace CS_ToCPPConverter
             {
                 #region Fix assignments
 
-                if (DataTypeExtension.GetVarType(typeName) == _g1721.String)
+                if (DataTypeExtension.GetVarType(typeName) == BasicType.String)
                 {
                     StringFunctions.ReplaceOutsideLiterals(ref declaration, "= nullptr", "= \"\"", false, false, true);
                     StringFunctions.ReplaceOutsideLiterals(ref declaration, "=nullptr", "= \"\"", false, false, true);
@@ -637,7 +633,7 @@ namespace CS_ToCPPConverter
         {
             if (OrdinalStringExtensions.EndsWithChar(typeName, '>'))
             {
-                int openAngle = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, _g1381.Angle);
+                int openAngle = StringFunctions.FindOpeningBracket(typeName, typeName.Length - 1, BracketType.Angle);
                 if (openAngle > -1)
                     typeName = typeName.Substring(0, openAngle).TrimEnd(new char[0]);
             }
@@ -753,23 +749,23 @@ namespace CS_ToCPPConverter
         {
             if (OrdinalStringExtensions.EndsWithChar(elementType, '>'))
             {
-                int openAngle = StringFunctions.FindOpeningBracket(elementType, elementType.Length - 1, _g1381.Angle);
+                int openAngle = StringFunctions.FindOpeningBracket(elementType, elementType.Length - 1, BracketType.Angle);
                 if (openAngle > -1)
                     elementType = elementType.Substring(0, openAngle).TrimEnd(new char[0]);
             }
 
             int rank;
-            if (CSharpSource.SourceCodeType == _g1.VBCode)
-                rank = StringFunctions.CountBracketGroups(arraySpecifier, _g1381.Round);
+            if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
+                rank = StringFunctions.CountBracketGroups(arraySpecifier, BracketType.Round);
             else
-                rank = StringFunctions.CountBracketGroups(arraySpecifier, _g1381.Square);
+                rank = StringFunctions.CountBracketGroups(arraySpecifier, BracketType.Square);
 
             if (rank == 0)
                 return "";
             if (rank == 1)
             {
                 int dimensions;
-                if (CSharpSource.SourceCodeType == _g1.VBCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
                     dimensions = StringFunctions.SplitOutsideNesting(arraySpecifier.Replace("(", ""), ',').Length;
                 else
                     dimensions = StringFunctions.SplitOutsideNesting(arraySpecifier.Replace("[", ""), ',').Length;
@@ -781,10 +777,10 @@ namespace CS_ToCPPConverter
             }
 
             List<string> arraySpecifiers;
-            if (CSharpSource.SourceCodeType == _g1.VBCode)
-                arraySpecifiers = StringFunctions.GetBracketGroups(arraySpecifier, _g1381.Round);
+            if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
+                arraySpecifiers = StringFunctions.GetBracketGroups(arraySpecifier, BracketType.Round);
             else
-                arraySpecifiers = StringFunctions.GetBracketGroups(arraySpecifier, _g1381.Square);
+                arraySpecifiers = StringFunctions.GetBracketGroups(arraySpecifier, BracketType.Square);
 
             string prefix = "";
             string suffix = "";
@@ -797,7 +793,7 @@ namespace CS_ToCPPConverter
                     suffix += "^";
 
                 int levelDimensions;
-                if (CSharpSource.SourceCodeType == _g1.VBCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
                     levelDimensions = StringFunctions.SplitOutsideNesting(arraySpecifiers[rank - level].Replace("(", ""), ',').Length;
                 else
                     levelDimensions = StringFunctions.SplitOutsideNesting(arraySpecifiers[rank - level].Replace("[", ""), ',').Length;
@@ -885,7 +881,7 @@ namespace CS_ToCPPConverter
                             // parenthesis counts as the qualifier.
                             if (qualifier[0] == '(')
                             {
-                                int closeIndex = StringFunctions.FindClosingBracket(qualifier, 0, _g1381.Round);
+                                int closeIndex = StringFunctions.FindClosingBracket(qualifier, 0, BracketType.Round);
                                 if (closeIndex > -1)
                                 {
                                     if (closeIndex < qualifier.Length - 1)
@@ -924,7 +920,7 @@ namespace CS_ToCPPConverter
 
                                         if (OrdinalStringExtensions.EndsWithChar(qualifier, ']'))
                                         {
-                                            int openBracket = StringFunctions.FindStartOfBracketChain(qualifier, qualifier.Length - 1, _g1381.Square);
+                                            int openBracket = StringFunctions.FindStartOfBracketChain(qualifier, qualifier.Length - 1, BracketType.Square);
                                             baseExpression = qualifier.Substring(0, openBracket).TrimEnd(new char[0]);
                                             isIndexed = true;
                                         }
@@ -955,7 +951,7 @@ namespace CS_ToCPPConverter
                                                 isTypeName = true;
                                             else if (CSharpSource.IsStaticClass(qualifier))
                                                 isTypeName = true;
-                                            else if (DataTypeExtension.GetVarType(qualifier) != default(_g1721))
+                                            else if (DataTypeExtension.GetVarType(qualifier) != default(BasicType))
                                                 isTypeName = true;
                                             
                                             // Names recognised as types get "::" unless they also
@@ -997,7 +993,7 @@ namespace CS_ToCPPConverter
                                                 if (afterChar == '(')
                                                 {
                                                     int openParen = OrdinalStringExtensions.IndexOfChar(line, '(', afterIndex);
-                                                    int closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
+                                                    int closeParen = StringFunctions.FindClosingBracket(line, openParen, BracketType.Round);
 
                                                     if (closeParen > -1)
                                                         callText = memberText + line.Substring(openParen, 1 + closeParen - openParen);
@@ -1057,7 +1053,7 @@ namespace CS_ToCPPConverter
                                                 {
                                                     if (isCall)
                                                     {
-                                                        int callOpenParen = StringFunctions.FindOpeningBracket(qualifier, qualifier.Length - 1, _g1381.Round);
+                                                        int callOpenParen = StringFunctions.FindOpeningBracket(qualifier, qualifier.Length - 1, BracketType.Round);
 
                                                         if (callOpenParen > -1)
                                                         {
@@ -1076,7 +1072,7 @@ namespace CS_ToCPPConverter
                                                     }
                                                 }
 
-                                                if (isCall && StringFunctions.EndsWithText(qualifier, "GetType()", false, !(CSharpSource.SourceCodeType == _g1.VBCode)))
+                                                if (isCall && StringFunctions.EndsWithText(qualifier, "GetType()", false, !(CSharpSource.SourceCodeType == CodeLanguage.VBCode)))
                                                     StringFunctions.ReplaceRange(ref line, dotIndex, 1, "->");
                                                 else if (IsInstanceMemberName(memberName))
                                                 {
@@ -1319,7 +1315,7 @@ namespace CS_ToCPPConverter
                 if (ConversionController.IsCLI) 
                     return "DisposeObject";
 
-                if(CSharpSource.SourceCodeType == _g1.JavaCode)
+                if(CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
                     return "dispose";
 
                 return "Dispose"; 
@@ -1330,13 +1326,13 @@ namespace CS_ToCPPConverter
         {
             bool isDisposeCall = false;
 
-            if (CSharpSource.SourceCodeType == _g1.VBCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
             {
                 if (StringFunctions.EndsWithText(line, "Dispose(True)", false, false) || StringFunctions.EndsWithText(line, "Dispose(False)", false, false))
                     isDisposeCall = true;
             }
 
-            if (!isDisposeCall && CSharpSource.SourceCodeType == _g1.JavaCode)
+            if (!isDisposeCall && CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
             {
                 if (StringFunctions.EndsWithText(line, "dispose(true);", false, true) || StringFunctions.EndsWithText(line, "dispose(false);", false, true))
                     isDisposeCall = true;
@@ -1351,7 +1347,7 @@ namespace CS_ToCPPConverter
             // A Dispose(bool) call is renamed only in classes flagged by RecordDisposeBoolMethod.
             if (isDisposeCall && HasDisposeBoolMethod)
             {
-                if (CSharpSource.SourceCodeType == _g1.JavaCode)
+                if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
                 {
                     StringFunctions.ReplaceUnqualified(ref line, "dispose", DisposeMethodName);
                     StringFunctions.ReplaceUnqualified(ref line, "this.dispose", "this->" + DisposeMethodName);
@@ -1369,12 +1365,12 @@ namespace CS_ToCPPConverter
         /// </summary>
         internal static bool CommentOutBaseDispose(ref string line)
         {
-            if (CSharpSource.SourceCodeType == _g1.JavaCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.JavaCode)
             {
                 int superIndex = StringFunctions.IndexOfOutsideLiterals(line, "super.dispose(", 0, false, true);
                 if (superIndex > -1)
                 {
-                    ConverterWarningsNotes.AddComment(_g1074.NoCallToBaseClassDispose);
+                    ConverterWarningsNotes.AddComment(CodeCommentWarning.NoCallToBaseClassDispose);
                     line = CodeLineHelper.CommentOut(line);
                     return true;
                 }
@@ -1384,7 +1380,7 @@ namespace CS_ToCPPConverter
                 int baseIndex = StringFunctions.IndexOfOutsideLiterals(line, "base.Dispose(", 0, false, true);
                 if (baseIndex > -1)
                 {
-                    ConverterWarningsNotes.AddComment(_g1074.NoCallToBaseClassDispose);
+                    ConverterWarningsNotes.AddComment(CodeCommentWarning.NoCallToBaseClassDispose);
                     line = CodeLineHelper.CommentOut(line);
                     return true;
                 }
@@ -1505,7 +1501,7 @@ namespace CS_ToCPPConverter
 
             string trimmed = expression.Trim();
             string methodName;
-            if (CSharpSource.SourceCodeType == _g1.CSharpCode)
+            if (CSharpSource.SourceCodeType == CodeLanguage.CSharpCode)
             {
                 if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpKeywords.New + " "))
                 {
@@ -1516,7 +1512,7 @@ namespace CS_ToCPPConverter
                     {
                         int openParen = OrdinalStringExtensions.IndexOfChar(expression, '(', 0);
 
-                        string arguments = StringFunctions.GetBracketContents(expression, openParen, _g1381.Round).Trim();
+                        string arguments = StringFunctions.GetBracketContents(expression, openParen, BracketType.Round).Trim();
 
                         // Only a single-argument "new D(method)" is unwrapped. Anything else
                         // returns the expression unchanged.
@@ -1546,7 +1542,7 @@ namespace CS_ToCPPConverter
                     }
                 }
             }
-            else if (CSharpSource.SourceCodeType == _g1.VBCode)
+            else if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
             {
                 bool isDelegateCreation = false;
                 if (OrdinalStringExtensions.StartsWithOrdinal(trimmed, CSharpKeywords.New + " "))
@@ -1703,7 +1699,7 @@ namespace CS_ToCPPConverter
 
                 if (openParen > -1)
                 {
-                    int closeParen = StringFunctions.FindClosingBracket(line, openParen, _g1381.Round);
+                    int closeParen = StringFunctions.FindClosingBracket(line, openParen, BracketType.Round);
 
                     if (closeParen == -1)
                         return;
@@ -1828,9 +1824,9 @@ namespace CS_ToCPPConverter
                 return;
 
             if (isParameter)
-                ConverterWarningsNotes.AddComment(_g1066.Note, "The parameter " + name + " was renamed since it is named the same as a user-defined type:");
+                ConverterWarningsNotes.AddComment(CommentKind.Note, "The parameter " + name + " was renamed since it is named the same as a user-defined type:");
             else
-                ConverterWarningsNotes.AddComment(_g1066.Note, "The variable " + name + " was renamed since it is named the same as a user-defined type:");
+                ConverterWarningsNotes.AddComment(CommentKind.Note, "The variable " + name + " was renamed since it is named the same as a user-defined type:");
         }
 
         /// <summary>
@@ -1844,7 +1840,7 @@ namespace CS_ToCPPConverter
             bool firstFlag = false;
             bool secondFlag = false;
 
-            foreach (_g338 typeInfo in TypeOverrides.Overrides)
+            foreach (TypeOverride typeInfo in TypeOverrides.Overrides)
             {
                 if (typeInfo.TypeName == typeName || (OrdinalStringExtensions.IndexOfChar(typeInfo.TypeName, '.') > -1 && NameMatching.CompareNames(typeName, typeInfo.TypeName)))
                 {
@@ -1983,12 +1979,12 @@ namespace CS_ToCPPConverter
                 if (StringFunctions.NextNonWhitespaceChar(line, arrowIndex + "=>".Length) == '{')
                 {
                     int openBrace = OrdinalStringExtensions.IndexOfChar(line, '{', arrowIndex);
-                    int closeBrace = StringFunctions.FindClosingBracket(line, openBrace, _g1381.Curly);
+                    int closeBrace = StringFunctions.FindClosingBracket(line, openBrace, BracketType.Curly);
 
                     if (closeBrace > -1)
                     {
                         hasBlockBody = true;
-                        string body = StringFunctions.GetBracketContents(line, openBrace, _g1381.Curly).Trim();
+                        string body = StringFunctions.GetBracketContents(line, openBrace, BracketType.Curly).Trim();
                         int convertedCount;
                         string convertedBody = _g353._g355(body, out convertedCount, true, false, false, "");
                         convertedBody = ConversionPasses.ConvertFragment(convertedBody);
@@ -2084,11 +2080,11 @@ namespace CS_ToCPPConverter
                 if (StringFunctions.PreviousNonWhitespaceChar(line, arrowIndex - 1) == ')')
                 {
                     int closeParen = OrdinalStringExtensions.LastIndexOfOrdinal(line, ")", arrowIndex);
-                    int openParen = StringFunctions.FindOpeningBracket(line, closeParen, _g1381.Round);
+                    int openParen = StringFunctions.FindOpeningBracket(line, closeParen, BracketType.Round);
 
                     if (openParen > -1)
                     {
-                        string parameters = StringFunctions.GetBracketContents(line, openParen, _g1381.Round).Trim();
+                        string parameters = StringFunctions.GetBracketContents(line, openParen, BracketType.Round).Trim();
                         string convertedParameters;
                         int parameterCount;
                         string unusedText = "";
@@ -2138,11 +2134,11 @@ namespace CS_ToCPPConverter
                     // This uses the first ')' in the line rather than the one just before the
                     // arrow.
                     int closeParen = OrdinalStringExtensions.LastIndexOfOrdinal(line, ")");
-                    int openParen = StringFunctions.FindOpeningBracket(line, closeParen, _g1381.Round);
+                    int openParen = StringFunctions.FindOpeningBracket(line, closeParen, BracketType.Round);
 
                     if (openParen > -1)
                     {
-                        string parameters = StringFunctions.GetBracketContents(line, openParen, _g1381.Round).Trim();
+                        string parameters = StringFunctions.GetBracketContents(line, openParen, BracketType.Round).Trim();
 
                         string convertedParameters;
                         int parameterCount;
@@ -2268,7 +2264,7 @@ namespace CS_ToCPPConverter
 
             while ((arrowIndex = StringFunctions.LastIndexOfOutsideLiterals(expression, "->", arrowIndex - 1, false, true)) > -1)
             {
-                if (!StringFunctions.IsInsideBrackets(expression, arrowIndex, _g1381.Round) && !StringFunctions.IsInsideBrackets(expression, arrowIndex, _g1381.Square))
+                if (!StringFunctions.IsInsideBrackets(expression, arrowIndex, BracketType.Round) && !StringFunctions.IsInsideBrackets(expression, arrowIndex, BracketType.Square))
                     return true;
             }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _g0 = CSharpToVBConverter.Entity.Enums.DpiSetting;
+using DpiSetting = CSharpToVBConverter.Entity.Enums.DpiSetting;
 
 namespace Language
 {
@@ -68,7 +68,7 @@ namespace Language
             // Column widths depend on this setting.
             switch (_g20._g24)
             {
-                case _g0.DPIRegular:
+                case DpiSetting.DPIRegular:
                     CommonUtilities.AddCheckBoxColumn(grid, "Allocate on stack", 100);
                     CommonUtilities.AddCheckBoxColumn(grid, "Non-ref parameters of type are 'const'", 190);
                     CommonUtilities.AddCheckBoxColumn(grid, "Parameters are always reference parameters", 225);

@@ -4,8 +4,7 @@ using Language;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _g623 = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer;
-using _g967 = WaitCursor;
+using CoreNativeLayer = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer;
 using CSToCPlusPlus;
 
 namespace Language
@@ -51,11 +50,11 @@ namespace Language
             if (args.Length == 3 || (cx_project_group_file_passed && args.Length == 4))
             {
                 if (args[2].Trim() == "cli")
-                    options.OutputLanguage = _g623.CLI;
+                    options.OutputLanguage = CoreNativeLayer.CLI;
                 else if (args[2].Trim() == "cx")
-                    options.OutputLanguage = _g623.CX;
+                    options.OutputLanguage = CoreNativeLayer.CX;
                 else if (args[2].Trim() == "native")
-                    options.OutputLanguage = _g623.Native;
+                    options.OutputLanguage = CoreNativeLayer.Native;
             }
             // Runs after the kind may have changed, so it sees the value chosen on the command
             // line.
@@ -186,7 +185,7 @@ namespace Language
                 EnableConversion(false);
                 try
                 {
-                    _g967.Add();
+                    WaitCursor.Add();
                     ConversionSupport.ResetAll();
                     string converted_header_code, other_code;
                     // The last flag is the inverse of single-file mode, so header and source code
@@ -210,7 +209,7 @@ namespace Language
                         code_panel.SetOutputCode("");
                     // Not in the finally block, so an exception skips this call while the controls
                     // are still re-enabled.
-                    _g967.Remove();
+                    WaitCursor.Remove();
                 }
                 finally
                 {
@@ -249,14 +248,14 @@ namespace Language
             set { options.OutputHeaderFilesOnly = value; }
         }
 
-        internal static _g623 LanguageKind {
+        internal static CoreNativeLayer LanguageKind {
             get {return options.OutputLanguage;}
             set
             {
                 options.OutputLanguage = value;
                 // Choosing CLI turns these three flags on; switching away later does not turn them
                 // off.
-                if (value == _g623.CLI)
+                if (value == CoreNativeLayer.CLI)
                 {
                     // We need these files in CLI.
                     ConverterSettings.ConvertToLambdas = true;
@@ -268,17 +267,17 @@ namespace Language
 
         internal static bool IsNative
         {
-            get { return options.OutputLanguage == _g623.Native; }
+            get { return options.OutputLanguage == CoreNativeLayer.Native; }
         }
 
         internal static bool IsCX
         {
-            get { return options.OutputLanguage == _g623.CX; }
+            get { return options.OutputLanguage == CoreNativeLayer.CX; }
         }
 
         internal static bool IsCLI
         {
-            get { return options.OutputLanguage == _g623.CLI; }
+            get { return options.OutputLanguage == CoreNativeLayer.CLI; }
         }
         #endregion
 
@@ -306,12 +305,12 @@ namespace Language
         {
             if (System.IO.Directory.Exists(directory))
             {
-                _g967.Add();
+                WaitCursor.Add();
                 List<string> existing_cs_file_list = new List<string>();
                 FileHelper.FindFiles(directory, "*.h", existing_cs_file_list);
                 FileHelper.FindFiles(directory, "*.cpp", existing_cs_file_list);
                 new frmNonSyncCompare(main_form, new List<string>(), existing_cs_file_list, false, false).Dispose();
-                _g967.Remove();
+                WaitCursor.Remove();
             }
             else
                 System.Windows.Forms.MessageBox.Show(main_form, "The path " + directory + " could not be found.", System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK,

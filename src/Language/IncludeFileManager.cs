@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CS_ToCPPConverter;
-using _g1381 = BracketType;
 using CSToCPlusPlus;
 
 namespace Language
@@ -159,7 +158,7 @@ namespace Language
                                 if (wb_first_char == '*' || wb_first_char == '^')
                                     bUse = true;
                                 else
-                                    bUse = StringFunctions.IsInsideBrackets(code, i1, _g1381.Angle);
+                                    bUse = StringFunctions.IsInsideBrackets(code, i1, BracketType.Angle);
                                 bHasChar = bUse;
                             }
                             else
