@@ -27,7 +27,7 @@ internal class FileTreeView { const string FolderKey = "DorbevoFolderKey";
   }
   private void AddRootNode()
   {
-   rootNode = treeView.Nodes.Add(rootName, rootName, 0, 0);
+   rootNode = treeView.Nodes.Add(rootName, rootName, FolderImageIndex, FolderImageIndex);
    rootNode.Tag = FolderKey;
    folderNodes.Add(rootName, rootNode);
   }
@@ -66,7 +66,7 @@ internal class FileTreeView { const string FolderKey = "DorbevoFolderKey";
   {
    TreeNode node = null;
    if (parent.Nodes.Count == 0)
-    node = parent.Nodes.Add(fileName, fileName, 1, 1);
+    node = parent.Nodes.Add(fileName, fileName, FileImageIndex, FileImageIndex);
    else
    {
     bool inserted = false;
@@ -76,13 +76,13 @@ internal class FileTreeView { const string FolderKey = "DorbevoFolderKey";
      // skipped so a file never lands above them.
      if (parent.Nodes[i].Tag.ToString() != FolderKey && parent.Nodes[i].Text.CompareTo(fileName) > 0)
      {
-      node = parent.Nodes.Insert(i, fileName, fileName, 1, 1);
+      node = parent.Nodes.Insert(i, fileName, fileName, FileImageIndex, FileImageIndex);
       inserted = true;
       break;
      }
     }
     if (!inserted)
-     node = parent.Nodes.Add(fileName, fileName, 1, 1);
+     node = parent.Nodes.Add(fileName, fileName, FileImageIndex, FileImageIndex);
    }
    node.Tag = "";
    return node;
@@ -99,17 +99,17 @@ internal class FileTreeView { const string FolderKey = "DorbevoFolderKey";
      // folder name.
      if (parent.Nodes[i].Text.CompareTo(folderName) > 0 || parent.Nodes[i].Tag.ToString() != FolderKey)
      {
-      node = parent.Nodes.Insert(i, folderName, folderName, 0, 0);
+      node = parent.Nodes.Insert(i, folderName, folderName, FolderImageIndex, FolderImageIndex);
       inserted = true;
       break;
      }
     }
     if (!inserted)
-     node = parent.Nodes.Add(folderName, folderName, 0, 0);
+     node = parent.Nodes.Add(folderName, folderName, FolderImageIndex, FolderImageIndex);
    }
    else
    {
-    node = parent.Nodes.Add(folderName, folderName, 0, 0);
+    node = parent.Nodes.Add(folderName, folderName, FolderImageIndex, FolderImageIndex);
    }
    node.Tag = FolderKey;
    if (!folderNodes.ContainsKey(node.FullPath))
