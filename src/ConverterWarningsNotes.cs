@@ -4,9 +4,7 @@ using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
 using ConverterWarningsNotesEnum = CSharpToVBConverter.Entity.Enums.CodeCommentWarning;
-using ConverterWarningsNotesEnum_Jul10 = CommentKind;
 using InformationRuleFoundCount = ConversionNoteOption;
-using ConverterWarningsNotes_Jul10 = CppConversionComments;
 using StringHelper = StringFunctions;
 
 internal static class ConverterWarningsNotes
@@ -41,7 +39,7 @@ internal static class ConverterWarningsNotes
 
 		// FoundMessages is filled here before any lookup, and every enum-based overload indexes
 		// into it.
-		ConverterWarningsNotes_Jul10.Fill(FoundMessages);
+		CppConversionComments.Fill(FoundMessages);
 	}
 
 	internal static int NotesCount
@@ -209,11 +207,11 @@ internal static class ConverterWarningsNotes
 		}
 	}
 
-	internal static void AddComment(ConverterWarningsNotesEnum_Jul10 val, string message)
+	internal static void AddComment(CommentKind val, string message)
 	{
 		AddComment(val, message, "");
 	}
-	internal static void AddComment(ConverterWarningsNotesEnum_Jul10 val, string message, string extraAssignment)
+	internal static void AddComment(CommentKind val, string message, string extraAssignment)
 	{
 		if (SuppressMessages)
 		{
@@ -289,7 +287,7 @@ internal static class ConverterWarningsNotes
 	/// <summary>
 	/// Here the third argument is the message text itself, and it is not checked for "...".
 	/// </summary>
-	internal static void AddCommentToExisting(StringBuilder stb, ConverterWarningsNotesEnum_Jul10 val, string extraAssignment)
+	internal static void AddCommentToExisting(StringBuilder stb, CommentKind val, string extraAssignment)
 	{
 		if (SuppressMessages)
 		{
@@ -335,7 +333,7 @@ internal static class ConverterWarningsNotes
 		}
 	}
 
-	internal static void AddCommentToList(List<string> lines, ConverterWarningsNotesEnum_Jul10 val, string extraAssignment)
+	internal static void AddCommentToList(List<string> lines, CommentKind val, string extraAssignment)
 	{
 		if (SuppressMessages)
 		{
@@ -361,7 +359,7 @@ internal static class ConverterWarningsNotes
 		UpdateTextCounts(FoundMessages[val].Category);
 		lines.Insert(index, "//" + ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category));
 	}
-	internal static void AddCommentToList(List<string> lines, int index, ConverterWarningsNotesEnum_Jul10 val, string extraAssignment)
+	internal static void AddCommentToList(List<string> lines, int index, CommentKind val, string extraAssignment)
 	{
 		if (SuppressMessages)
 		{
@@ -387,7 +385,7 @@ internal static class ConverterWarningsNotes
 		UpdateTextCounts(FoundMessages[val].Category);
 		output += "//" + ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category);
 	}
-	internal static void AddCommentToStringForXml(ref string output, ConverterWarningsNotesEnum_Jul10 val, string extraAssignment)
+	internal static void AddCommentToStringForXml(ref string output, CommentKind val, string extraAssignment)
 	{
 		if (SuppressMessages)
 		{
@@ -398,31 +396,31 @@ internal static class ConverterWarningsNotes
 		output += "//" + ConvertTextToString(extraAssignment, val);
 	}
 
-	private static string ConvertTextToString(string message, ConverterWarningsNotesEnum_Jul10 val)
+	private static string ConvertTextToString(string message, CommentKind val)
 	{
 		switch (val)
 		{
-			case ConverterWarningsNotesEnum_Jul10.Note:
+			case CommentKind.Note:
 				return NotePrefix + message;
-			case ConverterWarningsNotesEnum_Jul10.Warning:
+			case CommentKind.Warning:
 				return WarningPrefix + message;
-			case ConverterWarningsNotesEnum_Jul10.ToDo:
+			case CommentKind.ToDo:
 				return ToDoPrefix + message;
 		}
 		return "";
 	}
 
-	private static void UpdateTextCounts(ConverterWarningsNotesEnum_Jul10 val)
+	private static void UpdateTextCounts(CommentKind val)
 	{
 		switch (val)
 		{
-			case ConverterWarningsNotesEnum_Jul10.Note:
+			case CommentKind.Note:
 				NoteCount++;
 				break;
-			case ConverterWarningsNotesEnum_Jul10.Warning:
+			case CommentKind.Warning:
 				WarningCount++;
 				break;
-			case ConverterWarningsNotesEnum_Jul10.ToDo:
+			case CommentKind.ToDo:
 				ToDoCount++;
 				break;
 		}
@@ -691,13 +689,13 @@ internal static class ConverterWarningsNotes
 		ConverterWarningsNotes.SuppressMessages = false;
 		if (!addComment)
 		{
-			ConverterWarningsNotes.AddCommentToExisting(stb, ConverterWarningsNotesEnum_Jul10.ToDo, "The following line could not be converted:");
+			ConverterWarningsNotes.AddCommentToExisting(stb, CommentKind.ToDo, "The following line could not be converted:");
 			// The raw original text is appended without the "ORIGINAL LINE: " prefix or "//".
 			stb.Append(StringHelper.NewLine + ConverterWarningsNotes.OriginalCodeText);
 		}
 		else
 		{
-			ConverterWarningsNotes.AddComment(ConverterWarningsNotesEnum_Jul10.ToDo, "The following line could not be converted:");
+			ConverterWarningsNotes.AddComment(CommentKind.ToDo, "The following line could not be converted:");
 			// AddOriginalLine adds the line at most once per statement and only when
 			// OriginalCodeText is not null.
 			ConverterWarningsNotes.AddOriginalLine();
@@ -706,13 +704,13 @@ internal static class ConverterWarningsNotes
 	internal static void LogCurrentErrorAndAddToComment(StringBuilder stb)
 	{
 		ConverterWarningsNotes.SuppressMessages = false;
-		ConverterWarningsNotes.AddCommentToExisting(stb, ConverterWarningsNotesEnum_Jul10.ToDo, "The following line could not be converted:");
+		ConverterWarningsNotes.AddCommentToExisting(stb, CommentKind.ToDo, "The following line could not be converted:");
 		stb.Append(StringHelper.NewLine + ConverterWarningsNotes.OriginalCodeText);
 	}
 	internal static void LogCurrentErrorToExisting(StringBuilder stb)
 	{
 		ConverterWarningsNotes.SuppressMessages = false;
-		ConverterWarningsNotes.AddCommentToExisting(stb, ConverterWarningsNotesEnum_Jul10.ToDo, "The following line could not be converted:");
+		ConverterWarningsNotes.AddCommentToExisting(stb, CommentKind.ToDo, "The following line could not be converted:");
 		stb.Append(StringHelper.NewLine + ConverterWarningsNotes.OriginalCodeText);
 	}
 }
