@@ -58,7 +58,6 @@ internal static class App_Initialization
         comments.Add(Notification.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties, new Comment("Multiple uses of increment or decrement operators on properties must be converted manually:", Category.ToDo, false));
         comments.Add(Notification.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements, new Comment("Increment or decrement operators on properties within some control statements must be converted manually:", Category.ToDo, false));
         comments.Add(Notification.CatchFilter, new Comment("Catch filters are not available in " + App.ToName + ":", Category.ToDo, false));
-        // Merged from the InternalForErrorHelperStrings copy of this table.
         comments.Add(Notification.EndOfUnsafeBlock, new Comment("End of the original C# 'unsafe' block.", Category.Note, true, false));
     }
 }

@@ -44,7 +44,6 @@ using CommentDefinition = ConversionNoteOption;
             comments.Add(CodeCommentWarning.StaticConstructor, new CommentDefinition("Static constructors are not allowed in native C++:", CommentCategory.ToDo, false));
             // The wording holds no ellipsis: an ellipsis in a note is a slot for extra text.
             comments.Add(CodeCommentWarning.VarArgs, new CommentDefinition("The C# 'params' parameter is converted to a C-style variable argument list, whose arguments are not received as an array:", CommentCategory.ToDo, true));
-            // Merged from the ProblemSpotter copy of this table.
             comments.Add(CodeCommentWarning.MemoryAllocationDelete, new CommentDefinition(Application.ProductName + " converted the original 'null' assignment to a call " + "to 'delete', but you should review memory allocation of all " + "pointer variables in the converted code:", CommentCategory.Warning, true, false));
         }
 

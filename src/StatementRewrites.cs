@@ -522,8 +522,7 @@ internal static class StatementRewrites
 	/// Turns a declaration that ends in a braced body into one that ends in ";" and marks it as a
 	/// field declaration; for example, "int Count { get; set; }" becomes "int Count;". A dotted name
 	/// (an explicit interface member) is left unchanged, and so is a name that one of the given
-	/// using lines makes a known type. Merged from General.cs, the rewrite of this class that holds
-	/// this member; CodeDetails calls it with no using lines.
+	/// using lines makes a known type. CodeDetails calls it with no using lines.
 	/// </summary>
 	internal static void ConvertEmptyBodyToDeclaration(ref string line, ref LineType lineType, List<string> usingLines)
 	{

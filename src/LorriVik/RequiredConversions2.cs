@@ -98,7 +98,6 @@ namespace LorriVik
             // up in generated output.
             userConversions.Add(CodeIssueType.UsingStaticCannotBeConverted,
                 new UnconvertedCodeMessage("The C# 'using static' statement  cannot be converted to C++:", UnconvertedCodeMessageStyles.ToDo, false));
-            // Entries merged from the Bugfix copy of this table.
             userConversions.Add(CodeIssueType.NoCallToBaseClassDispose,
                 new UnconvertedCodeMessage("There is no explicit call to the base class destructor in C++:", UnconvertedCodeMessageStyles.Note, true, false));
             userConversions.Add(CodeIssueType.NoMultithreading,
