@@ -1233,8 +1233,7 @@ internal static class BlockLineHelper
 
 			if (c == '(')
 			{
-				int closeIndex = StringFunctions.FindClosingBracket(line, index, BracketType.Round);
-				index = closeIndex;
+				index = StringFunctions.FindClosingBracket(line, index, BracketType.Round);
 			}
 			else if (c == '[')
 			{

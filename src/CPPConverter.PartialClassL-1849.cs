@@ -6,8 +6,7 @@
 						{
 							// Shallow copy. Every field is a string or a bool, so changing a field
 							// on the copy never affects the original.
-							ConversionSettings c = (ConversionSettings)this.MemberwiseClone();
-							return c;
+							return (ConversionSettings)this.MemberwiseClone();
 						}
 					}
 

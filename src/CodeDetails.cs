@@ -1089,8 +1089,8 @@ internal static class CodeDetails
                             }
                             break;
                         case LineType.UsingStatement:
-                            bool usingFlag1, usingFlag2;
-                            string usingText1, usingText2;
+                            bool usingFlag1;
+                            string usingText1;
                             DeclarationConverter.ConvertUsingDirective(ref self, imports, aliases, out usingText1, out usingFlag1);
                             break;
                         case LineType.NamespaceStatement:

@@ -308,8 +308,7 @@ internal static class CodeHelper
 			{
 				// The search starts after the name, so the '(' is the first one after any type
 				// arguments.
-				int found = line.IndexOf('(', position);
-				return found;
+				return line.IndexOf('(', position);
 			}
 
 			return -1;
@@ -1003,7 +1002,7 @@ internal static class CodeHelper
 		int last = expression.LastIndexOf('.');
 
 		if (last > -1)
-			return expression.Substring(last + 1).ToString();
+			return expression.Substring(last + 1);
 
 		return expression;
 	}

@@ -245,8 +245,7 @@ internal static class CodeLineHelper {
             if (next == '(') {
                 // The search starts at nameEnd and not after the type arguments, so a '(' inside
                 // them would be found first.
-                int parenthesisIndex = OrdinalStringExtensions.IndexOfChar(line, '(', nameEnd);
-                return parenthesisIndex;
+                return OrdinalStringExtensions.IndexOfChar(line, '(', nameEnd);
             }
         }
         return -1;

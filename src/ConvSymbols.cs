@@ -311,7 +311,6 @@ internal static class ConvSymbols
         string check_prepart, check_part;
         string chkText;
         int cpa2_pos;
-        bool pre;
         string levelstr;
         int parenpos, parenclose;
         string arglist;

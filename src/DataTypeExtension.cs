@@ -8,7 +8,6 @@ using ParseTools = StringFunctions;
 using TypeInfo = ExpressionTypeParts;
 using LanguageSettings = ConversionLanguages;
 using Keywords = CSharpKeywords;
-using TypeMapEntry = System.String;
 
 internal static class DataTypeExtension
 {
@@ -2465,7 +2464,6 @@ internal static class DataTypeExtension
         }
 
         string mappedName;
-        TypeMapEntry mapEntry;
         bool isMapped = (mappedName = LorriVik.TypeReplacementDictionary.GetType(typeName)).Length > 0;
         if (isMapped)
         {

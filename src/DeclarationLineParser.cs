@@ -595,8 +595,7 @@ internal static class DeclarationLineParser
     /// </summary>
     internal static bool IsIndexer(string line)
     {
-        bool isIndexer = (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "[", 0, false, true, false) > -1);
-        return isIndexer;
+        return (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "[", 0, false, true, false) > -1);
     }
 
     /// <summary>
@@ -889,8 +888,7 @@ internal static class DeclarationLineParser
         {
             int lastLeftAngleBracket = line.LastIndexOf('>', indexOfLastLeftParen - 1);
             int firstRightAngleBracket = StringFunctions.FindOpeningBracket(line, lastLeftAngleBracket, BracketType.Angle);
-            string sname = line.Substring(firstRightAngleBracket, 1 + lastLeftAngleBracket - firstRightAngleBracket);
-            return sname;
+            return line.Substring(firstRightAngleBracket, 1 + lastLeftAngleBracket - firstRightAngleBracket);
         }
 
         return "";
@@ -1433,8 +1431,7 @@ internal static class DeclarationLineParser
                 return line.Substring(offset, removeAmount - offset).Trim();
             }
         }
-        string workingType = line.Substring(offset, removeAmount - offset).Trim();
-        return workingType;
+        return line.Substring(offset, removeAmount - offset).Trim();
 	}
 
     /// <summary>

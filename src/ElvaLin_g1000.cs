@@ -483,8 +483,7 @@ using CS_ToCPPConverter;
             {
                 // MemberwiseClone gives a shallow copy, but every field here is a bool, an int or
                 // a string, so changing the copy's fields never affects the original.
-                var copy = (AnonymousMethodInfo)MemberwiseClone();
-                return copy;
+                return (AnonymousMethodInfo)MemberwiseClone();
             }
         }
     }

@@ -27,7 +27,7 @@ internal class ListViewColumnResizer
 		for (int i = 0; i < Cntrl.Columns.Count; i++)
 		{
 			// Dividing by zero here gives NaN or infinity if all columns start at width 0.
-			_colsizes.Add(i, (double)Cntrl.Columns[i].Width / (double)_origWidth);
+			_colsizes.Add(i, (double)Cntrl.Columns[i].Width / _origWidth);
 		}
 	}
 

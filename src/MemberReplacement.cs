@@ -586,6 +586,6 @@ internal class MemberReplacement
             }
         }
         // An empty pattern drops every original argument and gives "()".
-        return argumentList = argumentList + ")";
+        return argumentList + ")";
     }
 }

@@ -1194,8 +1194,7 @@ internal static class StatementConversions
 							hasDeclaration = true;
 							string declaredType = words[1].Trim();
 							string variableName = words[2].Trim();
-							string outArgument = Keywords.Out + " " + variableName;
-							newArguments += outArgument;
+							newArguments += Keywords.Out + " " + variableName;
 
 							string declaration;
 							// "var" has no declared type here, so the holder is std::any or void*

@@ -64,7 +64,7 @@ internal class ctlCustomStringReplacements : UserControl
         //
         //cmdDeleteCustomReplacement
         //
-        this.cmdDeleteCustomReplacement.Anchor = ((System.Windows.Forms.AnchorStyles)AnchorStyles.Bottom | AnchorStyles.Left);
+        this.cmdDeleteCustomReplacement.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
         this.cmdDeleteCustomReplacement.Location = new System.Drawing.Point(85, 240);
         this.cmdDeleteCustomReplacement.Name = "cmdDeleteCustomReplacement";
         this.cmdDeleteCustomReplacement.Size = new System.Drawing.Size(75, 23);
@@ -75,7 +75,7 @@ internal class ctlCustomStringReplacements : UserControl
         //
         //cmdAddCustomReplacment
         //
-        this.cmdAddCustomReplacment.Anchor = ((System.Windows.Forms.AnchorStyles)AnchorStyles.Bottom | AnchorStyles.Left);
+        this.cmdAddCustomReplacment.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
         this.cmdAddCustomReplacment.Location = new System.Drawing.Point(4, 240);
         this.cmdAddCustomReplacment.Name = "cmdAddCustomReplacment";
         this.cmdAddCustomReplacment.Size = new System.Drawing.Size(75, 23);
@@ -222,7 +222,7 @@ internal class ctlCustomStringReplacements : UserControl
                 UpdateUpDownButtons();
             }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             //just swallow the error
         }
@@ -251,7 +251,7 @@ internal class ctlCustomStringReplacements : UserControl
                 UpdateUpDownButtons();
             }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             //just swallow the error
         }

@@ -159,17 +159,17 @@ namespace CS_ToCPPConverter
 
         internal static bool HasDisposeMethod
         {
-            get { return (_flaggedClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
+            get { return _flaggedClasses.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
 
         internal static bool HasDisposeBoolMethod
         {
-            get { return (_disposingClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
+            get { return _disposingClasses.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
 
         internal static bool HasDestructor
         {
-            get { return (_markedClasses.ContainsKey(DeclarationScope.QualifiedTypeName) ? true : false); }
+            get { return _markedClasses.ContainsKey(DeclarationScope.QualifiedTypeName); }
         }
 
         /// <summary>

@@ -660,9 +660,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool IsIndexerDeclaration(string line)
         {
-            bool found = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "[", 0, false, true) > -1;
-
-            return found;
+            return StringFunctions.IndexOfUnqualified(line, CSharpKeywords.This + "[", 0, false, true) > -1;
         }
 
         static public bool HasReturnValue(string line)
@@ -932,9 +930,7 @@ namespace ConvertCSharpToCPlusPlus
 
                 // Returns the angle-bracket list including both brackets. For example, "void
                 // Foo<T, U>(T a)" gives "<T, U>", and a non-generic method gives "".
-                string parameters = line.Substring(indexOfLAngle, 1 + indexOfRAngle - indexOfLAngle);
-
-                return parameters;
+                return line.Substring(indexOfLAngle, 1 + indexOfRAngle - indexOfLAngle);
             }
 
             return "";
@@ -942,9 +938,7 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool HasAccessModifier(string line)
         {
-            bool found = (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Internal, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private, 0, false, true) > -1);
-
-            return found;
+            return (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Public, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Protected, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Internal, 0, false, true) > -1) || (StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Private, 0, false, true) > -1);
         }
 
         static public bool IsControlStatementBody(List<string> lines, int lineIndex, out string controlStatementIndentation)
@@ -1311,9 +1305,7 @@ namespace ConvertCSharpToCPlusPlus
                 // it is not a call's argument list.
                 if (CSharpSource.SourceCodeType == CodeLanguage.VBCode && StringFunctions.IndexOfOutsideLiterals(line, "(Of ", indexOfLParen, false, true) == indexOfLParen)
                 {
-                    int indexOfOuterClose = StringFunctions.FindClosingBracket(line, indexOfLParen, GroupingSymbol.Round);
-
-                    indexOfLParen = indexOfOuterClose;
+                    indexOfLParen = StringFunctions.FindClosingBracket(line, indexOfLParen, GroupingSymbol.Round);
                 }
                 else if (!StringFunctions.IsInsideBrackets(line, indexOfLParen, GroupingSymbol.Curly))
                 {
@@ -1617,9 +1609,7 @@ namespace ConvertCSharpToCPlusPlus
                 }
             }
 
-            string ret = line.Substring(indexOfName, indexAfterName - indexOfName).Trim();
-
-            return ret;
+            return line.Substring(indexOfName, indexAfterName - indexOfName).Trim();
         }
 
         static public void CheckAutoPropertyAccessors(string property, out bool lacksSetter, out bool lacksGetter)

@@ -763,7 +763,7 @@ namespace Dorbevo
                 long num3 = 0L;
                 if (((trimmed.Length > 2) && HasHexPrefix(trimmed)) && long.TryParse(trimmed.Substring(2), NumberStyles.HexNumber, CultureInfo.CurrentCulture, out num3))
                 {
-                    return (double)num3;
+                    return num3;
                 }
                 return 0.0;
             }
