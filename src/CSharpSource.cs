@@ -238,7 +238,7 @@ static class CSharpSource
 		return null;
 	}
 
-	public static bool IsGenericType(string typeName, int typeArgumentCount)
+	public static bool IsDelegateType(string typeName, int typeArgumentCount)
 	{
 		if (CodeDetails.IsDelegate(typeName, typeArgumentCount))
 		{
@@ -255,7 +255,7 @@ static class CSharpSource
 		return false;
 	}
 
-	public static bool IsGenericType(string typeName, int typeArgumentCount, out string fullName)
+	public static bool IsDelegateType(string typeName, int typeArgumentCount, out string fullName)
 	{
 		fullName = "";
 		if (CodeDetails.IsDelegate(typeName, typeArgumentCount, out fullName))

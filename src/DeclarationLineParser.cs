@@ -175,7 +175,7 @@ internal static class DeclarationLineParser
             {
                 return LineType.ShortHandProperty;
             }
-            else if (IsExplicitInterfaceMember(line))
+            else if (IsApiDeclaration(line))
             {
                 return LineType.APIDeclaration;
             }
@@ -382,13 +382,13 @@ internal static class DeclarationLineParser
         return false;
     }
 
-    private static bool IsExplicitInterfaceMember(string line)
+    private static bool IsApiDeclaration(string line)
     {
-        int indexDot = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Extern, 0, false, true, false);
-        if (indexDot > -1)
+        int indexExtern = StringFunctions.IndexOfUnqualified(line, CSharpKeywords.Extern, 0, false, true, false);
+        if (indexExtern > -1)
         {
-            int indexLeftParen = StringFunctions.IndexOfOutsideLiterals(line, '(', indexDot, false);
-            if (indexLeftParen > indexDot)
+            int indexLeftParen = StringFunctions.IndexOfOutsideLiterals(line, '(', indexExtern, false);
+            if (indexLeftParen > indexExtern)
             {
                 return true;
             }
@@ -997,7 +997,7 @@ internal static class DeclarationLineParser
                     string declaredType, declaredTypeArguments, meta;
                     // When the left side is a declared local whose type _g1944._g72 reports, it is
                     // not an event subscription.
-                    if (SyntaxIdentification.TryGetExpressionType(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && CSharpSource.IsGenericType(declaredType, GenericsHelper.CountTypeArguments(declaredTypeArguments)))
+                    if (SyntaxIdentification.TryGetExpressionType(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && CSharpSource.IsDelegateType(declaredType, GenericsHelper.CountTypeArguments(declaredTypeArguments)))
                     {
                         return false;
                     }
@@ -1033,7 +1033,7 @@ internal static class DeclarationLineParser
                             return false;
                         }
                     }
-                    if (CSharpSource.IsGenericType(accessedmember, typeArgumentCount) || OrdinalStringExtensions.EndsWithOrdinal(accessedmember, "EventHandler"))
+                    if (CSharpSource.IsDelegateType(accessedmember, typeArgumentCount) || OrdinalStringExtensions.EndsWithOrdinal(accessedmember, "EventHandler"))
                     {
                         //this type of syntax should only be used with events
                         return true;
@@ -1128,7 +1128,7 @@ internal static class DeclarationLineParser
                 {
                     string leftof = line.Substring(0, indexMinusPure).Trim();
                     string declaredType, declaredTypeArguments, meta;
-                    if (SyntaxIdentification.TryGetExpressionType(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && CSharpSource.IsGenericType(declaredType, GenericsHelper.CountTypeArguments(declaredTypeArguments)))
+                    if (SyntaxIdentification.TryGetExpressionType(leftof, true, out declaredType, out declaredTypeArguments, out meta, false) && CSharpSource.IsDelegateType(declaredType, GenericsHelper.CountTypeArguments(declaredTypeArguments)))
                     {
                         return false;
                     }
@@ -1147,7 +1147,7 @@ internal static class DeclarationLineParser
                             localvartypeext = line.Substring(indexoflocaltypeleft, 1 + indexoflocaltyperight - indexoflocaltypeleft);
                         }
                     }
-                    if (CSharpSource.IsGenericType(accessedmember, GenericsHelper.CountTypeArguments(localvartypeext)) || OrdinalStringExtensions.EndsWithOrdinal(accessedmember, "EventHandler"))
+                    if (CSharpSource.IsDelegateType(accessedmember, GenericsHelper.CountTypeArguments(localvartypeext)) || OrdinalStringExtensions.EndsWithOrdinal(accessedmember, "EventHandler"))
                     {
                         //this type of syntax should only be used with events
                         return true;

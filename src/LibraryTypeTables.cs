@@ -255,7 +255,7 @@ internal static class LibraryTypeTables
 
         /// <summary>
         /// True for a delegate type of this table (as IsDelegate), the library half of
-        /// CSharpSource.IsGenericType after the source's own delegates; fullName is its
+        /// CSharpSource.IsDelegateType after the source's own delegates; fullName is its
         /// namespace-qualified name without type arguments.
         /// </summary>
         internal bool IsDelegateType(string typeName, out string fullName)

@@ -4,7 +4,7 @@ internal class MethodDeclarationRecord
 {
     private MethodDeclarationRecord() {}
 
-    internal MethodDeclarationRecord(string name, string ownerName, bool isStaticContext, bool isInstanceContext, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isConstMethod, bool isVirtual, bool isConst, bool isAbstract, bool isOverride, int parameterCount, int defaultParameterStart, List<MethodParameter> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
+    internal MethodDeclarationRecord(string name, string ownerName, bool isPrivate, bool isProtected, string dataType, string genericArgs, string arraySuffix, bool returnsValue, bool isProperty, bool hasSetter, bool isStatic, bool isExplicitImplementation, bool isConstructor, int parameterCount, int requiredParameterCount, List<MethodParameter> parameters, bool isDotNetType, string originalDataType, int scopeIndex)
     {
         this.name = name;
         this.simpleClassName = ownerName;
@@ -20,16 +20,16 @@ internal class MethodDeclarationRecord
             this.containingTypeName = "";
         }
         this.IsDeclaringTypeGeneric = DeclarationScope.HasTypeParameters;
-        this.isPrivate = isStaticContext;
-        this.isProtected = isInstanceContext;
-        this.isStatic = isConst;
+        this.isPrivate = isPrivate;
+        this.isProtected = isProtected;
+        this.isStatic = isStatic;
         this.ReturnsValue = returnsValue;
-        this.isConstructor = isOverride;
-        this.isProperty = isConstMethod;
-        this.HasSetter = isVirtual;
-        this.IsExplicitImplementation = isAbstract;
+        this.isConstructor = isConstructor;
+        this.isProperty = isProperty;
+        this.HasSetter = hasSetter;
+        this.IsExplicitImplementation = isExplicitImplementation;
         this.parameterCount = parameterCount;
-        this.requiredParameterCount = defaultParameterStart;
+        this.requiredParameterCount = requiredParameterCount;
         this.Parameters = parameters;
         // An empty dataType leaves returnType null, so callers must check it before use.
         if (dataType.Length > 0)

@@ -27,7 +27,7 @@ internal static class SourceDeclarationRegistry
         return cs2cpp_ClassesStructsInterfaces.GetMethodInfo(text, classMethods, methodLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix);
     }
 
-    internal static VariableDeclarationRecord AddVariable(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int arity, bool isGeneric, bool isStatic, bool isPointer, string genericPart, string typeSuffix, bool isRef, bool isOut, bool isParams, bool isOptional, bool isProtected, bool keepOriginalType, string originalType)
+    internal static VariableDeclarationRecord AddVariable(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int nestingLevel, bool isConstant, bool isStatic, bool isReadOnly, string genericPart, string typeSuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isProtected, bool keepOriginalType, string originalType)
     {
         // Only local declarations are checked against the local list. A local name already present
         // is not added again and the caller receives null. Class-level names can be added more
@@ -51,7 +51,7 @@ internal static class SourceDeclarationRegistry
             nameConflict = RenameReason.SameNameAsUserType;
         }
 
-        VariableDeclarationRecord declaration = new VariableDeclarationRecord(name, className, returnType, sameNameAsType, nameConflict, arity, isGeneric, isStatic, isPointer, genericPart, typeSuffix, isRef, isOut, isParams, isOptional, isPrivate, isProtected, keepOriginalType, originalType);
+        VariableDeclarationRecord declaration = new VariableDeclarationRecord(name, className, returnType, sameNameAsType, nameConflict, nestingLevel, isConstant, isStatic, isReadOnly, genericPart, typeSuffix, isEnumerator, isKeyCollection, isValueCollection, isArrayPointer, isPrivate, isProtected, keepOriginalType, originalType);
 
         if (isClassLevel)
         {
@@ -94,7 +94,7 @@ internal static class SourceDeclarationRegistry
                         string itemBaseType, itemGenericPart, itemSuffix;
                         CodeLineHelper.SplitAngleTypeParameters(itemType, out itemBaseType, out itemGenericPart, out itemSuffix);
 
-                        AddVariable(name + "DorbevoEnumeratorListItem", isClassLevel, isPrivate, className, itemBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, itemGenericPart, itemSuffix, false, false, false, false, isProtected, keepOriginalType, itemBaseType);
+                        AddVariable(name + "DorbevoEnumeratorListItem", isClassLevel, isPrivate, className, itemBaseType, extraFlag, nestingLevel, isConstant, isStatic, isReadOnly, itemGenericPart, itemSuffix, false, false, false, false, isProtected, keepOriginalType, itemBaseType);
                     }
                     else
                         if (typeArguments.Length == 2)
@@ -102,13 +102,13 @@ internal static class SourceDeclarationRegistry
                         string keyType = typeArguments[0].Trim();
                         string keyBaseType, keyGenericPart, keySuffix;
                         CodeLineHelper.SplitAngleTypeParameters(keyType, out keyBaseType, out keyGenericPart, out keySuffix);
-                        AddVariable(name + "DorbevoEnumeratorKey", isClassLevel, isPrivate, className, keyBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, keyGenericPart, keySuffix, false, false, false, false, isProtected, keepOriginalType, keyBaseType);
+                        AddVariable(name + "DorbevoEnumeratorKey", isClassLevel, isPrivate, className, keyBaseType, extraFlag, nestingLevel, isConstant, isStatic, isReadOnly, keyGenericPart, keySuffix, false, false, false, false, isProtected, keepOriginalType, keyBaseType);
                         string valueType = typeArguments[1].Trim();
 
                         string valueBaseType, valueGenericPart, valueSuffix;
                         CodeLineHelper.SplitAngleTypeParameters(valueType, out valueBaseType, out valueGenericPart, out valueSuffix);
 
-                        AddVariable(name + "DorbevoEnumeratorValue", isClassLevel, isPrivate, className, valueBaseType, extraFlag, arity, isGeneric, isStatic, isPointer, valueGenericPart, valueSuffix, false, false, false, false, isProtected, keepOriginalType, valueBaseType);
+                        AddVariable(name + "DorbevoEnumeratorValue", isClassLevel, isPrivate, className, valueBaseType, extraFlag, nestingLevel, isConstant, isStatic, isReadOnly, valueGenericPart, valueSuffix, false, false, false, false, isProtected, keepOriginalType, valueBaseType);
                     }
                 }
             }

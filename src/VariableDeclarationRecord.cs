@@ -2,7 +2,7 @@ internal class VariableDeclarationRecord
 {
     private VariableDeclarationRecord() {}
 
-    internal VariableDeclarationRecord(string name, string ownerName, string dataType, bool isReadOnly, RenameReason passingMode, int position, bool hasDefaultValue, bool isConst, bool isParamArray, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isStaticContext, bool isInstanceContext, bool isDotNetType, string originalDataType)
+    internal VariableDeclarationRecord(string name, string ownerName, string dataType, bool hasConvertedName, RenameReason nameConversion, int nestingLevel, bool isConstant, bool isStatic, bool isReadOnly, string genericArgs, string arraySuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isPrivate, bool isProtected, bool isDotNetType, string originalDataType)
     {
         this.name = name;
         this.simpleClassName = ownerName;
@@ -19,23 +19,23 @@ internal class VariableDeclarationRecord
             this.containingTypeName = "";
         }
         this.IsDeclaringTypeGeneric = DeclarationScope.HasTypeParameters;
-        this.isStatic = isConst;
-        this.IsReadOnly = isParamArray;
-        this.isConstant = hasDefaultValue;
-        this.hasConvertedName = isReadOnly;
-        this.nameConversion = passingMode;
-        this.NestingLevel = position;
-        this.isPrivate = isStaticContext;
-        this.isProtected = isInstanceContext;
+        this.isStatic = isStatic;
+        this.IsReadOnly = isReadOnly;
+        this.isConstant = isConstant;
+        this.hasConvertedName = hasConvertedName;
+        this.nameConversion = nameConversion;
+        this.NestingLevel = nestingLevel;
+        this.isPrivate = isPrivate;
+        this.isProtected = isProtected;
         this.variableType = new VariableTypeInfo(dataType, genericArgs, arraySuffix, isArrayPointer, originalDataType, isEnumerator, isKeyCollection, isValueCollection, DeclarationScope.GetTypeParameterIndex(dataType), -1, isDotNetType);
-        // For types with the IsNullable flag, a method record is built from what _g423._g431 returns,
-        // but only when that lookup finds something.
+        // For a delegate type, a method record is built from the delegate that CodeDetails.GetDelegate
+        // returns, but only when that lookup finds something.
         if (this.variableType.IsDelegate)
         {
             DelegateDefinition loMethodInfo = CodeDetails.GetDelegate(dataType, CodeLineHelper.CountTypeParameters(genericArgs));
             if (loMethodInfo != null)
             {
-                this.DelegateSignature = new MethodDeclarationRecord(this.name, this.simpleClassName, isStaticContext, isInstanceContext, dataType, genericArgs, arraySuffix, loMethodInfo.ReturnsValue, false, false, false, false, false, loMethodInfo.ParameterCount, loMethodInfo.ParameterCount, loMethodInfo.Parameters, isDotNetType, originalDataType, -1);
+                this.DelegateSignature = new MethodDeclarationRecord(this.name, this.simpleClassName, isPrivate, isProtected, dataType, genericArgs, arraySuffix, loMethodInfo.ReturnsValue, false, false, false, false, false, loMethodInfo.ParameterCount, loMethodInfo.ParameterCount, loMethodInfo.Parameters, isDotNetType, originalDataType, -1);
             }
         }
     }

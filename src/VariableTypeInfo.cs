@@ -203,7 +203,7 @@ internal class VariableTypeInfo
                 this.IsEnum = CSharpSource.IsValueType(this._g2203) && !DataTypeExtension.IsNullableNotation(this._g2203);
             }
             this.IsReferenceType = !this.IsEnum && !(lbIsKnownDotNetObject && leKnownDotNetObject == TypeKind.StructType) && !CSharpSource.IsFrameworkType(this._g2203);
-            this.IsDelegate = !this.IsEnum && CSharpSource.IsGenericType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));
+            this.IsDelegate = !this.IsEnum && CSharpSource.IsDelegateType(this._g2203, CodeLineHelper.CountTypeParameters(genericArgs));
             this._g2213 = DataTypeExtension.IsNullableNotation(this._g2203);
             List<IndexerInfo> lstKeyValueDataTypes = CSharpSource.GetClassMembers(this._g2203);
             if (lstKeyValueDataTypes != null && lstKeyValueDataTypes.Count > 0)

@@ -649,7 +649,7 @@ namespace CS_ToCPPConverter
             
             if (CSharpSource.IsFrameworkType(typeName))
                 return "";
-            if (ConversionController.IsNative && CSharpSource.IsGenericType(typeName, 0))
+            if (ConversionController.IsNative && CSharpSource.IsDelegateType(typeName, 0))
                 return "";
             if (typeName == "auto")
                 return "";
