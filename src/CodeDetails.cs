@@ -666,7 +666,7 @@ internal static class CodeDetails
 
                                 if (pass == LookupCategory.TypesIndexersAndAssemblyBaseClassMembers)
                                 {
-                                    var returnDataTypeExpression = DeclarationLineParser.GetMemberName(self);
+                                    var memberName = DeclarationLineParser.GetMemberName(self);
 
                                     if (!DeclarationLineParser.IsPrivateOrUnspecified(self) && DeclarationLineParser.IsIndexer(self))
                                     {
@@ -676,10 +676,10 @@ internal static class CodeDetails
                                             var openingBracket = StringFunctions.FindOpeningBracket(self, closingBracket, BracketType.Square);
                                             if (openingBracket > -1)
                                             {
-                                                int attribute_start_index, attribute_end_index;
-                                                DeclarationLineParser.CountParameters(self, true, out attribute_start_index, out attribute_end_index);
+                                                int parameterCount, requiredParameterCount;
+                                                DeclarationLineParser.CountParameters(self, true, out parameterCount, out requiredParameterCount);
                                                 string attributeString = DeclarationLineParser.GetDeclaredType(self);
-                                                IndexerRecorder.RecordIndexer(attribute_start_index, attribute_end_index, returnDataTypeExpression, attributeString, false);
+                                                IndexerRecorder.RecordIndexer(parameterCount, requiredParameterCount, memberName, attributeString, false);
                                             }
                                         }
                                     }
@@ -690,7 +690,7 @@ internal static class CodeDetails
                                         // A static method whose return expression equals the
                                         // current type name is treated as a static constructor and
                                         // is skipped.
-                                        var isConstructor = returnDataTypeExpression == DeclarationScope.GetInnermostTypeName();
+                                        var isConstructor = memberName == DeclarationScope.GetInnermostTypeName();
                                         if (!isConstructor)
                                         {
                                             if (ConversionController.IsNative && DeclarationLineParser.IsOperator(self))
@@ -724,9 +724,9 @@ internal static class CodeDetails
                                             var startsWithModifier = OrdinalStringExtensions.StartsWithOrdinal(self.TrimStart(), CSharpKeywords.Private);
 
                                             var attributeString2 = DeclarationLineParser.GetDeclaredType(self);
-                                            int attribute_start_index2, attribute_end_index2;
-                                            DeclarationLineParser.CountParameters(self, false, out attribute_start_index2, out attribute_end_index2);
-                                            DeclaredClassRecords.RecordStaticMethod(returnDataTypeExpression, DeclarationScope.QualifiedTypeName, false, false, (attributeString2.Length > 0), attribute_start_index2, attribute_end_index2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
+                                            int parameterCount2, requiredParameterCount2;
+                                            DeclarationLineParser.CountParameters(self, false, out parameterCount2, out requiredParameterCount2);
+                                            DeclaredClassRecords.RecordStaticMethod(memberName, DeclarationScope.QualifiedTypeName, false, false, (attributeString2.Length > 0), parameterCount2, requiredParameterCount2, startsWithModifier, OrdinalStringExtensions.EndsWithChar(attributeString2, ']'));
                                         }
                                     }
                                 }
