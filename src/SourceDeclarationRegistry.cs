@@ -14,17 +14,17 @@ internal static class SourceDeclarationRegistry
 {
     internal static bool IsLocalVariable(string name)
     {
-        return cs2cpp_ClassesStructsInterfaces.IsLocalVariable(name, localDelegates);
+        return cs2cpp_ClassesStructsInterfaces.IsLocalVariable(name, localVariables);
     }
 
-    internal static bool IsVariable(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix, out bool isClassLevel)
+    internal static bool IsVariable(string text, out string containingTypeName, out bool isNullable, out bool isStaticOrConstant, out string typeName, out bool isArray)
     {
-        return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localDelegates, classDelegates, delegateLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix, out isClassLevel);
+        return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localVariables, classVariables, variableLookup.Items, out containingTypeName, out isNullable, out isStaticOrConstant, out typeName, out isArray);
     }
 
-    internal static bool GetMethodInfo(string text, out string returnType, out bool isByReference, out bool isStatic, out string typeSuffix)
+    internal static bool GetMethodInfo(string text, out string containingTypeName, out bool isNullable, out bool isStatic, out string returnTypeName)
     {
-        return cs2cpp_ClassesStructsInterfaces.GetMethodInfo(text, classMethods, methodLookup.Items, out returnType, out isByReference, out isStatic, out typeSuffix);
+        return cs2cpp_ClassesStructsInterfaces.GetMethodInfo(text, classMethods, methodLookup.Items, out containingTypeName, out isNullable, out isStatic, out returnTypeName);
     }
 
     internal static VariableDeclarationRecord AddVariable(string name, bool isClassLevel, bool isPrivate, string className, string returnType, bool extraFlag, int nestingLevel, bool isConstant, bool isStatic, bool isReadOnly, string genericPart, string typeSuffix, bool isEnumerator, bool isKeyCollection, bool isValueCollection, bool isArrayPointer, bool isProtected, bool keepOriginalType, string originalType)
@@ -56,22 +56,22 @@ internal static class SourceDeclarationRegistry
         if (isClassLevel)
         {
             string classKey = DeclarationScope.QualifiedTypeName;
-            if (!(classDelegates.ContainsKey(classKey)))
+            if (!(classVariables.ContainsKey(classKey)))
             {
-                classDelegates.Add(classKey, new System.Collections.Generic.List<VariableDeclarationRecord>());
+                classVariables.Add(classKey, new System.Collections.Generic.List<VariableDeclarationRecord>());
             }
 
-            classDelegates[classKey].Add(declaration);
+            classVariables[classKey].Add(declaration);
             // Private and protected class-level declarations stay only in their class list. They
             // never reach the lookup by name, so ConvertGlobalFieldUsages cannot find them from another class.
             if (!(isPrivate || isProtected))
             {
-                delegateLookup.Add(declaration, name);
+                variableLookup.Add(declaration, name);
             }
         }
         else
         {
-            localDelegates.Add(declaration);
+            localVariables.Add(declaration);
         }
 
         // With _g307._g317 on, an enumerator-typed generic part also registers companion
@@ -341,12 +341,12 @@ internal static class SourceDeclarationRegistry
 
     internal static void RemoveLocalVariablesOutOfScope(int value)
     {
-        BlockLineHelper.RemoveVariablesFromLocation(value, localDelegates);
+        BlockLineHelper.RemoveVariablesFromLocation(value, localVariables);
     }
 
     internal static void ClearLocalVariables()
     {
-        localDelegates.Clear();
+        localVariables.Clear();
     }
 
     /// <summary>
@@ -358,8 +358,8 @@ internal static class SourceDeclarationRegistry
         globalMemberReplacements.Clear();
         classMemberReplacements.Clear();
         interfaces.Clear();
-        delegateLookup.Clear();
-        classDelegates.Clear();
+        variableLookup.Clear();
+        classVariables.Clear();
         methodLookup.Clear();
         classMethods.Clear();
         extensionMethodLookup.Clear();
@@ -502,7 +502,7 @@ internal static class SourceDeclarationRegistry
 
     internal static bool VariableTypeIsString(string text)
     {
-        return cs2cpp_ClassesStructsInterfaces.VariableTypeIsString(text, localDelegates, classDelegates, delegateLookup.Items);
+        return cs2cpp_ClassesStructsInterfaces.VariableTypeIsString(text, localVariables, classVariables, variableLookup.Items);
     }
 
     internal static bool IsClassProperty(string name)
@@ -548,14 +548,14 @@ internal static class SourceDeclarationRegistry
 
     internal static bool IsClassVariable(string name, out bool isStatic)
     {
-        return cs2cpp_ClassesStructsInterfaces.IsClassVariable(name, out isStatic, classDelegates);
+        return cs2cpp_ClassesStructsInterfaces.IsClassVariable(name, out isStatic, classVariables);
     }
 
     internal static System.Collections.Generic.List<string> InitializableFieldNames
     {
         get
         {
-            return CppConversionHelper.GetInitializableFields(classDelegates);
+            return CppConversionHelper.GetInitializableFields(classVariables);
         }
     }
 
@@ -580,7 +580,7 @@ internal static class SourceDeclarationRegistry
 
     internal static void InheritMembersFromBaseClass(string baseClassName, string excludedClassName, string baseTypeArguments)
     {
-        cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseClasses(baseClassName, excludedClassName, baseTypeArguments, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
+        cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseClasses(baseClassName, excludedClassName, baseTypeArguments, classVariables, variableLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
     }
 
     /// <summary>
@@ -589,7 +589,7 @@ internal static class SourceDeclarationRegistry
     /// </summary>
     internal static void InheritMembersFromBaseInterface(string baseInterfaceName, string excludedClassName, string baseTypeArguments)
     {
-        cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseInterface(baseInterfaceName, excludedClassName, baseTypeArguments, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
+        cs2cpp_ClassesStructsInterfaces.InheritMembersFromBaseInterface(baseInterfaceName, excludedClassName, baseTypeArguments, classVariables, variableLookup.Items, classMethods, methodLookup.Items, classMemberReplacements, globalMemberReplacements);
     }
 
     internal static void AddMethodDeclaration(string header, bool isInterfaceMember, string interfaceName, List<string> lines, int lineIndex, APIDeclarationType lineKind)
@@ -1151,7 +1151,7 @@ internal static class SourceDeclarationRegistry
     }
 
     /// <summary>
-    /// Rewrites every match of callName in code for one method. The returnType rewrite runs first, then
+    /// Rewrites every match of callName in code for one method. The containingTypeName rewrite runs first, then
     /// constructor handling, then argument conversion for the same occurrence.
     /// </summary>
     private static void ReplaceMethodCalls(ref string code, MethodDeclarationRecord method, string callName, VariableScope scope, string className, bool strictMatch, string currentMethodName, bool inConstructor, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
@@ -1264,15 +1264,15 @@ internal static class SourceDeclarationRegistry
 
     internal static void ConvertClassFieldUsages(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
-        if (classDelegates.Count == 0)
+        if (classVariables.Count == 0)
         {
             return;
         }
         var classKey = DeclarationScope.QualifiedTypeName;
         List<VariableDeclarationRecord> declarations;
-        if (classDelegates.ContainsKey(classKey))
+        if (classVariables.ContainsKey(classKey))
         {
-            declarations = classDelegates[classKey];
+            declarations = classVariables[classKey];
         }
         else
         {
@@ -1291,7 +1291,7 @@ internal static class SourceDeclarationRegistry
 
     internal static void ConvertOuterClassFieldUsages(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
-        if (classDelegates.Count == 0)
+        if (classVariables.Count == 0)
         {
             return;
         }
@@ -1301,9 +1301,9 @@ internal static class SourceDeclarationRegistry
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             classKey = classKey.Substring(0, lastDot);
             List<VariableDeclarationRecord> declarations;
-            if (classDelegates.ContainsKey(classKey))
+            if (classVariables.ContainsKey(classKey))
             {
-                declarations = classDelegates[classKey];
+                declarations = classVariables[classKey];
             }
             else
             {
@@ -1336,9 +1336,9 @@ internal static class SourceDeclarationRegistry
             var classKey = DeclarationScope.QualifiedTypeName;
             var lastDot = OrdinalStringExtensions.LastIndexOfChar(classKey, '.');
             var outerClassKey = classKey.Substring(0, lastDot);
-            if (classDelegates.ContainsKey(outerClassKey))
+            if (classVariables.ContainsKey(outerClassKey))
             {
-                List<VariableDeclarationRecord> outerDeclarations = classDelegates[outerClassKey];
+                List<VariableDeclarationRecord> outerDeclarations = classVariables[outerClassKey];
                 for (var k = 0;
                 k < outerDeclarations.Count;
                 k++)
@@ -1358,22 +1358,22 @@ internal static class SourceDeclarationRegistry
     internal static void ConvertLocalVariableUsages(ref string code, string localDeclarations, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
         for (var k = 0;
-        k < localDelegates.Count;
+        k < localVariables.Count;
         k++)
         {
-            string name = localDelegates[k].name;
+            string name = localVariables[k].name;
             // A local delegate is only rewritten when its name appears both in the code and in the
             // given local declarations text.
             if (StringFunctions.IndexOfUnqualified(code, name, 0, false, true) != -1 && OrdinalStringExtensions.IndexOfOrdinal(localDeclarations, name) != -1)
             {
-                ReplaceDelegateCalls(ref code, localDelegates[k], VariableScope.Local, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
+                ReplaceDelegateCalls(ref code, localVariables[k], VariableScope.Local, className, strictMatch, currentMethodName, lines, ref lineIndex, output);
             }
         }
     }
 
     internal static void ConvertGlobalFieldUsages(ref string code, string className, bool strictMatch, string currentMethodName, List<string> lines, ref int lineIndex, System.Text.StringBuilder output)
     {
-        if (delegateLookup.Count == 0) //if there are no matches no need to go through code at all
+        if (variableLookup.Count == 0) //if there are no matches no need to go through code at all
         {
             return;
         }
@@ -1407,7 +1407,7 @@ internal static class SourceDeclarationRegistry
                 }
                 seenIdentifiers.Add(identifier, null);
             }
-            List<VariableDeclarationRecord> candidates = delegateLookup.GetList(identifier);
+            List<VariableDeclarationRecord> candidates = variableLookup.GetList(identifier);
             if (candidates != null)
             {
                 foreach (VariableDeclarationRecord declaration in candidates)
@@ -1464,14 +1464,14 @@ internal static class SourceDeclarationRegistry
         return cs2cpp_ClassesStructsInterfaces.GetFullMethodReturnType(text, classMethods, methodLookup.Items);
     }
 
-    internal static bool GetMethodReturnType(string text, out string typeName, out string typeSuffix, out string genericPart)
+    internal static bool GetMethodReturnType(string text, out string typeName, out string typeArguments, out string arraySuffix)
     {
-        return cs2cpp_ClassesStructsInterfaces.GetMethodReturnType(text, out typeName, out typeSuffix, out genericPart, classMethods, methodLookup.Items);
+        return cs2cpp_ClassesStructsInterfaces.GetMethodReturnType(text, out typeName, out typeArguments, out arraySuffix, classMethods, methodLookup.Items);
     }
 
-    internal static bool GetVariableType(string text, out string typeName, out string typeSuffix, out string genericPart)
+    internal static bool GetVariableType(string text, out string typeName, out string typeArguments, out string arraySuffix)
     {
-        return cs2cpp_ClassesStructsInterfaces.GetVariableType(text, out typeName, out typeSuffix, out genericPart, localDelegates, classDelegates, delegateLookup.Items);
+        return cs2cpp_ClassesStructsInterfaces.GetVariableType(text, out typeName, out typeArguments, out arraySuffix, localVariables, classVariables, variableLookup.Items);
     }
 
     /// <summary>
@@ -1479,7 +1479,7 @@ internal static class SourceDeclarationRegistry
     /// </summary>
     internal static bool GetConvertedVariableType(string text, out string typeName, out string typeArguments, out string arraySuffix)
     {
-        return cs2cpp_ClassesStructsInterfaces.GetConvertedVariableType(text, out typeName, out typeArguments, out arraySuffix, localDelegates, classDelegates, delegateLookup.Items);
+        return cs2cpp_ClassesStructsInterfaces.GetConvertedVariableType(text, out typeName, out typeArguments, out arraySuffix, localVariables, classVariables, variableLookup.Items);
     }
 
     internal static bool GetConvertedMethodReturnType(string text, out string typeName, out string typeArguments, out string arraySuffix)
@@ -1489,37 +1489,37 @@ internal static class SourceDeclarationRegistry
 
     internal static string GetMemberTypeArgument(string text, int typeIndex)
     {
-        return cs2cpp_ClassesStructsInterfaces.GetMemberTypeArgument(text, localDelegates, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, typeIndex);
+        return cs2cpp_ClassesStructsInterfaces.GetMemberTypeArgument(text, localVariables, classVariables, variableLookup.Items, classMethods, methodLookup.Items, typeIndex);
     }
 
     internal static string GetConvertedMemberTypeArgument(string text, int typeIndex)
     {
-        return cs2cpp_ClassesStructsInterfaces.GetConvertedMemberTypeArgument(text, localDelegates, classDelegates, delegateLookup.Items, classMethods, methodLookup.Items, typeIndex);
+        return cs2cpp_ClassesStructsInterfaces.GetConvertedMemberTypeArgument(text, localVariables, classVariables, variableLookup.Items, classMethods, methodLookup.Items, typeIndex);
     }
 
     internal static string GetVariableTypeName(string text)
     {
-        return cs2cpp_ClassesStructsInterfaces.GetVariableTypeName(text, localDelegates, classDelegates, delegateLookup.Items);
+        return cs2cpp_ClassesStructsInterfaces.GetVariableTypeName(text, localVariables, classVariables, variableLookup.Items);
     }
 
     internal static VariableDeclarationRecord FindClassVariable(string name)
     {
-        return cs2cpp_ClassesStructsInterfaces.FindClassVariable(name, classDelegates);
+        return cs2cpp_ClassesStructsInterfaces.FindClassVariable(name, classVariables);
     }
 
     internal static bool IsVariable(string text)
     {
-        return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localDelegates, classDelegates, delegateLookup.Items);
+        return cs2cpp_ClassesStructsInterfaces.IsVariable(text, localVariables, classVariables, variableLookup.Items);
     }
 
     internal static bool ContainsLocalVariable(string code)
     {
-        return CodeDetails.ContainsAnyIdentifier(code, localDelegates);
+        return CodeDetails.ContainsAnyIdentifier(code, localVariables);
     }
 
     internal static void AddContainedLocalVariables(string code, List<VariableDeclarationRecord> declarations)
     {
-        CodeDetails.AddContainedIdentifiers(code, localDelegates, declarations);
+        CodeDetails.AddContainedIdentifiers(code, localVariables, declarations);
     }
 
     internal static void AddLibraryMethod(LibraryMemberEntry member, string className, bool keepOriginalType)
@@ -1718,7 +1718,7 @@ internal static class SourceDeclarationRegistry
             return;
         }
         VariableDeclarationRecord declaration = new VariableDeclarationRecord(name, className, className, false, RenameReason.NotApplicable, 0, false, true, false, "", "", false, false, false, false, false, false, false, className);
-        delegateLookup.Add(declaration, name);
+        variableLookup.Add(declaration, name);
     }
 
     /// <summary>
@@ -1736,16 +1736,16 @@ internal static class SourceDeclarationRegistry
     }
 
     /// <summary>
-    /// Local delegates for the method being processed. This list is cleared by ClearLocalVariables, not by
+    /// Local variables of the method being processed. This list is cleared by ClearLocalVariables, not by
     /// Clear.
     /// </summary>
-    private static System.Collections.Generic.List<VariableDeclarationRecord> localDelegates = new System.Collections.Generic.List<VariableDeclarationRecord>();
+    private static System.Collections.Generic.List<VariableDeclarationRecord> localVariables = new System.Collections.Generic.List<VariableDeclarationRecord>();
     /// <summary>
     /// Per-class lists are keyed by the current class key DeclarationScope.QualifiedTypeName. Every declaration is kept
     /// here, whatever its access.
     /// </summary>
-    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>> classDelegates = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>>();
-    private static MultiListDictionary<VariableDeclarationRecord> delegateLookup = new MultiListDictionary<VariableDeclarationRecord>();
+    private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>> classVariables = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<VariableDeclarationRecord>>();
+    private static MultiListDictionary<VariableDeclarationRecord> variableLookup = new MultiListDictionary<VariableDeclarationRecord>();
     private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MethodDeclarationRecord>> classMethods = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MethodDeclarationRecord>>();
     private static MultiListDictionary<MethodDeclarationRecord> methodLookup = new MultiListDictionary<MethodDeclarationRecord>();
     private static MultiListDictionary<MethodDeclarationRecord> extensionMethodLookup = new MultiListDictionary<MethodDeclarationRecord>();
