@@ -1955,14 +1955,14 @@ internal static class BlockLineHelper
 		nextIsIdentifier = false;
 	}
 	/// <summary>
-	/// Discards entries positioned at or after lineIndex. The loop runs backwards so removal does
+	/// Discards entries declared at nestingLevel or deeper. The loop runs backwards so removal does
 	/// not skip elements.
 	/// </summary>
-	internal static void RemoveVariablesFromLocation(int lineIndex, List<VariableDeclarationRecord> items)
+	internal static void RemoveVariablesFromLocation(int nestingLevel, List<VariableDeclarationRecord> items)
 	{
 		for (int i = items.Count - 1; i >= 0; i--)
 		{
-			if (items[i].NestingLevel >= lineIndex)
+			if (items[i].NestingLevel >= nestingLevel)
 			{
 				items.RemoveAt(i);
 			}

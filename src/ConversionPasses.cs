@@ -2982,11 +2982,11 @@ static class ConversionPasses
                     }
 
                     Queue<OutputLine> closedBlocks = new Queue<OutputLine>();
-                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool clearMethodScope, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
+                    ConversionSupport.CloseBlocks(state.ContextStack, lines, lineIndex, true, closedBlocks, out bool classClosed, out bool structClosed, out bool methodClosed, out bool enumClosed, out bool interfaceClosed, out bool namespaceClosed, out bool isExplicitEvent, ref state.InEnum, ref state.InInterface, ref state.InProperty, out returnToMain);
                     if (methodClosed)
                     {
                         ResetMethodState(state, line, deferredLines, lines, ref insertIndex);
-                        if (clearMethodScope)
+                        if (isExplicitEvent)
                         {
                             state.ClearExplicitEventState();
                         }

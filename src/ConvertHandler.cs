@@ -406,10 +406,10 @@ static class ConvertHandler
             List<string> typeValueList = new List<string>();
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper.CurrentFileName = solutionParentDirectory;
+            string fileName = Path.GetFileName(codeFilePathsList2[index]);
+            CppConversionHelper.CurrentFileName = fileName;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.TypesIndexersAndAssemblyBaseClassMembers, false, solutionParentDirectory, relativePath);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.TypesIndexersAndAssemblyBaseClassMembers, false, fileName, relativePath);
         }
 
         if (_g20._g26)
@@ -432,10 +432,10 @@ static class ConvertHandler
             List<string> typeValueList = new List<string>();
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper.CurrentFileName = solutionParentDirectory;
+            string fileName = Path.GetFileName(codeFilePathsList2[index]);
+            CppConversionHelper.CurrentFileName = fileName;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.BaseClasses, false, solutionParentDirectory, relativePath);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.BaseClasses, false, fileName, relativePath);
         }
 
         if (_g20._g26)
@@ -458,10 +458,10 @@ static class ConvertHandler
             List<string> typeValueList = new List<string>();
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper.CurrentFileName = solutionParentDirectory;
+            string fileName = Path.GetFileName(codeFilePathsList2[index]);
+            CppConversionHelper.CurrentFileName = fileName;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.Members, false, solutionParentDirectory, relativePath);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.Members, false, fileName, relativePath);
         }
 
         if (_g20._g26)
@@ -484,10 +484,10 @@ static class ConvertHandler
             List<string> typeValueList = new List<string>();
             typeValueList.AddRange(StringFunctions.SplitLines(currentCodeFileContents));
 
-            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper.CurrentFileName = solutionParentDirectory;
+            string fileName = Path.GetFileName(codeFilePathsList2[index]);
+            CppConversionHelper.CurrentFileName = fileName;
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.UserBaseClassMembers, false, solutionParentDirectory, relativePath);
+            CodeDetails.AcquireCodeDetailsPass(typeValueList, TypeSearchPass.UserBaseClassMembers, false, fileName, relativePath);
         }
 
         // The type cache is cleared once all lookups are finished, before the conversion pass that
@@ -512,11 +512,11 @@ static class ConvertHandler
             Encoding encoding;
             DorbevoFileIO.ReadFile(codeFilePathsList2[index], out currentCodeFileContents, out encoding);
 
-            string solutionParentDirectory = Path.GetFileName(codeFilePathsList2[index]);
-            CppConversionHelper.CurrentFileName = solutionParentDirectory;
+            string fileName = Path.GetFileName(codeFilePathsList2[index]);
+            CppConversionHelper.CurrentFileName = fileName;
             LibraryTypeTables.VisualBasicTypes.ReadSourceImports(true, currentCodeFileContents, false);
             string relativePath = GetRelativePath(codeFilePathsList2[index], outputDirectory);
-            string fileContents = ConversionPasses.RunMainPass(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, solutionParentDirectory, relativePath);
+            string fileContents = ConversionPasses.RunMainPass(currentCodeFileContents, false, false, false, createCppFiles, out string cppFileContents, fileName, relativePath);
             DorbevoFileIO.WriteFile(codeFilePathsList2[index], fileContents, encoding);
 
             if (createCppFiles)
