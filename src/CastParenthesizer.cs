@@ -107,7 +107,7 @@ internal static class CastParenthesizer
             // dot access.
             if (!followedByDot && TextHelper.StartsWithIgnoringSpaces(line.Substring(afterIndex), "->"))
             {
-                StringFunctions.ReplaceRange(ref line, afterIndex, "->".Length, ".");
+                StringFunctions.ReplaceRange(ref line, line.IndexOf('-', afterIndex), "->".Length, ".");
                 followedByDot = true;
             }
 
