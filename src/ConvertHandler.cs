@@ -214,6 +214,8 @@ static class ConvertHandler
             sourceFilePathsList.Add(sourceFilePathWithNamePortionList[i]);
         }
 
+        // As in the project overload, the history item records only this run's difference.
+        int originalNumLinesConverted = ConverterWarningsNotes.NotesCount, originalNumTabLinesConverted = ConverterWarningsNotes.WarningsCount, originalNumTabsRemoved = ConverterWarningsNotes.ToDoTasksCount;
         if (sourceFilePathWithNamePortionList.Count > 0)
         {
             TranslationInitializationHelper(sourceFilePathWithNamePortionList, sourceDir, outputDirectory, out numDotNetLinesConverted, codeFileDirectoriesForSourceFiles, progressBar, labelToUpdateText, createCppFiles, codeFilePathsList, true);
@@ -223,12 +225,12 @@ static class ConvertHandler
             _g20._g28("No .cs code files could not be found in the directory specified.");
         }
 
-        // Unlike the project overload, this saves the full cumulative totals rather than this
-        // run's difference, and it saves them even when no files were found. It has no
-        // try/finally, so an exception skips ConversionSession.Remove.
-        DorbevoSettings.SaveHistoryItem(sourceDir, outputDirectory, ConverterWarningsNotes.NotesCount,
-                        ConverterWarningsNotes.WarningsCount,
-                        ConverterWarningsNotes.ToDoTasksCount);
+        // As in the project overload, history is saved only when at least one source line was
+        // read. It has no try/finally, so an exception skips ConversionSession.Remove.
+        if (numDotNetLinesConverted > 0)
+            DorbevoSettings.SaveHistoryItem(sourceDir, outputDirectory, ConverterWarningsNotes.NotesCount - originalNumLinesConverted,
+                            ConverterWarningsNotes.WarningsCount - originalNumTabLinesConverted,
+                            ConverterWarningsNotes.ToDoTasksCount - originalNumTabsRemoved);
 
         ConversionSession.Remove();
     }

@@ -122,6 +122,8 @@ public class CommandLineTests : IDisposable
 		Assert.True(run.ExitCode != 0, run.Describe());
 		Assert.Contains("doesn't allow conversion of projects or folders with more than 1000 lines.", run.Output);
 		Assert.False(File.Exists(Path.Combine(targetFolder, "Big.h")), run.Describe());
+		// A refused run converted nothing: it leaves no history item.
+		Assert.DoesNotContain(sourceFolder + "=", File.ReadAllText(Path.Combine(folder, "settings", "settings.txt")));
 	}
 
 	[Fact]
