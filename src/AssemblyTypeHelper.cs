@@ -61,7 +61,7 @@ internal static class AssemblyTypeHelper
 
         // The custom assembly resolution will first try the recorded path of the assembly.
 
-        if (e.Name != _lastLoadFromPath && ProjectFileReferences.HintPaths.Count > 0)
+        if (ProjectFileReferences.HintPaths.Count > 0)
         {
             index = e.Name.IndexOf(',');
 
@@ -70,11 +70,11 @@ internal static class AssemblyTypeHelper
             else
                 assemblyName = e.Name;
 
-            if (ProjectFileReferences.HintPaths.TryGetValue(assemblyName, out string assemblyPath) && File.Exists(assemblyPath))
+            if (ProjectFileReferences.HintPaths.TryGetValue(assemblyName, out string assemblyPath) && assemblyPath != _lastLoadFromPath && File.Exists(assemblyPath))
             {
                 // _lastLoadFromPath is set before LoadFrom. If LoadFrom raises AssemblyResolve
-                // again for the same name, the check above skips this branch, so the handler does
-                // not recurse forever.
+                // again for a name recorded with the same path, the check above skips this branch,
+                // so the handler does not recurse forever.
                 _lastLoadFromPath = assemblyPath;
 
                 // Nest this try-finally inside so that the _lastLoadFromPath setting is reset (if an exception occurs in the LoadFrom).
