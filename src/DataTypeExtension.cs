@@ -502,6 +502,10 @@ internal static class DataTypeExtension
                                 combinedType = VarType.Int;
                             }
                         }
+                        else if (partType == VarType.SByte || partType == VarType.Short || partType == VarType.Int)
+                        {
+                            combinedType = VarType.Long;
+                        }
                     }
                 }
             }

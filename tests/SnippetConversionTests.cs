@@ -489,6 +489,8 @@ public class SnippetConversionTests : IDisposable
 		// A method assigned to a variable of a library delegate type becomes a new delegate; a
 		// call's result assigned to a variable of another library type stays as it is.
 		Assert.Contains("\tdone = gcnew Action(this, &Runner::Finish);\n\titems = Make();\n", cpp);
+		// An implicit array's element type mixes uint with int as long, whichever comes first.
+		Assert.Contains("\tauto c = gcnew array<Int64> {a + b};\n", Convert("public class Calc\n{\n    public void F(uint a, int b)\n    {\n        var c = new[] { a + b };\n    }\n}\n"));
 	}
 
 	[Fact]
