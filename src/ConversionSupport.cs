@@ -478,6 +478,8 @@ internal static class ConversionSupport
             if (GenericPartPos > -1)
             {
                 int EndOfGenericPart = StringFunctions.FindGenericClose(remainingDeclarationCode, GenericPartPos);
+                if (EndOfGenericPart == -1)
+                    return false;
                 int LengthOfGenericPart = 1 + EndOfGenericPart - GenericPartPos;
                 variableTypeParameters = remainingDeclarationCode.Substring(GenericPartPos, LengthOfGenericPart);
                 originalVariableTypeParameters = CSharpSource.ConvertTypeArguments(variableTypeParameters);

@@ -315,6 +315,8 @@ public class SnippetConversionTests : IDisposable
 		// An "else if" whose '??' operand is held in a variable goes into a new else block, which
 		// ends after the whole braced else body of the chain.
 		Assert.Contains("\t\t\tn++;\n\t\t\treturn 3;\n\t\t}\n", Convert("public class Pick\n{\n    private string Get()\n    {\n        return null;\n    }\n    public int F(int n)\n    {\n        if (n > 0)\n        {\n            return 1;\n        }\n        else if (Get() ?? \"x\" == \"y\")\n        {\n            return 2;\n        }\n        else\n        {\n            n++;\n            return 3;\n        }\n    }\n}\n"));
+		// A comparison in a field's lambda is no declaration of a generic type.
+		Assert.Contains("(a, b)\n\t{\n\t\ta < b;\n", Convert("public class Less\n{\n    private System.Func<int, int, bool> f = (a, b) =>\n        a < b;\n}\n"));
 	}
 
 	[Fact]
