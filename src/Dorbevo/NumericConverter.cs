@@ -1273,11 +1273,11 @@ namespace Dorbevo
         /// </summary>
         internal static int CountHexDigitsAfter(string value, int index)
         {
-            for (int i = index + 1; i < value.Length; i++)
+            for (int i = index + 2; i < value.Length; i++)
             {
                 if (StringHelper.IndexOfChar(CurrentHexNumericValue, value[i]) == -1)
                 {
-                    return (i - index) - 1;
+                    return (i - index) - 2;
                 }
             }
             return ((value.Length - index) - 2);
