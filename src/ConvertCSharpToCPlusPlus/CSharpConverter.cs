@@ -611,6 +611,8 @@ namespace ConvertCSharpToCPlusPlus
                         {
                             return true;
                         }
+
+                        return false;
                     }
                     else
                     {
