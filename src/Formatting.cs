@@ -472,7 +472,7 @@ internal static class Formatting {
 				if (closure == -1) return;
 
 				//closing parenthesis immediately follows opening parenthesis
-				if (StringFunctions.NextNonWhitespaceIndex(line, pos + 1) == closure) return;
+				if (StringFunctions.NextNonWhitespaceIndex(line, pos + 1) == closure) continue;
 
 				//In the NoSpaces option, remove the whitespace, otherwise ensure there is whitespace.
 				if (pad) {

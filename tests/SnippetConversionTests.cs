@@ -320,6 +320,13 @@ public class SnippetConversionTests : IDisposable
 	}
 
 	[Fact]
+	public void ParenthesesAfterAnEmptyPairAreStillPadded()
+	{
+		Formatting.PadParentheses = true;
+		Assert.Contains("\tint v = Get() + Sum( n, 1 );\n", Convert("public class Pad\n{\n    public int F(int n)\n    {\n        int v = Get() + Sum(n, 1);\n        return v;\n    }\n    int Get() { return 1; }\n    int Sum(int a, int b) { return a + b; }\n}\n"));
+	}
+
+	[Fact]
 	public void NestedConditionalSectionsKeepTheirConditions()
 	{
 		string cpp = Convert("public class P\n{\n#if A || B\n#if C\n    public int F()\n    {\n        return 1;\n    }\n#elif D\n    public int G()\n    {\n        return 2;\n    }\n#else\n    public int H()\n    {\n        return 3;\n    }\n#endif\n#endif\n}\n");
