@@ -402,16 +402,14 @@ internal static class Formatting {
 		PadScopeContents(ref line, '{', ScopeKind.Curly, PadBraceInitializers);
 
 		bool binaryPadding = BinaryOperatorSpaces;
-		// With C++/CLI, '^' and '%' are the binary operators handled here instead of '*' and '&',
-		// which act as handle and tracking-reference markers.
+		// With C++/CLI, '^' and '%' (handle and tracking-reference markers, or xor and modulo) are
+		// padded as well, as '*' and '&' are.
 		if (ConversionController.IsCLI) {
 			PadOperator(ref line, "^", true, binaryPadding);
 			PadOperator(ref line, "%", true, binaryPadding);
 		}
-		else {
-			PadOperator(ref line, "*", true, binaryPadding);
-			PadOperator(ref line, "&", true, binaryPadding);
-		}
+		PadOperator(ref line, "*", true, binaryPadding);
+		PadOperator(ref line, "&", true, binaryPadding);
 		PadOperator(ref line, "+", true, binaryPadding);
 		PadOperator(ref line, "+=", true, binaryPadding);
 		PadOperator(ref line, "-", true, binaryPadding);

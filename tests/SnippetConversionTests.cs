@@ -503,6 +503,14 @@ public class SnippetConversionTests : IDisposable
 	}
 
 	[Fact]
+	public void CliProductsAndBitwiseAndsArePadded()
+	{
+		((MenuAndToolbarControl)window.Controls["menuAndToolbar"]).OutputLanguage = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
+		// '*' and '&' are operators (or native pointer and reference marks) in C++/CLI too.
+		Assert.Contains("\tint m = a * b & a;\n", Convert("public class Calc\n{\n    public void F(int a, int b)\n    {\n        int m = a*b&a;\n    }\n}\n"));
+	}
+
+	[Fact]
 	public void CliDelegateUsingALocalStaysWhole()
 	{
 		((MenuAndToolbarControl)window.Controls["menuAndToolbar"]).OutputLanguage = CSharpToCPlusConverter.Entity.Enums.CoreNativeLayer.CLI;
