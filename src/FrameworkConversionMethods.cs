@@ -368,6 +368,8 @@ internal static class FrameworkConversionMethods
 						if (StringFunctions.IsFullyParenthesized(operand))
 							operand = operand.Substring(1, operand.Length - 2);
 						StringHelper.ReplaceRange(ref line, operandIndex, operandLength, "std::to_wstring(" + operand + ")");
+						literalStartIndex += "std::to_wstring()".Length + operand.Length - operandLength;
+						literalEndIndex += "std::to_wstring()".Length + operand.Length - operandLength;
 					}
 					else if (ConverterSettings.UseNativeStringConversionProcs && ConverterSettings.UseStdStringForNative && DataTypeExtension.IsArithmeticType(operandType))
 					{
@@ -375,6 +377,8 @@ internal static class FrameworkConversionMethods
 						if (StringFunctions.IsFullyParenthesized(operand))
 							operand = operand.Substring(1, operand.Length - 2);
 						StringHelper.ReplaceRange(ref line, operandIndex, operandLength, "std::to_string(" + operand + ")");
+						literalStartIndex += "std::to_string()".Length + operand.Length - operandLength;
+						literalEndIndex += "std::to_string()".Length + operand.Length - operandLength;
 					}
 					else if (NeedsToStringCall(operandType))
 					{

@@ -317,6 +317,9 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("\t\t\tn++;\n\t\t\treturn 3;\n\t\t}\n", Convert("public class Pick\n{\n    private string Get()\n    {\n        return null;\n    }\n    public int F(int n)\n    {\n        if (n > 0)\n        {\n            return 1;\n        }\n        else if (Get() ?? \"x\" == \"y\")\n        {\n            return 2;\n        }\n        else\n        {\n            n++;\n            return 3;\n        }\n    }\n}\n"));
 		// A comparison in a field's lambda is no declaration of a generic type.
 		Assert.Contains("(a, b)\n\t{\n\t\ta < b;\n", Convert("public class Less\n{\n    private System.Func<int, int, bool> f = (a, b) =>\n        a < b;\n}\n"));
+		// A number joined to a string, then another, each become strings once.
+		string joined = Convert("using System.Collections.Generic;\npublic class Join\n{\n    private string name;\n    public bool Has(bool a)\n    {\n        return a;\n    }\n    public string F(int n)\n    {\n        bool b = Has(new List<int>(5).Contains(3));\n        string t = (n + 1) + name + n;\n        return t;\n    }\n}\n");
+		Assert.Contains("\tstd::wstring t = std::to_wstring(n + 1) + name + std::to_wstring(n);\n", joined);
 	}
 
 	[Fact]
