@@ -1172,7 +1172,7 @@ internal static class CodeLineHelper {
                 // same place.
                 line = line.Insert(closeIndex, ")");
                 line = line.Insert(start, "(");
-                groupStart = OrdinalStringExtensions.LastIndexOfChar(line, '(', start - 1);
+                groupStart = start;
                 // After both inserts the new ')' is at closeIndex + 1; groupEnd is one more than
                 // that. For start 0 and closeIndex 4, "(int)x.y" becomes "((int)x.y" + ... with
                 // the new '(' at 0.

@@ -320,6 +320,8 @@ public class SnippetConversionTests : IDisposable
 		// A number joined to a string, then another, each become strings once.
 		string joined = Convert("using System.Collections.Generic;\npublic class Join\n{\n    private string name;\n    public bool Has(bool a)\n    {\n        return a;\n    }\n    public string F(int n)\n    {\n        bool b = Has(new List<int>(5).Contains(3));\n        string t = (n + 1) + name + n;\n        return t;\n    }\n}\n");
 		Assert.Contains("\tstd::wstring t = std::to_wstring(n + 1) + name + std::to_wstring(n);\n", joined);
+		// A new object's member read as a call's argument stays inside that call.
+		Assert.Contains("\tbool b = Has(std::find((std::vector<int>(5))->begin(), (std::vector<int>(5))->end(), 3) != (std::vector<int>(5))->end());\n", joined);
 	}
 
 	[Fact]
