@@ -339,6 +339,12 @@ internal static class Functions
 			{
 				if (SetterName.Length > 0)
 				{
+					// From C# or VB, an assignment inside braces is an initializer entry and is
+					// never turned into a setter call.
+					if ((CSharpSource.SourceCodeType == language_t.CSharpCode || CSharpSource.SourceCodeType == language_t.VBCode) && StringFunctions.IsInsideBrackets(Method, namePos, paragraph_t.Curly))
+					{
+						continue;
+					}
 					bool hadSemicolon;
 					// The statement's trailing semicolon is taken off before the rewrite and put
 					// back afterwards, so it does not end up inside the setter's argument list.
@@ -606,9 +612,9 @@ internal static class Functions
 		Value = "";
 		AssignOperator = "";
 		string expression = CodeLineHelper.GetLeftOperand(Method, BracketLeft, false);
-		// In VB a bracketed expression that forms the whole statement up to the bracket is treated
-		// as a read, not an indexed assignment.
-		if (CSharpSource.SourceCodeType == language_t.VBCode && Method.Substring(0, BracketLeft).Trim() == expression)
+		// For VB an indexed assignment is assumed only when the expression ending at the bracket
+		// opens the statement. Any text before it means the "=" is a comparison.
+		if (CSharpSource.SourceCodeType == language_t.VBCode && Method.Substring(0, BracketLeft).Trim() != expression)
 		{
 			return false;
 		}
