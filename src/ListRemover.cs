@@ -124,14 +124,14 @@ internal static class ListRemover
 	}
 
 	/// <summary>
-	/// True only when the full text is not itself a namespace key and its part before the first dot
+	/// True only when the full text is not itself a namespace key and its part before the last dot
 	/// is one listing the rest; "System.String" matches only if "System" lists "String".
 	/// </summary>
 	internal static bool IsNamespaceQualifiedReference(string type)
 	{
 		if (!NamespaceQualifiedNames.ContainsKey(type))
 		{
-			int index = OrdinalStringExtensions.IndexOfChar(type, '.');
+			int index = OrdinalStringExtensions.LastIndexOfChar(type, '.');
 			if (index > -1)
 			{
 				string nameQualifier = type.Substring(0, index);
