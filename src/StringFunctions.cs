@@ -2763,8 +2763,8 @@ internal static partial class StringFunctions
 
     /// <summary>
     /// Counts unclosed (, { and [ before position, stepping over string and char literals. A
-    /// negative total from stray closers is returned as 0. The text must be complete: an unclosed
-    /// literal sets i to -1 and the scan starts again from index 0.
+    /// negative total from stray closers is returned as 0. An unclosed literal runs to the end of
+    /// the line, so nothing after it is counted.
     /// </summary>
     [DebuggerStepThrough]
     internal static int GetNestingDepth(string line, int position)
@@ -2783,12 +2783,12 @@ internal static partial class StringFunctions
                 {
                     // An escaped char literal such as '\n' has its closing quote one character
                     // further on.
-                    if (line[i + 1] == '\\')
+                    if (i + 1 < line.Length && line[i + 1] == '\\')
                     {
                         i++;
                     }
 
-                    i = line.IndexOf('\'', i + 2);
+                    i = i + 2 > line.Length ? -1 : line.IndexOf('\'', i + 2);
                 }
                 else if (line[i] == '(' || line[i] == '{' || line[i] == '[')
                 {
@@ -2797,6 +2797,11 @@ internal static partial class StringFunctions
                 else if (line[i] == ')' || line[i] == '}' || line[i] == ']')
                 {
                     depth--;
+                }
+
+                if (i == -1)
+                {
+                    break;
                 }
             }
         }
