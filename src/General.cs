@@ -476,21 +476,19 @@ internal static class General
                     }
                     string typeName, nullableSuffix, remainder;
                     // A nullable value type other than string is tested with HasValue, or with the
-                    // optional form when that option is on; other types are compared against null.
+                    // optional form when that option is on and an optional converts to bool; other
+                    // types are compared against null.
                     if (TypeHelper.TryGetDeclaredType(left, true, out typeName, out nullableSuffix, out remainder) && nullableSuffix.Length > 0 && Target.IsValueType(typeName) && TypeHelper.GetTypeKind(typeName) != TypeKind.String)
                     {
-                        if (Options.UseOptional)
+                        if (Options.UseOptional && Options.OptionalConvertsToBool)
                         {
-                            if (Options.OptionalConvertsToBool)
+                            if (tempVariable.Length > 0)
                             {
-                                if (tempVariable.Length > 0)
-                                {
-                                    LineFunctions.Replace(ref line, left + " ?? " + right, tempVariable + " ? " + tempVariable + " : " + right, false, false, true);
-                                }
-                                else
-                                {
-                                    LineFunctions.Replace(ref line, left + " ?? " + right, condition + " ? " + left + " : " + right, false, false, true);
-                                }
+                                LineFunctions.Replace(ref line, left + " ?? " + right, tempVariable + " ? " + tempVariable + " : " + right, false, false, true);
+                            }
+                            else
+                            {
+                                LineFunctions.Replace(ref line, left + " ?? " + right, condition + " ? " + left + " : " + right, false, false, true);
                             }
                         }
                         else if (tempVariable.Length > 0)
