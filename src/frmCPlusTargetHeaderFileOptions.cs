@@ -29,11 +29,8 @@ internal class frmCPlusTargetHeaderFileOptions : System.Windows.Forms.Form
         // disable the prefix and suffix boxes to match the stored mode.
         optPragmaOnce.Checked = ConverterSettings.IncludeGuardUsePragmaOnce;
         optUseIfNDef.Checked = !ConverterSettings.IncludeGuardUsePragmaOnce;
-        if (!ConverterSettings.IncludeGuardUsePragmaOnce)
-        {
-            txtHeaderGuardPrefix.Text = ConverterSettings.IncludeGuardPrefix;
-            txtHeaderGuardSuffix.Text = ConverterSettings.IncludeGuardSuffix;
-        }
+        txtHeaderGuardPrefix.Text = ConverterSettings.IncludeGuardPrefix;
+        txtHeaderGuardSuffix.Text = ConverterSettings.IncludeGuardSuffix;
 
         chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked = ConverterSettings.KeepTemplateClassImplementationWithinHeaderFile;
         chkAddIncludeStatementsForMissingTypes.Checked = ConverterSettings.AddIncludesForAddedTypes;

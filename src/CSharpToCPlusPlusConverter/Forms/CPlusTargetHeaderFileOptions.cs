@@ -29,11 +29,8 @@ namespace CSharpToCPlusPlusConverter.Forms
 			// prefix and suffix controls to match.
 			optPragmaOnce.Checked = CPlusTargetOptions.UsePragmaOnce;
 			optUseIfNDef.Checked = !CPlusTargetOptions.UsePragmaOnce;
-			if (!CPlusTargetOptions.UsePragmaOnce)
-			{
-				txtHeaderGuardPrefix.Text = CPlusTargetOptions.HeaderGuardPrefix;
-				txtHeaderGuardSuffix.Text = CPlusTargetOptions.HeaderGuardSuffix;
-			}
+			txtHeaderGuardPrefix.Text = CPlusTargetOptions.HeaderGuardPrefix;
+			txtHeaderGuardSuffix.Text = CPlusTargetOptions.HeaderGuardSuffix;
 			chkKeepTemplateClassImplementationsWithinHeaderFiles.Checked = CPlusTargetOptions.KeepTemplateClassImplementationsWithinHeaderFiles;
 			chkAddIncludeStatementsForMissingTypes.Checked = CPlusTargetOptions.AddIncludeStatementsForMissingTypes;
 			chkIncludeStdafx.Checked = CPlusTargetOptions.IncludeStdafx;
