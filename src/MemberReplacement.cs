@@ -246,20 +246,13 @@ internal class MemberReplacement
                     bool isAssignment = Functions.GetPropertyAssignment(code, matchedText, start, out assignmentOperator, out assignedValue);
                     if (isAssignment)
                     {
-                        Functions.ReplaceAssignmentWithSetter(ref code, matchedText, start, assignedValue, assignmentOperator, TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
+                        string setterName = TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix";
+                        Functions.ReplaceAssignmentWithSetter(ref code, matchedText, start, assignedValue, assignmentOperator, setterName);
                         if (ArgumentPattern.Length > 0)
                         {
-                            // The last ')' in the whole string is taken to be the setter call just
-                            // written, so the pattern goes right after its '('.
-                            int closeIndex = code.LastIndexOf(')');
-                            if (closeIndex > -1)
-                            {
-                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, BracketType.Round);
-                                if (openIndex > -1)
-                                {
-                                    code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
-                                }
-                            }
+                            // The setter call just written opens right after its name, at start, so
+                            // the pattern goes right after its '('.
+                            code = code.Insert(start + setterName.Length + 1, ArgumentPattern + ", ");
                         }
                         return;
                     }
@@ -368,7 +361,6 @@ internal class MemberReplacement
             int memberEnd, memberStart;
             string assignmentOperator, assignedValue, memberText;
             bool isAssignment;
-            int closeIndex, openIndex;
             if (IsMethod)
             {
                 if (HasArgumentPattern)
@@ -398,18 +390,11 @@ internal class MemberReplacement
                     isAssignment = Functions.GetPropertyAssignment(code, memberText, start, out assignmentOperator, out assignedValue);
                     if (isAssignment)
                     {
-                        Functions.ReplaceAssignmentWithSetter(ref code, memberText, start, assignedValue, assignmentOperator, instanceExpression + memberAccess + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
+                        string setterName = instanceExpression + memberAccess + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix";
+                        Functions.ReplaceAssignmentWithSetter(ref code, memberText, start, assignedValue, assignmentOperator, setterName);
                         if (ArgumentPattern.Length > 0)
                         {
-                            closeIndex = code.LastIndexOf(')');
-                            if (closeIndex > -1)
-                            {
-                                openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, BracketType.Round);
-                                if (openIndex > -1)
-                                {
-                                    code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
-                                }
-                            }
+                            code = code.Insert(start + setterName.Length + 1, ArgumentPattern + ", ");
                         }
                         return true;
                     }
@@ -475,18 +460,11 @@ internal class MemberReplacement
                     bool isAssignment = Functions.GetPropertyAssignment(code, memberText, start, out assignmentOperator, out assignedValue);
                     if (isAssignment)
                     {
-                        Functions.ReplaceAssignmentWithSetter(ref code, memberText, start, assignedValue, assignmentOperator, TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix");
+                        string setterName = TargetTypeName + scopeOperator + setterPrefix + TargetMemberName + "DorbevoNameManglePostfix";
+                        Functions.ReplaceAssignmentWithSetter(ref code, memberText, start, assignedValue, assignmentOperator, setterName);
                         if (ArgumentPattern.Length > 0)
                         {
-                            int closeIndex = code.LastIndexOf(')');
-                            if (closeIndex > -1)
-                            {
-                                int openIndex = StringFunctions.FindOpeningBracket(code, closeIndex, BracketType.Round);
-                                if (openIndex > -1)
-                                {
-                                    code = code.Insert(openIndex + 1, ArgumentPattern + ", ");
-                                }
-                            }
+                            code = code.Insert(start + setterName.Length + 1, ArgumentPattern + ", ");
                         }
                         return true;
                     }

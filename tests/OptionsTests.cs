@@ -181,6 +181,48 @@ public class OptionsTests : IDisposable
 	}
 
 	/// <summary>
+	/// A static property replaced by static accessors with an argument pattern: an assignment inside
+	/// a loop condition becomes the setter call, with the pattern first among its own arguments.
+	/// </summary>
+	[Fact]
+	public void APropertyReplacementPutsItsPatternIntoTheSetterCall()
+	{
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			using (OptionsDialogDriver driver = new OptionsDialogDriver())
+			{
+				driver.On<frmOptions>(delegate (frmOptions options)
+				{
+					ShowPage(options, "tabCustomTypeAndMemberReplacements");
+					Find<Button>(options, "cmdAddClassName").PerformClick();
+					Find<ListView>(options, "lsvClasses").Items[0].Selected = true;
+					Find<Button>(options, "cmdAddMember").PerformClick();
+					Find<Button>(options, "cmdOK").PerformClick();
+				});
+				driver.On<frmTypeReplacement>(delegate (frmTypeReplacement dialog)
+				{
+					Find<TextBox>(dialog, "txtOriginalType").Text = "Cfg";
+					Find<Button>(dialog, "cmdOK").PerformClick();
+				});
+				driver.On<frmMemberReplacement>(delegate (frmMemberReplacement dialog)
+				{
+					Find<RadioButton>(dialog, "optOriginalStaticPropertyOrField").Checked = true;
+					Find<TextBox>(dialog, "txtOriginalMemberName").Text = "Level";
+					Find<RadioButton>(dialog, "optReplacementStaticMethod").Checked = true;
+					Find<TextBox>(dialog, "txtReplacementMemberName").Text = "Level";
+					Find<TextBox>(dialog, "txtNewStaticMemberClass").Text = "Store";
+					Find<TextBox>(dialog, "txtNewArgumentOrdering").Text = "ctx";
+					Find<Button>(dialog, "cmdOK").PerformClick();
+				});
+				OpenOptions(main);
+				driver.AssertDone();
+			}
+			string source = "class Cfg\n{\npublic static int Level { get; set; }\n}\nclass Demo\n{\nint Read()\n{\nreturn 1;\n}\nvoid Run()\n{\nwhile ((Cfg.Level = Read()) > 0)\n{\n}\n}\n}\n";
+			Assert.Contains("while ((Store::setLevel(ctx, Read()) > 0))", Convert(main, source));
+		});
+	}
+
+	/// <summary>
 	/// "Convert .NET Dictionary to std::unordered_map" takes effect at the next conversion, and so
 	/// does a settings import that turns it back on: no restart is needed.
 	/// </summary>
