@@ -282,14 +282,14 @@ internal static class _g353
 								// there is nothing to split off.
 								if (splitPos < line.Length - 1)
 								{
-									++splitLines;
-
 									string remainder = line.Substring(splitPos + 1).TrimStart(new char[] {});
 
 									// A lone ";" left after a statement that starts with the
 									// _g2121._g2196 keyword stays on the same line.
 									if (!(remainder.TrimEnd(new char[] {}) == ";" && StringFunctions.StartsWithText(line.TrimStart(new char[] {}), CSharpKeywords.While, false, true)))
 									{
+										++splitLines;
+
 										line = line.Substring(0, splitPos + 1).TrimEnd(new char[] {});
 
 										bool indentRemainder;

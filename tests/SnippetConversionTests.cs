@@ -353,6 +353,8 @@ public class SnippetConversionTests : IDisposable
 		// A verbatim literal written as an ordinary one keeps each doubled quote as an escaped quote.
 		CSToCPlusPlus.ConverterSettings.PreserveVerbatimStringLiterals = false;
 		Assert.Contains("\tstd::wstring t = L\"a\\\"\\\"b\";\n", Convert("public class Quote\n{\n    public void F()\n    {\n        string t = @\"a\"\"\"\"b\";\n    }\n}\n"));
+		// So is one on the line after a while loop with an empty statement: its backslash is escaped.
+		Assert.Contains("\tstd::wstring s = L\"a\\\\b\";\n", Convert("public class Wait\n{\n    public void F(bool go)\n    {\n        while (go) ;\n        string s = @\"a\\b\";\n    }\n}\n"));
 	}
 
 	[Fact]
