@@ -247,6 +247,26 @@ public class OptionsTests : IDisposable
 	}
 
 	/// <summary>
+	/// A header guard prefix kept while "#pragma once" is chosen is still there when the Misc page
+	/// switches to #ifndef guards.
+	/// </summary>
+	[Fact]
+	public void SwitchingToIfndefGuardsKeepsTheStoredPrefix()
+	{
+		CSToCPlusPlus.ConverterSettings.IncludeGuardPrefix = "MY_";
+		WithMainWindow(delegate (cs2cpp.frmMain main)
+		{
+			ChangeOptions(main, delegate (frmOptions options)
+			{
+				Find<RadioButton>(options, "optUseIfNDef").Checked = true;
+				Find<Button>(options, "cmdOK").PerformClick();
+			});
+		});
+		Assert.False(CSToCPlusPlus.ConverterSettings.IncludeGuardUsePragmaOnce);
+		Assert.Equal("MY_", CSToCPlusPlus.ConverterSettings.IncludeGuardPrefix);
+	}
+
+	/// <summary>
 	/// An imported indentation (four spaces, over the two chosen since the backup was made) takes
 	/// effect at the next conversion, as the command line's backup import needs.
 	/// </summary>

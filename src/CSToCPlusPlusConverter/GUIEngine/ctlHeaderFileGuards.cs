@@ -23,11 +23,8 @@ namespace CSToCPlusPlusConverter.GUIEngine
 			// disable the prefix and suffix fields to match the loaded style.
 			optPragmaOnce.Checked = ConverterSettings.IncludeGuardUsePragmaOnce;
 			optUseIfNDef.Checked = !ConverterSettings.IncludeGuardUsePragmaOnce;
-			if (!ConverterSettings.IncludeGuardUsePragmaOnce)
-			{
-				txtHeaderGuardPrefix.Text = ConverterSettings.IncludeGuardPrefix;
-				txtHeaderGuardSuffix.Text = ConverterSettings.IncludeGuardSuffix;
-			}
+			txtHeaderGuardPrefix.Text = ConverterSettings.IncludeGuardPrefix;
+			txtHeaderGuardSuffix.Text = ConverterSettings.IncludeGuardSuffix;
 		}
 
 			//UserControl overrides dispose to clean up the component list.
