@@ -77,7 +77,7 @@ internal static class ReflectionHelper
         // First fallback: look up the simple name in the project's path map and load from that
         // file. The check against resolvingAssemblyPath stops re-entry while LoadFrom of that path
         // raises its own resolve event.
-        if (args.Name != resolvingAssemblyPath && ElvaLin_g1235._g1241.Count > 0)
+        if (ElvaLin_g1235._g1241.Count > 0)
         {
             int commaIndex = args.Name.IndexOf(',');
             if (commaIndex > -1)
@@ -90,7 +90,7 @@ internal static class ReflectionHelper
             }
 
             string resolutionPath;
-            if (ElvaLin_g1235._g1241.TryGetValue(resolutionName, out resolutionPath) && File.Exists(resolutionPath))
+            if (ElvaLin_g1235._g1241.TryGetValue(resolutionName, out resolutionPath) && resolutionPath != resolvingAssemblyPath && File.Exists(resolutionPath))
             {
                 // This guard must be set before LoadFrom and cleared in finally. If it were not
                 // cleared, every later resolve would compare against a stale path.
