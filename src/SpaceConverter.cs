@@ -414,18 +414,15 @@ internal static class SpaceConverter
 
 		bool operatorSeparateWithSpaces = SeparateBinaryVariables;
 
-		// In C++/CLI, "^" and "%" mark handles and tracking references, so they are padded in
-		// place of "*" and "&".
+		// In C++/CLI, "^" and "%" (handles and tracking references, or xor and modulo) are padded
+		// as well, as "*" and "&" are.
 		if (CppCliSettings.UseCppCli)
 		{
 			PadText(ref line, "^", true, operatorSeparateWithSpaces);
 			PadText(ref line, "%", true, operatorSeparateWithSpaces);
 		}
-		else
-		{
-			PadText(ref line, "*", true, operatorSeparateWithSpaces);
-			PadText(ref line, "&", true, operatorSeparateWithSpaces);
-		}
+		PadText(ref line, "*", true, operatorSeparateWithSpaces);
+		PadText(ref line, "&", true, operatorSeparateWithSpaces);
 		PadText(ref line, "+", true, operatorSeparateWithSpaces);
 		PadText(ref line, "+=", true, operatorSeparateWithSpaces);
 		PadText(ref line, "-", true, operatorSeparateWithSpaces);
@@ -494,10 +491,10 @@ internal static class SpaceConverter
 				}
 
 				// The position after the opening index is compared with the closing index to detect
-				// empty brackets; the whole line is then left as it is.
+				// empty brackets, which are skipped.
 				if (openIndex + 1 == closeIndex) // empty parens
 				{
-					return;
+					continue;
 				}
 
 				if (separate)
