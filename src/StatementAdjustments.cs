@@ -459,17 +459,14 @@ internal static class StatementAdjustments
                 // value instead of compared with null.
                 if (TypeInference.TryGetType(left, true, out typeName, out typeSuffix, out typeQualifier, false) && typeSuffix.Length > 0 && CodeText.IsValueType(typeName) && TypeInference.GetTypeKind(typeName) != TypeKind.String)
                 {
-                    // In pointer mode the conditional is written only when a boolean-style test is
-                    // enabled; otherwise the "??" text stays unchanged.
-                    if (ConversionOptions.NullableToPointer)
+                    // In pointer mode the conditional is written when a boolean-style test is
+                    // enabled; otherwise the test uses ".HasValue" as below.
+                    if (ConversionOptions.NullableToPointer && (CodeStyle.BooleanPointerTests || CodeStyle.BooleanOptionalTests))
                     {
-                        if (CodeStyle.BooleanPointerTests || CodeStyle.BooleanOptionalTests)
-                        {
-                            if (leftName.Length > 0)
-                                TextEdit.ReplaceCode(ref statement, left + " ?? " + right, leftName + " ? " + leftName + " : " + right, false, false, true);
-                            else
-                                TextEdit.ReplaceCode(ref statement, left + " ?? " + right, testedLeft + " ? " + left + " : " + right, false, false, true);
-                        }
+                        if (leftName.Length > 0)
+                            TextEdit.ReplaceCode(ref statement, left + " ?? " + right, leftName + " ? " + leftName + " : " + right, false, false, true);
+                        else
+                            TextEdit.ReplaceCode(ref statement, left + " ?? " + right, testedLeft + " ? " + left + " : " + right, false, false, true);
                     }
                     else
                     {
