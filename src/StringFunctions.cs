@@ -217,9 +217,9 @@ internal static partial class StringFunctions
     }
 
     /// <summary>
-    /// Accepts 'a', '\n' and longer escapes. The 'u' test looks at index 2, right after the
-    /// backslash, while the '0', 'x' and 'U' tests look at index 3. Which of '0' and 'x' is
-    /// accepted depends on the source language being translated.
+    /// Accepts 'a', '\n' and longer escapes. The 'u', '0', 'x' and 'U' tests look at index 2,
+    /// right after the backslash. Which of '0' and 'x' is accepted depends on the source language
+    /// being translated.
     /// </summary>
     [DebuggerStepThrough]
     internal static bool IsCharLiteral(string expression)
@@ -237,7 +237,7 @@ internal static partial class StringFunctions
             }
             else if (expression.Length > 4)
             {
-                if (expression[2] == 'u' || (CSharpSource.SourceCodeType != CodeLanguage.CSharpCode && expression[3] == '0') || (CSharpSource.SourceCodeType != CodeLanguage.JavaCode && expression[3] == 'x') || expression[3] == 'U')
+                if (expression[2] == 'u' || (CSharpSource.SourceCodeType != CodeLanguage.CSharpCode && expression[2] == '0') || (CSharpSource.SourceCodeType != CodeLanguage.JavaCode && expression[2] == 'x') || expression[2] == 'U')
                 {
                     return true;
                 }

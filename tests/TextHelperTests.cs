@@ -36,6 +36,9 @@ public class TextHelperTests
 		string commented = "a = b; // c = d";
 		Assert.True(StringFunctions.IsInsideComment(commented, commented.IndexOf('c')));
 		Assert.False(StringFunctions.IsInsideComment(commented, commented.IndexOf('b')));
+
+		// A hex escape is a char literal: its 'x' follows the backslash.
+		Assert.True(StringFunctions.IsCharLiteral("'\\x41'"));
 	}
 
 	[Fact]
