@@ -312,6 +312,10 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("\tNullable<int> extra = 0;\n", cpp);
 		// A wrapped cast before a spaced arrow keeps the arrow whole.
 		Assert.Contains("\tint b = (static_cast<Node*>(o)) ->v;\n", Convert("public unsafe class Node\n{\n    public int v;\n    public void Run(void* o)\n    {\n        int b = ((Node*)o) ->v;\n    }\n}\n"));
+		// A cast with member access that is a call's first argument gets its own parentheses.
+		string castArgument = "int c = Use(static_cast<Node*>(o)->v, 1);";
+		CastParenthesizer.ParenthesizeCasts(ref castArgument);
+		Assert.Equal("int c = Use((static_cast<Node*>(o)).v, 1);", castArgument);
 		// An "else if" whose '??' operand is held in a variable goes into a new else block, which
 		// ends after the whole braced else body of the chain.
 		Assert.Contains("\t\t\tn++;\n\t\t\treturn 3;\n\t\t}\n", Convert("public class Pick\n{\n    private string Get()\n    {\n        return null;\n    }\n    public int F(int n)\n    {\n        if (n > 0)\n        {\n            return 1;\n        }\n        else if (Get() ?? \"x\" == \"y\")\n        {\n            return 2;\n        }\n        else\n        {\n            n++;\n            return 3;\n        }\n    }\n}\n"));
