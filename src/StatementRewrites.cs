@@ -351,8 +351,8 @@ internal static class StatementRewrites
 
 			if (StringFunctions.PreviousNonWhitespaceChar(code, arrowPosition - 1) == ')')
 			{
-				// The first ')' in the string is used as the end of the parameter list. Everything
-				// after that list, including the arrow and the body, is replaced.
+				// The last ')' in the string, the one before the arrow, is used as the end of the
+				// parameter list. Everything after that list, including the arrow, is replaced.
 				int closingParen = OrdinalStringExtensions.LastIndexOfChar(code, ')');
 				int openingParen = StringFunctions.FindOpeningBracket(code, closingParen, BracketType.Round);
 				if (openingParen > - 1)
