@@ -43,33 +43,35 @@ internal static class CastParenthesizer
             else
                 break;
 
-            // A cast that is already wrapped is followed by ')', not by member access, so the test
-            // below skips it and running this again does not add another pair of parentheses. A '('
-            // before the cast is no sign of a wrap: it may open a call that takes the cast.
-            int angleOpenIndex = line.IndexOf('<', index), angleCloseIndex = BracketHelper.FindClosingAngle(line, angleOpenIndex);
-
-            if (angleCloseIndex > -1 && StringFunctions.NextNonWhitespaceChar(line, angleCloseIndex + 1) == '(')
+            // A cast that already sits after a '(' that opens no call is taken as wrapped and
+            // skipped, so running this again does not add another pair of parentheses.
+            if (index == 0 || StringFunctions.PreviousNonWhitespaceChar(line, index - 1) != '(' || StringFunctions.IsIdentifierChar(StringFunctions.PreviousNonWhitespaceChar(line, line.LastIndexOf('(', index - 1) - 1)))
             {
-                int parenOpenIndex = line.IndexOf('(', angleCloseIndex + 1), parenCloseIndex = BracketHelper.FindClosingBracket(line, parenOpenIndex, BracketType.Round);
+                int angleOpenIndex = line.IndexOf('<', index), angleCloseIndex = BracketHelper.FindClosingAngle(line, angleOpenIndex);
 
-                if (parenCloseIndex > -1)
+                if (angleCloseIndex > -1 && StringFunctions.NextNonWhitespaceChar(line, angleCloseIndex + 1) == '(')
                 {
-                    int afterCastIndex = parenCloseIndex + 1;
+                    int parenOpenIndex = line.IndexOf('(', angleCloseIndex + 1), parenCloseIndex = BracketHelper.FindClosingBracket(line, parenOpenIndex, BracketType.Round);
 
-                    if (afterCastIndex < line.Length)
+                    if (parenCloseIndex > -1)
                     {
-                        // Only casts followed by '.' or '->' are wrapped. Without the
-                        // parentheses, the member access would bind to the operand inside the
-                        // cast call instead of to its result.
-                        if (StringFunctions.NextNonWhitespaceChar(line, afterCastIndex) == '.' || TextHelper.StartsWithIgnoringSpaces(line.Substring(afterCastIndex), "->"))
+                        int afterCastIndex = parenCloseIndex + 1;
+
+                        if (afterCastIndex < line.Length)
                         {
-                            // The ')' is inserted first, at the higher index. That leaves
-                            // index still pointing at the cast keyword when the '(' goes in.
-                            line = line.Insert(afterCastIndex, ")");
-                            line = line.Insert(index, "(");
-                            // Moves past the inserted '(' so the next search starts after this
-                            // cast instead of finding it again.
-                            index++;
+                            // Only casts followed by '.' or '->' are wrapped. Without the
+                            // parentheses, the member access would bind to the operand inside the
+                            // cast call instead of to its result.
+                            if (StringFunctions.NextNonWhitespaceChar(line, afterCastIndex) == '.' || TextHelper.StartsWithIgnoringSpaces(line.Substring(afterCastIndex), "->"))
+                            {
+                                // The ')' is inserted first, at the higher index. That leaves
+                                // index still pointing at the cast keyword when the '(' goes in.
+                                line = line.Insert(afterCastIndex, ")");
+                                line = line.Insert(index, "(");
+                                // Moves past the inserted '(' so the next search starts after this
+                                // cast instead of finding it again.
+                                index++;
+                            }
                         }
                     }
                 }
