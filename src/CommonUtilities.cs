@@ -602,12 +602,11 @@ internal static class CommonUtilities
 					string content = "";
 
 					// Gathers comment lines from the opening tag up to and including the closing
-					// tag; each consumed line is overwritten with the marker so the outer loop
-					// skips it.
+					// tag, each on its own line; each consumed line is overwritten with the marker
+					// so the outer loop skips it. HasClosingTag finds the closing tag only among
+					// the comment lines right after the opening one, so no code line is consumed.
 					for (int innerIndex = lineIndex; innerIndex < lineCount; innerIndex++)
 					{
-						// Non comment lines inside the range are not read as content, but they are
-						// still overwritten with the marker below.
 						if (innerIndex == lineIndex || (lines[innerIndex].Trim().Length > 0 && OrdinalStringExtensions.StartsWithOrdinal(lines[innerIndex].TrimStart(new char[0]), "//")))
 						{
 							int commentIndex = OrdinalStringExtensions.IndexOfOrdinal(lines[innerIndex], "//");
@@ -633,11 +632,11 @@ internal static class CommonUtilities
 									{
 										closingTagOnContentLine = true;
 
-										content += lastContent;
+										content += "\n" + lastContent;
 									}
 									else
 									{
-										content += lastContent;
+										content += "\n" + lastContent;
 									}
 								}
 
@@ -659,7 +658,7 @@ internal static class CommonUtilities
 								}
 								else
 								{
-									content += lines[innerIndex].Substring(commentIndex + "//".Length);
+									content += "\n" + lines[innerIndex].Substring(commentIndex + "//".Length);
 								}
 							}
 						}
@@ -738,6 +737,10 @@ internal static class CommonUtilities
 				{
 					return true;
 				}
+			}
+			else
+			{
+				return false;
 			}
 		}
 

@@ -546,9 +546,9 @@ internal static class Conversions
 				string commentedCode = "";
 
 				// Scans forward from the start-tag line, collecting the text after "//" on each
-				// comment line until the end tag is found. Every visited line, including
-				// non-comment ones, is replaced by the sentinel; a start tag without an end tag
-				// after it is copied through unchanged.
+				// comment line, each on its own line, until the end tag is found. Every visited
+				// line is replaced by the sentinel; a start tag whose comment lines hold no end tag
+				// (a non-comment line ends the block) is copied through unchanged.
 				for (int current = lineIndex; current < lineCount; current++)
 				{
 					if (current == lineIndex || IsCommentLine(lines[current]))
@@ -577,7 +577,7 @@ internal static class Conversions
 								string lastPiece = lines[current].Substring(0, endTagIndex).Substring(commentIndex + "//".Length);
 								if (lastPiece.Trim().Length > 0)
 									endTagOnCodeLine = true;
-								commentedCode += lastPiece;
+								commentedCode += "\n" + lastPiece;
 							}
 
 							// The end-tag line is also marked consumed before leaving the inner
@@ -596,7 +596,7 @@ internal static class Conversions
 								codeOnStartLine = true;
 						}
 						else
-							commentedCode += lines[current].Substring(commentIndex + "//".Length);
+							commentedCode += "\n" + lines[current].Substring(commentIndex + "//".Length);
 					}
 
 					lines[current] = IgnoredLine;

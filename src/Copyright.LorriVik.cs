@@ -511,15 +511,15 @@ using System.Resources;
                 {
                     var tagIndex = StringHelper.FindText(line, openingTag, 0, false, true, false);
 
-                    if (tagIndex > -1)
+                    if (tagIndex > -1 && CommonUtilities.HasClosingTag(lines, i, lineCount, closingTag))
                     {
                         var codeOnOpeningLine = false;
                         var closingTagOnCodeLine = false;
                         var commentedCode = String.Empty;
 
-                        // Scanning stops at the first line holding the closing tag; with no
-                        // closing tag every remaining line, comment or not, is marked "ignore" and
-                        // swallowed into the block.
+                        // Scanning stops at the first line holding the closing tag; an opening
+                        // tag whose comment lines hold no closing tag (a non-comment line ends the
+                        // block) is copied through unchanged. Each line is taken on its own line.
                         for (var j = i; j < lineCount; j++)
                         {
                             // The opening line is always taken even when the tag sits after code;
@@ -560,10 +560,10 @@ using System.Resources;
                                         {
                                             closingTagOnCodeLine = true;
 
-                                            commentedCode += lineCode;
+                                            commentedCode += "\n" + lineCode;
                                         }
                                         else
-                                            commentedCode += lineCode;
+                                            commentedCode += "\n" + lineCode;
                                     }
 
                                     lines[j] ="ignore";
@@ -580,7 +580,7 @@ using System.Resources;
                                             codeOnOpeningLine = true;
                                     }
                                     else
-                                        commentedCode += lines[j].Substring(commentIndex + "//".Length);
+                                        commentedCode += "\n" + lines[j].Substring(commentIndex + "//".Length);
                                 }
                             }
 

@@ -353,6 +353,8 @@ public class SnippetConversionTests : IDisposable
 		// A comment with an opening code tag and no closing one drops none of the code after it.
 		OptionsManager.CommentTag = "cpp";
 		Assert.Contains("\tint kept = 0;\n", Convert("public class Tag\n{\n    // <cpp> int extra;\n    private int kept;\n}\n"));
+		// Nor does one whose closing tag comes after a line of code: the block ends at that code.
+		Assert.Contains("\tint inside = 0;\n", Convert("public class Tag\n{\n    // <cpp>\n    // int c = 3;\n    private int inside;\n    // </cpp>\n}\n"));
 
 		// A verbatim literal written as an ordinary one keeps each doubled quote as an escaped quote.
 		CSToCPlusPlus.ConverterSettings.PreserveVerbatimStringLiterals = false;
