@@ -767,16 +767,15 @@ internal static class ReferencedProjectsMarker
 
 	internal static void AddMarker(string warning, string name, bool resetEnabledPragmaWarningsBasedOnFrequency, bool isAssigned, bool isDefinition, int integerValue, int lineNumber, bool resetWarningAtInvalidLine, bool resetWarningAtFirstInvalidLine)
 	{
-		// Once the current project has any static type registered, markers for non-static names in
-		// that project are no longer recorded.
+		// A static type of the current project takes the marker; any other name goes to the shared
+		// table, as TryGetMarkers looks them up.
 		string currentProjectName = HistoryManager.LastDorbevoProjectFolder;
 
-		if (staticMarkersByProject.ContainsKey(currentProjectName))
+		if (staticMarkersByProject.ContainsKey(currentProjectName) && staticMarkersByProject[currentProjectName].ContainsKey(name))
 		{
 			// The integer value counts as present only when it is positive; zero and negatives are
 			// stored but flagged as absent.
-			if (staticMarkersByProject[currentProjectName].ContainsKey(name))
-				staticMarkersByProject[currentProjectName][name].Add(new PieceMarkerInfo(warning, resetEnabledPragmaWarningsBasedOnFrequency, isAssigned, isDefinition, integerValue > 0, integerValue, lineNumber, resetWarningAtInvalidLine, resetWarningAtFirstInvalidLine));
+			staticMarkersByProject[currentProjectName][name].Add(new PieceMarkerInfo(warning, resetEnabledPragmaWarningsBasedOnFrequency, isAssigned, isDefinition, integerValue > 0, integerValue, lineNumber, resetWarningAtInvalidLine, resetWarningAtFirstInvalidLine));
 		}
 		else if (markersByName.ContainsKey(name))
 			markersByName[name].Add(new PieceMarkerInfo(warning, resetEnabledPragmaWarningsBasedOnFrequency, isAssigned, isDefinition, integerValue > 0, integerValue, lineNumber, resetWarningAtInvalidLine, resetWarningAtFirstInvalidLine));
