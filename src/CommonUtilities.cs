@@ -738,7 +738,7 @@ internal static class CommonUtilities
 					return true;
 				}
 			}
-			else
+			else if (lines[index].Trim().Length > 0)
 			{
 				return false;
 			}

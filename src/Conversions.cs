@@ -548,7 +548,7 @@ internal static class Conversions
 				// Scans forward from the start-tag line, collecting the text after "//" on each
 				// comment line, each on its own line, until the end tag is found. Every visited
 				// line is replaced by the sentinel; a start tag whose comment lines hold no end tag
-				// (a non-comment line ends the block) is copied through unchanged.
+				// (a code line ends the block) is copied through unchanged.
 				for (int current = lineIndex; current < lineCount; current++)
 				{
 					if (current == lineIndex || IsCommentLine(lines[current]))
