@@ -916,9 +916,11 @@ internal static class AssemblyTypeHelper
             else
                 typeName = parameter.ParameterType.ToString().Replace('+', '.').TrimEnd('&');
 
-            // All strings need to have double quotes added.
-            if (typeName == "System.String" || typeName == "System.Char")
-                return "\"" + parameter.DefaultValue.ToString() + "\"";
+            // Strings get double quotes and chars single quotes, with backslashes and the quote escaped.
+            if (typeName == "System.String")
+                return "\"" + parameter.DefaultValue.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+            if (typeName == "System.Char")
+                return "'" + parameter.DefaultValue.ToString().Replace("\\", "\\\\").Replace("'", "\\'") + "'";
 
             // This is the placeholder value used for optional COM parameters.
             if (parameter.DefaultValue.ToString() == "System.Reflection.Missing")

@@ -1070,8 +1070,8 @@ internal static class ReflectionHelper
 
     /// <summary>
     /// Renders a parameter's default value as source text for the target language. A null default
-    /// or any exception gives the language's keyword constant. String and char defaults are quoted
-    /// with no escaping.
+    /// or any exception gives the language's keyword constant. String defaults get double quotes and
+    /// char defaults single quotes, with backslashes and the quote escaped.
     /// </summary>
     internal static string GetDefaultValueText(ParameterInfo parameterInfo)
     {
@@ -1086,8 +1086,10 @@ internal static class ReflectionHelper
             else
                 typeName = parameterInfo.ParameterType.ToString().Replace('+', '.').TrimEnd('&');
 
-            if (typeName == "System.String" || typeName == "System.Char")
-                return "\"" + parameterInfo.DefaultValue.ToString() + "\"";
+            if (typeName == "System.String")
+                return "\"" + parameterInfo.DefaultValue.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+            if (typeName == "System.Char")
+                return "'" + parameterInfo.DefaultValue.ToString().Replace("\\", "\\\\").Replace("'", "\\'") + "'";
 
             // Parameters with no default report Reflection.Missing, and this branch maps that to a
             // Missing.Value expression or to the null keyword.
