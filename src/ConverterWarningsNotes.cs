@@ -317,10 +317,10 @@ internal static class ConverterWarningsNotes
 
 		UpdateTextCounts(FoundMessages[val].Category);
 		lines.Add("//" + ConvertTextToString(FoundMessages[val].Name, FoundMessages[val].Category));
-		if (FoundMessages[val].ShowInOutput)
+		if (FoundMessages[val].ShowInOutput && mOriginalCodeText != null)
 		{
 			// HandleSettings rewrites mOriginalCodeText in place. Unlike AddOriginalLine, this
-			// path has no null check or once-only guard.
+			// path has no once-only guard.
 			HandleSettings();
 			if (CSharpSource.SourceCodeType == CodeLanguage.VBCode)
 			{
@@ -461,12 +461,12 @@ internal static class ConverterWarningsNotes
 		}
 	}
 	/// <summary>
-	/// This overload has neither the once-only flag nor a null check, and it needs
-	/// mOriginalCodeText to be set.
+	/// This overload has no once-only flag, and it adds nothing while mOriginalCodeText is not
+	/// set.
 	/// </summary>
 	internal static void AddOriginalLine(StringBuilder stb)
 	{
-		if (SuppressMessages)
+		if (SuppressMessages || mOriginalCodeText == null)
 		{
 			return;
 		}

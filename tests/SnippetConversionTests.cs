@@ -403,6 +403,11 @@ public class SnippetConversionTests : IDisposable
 		Assert.Contains("The std::exception constructor has no parameters:\n//ORIGINAL LINE: throw new Exception(\"bad\");\n\tthrow std::exception();\n", Convert("using System;\npublic class Guard\n{\n    public void Fail()\n    {\n        throw new Exception(\"bad\");\n    }\n}\n"));
 		// A nullable compared on the right of "==" is no operand of the '|' that follows.
 		Assert.Contains("{\n\tbool d = x.Equals(n) | true;\n", Convert("public class Flags\n{\n    public bool Check(int x, int? n)\n    {\n        bool d = x == n|true;\n        return d;\n    }\n}\n"));
+		// A listed note that shows the original line adds only itself while no original line is known.
+		List<string> listed = new List<string>();
+		ConverterWarningsNotes.OriginalCodeText = null;
+		ConverterWarningsNotes.AddCommentToList(listed, CSharpToVBConverter.Entity.Enums.CodeCommentWarning.StandardExceptionConstructorHasNoParameters);
+		Assert.Single(listed);
 	}
 
 	[Fact]
