@@ -1062,7 +1062,7 @@ internal static class Functions
 					// moved with it before the name is replaced below.
 					found++;
 				}
-				else if (CSharpSource.TargetCodeType != language_t.CPlusCode)
+				else if (parenRight > -1 && CSharpSource.TargetCodeType != language_t.CPlusCode)
 				{
 					string content = StringFunctions.GetBracketContents(Method, parenLeft, parenRight).Trim();
 					// The argument's own parentheses are dropped only when the content can stand
