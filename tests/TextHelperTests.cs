@@ -91,6 +91,8 @@ public class TextHelperTests
 		Assert.True(StringFunctions.EndsWithText("x as", " as", false));
 		Assert.False(StringFunctions.EndsWithText("x alias", "as", false));
 		Assert.True(OrdinalStringExtensions.StartsWithOrdinal("#ifdef X", "#if"));
+		// A declaration starting with "double" does not start with the keyword "do".
+		Assert.False(ConvertCSharpToCPlusPlus.CSharpConverter.StartsWithControlKeyword("double d = 1;"));
 	}
 
 	[Fact]

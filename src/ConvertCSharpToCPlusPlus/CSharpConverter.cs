@@ -1431,28 +1431,28 @@ namespace ConvertCSharpToCPlusPlus
 
         static public bool StartsWithControlKeyword(string line)
         {
-            // These are plain prefix tests, not word tests.
-            if (line.TrimStart().StartsWith(CSharpKeywords.If, StringComparison.Ordinal))
+            // Each keyword counts only as a whole word; "foreach" counts as well as "for".
+            if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.If, false))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(CSharpKeywords.Else, StringComparison.Ordinal))
+            if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.Else, false))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(CSharpKeywords.While, StringComparison.Ordinal))
+            if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.While, false))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(CSharpKeywords.Do, StringComparison.Ordinal))
+            if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.Do, false))
             {
                 return true;
             }
 
-            if (line.TrimStart().StartsWith(CSharpKeywords.For, StringComparison.Ordinal))
+            if (StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.For, false) || StringFunctions.StartsWithText(line.TrimStart(), CSharpKeywords.For + CSharpKeywords.Each, false))
             {
                 return true;
             }
